@@ -1,0 +1,18 @@
+using ZalriDor.VoiceMorph.TrackView;
+using System;
+using System.Collections.Generic;
+
+namespace A
+{
+	/// <summary>
+	/// Orders segments by ascending start time.
+	/// </summary>
+	public class SegmentStartComparer : IComparer<SegmentItem>
+	{
+		public int Compare(SegmentItem x, SegmentItem y)
+		{
+			TimeSpan start = x.Start;
+			return start.CompareTo(y.Start);
+		}
+	}
+}

@@ -1,0 +1,1171 @@
+namespace A
+{
+  using ZalriDor.VoiceMorph;
+  using ZalriDor.VoiceMorph.Folders;
+  using SBUtility;
+  using System;
+  using System.Collections;
+  using System.Collections.Generic;
+  using System.ComponentModel;
+  using System.Drawing;
+  using System.IO;
+  using System.Threading;
+  using System.Windows.Forms;
+  public class AX : Form
+  {
+        private JY audioEngine;
+        private HS morphSettings;
+        private WC extraSettings;
+        private string recordedFile;
+        private bool useNamedDevices;
+        private bool useDefaultDevice;
+        private string inputDeviceName;
+        private Guid inputDeviceId;
+        private int channelCount;
+        private string outputDeviceName;
+        private Guid outputDeviceId;
+        /// <summary>
+        /// The record timer compares its running total in milliseconds against this value, so the
+        /// timer only stops recording by itself after this many milliseconds. The engine receives
+        /// its own 15000 limit separately in RecordButton_Click.
+        /// </summary>
+        private const int MaxRecordTime = 15000000;
+        private const int TimerInterval = 250;
+        private int recordElapsed;
+        private bool recordingDone;
+        private int noiseReductionStrength;
+        private int volumeLevel;
+        private bool volumeBeforeNoiseReduction;
+        private bool updatingNoiseReduction;
+        private bool updatingVolume;
+        private bool bypassCleanup;
+        private KS outputFormat;
+        private DX volumeProcessor;
+        private DX noiseProcessor;
+        private Thread analyzeThread;
+        private QX previewHolder;
+        private QX morphHolder;
+        private bool applyCleanup;
+        private Thread prepareThread;
+        private Thread morphThread;
+        private BG fileMorpher;
+        private int prepareSteps;
+        private int morphSteps;
+        private DX previewProcessor;
+        private bool isPlaying;
+        private AY previewCleaner;
+        private ZX noiseReductionMode;
+        private static KY pendingCallback;
+        private IContainer components;
+        private OA wizard;
+        private XA resultsPage;
+        private Label errorLabel;
+        private CheckBox externalPlayerCheckBox;
+        private Button playButton;
+        private Label resultsTitleLabel;
+        private PictureBox resultsPictureBox;
+        private Panel resultsHeaderPanel;
+        private Label resultsInfoLabel;
+        private XA morphPage;
+        private Label statusLabel;
+        private Label progressCaptionLabel;
+        private Label percentLabel;
+        private ProgressBar progressBar;
+        private Label morphTitleLabel;
+        private PictureBox morphPictureBox;
+        private Panel morphHeaderPanel;
+        private Label morphInfoLabel;
+        private XA outputPage;
+        private GroupBox voiceGroupBox;
+        private Label folderLabel;
+        private Label voiceLabel;
+        private Label voiceCaptionLabel;
+        private Label folderCaptionLabel;
+        private PictureBox voicePictureBox;
+        private GroupBox outputGroupBox;
+        private ComboBox formatComboBox;
+        private TextBox outputFileTextBox;
+        private Label outputFileLabel;
+        private Button browseButton;
+        private Label outputTitleLabel;
+        private PictureBox outputPictureBox;
+        private Panel outputHeaderPanel;
+        private Label outputInfoLabel;
+        private XA cleanupPage;
+        private GroupBox volumeGroupBox;
+        private Label volumeLabel;
+        private RadioButton volumeAfterRadioButton;
+        private RadioButton volumeBeforeRadioButton;
+        private NumericUpDown volumeUpDown;
+        private TrackBar volumeTrackBar;
+        private Label volumeCaptionLabel;
+        private CheckBox bypassCheckBox;
+        private CheckBox previewCheckBox;
+        private CheckBox cleanupCheckBox;
+        private GroupBox noiseGroupBox;
+        private NumericUpDown noiseUpDown;
+        private Label noiseLabel;
+        private TrackBar noiseTrackBar;
+        private Label cleanupTitleLabel;
+        private PictureBox cleanupPictureBox;
+        private Panel cleanupHeaderPanel;
+        private Label cleanupInfoLabel;
+        private XA recordPage;
+        private Label recordTitleLabel;
+        private PictureBox recordPictureBox;
+        private Panel recordHeaderPanel;
+        private Label recordInfoLabel;
+        private GroupBox recordGroupBox;
+        private Button recordButton;
+        private ST levelMeter;
+        private Button optionsButton;
+        private System.Windows.Forms.Timer recordTimer;
+        private Button listenButton;
+        private System.Windows.Forms.Timer listenTimer;
+        private System.Windows.Forms.Timer previewTimer;
+        private SaveFileDialog saveFileDialog;
+        private System.Windows.Forms.Timer playTimer;
+        private ComboBox noiseModeComboBox;
+
+        internal event GX PreviewAnalyzed;
+
+        public void MY()
+        {
+            // Device-change notices can arrive off the UI thread, so the call is re-posted to the
+            // UI thread before any controls or recording state are touched.
+            if (this.InvokeRequired)
+            {
+
+                KY callback;
+                callback = new KY(MY);
+                this.BeginInvoke(callback);
+                return;
+            }
+            Guid deviceId;
+            bool changed;
+            string deviceName = MY(out deviceId, out changed);
+            // The recording is stopped and the cached device choice refreshed only when the stored
+            // device was replaced.
+            if (changed)
+            {
+
+                StopRecording();
+                useNamedDevices = NC.MY.HY;
+                useDefaultDevice = NC.MY.KY;
+                inputDeviceName = deviceName;
+                inputDeviceId = NC.MY.YY;
+            }
+        }
+
+        public string MY(
+          out Guid deviceId,
+          out bool changed)
+        {
+            changed = false;
+            string result = string.Empty;
+            deviceId = Guid.Empty;
+            if (NC.MY.HY)
+            {
+                // An empty stored device name switches to the default device before the engine
+                // resolves it.
+                if (NC.MY.NY.Length == 0)
+                    NC.MY.KY = true;
+                result = audioEngine.YY(NC.MY.NY, NC.MY.KY);
+                // The engine may return a different name than the one asked for. That difference
+                // is what counts as a change, and the returned name is saved.
+                changed = result != NC.MY.NY;
+                NC.MY.NY = result;
+            }
+            else
+            {
+                bool found = false;
+                deviceId = NC.MY.YY;
+
+                foreach (SS item in JY.MY(false, false, false))
+                {
+                    if (item.MY == deviceId)
+                    {
+                        found = true;
+                        break;
+                    }
+                }
+
+                // If the saved device id no longer appears in the device list, the engine's id is
+                // taken instead and written back to the settings.
+                if (!found)
+                {
+                    changed = true;
+                    deviceId = audioEngine.YY();
+                    NC.MY.YY = deviceId;
+                }
+            }
+            return result;
+        }
+        private void RecordPage_Enter(
+          object sender,
+          EventArgs e)
+        {
+            wizard.MY = false;
+        }
+
+        private void CleanupPage_Enter(
+          object sender,
+          EventArgs e)
+        {
+            wizard.MY = false;
+            wizard.YY = true;
+        }
+
+        private void RecordButton_Click(
+          object sender,
+          EventArgs e)
+        {
+            if (!recordTimer.Enabled)
+            {
+                recordingDone = false;
+                HS settings = new HS();
+                settings.MY = 1f;
+                settings.MY = 0;
+                settings.YY = 0;
+                settings.YY = 0.0f;
+                settings.SY = 0.0f;
+                settings.PY = 0.0f;
+                settings.HY = NC.MY.AY;
+                settings.MY = true;
+                settings.LY = NC.MY.FY;
+                settings.YY = NC.MY.SS;
+                settings.SY = NC.MY.PS;
+                // Path.GetTempFileName creates an empty file on disk. File.Exists is therefore
+                // true even before any audio is written, which is why StopListening also checks
+                // the length.
+                recordedFile = Path.GetTempFileName();
+                if (
+                  useNamedDevices)
+                {
+                    audioEngine.MY(recordedFile, inputDeviceName, settings, 15000, true, 44100f, 16, channelCount, useDefaultDevice);
+                }
+                else
+                {
+                    audioEngine.MY(recordedFile, inputDeviceId, settings, 15000, true, 44100f, 16, channelCount);
+                }
+                recordElapsed = 0;
+                recordTimer.Interval = 250;
+                recordTimer.Enabled = true;
+                recordTimer.Start();
+                recordButton.Text = IZ.STOP;
+                listenButton.Enabled = false;
+            }
+            else
+                this.StopRecording();
+        }
+
+        private void RecordTimer_Tick(
+          object sender,
+          EventArgs e)
+        {
+            // Each tick adds the fixed 250 ms interval. Elapsed time is counted in ticks, not read
+            // from a clock, so a late tick still counts as 250 ms.
+            recordElapsed += 250;
+            if (recordElapsed > 15000000)
+            {
+                recordTimer.Enabled = false;
+                this.StopRecording();
+            }
+            else
+            {
+                float level = audioEngine.MY();
+                // The engine level is scaled by 32000 for the meter. For example, a level of 0.5
+                // shows as 16000 on both channels.
+                levelMeter.YY = level * 32000f;
+                levelMeter.SY = level * 32000f;
+            }
+        }
+
+        private void StopRecording()
+        {
+            recordTimer.Stop();
+            recordTimer.Enabled = false;
+            audioEngine.JY();
+            levelMeter.YY = 0.0f;
+            levelMeter.SY = 0.0f;
+            // Going forward in the wizard is allowed only once the recording file is on disk.
+            if (System.IO.File.Exists(recordedFile))
+                wizard.MY = true;
+            recordButton.Text = IZ.RECORD;
+            listenButton.Enabled = true;
+            recordingDone = true;
+        }
+
+        private void ListenButton_Click(
+          object sender,
+          EventArgs e)
+        {
+            if (listenButton.Text == IZ.STOP)
+            {
+                this.StopListening();
+            }
+            else
+            {
+                if (System.IO.File.Exists(recordedFile))
+                {
+                    if (useNamedDevices)
+                    {
+                        audioEngine.MY((float)NC.MY.SY, NC.MY.KS, NC.MY.NS);
+                        audioEngine.MY(recordedFile, outputDeviceName, 1.0, useDefaultDevice);
+
+                    }
+                    else
+                    {
+                        audioEngine.MY(recordedFile, (Control)this, outputDeviceId, 1.0);
+                    }
+                    listenButton.Text = IZ.STOP;
+                    FileInfo fileInfo = new FileInfo(recordedFile);
+                    // The playback window comes from the file size. For example, 441000 bytes with
+                    // channelCount 1 gives Max(1, 10) = 10, then 10 * 1000 * 1 = 10000 ms. The
+                    // value is at least 1000 ms times channelCount, because the quotient is cast
+                    // to int before the multiplication.
+                    int duration = (int)Math.Max(1.0, fileInfo.Length / (44100.0)) * 1000 * channelCount;
+                    listenTimer.Interval = duration;
+                    listenTimer.Enabled = true;
+                    listenTimer.Start();
+                }
+            }
+        }
+
+        private void ListenTimer_Tick(
+          object sender,
+          EventArgs e)
+        {
+            this.StopListening();
+        }
+
+        private void StopListening()
+        {
+            listenTimer.Stop();
+            listenTimer.Enabled = false;
+            audioEngine.BY();
+            listenButton.Text = IZ.LISTEN;
+            if (recordingDone)
+            {
+                FileInfo fileLength = new FileInfo(recordedFile);
+                // Forward navigation is re-enabled only when recording has finished and the file
+                // has data. The temp file exists from the start, so its existence alone is not
+                // enough.
+                if ((fileLength.Length > 0L))
+                {
+                    wizard.MY = true;
+                }
+            }
+        }
+
+        private void PreviewCheckBox_CheckedChanged(
+          object sender,
+          EventArgs e)
+        {
+            if (previewCheckBox.Checked)
+            {
+                previewCheckBox.Text = IZ.STOP_PREVIEW;
+                this.StartPreview();
+            }
+            else
+            {
+                previewCheckBox.Text = IZ.PREVEW_AUDIO;
+                this.StopPreview();
+            }
+        }
+
+        private void StartPreview()
+        {
+            applyCleanup = cleanupCheckBox.Checked;
+            this.Cursor = Cursors.WaitCursor;
+            if (File.Exists(recordedFile))
+            {
+                // A holder returned for this file is played directly. Otherwise the file is
+                // analysed first on a worker thread so the UI thread is not blocked.
+                QX holder = WX.MY.MY(recordedFile);
+                if (holder == null)
+                {
+                    holder = new QX(recordedFile);
+                    ParameterizedThreadStart threadStart = new ParameterizedThreadStart(AnalyzePreview);
+                    analyzeThread = new Thread(threadStart);
+                    analyzeThread.Start(holder);
+                }
+                else
+                {
+                    this.PlayPreview(holder);
+                }
+            }
+        }
+
+        private void AnalyzePreview(object state)
+        {
+            try
+            {
+                QX holder = state as QX;
+                bool analyzed = false;
+                WX.MY.MY(holder, 5.0, out analyzed, channelCount);
+                // This event is raised on the analysis thread, so any handler must marshal to the
+                // UI thread before touching controls.
+                PreviewAnalyzed(holder);
+            }
+            catch { }
+        }
+
+        private void OnPreviewAnalyzed(QX holder)
+        {
+            if (this.InvokeRequired)
+            {
+                GX callback = new GX(OnPreviewAnalyzed);
+                this.BeginInvoke(callback, new object[] { holder });
+            }
+            else
+            {
+                this.PlayPreview(holder);
+            }
+        }
+
+        private void PlayPreview(QX holder)
+        {
+            // Only the first MY * 4 bytes of the processed temp file are read for the preview.
+            // bytesRead, not the buffer length, is what the cleaner receives.
+            int bufferSize = holder.MY * 4;
+            byte[] buffer = new byte[bufferSize];
+            string tempPath = Path.Combine(NC.MY.SS, holder.TempFile);
+            previewHolder = holder;
+            using (FileStream stream = new FileStream(tempPath, FileMode.Open, FileAccess.Read))
+            {
+                int bytesRead = stream.Read(buffer, 0, bufferSize);
+                if (!bypassCleanup)
+                {
+                    // The preview processor is created once and reused across later previews.
+                    if (previewProcessor == null)
+                    {
+                        previewProcessor = new DX(holder);
+                        previewProcessor.MY += new VX(OnPreviewProgress);
+                    }
+                    if (cleanupCheckBox.Checked)
+                    {
+                        if (!previewProcessor.Analyzed)
+                        {
+                            previewProcessor.MY(false, 5f);
+                            previewProcessor.MY();
+                        }
+                        // The volume step runs either before or after noise reduction, never both.
+                        // The two checks on volumeBeforeNoiseReduction are mutually exclusive.
+                        if (volumeBeforeNoiseReduction)
+                        {
+                            buffer = previewProcessor.YY(volumeLevel, buffer);
+                        }
+                        // Modes MY and SY use the processor's noise reduction, and modes YY and SY
+                        // use the cleaner. SY therefore applies both, in that order.
+                        if (noiseReductionMode == ZX.MY || noiseReductionMode == ZX.SY)
+                        {
+                            buffer = previewProcessor.MY(noiseReductionStrength, buffer);
+                        }
+                        if (noiseReductionMode == ZX.YY || noiseReductionMode == ZX.SY)
+                        {
+                            HS settings = TG.MY(1f, 0.0f, 0.0f);
+                            settings.YY = true;
+                            settings.LY = noiseReductionStrength;
+                            previewCleaner.MY(buffer, bytesRead, settings, (int)NC.MY.SY, NC.MY.KS, NC.MY.NS);
+                            previewCleaner.YY();
+                            previewCleaner.MY();
+                        }
+                        if (!volumeBeforeNoiseReduction)
+                        {
+                            buffer = previewProcessor.YY(volumeLevel, buffer);
+                        }
+                        previewProcessor.MY(true, 5f);
+                    }
+                }
+                stream.Close();
+            }
+            // Playback is skipped when there is no buffer to send.
+            if (buffer.Length != 0)
+            {
+                audioEngine.MY(NC.MY.KY, buffer, 1.0, NC.MY.KY);
+            }
+
+            this.Cursor = Cursors.Default;
+        }
+
+        private void StopPreview()
+        {
+            this.Cursor = Cursors.Default;
+            previewTimer.Stop();
+            audioEngine.BY();
+        }
+
+        private void OnPreviewProgress(
+          int percent,
+          string message)
+        {
+        }
+
+        private void NoiseModeComboBox_SelectedIndexChanged(
+          object sender,
+          EventArgs e)
+        {
+            noiseReductionMode = (ZX)noiseModeComboBox.SelectedIndex;
+            if (previewCheckBox.Checked)
+            {
+                // Stopping and restarting the timer resets its countdown. A run of quick changes
+                // therefore triggers one preview restart after the last change instead of one
+                // restart per change.
+                previewTimer.Stop();
+                previewTimer.Enabled = false;
+                previewTimer.Enabled = true;
+                previewTimer.Start();
+            }
+        }
+
+        private void BypassCheckBox_CheckedChanged(
+          object sender,
+          EventArgs e)
+        {
+            bypassCleanup = bypassCheckBox.Checked;
+            if (previewCheckBox.Checked)
+            {
+                previewTimer.Stop();
+                previewTimer.Enabled = false;
+                previewTimer.Enabled = true;
+                previewTimer.Start();
+            }
+        }
+
+        private void NoiseTrackBar_Scroll(
+          object sender,
+          EventArgs e)
+        {
+            noiseUpDown.Value = noiseTrackBar.Value;
+        }
+
+        private void NoiseUpDown_ValueChanged(
+          object sender,
+          EventArgs e)
+        {
+            // This guard stops the value update below from being handled again while this handler
+            // is still running.
+            if (!updatingNoiseReduction)
+            {
+
+
+                updatingNoiseReduction = true;
+                noiseTrackBar.Value = (int)noiseUpDown.Value;
+                noiseReductionStrength = (int)noiseUpDown.Value;
+                if (previewCheckBox.Checked)
+                {
+                    previewTimer.Stop();
+                    previewTimer.Enabled = false;
+                    previewTimer.Enabled = true;
+                    previewTimer.Start();
+                }
+                updatingNoiseReduction = false;
+            }
+        }
+
+        private void VolumeTrackBar_Scroll(
+          object sender,
+          EventArgs e)
+        {
+            volumeUpDown.Value = volumeTrackBar.Value;
+        }
+
+        private void VolumeUpDown_ValueChanged(
+          object sender,
+          EventArgs e)
+        {
+            // This is the same re-entry guard as for noise reduction, applied to the volume pair.
+            if (!updatingVolume)
+            {
+                updatingVolume = true;
+                volumeTrackBar.Value = (int)volumeUpDown.Value;
+                volumeLevel = (int)volumeUpDown.Value;
+                if (previewCheckBox.Checked)
+                {
+                    previewTimer.Stop();
+                    previewTimer.Enabled = false;
+                    previewTimer.Enabled = true;
+                    previewTimer.Start();
+                }
+                updatingVolume = false;
+            }
+        }
+
+        private void CleanupCheckBox_CheckedChanged(
+          object sender,
+          EventArgs e)
+        {
+            noiseGroupBox.Enabled = cleanupCheckBox.Checked;
+            volumeGroupBox.Enabled = cleanupCheckBox.Checked;
+            noiseModeComboBox.Enabled = cleanupCheckBox.Checked;
+            if (previewCheckBox.Checked)
+            {
+                // A change to the cleanup flag restarts the preview at once instead of waiting for
+                // the timer, because StartPreview reads the checkbox again.
+                this.StopPreview();
+                this.StartPreview();
+            }
+        }
+
+        private void VolumeOrder_CheckedChanged(
+          object sender,
+          EventArgs e)
+        {
+            volumeBeforeNoiseReduction = volumeBeforeRadioButton.Checked;
+            if (previewCheckBox.Checked)
+            {
+                previewTimer.Stop();
+                previewTimer.Enabled = false;
+                previewTimer.Enabled = true;
+                previewTimer.Start();
+            }
+        }
+
+        private void PreviewTimer_Tick(
+          object sender,
+          EventArgs e)
+        {
+            // The timer acts as a one-shot. It is disabled first, so each burst of setting changes
+            // restarts the preview once.
+            previewTimer.Stop();
+            previewTimer.Enabled = false;
+            if (previewCheckBox.Checked)
+            {
+                this.StopPreview();
+                this.StartPreview();
+            }
+        }
+
+        private void OutputPage_Enter(
+          object sender,
+          EventArgs e)
+        {
+            Guid voiceId = NC.MY.SY;
+            PresetItem preset = WU.MY.MY(voiceId);
+            if (preset != null)
+            {
+                voiceLabel.Text = preset.eaf();
+                Folder folder = CO.MY.MY(ZalriDor.VoiceMorph.Folders.FolderType.Voice).GetFolderByID(preset.ParentID);
+                if (folder != null)
+                {
+                    folderLabel.Text = folder.Name;
+                }
+                voicePictureBox.Image = WU.MY.ecx(preset);
+            }
+            // Going forward from this page requires an output path.
+            wizard.MY = (outputFileTextBox.Text.Length > 0);
+        }
+
+        private void BrowseButton_Click(
+          object sender,
+          EventArgs e)
+        {
+            saveFileDialog.InitialDirectory = NC.MY.GY;
+            saveFileDialog.FilterIndex = NC.MY.SS;
+            XU filters = new XU();
+            saveFileDialog.Filter = filters.GetOutputSaveAsFilterList();
+            saveFileDialog.FileName = SJ.MY(76923);
+            saveFileDialog.ShowHelp = true;
+            saveFileDialog.OverwritePrompt = true;
+            saveFileDialog.CreatePrompt = false;
+            if (DialogResult.OK == saveFileDialog.ShowDialog(this))
+            {
+                NC.MY.GY = Path.GetDirectoryName(saveFileDialog.FileName);
+                NC.MY.SS = saveFileDialog.FilterIndex;
+                outputFileTextBox.Text = saveFileDialog.FileName;
+                wizard.MY = (outputFileTextBox.Text.Length > 0);
+                // FilterIndex is 1-based. Index 1 and any index not listed fall to the default
+                // format.
+                switch (saveFileDialog.FilterIndex)
+                {
+                    default:
+                        outputFormat = KS.YY;
+                        break;
+                    case 2:
+                        outputFormat = KS.SY;
+                        break;
+                    case 3:
+                        outputFormat = KS.KY;
+                        break;
+                    case 4:
+                        outputFormat = KS.PY;
+                        break;
+                }
+                string lastFormat = NC.MY.JY;
+                int selectedIndex = 0;
+                formatComboBox.Items.Clear();
+                foreach (WS format in ES.MY(outputFormat, NC.MY.KS, NC.MY.SY, NC.MY.NS))
+                {
+                    int index = formatComboBox.Items.Add(format.MY);
+                    // The previously used format is selected again if it is offered. Otherwise the
+                    // first entry, index 0, is selected.
+                    if (lastFormat.CompareTo(format.MY) == 0)
+                    {
+                        selectedIndex = index;
+                    }
+                }
+                formatComboBox.SelectedIndex = selectedIndex;
+            }
+        }
+
+        private void MorphPage_Enter(
+           object sender,
+           EventArgs e)
+        {
+            wizard.YY = false;
+            wizard.MY = false;
+            prepareSteps = 0;
+            morphSteps = 0;
+            errorLabel.Visible = false;
+            playButton.Visible = false;
+            externalPlayerCheckBox.Visible = false;
+            string fileName = recordedFile;
+            applyCleanup = cleanupCheckBox.Checked;
+            // A cached holder for the recording is reused. Otherwise a new one is built, and
+            // PrepareMorph analyses it.
+            QX holder = WX.MY.MY(fileName);
+            if (holder == null)
+            {
+                holder = new QX(fileName);
+            }
+            morphHolder = holder;
+            prepareThread = new Thread(PrepareMorph);
+            prepareThread.Start();
+        }
+
+        private void PrepareMorph()
+        {
+            try
+            {
+                // These counters are reset on page entry and incremented as each stage starts.
+                ++morphSteps;
+                if (morphHolder != null)
+                {
+                    WX.MY.YY(morphHolder);
+                    volumeProcessor = new DX(morphHolder);
+                    volumeProcessor.MY += new VX(OnVolumeProgress);
+                    noiseProcessor = new DX(morphHolder);
+                    noiseProcessor.MY += new VX(OnNoiseProgress);
+                    bool analyzed = false;
+                    WX.MY.MY(morphHolder, -1.0, out analyzed, channelCount);
+                    ++prepareSteps;
+                    // Volume and noise settings are stored on the holder as well as applied, in
+                    // the same order the preview used.
+                    if (applyCleanup)
+                    {
+                        if (volumeBeforeNoiseReduction)
+                        {
+                            morphHolder.AudioVolume = volumeLevel;
+                            volumeProcessor.YY(volumeLevel);
+                        }
+                        if (noiseReductionMode == ZX.MY || noiseReductionMode == ZX.SY)
+                        {
+                            morphHolder.NoiseReduction = true;
+                            morphHolder.NoiseReductionStrength = noiseReductionStrength;
+                            morphHolder.PreNRVolume = volumeBeforeNoiseReduction;
+                            noiseProcessor.MY(noiseReductionStrength);
+                        }
+                        if (!volumeBeforeNoiseReduction)
+                        {
+                            morphHolder.AudioVolume = volumeLevel;
+                            new DX(morphHolder);
+                            volumeProcessor.YY(volumeLevel);
+                        }
+                        ++prepareSteps;
+                    }
+                    noiseProcessor.SY(NC.MY.NS);
+                    StartMorph();
+                }
+            }
+            catch { }
+        }
+
+        private void OnVolumeProgress(
+          int percent,
+          string message)
+        {
+            if (this.InvokeRequired)
+            {
+                Delegate callback = new VX(OnNoiseProgress);
+                this.Invoke(callback, new object[] { (object)percent, (object)message });
+            }
+            else
+            {
+                statusLabel.Text = message;
+                // The value is assigned to the ProgressBar unclamped, unlike in OnMorphProgress,
+                // so it must stay between 0 and 100.
+                progressBar.Value = percent;
+                percentLabel.Text = string.Format(SJ.MY(76954), (object)percent);
+            }
+        }
+
+        private void OnNoiseProgress(
+          int percent,
+          string message)
+        {
+            if (this.InvokeRequired)
+            {
+                Delegate callback = new VX(OnNoiseProgress);
+                this.Invoke(callback, new object[]
+                {
+          percent,
+          message
+                });
+            }
+            else
+            {
+                statusLabel.Text = message;
+                progressBar.Value = percent;
+                percentLabel.Text = string.Format(SJ.MY(76954), percent);
+            }
+        }
+
+        /// <summary>
+        /// StartMorph is reached from the prepare thread, so it is re-invoked synchronously on the
+        /// UI thread. It reads controls such as formatComboBox.
+        /// </summary>
+        private void StartMorph()
+        {
+            if (this.InvokeRequired)
+            {
+                StartMorphCallback callback = new StartMorphCallback(StartMorph);
+                this.Invoke(callback);
+            }
+            else
+            {
+                string tempPath = System.IO.Path.Combine(NC.MY.SS, morphHolder.TempFile);
+                if (VG.MY(tempPath))
+                {
+                    fileMorpher = new BG();
+                    float sampleRate = (float)NC.MY.SY;
+                    int bitsPerSample = NC.MY.KS;
+                    // Output format PY always gets 2 channels. Every other format uses the stored
+                    // channel count.
+                    int channels = (outputFormat == KS.PY) ? 2 : NC.MY.NS;
+                    Guid voiceId = NC.MY.SY;
+                    PresetItem preset = WU.MY.MY(voiceId);
+                    if (preset != null)
+                    {
+                        string selectedFormat = (string)formatComboBox.SelectedItem;
+                        // The chosen format is saved so the browse dialog can select it again next
+                        // time.
+                        NC.MY.JY = selectedFormat;
+                        // The morph thread starts only if settings exist and the morpher accepts
+                        // the paths and format. Otherwise the method ends with no error shown.
+                        if (morphSettings != null && fileMorpher.MY(tempPath, outputFileTextBox.Text, morphSettings, selectedFormat, outputFormat, sampleRate, bitsPerSample, channels))
+                        {
+                            morphSettings.MY = true;
+
+                            // Modes YY and SY carry noise reduction into the morph settings. Any
+                            // other mode clears both the flag and the strength.
+                            if (noiseReductionMode == ZX.YY || noiseReductionMode == ZX.SY)
+                            {
+                                morphSettings.YY = true;
+                                morphSettings.LY = noiseReductionStrength;
+                            }
+                            else
+                            {
+                                morphSettings.YY = false;
+                                morphSettings.LY = 0;
+                            }
+                            List<ZalriDor.MorphGlue.PostEffect> list = new List<ZalriDor.MorphGlue.PostEffect>();
+                            // Enabled post effects are collected in enum order. Missing or
+                            // switched-off effects are left out.
+                            foreach (object obj in Enum.GetValues(typeof(ZalriDor.MorphGlue.EffectType)))
+                            {
+                                ZalriDor.MorphGlue.EffectType effectType = (ZalriDor.MorphGlue.EffectType)obj;
+                                ZalriDor.MorphGlue.PostEffect value = NC.MY.MY(effectType);
+                                if (value != null && value.On)
+                                {
+                                    list.Add(value);
+                                }
+                            }
+                            fileMorpher.MY(list);
+                            if (extraSettings != null)
+                            {
+                                fileMorpher.MY(extraSettings);
+                            }
+                            if (preset.TranslationPreset)
+                            {
+                                LoadTranslationClips(preset);
+                            }
+                            ++morphSteps;
+                            morphThread = new System.Threading.Thread(new System.Threading.ThreadStart(fileMorpher.YY));
+                            morphThread.Start();
+                            // Returning here skips the error branch, which belongs only to the
+                            // file check above.
+                            return;
+                        }
+                    }
+                }
+                else
+                {
+                    errorLabel.Text = IZ.FORMAT_ERROR_NR;
+                    errorLabel.Visible = true;
+                    wizard.YY();
+                }
+            }
+        }
+
+        private void LoadTranslationClips(PresetItem preset)
+        {
+            System.Collections.ArrayList arrayList = new ArrayList();
+            MU progressForm = new MU();
+            progressForm.Owner = this;
+            progressForm.MY = WU.MY.ecx(preset);
+            bool showProgress = preset.TranslationPreset;
+            if (showProgress)
+            {
+                progressForm.Show();
+                progressForm.Update();
+            }
+            if (preset.TranslationPreset)
+            {
+                // The counter is shown before each clip loads, so the message shows how many clips
+                // have been loaded so far, starting at 0.
+                int num = 0;
+                foreach (object obj in preset.TranslationClips
+                                         )
+                {
+                    string text = (string)obj;
+                    if (showProgress)
+                    {
+                        progressForm.MY = string.Format(IZ.LOADING_CLIPS, num, preset.TranslationClips.Count);
+
+                        progressForm.Update();
+                    }
+                    num++;
+                    byte[] array = TG.MY(preset.PresetFile, text);
+
+                    // Null or empty clip data is skipped, so the morpher receives only clips with
+                    // data.
+                    if ((array != null) && (array.Length != 0))
+                    {
+
+                        arrayList.Add(array);
+                    }
+                }
+            }
+
+            progressForm.Close();
+            fileMorpher.MY(preset, arrayList);
+        }
+
+        private void OnMorphProgress(object sender, int percent)
+        {
+            if (this.InvokeRequired)
+            {
+                SE callback = new SE(OnMorphProgress);
+                BeginInvoke(callback, new object[2] { sender, percent });
+            }
+            else
+            {
+                // ProgressBar rejects values outside its range, so the percentage is clamped to
+                // 0–100. The text still shows the raw value.
+                progressBar.Value = Math.Min(100, Math.Max(0, percent));
+                statusLabel.Text = IZ.MORPHING_FILE;
+                percentLabel.Text = string.Format(IZ.PERCENT_COMPLETE, percent);
+            }
+        }
+
+        private void OnMorphComplete(
+          object sender,
+          bool failed,
+          string message)
+        {
+            if (InvokeRequired)
+            {
+                PE callback = new PE(OnMorphComplete);
+                BeginInvoke(callback, new object[3] { sender, failed, message });
+            }
+            else
+            {
+                // Worker threads are stopped before the controls are updated, so no thread is left
+                // running against this result.
+                StopMorphThreads();
+                if (failed)
+                {
+                    errorLabel.Text = message;
+                    errorLabel.Visible = true;
+                    playButton.Visible = false;
+                    externalPlayerCheckBox.Visible = false;
+                    statusLabel.Text = IZ.MORPHING_INCOMPLETE;
+                }
+                else
+                {
+                    errorLabel.Visible = false;
+                    playButton.Visible = true;
+                    externalPlayerCheckBox.Visible = true;
+                    statusLabel.Text = IZ.MORPHING_COMPLETE;
+                }
+                // Both wizard flags are cleared before checking whether the results page is
+                // showing.
+                wizard.MY = false;
+                wizard.YY = false;
+                
+                if (wizard.MY != resultsPage)
+                {
+                    wizard.YY();
+                }
+            }
+        }
+
+        private void StopMorphThreads()
+        {
+            if (morphThread != null)
+            {
+                if (fileMorpher != null)
+                {
+                    fileMorpher.PY();
+                }
+                // The wait is capped at 500 ms so the UI thread is never blocked for long. The
+                // thread may still be running when its reference is cleared.
+                morphThread.Join(500);
+                
+                    morphThread = null;
+                
+                if (fileMorpher != null)
+                {
+                    fileMorpher.MY();
+                    fileMorpher = null;
+                }
+            }
+            if (prepareThread != null)
+            {
+                // This uses the same bounded 500 ms wait as for the morph thread.
+                prepareThread.Join(500);
+
+                    prepareThread = null;
+                
+            }
+        }
+
+        // Accesses file length from WAV file, to establish time.
+        private int GetWaveDuration(string path)
+        {
+            int result = 0;
+            string fileName = Path.GetFileName(path);
+            DirectoryInfo directoryInfo = new DirectoryInfo(Path.GetDirectoryName(path));
+            FileInfo[] files = directoryInfo.GetFiles();
+            foreach (FileInfo fileInfo in files)
+            {
+                // The match ignores case, as Windows file names do.
+                if (string.Compare(fileInfo.Name, fileName, true) == 0)
+                {
+                    // The 44-byte header is removed, then the rest is treated as 2 bytes per
+                    // sample at 44.1 samples per ms. For example, 88244 bytes gives 88200 / 2 /
+                    // 44.1 = 1000 ms. A file that is not found returns 0.
+                    result = (int)(((double)fileInfo.Length - 44L) / 2.0 / 44.1);
+                    break;
+                }
+            }
+            return result;
+        }
+
+        private void PlayButton_Click(
+          object sender,
+          EventArgs e)
+        {
+            if (isPlaying)
+            {
+                isPlaying = false;
+                playTimer.Stop();
+                playTimer.Enabled = false;
+                audioEngine.BY();
+                playButton.Text = IZ.PLAY;
+            }
+            else
+            {
+                if (outputFileTextBox.Text.Length <= 0)
+                    return;
+                if (File.Exists(outputFileTextBox.Text))
+                {
+                    if (NC.MY.LY)
+                    {
+                        int num;
+                        if (outputFormat == KS.MY)
+                        {
+                            num = GetWaveDuration(outputFileTextBox.Text);
+                        }
+                        else
+                        {
+                            // This converts seconds to milliseconds.
+                            num = (int)(VG.eev(outputFileTextBox.Text) * 1000f);
+                        }
+
+                        if (NC.MY.HY)
+                        {
+                            audioEngine.MY((float)NC.MY.SY, NC.MY.KS, 2);
+                            audioEngine.YY(NC.MY.KY, outputFileTextBox.Text, 1.0, NC.MY.KY);
+                        }
+                        else if (KS.YY == outputFormat)
+                        {
+                            audioEngine.MY(this, NC.MY.MY, outputFileTextBox.Text, true, 1.0);
+                        }
+                        else if (outputFormat == KS.MY)
+                        {
+                            audioEngine.MY(this, NC.MY.MY, outputFileTextBox.Text, false, 1.0);
+                        }
+                        // The extra 250 ms gives playback time to finish before the timer stops
+                        // it.
+                        playTimer.Interval = num + 250;
+                        playTimer.Enabled = true;
+                        playTimer.Start();
+                        isPlaying = true;
+                        playButton.Text = IZ.STOP;
+                    }
+                    else
+                        JW.PY(this, outputFileTextBox.Text);
+                }
+            }
+        }
+
+        private void PlayTimer_Tick(
+          object sender,
+          EventArgs e)
+        {
+            if (isPlaying)
+            {
+                // With named devices the engine is polled once a second and playback stops only
+                // when it reports it has finished. Otherwise the first tick ends playback.
+                if (NC.MY.HY && audioEngine.KY())
+                {
+                    playTimer.Interval = 1000;
+                    playTimer.Start();
+                }
+                else
+                {
+                    audioEngine.BY();
+                    isPlaying = false;
+                }
+            }
+            if (isPlaying)
+                return;
+            playTimer.Stop();
+            playTimer.Enabled = false;
+            playButton.Text = IZ.PLAY;
+        }
+
+        private void ExternalPlayerCheckBox_CheckedChanged(
+          object sender,
+          EventArgs e)
+        {
+            // The stored flag is the inverse of the checkbox. Checking it sends playback to the
+            // external player.
+            NC.MY.LY = !externalPlayerCheckBox.Checked;
+        }
+
+        private void ResultsPage_Enter(
+          object sender,
+          EventArgs e)
+        {
+            wizard.YY = false;
+            wizard.MY = true;
+        }
+
+        internal delegate void GX(QX holder);
+
+        private delegate void StartMorphCallback();
+    }
+}

@@ -1,0 +1,336 @@
+using System;
+using System.IO;
+using System.Runtime.InteropServices;
+using ZalriDor.MorphGlue;
+using System.Threading;
+using ZalriDor.MorphSkin;
+
+namespace A
+{
+  /// <summary>
+  /// Decodes a sound file through a callback-driven reader into a file or memory at the configured
+  /// format. The calling thread blocks on an event until the callback signals the end or a stop.
+  /// </summary>
+  class AudioDecoder
+  {
+    private byte[] buffer;
+    private GCHandle bufferHandle;
+    private AutoResetEvent finishedEvent;
+    private PS reader;
+    private System.IO.FileStream outputFile;
+    private int bytesProcessed;
+    private long totalBytes;
+    private HJ converter;
+    private MemoryStream memoryOutput;
+    private bool stopped;
+    private SpeechBuilder builder;
+    private long byteLimit = -1;
+
+    public AudioDecoder()
+    {
+    }
+
+    /// <summary>
+    /// Supported only if the reader can be opened and then set to exactly the configured bits,
+    /// channels and rate. Any exception counts as unsupported.
+    /// </summary>
+    public static bool IsSupported(string path)
+    {
+      try
+      {
+        PS fileReader = new PS();
+        if (fileReader.MY(path, NC.MY.KS, NC.MY.NS, NC.MY.SY))
+        {
+          int rate = (int)NC.MY.SY; int bits = NC.MY.KS; int channels = NC.MY.NS;
+          fileReader.MY(bits, channels, rate);
+          int actualBits; int actualChannels; int actualRate;
+          fileReader.MY(out actualBits, out actualChannels, out actualRate);
+          bool result = (actualBits == bits) && (actualRate == rate) && (actualChannels == channels);
+          fileReader.MY();
+          return result;
+        }
+        return false;
+
+      }
+      catch
+      {
+      }
+      return false;
+    }
+    static public float GetDuration(string path)
+    {
+      try
+      {
+        PS fileReader = new PS();
+        if (fileReader.MY(path,
+                NC.MY.KS, NC.MY.NS, NC.MY.SY))
+        {
+          // The reader reports the length in milliseconds; this converts it to seconds.
+          float duration = (float)(fileReader.MY() / 1000.0);
+          fileReader.MY();
+          return duration;
+        }
+      }
+      catch
+      {
+      }
+      return 0f;
+    }
+
+    public static bool IsSupported(string path, out double duration)
+    {
+      duration = 0;
+      try
+      {
+        PS fileReader = new PS();
+        if (fileReader.MY(path, 
+                 NC.MY.KS, NC.MY.NS, NC.MY.SY))
+        {
+          int rate = (int)NC.MY.SY; int bits = NC.MY.KS; int channels = NC.MY.NS;
+
+          bool configured = fileReader.MY(bits, channels, rate);
+          int actualBits;
+          int actualChannels;
+          int actualRate;
+          fileReader.MY(out actualBits, out actualChannels, out actualRate);
+          bool result = (actualBits == bits) && (actualRate == rate) && (actualChannels == channels);
+          duration = fileReader.MY() / 1000.0;
+          fileReader.MY();
+          return result;
+        }
+        return false;
+      }
+      catch
+      {
+      }
+      return false;
+    }
+    private void OnFileData(int length, IntPtr context)
+    {
+      // A zero length marks the end of the stream and releases the waiting thread.
+      if (0==length)
+      {
+        bool signaled = finishedEvent.Set();
+        return;
+      }
+      if (!stopped)
+      {
+        outputFile.Write(buffer, 0, length);
+        bytesProcessed += length;
+        TW.MY.MY(this,(int)((double)bytesProcessed / (double)totalBytes * 100.0));
+        if (null != builder && builder.IsCancelled)
+        {
+          stopped = true;
+          finishedEvent.Set();
+        }
+      }
+    }
+
+    public void Convert(string sourcePath, string targetPath, float maxSeconds)
+    {
+      if (null != reader)
+      {
+        reader.MY();reader = null;
+      }
+      reader = new PS();
+
+      if (!reader.MY(
+        sourcePath, NC.MY.KS, NC.MY.NS, (double)(int)NC.MY.SY))
+      {
+        throw new Exception(IZ.UNKNOWN_FILE_FORMAT);
+      }
+      int rate = (int)NC.MY.SY; int bits = NC.MY.KS; int channels = NC.MY.NS;
+      reader.MY(bits, channels, rate);
+      int actualBits; int actualRate; int actualChannels;
+      reader.MY(out actualBits, out actualChannels, out actualRate);
+      if (actualBits != bits || actualRate != rate || actualChannels != channels)
+      {
+        reader.MY();
+        throw new Exception(IZ.UNKNOWN_FILE_FORMAT);
+      }
+      int bytesPerSecond = (rate * channels) * (bits / 8);
+      // Two seconds of audio per callback. Example: 44100 Hz mono 16-bit is 88200 bytes per
+      // second, so the buffer is 176400 bytes.
+      int bufferSize = bytesPerSecond * 2;
+      buffer = new byte[bufferSize];
+
+      // Expected total bytes, used for the progress percentage.
+      totalBytes = (reader.MY() * bytesPerSecond) / 1000;
+      if (bufferHandle.IsAllocated)
+      {
+        bufferHandle.Free();
+      }
+      bufferHandle = GCHandle.Alloc(buffer, GCHandleType.Pinned);
+
+      converter = new HJ();
+      if (!converter.MY(bits, channels, (double)rate))
+      {
+        reader.MY();
+        throw new Exception("bzzt - problem initializing audio converter");
+      }
+      byteLimit = -1;
+      // A maxSeconds of -1 means no limit. Otherwise decoding stops once that many seconds of
+      // output bytes have passed.
+      if (-1 != maxSeconds)
+      {
+        byteLimit = (long)(rate * (bits / 8) * channels * maxSeconds);
+      }
+      
+      // The delegate is held in a local only while the reader uses it.
+      BY callback = new BY(OnConvertData);
+      if(reader.MY(bufferHandle.AddrOfPinnedObject(), bufferSize, callback))
+      {
+        outputFile = File.Create(targetPath);
+        if (null != outputFile)
+        {
+          finishedEvent = new AutoResetEvent(false);
+          if (reader.MY())
+          {
+            // Blocks until the end-of-stream or limit callback sets the event.
+            bool signaled = finishedEvent.WaitOne();
+
+            bool flushed = reader.MY(IntPtr.Zero, 0, (BY)null);
+            reader.YY();
+            bufferHandle.Free();
+          }
+          // Drains output still buffered in the converter after the input ends.
+          converter.YY();
+          byte[] remaining = converter.MY();
+          while (null != remaining && 0 != remaining.Length)
+          {
+            outputFile.Write(remaining, 0, remaining.Length);
+            remaining = converter.MY();
+          }
+          converter.MY();
+          outputFile.Close();
+        }
+        
+      }
+      reader.MY();
+   
+    }
+    private void OnConvertData(int length, IntPtr context)
+    {
+      if (0 == length)
+      {
+        bool signaled = finishedEvent.Set();
+        return;
+      }
+      if (!stopped)
+      {
+        converter.MY(bufferHandle.AddrOfPinnedObject(), length);
+        byte[] converted = converter.MY();
+        if (null != converted && 0 != converted.Length)
+        {
+          outputFile.Write(converted, 0, converted.Length);
+        }
+        bytesProcessed += length;
+        // Stopping sets the event, but later callbacks are ignored rather than written.
+        if (-1 != byteLimit && bytesProcessed > byteLimit)
+        {
+          stopped = true;
+          bool signaled = finishedEvent.Set();
+        }
+      }
+    }
+    public bool Decode(object owner, string path, out MemoryStream pcm)
+    {
+      bool decoded = false;
+      int rate = (int)NC.MY.SY;
+      int bits = NC.MY.KS;
+      int channels = NC.MY.NS;
+      pcm = null;
+      // A SpeechBuilder owner lets the decoder see cancellation during decoding.
+      if (owner is SpeechBuilder)
+      {
+        builder = (SpeechBuilder)owner;
+      }
+      if (null != reader)
+      {
+        reader.MY();
+        reader = null;
+      }
+      reader = new PS();
+      if (!reader.MY(
+        path,
+        bits, channels, (double)rate))
+      {
+        throw new Exception(IZ.UNKNOWN_FILE_FORMAT);
+      }
+      reader.MY(bits, channels, rate);
+      int actualBits; int actualRate; int actualChannels;
+      reader.MY(out actualBits, out actualChannels, out actualRate);
+      if (actualBits != bits || actualRate != rate || actualChannels != channels)
+      {
+        reader.MY();
+        throw new Exception(IZ.UNKNOWN_FILE_FORMAT);
+      }
+      int bytesPerSecond = (rate * channels) * (bits / 8);
+      int bufferSize = bytesPerSecond * 2;
+      buffer = new byte[bufferSize];
+      totalBytes = (reader.MY() * bytesPerSecond) / 1000;
+      if (bufferHandle.IsAllocated)
+      {
+        bufferHandle.Free();
+      }
+      bufferHandle = GCHandle.Alloc(buffer, GCHandleType.Pinned);
+      BY callback = new BY(OnDecodeData);
+      if (reader.MY(bufferHandle.AddrOfPinnedObject(), bufferSize, callback))
+      {
+        TW.MY.MY(owner,0);
+        if (null != memoryOutput)
+        {
+          memoryOutput.Dispose();
+        }
+        memoryOutput = new MemoryStream();
+        if (null != memoryOutput)
+        {
+          finishedEvent = new AutoResetEvent(false);
+          if (reader.MY())
+          {
+            bool signaled = finishedEvent.WaitOne();
+            reader.YY();
+            bufferHandle.Free();
+            if (null != builder)
+            {
+              // A cancelled build returns false and leaves pcm null.
+              decoded = !builder.IsCancelled;
+            }
+            else
+            {
+              decoded = true;
+            }
+            if (decoded)
+            {
+              // Rewinds so the caller reads from the start. The stream is also kept in a field and
+              // disposed on the next Decode.
+              long position = memoryOutput.Seek(0, SeekOrigin.Begin);
+              pcm = memoryOutput;
+            }
+          }
+        }
+      }
+      reader.MY();
+      return decoded;
+    }
+    private void OnDecodeData(int length, IntPtr context)
+    {
+      if (0 == length)
+      {
+        bool signaled = finishedEvent.Set();
+        return;
+      }
+      if (!stopped)
+      {
+        memoryOutput.Write(buffer, 0, length);
+        bytesProcessed += length;
+        TW.MY.MY(this, (int)((double)bytesProcessed / (double)totalBytes * 100.0));
+        if (null != builder && builder.IsCancelled)
+        {
+          stopped = true;
+          finishedEvent.Set();
+        }
+      }
+    }
+  }
+}

@@ -1,0 +1,104 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace A
+{
+    public class BT
+    {
+        /// <summary>
+        /// The one instance is built at type load, so the speech object is created once and shared.
+        /// </summary>
+        private static BT _instance = new BT();
+
+        private SpeechLib.SpVoice _voice;
+
+        private BT()
+        {
+            try
+            {
+                // If the speech object cannot be created, the voice stays null and every Speak
+                // call silently does nothing.
+                _voice = (SpeechLib.SpVoice)(Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid(SJ.MY(32298)))));
+            }
+            catch
+            {
+                _voice = null;
+            }
+        }
+
+        public static BT Instance
+        {
+            get { return _instance; }
+        }
+
+        /// <summary>
+        /// This method will speak the text given.
+        /// </summary>
+        /// <param name="text"></param>
+        public void Speak(string text)
+        {
+            try
+            {
+                if (null != _voice)
+                {
+                    int ret = _voice.Speak(text, SpeechLib.SpeechVoiceSpeakFlags.SVSFDefault);
+                }
+            }
+            catch
+            {
+            }
+        }
+
+        /// <summary>
+        /// This method will speak the text given followed by the current time.
+        /// </summary>
+        /// <param name="text"></param>
+        /// <param name="use24HourClock"></param>
+        public void Speak(string text, bool use24HourClock)
+        {
+            try
+            {
+                string suffix = string.Empty;
+                // Hour and minute are read by separate calls, so a minute change between them can
+                // pair an old hour with a new minute.
+                int hour = DateTime.Now.Hour;
+
+                if (false == use24HourClock)
+                {
+                    // Hours 13 to 23 become 1 to 11; 0 becomes 12, and 12 keeps its value but
+                    // takes the same suffix as the morning hours.
+                    if (hour > 12)
+                    {
+                        hour -= 12;
+                        suffix = SJ.MY(32275);
+                    }
+                    else
+                    {
+                        if (hour == 0)
+                            hour = 12;
+
+                        suffix = SJ.MY(32284);
+                    }
+                }
+
+                string minuteText;
+                int minute = DateTime.Now.Minute;
+                // Minutes below 10 get a prefix so that, for example, 7 is not spoken like 70.
+                if (minute < 10)
+                    minuteText = SJ.MY(32293) + minute.ToString();
+                else
+                    minuteText = minute.ToString();
+
+                string s = text + SJ.MY(772) + hour.ToString() + SJ.MY(772) + minuteText + suffix;
+
+                if (null != _voice)
+                {
+                    int ret = _voice.Speak(s, SpeechLib.SpeechVoiceSpeakFlags.SVSFDefault);
+                }
+            }
+            catch
+            {
+            }
+        }
+    }
+}

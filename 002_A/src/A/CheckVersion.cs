@@ -1,0 +1,26 @@
+using System.Windows.Forms;
+using ZalriDor.Security.Client.Helpers;
+
+namespace A
+{
+	class CheckVersion
+	{
+		#region Constructor, Destructor
+		public CheckVersion()
+		{
+		}
+		#endregion Constructor, Destructor
+		/// <summary>
+		/// Asks the server about the running version and only acts when that call returns true.
+		/// </summary>
+		public void Check()
+		{
+			string verHave, verNow, verTest;
+			// get something from the server
+			if (NSY.MY(XC.aip, Application.ProductVersion, out verHave, out verNow, out verTest))
+			{
+				TW.MY.YY(this, verHave, verNow, verTest);
+			}
+		}
+	}
+}

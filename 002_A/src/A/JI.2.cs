@@ -1,0 +1,442 @@
+using System;
+using A;
+using System.Windows.Forms;
+using System.IO;
+using System.Drawing;
+
+namespace A
+{
+    /// <summary>
+    /// Dialog that records about three seconds from the microphone through the engine, shows the
+    /// level every 250 ms, and then analyses the file on a worker thread.
+    /// </summary>
+    public class JI : System.Windows.Forms.Form
+    {
+
+
+        JY
+            engine;
+
+        bool
+            useDeviceName, deviceFlag;
+
+        System.String
+            deviceName;
+        System.Guid
+            deviceId;
+
+        string
+            recordingPath = string.Empty;
+
+        int
+            channels = 1;
+
+        int
+            sampleRate = 44100;
+
+        const int MaxRecordingMs = 3000;
+        const int TimerIntervalMs = 250;
+
+        int elapsedMs;
+
+        public JI(JY engine, int sampleRate)
+        {
+            this.InitializeComponent();
+
+            this.engine = engine;
+            this.sampleRate = sampleRate;
+        }
+
+        PG analyzer;
+        System.Threading.Thread
+            analysisThread;
+
+        KG results;
+
+        public KG Results
+        {
+            get
+            {
+                return this.results;
+            }
+            set
+            {
+                this.results = value;
+            }
+        }
+
+        private void HandleLoad(object sender, System.EventArgs e)
+        {
+            // Which input device to use is read once when the form loads; later changes to NC.MY
+            // have no effect on this dialog.
+            this.useDeviceName = NC.MY.HY;
+            this.deviceFlag = NC.MY.KY;
+            this.deviceName = NC.MY.NY;
+            this.deviceId = NC.MY.YY;
+
+            closeButton.Visible = false;
+        }
+
+        private void HandleFormClosing(object sender, System.Windows.Forms.FormClosingEventArgs e)
+        {
+
+        }
+
+        private void HandleRecordClick(object sender, System.EventArgs e)
+        {
+
+
+            if (!this.timer.Enabled)
+            {
+
+
+                HS settings =
+                        new HS();
+
+                settings.MY = 1.0f;
+                settings.MY = 0;
+                settings.YY = 0;
+                settings.YY = 0f;
+                settings.SY = 0f;
+                settings.PY = 0.0f;
+                settings.HY = NC.MY.AY;
+                settings.MY = true;
+                settings.LY = NC.MY.FY;
+                settings.YY = NC.MY.SS;
+                settings.SY = NC.MY.PS;
+
+                // Each recording goes to a new temporary file, and this dialog never deletes it.
+                this.recordingPath = Path.GetTempFileName();
+
+
+                if (this.useDeviceName)
+                {
+                    // Either a device name or a device id is used, depending on the flag captured
+                    // in HandleLoad.
+                    this.engine.MY(this.recordingPath, this.deviceName, settings,
+                               3, true, 44100.0f, 16, this.channels, this.deviceFlag);
+                }
+                else
+                {
+                    this.engine.MY(this.recordingPath, this.deviceId, settings,
+                               3, true, 44100.0f, 16, this.channels);
+                }
+
+
+
+                this.statusLabel.Text = IZ.RECORDING;
+
+
+                this.elapsedMs = 0;
+
+                // The tick interval and the 250 ms step added in HandleTimerTick must stay equal,
+                // or elapsedMs stops matching real time.
+                this.timer.Interval = 250;
+
+                this.timer.Enabled = true;
+                this.timer.Start();
+
+                this.recordButton.Text = IZ.STOP;
+
+
+            }
+            else
+            {
+                this.StopRecording();
+            }
+
+
+        }
+
+        private void HandleTimerTick(object sender, System.EventArgs e)
+        {
+
+            this.elapsedMs += 250;
+
+            // Recording stops on the first tick after 3000 ms, at about 3.25 s.
+            if (this.elapsedMs > 3000)
+            {
+                this.timer.Enabled = false;
+                this.StopRecording();
+            }
+            else
+            {
+
+
+                float level =
+                this.engine.MY();
+
+
+                // Scales the level by 320000 and caps it at the meter maximum of 32000, so a level
+                // of 0.1 or more shows as full scale.
+                float meterValue =
+                Math.Min(32000.0f, level * 320000.0f);
+
+                this.levelMeter.YY = meterValue;
+                this.levelMeter.SY = meterValue;
+            }
+
+
+
+
+        }
+
+        private void StopRecording()
+        {
+
+
+            this.timer.Enabled = false;
+
+            this.engine.JY();
+
+            this.levelMeter.YY = 0;
+            this.levelMeter.SY = 0;
+
+            this.recordButton.Text = IZ.RECORD;
+
+            // Recordings shorter than 1000 ms are not analysed.
+            if (this.elapsedMs < 1000)
+            {
+                this.statusLabel.Text = IZ.CAPTURE_TOO_SHORT;
+            }
+            else
+            {
+
+                this.statusLabel.Text = IZ.ANALYZE_BACKGROUND;
+
+                if (this.analysisThread != null)
+                {
+                    // Waits at most a quarter second for an earlier analysis, then drops the
+                    // reference even if that analysis is still running.
+                    this.analysisThread.Join(TimeSpan.FromSeconds(0.25));
+
+                    this.analysisThread = null;
+                }
+
+                this.analysisThread
+                    = new System.Threading.Thread(
+                    new System.Threading.ThreadStart(AnalyzeRecording));
+
+                this.analysisThread.Start();
+
+            }
+
+
+        }
+
+        private delegate void ResultsCallback(KG results, string message);
+
+        /// <summary>
+        /// Runs on the worker thread. The finally block always reports back, so the close button
+        /// appears even after an error; an interrupt gives null results and an empty message.
+        /// </summary>
+        private void AnalyzeRecording()
+        {
+            System.String
+            message = System.String.Empty;
+
+            KG results = null;
+
+            try
+            {
+                this.analyzer = new PG(this.recordingPath, this.sampleRate, 1.0, 1.0);
+
+
+                this.analyzer.MY();
+
+                results = this.analyzer.Results;
+                message = IZ.ANALYSIS_COMPLETE;
+
+
+            }
+            catch (System.Threading.ThreadInterruptedException)
+            {
+
+            }
+            catch (System.Exception ex)
+            {
+                message = ex.Message;
+            }
+            finally
+            {
+
+                ShowResults(results, message);
+            }
+        }
+
+        private void ShowResults(KG results, string message)
+        {
+            // Controls may only be touched on the UI thread, so calls from the worker are
+            // marshalled with Invoke.
+            if (this.InvokeRequired)
+            {
+                Delegate
+                callback = new JI.ResultsCallback(this.ShowResults);
+
+                this.Invoke(callback,
+                   new object[] { results, message });
+            }
+            else
+            {
+
+                this.Results = results;
+
+                this.statusLabel.Text = message;
+
+                this.closeButton.Visible = true;
+
+
+
+            }
+        }
+
+        private void HandleCloseClick(object sender, System.EventArgs e)
+        {
+            this.Close();
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                if (this.components != null)
+                {
+                    this.components.Dispose();
+                }
+            }
+            base.Dispose(disposing);
+        }
+
+        private void InitializeComponent()
+        {
+
+
+            this.components = new System.ComponentModel.Container();
+
+
+
+            System.ComponentModel.ComponentResourceManager
+                resources =
+           new System.ComponentModel.ComponentResourceManager(
+               typeof(JI));
+
+
+
+            instructionLabel = new System.Windows.Forms.Label();
+            levelLabel = new System.Windows.Forms.Label();
+            statusLabel = new System.Windows.Forms.Label();
+
+            timer = new System.Windows.Forms.Timer(components);
+            levelMeter = new ST();
+            recordButton = new ZP();
+            closeButton = new ZP();
+
+            this.SuspendLayout();
+
+            resources.ApplyResources(instructionLabel, SJ.MY(76308));
+            this.instructionLabel.ForeColor = Color.FromArgb(224, 224, 224);
+            instructionLabel.Name = SJ.MY(76308);
+            resources.ApplyResources(levelLabel, SJ.MY(76339));
+            this.levelLabel.ForeColor = Color.FromArgb(224, 224, 224);
+            levelLabel.Name = SJ.MY(76339);
+            resources.ApplyResources(statusLabel, SJ.MY(76358));
+            this.statusLabel.ForeColor = Color.FromArgb(224, 224, 224);
+            statusLabel.Name = SJ.MY(76358);
+
+            this.timer.Tick += new System.EventHandler(this.HandleTimerTick);
+
+            resources.ApplyResources(levelMeter, SJ.MY(76377));
+            this.levelMeter.BackColor = System.Drawing.Color.Transparent;
+            this.levelMeter.MY = System.Drawing.Color.Gray;
+            this.levelMeter.YY = 0f;
+            levelMeter.Name = SJ.MY(76377);
+            this.levelMeter.MY = PT.MY;
+            this.levelMeter.SY = 0f;
+            this.levelMeter.MY = 32000f;
+            this.levelMeter.MY = (System.Drawing.Image)null;
+
+            resources.ApplyResources(recordButton, SJ.MY(76392));
+            this.recordButton.BackColor = System.Drawing.Color.FromArgb(20, 20, 20);
+            this.recordButton.BorderColor = System.Drawing.Color.FromArgb(80, 80, 80);
+            this.recordButton.BorderRoundSize = 3;
+            this.recordButton.BorderThickness = 2;
+            this.recordButton.CheckBoxMode = false;
+            this.recordButton.MY = false;
+            this.recordButton.ForeColor = System.Drawing.Color.Silver;
+            this.recordButton.HighlightColor = System.Drawing.Color.FromArgb(50, 75, 100);
+            recordButton.Name = SJ.MY(76392);
+            this.recordButton.PrimaryImage = null;
+            this.recordButton.SecondaryImage = null;
+            this.recordButton.UseVisualStyleBackColor = true;
+            this.recordButton.Click += new System.EventHandler(this.HandleRecordClick);
+
+
+            resources.ApplyResources(closeButton, SJ.MY(7599));
+            this.closeButton.BackColor = System.Drawing.Color.FromArgb(20, 20, 20);
+            this.closeButton.BorderColor = System.Drawing.Color.FromArgb(80, 80, 80);
+            this.closeButton.BorderRoundSize = 3;
+            this.closeButton.BorderThickness = 2;
+            this.closeButton.CheckBoxMode = false;
+            this.closeButton.MY = false;
+            this.closeButton.ForeColor = System.Drawing.Color.Silver;
+            this.closeButton.HighlightColor = System.Drawing.Color.FromArgb(50, 75, 100);
+            closeButton.Name = SJ.MY(7599);
+            this.closeButton.PrimaryImage = null;
+            this.closeButton.SecondaryImage = null;
+            this.closeButton.UseVisualStyleBackColor = true;
+            this.closeButton.Click += new System.EventHandler(this.HandleCloseClick);
+
+
+
+            resources.ApplyResources(this, SJ.MY(353));
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.BackColor = System.Drawing.Color.FromArgb(30, 30, 30);
+            this.Controls.Add(this.closeButton);
+            this.Controls.Add(this.statusLabel);
+            this.Controls.Add(this.levelLabel);
+            this.Controls.Add(this.levelMeter);
+            this.Controls.Add(this.instructionLabel);
+            this.Controls.Add(this.recordButton);
+            this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedToolWindow;
+            this.Name = SJ.MY(76413);
+            this.ShowInTaskbar = false;
+            FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.HandleFormClosing);
+            Load += new System.EventHandler(this.HandleLoad);
+
+            this.ResumeLayout(false);
+            this.PerformLayout();
+
+
+        }
+
+        private System.ComponentModel.IContainer
+           components;
+
+        private ZP
+        recordButton;
+
+        private System.Windows.Forms.Label
+            instructionLabel;
+
+        private ST
+            levelMeter;
+
+        private System.Windows.Forms.Label
+            levelLabel;
+
+        private System.Windows.Forms.Label
+            statusLabel;
+
+        private System.Windows.Forms.Timer
+            timer;
+
+        private ZP
+            closeButton;
+
+
+
+
+
+
+    }
+}

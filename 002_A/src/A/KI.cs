@@ -1,0 +1,856 @@
+namespace A;
+
+using System;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.Windows.Forms;
+using ZalriDor.VoiceMorph;
+
+public partial class KI : UserControl, PI
+{
+	private IContainer components;
+
+	private bool isLoading = true;
+
+	private bool useWas;
+
+	private bool useDirectShow;
+
+	private JY engine;
+
+	private MC mainForm;
+
+	private bool isDirty;
+
+	private bool settingsLoaded;
+
+	private bool restartNeeded;
+
+	private Label driverLabel;
+
+	private GO driverComboBox;
+
+	private Label label2;
+
+	private GO channelsComboBox;
+
+	private Label channelsLabel;
+
+	private CheckBox ownerOptionCheckBox;
+
+	private ZP button1;
+
+	private ZP button2;
+
+	private GO recordDeviceComboBox;
+
+	private GO playbackDeviceComboBox;
+
+	private Label label3;
+
+	private Label label4;
+
+	private ZP applyButton;
+
+	private ZP revertButton;
+
+	private ET panel1;
+
+	private GO humFrequencyComboBox;
+
+	private CheckBox huminatorCheckBox;
+
+	private CheckBox backgroundCancellationCheckBox;
+
+	private Label label5;
+
+	private NV qualityTrackBar;
+
+	private Label label6;
+
+	private Label label7;
+
+	private CheckBox echoCancelCheckBox;
+
+	private NV backgroundThresholdTrackBar;
+
+	private Label label8;
+
+	private Label label9;
+
+	private NV unvoicedThresholdTrackBar;
+
+	private Label label10;
+
+	private Label label11;
+
+	private CheckBox reducedQualityCheckBox;
+
+	private Label playDelayMinLabel;
+
+	private Label playDelayMaxLabel;
+
+	private NV playDelayTrackBar;
+
+	private Label playDelayLabel;
+
+	private ToolTip toolTip;
+
+	private ZP button3;
+
+	private CheckBox unvoicedParserCheckBox;
+
+	private ZP calibrateButton;
+
+	private ET panel2;
+
+	private ET panel3;
+
+	private CheckBox trueStereoCheckBox;
+
+	private CheckBox wasOptionCheckBox;
+
+	/// <summary>
+	/// Builds the controls, then loads preferences into them; LoadSettings runs with isLoading set,
+	/// so change handlers fired by filling the controls neither mark the page dirty nor push values
+	/// to the engine.
+	/// </summary>
+	public KI(MC mainForm, JY engine)
+	{
+		this.mainForm = mainForm;
+		this.engine = engine;
+		HY();
+		channelsComboBox.Visible = true;
+		channelsLabel.Visible = true;
+		LoadSettings();
+		toolTip.SetToolTip(qualityTrackBar, IZ.PREF_SNDQUALITY);
+		toolTip.SetToolTip(playDelayTrackBar, IZ.PREF_PLAYDELAY);
+		toolTip.SetToolTip(unvoicedThresholdTrackBar, IZ.PREF_UNVOICE_THRESH);
+	}
+
+	private void LoadSettings()
+	{
+		isLoading = true;
+		isDirty = false;
+		useWas = NC.MY.KY;
+		useDirectShow = NC.MY.HY || useWas;
+		wasOptionCheckBox.Visible = useWas;
+		playDelayLabel.Visible = !useWas;
+		playDelayTrackBar.Visible = !useWas;
+		playDelayMinLabel.Visible = !useWas;
+		playDelayMaxLabel.Visible = !useWas;
+		wasOptionCheckBox.Checked = NC.MY.NY;
+		trueStereoCheckBox.Visible = NC.MY.NS > 1;
+		trueStereoCheckBox.Checked = NC.MY.XS;
+		ownerOptionCheckBox.Checked = NC.MY.LS;
+		SY();
+		int frameSize = NC.MY.MY;
+		int stft = NC.MY.YY;
+		qualityTrackBar.Value = GetQualityLevel(frameSize, stft);
+		// Clamped so an out-of-range stored value cannot make the Value setter throw.
+		backgroundThresholdTrackBar.Value = Math.Min(backgroundThresholdTrackBar.Maximum, Math.Max(backgroundThresholdTrackBar.Minimum, NC.MY.FY));
+		playDelayTrackBar.SetRange(0, 3);
+		playDelayTrackBar.TickFrequency = 1;
+		// The stored delay is cast to int and clamped into the 0 to 3 range set just above.
+		playDelayTrackBar.Value = Math.Min(playDelayTrackBar.Maximum, (int)Math.Max(playDelayTrackBar.Minimum, NC.MY.PY));
+		reducedQualityCheckBox.Checked = NC.MY.XY;
+		// The slider shows 80 minus the stored value, so a stored 30 appears as 50; eea and the
+		// dirty check undo it the same way. Both ends are clamped to the slider range.
+		unvoicedThresholdTrackBar.Value = Math.Min(unvoicedThresholdTrackBar.Maximum, Math.Max(unvoicedThresholdTrackBar.Minimum, 80 - NC.MY.AY));
+		echoCancelCheckBox.Checked = NC.MY.YS;
+		backgroundCancellationCheckBox.Checked = NC.MY.SS;
+		huminatorCheckBox.Checked = NC.MY.PS;
+		humFrequencyComboBox.YY.Clear();
+		humFrequencyComboBox.YY.Add(SJ.MY(70752));
+		humFrequencyComboBox.YY.Add(SJ.MY(70763));
+		// Index 0 stands for 60 Hz, and every stored value other than 60 selects index 1, which is
+		// treated as 50 Hz; eea and the dirty check use the same mapping.
+		if (NC.MY.MS == 60)
+		{
+			humFrequencyComboBox.SelectedIndex = 0;
+		}
+		else
+		{
+			humFrequencyComboBox.SelectedIndex = 1;
+		}
+		humFrequencyComboBox.Invalidate();
+		unvoicedParserCheckBox.Checked = NC.MY.IS;
+		wasOptionCheckBox.Checked = NC.MY.NY;
+		applyButton.Enabled = false;
+		revertButton.Enabled = false;
+		settingsLoaded = true;
+		isLoading = false;
+	}
+
+	/// <summary>
+	/// Maps a stored frame size and STFT count to a slider level from 1 to 4. 1024 with 4 gives 1,
+	/// 2048 with 4 gives 2, 2048 with 8 gives 3, 2048 with 16 gives 4; any other pair falls back to
+	/// 3.
+	/// </summary>
+	private int GetQualityLevel(int frameSize, int stft)
+	{
+		int level = 3;
+		switch (frameSize)
+		{
+		case 1024:
+			if (4 == stft)
+			{
+				level = 1;
+			}
+			break;
+		case 2048:
+			if (4 != stft)
+			{
+				if (8 == stft)
+				{
+					level = 3;
+				}
+				if (16 == stft)
+				{
+					level = 4;
+				}
+				break;
+			}
+			level = 2;
+			break;
+		}
+		return level;
+	}
+
+	/// <summary>
+	/// Copies every control back into the preference store; always returns true.
+	/// </summary>
+	public bool eea()
+	{
+		NC.MY.HY = useDirectShow || useWas;
+		NC.MY.KY = useWas;
+		NC.MY.LS = ownerOptionCheckBox.Checked;
+		NC.MY.NY = wasOptionCheckBox.Checked;
+		// A missing or differently typed device selection makes the cast throw, and the empty
+		// catch leaves the stored device as it was.
+		try
+		{
+			if (NC.MY.HY)
+			{
+				NC.MY.KY = ((SS)recordDeviceComboBox.SY).MY;
+			}
+			else
+			{
+				NC.MY.MY = ((SS)recordDeviceComboBox.SY).MY;
+			}
+		}
+		catch
+		{
+		}
+		try
+		{
+			if (NC.MY.HY)
+			{
+				NC.MY.NY = ((SS)playbackDeviceComboBox.SY).MY;
+			}
+			else
+			{
+				NC.MY.YY = ((SS)playbackDeviceComboBox.SY).MY;
+			}
+		}
+		catch
+		{
+		}
+		// Any selection other than index 0, including none, is stored as two channels.
+		if (channelsComboBox.SelectedIndex == 0)
+		{
+			NC.MY.NS = 1;
+		}
+		else
+		{
+			NC.MY.NS = 2;
+		}
+		NC.MY.XY = reducedQualityCheckBox.Checked;
+		NC.MY.YS = echoCancelCheckBox.Checked;
+		NC.MY.SS = backgroundCancellationCheckBox.Checked;
+		NC.MY.PS = huminatorCheckBox.Checked;
+		ApplyQualityLevel();
+		NC.MY.FY = backgroundThresholdTrackBar.Value;
+		NC.MY.PY = playDelayTrackBar.Value;
+		NC.MY.AY = 80 - unvoicedThresholdTrackBar.Value;
+		NC.MY.MS = ((humFrequencyComboBox.SelectedIndex == 0) ? 60 : 50);
+		NC.MY.IS = unvoicedParserCheckBox.Checked;
+		return true;
+	}
+
+	/// <summary>
+	/// Inverse of GetQualityLevel: level 1 writes 1024 and 4, level 2 writes 2048 and 4, level 4
+	/// writes 2048 and 16, and 3 or any other value writes 2048 and 8.
+	/// </summary>
+	private void ApplyQualityLevel()
+	{
+		switch (qualityTrackBar.Value)
+		{
+		case 1:
+			NC.MY.MY = 1024;
+			NC.MY.YY = 4;
+			break;
+		case 2:
+			NC.MY.MY = 2048;
+			NC.MY.YY = 4;
+			break;
+		default:
+			NC.MY.MY = 2048;
+			NC.MY.YY = 8;
+			break;
+		case 4:
+			NC.MY.MY = 2048;
+			NC.MY.YY = 16;
+			break;
+		}
+	}
+
+	private void OnMixerClick(object sender, EventArgs e)
+	{
+		if (Environment.OSVersion.Version.Major > 5)
+		{
+			ProcessStartInfo startInfo = new ProcessStartInfo
+			{
+				FileName = SJ.MY(70774),
+				UseShellExecute = true,
+				RedirectStandardOutput = false,
+				Arguments = SJ.MY(9643)
+			};
+			new Process
+			{
+				StartInfo = startInfo
+			}.Start();
+			return;
+		}
+		try
+		{
+			Process.Start(SJ.MY(27984), SJ.MY(28009));
+		}
+		catch
+		{
+			try
+			{
+				Process.Start(SJ.MY(28022), SJ.MY(28009));
+			}
+			catch
+			{
+				try
+				{
+					Process.Start(SJ.MY(70797), SJ.MY(70822));
+				}
+				catch
+				{
+					WO.MY(this, string.Format(IZ.MISSING_SNDVOL32, Environment.NewLine + Environment.NewLine, Environment.NewLine), IZ.MISSING_SNDVOL32_TITLE);
+				}
+			}
+		}
+	}
+
+	private void OnVolumeControlClick(object sender, EventArgs e)
+	{
+		try
+		{
+			Process.Start(SJ.MY(27984));
+		}
+		catch
+		{
+			try
+			{
+				Process.Start(SJ.MY(28022));
+			}
+			catch
+			{
+				WO.MY(this, string.Format(IZ.MISSING_SNDVOL32, Environment.NewLine + Environment.NewLine, Environment.NewLine), IZ.MISSING_SNDVOL32_TITLE);
+			}
+		}
+	}
+
+	private void OnDriverChanged(object sender, EventArgs e)
+	{
+		// Driver index 0 selects WAS, and WAS counts as DirectShow too, so index 1 means
+		// DirectShow alone and any other index means neither.
+		useWas = driverComboBox.SelectedIndex == 0;
+		useDirectShow = ((!useWas) ? (1 == driverComboBox.SelectedIndex) : true);
+		wasOptionCheckBox.Visible = useWas;
+		playDelayLabel.Visible = !useWas;
+		playDelayTrackBar.Visible = !useWas;
+		playDelayMinLabel.Visible = !useWas;
+		playDelayMaxLabel.Visible = !useWas;
+		SY();
+		UpdateDirtyState();
+	}
+
+	private void OnApplyClick(object sender, EventArgs e)
+	{
+		ApplyChanges();
+	}
+
+	/// <summary>
+	/// Called from Apply and from Validating; restarts audio only when a pending change asked for
+	/// it.
+	/// </summary>
+	private void ApplyChanges()
+	{
+		FP.MY.YY();
+		eea();
+		if (restartNeeded)
+		{
+			RestartAudio();
+		}
+		isDirty = false;
+		applyButton.Enabled = false;
+		revertButton.Enabled = false;
+	}
+
+	private void RestartAudio()
+	{
+		if (!isLoading)
+		{
+			if (engine != null)
+			{
+				TW.MY.MY(this, false, -1);
+				TW.MY.MY(this, true, -1);
+			}
+			restartNeeded = false;
+		}
+	}
+
+	/// <summary>
+	/// Hiding the page clears settingsLoaded, so it is reloaded from the preference store the next
+	/// time it becomes visible and discards edits left unapplied.
+	/// </summary>
+	private void OnVisibleChanged(object sender, EventArgs e)
+	{
+		if (Visible)
+		{
+			if (!settingsLoaded)
+			{
+				LoadSettings();
+			}
+		}
+		else
+		{
+			settingsLoaded = false;
+		}
+	}
+
+	private void OnValueChanged(object sender, EventArgs e)
+	{
+		UpdateDirtyState();
+	}
+
+	private void OnSelectionChanged(object sender, EventArgs e)
+	{
+		UpdateDirtyState();
+	}
+
+	private void OnChannelsChanged(object sender, EventArgs e)
+	{
+		UpdateDirtyState();
+		if (channelsComboBox.SelectedIndex == 1)
+		{
+			trueStereoCheckBox.Visible = true;
+		}
+		else
+		{
+			trueStereoCheckBox.Visible = false;
+		}
+	}
+
+	/// <summary>
+	/// Stops at the first difference found. Changes to driver, devices, channels, delay, quality
+	/// and the listed options set restartNeeded; thresholds, cancellation, hum and stereo changes
+	/// do not. restartNeeded is never cleared here, so a change undone by hand still triggers a
+	/// restart on Apply.
+	/// </summary>
+	private void UpdateDirtyState()
+	{
+		if (isLoading)
+		{
+			return;
+		}
+		isDirty = useWas != NC.MY.KY;
+		isDirty = isDirty || useDirectShow != (NC.MY.HY || NC.MY.KY);
+		if (!isDirty)
+		{
+			bool deviceMode = useDirectShow || useWas;
+			// Device lists are only compared when they hold items, since an empty list has no
+			// selection to cast.
+			if (playbackDeviceComboBox.YY.Count > 0)
+			{
+				isDirty = ((!deviceMode) ? (NC.MY.YY != ((SS)playbackDeviceComboBox.SY).MY) : (NC.MY.NY != ((SS)playbackDeviceComboBox.SY).MY));
+				if (isDirty)
+				{
+					restartNeeded = true;
+				}
+			}
+			if (!isDirty && recordDeviceComboBox.YY.Count > 0)
+			{
+				isDirty = ((!deviceMode) ? (NC.MY.MY != ((SS)recordDeviceComboBox.SY).MY) : (NC.MY.KY != ((SS)recordDeviceComboBox.SY).MY));
+				if (isDirty)
+				{
+					restartNeeded = true;
+				}
+			}
+			if (!isDirty)
+			{
+				isDirty = unvoicedParserCheckBox.Checked != NC.MY.IS;
+				if (isDirty)
+				{
+					restartNeeded = true;
+				}
+			}
+			if (!isDirty)
+			{
+				isDirty = wasOptionCheckBox.Checked != NC.MY.NY;
+				if (isDirty)
+				{
+					restartNeeded = true;
+				}
+			}
+			if (!isDirty)
+			{
+				isDirty = NC.MY.LS != ownerOptionCheckBox.Checked;
+				if (isDirty)
+				{
+					restartNeeded = true;
+				}
+			}
+			if (!isDirty)
+			{
+				isDirty = NC.MY.NS != ((channelsComboBox.SelectedIndex == 0) ? 1 : 2);
+				if (isDirty)
+				{
+					restartNeeded = true;
+				}
+			}
+			if (!isDirty)
+			{
+				isDirty = playDelayTrackBar.Value != NC.MY.PY;
+				if (isDirty)
+				{
+					restartNeeded = true;
+				}
+			}
+			if (!isDirty)
+			{
+				isDirty = reducedQualityCheckBox.Checked != NC.MY.XY;
+				if (isDirty)
+				{
+					restartNeeded = true;
+				}
+			}
+			if (!isDirty)
+			{
+				// Compares through GetQualityLevel rather than the stored pair, so any stored
+				// frame size and STFT pair that maps to the same level as the slider counts as
+				// unchanged.
+				isDirty = qualityTrackBar.Value != GetQualityLevel(NC.MY.MY, NC.MY.YY);
+				if (isDirty)
+				{
+					restartNeeded = true;
+				}
+			}
+			if (!isDirty)
+			{
+				isDirty = backgroundThresholdTrackBar.Value != NC.MY.FY;
+			}
+			if (!isDirty)
+			{
+				isDirty = unvoicedThresholdTrackBar.Value != 80 - NC.MY.AY;
+			}
+			if (!isDirty)
+			{
+				isDirty = backgroundCancellationCheckBox.Checked != NC.MY.SS;
+			}
+			if (!isDirty)
+			{
+				isDirty = echoCancelCheckBox.Checked != NC.MY.YS;
+			}
+			if (!isDirty)
+			{
+				isDirty = huminatorCheckBox.Checked != NC.MY.PS;
+			}
+			if (!isDirty)
+			{
+				isDirty = ((humFrequencyComboBox.SelectedIndex != 0) ? 50 : 60) != NC.MY.MS;
+			}
+			if (!isDirty)
+			{
+				isDirty = trueStereoCheckBox.Checked != NC.MY.XS;
+			}
+		}
+		else
+		{
+			restartNeeded = true;
+		}
+		applyButton.Enabled = isDirty;
+		revertButton.Enabled = isDirty;
+	}
+
+	/// <summary>
+	/// Leaving the page with unsaved changes applies them without asking.
+	/// </summary>
+	private void OnValidating(object sender, CancelEventArgs e)
+	{
+		if (isDirty && Visible)
+		{
+			ApplyChanges();
+		}
+	}
+
+	/// <summary>
+	/// Reloads the stored values and restarts the engine only if it is running, which drops preview
+	/// values already sent to it.
+	/// </summary>
+	private void OnRevertClick(object sender, EventArgs e)
+	{
+		if (isDirty)
+		{
+			LoadSettings();
+			if (engine != null && engine.SY)
+			{
+				TW.MY.MY(this, false, -1);
+				TW.MY.MY(this, true, -1);
+			}
+			isDirty = false;
+			applyButton.Enabled = false;
+			revertButton.Enabled = false;
+		}
+	}
+
+	private void OnHuminatorCheckedChanged(object sender, EventArgs e)
+	{
+		if (!isLoading)
+		{
+			// Turning the option on asks for confirmation first; answering No unchecks it, which
+			// raises this handler again with the box cleared.
+			if (huminatorCheckBox.Checked && !ConfirmQualityReduction())
+			{
+				huminatorCheckBox.Checked = false;
+			}
+			TW.MY.MY(huminatorCheckBox.Checked, (humFrequencyComboBox.SelectedIndex != 0) ? 50 : 60);
+			UpdateDirtyState();
+		}
+	}
+
+	private bool ConfirmQualityReduction()
+	{
+		bool result = false;
+		if (DialogResult.Yes == WO.MY(this, IZ.FEATURE_QUALITY_REDUCTION_MESSAGE, IZ.FEATURE_QUALITY_REDUCTION_CAPTION, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation))
+		{
+			result = true;
+		}
+		return result;
+	}
+
+	private void OnReducedQualityCheckedChanged(object sender, EventArgs e)
+	{
+		if (!isLoading)
+		{
+			if (reducedQualityCheckBox.Checked && !ConfirmQualityReduction())
+			{
+				reducedQualityCheckBox.Checked = false;
+			}
+			UpdateDirtyState();
+		}
+	}
+
+	private void OnSettingToggled(object sender, EventArgs e)
+	{
+		UpdateDirtyState();
+	}
+
+	private void OnBackgroundThresholdChanged(object sender, EventArgs e)
+	{
+		if (!isLoading)
+		{
+			UpdateDirtyState();
+			TW.MY.MY(backgroundThresholdTrackBar.Value);
+		}
+	}
+
+	private void OnQualityChanged(object sender, EventArgs e)
+	{
+		if (!isLoading)
+		{
+			UpdateDirtyState();
+			// Saves the stored quality pair, writes the slider's pair so the audio restart picks
+			// it up, then puts the saved pair back so the change stays pending until Apply or
+			// Revert.
+			int frameSize = NC.MY.MY;
+			int stft = NC.MY.YY;
+			ApplyQualityLevel();
+			// RestartAudio does nothing while isLoading is set, and only clears restartNeeded when
+			// it runs.
+			RestartAudio();
+			NC.MY.MY = frameSize;
+			NC.MY.YY = stft;
+		}
+	}
+
+	private void OnUnvoicedThresholdChanged(object sender, EventArgs e)
+	{
+		if (!isLoading)
+		{
+			UpdateDirtyState();
+			TW.MY.YY(80 - unvoicedThresholdTrackBar.Value);
+		}
+	}
+
+	private void OnBackgroundCancellationCheckedChanged(object sender, EventArgs e)
+	{
+		if (!isLoading)
+		{
+			UpdateDirtyState();
+			TW.MY.MY(backgroundCancellationCheckBox.Checked);
+		}
+		// Runs even while loading, so the threshold slider's enabled state follows the loaded
+		// checkbox.
+		backgroundThresholdTrackBar.Enabled = backgroundCancellationCheckBox.Checked;
+	}
+
+	private void OnHumFrequencyChanged(object sender, EventArgs e)
+	{
+		if (!isLoading)
+		{
+			TW.MY.MY(huminatorCheckBox.Checked, (humFrequencyComboBox.SelectedIndex != 0) ? 50 : 60);
+			UpdateDirtyState();
+		}
+	}
+
+	private void OnEchoCancelCheckedChanged(object sender, EventArgs e)
+	{
+		if (!isLoading)
+		{
+			TW.MY.YY(echoCancelCheckBox.Checked);
+			UpdateDirtyState();
+		}
+	}
+
+	private void OnOwnerOptionCheckedChanged(object sender, EventArgs e)
+	{
+		if (!isLoading)
+		{
+			mainForm.SY(ownerOptionCheckBox.Checked);
+			UpdateDirtyState();
+		}
+	}
+
+	/// <summary>
+	/// Enabling of the calibrate button and threshold slider follows the box even while loading;
+	/// only user changes write the preference and restart audio.
+	/// </summary>
+	private void OnUnvoicedParserCheckedChanged(object sender, EventArgs e)
+	{
+		if (unvoicedParserCheckBox.Checked)
+		{
+			calibrateButton.Enabled = true;
+			unvoicedThresholdTrackBar.Enabled = true;
+		}
+		else
+		{
+			calibrateButton.Enabled = false;
+			unvoicedThresholdTrackBar.Enabled = false;
+		}
+		if (!isLoading)
+		{
+			UpdateDirtyState();
+			NC.MY.IS = unvoicedParserCheckBox.Checked;
+			RestartAudio();
+		}
+	}
+
+	/// <summary>
+	/// Removes each listed preference key, then reloads so the controls show whatever the store now
+	/// returns. HQMode is listed twice.
+	/// </summary>
+	private void OnRestoreDefaultsClick(object sender, EventArgs e)
+	{
+		if (DialogResult.Yes == WO.MY(this, IZ.DEFAULT_PREFS, IZ.DEFAULT_PREFS_TITLE, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation))
+		{
+			NC.MY.MY(PrefKey.UseWAS);
+			NC.MY.MY(PrefKey.UseDirectShow);
+			NC.MY.MY(PrefKey.PlaybackDeviceDS);
+			NC.MY.MY(PrefKey.PlaybackDevice);
+			NC.MY.MY(PrefKey.RecordDeviceDS);
+			NC.MY.MY(PrefKey.RecordDevice);
+			NC.MY.MY(PrefKey.Channels);
+			NC.MY.MY(PrefKey.BitDepth);
+			NC.MY.MY(PrefKey.RemotingServer);
+			NC.MY.MY(PrefKey.FFTFrame);
+			NC.MY.MY(PrefKey.STFT);
+			NC.MY.MY(PrefKey.HQMode);
+			NC.MY.MY(PrefKey.BackgroundThresholdVolume);
+			NC.MY.MY(PrefKey.FullDuplexDelay);
+			NC.MY.MY(PrefKey.EchoCancel);
+			NC.MY.MY(PrefKey.UnvoicedThreshold);
+			NC.MY.MY(PrefKey.HQMode);
+			NC.MY.MY(PrefKey.BackgroundCancellation);
+			NC.MY.MY(PrefKey.Huminator);
+			NC.MY.MY(PrefKey.HumFreq);
+			NC.MY.MY(PrefKey.UnvoicedParser);
+			NC.MY.MY(PrefKey.TrueStereo);
+			LoadSettings();
+		}
+	}
+
+	public void MY()
+	{
+		LoadSettings();
+	}
+
+	/// <summary>
+	/// The engine is stopped during calibration and restarted only if it was running before. The
+	/// results are written to the store straight away rather than waiting for Apply.
+	/// </summary>
+	private void OnCalibrateClick(object sender, EventArgs e)
+	{
+		bool wasRunning = engine.SY;
+		if (wasRunning)
+		{
+			TW.MY.MY(this, false, -1);
+		}
+		JI calibrationDialog = new JI(engine, 44100);
+		calibrationDialog.ShowDialog(this);
+		KG results = calibrationDialog.Results;
+		if (results != null)
+		{
+			NC.MY.PY = results.MagnitudeMaximum;
+			NC.MY.KY = results.MagnitudeMinimum;
+		}
+		if (wasRunning)
+		{
+			TW.MY.MY(this, true, -1);
+		}
+	}
+
+	private void OnTrueStereoCheckedChanged(object sender, EventArgs e)
+	{
+		if (!isLoading)
+		{
+			UpdateDirtyState();
+			NC.MY.XS = trueStereoCheckBox.Checked;
+			RestartAudio();
+		}
+	}
+
+	private void OnWasOptionCheckedChanged(object sender, EventArgs e)
+	{
+		if (!isLoading)
+		{
+			UpdateDirtyState();
+			NC.MY.NY = wasOptionCheckBox.Checked;
+			RestartAudio();
+		}
+	}
+
+	protected override void Dispose(bool disposing)
+	{
+		if (disposing && components != null)
+		{
+			components.Dispose();
+		}
+		base.Dispose(disposing);
+	}
+}

@@ -1,0 +1,833 @@
+namespace A 
+{
+    using System;
+    using System.Collections.Generic;
+    using System.ComponentModel;
+    using System.Drawing;
+    using System.Linq;
+    using System.Windows.Forms;
+
+    using ZalriDor.VoiceMorph;
+    using ZalriDor.VoiceMorph.Folders;
+    using System.ServiceModel;
+
+    public partial class LB : UserControl, ZB
+    {
+
+        #region Initialization
+
+        /// <summary>
+        /// focusReleaseHandler is static, so each new LB replaces the shared delegate with one
+        /// bound to the newest instance.
+        /// </summary>
+        public LB(WF configuration, SN player)
+        {
+            InitializeComponent();
+            this.player = player;
+            this.configuration = configuration;
+            focusReleaseHandler = new CN(OnFocusRelease);
+        }
+
+        #endregion
+
+
+        #region Private Methods
+
+        private void OnReloadClick(Object sender, EventArgs e)
+        {
+            EndOrganize(true);
+            UN();
+            boardView.YN();
+        }
+        public void UN()
+        {
+            // The scroll value is read before the board is refilled and written back after it, so
+            // the view stays where the user left it.
+            int scrollPosition = boardView.UN.UN;
+            YT.UN.UN(boardView, "");
+            boardView.TN();
+            boardView.UN.UN = scrollPosition;
+            boardView.Refresh();
+        }
+        public void NN(FT pack)
+        {
+            // IgnoreSFXMonitor is raised around each modal dialog in this class and lowered once
+            // the dialog closes.
+            configuration.IgnoreSFXMonitor = true;
+            TT dialog = pack == null ? new TT() : new TT(pack);
+            dialog.UN = player;
+            DialogResult result = dialog.ShowDialog(this);
+            if (dialog.Changed)
+            {
+                YT.UN.edc();
+                UN();
+                // The dialog's pack is preferred and the passed pack is the fallback. When both
+                // are null, no board is selected.
+                if (dialog.Pack != null || pack != null)
+                {
+                    YZ board = FindBoardForPack(dialog.Pack == null ? pack : dialog.Pack);
+                    if (board != null)
+                        boardView.MN(board);
+                }
+            }
+            configuration.IgnoreSFXMonitor = false;
+        }
+        private YZ FindBoardForPack(FT pack)
+        {
+            YZ found = null;
+            foreach (YZ board in boardView.UN)
+            {
+                FT boardPack = board.Tag as FT;
+                if (boardPack != null)
+                {
+                    // A board matches when its NN equals the pack's NN. An NN of -1 is shared by
+                    // many packs, so in that case UN must match as well. For example, two packs
+                    // with NN -1 match only if their UN values are equal, while NN 42 matches any
+                    // board with NN 42. pack must not be null here.
+                    if (boardPack.NN == pack.NN && (-1 != boardPack.NN || boardPack.UN == pack.UN))
+                    {
+                        found = board;
+                        break;
+                    }
+                }
+            }
+            return found;
+        }
+
+        private bool OnBoardItemClick(object sender, YZ item, bool dropped)
+        {
+            bool handled = false;
+            AT sound = item.Tag as AT;
+            if (sound != null)
+            {
+                // Clicking the item that is already active stops it instead of restarting it.
+                // activeItemId is static, so this state is shared by every LB instance.
+                if (activeItemId != sound.UN)
+                {
+                    lastItem = sound;
+                    if (sound.Loaded)
+                    {
+                        if (CanPlayItem(sound))
+                        {
+                            handled = true;
+                            activeItemId = sound.UN;
+                            // MJ.UN.NN and MJ.UN.MN decide which calls run. With NN true, only
+                            // YT.UN.UN runs. With NN false and MN true, only DM.UN.UN runs. With
+                            // both false, both run.
+                            if (!MJ.UN.NN)
+                                DM.UN.UN(player, sound, MJ.UN.UN, focusReleaseHandler);
+                            if (!MJ.UN.MN || MJ.UN.NN)
+                                YT.UN.UN(sound, MJ.UN.UN);
+                        }
+                    }
+                    else
+                        if (!boardView.NN)
+                        {
+                            NN(sound);
+                            handled = true;
+                        }
+                }
+                else
+                {
+                    // This runs the same stop sequence as FN, and also clears the highlight and
+                    // the active id.
+                    boardView.CN((YZ)null);
+                    activeItemId = System.Guid.Empty;
+                    DM.UN.CN();
+                    DM.UN.EN();
+                    YT.UN.MN();
+                }
+            }
+            return handled;
+        }
+
+        public void NN(AT item)
+        {
+            configuration.IgnoreSFXMonitor = true;
+            ZP dialog = new ZP();
+            dialog.SFXItem = item;
+            dialog.StartPosition = FormStartPosition.CenterParent;
+            if (DialogResult.OK == dialog.ShowDialog(this))
+            {
+                OP request = new OP();
+                request.ProductID = item.UN;
+                HL progress = new HL(
+                    IP.DOWNLOAD_PACK_PROGRESS_TITLE,
+                    IP.DOWNLOADING_PACK,
+                    true,
+                    request
+                    );
+                progress.StartPosition = FormStartPosition.CenterParent;
+                if (DialogResult.OK == progress.ShowDialog(this))
+                    UN();
+            }
+            configuration.IgnoreSFXMonitor = false;
+        }
+
+        /// <summary>
+        /// A sound without a pack, or whose pack has neither flag set, is always allowed.
+        /// Otherwise, while item.UN is false, the ICN.UN check must pass. On success item.UN is
+        /// set, so later plays skip the check. While boardView.NN is true, such items are refused.
+        /// </summary>
+        private bool CanPlayItem(AT item)
+        {
+            bool allowed = true;
+            FT pack = YT.UN.ede(item);
+            if (pack != null)
+            {
+                if (pack.UN || pack.NN)
+                {
+                    if (!item.UN)
+                    {
+                        if (!boardView.NN)
+                        {
+                            if (!ICN.UN(pack.NN, string.Empty, pack.MN(), false, YT.UN.UN(item)))
+                                allowed = false;
+                            else
+                                item.UN = true;
+                        }
+                        else
+                            allowed = false;
+                    }
+                }
+            }
+            return allowed;
+        }
+
+        private void OnFocusRelease()
+        {
+            // The callback can arrive off the UI thread. BeginInvoke posts the shared delegate
+            // back onto this control's thread instead of touching controls directly.
+            if (InvokeRequired)
+                BeginInvoke(focusReleaseHandler);
+            else
+            {
+                boardView.CN((YZ)null);
+                activeItemId = System.Guid.Empty;
+            }
+        }
+
+        private bool OnBoardItemEdit(object sender, YZ item, bool dropped)
+        {
+            AT sound = item.Tag as AT;
+            if (sound != null)
+            {
+                QP properties = new QP(this);
+                properties.SFXItem = sound;
+                properties.ItemImage = item.BoardImage;
+                properties.StartPosition = FormStartPosition.CenterParent;
+                configuration.IgnoreSFXMonitor = true;
+                DialogResult result = properties.ShowDialog(this);
+                configuration.IgnoreSFXMonitor = false;
+            }
+            return true;
+        }
+
+        private void OnBoardItemDelete(object sender, YZ item)
+        {
+            // Only virtual items are deleted here. Deleting any other item does nothing.
+            if (item.Virtual)
+            {
+                string message = IP.DELETE_FOLDER;
+                YZ parent = item.Parent;
+                // With a parent, a single item is removed from that folder. Without one, the
+                // folder itself is removed.
+                if (parent != null)
+                    message = string.Format(IP.DELETE_BOARD_ITEM, item.Name);
+                if (DialogResult.Yes == BL.UN(this, message
+                    , string.Format(IP.DELETE_BOARD_ITEM_CAPTION, item.Name), MessageBoxButtons.YesNo))
+                {
+                    FolderGroup group = IL.UN.UN(FolderType.Sound);
+                    bool folderEmptied = false;
+                    if (parent != null)
+                    {
+                        var parentFolder = group.GetFolder(parent.Name);
+                        // The break right after Remove matters: a List may not be enumerated
+                        // further once it has been changed.
+                        foreach (FolderItem folderItem in parentFolder.Items)
+                        {
+                            AT sound = item.Tag as AT;
+                            if (sound != null)
+                            {
+                                if (sound.UN == folderItem.ID)
+                                {
+                                    var itemRemoved = parentFolder.Items.Remove(folderItem);
+                                    boardView.NN(item);
+                                    // When the parent has no items left (UN below 1), item is
+                                    // switched to the parent, so the block below deletes the whole
+                                    // folder instead of leaving an empty one.
+                                    if (item.Parent.UN < 1)
+                                    {
+                                        folderEmptied = true;
+                                        item = item.Parent;
+                                    }
+                                    else
+                                    {
+                                        boardView.TN();
+                                        boardView.Refresh();
+                                    }
+                                    break;
+                                }
+                            }
+                        }
+                    }
+                    if (parent == null || folderEmptied)
+                    {
+                        // The board node is removed only when its Tag is FT, but the stored folder
+                        // is removed in either case.
+                        var folder = group.GetFolder(item.Name);
+                        FT pack = item.Tag as FT;
+                        if (pack != null)
+                        {
+                            boardView.NN(item);
+                            boardView.TN();
+                            boardView.Refresh();
+                        }
+                        var folderRemoved = group.Folders.Remove(folder);
+                    }
+                }
+            }
+        }
+        private void OnManagePacksClick(object sender, EventArgs e)
+        {
+            NN((FT)null);
+        }
+        private void OnVolumeChanged(object sender, int decibels)
+        {
+            // The cast keeps the fraction, so 250 becomes 2.5 and -600 becomes -6.0. The
+            // comparison avoids calling the player when the value has not changed.
+            double amount = (double)decibels / 100;
+            if (MJ.UN.UN != amount)
+            {
+                MJ.UN.UN = amount;
+                player.UN(amount);
+            }
+        }
+
+        private void HideFolderPanel()
+        {
+            folderPanel.Visible = false;
+            // The height is taken before boardView moves up, so its bottom edge stays where it was
+            // and it grows into the panel's space.
+            int height = boardView.Bottom - folderPanel.Top;
+            folderBoardView.UN.Clear();
+            folderBoardView.TN();
+            boardView.Top = folderPanel.Top;
+            boardView.Height = height;
+            newFolderButton.Text = IP.NEW_FOLDER;
+            organizeButton.Enabled = true;
+            organizeButton.Text = IP.ORGANIZE;
+            organizeButton.ForeColor = Color.Red;
+            organizeButton.BackColor = Color.FromArgb(20, 20, 20);
+        }
+
+        private void ShowFolderPanel()
+        {
+            folderPanel.Visible = true;
+            // The board sits 8 px below the folder panel and keeps its bottom edge.
+            int top = folderPanel.Bottom + 8;
+            int height = boardView.Bottom - top;
+            boardView.Top = top;
+            boardView.Height = height;
+            organizeButton.ForeColor = Color.White;
+            newFolderButton.Text = IP.CANCEL;
+            organizeButton.Text = IP.FINISH;
+            UpdateFinishButton();
+        }
+        /// <summary>
+        /// There are three states. When not organizing, start. While the folder panel is shown, the
+        /// button reads FINISH and creates the folder. Otherwise, end and save.
+        /// </summary>
+        private void OnOrganizeClick(object sender, EventArgs e)
+        {
+            if (!organizing)
+            {
+                BeginOrganize();
+                return;
+            }
+            if (folderBoardView.Visible)
+            {
+                CreateFolder();
+                return;
+            }
+            EndOrganize(false);
+        }
+
+        /// <summary>
+        /// Search and packs are unavailable while organizing. EndOrganize restores them.
+        /// </summary>
+        private void BeginOrganize()
+        {
+            organizing = true;
+            newFolderButton.Visible = true;
+            organizeButton.ForeColor = Color.Red;
+            boardView.NN = true;
+            searchLabel.Visible = false;
+            searchTextBox.Visible = false;
+            searchIcon.Visible = false;
+            packsButton.Enabled = false;
+        }
+        /// <summary>
+        /// skipSave is true only from reload, which discards unsaved changes. IL.UN.CN runs only
+        /// when saving.
+        /// </summary>
+        private void EndOrganize(bool skipSave)
+        {
+            HideFolderPanel();
+            organizing = false;
+            organizeButton.Enabled = true;
+            newFolderButton.Visible = false;
+            organizeButton.ForeColor = Color.Silver;
+            boardView.NN = false;
+            searchLabel.Visible = true;
+            searchTextBox.Visible = true;
+            searchIcon.Visible = true;
+            packsButton.Enabled = true;
+            if (!skipSave)
+                IL.UN.CN();
+        }
+
+        private void OnNewFolderClick(object sender, EventArgs e)
+        {
+            if (!folderBoardView.Visible)
+            {
+                PB dialog = new PB();
+                if (DialogResult.OK == dialog.ShowDialog(this))
+                {
+                    folderNameTextBox.Text = dialog.UN;
+                    ShowFolderPanel();
+                }
+            }
+            else
+                HideFolderPanel();
+        }
+        private void CreateFolder()
+        {
+            // With no items collected, nothing happens. UpdateFinishButton also keeps the button
+            // disabled in that case.
+            if (folderBoardView.UN.Count > 0)
+            {
+                bool found = false;
+                foreach (YZ item in boardView.UN)
+                    if (item.Name.ToLower() == folderNameTextBox.Text.ToLower())
+                    {
+                        found = true;
+                        break;
+                    }
+                if (!found)
+                {
+                    Guid folderId = System.Guid.NewGuid();
+                    // The folder's numeric id comes from the Guid's hash, made non-negative so it
+                    // stays clear of -1, which FindBoardForPack and MoveFolder treat as needing a
+                    // name match. For example, -12345 becomes 12345. int.MinValue stays negative,
+                    // because negating it overflows in an unchecked context.
+                    int hashCode = folderId.GetHashCode();
+                    if (hashCode < 0)
+                        hashCode *= -1;
+                    FT tag = new FT(folderNameTextBox.Text, String.Empty, String.Empty);
+                    tag.NN = hashCode;
+                    FolderGroup group = IL.UN.UN(FolderType.Sound);
+                    Folder folder = new Folder(tag.UN, hashCode);
+                    folder.StandardPack = false;
+                    folder.Tag = tag;
+                    foreach (YZ item in folderBoardView.UN)
+                    {
+                        AT sound = (item.Tag as AT).UN();
+                        // ParentID and FolderItem both carry hashCode, which links each sound to
+                        // the new folder.
+                        sound.ParentID = hashCode;
+                        FolderItem folderItem = new FolderItem(item.Name, String.Empty, sound.UN, hashCode);
+                        folderItem.Tag = sound;
+                        folder.Items.Add(folderItem);
+                    }
+                    group.Folders.Add(folder);
+                    folderBoardView.UN.Clear();
+                    YT.UN.UN(boardView, "");
+                    boardView.TN();
+                    boardView.Refresh();
+                    EndOrganize(false);
+                }
+                else
+                    BL.UN(this, String.Format(IP.NAME_TAKEN, folderNameTextBox.Text)
+                        , IP.NAME_TAKEN_TITLE);
+            }
+        }
+        private void OnFolderNameChanged(object sender, EventArgs e)
+        {
+            UpdateFinishButton();
+        }
+        private void OnBoardDragEnter(object sender, DragEventArgs e)
+        {
+        }
+        private void OnBoardDragOver(object sender, DragEventArgs e)
+        {
+            e.Effect = DragDropEffects.Move;
+        }
+        private void OnBoardDragDrop(object sender, DragEventArgs e)
+        {
+            // When at least two items are hit and either of the first two is named, the move is
+            // relative to hits[1], or to hits[0] when hits[1] has no parent. When nothing is hit,
+            // a drop on a different, non-empty virtual folder appends after that folder's last
+            // node.
+            YZ dragged = (YZ)e.Data.GetData(typeof(YZ));
+            Point screenPoint = new Point(e.X, e.Y);
+            Point clientPoint = boardView.PointToClient(screenPoint);
+            List<YZ> hits = boardView.NN(clientPoint.X, clientPoint.Y);
+            if (hits.Count > 0)
+            {
+                bool firstNamed = false;
+                bool secondNamed = false;
+                if (hits[0].Name != String.Empty)
+                    firstNamed = true;
+                if (hits.Count > 1)
+                {
+                    if (hits[1].Name != String.Empty)
+                        secondNamed = true;
+                }
+                if (hits.Count > 1 && (firstNamed || secondNamed))
+                {
+                    YZ target = hits[1];
+                    if (target.Parent == null)
+                        target = hits[0];
+                    MoveBoardItem(dragged, target, firstNamed, secondNamed);
+                }
+            }
+            else
+            {
+                YZ folder = boardView.RN(clientPoint.X, clientPoint.Y);
+                if (folder != null)
+                    if (folder != dragged.Parent)
+                        if (folder.Virtual)
+                        {
+                            if (folder.Nodes.Count > 0)
+                            {
+                                YZ last = folder.Nodes.Last();
+                                MoveBoardItem(dragged, last, true, false);
+                            }
+                        }
+            }
+        }
+        /// <summary>
+        /// The move proceeds only within one parent or into a virtual parent. itemB therefore needs
+        /// a parent unless it shares itemA's. A move into another folder is refused when that
+        /// folder already holds an item with itemA's name.
+        /// </summary>
+        private void MoveBoardItem(YZ itemA, YZ itemB, bool addOnTop, bool addBelow)
+        {
+            YZ parentA = itemA.Parent;
+            YZ parentB = itemB.Parent;
+            FolderGroup fdrgrp = IL.UN.UN(FolderType.Sound);
+            if (parentB == parentA || parentB.Virtual)
+            {
+                bool itemAExists = false;
+                if (parentB != parentA)
+                    foreach (YZ old in parentB.Nodes)
+                        if (old.Name == itemA.Name)
+                        {
+                            itemAExists = true;
+                            break;
+                        }
+                if (!itemAExists)
+                {
+                    bool moveDirect = true;
+                    // Leaving a non-virtual parent for another folder goes through boardView.CN
+                    // with a placement flag. Every other move uses boardView.MN.
+                    if (parentB != parentA && !parentA.Virtual)
+                        moveDirect = false;
+                    if (moveDirect)
+                        boardView.MN(itemA, itemB);
+                    else
+                    {
+                        // addDown is true only for (true, false). The empty-area drop path passes
+                        // exactly that to place the item after the folder's last node.
+                        bool addDown = addOnTop && !addBelow;
+                        boardView.CN(itemA, itemB, addDown);
+                    }
+                    boardView.TN();
+                    boardView.Refresh();
+                    boardView.ZN();
+                    // Both stored folders are rebuilt from the board nodes after the move, so
+                    // their item order follows the board. Both parents' tags must be FT, and every
+                    // child's tag must be AT.
+                    YZ pFolder = itemA.Parent;
+                    YZ nFolder = itemB.Parent;
+                    FT pProduct = pFolder.Tag as FT;
+                    Folder oldFolder = fdrgrp.GetFolder(pProduct.UN);
+                    if (oldFolder != null)
+                    {
+                        oldFolder.Items.Clear();
+                        foreach (YZ child in pFolder.Nodes)
+                        {
+                            AT sound = child.Tag as AT;
+                            FolderItem item =
+                                new FolderItem(child.Name, String.Empty,
+                                sound.UN, oldFolder.ProductID);
+                            item.Tag = sound;
+                            oldFolder.Items.Add(item);
+                        }
+                    }
+                    FT nProduct = nFolder.Tag as FT;
+                    Folder newFolder = fdrgrp.GetFolder(nProduct.UN);
+                    if (newFolder != null)
+                    {
+                        newFolder.Items.Clear();
+                        foreach (YZ child in nFolder.Nodes)
+                        {
+                            AT sound = child.Tag as AT;
+                            FolderItem item =
+                                new FolderItem(child.Name, String.Empty,
+                                sound.UN, newFolder.ProductID);
+                            item.Tag = sound;
+                            newFolder.Items.Add(item);
+                        }
+                    }
+                }
+            }
+        }
+        /// <summary>
+        /// A non-product target is replaced by its parent, so folders are always placed relative to
+        /// a folder. The folder group is then rebuilt in board order.
+        /// </summary>
+        private void MoveFolder(YZ board, YZ target)
+        {
+            if (!target.IsProduct)
+                if (target.Parent != null)
+                    target = target.Parent;
+            FolderGroup fdrgrp = IL.UN.UN(FolderType.Sound);
+            boardView.CN(board, target);
+            boardView.TN();
+            boardView.Refresh();
+            boardView.ZN();
+            boardView.MN(board);
+            List<Folder> fldrs = new List<Folder>();
+            foreach (YZ folder in boardView.UN)
+            {
+                FT ptag = folder.Tag as FT;
+                foreach (Folder orig in fdrgrp.Folders)
+                    if (orig.ProductID == ptag.NN && (-1 != orig.ProductID || orig.Name == ptag.UN))
+                    {
+                        fldrs.Add(orig);
+                        break;
+                    }
+            }
+            fdrgrp.Folders.Clear();
+            fdrgrp.Folders.AddRange(fldrs);
+        }
+        private void OnFolderBoardDragEnter(object sender, DragEventArgs e)
+        {
+        }
+        /// <summary>
+        /// Drops onto the folder board are accepted only while organizing.
+        /// </summary>
+        private void OnFolderBoardDragOver(object sender, DragEventArgs e)
+        {
+            if (organizing)
+                e.Effect = DragDropEffects.Move;
+        }
+        private void OnFolderBoardDragDrop(object sender, DragEventArgs e)
+        {
+            YZ item = (YZ)e.Data.GetData(typeof(YZ));
+            if (item != null)
+                if (!item.IsProduct)
+                {
+                    // Products cannot be added. The copy is marked Custom and Virtual and shares
+                    // the original's Tag.
+                    YZ custom = new YZ(null, item.Name, false);
+                    custom.DisplayName = item.DisplayName;
+                    custom.BoardImage = item.BoardImage;
+                    custom.Loaded = item.Loaded;
+                    custom.Custom = true;
+                    custom.Virtual = true;
+                    custom.Tag = item.Tag;
+                    folderBoardView.UN.Add(custom);
+                    folderBoardView.TN();
+                    folderBoardView.Refresh();
+                    UpdateFinishButton();
+                }
+        }
+        private void OnFolderBoardItemRemove(object sender, YZ item)
+        {
+            folderBoardView.UN.Remove(item);
+            folderBoardView.TN();
+            folderBoardView.Refresh();
+        }
+        private void OnBoardMouseDown(object sender, MouseEventArgs e)
+        {
+            mouseDown = true;
+            dragItem = boardView.eea(e.X, e.Y);
+            mouseDownPoint = new Point(e.X, e.Y);
+        }
+        private void OnBoardMouseMove(object sender, MouseEventArgs e)
+        {
+            YZ hovered = boardView.eea(e.X, e.Y);
+            if (hovered != null)
+            {
+                if (mouseDown)
+                {
+                    if (organizing && dragItem != null && dragItem == hovered)
+                    {
+                        int deltaX = Math.Abs(e.X - mouseDownPoint.X);
+                        int deltaY = Math.Abs(e.Y - mouseDownPoint.Y);
+                        // A drag starts once the Manhattan distance passes 10 px, and only while
+                        // the pointer is still over the pressed item. For example, 6 + 5 = 11
+                        // starts a drag, but 5 + 5 does not.
+                        if (deltaX + deltaY > 10)
+                        {
+                            DoDragDrop(dragItem, DragDropEffects.Move);
+                            return;
+                        }
+                    }
+                }
+                else
+                    if (organizing)
+                {
+                    // Hover selection happens only while organizing with the button up.
+                    hovered.Selected = true;
+                    boardView.Invalidate();
+                }
+            }
+        }
+        private void OnBoardMouseUp(object sender, MouseEventArgs e)
+        {
+            dragItem = null;
+            mouseDown = false;
+            mouseDownPoint = Point.Empty;
+        }
+        private void UpdateFinishButton()
+        {
+            organizeButton.Enabled = CanFinishFolder();
+            if (organizeButton.Enabled)
+                organizeButton.BackColor = Color.DarkGreen;
+            else
+                organizeButton.BackColor = Color.Silver;
+        }
+
+        private bool CanFinishFolder()
+        {
+            // Finishing needs both a non-empty name and at least one item.
+            bool canFinish = true;
+            if (folderNameTextBox.Text == String.Empty)
+                canFinish = false;
+            if (canFinish)
+                if (folderBoardView.UN.Count == 0)
+                    canFinish = false;
+            return canFinish;
+        }
+
+        private void OnBoardItemRightClick(object sender, YZ item, Point cursorPosition)
+        {
+            contextItem = item;
+            if (item.Tag is AT)
+            {
+                AT sound = item.Tag as AT;
+                // Items 1 and 2 depend on the designer order of itemMenu. They are shown only for
+                // loaded sounds whose UN is not 1.
+                itemMenu.Items[1].Visible = sound.Loaded && sound.UN != 1;
+                itemMenu.Items[2].Visible = sound.Loaded && sound.UN != 1;
+                itemMenu.Show(boardView, cursorPosition);
+            }
+        }
+        private void OnPropertiesMenuClick(object sender, EventArgs e)
+        {
+            QP properties = new QP(this);
+            properties.SFXItem = contextItem.Tag as AT;
+            properties.ItemImage = contextItem.BoardImage;
+            properties.StartPosition = FormStartPosition.CenterParent;
+            configuration.IgnoreSFXMonitor = true;
+            DialogResult result = properties.ShowDialog(this);
+            configuration.IgnoreSFXMonitor = false;
+        }
+        private void OnSearchTextChanged(object sender, EventArgs e)
+        {
+            YT.UN.UN(boardView, searchTextBox.Text);
+            boardView.TN();
+            boardView.Refresh();
+        }
+        public void FN()
+        {
+            DM.UN.CN();
+            DM.UN.EN();
+            YT.UN.MN();
+        }
+
+        private void OnDeleteMenuClick(object sender, EventArgs e)
+        {
+            AT sound = contextItem.Tag as AT;
+            // UN of -1 deletes the single item. Any other value except 1 deletes the whole pack. A
+            // value of 1 does nothing.
+            if (-1 == sound.UN)
+            {
+                string message = String.Format(IP.DELETE_ITEM, sound.EN());
+                if (DialogResult.Yes == BL.UN(this, message, IP.DELETE_ITEM_TITLE, MessageBoxButtons.YesNo))
+                {
+                    // Playback is stopped before the item is removed.
+                    DM.UN.CN();
+                    DM.UN.EN();
+                    YT.UN.MN();
+                    DM.UN.NN();
+                    JT remover = new JT(null);
+                    remover.UN(sound);
+                    JF.UN.MN();
+                }
+            }
+            else
+                if (1 != sound.UN)
+            {
+                FT pack = YT.UN.ede(sound);
+                string message = String.Format(IP.DELETE_PACK, pack.UN);
+                if (DialogResult.Yes == BL.UN(this, message, IP.DELETE_PACK_TITLE, MessageBoxButtons.YesNo))
+                {
+                    // FN stops playback before the pack is deleted.
+                    FN();
+                    ZL.UN(QL.Delete, pack.NN, pack.UN, pack.CN());
+                }
+            }
+        }
+
+        private void OnFolderMoved(YZ sourceBoard, YZ clickBoard)
+        {
+            MoveFolder(sourceBoard, clickBoard);
+        }
+        protected override void Dispose(Boolean disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+        #endregion
+
+        private AT lastItem;
+        private SN player;
+        private Boolean mouseDown;
+        private YZ dragItem;
+        private Point mouseDownPoint = Point.Empty;
+        private bool organizing;
+        private static CN focusReleaseHandler;
+        private WF configuration;
+        private YZ contextItem;
+        private static Guid activeItemId = Guid.Empty;
+        private System.ComponentModel.IContainer components;
+        private System.Windows.Forms.Label titleLabel;
+        private LZ boardView;
+        private IE volumeControl;
+        private System.Windows.Forms.Label volumeLabel;
+        private System.Windows.Forms.Label searchLabel;
+        private System.Windows.Forms.Panel folderPanel;
+        private System.Windows.Forms.TextBox folderNameTextBox;
+        private System.Windows.Forms.Label folderNameLabel;
+        private LZ folderBoardView;
+        private ContextMenuStrip itemMenu;
+        private ToolStripMenuItem propertiesMenuItem;
+        private QM packsButton;
+        private QM newFolderButton;
+        private QM organizeButton;
+        private ToolStripSeparator menuSeparator;
+        private ToolStripMenuItem deleteMenuItem;
+        private FK headerIcon;
+        private FK searchIcon;
+        private TextBox searchTextBox;
+
+    }
+}

@@ -1,0 +1,16 @@
+namespace A
+{
+public delegate void FinishedHandler();
+public delegate void WorkItemErrorHandler(WG item, string error);
+public delegate void PitchHandler(float pitch);
+
+/// <param name="uniqueVSTID">The effect id</param>
+public delegate void PluginStateHandler(System.Guid uniqueVSTID);
+/// <summary>
+/// Same shape as ItemActivateHandler, but takes KN instead of HV.
+/// </summary>
+public delegate bool EntryActivateHandler(object sender, KN item, bool keyEvent);
+
+public delegate void StageHandler(bool pre);
+public delegate void InfoHandler(QX info);
+}

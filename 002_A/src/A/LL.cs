@@ -1,0 +1,23 @@
+namespace A
+{
+    public abstract class LL
+    {
+        private HL dialog;
+        public HL Dlg
+        {
+            get
+            {
+                return this.dialog;
+            }
+            set
+            {
+                this.dialog = value;
+            }
+        }
+        public abstract void UN();
+        public abstract void NN();
+        protected LL()
+        {
+        }
+    }
+}

@@ -1,0 +1,1219 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Data;
+using System.Drawing;
+using System.IO;
+using System.Windows.Forms;
+using ZalriDor.MorphGlue;
+using ZalriDor.VoiceMorph;
+using ZalriDor.VoiceMorph.PostFX;
+using ZalriDor.VoiceMorph.QuickFX;
+
+namespace A
+{
+	public partial class MC : Form
+	{
+		private void US()
+		{
+			bool isRecording = dyq();
+			if (NC.MY.TS)
+			{
+				string iconPath = System.IO.Path.GetDirectoryName(Application.ExecutablePath);
+				iconPath = System.IO.Path.Combine(iconPath, isRecording ? "Resources/Stop.png" : "Resources/Record.png");
+				if (isRecording)
+				{
+					A.FP.MY.YY(sl, iconPath, null);
+					return;
+				}
+				A.FP.MY.YY(sn, iconPath, null);
+			}
+		}
+
+		private void OS()
+		{
+			YY(!NC.MY.YY);
+			if (NC.MY.TS)
+			{
+				string iconPath = System.IO.Path.GetDirectoryName(Application.ExecutablePath);
+				iconPath = System.IO.Path.Combine(iconPath, NC.MY.YY ? "Resources/noise_gate_off.png" : "Resources/noise_gate.png");
+				if (NC.MY.YY)
+				{
+					A.FP.MY.YY(sp, iconPath, null);
+					return;
+				}
+				A.FP.MY.YY(sr, iconPath, null);
+			}
+		}
+
+		private void IS()
+		{
+			bool state = dyt();
+		}
+
+		private void XS(int key, int state)
+		{
+			// Hotkey callbacks may arrive off the UI thread; the call is re-posted with
+			// BeginInvoke and this invocation returns without waiting.
+			if (InvokeRequired)
+			{
+				YY callback = new YY(XS);
+				var asyncResult = BeginInvoke(callback, new object[] { key, state });
+				return;
+			}
+			// Only state 1 triggers a sound, so a key release or repeat with another state value
+			// does nothing.
+			if (state == 1 && th != null)
+			{
+				// Quick-effect hotkeys arrive as key codes offset by 13, so key 13 maps to slot 0
+				// of th; a code below 13 or past the array end throws.
+				QuickKeyInfo keyInfo = th[key - 13];
+				if (keyInfo.Active)
+				{
+					PY(keyInfo.Name);
+				}
+			}
+		}
+
+		private void GS(int key, int state)
+		{
+			if (InvokeRequired)
+			{
+				YY callback = new YY(GS);
+				var asyncResult = BeginInvoke(callback, new object[] { key, state });
+				return;
+			}
+			if (state == 1)
+			{
+				if (ti != null)
+				{
+					// Preset hotkeys use a base of 200, so key 200 selects slot 0 of ti; codes
+					// outside that range throw.
+					QuickKeyInfo keyInfo = ti[key - 200];
+					if (keyInfo.Active)
+					{
+						KY(keyInfo.Name);
+					}
+				}
+			}
+		}
+
+		private void JS(int key, int state)
+		{
+			if (InvokeRequired)
+			{
+				YY callback = new YY(JS);
+				var asyncResult = BeginInvoke(callback, new object[] { key, state });
+				return;
+			}
+			YY(NC.MY.PY);
+		}
+
+		public void YY(Guid soundId)
+		{
+			foreach (WR sound in LR.MY.eao())
+			{
+				if (sound.MY == soundId)
+				{
+					if (MY(sound))
+					{
+						if (tk.SY)
+						{
+							A.FP.MY.MY(tk, sound, NC.MY.MY, null);
+						}
+						// When the PY setting is on and tk.SY holds, the sound was already routed
+						// through tk above, so local playback is skipped to avoid playing it
+						// twice.
+						if (NC.MY.AS && !(NC.MY.PY && tk.SY))
+						{
+							LR.MY.MY(sound, NC.MY.MY);
+						}
+					}
+					break;
+				}
+			}
+		}
+
+		public void PY(string soundName)
+		{
+			foreach (WR sound in LR.MY.eao())
+			{
+				// Names are matched with an ordinal-culture CompareTo, and only the first match is
+				// used; later sounds with the same name are never reached.
+				if (sound.KY().CompareTo(soundName) == 0)
+				{
+					if (MY(sound))
+					{
+						if (sound.Loaded)
+						{
+							if (tk.SY)
+							{
+								A.FP.MY.MY(tk, sound, NC.MY.MY, null);
+							}
+							// Same rule as the Guid overload: with PY on and tk.SY true, playback
+							// stops after the tk call and LR does not also play it.
+							if (NC.MY.PY)
+							{
+								if (tk.SY)
+								{
+									break;
+								}
+							}
+							LR.MY.MY(sound, NC.MY.MY);
+						}
+					}
+					break;
+				}
+			}
+		}
+
+		private void AS()
+		{
+		}
+
+		private void FS()
+		{
+		}
+
+		private void MP()
+		{
+		}
+
+		private void YP()
+		{
+		}
+
+		private void SP()
+		{
+			PresetItem preset = WU.MY.MY(NC.MY.SY);
+			if (preset != null)
+			{
+				string folder = System.IO.Path.GetDirectoryName(Application.ExecutablePath);
+				WU.MY.MY(sf, System.IO.Path.Combine(folder, "Resources/ studentexplain219Delete.png"), preset, 1d);
+			}
+		}
+
+		private void PP()
+		{
+		}
+
+		private void KP()
+		{
+		}
+
+		private void KY(string presetName)
+		{
+			foreach (PresetItem preset in WU.MY.MY)
+			{
+				if (presetName.CompareTo(preset.eaf()) == 0)
+				{
+					if (preset.Loaded)
+					{
+						if (dzd(preset))
+						{
+							if (NC.MY.TS)
+							{
+								string folder = System.IO.Path.GetDirectoryName(Application.ExecutablePath);
+								WU.MY.MY(sf, System.IO.Path.Combine(folder, "Resources/ studentexplain219Delete.png"), preset);
+							}
+						}
+					}
+					break;
+				}
+			}
+		}
+
+		public void NY(string presetName)
+		{
+			PresetItem preset = WU.MY.ect(presetName);
+			if (preset != null)
+			{
+				WU.MY.YY(preset);
+			}
+		}
+
+		public void MY(object sender, int value)
+		{
+			// The slider value is in hundredths, so 150 becomes a pitch of 1.5; tk is only updated
+			// when the value actually changes.
+			double pitch = (double)value / 100.0;
+			if (NC.MY.MY != pitch)
+			{
+				NC.MY.MY = pitch;
+				tk.MY(pitch);
+			}
+		}
+
+		private void VY(object sender, EventArgs e)
+		{
+			SS();
+			if (NC.MY.MY == ViewModeType.TWEAK)
+			{
+				NC.MY.MY = ViewModeType.MAIN;
+			}
+			else
+			{
+				NC.MY.MY = ViewModeType.TWEAK;
+				MY(this, NC.MY.MY);
+				SY(this, NC.MY.YY, NC.MY.SY);
+			}
+			Invalidate();
+		}
+
+		private void PY(float value)
+		{
+			PI control = dzc("voiceShape");
+			if (control != null)
+			{
+				(control as CI).YY(value);
+			}
+		}
+
+		private void KY(float value)
+		{
+			PI control = dzc("voiceShape");
+			if (control != null)
+			{
+				(control as CI).SY(value);
+			}
+		}
+
+		public void SY(PresetItem preset)
+		{
+			// The label is cleared first so it refreshes even when the new text equals the old
+			// one.
+			zn.MY = string.Empty;
+			string text = preset.eaf();
+			// Titles longer than 24 characters are cut to 21 plus "...", so a 30-character name
+			// shows as 24 characters.
+			if (text.Length > 24)
+			{
+				text = text.Substring(0, 21) + "...";
+			}
+			zn.MY = text;
+			Text = Application.ProductName + " - " + text;
+			if (NC.MY.QS)
+			{
+				zy.Text = Application.ProductName + " - " + text;
+				var array = zz.Items.Find("comboLastPresets", false);
+				if (array != null)
+				{
+					// Find returns an empty array rather than null when nothing matches, so index
+					// 0 throws if the combo box is missing.
+					ToolStripComboBox toolStripComboBox = (ToolStripComboBox)array[0];
+					int num = toolStripComboBox.FindString(text);
+					if (num >= 0)
+					{
+						toolStripComboBox.SelectedIndex = num;
+					}
+				}
+			}
+		}
+
+		private void DY(object sender, EventArgs e)
+		{
+		}
+
+		private void NP()
+		{
+			if (InvokeRequired)
+			{
+				LE callback = new LE(NP);
+				BeginInvoke(callback, new object[0]);
+			}
+			else
+			{
+				EP();
+			}
+		}
+
+		private void EP()
+		{
+			PresetItem preset = WU.MY.MY(NC.MY.SY);
+			if (preset != null)
+			{
+				LearningItem learningItem = UC.MY.MY(preset);
+				if (learningItem != null)
+				{
+					learningItem.Pitch = NC.MY.MY;
+					learningItem.TimbreShift = NC.MY.YY;
+					learningItem.TimbreStrength = NC.MY.SY;
+					learningItem.EQ = dys();
+					learningItem.EQPre = dyv();
+					learningItem.UserModified = true;
+					learningItem.ClearEffects();
+					// Effects are collected in enum order, and only those switched on are stored,
+					// after the old list is cleared.
+					EffectType[] array = (EffectType[])Enum.GetValues(typeof(EffectType));
+					foreach (EffectType effectType in array)
+					{
+						PostEffect effect = NC.MY.MY(effectType);
+						if (effect != null && effect.On)
+						{
+							learningItem.AddEffect(effect);
+						}
+					}
+					learningItem.SpectralPoints.Clear();
+					foreach (SpectralPoint point in AB.MY.MY)
+					{
+						learningItem.SpectralPoints.Add(point);
+					}
+					learningItem.SpectralDrawMode = AB.MY.MY;
+					// VST state is serialized under a temporary <VST/> root and only the inner XML
+					// is stored, so the root element is not kept.
+					var xmlDocument = new System.Xml.XmlDocument();
+					xmlDocument.LoadXml("<VST/>");
+					var documentElement = xmlDocument.DocumentElement;
+					JU.MY.MY(xmlDocument, documentElement);
+					learningItem.VSTInfo = documentElement.InnerXml;
+					// A default profile is created when there are no profiles, or when the first
+					// profile holds no items; the item then becomes its only entry and the
+					// default-mode item.
+					if (UC.MY.MY == null || (UC.MY.MY != null && UC.MY.MY.Length != 0 && UC.MY.MY[0].Items.Length == 0))
+					{
+						string title = IZ.DEFAULT_PROFILE;
+						LearningProfile profile = new LearningProfile();
+						profile.FilePath = System.IO.Path.Combine(UC.MY.MY(), string.Format("LearnedProfile{0}.xml", Guid.NewGuid().ToString()));
+						profile.Title = title;
+						profile.Description = "<No Description>";
+						profile.UniqueID = Guid.NewGuid().ToString();
+						learningItem.PresetID = preset.PresetID;
+						learningItem.PresetName = preset.PresetName;
+						learningItem.DefaultMode = true;
+						int i = profile.LearnedItems.Add(learningItem);
+						UC.MY.MY = new LearningProfile[] { profile };
+						NC.MY.MS = title;
+					}
+					else if (learningItem.PresetID == Guid.Empty)
+					{
+						learningItem.PresetID = preset.PresetID;
+						learningItem.PresetName = preset.PresetName;
+						LearningProfile currentProfile = UC.MY.MY(NC.MY.MS);
+						if (currentProfile != null)
+						{
+							int j = currentProfile.LearnedItems.Add(learningItem);
+						}
+					}
+					LearningProfile activeProfile = UC.MY.MY(NC.MY.MS);
+					// Profiles saved without an id receive one before being written out by eai.
+					if (activeProfile != null && string.IsNullOrEmpty(activeProfile.UniqueID))
+					{
+						activeProfile.UniqueID = Guid.NewGuid().ToString();
+					}
+					UC.MY.eai();
+					WU.MY.PY();
+					zn.MY = QO.MY;
+					zt.Visible = false;
+					vo.Refresh();
+				}
+			}
+		}
+
+		private void QY(object sender, EventArgs e)
+		{
+			SS();
+			NC.MY.MY = ViewModeType.MAIN;
+		}
+
+		private void ZY(object sender, EventArgs e)
+		{
+			UY();
+		}
+
+		private void UY(object sender, EventArgs e)
+		{
+			MY(false, false, false);
+		}
+
+		private void MY(object sender, DragEventArgs e)
+		{
+			if (MY(e))
+			{
+				e.Effect = DragDropEffects.Copy;
+				return;
+			}
+			e.Effect = DragDropEffects.None;
+		}
+
+		public bool MY(DragEventArgs e)
+		{
+			bool result = false;
+			// Dragging shows Copy if at least one dropped file has a supported extension; this
+			// check is case-sensitive, while the drop handler lowercases extensions.
+			if (e.Data.GetDataPresent(DataFormats.FileDrop))
+			{
+				foreach (string fileName in (e.Data.GetData(DataFormats.FileDrop) as Array))
+				{
+					FileInfo file = new FileInfo(fileName);
+					if (file.Extension == ".pack" || (file.Extension == ".sfx" || (file.Extension == ".pch" || (file.Extension == ".szz" || file.Extension == ".bck"))))
+					{
+						result = true;
+						break;
+					}
+				}
+			}
+			return result;
+		}
+
+		private void YY(object sender, DragEventArgs e)
+		{
+			dzm(e);
+		}
+
+		public void dzm(DragEventArgs e)
+		{
+			foreach (string fileName in (e.Data.GetData(DataFormats.FileDrop) as Array))
+			{
+				EY(fileName);
+			}
+		}
+
+		private void EY(string fileName)
+		{
+			FileInfo file = new FileInfo(fileName);
+			string s = file.Extension.ToLower();
+			// A .szz file passes the drag check but has no branch here, so dropping it does
+			// nothing.
+			if (".pack" == s)
+			{
+				YY(file);
+			}
+			else if (".sfx" == s)
+			{
+				SY(file);
+			}
+			else if (".pch" == s)
+			{
+				MY(file);
+			}
+			else if (".bck" == s)
+			{
+				PY(file);
+			}
+		}
+
+		private void MY(FileInfo file)
+		{
+			bool flag = false;
+			// The archive is first opened with WPY; any exception falls back to the older EU
+			// archive format.
+			try
+			{
+				WPY archive = new WPY(file.FullName);
+				if (archive != null)
+				{
+					string[] array = archive.MY("index");
+					if (array.Length > 0)
+					{
+						string text = array[0];
+						System.IO.MemoryStream stream = archive.MY(text);
+						if (stream != null)
+						{
+							var xmlDocument = new System.Xml.XmlDocument();
+							xmlDocument.XmlResolver = null;
+							xmlDocument.Load(stream);
+							stream.Close();
+							if (!flag)
+							{
+								// A learning item is imported as a voice pack and a plain Preset
+								// as a sound effect; flag stops the second check after the first
+								// succeeds.
+								var xmlNode = xmlDocument.SelectSingleNode("VoiceMorphLearningItem");
+								if (xmlNode != null)
+								{
+									YY(file);
+									flag = true;
+								}
+							}
+							if (!flag)
+							{
+								var xmlNode2 = xmlDocument.SelectSingleNode("Preset");
+								if (xmlNode2 != null)
+								{
+									SY(file);
+									flag = true;
+								}
+							}
+						}
+					}
+				}
+			}
+			catch
+			{
+				EU legacyArchive = new EU(file.FullName);
+				string[] array2 = legacyArchive.ecp("index");
+				string[] array3 = array2;
+				int j = 0;
+				// This loop only ever looks at the first entry; every path leads to a break.
+				while (j < array3.Length)
+				{
+					string entryName = array3[j];
+					System.IO.MemoryStream stream2 = legacyArchive.MY(entryName);
+					if (stream2 == null || stream2 == null)
+					{
+						break;
+					}
+					System.Xml.XmlDocument xmlDocument2 = new System.Xml.XmlDocument();
+					xmlDocument2.XmlResolver = null;
+					xmlDocument2.Load(stream2);
+					stream2.Close();
+					var xmlNode3 = xmlDocument2.SelectSingleNode("VoiceMorphLearningItem");
+					if (xmlNode3 == null)
+					{
+						break;
+					}
+					flag = true;
+					YY(file);
+					break;
+				}
+			}
+			// When neither format yields a recognised root node, the user is told the file could
+			// not be loaded.
+			if (!flag)
+			{
+				DialogResult dialogResult = WO.MY(this, string.Format(IZ.NO_LOAD, Application.ProductName, file.Name));
+			}
+		}
+
+		private void YY(FileInfo file)
+		{
+			string text = WU.MY.MY(file.Name);
+			FileInfo fileInfo = new FileInfo(text);
+			FileInfo fileInfo2 = new FileInfo(text);
+			if (!System.IO.Directory.Exists(fileInfo.DirectoryName))
+			{
+				System.IO.DirectoryInfo directoryInfo = System.IO.Directory.CreateDirectory(fileInfo.DirectoryName);
+			}
+			bool flag = true;
+			// An existing file is overwritten only after the user answers Yes; any other answer
+			// leaves it untouched.
+			if (System.IO.File.Exists(text) && WO.MY(this, string.Format(IZ.PACKFILE_OVERWRITE, fileInfo2.Name, IZ.ALIAS), string.Format(IZ.PACKFILE_EXISTS, IZ.ALIAS), MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation) != DialogResult.Yes)
+			{
+				flag = false;
+			}
+			if (flag)
+			{
+				System.IO.File.Copy(file.FullName, text, true);
+			}
+		}
+
+		private void SY(FileInfo file)
+		{
+			string text = LR.MY.MY(LR.KR.MY, true);
+			if (!System.IO.Directory.Exists(text))
+			{
+				System.IO.Directory.CreateDirectory(text);
+			}
+			// The copy always gets the .sfx extension, so an imported .pch file is stored as a
+			// sound effect under its own base name.
+			string fileName = System.IO.Path.ChangeExtension(file.Name, ".sfx");
+			string text2 = System.IO.Path.Combine(text, fileName);
+			bool flag = true;
+			if (System.IO.File.Exists(text2) && WO.MY(this, string.Format(IZ.PACKFILE_OVERWRITE, fileName, IZ.SFX), string.Format(IZ.PACKFILE_EXISTS, IZ.SFX), MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation) != DialogResult.Yes)
+			{
+				flag = false;
+			}
+			if (flag)
+			{
+				System.IO.File.Copy(file.FullName, text2, true);
+			}
+		}
+
+		private void PY(FileInfo file)
+		{
+			string text = A.KK.MY.MY(A.KK.SK.MY, true);
+			if (!System.IO.Directory.Exists(text))
+			{
+				System.IO.DirectoryInfo directoryInfo = System.IO.Directory.CreateDirectory(text);
+			}
+			string fileName = System.IO.Path.ChangeExtension(file.Name, ".bck");
+			string text2 = System.IO.Path.Combine(text, fileName);
+			bool flag = true;
+			if (System.IO.File.Exists(text2) && WO.MY(this, string.Format(IZ.PACKFILE_OVERWRITE, fileName, IZ.BACKGROUND), string.Format(IZ.PACKFILE_EXISTS, IZ.BACKGROUND), MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation) != DialogResult.Yes)
+			{
+				flag = false;
+			}
+			if (flag)
+			{
+				System.IO.File.Copy(file.FullName, text2, true);
+			}
+		}
+
+		private void MY(object sender, UW e)
+		{
+			if (!IgnorePresetMonitor)
+			{
+				// Folder-monitor events come from a watcher thread and are marshalled to the UI
+				// thread before the lists are rebuilt under the form lock.
+				if (InvokeRequired)
+				{
+					XW.IW callback = new XW.IW(this.MY);
+					BeginInvoke(callback, new object[] { sender, e });
+					return;
+				}
+				lock (this)
+				{
+					switch (e.MY)
+					{
+					// For this event kind the preset list is reloaded and then the default
+					// learning items are offered for review; the other kind only reloads.
+					case XW.OW.MY:
+						CP();
+						RP();
+						return;
+					case XW.OW.YY:
+						CP();
+						return;
+					}
+				}
+			}
+		}
+
+		private void WP()
+		{
+			CP();
+		}
+
+		private void CP()
+		{
+			WU.MY.MY();
+			PI control = dzc("presetList");
+			if (control != null)
+			{
+				control.MY();
+			}
+			MY();
+		}
+
+		public void RP()
+		{
+			if (UC.MY.eah())
+			{
+				// The flag is set while the review dialog runs and cleared afterwards, whatever
+				// the dialog result.
+				UC.MY.MY = true;
+				List<PresetItem> list = new List<PresetItem>();
+				foreach (PresetItem item in WU.MY.MY)
+				{
+					PresetItem preset = item;
+					LearningItem learningItem = UC.MY.MY(preset);
+					// Only presets still at their default learning that the user never tuned are
+					// offered.
+					if (learningItem.DefaultMode && !learningItem.UserModified)
+					{
+						list.Add(preset);
+					}
+				}
+				if (list.Count > 0)
+				{
+					ZC dialog = new ZC(list, tk, dyk());
+					if (dialog.ShowDialog(this) == DialogResult.OK)
+					{
+						LearningProfile profile = UC.MY.MY(NC.MY.MS);
+						if (profile != null)
+						{
+							// UniqueID is a string, so += 1 appends the character "1" rather than
+							// adding to a number.
+							profile.UniqueID += 1;
+						}
+						UC.MY.eai();
+					}
+				}
+				UC.MY.MY = false;
+			}
+			MY();
+		}
+
+		private void YY(object sender, UW e)
+		{
+			if (!IgnoreSFXMonitor)
+			{
+				if (InvokeRequired)
+				{
+					XW.IW callback = new XW.IW(this.YY);
+					BeginInvoke(callback, new object[] { sender, e });
+					return;
+				}
+				lock (this)
+				{
+					switch (e.MY)
+					{
+					case XW.OW.MY:
+						VP();
+						return;
+					case XW.OW.YY:
+						VP();
+						return;
+					}
+				}
+			}
+		}
+
+		private void TP()
+		{
+			VP();
+		}
+
+		private void VP()
+		{
+			LR.MY.eap();
+			PI control = dzc("sfxList");
+			if (control != null)
+			{
+				control.MY();
+			}
+		}
+
+		private void SY(object sender, UW e)
+		{
+			if (!IgnoreBackgroundMonitor)
+			{
+				if (InvokeRequired)
+				{
+					XW.IW callback = new XW.IW(this.SY);
+					BeginInvoke(callback, new object[] { sender, e });
+					return;
+				}
+				lock (this)
+				{
+					switch (e.MY)
+					{
+					case XW.OW.MY:
+						QP();
+						return;
+					case XW.OW.YY:
+						QP();
+						return;
+					}
+				}
+			}
+		}
+
+		private void DP()
+		{
+			QP();
+		}
+
+		private void QP()
+		{
+			A.KK.MY.MY();
+			PI control = dzc("backgroundList");
+			if (control != null)
+			{
+				control.MY();
+			}
+		}
+
+		private void OY(object sender, EventArgs e)
+		{
+			OY();
+		}
+
+		private void IY(object sender, EventArgs e)
+		{
+			ZP();
+		}
+
+		public void ZP()
+		{
+			NC.MY.WY = !NC.MY.WY;
+			bool flag = NC.MY.EY != string.Empty;
+			VY();
+		}
+
+		public void UP()
+		{
+			IQ dialog = new IQ();
+			dialog.MY = this.tk;
+			dialog.MY = XQ.MY.MY;
+			if (dialog.ShowDialog(this) == DialogResult.OK)
+			{
+				XQ.MY.MY = dialog.MY;
+				XQ.MY.YY();
+				if (XQ.MY.MY.Count > 0)
+				{
+					if (!zp.Enabled)
+					{
+						zp.Enabled = true;
+						zp.Start();
+					}
+				}
+				else
+				{
+					zp.Enabled = false;
+					zp.Stop();
+				}
+			}
+		}
+
+		private void XY(object sender, EventArgs e)
+		{
+			SS();
+			if (NC.MY.MY == ViewModeType.BACKGROUNDS)
+			{
+				NC.MY.MY = ViewModeType.MAIN;
+			}
+			else
+			{
+				NC.MY.MY = ViewModeType.BACKGROUNDS;
+				QB.MY.MY();
+			}
+			Invalidate();
+		}
+
+		public void GY(object sender, EventArgs e)
+		{
+			NK background = A.KK.MY.MY(NC.MY.UY);
+			if (background != null)
+			{
+				if (MY(background))
+				{
+					NC.MY.IY = background.SY;
+					// When nothing is playing, volume is set and the background loaded before play
+					// is started; otherwise the call goes to YY on the player.
+					if (!A.KK.MY.IsPlaying)
+					{
+						float volumePercent = NC.MY.KY;
+						A.KK.MY.MY(tk, volumePercent);
+						A.KK.MY.MY(tk, background, true);
+						A.KK.MY.MY(tk);
+					}
+					else
+					{
+						A.KK.MY.YY(tk);
+					}
+				}
+			}
+		}
+
+		private bool MY(NK background)
+		{
+			bool result = true;
+			// Backgrounds flagged by SY or PY must pass the NSY check once; KY records that so
+			// later plays skip it.
+			if ((background.SY || background.PY) && !background.KY)
+			{
+				if (!NSY.YY(background.MY, string.Empty, background.CY(), false, true))
+				{
+					result = false;
+				}
+				else
+				{
+					background.KY = true;
+				}
+			}
+			return result;
+		}
+
+		private bool YY(NK background)
+		{
+			bool result = true;
+			SSY status = NSY.MY(background.MY);
+			if (status.Status != SSY.Result.MY)
+			{
+				result = false;
+			}
+			return result;
+		}
+
+		public void YY(object sender, int value)
+		{
+			NK background = A.KK.MY.MY(NC.MY.UY);
+			if (background != null)
+			{
+				// The slider value is in hundredths, so 75 gives a volume of 0.75, stored before
+				// it is applied to the player.
+				float num = (float)value / 100f;
+				NC.MY.KY = num;
+				if (background != null)
+				{
+					A.KK.MY.MY(tk, num);
+				}
+				A.FP.MY.YY();
+			}
+		}
+
+		private void OP()
+		{
+			PI control = dzc("backgroundList");
+			if (control != null)
+			{
+				(control as YI).SY();
+			}
+		}
+
+		private void SY(object sender, string first, string second, string third)
+		{
+			if (InvokeRequired)
+			{
+				NE callback = new NE(this.SY);
+				var asyncResult = BeginInvoke(callback, new object[] { sender, first, second, third });
+				return;
+			}
+			// TW.MY.PY is only reached when NS is set, the check call returns false and GY is set.
+			if (NC.MY.NS && !MY(false, true, true, first, second, third) && NC.MY.GY)
+			{
+				TW.MY.PY(this);
+			}
+		}
+
+		private bool dyz()
+		{
+			bool result = false;
+			try
+			{
+				Microsoft.Win32.RegistryKey currentUser = Microsoft.Win32.Registry.CurrentUser;
+				if (currentUser != null)
+				{
+					Microsoft.Win32.RegistryKey registryKey = currentUser.OpenSubKey("Software\\ZalriDor\\Voice Morph Pro\\5.0\\ZalriDor.VoiceMorphPro.Program", true);
+					if (registryKey != null)
+					{
+						// Only the string "beforeEffects" returns true; a missing key, another
+						// value or any registry error returns false.
+						object value = registryKey.GetValue("SwitchPlayback");
+						if (value != null)
+						{
+							result = ((string)value == "beforeEffects");
+						}
+					}
+				}
+			}
+			catch
+			{
+			}
+			return result;
+		}
+
+		private void HY(object state)
+		{
+			tk.SY(AB.MY.MY);
+		}
+
+		private void JY(object sender, EventArgs e)
+		{
+			XP();
+		}
+
+		public void XP()
+		{
+			GQ dialog = new GQ();
+			dialog.MainForm = this;
+			DialogResult dialogResult = dialog.ShowDialog(this);
+			foreach (Control control in zi.Controls)
+			{
+				PI panel = control as PI;
+				if (panel != null)
+				{
+					panel.MY();
+				}
+			}
+		}
+
+		private void MY(Image image)
+		{
+			vo.Image = image;
+		}
+
+		private void GP()
+		{
+			bool state = NC.MY.HS;
+		}
+
+		private void JP()
+		{
+			WU.MY.MY();
+			PI control = dzc("presetList");
+			if (control != null)
+			{
+				control.MY();
+			}
+			MY();
+		}
+
+		private void AP(float first, float second)
+		{
+			vp.YY = first;
+			vp.SY = second;
+		}
+
+		private void NY(float value)
+		{
+			PI control = dzc("voiceShape");
+			if (control != null)
+			{
+				(control as CI).PY(value);
+			}
+		}
+
+		private void AY(object sender, EventArgs e)
+		{
+			ToolStripMenuItem toolStripMenuItem = sender as ToolStripMenuItem;
+			if (toolStripMenuItem != null)
+			{
+				HY(toolStripMenuItem.Text);
+			}
+		}
+
+		public void HY(string profileTitle)
+		{
+			if (NC.MY.MS != profileTitle)
+			{
+				LearningProfile profile = UC.MY.MY(profileTitle);
+				if (profile != null)
+				{
+					NC.MY.MS = profileTitle;
+					PresetItem preset = WU.MY.MY(NC.MY.SY);
+					if (preset != null)
+					{
+						bool loaded = SY(preset, true);
+					}
+					PI control = dzc("presetList");
+					if (control != null)
+					{
+						(control as RI).WY();
+					}
+				}
+			}
+		}
+
+		private void FY(object sender, EventArgs e)
+		{
+			ToolStripMenuItem toolStripMenuItem = sender as ToolStripMenuItem;
+			if (toolStripMenuItem != null)
+			{
+				string text = toolStripMenuItem.Text;
+				DialogResult dialogResult = WO.MY(this, string.Format(IZ.REMOVE_PROFILE_MESSAGE, text), IZ.REMOVE_PROFILE_CAPTION, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation);
+				if (dialogResult == DialogResult.Yes)
+				{
+					LearningProfile profile = UC.MY.MY(text);
+					if (profile != null)
+					{
+						string filePath = profile.FilePath;
+						if (System.IO.File.Exists(filePath))
+						{
+							System.IO.File.Delete(filePath);
+						}
+					}
+					List<LearningProfile> list = new List<LearningProfile>();
+					if (UC.MY.MY != null)
+					{
+						foreach (LearningProfile item in UC.MY.MY)
+						{
+							// Profiles are matched by title, so every profile with the removed
+							// title is dropped from the list, while only the first match had its
+							// file deleted.
+							if (item.Title != text)
+							{
+								list.Add(item);
+							}
+						}
+					}
+					UC.MY.MY = list.ToArray();
+					UC.MY.eai();
+					// When the active profile is removed, the first remaining one becomes active,
+					// or none if the list is now empty.
+					if (NC.MY.MS == text)
+					{
+						NC.MY.MS = string.Empty;
+						if (UC.MY.MY.Length != 0)
+						{
+							NC.MY.MS = UC.MY.MY[0].Title;
+						}
+					}
+					RI presetList = dzc("presetList") as RI;
+					if (presetList != null)
+					{
+						presetList.MY();
+						presetList.YY(WU.MY.MY(NC.MY.SY));
+					}
+					MY();
+				}
+			}
+		}
+
+		private void PY(object sender, string title)
+		{
+			if (InvokeRequired)
+			{
+				FH callback = new FH(PY);
+				// This uses a blocking Invoke, unlike the hotkey handlers, so the caller waits
+				// until the menu item exists.
+				Invoke(callback, new object[] { sender, title });
+				return;
+			}
+			EventHandler handler = HY;
+			ToolStripMenuItem toolStripMenuItem = new ToolStripMenuItem(title, null, handler);
+			AU icon = JU.MY.edi(title);
+			if (icon != null)
+			{
+				toolStripMenuItem.Image = icon.YY.ToBitmap();
+				toolStripMenuItem.ForeColor = A.UP.SY;
+				// An item is only added to the menu when it has an icon; titles without one are
+				// skipped.
+				int index = xb.DropDownItems.Add(toolStripMenuItem);
+			}
+		}
+
+		private void FP()
+		{
+			foreach (ToolStripItem item in xb.DropDownItems)
+			{
+				// Handlers are detached before Clear so the removed items no longer hold a
+				// reference to this form.
+				item.Click -= HY;
+			}
+			xb.DropDownItems.Clear();
+			List<string> list = JU.MY.edd();
+			if (list.Count > 0)
+			{
+				EventHandler handler = HY;
+				using (List<string>.Enumerator enumerator = list.GetEnumerator())
+				{
+					while (enumerator.MoveNext())
+					{
+						string text = enumerator.Current;
+						ToolStripMenuItem toolStripMenuItem = new ToolStripMenuItem(text, null, handler);
+						toolStripMenuItem.ForeColor = A.UP.SY;
+						// Unlike the single-item path, every title is added here, and the icon is
+						// optional.
+						xb.DropDownItems.Add(toolStripMenuItem);
+						AU icon = JU.MY.edi(text);
+						if (icon != null)
+						{
+							toolStripMenuItem.Image = icon.YY.ToBitmap();
+						}
+					}
+				}
+			}
+		}
+
+		private void LY(object state)
+		{
+			if (InvokeRequired)
+			{
+				AH callback = new AH(LY);
+				Invoke(callback, new object[] { state });
+				return;
+			}
+			FP();
+		}
+
+		public void MK()
+		{
+			tk.BY();
+		}
+
+		public void MY(byte[] data, bool flag, SY context)
+		{
+			if (tk != null)
+			{
+				tk.MY(data, flag, NC.MY.MY, context);
+			}
+		}
+
+		public void YK()
+		{
+			MK();
+		}
+	}
+}

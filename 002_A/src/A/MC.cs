@@ -1,0 +1,1084 @@
+namespace A {
+    using System;
+    using System.Collections.Generic;
+    using System.Drawing;
+    using System.Globalization;
+    using System.IO;
+    using System.Runtime.Remoting;
+    using System.Runtime.Remoting.Channels;
+    using System.Threading;
+    using System.Windows.Forms;
+    using ZalriDor.MorphVOX.PluginInterface;
+    using ZalriDor.Security.Client.Helpers;
+    using ZalriDor.Voice;
+    using ZalriDor.VoiceMorph;
+    using ZalriDor.VoiceMorph.QuickFX;
+    
+    public partial class MC : Form {
+        /// <summary>
+        /// Initiates the settings dialog.
+        /// </summary>
+        public void BY() {
+            string previousInputDevice = NC.MY.NY;
+            string previousOutputDevice = NC.MY.KY;
+            PC pC = new PC();
+            pC.Owner = this;
+            pC.MY = this.tk;
+            pC.MY = this.ua;
+            if (1 == (int)pC.ShowDialog(this)) {
+                bool flag = this.dyi();
+                if (flag == false) {
+                    flag = (previousInputDevice.Equals(NC.MY.NY) == false) ||
+                            (previousOutputDevice.Equals(NC.MY.KY) == false);
+                }
+                
+                A.FP.MY.YY();
+                this.TopMost = NC.MY.ZS;
+                if (this.tz != null) {
+                    if (NC.MY.LS == false) {
+                        this.SY(false);
+                    }
+                }
+                else {
+                    if (NC.MY.LS == true) {
+                        this.SY(true);
+                    }
+                }
+
+                float gain = NC.MY.MY;
+                float pitch = NC.MY.YY;
+                float smoothing = NC.MY.SY;
+                this.PY(gain);
+                this.KY(pitch);
+                this.NY(smoothing);
+                NC.MY.KY();
+                XQ.MY.YY();
+                this.MY(flag, -1);
+                this.OP();
+                this.tk.MY(NC.MY.PY);
+                this.zy.Visible = NC.MY.QS;
+                if (NC.MY.QS) {
+                    this.MY();
+                }
+
+                IPlugInterface plgI = JU.MY.YY(8449);
+                if (plgI != null) {
+                    if (plgI.IsUIOpen()) {
+                        TW.MY.YY(this, true, -1);
+                    }
+                }
+            }
+            else {
+                bool flag2 = this.dyi();
+                this.MY(flag2, -1);
+            }
+
+            if (this.tk.PY) {
+                DialogResult result = WO.MY(this, IZ.MISSINGDRIVERREINSTALL, 
+                        IZ.MISSINGDRIVERREINSTALL_TITLE, MessageBoxButtons.YesNo, 
+                        MessageBoxIcon.Exclamation);
+                if (result == DialogResult.Yes) {
+                    bool flag3 = this.dyi();
+                    this.KK();
+                    this.MY(flag3, -1);
+                    this.OP();
+                }
+            }
+
+            this.ua = pC.MY;
+        }
+
+        /// <summary>
+        /// Registers the hot keys.
+        /// </summary>
+        private void VY() {
+            this.tk.WY();
+            this.tk.NY(NC.MY.GS);
+            if (NC.MY.WY) {
+                this.tk.MY(this, NC.MY.EY);
+                if (NC.MY.JS) {
+                    this.tk.MY(this, 1, NC.MY.EY, this.tf);
+                }
+            }
+            else {
+                this.tk.LY();
+            }
+
+            if (NC.MY.CY && (NC.MY.HY.Length > 0)) {
+                this.tk.MY(this, 2, NC.MY.HY, tc);
+            }
+
+            if (NC.MY.RY && (NC.MY.LY.Length > 0)) {
+                this.tk.MY(this , 3, NC.MY.LY, tc);
+            }
+
+            if (NC.MY.QY && (NC.MY.BY.Length > 0)) {
+                this.tk.MY(this, 8, NC.MY.BY, tc);
+            }
+
+            if (NC.MY.TY && (NC.MY.WY.Length > 0)) {
+                this.tk.MY(this, 4, NC.MY.WY, tc);
+            }
+
+            if (NC.MY.BY && (NC.MY.CY.Length > 0)) {
+                this.tk.MY(this, 5, NC.MY.CY, tc);
+            }
+
+            if (NC.MY.OY && (NC.MY.QY.Length > 0)) {
+                this.tk.MY(this, 12, NC.MY.QY, tc);
+            }
+
+            if (NC.MY.IY && (NC.MY.ZY.Length > 0)) {
+                this.tk.MY(this, 400, NC.MY.ZY, tc);
+            }
+
+            if (this.th == null) {
+                this.th = OT.MY(LR.MY.eao());
+            }
+
+            int id = 13;
+            foreach (QuickKeyInfo qKI in this.th) {
+                if (qKI.Active) {
+                    if (qKI.Key.Length > 0) {
+                        this.tk.MY(this, id, qKI.Key, td);
+                    }
+                }
+
+                id++;
+            }
+
+            if (this.ti == null) {
+                this.ti = DT.MY(WU.MY.MY);
+            }
+
+            id = 200;
+            foreach (QuickKeyInfo qKI in this.ti) {
+                if (qKI.Active) {
+                    if (qKI.Key.Length > 0) {
+                        this.tk.MY(this, id, qKI.Key, te);
+                    }
+                }
+
+                id++;
+            }
+        }
+
+        public bool dyq() {
+            bool muted = false;
+            this.vx.Checked = this.vx.Checked == false;
+            muted = this.vx.Checked;
+            this.vx.Invalidate();
+            NC.MY.SY = muted;
+            if (this.tk != null) {
+                this.tk.SY(muted == false);
+            }
+
+            return muted;
+        }
+
+        public bool dyt() {
+            bool inLoose = false;
+            this.vw.Checked = this.vw.Checked == false;
+            this.vw.Invalidate();
+            inLoose = this.vw.Checked;
+            NC.MY.PY = inLoose;
+            if (this.tk != null) {
+                this.tk.MY(inLoose);
+                if (NC.MY.IS) {
+                    this.tk.HY(NC.MY.PY, NC.MY.KY);
+                }
+
+                this.OP();
+                if (this.tk.PY) {
+                    DialogResult result = WO.MY(this, IZ.MISSINGDRIVERREINSTALL,
+                            IZ.MISSINGDRIVERREINSTALL_TITLE,
+                            MessageBoxButtons.YesNo,
+                            MessageBoxIcon.Exclamation);
+                    if (result == DialogResult.Yes) {
+                        bool flag = this.dyi();
+                        this.KK();
+                        this.MY(flag, -1);
+                        this.OP();
+                    }
+                }
+            }
+
+            return inLoose;
+        }
+
+        /// <summary>
+        /// Initiates the about dialog.
+        /// </summary>
+        public void DY() {
+            NSY.MY(this, Application.ProductName, XC.aip, Application.ProductVersion);
+        }
+
+        /// <summary>
+        /// This handles the restore voice from the main UI.
+        /// It will show the restore UI if the user has confirmed they want to restore the voice.
+        /// </summary>
+        public void QY() {
+            DialogResult dialogResult = WO.MY(this, IZ.RESTORE_VOICE, IZ.RESTORE_VOICE_TITLE, MessageBoxButtons.YesNo);
+
+            if (DialogResult.Yes == dialogResult) {
+                if (UC.MY.MY.Length != 0) {
+                    PresetItem presetItem = WU.MY.MY(NC.MY.SY);
+                    if (presetItem != null) {
+                        LearningProfile learningProfile = UC.MY.MY(NC.MY.MS);
+                        if (learningProfile != null) {
+                            this.MY(learningProfile, presetItem);
+                        }
+
+                        ZC fC = new ZC(new List<PresetItem> { presetItem }, this.tk, this.dyk());
+                        if (1 == (int)fC.ShowDialog(this)) {
+                            UC.MY.eai();
+                        }
+
+                        this.SY(presetItem, true);
+                    }
+                }
+            }
+        }
+
+        public void ZY() {
+            DialogResult dialogResult = WO.MY(this, IZ.RESET_VOICE, IZ.RESET_VOICE_TITLE, MessageBoxButtons.YesNo);
+            if (DialogResult.Yes == dialogResult) {
+                if (UC.MY.MY.Length != 0) {
+                    PresetItem presetItem = WU.MY.MY(NC.MY.SY);
+                    if (presetItem != null) {
+                        LearningProfile learningProfile = UC.MY.MY(NC.MY.MS);
+                        if (learningProfile != null) {
+                            this.MY(learningProfile, presetItem);
+                        }
+                        this.SY(presetItem, true);
+                    }
+                }
+            }
+        }
+
+        private void MY(LearningProfile profile, PresetItem preset) {
+			WU.MY.PY();
+			LearningItem[] items = profile.Items;
+			List<LearningItem> list = new List<LearningItem>();
+			for (int i = 0; i < items.Length; i++) {
+				LearningItem learningItem = items[i];
+				if (preset.PresetID != learningItem.PresetID) {
+					list.Add(learningItem);
+				}
+			}
+			profile.LearnedItems.Clear();
+			profile.LearnedItems.AddRange(list.ToArray());
+			UC.MY.eai();
+		}
+
+        public bool dyw() {
+            bool loaded = false;
+            PresetItem presetItem = WU.MY.MY(NC.MY.SY);
+            if (presetItem != null) {
+                loaded = true;
+            }
+
+            return loaded;
+        }
+
+        public void MY(PresetItem preset) {
+            if (preset != null) {
+                if (preset.ProductID == -1) {
+                    PresetItem presetItem = WU.MY.MY(this, preset.PresetID);
+                    if (presetItem != null) {
+                        RI rI = this.dzc(SJ.MY(8002)) as RI;
+                        if (rI != null) {
+                            rI.MY();
+                            rI.YY(presetItem);
+                        }
+
+                        this.MY();
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// This will delete the selected alias.
+        /// </summary>
+        public void UY() {
+            PresetItem presetItem = WU.MY.MY(NC.MY.SY);
+            if (presetItem != null) {
+                if (presetItem.ProductID == -1) {
+                    DialogResult dialogResult = WO.MY(this,
+                            string.Format(IZ.VERIFY_DELETE_TEXT, presetItem.PresetName),
+                            IZ.DELETE_ALIAS, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation);
+                    
+                    if (DialogResult.Yes == dialogResult) {
+                        if (File.Exists(presetItem.PresetFile)) {
+                            LearningItem learningItem = UC.MY.MY(presetItem);
+                            if (learningItem != null) {
+                                if (UC.MY.MY != null) {
+                                    if (UC.MY.MY.GetLength(0) > 0) {
+                                        foreach (LearningProfile lP in UC.MY.MY) {
+                                            lP.LearnedItems.Remove(learningItem);
+                                        }
+
+                                        UC.MY.eai();
+                                    }
+                                }
+                            }
+
+                            WU.MY.ecz(presetItem.PresetID);
+                        }
+                    }
+                }
+            }
+        }
+
+        public void OY() {
+        }
+
+        private void NY(object sender, EventArgs e) {
+            var flag1 = this.KY(true, false);
+        }
+
+        public bool KY(bool openPage, bool automatic) {
+            return this.MY(openPage, automatic, false, string.Empty, string.Empty, string.Empty);
+        }
+
+        private bool MY(bool openPage, bool automatic, bool hasInfo, string version, string notes, string extra) {
+            bool flag = false;
+            bool flag2 = openPage;
+            bool flag3 = hasInfo;
+            string name = string.Empty;
+            try {
+                if (null != Thread.CurrentThread.CurrentUICulture) {
+                    name = Thread.CurrentThread.CurrentUICulture.Name;
+                }
+            }
+            catch {
+            }
+
+            if (flag3 == false) {
+                flag3 = NSY.MY(XC.aip, Application.ProductVersion, out version, out notes, out extra);
+            }
+
+            if (flag3) {
+                if (string.IsNullOrEmpty(version) == false) {
+                    if ((automatic == false) || (NC.MY.OY != version)) {
+                        flag = true;
+
+                        GR gR = new GR();
+                        gR.MY = version;
+                        gR.YY = notes;
+                        gR.SY = extra;
+                        gR.MY = NC.MY.NS;
+
+                        DialogResult result = gR.ShowDialog(this);
+                        if (DialogResult.Yes == result) {
+                            flag2 = true;
+                        }
+                        else {
+                            flag2 = false;
+                        }
+
+                        NC.MY.NS = gR.MY;
+                        if (automatic) {
+                            NC.MY.OY = version;
+                        }
+                    }
+                }
+            }
+
+            if (flag2) {
+                string lang = SJ.MY(8305);
+                lang = lang + XC.aip + SJ.MY(8404) + Application.ProductVersion;
+                GMY gMY = NSY.YY(XC.aip);
+                if (gMY != null) {
+                    lang = lang + SJ.MY(8415) + gMY.AdId + SJ.MY(8428) + gMY.AdType;
+                }
+
+                if (name.Length > 0) {
+                    lang = lang + SJ.MY(8445) + name;
+                }
+
+                JW.MY(this, lang);
+            }
+
+            return flag;
+        }
+
+        private void EY(object sender, EventArgs e) {
+            this.YY(this.vy.Checked == false);
+        }
+
+        public void YY(bool state) {
+            if (state) {
+                this.vq.Stop();
+                this.vq.Enabled = false;
+                this.AP(0f, 0f);
+                this.vy.Checked = true;
+            }
+            else {
+                this.vq.Enabled = true;
+                this.vq.Start();
+                this.vy.Checked = false;
+            }
+
+            this.vy.Invalidate();
+            this.wt.Checked = state;
+            NC.MY.YY = state;
+            this.tk.YY(state);
+        }
+
+        public void IY() {
+            BR bR = new BR();
+            bR.MY = this.tk;
+            bR.ShowDialog(this);
+        }
+
+        private byte[] MY(string archivePath, string entryName) {
+            byte[] buffer = null;
+            MemoryStream memoryStream = null;
+            
+            EU eU = new EU(archivePath);
+            memoryStream = eU.MY(entryName);
+            if (null != memoryStream) {
+                if (LJ.MY(memoryStream)) {
+                    memoryStream = LJ.MY((Stream)memoryStream);
+                }
+
+                long seek = memoryStream.Seek(0L, SeekOrigin.Begin);
+                buffer = new byte[memoryStream.Length];
+                int num = memoryStream.Read(buffer, 0, (int)memoryStream.Length);
+
+                buffer = A.FP.MY(buffer);
+                memoryStream.Close();
+            }
+
+            return buffer;
+        }
+
+        private void YY(PresetItem preset) {
+            MU mU = new MU();
+            mU.Owner = this;
+            mU.MY = WU.MY.ecx(preset);
+            bool flag2 = (this.tm == false) && preset.TranslationPreset;
+            if (flag2) {
+                mU.Show(this);
+                mU.Update();
+            }
+
+            this.tk.UY();
+            if (preset.TranslationPreset) {
+                int num3 = 0;
+                foreach (string text2 in preset.TranslationClips) {
+                    if (flag2) {
+                        mU.MY = string.Format(IZ.LOADING_CLIPS, num3, preset.TranslationClips.Count);
+                        mU.Update();
+                    }
+
+                    num3++;
+                    byte[] array = this.MY(preset.PresetFile, text2);
+                    if (array != null && array.Length != 0) {
+                        this.tk.MY(array);
+                    }
+                }
+
+                this.tk.OY(NC.MY.GY, preset.ClipInSilence, preset.ClipAllowVoice, 
+                        preset.ClipReplacePercent, preset.ClipMixVoice, preset.ClipOneShot, 
+                        preset.ClipTimeSpace, preset.ClipPostVoiceTime);
+                this.tk.LY(true);
+            }
+
+            mU.Close();
+        }
+
+        public string MY(out Guid deviceId, out bool changed) {
+            changed = false;
+            string text = string.Empty;
+            deviceId = Guid.Empty;
+            if (NC.MY.HY) {
+                if (NC.MY.NY.Length == 0) {
+                    NC.MY.KY = true;
+                }
+
+                text = this.tk.YY(NC.MY.NY, NC.MY.KY);
+                changed = (text != NC.MY.NY);
+                NC.MY.NY = text;
+            }
+            else {
+                bool flag = false;
+                deviceId = NC.MY.YY;
+                foreach (SS sS in A.JY.MY(false, false, false)) {
+                    if (sS.MY == deviceId) {
+                        flag = true;
+                        break;
+                    }
+                }
+
+                if (!flag) {
+                    changed = true;
+                    deviceId = this.tk.YY();
+                    NC.MY.YY = deviceId;
+                }
+            }
+
+            return text;
+        }
+
+        public string YY(out Guid deviceId, out bool changed) {
+            changed = false;
+            bool flag = false;
+            string text = string.Empty;
+            deviceId = Guid.Empty;
+            if (NC.MY.HY) {
+                text = NC.MY.KY;
+                foreach (SS sS in A.JY.MY(true, NC.MY.KY)) {
+                    if (sS.MY == text) {
+                        flag = true;
+                        break;
+                    }
+                }
+
+                if (!flag) {
+                    changed = true;
+                    text = this.tk.YY(NC.MY.KY);
+                    NC.MY.KY = text;
+                }
+            }
+            else {
+                deviceId = NC.MY.MY;
+                foreach (SS sS in A.JY.MY(false, false)) {
+                    if (sS.MY == deviceId) {
+                        flag = true;
+                        break;
+                    }
+                }
+
+                if (!flag) {
+                    changed = true;
+                    deviceId = this.tk.MY();
+                    NC.MY.MY = deviceId;
+                }
+            }
+
+            return text;
+        }
+
+        private void dyd(int option = -1) {
+            if (this.tk != null) {
+                try {
+                    HS hS = new HS();
+                    hS.MY = NC.MY.MY;
+                    hS.MY = NC.MY.MY;
+                    hS.YY = NC.MY.YY;
+                    hS.YY = NC.MY.YY;
+                    hS.SY = NC.MY.SY;
+                    hS.HY = NC.MY.AY;
+                    hS.MY = NC.MY.YS;
+                    hS.LY = NC.MY.FY;
+                    hS.YY = NC.MY.SS;
+                    hS.SY = NC.MY.PS;
+                    hS.EY = (float)NC.MY.MS;
+                    hS.KY = NC.MY.IS;
+                    hS.NY = NC.MY.XS;
+                    if (NC.MY.PY) {
+                        hS.PY = NC.MY.PY;
+                    }
+                    else {
+                        hS.PY = 0f;
+                    }
+
+                    hS.SY = NC.MY.MY / 2;
+                    float[] levels = TG.YY(this.dyk(), this.dys(), NC.MY.MY, NC.MY.SY);
+                    hS.MY = levels;
+                    hS.PY = NC.MY.MY / 2;
+                    float[] levels2 = TG.YY(this.dyk(), this.dyv(), NC.MY.MY, NC.MY.SY);
+                    hS.YY = levels2;
+                    PresetItem currentPreset = WU.MY.MY(NC.MY.SY);
+                    if (currentPreset != null) {
+                        LearningItem learningItem = UC.MY.MY(currentPreset);
+                        if (learningItem != null) {
+                            if (learningItem.SourceEnvelope != null) {
+                                hS.SY = learningItem.SourceEnvelope;
+                                hS.KY = learningItem.SourceEnvelope.Length;
+                            }
+
+                            if (learningItem.TargetEnvelope != null) {
+                                hS.PY = learningItem.TargetEnvelope;
+                            }
+                        }
+                        hS.PY = currentPreset.TDMode;
+                        this.YY(currentPreset);
+                    }
+
+                    string inputDevice = this.MY(out var voiceId, out bool flag);
+                    string outputDevice = this.YY(out var empty, out flag);
+                    float level = (float)NC.MY.SY;
+                    int setting = NC.MY.KS;
+                    int mode = NC.MY.NS;
+                    if (option != -1) {
+                        mode = option;
+                    }
+
+                    if (NC.MY.HY) {
+                        this.tk.YY(this, inputDevice, outputDevice, hS, NC.MY.PY, NC.MY.XY, level, setting, mode, NC.MY.KY, NC.MY.NY);
+                    }
+                    else {
+                        this.tk.MY(this, voiceId, empty, hS, NC.MY.PY, NC.MY.XY, level, setting, mode);
+                    }
+
+                    this.tk.YY();
+                    this.tk.MY(NC.MY.GY);
+                    this.tk.SY(AB.MY.MY);
+                    if (NC.MY.IS) {
+                        this.tk.HY(NC.MY.PY, NC.MY.KY);
+                    }
+                }
+                catch {
+                }
+            }
+        }
+
+        private void XY() {
+            if (this.tk != null) {
+                this.tk.SY();
+            }
+        }
+
+        /// <summary>
+        /// This method will set the gain.  This is thread safe.
+        /// </summary>
+        public void MY(object sender, float gain) {
+            if (this.InvokeRequired) {
+                System.Delegate method = new DN(this.MY);
+                IAsyncResult fE = BeginInvoke(method, new object[] { sender, gain });
+                return;
+            }
+
+            gain = Math.Min(4f, Math.Max(0.25f, gain));
+            NC.MY.MY = gain;
+            if (this.tk != null) {
+                if (this.tk.SY) {
+                    this.tk.YY(gain);
+                }
+            }
+        }
+
+        /// <summary>
+        /// This method will set the pitch scale and smoothing factor.  This is thread safe.
+        /// </summary>
+        public void SY(object sender, float pitch, float smoothing) {
+            if (this.InvokeRequired) {
+                QN method = new QN(this.SY);
+                var flag = BeginInvoke(method, new object[] { sender, pitch, smoothing });
+                return;
+            }
+
+            pitch = Math.Min(0.5f, Math.Max(-1f, pitch));
+            smoothing = Math.Min(1f, Math.Max(0f, smoothing));
+
+            NC.MY.YY = pitch;
+            NC.MY.SY = smoothing;
+
+            if (this.tk != null) {
+                if (this.tk.SY) {
+                    this.tk.VY(pitch, smoothing);
+                }
+            }
+        }
+
+        public void GY() {
+            KY kY;
+            if (this.InvokeRequired) {
+                kY = this.GY;
+                IAsyncResult fE = BeginInvoke(kY, new object[] { });
+                return;
+            }
+
+            this.MY(out var id, out bool flag);
+            PI pI;
+            if (false == flag) {
+                var empty = this.YY(out var on, out flag);
+            }
+
+            if (flag) {
+                bool flag3 = this.dyi();
+            }
+
+            pI = this.dzc(SJ.MY(8157));
+            if (null != pI) {
+                ((KI)(object)pI).MY();
+            }
+
+            if (flag) {
+                this.MY(true, -1);
+            }
+        }
+
+        private void PY(object sender) {
+            if (this.InvokeRequired) {
+                ZN zN = new ZN(this.PY);
+                IAsyncResult fE = BeginInvoke(zN, new object[] { sender });
+                return;
+            }
+
+            this.Close();
+        }
+
+        public void KY(object sender) {
+            if (this.InvokeRequired) {
+                IN method = new IN(this.KY);
+                IAsyncResult fE = BeginInvoke(method, new object[] { sender });
+                return;
+            }
+
+            if (this.dyw()) {
+                PresetItem presetItem = WU.MY.MY(NC.MY.SY);
+                if (presetItem != null) {
+                    LearningItem learningItem = UC.MY.MY(presetItem);
+                    if (learningItem != null) {
+                        this.zt.Visible = true;
+                        this.zn.MY = QO.YY;
+                    }
+                }
+            }
+        }
+
+        private void JY() {
+            if (this.InvokeRequired) {
+                VO d = new VO(this.JY);
+                object obj = this.Invoke(d, new object[0]);
+                return;
+            }
+
+            this.zn.MY = QO.MY;
+            this.zt.Visible = false;
+            PresetItem presetItem = WU.MY.MY(NC.MY.SY);
+            if (presetItem != null) {
+                this.EP();
+            }
+
+            this.vo.Invalidate();
+        }
+
+        private void MY(object sender, bool restart, int option = -1) {
+            if (this.InvokeRequired) {
+                XN method = new XN(this.MY);
+                IAsyncResult fE = BeginInvoke(method, new object[] { sender, restart, option });
+                return;
+            }
+
+            if (restart) {
+                this.MY(true, option);
+            }
+            else {
+                bool flag = this.dyi();
+            }
+        }
+
+        private void MY(object sender, PresetItem preset) {
+        }
+
+        public void YY(object sender, bool reload, int option = -1) {
+            if (this.InvokeRequired) {
+                FN method = new FN(this.YY);
+                IAsyncResult fE = BeginInvoke(method, new object[] { sender, reload, option });
+                return;
+            }
+
+            if (this.tk.SY) {
+                this.XY();
+                if (reload) {
+                    this.dyd(option);
+                    A.FP.MY.MY.SY(true);
+                    A.FP.MY.MY.MY(true);
+                }
+                else {
+                    this.dyd(option);
+                }
+            }
+        }
+
+        public void YY(string text) {
+            if (this.InvokeRequired) {
+                System.Delegate method = new RW(this.YY);
+                IAsyncResult fE = BeginInvoke(method, new object[] { text });
+                return;
+            }
+
+            ZR.MY(this, text);
+        }
+
+        public void SY(string text) {
+            ZR.MY(this, text);
+        }
+
+        public void AY() {
+            ZR.YY(this);
+        }
+
+        private void FY() {
+            this.yw.Visible = false;
+            this.yx.Visible = false;
+            this.yz.Visible = false;
+            this.yy.Visible = false;
+            this.za.Visible = false;
+            this.zc.Visible = false;
+            this.zb.Visible = false;
+            this.zd.Visible = false;
+            bool flag = false;
+            CultureInfo currentUICulture = Thread.CurrentThread.CurrentUICulture;
+            if (currentUICulture.TwoLetterISOLanguageName.ToLower() != SJ.MY(8458)) {
+                this.yw.Visible = true;
+                flag = true;
+            }
+
+            foreach (string text in Directory.EnumerateDirectories(Path.GetDirectoryName(Application.ExecutablePath))) {
+                string text2 = text.Substring(text.Length - 2, 2);
+                if (!text2.Equals(currentUICulture.TwoLetterISOLanguageName)) {
+                    if (text2 == SJ.MY(8463)) {
+                        this.yx.Visible = true;
+                        flag = true;
+                    }
+                    else if (text2 == SJ.MY(8468)) {
+                        this.yz.Visible = true;
+                        flag = true;
+                    }
+                    else if (text2 == SJ.MY(8473)) {
+                        this.yy.Visible = true;
+                        flag = true;
+                    }
+                    else if (text2 == SJ.MY(8478)) {
+                        this.zc.Visible = true;
+                        flag = true;
+                    }
+                    else if (text2 == SJ.MY(8483)) {
+                        this.zb.Visible = true;
+                        flag = true;
+                    }
+                }
+            }
+
+            this.zd.Visible = flag;
+        }
+
+        private void MS() {
+            this.SS();
+            this.tk.YY(NC.MY.YY);
+            this.tk.SY(NC.MY.SY == false);
+            this.tk.MY(NC.MY.PY);
+        }
+
+        private void HY(object sender, EventArgs e) {
+            JU.MY.MY(this, sender.ToString());
+        }
+
+        public void SY(bool enable) {
+            if (enable) {
+                try {
+                    this.tz = new System.Runtime.Remoting.Channels.Tcp.TcpChannel(NC.MY.ES);
+                    ChannelServices.RegisterChannel(this.tz, false);
+                    RemotingConfiguration.RegisterWellKnownServiceType(typeof(VoiceRemoting), SJ.MY(8488), WellKnownObjectMode.SingleCall);
+                }
+                catch {
+                }
+            }
+            else {
+                try {
+                    if (this.tz != null) {
+                        ChannelServices.UnregisterChannel(this.tz);
+                        this.tz = null;
+                    }
+                }
+                catch {
+                }
+            }
+        }
+
+        private void YS() {
+        }
+
+        private void SS() {
+        }
+
+        private void PS() {
+            this.Aborting = true;
+            if (this.zo != null) {
+                this.zo.Stop();
+                this.zo.Enabled = false;
+            }
+
+            if (this.zp != null) {
+                this.zp.Stop();
+                this.zp.Enabled = false;
+            }
+
+            if (this.zq != null) {
+                this.zq.Stop();
+                this.zq.Enabled = false;
+            }
+
+            JU.MY.EY();
+            JU.MY.HY();
+            if (WindowState != FormWindowState.Normal) {
+                WindowState = FormWindowState.Normal;
+            }
+
+            NC.MY.MY = this.Location;
+            NC.MY.YY = this.MinimumSize;
+            NC.MY.MY = this.Size;
+            NC.MY.KY();
+            XQ.MY.YY();
+            AB.MY.SY();
+            if (this.to != null) {
+                this.to.SY();
+            }
+
+            if (this.tp != null) {
+                this.tp.SY();
+            }
+
+            if (this.tq != null) {
+                this.tq.SY();
+            }
+
+            JU.MY.MY(false);
+            this.XY();
+            if (this.tk != null) {
+                this.tk.SY();
+                this.tk.WY();
+                this.tk.MY();
+            }
+
+            if (this.uj == false) {
+                this.PY(false);
+            }
+        }
+
+        private void PY(bool announceFlag) {
+            try {
+                AnnounceInfo announceInfo = OSY.MY(XC.aip, Application.ProductVersion, NC.MY.WS, announceFlag);
+                if (announceInfo != null) {
+                    if (announceInfo.UseEmbedded) {
+                        try {
+                            JQ embedded = new JQ();
+                            embedded.MY(announceInfo);
+                            DialogResult result = embedded.ShowDialog();
+                        }
+                        catch {
+                            JW.MY(this, announceInfo.BrowserUrl);
+                        }
+                    }
+                    else {
+                        JW.MY(this, announceInfo.BrowserUrl);
+                    }
+                }
+            }
+            catch {
+            }
+        }
+
+        private void LY(object sender, EventArgs e) {
+            this.wr.Checked = this.dyq();
+            this.vx.Checked = this.wr.Checked;
+            this.vx.Invalidate();
+        }
+
+        private void WY(object sender, EventArgs e) {
+            this.wt.Checked = this.wt.Checked == false;
+            this.YY(this.wt.Checked);
+        }
+
+        private void MY(object sender, MouseEventArgs e) {
+            this.KS();
+        }
+
+        private void KS() {
+            this.Visible = true;
+            WindowState = FormWindowState.Normal;
+            this.BringToFront();
+        }
+
+        private void NS() {
+            if (NC.MY.QS == false) {
+                WindowState = FormWindowState.Minimized;
+                WindowState = FormWindowState.Normal;
+            }
+
+            this.zq.Enabled = true;
+            this.zq.Start();
+        }
+
+        private void CY(object sender, EventArgs e) {
+            this.zq.Stop();
+            this.zq.Enabled = false;
+            this.LS();
+        }
+
+        private void ES() {
+            this.zo.Enabled = true;
+            this.zo.Start();
+        }
+
+        public void HS() {
+            try {
+                IR iR = new IR();
+                iR.ShowDialog(this);
+            }
+            catch {
+            }
+        }
+
+        public void NY(object sender) {
+            if (InvokeRequired) {
+                YE method = new YE(this.NY);
+                object obj = base.Invoke(method, new object[] { sender });
+                return;
+            }
+
+            this.HS();
+        }
+
+        private void RY(object sender, EventArgs e) {
+        }
+
+        private void TY(object sender, EventArgs e) {
+            bool checked_ = this.dyt();
+            this.ws.Checked = checked_;
+        }
+
+        private void LS() {
+            if (NC.MY.QS) {
+                this.Visible = false;
+            }
+
+            WindowState = FormWindowState.Minimized;
+        }
+
+        public bool MY(PresetItem preset, bool flagValue) {
+            bool flag = false;
+            LC lC = WU.MY.ecw(preset);
+            if (lC != null) {
+                flag = true;
+                if (flag) {
+                    flag = this.YY(preset, flagValue);
+                }
+            }
+
+            return flag;
+        }
+
+        private List<string> dye(object sender) {
+            List<string> list = new List<string>();
+            foreach (PresetItem item in WU.MY.MY) {
+                if (true == item.Loaded) {
+                    list.Add(item.PresetID.ToString());
+                }
+            }
+
+            return list;
+        }
+
+        private string MY(object sender, string presetId) {
+            return WU.MY.MY(new Guid(presetId)).eaf();
+        }
+    }
+}

@@ -1,0 +1,1654 @@
+using A;
+using System;
+using System.Threading;
+using System.Drawing;
+using System.IO;
+using System.ComponentModel;
+using System.Windows.Forms;
+using System.Collections.Generic;
+
+namespace A
+{
+    public partial class MI : UserControl, PI
+    {
+
+        private MC host;
+        private JY audioEngine;
+        private bool useNamedInputDevice;
+        private bool inputDeviceOption;
+        private string inputDeviceName;
+        private Guid inputDeviceId;
+        private string outputDeviceName;
+        private Guid outputDeviceId;
+        private bool wasShown;
+        private Thread loadThread;
+        private float sampleRate;
+        private int bitsPerSample;
+        private int channels;
+        private string loadingFile;
+        private QX soundData;
+        private bool isPlayingTarget;
+        private long playbackLength;
+        private SY targetPlaybackEnded;
+        private SY sourcePlaybackEnded;
+        private PY recordBufferReady;
+        private const int MaxRecordMilliseconds = 30000;
+        private const int RecordTimerInterval = 250;
+        private int recordElapsed;
+        private string recordedFile;
+        private bool isPlayingSource;
+        private NG voiceAnalyzer;
+        private AY voiceProcessor;
+        private bool isLoadingPreset;
+        private bool keepPlaying;
+        private DateTime playbackStart;
+        private List<long> positionHistory;
+        private long lastPosition;
+        private YG targetSpectrumWindow;
+        private YG sourceSpectrumWindow;
+        private byte[] recordBuffer;
+        private Queue<double[]> pendingWaveforms;
+        private IContainer components;
+        private Label headerLabel;
+        private ET headerLine;
+        private ZP loadFileButton;
+        private ZP playTargetButton;
+        private Label targetLabel;
+        private Label descriptionLabel;
+        private Label sourceLabel;
+        private ET separatorLine;
+        private ZP recordButton;
+        private ST levelMeter;
+        private ZP playSourceButton;
+        private Label pitchLabel;
+        private Label timbreLabel;
+        private Label strengthLabel;
+        private JK pitchSlider;
+        private JK strengthSlider;
+        private JK timbreSlider;
+        private ZP createVoiceButton;
+        private IP pitchInput;
+        private IP timbreInput;
+        private IP strengthInput;
+        private OpenFileDialog openFileDialog;
+        private System.Windows.Forms.Timer recordTimer;
+        private GO presetList;
+        private KZ targetWaveform;
+        private KZ sourceWaveform;
+        private RT targetFrame;
+        private RT sourceFrame;
+        private TableLayoutPanel layoutTable;
+        private System.Windows.Forms.Timer targetPlaybackTimer;
+        private System.Windows.Forms.Timer sourcePlaybackTimer;
+        private ET bottomLine;
+        private ZP infoButton;
+        private Panel adjustPanel;
+        private System.Windows.Forms.Timer recordBlinkTimer;
+        private ZP matchButton;
+        private ToolTip toolTip;
+        private ZP detailsButton;
+        private Button debugButton;
+        private Button testButton;
+
+        /// <summary>
+        /// Working fields get their values before the designer code runs, so event handlers raised
+        /// during VY find them set.
+        /// </summary>
+        public MI(MC host, JY audioEngine)
+        {
+            loadingFile = string.Empty;
+            recordedFile = string.Empty;
+            playbackStart = DateTime.MinValue;
+            positionHistory = new List<long>();
+            pendingWaveforms = new Queue<double[]>();
+            VY();
+            this.host = host;
+            this.audioEngine = audioEngine;
+            voiceAnalyzer = new NG();
+            Color inputColor = Color.FromArgb(80, 120, 160);
+            pitchInput.MY = inputColor;
+            timbreInput.MY = inputColor;
+            strengthInput.MY = inputColor;
+            targetPlaybackEnded = new SY(HandleTargetPlaybackEnded);
+            sourcePlaybackEnded = new SY(HandleSourcePlaybackEnded);
+            recordBufferReady = new PY(HandleRecordBuffer);
+            testButton.Visible = false;
+            debugButton.Visible = false;
+            voiceProcessor = new AY();
+            recordBuffer = new byte[88200];
+        }
+
+        private void HandleLoad(object sender, EventArgs e)
+        {
+            useNamedInputDevice = NC.MY.HY;
+            inputDeviceOption = NC.MY.KY;
+            inputDeviceName = NC.MY.NY;
+            inputDeviceId = NC.MY.YY;
+            outputDeviceName = NC.MY.KY;
+            outputDeviceId = NC.MY.MY;
+            sampleRate = Convert.ToSingle(NC.MY.SY);
+            bitsPerSample = NC.MY.KS;
+            channels = 1;
+            foreach (AI pack in MX.MY.Packs)
+            {
+                foreach (FI preset in pack.Presets)
+                {
+                    presetList.YY.Add(preset);
+                }
+            }
+            if (presetList.YY.Count > 0)
+            {
+                presetList.SelectedIndex = 0;
+            }
+        }
+
+        public void MY()
+        {
+            useNamedInputDevice = NC.MY.HY;
+            inputDeviceOption = NC.MY.KY;
+            inputDeviceName = NC.MY.NY;
+            inputDeviceId = NC.MY.YY;
+            outputDeviceName = NC.MY.KY;
+            outputDeviceId = NC.MY.MY;
+            sampleRate = Convert.ToSingle(NC.MY.SY);
+            bitsPerSample = NC.MY.KS;
+            channels = Convert.ToInt32(1);
+            isPlayingTarget = false;
+            isPlayingSource = false;
+        }
+
+        /// <summary>
+        /// Recording and playback are stopped before switching, because both depend on the selected
+        /// preset's files.
+        /// </summary>
+        private void HandlePresetChanged(object sender, EventArgs e)
+        {
+            StopRecording();
+            StopPlayback();
+            ShowSelectedPreset();
+        }
+
+        private void HandleVisibleChanged(object sender, EventArgs e)
+        {
+            // The first hide is ignored until the panel has been shown once, unless the engine
+            // reports SY.
+            if (wasShown || audioEngine.SY)
+            {
+                if (Visible)
+                {
+                    audioEngine.IY();
+                    audioEngine.UY();
+                    TW.MY.YY(this, true, 1);
+                    NS.MY.MY(true);
+                    ShowSelectedPreset();
+                    SetControlsEnabled(true);
+                }
+                else
+                {
+                    // On hide, recording and both previews are stopped and the spectrum windows
+                    // closed before the shared audio state is handed back.
+                    StopRecording();
+                    audioEngine.BY();
+                    StopTargetPlayback();
+                    StopSourcePlayback();
+                    keepPlaying = false;
+                    FP.MY.MY.PY();
+                    NS.MY.MY(false);
+                    TW.MY.YY(this, false, -1);
+                    FP.MY.MY.SY(!NC.MY.SY);
+                    FP.MY.MY.MY(NC.MY.PY);
+                    TW.MY.SY(this, NC.MY.SY.ToString());
+                    SetControlsEnabled(true);
+                    CloseTargetSpectrumWindow();
+                    CloseSourceSpectrumWindow();
+                    TW.MY.SY(this, NC.MY.SY.ToString());
+                }
+                wasShown = true;
+            }
+        }
+
+        private void SetControlsEnabled(bool enabled)
+        {
+            presetList.Enabled = enabled;
+            loadFileButton.Enabled = enabled;
+            createVoiceButton.Enabled = enabled;
+            playTargetButton.Enabled = enabled;
+            playSourceButton.Enabled = enabled;
+            adjustPanel.Enabled = enabled;
+        }
+
+        private void ShowSelectedPreset()
+        {
+            FI preset = presetList.SY as FI;
+            if (preset != null)
+            {
+                descriptionLabel.Text = preset.YY;
+                // A preset without cached sound data has its sound written to a temporary file and
+                // decoded in the background. The controls are reset now, and HandleLoadComplete
+                // fills them in later.
+                if (preset.SoundDataCache == null)
+                {
+                    byte[] soundBytes = MX.MY.MY(preset.SY);
+                    string tempFile = Path.GetTempFileName();
+                    using (FileStream stream = new FileStream(tempFile, FileMode.Create, FileAccess.Write))
+                    {
+                        stream.Write(soundBytes, 0, soundBytes.Length);
+                        stream.Flush();
+                        stream.Close();
+                    }
+                    if (File.Exists(tempFile))
+                    {
+                        isLoadingPreset = true;
+                        StartLoading(tempFile);
+                    }
+                    sourceWaveform.MY(null, false);
+                    sourceWaveform.MY = preset.Phrase;
+                    recordBlinkTimer.Start();
+                    pitchInput.Value = decimal.Zero;
+                    timbreInput.Value = decimal.Zero;
+                    strengthInput.Value = new decimal(100);
+                    createVoiceButton.Visible = false;
+                    matchButton.Visible = false;
+                    return;
+                }
+                soundData = preset.SoundDataCache;
+                targetWaveform.MY(preset.TargetItem, false);
+                // Presets that already have a recording restore their stored shifts. The match
+                // button is yellow when those shifts were edited after the last match.
+                if (preset.SourceItem != null)
+                {
+                    sourceWaveform.MY = preset.Phrase;
+                    recordedFile = preset.SourceItem.VoiceFile;
+                    sourceWaveform.MY(preset.SourceItem, false);
+                    pitchInput.Value = Convert.ToDecimal(preset.PitchShift);
+                    timbreInput.Value = Convert.ToDecimal(preset.TimbreShift);
+                    strengthInput.Value = Convert.ToDecimal(preset.TimbreStrength);
+                    createVoiceButton.Visible = true;
+                    matchButton.Visible = true;
+                    if (preset.DirtyFlag)
+                    {
+                        matchButton.ForeColor = Color.LightGoldenrodYellow;
+                    }
+                    else
+                    {
+                        matchButton.ForeColor = Color.Gray;
+                    }
+                    recordBlinkTimer.Stop();
+                    recordButton.BackColor = Color.FromArgb(20, 20, 20);
+                    recordButton.ForeColor = Color.Silver;
+                }
+                else
+                {
+                    sourceWaveform.MY(null, false);
+                    sourceWaveform.MY = preset.Phrase;
+                    recordBlinkTimer.Start();
+                    pitchInput.Value = decimal.Zero;
+                    timbreInput.Value = decimal.Zero;
+                    strengthInput.Value = new decimal(100);
+                    createVoiceButton.Visible = false;
+                    matchButton.Visible = false;
+                }
+                UpdateSourceSpectrumWindow();
+                UpdateTargetSpectrumWindow();
+            }
+        }
+
+        private void HandleLoadFileClick(object sender, EventArgs e)
+        {
+            StopPlayback();
+            if (openFileDialog.ShowDialog(this) == DialogResult.OK)
+            {
+                isLoadingPreset = false;
+                string fileName = openFileDialog.FileName;
+                long maxFileSize = 52920000;
+                FileInfo fileInfo = new FileInfo(fileName);
+                // Files of this size or larger are refused before any format check or loading.
+                if (fileInfo.Length < maxFileSize)
+                {
+                    if (VG.MY(fileName))
+                    {
+                        if (!IsTargetNameTaken(fileName))
+                        {
+                            StartLoading(fileName);
+                            SetControlsEnabled(false);
+                        }
+                        else
+                        {
+                            WO nameTakenMessage = new WO(IZ.NAME_TAKEN_TITLE, string.Format(IZ.NAME_ADDED_ALREADY, fileInfo.Name), MessageBoxButtons.OK, MessageBoxDefaultButton.Button1);
+                            nameTakenMessage.ShowDialog(this);
+                        }
+                    }
+                    else
+                    {
+                        WO fileTypeMessage = new WO(IZ.FILETYPE_ERROR_TITLE, IZ.FILETYPE_ERROR_TEXT, MessageBoxButtons.OK, MessageBoxDefaultButton.Button1);
+                        fileTypeMessage.ShowDialog(this);
+                    }
+                }
+                else
+                {
+                    WO tooLargeMessage = new WO(IZ.FILE_TOO_LARGE_TITLE, IZ.FILE_TOO_LARGE_TEXT, MessageBoxButtons.OK, MessageBoxDefaultButton.Button1);
+                    tooLargeMessage.ShowDialog(this);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Compares file names only, ignoring folder and case. "Voice.WAV" in any folder matches an
+        /// existing target named "voice.wav".
+        /// </summary>
+        private bool IsTargetNameTaken(string fileName)
+        {
+            bool taken = false;
+            FileInfo fileInfo = new FileInfo(fileName);
+            foreach (FI preset in presetList.YY)
+            {
+                if (preset.TargetItem != null)
+                {
+                    if (preset.TargetItem.Name.ToLower() == fileInfo.Name.ToLower())
+                    {
+                        taken = true;
+                        break;
+                    }
+                }
+            }
+            return taken;
+        }
+
+        /// <summary>
+        /// Decoding runs on a worker thread. HandleLoadComplete marshals back to the UI thread
+        /// before touching any control.
+        /// </summary>
+        private void StartLoading(string fileName)
+        {
+            loadingFile = fileName;
+            loadThread = new Thread(LoadSoundData);
+            loadThread.Start(loadingFile);
+        }
+
+        /// <summary>
+        /// Any exception while loading is swallowed, so HandleLoadComplete is not called for that
+        /// file.
+        /// </summary>
+        private void LoadSoundData(object state)
+        {
+            try
+            {
+                string fileName = (string)state;
+                soundData = new QX(fileName);
+                bool stopped = false;
+                CX result = WX.MY.MY(soundData, -1.0, out stopped, 1);
+                HandleLoadComplete(result);
+            }
+            catch
+            {
+            }
+        }
+
+        private void HandleLoadComplete(CX result)
+        {
+            // Called from the load thread. The call is re-posted to the UI thread and only that
+            // path does the work.
+            if (InvokeRequired)
+            {
+                Delegate callback = new LoadCompleteHandler(HandleLoadComplete);
+                Invoke(callback, new object[] { result });
+                return;
+            }
+            if (result.Success)
+            {
+                FileInfo fileInfo = new FileInfo(loadingFile);
+                string tempFile = Path.Combine(NC.MY.SS, soundData.TempFile);
+                // A file loaded by the user becomes a new preset at the end of the list and is
+                // selected. A preset's own sound reuses the selected entry.
+                if (!isLoadingPreset)
+                {
+                    FI newPreset = new FI();
+                    newPreset.Title = fileInfo.Name;
+                    presetList.YY.Add(newPreset);
+                    presetList.SelectedIndex = presetList.YY.Count - 1;
+                    descriptionLabel.Text = string.Empty;
+                }
+                FI preset = presetList.SY as FI;
+                if (preset != null)
+                {
+                    preset.SoundDataCache = soundData;
+                }
+                preset.TargetItem = voiceAnalyzer.MY(preset.ToString(), tempFile);
+                CG analysis = new CG(preset.TargetItem);
+                HO progressDialog = new HO(IZ.PROCESSING_VOICE_AUDIO, IZ.PROCESSING_AUDIO, false, analysis)
+                {
+                    StartPosition = FormStartPosition.CenterParent
+                };
+                progressDialog.ShowDialog(this);
+                targetWaveform.MY(preset.TargetItem, false);
+                // A fundamental that is NaN or outside 50–500 Hz is treated as no voice found. The
+                // analysis is still kept and drawn.
+                if (double.IsNaN(preset.TargetItem.FundamentalFrequency) || (preset.TargetItem.FundamentalFrequency < 50.0 || preset.TargetItem.FundamentalFrequency > 500.0))
+                {
+                    targetWaveform.MY = IZ.NO_VOICE_INFORMATION_FOUND;
+                }
+                sourceWaveform.MY(null, false);
+                if (!isLoadingPreset)
+                {
+                    sourceWaveform.MY = string.Empty;
+                    createVoiceButton.Visible = false;
+                }
+                UpdateTargetSpectrumWindow();
+                UpdateSourceSpectrumWindow();
+                recordBlinkTimer.Start();
+                pitchInput.Value = decimal.Zero;
+                timbreInput.Value = decimal.Zero;
+                strengthInput.Value = new decimal(100);
+            }
+            else
+            {
+                WO errorMessage = new WO(IZ.FILE_LOAD_ERROR_TITLE, string.Format(IZ.FILE_LOAD_ERROR_TEXT, result.ErrorMessage), MessageBoxButtons.OK, MessageBoxDefaultButton.Button1);
+                errorMessage.ShowDialog(this);
+            }
+            SetControlsEnabled(true);
+        }
+
+        private void HandleMatchClick(object sender, EventArgs e)
+        {
+            MatchVoice();
+        }
+
+        private void MatchVoice()
+        {
+            FI preset = presetList.SY as FI;
+            // Matching clears the dirty flag and greys the button. Any user edit afterwards turns
+            // it yellow again.
+            preset.DirtyFlag = false;
+            matchButton.ForeColor = Color.Gray;
+            double sourceFrequency = 0;
+            if (preset.SourceItem != null)
+            {
+                sourceFrequency = preset.SourceItem.FundamentalFrequency;
+            }
+            double targetFrequency = 0;
+            targetFrequency = preset.TargetItem.FundamentalFrequency;
+            // Both fundamentals must be positive to be compared. Otherwise the pitch is left alone
+            // and the panel reports that no voice information was found.
+            if (targetFrequency > 0 && sourceFrequency > 0)
+            {
+                // Pitch is kept in octaves: log2(target/source), clamped to -2..2. Example: target
+                // 220 Hz and source 110 Hz give 1.0. Target 110 Hz and source 440 Hz give -2.0.
+                double ratio = targetFrequency / sourceFrequency;
+                float octaves = Convert.ToSingle(Math.Log(ratio, 2.0));
+                // Setting the input from code leaves it unfocused, so the value-changed handler
+                // updates the slider without marking the preset dirty.
+                pitchInput.Value = (decimal)(Math.Max(-2.0f, Math.Min(2.0f, octaves)));
+                UX timbreMatch = new UX(preset, (int)(sampleRate), bitsPerSample, channels);
+                OX matchTask = new OX(timbreMatch);
+                HO progressDialog = new HO(IZ.PROCESSING_VOICE_AUDIO, IZ.PROCESSING_AUDIO, false, matchTask)
+                {
+                    StartPosition = FormStartPosition.CenterParent
+                };
+                progressDialog.ShowDialog(this);
+                timbreInput.Value = Convert.ToDecimal(timbreMatch.TimbreResult);
+                SetControlsEnabled(true);
+                createVoiceButton.Visible = true;
+                return;
+            }
+            sourceWaveform.MY = IZ.NO_VOICE_INFORMATION_FOUND;
+            SetControlsEnabled(true);
+        }
+
+        private void HandlePlayTargetClick(object sender, EventArgs e)
+        {
+            string targetFile = Path.Combine(NC.MY.SS, soundData.TempFile);
+            if (!isPlayingTarget)
+            {
+                if (File.Exists(targetFile))
+                {
+                    // Only one clip plays at a time. A running source preview is ended with
+                    // keepPlaying cleared, so its ended handler stops instead of looping.
+                    if (isPlayingSource)
+                    {
+                        keepPlaying = false;
+                        NS.MY.PY();
+                        HandleSourcePlaybackEnded();
+                    }
+                    PlayTarget(targetFile);
+                    return;
+                }
+            }
+            // Reached when the target is already playing or its file is missing. Either way,
+            // target playback is stopped.
+            keepPlaying = false;
+            NS.MY.PY();
+            HandleTargetPlaybackEnded();
+        }
+
+        private void PlayTarget(string fileName)
+        {
+            playTargetButton.YY();
+            NS.MY.MY(true);
+            FP.MY.MY.SY(true);
+            FP.MY.MY.PY();
+            if (NC.MY.IS)
+            {
+                audioEngine.HY(NC.MY.PY, NC.MY.KY);
+            }
+            NS.MY.MY(fileName, targetPlaybackEnded);
+            NS.MY.MY(1f);
+            FileInfo fileInfo = new FileInfo(fileName);
+            playbackLength = fileInfo.Length;
+            // The waveform selection is read as fractions of the file length. Example: 0.25 of
+            // 400000 bytes is 100000, aligned up.
+            long start = AlignToBlock((long)(targetWaveform.MY * playbackLength));
+            if (start < 0L)
+            {
+                start = 0L;
+            }
+            long stop = AlignToBlock((long)(targetWaveform.YY * playbackLength));
+            // Rounding up can move stop past the end of the file, so it is clamped to
+            // playbackLength.
+            if (stop > playbackLength)
+            {
+                stop = playbackLength;
+            }
+            // An empty selection (start equal to stop) plays the whole file instead.
+            if (start == stop)
+            {
+                start = 0L;
+                stop = playbackLength;
+            }
+            NS.MY.YY(start, stop);
+            NS.MY.SY();
+            isPlayingTarget = true;
+            // keepPlaying is still true when this is re-entered from the ended callback to loop.
+            // In that case the history, the cursor and the timer are kept, so the loop plays
+            // without resetting the display.
+            if (!keepPlaying)
+            {
+                positionHistory = new List<long>();
+                keepPlaying = true;
+                playbackStart = DateTime.Now + new TimeSpan(0, 0, 0, 0, 300);
+                targetWaveform.SY(0.0);
+                targetPlaybackTimer.Start();
+            }
+        }
+
+        /// <summary>
+        /// Rounds a byte offset up to the next multiple of the sample size in bytes, so playback
+        /// never starts or stops inside a sample. Example: KS 16 gives a 2-byte block, and 1001
+        /// becomes 1002. An offset that is already aligned is returned unchanged.
+        /// </summary>
+        private long AlignToBlock(long position)
+        {
+            int blockSize = NC.MY.KS / 8;
+            if (position % blockSize != 0L)
+            {
+                position += blockSize - position % blockSize;
+            }
+            return position;
+        }
+
+        private void HandleTargetPlaybackTick(object sender, EventArgs e)
+        {
+            long position = NS.MY.MY();
+            double progress = GetSmoothedPosition(position, 20);
+            targetWaveform.SY(progress);
+            lastPosition = position;
+        }
+
+        /// <summary>
+        /// Turns the raw byte position into a delayed, smoothed fraction of playbackLength for the
+        /// playback cursor. positionHistory is a delay line: nothing is returned (progress stays
+        /// 0.0) until it holds more than `delay` readings. After that, each call returns and
+        /// removes the oldest reading, so the cursor trails the device by `delay` timer ticks.
+        /// </summary>
+        private double GetSmoothedPosition(long position, int delay)
+        {
+            double progress = 0.0;
+            positionHistory.Add(position);
+            if (positionHistory.Count > delay)
+            {
+                // The device position tends to stay the same for several ticks and then jump. When
+                // it moves past lastPosition, the run of equal readings just before it is
+                // rewritten as evenly spaced steps. Example: lastPosition 1000, history ends
+                // 1000,1000,1000,1600. That gives repeats 3 and step 200, and the history becomes
+                // 1000,1200,1400,1600.
+                if (position > lastPosition)
+                {
+                    long advance = position - lastPosition;
+                    int index = positionHistory.Count - 2;
+                    int repeats = 0;
+                    long previous = positionHistory[index];
+                    // Walks back over the readings equal to lastPosition. The first entry is never
+                    // counted, because index stops at 0.
+                    while (previous == lastPosition && index > 0)
+                    {
+                        index--;
+                        repeats++;
+                        previous = positionHistory[index];
+                    }
+                    // A single repeat needs no spreading. The first reading of the run stays as it
+                    // is, and the loop fills the following repeats-1 entries.
+                    if (repeats > 1)
+                    {
+                        double step = Convert.ToDouble(advance) / repeats;
+                        double estimate = lastPosition + step;
+                        index += 2;
+                        int count = 1;
+                        while (count < repeats && index < positionHistory.Count)
+                        {
+                            positionHistory[index] = Convert.ToInt64(Math.Round(estimate));
+                            estimate += step;
+                            index++;
+                            count++;
+                        }
+                    }
+                    lastPosition = position;
+                }
+                long delayedPosition = positionHistory[0];
+                positionHistory.RemoveAt(0);
+                // Progress is a byte offset divided by the file length. For the cursor to line up,
+                // playbackLength must be the length of the file that is currently playing.
+                progress = Convert.ToDouble(delayedPosition) / playbackLength;
+            }
+            return progress;
+        }
+
+        /// <summary>
+        /// The engine calls this when the clip ends, possibly off the UI thread. While keepPlaying
+        /// is set the clip restarts, which makes preview loop until it is stopped.
+        /// </summary>
+        private void HandleTargetPlaybackEnded()
+        {
+            if (InvokeRequired)
+            {
+                Delegate callback = new SY(HandleTargetPlaybackEnded);
+                Invoke(callback, new object[0]);
+            }
+            else
+            {
+                if (keepPlaying)
+                {
+                    string targetFile = Path.Combine(NC.MY.SS, soundData.TempFile);
+                    PlayTarget(targetFile);
+                }
+                else
+                {
+                    StopTargetPlayback();
+                }
+            }
+        }
+
+        /// <summary>
+        /// -1.0 hides the playback cursor.
+        /// </summary>
+        private void StopTargetPlayback()
+        {
+            targetWaveform.SY(-1.0);
+            targetPlaybackTimer.Stop();
+            isPlayingTarget = false;
+            playTargetButton.MY();
+        }
+
+        private void HandleRecordBlinkTick(object sender, EventArgs e)
+        {
+            if (recordButton.ForeColor == Color.Silver)
+            {
+                recordButton.BackColor = Color.Green;
+                recordButton.ForeColor = Color.White;
+            }
+            else
+            {
+                recordButton.BackColor = Color.FromArgb(20, 20, 20);
+                recordButton.ForeColor = Color.Silver;
+            }
+        }
+
+        private void HandleRecordClick(object sender, EventArgs e)
+        {
+            if (!recordTimer.Enabled)
+            {
+                // The blink invites the user to record. It is stopped, and the button is shown
+                // red, for as long as recording runs.
+                recordBlinkTimer.Stop();
+                recordButton.BackColor = Color.FromArgb(20, 20, 20);
+                recordButton.ForeColor = Color.Red;
+                SetControlsEnabled(false);
+                recordButton.YY();
+                StopPlayback();
+                TW.MY.MY(this, false, 1);
+                HS effect = new HS();
+                effect.MY = 1f;
+                effect.MY = 0;
+                effect.YY = 0;
+                effect.YY = 0f;
+                effect.SY = 0f;
+                effect.PY = 0f;
+                effect.HY = NC.MY.AY;
+                effect.MY = true;
+                effect.LY = NC.MY.FY;
+                effect.YY = NC.MY.SS;
+                effect.SY = NC.MY.PS;
+                audioEngine.IY();
+                audioEngine.UY();
+                // Each take goes to a new temporary file. The preset's source item refers to this
+                // file after StopRecording.
+                recordedFile = Path.GetTempFileName();
+                pendingWaveforms.Clear();
+                sourceWaveform.YY();
+                // The capture buffer is registered before recording starts, so the first chunk
+                // already has somewhere to go.
+                audioEngine.MY(recordBuffer, recordBuffer.Length, recordBufferReady);
+                if (useNamedInputDevice)
+                {
+                    audioEngine.MY(recordedFile, inputDeviceName, effect, 30, false, sampleRate, bitsPerSample, 1, inputDeviceOption);
+                }
+                else
+                {
+                    audioEngine.MY(recordedFile, inputDeviceId, effect, 30, false, sampleRate, bitsPerSample, 1);
+                }
+                recordElapsed = 0;
+                recordTimer.Interval = 250;
+                recordTimer.Enabled = true;
+                recordTimer.Start();
+                recordButton.Text = IZ.STOP;
+                return;
+            }
+            StopRecording();
+        }
+
+        /// <summary>
+        /// Copies only the `length` bytes filled in the shared buffer before converting, because
+        /// the buffer is reused for every chunk.
+        /// </summary>
+        private void HandleRecordBuffer(int length)
+        {
+            byte[] data = new byte[length];
+            Array.Copy(recordBuffer, data, length);
+            double[] samples = TG.MY(data, 1);
+            pendingWaveforms.Enqueue(samples);
+        }
+
+        /// <summary>
+        /// The timer runs every 250 ms. Recording stops on the first tick after 30000 ms have
+        /// passed, which is the 121st tick, at about 30.25 s.
+        /// </summary>
+        private void HandleRecordTick(object sender, EventArgs e)
+        {
+            recordElapsed += 250;
+            if (recordElapsed > 30000)
+            {
+                StopRecording();
+                return;
+            }
+            float level = audioEngine.MY();
+            // The engine level is scaled by 32000 for the meter.
+            levelMeter.YY = level * 32000f;
+            levelMeter.SY = level * 32000f;
+            // Waveform chunks are queued by the engine callback and drawn here on the UI timer, so
+            // the waveform control is only updated from the UI thread.
+            while (pendingWaveforms.Count > 0)
+            {
+                double[] samples = pendingWaveforms.Dequeue();
+                sourceWaveform.MY(samples, samples.Length);
+            }
+        }
+
+        /// <summary>
+        /// Does nothing unless a recording is running, so preset changes and hiding the panel can
+        /// call it at any time. When it does stop a recording, it analyses the new take, attaches
+        /// it to the selected preset, and runs a match straight away.
+        /// </summary>
+        private void StopRecording()
+        {
+            if (recordTimer.Enabled)
+            {
+                sourceWaveform.SY();
+                recordTimer.Enabled = false;
+                audioEngine.JY();
+                levelMeter.YY = 0f;
+                levelMeter.SY = 0f;
+                recordButton.Text = IZ.RECORD;
+                recordButton.MY();
+                recordButton.ForeColor = Color.Silver;
+                audioEngine.BY();
+                TW.MY.MY(this, true, 1);
+                NS.MY.MY(true);
+                FI preset = presetList.SY as FI;
+                WG recording = voiceAnalyzer.MY(SJ.MY(66670) + preset.Title, recordedFile);
+                preset.SourceItem = recording;
+                CG analysis = new CG(recording);
+                new HO(IZ.PROCESSING_VOICE_AUDIO, IZ.PROCESSING_AUDIO, false, analysis)
+                {
+                    StartPosition = FormStartPosition.CenterParent
+                }.ShowDialog(this);
+                sourceWaveform.MY(preset.SourceItem, true);
+                sourceWaveform.MY = preset.Phrase;
+                UpdateSourceSpectrumWindow();
+                matchButton.Visible = true;
+                MatchVoice();
+            }
+        }
+
+        private void HandlePlaySourceClick(object sender, EventArgs e)
+        {
+            FI preset = presetList.SY as FI;
+            if (preset != null)
+            {
+                if (preset.SourceItem != null)
+                {
+                    if (File.Exists(recordedFile))
+                    {
+                        if (!isPlayingSource)
+                        {
+                            if (isPlayingTarget)
+                            {
+                                keepPlaying = false;
+                                NS.MY.PY();
+                                HandleTargetPlaybackEnded();
+                            }
+                            PlaySource();
+                        }
+                        else
+                        {
+                            keepPlaying = false;
+                            NS.MY.PY();
+                            HandleSourcePlaybackEnded();
+                        }
+                    }
+                }
+            }
+        }
+
+        private void PlaySource()
+        {
+            playSourceButton.YY();
+            FP.MY.MY.PY();
+            if (NC.MY.IS)
+            {
+                audioEngine.HY(NC.MY.PY, NC.MY.KY);
+            }
+            NS.MY.MY(true);
+            FP.MY.MY.SY(false);
+            audioEngine.UY();
+            // The octave value becomes a frequency factor, 2^octaves. Example: 0.5 gives about
+            // 1.414 and -1 gives 0.5.
+            float pitchOctaves = (float)pitchInput.Value;
+            float pitchFactor = Convert.ToSingle(Math.Pow(2.0, pitchOctaves));
+            TW.MY.MY(this, pitchFactor);
+            float timbreShift = (float)timbreInput.Value;
+            // Positive timbre shifts are halved and negative ones are used as they are. Example:
+            // 0.8 becomes 0.4, while -0.8 stays -0.8. The same rule is repeated wherever the
+            // effect is built, and changing it in only one place would make preview and saved
+            // voice sound different.
+            if (timbreInput.Value >= decimal.Zero)
+            {
+                timbreShift = (float)timbreInput.Value / 2f;
+            }
+            // Strength is stored as a percentage and passed to the effect as a fraction. Example:
+            // 75 becomes 0.75.
+            float timbreStrength = (float)strengthInput.Value / 100f;
+            TW.MY.MY(this, timbreShift, timbreStrength);
+            NS.MY.MY(recordedFile, sourcePlaybackEnded);
+            NS.MY.MY(1f);
+            FileInfo fileInfo = new FileInfo(recordedFile);
+            playbackLength = fileInfo.Length;
+            long start = AlignToBlock((long)(sourceWaveform.MY * playbackLength));
+            if (start < 0L)
+            {
+                start = 0L;
+            }
+            long stop = AlignToBlock((long)(sourceWaveform.YY * playbackLength));
+            if (stop > playbackLength)
+            {
+                stop = playbackLength;
+            }
+            if (start == stop)
+            {
+                start = 0L;
+                stop = playbackLength;
+            }
+            NS.MY.YY(start, stop);
+            NS.MY.SY();
+            isPlayingSource = true;
+            if (!keepPlaying)
+            {
+                keepPlaying = true;
+                positionHistory = new List<long>();
+                sourceWaveform.SY(0.0);
+                playbackStart = DateTime.Now;
+                sourcePlaybackTimer.Start();
+            }
+        }
+
+        private void HandleSourcePlaybackTick(object sender, EventArgs e)
+        {
+            long position = NS.MY.MY();
+            double progress = GetSmoothedPosition(position, 40);
+            sourceWaveform.SY(progress);
+            lastPosition = position;
+        }
+
+        private void HandleSourcePlaybackEnded()
+        {
+            if (InvokeRequired)
+            {
+                Delegate callback = new SY(HandleSourcePlaybackEnded);
+                Invoke(callback, new object[0]);
+            }
+            else
+            {
+                if (keepPlaying)
+                {
+                    PlaySource();
+                }
+                else
+                {
+                    StopSourcePlayback();
+                }
+            }
+        }
+
+        private void StopSourcePlayback()
+        {
+            sourceWaveform.SY(-1.0);
+            sourcePlaybackTimer.Stop();
+            isPlayingSource = false;
+            playSourceButton.MY();
+        }
+
+        /// <summary>
+        /// The slider works in hundredths: 125 means 1.25 octaves. It writes to the input only
+        /// while it has focus, because the input's handler sets the slider back, and this check
+        /// keeps that update from echoing.
+        /// </summary>
+        private void HandlePitchSliderChanged(object sender, int value)
+        {
+            if (pitchSlider.Focused)
+            {
+                pitchInput.Value = (decimal)value / 100;
+            }
+        }
+
+        private void HandlePitchValueChanged(object sender, EventArgs e)
+        {
+            // Keeps the slider in step with the input, including when the value is set from code.
+            pitchSlider.SY = (int)(pitchInput.Value * 100);
+            float pitchOctaves = (float)pitchInput.Value;
+            float pitchFactor = Convert.ToSingle(Math.Pow(2.0, pitchOctaves));
+            FI preset = presetList.SY as FI;
+            if (preset != null)
+            {
+                // Values are stored on the preset only once it has a recording, so a preset
+                // without one keeps its stored shifts.
+                if (preset.SourceItem != null)
+                {
+                    preset.PitchShift = Convert.ToSingle(pitchInput.Value);
+                }
+            }
+            // Only edits made by the user mark the preset dirty. Values set from code are not
+            // counted.
+            if (pitchInput.Focused || pitchSlider.Focused)
+            {
+                preset.DirtyFlag = true;
+                matchButton.ForeColor = Color.LightGoldenrodYellow;
+            }
+            // Changes are applied live only while the recording is previewing. Otherwise they take
+            // effect on the next PlaySource.
+            if (isPlayingSource)
+            {
+                TW.MY.MY(this, pitchFactor);
+            }
+        }
+
+        private void HandleTimbreSliderChanged(object sender, int value)
+        {
+            if (timbreSlider.Focused)
+            {
+                timbreInput.Value = (decimal)value / 100;
+            }
+        }
+
+        private void HandleTimbreValueChanged(object sender, EventArgs e)
+        {
+            timbreSlider.SY = (int)(timbreInput.Value * 100);
+            float timbreShift = (float)timbreInput.Value;
+            if (timbreInput.Value >= decimal.Zero)
+            {
+                timbreShift = (float)timbreInput.Value / 2f;
+            }
+            float timbreStrength = (float)strengthInput.Value / 100f;
+            FI preset = presetList.SY as FI;
+            if (preset != null)
+            {
+                if (preset.SourceItem != null)
+                {
+                    preset.TimbreShift = Convert.ToSingle(timbreInput.Value);
+                    preset.TimbreStrength = Convert.ToSingle(strengthInput.Value);
+                }
+            }
+            if (timbreInput.Focused || timbreSlider.Focused)
+            {
+                preset.DirtyFlag = true;
+                matchButton.ForeColor = Color.LightGoldenrodYellow;
+            }
+            if (isPlayingSource)
+            {
+                TW.MY.MY(this, timbreShift, timbreStrength);
+            }
+        }
+
+        private void HandleStrengthSliderChanged(object sender, int value)
+        {
+            if (strengthSlider.Focused)
+            {
+                // The strength slider uses the same units as the input, percent, so no scaling is
+                // applied.
+                strengthInput.Value = (decimal)value;
+            }
+        }
+
+        private void HandleStrengthValueChanged(object sender, EventArgs e)
+        {
+            float timbreShift = (float)timbreInput.Value;
+            if (timbreInput.Value >= decimal.Zero)
+            {
+                timbreShift = (float)timbreInput.Value / 2f;
+            }
+            float timbreStrength = (float)strengthInput.Value / 100f;
+            FI preset = presetList.SY as FI;
+            if (preset != null && preset.SourceItem != null)
+            {
+                preset.TimbreShift = Convert.ToSingle(timbreInput.Value);
+                preset.TimbreStrength = Convert.ToSingle(strengthInput.Value);
+            }
+            if (strengthInput.Focused || strengthSlider.Focused)
+            {
+                preset.DirtyFlag = true;
+                matchButton.ForeColor = Color.LightGoldenrodYellow;
+            }
+            if (isPlayingSource)
+            {
+                TW.MY.MY(this, timbreShift, timbreStrength);
+            }
+        }
+
+        private void HandleAnalysisProgress(WG item, string status, int progress)
+        {
+            if (InvokeRequired)
+            {
+                Delegate callback = new HG(HandleAnalysisProgress);
+                Invoke(callback, new object[] { item, status, progress });
+            }
+        }
+
+        private void HandleAnalysisStatus(WG item, string status)
+        {
+            if (InvokeRequired)
+            {
+                Delegate callback = new LG(HandleAnalysisStatus);
+                Invoke(callback, new object[] { status });
+            }
+        }
+
+        private void HandleAnalysisComplete(WG item)
+        {
+            if (InvokeRequired)
+            {
+                Delegate callback = new EG(HandleAnalysisComplete);
+                Invoke(callback, new object[0]);
+                return;
+            }
+            double sourceFrequency = 0.0;
+            WG source = voiceAnalyzer.MY(SJ.MY(66670));
+            if (source != null)
+            {
+                sourceFrequency = source.FundamentalFrequency;
+            }
+            double targetFrequency = 0.0;
+            WG target = voiceAnalyzer.MY(SJ.MY(66689));
+            if (target != null)
+            {
+                targetFrequency = target.FundamentalFrequency;
+            }
+            if (targetFrequency > 0.0 && sourceFrequency > 0.0)
+            {
+                float octaves = Convert.ToSingle(Math.Log(targetFrequency / sourceFrequency, 2.0));
+                pitchInput.Value = (decimal)(Math.Max(-2.0f, Math.Min(2.0f, octaves)));
+            }
+        }
+
+        private void HandleShowSourceDetailsClick(object sender, EventArgs e)
+        {
+            RX detailsWindow = new RX();
+            WG source = (presetList.SY as FI).SourceItem;
+            if (source != null)
+            {
+                double[] magnitudes = source.MY;
+                double[] frequencies = source.YY;
+                int[] peaks = source.MY;
+                double maximumMagnitude = source.MaximumMagnitude;
+                detailsWindow.MaximumMagnitude = maximumMagnitude;
+                if (magnitudes != null)
+                {
+                    detailsWindow.MY(magnitudes, frequencies, peaks, source.PeakAreaList.ToArray());
+                }
+                detailsWindow.Show(this);
+                detailsWindow.MY();
+            }
+        }
+
+        private void HandleShowTargetDetailsClick(object sender, EventArgs e)
+        {
+            RX detailsWindow = new RX();
+            WG target = (presetList.SY as FI).TargetItem;
+            if (target != null)
+            {
+                double[] magnitudes = target.MY;
+                double[] frequencies = target.YY;
+                int[] peaks = target.MY;
+                double maximumMagnitude = target.MaximumMagnitude;
+                detailsWindow.MaximumMagnitude = maximumMagnitude;
+                if (magnitudes != null)
+                {
+                    detailsWindow.MY(magnitudes, frequencies, peaks, target.PeakAreaList.ToArray());
+                }
+                detailsWindow.Show(this);
+                detailsWindow.MY();
+            }
+        }
+
+        private void HandleShowSourceSpectrumClick(object sender, EventArgs e)
+        {
+            FI preset = presetList.SY as FI;
+            if (preset != null)
+            {
+                Form parentForm = sourceWaveform.FindForm();
+                Point clientLocation = parentForm.PointToClient(sourceWaveform.Parent.PointToScreen(sourceWaveform.Location));
+                clientLocation.Offset(sourceWaveform.Width, 0);
+                Point screenLocation = parentForm.PointToScreen(clientLocation);
+                if (preset.SourceItem != null)
+                {
+                    WG source = preset.SourceItem;
+                    YX spectrum = source.FFT2DHolder;
+                    spectrum.Name = IZ.YOUR_VOICE + SJ.MY(10722) + preset.Title;
+                    // One spectrum window per clip. It is created again only after the previous
+                    // one has been closed, and otherwise it is refreshed in place.
+                    if (sourceSpectrumWindow == null || (sourceSpectrumWindow != null && sourceSpectrumWindow.IsDisposed))
+                    {
+                        sourceSpectrumWindow = new YG(spectrum, source.PeakAreaList.ToArray());
+                        sourceSpectrumWindow.Location = screenLocation;
+                        sourceSpectrumWindow.Show(this);
+                        return;
+                    }
+                    UpdateSourceSpectrumWindow();
+                    return;
+                }
+                else
+                {
+                    YX emptySpectrum = new YX(0, 0, 0.0);
+                    emptySpectrum.Name = IZ.YOUR_VOICE + SJ.MY(10722) + preset.Title;
+                    sourceSpectrumWindow = new YG(emptySpectrum, null);
+                    sourceSpectrumWindow.Location = screenLocation;
+                    sourceSpectrumWindow.Show(this);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Refreshes an open source spectrum window. Without a recording it shows an empty
+        /// spectrum, so the window no longer shows the previous preset.
+        /// </summary>
+        private void UpdateSourceSpectrumWindow()
+        {
+            FI preset = presetList.SY as FI;
+            if (preset != null)
+            {
+                if (sourceSpectrumWindow != null)
+                {
+                    if (!sourceSpectrumWindow.IsDisposed)
+                    {
+                        if (preset.SourceItem != null)
+                        {
+                            YX spectrum = preset.SourceItem.FFT2DHolder;
+                            spectrum.Name = IZ.YOUR_VOICE + SJ.MY(10722) + preset.Title;
+                            sourceSpectrumWindow.MY(spectrum, preset.SourceItem.PeakAreaList.ToArray());
+                            sourceSpectrumWindow.BringToFront();
+                            return;
+                        }
+                        YX emptySpectrum = new YX(0, 0, 0.0);
+                        emptySpectrum.Name = IZ.YOUR_VOICE + SJ.MY(10722) + preset.Title;
+                        sourceSpectrumWindow.MY(emptySpectrum, null);
+                    }
+                }
+            }
+        }
+
+        private void CloseSourceSpectrumWindow()
+        {
+            if (sourceSpectrumWindow != null)
+            {
+                if (!sourceSpectrumWindow.IsDisposed)
+                {
+                    sourceSpectrumWindow.Close();
+                }
+            }
+        }
+
+        private void HandleShowTargetSpectrumClick(object sender, EventArgs e)
+        {
+            FI preset = presetList.SY as FI;
+            if (preset != null)
+            {
+                if (preset.TargetItem != null)
+                {
+                    WG target = preset.TargetItem;
+                    YX spectrum = target.FFT2DHolder;
+                    spectrum.Name = IZ.TARGET_VOICE + SJ.MY(10722) + preset.Title;
+                    if (targetSpectrumWindow == null || (targetSpectrumWindow != null && targetSpectrumWindow.IsDisposed))
+                    {
+                        targetSpectrumWindow = new YG(spectrum, target.PeakAreaList.ToArray());
+                        Form parentForm = targetWaveform.FindForm();
+                        Point clientLocation = parentForm.PointToClient(targetWaveform.Parent.PointToScreen(targetWaveform.Location));
+                        // Places the window to the right of the target waveform, with their bottom
+                        // edges aligned, then lowered by 16 pixels.
+                        clientLocation.Offset(targetWaveform.Width, targetWaveform.Height - targetSpectrumWindow.Height + 16);
+                        Point screenLocation = parentForm.PointToScreen(clientLocation);
+                        targetSpectrumWindow.Location = screenLocation;
+                        targetSpectrumWindow.Show(this);
+                        return;
+                    }
+                    UpdateTargetSpectrumWindow();
+                }
+            }
+        }
+
+        private void UpdateTargetSpectrumWindow()
+        {
+            FI preset = presetList.SY as FI;
+            if (preset != null)
+            {
+                if (targetSpectrumWindow != null)
+                {
+                    if (!targetSpectrumWindow.IsDisposed)
+                    {
+                        if (preset.TargetItem != null)
+                        {
+                            YX spectrum = preset.TargetItem.FFT2DHolder;
+                            spectrum.Name = IZ.TARGET_VOICE + SJ.MY(10722) + preset.Title;
+                            targetSpectrumWindow.MY(spectrum, preset.TargetItem.PeakAreaList.ToArray());
+                            targetSpectrumWindow.BringToFront();
+                            return;
+                        }
+                        YX emptySpectrum = new YX(0, 0, 0.0);
+                        emptySpectrum.Name = IZ.TARGET_VOICE + SJ.MY(10722) + preset.Title;
+                        targetSpectrumWindow.MY(emptySpectrum, null);
+                    }
+                }
+            }
+        }
+
+        private void CloseTargetSpectrumWindow()
+        {
+            if (targetSpectrumWindow != null)
+            {
+                if (!targetSpectrumWindow.IsDisposed)
+                {
+                    targetSpectrumWindow.Close();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Spectrum windows must be created on the UI thread, so calls from other threads are
+        /// re-posted.
+        /// </summary>
+        private void ShowSpectrum(YX spectrum)
+        {
+            if (InvokeRequired)
+            {
+                Delegate callback = new ShowSpectrumHandler(ShowSpectrum);
+                Invoke(callback, new object[] { spectrum });
+            }
+            else
+            {
+                YG spectrumWindow = new YG(spectrum, null);
+                spectrumWindow.Show(this);
+            }
+        }
+
+        /// <summary>
+        /// Sums the absolute differences of the two spectra, bin by bin, over `count` frames from
+        /// `start`, with each spectrum scaled by its own maximum. The result is 0.0 when either
+        /// maximum is not positive or the frame counts or frame lengths differ. A result of 0.0
+        /// therefore does not always mean the spectra are the same.
+        /// </summary>
+        private double CompareSpectra(YX first, YX second, int start, int count)
+        {
+            double difference = 0.0;
+            double firstMaximum = first.MaxMagnitude;
+            double secondMaximum = second.MaxMagnitude;
+            if (firstMaximum > 0.0 && secondMaximum > 0.0)
+            {
+                List<double[]> firstFrames = first.MY(start, count);
+                List<double[]> secondFrames = second.MY(start, count);
+                if (firstFrames.Count > 0)
+                {
+                    if (secondFrames.Count > 0)
+                    {
+                        if (firstFrames.Count == secondFrames.Count)
+                        {
+                            if (firstFrames[0].Length == secondFrames[0].Length)
+                            {
+                                for (int frame = 0; frame < firstFrames.Count; frame++)
+                                {
+                                    double[] firstFrame = firstFrames[frame];
+                                    double[] secondFrame = secondFrames[frame];
+                                    for (int bin = 0; bin < firstFrame.Length; bin++)
+                                    {
+                                        double firstValue = firstFrame[bin] / firstMaximum;
+                                        double secondValue = secondFrame[bin] / secondMaximum;
+                                        double binDifference = Math.Abs(firstValue - secondValue);
+                                        difference += binDifference;
+                                    }
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+            return difference;
+        }
+
+        private void HandleTestClick(object sender, EventArgs e)
+        {
+            float pitchOctaves = (float)pitchInput.Value;
+            float pitchFactor = Convert.ToSingle(Math.Pow(2.0, pitchOctaves));
+            float timbreShift = (float)timbreInput.Value;
+            if (timbreInput.Value >= decimal.Zero)
+            {
+                timbreShift = (float)timbreInput.Value / 2f;
+            }
+            float timbreStrength = (float)strengthInput.Value / 100f;
+            // The two probes are identical, with a non-zero start. The shifted probe gets the full
+            // effect, and the plain probe gets neutral pitch and zero timbre shift with the same
+            // strength. This matches the two paths applied to the split recording below.
+            byte[] shiftedProbe = new byte[44100];
+            shiftedProbe[0] = 64;
+            shiftedProbe[1] = 64;
+            byte[] plainProbe = new byte[44100];
+            plainProbe[0] = 64;
+            plainProbe[1] = 64;
+            HS effect = TG.MY(pitchFactor, timbreShift, timbreStrength);
+            voiceProcessor.MY(shiftedProbe, shiftedProbe.Length, effect, sampleRate, bitsPerSample, channels);
+            voiceProcessor.YY();
+            voiceProcessor.MY();
+            effect = TG.MY(1f, 0f, timbreStrength);
+            voiceProcessor.MY(plainProbe, plainProbe.Length, effect, sampleRate, bitsPerSample, channels);
+            voiceProcessor.YY();
+            voiceProcessor.MY();
+            int shiftedStart = 0;
+            for (int i = 0; i < shiftedProbe.Length; i++)
+            {
+                if (shiftedProbe[i] != 0)
+                {
+                    shiftedStart = i;
+                    break;
+                }
+            }
+            int plainStart = 0;
+            for (int i = 0; i < plainProbe.Length; i++)
+            {
+                if (plainProbe[i] != 0)
+                {
+                    plainStart = i;
+                    break;
+                }
+            }
+            // Both probes go through the processor with identical content. The difference between
+            // their first non-zero bytes is the extra delay added by the pitch and timbre effect.
+            // Dividing by 2 turns bytes into samples, assuming 2 bytes per sample. Example: first
+            // bytes at 4096 and 1024 give an offset of 1536 samples.
+            int offset = (shiftedStart - plainStart) / 2;
+            byte[] recording = File.ReadAllBytes(recordedFile);
+            int fadeLength = 2048;
+            double[] samples = TG.MY(recording, 1);
+            double[] voicedSamples = new double[samples.Length];
+            double[] unvoicedSamples = new double[voicedSamples.Length];
+            WG source = voiceAnalyzer.MY(SJ.MY(66670));
+            // The recording is split into voiced samples (inside peak areas) and unvoiced samples
+            // (the gaps between them). Each part gets a 2048-sample linear fade at its edges. The
+            // voiced part later gets the full effect and the unvoiced part only the neutral one.
+            // Nothing happens when there are no peak areas.
+            if (source.PeakAreaList.Count > 0)
+            {
+                List<IX> gaps = new List<IX>();
+                int lastStop = 0;
+                foreach (IX peak in source.PeakAreaList)
+                {
+                    // The gap before each peak area covers the blocks from the previous area's
+                    // stop up to this area's start. Its file indices are block indices times 2048.
+                    // Example: blocks 3..7 become bytes 6144..16384.
+                    if (peak.MaxAreaStartIndex > lastStop)
+                    {
+                        IX gap = new IX();
+                        gap.MaxAreaStartIndex = lastStop;
+                        gap.MaxAreaStopIndex = peak.MaxAreaStartIndex - 1;
+                        gap.MaxAreaFileStartIndex = gap.MaxAreaStartIndex * 2048;
+                        gap.MaxAreaFileStopIndex = gap.MaxAreaStopIndex * 2048 + 2048;
+                        gaps.Add(gap);
+                    }
+                    // File indices are in bytes. Dividing by 2 gives the sample index, and the
+                    // start moves 1024 samples earlier so the fade-in begins before the area. It
+                    // is clamped at 0.
+                    int start = (int)(peak.MaxAreaFileStartIndex / 2L) - 1024;
+                    if (start < 0)
+                    {
+                        start = 0;
+                    }
+                    int stop = (int)(peak.MaxAreaFileStopIndex / 2L);
+                    for (int i = 0; i < fadeLength; i++)
+                    {
+                        double fadeIn = (double)i / (double)fadeLength;
+                        int fadeInIndex = start + i;
+                        if (fadeInIndex >= 0)
+                        {
+                            voicedSamples[fadeInIndex] = samples[fadeInIndex] * fadeIn;
+                        }
+                        double fadeOut = (double)(fadeLength - i) / (double)fadeLength;
+                        int fadeOutIndex = stop + i;
+                        if (fadeOutIndex < voicedSamples.Length)
+                        {
+                            voicedSamples[fadeOutIndex] = samples[fadeOutIndex] * fadeOut;
+                        }
+                    }
+                    // The unfaded copy starts after the fade-in and ends at stop, where the
+                    // fade-out starts. An area shorter than the fade gets only the fade-in and
+                    // fade-out.
+                    for (int i = start + fadeLength; i < stop && i < samples.Length; i++)
+                    {
+                        voicedSamples[i] = samples[i];
+                    }
+                    lastStop = peak.MaxAreaStopIndex;
+                }
+                // The final gap runs from the last area to the end of the recording. Its stop is
+                // int.MaxValue, and the `< Length` checks below cut it back to the real end.
+                IX lastGap = new IX();
+                lastGap.MaxAreaStartIndex = lastStop;
+                lastGap.MaxAreaStopIndex = int.MaxValue;
+                lastGap.MaxAreaFileStartIndex = lastGap.MaxAreaStartIndex * 2048;
+                lastGap.MaxAreaFileStopIndex = 2147483647L;
+                gaps.Add(lastGap);
+                foreach (IX area in gaps)
+                {
+                    int start = (int)(area.MaxAreaFileStartIndex / 2L) - 1024;
+                    if (start < 0)
+                    {
+                        start = 0;
+                    }
+                    int stop = (int)(area.MaxAreaFileStopIndex / 2L);
+                    for (int i = 0; i < fadeLength; i++)
+                    {
+                        double fadeIn = (double)i / (double)fadeLength;
+                        int fadeInIndex = start + i;
+                        if (fadeInIndex >= 0 && fadeInIndex < unvoicedSamples.Length)
+                        {
+                            unvoicedSamples[fadeInIndex] = samples[fadeInIndex] * fadeIn;
+                        }
+                        double fadeOut = (double)(fadeLength - i) / (double)fadeLength;
+                        // In gaps the fade-out ends at stop, unlike voiced areas where it starts
+                        // at stop. The two parts therefore overlap around each boundary instead of
+                        // leaving a hole.
+                        int fadeOutIndex = stop - fadeLength + i;
+                        if (fadeOutIndex < voicedSamples.Length && fadeOutIndex >= 0 && fadeOutIndex < unvoicedSamples.Length)
+                        {
+                            unvoicedSamples[fadeOutIndex] = samples[fadeOutIndex] * fadeOut;
+                        }
+                    }
+                    for (int i = start + fadeLength; i < stop - fadeLength && i < voicedSamples.Length; i++)
+                    {
+                        unvoicedSamples[i] = samples[i];
+                    }
+                }
+                byte[] voicedBytes = new byte[voicedSamples.Length * 2];
+                byte[] unvoicedBytes = new byte[unvoicedSamples.Length * 2];
+                double[] secondChannel = null;
+                TG.MY(ref voicedSamples, ref secondChannel, 1, ref voicedBytes);
+                TG.MY(ref unvoicedSamples, ref secondChannel, 1, ref unvoicedBytes);
+                effect = TG.MY(pitchFactor, timbreShift, timbreStrength);
+                voiceProcessor.MY(voicedBytes, voicedBytes.Length, effect, sampleRate, bitsPerSample, channels);
+                voiceProcessor.YY();
+                voiceProcessor.MY();
+                effect = TG.MY(1f, 0f, timbreStrength);
+                voiceProcessor.MY(unvoicedBytes, unvoicedBytes.Length, effect, sampleRate, bitsPerSample, channels);
+                voiceProcessor.YY();
+                voiceProcessor.MY();
+                double[] processedVoiced = TG.MY(voicedBytes, 1);
+                double[] processedUnvoiced = TG.MY(unvoicedBytes, 1);
+                // When the voiced and unvoiced parts are summed, the voiced part is read `offset`
+                // samples later to cancel the delay measured above. Samples whose shifted index
+                // falls past the end stay at 0.
+                int mixedLength = Math.Min(processedVoiced.Length, processedUnvoiced.Length);
+                double[] mixed = new double[mixedLength];
+                for (int i = 0; i < mixedLength; i++)
+                {
+                    if (offset >= 0)
+                    {
+                        int shiftedIndex = i + offset;
+                        if (shiftedIndex < mixedLength)
+                        {
+                            mixed[i] = processedVoiced[shiftedIndex] + processedUnvoiced[i];
+                        }
+                    }
+                    else
+                    {
+                        int plainIndex = i + offset;
+                        if (plainIndex < mixedLength)
+                        {
+                            mixed[i] = processedVoiced[i] + processedUnvoiced[plainIndex];
+                        }
+                    }
+                }
+                byte[] mixedBytes = new byte[mixed.Length * 2];
+                TG.MY(ref mixed, ref secondChannel, 1, ref mixedBytes);
+                YX voicedSpectrum = YX.MY(voicedBytes, 0);
+                voicedSpectrum.Name = SJ.MY(66712);
+                ShowSpectrum(voicedSpectrum);
+                YX unvoicedSpectrum = YX.MY(unvoicedBytes, 0);
+                unvoicedSpectrum.Name = SJ.MY(66725);
+                ShowSpectrum(unvoicedSpectrum);
+                YX mixedSpectrum = YX.MY(mixedBytes, 0);
+                mixedSpectrum.Name = SJ.MY(66742);
+                ShowSpectrum(mixedSpectrum);
+                audioEngine.MY(outputDeviceName, mixedBytes, 1.0, NC.MY.KY);
+            }
+        }
+
+        private void HandleCreateVoiceClick(object sender, EventArgs e)
+        {
+            FI preset = presetList.SY as FI;
+            if (preset != null)
+            {
+                if (preset.SourceItem != null)
+                {
+                    StopPlayback();
+                    // These are the same conversions used for preview, so the saved voice matches
+                    // what the user heard.
+                    float pitchOctaves = (float)pitchInput.Value;
+                    float pitchFactor = Convert.ToSingle(Math.Pow(2.0, pitchOctaves));
+                    float timbreShift = (float)timbreInput.Value;
+                    if (timbreInput.Value >= decimal.Zero)
+                    {
+                        timbreShift = (float)timbreInput.Value / 2f;
+                    }
+                    float timbreStrength = (float)strengthInput.Value / 100f;
+                    FZ voiceSettings = new FZ();
+                    voiceSettings.Pitch = pitchFactor;
+                    voiceSettings.TimbreShift = timbreShift;
+                    voiceSettings.TimbreStrength = timbreStrength;
+                    voiceSettings.Phrase = preset.Phrase;
+                    // An empty phrase is replaced so the new voice always carries some phrase
+                    // text.
+                    if (voiceSettings.Phrase == string.Empty)
+                    {
+                        voiceSettings.Phrase = IZ.WHATEVER;
+                    }
+                    AZ renderTask = new AZ(this, voiceSettings);
+                    new HO(IZ.PROCESSING_VOICE_AUDIO, IZ.PROCESSING_AUDIO, false, renderTask)
+                    {
+                        StartPosition = FormStartPosition.CenterParent
+                    }.ShowDialog(this);
+                    voiceSettings.RecordedFile = renderTask.TempFile;
+                    host.MY(voiceSettings);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Applies the given settings to the whole recording in memory and writes the result to a
+        /// new temporary file. It returns that file's path and leaves recordedFile unchanged.
+        /// </summary>
+        public string YY(FZ settings)
+        {
+            string outputFile = string.Empty;
+            byte[] audio = File.ReadAllBytes(recordedFile);
+            HS effect = TG.MY(settings.Pitch, settings.TimbreShift, settings.TimbreStrength);
+            voiceProcessor.MY(audio, audio.Length, effect, sampleRate, bitsPerSample, channels);
+            voiceProcessor.YY();
+            voiceProcessor.MY();
+            outputFile = Path.GetTempFileName();
+            using (FileStream stream = new FileStream(outputFile, FileMode.Create, FileAccess.Write))
+            {
+                stream.Write(audio, 0, audio.Length);
+                stream.Flush();
+                stream.Close();
+            }
+            return outputFile;
+        }
+
+        /// <summary>
+        /// keepPlaying is cleared last. Both stop methods reset the UI directly and do not read it.
+        /// </summary>
+        private void StopPlayback()
+        {
+            NS.MY.PY();
+            StopTargetPlayback();
+            StopSourcePlayback();
+            keepPlaying = false;
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                if (components != null)
+                {
+                    components.Dispose();
+                }
+            }
+            base.Dispose(disposing);
+        }
+
+        private delegate void LoadCompleteHandler(CX result);
+
+
+        private delegate void ShowSpectrumHandler(YX fftHolder);
+    }
+}

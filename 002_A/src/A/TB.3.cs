@@ -1,0 +1,204 @@
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+using System.Windows.Forms;
+
+namespace A
+{
+	public class TB : System.Windows.Forms.Form
+	{
+		private ZalriDor.MorphGlue.PostEffect mEffect;
+		private System.Windows.Forms.TrackBar tbrLevel;
+		private System.Windows.Forms.Label lblLevel;
+		private System.Windows.Forms.GroupBox grpSettings;
+		private System.Windows.Forms.PictureBox icon;
+		private System.Windows.Forms.Label lblCaption1;
+		private System.Windows.Forms.Label lblCaption2;
+		private System.Windows.Forms.ToolTip toolTip;
+		private System.Windows.Forms.ImageList imlCheckBox;
+
+		private System.Windows.Forms.CheckBox chkActive;
+		private System.ComponentModel.IContainer components;
+
+		protected override void Dispose( bool disposing )
+		{
+			if( disposing ) 
+			{
+				if (components != null) 
+				{
+					components.Dispose();
+				}
+			}
+			base.Dispose( disposing );
+		}
+
+		#region Windows Form Designer generated code
+		private void InitializeComponent() 
+		{
+			this.components = new System.ComponentModel.Container();
+			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(TB));
+			this.tbrLevel = new System.Windows.Forms.TrackBar();
+			this.lblLevel = new System.Windows.Forms.Label();
+			this.grpSettings = new System.Windows.Forms.GroupBox();
+			this.lblCaption1 = new System.Windows.Forms.Label();
+			this.lblCaption2 = new System.Windows.Forms.Label();
+			this.icon = new System.Windows.Forms.PictureBox();
+			this.toolTip = new System.Windows.Forms.ToolTip(this.components);
+			this.imlCheckBox = new System.Windows.Forms.ImageList(this.components);
+			this.chkActive = new System.Windows.Forms.CheckBox();
+			((System.ComponentModel.ISupportInitialize)(this.tbrLevel)).BeginInit();
+			this.grpSettings.SuspendLayout();
+			((System.ComponentModel.ISupportInitialize)(this.icon)).BeginInit();
+			this.SuspendLayout();
+			// 
+			// tbrLevel
+			// 
+			resources.ApplyResources(this.tbrLevel, "PROJECT");
+			this.tbrLevel.Name = "PROJECT";
+			this.toolTip.SetToolTip(this.tbrLevel, resources.GetString("PROJECT.ToolTip"));
+			this.tbrLevel.Value = 10;
+			this.tbrLevel.Scroll += new System.EventHandler(this.tbrLevel_Scroll);
+			// 
+			// lblLevel
+			// 
+			resources.ApplyResources(this.lblLevel, "projectQuery");
+			this.lblLevel.FlatStyle = System.Windows.Forms.FlatStyle.System;
+			this.lblLevel.Name = "projectQuery";
+			this.toolTip.SetToolTip(this.lblLevel, resources.GetString("projectQuery.ToolTip"));
+			// 
+			// grpSettings
+			// 
+			this.grpSettings.Controls.Add(this.lblCaption1);
+			this.grpSettings.Controls.Add(this.lblCaption2);
+			this.grpSettings.Controls.Add(this.lblLevel);
+			this.grpSettings.Controls.Add(this.tbrLevel);
+			this.grpSettings.FlatStyle = System.Windows.Forms.FlatStyle.System;
+			resources.ApplyResources(this.grpSettings, "SCOPE");
+			this.grpSettings.Name = "SCOPE";
+			this.grpSettings.TabStop = false;
+			// 
+			// lblCaption1
+			// 
+			this.lblCaption1.FlatStyle = System.Windows.Forms.FlatStyle.System;
+			resources.ApplyResources(this.lblCaption1, "CODE");
+			this.lblCaption1.Name = "CODE";
+			// 
+			// lblCaption2
+			// 
+			this.lblCaption2.FlatStyle = System.Windows.Forms.FlatStyle.System;
+			resources.ApplyResources(this.lblCaption2, "STATEMENT");
+			this.lblCaption2.Name = "STATEMENT";
+			// 
+			// icon
+			// 
+			resources.ApplyResources(this.icon, "icon");
+			this.icon.Name = "icon";
+			this.icon.TabStop = false;
+			// 
+			// imlCheckBox
+			// 
+			this.imlCheckBox.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("aiS.ImageStream")));
+			this.imlCheckBox.TransparentColor = System.Drawing.Color.Transparent;
+			this.imlCheckBox.Images.SetKeyName(0, "Check_box_blank.bmp");
+			this.imlCheckBox.Images.SetKeyName(1, "Check_box_checked.bmp");
+			// 
+			// chkActive
+			// 
+			resources.ApplyResources(this.chkActive, "ChSt");
+			this.chkActive.ImageList = this.imlCheckBox;
+			this.chkActive.Name = "ChSt";
+			this.chkActive.UseVisualStyleBackColor = true;
+			this.chkActive.CheckedChanged += new System.EventHandler(this.chkActive_CheckedChanged);
+			// 
+			// TB
+			// 
+			resources.ApplyResources(this, "$this");
+			this.Controls.Add(this.chkActive);
+			this.Controls.Add(this.icon);
+			this.Controls.Add(this.grpSettings);
+			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
+			this.HelpButton = true;
+			this.KeyPreview = true;
+			this.MaximizeBox = false;
+			this.MinimizeBox = false;
+			this.Name = "TB";
+			this.ShowInTaskbar = false;
+			this.HelpRequested += new System.Windows.Forms.HelpEventHandler(this.TB_HelpRequested);
+			this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.TB_KeyDown);
+			((System.ComponentModel.ISupportInitialize)(this.tbrLevel)).EndInit();
+			this.grpSettings.ResumeLayout(false);
+			this.grpSettings.PerformLayout();
+			((System.ComponentModel.ISupportInitialize)(this.icon)).EndInit();
+			this.ResumeLayout(false);
+
+		}
+		#endregion
+
+		private void OnEffectToggled(ZalriDor.MorphGlue.EffectType t, bool b) 
+		{
+			// Only notifications for this dialog's own effect type change the checkbox.
+			if( this.mEffect.EffectsType == t ) 
+			{
+				onToggle(b);
+			}
+		}
+
+		
+		private void tbrLevel_Scroll(object sender, System.EventArgs e)
+		{
+			// The slider divided by 10 gives the level; with the TrackBar default range of 0..10
+			// this is 0.0 to 1.0, and the designer default of 10 gives 1.0.
+			this.mEffect.DistortionLevel = this.tbrLevel.Value / 10.0f;
+			QB.MY.MY(this.mEffect);
+		}
+
+		private void TB_HelpRequested(object sender, System.Windows.Forms.HelpEventArgs hlpevent)
+		{
+			try
+			{
+				JW.YY(this, "http://www.voicehelp.example/faq/morphvox_pro.html#pr_flanger");
+			}
+			catch
+			{
+				// Any exception from opening the help page falls back to the offline message.
+				DialogResult dialogResult = MessageBox.Show(this, IZ.OFFLINE_TEXT, IZ.OFFLINE_TITLE);
+			}
+			hlpevent.Handled = true;
+		}
+
+		private void chkActive_CheckedChanged(object sender, System.EventArgs e)
+		{
+			// The checkbox shows what NC.MY.MY reports afterwards rather than its own Checked
+			// value.
+			QB.MY.MY(this.mEffect.EffectsType);
+			ZalriDor.MorphGlue.PostEffect pe = NC.MY.MY(this.mEffect.EffectsType);
+			this.mEffect.On = pe.On;
+			onToggle(pe.On);
+		}
+		/// <summary>
+		/// ImageIndex 1 is the checked image and 0 the blank one in imlCheckBox.
+		/// </summary>
+		private void onToggle(bool isToggled)
+		{
+			if( isToggled )
+			{
+				chkActive.Text = IZ.ACTIVE;
+				chkActive.ForeColor = System.Drawing.Color.Green;
+				chkActive.ImageIndex = 1;
+			}
+			else
+			{
+				chkActive.Text = IZ.INACTIVE;
+				chkActive.ForeColor = System.Drawing.SystemColors.ControlText;
+				chkActive.ImageIndex = 0;
+			}
+		}
+
+		private void TB_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
+		{
+			if (e.KeyCode == System.Windows.Forms.Keys.Escape)
+				Close();
+		}
+	}
+}

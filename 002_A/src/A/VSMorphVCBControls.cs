@@ -1,0 +1,1065 @@
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+using System.IO;
+using System.Net;
+using System.Xml;
+using ZalriDor.VoiceMorph ;
+using System.Reflection;
+using Microsoft.Win32;
+using System.Diagnostics;
+
+namespace A
+{
+	/// <summary>
+	/// Preferences control.
+	/// </summary>
+	public partial class NI : System.Windows.Forms.UserControl, PI
+	{
+		JY owner ;
+		MC host ;
+		bool modified = false ;
+		bool loaded = false ;
+
+		private bool updating = true ; // do not fire events when set
+
+	
+		/// <summary>
+		/// Required designer variable.
+		/// </summary>
+		private System.ComponentModel.IContainer components = null;
+		private System.Windows.Forms.Label titleLabel;
+		private ZP talkKeyButton;
+		private System.Windows.Forms.TextBox talkKeyTextBox;
+		private System.Windows.Forms.CheckBox talkKeyCheckBox;
+		private System.Windows.Forms.CheckBox pttSoundCheckBox;
+		private GO pttSoundComboBox;
+		private ZP defaultsButton;
+		private ZP resetButton;
+		private ZP applyButton;
+		private System.Windows.Forms.CheckBox pttSoundOptionCheckBox;
+		private System.Windows.Forms.Label pttSoundOptionLabel;
+		private System.Windows.Forms.Label pttSoundLabel;
+		private System.Windows.Forms.Panel mainPanel;
+		private ZP okButton;
+		private ZP closeButton;
+		private System.Windows.Forms.Label headerLabel;
+		private ZP listenKeyButton;
+		private System.Windows.Forms.TextBox listenKeyTextBox;
+		private System.Windows.Forms.CheckBox listenKeyCheckBox;
+		private System.Windows.Forms.CheckBox directInputCheckBox;
+		private ZP muteKeyButton;
+		private System.Windows.Forms.TextBox muteKeyTextBox;
+		private System.Windows.Forms.CheckBox muteKeyCheckBox;
+		private ZP bypassKeyButton;
+		private System.Windows.Forms.TextBox bypassKeyTextBox;
+		private System.Windows.Forms.CheckBox bypassKeyCheckBox;
+		private ZP timeKeyButton;
+		private System.Windows.Forms.TextBox timeKeyTextBox;
+		private System.Windows.Forms.CheckBox timeKeyCheckBox;
+		private System.Windows.Forms.CheckBox use24HourCheckBox;
+		private System.Windows.Forms.CheckBox presetSwitchAudioCheckBox;
+		private System.Windows.Forms.Label use24HourLabel;
+
+		public NI(JY ownerForm, MC hostDialog)
+		{
+			//
+			// Required for designer support
+			//
+			this.KY() ;
+
+			owner = ownerForm ;
+			host = hostDialog ;
+			LoadSettings() ;
+		} 
+
+	
+		public bool YY()
+		{
+			NC prefs = NC.MY ;
+		
+			// A hotkey is stored as on only when its box is checked and a key is entered. For
+			// example, checked with an empty key box saves WY as false but still saves the empty
+			// text.
+			prefs.WY = (talkKeyCheckBox.Checked && (talkKeyTextBox.Text.Length > 0)) ;
+			prefs.EY = talkKeyTextBox.Text ;
+
+			prefs.CY = (bypassKeyCheckBox.Checked && (bypassKeyTextBox.Text.Length > 0)) ;
+			prefs.HY = bypassKeyTextBox.Text ;
+
+			prefs.RY = (muteKeyCheckBox.Checked && (muteKeyTextBox.Text.Length > 0)) ;
+			prefs.LY = muteKeyTextBox.Text ;
+
+			prefs.OY = (timeKeyCheckBox.Checked && (timeKeyTextBox.Text.Length > 0)) ;
+			prefs.QY = timeKeyTextBox.Text ;
+			prefs.JY = use24HourCheckBox.Checked ;
+	
+			prefs.IY = (listenKeyCheckBox.Checked && (listenKeyTextBox.Text.Length > 0)) ;
+			prefs.ZY = listenKeyTextBox.Text ;
+
+			// Direct input is stored inverted: a checked box saves GS as false.
+			prefs.GS = !directInputCheckBox.Checked ;
+
+			prefs.JS = pttSoundCheckBox.Checked ;
+			// With no loaded sounds there is nothing to read from SY, so the stored PY is left
+			// unchanged.
+			if (pttSoundComboBox.YY.Count > 0)
+			{
+				prefs.PY = ((WR) pttSoundComboBox.SY).MY ;
+			}
+			prefs.AS = pttSoundOptionCheckBox.Checked ;
+			prefs.TS = presetSwitchAudioCheckBox.Checked ; 
+			return true ;
+		}
+
+
+		private void LoadSettings()
+		{
+			// Set first so that assigning Checked and Text below, which fires the change handlers,
+			// does not make UpdateModified compare half-loaded controls against the stored prefs;
+			// it is cleared only at the end.
+			updating = true ;
+			modified = false ;
+
+         talkKeyCheckBox.Checked = NC.MY.WY;
+         talkKeyTextBox.Text = NC.MY.EY;
+			talkKeyButton.Enabled = talkKeyCheckBox.Checked ;
+			talkKeyTextBox.Enabled = talkKeyCheckBox.Checked ;
+	
+			bypassKeyCheckBox.Checked = NC.MY.CY;
+			bypassKeyTextBox.Text = NC.MY.HY ;
+			bypassKeyButton.Enabled = bypassKeyCheckBox.Checked ;
+			bypassKeyTextBox.Enabled = bypassKeyCheckBox.Checked ;
+
+			muteKeyCheckBox.Checked = NC.MY.RY;
+			muteKeyTextBox.Text = NC.MY.LY ;
+			muteKeyButton.Enabled = muteKeyCheckBox.Checked ;
+			muteKeyTextBox.Enabled = muteKeyCheckBox.Checked ;
+
+			timeKeyCheckBox.Checked = NC.MY.OY;
+			timeKeyTextBox.Text = NC.MY.QY ;
+			timeKeyButton.Enabled = timeKeyCheckBox.Checked ;
+			timeKeyTextBox.Enabled = timeKeyCheckBox.Checked ;
+			use24HourCheckBox.Checked = NC.MY.JY;
+			use24HourCheckBox.Enabled = timeKeyCheckBox.Checked ;
+			use24HourLabel.ForeColor = use24HourCheckBox.Enabled ? Color.White : Color.Gray ;
+
+			listenKeyCheckBox.Checked = NC.MY.IY;
+			listenKeyTextBox.Text = NC.MY.ZY ;
+			listenKeyButton.Enabled = listenKeyCheckBox.Checked ;
+			listenKeyTextBox.Enabled = listenKeyCheckBox.Checked ;
+
+			directInputCheckBox.Checked = !NC.MY.GS ;
+
+         // The list must be filled before the stored sound is looked up below. Only sounds whose
+         // Loaded is true are offered.
+         this.FillSoundList(pttSoundComboBox);
+			
+			pttSoundCheckBox.Checked = NC.MY.JS;
+
+
+			pttSoundOptionCheckBox.Checked = NC.MY.AS;
+			pttSoundComboBox.Enabled = pttSoundCheckBox.Checked ;
+			pttSoundCheckBox.Enabled = talkKeyCheckBox.Checked ;
+			pttSoundLabel.ForeColor = pttSoundCheckBox.Enabled ? Color.White : Color.Gray ;
+			pttSoundComboBox.Enabled = talkKeyCheckBox.Checked ;
+
+			pttSoundOptionCheckBox.Enabled = (talkKeyCheckBox.Checked && pttSoundCheckBox.Checked) ;
+			pttSoundOptionLabel.ForeColor = pttSoundOptionCheckBox.Enabled ? Color.White : Color.Gray ;
+
+			// Falls back to the first entry when the stored PY matches no listed sound. With an
+			// empty list nothing is selected.
+			if (pttSoundComboBox.YY.Count > 0)
+			{
+				pttSoundComboBox.SelectedIndex = 0 ;
+				for (int i = 0; i < pttSoundComboBox.YY.Count; i++)
+				{
+					if (((WR) pttSoundComboBox.YY[i]).MY == NC.MY.PY)
+					{
+						pttSoundComboBox.SelectedIndex = i ;
+						break ;
+					}
+				} 
+			}
+
+			presetSwitchAudioCheckBox.Checked = NC.MY.TS ;
+
+         // The controls now match the stored prefs, so there is nothing to apply or reset.
+         applyButton.Enabled = false;
+         resetButton.Enabled = false;
+			loaded = true ;
+			updating = false ;
+        
+		}
+
+
+		/// <summary>
+		/// Fills the sound list with the loaded sounds.
+		/// </summary>
+		private void FillSoundList(GO list)
+		{
+			pttSoundComboBox.YY.Clear() ;
+			foreach (WR sound in LR.MY.eao())
+			{
+				if (sound.Loaded)
+				{
+					pttSoundComboBox.YY.Add(sound) ;
+				}
+			}
+		}
+
+
+
+
+	
+		/// <summary>
+		/// Validates the setting, updates the Apply button state.
+		/// </summary>
+		private void UpdateModified()
+		{
+			if (!updating)
+			{
+	
+				// Recomputed from scratch by comparing every control with the stored prefs.
+				// Toggling a control back to its stored value turns Apply and Reset off again.
+				modified = !(NC.MY.WY == talkKeyCheckBox.Checked);
+            modified = modified || NC.MY.EY != talkKeyTextBox.Text;
+	
+				modified = modified || (NC.MY.CY != bypassKeyCheckBox.Checked);
+				modified = modified || NC.MY.HY != bypassKeyTextBox.Text ;
+	
+				modified = modified || (NC.MY.RY != muteKeyCheckBox.Checked);
+				modified = modified || NC.MY.LY != muteKeyTextBox.Text ;
+	
+				modified = modified || (NC.MY.OY != timeKeyCheckBox.Checked);
+				modified = modified || NC.MY.QY != timeKeyTextBox.Text ;
+				modified = modified || NC.MY.JY != use24HourCheckBox.Checked;
+	
+				modified = modified || (NC.MY.IY != listenKeyCheckBox.Checked);
+				modified = modified || NC.MY.ZY != listenKeyTextBox.Text ;
+
+				modified = modified || NC.MY.GS != !directInputCheckBox.Checked ;
+
+				modified = modified || NC.MY.JS != pttSoundCheckBox.Checked ;
+
+				// Same guard as in YY: with an empty sound list the sound choice never counts as a
+				// change.
+				if (pttSoundComboBox.YY.Count > 0)
+				{
+					modified = modified || NC.MY.PY != ((WR) pttSoundComboBox.SY).MY ;
+				}
+				modified = modified || NC.MY.AS != pttSoundOptionCheckBox.Checked ;
+				modified = modified || NC.MY.TS != presetSwitchAudioCheckBox.Checked ;
+
+				applyButton.Enabled = modified ;
+				resetButton.Enabled = modified ;
+			}	
+		}
+
+
+		private void ApplySettings()
+		{
+         YY() ;
+         // TW.MY.RY is only called when there is an owner and its SY is true.
+         if ((owner != null) && owner.SY)
+         {
+            TW.MY.RY();
+         }
+
+			modified = false ; 
+			applyButton.Enabled = false ;
+			resetButton.Enabled = false ;
+		}
+
+
+
+		#region Event Handlers
+
+
+		private void talkKeyCheckBox_CheckedChanged(object sender, System.EventArgs e)
+		{
+			talkKeyTextBox.Enabled = talkKeyCheckBox.Checked ;
+			talkKeyButton.Enabled = talkKeyCheckBox.Checked ;
+			pttSoundCheckBox.Enabled = talkKeyCheckBox.Checked ;
+			pttSoundLabel.ForeColor = pttSoundCheckBox.Enabled ? Color.White : Color.Gray ;
+			pttSoundComboBox.Enabled = talkKeyCheckBox.Checked ;
+
+			pttSoundOptionCheckBox.Enabled = (talkKeyCheckBox.Checked && pttSoundCheckBox.Checked) ;
+			pttSoundOptionLabel.ForeColor = pttSoundOptionCheckBox.Enabled ? Color.Silver : Color.Gray ;
+
+			this.UpdateModified() ;
+		}
+
+
+		private void bypassKeyCheckBox_CheckedChanged(object sender, System.EventArgs e)
+		{
+			bypassKeyTextBox.Enabled = bypassKeyCheckBox.Checked ;
+			bypassKeyButton.Enabled = bypassKeyCheckBox.Checked ;
+			this.UpdateModified() ;
+		}
+
+
+		private void muteKeyCheckBox_CheckedChanged(object sender, System.EventArgs e)
+		{
+			muteKeyTextBox.Enabled = muteKeyCheckBox.Checked ;
+			muteKeyButton.Enabled = muteKeyCheckBox.Checked ;
+			this.UpdateModified() ;
+		}
+
+
+		private void timeKeyCheckBox_CheckedChanged(object sender, System.EventArgs e)
+		{
+			timeKeyTextBox.Enabled = timeKeyCheckBox.Checked ;
+			timeKeyButton.Enabled = timeKeyCheckBox.Checked ;
+			use24HourCheckBox.Enabled = timeKeyCheckBox.Checked ;
+			use24HourLabel.ForeColor = timeKeyCheckBox.Checked ? Color.White : Color.Gray ;
+			this.UpdateModified() ;
+		}
+
+
+		private void pttSoundOptionCheckBox_CheckedChanged(object sender, System.EventArgs e)
+		{
+			this.UpdateModified() ;
+		}
+
+
+		private void talkKeyButton_Click(object sender, System.EventArgs e)
+		{
+			talkKeyTextBox.Text = EditHotKey(talkKeyTextBox.Text) ;
+			this.UpdateModified() ;
+		}
+
+		private void bypassKeyButton_Click(object sender, System.EventArgs e)
+		{
+			bypassKeyTextBox.Text = EditHotKey(bypassKeyTextBox.Text) ;
+			this.UpdateModified() ;
+		}
+
+
+		private void muteKeyButton_Click(object sender, System.EventArgs e)
+		{
+			muteKeyTextBox.Text = EditHotKey(muteKeyTextBox.Text) ;
+			this.UpdateModified() ;
+		}
+
+
+		private void timeKeyButton_Click(object sender, System.EventArgs e)
+		{
+			timeKeyTextBox.Text = EditHotKey(timeKeyTextBox.Text) ;
+			this.UpdateModified() ;
+		}
+
+
+		/// <summary>
+		/// Returns the key unchanged unless the dialog closes with OK, so cancelling keeps the
+		/// previous key.
+		/// </summary>
+		private string EditHotKey(string key)
+		{
+			JT jt = new JT() ;
+         // Follows the checkbox as it is now, not the saved setting, so an unapplied change
+         // already takes effect here.
+         jt.NoDirectInput = !directInputCheckBox.Checked;
+			jt.MY = owner ;
+			jt.MY = key ;
+			if (jt.ShowDialog(this) == DialogResult.OK)
+			{
+				key = jt.MY ;
+			}
+			return key ;
+		}
+
+
+		private void okButton_Click(object sender, System.EventArgs e)
+		{
+			host.HY() ;
+		}
+
+		private void closeButton_Click(object sender, System.EventArgs e)
+		{
+			host.EY() ;
+		}
+
+
+		private void listenKeyCheckBox_CheckedChanged(object sender, System.EventArgs e)
+		{
+			this.UpdateModified() ;
+			listenKeyTextBox.Enabled = listenKeyCheckBox.Checked ;
+			listenKeyButton.Enabled = listenKeyCheckBox.Checked ;
+		}
+
+
+		private void listenKeyButton_Click(object sender, System.EventArgs e)
+		{
+			listenKeyTextBox.Text = EditHotKey(listenKeyTextBox.Text) ;
+			this.UpdateModified() ;
+		}
+
+
+		private void pttSoundCheckBox_CheckedChanged(object sender, System.EventArgs e)
+		{
+			this.UpdateModified() ;
+			pttSoundComboBox.Enabled = pttSoundCheckBox.Checked ;
+
+			pttSoundOptionCheckBox.Enabled = (talkKeyCheckBox.Checked && pttSoundCheckBox.Checked) ;
+			pttSoundOptionLabel.ForeColor = pttSoundOptionCheckBox.Enabled ? Color.White : Color.Gray ;
+		}
+
+
+		private void pttSoundComboBox_SelectedIndexChanged(object sender, System.EventArgs e)
+		{
+			this.UpdateModified() ;
+		}
+
+
+		private void defaultsButton_Click(object sender, System.EventArgs e)
+		{
+			if (DialogResult.Yes == WO.MY(this,
+				IZ.DEFAULT_PREFS, IZ.DEFAULT_PREFS_TITLE, 
+				MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation))
+			{
+				// Each pref is reset one by one. LoadSettings then rereads them so the controls
+				// show the defaults. A new pref on this page needs its own line here.
+				NC.MY.MY(PrefKey.TalkKeyOn) ;
+				NC.MY.MY(PrefKey.TalkKeyValue) ;
+				NC.MY.MY(PrefKey.BypassKeyOn) ;
+				NC.MY.MY(PrefKey.BypassKeyValue) ;
+				NC.MY.MY(PrefKey.MuteKeyOn) ;
+				NC.MY.MY(PrefKey.MuteKeyValue) ;
+				NC.MY.MY(PrefKey.KMCCurTimeOn) ;
+				NC.MY.MY(PrefKey.KMCCurTimeValue) ;
+				NC.MY.MY(PrefKey.KMListenOn) ;
+				NC.MY.MY(PrefKey.KMListenValue) ;
+				NC.MY.MY(PrefKey.NoDirectInput) ;
+				NC.MY.MY(PrefKey.PTTSoundOn) ;
+				NC.MY.MY(PrefKey.PTTSoundID) ;
+				NC.MY.MY(PrefKey.Use24HourClock) ;
+				NC.MY.MY(PrefKey.PresetSwitchAudio) ;
+				LoadSettings() ;
+			}
+		}
+
+
+		private void resetButton_Click(object sender, System.EventArgs e)
+		{
+			if (modified)
+			{
+				// Reloading discards the edits. The same TW.MY.RY call as in ApplySettings
+				// follows.
+				LoadSettings() ;
+				if ((owner != null)&& owner.SY)
+				{
+					TW.MY.RY() ;
+				}
+
+				modified = false ; 
+				applyButton.Enabled = false ;
+				resetButton.Enabled = false ;
+			}
+		}
+
+
+		private void applyButton_Click (object sender, System.EventArgs e)
+		{
+			ApplySettings() ;
+		}
+
+
+		private void PrefsControl_VisibleChanged(object sender, System.EventArgs e)
+		{
+			// The loaded flag is cleared when the page is hidden, so the next time it is shown the
+			// controls are rebuilt from the stored prefs.
+			if (this.Visible)
+			{
+				if (!loaded)
+				{
+					LoadSettings() ;
+				}
+			}
+			else
+			{
+				loaded = false ;
+			}
+		}
+
+
+		/// <summary>
+		/// Leaving the control with pending edits applies them, but only while it is visible.
+		/// </summary>
+		private void PrefsControl_Validating(object sender, CancelEventArgs e)
+		{
+			if (modified)
+			{
+				if (this.Visible)
+				{
+					ApplySettings() ;
+				}
+			}
+		}
+
+		public void MY()
+		{
+		}
+
+
+		private void use24HourCheckBox_CheckedChanged(object sender, System.EventArgs e)
+		{
+			this.UpdateModified() ;
+		}
+
+
+		private void directInputCheckBox_CheckedChanged(object sender, System.EventArgs e)
+		{
+			this.UpdateModified() ;
+		}
+
+
+		private void presetSwitchAudioCheckBox_CheckedChanged(object sender, System.EventArgs e)
+		{
+			this.UpdateModified() ;
+		}
+		#endregion
+	
+		#region Component Designer generated code
+
+		
+
+		/// <summary>
+		/// Clean up any resources being used.
+		/// </summary>
+		protected override void Dispose( bool disposing )
+		{
+			if( disposing )
+			{
+				if (components != null)
+				{
+					components.Dispose();
+				}
+			}
+			base.Dispose( disposing );
+		}
+
+
+		#endregion
+	}
+
+	/// <summary>
+	/// This dialog asks the user for a name.
+	/// </summary>
+	public partial class EI : System.Windows.Forms.Form
+	{
+		/// <summary>
+		/// Required designer variable.
+		/// </summary>
+		private System.ComponentModel.IContainer components = null;
+		private System.Windows.Forms.TextBox nameTextBox;
+		private System.Windows.Forms.Label promptLabel;
+		private RT namePanel;
+		private ZP cancelButton;
+		private ZP okButton;
+		private RT framePanel;
+
+		public EI()
+		{
+			//
+			// Required for Windows Form Designer support
+			//
+			this.InitializeComponent() ;
+
+			// Clips the form to the region returned by MY, sized one pixel past the form's width
+			// and height.
+			this.Region = System.Drawing.Region.FromHrgn(
+				MY(0, 0, 
+				Width + 1, Height + 1,
+				framePanel.MY + 5, framePanel.MY + 5)) ;
+
+			// The name box starts empty, so OK starts grey.
+			ShowOkDisabled() ;
+			this.AllowTransparency = true;
+			this.SetStyle(ControlStyles.SupportsTransparentBackColor, true);
+			this.BackColor = Color.Transparent;
+
+		}
+
+		/// <summary>
+		/// The entered name. It is non-empty whenever the dialog closed with OK.
+		/// </summary>
+		public string MY
+		{
+			get { return nameTextBox.Text ; }
+		}
+
+
+		private void nameTextBox_TextChanged(object sender, System.EventArgs e)
+		{
+			if (nameTextBox.Text != String.Empty)
+			{
+				ShowOkEnabled() ;				
+			}
+			else
+			{
+				ShowOkDisabled() ;
+			}
+		}
+
+
+		private void ShowOkEnabled()
+		{
+			okButton.ForeColor = Color.Green ;
+		}
+
+
+		private void ShowOkDisabled()
+		{
+			okButton.ForeColor = Color.Gray ;
+		}
+
+
+		/// <summary>
+		/// Clicks are ignored while the name is empty. Enter reaches this too, because okButton is
+		/// the AcceptButton.
+		/// </summary>
+		private void okButton_Click(object sender, System.EventArgs e)
+		{
+			if (nameTextBox.Text != string.Empty)
+			{
+				this.DialogResult = DialogResult.OK ;
+				this.Close() ;
+			}
+		}
+
+
+		private void cancelButton_Click(object sender, System.EventArgs e)
+		{
+			this.Close() ;
+		}
+
+		/// <summary>
+		/// Clean up any resources being used.
+		/// </summary>
+		protected override void Dispose( bool disposing )
+		{
+			if( disposing )
+			{
+				if (components != null)
+				{
+					components.Dispose();
+				}
+			}
+			base.Dispose( disposing );
+		}
+
+
+		#region Windows Form Designer generated code
+		/// <summary>
+		/// Required method for Designer support - do not modify
+		/// the contents of this method with the code editor.
+		/// </summary>
+		private void InitializeComponent()
+		{
+			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(EI));
+			this.cancelButton = new ZP();
+			this.okButton = new ZP();
+			this.namePanel = new RT();
+			this.nameTextBox = new System.Windows.Forms.TextBox();
+			this.promptLabel = new System.Windows.Forms.Label();
+			this.framePanel = new RT();
+			this.namePanel.SuspendLayout();
+			this.framePanel.SuspendLayout();
+			this.SuspendLayout();
+			// 
+			// cancelButton
+			// 
+			resources.ApplyResources(this.cancelButton, "cancelButton");
+			this.cancelButton.BorderColor = System.Drawing.Color.FromArgb(((int)(((byte)(80)))), ((int)(((byte)(80)))), ((int)(((byte)(80)))));
+			this.cancelButton.BorderRoundSize = 3;
+			this.cancelButton.BorderThickness = 2;
+			this.cancelButton.CheckBoxMode = false;
+			this.cancelButton.MY = false;
+			this.cancelButton.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+			this.cancelButton.ForeColor = System.Drawing.Color.Silver;
+			this.cancelButton.HighlightColor = System.Drawing.Color.FromArgb(((int)(((byte)(50)))), ((int)(((byte)(75)))), ((int)(((byte)(100)))));
+			this.cancelButton.Name = "cancelButton";
+			this.cancelButton.PrimaryImage = null;
+			this.cancelButton.SecondaryImage = null;
+			this.cancelButton.UseVisualStyleBackColor = true;
+			this.cancelButton.Click += new System.EventHandler(this.cancelButton_Click);
+			// 
+			// okButton
+			// 
+			resources.ApplyResources(this.okButton, "okButton");
+			this.okButton.BorderColor = System.Drawing.Color.FromArgb(((int)(((byte)(80)))), ((int)(((byte)(80)))), ((int)(((byte)(80)))));
+			this.okButton.BorderRoundSize = 3;
+			this.okButton.BorderThickness = 2;
+			this.okButton.CheckBoxMode = false;
+			this.okButton.MY = false;
+			this.okButton.ForeColor = System.Drawing.Color.Silver;
+			this.okButton.HighlightColor = System.Drawing.Color.FromArgb(((int)(((byte)(50)))), ((int)(((byte)(75)))), ((int)(((byte)(100)))));
+			this.okButton.Name = "okButton";
+			this.okButton.PrimaryImage = null;
+			this.okButton.SecondaryImage = null;
+			this.okButton.UseVisualStyleBackColor = true;
+			this.okButton.Click += new System.EventHandler(this.okButton_Click);
+			// 
+			// panel1
+			// 
+			resources.ApplyResources(this.namePanel, "panel1");
+			this.namePanel.MY = System.Drawing.Color.FromArgb(((int)(((byte)(40)))), ((int)(((byte)(40)))), ((int)(((byte)(40)))));
+			this.namePanel.Controls.Add(this.nameTextBox);
+			this.namePanel.MY = 4;
+			this.namePanel.YY = System.Drawing.Color.FromArgb(((int)(((byte)(60)))), ((int)(((byte)(60)))), ((int)(((byte)(60)))));
+			this.namePanel.Name = "panel1";
+			// 
+			// NameTextBox
+			// 
+			resources.ApplyResources(this.nameTextBox, "NameTextBox");
+			this.nameTextBox.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(40)))), ((int)(((byte)(40)))), ((int)(((byte)(40)))));
+			this.nameTextBox.BorderStyle = System.Windows.Forms.BorderStyle.None;
+			this.nameTextBox.ForeColor = System.Drawing.Color.Silver;
+			this.nameTextBox.Name = "NameTextBox";
+			this.nameTextBox.TextChanged += new System.EventHandler(this.nameTextBox_TextChanged);
+			// 
+			// label1
+			// 
+			resources.ApplyResources(this.promptLabel, "label1");
+			this.promptLabel.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(224)))), ((int)(((byte)(224)))), ((int)(((byte)(224)))));
+			this.promptLabel.Name = "label1";
+			// 
+			// panel2
+			// 
+			resources.ApplyResources(this.framePanel, "panel2");
+			this.framePanel.MY = System.Drawing.Color.Black;
+			this.framePanel.Controls.Add(this.cancelButton);
+			this.framePanel.Controls.Add(this.okButton);
+			this.framePanel.Controls.Add(this.promptLabel);
+			this.framePanel.Controls.Add(this.namePanel);
+			this.framePanel.MY = 6;
+			this.framePanel.YY = System.Drawing.Color.FromArgb(((int)(((byte)(64)))), ((int)(((byte)(64)))), ((int)(((byte)(64)))));
+			this.framePanel.Name = "panel2";
+			// 
+			// NameDialog
+			// 
+			this.AcceptButton = this.okButton;
+			resources.ApplyResources(this, "$this");
+			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+			this.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(30)))), ((int)(((byte)(30)))), ((int)(((byte)(30)))));
+			this.CancelButton = this.cancelButton;
+			this.Controls.Add(this.framePanel);
+			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
+			this.Name = "NameDialog";
+			this.ShowInTaskbar = false;
+			this.namePanel.ResumeLayout(false);
+			this.namePanel.PerformLayout();
+			this.framePanel.ResumeLayout(false);
+			this.framePanel.PerformLayout();
+			this.ResumeLayout(false);
+
+		}
+		#endregion
+	}
+
+	/// <summary>
+	/// Lists the voice packs and lets the user download, select or delete them.
+	/// </summary>
+	public partial class HI : System.Windows.Forms.UserControl, PI
+	{
+		JY owner;
+		HV selectedItem ;
+
+		private System.ComponentModel.IContainer components ;
+		private System.Windows.Forms.Label titleLabel ;
+		private IV packList;
+		private System.Windows.Forms.ContextMenuStrip itemMenu;
+		private System.Windows.Forms.ToolStripMenuItem selectMenuItem;
+		private System.Windows.Forms.ToolStripSeparator menuSeparator;
+		private System.Windows.Forms.ToolStripMenuItem deleteMenuItem;
+		private System.Windows.Forms.Label infoLabel;
+
+		public HI(JY ownerForm)
+		{
+			//
+			// Required for Windows Form Designer support
+			//
+			this.SY() ;
+
+			owner = ownerForm ;
+		}
+
+		private void PackView_Load(object sender, System.EventArgs e)
+		{
+			MY() ;
+			packList.EY() ;
+		}
+
+		public void MY()
+		{
+			LoadPacks() ;
+			
+			packList.RY() ;
+			packList.Refresh() ;
+		}
+
+
+		private void LoadPacks()
+		{
+			// The list is always cleared first. A missing or empty resource leaves it empty.
+			packList.MY.Clear() ;
+			string names = ReadResource(SJ.MY(72514)) ;
+			if (!String.IsNullOrEmpty(names))
+			{
+				XmlDocument doc = new XmlDocument() ;
+				doc.LoadXml(names) ;
+		
+				// Process the parsed document.
+				XmlNode Node ;
+				Node = doc.SelectSingleNode(SJ.MY(4702)) ;
+				if (Node != null)
+				{
+					Node = Node.SelectSingleNode(SJ.MY(4719)) ;
+					if (Node != null)
+					{
+						foreach (XmlNode nd in Node.SelectNodes(SJ.MY(4736)))
+						{
+							// int.Parse and the InnerText reads throw out of LoadPacks if a field
+							// node is missing or not a number. Only the board image node is
+							// optional.
+							int ID = int.Parse(nd.SelectSingleNode(SJ.MY(4745)).InnerText) ;							
+							string mn = nd.SelectSingleNode(SJ.MY(4758)).InnerText ;
+							int ne = int.Parse(nd.SelectSingleNode(SJ.MY(4767)).InnerText) ;
+							string pn = nd.SelectSingleNode(SJ.MY(4782)).InnerText ;
+							int tu = int.Parse(nd.SelectSingleNode(SJ.MY(4805)).InnerText) ;
+							string cr = nd.SelectSingleNode(SJ.MY(4820)).InnerText ;
+							string dm = nd.SelectSingleNode(SJ.MY(72545)).InnerText ;
+							string brd = string.Empty ;
+							XmlNode boardNode = nd.SelectSingleNode(SJ.MY(72556));
+							if (boardNode != null) brd = boardNode.InnerText ;
+
+							foreach (XmlNode s in nd.SelectNodes(SJ.MY(4835)))
+							{
+								string lg = s.Attributes[SJ.MY(4876)].Value ;
+								string pn_s = s.InnerText ;
+								// A localized name replaces the default when the first two letters
+								// of its language attribute match those of NC.MY.WS. The first
+								// match wins.
+								if (lg.Substring(0, 2) == NC.MY.WS.Substring(0, 2))
+								{
+									mn = pn_s ;
+									break ;
+								}
+							}
+							foreach (XmlNode s in nd.SelectNodes(SJ.MY(4885)))
+							{
+								string lg = s.Attributes[SJ.MY(4876)].Value ;
+								string cr_s = s.InnerText ;
+								if (lg.Substring(0, 2) == NC.MY.WS.Substring(0, 2))
+								{
+									break ;
+								}
+							}
+
+							ZU extra = new ZU() ;
+							extra.ProductID = ID ;
+							extra.DLURL = dm ;
+
+							HV item = new HV() ;
+							item.Loaded = true ;
+							item.Name = mn ;
+							item.Expanded = true;
+							item.DisplayName = mn ;
+							item.Tag = extra ;
+							// Every pack starts disabled. It is enabled, and renamed to its menu
+							// name, only when an installed entry in JU.MY.MY has the same product
+							// ID.
+							item.Disabled = true ;
+							item.BoardImage = LoadBoardImage(brd) ;
+							foreach (AU au in JU.MY.MY)
+							{
+								if (au.YY.GetProductID() == ID)
+								{
+									item.Name = au.YY.GetMenuName() ;
+									item.Disabled = false ;
+									// This file name is what the delete handler passes on, so it
+									// is set only for installed packs.
+									extra.FileName = au.SY ;
+								}
+							}
+							packList.MY.Add(item) ;
+						}
+					}
+				}
+			}
+		}
+
+
+		private Image LoadBoardImage(string location)
+		{
+			Image img = null ;
+
+			try
+			{
+				// Locations with this prefix are downloaded. Anything else is read from the
+				// embedded resources under a fixed prefix. Any failure, or a missing resource,
+				// yields a null image.
+				if (location.StartsWith(SJ.MY(72565)))
+				{
+					WebClient client = new WebClient() ;
+					img = Image.FromStream(new MemoryStream(client.DownloadData(location))) ;
+				}
+				else
+				{
+					Stream res_stream = Assembly.GetEntryAssembly().GetManifestResourceStream(
+						SJ.MY(72574) + location) ;
+					if (res_stream != null)
+					{
+						img = Image.FromStream(res_stream) ;
+						res_stream.Close() ;
+					}
+				}
+			}
+			catch
+			{}
+
+			return img ;
+		}
+
+
+		private string ReadResource(string name)
+		{
+			string text = string.Empty ;
+
+			// A missing resource yields an empty string, which LoadPacks treats as no packs.
+			Stream res_names = Assembly.GetEntryAssembly().GetManifestResourceStream(
+				SJ.MY(72574) + name) ;
+			if (res_names != null)
+			{
+				StreamReader reader = new StreamReader(res_names) ;
+				text = reader.ReadToEnd() ;
+				res_names.Close() ;
+			}
+
+			return text ;
+		}
+
+
+		private bool packList_ItemActivated(object sender, HV item, bool state)
+		{
+			SelectPack(item) ;
+			return true ;
+		}
+
+
+		private void SelectPack(HV item)
+		{
+			// Disabled marks a pack that is not installed, so activating it offers a download
+			// instead of selecting it.
+			if (item.Disabled)
+			{
+				QU dialog = new QU() ;
+				dialog.Item = item;
+				if (dialog.ShowDialog(this) == DialogResult.OK)
+				{
+					ZU xtra = item.Tag as ZU;
+					DU dwn = new DU() ;
+					dwn.ProductID = xtra.ProductID ;
+					dwn.DLLURL = xtra.DLURL ;
+
+					// IgnoreWatcher stays true for the whole download and is reset whether or not
+					// the download succeeded.
+					JU.MY.IgnoreWatcher = true ;
+					HO progress = new HO(IZ.DOWNLOAD_PACK_PROGRESS_TITLE,
+						IZ.DOWNLOADING_PACK, true, dwn) ;
+					progress.StartPosition = FormStartPosition.CenterParent ;
+					// Only after a successful download are the packs reloaded, the list rebuilt
+					// and the new pack selected by name.
+					if (DialogResult.OK == progress.ShowDialog(this))
+					{
+						JU.MY.MY() ;
+						MY() ;
+                  TW.MY.KY(this, item.Name);
+                  JU.MY.MY(this.ParentForm, item.Name);
+					}
+					JU.MY.IgnoreWatcher = false ;
+					return ;
+				}				
+			}
+			else
+			{
+				// selection made
+				JU.MY.MY(this.ParentForm, item.Name);
+			}
+		}
+
+
+		private bool packList_ItemSelecting(object sender, HV item, bool state)
+		{
+			return true ;
+		}
+
+
+		private void packList_ItemRightClick(object sender, HV item, Point location)
+		{
+			selectedItem = item ;
+			// Only pack items carry a ZU tag. Right-clicks on other items show no menu.
+			if (item.Tag is ZU)
+			{
+				// Indices 1 and 2 are the separator and the delete item in the menu's order. Both
+				// are hidden for packs that are not installed, which leaves only select.
+				itemMenu.Items[1].Visible = (!item.Disabled);
+				itemMenu.Items[2].Visible = (!item.Disabled) ;
+
+				itemMenu.Show( packList, location) ;
+			}
+		}
+
+
+		private void selectMenuItem_Click(object sender, System.EventArgs e)
+		{
+			SelectPack(selectedItem) ;
+		}
+
+
+		private void deleteMenuItem_Click(object sender, System.EventArgs e)
+		{
+			if (selectedItem.Tag is ZU)
+			{
+				string pn = string.Format(IZ.DELETE_PLUGIN, selectedItem.DisplayName) ;
+				if (DialogResult.Yes == WO.MY(this, 
+					pn, IZ.DELETE_PLUGIN_TITLE, 
+					MessageBoxButtons.YesNo))
+				{
+					ZU extra = selectedItem.Tag as ZU;
+
+					// After removal, the installed entries are reloaded and the list is rebuilt,
+					// so the pack shows as disabled again.
+					SO.MY(PO.MY, extra.ProductID, selectedItem.DisplayName, extra.FileName) ;
+					JU.MY.MY() ;
+					MY() ;
+               TW.MY.HY(null);
+				}
+			}
+
+		}
+
+
+
+		#region Component Designer generated code
+
+		/// <summary>
+		/// Clean up any resources being used.
+		/// </summary>
+		protected override void Dispose( bool disposing )
+		{
+			if( disposing )
+			{
+				if (components != null)
+				{
+					components.Dispose();
+				}
+			}
+			base.Dispose( disposing );
+		}
+
+		#endregion
+	}
+}

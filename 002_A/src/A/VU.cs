@@ -1,0 +1,34 @@
+#region References
+using System.Drawing;
+#endregion
+
+
+namespace A
+{
+    /// <summary>
+    /// Pairs an image with a name. Both start null.
+    /// </summary>
+    public class VU
+    {
+        private Image image;
+        private string name;
+
+        public VU()
+        {
+        }
+
+
+        public Image Image
+        {
+            get { return this.image; }
+            set { this.image = value; }
+        }
+
+
+        public string Name
+        {
+            get { return this.name; }
+            set { this.name = value; }
+        }
+    }
+}

@@ -1,0 +1,42 @@
+namespace A
+{
+    public class WB : LL
+    {
+        private int m_ProductID;
+        public int ProductID
+        {
+            get
+            {
+                return m_ProductID;
+            } 
+
+            set
+            {
+                m_ProductID = value;
+            }
+        }
+
+        public WB()
+        {
+        }
+
+        /// <summary>
+        /// Reports true only when CE.UN.UN accepts ProductID; NN always reports false.
+        /// </summary>
+        public override void UN()
+        {
+            if (CE.UN.UN(ProductID))
+            {
+                Dlg.UN(true);
+                return;
+            }
+
+            Dlg.UN(false);
+        }
+
+        public override void NN()
+        {
+            Dlg.UN(false);
+        }
+    }
+}

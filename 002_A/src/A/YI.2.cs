@@ -1,0 +1,1278 @@
+namespace A
+{
+    using ZalriDor.MorphGlue;
+    using System;
+    using System.Collections;
+    using System.Collections.Generic;
+    using System.ComponentModel;
+    using System.Drawing;
+    using System.Drawing.Drawing2D;
+    using System.Drawing.Imaging;
+    using System.Drawing.Text;
+    using System.IO;
+    using System.Linq;
+    using System.Net.Cache;
+    using System.ServiceModel;
+    using System.ServiceModel.Channels;
+    using System.ServiceModel.Description;
+    using System.Threading;
+    using System.Windows.Forms;
+    using ZalriDor.VoiceMorph.Folders;
+
+    public partial class YI : UserControl, PI
+    {
+        private JY player;
+        private MC owner;
+        private bool mouseDown;
+        private HV dragNode;
+        private bool organizeMode;
+        private HV selectedNode;
+        private IContainer components;
+        private Label headerLabel;
+        private IV board;
+        private Label infoLabel;
+        private JK volumeSlider;
+        private Label detailLabel;
+        private TT titleDisplay;
+        private System.Windows.Forms.Timer previewTimer;
+        private Label captionLabel;
+        private Label searchLabel;
+        private ContextMenuStrip boardMenu;
+        private ToolStripMenuItem viewMenuItem;
+        private Panel newFolderPanel;
+        private Label folderNameLabel;
+        private IV newFolderBoard;
+        private ZP manageButton;
+        private ZP previewButton;
+        private ZP playButton;
+        private ZP organizeButton;
+        private ZP newFolderButton;
+        private ToolStripSeparator menuSeparator;
+        private ToolStripMenuItem deleteMenuItem;
+        private RT folderNameFrame;
+        private TextBox folderNameTextBox;
+        private RT searchFrame;
+        private TextBox searchTextBox;
+
+        /// <summary>
+        /// Keeps the player and owning control; the owner's IgnoreBackgroundMonitor flag is raised
+        /// around every modal dialog this panel opens.
+        /// </summary>
+        public YI(MC MY, JY YY)
+        {
+            //
+            // The InitializeComponent() call is required for Windows Forms designer support.
+            //
+            this.InitializeComponent();
+
+            this.player = YY;
+            this.owner = MY;
+        }
+
+        /// <summary>
+        /// Rebuilds the board with an empty filter, so any search text is dropped, then reselects
+        /// the active sound.
+        /// </summary>
+        public void MY()
+        {
+            KK.MY.MY(this.board, "");
+            this.board.RY();
+            this.board.Refresh();
+            this.SelectActiveBoard();
+        }
+
+        /// <summary>
+        /// Prefers the saved active sound id when that sound is loaded; otherwise the first loaded
+        /// sound in list order becomes active. If nothing is loaded, the saved id is left as it
+        /// was.
+        /// </summary>
+        private void SelectActiveBoard()
+        {
+            bool bPlay = false;
+
+            // if there's a valid saved activeboardid, use it. otherwise, default.
+            if (!string.IsNullOrEmpty(NC.MY.UY))
+            {
+                NK item = KK.MY.MY(NC.MY.UY);
+                if (item != null && item.Loaded)
+                {
+                    ShowItemInfo(item);
+
+                    // The node is looked up twice because two board calls each take it; FindNode
+                    // returns null when the sound is not under any folder.
+                    this.board.PY(FindNode(item));
+                    NC.MY.UY = item.MY.ToString();
+                    this.board.SY(FindNode(item));
+                    bPlay = true;
+                }
+            }
+
+            if (!bPlay)
+            {
+                List<NK> items = KK.MY.dwo();
+                foreach (NK iter in items)
+                {
+                    if (true == iter.Loaded)
+                    {
+                        ShowItemInfo(iter);
+
+                        this.board.PY(FindNode(iter));
+                        NC.MY.UY = iter.MY.ToString();
+                        this.board.SY(FindNode(iter));
+                        break; // only the first item loaded
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Acts only while a sound is already playing: it stops, sets the slider volume and
+        /// restarts with the active sound. When nothing is playing, nothing starts.
+        /// </summary>
+        public void SY()
+        {
+            NK item = KK.MY.MY(NC.MY.UY);
+            
+            // if there's a valid activeboarditem, start it up
+            if (item != null)
+            {
+                if (KK.MY.IsPlaying == true)
+                {
+                    // stop it if it was already playing
+                    KK.MY.YY(this.player);
+
+                    // scale volume from 0-100
+                    float fVolume = this.volumeSlider.SY / 100F;
+
+                    // restart with new background sound
+                    KK.MY.MY(this.player, fVolume);
+                    KK.MY.MY(this.player, item, true);
+
+                    KK.MY.MY(this.player);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Searches only one level below each root node, so a sound shown directly at root level is
+        /// never found. Stops at the first id match, so duplicates in later folders are ignored.
+        /// </summary>
+        private HV FindNode(NK sound)
+        {
+            HV result = null;
+            foreach (HV node in this.board.MY)
+            {
+                foreach (HV child in node.Nodes)
+                {
+                    NK nk = child.Tag as NK;
+                    if (nk != null)
+                    {
+                        if (nk.MY == sound.MY)
+                        {
+                            result = child;
+                            break;
+                        }
+                    }
+                }
+
+                if (result != null) break;
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// A click always reports handled. Loaded sounds that pass the licence check become active;
+        /// unloaded ones open the purchase dialog, except in organize mode.
+        /// </summary>
+        private bool OnBoardItemClick(object sender, HV node, bool play)
+        {
+            bool result = true;
+
+            // we can't check for "IsProduct" since unlicensed boards will always be the case.
+            NK nk = node.Tag as NK;
+            if (nk != null)
+            {
+                // Any click on a node not highlighted this way turns the preview off.
+                if (node.HighlightType != LV.SY)
+                {
+                    this.previewButton.MY = false;
+                }
+
+                ShowItemInfo(nk);
+                this.selectedNode = node;
+
+                if (nk.Loaded == true)
+                {
+                    if (this.EnsureLicensed(nk))
+                    {
+                        NC.MY.UY = nk.MY.ToString();
+
+                        // Clearing IsPlaying first makes OnPlayBackgroundClick take its start
+                        // branch, so the newly active sound starts instead of the old one being
+                        // toggled off.
+                        if ((play == true) || (KK.MY.IsPlaying == true))
+                        {
+                            // already playing?
+                            if (KK.MY.IsPlaying == true)
+                                KK.MY.IsPlaying = false;
+
+                            this.OnPlayBackgroundClick(this, new EventArgs()); // must happen after active board was set above
+                        }
+                    }
+                }
+                else if (this.board.YY == false)
+                {
+                    // else show error
+                    this.SY(nk);
+                }
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// Also resets the selected node to the first node holding this sound, which may differ
+        /// from the node actually clicked.
+        /// </summary>
+        private void ShowItemInfo(NK sound)
+        {
+            this.titleDisplay.MY = sound.LY();
+            this.infoLabel.Text = sound.WY();
+            this.detailLabel.Text = sound.CY();
+
+            selectedNode = this.FindNode(sound);
+        }
+
+        /// <summary>
+        /// Free items and items already marked by KY pass at once. Otherwise the licence check
+        /// runs, and only outside organize mode. On success KY is set, so later calls skip the
+        /// check.
+        /// </summary>
+        private bool EnsureLicensed(NK sound)
+        {
+            bool bSuccess = true;
+            if (true == sound.SY || sound.PY == true)
+            {
+                if (sound.KY == false)
+                {
+                    if (this.board.YY == false)
+                    {
+                        if (NSY.MY(sound.MY, string.Empty, sound.CY(), false, KK.MY.dwl(sound)) == false)
+                        {
+                            bSuccess = false;
+                        }
+                        else
+                            sound.KY = true;
+                    }
+                    else
+                        bSuccess = false;
+                }
+            }
+
+            return bSuccess;
+        }
+
+        private bool OnBoardItemDoubleClick(object sender, HV node, bool play)
+        {
+            this.ShowItemViewer(node.Tag as NK, node.BoardImage);
+
+            return true;
+        }
+
+        /// <summary>
+        /// A null sound opens nothing, for example when a folder node with no sound is
+        /// double-clicked.
+        /// </summary>
+        private void ShowItemViewer(NK sound, Image image)
+        {
+            if (sound != null)
+            {
+                DI frmStreamingSoundViewer = new DI(this);
+                frmStreamingSoundViewer.Item = sound;
+                frmStreamingSoundViewer.ItemImage = image;
+                frmStreamingSoundViewer.StartPosition = FormStartPosition.CenterParent;
+
+                this.owner.IgnoreBackgroundMonitor = true;
+                DialogResult result = frmStreamingSoundViewer.ShowDialog(this);
+                this.owner.IgnoreBackgroundMonitor = false;
+            }
+        }
+
+        /// <summary>
+        /// Acts as a toggle: it starts the active sound at the saved volume when idle and stops it
+        /// when playing. If the sound is not loaded, the purchase dialog opens instead, except in
+        /// organize mode.
+        /// </summary>
+        private void OnPlayBackgroundClick(object sender, EventArgs e)
+        {
+            NK item = KK.MY.MY(NC.MY.UY);
+
+            // if there's a valid activeboarditem, start it up
+            if (item != null)
+            {
+                if (item.Loaded == true)
+                {
+                    if (this.EnsureLicensed(item))
+                    {
+                        // just copy tts property flag over
+                        NC.MY.IY = item.SY;
+
+                        if (KK.MY.IsPlaying == false)
+                        {
+                            // This uses the saved volume, not the slider position; OnVolumeChanged
+                            // keeps the two in step.
+                            float fVolume = NC.MY.KY;
+
+                            KK.MY.MY(this.player, fVolume);
+                            KK.MY.MY(this.player, item, true);
+
+                            KK.MY.MY(this.player);
+                        }
+                        else
+                        {
+                            KK.MY.YY(this.player);
+                        }
+                    }
+                }
+                else if (this.board.YY == false)
+                {
+                    bool bAdd = this.SY(item);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Returns true only when the purchase dialog returns 1 and the download dialog returns OK;
+        /// the board is then rebuilt so the new sound appears. The monitor flag is cleared on every
+        /// path that does not throw.
+        /// </summary>
+        public bool SY(NK MY)
+        {
+            bool result = false;
+
+            this.owner.IgnoreBackgroundMonitor = true;
+
+            VI frmPurchaseBackgroundSounds = new VI();
+            frmPurchaseBackgroundSounds.Item = MY;
+            frmPurchaseBackgroundSounds.StartPosition = FormStartPosition.CenterParent;
+
+            // The dialog result is compared as an integer, and 1 is DialogResult.OK.
+            if (1 == (int)frmPurchaseBackgroundSounds.ShowDialog(this))
+            {
+                BI request = new BI();
+                request.ProductID = MY.MY;
+
+                HO dlg = new HO(IZ.DOWNLOAD_PACK_PROGRESS_TITLE, IZ.DOWNLOADING_PACK, true, request);
+                
+                dlg.StartPosition = FormStartPosition.CenterParent;
+                if (DialogResult.OK == dlg.ShowDialog(this))
+                {
+                    this.MY();
+                    result = true;
+                }
+            }
+
+            this.owner.IgnoreBackgroundMonitor = false;
+
+            return result;
+        }
+
+        /// <summary>
+        /// The button state flips even when the tag is not a sound, so the button can show "stop"
+        /// with nothing previewing.
+        /// </summary>
+        private void OnPreviewRequested(object sender, object tag)
+        {
+            // item can be null
+            NK item = tag as NK;
+
+            this.previewButton.MY = this.previewButton.MY == false;
+            
+            if (item != null)
+            {
+                if (this.previewButton.MY == true)
+                {
+                    if (this.EnsureLicensed(item) == true)
+                    {
+                        KK.MY.dwn(item);
+                    }
+                }
+                else
+                {
+                    this.player.BY();
+                }
+            }
+        }
+
+        // play button pressed
+        private void OnPreviewClick(object sender, EventArgs e)
+        {
+            // This runs after the button has already toggled, so MY here is the new state: true
+            // starts a preview of the selected node, false stops it.
+            if (this.previewButton.MY == true)
+            {
+                HV selected = this.selectedNode;
+                if (selected != null && selected.Tag != null)
+                {
+                    NK nk = selected.Tag as NK;
+                    // If the selected node's tag is not a sound, nk is null here.
+                    if (this.EnsureLicensed(nk) == true)
+                    {
+                        KK.MY.dwn(nk);
+                    }
+                }
+            }
+            else
+            {
+                this.player.BY();
+            }
+        }
+
+        private void OnManageClick(object sender, EventArgs e)
+        {
+            this.edz(null);
+        }
+
+        public void KY()
+        {
+            KK.MY.YY(this.player);
+        }
+
+        /// <summary>
+        /// Opens the manager, optionally focused on one sound. Only when it reports changes is the
+        /// cache reloaded and the board rebuilt; the sound the dialog ended on, or else the one
+        /// passed in, is then reselected.
+        /// </summary>
+        public void edz(NK MY)
+        {
+            this.owner.IgnoreBackgroundMonitor = true;
+
+            YK frmBackgrounds = new YK(this);
+            frmBackgrounds.Item = MY;
+
+            frmBackgrounds.ShowDialog(this);
+            if (frmBackgrounds.Changed)
+            {
+                KK.MY.YY();
+                this.MY();
+
+                if (MY != null || frmBackgrounds.Item != null)
+                    this.board.PY(this.FindNode(frmBackgrounds.Item != null ? frmBackgrounds.Item : MY));
+            }
+            this.owner.IgnoreBackgroundMonitor = false;
+        }
+
+        /// <summary>
+        /// The slider's 0–100 range maps to 0.0–1.0; 50 becomes 0.5. The value is saved and applied
+        /// to the player at once, but only while an active sound exists.
+        /// </summary>
+        private void OnVolumeChanged(object sender, int value)
+        {
+            NK item = KK.MY.MY(NC.MY.UY);
+
+            // if there's a valid activeboarditem, start it up
+            if (item != null)
+            {
+                // scale volume from 0-100
+                float fVolume = value / 100F;
+                NC.MY.KY = fVolume;
+
+                // if sound playing, restart with new background sound
+                if (item != null)
+                {
+                    KK.MY.MY(this.player, fVolume);
+                }
+
+                FP.MY.YY();// SAVESETTINGS.
+            }
+        }
+
+        /// <summary>
+        /// The old image is disposed before it is replaced, so each toggle does not leak a GDI
+        /// bitmap.
+        /// </summary>
+        private void OnPlayButtonCheckedChanged(object sender, EventArgs e)
+        {
+            if (this.playButton.Image != null)
+            {
+                this.playButton.Image.Dispose();
+                this.playButton.Image = null;
+            }
+
+            if (this.playButton.MY == true)
+            {
+                this.playButton.Image = MT.eax(SJ.MY(68283));
+                this.playButton.Text = IZ.STOP_BACKGROUND;
+            }
+            else
+            {
+                this.playButton.Image = MT.eax(SJ.MY(68209));
+                this.playButton.Text = IZ.PLAY_BACKGROUND;
+            }
+        }
+
+        private void OnPreviewButtonCheckedChanged(object sender, EventArgs e)
+        {
+            if (this.previewButton.Image != null)
+            {
+                this.previewButton.Image.Dispose();
+                this.previewButton.Image = null;
+            }
+
+            if (this.previewButton.MY == true)
+            {
+                this.previewButton.Text = IZ.STOP_PREVIEW;
+                this.previewButton.Image = MT.eax(SJ.MY(68316));
+
+                // Stopping and starting the timer again resets the preview's time limit each time
+                // the preview is switched on.
+                this.previewTimer.Stop();
+                this.previewTimer.Enabled = false;
+                this.previewTimer.Enabled = true;
+                this.previewTimer.Start();
+            }
+            else
+            {
+                this.previewTimer.Stop();
+                this.previewTimer.Enabled = false;
+
+                this.player.BY();
+                this.previewButton.Text = IZ.START_PREVIEW;
+                this.previewButton.Image = MT.eax(SJ.MY(68242));
+            }
+        }
+
+        /// <summary>
+        /// When the time limit ends, the preview is switched off through the button's state change,
+        /// which also stops playback.
+        /// </summary>
+        private void OnPreviewTimerTick(object sender, EventArgs e)
+        {
+            this.previewButton.MY = false;
+        }
+
+        private void OnBoardItemRightClick(object sender, HV node, Point location)
+        {
+            this.selectedNode = node;
+            if (node.Tag is NK)
+            {
+                NK nk = node.Tag as NK;
+
+                // Menu entries 1 and 2 are shown only for loaded sounds whose id is not -1; this
+                // depends on the order of items in the menu.
+                this.boardMenu.Items[1].Visible = nk.Loaded == true && nk.MY != -1;
+                this.boardMenu.Items[2].Visible = nk.Loaded == true && nk.MY != -1;
+
+                this.boardMenu.Show(this.board, location);
+            }
+        }
+
+        private void OnViewMenuItemClick(object sender, EventArgs e)
+        {
+            this.ShowItemViewer(this.selectedNode.Tag as NK, this.selectedNode.BoardImage);
+        }
+
+        /// <summary>
+        /// Gives back the panel's space by stretching the board up to the panel's top while keeping
+        /// its bottom edge in place.
+        /// </summary>
+        private void HideNewFolderPanel()
+        {
+            this.newFolderPanel.Visible = false;
+
+            this.newFolderBoard.MY.Clear();
+            this.newFolderBoard.RY();
+
+            int h = this.board.Bottom - this.newFolderPanel.Top;
+            this.board.Top = this.newFolderPanel.Top;
+            this.board.Height = h;
+            this.newFolderButton.Text = IZ.NEW_FOLDER;
+
+            this.organizeButton.Enabled = true;
+            this.organizeButton.Text = IZ.ORGANIZE;
+            this.organizeButton.ForeColor = Color.Red;
+            this.organizeButton.BackColor = Color.FromArgb(20, 20, 20);
+        }
+
+        /// <summary>
+        /// Pushes the board down to 8 pixels below the panel and shrinks it so its bottom edge
+        /// stays fixed.
+        /// </summary>
+        private void ShowNewFolderPanel()
+        {
+            
+            this.newFolderPanel.Visible = true;
+            int t = this.newFolderPanel.Bottom + 8;
+            int h = this.board.Bottom - t;
+            this.board.Top = t;
+            this.board.Height = h;
+            
+            this.organizeButton.ForeColor = Color.White;
+            this.newFolderButton.Text = IZ.CANCEL;
+            this.organizeButton.Text = IZ.FINISH;
+
+            UpdateOrganizeButton();
+        }
+
+        /// <summary>
+        /// In organize mode the same button creates a folder while the new-folder board is visible,
+        /// and otherwise finishes organizing.
+        /// </summary>
+        private void OnOrganizeClick(object sender, EventArgs e)
+        {
+            if (false == this.organizeMode)
+            {
+                this.EnterOrganizeMode();
+            }
+            else
+            {
+                if (true == newFolderBoard.Visible)
+                {
+                    this.CreateFolder();
+                }
+                else
+                {
+                    this.ExitOrganizeMode(false);
+                }
+            }
+        }
+
+        private void EnterOrganizeMode()
+        {
+            this.organizeMode = true;
+
+            this.newFolderButton.Visible = true;
+            this.organizeButton.ForeColor = Color.Red;
+
+            this.board.YY = true;
+
+            this.searchLabel.Visible = false;
+            this.searchFrame.Visible = false;
+            this.searchTextBox.Visible = false;
+            this.playButton.Enabled = false;
+            this.previewButton.Enabled = false;
+            this.manageButton.Enabled = false;
+        }
+
+        /// <summary>
+        /// The panel is hidden first, so leaving mid-creation drops any items gathered for the new
+        /// folder.
+        /// </summary>
+        private void ExitOrganizeMode(bool skipSave)
+        {
+            this.HideNewFolderPanel(); // reset the add board group. needed in case user pressed the finish button first, then the exit.
+
+            this.organizeMode = false;
+
+            this.newFolderButton.Visible = false;
+            this.organizeButton.ForeColor = Color.Silver;
+
+            this.board.YY = false;
+            
+            // Reset the controls
+            this.searchLabel.Visible = true;
+            this.searchTextBox.Visible = true;
+            this.searchFrame.Visible = true;
+
+            this.playButton.Enabled = true;
+            this.previewButton.Enabled = true;
+            this.manageButton.Enabled = true;
+
+            // save this setting
+            if (false == skipSave)
+            {
+                CO.MY.SY();
+            }
+        }
+
+        private void OnBoardMouseDown(object sender, MouseEventArgs e)
+        {
+            this.mouseDown = true;
+            this.dragNode = this.board.ebo(e.X, e.Y);
+            mouseDownPoint = new Point(e.X, e.Y);
+        }
+
+        private Point mouseDownPoint = Point.Empty;
+
+        /// <summary>
+        /// A drag starts only in organize mode, on the node pressed, after more than 10 pixels of
+        /// combined X and Y movement. For example, moves of 6 and 5 pixels give 11 and start a
+        /// drag.
+        /// </summary>
+        private void OnBoardMouseMove(object sender, MouseEventArgs e)
+        {
+            HV tn = this.board.ebo(e.X, e.Y);
+            if (tn != null)
+            {
+                if (this.mouseDown)
+                {
+                    if ((this.organizeMode == true) && (null != this.dragNode) && (this.dragNode == tn))
+                    {
+                        int dx = Math.Abs(e.X - mouseDownPoint.X);
+                        int dy = Math.Abs(e.Y - mouseDownPoint.Y);
+
+                        // verify that the mouse has moved a minimum number of pixel before we start dragging
+                        // this is done to support double clicking
+                        if ((dx + dy) > 10)
+                        {
+                            DragDropEffects dde1 = this.DoDragDrop(this.dragNode, DragDropEffects.Move);
+                        }
+                    }
+                }
+                else if (this.organizeMode == true)
+                {
+                    tn.Selected = true;
+                    this.board.Invalidate();
+                }
+            }
+        }
+
+        private void OnBoardMouseUp(object sender, MouseEventArgs e)
+        {
+            this.dragNode = null;
+            this.mouseDown = false;
+            mouseDownPoint = Point.Empty;
+        }
+
+        private void OnBoardDragLeave(object sender, DragEventArgs e)
+        {
+        }
+
+        private void OnBoardDragEnter(object sender, DragEventArgs e)
+        {
+            e.Effect = DragDropEffects.Move;
+        }
+
+        /// <summary>
+        /// Dropping between nodes moves the item next to the second node when either node carries a
+        /// name. Dropping on a virtual folder appends after its last child; an empty folder is
+        /// skipped.
+        /// </summary>
+        private void OnBoardDragDrop(object sender, DragEventArgs e)
+        {
+            //1. Retrieve the value from the DragEvetArgs
+            HV data = (HV)e.Data.GetData(typeof(HV));
+
+            //2. Convert the Screen co-ordinate to client co-ordinate
+            Point point = new Point(e.X, e.Y);
+            Point clientpoint = this.board.PointToClient(point);
+
+            // see what node we hit here
+            List<HV> nodes = this.board.YY(clientpoint.X, clientpoint.Y);
+            if (nodes.Count > 0)
+            {
+                // don't allow dropping onto the dummy root node created in the backgroundsound class
+                bool fxFolder1 = false;
+                bool fxFolder2 = false;
+
+                if (nodes[0].Name != string.Empty)
+                    fxFolder1 = true;
+
+                if (nodes.Count > 1)
+                {
+                    if (nodes[1].Name != string.Empty)
+                        fxFolder2 = true;
+                }
+
+                // if two were selected and one of them is a folder or virtual board install this move here. otherwise, reject it.
+                if (nodes.Count > 1 && (fxFolder1 | fxFolder2))
+                {
+                    HV target = nodes[1];
+                    // A second node with no parent is a root, so the first node is used as the
+                    // anchor.
+                    if (target.Parent == null)
+                    {
+                        target = nodes[0];// use the first item.
+                    }
+
+                    // reorder these items around.
+                    MoveNode(data, target, fxFolder1, fxFolder2);
+                }
+            }
+            else
+            {
+                HV t = null;
+                t = this.board.NY(clientpoint.X, clientpoint.Y);
+                if (t != null)
+                {
+                    if (t != data.Parent && t.Virtual == true)
+                    {
+                        // for now, only allow dropping fx into unexpanded folders.
+                        if (t.Nodes.Count > 0)
+                        {
+                            HV last = t.Nodes.Last();
+                            MoveNode(data, last, true, false);
+                        }
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Moves are allowed only within one folder, or into a virtual folder the item is not
+        /// already in. Afterwards both folders' config items are rebuilt in board order.
+        /// </summary>
+        private void MoveNode(HV node, HV targetNode, bool firstIsFolder, bool secondIsFolder) // node = sample; targetNode = target.
+        {
+            HV source = node.Parent;
+            HV target = targetNode.Parent;
+
+            // get groupe bgsFolders from the config file corresponding to results from the board
+            FolderGroup bgsFolders = CO.MY.MY(FolderType.Background);
+
+            if (target == source || target.Virtual == true)
+            {
+                // check for existence in folder. if this result already installed, ignore the move.
+                bool exists = false;
+                List<HV>.Enumerator h;
+                if (target != source)
+                {
+                    h = target.Nodes.GetEnumerator();
+                    while (h.MoveNext())
+                    {
+                        if (h.Current.Name == node.Name)
+                            exists = true;
+                    }
+                }
+
+                // proceed with move
+                // be sure we aren't trying to swap things incorrectly. we can't reschedule board items from one folder to another unless the source and targets are in the same folder.
+                if (exists == false)
+                {
+                    bool same = true;
+                    if (target != source)
+                    {
+                        if (source.Virtual == false)
+                        {
+                            same = false;
+                        }
+                    }
+
+                    if (same == true)
+                    {
+                        this.board.PY(node, targetNode);
+                    }
+                    else
+                    {
+                        // The item goes before the target only when the first hit node was named
+                        // and the second was not.
+                        bool before = firstIsFolder == true && secondIsFolder == false;
+                        this.board.SY(node, targetNode, before);
+                    }
+
+                    this.board.RY();
+                    this.board.Refresh();
+                    this.board.BY();
+
+                    // rebuild both folders
+                    HV parentF1 = node.Parent;
+                    HV parentF2 = targetNode.Parent;
+
+                    UI f1 = parentF1.Tag as UI;
+                    Folder folder1 = bgsFolders.GetFolder(f1.Name);
+                    if (folder1 != null)
+                    {
+                        folder1.Items.Clear();
+
+                        IEnumerator en = parentF1.Nodes.GetEnumerator();
+                        while (en.MoveNext())
+                        {
+                            HV item = en.Current as HV;
+                            NK tag = item.Tag as NK;
+                            FolderItem bgsb = new FolderItem(item.Name, string.Empty, tag.MY, folder1.ProductID);
+                            bgsb.Tag = tag;
+                            folder1.Items.Add(bgsb);
+                        }
+                    }
+
+                    UI f2 = parentF2.Tag as UI;
+                    Folder folder2 = bgsFolders.GetFolder(f2.Name);
+                    if (folder2 != null)
+                    {
+                        folder2.Items.Clear();
+
+                        IEnumerator en = parentF2.Nodes.GetEnumerator();
+                        while (en.MoveNext())
+                        {
+                            HV item = en.Current as HV;
+                            NK tag = item.Tag as NK;
+                            FolderItem bgsb = new FolderItem(item.Name, string.Empty, tag.MY, folder2.ProductID);
+                            bgsb.Tag = tag;
+                            folder2.Items.Add(bgsb);
+                        }
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// A drop on a non-product node is moved up to its parent, so folders are placed only among
+        /// root nodes.
+        /// </summary>
+        private void MoveFolder(HV node, HV targetNode)
+        {
+            // don't allow dropping onto the dummy root node created in the backgroundsound class
+            if (targetNode.IsProduct == false)
+            {
+                if (targetNode.Parent != null)
+                    targetNode = targetNode.Parent;
+            }
+
+            // get groupe bgsFolders from the config file corresponding to results from the board
+            FolderGroup bgsFolders = CO.MY.MY(FolderType.Background);
+
+            this.board.SY(node, targetNode);
+
+            this.board.RY();
+            this.board.Refresh();
+
+            this.board.BY();
+
+            this.board.PY(node);
+
+            // now clean up the config file by recrecreating the items in it in the sequence from the board
+            List<Folder> items = new List<Folder>();
+            foreach (HV root in this.board.MY)
+            {
+                UI rootData = root.Tag as UI;
+                foreach (Folder found in bgsFolders.Folders)
+                {
+                    if (found.ProductID == rootData.ID)
+                    {
+                        items.Add(found);
+                        break;
+                    }
+                }
+            }
+
+            bgsFolders.Folders.Clear();
+            bgsFolders.Folders.AddRange(items);
+        }
+
+        /// <summary>
+        /// Deleting the last sound in a user folder removes that folder as well. Deleting a root
+        /// folder removes its board node and its config entry.
+        /// </summary>
+        private void OnBoardItemDelete(object sender, HV node)
+        {
+            if (node.Virtual == true)
+            {
+                // folders and boards are both virtual
+                string message = IZ.DELETE_FOLDER;
+
+                HV folder = node.Parent;
+                if (folder != null)
+                {
+                    // then we are deleting a fx sample from a user folder
+                    message = string.Format(IZ.DELETE_BOARD_ITEM, node.Name);
+                }
+
+                DialogResult result = WO.MY(this, message, string.Format(IZ.DELETE_BOARD_ITEM_CAPTION, node.Name), MessageBoxButtons.YesNo);
+                if (result == DialogResult.Yes)
+                {
+                    // get groupe bgsFolders from the config file corresponding to results from the board
+                    FolderGroup bgsFolders = CO.MY.MY(FolderType.Background);
+
+                    bool parentFolderDeleted = false;
+
+                    if (folder != null)
+                    {
+                        Folder theFolder = bgsFolders.GetFolder(folder.Name);
+
+                        // remove the fx sample from this user folder 
+                        foreach (FolderItem item in theFolder.Items)
+                        {
+                            NK nkItem = node.Tag as NK;
+                            if (nkItem != null)
+                            {
+                                // The loop breaks right after Remove, so changing the collection
+                                // during the foreach does not throw.
+                                if (nkItem.MY == item.ID)
+                                {
+                                    bool r1 = theFolder.Items.Remove(item);
+
+                                    // remove this node from the board since we removed it's corresponding configuration item.
+                                    this.board.YY(node);
+                                    // MY on the parent is compared against 1 after removal; a
+                                    // value below 1 means no children remain.
+                                    if (node.Parent.MY < 1)
+                                    {
+                                        // this is the last item in a user defiend folder. remove it.
+                                        parentFolderDeleted = true;
+                                        node = node.Parent; // swap places in parent and child.
+                                    }
+                                    else
+                                    {
+                                        this.board.RY();
+                                        this.board.Refresh();
+                                    }
+
+                                    break;
+                                }
+                            }
+                        }
+                    }
+
+                    if (node == null | parentFolderDeleted == true)
+                    {
+                        // get the corresponding folder to this HV. should be named folder as returned below
+                        Folder findFolder = bgsFolders.GetFolder(node.Name);
+
+                        UI tag = node.Tag as UI;
+                        if (tag != null)
+                        {
+                            // remove it from the board first.
+                            this.board.YY(node);
+                            this.board.RY();
+                            this.board.Refresh();
+                        }
+
+                        // remove this remaining folder from the configuration file as well
+                        bool r2 = bgsFolders.Folders.Remove(findFolder);
+                    }
+                }
+            }
+        }
+
+        private void OnNewFolderDragLeave(object sender, DragEventArgs e)
+        {
+        }
+
+        private void OnNewFolderDragEnter(object sender, DragEventArgs e)
+        {
+            if (this.organizeMode == true)
+            {
+                // folders drag here from the mean
+                e.Effect = DragDropEffects.Move;
+            }
+        }
+
+        /// <summary>
+        /// Only non-product nodes are accepted. A virtual, custom copy is added, so the original
+        /// stays on the main board.
+        /// </summary>
+        private void OnNewFolderDragDrop(object sender, DragEventArgs e)
+        {
+            //1. Retrieve the value from the DragEvetArgs
+            HV data = (HV)e.Data.GetData(typeof(HV));
+
+            if (data != null)
+            {
+                if (data.IsProduct == false)
+                {
+                    // all folders get the same createbyfile and created values on purpose.
+                    HV item = new HV(null, data.Name, false);
+                    item.DisplayName = data.DisplayName;
+                    item.BoardImage = data.BoardImage;
+                    item.Loaded = data.Loaded;
+                    item.Custom = true;
+                    item.Virtual = true; // always dragging folders in the editor
+                    item.Tag = data.Tag;
+
+                    this.newFolderBoard.MY.Add(item);
+                    this.newFolderBoard.RY();
+                    this.newFolderBoard.Refresh();
+
+                    UpdateOrganizeButton();
+                }
+            }
+        }
+
+        private void OnNewFolderItemDelete(object sender, HV node)
+        {
+            bool r1 = this.newFolderBoard.MY.Remove(node);
+            this.newFolderBoard.RY();
+            this.newFolderBoard.Refresh();
+        }
+
+        private void OnFolderNameChanged(object sender, EventArgs e)
+        {
+            UpdateOrganizeButton();
+        }
+
+        private void OnCancelNewFolder(object sender, EventArgs e)
+        {
+            HideNewFolderPanel();
+        }
+
+        private void OnFolderNameLeave(object sender, EventArgs e)
+        {
+        }
+
+        /// <summary>
+        /// Folder names are compared with case ignored, so "Rain" clashes with "rain". A clash
+        /// shows a message and keeps organize mode open.
+        /// </summary>
+        private void CreateFolder()
+        {
+            if (this.newFolderBoard.MY.Count > 0)
+            {
+                // first, ensure we have a name
+                bool exists = false;
+                foreach (HV oneFolder in this.board.MY)
+                {
+                    if (oneFolder.Name.ToLower() == folderNameTextBox.Text.ToLower())// not case sensitive
+                        exists = true;
+                }
+
+                // now, create a unique id
+                if (exists == false)
+                {
+                    Guid g;
+                    g = Guid.NewGuid();
+                    // The hash is made non-negative. int.MinValue stays negative, because negating
+                    // it overflows under unchecked arithmetic.
+                    int id = g.GetHashCode();
+                    if( id < 0 )
+                        id = id * -1;
+                    
+                    UI item = new UI();
+                    item.Name = folderNameTextBox.Text;
+                    item.ID = id;
+
+                    // get groupe bgsFolders from the config file corresponding to results from the board
+                    FolderGroup bgsFolders = CO.MY.MY(FolderType.Background);
+
+                    Folder folder = new Folder(item.Name, id);
+                    folder.StandardPack = false;
+                    folder.Tag = item;
+
+                    foreach (HV file in newFolderBoard.MY)
+                    {
+                        // Each sound is copied before its ParentID is set, so the original cached
+                        // entry keeps its own parent.
+                        NK data = (file.Tag as NK).MY();
+                        data.ParentID = id;
+
+                        FolderItem bgsb = new FolderItem(file.Name, string.Empty, data.MY, id);
+                        bgsb.Tag = data;
+                        folder.Items.Add(bgsb);
+                    }
+
+                    bgsFolders.Folders.Add(folder);
+
+                    // clean up
+                    newFolderBoard.MY.Clear();
+
+                    // update the list
+                    KK.MY.MY(this.board, "");
+                    this.board.RY();
+                    this.board.Refresh();
+
+                    this.ExitOrganizeMode(false); // exit expand mode
+                    searchTextBox.Text = string.Empty; // clear the search text box
+                }
+                else
+                {
+                    DialogResult result = WO.MY(this, string.Format(IZ.NAME_TAKEN, folderNameTextBox.Text), IZ.NAME_TAKEN_TITLE);
+                }
+            }
+        }
+
+        private void OnNewFolderClick(object sender, EventArgs e)
+        {
+            if (false == this.newFolderBoard.Visible)
+            {
+                EI frmNewFolder = new EI();
+                if (1 == (int)frmNewFolder.ShowDialog(this))
+                {
+                    this.folderNameTextBox.Text = frmNewFolder.MY;
+                    this.ShowNewFolderPanel();
+                }
+            }
+            else
+            {
+                this.HideNewFolderPanel();
+            }
+        }
+
+        private void OnSearchTextChanged(object sender, System.EventArgs e)
+        {
+            KK.MY.MY(this.board, searchTextBox.Text);
+            this.board.RY();
+            this.board.Refresh();
+        }
+
+        private void UpdateOrganizeButton()
+        {
+            organizeButton.Enabled = this.CanCreateFolder();
+            if (organizeButton.Enabled)
+                organizeButton.BackColor = Color.DarkGreen;
+            else
+                organizeButton.BackColor = Color.Silver;
+        }
+
+        /// <summary>
+        /// Requires both a folder name and at least one gathered sound.
+        /// </summary>
+        private bool CanCreateFolder()
+        {
+            bool result = true;
+            if (folderNameTextBox.Text == string.Empty)
+                result = false;
+
+            if (result == true)
+            {
+                if (this.newFolderBoard.MY.Count == 0)
+                    result = false;
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// Sounds with id 0 are deleted one file at a time. Other ids, except -1, and folder nodes
+        /// delete the whole pack.
+        /// </summary>
+        private void OnDeleteMenuItemClick(object sender, EventArgs e)
+        {
+            // right clicked a background item to delete
+            NK nkBg = selectedNode.Tag as NK;
+            if (nkBg != null && nkBg.MY == 0)
+            {
+                string deletemsg = string.Format(IZ.DELETE_ITEM, nkBg.LY());
+                DialogResult result = WO.MY(this, deletemsg, IZ.DELETE_ITEM_TITLE, MessageBoxButtons.YesNo);
+                if (result == DialogResult.Yes)
+                {
+                    SO.MY(PO.PY, nkBg.MY, nkBg.EY, Path.Combine(nkBg.NY, nkBg.KY));
+                    this.MY();
+                }
+            }
+            else if (nkBg == null || nkBg.MY != -1)// right clicked a background pack to delete
+            {
+                // we aren't given a product id here, so retrieve it from the folder items using the cached name in .Name.
+                // this folder is contained in bgsFolder.
+                UI item = null;
+                if (nkBg != null)
+                    item = KK.MY.dws(nkBg.MY);
+                else
+                    item = selectedNode.Tag as UI;
+
+                string deletemsg = string.Format(IZ.DELETE_PACK, item.Name);
+                DialogResult result = WO.MY(this, deletemsg, IZ.DELETE_PACK_TITLE, MessageBoxButtons.YesNo);
+                if (result == DialogResult.Yes)
+                {
+                    // be sure to unload bgsFolders first since background board items cache data from bgsFolders
+                    this.KY();
+                    SO.MY(PO.PY, item.ID, item.Name, item.PackFile);
+                    this.MY();
+                }
+            }
+        }
+
+        private void OnFolderMoved(HV node, HV targetNode)
+        {
+            this.MoveFolder(node, targetNode);
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+    }
+}

@@ -1,0 +1,472 @@
+using System;
+
+
+using System.ComponentModel;
+
+
+using System.Windows.Forms;
+
+using System.Drawing;
+
+namespace A
+
+{
+    public class ZZ : Form
+
+    {
+
+        LI library;
+
+        WR sfxItem;
+
+        public WR SFXItem
+
+        {
+
+            get { return sfxItem; }
+
+            set { sfxItem = value; }
+
+        }
+
+        Image itemImage;
+
+        public Image ItemImage
+
+        {
+
+            get { return itemImage; }
+
+            set { itemImage = value; }
+
+        }
+
+        public ZZ(LI library)
+
+        {
+
+            this.library = library;
+
+            InitializeComponent();
+
+        }
+
+        private void closeButton_Click(Object sender, EventArgs e)
+
+        {
+
+            Close();
+
+        }
+
+        /// <summary>
+        /// Fills the view. MY of -1 allows edit and delete, 1 hides both buttons, and any other
+        /// value is treated as a pack item. In that case pack is used without a null check.
+        /// </summary>
+        private void ZZ_Load(Object sender, EventArgs e)
+
+        {
+
+            titleLabel.Text = SFXItem.MY;
+
+            descriptionLabel.Text = SFXItem.YY;
+
+            itemPictureBox.Image = ItemImage;
+
+            String description = SFXItem.YY;
+
+            description += Environment.NewLine;
+
+            description += Environment.NewLine;
+
+            RR pack = LR.MY.eas(SFXItem);
+
+            if (pack != null)
+
+            {
+
+                description += String.Format(IZ.PACK_PART_OF, pack.MY);
+
+                description += Environment.NewLine;
+
+                description += Environment.NewLine;
+
+            }
+
+            if (-1 == SFXItem.MY)
+
+            {
+
+                actionButton.Text = IZ.EDIT;
+
+                deleteButton.Text = IZ.DELETE;
+
+            }
+
+            else if (1 == SFXItem.MY)
+
+            {
+
+                actionButton.Visible = false;
+
+                deleteButton.Visible = false;
+
+            }
+
+            else
+
+            {
+
+                if (pack.YY)
+
+                {
+
+                    if (NSY.MY(pack.YY).Status !=
+
+                        PSY.US_IN_STORE)
+
+                    {
+
+                        actionButton.Visible = true;
+
+                        description += IZ.PACK_CAN_PURCHASE;
+
+                    }
+
+                    else
+
+                    {
+
+                        actionButton.Visible = false;
+
+                        description += IZ.PACK_YOU_PURCHASED;
+
+                    }
+
+                }
+
+                else
+
+                {
+
+                    actionButton.Visible = false;
+
+                }
+
+                // Delete doubles as download when the pack is not loaded.
+                if (!pack.Loaded)
+
+                {
+
+                    deleteButton.Text = IZ.DOWNLOAD;
+
+                }
+
+            }
+
+            descriptionLabel.Text = description;
+
+        }
+
+        /// <summary>
+        /// Closes first, then for MY -1 edits the item, otherwise starts the pack purchase.
+        /// </summary>
+        private void actionButton_Click(Object sender, EventArgs e)
+
+        {
+
+            Close();
+
+            if (-1 == SFXItem.MY)
+
+            {
+
+                library.YY(LR.MY.eaq(SFXItem.MY));
+
+            }
+
+            else
+
+            {
+
+                RR pack = LR.MY.eas(SFXItem);
+
+                NSY.MY(this, pack.MY, pack.YY, pack.MY.ToString());
+
+            }
+
+        }
+
+        /// <summary>
+        /// Loaded -1 items are deleted after a yes; loaded pack items remove the whole pack after a
+        /// yes. Unloaded items go to library.YY instead, and a loaded item with MY 1 does nothing.
+        /// </summary>
+        private void deleteButton_Click(Object sender, EventArgs e)
+
+        {
+
+            Close();
+
+            if (SFXItem.Loaded)
+
+            {
+
+                if (-1 == SFXItem.MY)
+
+                {
+
+                    String message = String.Format(IZ.DELETE_ITEM,
+
+                        SFXItem.KY());
+
+                    if (DialogResult.Yes ==
+
+                        WO.MY(this, message, IZ.DELETE_ITEM_TITLE, MessageBoxButtons.YesNo))
+
+                    {
+
+                        TR deleter = new TR(null);
+
+                        deleter.MY(SFXItem);
+
+                        TW.MY.dxv();
+
+                        return;
+
+                    }
+
+                }
+
+                else if (1 != SFXItem.MY)
+
+                {
+
+                    RR pack = LR.MY.eas(SFXItem);
+
+                    String message = String.Format(IZ.DELETE_PACK, pack.MY);
+
+                    if (DialogResult.Yes ==
+
+                        WO.MY(this, message, IZ.DELETE_PACK_TITLE, MessageBoxButtons.YesNo))
+
+                    {
+
+                        library.WY();
+
+                        SO.MY(PO.SY, pack.YY, pack.MY, pack.SY());
+
+                        return;
+
+                    }
+
+                }
+
+            }
+
+            else
+
+            {
+
+                library.YY(SFXItem);
+
+            }
+
+        }
+
+        private IContainer components;
+
+        private Label titleLabel;
+
+        private Label descriptionLabel;
+
+        private PictureBox itemPictureBox;
+
+        private ZP actionButton;
+
+        private ZP deleteButton;
+
+        private ZP closeButton;
+
+        protected override void Dispose(Boolean disposing)
+
+        {
+
+            if (disposing)
+
+            {
+
+                if (components != null)
+
+                {
+
+                    components.Dispose();
+
+                }
+
+            }
+
+            base.Dispose(disposing);
+
+        }
+
+        private void InitializeComponent()
+
+        {
+
+            System.ComponentModel.ComponentResourceManager resources =
+
+                new System.ComponentModel.ComponentResourceManager(typeof(ZZ));
+
+            this.titleLabel = new System.Windows.Forms.Label();
+
+            this.descriptionLabel = new System.Windows.Forms.Label();
+
+            this.itemPictureBox = new System.Windows.Forms.PictureBox();
+
+            this.actionButton = new ZP();
+
+            this.deleteButton = new ZP();
+
+            this.closeButton = new ZP();
+
+            ((System.ComponentModel.ISupportInitialize)(this.itemPictureBox)).BeginInit();
+
+            this.SuspendLayout();
+
+            resources.ApplyResources(this.titleLabel, SJ.MY(48606));
+
+            this.titleLabel.ForeColor = System.Drawing.Color.White;
+
+            this.titleLabel.Name = SJ.MY(48606);
+
+            resources.ApplyResources(this.descriptionLabel, SJ.MY(290));
+
+            this.descriptionLabel.ForeColor = System.Drawing.Color.White;
+
+            this.descriptionLabel.Name = SJ.MY(290);
+
+            resources.ApplyResources(this.itemPictureBox, SJ.MY(48673));
+
+            this.itemPictureBox.Name = SJ.MY(48673);
+
+            this.itemPictureBox.TabStop = false;
+
+            resources.ApplyResources(this.actionButton, SJ.MY(31980));
+
+            this.actionButton.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(20)))), ((int)(((byte)(20)))), ((int)(((byte)(20)))));
+
+            this.actionButton.BorderColor = System.Drawing.Color.FromArgb(((int)(((byte)(192)))), ((int)(((byte)(0)))), ((int)(((byte)(0)))));
+
+            this.actionButton.BorderRoundSize = 3;
+
+            this.actionButton.BorderThickness = 3;
+
+            this.actionButton.CheckBoxMode = false;
+
+            this.actionButton.MY = false;
+
+            this.actionButton.ForeColor = System.Drawing.Color.Red;
+
+            this.actionButton.HighlightColor = System.Drawing.Color.FromArgb(((int)(((byte)(50)))), ((int)(((byte)(75)))), ((int)(((byte)(100)))));
+
+            this.actionButton.Name = SJ.MY(31980);
+
+            this.actionButton.PrimaryImage = null;
+
+            this.actionButton.SecondaryImage = null;
+
+            this.actionButton.UseVisualStyleBackColor = false;
+
+            this.actionButton.Click += new System.EventHandler(this.actionButton_Click);
+
+            resources.ApplyResources(this.deleteButton, SJ.MY(48692));
+
+            this.deleteButton.BorderColor = System.Drawing.Color.FromArgb(((int)(((byte)(80)))), ((int)(((byte)(80)))), ((int)(((byte)(80)))));
+
+            this.deleteButton.BorderRoundSize = 3;
+
+            this.deleteButton.BorderThickness = 2;
+
+            this.deleteButton.CheckBoxMode = false;
+
+            this.deleteButton.MY = false;
+
+            this.deleteButton.ForeColor = System.Drawing.Color.Silver;
+
+            this.deleteButton.HighlightColor = System.Drawing.Color.FromArgb(((int)(((byte)(50)))), ((int)(((byte)(75)))), ((int)(((byte)(100)))));
+
+            this.deleteButton.Name = SJ.MY(48692);
+
+            this.deleteButton.PrimaryImage = null;
+
+            this.deleteButton.SecondaryImage = null;
+
+            this.deleteButton.UseVisualStyleBackColor = true;
+
+            this.deleteButton.Click += new System.EventHandler(this.deleteButton_Click);
+
+            resources.ApplyResources(this.closeButton, SJ.MY(7599));
+
+            this.closeButton.BorderColor = System.Drawing.Color.FromArgb(((int)(((byte)(80)))), ((int)(((byte)(80)))), ((int)(((byte)(80)))));
+
+            this.closeButton.BorderRoundSize = 3;
+
+            this.closeButton.BorderThickness = 2;
+
+            this.closeButton.CheckBoxMode = false;
+
+            this.closeButton.MY = false;
+
+            this.closeButton.ForeColor = System.Drawing.Color.Silver;
+
+            this.closeButton.HighlightColor = System.Drawing.Color.FromArgb(((int)(((byte)(50)))), ((int)(((byte)(75)))), ((int)(((byte)(100)))));
+
+            this.closeButton.Name = SJ.MY(7599);
+
+            this.closeButton.PrimaryImage = null;
+
+            this.closeButton.SecondaryImage = null;
+
+            this.closeButton.UseVisualStyleBackColor = true;
+
+            this.closeButton.Click += new System.EventHandler(this.closeButton_Click);
+
+            resources.ApplyResources(this, SJ.MY(353));
+
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+
+            this.BackColor = System.Drawing.Color.Black;
+
+            this.ControlBox = false;
+
+            this.Controls.Add(this.closeButton);
+
+            this.Controls.Add(this.deleteButton);
+
+            this.Controls.Add(this.actionButton);
+
+            this.Controls.Add(this.itemPictureBox);
+
+            this.Controls.Add(this.descriptionLabel);
+
+            this.Controls.Add(this.titleLabel);
+
+            this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedToolWindow;
+
+            this.Name = SJ.MY(48717);
+
+            this.ShowIcon = false;
+
+            this.ShowInTaskbar = false;
+
+            this.SizeGripStyle = System.Windows.Forms.SizeGripStyle.Hide;
+
+            this.Load += new System.EventHandler(this.ZZ_Load);
+
+            ((System.ComponentModel.ISupportInitialize)(this.itemPictureBox)).EndInit();
+
+            this.ResumeLayout(false);
+
+        }
+    }
+}

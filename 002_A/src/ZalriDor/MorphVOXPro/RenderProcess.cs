@@ -1,0 +1,41 @@
+namespace ZalriDor.MorphVOXPro
+{
+	/// <summary>
+	/// Renders a recording on the background process and keeps the rendered file's path in
+	/// TempFile.
+	/// </summary>
+	internal class RenderProcess : LongProcess
+	{
+		private VoiceRenderer m_Renderer;
+		private RenderSettings m_Settings;
+		private string m_strTempFile;
+
+		public RenderProcess(VoiceRenderer renderer, RenderSettings settings)
+		{
+			m_Renderer = renderer;
+			m_Settings = settings;
+		}
+
+		public string TempFile
+		{
+			get { return m_strTempFile; }
+			set { m_strTempFile = value; }
+		}
+
+		/// <summary>
+		/// A finish without a completed render reports failure, and TempFile stays unset.
+		/// </summary>
+		public override void ProcessComplete()
+		{
+			Dlg.Finish( false );
+		}
+
+		public override void Process()
+		{
+			// TempFile is assigned before Finish(true), so a caller that reacts to success can
+			// already read the path.
+			TempFile = m_Renderer.Render( m_Settings );
+			Dlg.Finish( true );
+		}
+	}
+}

@@ -1,0 +1,12 @@
+/*
+ * Separates folders into three kinds: voice, sound and background.
+ */
+namespace ZalriDor.VoiceMorph.Folders
+{
+    public enum FolderType
+    {
+        Voice,
+        Sound,
+        Background
+    }
+}
