@@ -6,6 +6,15 @@ namespace ns9
 {
     internal class StringDecoder
     {
+        /// <summary>
+        /// Stand-in for the missing accessor of the program's hidden strings: it decodes nothing and
+        /// answers a stable placeholder made from the number, such as "d48746".
+        /// </summary>
+        public static string Decode(int id)
+        {
+            return "d" + id;
+        }
+
         public static string Decrypt(string encoded, int key)
         {
             ushort shift = (ushort) key;

@@ -47,21 +47,21 @@ namespace ZalriDor.VoiceMorph.Properties
         {
             get
             {
-                return ZalriDor.VoiceMorph.Properties.Resources.ResourceManager.GetString(string.Intern(ns9.x1110bdd110cdcea4_3.Decode("", 65643066)), ZalriDor.VoiceMorph.Properties.Resources.resourceCulture);
+                return ZalriDor.VoiceMorph.Properties.Resources.ResourceManager.GetString(string.Intern(ns9.StringDecoder.Decrypt("", 65643066)), ZalriDor.VoiceMorph.Properties.Resources.resourceCulture);
             }
         }
         internal static string ABOUT_EXPIRED
         {
             get
             {
-                return ZalriDor.VoiceMorph.Properties.Resources.ResourceManager.GetString(string.Intern(ns9.x1110bdd110cdcea4_3.Decode("", 1505700656)), ZalriDor.VoiceMorph.Properties.Resources.resourceCulture);
+                return ZalriDor.VoiceMorph.Properties.Resources.ResourceManager.GetString(string.Intern(ns9.StringDecoder.Decrypt("", 1505700656)), ZalriDor.VoiceMorph.Properties.Resources.resourceCulture);
             }
         }
         internal static string ABOUT_EXPIRED2
         {
             get
             {
-                return ZalriDor.VoiceMorph.Properties.Resources.ResourceManager.GetString(string.Intern(ns9.x1110bdd110cdcea4_3.Decode("", 1699588946)), ZalriDor.VoiceMorph.Properties.Resources.resourceCulture);
+                return ZalriDor.VoiceMorph.Properties.Resources.ResourceManager.GetString(string.Intern(ns9.StringDecoder.Decrypt("", 1699588946)), ZalriDor.VoiceMorph.Properties.Resources.resourceCulture);
             }
         }
         internal static string ABOUT_LIC_TO
@@ -75,7 +75,7 @@ namespace ZalriDor.VoiceMorph.Properties
         {
             get
             {
-                return ZalriDor.VoiceMorph.Properties.Resources.ResourceManager.GetString(string.Intern(ns9.x1110bdd110cdcea4_3.Decode("", 1540037946)), ZalriDor.VoiceMorph.Properties.Resources.resourceCulture);
+                return ZalriDor.VoiceMorph.Properties.Resources.ResourceManager.GetString(string.Intern(ns9.StringDecoder.Decrypt("", 1540037946)), ZalriDor.VoiceMorph.Properties.Resources.resourceCulture);
             }
         }
         internal static string ABOUT_NOTCONNECTED
@@ -89,7 +89,7 @@ namespace ZalriDor.VoiceMorph.Properties
         {
             get
             {
-                return ZalriDor.VoiceMorph.Properties.Resources.ResourceManager.GetString(string.Intern(ns9.x1110bdd110cdcea4_3.Decode("", 154329869)), ZalriDor.VoiceMorph.Properties.Resources.resourceCulture);
+                return ZalriDor.VoiceMorph.Properties.Resources.ResourceManager.GetString(string.Intern(ns9.StringDecoder.Decrypt("", 154329869)), ZalriDor.VoiceMorph.Properties.Resources.resourceCulture);
             }
         }
         internal static string ABOUT_WAITACTIVATE
