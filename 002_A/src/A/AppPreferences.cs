@@ -19,7 +19,7 @@ namespace A
 	/// text. It has no locking, so reads can write defaults into the table and it is not meant for
 	/// use from several threads at once.
 	/// </summary>
-	public class AppPreferences
+	public partial class AppPreferences
 	{
 		private static AppPreferences instance;
 

@@ -12,7 +12,7 @@ namespace A
     /// return nothing, Request methods return whatever the subscribed handler returns, or a fixed
     /// default when nobody is subscribed.
     /// </summary>
-    public class EventHub
+    public partial class EventHub
     {
         /// <summary>
         /// Built by the static initializer, so there is exactly one hub per AppDomain and it exists
