@@ -414,7 +414,7 @@ namespace A
 					{
 						using (Font font = new Font(FontFamily.GenericSansSerif, 11.0f, FontStyle.Bold))
 						{
-							string text = IZ.AND_SAY + SJ.MY(48315) + this.TrackMessage + SJ.MY(31956);
+							string text = MorphVOXPro.MyResources.AND_SAY + SJ.MY(48315) + this.TrackMessage + SJ.MY(31956);
 							Rectangle rc = new Rectangle(this.ClientRectangle.Left, this.ClientRectangle.Top + this.ClientRectangle.Height / 2, this.ClientRectangle.Width, this.ClientRectangle.Height / 2);
 							StringFormat sFormat = new StringFormat();
 							sFormat.Alignment = StringAlignment.Center;

@@ -191,7 +191,7 @@ namespace A
             // the table styles
             // _mhActive
             DataGridBoolColumn mhDataGridBoolColumn = new DataGridBoolColumn();
-            mhDataGridBoolColumn.HeaderText = IZ.ON;
+            mhDataGridBoolColumn.HeaderText = MorphVOXPro.MyResources.ON;
             mhDataGridBoolColumn.Width = 30;
             mhDataGridBoolColumn.MappingName = SJ.MY(1981);
             int tempVar = mhDataGridTableStyle.GridColumnStyles.Add(mhDataGridBoolColumn);
@@ -199,21 +199,21 @@ namespace A
             // morph name
             DataGridTextBoxColumn mhDataGridTextBoxColumn = new DataGridTextBoxColumn();
             mhDataGridTextBoxColumn.MappingName = SJ.MY(4971);
-            mhDataGridTextBoxColumn.HeaderText = IZ.NAME;
+            mhDataGridTextBoxColumn.HeaderText = MorphVOXPro.MyResources.NAME;
             mhDataGridTextBoxColumn.Width = iKeyFormat;
             mhDataGridTableStyle.GridColumnStyles.Add(mhDataGridTextBoxColumn);
 
             // key format
             mhDataGridTextBoxColumn = new DataGridTextBoxColumn();
             mhDataGridTextBoxColumn.MappingName = SJ.MY(32861);
-            mhDataGridTextBoxColumn.HeaderText = IZ.KEYMAP_BTN_SET;
+            mhDataGridTextBoxColumn.HeaderText = MorphVOXPro.MyResources.KEYMAP_BTN_SET;
             mhDataGridTextBoxColumn.Width = iKeyFormat / 2;
             int tempVar2 = mhDataGridTableStyle.GridColumnStyles.Add(mhDataGridTextBoxColumn);
 
             // change key
             ZT mhDataGridButtonColumn = new ZT();
             mhDataGridButtonColumn.MappingName = SJ.MY(32870);
-            mhDataGridButtonColumn.HeaderText = IZ.CHANGE;
+            mhDataGridButtonColumn.HeaderText = MorphVOXPro.MyResources.CHANGE;
             mhDataGridButtonColumn.Width = iKeyFormat / 2;
             int tempVar3 = mhDataGridTableStyle.GridColumnStyles.Add(mhDataGridButtonColumn);
 
@@ -518,8 +518,8 @@ namespace A
                     string mhNewLine = Environment.NewLine + Environment.NewLine;
                     if (DialogResult.Yes == WO.MY(
                         this,
-                        String.Format(IZ.MAPPINGKEY_USED_TEXT, mhKeyDialog.MS, mhNewLine, _mhQuickFXQuickKeyInfoList[iIndex].Name, mhNewLine),
-                        IZ.MAPPINGKEY_USED_TITLE,
+                        String.Format(MorphVOXPro.MyResources.MAPPINGKEY_USED_TEXT, mhKeyDialog.MS, mhNewLine, _mhQuickFXQuickKeyInfoList[iIndex].Name, mhNewLine),
+                        MorphVOXPro.MyResources.MAPPINGKEY_USED_TITLE,
                         MessageBoxButtons.YesNo,
                         MessageBoxIcon.Warning))
                     {
@@ -602,8 +602,8 @@ namespace A
                 // go online
                 DialogResult mhDialogResultMHUT = WO.MY(
                     this,
-                    IZ.OFFLINE_TEXT,
-                    IZ.OFFLINE_TITLE);
+                    MorphVOXPro.MyResources.OFFLINE_TEXT,
+                    MorphVOXPro.MyResources.OFFLINE_TITLE);
             }
 
             // kill whatever is going on

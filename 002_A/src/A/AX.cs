@@ -252,7 +252,7 @@ namespace A
                 recordTimer.Interval = 250;
                 recordTimer.Enabled = true;
                 recordTimer.Start();
-                recordButton.Text = IZ.STOP;
+                recordButton.Text = MorphVOXPro.MyResources.STOP;
                 listenButton.Enabled = false;
             }
             else
@@ -291,7 +291,7 @@ namespace A
             // Going forward in the wizard is allowed only once the recording file is on disk.
             if (System.IO.File.Exists(recordedFile))
                 wizard.MY = true;
-            recordButton.Text = IZ.RECORD;
+            recordButton.Text = MorphVOXPro.MyResources.RECORD;
             listenButton.Enabled = true;
             recordingDone = true;
         }
@@ -300,7 +300,7 @@ namespace A
           object sender,
           EventArgs e)
         {
-            if (listenButton.Text == IZ.STOP)
+            if (listenButton.Text == MorphVOXPro.MyResources.STOP)
             {
                 this.StopListening();
             }
@@ -318,7 +318,7 @@ namespace A
                     {
                         audioEngine.MY(recordedFile, (Control)this, outputDeviceId, 1.0);
                     }
-                    listenButton.Text = IZ.STOP;
+                    listenButton.Text = MorphVOXPro.MyResources.STOP;
                     FileInfo fileInfo = new FileInfo(recordedFile);
                     // The playback window comes from the file size. For example, 441000 bytes with
                     // channelCount 1 gives Max(1, 10) = 10, then 10 * 1000 * 1 = 10000 ms. The
@@ -344,7 +344,7 @@ namespace A
             listenTimer.Stop();
             listenTimer.Enabled = false;
             audioEngine.BY();
-            listenButton.Text = IZ.LISTEN;
+            listenButton.Text = MorphVOXPro.MyResources.LISTEN;
             if (recordingDone)
             {
                 FileInfo fileLength = new FileInfo(recordedFile);
@@ -364,12 +364,12 @@ namespace A
         {
             if (previewCheckBox.Checked)
             {
-                previewCheckBox.Text = IZ.STOP_PREVIEW;
+                previewCheckBox.Text = MorphVOXPro.MyResources.STOP_PREVIEW;
                 this.StartPreview();
             }
             else
             {
-                previewCheckBox.Text = IZ.PREVEW_AUDIO;
+                previewCheckBox.Text = MorphVOXPro.MyResources.PREVEW_AUDIO;
                 this.StopPreview();
             }
         }
@@ -901,7 +901,7 @@ namespace A
                 }
                 else
                 {
-                    errorLabel.Text = IZ.FORMAT_ERROR_NR;
+                    errorLabel.Text = MorphVOXPro.MyResources.FORMAT_ERROR_NR;
                     errorLabel.Visible = true;
                     wizard.YY();
                 }
@@ -931,7 +931,7 @@ namespace A
                     string text = (string)obj;
                     if (showProgress)
                     {
-                        progressForm.MY = string.Format(IZ.LOADING_CLIPS, num, preset.TranslationClips.Count);
+                        progressForm.MY = string.Format(MorphVOXPro.MyResources.LOADING_CLIPS, num, preset.TranslationClips.Count);
 
                         progressForm.Update();
                     }
@@ -964,8 +964,8 @@ namespace A
                 // ProgressBar rejects values outside its range, so the percentage is clamped to
                 // 0–100. The text still shows the raw value.
                 progressBar.Value = Math.Min(100, Math.Max(0, percent));
-                statusLabel.Text = IZ.MORPHING_FILE;
-                percentLabel.Text = string.Format(IZ.PERCENT_COMPLETE, percent);
+                statusLabel.Text = MorphVOXPro.MyResources.MORPHING_FILE;
+                percentLabel.Text = string.Format(MorphVOXPro.MyResources.PERCENT_COMPLETE, percent);
             }
         }
 
@@ -990,14 +990,14 @@ namespace A
                     errorLabel.Visible = true;
                     playButton.Visible = false;
                     externalPlayerCheckBox.Visible = false;
-                    statusLabel.Text = IZ.MORPHING_INCOMPLETE;
+                    statusLabel.Text = MorphVOXPro.MyResources.MORPHING_INCOMPLETE;
                 }
                 else
                 {
                     errorLabel.Visible = false;
                     playButton.Visible = true;
                     externalPlayerCheckBox.Visible = true;
-                    statusLabel.Text = IZ.MORPHING_COMPLETE;
+                    statusLabel.Text = MorphVOXPro.MyResources.MORPHING_COMPLETE;
                 }
                 // Both wizard flags are cleared before checking whether the results page is
                 // showing.
@@ -1073,7 +1073,7 @@ namespace A
                 playTimer.Stop();
                 playTimer.Enabled = false;
                 audioEngine.BY();
-                playButton.Text = IZ.PLAY;
+                playButton.Text = MorphVOXPro.MyResources.PLAY;
             }
             else
             {
@@ -1113,7 +1113,7 @@ namespace A
                         playTimer.Enabled = true;
                         playTimer.Start();
                         isPlaying = true;
-                        playButton.Text = IZ.STOP;
+                        playButton.Text = MorphVOXPro.MyResources.STOP;
                     }
                     else
                         JW.PY(this, outputFileTextBox.Text);
@@ -1144,7 +1144,7 @@ namespace A
                 return;
             playTimer.Stop();
             playTimer.Enabled = false;
-            playButton.Text = IZ.PLAY;
+            playButton.Text = MorphVOXPro.MyResources.PLAY;
         }
 
         private void ExternalPlayerCheckBox_CheckedChanged(

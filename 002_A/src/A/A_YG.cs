@@ -57,7 +57,7 @@ namespace A
         {
             if (this._fftData.Name != string.Empty)
             {
-                this.Text = IZ.SPECTROGRAM + ": " + this._fftData.Name;
+                this.Text = MorphVOXPro.MyResources.SPECTROGRAM + ": " + this._fftData.Name;
             }
             if (this._fftData.MaxMagnitude > 0.0)
             {
@@ -174,7 +174,7 @@ namespace A
                     StringFormat stringFormat = new StringFormat();
                     stringFormat.Alignment = StringAlignment.Center;
                     stringFormat.LineAlignment = StringAlignment.Center;
-                    graphics.DrawString(IZ.NO_DATA_FOUND, font, brush2, this.pbGraph.ClientRectangle, stringFormat);
+                    graphics.DrawString(MorphVOXPro.MyResources.NO_DATA_FOUND, font, brush2, this.pbGraph.ClientRectangle, stringFormat);
                 }
             }
         }

@@ -119,16 +119,16 @@ namespace A
 			switch (tType)
 			{
 				case AnnounceType.bkg:
-					retVal = IZ.UpsellBkg;
+					retVal = MorphVOXPro.MyResources.UpsellBkg;
 					break;
 				case AnnounceType.sfx:
-					retVal = IZ.UpsellSFX;
+					retVal = MorphVOXPro.MyResources.UpsellSFX;
 					break;
 				case AnnounceType.msgs:
-					retVal = IZ.UpsellVoices;
+					retVal = MorphVOXPro.MyResources.UpsellVoices;
 					break;
 				case AnnounceType.audio:
-					retVal = IZ.UpsellCvtFiles;
+					retVal = MorphVOXPro.MyResources.UpsellCvtFiles;
 					break;
 				default:
 					break;

@@ -137,7 +137,7 @@ namespace A
       if (!reader.MY(
         sourcePath, NC.MY.KS, NC.MY.NS, (double)(int)NC.MY.SY))
       {
-        throw new Exception(IZ.UNKNOWN_FILE_FORMAT);
+        throw new Exception(MorphVOXPro.MyResources.UNKNOWN_FILE_FORMAT);
       }
       int rate = (int)NC.MY.SY; int bits = NC.MY.KS; int channels = NC.MY.NS;
       reader.MY(bits, channels, rate);
@@ -146,7 +146,7 @@ namespace A
       if (actualBits != bits || actualRate != rate || actualChannels != channels)
       {
         reader.MY();
-        throw new Exception(IZ.UNKNOWN_FILE_FORMAT);
+        throw new Exception(MorphVOXPro.MyResources.UNKNOWN_FILE_FORMAT);
       }
       int bytesPerSecond = (rate * channels) * (bits / 8);
       // Two seconds of audio per callback. Example: 44100 Hz mono 16-bit is 88200 bytes per
@@ -255,7 +255,7 @@ namespace A
         path,
         bits, channels, (double)rate))
       {
-        throw new Exception(IZ.UNKNOWN_FILE_FORMAT);
+        throw new Exception(MorphVOXPro.MyResources.UNKNOWN_FILE_FORMAT);
       }
       reader.MY(bits, channels, rate);
       int actualBits; int actualRate; int actualChannels;
@@ -263,7 +263,7 @@ namespace A
       if (actualBits != bits || actualRate != rate || actualChannels != channels)
       {
         reader.MY();
-        throw new Exception(IZ.UNKNOWN_FILE_FORMAT);
+        throw new Exception(MorphVOXPro.MyResources.UNKNOWN_FILE_FORMAT);
       }
       int bytesPerSecond = (rate * channels) * (bits / 8);
       int bufferSize = bytesPerSecond * 2;

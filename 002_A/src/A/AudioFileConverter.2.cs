@@ -132,12 +132,12 @@ namespace A
 					if (bitDepth != 8 && bitDepth != 16)
 					{
 						result.Success = false;
-						result.ErrorMessage = IZ.UNKNOWN_FILE_FORMAT;
+						result.ErrorMessage = MorphVOXPro.MyResources.UNKNOWN_FILE_FORMAT;
 					}
 					else if (channelCount != 2 && channelCount != 1)
 					{
 						result.Success = false;
-						result.ErrorMessage = IZ.UNKNOWN_FILE_FORMAT;
+						result.ErrorMessage = MorphVOXPro.MyResources.UNKNOWN_FILE_FORMAT;
 					}
 					else
 					{

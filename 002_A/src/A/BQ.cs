@@ -40,9 +40,9 @@ namespace A
  private void HandleLoad(object sender, EventArgs e)
  {
  logRichTextBox.SelectionColor = System.Drawing.Color.DarkGreen;
- logRichTextBox.AppendText(IZ.TO_BEGIN_BACKUP +SJ.MY(7911));
+ logRichTextBox.AppendText(MorphVOXPro.MyResources.TO_BEGIN_BACKUP +SJ.MY(7911));
  logRichTextBox.AppendText(Environment.NewLine);
- logRichTextBox.AppendText(IZ.BACKUP_FIRST_CHOOSE_BACKUP_FILE);
+ logRichTextBox.AppendText(MorphVOXPro.MyResources.BACKUP_FIRST_CHOOSE_BACKUP_FILE);
  logRichTextBox.AppendText(Environment.NewLine);
  logRichTextBox.AppendText(Environment.NewLine);
  }
@@ -61,7 +61,7 @@ namespace A
  // overwritten.
  if(backupNameTextBox.Text == string.Empty)
  {
- backupNameTextBox.Text = IZ.BACKUP_FILE_DATE +SJ.MY(772)+DateTime.Now.ToShortDateString();
+ backupNameTextBox.Text = MorphVOXPro.MyResources.BACKUP_FILE_DATE +SJ.MY(772)+DateTime.Now.ToShortDateString();
  }
  }
  }
@@ -88,7 +88,7 @@ namespace A
  logRichTextBox.Focus();
  CPY archive = new CPY(backupFileTextBox.Text);
  logRichTextBox.SelectionColor = System.Drawing.Color.DarkGreen;
- this.AppendLogLine(IZ.STARTING_BACKUP +SJ.MY(6860));
+ this.AppendLogLine(MorphVOXPro.MyResources.STARTING_BACKUP +SJ.MY(6860));
  this.AppendLogLine(string.Empty);
  // The index is built in memory alongside the archive and added only after every section has been
  // collected.
@@ -100,23 +100,23 @@ namespace A
  // Sections are appended in this fixed order, so the index lists them in the same order every
  // time.
  this.WriteHeader(archive, document, root);
- this.AppendLogLine(IZ.SAVING_CUSTOM_USER_VOICES +SJ.MY(6860));
+ this.AppendLogLine(MorphVOXPro.MyResources.SAVING_CUSTOM_USER_VOICES +SJ.MY(6860));
  this.BackupCustomVoices(archive, document, root);
- this.AppendLogLine(IZ.SAVING_VOICE_LEARNING +SJ.MY(6860));
+ this.AppendLogLine(MorphVOXPro.MyResources.SAVING_VOICE_LEARNING +SJ.MY(6860));
  this.BackupVoiceLearning(archive, document, root);
- this.AppendLogLine(IZ.SAVING_PREFERENCES +SJ.MY(6860));
+ this.AppendLogLine(MorphVOXPro.MyResources.SAVING_PREFERENCES +SJ.MY(6860));
  this.BackupPreferences(archive, document, root);
- this.AppendLogLine(IZ.SAVING_KEYMAPPINGS +SJ.MY(6860));
+ this.AppendLogLine(MorphVOXPro.MyResources.SAVING_KEYMAPPINGS +SJ.MY(6860));
  this.BackupKeyMappings(archive, document, root);
- this.AppendLogLine(IZ.SAVING_CUSTOM_SOUND_EFFECTS +SJ.MY(6860));
+ this.AppendLogLine(MorphVOXPro.MyResources.SAVING_CUSTOM_SOUND_EFFECTS +SJ.MY(6860));
  BackupSoundEffects(archive, document, root);
- this.AppendLogLine(IZ.SAVING_CUSTOM_BACKGROUNDS +SJ.MY(6860));
+ this.AppendLogLine(MorphVOXPro.MyResources.SAVING_CUSTOM_BACKGROUNDS +SJ.MY(6860));
  BackupBackgrounds(archive, document, root);
- this.AppendLogLine(IZ.SAVING_ALARM_SETTINGS +SJ.MY(6860));
+ this.AppendLogLine(MorphVOXPro.MyResources.SAVING_ALARM_SETTINGS +SJ.MY(6860));
  BackupAlarmSettings(archive, document, root);
- this.AppendLogLine(IZ.SAVING_FAVORITES +SJ.MY(6860));
+ this.AppendLogLine(MorphVOXPro.MyResources.SAVING_FAVORITES +SJ.MY(6860));
  BackupFavorites(archive, document, root);
- this.AppendLogLine(IZ.SAVING_PLUGIN_SETTINGS +SJ.MY(6860));
+ this.AppendLogLine(MorphVOXPro.MyResources.SAVING_PLUGIN_SETTINGS +SJ.MY(6860));
  BackupPluginSettings(archive, document, root);
  // The index is stored as UTF-8 text of the whole document, declaration included.
  byte[] indexBytes = new System.Text.UTF8Encoding().GetBytes(document.OuterXml);
@@ -125,7 +125,7 @@ namespace A
  archive.PY();
  this.AppendLogLine(string.Empty);
  logRichTextBox.SelectionColor = System.Drawing.Color.DarkGreen;
- this.AppendLogLine(IZ.FINISHING_BACKUP +SJ.MY(6860));
+ this.AppendLogLine(MorphVOXPro.MyResources.FINISHING_BACKUP +SJ.MY(6860));
  }
  }
  /// <summary>

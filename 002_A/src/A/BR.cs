@@ -445,8 +445,8 @@ namespace A
                         // entry after another.
                         text += item + SJ.MY(408);
                     }
-                    string msg = string.Format(IZ.UNABLE_TO_ADD, text);
-                    DialogResult result = WO.MY(this, msg, IZ.ERROR_ADDING_FILES);
+                    string msg = string.Format(MorphVOXPro.MyResources.UNABLE_TO_ADD, text);
+                    DialogResult result = WO.MY(this, msg, MorphVOXPro.MyResources.ERROR_ADDING_FILES);
                 }
             }
         }
@@ -485,12 +485,12 @@ namespace A
                 }
                 else 
                 {
-                    error = string.Format(IZ.NAME_ADDED_ALREADY, soundName);
+                    error = string.Format(MorphVOXPro.MyResources.NAME_ADDED_ALREADY, soundName);
                 }
             }
             else 
             {
-                string msg = IZ.UNKNOWN_FILE_FORMAT + SJ.MY(10722) + soundName;
+                string msg = MorphVOXPro.MyResources.UNKNOWN_FILE_FORMAT + SJ.MY(10722) + soundName;
                 error = msg;
             }
             return error;
@@ -622,7 +622,7 @@ namespace A
                         // The playing state and the timer are set only if the calls above did not
                         // throw; an exception skips them and leaves the button unchanged.
                         this.playing = true;
-                        this.listenButton.Text = IZ.STOP;
+                        this.listenButton.Text = MorphVOXPro.MyResources.STOP;
 
                         this.playTimer.Enabled = true;
                         this.playTimer.Start();
@@ -640,7 +640,7 @@ namespace A
             // The UI state is reset before the stop calls, so the button and timer are back to
             // idle even if stopping throws.
             this.playing = false;
-            this.listenButton.Text = IZ.LISTEN;
+            this.listenButton.Text = MorphVOXPro.MyResources.LISTEN;
 
             this.playTimer.Stop();
             try
@@ -880,7 +880,7 @@ namespace A
                     // the wizard sent back so the user must enter another.
                     if (File.Exists(this.packFile)) 
                     {
-                        DialogResult result = WO.MY(this, string.Format(IZ.SFX_DUP_NAME, this.nameTextBox.Text));
+                        DialogResult result = WO.MY(this, string.Format(MorphVOXPro.MyResources.SFX_DUP_NAME, this.nameTextBox.Text));
                         this.nameTextBox.Text = string.Empty;
                         this.packFile = string.Empty;
                         this.wizard.MY = false;
@@ -962,7 +962,7 @@ namespace A
             }
             catch 
             {
-                WO.MY(this, IZ.OFFLINE_TEXT, IZ.OFFLINE_TITLE);
+                WO.MY(this, MorphVOXPro.MyResources.OFFLINE_TEXT, MorphVOXPro.MyResources.OFFLINE_TITLE);
             }
             // Marking the event handled stops the request from also reaching the parent.
             e.Handled = true;
@@ -1025,8 +1025,8 @@ namespace A
                     {
                         text += item + SJ.MY(408);
                     }
-                    string msg = string.Format(IZ.UNABLE_TO_ADD, text);
-                    DialogResult result = WO.MY(this, msg, IZ.ERROR_ADDING_FILES);
+                    string msg = string.Format(MorphVOXPro.MyResources.UNABLE_TO_ADD, text);
+                    DialogResult result = WO.MY(this, msg, MorphVOXPro.MyResources.ERROR_ADDING_FILES);
                 }
 
             }

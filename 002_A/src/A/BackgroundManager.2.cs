@@ -733,7 +733,7 @@ namespace A
                             {
                                 if (!YO.edp(SJ.MY(4566), guidString))
                                 {
-                                    TW.MY.MY(string.Format(IZ.DOWNLOADING_X, name));
+                                    TW.MY.MY(string.Format(MorphVOXPro.MyResources.DOWNLOADING_X, name));
                                     string url = string.Concat(mediaBase, SJ.MY(5071), guidString, SJ.MY(5074));
 
                                     try
@@ -1297,7 +1297,7 @@ namespace A
 
                     if (background.EY.Length == 0)
                     {// No name?
-                        background.EY = IZ.CUSTOM;
+                        background.EY = MorphVOXPro.MyResources.CUSTOM;
                     }
 
                     cat.Items.Add(background);

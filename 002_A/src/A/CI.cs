@@ -513,13 +513,13 @@ namespace A
 			this.equalizerPresets = new DW();
 			this.equalizerPresets.dya();
 			this.BuildPresetMenu();
-			MenuItem menuItem = new MenuItem(IZ.CUSTOM);
+			MenuItem menuItem = new MenuItem(MorphVOXPro.MyResources.CUSTOM);
 			menuItem.Visible = false;
 			this.presetMenu.MenuItems.Add(menuItem);
 			this.equalizerPresets.SY();
 			this.BuildCustomPresetMenu();
-			this.visualizerCombo.YY.Add(new VisualizerItem(IZ.VIZTYPE_COLOR_BLAST, PZ.PY));
-			this.visualizerCombo.YY.Add(new VisualizerItem(IZ.VIZTYPE_SPECTRUM, PZ.MY));
+			this.visualizerCombo.YY.Add(new VisualizerItem(MorphVOXPro.MyResources.VIZTYPE_COLOR_BLAST, PZ.PY));
+			this.visualizerCombo.YY.Add(new VisualizerItem(MorphVOXPro.MyResources.VIZTYPE_SPECTRUM, PZ.MY));
 			this.visualizerCombo.YY.Add(new VisualizerItem(SJ.MY(74274), PZ.KY));
 			this.visualizerCombo.SelectedIndex = 0;
 			this.modeCombo.YY.Add(SJ.MY(74297));
@@ -592,7 +592,7 @@ namespace A
 		{
 			int count = this.presetMenu.MenuItems.Count;
 			this.presetMenu.MenuItems.RemoveAt(count - 1);
-			MenuItem menuItem = new MenuItem(IZ.CUSTOM);
+			MenuItem menuItem = new MenuItem(MorphVOXPro.MyResources.CUSTOM);
 			menuItem.Visible = false;
 			this.presetMenu.MenuItems.Add(menuItem);
 			int count2 = 0;

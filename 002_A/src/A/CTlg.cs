@@ -588,14 +588,14 @@ namespace A {
         JW.YY(this, "morph-voxpro.pdf");
       }
       catch {
-        DialogResult Result = MessageBox.Show(this, IZ.OFFLINE_TEXT, IZ.OFFLINE_TITLE);
+        DialogResult Result = MessageBox.Show(this, MorphVOXPro.MyResources.OFFLINE_TEXT, MorphVOXPro.MyResources.OFFLINE_TITLE);
       }
       // Marking the request handled stops the default help processing from running as well.
       e.Handled = true;
     }
 
     private void ResetButton_Click(object sender, EventArgs e) {
-      if(DialogResult.Yes == MessageBox.Show(this, IZ.RESETPREFS_TEXT, IZ.RESETPREFS_TITLE, MessageBoxButtons.YesNo)) {
+      if(DialogResult.Yes == MessageBox.Show(this, MorphVOXPro.MyResources.RESETPREFS_TEXT, MorphVOXPro.MyResources.RESETPREFS_TITLE, MessageBoxButtons.YesNo)) {
         this.optionsControl.YY();
       }
     }

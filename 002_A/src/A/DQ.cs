@@ -65,13 +65,13 @@ namespace A {
 
 		private void DQ_Load(object sender, EventArgs e) {
 			logRichTextBox.SelectionColor = Color.DarkGreen;
-			logRichTextBox.AppendText(IZ.TO_BEGIN_RESTORE + SJ.MY(7911));
+			logRichTextBox.AppendText(MorphVOXPro.MyResources.TO_BEGIN_RESTORE + SJ.MY(7911));
 			logRichTextBox.AppendText(Environment.NewLine);
-			logRichTextBox.AppendText(IZ.RESTORE_FIRST_CHOOSE_BACKUP_FILE);
+			logRichTextBox.AppendText(MorphVOXPro.MyResources.RESTORE_FIRST_CHOOSE_BACKUP_FILE);
 			logRichTextBox.AppendText(Environment.NewLine);
 			logRichTextBox.AppendText(Environment.NewLine);
 			logRichTextBox.SelectionColor = Color.Red;
-			logRichTextBox.AppendText(IZ.RESTORE_CAUTION_OVERWRITE);
+			logRichTextBox.AppendText(MorphVOXPro.MyResources.RESTORE_CAUTION_OVERWRITE);
 			logRichTextBox.AppendText(Environment.NewLine);
 			logRichTextBox.AppendText(Environment.NewLine);
 			restoreSucceeded = false;
@@ -122,7 +122,7 @@ namespace A {
 					}
 				}
 				if (backupFileTextBox.Text == string.Empty) {
-					MessageBox.Show(IZ.RESTORE_UNABLE_TO_LOAD_BACKUP);
+					MessageBox.Show(MorphVOXPro.MyResources.RESTORE_UNABLE_TO_LOAD_BACKUP);
 				}
 			}
 		}
@@ -149,7 +149,7 @@ namespace A {
 			try {
 				logRichTextBox.Focus();
 				logRichTextBox.SelectionColor = Color.DarkGreen;
-				AppendLine(IZ.STARTING_RESTORE + SJ.MY(6860));
+				AppendLine(MorphVOXPro.MyResources.STARTING_RESTORE + SJ.MY(6860));
 				AppendLine(string.Empty);
 				WPY backupFile = new WPY(backupFileTextBox.Text);
 				MemoryStream memoryStream = backupFile.MY(SJ.MY(44691));
@@ -158,34 +158,34 @@ namespace A {
 					xmlDocument.XmlResolver = null;
 					xmlDocument.Load(memoryStream);
 					XmlNode rootNode = xmlDocument.SelectSingleNode(SJ.MY(44678));
-					AppendLine(IZ.RESTORING_CUSTOM_USER_VOICES + SJ.MY(6860));
+					AppendLine(MorphVOXPro.MyResources.RESTORING_CUSTOM_USER_VOICES + SJ.MY(6860));
 					XmlNode voicesNode = rootNode.SelectSingleNode(CK.EY);
 					// False means the files are actually written, not just checked for presence.
 					RestoreCustomVoices(backupFile, voicesNode, false);
-					AppendLine(IZ.RESTORING_VOICE_LEARNING + SJ.MY(6860));
+					AppendLine(MorphVOXPro.MyResources.RESTORING_VOICE_LEARNING + SJ.MY(6860));
 					XmlNode voiceLearningNode = rootNode.SelectSingleNode(CK.HY);
 					RestoreVoiceLearning(backupFile, voiceLearningNode, false);
-					AppendLine(IZ.RESTORING_PREFERENCES + SJ.MY(6860));
+					AppendLine(MorphVOXPro.MyResources.RESTORING_PREFERENCES + SJ.MY(6860));
 					XmlNode preferencesNode = rootNode.SelectSingleNode(CK.LY);
 					RestorePreferences(backupFile, preferencesNode, false);
-					AppendLine(IZ.RESTORING_KEYMAPPINGS + SJ.MY(6860));
+					AppendLine(MorphVOXPro.MyResources.RESTORING_KEYMAPPINGS + SJ.MY(6860));
 					XmlNode keyMappingsNode = rootNode.SelectSingleNode(CK.WY);
 					RestoreKeyMappings(backupFile, keyMappingsNode, false);
 					XmlNode extraSettingsNode = rootNode.SelectSingleNode(CK.CY);
 					RestoreExtraSettings(backupFile, extraSettingsNode, false);
-					AppendLine(IZ.RESTORING_CUSTOM_SOUND_EFFECTS + SJ.MY(6860));
+					AppendLine(MorphVOXPro.MyResources.RESTORING_CUSTOM_SOUND_EFFECTS + SJ.MY(6860));
 					XmlNode soundEffectsNode = rootNode.SelectSingleNode(CK.RY);
 					RestoreSoundEffects(backupFile, soundEffectsNode, false);
-					AppendLine(IZ.RESTORING_CUSTOM_BACKGROUNDS + SJ.MY(6860));
+					AppendLine(MorphVOXPro.MyResources.RESTORING_CUSTOM_BACKGROUNDS + SJ.MY(6860));
 					XmlNode backgroundsNode = rootNode.SelectSingleNode(CK.TY);
 					RestoreBackgrounds(backupFile, backgroundsNode, false);
-					AppendLine(IZ.RESTORING_ALARM_SETTINGS + SJ.MY(6860));
+					AppendLine(MorphVOXPro.MyResources.RESTORING_ALARM_SETTINGS + SJ.MY(6860));
 					XmlNode alarmsNode = rootNode.SelectSingleNode(CK.BY);
 					RestoreAlarmSettings(backupFile, alarmsNode, false);
-					AppendLine(IZ.RESTORING_FAVORITES + SJ.MY(6860));
+					AppendLine(MorphVOXPro.MyResources.RESTORING_FAVORITES + SJ.MY(6860));
 					XmlNode favoritesNode = rootNode.SelectSingleNode(CK.VY);
 					RestoreFavorites(backupFile, favoritesNode, false);
-					AppendLine(IZ.RESTORING_PLUGIN_SETTINGS + SJ.MY(6860));
+					AppendLine(MorphVOXPro.MyResources.RESTORING_PLUGIN_SETTINGS + SJ.MY(6860));
 					XmlNode pluginSettingsNode = rootNode.SelectSingleNode(CK.DY);
 					RestorePluginSettings(backupFile, pluginSettingsNode, false);
 					memoryStream.Close();
@@ -193,7 +193,7 @@ namespace A {
 				}
 				AppendLine(string.Empty);
 				logRichTextBox.SelectionColor = Color.DarkGreen;
-				AppendLine(IZ.FINISHING_RESTORE + SJ.MY(6860));
+				AppendLine(MorphVOXPro.MyResources.FINISHING_RESTORE + SJ.MY(6860));
 				restoreSucceeded = true;
 			} catch {
 				restoreSucceeded = false;

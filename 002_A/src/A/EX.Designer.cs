@@ -165,7 +165,7 @@ namespace A
 				}
 				else
 				{
-					WO dialog = new WO(IZ.UNKNOWN_FILE_FORMAT, IZ.UNKNOWN_FILE_FORMAT, 
+					WO dialog = new WO(MorphVOXPro.MyResources.UNKNOWN_FILE_FORMAT, MorphVOXPro.MyResources.UNKNOWN_FILE_FORMAT, 
 						MessageBoxButtons.OK, MessageBoxDefaultButton.Button1);
 
 					dialog.ShowDialog(this);
@@ -225,12 +225,12 @@ namespace A
 		{
 			if(PreviewCheck.Checked)
 			{
-				PreviewCheck.Text = IZ.STOP_PREVIEW;
+				PreviewCheck.Text = MorphVOXPro.MyResources.STOP_PREVIEW;
 				CreatePreviewBuffer();
 			}
 			else
 			{
-				PreviewCheck.Text = IZ.PREVEW_AUDIO;
+				PreviewCheck.Text = MorphVOXPro.MyResources.PREVEW_AUDIO;
 				EndPreview();
 			}
 		}
@@ -806,7 +806,7 @@ namespace A
 			}
 			else
 			{
-				ErrorLabel.Text = IZ.FORMAT_ERROR_NR;
+				ErrorLabel.Text = MorphVOXPro.MyResources.FORMAT_ERROR_NR;
 				ErrorLabel.Visible = true;
 
 				Wizard.YY();
@@ -837,7 +837,7 @@ namespace A
 				{
 					if(show == true)
 					{
-						dlog.MY = string.Format(IZ.LOADING_CLIPS, clipCount, item.TranslationClips.Count);
+						dlog.MY = string.Format(MorphVOXPro.MyResources.LOADING_CLIPS, clipCount, item.TranslationClips.Count);
 						dlog.Update();
 					}
 
@@ -870,9 +870,9 @@ namespace A
 			}
 
 			ProgressBar.Value = Math.Min(100, Math.Max(0, percent));
-			ProgressLabel.Text = IZ.MORPHING_FILE;
+			ProgressLabel.Text = MorphVOXPro.MyResources.MORPHING_FILE;
 			
-			ProgressCompleteLabel.Text = String.Format(IZ.PERCENT_COMPLETE, percent);
+			ProgressCompleteLabel.Text = String.Format(MorphVOXPro.MyResources.PERCENT_COMPLETE, percent);
 		}
 
 		private void MorphComplete(object sender, bool error, string message)
@@ -894,7 +894,7 @@ namespace A
 				DonePlayButton.Visible = false;
 				NativePlayer.Visible = false;
 			
-				ProgressLabel.Text = IZ.MORPHING_INCOMPLETE;
+				ProgressLabel.Text = MorphVOXPro.MyResources.MORPHING_INCOMPLETE;
 			}
 			else
 			{
@@ -903,7 +903,7 @@ namespace A
 				DonePlayButton.Visible = true;
 				NativePlayer.Visible = true;
 			
-				ProgressLabel.Text = IZ.MORPHING_COMPLETE;
+				ProgressLabel.Text = MorphVOXPro.MyResources.MORPHING_COMPLETE;
 			}
 
 			Wizard.MY = false;
@@ -965,7 +965,7 @@ namespace A
 				PreviewTimerClose.Stop();
 				PreviewTimerClose.Enabled = false;
 				_pitchShift.BY();
-				DonePlayButton.Text = IZ.PLAY;
+				DonePlayButton.Text = MorphVOXPro.MyResources.PLAY;
 			}
 			else
 			{
@@ -1001,7 +1001,7 @@ namespace A
 							PreviewTimerClose.Start();
 
 							_archoringPreviewPlayback = true;
-							DonePlayButton.Text = IZ.STOP;
+							DonePlayButton.Text = MorphVOXPro.MyResources.STOP;
 						}
 						else
 						{
@@ -1032,7 +1032,7 @@ namespace A
 			{
 				PreviewTimerClose.Stop();
 				PreviewTimerClose.Enabled = false;
-				DonePlayButton.Text = IZ.PLAY;
+				DonePlayButton.Text = MorphVOXPro.MyResources.PLAY;
 			}
 		}
 

@@ -220,7 +220,7 @@ namespace A
 			}
 			catch
 			{
-				DialogResult result=MessageBox.Show(this,IZ.OFFLINE_TEXT,IZ.OFFLINE_TITLE);
+				DialogResult result=MessageBox.Show(this,MorphVOXPro.MyResources.OFFLINE_TEXT,MorphVOXPro.MyResources.OFFLINE_TITLE);
 			}
 			hlpevent.Handled = true;
 		}
@@ -239,13 +239,13 @@ namespace A
 		{
 			if (active)
 			{
-				OnCheckbox.Text = IZ.ACTIVE;
+				OnCheckbox.Text = MorphVOXPro.MyResources.ACTIVE;
 				OnCheckbox.ForeColor = Color.Green;
 				OnCheckbox.ImageIndex = 1;
 			}
 			else
 			{
-				OnCheckbox.Text = IZ.INACTIVE;
+				OnCheckbox.Text = MorphVOXPro.MyResources.INACTIVE;
 				OnCheckbox.ForeColor = SystemColors.ControlText;
 				OnCheckbox.ImageIndex = 0;
 			}

@@ -82,7 +82,7 @@ namespace A
 			}
 			catch
 			{
-				MessageBox.Show(this, IZ.OFFLINE_TEXT, IZ.OFFLINE_TITLE);
+				MessageBox.Show(this, MorphVOXPro.MyResources.OFFLINE_TEXT, MorphVOXPro.MyResources.OFFLINE_TITLE);
 			}
 			// Marked handled in both paths, so the default help does not also run.
 			hlpevent.Handled = true;
@@ -102,13 +102,13 @@ namespace A
 		{
 			if (active)
 			{
-				OnCheckbox.Text = IZ.ACTIVE;
+				OnCheckbox.Text = MorphVOXPro.MyResources.ACTIVE;
 				OnCheckbox.ForeColor = Color.Green;
 				OnCheckbox.ImageIndex = 1;
 			}
 			else
 			{
-				OnCheckbox.Text = IZ.INACTIVE;
+				OnCheckbox.Text = MorphVOXPro.MyResources.INACTIVE;
 				OnCheckbox.ForeColor = SystemColors.ControlText;
 				OnCheckbox.ImageIndex = 0;
 			}

@@ -298,7 +298,7 @@ namespace A
 			}
 			catch
 			{
-				DialogResult dialogResult = MessageBox.Show(this, IZ.OFFLINE_TEXT, IZ.OFFLINE_TITLE);
+				DialogResult dialogResult = MessageBox.Show(this, MorphVOXPro.MyResources.OFFLINE_TEXT, MorphVOXPro.MyResources.OFFLINE_TITLE);
 			}
 			hlpevent.Handled = true;
 		}
@@ -317,13 +317,13 @@ namespace A
 		{
 			if (active)
 			{
-				this.OnCheckbox.Text = IZ.ACTIVE;
+				this.OnCheckbox.Text = MorphVOXPro.MyResources.ACTIVE;
 				this.OnCheckbox.ForeColor = Color.Green;
 				this.OnCheckbox.ImageIndex = 1;
 			}
 			else
 			{
-				this.OnCheckbox.Text = IZ.INACTIVE;
+				this.OnCheckbox.Text = MorphVOXPro.MyResources.INACTIVE;
 				this.OnCheckbox.ForeColor = SystemColors.ControlText;
 				this.OnCheckbox.ImageIndex = 0;
 			}

@@ -82,9 +82,9 @@ namespace A
             switch (licenseInfo.Status)
             {
                 case PSY.NFY:
-                    description = IZ.ABOUT_LIC_TO;
+                    description = MorphVOXPro.MyResources.ABOUT_LIC_TO;
                     // License Status
-                    format = String.Format(IZ.ABOUT_LIC_USER, licenseInfo.User);
+                    format = String.Format(MorphVOXPro.MyResources.ABOUT_LIC_USER, licenseInfo.User);
                     // A timed activation gets an extra suffix on the licensed-user line.
                     if (YSY.SFY == licenseInfo.ActType)
                     {
@@ -95,20 +95,20 @@ namespace A
                 case PSY.DFY:
                 // Both statuses share the expired description and text.
                 case PSY.GFY:
-                    description = IZ.ABOUT_EXPIRED;
-                    format = licenseInfo.User + SJ.MY(408) + IZ.ABOUT_NOTCONNECTED;
+                    description = MorphVOXPro.MyResources.ABOUT_EXPIRED;
+                    format = licenseInfo.User + SJ.MY(408) + MorphVOXPro.MyResources.ABOUT_NOTCONNECTED;
                     break;
                 case PSY.CFY:
-                    description = IZ.ABOUT_TRIAL;
-                    format = String.Format(IZ.ABOUT_DAYSLEFT, DaysLeft, HoursLeft, MinutesLeft);
+                    description = MorphVOXPro.MyResources.ABOUT_TRIAL;
+                    format = String.Format(MorphVOXPro.MyResources.ABOUT_DAYSLEFT, DaysLeft, HoursLeft, MinutesLeft);
                     break;
                 case PSY.LFY:
-                    description = IZ.ABOUT_TRIAL;
-                    format = IZ.ABOUT_EXPIRED2;
+                    description = MorphVOXPro.MyResources.ABOUT_TRIAL;
+                    format = MorphVOXPro.MyResources.ABOUT_EXPIRED2;
                     break;
                 case PSY.EFY:
-                    description = IZ.ABOUT_NEEDSACTIVATE;
-                    format = String.Format(IZ.ABOUT_DAYSLEFT, DaysLeft, HoursLeft, MinutesLeft);
+                    description = MorphVOXPro.MyResources.ABOUT_NEEDSACTIVATE;
+                    format = String.Format(MorphVOXPro.MyResources.ABOUT_DAYSLEFT, DaysLeft, HoursLeft, MinutesLeft);
                     break;
             }
 
@@ -295,7 +295,7 @@ namespace A
         // delete the license
         private void deleteLicenseLink_Click(object sender, EventArgs e)
         {
-            if (System.Windows.Forms.DialogResult.Yes == System.Windows.Forms.MessageBox.Show(this, IZ.DELETELICENSE_TEXT, IZ.DELETELICENSE_TITLE, MessageBoxButtons.YesNo))
+            if (System.Windows.Forms.DialogResult.Yes == System.Windows.Forms.MessageBox.Show(this, MorphVOXPro.MyResources.DELETELICENSE_TEXT, MorphVOXPro.MyResources.DELETELICENSE_TITLE, MessageBoxButtons.YesNo))
             {
                 // Runs only after the user confirms with Yes; No or closing the box leaves the
                 // license alone.

@@ -412,8 +412,8 @@ namespace A
 
 		private void BuildElapsedPhrase()
 		{
-			string elapsed = IZ.ALARM_ELAPSED;
-			string oneHour = IZ.ALARM_ELAPSED2;
+			string elapsed = MorphVOXPro.MyResources.ALARM_ELAPSED;
+			string oneHour = MorphVOXPro.MyResources.ALARM_ELAPSED2;
 
 			// Compares against the literal "01" so the one-hour wording is used; any other hour
 			// uses the plural format with both hours and minutes.
@@ -432,7 +432,7 @@ namespace A
 
 		private void UpdatePhrase()
 		{
-			string dateTime = IZ.ALARM_CURRENTTIME;
+			string dateTime = MorphVOXPro.MyResources.ALARM_CURRENTTIME;
 
 			DateTime time = this._dateTime.Value;
 
@@ -640,8 +640,8 @@ namespace A
 			catch
 			{
 				MessageBox.Show (this,
-					IZ.OFFLINE_TEXT,
-					IZ.OFFLINE_TITLE);
+					MorphVOXPro.MyResources.OFFLINE_TEXT,
+					MorphVOXPro.MyResources.OFFLINE_TITLE);
 			}
 
 			// prevent Windows from being stupid

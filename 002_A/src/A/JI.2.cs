@@ -124,7 +124,7 @@ namespace A
 
 
 
-                this.statusLabel.Text = IZ.RECORDING;
+                this.statusLabel.Text = MorphVOXPro.MyResources.RECORDING;
 
 
                 this.elapsedMs = 0;
@@ -136,7 +136,7 @@ namespace A
                 this.timer.Enabled = true;
                 this.timer.Start();
 
-                this.recordButton.Text = IZ.STOP;
+                this.recordButton.Text = MorphVOXPro.MyResources.STOP;
 
 
             }
@@ -192,17 +192,17 @@ namespace A
             this.levelMeter.YY = 0;
             this.levelMeter.SY = 0;
 
-            this.recordButton.Text = IZ.RECORD;
+            this.recordButton.Text = MorphVOXPro.MyResources.RECORD;
 
             // Recordings shorter than 1000 ms are not analysed.
             if (this.elapsedMs < 1000)
             {
-                this.statusLabel.Text = IZ.CAPTURE_TOO_SHORT;
+                this.statusLabel.Text = MorphVOXPro.MyResources.CAPTURE_TOO_SHORT;
             }
             else
             {
 
-                this.statusLabel.Text = IZ.ANALYZE_BACKGROUND;
+                this.statusLabel.Text = MorphVOXPro.MyResources.ANALYZE_BACKGROUND;
 
                 if (this.analysisThread != null)
                 {
@@ -245,7 +245,7 @@ namespace A
                 this.analyzer.MY();
 
                 results = this.analyzer.Results;
-                message = IZ.ANALYSIS_COMPLETE;
+                message = MorphVOXPro.MyResources.ANALYSIS_COMPLETE;
 
 
             }

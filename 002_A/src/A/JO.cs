@@ -204,9 +204,9 @@ namespace A
                     sf.Alignment = StringAlignment.Near;
                     sf.LineAlignment = StringAlignment.Center;
 
-                    string myOnOffString = IZ.OFF;
+                    string myOnOffString = MorphVOXPro.MyResources.OFF;
                     if (Checked)
-                        myOnOffString = IZ.ON;
+                        myOnOffString = MorphVOXPro.MyResources.ON;
 
                     pe.Graphics.DrawString(myOnOffString, this.Font, cr, Rst, sf);
                 }

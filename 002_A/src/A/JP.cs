@@ -525,7 +525,7 @@ namespace A
             // was a dialog... lots of error checking
             if (affiliateTextBox.Text.Length > 3)
             {
-                DialogResult result = MessageBox.Show(this, IZ.SYSINFO_AFFILIATE_TOOBIG, IZ.SYSINFO_AFFILIATE_INVALID_CAP, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                DialogResult result = MessageBox.Show(this, MorphVOXPro.MyResources.SYSINFO_AFFILIATE_TOOBIG, MorphVOXPro.MyResources.SYSINFO_AFFILIATE_INVALID_CAP, MessageBoxButtons.OK, MessageBoxIcon.Hand);
 
                 // and undo to the old one
                 affiliateTextBox.Text = affiliateId; // last edit
@@ -542,7 +542,7 @@ namespace A
                 {
                     validInt = false;
 
-                    DialogResult result = MessageBox.Show(this, IZ.SYSINFO_AFFILIATE_NUMONLY, IZ.SYSINFO_AFFILIATE_INVALID_CAP, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                    DialogResult result = MessageBox.Show(this, MorphVOXPro.MyResources.SYSINFO_AFFILIATE_NUMONLY, MorphVOXPro.MyResources.SYSINFO_AFFILIATE_INVALID_CAP, MessageBoxButtons.OK, MessageBoxIcon.Hand);
 
                     // and undo
                     affiliateTextBox.Text = affiliateId;
@@ -574,7 +574,7 @@ namespace A
         {
             infoTextBox.SelectAll();
             infoTextBox.Copy();
-            DialogResult dr = MessageBox.Show(this, IZ.SYSINFO_COPYCLIP, IZ.SYSINFO_COPYCLIP_CAPTION, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+            DialogResult dr = MessageBox.Show(this, MorphVOXPro.MyResources.SYSINFO_COPYCLIP, MorphVOXPro.MyResources.SYSINFO_COPYCLIP_CAPTION, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
         }
 
         // as above
@@ -582,7 +582,7 @@ namespace A
         {
             infoTextBox.SelectAll();
             infoTextBox.Copy();
-            DialogResult dr = MessageBox.Show(this, IZ.SYSINFO_COPYCLIP, IZ.SYSINFO_COPYCLIP_CAPTION, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+            DialogResult dr = MessageBox.Show(this, MorphVOXPro.MyResources.SYSINFO_COPYCLIP, MorphVOXPro.MyResources.SYSINFO_COPYCLIP_CAPTION, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
         }
     }
 }

@@ -118,7 +118,7 @@ public class KB : Form {
         try {
             JW.YY(this, "545");
         } catch {
-            DialogResult result = MessageBox.Show(this, IZ.OFFLINE_TEXT, IZ.OFFLINE_TITLE);
+            DialogResult result = MessageBox.Show(this, MorphVOXPro.MyResources.OFFLINE_TEXT, MorphVOXPro.MyResources.OFFLINE_TITLE);
         }
         e.Handled = true;
     }
@@ -132,12 +132,12 @@ public class KB : Form {
 
     private void UpdateOnButton(bool on) {
         if (on) {
-            onButton.Text = IZ.ACTIVE;
+            onButton.Text = MorphVOXPro.MyResources.ACTIVE;
             onButton.ForeColor = Color.Green;
             onButton.ImageIndex = 1;
         }
         else {
-            onButton.Text = IZ.INACTIVE;
+            onButton.Text = MorphVOXPro.MyResources.INACTIVE;
             onButton.ForeColor = SystemColors.ControlText;
             onButton.ImageIndex = 0;
         }

@@ -123,9 +123,9 @@ public partial class KI : UserControl, PI
 		channelsComboBox.Visible = true;
 		channelsLabel.Visible = true;
 		LoadSettings();
-		toolTip.SetToolTip(qualityTrackBar, IZ.PREF_SNDQUALITY);
-		toolTip.SetToolTip(playDelayTrackBar, IZ.PREF_PLAYDELAY);
-		toolTip.SetToolTip(unvoicedThresholdTrackBar, IZ.PREF_UNVOICE_THRESH);
+		toolTip.SetToolTip(qualityTrackBar, MorphVOXPro.MyResources.PREF_SNDQUALITY);
+		toolTip.SetToolTip(playDelayTrackBar, MorphVOXPro.MyResources.PREF_PLAYDELAY);
+		toolTip.SetToolTip(unvoicedThresholdTrackBar, MorphVOXPro.MyResources.PREF_UNVOICE_THRESH);
 	}
 
 	private void LoadSettings()
@@ -340,7 +340,7 @@ public partial class KI : UserControl, PI
 				}
 				catch
 				{
-					WO.MY(this, string.Format(IZ.MISSING_SNDVOL32, Environment.NewLine + Environment.NewLine, Environment.NewLine), IZ.MISSING_SNDVOL32_TITLE);
+					WO.MY(this, string.Format(MorphVOXPro.MyResources.MISSING_SNDVOL32, Environment.NewLine + Environment.NewLine, Environment.NewLine), MorphVOXPro.MyResources.MISSING_SNDVOL32_TITLE);
 				}
 			}
 		}
@@ -360,7 +360,7 @@ public partial class KI : UserControl, PI
 			}
 			catch
 			{
-				WO.MY(this, string.Format(IZ.MISSING_SNDVOL32, Environment.NewLine + Environment.NewLine, Environment.NewLine), IZ.MISSING_SNDVOL32_TITLE);
+				WO.MY(this, string.Format(MorphVOXPro.MyResources.MISSING_SNDVOL32, Environment.NewLine + Environment.NewLine, Environment.NewLine), MorphVOXPro.MyResources.MISSING_SNDVOL32_TITLE);
 			}
 		}
 	}
@@ -637,7 +637,7 @@ public partial class KI : UserControl, PI
 	private bool ConfirmQualityReduction()
 	{
 		bool result = false;
-		if (DialogResult.Yes == WO.MY(this, IZ.FEATURE_QUALITY_REDUCTION_MESSAGE, IZ.FEATURE_QUALITY_REDUCTION_CAPTION, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation))
+		if (DialogResult.Yes == WO.MY(this, MorphVOXPro.MyResources.FEATURE_QUALITY_REDUCTION_MESSAGE, MorphVOXPro.MyResources.FEATURE_QUALITY_REDUCTION_CAPTION, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation))
 		{
 			result = true;
 		}
@@ -767,7 +767,7 @@ public partial class KI : UserControl, PI
 	/// </summary>
 	private void OnRestoreDefaultsClick(object sender, EventArgs e)
 	{
-		if (DialogResult.Yes == WO.MY(this, IZ.DEFAULT_PREFS, IZ.DEFAULT_PREFS_TITLE, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation))
+		if (DialogResult.Yes == WO.MY(this, MorphVOXPro.MyResources.DEFAULT_PREFS, MorphVOXPro.MyResources.DEFAULT_PREFS_TITLE, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation))
 		{
 			NC.MY.MY(PrefKey.UseWAS);
 			NC.MY.MY(PrefKey.UseDirectShow);

@@ -184,13 +184,13 @@ namespace A
 
                             this._itemProgress = 20;
 
-                            _statusText = String.Format(IZ.LEARNING_START, itemname);
+                            _statusText = String.Format(MorphVOXPro.MyResources.LEARNING_START, itemname);
 
                             TW.Instance.Sample(this, pi, this._overallProgress, ct, this._itemProgress, this._statusText);
 
                             this._itemProgress = 40;
 
-                            _statusText = String.Format(IZ.LEARNING_LOAD, itemname);
+                            _statusText = String.Format(MorphVOXPro.MyResources.LEARNING_LOAD, itemname);
 
                             TW.Instance.Sample(this, pi, this._overallProgress, ct, this._itemProgress, this._statusText);
 
@@ -225,7 +225,7 @@ namespace A
 
                                     this._itemProgress = 60;
 
-                                    _statusText = String.Format(IZ.LEARNING_ANALYZE, itemname);
+                                    _statusText = String.Format(MorphVOXPro.MyResources.LEARNING_ANALYZE, itemname);
 
                                     TW.Instance.Sample(this, pi, this._overallProgress, ct, this._itemProgress, this._statusText);
 
@@ -236,7 +236,7 @@ namespace A
                                     shift.Envelope = 0.0f;
                                     shift.Timbre = 0.0f;
 
-                                    _statusText = String.Format(IZ.LEARNING_ANALYZE, itemname);
+                                    _statusText = String.Format(MorphVOXPro.MyResources.LEARNING_ANALYZE, itemname);
 
                                     _morph.Learn(ref shift, targetbuff, NC.Instance.SampleRate);
 
@@ -319,7 +319,7 @@ namespace A
                                 // still get ID, name and progress.
                                 this._itemProgress = 80;
 
-                                _statusText = String.Format(IZ.LEARNING_TAB_RESULTS, itemname);
+                                _statusText = String.Format(MorphVOXPro.MyResources.LEARNING_TAB_RESULTS, itemname);
 
                                 TW.Instance.Sample(this, pi, this._overallProgress, ct, this._itemProgress, this._statusText);
 
@@ -342,7 +342,7 @@ namespace A
 
                             this._itemProgress = 100;
 
-                            _statusText = String.Format(IZ.LEARNING_FINISHED, itemname);
+                            _statusText = String.Format(MorphVOXPro.MyResources.LEARNING_FINISHED, itemname);
 
                             TW.Instance.Sample(this, pi, this._overallProgress, ct, this._itemProgress, this._statusText);
 
@@ -352,7 +352,7 @@ namespace A
 
                         if (_aborted)
                         {
-                            _statusText = IZ.LEARNING_ABORT;
+                            _statusText = MorphVOXPro.MyResources.LEARNING_ABORT;
                             TW.Instance.Sample(this, pi, this._overallProgress, ct, this._itemProgress, this._statusText);
                             break;
                         }

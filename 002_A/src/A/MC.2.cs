@@ -705,7 +705,7 @@ public partial class MC : Form
                 if (!NC.MY.VS && WU.MY.MY)
                 {
                     PresetItem learningItem = WU.MY.MY(NC.MY.SY);
-                    if (learningItem != null && WO.MY(this , string.Format(IZ.MODIFIED_ALIAS_MESSAGE , learningItem.eaf()) , IZ.MODIFIED_ALIAS_CAPTION , MessageBoxButtons.YesNo , MessageBoxIcon.Exclamation) == DialogResult.Yes)
+                    if (learningItem != null && WO.MY(this , string.Format(MorphVOXPro.MyResources.MODIFIED_ALIAS_MESSAGE , learningItem.eaf()) , MorphVOXPro.MyResources.MODIFIED_ALIAS_CAPTION , MessageBoxButtons.YesNo , MessageBoxIcon.Exclamation) == DialogResult.Yes)
                     {
                         EP();
                     }

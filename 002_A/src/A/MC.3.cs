@@ -371,7 +371,7 @@ namespace A
 					// default-mode item.
 					if (UC.MY.MY == null || (UC.MY.MY != null && UC.MY.MY.Length != 0 && UC.MY.MY[0].Items.Length == 0))
 					{
-						string title = IZ.DEFAULT_PROFILE;
+						string title = MorphVOXPro.MyResources.DEFAULT_PROFILE;
 						LearningProfile profile = new LearningProfile();
 						profile.FilePath = System.IO.Path.Combine(UC.MY.MY(), string.Format("LearnedProfile{0}.xml", Guid.NewGuid().ToString()));
 						profile.Title = title;
@@ -571,7 +571,7 @@ namespace A
 			// not be loaded.
 			if (!flag)
 			{
-				DialogResult dialogResult = WO.MY(this, string.Format(IZ.NO_LOAD, Application.ProductName, file.Name));
+				DialogResult dialogResult = WO.MY(this, string.Format(MorphVOXPro.MyResources.NO_LOAD, Application.ProductName, file.Name));
 			}
 		}
 
@@ -587,7 +587,7 @@ namespace A
 			bool flag = true;
 			// An existing file is overwritten only after the user answers Yes; any other answer
 			// leaves it untouched.
-			if (System.IO.File.Exists(text) && WO.MY(this, string.Format(IZ.PACKFILE_OVERWRITE, fileInfo2.Name, IZ.ALIAS), string.Format(IZ.PACKFILE_EXISTS, IZ.ALIAS), MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation) != DialogResult.Yes)
+			if (System.IO.File.Exists(text) && WO.MY(this, string.Format(MorphVOXPro.MyResources.PACKFILE_OVERWRITE, fileInfo2.Name, MorphVOXPro.MyResources.ALIAS), string.Format(MorphVOXPro.MyResources.PACKFILE_EXISTS, MorphVOXPro.MyResources.ALIAS), MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation) != DialogResult.Yes)
 			{
 				flag = false;
 			}
@@ -609,7 +609,7 @@ namespace A
 			string fileName = System.IO.Path.ChangeExtension(file.Name, ".sfx");
 			string text2 = System.IO.Path.Combine(text, fileName);
 			bool flag = true;
-			if (System.IO.File.Exists(text2) && WO.MY(this, string.Format(IZ.PACKFILE_OVERWRITE, fileName, IZ.SFX), string.Format(IZ.PACKFILE_EXISTS, IZ.SFX), MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation) != DialogResult.Yes)
+			if (System.IO.File.Exists(text2) && WO.MY(this, string.Format(MorphVOXPro.MyResources.PACKFILE_OVERWRITE, fileName, MorphVOXPro.MyResources.SFX), string.Format(MorphVOXPro.MyResources.PACKFILE_EXISTS, MorphVOXPro.MyResources.SFX), MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation) != DialogResult.Yes)
 			{
 				flag = false;
 			}
@@ -629,7 +629,7 @@ namespace A
 			string fileName = System.IO.Path.ChangeExtension(file.Name, ".bck");
 			string text2 = System.IO.Path.Combine(text, fileName);
 			bool flag = true;
-			if (System.IO.File.Exists(text2) && WO.MY(this, string.Format(IZ.PACKFILE_OVERWRITE, fileName, IZ.BACKGROUND), string.Format(IZ.PACKFILE_EXISTS, IZ.BACKGROUND), MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation) != DialogResult.Yes)
+			if (System.IO.File.Exists(text2) && WO.MY(this, string.Format(MorphVOXPro.MyResources.PACKFILE_OVERWRITE, fileName, MorphVOXPro.MyResources.BACKGROUND), string.Format(MorphVOXPro.MyResources.PACKFILE_EXISTS, MorphVOXPro.MyResources.BACKGROUND), MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation) != DialogResult.Yes)
 			{
 				flag = false;
 			}
@@ -1082,7 +1082,7 @@ namespace A
 			if (toolStripMenuItem != null)
 			{
 				string text = toolStripMenuItem.Text;
-				DialogResult dialogResult = WO.MY(this, string.Format(IZ.REMOVE_PROFILE_MESSAGE, text), IZ.REMOVE_PROFILE_CAPTION, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation);
+				DialogResult dialogResult = WO.MY(this, string.Format(MorphVOXPro.MyResources.REMOVE_PROFILE_MESSAGE, text), MorphVOXPro.MyResources.REMOVE_PROFILE_CAPTION, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation);
 				if (dialogResult == DialogResult.Yes)
 				{
 					LearningProfile profile = UC.MY.MY(text);

@@ -401,12 +401,12 @@ namespace A
                 System.Diagnostics.Process process = System.Diagnostics.Process.Start(startInfo);
                 process.WaitForExit();
 
-                DialogResult result = WO.MY(this, IZ.REINSTALL_DRIVER_DONE, IZ.REINSTALL_DRIVER_DONE_TITLE, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                DialogResult result = WO.MY(this, MorphVOXPro.MyResources.REINSTALL_DRIVER_DONE, MorphVOXPro.MyResources.REINSTALL_DRIVER_DONE_TITLE, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 
             }
             catch (Exception e)
             {
-                DialogResult result = WO.MY(this, IZ.REINSTALL_DRIVER_ERROR + SJ.MY(9405) + e.Message, IZ.REINSTALL_DRIVER_ERR_TITLE, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                DialogResult result = WO.MY(this, MorphVOXPro.MyResources.REINSTALL_DRIVER_ERROR + SJ.MY(9405) + e.Message, MorphVOXPro.MyResources.REINSTALL_DRIVER_ERR_TITLE, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             }
         }
 
@@ -425,7 +425,7 @@ namespace A
             NC.MY.WS = language;
             NC.MY.KY();
 
-            DialogResult DResult = WO.MY(this, IZ.CHANGE_LANG, IZ.CHANGE_LANG_TITLE, MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk);
+            DialogResult DResult = WO.MY(this, MorphVOXPro.MyResources.CHANGE_LANG, MorphVOXPro.MyResources.CHANGE_LANG_TITLE, MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk);
 
             if (DialogResult.Yes == (DialogResult)DResult)
             {
@@ -532,7 +532,7 @@ namespace A
 
                                             if (NC.MY.XY == true)
                                             {
-                                                DialogResult answer = WO.MY(this, IZ.ECHO_VOLUME_MESSAGE.Replace(SJ.MY(9487), SJ.MY(9492)), IZ.ECHO_VOLUME_CAPTION, MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
+                                                DialogResult answer = WO.MY(this, MorphVOXPro.MyResources.ECHO_VOLUME_MESSAGE.Replace(SJ.MY(9487), SJ.MY(9492)), MorphVOXPro.MyResources.ECHO_VOLUME_CAPTION, MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
 
                                                 if (DialogResult.Yes == answer)
                                                 {
@@ -544,7 +544,7 @@ namespace A
                                             }
                                             else
                                             {
-                                                DialogResult answer = WO.MY(this, IZ.ECHO_CANCELLATION_MESSAGE.Replace(SJ.MY(9487), SJ.MY(9492)), IZ.ECHO_CANCELLATION_CAPTION, MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
+                                                DialogResult answer = WO.MY(this, MorphVOXPro.MyResources.ECHO_CANCELLATION_MESSAGE.Replace(SJ.MY(9487), SJ.MY(9492)), MorphVOXPro.MyResources.ECHO_CANCELLATION_CAPTION, MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
 
                                                 if (DialogResult.Yes == answer)
                                                 {
@@ -1071,7 +1071,7 @@ namespace A
             }
             catch (Exception ex)
             {
-                DialogResult DResult = WO.MY(this, IZ.NODEFDEVICE_TEXT + System.Environment.NewLine + System.Environment.NewLine + ex.Message, IZ.NODEFDEVICE_TITLE);
+                DialogResult DResult = WO.MY(this, MorphVOXPro.MyResources.NODEFDEVICE_TEXT + System.Environment.NewLine + System.Environment.NewLine + ex.Message, MorphVOXPro.MyResources.NODEFDEVICE_TITLE);
             }
         }
 
@@ -1149,7 +1149,7 @@ namespace A
 
         private void VP(object sender, EventArgs e)
         {
-            DialogResult DResult = WO.MY(this, IZ.REINSTALL_DRIVER, IZ.REINSTALL_DRIVER_TITLE, MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
+            DialogResult DResult = WO.MY(this, MorphVOXPro.MyResources.REINSTALL_DRIVER, MorphVOXPro.MyResources.REINSTALL_DRIVER_TITLE, MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
 
             if (DialogResult.Yes == (DialogResult)DResult)
             {

@@ -330,7 +330,7 @@ namespace A
             int days = (int)((double)ul / 60.0 / 24.0);
             int hours = (int)((double)(ul - (24 * 60 * days)) / 60.0);
             int minutes = ul - (24 * 60 * days) - (60 * hours);
-            zm.Text = String.Format(IZ.MAIN_TRAIL_ELAPSED, days, hours, minutes);
+            zm.Text = String.Format(MorphVOXPro.MyResources.MAIN_TRAIL_ELAPSED, days, hours, minutes);
         }
 
 

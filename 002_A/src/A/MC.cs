@@ -74,8 +74,8 @@ namespace A {
             }
 
             if (this.tk.PY) {
-                DialogResult result = WO.MY(this, IZ.MISSINGDRIVERREINSTALL, 
-                        IZ.MISSINGDRIVERREINSTALL_TITLE, MessageBoxButtons.YesNo, 
+                DialogResult result = WO.MY(this, MorphVOXPro.MyResources.MISSINGDRIVERREINSTALL, 
+                        MorphVOXPro.MyResources.MISSINGDRIVERREINSTALL_TITLE, MessageBoxButtons.YesNo, 
                         MessageBoxIcon.Exclamation);
                 if (result == DialogResult.Yes) {
                     bool flag3 = this.dyi();
@@ -190,8 +190,8 @@ namespace A {
 
                 this.OP();
                 if (this.tk.PY) {
-                    DialogResult result = WO.MY(this, IZ.MISSINGDRIVERREINSTALL,
-                            IZ.MISSINGDRIVERREINSTALL_TITLE,
+                    DialogResult result = WO.MY(this, MorphVOXPro.MyResources.MISSINGDRIVERREINSTALL,
+                            MorphVOXPro.MyResources.MISSINGDRIVERREINSTALL_TITLE,
                             MessageBoxButtons.YesNo,
                             MessageBoxIcon.Exclamation);
                     if (result == DialogResult.Yes) {
@@ -218,7 +218,7 @@ namespace A {
         /// It will show the restore UI if the user has confirmed they want to restore the voice.
         /// </summary>
         public void QY() {
-            DialogResult dialogResult = WO.MY(this, IZ.RESTORE_VOICE, IZ.RESTORE_VOICE_TITLE, MessageBoxButtons.YesNo);
+            DialogResult dialogResult = WO.MY(this, MorphVOXPro.MyResources.RESTORE_VOICE, MorphVOXPro.MyResources.RESTORE_VOICE_TITLE, MessageBoxButtons.YesNo);
 
             if (DialogResult.Yes == dialogResult) {
                 if (UC.MY.MY.Length != 0) {
@@ -241,7 +241,7 @@ namespace A {
         }
 
         public void ZY() {
-            DialogResult dialogResult = WO.MY(this, IZ.RESET_VOICE, IZ.RESET_VOICE_TITLE, MessageBoxButtons.YesNo);
+            DialogResult dialogResult = WO.MY(this, MorphVOXPro.MyResources.RESET_VOICE, MorphVOXPro.MyResources.RESET_VOICE_TITLE, MessageBoxButtons.YesNo);
             if (DialogResult.Yes == dialogResult) {
                 if (UC.MY.MY.Length != 0) {
                     PresetItem presetItem = WU.MY.MY(NC.MY.SY);
@@ -306,8 +306,8 @@ namespace A {
             if (presetItem != null) {
                 if (presetItem.ProductID == -1) {
                     DialogResult dialogResult = WO.MY(this,
-                            string.Format(IZ.VERIFY_DELETE_TEXT, presetItem.PresetName),
-                            IZ.DELETE_ALIAS, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation);
+                            string.Format(MorphVOXPro.MyResources.VERIFY_DELETE_TEXT, presetItem.PresetName),
+                            MorphVOXPro.MyResources.DELETE_ALIAS, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation);
                     
                     if (DialogResult.Yes == dialogResult) {
                         if (File.Exists(presetItem.PresetFile)) {
@@ -470,7 +470,7 @@ namespace A {
                 int num3 = 0;
                 foreach (string text2 in preset.TranslationClips) {
                     if (flag2) {
-                        mU.MY = string.Format(IZ.LOADING_CLIPS, num3, preset.TranslationClips.Count);
+                        mU.MY = string.Format(MorphVOXPro.MyResources.LOADING_CLIPS, num3, preset.TranslationClips.Count);
                         mU.Update();
                     }
 

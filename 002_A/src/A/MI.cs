@@ -314,19 +314,19 @@ namespace A
                         }
                         else
                         {
-                            WO nameTakenMessage = new WO(IZ.NAME_TAKEN_TITLE, string.Format(IZ.NAME_ADDED_ALREADY, fileInfo.Name), MessageBoxButtons.OK, MessageBoxDefaultButton.Button1);
+                            WO nameTakenMessage = new WO(MorphVOXPro.MyResources.NAME_TAKEN_TITLE, string.Format(MorphVOXPro.MyResources.NAME_ADDED_ALREADY, fileInfo.Name), MessageBoxButtons.OK, MessageBoxDefaultButton.Button1);
                             nameTakenMessage.ShowDialog(this);
                         }
                     }
                     else
                     {
-                        WO fileTypeMessage = new WO(IZ.FILETYPE_ERROR_TITLE, IZ.FILETYPE_ERROR_TEXT, MessageBoxButtons.OK, MessageBoxDefaultButton.Button1);
+                        WO fileTypeMessage = new WO(MorphVOXPro.MyResources.FILETYPE_ERROR_TITLE, MorphVOXPro.MyResources.FILETYPE_ERROR_TEXT, MessageBoxButtons.OK, MessageBoxDefaultButton.Button1);
                         fileTypeMessage.ShowDialog(this);
                     }
                 }
                 else
                 {
-                    WO tooLargeMessage = new WO(IZ.FILE_TOO_LARGE_TITLE, IZ.FILE_TOO_LARGE_TEXT, MessageBoxButtons.OK, MessageBoxDefaultButton.Button1);
+                    WO tooLargeMessage = new WO(MorphVOXPro.MyResources.FILE_TOO_LARGE_TITLE, MorphVOXPro.MyResources.FILE_TOO_LARGE_TEXT, MessageBoxButtons.OK, MessageBoxDefaultButton.Button1);
                     tooLargeMessage.ShowDialog(this);
                 }
             }
@@ -415,7 +415,7 @@ namespace A
                 }
                 preset.TargetItem = voiceAnalyzer.MY(preset.ToString(), tempFile);
                 CG analysis = new CG(preset.TargetItem);
-                HO progressDialog = new HO(IZ.PROCESSING_VOICE_AUDIO, IZ.PROCESSING_AUDIO, false, analysis)
+                HO progressDialog = new HO(MorphVOXPro.MyResources.PROCESSING_VOICE_AUDIO, MorphVOXPro.MyResources.PROCESSING_AUDIO, false, analysis)
                 {
                     StartPosition = FormStartPosition.CenterParent
                 };
@@ -425,7 +425,7 @@ namespace A
                 // analysis is still kept and drawn.
                 if (double.IsNaN(preset.TargetItem.FundamentalFrequency) || (preset.TargetItem.FundamentalFrequency < 50.0 || preset.TargetItem.FundamentalFrequency > 500.0))
                 {
-                    targetWaveform.MY = IZ.NO_VOICE_INFORMATION_FOUND;
+                    targetWaveform.MY = MorphVOXPro.MyResources.NO_VOICE_INFORMATION_FOUND;
                 }
                 sourceWaveform.MY(null, false);
                 if (!isLoadingPreset)
@@ -442,7 +442,7 @@ namespace A
             }
             else
             {
-                WO errorMessage = new WO(IZ.FILE_LOAD_ERROR_TITLE, string.Format(IZ.FILE_LOAD_ERROR_TEXT, result.ErrorMessage), MessageBoxButtons.OK, MessageBoxDefaultButton.Button1);
+                WO errorMessage = new WO(MorphVOXPro.MyResources.FILE_LOAD_ERROR_TITLE, string.Format(MorphVOXPro.MyResources.FILE_LOAD_ERROR_TEXT, result.ErrorMessage), MessageBoxButtons.OK, MessageBoxDefaultButton.Button1);
                 errorMessage.ShowDialog(this);
             }
             SetControlsEnabled(true);
@@ -480,7 +480,7 @@ namespace A
                 pitchInput.Value = (decimal)(Math.Max(-2.0f, Math.Min(2.0f, octaves)));
                 UX timbreMatch = new UX(preset, (int)(sampleRate), bitsPerSample, channels);
                 OX matchTask = new OX(timbreMatch);
-                HO progressDialog = new HO(IZ.PROCESSING_VOICE_AUDIO, IZ.PROCESSING_AUDIO, false, matchTask)
+                HO progressDialog = new HO(MorphVOXPro.MyResources.PROCESSING_VOICE_AUDIO, MorphVOXPro.MyResources.PROCESSING_AUDIO, false, matchTask)
                 {
                     StartPosition = FormStartPosition.CenterParent
                 };
@@ -490,7 +490,7 @@ namespace A
                 createVoiceButton.Visible = true;
                 return;
             }
-            sourceWaveform.MY = IZ.NO_VOICE_INFORMATION_FOUND;
+            sourceWaveform.MY = MorphVOXPro.MyResources.NO_VOICE_INFORMATION_FOUND;
             SetControlsEnabled(true);
         }
 
@@ -748,7 +748,7 @@ namespace A
                 recordTimer.Interval = 250;
                 recordTimer.Enabled = true;
                 recordTimer.Start();
-                recordButton.Text = IZ.STOP;
+                recordButton.Text = MorphVOXPro.MyResources.STOP;
                 return;
             }
             StopRecording();
@@ -805,7 +805,7 @@ namespace A
                 audioEngine.JY();
                 levelMeter.YY = 0f;
                 levelMeter.SY = 0f;
-                recordButton.Text = IZ.RECORD;
+                recordButton.Text = MorphVOXPro.MyResources.RECORD;
                 recordButton.MY();
                 recordButton.ForeColor = Color.Silver;
                 audioEngine.BY();
@@ -815,7 +815,7 @@ namespace A
                 WG recording = voiceAnalyzer.MY(SJ.MY(66670) + preset.Title, recordedFile);
                 preset.SourceItem = recording;
                 CG analysis = new CG(recording);
-                new HO(IZ.PROCESSING_VOICE_AUDIO, IZ.PROCESSING_AUDIO, false, analysis)
+                new HO(MorphVOXPro.MyResources.PROCESSING_VOICE_AUDIO, MorphVOXPro.MyResources.PROCESSING_AUDIO, false, analysis)
                 {
                     StartPosition = FormStartPosition.CenterParent
                 }.ShowDialog(this);
@@ -1168,7 +1168,7 @@ namespace A
                 {
                     WG source = preset.SourceItem;
                     YX spectrum = source.FFT2DHolder;
-                    spectrum.Name = IZ.YOUR_VOICE + SJ.MY(10722) + preset.Title;
+                    spectrum.Name = MorphVOXPro.MyResources.YOUR_VOICE + SJ.MY(10722) + preset.Title;
                     // One spectrum window per clip. It is created again only after the previous
                     // one has been closed, and otherwise it is refreshed in place.
                     if (sourceSpectrumWindow == null || (sourceSpectrumWindow != null && sourceSpectrumWindow.IsDisposed))
@@ -1184,7 +1184,7 @@ namespace A
                 else
                 {
                     YX emptySpectrum = new YX(0, 0, 0.0);
-                    emptySpectrum.Name = IZ.YOUR_VOICE + SJ.MY(10722) + preset.Title;
+                    emptySpectrum.Name = MorphVOXPro.MyResources.YOUR_VOICE + SJ.MY(10722) + preset.Title;
                     sourceSpectrumWindow = new YG(emptySpectrum, null);
                     sourceSpectrumWindow.Location = screenLocation;
                     sourceSpectrumWindow.Show(this);
@@ -1208,13 +1208,13 @@ namespace A
                         if (preset.SourceItem != null)
                         {
                             YX spectrum = preset.SourceItem.FFT2DHolder;
-                            spectrum.Name = IZ.YOUR_VOICE + SJ.MY(10722) + preset.Title;
+                            spectrum.Name = MorphVOXPro.MyResources.YOUR_VOICE + SJ.MY(10722) + preset.Title;
                             sourceSpectrumWindow.MY(spectrum, preset.SourceItem.PeakAreaList.ToArray());
                             sourceSpectrumWindow.BringToFront();
                             return;
                         }
                         YX emptySpectrum = new YX(0, 0, 0.0);
-                        emptySpectrum.Name = IZ.YOUR_VOICE + SJ.MY(10722) + preset.Title;
+                        emptySpectrum.Name = MorphVOXPro.MyResources.YOUR_VOICE + SJ.MY(10722) + preset.Title;
                         sourceSpectrumWindow.MY(emptySpectrum, null);
                     }
                 }
@@ -1241,7 +1241,7 @@ namespace A
                 {
                     WG target = preset.TargetItem;
                     YX spectrum = target.FFT2DHolder;
-                    spectrum.Name = IZ.TARGET_VOICE + SJ.MY(10722) + preset.Title;
+                    spectrum.Name = MorphVOXPro.MyResources.TARGET_VOICE + SJ.MY(10722) + preset.Title;
                     if (targetSpectrumWindow == null || (targetSpectrumWindow != null && targetSpectrumWindow.IsDisposed))
                     {
                         targetSpectrumWindow = new YG(spectrum, target.PeakAreaList.ToArray());
@@ -1272,13 +1272,13 @@ namespace A
                         if (preset.TargetItem != null)
                         {
                             YX spectrum = preset.TargetItem.FFT2DHolder;
-                            spectrum.Name = IZ.TARGET_VOICE + SJ.MY(10722) + preset.Title;
+                            spectrum.Name = MorphVOXPro.MyResources.TARGET_VOICE + SJ.MY(10722) + preset.Title;
                             targetSpectrumWindow.MY(spectrum, preset.TargetItem.PeakAreaList.ToArray());
                             targetSpectrumWindow.BringToFront();
                             return;
                         }
                         YX emptySpectrum = new YX(0, 0, 0.0);
-                        emptySpectrum.Name = IZ.TARGET_VOICE + SJ.MY(10722) + preset.Title;
+                        emptySpectrum.Name = MorphVOXPro.MyResources.TARGET_VOICE + SJ.MY(10722) + preset.Title;
                         targetSpectrumWindow.MY(emptySpectrum, null);
                     }
                 }
@@ -1588,10 +1588,10 @@ namespace A
                     // text.
                     if (voiceSettings.Phrase == string.Empty)
                     {
-                        voiceSettings.Phrase = IZ.WHATEVER;
+                        voiceSettings.Phrase = MorphVOXPro.MyResources.WHATEVER;
                     }
                     AZ renderTask = new AZ(this, voiceSettings);
-                    new HO(IZ.PROCESSING_VOICE_AUDIO, IZ.PROCESSING_AUDIO, false, renderTask)
+                    new HO(MorphVOXPro.MyResources.PROCESSING_VOICE_AUDIO, MorphVOXPro.MyResources.PROCESSING_AUDIO, false, renderTask)
                     {
                         StartPosition = FormStartPosition.CenterParent
                     }.ShowDialog(this);

@@ -98,7 +98,7 @@ namespace A
         public string GetOpenFilterList()
         {
             StringBuilder filter = new StringBuilder();
-            filter.Append(IZ.ALL_KNOWN_MEDIA);
+            filter.Append(MorphVOXPro.MyResources.ALL_KNOWN_MEDIA);
             filter.Append(SJ.MY(64872));
             bool first = true;
             foreach (ZalriDor.VoiceMorph.Plugins.FormatHolder format in openFormats)
@@ -121,7 +121,7 @@ namespace A
                 filter.Append(format.Extension);
             }
             filter.Append(SJ.MY(64872));
-            filter.Append(IZ.ALL_FILES);
+            filter.Append(MorphVOXPro.MyResources.ALL_FILES);
             filter.Append(SJ.MY(64875));
             filter.Append(SJ.MY(64872));
             filter.Append(SJ.MY(7875));
@@ -1275,7 +1275,7 @@ namespace A
                 {
                     if (showProgress)
                     {
-                        progress.MY = string.Format(IZ.LOADING_CLIPS, clipIndex, preset.TranslationClips.Count);
+                        progress.MY = string.Format(MorphVOXPro.MyResources.LOADING_CLIPS, clipIndex, preset.TranslationClips.Count);
                         progress.Update();
                     }
                     clipIndex++;

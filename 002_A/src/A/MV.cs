@@ -224,10 +224,10 @@ namespace A {
 		/// </summary>
 		private void FB_HelpRequested(object sender, System.Windows.Forms.HelpEventArgs hlpevent) {
 			try {
-				Browser.OpenUrl(this, IZ.URL_HELP_PLUGIN_FLANGER);
+				Browser.OpenUrl(this, MorphVOXPro.MyResources.URL_HELP_PLUGIN_FLANGER);
 			}
 			catch { 
-				DialogResult result = MessageBox.Show(this, IZ.OFFLINE_TEXT, IZ.OFFLINE_TITLE);
+				DialogResult result = MessageBox.Show(this, MorphVOXPro.MyResources.OFFLINE_TEXT, MorphVOXPro.MyResources.OFFLINE_TITLE);
 			}
 			
 			hlpevent.Handled = true;
@@ -249,12 +249,12 @@ namespace A {
 		/// </summary>
 		private void SetOptChecked(bool chk) {
 			if (chk) {
-				EffectOpt.Text = IZ.ACTIVE;
+				EffectOpt.Text = MorphVOXPro.MyResources.ACTIVE;
 				EffectOpt.ForeColor = Color.Green;
 				EffectOpt.ImageIndex = 1;
 			}
 			else {
-				EffectOpt.Text = IZ.INACTIVE;
+				EffectOpt.Text = MorphVOXPro.MyResources.INACTIVE;
 				EffectOpt.ForeColor = System.Drawing.SystemColors.ControlText;
 				EffectOpt.ImageIndex = 0;
 			}

@@ -74,26 +74,26 @@ namespace A
             switch (license.Status)
             {
                 case PSY.Activated:
-                    result = string.Format(IZ.ABOUT_LIC_USER, license.User);
+                    result = string.Format(MorphVOXPro.MyResources.ABOUT_LIC_USER, license.User);
                     result += Environment.NewLine;
                     break;
 
                 case PSY.NotConnected:
                 case PSY.Offline:
-                    result = license.User + SJ.MY(408) + IZ.ABOUT_NOTCONNECTED;
+                    result = license.User + SJ.MY(408) + MorphVOXPro.MyResources.ABOUT_NOTCONNECTED;
                     break;
 
                 case PSY.Trial:
-                    result = string.Format(IZ.ABOUT_DAYSLEFT, num, num2, num3);
+                    result = string.Format(MorphVOXPro.MyResources.ABOUT_DAYSLEFT, num, num2, num3);
                     break;
 
                 case PSY.Expired:
-                    result = IZ.ABOUT_EXPIRED2;
+                    result = MorphVOXPro.MyResources.ABOUT_EXPIRED2;
                     break;
 
                 case PSY.Subscription:
                     // Subscriptions show only the whole days left.
-                    result = string.Format(IZ.ABOUT_DAYSLEFT, num);
+                    result = string.Format(MorphVOXPro.MyResources.ABOUT_DAYSLEFT, num);
                     break;
             }
             return result;
@@ -102,7 +102,7 @@ namespace A
 
         public void DeleteLicense(int productID)
         {
-            if (DialogResult.Yes == MessageBox.Show(IZ.DELETELICENSE_TEXT, IZ.DELETELICENSE_TITLE, MessageBoxButtons.YesNo))
+            if (DialogResult.Yes == MessageBox.Show(MorphVOXPro.MyResources.DELETELICENSE_TEXT, MorphVOXPro.MyResources.DELETELICENSE_TITLE, MessageBoxButtons.YesNo))
             {
                 NSY.YY(productID);
             }

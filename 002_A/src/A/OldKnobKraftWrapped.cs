@@ -660,7 +660,7 @@ namespace A
 			}
 			catch
 			{
-				MessageBox.Show(IZ.BADLOAD_SOUND);
+				MessageBox.Show(MorphVOXPro.MyResources.BADLOAD_SOUND);
 			}
 			return success;
 		}
@@ -1174,7 +1174,7 @@ namespace A
 			this.cancelButton.Name = SJ.MY(5897);
 			this.cancelButton.Size = new System.Drawing.Size(87, 27);
 			this.cancelButton.TabIndex = 5;
-			this.cancelButton.Text = IZ.CANCEL;
+			this.cancelButton.Text = MorphVOXPro.MyResources.CANCEL;
 			this.cancelButton.UseVisualStyleBackColor = true;
 			this.descriptionLabel.AutoSize = true;
 			this.descriptionLabel.Location = new System.Drawing.Point(27, 123);

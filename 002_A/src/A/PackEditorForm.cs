@@ -144,7 +144,7 @@ namespace A
 			this.MVSP_BTN_CANCEL.Name = SJ.MY(110);
 			this.MVSP_BTN_CANCEL.Size = new System.Drawing.Size(75, 23);
 			this.MVSP_BTN_CANCEL.TabIndex = 10;
-			this.MVSP_BTN_CANCEL.Text = IZ.CANCEL;
+			this.MVSP_BTN_CANCEL.Text = MorphVOXPro.MyResources.CANCEL;
 
 			this.MVSP_BTN_REPORTS.DialogResult = System.Windows.Forms.DialogResult.OK;
 			this.MVSP_BTN_REPORTS.Location = new System.Drawing.Point(229, 467);

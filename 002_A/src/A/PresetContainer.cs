@@ -118,14 +118,14 @@ namespace A {
 						baseFolder = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
 						break;
 				}
-				string path = Path.Combine(baseFolder, IZ.ZALROREL_COMPUTING);
+				string path = Path.Combine(baseFolder, MorphVOXPro.MyResources.ZALROREL_COMPUTING);
 				if(create == true) {
 					if(System.IO.Directory.Exists(path) == false) {
 						// Create the folder if it does not already exist
 						DirectoryInfo dirInfo = System.IO.Directory.CreateDirectory(path);
 					}
 				}
-				path = Path.Combine(path, IZ.MORPHVOX_PRO);
+				path = Path.Combine(path, MorphVOXPro.MyResources.MORPHVOX_PRO);
 				if(create == true) {
 					if(System.IO.Directory.Exists(path) == false) {
 						// Create the folder if it does not already exist
@@ -343,7 +343,7 @@ namespace A {
 
 		public bool DownloadPack(int productID) {
 			bool re = false;
-			LD client = new LD(new BasicHttpsBinding(), new EndpointAddress(IZ.PACK_SERVICE_ADDRESS));
+			LD client = new LD(new BasicHttpsBinding(), new EndpointAddress(MorphVOXPro.MyResources.PACK_SERVICE_ADDRESS));
 			// This service call sits outside the try block, so its exceptions reach the caller.
 			// Only the copy and reload failures are swallowed.
 			String downloaded = client.VY(productID);
@@ -368,7 +368,7 @@ namespace A {
 				// is caught below and no online libraries are added.
 				XmlDocument document = YO.YY(cacheName); // Read from disk first.
 				if(document == null) { //If not on disk then just read from web.
-					LD client = new LD(new BasicHttpsBinding(), new EndpointAddress(IZ.PACK_SERVICE_ADDRESS));
+					LD client = new LD(new BasicHttpsBinding(), new EndpointAddress(MorphVOXPro.MyResources.PACK_SERVICE_ADDRESS));
 
 					String url = client.BY(XC.aip);
 					document = new XmlDocument();
@@ -383,7 +383,7 @@ namespace A {
 					// is.
 					if((new Random()).NextDouble() < 0.25) {
 						try {
-							LD client = new LD(new BasicHttpsBinding(), new EndpointAddress(IZ.PACK_SERVICE_ADDRESS));
+							LD client = new LD(new BasicHttpsBinding(), new EndpointAddress(MorphVOXPro.MyResources.PACK_SERVICE_ADDRESS));
 
 							String version = client.TY(XC.aip);
 
@@ -459,7 +459,7 @@ namespace A {
 			XmlDocument document = YO.MY(cacheName, productID); // Read from disk first.
 			if(document == null) { //If not on disk then just read from web.
 				try {
-					LD client = new LD(new BasicHttpsBinding(), new EndpointAddress(IZ.PACK_SERVICE_ADDRESS));
+					LD client = new LD(new BasicHttpsBinding(), new EndpointAddress(MorphVOXPro.MyResources.PACK_SERVICE_ADDRESS));
 					String url = client.TY(XC.aip, productID);
 					document = new XmlDocument();
 					document.Load(url);
@@ -483,8 +483,8 @@ namespace A {
 								// cached under its preset file name. Download or decode failures
 								// leave it uncached, and the next load tries again.
 								if(YO.edp(cacheName, presetFile) == false) {
-									TW.MY.MY(string.Format(IZ.DOWNLOADING_X, title));
-									string imageUrl = baseUri + IZ.PACK_TOKEN_PRESETS + presetFile + IZ.API_GET_STREAM;
+									TW.MY.MY(string.Format(MorphVOXPro.MyResources.DOWNLOADING_X, title));
+									string imageUrl = baseUri + MorphVOXPro.MyResources.PACK_TOKEN_PRESETS + presetFile + MorphVOXPro.MyResources.API_GET_STREAM;
 									try {
 										WebClient webClient = new WebClient();
 										byte[] data = webClient.DownloadData(imageUrl);
@@ -773,9 +773,9 @@ namespace A {
 			// User presets belong to the library with ID -1, which is created the first time a
 			// user preset is made.
 			if(presets.MY(-1) == false) {
-				LC userLibrary = new LC(IZ.USER_PRESETS, -1);
+				LC userLibrary = new LC(MorphVOXPro.MyResources.USER_PRESETS, -1);
 				userLibrary.YY = -1;
-				userLibrary.SY = IZ.USER_PRESETS;
+				userLibrary.SY = MorphVOXPro.MyResources.USER_PRESETS;
 				presets.MY(userLibrary);
 			}
 			Guid id = Guid.NewGuid();

@@ -97,7 +97,7 @@ namespace A
 			Int32 wid = ( m_gridQuickHotkeys.Size.Width - 30 - 20 ) / 2;
 
 			DataGridBoolColumn col1 = new DataGridBoolColumn();
-			col1.HeaderText = IZ.ON;
+			col1.HeaderText = MorphVOXPro.MyResources.ON;
 			col1.Width = 30;
 			col1.MappingName = SJ.MY(1981);
 			table.GridColumnStyles.Add( col1 );
@@ -105,19 +105,19 @@ namespace A
 			DataGridTextBoxColumn col2;
 			col2 = new DataGridTextBoxColumn();
 			col2.MappingName = SJ.MY(4971);
-			col2.HeaderText = IZ.NAME;
+			col2.HeaderText = MorphVOXPro.MyResources.NAME;
 			col2.Width = wid;
 			table.GridColumnStyles.Add( col2 );
 
 			col2 = new DataGridTextBoxColumn();
 			col2.MappingName = SJ.MY(32861);
-			col2.HeaderText = IZ.KEYMAP_BTN_SET;
+			col2.HeaderText = MorphVOXPro.MyResources.KEYMAP_BTN_SET;
 			col2.Width = wid / 2;
 			table.GridColumnStyles.Add( col2 );
 
 			ButtonColumn col3 = new ButtonColumn();
 			col3.MappingName = SJ.MY(32870);
-			col3.HeaderText = IZ.CHANGE;
+			col3.HeaderText = MorphVOXPro.MyResources.CHANGE;
 			col3.Width = wid / 2;
 			table.GridColumnStyles.Add( col3 );
 
@@ -377,8 +377,8 @@ namespace A
 					String crlf = Environment.NewLine + Environment.NewLine;
 					// The key, the holder's name and two blank-line breaks are passed in that
 					// order, so the text resource must place its slots to match.
-					String message = String.Format( IZ.MAPPINGKEY_USED_TEXT, dlg.MY, crlf, m_list[ index ].Name, crlf );
-					if( DialogResult.Yes == WO.MY( this, message, IZ.MAPPINGKEY_USED_TITLE, MessageBoxButtons.YesNo, MessageBoxIcon.Warning ) )
+					String message = String.Format( MorphVOXPro.MyResources.MAPPINGKEY_USED_TEXT, dlg.MY, crlf, m_list[ index ].Name, crlf );
+					if( DialogResult.Yes == WO.MY( this, message, MorphVOXPro.MyResources.MAPPINGKEY_USED_TITLE, MessageBoxButtons.YesNo, MessageBoxIcon.Warning ) )
 					{
 						currentKey = dlg.MY;
 						// Taking the key strips it from the old holder and switches that holder
@@ -431,7 +431,7 @@ namespace A
 			}
 			catch
 			{
-				DialogResult res = WO.MY(this, IZ.OFFLINE_TEXT, IZ.OFFLINE_TITLE);
+				DialogResult res = WO.MY(this, MorphVOXPro.MyResources.OFFLINE_TEXT, MorphVOXPro.MyResources.OFFLINE_TITLE);
 			}
 			e.Handled = true;
 		}
@@ -507,7 +507,7 @@ namespace A
 	{
 		public ButtonColumn()
 		{
-			m_button.Text = IZ.KEYMAP_BTN_SET;
+			m_button.Text = MorphVOXPro.MyResources.KEYMAP_BTN_SET;
 			m_button.Visible = false;
 			m_button.BackColor = SystemColors.Control;
 		}
@@ -634,7 +634,7 @@ namespace A
 			StringFormat sf = new StringFormat();
 			sf.LineAlignment = StringAlignment.Center;
 			sf.Alignment = StringAlignment.Center;
-			g.DrawString( IZ.KEYMAP_BTN_SET, DataGridTableStyle.DataGrid.Font, foreBrush, btn, sf );
+			g.DrawString( MorphVOXPro.MyResources.KEYMAP_BTN_SET, DataGridTableStyle.DataGrid.Font, foreBrush, btn, sf );
 		}
 
 		/// <summary>

@@ -55,11 +55,11 @@ namespace A
 
             RR pack = LR.MY.eas(SFXItem);
 
-            String title = String.Format(IZ.DOWNLOAD_PACK_TITLE, SFXItem.MY);
+            String title = String.Format(MorphVOXPro.MyResources.DOWNLOAD_PACK_TITLE, SFXItem.MY);
 
             this.Text = title;
 
-            String description = String.Format(IZ.DOWNLOAD_PACK_DESC, pack.MY);
+            String description = String.Format(MorphVOXPro.MyResources.DOWNLOAD_PACK_DESC, pack.MY);
 
             description += Environment.NewLine;
 
@@ -77,7 +77,7 @@ namespace A
 
                     buyButton.Visible = true;
 
-                    description += String.Format(IZ.DOWNLOAD_PACK_PREMIUM, SFXItem.MY);
+                    description += String.Format(MorphVOXPro.MyResources.DOWNLOAD_PACK_PREMIUM, SFXItem.MY);
 
                 }
 
@@ -87,7 +87,7 @@ namespace A
 
                     buyButton.Visible = false;
 
-                    description += String.Format(IZ.DOWNLOAD_PACK_PREMIUM_PAID, SFXItem.MY);
+                    description += String.Format(MorphVOXPro.MyResources.DOWNLOAD_PACK_PREMIUM_PAID, SFXItem.MY);
 
                 }
 
@@ -99,7 +99,7 @@ namespace A
 
                 buyButton.Visible = false;
 
-                description += String.Format(IZ.DOWNLOAD_PACK_FREE, pack.MY);
+                description += String.Format(MorphVOXPro.MyResources.DOWNLOAD_PACK_FREE, pack.MY);
 
             }
 

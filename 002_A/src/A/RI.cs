@@ -161,13 +161,13 @@ namespace A
 		{
 			if (node.Virtual)
 			{
-				string message = IZ.DELETE_FOLDER;
+				string message = MorphVOXPro.MyResources.DELETE_FOLDER;
 				HV parent = node.Parent;
 				if (null != parent)
 				{
-					message = string.Format(IZ.DELETE_BOARD_ITEM, node.Name);
+					message = string.Format(MorphVOXPro.MyResources.DELETE_BOARD_ITEM, node.Name);
 				}
-				if (DialogResult.Yes == WO.MY(this, message, string.Format(IZ.DELETE_BOARD_ITEM_CAPTION, node.Name), MessageBoxButtons.YesNo))
+				if (DialogResult.Yes == WO.MY(this, message, string.Format(MorphVOXPro.MyResources.DELETE_BOARD_ITEM_CAPTION, node.Name), MessageBoxButtons.YesNo))
 				{
 					FolderGroup group = CO.MY.MY(FolderType.Voice);
 					bool removeFolder = false;
@@ -302,7 +302,7 @@ namespace A
 				{
 					ProductID = preset.ProductID
 				};
-				HO progressDialog = new HO(IZ.DOWNLOAD_PACK_PROGRESS_TITLE, IZ.DOWNLOADING_PACK, true, download)
+				HO progressDialog = new HO(MorphVOXPro.MyResources.DOWNLOAD_PACK_PROGRESS_TITLE, MorphVOXPro.MyResources.DOWNLOADING_PACK, true, download)
 				{
 					StartPosition = FormStartPosition.CenterParent
 				};
@@ -751,7 +751,7 @@ namespace A
 					this.cxr.Text = string.Empty;
 					return;
 				}
-				DialogResult result = WO.MY(this, string.Format(IZ.NAME_TAKEN, this.cxw.Text), IZ.NAME_TAKEN_TITLE);
+				DialogResult result = WO.MY(this, string.Format(MorphVOXPro.MyResources.NAME_TAKEN, this.cxw.Text), MorphVOXPro.MyResources.NAME_TAKEN_TITLE);
 			}
 		}
 
@@ -766,9 +766,9 @@ namespace A
 			this.cxw.Text = string.Empty;
 			this.cxt.Top = this.cxv.Top;
 			this.cxt.Height = bottom;
-			this.cye.Text = IZ.NEW_FOLDER;
+			this.cye.Text = MorphVOXPro.MyResources.NEW_FOLDER;
 			this.cyf.Enabled = true;
-			this.cyf.Text = IZ.ORGANIZE;
+			this.cyf.Text = MorphVOXPro.MyResources.ORGANIZE;
 			this.cyf.ForeColor = Color.Red;
 			this.cyf.BackColor = Color.FromArgb(20, 20, 20);
 		}
@@ -783,8 +783,8 @@ namespace A
 			this.cxt.Top = top;
 			this.cxt.Height = num;
 			this.cyf.ForeColor = Color.White;
-			this.cye.Text = IZ.CANCEL;
-			this.cyf.Text = IZ.FINISH;
+			this.cye.Text = MorphVOXPro.MyResources.CANCEL;
+			this.cyf.Text = MorphVOXPro.MyResources.FINISH;
 			this.UpdateFinishButton();
 		}
 
@@ -862,7 +862,7 @@ namespace A
 
 			// The "new profile" entry is always added last, so with no profiles it is the only
 			// entry and gets selected.
-			int num = this.cyj.YY.Add(string.Concat(IZ.NEW_VOICE_PROFILE, SJ.MY(6860)));
+			int num = this.cyj.YY.Add(string.Concat(MorphVOXPro.MyResources.NEW_VOICE_PROFILE, SJ.MY(6860)));
 			if (this.cyj.SelectedIndex == -1)
 			{
 				this.cyj.SelectedIndex = 0;
@@ -927,7 +927,7 @@ namespace A
 				// dialog instead.
 				if (!this.IsPresetOwned(current))
 				{
-					if (DialogResult.Yes == WO.MY(this, string.Format(IZ.MUST_PURCHASE, current.eaf()), IZ.MUST_PURCHASE_TITLE, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation))
+					if (DialogResult.Yes == WO.MY(this, string.Format(MorphVOXPro.MyResources.MUST_PURCHASE, current.eaf()), MorphVOXPro.MyResources.MUST_PURCHASE_TITLE, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation))
 					{
 						Image boardImage = null;
 						HV hV = this.FindPresetNode(current);
@@ -1004,8 +1004,8 @@ namespace A
 				// whole pack it belongs to; ID 1 cannot be deleted.
 				if (-1 == tag.ProductID)
 				{
-					string str = string.Format(IZ.DELETE_ITEM, tag.eaf());
-					if (DialogResult.Yes == WO.MY(this, str, IZ.DELETE_ITEM_TITLE, MessageBoxButtons.YesNo))
+					string str = string.Format(MorphVOXPro.MyResources.DELETE_ITEM, tag.eaf());
+					if (DialogResult.Yes == WO.MY(this, str, MorphVOXPro.MyResources.DELETE_ITEM_TITLE, MessageBoxButtons.YesNo))
 					{
 						SO.MY(PO.YY, tag.ProductID, tag.PresetName, tag.PresetFile);
 						this.MY();
@@ -1017,8 +1017,8 @@ namespace A
 					LC pack = WU.MY.ecw(tag);
 					if (null != pack)
 					{
-						string str1 = string.Format(IZ.DELETE_PACK, pack.MY);
-						if (DialogResult.Yes == WO.MY(this, str1, IZ.DELETE_PACK_TITLE, MessageBoxButtons.YesNo))
+						string str1 = string.Format(MorphVOXPro.MyResources.DELETE_PACK, pack.MY);
+						if (DialogResult.Yes == WO.MY(this, str1, MorphVOXPro.MyResources.DELETE_PACK_TITLE, MessageBoxButtons.YesNo))
 						{
 							SO.MY(PO.YY, pack.MY, pack.MY, pack.PackFile);
 							this.MY();

@@ -88,7 +88,7 @@ namespace A
 			catch (Exception e)
 			{
 				// The exception text follows the fixed message after a blank line.
-				WO.MY(owner, IZ.MAILCLIENT_LAUNCH_TEXT + Environment.NewLine + Environment.NewLine + e.Message, IZ.MAILCLIENT_LAUNCH_TITLE);
+				WO.MY(owner, MorphVOXPro.MyResources.MAILCLIENT_LAUNCH_TEXT + Environment.NewLine + Environment.NewLine + e.Message, MorphVOXPro.MyResources.MAILCLIENT_LAUNCH_TITLE);
 			}
 		}
 
@@ -111,7 +111,7 @@ namespace A
 			}
 			catch
 			{
-				DialogResult ircErr = WO.MY(owner, string.Format(IZ.APPSTART_TEXT, command), IZ.APPSTART_TITLE);
+				DialogResult ircErr = WO.MY(owner, string.Format(MorphVOXPro.MyResources.APPSTART_TEXT, command), MorphVOXPro.MyResources.APPSTART_TITLE);
 			}//try
 		}
 

@@ -162,7 +162,7 @@ namespace A
 			catch
 			{
 				// Any exception from opening the help page falls back to the offline message.
-				DialogResult dialogResult = MessageBox.Show(this, IZ.OFFLINE_TEXT, IZ.OFFLINE_TITLE);
+				DialogResult dialogResult = MessageBox.Show(this, MorphVOXPro.MyResources.OFFLINE_TEXT, MorphVOXPro.MyResources.OFFLINE_TITLE);
 			}
 			hlpevent.Handled = true;
 		}
@@ -183,13 +183,13 @@ namespace A
 		{
 			if( isToggled )
 			{
-				chkActive.Text = IZ.ACTIVE;
+				chkActive.Text = MorphVOXPro.MyResources.ACTIVE;
 				chkActive.ForeColor = System.Drawing.Color.Green;
 				chkActive.ImageIndex = 1;
 			}
 			else
 			{
-				chkActive.Text = IZ.INACTIVE;
+				chkActive.Text = MorphVOXPro.MyResources.INACTIVE;
 				chkActive.ForeColor = System.Drawing.SystemColors.ControlText;
 				chkActive.ImageIndex = 0;
 			}

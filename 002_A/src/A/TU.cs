@@ -83,7 +83,7 @@ namespace A
             {
                 this.phraseFile = voice.RecordedFile;
                 this.phraseLabel.Text = voice.Phrase;
-                this.recordButton.Text = IZ.RECORD_AGAIN;
+                this.recordButton.Text = MorphVOXPro.MyResources.RECORD_AGAIN;
                 this.playButton.Enabled = true;
             }
             else
@@ -300,7 +300,7 @@ namespace A
             {
                 if (this.recordingPhrase)
                 {
-                    this.recordButton.Text = IZ.RECORD;
+                    this.recordButton.Text = MorphVOXPro.MyResources.RECORD;
                     this.playButton.Enabled = true;
                     this.recordingPhrase = false;
                     this.levelMeter.YY = 0f;
@@ -323,7 +323,7 @@ namespace A
             {
                 if (this.playingPhrase)
                 {
-                    this.playButton.Text = IZ.PLAY;
+                    this.playButton.Text = MorphVOXPro.MyResources.PLAY;
                     this.playingPhrase = false;
                 }
             }
@@ -430,7 +430,7 @@ namespace A
                         File.Delete(this.phraseFile);
                     }
                     this.phraseFile = Path.GetTempFileName();
-                    this.recordButton.Text = IZ.STOP;
+                    this.recordButton.Text = MorphVOXPro.MyResources.STOP;
                     this.playButton.Enabled = false;
                     HS hsc = this.morphSettings.MY();
                     hsc.PY = 0f;
@@ -515,7 +515,7 @@ namespace A
                         }
                     }
                     this.playingPhrase = true;
-                    this.playButton.Text = IZ.STOP;
+                    this.playButton.Text = MorphVOXPro.MyResources.STOP;
                     // The 10000 ms limit matches the 10 s phrase recording length.
                     this.playTimer.Interval = 10000.0;
                     this.playTimer.Enabled = true;
@@ -538,7 +538,7 @@ namespace A
                 {
                     if (showMessages)
                     {
-                        DialogResult dialogResult = WO.MY(this, string.Format(IZ.BADALIAS_TITLE, Environment.NewLine + Environment.NewLine), IZ.BADALIAS_TITLE_TITLE, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                        DialogResult dialogResult = WO.MY(this, string.Format(MorphVOXPro.MyResources.BADALIAS_TITLE, Environment.NewLine + Environment.NewLine), MorphVOXPro.MyResources.BADALIAS_TITLE_TITLE, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     }
                     result = false;
                 }
@@ -553,7 +553,7 @@ namespace A
                         {
                             if (showMessages)
                             {
-                                DialogResult dialogResult2 = MessageBox.Show(this, string.Format(IZ.ALIAS_BAD_CHARS_TEXT, Environment.NewLine + Environment.NewLine, c), IZ.ALIAS_BAD_CHARS_TITLE, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                                DialogResult dialogResult2 = MessageBox.Show(this, string.Format(MorphVOXPro.MyResources.ALIAS_BAD_CHARS_TEXT, Environment.NewLine + Environment.NewLine, c), MorphVOXPro.MyResources.ALIAS_BAD_CHARS_TITLE, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                             }
                             result = false;
                             break;
@@ -565,7 +565,7 @@ namespace A
             {
                 if (showMessages)
                 {
-                    WO.MY(this, IZ.ALIAS_BLANK, IZ.ALIAS_BAD_CHARS_TITLE, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                    WO.MY(this, MorphVOXPro.MyResources.ALIAS_BLANK, MorphVOXPro.MyResources.ALIAS_BAD_CHARS_TITLE, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 }
                 result = false;
             }
@@ -652,7 +652,7 @@ namespace A
         {
             if (this.phraseFile.Length == 0)
             {
-                DialogResult dialogResult = WO.MY(this, IZ.PHRASE_REQ, IZ.PHRASE_REQ_TITLE);
+                DialogResult dialogResult = WO.MY(this, MorphVOXPro.MyResources.PHRASE_REQ, MorphVOXPro.MyResources.PHRASE_REQ_TITLE);
                 this.wizard.PY(this.phrasePage);
             }
         }

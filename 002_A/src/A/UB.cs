@@ -244,7 +244,7 @@ namespace A
 			} 
 			catch 
 			{
-				DialogResult result = MessageBox.Show(this, IZ.OFFLINE_TEXT, IZ.OFFLINE_TITLE);
+				DialogResult result = MessageBox.Show(this, MorphVOXPro.MyResources.OFFLINE_TEXT, MorphVOXPro.MyResources.OFFLINE_TITLE);
 			}
 			e.Handled = true;
 		}
@@ -263,13 +263,13 @@ namespace A
 		{
 			if (isActive)
 			{
-				this.activeCheckBox.Text = IZ.ACTIVE;
+				this.activeCheckBox.Text = MorphVOXPro.MyResources.ACTIVE;
 				this.activeCheckBox.ForeColor = Color.Green;
 				this.activeCheckBox.ImageIndex = 1;
 			}
 			else
 			{
-				this.activeCheckBox.Text = IZ.INACTIVE;
+				this.activeCheckBox.Text = MorphVOXPro.MyResources.INACTIVE;
 				this.activeCheckBox.ForeColor = SystemColors.ControlText;
 				this.activeCheckBox.ImageIndex = 0;
 			}

@@ -209,7 +209,7 @@ namespace A {
                 // Any failure to open the online help falls through to the offline message.
                 JW.YY(this, SJ.MY(40221));
             } catch {
-                DialogResult result = MessageBox.Show(this, IZ.OFFLINE_TEXT, IZ.OFFLINE_TITLE);
+                DialogResult result = MessageBox.Show(this, MorphVOXPro.MyResources.OFFLINE_TEXT, MorphVOXPro.MyResources.OFFLINE_TITLE);
             }
 
             // Marking the request handled keeps Windows Forms from running its own help handling.
@@ -231,11 +231,11 @@ namespace A {
             // Image 1 is the active picture and image 0 the inactive one, following the key order
             // in ImageList1.
             if (On == true) {
-                activeButton.Text = IZ.ACTIVE;
+                activeButton.Text = MorphVOXPro.MyResources.ACTIVE;
                 activeButton.ForeColor = System.Drawing.Color.Green;
                 activeButton.ImageIndex = 1;
             } else {
-                activeButton.Text = IZ.INACTIVE;
+                activeButton.Text = MorphVOXPro.MyResources.INACTIVE;
                 activeButton.ForeColor = System.Drawing.SystemColors.ControlText;
                 activeButton.ImageIndex = 0;
             }

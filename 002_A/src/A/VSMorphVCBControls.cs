@@ -416,7 +416,7 @@ namespace A
 		private void defaultsButton_Click(object sender, System.EventArgs e)
 		{
 			if (DialogResult.Yes == WO.MY(this,
-				IZ.DEFAULT_PREFS, IZ.DEFAULT_PREFS_TITLE, 
+				MorphVOXPro.MyResources.DEFAULT_PREFS, MorphVOXPro.MyResources.DEFAULT_PREFS_TITLE, 
 				MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation))
 			{
 				// Each pref is reset one by one. LoadSettings then rereads them so the controls
@@ -967,8 +967,8 @@ namespace A
 					// IgnoreWatcher stays true for the whole download and is reset whether or not
 					// the download succeeded.
 					JU.MY.IgnoreWatcher = true ;
-					HO progress = new HO(IZ.DOWNLOAD_PACK_PROGRESS_TITLE,
-						IZ.DOWNLOADING_PACK, true, dwn) ;
+					HO progress = new HO(MorphVOXPro.MyResources.DOWNLOAD_PACK_PROGRESS_TITLE,
+						MorphVOXPro.MyResources.DOWNLOADING_PACK, true, dwn) ;
 					progress.StartPosition = FormStartPosition.CenterParent ;
 					// Only after a successful download are the packs reloaded, the list rebuilt
 					// and the new pack selected by name.
@@ -1023,9 +1023,9 @@ namespace A
 		{
 			if (selectedItem.Tag is ZU)
 			{
-				string pn = string.Format(IZ.DELETE_PLUGIN, selectedItem.DisplayName) ;
+				string pn = string.Format(MorphVOXPro.MyResources.DELETE_PLUGIN, selectedItem.DisplayName) ;
 				if (DialogResult.Yes == WO.MY(this, 
-					pn, IZ.DELETE_PLUGIN_TITLE, 
+					pn, MorphVOXPro.MyResources.DELETE_PLUGIN_TITLE, 
 					MessageBoxButtons.YesNo))
 				{
 					ZU extra = selectedItem.Tag as ZU;

@@ -190,7 +190,7 @@ namespace A
         /// </summary>
         public void StartImage()
         {
-            _groupProgress.Text = string.Format(IZ.LEARNING_PROCESS_VOICE, _profile.Title);
+            _groupProgress.Text = string.Format(MorphVOXPro.MyResources.LEARNING_PROCESS_VOICE, _profile.Title);
 
             // Any earlier run is asked to stop before the learned list is cleared and a new
             // learner replaces the old one.

@@ -282,7 +282,7 @@ namespace A
 			{
 				// Any failure to open the help page shows the offline message instead; the dialog
 				// stays open either way.
-				DialogResult dialogResult = MessageBox.Show(this, IZ.OFFLINE_TEXT, IZ.OFFLINE_TITLE);
+				DialogResult dialogResult = MessageBox.Show(this, MorphVOXPro.MyResources.OFFLINE_TEXT, MorphVOXPro.MyResources.OFFLINE_TITLE);
 			}
 			// Marked handled so the default help handling does not run after the page or the
 			// message.
@@ -306,13 +306,13 @@ namespace A
 		{
 			if( isToggled )
 			{
-				chkActive.Text = IZ.ACTIVE;
+				chkActive.Text = MorphVOXPro.MyResources.ACTIVE;
 				chkActive.ForeColor = System.Drawing.Color.Green;
 				chkActive.ImageIndex = 1;
 			}
 			else
 			{
-				chkActive.Text = IZ.INACTIVE;
+				chkActive.Text = MorphVOXPro.MyResources.INACTIVE;
 				chkActive.ForeColor = System.Drawing.SystemColors.ControlText;
 				chkActive.ImageIndex = 0;
 			}

@@ -363,7 +363,7 @@ namespace A
                 BI request = new BI();
                 request.ProductID = MY.MY;
 
-                HO dlg = new HO(IZ.DOWNLOAD_PACK_PROGRESS_TITLE, IZ.DOWNLOADING_PACK, true, request);
+                HO dlg = new HO(MorphVOXPro.MyResources.DOWNLOAD_PACK_PROGRESS_TITLE, MorphVOXPro.MyResources.DOWNLOADING_PACK, true, request);
                 
                 dlg.StartPosition = FormStartPosition.CenterParent;
                 if (DialogResult.OK == dlg.ShowDialog(this))
@@ -503,12 +503,12 @@ namespace A
             if (this.playButton.MY == true)
             {
                 this.playButton.Image = MT.eax(SJ.MY(68283));
-                this.playButton.Text = IZ.STOP_BACKGROUND;
+                this.playButton.Text = MorphVOXPro.MyResources.STOP_BACKGROUND;
             }
             else
             {
                 this.playButton.Image = MT.eax(SJ.MY(68209));
-                this.playButton.Text = IZ.PLAY_BACKGROUND;
+                this.playButton.Text = MorphVOXPro.MyResources.PLAY_BACKGROUND;
             }
         }
 
@@ -522,7 +522,7 @@ namespace A
 
             if (this.previewButton.MY == true)
             {
-                this.previewButton.Text = IZ.STOP_PREVIEW;
+                this.previewButton.Text = MorphVOXPro.MyResources.STOP_PREVIEW;
                 this.previewButton.Image = MT.eax(SJ.MY(68316));
 
                 // Stopping and starting the timer again resets the preview's time limit each time
@@ -538,7 +538,7 @@ namespace A
                 this.previewTimer.Enabled = false;
 
                 this.player.BY();
-                this.previewButton.Text = IZ.START_PREVIEW;
+                this.previewButton.Text = MorphVOXPro.MyResources.START_PREVIEW;
                 this.previewButton.Image = MT.eax(SJ.MY(68242));
             }
         }
@@ -587,10 +587,10 @@ namespace A
             int h = this.board.Bottom - this.newFolderPanel.Top;
             this.board.Top = this.newFolderPanel.Top;
             this.board.Height = h;
-            this.newFolderButton.Text = IZ.NEW_FOLDER;
+            this.newFolderButton.Text = MorphVOXPro.MyResources.NEW_FOLDER;
 
             this.organizeButton.Enabled = true;
-            this.organizeButton.Text = IZ.ORGANIZE;
+            this.organizeButton.Text = MorphVOXPro.MyResources.ORGANIZE;
             this.organizeButton.ForeColor = Color.Red;
             this.organizeButton.BackColor = Color.FromArgb(20, 20, 20);
         }
@@ -609,8 +609,8 @@ namespace A
             this.board.Height = h;
             
             this.organizeButton.ForeColor = Color.White;
-            this.newFolderButton.Text = IZ.CANCEL;
-            this.organizeButton.Text = IZ.FINISH;
+            this.newFolderButton.Text = MorphVOXPro.MyResources.CANCEL;
+            this.organizeButton.Text = MorphVOXPro.MyResources.FINISH;
 
             UpdateOrganizeButton();
         }
@@ -959,16 +959,16 @@ namespace A
             if (node.Virtual == true)
             {
                 // folders and boards are both virtual
-                string message = IZ.DELETE_FOLDER;
+                string message = MorphVOXPro.MyResources.DELETE_FOLDER;
 
                 HV folder = node.Parent;
                 if (folder != null)
                 {
                     // then we are deleting a fx sample from a user folder
-                    message = string.Format(IZ.DELETE_BOARD_ITEM, node.Name);
+                    message = string.Format(MorphVOXPro.MyResources.DELETE_BOARD_ITEM, node.Name);
                 }
 
-                DialogResult result = WO.MY(this, message, string.Format(IZ.DELETE_BOARD_ITEM_CAPTION, node.Name), MessageBoxButtons.YesNo);
+                DialogResult result = WO.MY(this, message, string.Format(MorphVOXPro.MyResources.DELETE_BOARD_ITEM_CAPTION, node.Name), MessageBoxButtons.YesNo);
                 if (result == DialogResult.Yes)
                 {
                     // get groupe bgsFolders from the config file corresponding to results from the board
@@ -1165,7 +1165,7 @@ namespace A
                 }
                 else
                 {
-                    DialogResult result = WO.MY(this, string.Format(IZ.NAME_TAKEN, folderNameTextBox.Text), IZ.NAME_TAKEN_TITLE);
+                    DialogResult result = WO.MY(this, string.Format(MorphVOXPro.MyResources.NAME_TAKEN, folderNameTextBox.Text), MorphVOXPro.MyResources.NAME_TAKEN_TITLE);
                 }
             }
         }
@@ -1231,8 +1231,8 @@ namespace A
             NK nkBg = selectedNode.Tag as NK;
             if (nkBg != null && nkBg.MY == 0)
             {
-                string deletemsg = string.Format(IZ.DELETE_ITEM, nkBg.LY());
-                DialogResult result = WO.MY(this, deletemsg, IZ.DELETE_ITEM_TITLE, MessageBoxButtons.YesNo);
+                string deletemsg = string.Format(MorphVOXPro.MyResources.DELETE_ITEM, nkBg.LY());
+                DialogResult result = WO.MY(this, deletemsg, MorphVOXPro.MyResources.DELETE_ITEM_TITLE, MessageBoxButtons.YesNo);
                 if (result == DialogResult.Yes)
                 {
                     SO.MY(PO.PY, nkBg.MY, nkBg.EY, Path.Combine(nkBg.NY, nkBg.KY));
@@ -1249,8 +1249,8 @@ namespace A
                 else
                     item = selectedNode.Tag as UI;
 
-                string deletemsg = string.Format(IZ.DELETE_PACK, item.Name);
-                DialogResult result = WO.MY(this, deletemsg, IZ.DELETE_PACK_TITLE, MessageBoxButtons.YesNo);
+                string deletemsg = string.Format(MorphVOXPro.MyResources.DELETE_PACK, item.Name);
+                DialogResult result = WO.MY(this, deletemsg, MorphVOXPro.MyResources.DELETE_PACK_TITLE, MessageBoxButtons.YesNo);
                 if (result == DialogResult.Yes)
                 {
                     // be sure to unload bgsFolders first since background board items cache data from bgsFolders

@@ -52,9 +52,9 @@ namespace A {
 		private void SetupCombos() {
 			combos_loaded = true;
 			this.comboBox1.Items.Clear();
-			this.comboBox1.Items.Add(IZ.LBL_LOW);
-			this.comboBox1.Items.Add(IZ.LBL_MEDIUM);
-			this.comboBox1.Items.Add(IZ.LBL_HIGH);
+			this.comboBox1.Items.Add(MorphVOXPro.MyResources.LBL_LOW);
+			this.comboBox1.Items.Add(MorphVOXPro.MyResources.LBL_MEDIUM);
+			this.comboBox1.Items.Add(MorphVOXPro.MyResources.LBL_HIGH);
 			this.comboBox1.SelectedIndex = 1;
 			combos_loaded = false;
 		}
@@ -101,10 +101,10 @@ namespace A {
 		/// </summary>
 		private void FB_HelpRequested(object sender, System.Windows.Forms.HelpEventArgs hlpevent) {
 			try {
-				Browser.OpenUrl(this, IZ.URL_HELP_PLUGIN_CHORUS);
+				Browser.OpenUrl(this, MorphVOXPro.MyResources.URL_HELP_PLUGIN_CHORUS);
 			}
 			catch { 
-				DialogResult result = MessageBox.Show(this, IZ.OFFLINE_TEXT, IZ.OFFLINE_TITLE);
+				DialogResult result = MessageBox.Show(this, MorphVOXPro.MyResources.OFFLINE_TEXT, MorphVOXPro.MyResources.OFFLINE_TITLE);
 			}
 			
 			hlpevent.Handled = true;
@@ -123,12 +123,12 @@ namespace A {
 
 		private void SetOptChecked(bool chk) {
 			if (chk) {
-				EffectOpt.Text = IZ.ACTIVE;
+				EffectOpt.Text = MorphVOXPro.MyResources.ACTIVE;
 				EffectOpt.ForeColor = Color.Green;
 				EffectOpt.ImageIndex = 1;
 			}
 			else {
-				EffectOpt.Text = IZ.INACTIVE;
+				EffectOpt.Text = MorphVOXPro.MyResources.INACTIVE;
 				EffectOpt.ForeColor = System.Drawing.SystemColors.ControlText;
 				EffectOpt.ImageIndex = 0;
 			}

@@ -75,7 +75,7 @@ namespace A
             // An empty current title gets the default profile name as its display title.
             if(tmpTitle == string.Empty)
             {
-                tmpTitle = IZ.DEFAULT_PROFILE;
+                tmpTitle = MorphVOXPro.MyResources.DEFAULT_PROFILE;
             }
             LearningProfile tmpLP = new LearningProfile();
             tmpLP.Title = tmpTitle;
@@ -87,7 +87,7 @@ namespace A
                 // A new profile gets a fresh ID. Its file name comes from a second, separate Guid,
                 // so the file name never matches the UniqueID.
                 tmpLP.UniqueID = Guid.NewGuid().ToString();
-                tmpLP.Description = IZ.DEFAULT_PROFILE;
+                tmpLP.Description = MorphVOXPro.MyResources.DEFAULT_PROFILE;
                 string tmpPath = System.IO.Path.Combine(LearningSettings.Instance.GetAppDataFolder(),string.Format(SJ.MY(8840), Guid.NewGuid().ToString()));
                 tmpLP.FilePath = tmpPath;
             }

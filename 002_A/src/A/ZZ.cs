@@ -85,7 +85,7 @@ namespace A
 
             {
 
-                description += String.Format(IZ.PACK_PART_OF, pack.MY);
+                description += String.Format(MorphVOXPro.MyResources.PACK_PART_OF, pack.MY);
 
                 description += Environment.NewLine;
 
@@ -97,9 +97,9 @@ namespace A
 
             {
 
-                actionButton.Text = IZ.EDIT;
+                actionButton.Text = MorphVOXPro.MyResources.EDIT;
 
-                deleteButton.Text = IZ.DELETE;
+                deleteButton.Text = MorphVOXPro.MyResources.DELETE;
 
             }
 
@@ -129,7 +129,7 @@ namespace A
 
                         actionButton.Visible = true;
 
-                        description += IZ.PACK_CAN_PURCHASE;
+                        description += MorphVOXPro.MyResources.PACK_CAN_PURCHASE;
 
                     }
 
@@ -139,7 +139,7 @@ namespace A
 
                         actionButton.Visible = false;
 
-                        description += IZ.PACK_YOU_PURCHASED;
+                        description += MorphVOXPro.MyResources.PACK_YOU_PURCHASED;
 
                     }
 
@@ -158,7 +158,7 @@ namespace A
 
                 {
 
-                    deleteButton.Text = IZ.DOWNLOAD;
+                    deleteButton.Text = MorphVOXPro.MyResources.DOWNLOAD;
 
                 }
 
@@ -215,13 +215,13 @@ namespace A
 
                 {
 
-                    String message = String.Format(IZ.DELETE_ITEM,
+                    String message = String.Format(MorphVOXPro.MyResources.DELETE_ITEM,
 
                         SFXItem.KY());
 
                     if (DialogResult.Yes ==
 
-                        WO.MY(this, message, IZ.DELETE_ITEM_TITLE, MessageBoxButtons.YesNo))
+                        WO.MY(this, message, MorphVOXPro.MyResources.DELETE_ITEM_TITLE, MessageBoxButtons.YesNo))
 
                     {
 
@@ -243,11 +243,11 @@ namespace A
 
                     RR pack = LR.MY.eas(SFXItem);
 
-                    String message = String.Format(IZ.DELETE_PACK, pack.MY);
+                    String message = String.Format(MorphVOXPro.MyResources.DELETE_PACK, pack.MY);
 
                     if (DialogResult.Yes ==
 
-                        WO.MY(this, message, IZ.DELETE_PACK_TITLE, MessageBoxButtons.YesNo))
+                        WO.MY(this, message, MorphVOXPro.MyResources.DELETE_PACK_TITLE, MessageBoxButtons.YesNo))
 
                     {
 

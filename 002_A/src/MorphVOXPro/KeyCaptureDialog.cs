@@ -378,7 +378,7 @@ namespace MorphVOXPro
 			{
 				// Shows the offline message when help can't open. The event is marked handled
 				// either way.
-				DialogResult result = MessageBox.Show(this, IZ.OFFLINE_TEXT, IZ.OFFLINE_TITLE);			
+				DialogResult result = MessageBox.Show(this, MorphVOXPro.MyResources.OFFLINE_TEXT, MorphVOXPro.MyResources.OFFLINE_TITLE);			
 			}
 			hlpevent.Handled = true;
 		}

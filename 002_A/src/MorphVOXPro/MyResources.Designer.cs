@@ -1,3 +1,5 @@
+using ns9;
+
 namespace MorphVOXPro {
     /// <summary>
     ///   A strongly-typed resource class, for looking up localized strings, etc.

@@ -244,7 +244,7 @@ namespace MorphVOXPro
             }
             catch
             {
-                DialogResult result = MessageBox.Show(this, IZ.OFFLINE_TEXT, IZ.OFFLINE_TITLE);
+                DialogResult result = MessageBox.Show(this, MorphVOXPro.MyResources.OFFLINE_TEXT, MorphVOXPro.MyResources.OFFLINE_TITLE);
             }
             hlpevent.Handled = true;
         }
