@@ -15,4 +15,14 @@ namespace A
 			return start.CompareTo(y.Start);
 		}
 	}
+
+	/// <summary>
+	/// Which edge of the selection a pixel is on (TrackSelection.HitTest).
+	/// </summary>
+	public enum SelectionEdge
+	{
+		None,
+		Start,
+		End
+	}
 }

@@ -16,8 +16,8 @@ namespace A
 	public class TrackView : System.Windows.Forms.Control
 	{
 
-		private LZ timeline;
-		private VZ segmentStore;
+		private TrackSelection timeline;
+		private WaveformCache segmentStore;
 		private string trackName = string.Empty;
 		private string voiceFile = string.Empty;
 		/// <summary>
@@ -64,8 +64,8 @@ namespace A
 			this.SetStyle(ControlStyles.AllPaintingInWmPaint, true);
 			this.SetStyle(ControlStyles.UserPaint, true);
 			this.SetStyle(ControlStyles.ResizeRedraw, true);
-			this.timeline = new LZ();
-			this.segmentStore = new VZ();
+			this.timeline = new TrackSelection();
+			this.segmentStore = new WaveformCache();
 			this.drawRect = ClientRectangle;
 		}
 
@@ -82,7 +82,7 @@ namespace A
 				if (penOld != null) { penOld.Dispose(); penOld = null; }
 				if (!string.IsNullOrEmpty(this.trackName))
 				{
-					foreach (var item in this.segmentStore.eco(this.trackName))
+					foreach (var item in this.segmentStore.GetSegments(this.trackName))
 					{
 						item.DrawPen = this.drawPen;
 					}
@@ -109,7 +109,7 @@ namespace A
 		}
 
 		/// <summary>
-		/// Fraction of the total length at timeline.MY; 0 when the total length is zero, so there
+		/// Fraction of the total length at timeline.SelectionStart; 0 when the total length is zero, so there
 		/// is no division by zero.
 		/// </summary>
 		public double StartRatio
@@ -119,9 +119,9 @@ namespace A
 				double num = 0;
 				if (this.timeline != null)
 				{
-					if (this.timeline.KY.TotalSeconds > 0)
+					if (this.timeline.Duration.TotalSeconds > 0)
 					{
-						num = this.timeline.MY.TotalSeconds / this.timeline.KY.TotalSeconds;
+						num = this.timeline.SelectionStart.TotalSeconds / this.timeline.Duration.TotalSeconds;
 					}
 				}
 				return num;
@@ -135,9 +135,9 @@ namespace A
 				double num = 0;
 				if (this.timeline != null)
 				{
-					if (this.timeline.KY.TotalSeconds > 0)
+					if (this.timeline.Duration.TotalSeconds > 0)
 					{
-						num = this.timeline.YY.TotalSeconds / this.timeline.KY.TotalSeconds;
+						num = this.timeline.SelectionEnd.TotalSeconds / this.timeline.Duration.TotalSeconds;
 					}
 				}
 				return num;
@@ -154,8 +154,8 @@ namespace A
 			{
 				this.trackName = track.Name;
 				this.voiceFile = track.VoiceFile;
-				if (reload) { this.segmentStore.MY(this.trackName); }
-				this.segmentStore.MY(this.trackName, this.voiceFile);
+				if (reload) { this.segmentStore.RemoveTrack(this.trackName); }
+				this.segmentStore.AddTrack(this.trackName, this.voiceFile);
 				System.IO.FileInfo fi = new System.IO.FileInfo(voiceFile);
 				long fileByteLength = fi.Length;
 				TimeSpan zero = new TimeSpan();
@@ -163,11 +163,11 @@ namespace A
 				// for example 882000 bytes gives 10000 + 1 = 10001 ms. The +1 keeps the value
 				// above zero for a very small file.
 				TimeSpan end = new TimeSpan(0, 0, 0, 0, (int)((fileByteLength / 44.1 / 2.0)) + 1);
-				this.timeline.KY = end;
-				this.timeline.MY = zero;
-				this.timeline.YY = zero;
-				this.timeline.SY = zero;
-				this.timeline.PY = zero;
+				this.timeline.Duration = end;
+				this.timeline.SelectionStart = zero;
+				this.timeline.SelectionEnd = zero;
+				this.timeline.AnchorPosition = zero;
+				this.timeline.CursorPosition = zero;
 				// The segment must exist before RebuildGraph, because LoadGraphs only walks the
 				// segments already stored for this track.
 				this.SetSegment(this.voiceFile, zero, end);
@@ -299,7 +299,7 @@ namespace A
 
 						if (!this.isLive)
 						{
-							var list = this.segmentStore.eco(this.trackName);
+							var list = this.segmentStore.GetSegments(this.trackName);
 							if (list.Count > 0)
 							{
 								foreach (var item in list)
@@ -375,7 +375,7 @@ namespace A
 					// Only the timeline overlay and the cursor are drawn fresh on each paint;
 					// everything else comes from the cached bitmap.
 					pe.Graphics.DrawImage(this.cacheBitmap, 0, 0);
-					this.timeline.MY(pe.Graphics, drawRect.Height);
+					this.timeline.Draw(pe.Graphics, drawRect.Height);
 
 					if (this.cursorX >= 0)
 					{
@@ -444,7 +444,7 @@ namespace A
 		{
 			if (!string.IsNullOrEmpty(this.trackName))
 			{
-				var lstItem = this.segmentStore.eco(this.trackName);
+				var lstItem = this.segmentStore.GetSegments(this.trackName);
 				lstItem.Clear();
 
 				AudioSegmentItem item = new AudioSegmentItem(filePath, start, end);
@@ -460,7 +460,7 @@ namespace A
 		/// </summary>
 		public void RebuildGraph()
 		{
-			this.segmentStore.YY();
+			this.segmentStore.ClearPeaks();
 			this.LoadGraphs();
 			this.needsRedraw = true;
 			this.Invalidate(true);
@@ -470,10 +470,10 @@ namespace A
 		{
 			if (!string.IsNullOrEmpty(this.trackName))
 			{
-				TimeSpan totalTime = this.timeline.KY;
-				int totalWidth = this.timeline.YY;
+				TimeSpan totalTime = this.timeline.Duration;
+				int totalWidth = this.timeline.ScaledWidth;
 				int height = this.drawRect.Height;
-				foreach (var item in this.segmentStore.eco(this.trackName))
+				foreach (var item in this.segmentStore.GetSegments(this.trackName))
 				{
 					item.DrawRectangle = item.GetDrawRectangle(totalTime, totalWidth, height);
 				}
@@ -485,7 +485,7 @@ namespace A
 		{
 			if (!string.IsNullOrEmpty(this.trackName))
 			{
-				foreach (var item in this.segmentStore.eco(this.trackName))
+				foreach (var item in this.segmentStore.GetSegments(this.trackName))
 				{
 					this.LoadGraph(item);
 				}
@@ -496,30 +496,30 @@ namespace A
 		{
 			if (!string.IsNullOrEmpty(this.trackName))
 			{
-				TimeSpan totalTime = this.timeline.KY;
-				int totalWidth = this.timeline.YY;
+				TimeSpan totalTime = this.timeline.Duration;
+				int totalWidth = this.timeline.ScaledWidth;
 				int height = this.drawRect.Height;
 				// Always drawn as mono, so the two-channel branch below is never taken.
 				int channels = 1;  //原先會依聲道 來繪圖  1單音2雙音 播放器改成固定1
-				int fs = NC.MY.KS;
-				double latency = NC.MY.SY;
+				int fs = AppPreferences.Instance.BitDepth;
+				double latency = AppPreferences.Instance.SampleRate;
 				Rectangle rc = item.GetDrawRectangle(totalTime, totalWidth, height);
 				item.DrawRectangle = rc;
 				item.Channels = channels;
 				item.DrawPen = this.drawPen;
-				int begin = BZ.MY.MY();
-				int scale = begin + this.timeline.MY;
+				int begin = TrackViewEvents.Instance.QueryScrollOffset();
+				int scale = begin + this.timeline.Width;
 
 				if (channels == 2)
 				{
-					string strImageSource1 = this.segmentStore.MY(this.trackName, 0, rc.Width, begin, scale);
+					string strImageSource1 = this.segmentStore.GetPeaksXml(this.trackName, 0, rc.Width, begin, scale);
 					item.GraphListMono = this.ParsePeaks(strImageSource1);
-					string strImageSource2 = this.segmentStore.MY(this.trackName, 1, rc.Width, begin, scale);
+					string strImageSource2 = this.segmentStore.GetPeaksXml(this.trackName, 1, rc.Width, begin, scale);
 					item.GraphListDuo = this.ParsePeaks(strImageSource2);
 				}
 				else
 				{
-					string strImageSource = this.segmentStore.MY(this.trackName, 0, rc.Width, begin, scale);
+					string strImageSource = this.segmentStore.GetPeaksXml(this.trackName, 0, rc.Width, begin, scale);
 					item.GraphListMono = this.ParsePeaks(strImageSource);
 				}
 			}
@@ -555,7 +555,7 @@ namespace A
 			AudioSegmentItem ssi = null;
 			if (!string.IsNullOrEmpty(this.trackName))
 			{
-				foreach (var item in this.segmentStore.eco(this.trackName))
+				foreach (var item in this.segmentStore.GetSegments(this.trackName))
 				{
 					if (item.DrawRectangle.Contains(pos))
 					{
@@ -575,7 +575,7 @@ namespace A
 				bool shiftPressed = ((System.Windows.Forms.Control.ModifierKeys & Keys.Shift) == Keys.Shift);
 				// Shift is passed in inverted, so a shift-click behaves differently from a plain
 				// click in the timeline.
-				this.timeline.MY(x, !shiftPressed);
+				this.timeline.BeginSelection(x, !shiftPressed);
 
 				if (this.selectedItem != null)
 				{
@@ -604,19 +604,19 @@ namespace A
 		{
 			if (e.Button == System.Windows.Forms.MouseButtons.Left)
 			{
-				this.timeline.SY(e.X);
+				this.timeline.DragSelection(e.X);
 				this.Invalidate(true);
 			}
 			else
 			{
-				HZ bou = this.timeline.ecl(e.X);
+				SelectionEdge bou = this.timeline.HitTest(e.X);
 				switch (bou)
 				{
-					case HZ.MY:
+					case SelectionEdge.None:
 						this.Cursor = Cursors.Default;
 						break;
-					case HZ.YY:
-					case HZ.SY:
+					case SelectionEdge.Start:
+					case SelectionEdge.End:
 						this.Cursor = Cursors.VSplit;
 						break;
 					default:
@@ -629,7 +629,7 @@ namespace A
 		{
 			if (e.Button == System.Windows.Forms.MouseButtons.Left)
 			{
-				this.timeline.PY(e.X);
+				this.timeline.MoveCursor(e.X);
 				this.Invalidate(true);
 			}
 		}
@@ -650,7 +650,7 @@ namespace A
 		{
 			this.drawRect = this.ClientRectangle;
 			needsRedraw = true;
-			this.timeline.MY = this.drawRect.Width;
+			this.timeline.Width = this.drawRect.Width;
 			this.UpdateDrawRectangles();
 			this.RebuildGraph();
 		}

@@ -5,7 +5,6 @@ using System.Collections;
 using System.Xml;
 using System.Xml.Serialization;
 using System.Collections.Generic;
-using ZalriDor.Externalized;
 using ZalriDor.VoiceMorph;
 using ZalriDor.VoiceMorph.QuickFX;
 
@@ -24,7 +23,7 @@ namespace A
         /// </summary>
         /// <param name="qkiArray">the array to be extracted from</param>
         /// <returns>List<QuickKeyInfo> extracted structure</returns>
-        public static List<QuickKeyInfo> GetKeyList(List<WR> qkiArray)
+        public static List<QuickKeyInfo> GetKeyList(List<SoundEffect> qkiArray)
         {
             // Only loaded entries get a row, and each one starts inactive with an empty key until
             // the saved map supplies values.
@@ -34,13 +33,13 @@ namespace A
                 // first copy or keys from the array
                 ArrayList mhArrayMHList;
 
-                foreach (WR mhWR in qkiArray)
+                foreach (SoundEffect mhWR in qkiArray)
                 {
                     if (mhWR.Loaded)
                     {
                         QuickKeyInfo mhQuickFXQuickKeyInfo = new QuickKeyInfo();
                         mhQuickFXQuickKeyInfo.Active = false;
-                        mhQuickFXQuickKeyInfo.Name = mhWR.KY();
+                        mhQuickFXQuickKeyInfo.Name = mhWR.GetLocalizedName();
 
                         mhQuickFXQuickKeyInfoList.Add(mhQuickFXQuickKeyInfo);
                     }
@@ -158,7 +157,7 @@ namespace A
                     SJ.MY(33444) +
                     strVoiceMorphSetting +
                     SJ.MY(32769),
-                    mhException)) { MY = true }.ShowDialog();
+                    mhException)) { HideCloseButton = true }.ShowDialog();
             }
         }
 

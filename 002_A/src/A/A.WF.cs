@@ -523,7 +523,7 @@ namespace A {
 		}
 		public void UN(object UN, float NN) {
 			if (base.InvokeRequired) {
-				OR oR = this.UN;
+				PitchEventHandler oR = this.UN;
 				IAsyncResult iAsyncResult = base.BeginInvoke(oR, new object[]
 				{
 					UN,
@@ -539,7 +539,7 @@ namespace A {
 		}
 		public void CN(object UN, float NN, float CN) {
 			if (base.InvokeRequired) {
-				ZR zR = this.CN;
+				ShiftHandler zR = this.CN;
 				IAsyncResult iAsyncResult = base.BeginInvoke(zR, new object[]
 				{
 					UN,
@@ -572,7 +572,7 @@ namespace A {
 			if (flag) {
 				bool id = eav();
 			}
-			ZB zB = ebp(KD.UN(8276));
+			IPanel zB = ebp(KD.UN(8276));
 			if (zB != null) {
 				((QB)zB).UN();
 			}
@@ -593,7 +593,7 @@ namespace A {
 		}
 		public void EN(object UN) {
 			if (base.InvokeRequired) {
-				PR pR = this.EN;
+				SenderHandler pR = this.EN;
 				IAsyncResult iAsyncResult = base.BeginInvoke(pR, new object[]
 				{
 					UN
@@ -644,7 +644,7 @@ namespace A {
 		}
 		public void NN(object UN, bool NN, int CN = -1) {
 			if (base.InvokeRequired) {
-				IR iR = this.NN;
+				LofiHandler iR = this.NN;
 				IAsyncResult iAsyncResult = base.BeginInvoke(iR, new object[]
 				{
 					UN,

@@ -919,7 +919,7 @@ namespace A
 		{
 			if (base.InvokeRequired)
 			{
-				SR method = new SR(this.Morpher_Completed);
+				ResultHandler method = new ResultHandler(this.Morpher_Completed);
 				IAsyncResult asyncResult = base.BeginInvoke(method, new object[]
 				{
 					sender,

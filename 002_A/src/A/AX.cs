@@ -183,7 +183,7 @@ namespace A
 
                 foreach (SS item in JY.MY(false, false, false))
                 {
-                    if (item.MY == deviceId)
+                    if (item.Id == deviceId)
                     {
                         found = true;
                         break;
@@ -285,7 +285,7 @@ namespace A
         {
             recordTimer.Stop();
             recordTimer.Enabled = false;
-            audioEngine.JY();
+            audioEngine.StopRecording();
             levelMeter.YY = 0.0f;
             levelMeter.SY = 0.0f;
             // Going forward in the wizard is allowed only once the recording file is on disk.

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using MorphGlue.FFT;
 
 namespace A
 {	
@@ -15,18 +16,18 @@ namespace A
 	/// </summary>
 	public class YG : Form
 	{
-		private YX _fftData;
+		private FftAnalysis _fftData;
 		private double _maxMagnitude;
 		private int _graphWidth;
 		private int _graphHeight;
-		private IX[] _peakAreas;
+		private PeakArea[] _peakAreas;
 		private bool _busy;
 		private Thread _worker;
 		private List<double[]> _columns = new List<double[]>();
 		private IContainer components;
 		private PictureBox pbGraph;
 
-		public YG(YX fftData, IX[] peakAreas)
+		public YG(FftAnalysis fftData, PeakArea[] peakAreas)
 		{
             this.InitializeComponent();
             base.SetStyle(ControlStyles.DoubleBuffer, value: true);
@@ -44,7 +45,7 @@ namespace A
             this.RefreshGraph();
         }
 
-        public void SetData(YX fftData, IX[] peakAreas)
+        public void SetData(FftAnalysis fftData, PeakArea[] peakAreas)
         {
             this._fftData = fftData;
             this._peakAreas = peakAreas;
@@ -80,7 +81,7 @@ namespace A
         {
             if (this._fftData.MaxMagnitude > 0.0)
             {
-                this._columns = this._fftData.MY(this._graphWidth, this._graphHeight);
+                this._columns = this._fftData.GetScaledData(this._graphWidth, this._graphHeight);
                 this._maxMagnitude = this._fftData.MaxMagnitude;
             }
             this.ComputeFinished();
@@ -121,8 +122,8 @@ namespace A
             }
             if (this._peakAreas != null)
             {
-                IX[] array = this._peakAreas;
-                foreach (IX area in array)
+                PeakArea[] array = this._peakAreas;
+                foreach (PeakArea area in array)
                 {
                     // Region bounds are frame indices, scaled to pixels by the total frame count.
                     // For example, frames 50 to 100 of 500 on a 480-pixel box span x = 48 to 96.
@@ -391,7 +392,7 @@ namespace A
                     byte[] array = new byte[length];
                     fileStream.Read(array, 0, length);
                     fileStream.Close();
-                    double[] samples = TG.MY(array, 1);
+                    double[] samples = AudioTools.BytesToDoubles(array, 1);
                     this.Scan(samples);
                     this.Results.MagnitudeMaximum = this._maximum;
                     this.Results.MagnitudeMinimum = this._minimum;
@@ -520,15 +521,15 @@ namespace A
         private double _maximumMagnitude;
         private int _maximumMagnitudeIndex;
         private List<double> _magnitudes = new List<double>();
-        private List<IX> _peakAreaList = new List<IX>();
-        private YX _fft2DHolder;
+        private List<PeakArea> _peakAreaList = new List<PeakArea>();
+        private FftAnalysis _fft2DHolder;
         public Queue<double> SampleQueue = new Queue<double>();
-        private CS _fft;
+        private FftTransform _fft;
         private double[] _window;
         private OI _pitchDetector;
         private II _autoCorrelator;
         private SG _frequencyStats;
-        private FG _pitchTracker;
+        private PitchTracker _pitchTracker;
         private List<double> _pitchHistory = new List<double>();
         private double _currentPitch;
         private uint _blockStart;
@@ -546,11 +547,11 @@ namespace A
         /// </summary>
         public static double FrequencyResolution = (double)SampleRate / (double)FftSize / 2.0;
 
-        public event EG AnalysisFinished;
+        public event WorkItemHandler AnalysisFinished;
 
-        public event HG ProgressChanged;
+        public event WorkItemProgressHandler ProgressChanged;
 
-        public event LG AnalysisFailed;
+        public event WorkItemErrorHandler AnalysisFailed;
 
         public Guid ID => this._id;
         public string Name => this._name;
@@ -649,7 +650,7 @@ namespace A
 
         public int MaxAreaStopIndex => this._maxAreaStopIndex;
 
-        public List<IX> PeakAreaList
+        public List<PeakArea> PeakAreaList
         {
             get
             {
@@ -661,11 +662,11 @@ namespace A
             }
         }
 
-        public IX LargestPeakArea
+        public PeakArea LargestPeakArea
         {
             get
             {
-                IX result = null;
+                PeakArea result = null;
                 if (this.PeakAreaList.Count > 0)
                 {
                     result = this.PeakAreaList.OrderByDescending(area => area.MaxMagnitude).ToArray()[0];
@@ -674,7 +675,7 @@ namespace A
             }
         }
 
-        public YX FFT2DHolder
+        public FftAnalysis FFT2DHolder
         {
             get
             {
@@ -691,7 +692,7 @@ namespace A
             this._id = Guid.NewGuid();
             this._name = name;
             this.VoiceFile = voiceFile;
-            this._fft = new CS();
+            this._fft = new FftTransform();
             // The window holds the last four blocks (4096 samples), which matches the FFT length
             // of 4096 set in AnalyzeWorker.
             this._window = new double[WG.BlockSize * 4];
@@ -699,10 +700,10 @@ namespace A
             this._pitchDetector = new OI(44100, 50.0, 1024);
             this._autoCorrelator = new II(44100);
             int blockBytes = WG.BlockSize * WG.Channels * (WG.BitsPerSample / 8);
-            this.FFT2DHolder = new YX(44100, blockBytes, WG.FrequencyResolution);
-            this._pitchTracker = new FG();
-            this._pitchTracker.MY = 44100.0;
-            this._pitchTracker.MY += this.OnPitchDetected;
+            this.FFT2DHolder = new FftAnalysis(44100, blockBytes, WG.FrequencyResolution);
+            this._pitchTracker = new PitchTracker();
+            this._pitchTracker.SampleRate = 44100.0;
+            this._pitchTracker.OnPitchRecorded += this.OnPitchDetected;
             this._frequencyStats = new SG();
         }
 
@@ -740,7 +741,7 @@ namespace A
                 this._frequencyArray.Clear();
                 this._harmonicLoad.Clear();
                 this._magnitudeArray.Clear();
-                this.FFT2DHolder.MY();
+                this.FFT2DHolder.Clear();
                 this._frequencyStats.Reset();
                 this.PeakAreaList.Clear();
                 this._pitchHistory.Clear();
@@ -750,7 +751,7 @@ namespace A
                 {
                     return;
                 }
-                this._fft.MY(4096, 4, WG.BitsPerSample, WG.Channels, WG.SampleRate, XY.ZP);
+                this._fft.Initialize(4096, 4, WG.BitsPerSample, WG.Channels, WG.SampleRate, FftWindow.Hann);
                 Array.Clear(this._window, 0, this._window.Length);
                 int blockBytes = WG.BlockSize * WG.Channels * (WG.BitsPerSample / 8);
                 long fileLength = 0L;
@@ -772,12 +773,12 @@ namespace A
                         float progress = (float)position / (float)fileLength;
                         int percent = (int)Math.Min(100f, progress * 100f);
                         this.ProgressChanged?.Invoke(this, "Spectral data add  :  " + this.Name, percent);
-                        double[] samples = TG.MY(buffer, WG.Channels);
+                        double[] samples = AudioTools.BytesToDoubles(buffer, WG.Channels);
                         this.ProcessBlock(samples);
                         bytesRead = (uint)fileStream.Read(buffer, 0, blockBytes);
                     }
                 }
-                this._fft.MY();
+                this._fft.Release();
                 // Keeps only pitches between 50 and 500 Hz, and marks the rest as -1 (unvoiced).
                 // The statistics include only kept pitches.
                 for (int i = 0; i < this._magnitudeArray.Count; i++)
@@ -827,7 +828,7 @@ namespace A
                             bestLength = areaLength;
                             bestStart = areaStart;
                         }
-                        IX area = new IX();
+                        PeakArea area = new PeakArea();
                         // Each area is widened by one frame on both sides and clamped to the frame
                         // range. For example, a run at frames 10 to 14 is stored as 9 to 15.
                         area.MaxAreaStartIndex = Math.Max(0, areaStart - 1);
@@ -852,7 +853,7 @@ namespace A
                         bestLength = areaLength;
                         bestStart = areaStart;
                     }
-                    IX lastArea = new IX();
+                    PeakArea lastArea = new PeakArea();
                     lastArea.MaxAreaStartIndex = Math.Max(0, areaStart - 1);
                     lastArea.MaxAreaStopIndex = Math.Min(this._frequencyArray.Count - 1, areaStart + areaLength - 1 + 1);
                     lastArea.MaxAreaFileStartIndex = lastArea.MaxAreaStartIndex * 2048;
@@ -868,7 +869,7 @@ namespace A
                 this._maxAreaStopIndex = bestStart + bestLength - 1;
                 double weightedSum = 0.0;
                 double weightTotal = 0.0;
-                foreach (IX peakArea in this.PeakAreaList)
+                foreach (PeakArea peakArea in this.PeakAreaList)
                 {
                     int voicedCount = 0;
                     double frequencySum = 0.0;
@@ -914,7 +915,7 @@ namespace A
             this._autoCorrelator.MY();
             this._autoCorrelator.MY(samples);
             this._autoCorrelator.eek(-1);
-            this._pitchTracker.MY(samples, 0);
+            this._pitchTracker.Process(samples, 0);
             // Slides the window left by one block and appends the new block at the end. The FFT
             // therefore always sees the last 4096 samples.
             for (int i = 0; i < WG.BlockSize * 3; i++)
@@ -923,24 +924,24 @@ namespace A
             }
             for (int j = 0; j < WG.BlockSize; j++)
             {
-                this._window[j + WG.BlockSize * 3] = TG.SY(samples[j]);
+                this._window[j + WG.BlockSize * 3] = AudioTools.SoftClip(samples[j]);
             }
             double[] spectrum = new double[WG.BlockSize * 2];
             double[] phase = new double[WG.BlockSize * 2];
-            this._fft.MY(this._window, spectrum, phase);
-            this.FFT2DHolder.MY(spectrum);
+            this._fft.Transform(this._window, spectrum, phase);
+            this.FFT2DHolder.AddData(spectrum);
             double peakFrequency = 0.0;
             double peakMagnitude = 0.0;
             double divisor = 1.0;
             int harmonicLoad = 0;
-            List<SX> list = TG.MY(spectrum, WG.FrequencyResolution);
+            List<PeakData> list = AudioTools.FindPeaks(spectrum, WG.FrequencyResolution);
             if (list.Count > 0)
             {
                 // The strongest peaks above 50 Hz come first. The loops below read indices 1 to 9,
                 // so they assume at least 10 such peaks.
-                SX[] peaks = list.Where(peak => peak.Frequency > 50.0).ToArray()
+                PeakData[] peaks = list.Where(peak => peak.Frequency > 50.0).ToArray()
                                  .OrderByDescending(peak => peak.Magnitude).ToArray();
-                SX strongest = peaks[0];
+                PeakData strongest = peaks[0];
                 int harmonicCount = 10;
                 peakFrequency = strongest.Frequency;
                 peakMagnitude = strongest.Magnitude;
@@ -1013,7 +1014,7 @@ namespace A
             this._harmonicLoad.Add(harmonicLoad);
         }
 
-        private void OnPitchDetected(FG sender, FG.AG e)
+        private void OnPitchDetected(PitchTracker sender, PitchTracker.PitchRecord e)
         {
             this._currentPitch = e.Pitch;
             this._pitchHistory.Add(this._currentPitch);
@@ -1048,6 +1049,14 @@ namespace A
     public class CG : LO
     {
         private WG _voice;
+
+        public CG(WG voice)
+        {
+            this._voice = voice;
+            voice.ProgressChanged += this.OnProgress;
+            voice.AnalysisFinished += this.OnFinished;
+            voice.AnalysisFailed += this.OnFailed;
+        }
 
         private void OnProgress(WG sender, string message, int percent)
         {

@@ -1,4 +1,5 @@
 using System;
+using ZalriDor.Security.Client.Helpers;
 using System.Xml;
 using System.ComponentModel;
 using System.Windows.Forms;
@@ -150,10 +151,10 @@ namespace A
 							// A link element without message or url throws here, and the empty
 							// catch then discards every entry read so far.
 							OR addMetHuge = new OR(mess.InnerText);
-							addMetHuge.YY = u.InnerText;
+							addMetHuge.Prompt = u.InnerText;
 							foreach (XmlNode sub in subNodes)
 							{
-								addMetHuge.MY.Add(sub.InnerText);
+								addMetHuge.Items.Add(sub.InnerText);
 							}
 							mYList.Add(addMetHuge);
 						}
@@ -165,7 +166,7 @@ namespace A
 			{}
 			if (mYList.Count > 0)
 			{
-				int starts = NC.MY.JY;
+				int starts = AppPreferences.Instance.TipOfDayIndex;
 				// The saved index can be stale after the list shrinks, so anything outside the
 				// list starts over at the first entry.
 				if ((starts < 0) || (starts >= mYList.Count))
@@ -174,13 +175,13 @@ namespace A
 				}
 				OR addMet = mYList[starts];
 
-				label1.Text = addMet.MY;
-				copyrightTxBx.Text = addMet.YY;
+				label1.Text = addMet.Name;
+				copyrightTxBx.Text = addMet.Prompt;
 
-				GMY fb = NSY.YY(XC.aip);
-				if (addMet.MY != null)
+				GMY fb = NSY.YY(SingleInstance.ProductCode);
+				if (addMet.Items != null)
 				{
-					foreach (string subStr in addMet.MY)
+					foreach (string subStr in addMet.Items)
 					{
 						// With a '#', the part before it becomes the id and the '#' with
 						// everything after it is appended after the language suffix.
@@ -219,7 +220,7 @@ namespace A
 					{
 						starts = 0;
 					}
-					NC.MY.JY = starts;
+					AppPreferences.Instance.TipOfDayIndex = starts;
 				}
 				else
 				{
@@ -232,17 +233,17 @@ namespace A
 		private void AdLink_Closed(object sender, System.EventArgs e)
 		{
 			// The on-top choice is saved only when the form closes, not when the box is toggled.
-			NC.MY.GY = onTopCkBx.Checked;
+			AppPreferences.Instance.TipOfDay = onTopCkBx.Checked;
 		}
 		private void copyrightTxBx_LinkClicked(object sender, System.Windows.Forms.LinkClickedEventArgs e)
 		{
 			// IndexOf returns -1 when there is no '#', so the +1 keeps the whole link text.
 			string goLink = e.LinkText.Substring(e.LinkText.IndexOf('#') + 1);
-			JW.MY(this, goLink);
+			ShellHelper.ShowMessage(this, goLink);
 		}
 		private void morphLnkLbl_LinkClicked(object sender, System.Windows.Forms.LinkLabelLinkClickedEventArgs e)
 		{
-			JW.MY(this, linkUrl);
+			ShellHelper.ShowMessage(this, linkUrl);
 		}
 	}
 }

@@ -58,7 +58,7 @@ namespace A
 			SpectralEnvelope.Instance.Save();
 
 			// Save the database changes.
-			TW.MY.MY();
+			EventHub.Instance.RaiseNH();
 
 			// close this
 			this.Close();

@@ -88,7 +88,7 @@ namespace A
 		{
 			if (linkUrl.Length > 0)
 			{
-				JW.MY(this, linkUrl);
+				ShellHelper.ShowMessage(this, linkUrl);
 			}
 		}
 		protected override void Dispose( bool disposing )

@@ -26,7 +26,7 @@ namespace A
 		public static bool IsRegistered()
 		{
 			bool retVal = false;
-			SSY status = NSY.MY(XC.aip);
+			SSY status = NSY.MY(SingleInstance.ProductCode);
 			if (PSY.Registered == status.Status)
 			{
 				retVal = true;
@@ -45,7 +45,7 @@ namespace A
 				if (GetAnnounceInfo(tType, out udInfo))
 				{
 					JQ announceMessage = new JQ();
-					announceMessage.MY(udInfo);
+					announceMessage.SetInfo(udInfo);
 					DialogResult retDR = announceMessage.ShowDialog();
 				}
 				else
@@ -74,13 +74,13 @@ namespace A
 				// Parameter keys are sent as single letters, so the server has to expect exactly
 				// these names.
 				anParms.Add("u", tType.ToString());
-				anParms.Add("v", XC.aip.ToString());
+				anParms.Add("v", SingleInstance.ProductCode.ToString());
 				anParms.Add("r", Application.ProductVersion);
-				anParms.Add("d", NC.MY.WS);
+				anParms.Add("d", AppPreferences.Instance.CultureName);
 
 				using (WebClient retHolder = new WebClient())
 				{
-					string myURL = NSY.PY(XC.aip, announceUrl);
+					string myURL = NSY.PY(SingleInstance.ProductCode, announceUrl);
 					byte[] responseBytes;
 					try
 					{
@@ -90,7 +90,7 @@ namespace A
 					}
 					catch
 					{
-						myURL = NSY.PY(XC.aip, testAnnounceUrl);
+						myURL = NSY.PY(SingleInstance.ProductCode, testAnnounceUrl);
 						responseBytes = retHolder.UploadValues(myURL, "POST", anParms);
 					}
 					string snarfed = Encoding.UTF8.GetString(responseBytes);

@@ -1847,7 +1847,7 @@ namespace A
 			}
 			catch (Exception ex)
 			{
-				new ZW(new Exception(string.Concat(string.Format(MorphVOXPro.MyResources.SAVE_PREF_PROBLEM, PrefsFilePath), MorphVOXPro.MyResources.SAVE_PREF_LOCKED), ex)) { MY = true }.ShowDialog();
+				new ZW(new Exception(string.Concat(string.Format(MorphVOXPro.MyResources.SAVE_PREF_PROBLEM, PrefsFilePath), MorphVOXPro.MyResources.SAVE_PREF_LOCKED), ex)) { HideCloseButton = true }.ShowDialog();
 			}
 		}
 

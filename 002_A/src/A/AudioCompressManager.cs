@@ -100,9 +100,9 @@ namespace A
 
         public static AudioCompressManager Instance => instance;
 
-        public event HI ProgressChanged;
+        public event ProgressMessageHandler ProgressChanged;
 
-        public event LI CompressComplete;
+        public event InfoHandler CompressComplete;
 
         public void Initialize()
         {

@@ -3,7 +3,6 @@ using System.IO;
 using System.Runtime.InteropServices;
 using ZalriDor.MorphGlue;
 using System.Threading;
-using ZalriDor.MorphSkin;
 
 namespace A
 {
@@ -16,11 +15,11 @@ namespace A
     private byte[] buffer;
     private GCHandle bufferHandle;
     private AutoResetEvent finishedEvent;
-    private PS reader;
+    private SoundFileReader reader;
     private System.IO.FileStream outputFile;
     private int bytesProcessed;
     private long totalBytes;
-    private HJ converter;
+    private PcmConverter converter;
     private MemoryStream memoryOutput;
     private bool stopped;
     private SpeechBuilder builder;
@@ -38,15 +37,15 @@ namespace A
     {
       try
       {
-        PS fileReader = new PS();
-        if (fileReader.MY(path, NC.MY.KS, NC.MY.NS, NC.MY.SY))
+        SoundFileReader fileReader = new SoundFileReader();
+        if (fileReader.Open(path, AppPreferences.Instance.BitDepth, AppPreferences.Instance.Channels, AppPreferences.Instance.SampleRate))
         {
-          int rate = (int)NC.MY.SY; int bits = NC.MY.KS; int channels = NC.MY.NS;
-          fileReader.MY(bits, channels, rate);
+          int rate = (int)AppPreferences.Instance.SampleRate; int bits = AppPreferences.Instance.BitDepth; int channels = AppPreferences.Instance.Channels;
+          fileReader.SetFormat(bits, channels, rate);
           int actualBits; int actualChannels; int actualRate;
-          fileReader.MY(out actualBits, out actualChannels, out actualRate);
+          fileReader.GetFormat(out actualBits, out actualChannels, out actualRate);
           bool result = (actualBits == bits) && (actualRate == rate) && (actualChannels == channels);
-          fileReader.MY();
+          fileReader.Close();
           return result;
         }
         return false;
@@ -61,13 +60,13 @@ namespace A
     {
       try
       {
-        PS fileReader = new PS();
-        if (fileReader.MY(path,
-                NC.MY.KS, NC.MY.NS, NC.MY.SY))
+        SoundFileReader fileReader = new SoundFileReader();
+        if (fileReader.Open(path,
+                AppPreferences.Instance.BitDepth, AppPreferences.Instance.Channels, AppPreferences.Instance.SampleRate))
         {
           // The reader reports the length in milliseconds; this converts it to seconds.
-          float duration = (float)(fileReader.MY() / 1000.0);
-          fileReader.MY();
+          float duration = (float)(fileReader.DurationMs / 1000.0);
+          fileReader.Close();
           return duration;
         }
       }
@@ -82,20 +81,20 @@ namespace A
       duration = 0;
       try
       {
-        PS fileReader = new PS();
-        if (fileReader.MY(path, 
-                 NC.MY.KS, NC.MY.NS, NC.MY.SY))
+        SoundFileReader fileReader = new SoundFileReader();
+        if (fileReader.Open(path, 
+                 AppPreferences.Instance.BitDepth, AppPreferences.Instance.Channels, AppPreferences.Instance.SampleRate))
         {
-          int rate = (int)NC.MY.SY; int bits = NC.MY.KS; int channels = NC.MY.NS;
+          int rate = (int)AppPreferences.Instance.SampleRate; int bits = AppPreferences.Instance.BitDepth; int channels = AppPreferences.Instance.Channels;
 
-          bool configured = fileReader.MY(bits, channels, rate);
+          bool configured = fileReader.SetFormat(bits, channels, rate);
           int actualBits;
           int actualChannels;
           int actualRate;
-          fileReader.MY(out actualBits, out actualChannels, out actualRate);
+          fileReader.GetFormat(out actualBits, out actualChannels, out actualRate);
           bool result = (actualBits == bits) && (actualRate == rate) && (actualChannels == channels);
-          duration = fileReader.MY() / 1000.0;
-          fileReader.MY();
+          duration = fileReader.DurationMs / 1000.0;
+          fileReader.Close();
           return result;
         }
         return false;
@@ -117,7 +116,7 @@ namespace A
       {
         outputFile.Write(buffer, 0, length);
         bytesProcessed += length;
-        TW.MY.MY(this,(int)((double)bytesProcessed / (double)totalBytes * 100.0));
+        EventHub.Instance.RaiseSE(this,(int)((double)bytesProcessed / (double)totalBytes * 100.0));
         if (null != builder && builder.IsCancelled)
         {
           stopped = true;
@@ -130,22 +129,22 @@ namespace A
     {
       if (null != reader)
       {
-        reader.MY();reader = null;
+        reader.Close();reader = null;
       }
-      reader = new PS();
+      reader = new SoundFileReader();
 
-      if (!reader.MY(
-        sourcePath, NC.MY.KS, NC.MY.NS, (double)(int)NC.MY.SY))
+      if (!reader.Open(
+        sourcePath, AppPreferences.Instance.BitDepth, AppPreferences.Instance.Channels, (double)(int)AppPreferences.Instance.SampleRate))
       {
         throw new Exception(MorphVOXPro.MyResources.UNKNOWN_FILE_FORMAT);
       }
-      int rate = (int)NC.MY.SY; int bits = NC.MY.KS; int channels = NC.MY.NS;
-      reader.MY(bits, channels, rate);
+      int rate = (int)AppPreferences.Instance.SampleRate; int bits = AppPreferences.Instance.BitDepth; int channels = AppPreferences.Instance.Channels;
+      reader.SetFormat(bits, channels, rate);
       int actualBits; int actualRate; int actualChannels;
-      reader.MY(out actualBits, out actualChannels, out actualRate);
+      reader.GetFormat(out actualBits, out actualChannels, out actualRate);
       if (actualBits != bits || actualRate != rate || actualChannels != channels)
       {
-        reader.MY();
+        reader.Close();
         throw new Exception(MorphVOXPro.MyResources.UNKNOWN_FILE_FORMAT);
       }
       int bytesPerSecond = (rate * channels) * (bits / 8);
@@ -155,17 +154,17 @@ namespace A
       buffer = new byte[bufferSize];
 
       // Expected total bytes, used for the progress percentage.
-      totalBytes = (reader.MY() * bytesPerSecond) / 1000;
+      totalBytes = (reader.DurationMs * bytesPerSecond) / 1000;
       if (bufferHandle.IsAllocated)
       {
         bufferHandle.Free();
       }
       bufferHandle = GCHandle.Alloc(buffer, GCHandleType.Pinned);
 
-      converter = new HJ();
-      if (!converter.MY(bits, channels, (double)rate))
+      converter = new PcmConverter();
+      if (!converter.Open(bits, channels, (double)rate))
       {
-        reader.MY();
+        reader.Close();
         throw new Exception("bzzt - problem initializing audio converter");
       }
       byteLimit = -1;
@@ -177,36 +176,36 @@ namespace A
       }
       
       // The delegate is held in a local only while the reader uses it.
-      BY callback = new BY(OnConvertData);
-      if(reader.MY(bufferHandle.AddrOfPinnedObject(), bufferSize, callback))
+      SoundDataCallback callback = new SoundDataCallback(OnConvertData);
+      if(reader.SetBuffer(bufferHandle.AddrOfPinnedObject(), bufferSize, callback))
       {
         outputFile = File.Create(targetPath);
         if (null != outputFile)
         {
           finishedEvent = new AutoResetEvent(false);
-          if (reader.MY())
+          if (reader.Start())
           {
             // Blocks until the end-of-stream or limit callback sets the event.
             bool signaled = finishedEvent.WaitOne();
 
-            bool flushed = reader.MY(IntPtr.Zero, 0, (BY)null);
-            reader.YY();
+            bool flushed = reader.SetBuffer(IntPtr.Zero, 0, (SoundDataCallback)null);
+            reader.Stop();
             bufferHandle.Free();
           }
           // Drains output still buffered in the converter after the input ends.
-          converter.YY();
-          byte[] remaining = converter.MY();
+          converter.Flush();
+          byte[] remaining = converter.Read();
           while (null != remaining && 0 != remaining.Length)
           {
             outputFile.Write(remaining, 0, remaining.Length);
-            remaining = converter.MY();
+            remaining = converter.Read();
           }
-          converter.MY();
+          converter.Close();
           outputFile.Close();
         }
         
       }
-      reader.MY();
+      reader.Close();
    
     }
     private void OnConvertData(int length, IntPtr context)
@@ -218,8 +217,8 @@ namespace A
       }
       if (!stopped)
       {
-        converter.MY(bufferHandle.AddrOfPinnedObject(), length);
-        byte[] converted = converter.MY();
+        converter.Write(bufferHandle.AddrOfPinnedObject(), length);
+        byte[] converted = converter.Read();
         if (null != converted && 0 != converted.Length)
         {
           outputFile.Write(converted, 0, converted.Length);
@@ -236,9 +235,9 @@ namespace A
     public bool Decode(object owner, string path, out MemoryStream pcm)
     {
       bool decoded = false;
-      int rate = (int)NC.MY.SY;
-      int bits = NC.MY.KS;
-      int channels = NC.MY.NS;
+      int rate = (int)AppPreferences.Instance.SampleRate;
+      int bits = AppPreferences.Instance.BitDepth;
+      int channels = AppPreferences.Instance.Channels;
       pcm = null;
       // A SpeechBuilder owner lets the decoder see cancellation during decoding.
       if (owner is SpeechBuilder)
@@ -247,37 +246,37 @@ namespace A
       }
       if (null != reader)
       {
-        reader.MY();
+        reader.Close();
         reader = null;
       }
-      reader = new PS();
-      if (!reader.MY(
+      reader = new SoundFileReader();
+      if (!reader.Open(
         path,
         bits, channels, (double)rate))
       {
         throw new Exception(MorphVOXPro.MyResources.UNKNOWN_FILE_FORMAT);
       }
-      reader.MY(bits, channels, rate);
+      reader.SetFormat(bits, channels, rate);
       int actualBits; int actualRate; int actualChannels;
-      reader.MY(out actualBits, out actualChannels, out actualRate);
+      reader.GetFormat(out actualBits, out actualChannels, out actualRate);
       if (actualBits != bits || actualRate != rate || actualChannels != channels)
       {
-        reader.MY();
+        reader.Close();
         throw new Exception(MorphVOXPro.MyResources.UNKNOWN_FILE_FORMAT);
       }
       int bytesPerSecond = (rate * channels) * (bits / 8);
       int bufferSize = bytesPerSecond * 2;
       buffer = new byte[bufferSize];
-      totalBytes = (reader.MY() * bytesPerSecond) / 1000;
+      totalBytes = (reader.DurationMs * bytesPerSecond) / 1000;
       if (bufferHandle.IsAllocated)
       {
         bufferHandle.Free();
       }
       bufferHandle = GCHandle.Alloc(buffer, GCHandleType.Pinned);
-      BY callback = new BY(OnDecodeData);
-      if (reader.MY(bufferHandle.AddrOfPinnedObject(), bufferSize, callback))
+      SoundDataCallback callback = new SoundDataCallback(OnDecodeData);
+      if (reader.SetBuffer(bufferHandle.AddrOfPinnedObject(), bufferSize, callback))
       {
-        TW.MY.MY(owner,0);
+        EventHub.Instance.RaiseSE(owner,0);
         if (null != memoryOutput)
         {
           memoryOutput.Dispose();
@@ -286,10 +285,10 @@ namespace A
         if (null != memoryOutput)
         {
           finishedEvent = new AutoResetEvent(false);
-          if (reader.MY())
+          if (reader.Start())
           {
             bool signaled = finishedEvent.WaitOne();
-            reader.YY();
+            reader.Stop();
             bufferHandle.Free();
             if (null != builder)
             {
@@ -310,7 +309,7 @@ namespace A
           }
         }
       }
-      reader.MY();
+      reader.Close();
       return decoded;
     }
     private void OnDecodeData(int length, IntPtr context)
@@ -324,7 +323,7 @@ namespace A
       {
         memoryOutput.Write(buffer, 0, length);
         bytesProcessed += length;
-        TW.MY.MY(this, (int)((double)bytesProcessed / (double)totalBytes * 100.0));
+        EventHub.Instance.RaiseSE(this, (int)((double)bytesProcessed / (double)totalBytes * 100.0));
         if (null != builder && builder.IsCancelled)
         {
           stopped = true;

@@ -11,7 +11,7 @@ namespace A
 	/// Single shared converter; all members act on one set of file lists and one in-flight
 	/// conversion, so calls from several threads share the same buffer, stream and counters.
 	/// </summary>
-	public class AudioFileConverter
+	public partial class AudioFileConverter
 	{
 		static AudioFileConverter()
 		{
@@ -26,17 +26,17 @@ namespace A
 			// Effectively unlimited byte limit, so output is only capped when a positive time
 			// limit is given.
 			this.byteLimit = SqlInt64.MaxValue.Value;
-			this.files = new List<QX>();
-			this.convertedFiles = new Dictionary<Guid, QX>();
-			this.sessionFiles = new List<QX>();
-			this.dataCallback = new BY(this.OnDataAvailable);
+			this.files = new List<AudioTrack>();
+			this.convertedFiles = new Dictionary<Guid, AudioTrack>();
+			this.sessionFiles = new List<AudioTrack>();
+			this.dataCallback = new SoundDataCallback(this.OnDataAvailable);
 		}
 
-		public event HX ProgressChanged;
+		public event ProgressMessageHandler ProgressChanged;
 
-		public event LX ConversionCompleted;
+		public event InfoHandler ConversionCompleted;
 
-		public QX SelectedFile
+		public AudioTrack SelectedFile
 		{
 			get
 			{
@@ -44,7 +44,7 @@ namespace A
 			}
 		}
 
-		public List<QX> Files
+		public List<AudioTrack> Files
 		{
 			get
 			{
@@ -66,7 +66,7 @@ namespace A
 		/// </summary>
 		public void Reset()
 		{
-			this.sampleProcessor = new GY();
+			this.sampleProcessor = new PcmConverter();
 			this.sessionFiles.Clear();
 			this.byteLimit = SqlInt64.MaxValue.Value;
 		}
@@ -79,12 +79,12 @@ namespace A
 		{
 			try
 			{
-				using (List<QX>.Enumerator enumerator = this.sessionFiles.GetEnumerator())
+				using (List<AudioTrack>.Enumerator enumerator = this.sessionFiles.GetEnumerator())
 				{
 					while (enumerator.MoveNext())
 					{
-						QX file = enumerator.Current;
-						string tempPath = Path.Combine(NC.MY.SS, file.TempFile);
+						AudioTrack file = enumerator.Current;
+						string tempPath = Path.Combine(AppPreferences.Instance.TempFolder, file.TempFile);
 						if (File.Exists(tempPath))
 						{
 							File.Delete(tempPath);
@@ -102,7 +102,7 @@ namespace A
 		/// come back as 2 and 44100 unless the decoder reports a supported format. Success stays
 		/// false when the format is rejected.
 		/// </summary>
-		private ConversionResult ConvertToFile(QX file, double limitSeconds, string outputPath, out int channels, out int sampleRate, int outputChannels = 2)
+		private ConversionResult ConvertToFile(AudioTrack file, double limitSeconds, string outputPath, out int channels, out int sampleRate, int outputChannels = 2)
 		{
 			ConversionResult result = new ConversionResult();
 			string filePath = file.FilePath;
@@ -113,12 +113,12 @@ namespace A
 			this.byteLimit = SqlInt64.MaxValue.Value;
 			if (limitSeconds > 0.0)
 			{
-				// file.MY is multiplied by seconds to get a byte cap; e.g. 176400 per second times
+				// file.BytesPerSecond is multiplied by seconds to get a byte cap; e.g. 176400 per second times
 				// 10 seconds caps output at 1764000 bytes.
-				this.byteLimit = (long)((double)file.MY * limitSeconds);
+				this.byteLimit = (long)((double)file.BytesPerSecond * limitSeconds);
 			}
-			this.decoder = new PS();
-			if (this.decoder.MY(filePath, 16, this.targetChannels, (double)sampleRate))
+			this.decoder = new SoundFileReader();
+			if (this.decoder.Open(filePath, 16, this.targetChannels, (double)sampleRate))
 			{
 				try
 				{
@@ -127,7 +127,7 @@ namespace A
 					int bitDepth;
 					int channelCount;
 					int rate;
-					this.decoder.MY(out bitDepth, out channelCount, out rate);
+					this.decoder.GetFormat(out bitDepth, out channelCount, out rate);
 					// Only 8- or 16-bit sources with one or two channels are accepted.
 					if (bitDepth != 8 && bitDepth != 16)
 					{
@@ -144,12 +144,12 @@ namespace A
 						channels = channelCount;
 						this.sourceChannels = channelCount;
 						sampleRate = rate;
-						this.sampleProcessor.MY(bitDepth, channelCount, rate);
+						this.sampleProcessor.Open(bitDepth, channelCount, rate);
 						// 8-bit input is asked to be delivered as 16-bit, because the callback's
 						// channel mixing assumes two bytes per sample.
 						if (bitDepth != 16)
 						{
-							this.decoder.MY(16, channelCount, rate);
+							this.decoder.SetFormat(16, channelCount, rate);
 						}
 						// Two seconds of 16-bit audio: 44100 Hz stereo gives 44100 * 2 * 2 * 2 =
 						// 352800 bytes.
@@ -163,18 +163,18 @@ namespace A
 						// fills it outside managed control; an earlier pin is freed first so
 						// handles do not leak.
 						this.bufferHandle = GCHandle.Alloc(this.buffer, GCHandleType.Pinned);
-						if (this.decoder.MY(this.bufferHandle.AddrOfPinnedObject(), bufferSize, this.dataCallback))
+						if (this.decoder.SetBuffer(this.bufferHandle.AddrOfPinnedObject(), bufferSize, this.dataCallback))
 						{
 							this.finishedEvent = new AutoResetEvent(false);
 							// Expected output size from a duration in milliseconds; used only to
 							// compute percentage progress.
-							this.totalBytes = this.decoder.MY() * (long)(rate * channelCount * (16 / 8)) / 1000L;
-							if (this.decoder.MY())
+							this.totalBytes = this.decoder.DurationMs * (long)(rate * channelCount * (16 / 8)) / 1000L;
+							if (this.decoder.Start())
 							{
 								// Blocks until the callback signals end of data with a zero byte
 								// count.
 								this.finishedEvent.WaitOne();
-								this.decoder.YY();
+								this.decoder.Stop();
 								this.bufferHandle.Free();
 							}
 						}
@@ -194,8 +194,8 @@ namespace A
 						this.outputStream.Close();
 					}
 				}
-				this.sampleProcessor.MY();
-				this.decoder.MY();
+				this.sampleProcessor.Close();
+				this.decoder.Close();
 			}
 			return result;
 		}
@@ -272,7 +272,7 @@ namespace A
 			}
 		}
 
-		private QX GetSelectedFile()
+		private AudioTrack GetSelectedFile()
 		{
 			return this.selectedFile;
 		}
@@ -285,12 +285,12 @@ namespace A
 			this.lastProgress = -1;
 		}
 
-		public void Remove(QX file)
+		public void Remove(AudioTrack file)
 		{
 			if (file != null)
 			{
 				this.files.Remove(file);
-				string tempPath = Path.Combine(NC.MY.SS, file.TempFile);
+				string tempPath = Path.Combine(AppPreferences.Instance.TempFolder, file.TempFile);
 				if (File.Exists(tempPath))
 				{
 					try
@@ -306,14 +306,14 @@ namespace A
 			}
 		}
 
-		public QX FindByPath(string path)
+		public AudioTrack FindByPath(string path)
 		{
-			QX result = null;
-			using (List<QX>.Enumerator enumerator = this.files.GetEnumerator())
+			AudioTrack result = null;
+			using (List<AudioTrack>.Enumerator enumerator = this.files.GetEnumerator())
 			{
 				while (enumerator.MoveNext())
 				{
-					QX file = enumerator.Current;
+					AudioTrack file = enumerator.Current;
 					if (file.FilePath == path)
 					{
 						result = file;
@@ -332,7 +332,7 @@ namespace A
 		/// <summary>
 		/// Converted means present in the cache dictionary, not that the temp file still exists.
 		/// </summary>
-		public bool IsConverted(QX file)
+		public bool IsConverted(AudioTrack file)
 		{
 			bool result = false;
 			if (this.convertedFiles.ContainsKey(file.ID))
@@ -346,7 +346,7 @@ namespace A
 		/// Any running conversion is aborted and given up to 250 ms to end before a new thread
 		/// starts.
 		/// </summary>
-		public void ConvertAsync(QX file)
+		public void ConvertAsync(AudioTrack file)
 		{
 			if (this.conversionThread != null)
 			{
@@ -364,20 +364,20 @@ namespace A
 
 		private void ConversionThreadProc(object state)
 		{
-			QX file = state as QX;
+			AudioTrack file = state as AudioTrack;
 			bool fromCache = false;
 			// Always converts with no time limit to stereo output.
 			AudioFileConverter.Instance.Convert(file, -1.0, out fromCache, 2);
 			this.ConversionCompleted?.Invoke(file);
 		}
 
-		public void DeleteConverted(QX file)
+		public void DeleteConverted(AudioTrack file)
 		{
 			if (this.convertedFiles.ContainsKey(file.ID))
 			{
 				try
 				{
-					File.Delete(Path.Combine(NC.MY.SS, file.TempFile));
+					File.Delete(Path.Combine(AppPreferences.Instance.TempFolder, file.TempFile));
 				}
 				catch
 				{
@@ -389,13 +389,13 @@ namespace A
 		/// <summary>
 		/// Drops any cached result and converts again synchronously on the calling thread.
 		/// </summary>
-		public void Reconvert(QX file)
+		public void Reconvert(AudioTrack file)
 		{
 			if (this.convertedFiles.ContainsKey(file.ID))
 			{
 				try
 				{
-					File.Delete(Path.Combine(NC.MY.SS, file.TempFile));
+					File.Delete(Path.Combine(AppPreferences.Instance.TempFolder, file.TempFile));
 				}
 				catch
 				{
@@ -411,7 +411,7 @@ namespace A
 		/// reported through fromCache, but the result still carries Success false. Otherwise the
 		/// file is decoded and tracked in this session even when decoding fails.
 		/// </summary>
-		public ConversionResult Convert(QX file, double limitSeconds, out bool fromCache, int outputChannels = 2)
+		public ConversionResult Convert(AudioTrack file, double limitSeconds, out bool fromCache, int outputChannels = 2)
 		{
 			ConversionResult result = new ConversionResult();
 			result.Success = false;
@@ -423,7 +423,7 @@ namespace A
 			}
 			else
 			{
-				string tempPath = Path.Combine(NC.MY.SS, file.TempFile);
+				string tempPath = Path.Combine(AppPreferences.Instance.TempFolder, file.TempFile);
 				if (File.Exists(tempPath))
 				{
 					this.convertedFiles.Add(file.ID, file);
@@ -443,7 +443,7 @@ namespace A
 						this.convertedFiles.Add(file.ID, file);
 					}
 					bool listed = false;
-					using (List<QX>.Enumerator enumerator = this.files.GetEnumerator())
+					using (List<AudioTrack>.Enumerator enumerator = this.files.GetEnumerator())
 					{
 						while (enumerator.MoveNext())
 						{
@@ -457,8 +457,8 @@ namespace A
 					if (!listed)
 					{
 						this.files.Add(file);
-						DX details = new DX(file);
-						details.MY(true, -1f);
+						NoiseReducer details = new NoiseReducer(file);
+						details.Analyze(true, -1f);
 					}
 					this.sessionFiles.Add(file);
 				}
@@ -469,7 +469,7 @@ namespace A
 		/// <summary>
 		/// Null clears the selection; a non-null file can only be selected once converted.
 		/// </summary>
-		public bool Select(QX file)
+		public bool Select(AudioTrack file)
 		{
 			bool result = false;
 			if (file == null)
@@ -485,13 +485,13 @@ namespace A
 			return result;
 		}
 
-		public void RemoveFromSession(QX file)
+		public void RemoveFromSession(AudioTrack file)
 		{
-			using (List<QX>.Enumerator enumerator = this.sessionFiles.GetEnumerator())
+			using (List<AudioTrack>.Enumerator enumerator = this.sessionFiles.GetEnumerator())
 			{
 				while (enumerator.MoveNext())
 				{
-					QX sessionFile = enumerator.Current;
+					AudioTrack sessionFile = enumerator.Current;
 					if (sessionFile.ID == file.ID)
 					{
 						this.sessionFiles.Remove(sessionFile);
@@ -505,13 +505,13 @@ namespace A
 		/// Duration follows from the temp file size; e.g. 1764000 bytes at 16 bits, 2 channels,
 		/// 44100 Hz is 10 seconds. Returns zero when not converted or the file is gone.
 		/// </summary>
-		public TimeSpan GetDuration(QX file)
+		public TimeSpan GetDuration(AudioTrack file)
 		{
 			TimeSpan duration = TimeSpan.Zero;
 			if (this.convertedFiles.ContainsKey(file.ID))
 			{
-				QX converted = this.convertedFiles[file.ID];
-				string path = Path.Combine(NC.MY.SS, converted.TempFile);
+				AudioTrack converted = this.convertedFiles[file.ID];
+				string path = Path.Combine(AppPreferences.Instance.TempFolder, converted.TempFile);
 				if (File.Exists(path))
 				{
 					FileInfo fileInfo = new FileInfo(path);
@@ -521,17 +521,17 @@ namespace A
 			return duration;
 		}
 
-		private GY sampleProcessor;
+		private PcmConverter sampleProcessor;
 
 		private Thread conversionThread;
 
-		private PS decoder;
+		private SoundFileReader decoder;
 
 		private FileStream outputStream;
 
 		private long bytesWritten;
 
-		private BY dataCallback;
+		private SoundDataCallback dataCallback;
 
 		private long totalBytes;
 
@@ -551,13 +551,13 @@ namespace A
 
 		private byte[] buffer;
 
-		private List<QX> files;
+		private List<AudioTrack> files;
 
-		private Dictionary<Guid, QX> convertedFiles;
+		private Dictionary<Guid, AudioTrack> convertedFiles;
 
-		private QX selectedFile;
+		private AudioTrack selectedFile;
 
-		private List<QX> sessionFiles;
+		private List<AudioTrack> sessionFiles;
 
 		private static AudioFileConverter instance;
 	}

@@ -10,31 +10,19 @@ namespace A
     /// blocks on finishedEvent until a callback sets it. The calls share every field, so calls on
     /// one instance must not overlap.
     /// </summary>
-    class AudioFileConverter
+    partial class AudioFileConverter
     {
-        byte[] buffer = null;
-        GCHandle bufferHandle;
-
-        AutoResetEvent finishedEvent;
-
-        RC decoder;
 
         FileStream fileStream;
         int bytesProcessed = 0;
 
-        long totalBytes;
-
-        long byteLimit = -1;
-
-        WD encoder;
+        PcmConverter encoder;
 
         MemoryStream memoryStream;
 
-        FileStream outputStream;
-
         bool stopped = false;
 
-        DV cancelSource;
+        SpeechBuilder cancelSource;
 
 
         public static bool IsSupported(string path)
@@ -44,18 +32,18 @@ namespace A
             bool supported = false;
             try
             {
-                RC reader = new RC();
-                if (reader.UN(path, 16, 2, 44100))
+                SoundFileReader reader = new SoundFileReader();
+                if (reader.Open(path, 16, 2, 44100))
                 {
                     int sampleRate = 44100;
                     int bitsPerSample = 16;
                     int channels = 2;
                     // The format is requested and then read back. Only an exact 16-bit, 2-channel,
                     // 44100 Hz result counts as supported.
-                    reader.UN(bitsPerSample, channels, sampleRate);
-                    reader.UN(out int actualBits, out int actualChannels, out int actualRate);
+                    reader.SetFormat(bitsPerSample, channels, sampleRate);
+                    reader.GetFormat(out int actualBits, out int actualChannels, out int actualRate);
                     supported = (actualBits == bitsPerSample && actualRate == sampleRate && actualChannels == channels);
-                    reader.UN();
+                    reader.Close();
                 }
             }
             catch { }
@@ -67,13 +55,13 @@ namespace A
             float seconds = 0;
             try
             {
-                RC reader = new RC();
-                if (reader.UN(path, 16, 2, 44100))
+                SoundFileReader reader = new SoundFileReader();
+                if (reader.Open(path, 16, 2, 44100))
                 {
                     // The value is divided by 1000, so it is taken as milliseconds; e.g. 183500
                     // gives 183.5 seconds.
-                    seconds = (float)((double)reader.UN() / 1000);
-                    reader.UN();
+                    seconds = (float)((double)reader.DurationMs / 1000);
+                    reader.Close();
                 }
             }
             catch { }
@@ -87,17 +75,17 @@ namespace A
             bool supported = false;
             try
             {
-                RC reader = new RC();
-                if (reader.UN(path, 16, 2, 44100))
+                SoundFileReader reader = new SoundFileReader();
+                if (reader.Open(path, 16, 2, 44100))
                 {
                     int sampleRate = 44100;
                     int bitsPerSample = 16;
                     int channels = 2;
-                    reader.UN(bitsPerSample, channels, sampleRate);
-                    reader.UN(out int actualBits, out int actualChannels, out int actualRate);
+                    reader.SetFormat(bitsPerSample, channels, sampleRate);
+                    reader.GetFormat(out int actualBits, out int actualChannels, out int actualRate);
                     supported = (actualBits == bitsPerSample && actualRate == sampleRate && actualChannels == channels);
-                    durationSeconds = (double)reader.UN() / 1000;
-                    reader.UN();
+                    durationSeconds = (double)reader.DurationMs / 1000;
+                    reader.Close();
                 }
             }
             catch { }
@@ -119,10 +107,10 @@ namespace A
                 bytesProcessed += byteCount;
                 // This is computed in double so the ratio does not truncate to 0 the way integer
                 // division would; e.g. 176400 of 529200 bytes gives 33.
-                JF.UN.UN(this, (int)(((double)bytesProcessed / (double)totalBytes) * 100));
+                EventHub.Instance.RaiseSE(this, (int)(((double)bytesProcessed / (double)totalBytes) * 100));
                 if (cancelSource != null)
                 {
-                    if (cancelSource.UN)
+                    if (cancelSource.IsCancelled)
                     {
                         // Setting the event before the end of data wakes the caller early. stopped
                         // makes any later callbacks skip their writes.
@@ -137,23 +125,23 @@ namespace A
             // Any earlier decoder gets its UN call and is dropped before a new one replaces it.
             if (decoder != null)
             {
-                decoder.UN();
+                decoder.Close();
                 decoder = null;
             }
-            decoder = new RC();
-            if (!decoder.UN(sourcePath, 16, 2, 44100))
+            decoder = new SoundFileReader();
+            if (!decoder.Open(sourcePath, 16, 2, 44100))
             {
-                throw new Exception(IP.UNKNOWN_FILE_FORMAT);
+                throw new Exception(MorphVOXPro.MyResources.UNKNOWN_FILE_FORMAT);
             }
             int sampleRate = 44100;
             int bitsPerSample = 16;
             int channels = 2;
-            decoder.UN(bitsPerSample, channels, sampleRate);
-            decoder.UN(out int actualBits, out int actualChannels, out int actualRate);
+            decoder.SetFormat(bitsPerSample, channels, sampleRate);
+            decoder.GetFormat(out int actualBits, out int actualChannels, out int actualRate);
             if (actualBits != bitsPerSample || actualRate != sampleRate || actualChannels != channels)
             {
-                decoder.UN();
-                throw new Exception(IP.UNKNOWN_FILE_FORMAT);
+                decoder.Close();
+                throw new Exception(MorphVOXPro.MyResources.UNKNOWN_FILE_FORMAT);
             }
             // 44100 * 2 * 2 = 176400 bytes per second; the buffer holds two seconds, 352800 bytes.
             int bytesPerSecond = sampleRate * channels * (bitsPerSample / 8);
@@ -161,7 +149,7 @@ namespace A
             buffer = new byte[bufferSize];
             // Milliseconds times bytes per second, divided by 1000; e.g. 3000 ms gives 529200
             // bytes. This is the denominator for progress.
-            totalBytes = (decoder.UN() * bytesPerSecond) / 1000;
+            totalBytes = (decoder.DurationMs * bytesPerSecond) / 1000;
             // A handle left from an earlier call is freed first; allocating over it would leave
             // the old buffer pinned.
             if (bufferHandle.IsAllocated)
@@ -171,10 +159,10 @@ namespace A
             // The buffer is pinned so the address handed to the decoder stays valid while the GC
             // runs. It must stay pinned for as long as a callback can copy from it.
             bufferHandle = GCHandle.Alloc(buffer, GCHandleType.Pinned);
-            encoder = new WD();
-            if (!encoder.UN(bitsPerSample, channels, (double)sampleRate))
+            encoder = new PcmConverter();
+            if (!encoder.Open(bitsPerSample, channels, (double)sampleRate))
             {
-                decoder.UN();
+                decoder.Close();
                 throw new Exception(KD.UN(81984));
             }
             byteLimit = -1;
@@ -183,38 +171,38 @@ namespace A
             {
                 byteLimit = (long)(sampleRate * (bitsPerSample / 8) * channels * maxSeconds);
             }
-            QN callback = new QN(OnEncodeData);
-            if (decoder.UN(bufferHandle.AddrOfPinnedObject(), bufferSize, callback))
+            SoundDataCallback callback = new SoundDataCallback(OnEncodeData);
+            if (decoder.SetBuffer(bufferHandle.AddrOfPinnedObject(), bufferSize, callback))
             {
                 fileStream = File.Create(destinationPath);
                 if (fileStream != null)
                 {
                     finishedEvent = new AutoResetEvent(false);
-                    if (decoder.UN())
+                    if (decoder.Start())
                     {
                         // This blocks until a callback sets the event, either at the end of data
                         // or once the byte limit is passed.
                         finishedEvent.WaitOne();
-                        decoder.UN(IntPtr.Zero, 0, null);
-                        decoder.NN();
+                        decoder.SetBuffer(IntPtr.Zero, 0, null);
+                        decoder.Stop();
                         // The handle is freed only after the wait, so the buffer stays pinned
                         // while callbacks may still use it.
                         bufferHandle.Free();
                     }
-                    encoder.NN();
-                    byte[] encoded = encoder.UN();
+                    encoder.Flush();
+                    byte[] encoded = encoder.Read();
                     // Keep writing whatever the encoder still returns until it yields null or an
                     // empty array.
                     while (encoded != null && encoded.Length > 0)
                     {
                         fileStream.Write(encoded, 0, encoded.Length);
-                        encoded = encoder.UN();
+                        encoded = encoder.Read();
                     }
-                    encoder.UN();
+                    encoder.Close();
                     fileStream.Close();
                 }
             }
-            decoder.UN();
+            decoder.Close();
         }
         void OnEncodeData(int byteCount, IntPtr data)
         {
@@ -227,8 +215,8 @@ namespace A
             {
                 // The pinned buffer's address is passed, so the encoder gets exactly the bytes the
                 // decoder just placed there.
-                encoder.UN(bufferHandle.AddrOfPinnedObject(), byteCount);
-                byte[] encoded = encoder.UN();
+                encoder.Write(bufferHandle.AddrOfPinnedObject(), byteCount);
+                byte[] encoded = encoder.Read();
                 if (encoded != null)
                 {
                     if (encoded.Length > 0)
@@ -256,41 +244,41 @@ namespace A
             int bitsPerSample = 16;
             int channels = 2;
             stream = null;
-            // Only a DV owner becomes the cancellation source.
-            if (owner is DV)
+            // Only a SpeechBuilder owner becomes the cancellation source.
+            if (owner is SpeechBuilder)
             {
-                cancelSource = (DV)owner;
+                cancelSource = (SpeechBuilder)owner;
             }
             if (decoder != null)
             {
-                decoder.UN();
+                decoder.Close();
                 decoder = null;
             }
-            decoder = new RC();
-            if (!decoder.UN(path, bitsPerSample, channels, sampleRate))
+            decoder = new SoundFileReader();
+            if (!decoder.Open(path, bitsPerSample, channels, sampleRate))
             {
-                throw new Exception(IP.UNKNOWN_FILE_FORMAT);
+                throw new Exception(MorphVOXPro.MyResources.UNKNOWN_FILE_FORMAT);
             }
-            decoder.UN(bitsPerSample, channels, sampleRate);
-            decoder.UN(out int actualBits, out int actualChannels, out int actualRate);
+            decoder.SetFormat(bitsPerSample, channels, sampleRate);
+            decoder.GetFormat(out int actualBits, out int actualChannels, out int actualRate);
             if (actualBits != bitsPerSample || actualRate != sampleRate || actualChannels != channels)
             {
-                decoder.UN();
-                throw new Exception(IP.UNKNOWN_FILE_FORMAT);
+                decoder.Close();
+                throw new Exception(MorphVOXPro.MyResources.UNKNOWN_FILE_FORMAT);
             }
             int bytesPerSecond = sampleRate * channels * (bitsPerSample / 8);
             int bufferSize = bytesPerSecond * 2;
             buffer = new byte[bufferSize];
-            totalBytes = (decoder.UN() * bytesPerSecond) / 1000;
+            totalBytes = (decoder.DurationMs * bytesPerSecond) / 1000;
             if (bufferHandle.IsAllocated)
             {
                 bufferHandle.Free();
             }
             bufferHandle = GCHandle.Alloc(buffer, GCHandleType.Pinned);
-            QN callback = new QN(OnMemoryData);
-            if (decoder.UN(bufferHandle.AddrOfPinnedObject(), bufferSize, callback))
+            SoundDataCallback callback = new SoundDataCallback(OnMemoryData);
+            if (decoder.SetBuffer(bufferHandle.AddrOfPinnedObject(), bufferSize, callback))
             {
-                JF.UN.UN(owner, 0);
+                EventHub.Instance.RaiseSE(owner, 0);
                 if (memoryStream != null)
                 {
                     memoryStream.Dispose();
@@ -299,16 +287,16 @@ namespace A
                 if (memoryStream != null)
                 {
                     finishedEvent = new AutoResetEvent(false);
-                    if (decoder.UN())
+                    if (decoder.Start())
                     {
                         finishedEvent.WaitOne();
-                        decoder.NN();
+                        decoder.Stop();
                         bufferHandle.Free();
                         // A cancelled decode returns false and leaves stream null, even though
                         // bytes were already written to memoryStream.
                         if (cancelSource != null)
                         {
-                            success = !cancelSource.UN;
+                            success = !cancelSource.IsCancelled;
                         }
                         else
                         {
@@ -323,7 +311,7 @@ namespace A
                     }
                 }
             }
-            decoder.UN();
+            decoder.Close();
             return success;
         }
         void OnMemoryData(int byteCount, IntPtr data)
@@ -337,10 +325,10 @@ namespace A
             {
                 memoryStream.Write(buffer, 0, byteCount);
                 bytesProcessed += byteCount;
-                JF.UN.UN(this, (int)(((double)bytesProcessed / (double)totalBytes) * 100));
+                EventHub.Instance.RaiseSE(this, (int)(((double)bytesProcessed / (double)totalBytes) * 100));
                 if (cancelSource != null)
                 {
-                    if (cancelSource.UN)
+                    if (cancelSource.IsCancelled)
                     {
                         stopped = true;
                         finishedEvent.Set();
@@ -351,45 +339,45 @@ namespace A
         public bool DecodeToFile(object owner, string sourcePath, string destinationPath, double reserved, int bitsPerSample, int channels, double sampleRate, float startSeconds)
         {
             bool success = false;
-            if (owner is DV)
+            if (owner is SpeechBuilder)
             {
-                cancelSource = (DV)owner;
+                cancelSource = (SpeechBuilder)owner;
             }
 
             if (decoder != null)
             {
-                decoder.UN();
+                decoder.Close();
                 decoder = null;
             }
-            decoder = new RC();
-            if (!decoder.UN(sourcePath, bitsPerSample, channels, sampleRate))
+            decoder = new SoundFileReader();
+            if (!decoder.Open(sourcePath, bitsPerSample, channels, sampleRate))
             {
-                throw new Exception(IP.UNKNOWN_FILE_FORMAT);
+                throw new Exception(MorphVOXPro.MyResources.UNKNOWN_FILE_FORMAT);
             }
-            decoder.UN(bitsPerSample, channels, (int)sampleRate);
-            decoder.UN(out int actualBits, out int actualChannels, out int actualRate);
+            decoder.SetFormat(bitsPerSample, channels, (int)sampleRate);
+            decoder.GetFormat(out int actualBits, out int actualChannels, out int actualRate);
             // sampleRate is passed on as an int but compared as a double, so a fractional rate
             // never matches and always throws.
             if (actualBits != bitsPerSample || actualRate != sampleRate || actualChannels != channels)
             {
-                decoder.UN();
-                throw new Exception(IP.UNKNOWN_FILE_FORMAT);
+                decoder.Close();
+                throw new Exception(MorphVOXPro.MyResources.UNKNOWN_FILE_FORMAT);
             }
             // bitsPerSample / 8 is integer division; e.g. 16 bits, 2 channels and 48000 Hz give
             // 192000 bytes per second.
             int bytesPerSecond = (int)(sampleRate * channels * (bitsPerSample / 8));
             int bufferSize = bytesPerSecond * 2;
             buffer = new byte[bufferSize];
-            totalBytes = ((decoder.UN() * bytesPerSecond) / 1000);
+            totalBytes = ((decoder.DurationMs * bytesPerSecond) / 1000);
             if (bufferHandle.IsAllocated)
             {
                 bufferHandle.Free();
             }
             bufferHandle = GCHandle.Alloc(buffer, GCHandleType.Pinned);
-            QN callback = new QN(OnOutputFileData);
-            if (decoder.UN(bufferHandle.AddrOfPinnedObject(), bufferSize, callback))
+            SoundDataCallback callback = new SoundDataCallback(OnOutputFileData);
+            if (decoder.SetBuffer(bufferHandle.AddrOfPinnedObject(), bufferSize, callback))
             {
-                JF.UN.UN(owner, 0);
+                EventHub.Instance.RaiseSE(owner, 0);
                 if (memoryStream != null)
                 {
                     memoryStream.Dispose();
@@ -404,14 +392,14 @@ namespace A
                 {
                     finishedEvent = new AutoResetEvent(false);
                     // The start point is in milliseconds; e.g. 1.5 seconds gives 1500.
-                    if (decoder.UN((long)(startSeconds * 1000)))
+                    if (decoder.Start((long)(startSeconds * 1000)))
                     {
                         finishedEvent.WaitOne();
-                        decoder.NN();
+                        decoder.Stop();
                         bufferHandle.Free();
                         if (cancelSource != null)
                         {
-                            success = !cancelSource.UN;
+                            success = !cancelSource.IsCancelled;
                         }
                         else
                         {
@@ -424,7 +412,7 @@ namespace A
                     }
                 }
             }
-            decoder.UN();
+            decoder.Close();
             return success;
         }
         void OnOutputFileData(int byteCount, IntPtr data)
@@ -438,10 +426,10 @@ namespace A
             {
                 outputStream.Write(buffer, 0, byteCount);
                 bytesProcessed += byteCount;
-                JF.UN.UN(this, (int)(((double)bytesProcessed / (double)totalBytes) * 100));
+                EventHub.Instance.RaiseSE(this, (int)(((double)bytesProcessed / (double)totalBytes) * 100));
                 if (cancelSource != null)
                 {
-                    if (cancelSource.UN)
+                    if (cancelSource.IsCancelled)
                     {
                         stopped = true;
                         finishedEvent.Set();

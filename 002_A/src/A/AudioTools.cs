@@ -3,11 +3,11 @@ using System.Collections.Generic;
 using System.Text;
 using ZalriDor.MorphGlue;
 using System.Runtime.InteropServices;
-using ZalriDor.MorphSkin;
+using MorphGlue.FFT;
 
 namespace A
 {
-  public class AudioTools
+  public partial class AudioTools
   {
     private const int LevelWindowSize = 22050;
     private const int FileBlockSize = 16384;
@@ -207,8 +207,8 @@ namespace A
       {
         long position = input.Seek(0, System.IO.SeekOrigin.Begin);
       }
-      HJ converter = new HJ();
-      bool opened = converter.MY(bitsPerSample, channels, sampleRate);
+      PcmConverter converter = new PcmConverter();
+      bool opened = converter.Open(bitsPerSample, channels, sampleRate);
       System.IO.FileStream output = System.IO.File.Create(targetPath);
       byte[] converted;
       byte[] buffer = new byte[ConvertBufferSize];
@@ -217,8 +217,8 @@ namespace A
       read = input.Read(buffer, 0, buffer.Length);
       while (read > 0)
       {
-        int written = converter.MY(handle.AddrOfPinnedObject(), read);
-        converted = converter.MY();
+        int written = converter.Write(handle.AddrOfPinnedObject(), read);
+        converted = converter.Read();
         if (null != converted && 0 != converted.Length)
         {
           output.Write(converted, 0, converted.Length);
@@ -228,18 +228,18 @@ namespace A
 
       // Drains output still buffered in the converter after the input ends, until it returns
       // nothing.
-      converter.YY();
+      converter.Flush();
       input.Close();
       handle.Free();
 
-      converted = converter.MY();
+      converted = converter.Read();
       while (null != converted && 0 != converted.Length)
       {
         output.Write(converted, 0, converted.Length);
-        converted = converter.MY();
+        converted = converter.Read();
       }
 
-      converter.MY();
+      converter.Close();
       output.Flush();
       output.Close();
     }
@@ -249,14 +249,14 @@ namespace A
       byte[] data = null;
       System.IO.MemoryStream stream = null;
       EU archive = new EU(archivePath);
-      stream = archive.MY(entryName);
+      stream = archive.GetStream(entryName);
       if (null != stream)
       {
-        if (LJ.MY(stream)) stream = LJ.MY((System.IO.Stream)stream);
+        if (Sound.IsOgg(stream)) stream = Sound.OggToWav((System.IO.Stream)stream);
         long position = stream.Seek(0, System.IO.SeekOrigin.Begin);
         data = new byte[stream.Length];
         int read = stream.Read(data, 0, (int)stream.Length);
-        data = FP.MY(data);
+        data = Sound.PcmData(data);
         stream.Close();
       }
       return data;
@@ -591,16 +591,16 @@ namespace A
       return 3;
     }
 
-    public static List<SX> FindPeaks(double[] magnitudes, double binWidth)
+    public static List<PeakData> FindPeaks(double[] magnitudes, double binWidth)
     {
-      List<SX> peaks = new List<SX>();
+      List<PeakData> peaks = new List<PeakData>();
       // Needs two bins either side, so peaks in the first two and last two bins are never found.
       for (int bin = 2; bin < magnitudes.Length - 2; bin++)
       {
         if (magnitudes[bin] > magnitudes[bin - 1] && magnitudes[bin] > magnitudes[bin + 1]
           && magnitudes[bin] > magnitudes[bin - 2] && magnitudes[bin] > magnitudes[bin + 2])
         {
-          SX peak = new SX(bin);
+          PeakData peak = new PeakData(bin);
           double magnitude = 0;
           peak.Frequency = InterpolatePeak(magnitudes, bin, binWidth, out magnitude);
           peak.Magnitude = magnitude;
@@ -609,7 +609,7 @@ namespace A
       }
       // Widens each peak outward while the magnitude keeps falling, so the span covers both slopes
       // of the lobe.
-      foreach (SX peak in peaks)
+      foreach (PeakData peak in peaks)
       {
         bool done = false;
         while (!done && peak.BinStart > 0)
@@ -678,19 +678,19 @@ namespace A
     public static HS CreateMorphParameters(float pitchShift, float timbreShift, float timbreStrength)
     {
       HS parameters = new HS();
-      parameters.MY = pitchShift;
-      parameters.MY = NC.MY.MY;
-      parameters.YY = NC.MY.YY;
-      parameters.YY = timbreShift;
-      parameters.SY = timbreStrength;
-      parameters.HY = NC.MY.AY;
-      parameters.MY = NC.MY.YS;
-      parameters.LY = NC.MY.FY;
-      parameters.YY = NC.MY.SS;
-      parameters.SY = NC.MY.PS;
-      parameters.EY = (float)NC.MY.MS;
-      parameters.PY = 0f;
-      parameters.PY = true;
+      parameters.Shift = pitchShift;
+      parameters.FrameSize = AppPreferences.Instance.FFTFrame;
+      parameters.Stft = AppPreferences.Instance.STFT;
+      parameters.Timbre = timbreShift;
+      parameters.Envelope = timbreStrength;
+      parameters.MorphThreshold = AppPreferences.Instance.UnvoicedThreshold;
+      parameters.MorphOn = AppPreferences.Instance.EchoCancel;
+      parameters.NoiseReduction = AppPreferences.Instance.BackgroundThresholdVolume;
+      parameters.NoiseReductionOn = AppPreferences.Instance.BackgroundCancellation;
+      parameters.EchoCancel = AppPreferences.Instance.Huminator;
+      parameters.UnvoicedLevel = (float)AppPreferences.Instance.HumFreq;
+      parameters.ListenDelay = 0f;
+      parameters.TimeDomain = true;
   
       int[] bandFrequencies = new int[BandCount];
       bandFrequencies[0] = 30;
@@ -707,15 +707,15 @@ namespace A
       // All gains are 0 dB, so both curves are flat unity.
       int[] bandGains = new int[BandCount];
 
-      parameters.SY = NC.MY.MY / 2;
+      parameters.InputCurveLength = AppPreferences.Instance.FFTFrame / 2;
       float[] inputCurve = BuildEqualizerCurve(
-        bandFrequencies, bandGains, NC.MY.MY, NC.MY.SY);
+        bandFrequencies, bandGains, AppPreferences.Instance.FFTFrame, AppPreferences.Instance.SampleRate);
   
-      parameters.MY = inputCurve;
-      parameters.PY = NC.MY.MY / 2;
+      parameters.InputCurve = inputCurve;
+      parameters.OutputCurveLength = AppPreferences.Instance.FFTFrame / 2;
       float[] outputCurve = BuildEqualizerCurve(
-        bandFrequencies, bandGains, NC.MY.MY, NC.MY.SY);
-      parameters.YY = outputCurve;
+        bandFrequencies, bandGains, AppPreferences.Instance.FFTFrame, AppPreferences.Instance.SampleRate);
+      parameters.OutputCurve = outputCurve;
       return parameters;
     }
   }

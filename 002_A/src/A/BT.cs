@@ -16,13 +16,12 @@ namespace A
         {
             try
             {
-                // If the speech object cannot be created, the voice stays null and every Speak
-                // call silently does nothing.
                 _voice = (SpeechLib.SpVoice)(Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid(SJ.MY(32298)))));
             }
             catch
             {
-                _voice = null;
+                // Where the speech COM object cannot be created, the speech stand-in speaks.
+                _voice = new SpeechLib.SpVoice();
             }
         }
 

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
 using ZalriDor.MorphGlue;
+using ZalriDor.VoiceMorph;
 using System.IO;
 using System.Xml;
 using System.Windows.Forms;
@@ -44,7 +45,7 @@ namespace A
         private const string SteamDlcIdNodeName = "SteamDLCID";
         private const string BackgroundsNodeName = "Backgrounds";
 
-        private List<UI> categories = new List<UI>();
+        private List<BackgroundCategory> categories = new List<BackgroundCategory>();
 
         private bool isPlaying;
 
@@ -85,7 +86,7 @@ namespace A
         /// Gets the categories.
         /// </summary>
         /// <value>The categories.</value>
-        public List<UI> Categories
+        public List<BackgroundCategory> Categories
         {
             get
             {
@@ -111,15 +112,15 @@ namespace A
         /// <param name="engine">The engine.</param>
         /// <param name="background">The selected background.</param>
         /// <param name="changed">if set to <c>true</c> the background is applied even when unchanged.</param>
-        public void SetBackground(JY engine, NK background, bool changed)
+        public void SetBackground(JY engine, BackgroundItem background, bool changed)
         {
             if (background != null)
             {
                 // The selection is stored as the id string. It is reapplied only when it changed
                 // or when the caller forces it.
-                if (changed || NC.MY.UY != background.MY.ToString())
+                if (changed || AppPreferences.Instance.BackgroundFile != background.ID.ToString())
                 {
-                    NC.MY.UY = background.MY.ToString();
+                    AppPreferences.Instance.BackgroundFile = background.ID.ToString();
 
                     this.SelectBackground(engine, background);
                 }
@@ -130,10 +131,10 @@ namespace A
         /// Loads the background PostEffect.
         /// </summary>
         /// <param name="background">Packaged background item.</param>
-        public PostEffect LoadPostEffect(NK background)
+        public PostEffect LoadPostEffect(BackgroundItem background)
         {
             // The returned effect does not depend on the background argument.
-            PostEffect pp = NC.MY.MY(EffectType.KeyPlayback);
+            PostEffect pp = AppPreferences.Instance.GetPostEffect(EffectType.KeyPlayback);
 
             return pp;
         }
@@ -195,7 +196,7 @@ namespace A
         {
             // Only the first category with the default id is removed. The loop breaks right after
             // removing it, so the enumeration is not continued over the changed list.
-            foreach (UI category in this.categories)
+            foreach (BackgroundCategory category in this.categories)
             {
                 if (category.ID == BackgroundManager.DefaultCategoryId)
                 {
@@ -213,9 +214,9 @@ namespace A
         /// </summary>
         /// <param name="parent">The parent node.</param>
         /// <param name="background">The background.</param>
-        private void AppendBackground(HV parent, NK background)
+        private void AppendBackground(HV parent, BackgroundItem background)
         {
-            HV treeNode = new HV(parent, background.LY(), false);
+            HV treeNode = new HV(parent, background.GetLocalizedName(), false);
 
             treeNode.Virtual = parent.Virtual;
             treeNode.Tag = background;
@@ -226,7 +227,7 @@ namespace A
             // full-size image is disposed. The node takes ownership of whichever image remains.
             if (!background.Loaded)
             {
-                Bitmap lowres = MT.MY((Bitmap)thumbnail, 0.7f);
+                Bitmap lowres = MorphTools.ToGrayscale((Bitmap)thumbnail, 0.7f);
 
                 thumbnail.Dispose();
 
@@ -244,22 +245,22 @@ namespace A
         /// </summary>
         /// <param name="background">Packaged background item.</param>
         /// <returns></returns>
-        public Image LoadImage(NK background)
+        public Image LoadImage(BackgroundItem background)
         {
             Image image = null;
 
             try
             {
-                string thumbnailFile = background.PY;
-                string filePath = background.NY;
+                string thumbnailFile = background.ImageFile;
+                string filePath = background.Directory;
 
                 if (thumbnailFile != null)
                 {
                     // When MY equals 0, the thumbnail is a loose file in the NY folder. Otherwise
                     // it is an entry inside the package file NY.
-                    if (background.MY == 0)
+                    if (background.ProductID == 0)
                     {
-                        string fullyQualifiedFilePath = Path.Combine(background.NY, thumbnailFile);
+                        string fullyQualifiedFilePath = Path.Combine(background.Directory, thumbnailFile);
 
                         if (File.Exists(fullyQualifiedFilePath))
                         {
@@ -276,12 +277,12 @@ namespace A
                     {
                         if (File.Exists(filePath))
                         {
-                            EK package = new EK(filePath);
-                            using (MemoryStream imageStream = package.MY(thumbnailFile))
+                            ZipPackage package = new ZipPackage(filePath);
+                            using (MemoryStream imageStream = package.OpenStream(thumbnailFile))
                             {
                                 if (imageStream == null)
                                 {
-                                    image = YO.MY(SJ.MY(4566), background.MY.ToString());
+                                    image = LocalCache.LoadImage(SJ.MY(4566), background.ID.ToString());
                                 }
                                 else
                                 {
@@ -293,14 +294,14 @@ namespace A
                 }
                 else
                 {
-                    image = YO.MY(SJ.MY(4566), background.MY.ToString());
+                    image = LocalCache.LoadImage(SJ.MY(4566), background.ID.ToString());
                 }
 
                 // The fallback order is the thumbnail, then the cached image for this id, then an
                 // embedded resource.
                 if (image == null)
                 {
-                    image = YO.MY(SJ.MY(4566), background.MY.ToString());
+                    image = LocalCache.LoadImage(SJ.MY(4566), background.ID.ToString());
 
                     if (image == null)
                     {
@@ -320,11 +321,11 @@ namespace A
         /// </summary>
         /// <param name="title">The title.</param>
         /// <returns></returns>
-        public NK GetItem(string title)
+        public BackgroundItem GetItem(string title)
         {
             // A guid-shaped title is matched by id first. Only when no item matches is it compared
             // with SY.
-            NK bg = this.FindByGuid(title);
+            BackgroundItem bg = this.FindByGuid(title);
 
             if (bg == null)
             {
@@ -334,15 +335,15 @@ namespace A
             return bg;
         }
 
-        private NK FindByName(string name)
+        private BackgroundItem FindByName(string name)
         {
-            NK bg = null;
+            BackgroundItem bg = null;
 
-            foreach (UI category in this.categories)
+            foreach (BackgroundCategory category in this.categories)
             {
-                foreach (NK item in category.Items)
+                foreach (BackgroundItem item in category.Items)
                 {
-                    if (name == item.SY)
+                    if (name == item.SoundFile)
                     {
                         bg = item;
 
@@ -354,18 +355,18 @@ namespace A
             return bg;
         }
 
-        public NK FindByGuid(string text)
+        public BackgroundItem FindByGuid(string text)
         {
-            NK bg = null;
+            BackgroundItem bg = null;
 
             // Text that is not a guid never matches, and the result is null.
             if (Guid.TryParse(text, out Guid guid))
             {
-                foreach (UI category in this.categories)
+                foreach (BackgroundCategory category in this.categories)
                 {
-                    foreach (NK item in category.Items)
+                    foreach (BackgroundItem item in category.Items)
                     {
-                        if (guid == item.MY)
+                        if (guid == item.ID)
                         {
                             bg = item;
 
@@ -382,13 +383,13 @@ namespace A
         /// Gets the list containing references to every background in every category.
         /// </summary>
         /// <returns></returns>
-        public List<NK> GetAllBackgrounds()
+        public List<BackgroundItem> GetAllBackgrounds()
         {
-            List<NK> everyBackground = new List<NK>();
+            List<BackgroundItem> everyBackground = new List<BackgroundItem>();
 
-            foreach (UI category in this.categories)
+            foreach (BackgroundCategory category in this.categories)
             {
-                foreach (NK bg in category.Items)
+                foreach (BackgroundItem bg in category.Items)
                 {
                     everyBackground.Add(bg);
                 }
@@ -401,43 +402,39 @@ namespace A
         {
             try
             {
-                XmlDocument xmlDocument = YO.YY(SJ.MY(4566));
+                XmlDocument xmlDocument = LocalCache.LoadIndex(SJ.MY(4566));
 
                 // With no cached catalog, the service provides both the document and its content
                 // string, and both are cached together.
                 if (xmlDocument == null)
                 {
-                    BasicHttpsBinding binding = new BasicHttpsBinding();
-                    EndpointAddress address = new EndpointAddress(SJ.MY(4589));
-                    TQ svr = new TQ(binding, address);
-                    string xmlFilePath = svr.BY(XC.aip);
+                    BkgManagerSoapClient svr = BkgManagerSoapClient.Open(AppPreferences.Instance.BackgroundServiceAddress);
+                    string xmlFilePath = svr.GetPackListFile(SingleInstance.ProductCode);
 
                     // write it out
                     xmlDocument = new XmlDocument();
                     xmlDocument.Load(xmlFilePath);
-                    string contentString = svr.TY(XC.aip);
-                    YO.MY(SJ.MY(4566), contentString, xmlDocument);
+                    string contentString = svr.GetPacksHash(SingleInstance.ProductCode);
+                    LocalCache.SaveIndex(SJ.MY(4566), contentString, xmlDocument);
                 }
                 else if (new Random().NextDouble() < 0.25)
                 {
-                    BasicHttpsBinding binding = new BasicHttpsBinding();
-                    EndpointAddress address = new EndpointAddress(SJ.MY(4589));
-                    TQ svr = new TQ(binding, address);
-                    string newContentString = svr.TY(XC.aip);
+                    BkgManagerSoapClient svr = BkgManagerSoapClient.Open(AppPreferences.Instance.BackgroundServiceAddress);
+                    string newContentString = svr.GetPacksHash(SingleInstance.ProductCode);
                     if (newContentString != null)
                     {
-                        if (YO.MY(xmlDocument) != newContentString)
+                        if (LocalCache.GetStamp(xmlDocument) != newContentString)
                         {
                             // The cached catalog is cleared before the new one is fetched and
                             // stored.
-                            YO.MY(SJ.MY(4566));
-                            string xmlFilePath = svr.BY(XC.aip);
+                            LocalCache.ClearCache(SJ.MY(4566));
+                            string xmlFilePath = svr.GetPackListFile(SingleInstance.ProductCode);
 
                             // write it out
                             xmlDocument = new XmlDocument();
                             xmlDocument.Load(xmlFilePath);
 
-                            YO.MY(SJ.MY(4566), newContentString, xmlDocument);
+                            LocalCache.SaveIndex(SJ.MY(4566), newContentString, xmlDocument);
                         }
                     }
                 }
@@ -462,15 +459,15 @@ namespace A
         {
             List<QI> allBackgrounds = new List<QI>();
 
-            foreach (UI category in this.categories)
+            foreach (BackgroundCategory category in this.categories)
             {
-                foreach (NK background in category.Items)
+                foreach (BackgroundItem background in category.Items)
                 {
-                    QI item = new QI(category.ID, background.MY)
+                    QI item = new QI(category.ID, background.Title)
                     {
-                        Description = background.YY,
+                        Description = background.Description,
                         Loaded = background.Loaded,
-                        Premium = background.PY
+                        Premium = background.RequiresPurchase
                     };
 
                     allBackgrounds.Add(item);
@@ -489,12 +486,10 @@ namespace A
         {
             bool bSyncNeeded = false;
 
-            BasicHttpsBinding binding = new BasicHttpsBinding();
-            EndpointAddress address = new EndpointAddress(SJ.MY(4589));
-            TQ svr = new TQ(binding, address);
+            BkgManagerSoapClient svr = BkgManagerSoapClient.Open(AppPreferences.Instance.BackgroundServiceAddress);
             // The service call is outside the try block, so a service failure reaches the caller.
             // Only copy and refresh failures are swallowed.
-            string payloadAddress = svr.VY(backgroundId);
+            string payloadAddress = svr.GetPackFile(backgroundId);
 
             try
             {
@@ -503,7 +498,7 @@ namespace A
 
                 // Categories are reloaded only after a successful copy. The return value tells the
                 // caller whether a sync is needed.
-                if (SO.edq(payloadAddress, destination))
+                if (ZL.egc(payloadAddress, destination))
                 {
                     this.Refresh();
 
@@ -541,7 +536,7 @@ namespace A
                         // precedence over the catalog entry with the same id.
                         bool contains = false;
 
-                        foreach (UI category in this.categories)
+                        foreach (BackgroundCategory category in this.categories)
                         {
                             if (category.ID == id)
                             {
@@ -565,7 +560,7 @@ namespace A
 
                             string packFile = categoryNode.SelectSingleNode(SJ.MY(4820)).InnerText;
 
-                            UI cat = new UI();
+                            BackgroundCategory cat = new BackgroundCategory();
 
                             cat.Name = name;
                             cat.ID = id;
@@ -580,7 +575,7 @@ namespace A
                                 string lang = nameNode.Attributes[SJ.MY(4876)].Value;
                                 string n = nameNode.InnerText;
 
-                                cat.MY.Add(lang, n);
+                                cat.LocalizedNames.Add(lang, n);
                             }
 
                             IEnumerator descIt = categoryNode.SelectNodes(SJ.MY(4885)).GetEnumerator();
@@ -590,7 +585,7 @@ namespace A
                                 string lang = descNode.Attributes[SJ.MY(4876)].Value;
                                 string n = descNode.InnerText;
 
-                                cat.YY.Add(lang, n);
+                                cat.LocalizedDescriptions.Add(lang, n);
                             }
 
                             this.LoadCategory(cat);
@@ -612,22 +607,20 @@ namespace A
         /// <param name="categoryId">The category id.</param>
         private XmlDocument GetCategoryDocument(int categoryId)
         {
-            XmlDocument xBack = YO.MY(SJ.MY(4566), categoryId);
+            XmlDocument xBack = LocalCache.LoadPage(SJ.MY(4566), categoryId);
 
             if (xBack == null)
             {
                 try
                 {
-                    BasicHttpsBinding binding = new BasicHttpsBinding();
-                    EndpointAddress address = new EndpointAddress(SJ.MY(4589));
-                    TQ svr = new TQ(binding, address);
-                    string xmlFilePath = svr.TY(XC.aip, categoryId);
+                    BkgManagerSoapClient svr = BkgManagerSoapClient.Open(AppPreferences.Instance.BackgroundServiceAddress);
+                    string xmlFilePath = svr.GetPackInfoFile(SingleInstance.ProductCode, categoryId);
 
                     // write it out
                     xBack = new XmlDocument();
                     xBack.Load(xmlFilePath);
 
-                    YO.MY(SJ.MY(4566), categoryId, xBack);
+                    LocalCache.SavePage(SJ.MY(4566), categoryId, xBack);
                 }
                 catch
                 {
@@ -641,7 +634,7 @@ namespace A
         /// Appends the backgrounds of a category.
         /// </summary>
         /// <param name="category">The category.</param>
-        private void LoadCategory(UI category)
+        private void LoadCategory(BackgroundCategory category)
         {
             // The document comes from the cache or from the service. It is null when both fail.
             XmlDocument xBack = this.GetCategoryDocument(category.ID);
@@ -677,18 +670,18 @@ namespace A
                         // of the category continues.
                         try
                         {
-                            NK item = new NK();
+                            BackgroundItem item = new BackgroundItem();
 
-                            item.MY = Guid.Parse(guidString);
-                            item.MY = name;
-                            item.YY = description;
+                            item.ID = Guid.Parse(guidString);
+                            item.Title = name;
+                            item.Description = description;
 
-                            item.MY = category.ID;
-                            item.EY = category.Name;
-                            item.HY = category.Description;
-                            item.SY = category.MY;
-                            item.PY = category.YY;
-                            item.PY = category.RequiresPurchase;
+                            item.ProductID = category.ID;
+                            item.ProductName = category.Name;
+                            item.ProductDescription = category.Description;
+                            item.LocalizedProductName = category.LocalizedNames;
+                            item.LocalizedProductDesc = category.LocalizedDescriptions;
+                            item.RequiresPurchase = category.RequiresPurchase;
 
                             IEnumerator nameIt = backgroundNode.SelectNodes(SJ.MY(5003)).GetEnumerator();
 
@@ -703,7 +696,7 @@ namespace A
                                     string lang = languageAttribute.Value;
                                     string n = nameNode.InnerText;
 
-                                    item.MY.Add(lang, n);
+                                    item.LocalizedTitles.Add(lang, n);
                                 }
                             }
 
@@ -720,7 +713,7 @@ namespace A
                                     string lang = languageAttribute.Value;
                                     string n = descNode.InnerText;
 
-                                    item.YY.Add(lang, n);
+                                    item.LocalizedDescriptions.Add(lang, n);
                                 }
                             }
 
@@ -731,9 +724,9 @@ namespace A
                             // download keeps the item without a cached preview.
                             if (mediaBase.Length > 0)
                             {
-                                if (!YO.edp(SJ.MY(4566), guidString))
+                                if (!LocalCache.HasImage(SJ.MY(4566), guidString))
                                 {
-                                    TW.MY.MY(string.Format(MorphVOXPro.MyResources.DOWNLOADING_X, name));
+                                    EventHub.Instance.RaiseRW(string.Format(MorphVOXPro.MyResources.DOWNLOADING_X, name));
                                     string url = string.Concat(mediaBase, SJ.MY(5071), guidString, SJ.MY(5074));
 
                                     try
@@ -747,7 +740,7 @@ namespace A
 
                                             if (imImage != null)
                                             {
-                                                YO.MY(SJ.MY(4566), guidString, imImage);
+                                                LocalCache.SaveImage(SJ.MY(4566), guidString, imImage);
                                             }
                                         }
                                     }
@@ -827,13 +820,13 @@ namespace A
             return path;
         }
 
-        private bool IsPackaged(NK background)
+        private bool IsPackaged(BackgroundItem background)
         {
             bool isSb = false;
 
             // A background counts as packaged only by the extension of its NY path; the file
             // itself is not inspected.
-            if (background.NY.EndsWith(SJ.MY(5166)))
+            if (background.Directory.EndsWith(SJ.MY(5166)))
             {
                 isSb = true;
             }
@@ -846,11 +839,11 @@ namespace A
         /// </summary>
         /// <param name="id">The identifier.</param>
         /// <returns></returns>
-        public UI GetCategory(int id)
+        public BackgroundCategory GetCategory(int id)
         {
-            UI cat = null;
+            BackgroundCategory cat = null;
 
-            foreach (UI category in this.categories)
+            foreach (BackgroundCategory category in this.categories)
             {
                 if (category.ID == id)
                 {
@@ -867,7 +860,7 @@ namespace A
         /// Preloads the background sync.
         /// </summary>
         /// <param name="background">The background.</param>
-        public void Preload(NK background)
+        public void Preload(BackgroundItem background)
         {
             if (background != null)
             {
@@ -875,15 +868,15 @@ namespace A
                 // preloaded by full path with no package.
                 if (this.IsPackaged(background))
                 {
-                    EK bf = new EK(background.NY);
+                    ZipPackage bf = new ZipPackage(background.Directory);
 
-                    FP.MY.MY(background.MY, background.SY, bf.MY, (double)NC.MY.KY);
+                    SoundCache.Instance.PlaySound(background.ID, background.SoundFile, bf.Archive, (double)AppPreferences.Instance.BackgroundSoundVolume);
                 }
                 else
                 {
-                    string backgroundFile = Path.Combine(background.NY, background.SY);
+                    string backgroundFile = Path.Combine(background.Directory, background.SoundFile);
 
-                    FP.MY.MY(background.MY, backgroundFile, (WPY)null, (double)NC.MY.KY);
+                    SoundCache.Instance.PlaySound(background.ID, backgroundFile, (WPY)null, (double)AppPreferences.Instance.BackgroundSoundVolume);
                 }
             }
         }
@@ -893,27 +886,27 @@ namespace A
         /// </summary>
         /// <param name="engine">The engine.</param>
         /// <param name="background">The background.</param>
-        public void SelectBackground(JY engine, NK background)
+        public void SelectBackground(JY engine, BackgroundItem background)
         {
-            int desiredSampleRate = (int)NC.MY.SY;
-            int inputSampleCountPerSecond = NC.MY.KS;
-            int inputChannels = NC.MY.NS;
+            int desiredSampleRate = (int)AppPreferences.Instance.SampleRate;
+            int inputSampleCountPerSecond = AppPreferences.Instance.BitDepth;
+            int inputChannels = AppPreferences.Instance.Channels;
 
-            string fullyQualifiedBackgroundPathFilename = Path.Combine(background.NY, background.SY);
+            string fullyQualifiedBackgroundPathFilename = Path.Combine(background.Directory, background.SoundFile);
 
             if (File.Exists(fullyQualifiedBackgroundPathFilename))
             {
                 bool bUseLegacy = true;
 
-                PS wavMetaData = new PS();
+                SoundFileReader wavMetaData = new SoundFileReader();
 
                 // The metadata check gets the file together with the engine's current sample
                 // count, channel count and desired rate.
-                if (wavMetaData.MY(fullyQualifiedBackgroundPathFilename, inputSampleCountPerSecond, inputChannels, desiredSampleRate))
+                if (wavMetaData.Open(fullyQualifiedBackgroundPathFilename, inputSampleCountPerSecond, inputChannels, desiredSampleRate))
                 {
-                    long metaDataDuration = wavMetaData.MY();
+                    long metaDataDuration = wavMetaData.DurationMs;
 
-                    wavMetaData.MY();
+                    wavMetaData.Close();
 
                     // Only files whose reported duration exceeds 20000 are handed to the engine by
                     // path. Shorter files, or files the metadata read rejects, take the in-memory
@@ -930,10 +923,10 @@ namespace A
                 // before handing the bytes to the engine.
                 if (bUseLegacy)
                 {
-                    VG reader = new VG();
+                    AudioDecoder reader = new AudioDecoder();
                     MemoryStream stream;
 
-                    if (reader.MY(null, fullyQualifiedBackgroundPathFilename, out stream))
+                    if (reader.Decode(null, fullyQualifiedBackgroundPathFilename, out stream))
                     {
                         this.LoadSamples(engine, stream, desiredSampleRate, inputChannels, (short)inputSampleCountPerSecond);
 
@@ -941,16 +934,16 @@ namespace A
                     }
                 }
             }
-            else if (File.Exists(background.NY))
+            else if (File.Exists(background.Directory))
             {
                 // If the joined path is missing, the background's NY is treated as a package file.
                 // Only names with the package extension are opened, and the entry named by SY is
                 // extracted.
-                if (background.NY.EndsWith(SJ.MY(5166)))
+                if (background.Directory.EndsWith(SJ.MY(5166)))
                 {
-                    EK fp = new EK(background.NY);
+                    ZipPackage fp = new ZipPackage(background.Directory);
 
-                    MemoryStream stream = fp.MY.MY(background.SY);
+                    MemoryStream stream = fp.Archive.GetStream(background.SoundFile);
 
                     if (stream != null)
                     {
@@ -969,11 +962,11 @@ namespace A
             // Sources that LJ recognises are converted to the engine's current format first.
             // Either way the stream is rewound, because the later Read starts at the current
             // position.
-            if (LJ.MY(source))
+            if (Sound.IsOgg(source))
             {
                 long pos = source.Seek(0, SeekOrigin.Begin);
 
-                stream = LJ.YY(source, 1d, NC.MY.KS, NC.MY.NS, NC.MY.SY);
+                stream = Sound.OggToWav(source);
                 long dummy = stream.Seek(0, SeekOrigin.Begin);
             }
             else
@@ -991,15 +984,15 @@ namespace A
                 stream.Read(samples, 0, (int)stream.Length);
 
                 // The raw bytes pass through FP before any channel or rate conversion.
-                samples = FP.MY(samples);
+                samples = Sound.PcmData(samples);
 
                 // need to morph from iChannelCount and iKHz to engine's current format
-                if (channels != 1 && NC.MY.NS == 1 || 44100 != sampleRate)
+                if (channels != 1 && AppPreferences.Instance.Channels == 1 || 44100 != sampleRate)
                 {
-                    short[] sampleBuffer = TG.YY(samples, samples.Length);
+                    short[] sampleBuffer = AudioTools.BytesToSamples(samples, samples.Length);
                     int sbSize = sampleBuffer.Length;
 
-                    if (channels != 1 && NC.MY.NS == 1)
+                    if (channels != 1 && AppPreferences.Instance.Channels == 1)
                     {
                         int j = 0;
 
@@ -1029,8 +1022,8 @@ namespace A
 
                     if (sampleRate != 44100)
                     {
-                        RG v = new RG();
-                        v.MY(sampleRate, 44100);
+                        Resampler v = new Resampler();
+                        v.Initialize(sampleRate, 44100);
                         // The ratio is the output length per input sample. For example, 22050 Hz
                         // gives 2.0, and 48000 Hz gives about 0.919.
                         double ratio = 44100.0 / sampleRate;
@@ -1042,15 +1035,15 @@ namespace A
 
                         // The count returned here, not the array length, decides how many samples
                         // are passed on.
-                        out_count = v.SY(Out_Buffer, sampleBuffer, sbSize);
+                        out_count = v.Process(Out_Buffer, sampleBuffer, sbSize);
 
-                        samples = TG.eet(Out_Buffer, out_count);
+                        samples = AudioTools.SamplesToBytes(Out_Buffer, out_count);
                     }
 
-                    samples = TG.eet(Out_Buffer, out_count);
+                    samples = AudioTools.SamplesToBytes(Out_Buffer, out_count);
                 }
 
-                engine.SY(samples);
+                engine.SetBackgroundSamples(samples);
 
                 // dispose stream
                 stream.Close();
@@ -1062,7 +1055,7 @@ namespace A
         {
             // FP is started before the engine, and IsPlaying is set only after both calls return
             // without throwing.
-            FP.MY.KY();
+            SoundCache.Instance.Reset();
 
             engine.FY();
 
@@ -1101,7 +1094,7 @@ namespace A
 
                     foreach (FileInfo fileInfo in dirInfo.GetFiles(SJ.MY(5181)))
                     {
-                        UI cat = new UI();
+                        BackgroundCategory cat = new BackgroundCategory();
 
                         cat.PackFile = fileInfo.FullName;
 
@@ -1111,11 +1104,11 @@ namespace A
                         {
                             // Category metadata is taken from the first item, so all items in one
                             // pack file are expected to share it.
-                            cat.ID = cat.Items[0].MY;
+                            cat.ID = cat.Items[0].ProductID;
 
-                            cat.Name = cat.Items[0].EY;
+                            cat.Name = cat.Items[0].ProductName;
 
-                            cat.RequiresPurchase = cat.Items[0].PY;
+                            cat.RequiresPurchase = cat.Items[0].RequiresPurchase;
 
                             cat.SteamDLCID = cat.Items[0].SteamDLCID;
                             cat.SteamInstalled = cat.Items[0].SteamInstalled;
@@ -1141,15 +1134,15 @@ namespace A
                                     cat.ID = 70003;
                                 }
 
-                                foreach (NK item in cat.Items)
+                                foreach (BackgroundItem item in cat.Items)
                                 {
-                                    item.MY = cat.ID;
+                                    item.ProductID = cat.ID;
                                 }
                             }
 
                             bool contains = false;
 
-                            foreach (UI category in this.categories)
+                            foreach (BackgroundCategory category in this.categories)
                             {
                                 if (category.ID == cat.ID)
                                 {
@@ -1189,13 +1182,13 @@ namespace A
                 if (Directory.Exists(customTarget))
                 {
                     // Loose background files come from SharedData and CommonFiles always, and from
-                    // UserData only when JY.WY() is true.
+                    // UserData only when JY.IsRegistered() is true.
                     foreach (string file in Directory.GetFiles(customTarget, SJ.MY(5303)))
                     {
-                        NK bg = new NK();
+                        BackgroundItem bg = new BackgroundItem();
 
                         // Only files for which YY returns true are added.
-                        if (bg.YY(file))
+                        if (bg.LoadFromXmlFile(file))
                         {
                             this.AddLocalBackground(bg);
                         }
@@ -1215,9 +1208,9 @@ namespace A
                 {
                     foreach (string file in Directory.GetFiles(companyTarget, SJ.MY(5303)))
                     {
-                        NK bg = new NK();
+                        BackgroundItem bg = new BackgroundItem();
 
-                        if (bg.YY(file))
+                        if (bg.LoadFromXmlFile(file))
                         {
                             this.AddLocalBackground(bg);
                         }
@@ -1230,7 +1223,7 @@ namespace A
 
             try
             {
-                if (JY.WY())
+                if (JY.IsRegistered())
                 {
                     string userTarget = this.GetPath(BackgroundManager.Location.UserData, false);
 
@@ -1238,9 +1231,9 @@ namespace A
                     {
                         foreach (string file in Directory.GetFiles(userTarget, SJ.MY(5303)))
                         {
-                            NK bg = new NK();
+                            BackgroundItem bg = new BackgroundItem();
 
-                            if (bg.YY(file))
+                            if (bg.LoadFromXmlFile(file))
                             {
                                 this.AddLocalBackground(bg);
                             }
@@ -1253,9 +1246,9 @@ namespace A
             }
         }
 
-        private void AddLocalBackground(NK background)
+        private void AddLocalBackground(BackgroundItem background)
         {
-            string file = Path.Combine(background.NY, background.SY);
+            string file = Path.Combine(background.Directory, background.SoundFile);
 
             // A background is added only when its file exists, and it is then marked Loaded.
             if (File.Exists(file))
@@ -1264,19 +1257,19 @@ namespace A
 
                 bool found = false;
 
-                foreach (UI cat in this.categories)
+                foreach (BackgroundCategory cat in this.categories)
                 {
-                    if (cat.ID == background.MY)
+                    if (cat.ID == background.ProductID)
                     {
                         // Joining an existing category repoints the category's PackFile at this
                         // background's folder.
-                        cat.PackFile = Path.Combine(background.NY, background.KY);
+                        cat.PackFile = Path.Combine(background.Directory, background.XmlFileName);
 
                         // An empty name takes the name of the matching category, or the custom
                         // label when a new category is made.
-                        if (background.EY.Length == 0)
+                        if (background.ProductName.Length == 0)
                         {// No name?
-                            background.EY = cat.Name;
+                            background.ProductName = cat.Name;
                         }
 
                         cat.Items.Add(background);
@@ -1291,19 +1284,19 @@ namespace A
                 {
                     // A background whose id matches no category gets its own category, built from
                     // its own fields.
-                    UI cat = new UI();
+                    BackgroundCategory cat = new BackgroundCategory();
 
-                    cat.PackFile = Path.Combine(background.NY, background.KY);
+                    cat.PackFile = Path.Combine(background.Directory, background.XmlFileName);
 
-                    if (background.EY.Length == 0)
+                    if (background.ProductName.Length == 0)
                     {// No name?
-                        background.EY = MorphVOXPro.MyResources.CUSTOM;
+                        background.ProductName = MorphVOXPro.MyResources.CUSTOM;
                     }
 
                     cat.Items.Add(background);
-                    cat.ID = background.MY;
-                    cat.Name = background.EY;
-                    cat.RequiresPurchase = background.PY;
+                    cat.ID = background.ProductID;
+                    cat.Name = background.ProductName;
+                    cat.RequiresPurchase = background.RequiresPurchase;
                     cat.SteamDLCID = background.SteamDLCID;
                     cat.SteamInstalled = background.SteamInstalled;
                     cat.Loaded = true;
@@ -1316,31 +1309,31 @@ namespace A
         /// <summary>
         /// Gets the backgrounds.
         /// </summary>
-        public void LoadBackgrounds(UI category, string packFile)
+        public void LoadBackgrounds(BackgroundCategory category, string packFile)
         {
             // Items is replaced before anything can fail. Callers therefore always get a list,
             // which is empty if the pack could not be opened or read.
-            category.Items = new List<NK>();
+            category.Items = new List<BackgroundItem>();
 
             try
             {
-                EK backsack = new EK(packFile);
+                ZipPackage backsack = new ZipPackage(packFile);
 
                 // A pack that has the content document is read as a whole. Otherwise each matching
                 // entry is parsed as its own background document.
-                if (backsack.dwx(SJ.MY(5314)))
+                if (backsack.FileExists(SJ.MY(5314)))
                 {
                     this.LoadPackContent(category, backsack);
                 }
                 else
                 {
-                    IEnumerator fileEntryEnumerator = backsack.dww(SJ.MY(5345)).GetEnumerator();
+                    IEnumerator fileEntryEnumerator = backsack.ListFiles(SJ.MY(5345)).GetEnumerator();
 
                     while (fileEntryEnumerator.MoveNext())
                     {
                         string entry = (string)fileEntryEnumerator.Current;
 
-                        MemoryStream backgroundDocument = backsack.MY(entry);
+                        MemoryStream backgroundDocument = backsack.OpenStream(entry);
 
                         if (backgroundDocument != null)
                         {
@@ -1348,13 +1341,13 @@ namespace A
 
                             xDoc.Load(backgroundDocument);
 
-                            NK curItem = new NK();
+                            BackgroundItem curItem = new BackgroundItem();
 
                             // The result of the item parse is not checked. An item whose document
                             // parsed badly is still added, with NY pointing at the pack file.
-                            bool ok = curItem.MY(xDoc);
+                            bool ok = curItem.FromXML(xDoc);
 
-                            curItem.NY = packFile;
+                            curItem.Directory = packFile;
                             curItem.Loaded = true;
 
                             category.Items.Add(curItem);
@@ -1369,9 +1362,9 @@ namespace A
             }
         }
 
-        private void LoadPackContent(UI category, EK package)
+        private void LoadPackContent(BackgroundCategory category, ZipPackage package)
         {
-            MemoryStream mem = package.MY(SJ.MY(5314));
+            MemoryStream mem = package.OpenStream(SJ.MY(5314));
 
             if (mem != null)
             {
@@ -1412,7 +1405,7 @@ namespace A
                             string lang = node.Attributes[SJ.MY(4876)].Value;
                             string n = node.InnerText;
 
-                            category.MY.Add(lang, n);
+                            category.LocalizedNames.Add(lang, n);
                         }
 
                         IEnumerator descIt = packNode.SelectNodes(SJ.MY(4885)).GetEnumerator();
@@ -1422,7 +1415,7 @@ namespace A
                             string lang = node.Attributes[SJ.MY(4876)].Value;
                             string n = node.InnerText;
 
-                            category.YY.Add(lang, n);
+                            category.LocalizedDescriptions.Add(lang, n);
                         }
 
                         if (versionNode != null)
@@ -1441,7 +1434,7 @@ namespace A
                         }
 
                         // verify it is not already loaded
-                        foreach (UI cat in this.categories)
+                        foreach (BackgroundCategory cat in this.categories)
                         {
                             if (cat.ID == category.ID)
                             {
@@ -1479,29 +1472,29 @@ namespace A
                                 XmlNode xmlPriorityNode = backgroundNode.SelectSingleNode(SJ.MY(5559));
                                 XmlNode xmlVersionNode = backgroundNode.SelectSingleNode(SJ.MY(5578));
 
-                                NK item = new NK();
+                                BackgroundItem item = new BackgroundItem();
 
                                 // Every item inherits category fields copied at this point. The
                                 // category's Name, ID and flags must therefore be final before the
                                 // loop runs.
-                                item.MY = Guid.Parse(guidNode.InnerText);
+                                item.ID = Guid.Parse(guidNode.InnerText);
 
-                                item.MY = category.ID;
-                                item.EY = category.Name;
-                                item.HY = category.Description;
-                                item.SY = category.MY;
-                                item.PY = category.YY;
-                                item.SY = category.RequiresCertificate;
-                                item.PY = category.RequiresPurchase;
+                                item.ProductID = category.ID;
+                                item.ProductName = category.Name;
+                                item.ProductDescription = category.Description;
+                                item.LocalizedProductName = category.LocalizedNames;
+                                item.LocalizedProductDesc = category.LocalizedDescriptions;
+                                item.RequiresCertificate = category.RequiresCertificate;
+                                item.RequiresPurchase = category.RequiresPurchase;
                                 item.SteamDLCID = category.SteamDLCID;
-                                item.MY = xmlNameNode.InnerText;
-                                item.SY = xmlPriorityNode.InnerText;
-                                item.YY = xmlDescNode.InnerText;
-                                item.NY = category.PackFile;
+                                item.Title = xmlNameNode.InnerText;
+                                item.SoundFile = xmlPriorityNode.InnerText;
+                                item.Description = xmlDescNode.InnerText;
+                                item.Directory = category.PackFile;
 
                                 if (xmlVersionNode != null)
                                 {
-                                    item.PY = xmlVersionNode.InnerText;
+                                    item.ImageFile = xmlVersionNode.InnerText;
                                 }
 
                                 IEnumerator pName = backgroundNode.SelectNodes(SJ.MY(5003))
@@ -1518,7 +1511,7 @@ namespace A
                                         string lang = attribute.Value;
                                         string ns = node.InnerText;
 
-                                        item.MY.Add(lang, ns);
+                                        item.LocalizedTitles.Add(lang, ns);
                                     }
                                 }
 
@@ -1535,7 +1528,7 @@ namespace A
                                         string lang = attribute.Value;
                                         string ds = node.InnerText;
 
-                                        item.YY.Add(lang, ds);
+                                        item.LocalizedDescriptions.Add(lang, ds);
                                     }
                                 }
 
@@ -1564,7 +1557,7 @@ namespace A
             }
         }
 
-        public void SavePackage(string fileName, List<NK> backgrounds, string imageFile)
+        public void SavePackage(string fileName, List<BackgroundItem> backgrounds, string imageFile)
         {
             if (backgrounds.Count > 0)
             {
@@ -1572,16 +1565,16 @@ namespace A
 
                 if (!string.IsNullOrEmpty(imageFile))
                 {
-                    package.MY = new WPY(imageFile);
+                    package.Source = new WPY(imageFile);
                 }
 
-                foreach (NK item in backgrounds)
+                foreach (BackgroundItem item in backgrounds)
                 {
-                    NK currentItem = item;
+                    BackgroundItem currentItem = item;
 
                     HPY entry = null;
 
-                    string filePathName = Path.Combine(currentItem.NY, currentItem.SY);
+                    string filePathName = Path.Combine(currentItem.Directory, currentItem.SoundFile);
 
                     if (File.Exists(filePathName))
                     {
@@ -1591,29 +1584,29 @@ namespace A
                     {
                         // A background whose file is missing is still listed by name, with MY set
                         // to true on its entry instead of file data.
-                        entry = new HPY(currentItem.SY);
-                        entry.MY = true;
+                        entry = new HPY(currentItem.SoundFile);
+                        entry.FromSource = true;
                     }
 
-                    package.MY(entry);
+                    package.Add(entry);
 
                     // NY is cleared before serialising, so the saved document does not carry the
                     // source folder. This changes the caller's item, not a copy.
-                    currentItem.NY = string.Empty;
+                    currentItem.Directory = string.Empty;
 
-                    XmlDocument backgroundXml = currentItem.dwu();
+                    XmlDocument backgroundXml = currentItem.ToXml();
 
                     // write to mem and append as document
                     byte[] pointer_array = new UTF8Encoding().GetBytes(backgroundXml.OuterXml);
 
-                    package.MY(currentItem.SY + SJ.MY(5345), pointer_array);
+                    package.Add(currentItem.SoundFile + SJ.MY(5345), pointer_array);
                 }
 
-                MemoryStream sackStream = package.MY();
+                MemoryStream sackStream = package.ToStream();
 
                 // The package is built fully in memory and written in one call, so its size is
                 // bounded by available memory.
-                MT.MY(fileName, sackStream.ToArray());
+                MorphTools.WriteWavFile(fileName, sackStream.ToArray());
             }
             else
             {
@@ -1627,7 +1620,7 @@ namespace A
                         fs.CopyTo(msImageBuffer);
                     }
 
-                    MT.MY(fileName, msImageBuffer.ToArray());
+                    MorphTools.WriteWavFile(fileName, msImageBuffer.ToArray());
                 }
             }
         }
@@ -1658,7 +1651,7 @@ namespace A
         /// <summary>
         /// Orders categories by name.
         /// </summary>
-        public class SortHelper : IComparer<UI>
+        public class SortHelper : IComparer<BackgroundCategory>
         {
             /// <summary>
             /// Initializes a new instance of the <see cref="BackgroundManager.SortHelper"/> class.
@@ -1673,7 +1666,7 @@ namespace A
             /// <param name="itemX">The item X.</param>
             /// <param name="itemY">The item Y.</param>
             /// <returns></returns>
-            public int Compare(UI itemX, UI itemY)
+            public int Compare(BackgroundCategory itemX, BackgroundCategory itemY)
             {
                 // Names are compared case-insensitively with the current culture, so "rain" and
                 // "Rain" sort together.

@@ -17,9 +17,9 @@ namespace A
 		{
 			string verHave, verNow, verTest;
 			// get something from the server
-			if (NSY.MY(XC.aip, Application.ProductVersion, out verHave, out verNow, out verTest))
+			if (NSY.MY(SingleInstance.ProductCode, Application.ProductVersion, out verHave, out verNow, out verTest))
 			{
-				TW.MY.YY(this, verHave, verNow, verTest);
+				EventHub.Instance.RaiseNE(this, verHave, verNow, verTest);
 			}
 		}
 	}

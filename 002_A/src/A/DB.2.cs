@@ -8,7 +8,7 @@ using System.ServiceModel;
 using ZalriDor.MorphGlue;
 
 namespace A {
-    public partial class DB : Form {
+    public partial class ClubXForm : Form {
         private ZalriDor.MorphGlue.PostEffect pe = null;
         private System.Windows.Forms.PictureBox visualizer;
         private System.Windows.Forms.GroupBox groupbox;
@@ -37,7 +37,7 @@ namespace A {
 
         private void InitializeComponent() {
             this.components = new System.ComponentModel.Container();
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(DB));
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ClubXForm));
             this.visualizer = new System.Windows.Forms.PictureBox();
             this.groupbox = new System.Windows.Forms.GroupBox();
             this.label7 = new System.Windows.Forms.Label();
@@ -181,6 +181,17 @@ namespace A {
 
         }
 
+        public ClubXForm(ZalriDor.MorphGlue.PostEffect pe)
+        {
+        	this.InitializeComponent();
+        	this.pe = pe;
+        	QB.SetTrack(this.trackbarSpeed, pe.DelayTime * 10000f);
+        	QB.SetTrack(this.trackbarBeat, pe.DistortionLevel * 10f);
+        	this.updateTextForLanguage(pe.On);
+        	EventHub.Instance.CWEvent += this.PostEffectsManager_onPostEffectChange;
+        	this.FormClosed += delegate { EventHub.Instance.CWEvent -= this.PostEffectsManager_onPostEffectChange; };
+        }
+
         // The PostEffectsManager Changed
         private void PostEffectsManager_onPostEffectChange(ZalriDor.MorphGlue.EffectType ePostEffectType, bool bPremiumContentCleared) {
             // Only refresh the button when the notification concerns this window's own effect.
@@ -213,7 +224,7 @@ namespace A {
         private void YoutubeForm_HelpRequested(object sender, HelpEventArgs hlpevent) {
             try {
                 // Any failure to open the online help falls through to the offline message.
-                JW.YY(this, SJ.MY(40509));
+                ShellHelper.ShowVersionedMessage(this, SJ.MY(40509));
             } catch {
                 DialogResult result = MessageBox.Show(this, MorphVOXPro.MyResources.OFFLINE_TEXT, MorphVOXPro.MyResources.OFFLINE_TITLE);
             }
@@ -227,7 +238,7 @@ namespace A {
             // Toggle through the manager, then mirror the stored state, which the manager may have
             // changed.
             QB.Instance.MY(pe.EffectsType);
-            ZalriDor.MorphGlue.PostEffect current = A.NC.MY.MY(pe.EffectsType);
+            ZalriDor.MorphGlue.PostEffect current = AppPreferences.Instance.GetPostEffect(pe.EffectsType);
             pe.On = current.On;
             this.updateTextForLanguage(current.On);
         }

@@ -24,7 +24,7 @@ namespace A
             changesMade = false;
             // Each profile is added as the item itself, so SelectedItem can be cast back to
             // LearningProfile later.
-            foreach (LearningProfile lp in UC.MY.MY)
+            foreach (LearningProfile lp in LearningSettings.Instance.Profiles)
 			{
 				int index = comboBoxProfiles.Items.Add(lp);
 			}
@@ -152,7 +152,7 @@ namespace A
 			this.UpdateStatus();
 
 			LearningProfile lp = comboBoxProfiles.SelectedItem as LearningProfile;
-			UC.MY.MY(directory.Text, lp, false);
+			LearningSettings.Instance.ExportProfile(directory.Text, lp, false);
 
 			this.AppendLine(SJ.MY(21056));
 			this.AppendLine(SJ.MY(21145) + lp.Title + SJ.MY(21168));

@@ -33,7 +33,7 @@ namespace A
                     {
                         ZalriDor.VoiceMorph.QuickFX.QuickKeyInfo i = new ZalriDor.VoiceMorph.QuickFX.QuickKeyInfo();
                         i.Active = false;
-                        i.Name = item.eaf();
+                        i.Name = item.GetLocalizedName();
                         ret.Add(i);
                     }
                 }
@@ -133,7 +133,7 @@ namespace A
             {
                 // A save failure is shown to the user with the file name and the original error
                 // attached, and is not rethrown.
-                DialogResult ret = new ZW(new System.Exception(SJ.MY(32708) + fileName + SJ.MY(32769), ex)) { MY = true }.ShowDialog();
+                DialogResult ret = new ZW(new System.Exception(SJ.MY(32708) + fileName + SJ.MY(32769), ex)) { HideCloseButton = true }.ShowDialog();
             }
         }
 

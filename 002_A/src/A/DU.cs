@@ -3,7 +3,7 @@ using System.Windows.Forms;
 #endregion
 namespace A
 {
-    public class DU : LO
+    public class DU : LL
     {
         private int productId;
         private string dllUrl;
@@ -28,25 +28,25 @@ namespace A
 
 
         /// <summary>
-        /// Reports to Dlg.MY whether JU.MY.MY succeeded for this product and DLL URL.
+        /// Reports to Dlg.UN whether InstallPluginFile succeeded for this product and DLL URL.
         /// </summary>
-        public override void MY()
+        public override void UN()
         {
-            if (JU.MY.MY(this.ProductID, this.DLLURL))
+            if (PluginManager.Instance.InstallPluginFile(this.ProductID, this.DLLURL))
             {
-                Dlg.MY(true);
+                Dlg.UN(true);
                 return;
             }
-            Dlg.MY(false);
+            Dlg.UN(false);
         }
 
 
         /// <summary>
         /// This path always reports failure.
         /// </summary>
-        public override void YY()
+        public override void NN()
         {
-            Dlg.MY(false);
+            Dlg.UN(false);
         }
     }
 }

@@ -27,8 +27,8 @@ namespace A
 
 		private System.Threading.Thread _createPreviewThread = null;
 		private System.Threading.Thread _loadBufferThread = null;
-		private QX _sourceFileHolder = null;
-		private QX _previewFileHolder = null;
+		private AudioTrack _sourceFileHolder = null;
+		private AudioTrack _previewFileHolder = null;
 
 		private int _audioVolume = 50;					// 0 - 100%
 		private bool _prePreviewNoiseReduction = false;
@@ -36,7 +36,7 @@ namespace A
 		private int _noiseReductionLevel = 0;			// 0 - 100%
 		private bool _enableNoiseReduction = true;
 		private bool _performPreRender = false;
-		private ZX _noiseReductionAlgorithm = ZX.SY;
+		private CV _noiseReductionAlgorithm = CV.CN;
 
 		private bool _audioVolumeChanged = false;
 		private bool _noiseReductionLevelChanged = false;
@@ -44,15 +44,15 @@ namespace A
 		private int _morphWarnings = 0;
 		private int _morphTimeouts = 0;
 
-		private DX _volumeLeveler = null;
-		private DX _preNrVolumeLeveler = null;
-		private DX _postNrVolumeLeveler = null;
+		private NoiseReducer _volumeLeveler = null;
+		private NoiseReducer _preNrVolumeLeveler = null;
+		private NoiseReducer _postNrVolumeLeveler = null;
 
 		private KS _outputFormat;
 
 		private Thread _transformThread	= null;			// worker bee thread transforms the file
 
-		private BG _workerBee = null;
+		private SpeechBuilder _workerBee = null;
 
 		private bool _archoringPreviewPlayback = false;
 
@@ -62,14 +62,14 @@ namespace A
 		
 		internal delegate void CompleteDelegate(bool error);
 		private delegate void MorphFileDelegate();
-		internal delegate void PreviewEndDelegate(QX holder);
+		internal delegate void PreviewEndDelegate(AudioTrack holder);
 
 		private System.ComponentModel.IContainer components = null;
-		private OA Wizard;
-		private XA IntroPage;
+		private Wizard Wizard;
+		private WizardPage IntroPage;
 		private System.Windows.Forms.Panel IntroPanel;
 		private System.Windows.Forms.Label IntroLabel;
-		private XA SourcePage;
+		private WizardPage SourcePage;
 		private System.Windows.Forms.GroupBox SourceGroupBox;
 		private System.Windows.Forms.TextBox _sourcePath;
 		private System.Windows.Forms.Button SourceBrowseButton;
@@ -77,9 +77,9 @@ namespace A
 		private System.Windows.Forms.PictureBox SourcePicture;
 		private System.Windows.Forms.Panel SourceHeaderPanel;
 		private System.Windows.Forms.Label SourceHeaderLabel;
-		private XA NoiseReductionPage;
-		private XA OutputPage;
-		private XA ProgressPage;
+		private WizardPage NoiseReductionPage;
+		private WizardPage OutputPage;
+		private WizardPage ProgressPage;
 		private System.Windows.Forms.GroupBox TonalGroupBox;
 		private System.Windows.Forms.Label VolumeLabel;
 		private System.Windows.Forms.RadioButton PostNoiseRadio;
@@ -140,32 +140,32 @@ namespace A
 
 		private void DisableNext(object sender, EventArgs e)
 		{
-			Wizard.MY = false;
+			Wizard.NextEnabled = false;
 		}
 
 		private void SourceBrowse_Click(object sender, EventArgs e)
 		{
-			OpenDialog.InitialDirectory = NC.MY.KS;
+			OpenDialog.InitialDirectory = AppPreferences.Instance.LastAudioFindFolder;
 			OpenDialog.ShowHelp = true;
 
 			if(DialogResult.OK == OpenDialog.ShowDialog(this))
 			{
 				_sourcePath.Text = OpenDialog.FileName;
-				NC.MY.KS = Path.GetDirectoryName(OpenDialog.FileName);
+				AppPreferences.Instance.LastAudioFindFolder = Path.GetDirectoryName(OpenDialog.FileName);
 			}
 
 			if(OpenDialog.FileName.Length > 0)
 			{
-				if(VG.MY(OpenDialog.FileName))
+				if(AudioDecoder.IsSupported(OpenDialog.FileName))
 				{
 					if(_sourcePath.Text.Length > 0)
-						Wizard.MY = true;
+						Wizard.NextEnabled = true;
 					else
-						Wizard.MY = false;
+						Wizard.NextEnabled = false;
 				}
 				else
 				{
-					WO dialog = new WO(MorphVOXPro.MyResources.UNKNOWN_FILE_FORMAT, MorphVOXPro.MyResources.UNKNOWN_FILE_FORMAT, 
+					BL dialog = new BL(MorphVOXPro.MyResources.UNKNOWN_FILE_FORMAT, MorphVOXPro.MyResources.UNKNOWN_FILE_FORMAT, 
 						MessageBoxButtons.OK, MessageBoxDefaultButton.Button1);
 
 					dialog.ShowDialog(this);
@@ -176,9 +176,9 @@ namespace A
 		private void SourcePath_TextChanged(object sender, System.EventArgs e)
 		{
 			if(_sourcePath.Text.Length > 0)
-				Wizard.MY = true;
+				Wizard.NextEnabled = true;
 			else
-				Wizard.MY = false;
+				Wizard.NextEnabled = false;
 
 			ReleasePreviewFile();
 		}
@@ -187,17 +187,17 @@ namespace A
 		private void UpdateNextButton(object sender, System.EventArgs e)
 		{
 			if(_sourcePath.Text.Length > 0)
-				Wizard.MY = true;
+				Wizard.NextEnabled = true;
 			else
-				Wizard.MY = false;
+				Wizard.NextEnabled = false;
 		}
 
 		private void ReleasePreviewFile()
 		{
 			if(_previewFileHolder != null)
 			{
-				WX.MY.YY(_previewFileHolder);
-				string tempFile = Path.Combine(NC.MY.SS, _previewFileHolder.TempFile);
+				AudioFileConverter.Instance.Remove(_previewFileHolder);
+				string tempFile = Path.Combine(AppPreferences.Instance.TempFolder, _previewFileHolder.TempFile);
 
 				try
 				{
@@ -211,12 +211,12 @@ namespace A
 			}
 		}
 
-		private void PageLeaving(object sender, UA e)
+		private void PageLeaving(object sender, PageEventArgs e)
 		{
 			EndPreview();
 		}
 
-		private void PageCancelling(object sender, UA e)
+		private void PageCancelling(object sender, PageEventArgs e)
 		{
 			EndPreview();
 		}
@@ -243,11 +243,11 @@ namespace A
 			{
 				string sourcePath = _sourcePath.Text;
 				this.Cursor = Cursors.WaitCursor;
-				QX sourceHolder = WX.MY.MY(sourcePath);
+				AudioTrack sourceHolder = AudioFileConverter.Instance.FindByPath(sourcePath);
 
 				if(sourceHolder == null)
 				{
-					sourceHolder = new QX(sourcePath);
+					sourceHolder = new AudioTrack(sourcePath);
 
 					ParameterizedThreadStart threadStart = new ParameterizedThreadStart(RiffLoaderCallback);
 
@@ -266,11 +266,11 @@ namespace A
 		{
 			try
 			{
-				QX sourceHolder = state as QX;
+				AudioTrack sourceHolder = state as AudioTrack;
 
 				bool cancel = false;
 
-				WX.MY.MY(sourceHolder, 5.0, out cancel, 2);
+				AudioFileConverter.Instance.Convert(sourceHolder, 5.0, out cancel, 2);
 
 				this.PreviewEnd.Invoke(sourceHolder);
 			}
@@ -279,7 +279,7 @@ namespace A
 			}
 		}
 
-		private void RiffLoaderEnd(QX sourceHolder)
+		private void RiffLoaderEnd(AudioTrack sourceHolder)
 		{
 			if(this.InvokeRequired)
 			{
@@ -291,14 +291,14 @@ namespace A
 			CreatePreviewBufferFinish(sourceHolder);
 		}
 
-		private void CreatePreviewBufferFinish(QX sourceHolder)
+		private void CreatePreviewBufferFinish(AudioTrack sourceHolder)
 		{
 			int bitDepth = sourceHolder.BitDepth;
 			int channels = sourceHolder.Channels;
-			int length = sourceHolder.MY * 4;
+			int length = sourceHolder.BytesPerSecond * 4;
 
 			byte[] bytes = new byte[length];
-			string tempFile = Path.Combine(NC.MY.SS, sourceHolder.TempFile);
+			string tempFile = Path.Combine(AppPreferences.Instance.TempFolder, sourceHolder.TempFile);
 			_previewFileHolder = sourceHolder;
 
 			using (FileStream rw = new FileStream(tempFile, FileMode.Open, FileAccess.Read))
@@ -309,43 +309,43 @@ namespace A
 				{
 					if(_volumeLeveler == null)
 					{
-						_volumeLeveler = new DX(sourceHolder);
-						_volumeLeveler.MY += new VX(VolumeLevelProgress);
+						_volumeLeveler = new NoiseReducer(sourceHolder);
+						_volumeLeveler.ProgressChanged += VolumeLevelProgress;
 					}
 
 					if(CheckNoise.Checked)
 					{
 						if(!_volumeLeveler.Analyzed)
 						{
-							_volumeLeveler.MY(false, 5.0f);
-							_volumeLeveler.MY();
+							_volumeLeveler.Analyze(false, 5.0f);
+							_volumeLeveler.CalculateNoiseProfile();
 						}
 
 						if(_prePreviewNoiseReduction)
-							bytes = _volumeLeveler.YY(_audioVolume, bytes);
+							bytes = _volumeLeveler.ApplyVolume(_audioVolume, bytes);
                     
-						if(_noiseReductionAlgorithm == ZX.MY || _noiseReductionAlgorithm == ZX.SY)
+						if(_noiseReductionAlgorithm == CV.UN || _noiseReductionAlgorithm == CV.CN)
 						{
-							bytes = _volumeLeveler.MY(_noiseReductionLevel, bytes);
+							bytes = _volumeLeveler.ReduceNoise(_noiseReductionLevel, bytes);
 						}
 
-						if(_noiseReductionAlgorithm == ZX.YY || _noiseReductionAlgorithm == ZX.SY)
+						if(_noiseReductionAlgorithm == CV.NN || _noiseReductionAlgorithm == CV.CN)
 						{
-							HS options = TG.MY(1f, 0f, 0f);
-							options.YY = true;
-							options.LY = _noiseReductionLevel;
+							HS options = AudioTools.CreateMorphParameters(1f, 0f, 0f);
+							options.NoiseReductionOn = true;
+							options.NoiseReduction = _noiseReductionLevel;
 
-							bool eff = _voiceEffects.MY(bytes, loaded, options, 
-								(int) NC.MY.SY, NC.MY.KS, NC.MY.NS);
+							bool eff = _voiceEffects.Process(bytes, loaded, options, 
+								(int) AppPreferences.Instance.SampleRate, AppPreferences.Instance.BitDepth, AppPreferences.Instance.Channels);
 
-							_voiceEffects.YY();
-							_voiceEffects.MY();
+							_voiceEffects.Flush();
+							_voiceEffects.Reset();
 						}
 
 						if(!_prePreviewNoiseReduction)
-							bytes = _volumeLeveler.YY(_audioVolume, bytes);
+							bytes = _volumeLeveler.ApplyVolume(_audioVolume, bytes);
 
-						_volumeLeveler.MY(true, 5.0f);
+						_volumeLeveler.Analyze(true, 5.0f);
 					}
 				}
 
@@ -363,8 +363,8 @@ namespace A
 					_playbackWavBuffer[i] = bytes[i];
 				}
 				
-				_pitchShift.MY((float) NC.MY.SY, NC.MY.KS, 2);
-				_pitchShift.MY(NC.MY.KY, bytes, 1.0, NC.MY.KY);
+				_pitchShift.MY((float) AppPreferences.Instance.SampleRate, AppPreferences.Instance.BitDepth, 2);
+				_pitchShift.MY(AppPreferences.Instance.PlaybackDeviceDS, bytes, 1.0, AppPreferences.Instance.UseWAS);
 
 				PlaybackTimer.Start();
 			}
@@ -374,8 +374,8 @@ namespace A
 		{
 			if(PreviewCheck.Checked && _playbackWavBuffer != null)
 			{
-				_pitchShift.MY((float) NC.MY.SY, NC.MY.KS, 2);
-				_pitchShift.MY(NC.MY.KY, _playbackWavBuffer, 1.0, NC.MY.KY);
+				_pitchShift.MY((float) AppPreferences.Instance.SampleRate, AppPreferences.Instance.BitDepth, 2);
+				_pitchShift.MY(AppPreferences.Instance.PlaybackDeviceDS, _playbackWavBuffer, 1.0, AppPreferences.Instance.UseWAS);
 
 				PlaybackTimer.Start();
 			}
@@ -396,7 +396,7 @@ namespace A
 
 		private void NoiseReductionAlgorithm_SelectedIndexChanged(object sender, EventArgs e)
 		{
-			_noiseReductionAlgorithm = (ZX) this.NoiseReductionAlgorithm.SelectedIndex;
+			_noiseReductionAlgorithm = (CV) this.NoiseReductionAlgorithm.SelectedIndex;
 
 			if(PreviewCheck.Checked)
 			{
@@ -515,30 +515,30 @@ namespace A
 
 		private void TranslationPresetChanged(object sender, System.EventArgs e)
 		{
-			Guid presetId = NC.MY.SY;
-			PresetItem translationPreset = WU.MY.MY(presetId);
+			Guid presetId = AppPreferences.Instance.LastPreset;
+			PresetItem translationPreset = PresetContainer.Instance.GetPreset(presetId);
 
 			if(translationPreset != null)
 			{
-				PresetNameLabel.Text = translationPreset.eaf();
+				PresetNameLabel.Text = translationPreset.GetLocalizedName();
 
-				Folders.Folder folder = CO.MY.MY(FolderType.Voice).GetFolderByID(translationPreset.ParentID);
+				Folder folder = FolderRepository.Instance.GetGroup(FolderType.Voice).GetFolderByID(translationPreset.ParentID);
 				
 				if(folder != null)
 				{
 					PresetCategoryLabel.Text = folder.Name;
 				}
 
-				TranslationImage.Image = WU.MY.ecx(translationPreset);
+				TranslationImage.Image = PresetContainer.Instance.GetPresetImage(translationPreset);
 			}
 
-			Wizard.MY = _destPath.Text.Length > 0;
+			Wizard.NextEnabled = _destPath.Text.Length > 0;
 		}
 
 		private void OutputConfigure_Click(object sender, System.EventArgs e)
 		{
-			SaveAsDialog.InitialDirectory = NC.MY.GY;
-			SaveAsDialog.FilterIndex = NC.MY.SS;
+			SaveAsDialog.InitialDirectory = AppPreferences.Instance.LastDstWaveFolder;
+			SaveAsDialog.FilterIndex = AppPreferences.Instance.LastDstRenderFilter;
 
 			XU dialogFilters = new XU();
 			SaveAsDialog.Filter = dialogFilters.GetOutputSaveAsFilterList();
@@ -550,39 +550,39 @@ namespace A
 
 			if(DialogResult.OK == SaveAsDialog.ShowDialog(this))
 			{
-				NC.MY.GY = Path.GetDirectoryName(SaveAsDialog.FileName);
-				NC.MY.SS = SaveAsDialog.FilterIndex;
+				AppPreferences.Instance.LastDstWaveFolder = Path.GetDirectoryName(SaveAsDialog.FileName);
+				AppPreferences.Instance.LastDstRenderFilter = SaveAsDialog.FilterIndex;
 				_destPath.Text = SaveAsDialog.FileName;
 
-				Wizard.MY = _destPath.Text.Length > 0;
+				Wizard.NextEnabled = _destPath.Text.Length > 0;
 
 				switch(SaveAsDialog.FilterIndex)
 				{
 					case 4:
-						_outputFormat = KS.eap;
+						_outputFormat = KS.MP3;
 						break;
 					case 3:
-						_outputFormat = KS.eao;
+						_outputFormat = KS.Wma;
 						break;
 					case 2:
-						_outputFormat = KS.ean;
+						_outputFormat = KS.Ogg;
 						break;
 					default : 
 						_outputFormat = KS.Wave;
 						break;
 				}
-				string extension2 = NC.MY.JY;
+				string extension2 = AppPreferences.Instance.LastDstRenderPreset;
 
 				int selectedIndex = 0;
 				_saveToList.Items.Clear();
 
-				IList saveToList = ES.MY(_outputFormat, NC.MY.KS, NC.MY.SY, 2);
+				IList saveToList = ES.GetPresets(_outputFormat, AppPreferences.Instance.BitDepth, AppPreferences.Instance.SampleRate, 2);
 
 				foreach(WS saveTo in saveToList)
 				{
-					int woof = _saveToList.Items.Add(saveTo.MY);
+					int woof = _saveToList.Items.Add(saveTo.Name);
 
-					if(extension2.CompareTo(saveTo.MY) == 0)
+					if(extension2.CompareTo(saveTo.Name) == 0)
 						selectedIndex = woof;
 				}
 
@@ -592,8 +592,8 @@ namespace A
 
 		private void Complete_Click(object sender, EventArgs e)
 		{
-			Wizard.YY = false;
-			Wizard.MY = false;
+			Wizard.BackEnabled = false;
+			Wizard.NextEnabled = false;
 
 			_morphWarnings = 0;
 			_morphTimeouts = 0;
@@ -608,11 +608,11 @@ namespace A
 			{
 				_enableNoiseReduction = CheckNoise.Checked;
 
-				QX sourceHolder = WX.MY.MY(sourcePath);
+				AudioTrack sourceHolder = AudioFileConverter.Instance.FindByPath(sourcePath);
 
 				if(sourceHolder == null)
 				{
-					sourceHolder = new QX(sourcePath);
+					sourceHolder = new AudioTrack(sourcePath);
 				}
 
 				_sourceFileHolder = sourceHolder;
@@ -632,19 +632,19 @@ namespace A
 				{
 					_sourceFileHolder.Channels = 2;
 				
-					WX.MY.YY(_sourceFileHolder);
+					AudioFileConverter.Instance.Remove(_sourceFileHolder);
 
-					_preNrVolumeLeveler = new DX(_sourceFileHolder);
-					_preNrVolumeLeveler.MY +=
-						new VX(this.PreNrVolumeLevelProgress);
+					_preNrVolumeLeveler = new NoiseReducer(_sourceFileHolder);
+					_preNrVolumeLeveler.ProgressChanged +=
+						this.PreNrVolumeLevelProgress;
 
-					_postNrVolumeLeveler = new DX(_sourceFileHolder);
-					_postNrVolumeLeveler.MY += 
-						new VX(this.PostNrVolumeLevelProgress);
+					_postNrVolumeLeveler = new NoiseReducer(_sourceFileHolder);
+					_postNrVolumeLeveler.ProgressChanged += 
+						this.PostNrVolumeLevelProgress;
 
 					bool cancel = false;
 				
-					WX.MY.MY(_sourceFileHolder, -1.0, out cancel, 2);
+					AudioFileConverter.Instance.Convert(_sourceFileHolder, -1.0, out cancel, 2);
 
 					++_morphWarnings;
 
@@ -653,28 +653,28 @@ namespace A
 						if(_prePreviewNoiseReduction)
 						{
 							_sourceFileHolder.AudioVolume = _audioVolume;
-							_preNrVolumeLeveler.YY(_audioVolume);
+							_preNrVolumeLeveler.ApplyVolume(_audioVolume);
 						}
 
-						if(_noiseReductionAlgorithm == ZX.MY || _noiseReductionAlgorithm == ZX.SY)
+						if(_noiseReductionAlgorithm == CV.UN || _noiseReductionAlgorithm == CV.CN)
 						{
 							_sourceFileHolder.NoiseReduction = true;
 							_sourceFileHolder.NoiseReductionStrength = _noiseReductionLevel;
 							_sourceFileHolder.PreNRVolume = _prePreviewNoiseReduction;
-							_postNrVolumeLeveler.MY(_noiseReductionLevel);
+							_postNrVolumeLeveler.ReduceNoise(_noiseReductionLevel);
 						}
 
 						if(!_prePreviewNoiseReduction)
 						{
 							_sourceFileHolder.AudioVolume = _audioVolume;
-							new DX(_sourceFileHolder);
-							_preNrVolumeLeveler.YY(_audioVolume);
+							new NoiseReducer(_sourceFileHolder);
+							_preNrVolumeLeveler.ApplyVolume(_audioVolume);
 						}
 
 						++_morphWarnings;
 					}
 
-					_postNrVolumeLeveler.SY(2);
+					_postNrVolumeLeveler.AddWaveHeader(2);
 
 					// drop back to UI thread to handle morphing
 
@@ -690,8 +690,8 @@ namespace A
 		{
 			if(this.InvokeRequired)
 			{
-				VX progressDelegate = 
-					new VX(PostNrVolumeLevelProgress);
+				ProgressMessageHandler progressDelegate = 
+					new ProgressMessageHandler(PostNrVolumeLevelProgress);
 
 				this.Invoke(progressDelegate, new object[] { percent, filename });
 				return;
@@ -707,8 +707,8 @@ namespace A
 		{
 			if(this.InvokeRequired)
 			{
-				VX progressDelegate = 
-					new VX(PostNrVolumeLevelProgress);
+				ProgressMessageHandler progressDelegate = 
+					new ProgressMessageHandler(PostNrVolumeLevelProgress);
 
 				this.Invoke(progressDelegate, new object[] { percent, filename });
 				return;
@@ -729,43 +729,43 @@ namespace A
 				return;
 			}
 
-			string bufferFile = Path.Combine(NC.MY.SS, _sourceFileHolder.TempFile);
+			string bufferFile = Path.Combine(AppPreferences.Instance.TempFolder, _sourceFileHolder.TempFile);
 
-			if(VG.MY(bufferFile))
+			if(AudioDecoder.IsSupported(bufferFile))
 			{
-				_workerBee = new BG();
+				_workerBee = new SpeechBuilder();
 
 				// get settings for engine
-				float outputSampleRate = (float) NC.MY.SY;
-				int outputChannels = NC.MY.KS;
+				float outputSampleRate = (float) AppPreferences.Instance.SampleRate;
+				int outputChannels = AppPreferences.Instance.BitDepth;
 				int outputBitsPerSample = 2;
 
-				Guid id = NC.MY.SY;
+				Guid id = AppPreferences.Instance.LastPreset;
 
-				PresetItem item = WU.MY.MY(id);
+				PresetItem item = PresetContainer.Instance.GetPreset(id);
 
 				if(item != null)
 				{
 					string saveTo = (string) _saveToList.SelectedItem;
-					NC.MY.JY = saveTo;
+					AppPreferences.Instance.LastDstRenderPreset = saveTo;
 
 					if(_mediaControlManager != null)
 					{
-						if(_workerBee.MY(bufferFile, _destPath.Text, _mediaControlManager, saveTo, _outputFormat, 
+						if(_workerBee.Prepare(bufferFile, _destPath.Text, _mediaControlManager, saveTo, _outputFormat, 
 							outputSampleRate, outputChannels, 
 							outputBitsPerSample) == true)
 						{
-							_mediaControlManager.MY = true;
+							_mediaControlManager.MorphOn = true;
 
-							if(_noiseReductionAlgorithm == ZX.YY || _noiseReductionAlgorithm == ZX.SY)
+							if(_noiseReductionAlgorithm == CV.NN || _noiseReductionAlgorithm == CV.CN)
 							{
-								_mediaControlManager.YY = true;
-								_mediaControlManager.LY = _noiseReductionLevel;
+								_mediaControlManager.NoiseReductionOn = true;
+								_mediaControlManager.NoiseReduction = _noiseReductionLevel;
 							}
 							else
 							{
-								_mediaControlManager.YY = false;
-								_mediaControlManager.LY = 0;
+								_mediaControlManager.NoiseReductionOn = false;
+								_mediaControlManager.NoiseReduction = 0;
 							}
 
 							// get render effects
@@ -773,7 +773,7 @@ namespace A
 
 							foreach(EffectType morphCapability in Enum.GetValues(typeof(EffectType)))
 							{
-								PostEffect effect = NC.MY.MY(morphCapability);
+								PostEffect effect = AppPreferences.Instance.GetPostEffect(morphCapability);
 
 								if(effect != null)
 								{
@@ -785,11 +785,11 @@ namespace A
 							}
 
 							// pass render effects to engine
-							_workerBee.MY(getEffects);
+							_workerBee.SetPostEffects(getEffects);
 
 							if(this._suspendNotify != null)
 							{
-								_workerBee.MY(this._suspendNotify);
+								_workerBee.SetSoundEffects(this._suspendNotify);
 							}
 
 							if(item.TranslationPreset == true)
@@ -798,7 +798,7 @@ namespace A
 							}
 
 							++_morphTimeouts;
-							_transformThread = new Thread(new ThreadStart(_workerBee.YY));
+							_transformThread = new Thread(new ThreadStart(_workerBee.Build));
 							_transformThread.Start();
 						}
 					}
@@ -809,17 +809,17 @@ namespace A
 				ErrorLabel.Text = MorphVOXPro.MyResources.FORMAT_ERROR_NR;
 				ErrorLabel.Visible = true;
 
-				Wizard.YY();
+				Wizard.Next();
 			}
 		}
 
 		private void LoadTranslationClips(PresetItem item)
 		{
 			ArrayList translationClips = new ArrayList();
-			MU dlog = new MU();
+			ns30.ClipLoadDlg dlog = new ns30.ClipLoadDlg();
 			dlog.Owner = this;
 
-			dlog.MY = WU.MY.ecx(item);
+			dlog.Picture = PresetContainer.Instance.GetPresetImage(item);
 
 			bool show = item.TranslationPreset;
 
@@ -837,13 +837,13 @@ namespace A
 				{
 					if(show == true)
 					{
-						dlog.MY = string.Format(MorphVOXPro.MyResources.LOADING_CLIPS, clipCount, item.TranslationClips.Count);
+						dlog.ProgressText = string.Format(MorphVOXPro.MyResources.LOADING_CLIPS, clipCount, item.TranslationClips.Count);
 						dlog.Update();
 					}
 
 					++clipCount;
 
-					byte[] bytes = TG.MY(item.PresetFile, file);
+					byte[] bytes = AudioTools.ReadArchiveEntry(item.PresetFile, file);
 
 					if(bytes != null)
 					{
@@ -857,14 +857,14 @@ namespace A
 
 			dlog.Close();
 
-			_workerBee.MY(item, translationClips);
+			_workerBee.SetPreset(item, translationClips);
 		}
 
 		private void MorphProgress(object sender, int percent)
 		{
 			if(this.InvokeRequired)
 			{
-				SE progressDelegate = new SE(this.MorphProgress);
+				PercentHandler progressDelegate = new PercentHandler(this.MorphProgress);
 				IAsyncResult anyResult = this.BeginInvoke(progressDelegate, new object[] { sender, percent });
 				return;
 			}
@@ -879,7 +879,7 @@ namespace A
 		{
 			if(this.InvokeRequired)
 			{
-				PE completeDelegate = new PE(this.MorphComplete);
+				ErrorHandler completeDelegate = new ErrorHandler(this.MorphComplete);
 				IAsyncResult anyResult = this.BeginInvoke(completeDelegate, new object[] { sender, error, message });
 				return;
 			}
@@ -906,11 +906,11 @@ namespace A
 				ProgressLabel.Text = MorphVOXPro.MyResources.MORPHING_COMPLETE;
 			}
 
-			Wizard.MY = false;
-			Wizard.YY = false;
+			Wizard.NextEnabled = false;
+			Wizard.BackEnabled = false;
 
-			if(Wizard.MY != ProgressPage)
-				Wizard.YY();
+			if(Wizard.Page != ProgressPage)
+				Wizard.Next();
 		}
 
 		private void DestroyTransformThread()
@@ -919,7 +919,7 @@ namespace A
 			{
 				if(_workerBee != null)
 				{
-					_workerBee.PY();
+					_workerBee.Cancel();
 				}
 
 				bool killed = _transformThread.Join(500);
@@ -928,7 +928,7 @@ namespace A
 
 				if(_workerBee != null)
 				{
-					_workerBee.MY();
+					_workerBee.DeleteFiles();
 					_workerBee = null;
 				}
 			}
@@ -973,27 +973,27 @@ namespace A
 				{
 					if(System.IO.File.Exists(_destPath.Text))
 					{
-						if(NC.MY.LY == true)
+						if(AppPreferences.Instance.InternalPlayback == true)
 						{
 							int duration;
 
 							if(_outputFormat == KS.UNKNOWN)
 								duration = this.GetWaveDuration(_destPath.Text);
 							else
-								duration = (int) (VG.eev(_destPath.Text) * 1000);
+								duration = (int) (AudioDecoder.GetDuration(_destPath.Text) * 1000);
 				
-							if(NC.MY.HY == true)
+							if(AppPreferences.Instance.UseDirectShow == true)
 							{
-								_pitchShift.MY((float) NC.MY.SY, NC.MY.KS, 2);
-								_pitchShift.YY(NC.MY.KY, _destPath.Text, 1.0, NC.MY.KY);
+								_pitchShift.MY((float) AppPreferences.Instance.SampleRate, AppPreferences.Instance.BitDepth, 2);
+								_pitchShift.YY(AppPreferences.Instance.PlaybackDeviceDS, _destPath.Text, 1.0, AppPreferences.Instance.UseWAS);
 							}
 							else if(KS.Wave == _outputFormat)
 							{
-								_pitchShift.MY(this, NC.MY.MY, _destPath.Text, true, 1.0);
+								_pitchShift.MY(this, AppPreferences.Instance.PlaybackDevice, _destPath.Text, true, 1.0);
 							}
 							else if(_outputFormat == KS.UNKNOWN)
 							{
-								_pitchShift.MY(this, NC.MY.MY, _destPath.Text, false, 1.0);
+								_pitchShift.MY(this, AppPreferences.Instance.PlaybackDevice, _destPath.Text, false, 1.0);
 							}
 
 							PreviewTimerClose.Interval = duration + 250;
@@ -1005,7 +1005,7 @@ namespace A
 						}
 						else
 						{
-							JW.PY(this, _destPath.Text);
+							ShellHelper.LaunchApplication(this, _destPath.Text);
 						}
 					}
 				}
@@ -1016,7 +1016,7 @@ namespace A
 		{
 			if(_archoringPreviewPlayback)
 			{
-				if(NC.MY.HY == true && _pitchShift.KY() == true)
+				if(AppPreferences.Instance.UseDirectShow == true && _pitchShift.KY() == true)
 				{
 					PreviewTimerClose.Interval = 1000;
 					PreviewTimerClose.Start();
@@ -1038,17 +1038,319 @@ namespace A
 
 		private void NativePlayer_CheckedChanged(object sender, EventArgs e)
 		{
-			NC.MY.LY = !this.NativePlayer.Checked;
+			AppPreferences.Instance.InternalPlayback = !this.NativePlayer.Checked;
 		}
 
 		private void ConfigActivity(object sender, System.EventArgs e)
 		{
-			Wizard.YY = false;
-			Wizard.MY = true;
+			Wizard.BackEnabled = false;
+			Wizard.NextEnabled = true;
 		}
 
-		private void PageChanging(object sender, UA e)
+		private void PageChanging(object sender, PageEventArgs e)
 		{
+		}
+
+		#endregion
+
+		#region Construction
+
+		/// <summary>
+		/// The file-morph wizard: the engine plays the previews, the morph parameters and the extra sound effects
+		/// are handed to the file morpher.
+		/// </summary>
+		public EX(JY engine, HS morphParameters, WC soundEffects)
+		{
+			_pitchShift = engine;
+			_mediaControlManager = morphParameters;
+			_suspendNotify = soundEffects;
+			_voiceEffects = new AY();
+
+			InitializeComponent();
+
+			NoiseReductionAlgorithm.SelectedIndex = (int) _noiseReductionAlgorithm;
+			PreviewEnd += RiffLoaderEnd;
+			EventHub.Instance.SEEvent += MorphProgress;
+			EventHub.Instance.PEEvent += MorphComplete;
+			FormClosing += delegate
+			{
+				EndPreview();
+				DestroyTransformThread();
+				EventHub.Instance.SEEvent -= MorphProgress;
+				EventHub.Instance.PEEvent -= MorphComplete;
+			};
+		}
+
+		protected override void Dispose(bool disposing)
+		{
+			if(disposing && components != null)
+			{
+				components.Dispose();
+			}
+			base.Dispose(disposing);
+		}
+
+		private static Label NewLabel(Control parent, string text, int x, int y, int width, int height)
+		{
+			Label label = new Label();
+			label.Text = text;
+			label.Location = new Point(x, y);
+			label.Size = new Size(width, height);
+			parent.Controls.Add(label);
+			return label;
+		}
+
+		private static Panel NewHeader(WizardPage page, out Label headerLabel, out PictureBox picture, string title)
+		{
+			Panel header = new Panel();
+			header.Dock = DockStyle.Top;
+			header.Height = 56;
+			header.BackColor = Color.White;
+			headerLabel = NewLabel(header, title, 12, 18, 400, 22);
+			headerLabel.Font = new Font(headerLabel.Font, FontStyle.Bold);
+			picture = new PictureBox();
+			picture.Location = new Point(440, 4);
+			picture.Size = new Size(48, 48);
+			header.Controls.Add(picture);
+			page.Controls.Add(header);
+			return header;
+		}
+
+		private void InitializeComponent()
+		{
+			components = new System.ComponentModel.Container();
+			Wizard = new Wizard();
+			IntroPage = new WizardPage();
+			SourcePage = new WizardPage();
+			NoiseReductionPage = new WizardPage();
+			OutputPage = new WizardPage();
+			ProgressPage = new WizardPage();
+			PictureBox noisePicture;
+			PictureBox progressPicture;
+			PictureBox outputPicture;
+			PictureBox sourcePicture;
+
+			// Intro
+			IntroPanel = NewHeader(IntroPage, out IntroLabel, out IntroPicture, "Morph a sound file");
+			NewLabel(IntroPage, "Runs a sound file through the current voice and its effects and saves the result.", 20, 80, 460, 40);
+
+			// Source file
+			SourceHeaderPanel = NewHeader(SourcePage, out SourceHeaderLabel, out sourcePicture, "Source file");
+			SourcePicture = sourcePicture;
+			SourceLabel = NewLabel(SourcePage, "Choose the sound file to morph.", 20, 70, 460, 20);
+			SourceGroupBox = new GroupBox();
+			SourceGroupBox.Text = "File";
+			SourceGroupBox.Location = new Point(20, 100);
+			SourceGroupBox.Size = new Size(460, 60);
+			_sourcePath = new TextBox();
+			_sourcePath.Location = new Point(10, 24);
+			_sourcePath.Size = new Size(350, 20);
+			_sourcePath.TextChanged += SourcePath_TextChanged;
+			SourceBrowseButton = new Button();
+			SourceBrowseButton.Text = "Browse...";
+			SourceBrowseButton.Location = new Point(370, 22);
+			SourceBrowseButton.Size = new Size(80, 23);
+			SourceBrowseButton.Click += SourceBrowse_Click;
+			SourceGroupBox.Controls.Add(_sourcePath);
+			SourceGroupBox.Controls.Add(SourceBrowseButton);
+			SourcePage.Controls.Add(SourceGroupBox);
+
+			// Noise reduction and volume
+			NewHeader(NoiseReductionPage, out NoiseHeaderLabel, out noisePicture, "Clean up");
+			NoiseHeaderPicture = noisePicture;
+			NoiseDescriptionLabel = NewLabel(NoiseReductionPage, "Reduce noise and set the volume before morphing.", 20, 62, 460, 18);
+			CheckNoise = new CheckBox();
+			CheckNoise.Text = "Clean up the sound";
+			CheckNoise.Location = new Point(20, 84);
+			CheckNoise.Size = new Size(200, 20);
+			CheckNoise.CheckedChanged += EnableNoise_CheckedChanged;
+			NoiseReductionAlgorithm = new ComboBox();
+			NoiseReductionAlgorithm.DropDownStyle = ComboBoxStyle.DropDownList;
+			NoiseReductionAlgorithm.Items.AddRange(new object[] { "Noise reduction", "Noise filter", "Both" });
+			NoiseReductionAlgorithm.Location = new Point(240, 84);
+			NoiseReductionAlgorithm.Size = new Size(160, 21);
+			NoiseReductionAlgorithm.Enabled = false;
+			NoiseReductionAlgorithm.SelectedIndexChanged += NoiseReductionAlgorithm_SelectedIndexChanged;
+			NoiseGroupBox = new GroupBox();
+			NoiseGroupBox.Text = "Noise reduction";
+			NoiseGroupBox.Location = new Point(20, 110);
+			NoiseGroupBox.Size = new Size(460, 60);
+			NoiseGroupBox.Enabled = false;
+			NoiseReductionLabel = NewLabel(NoiseGroupBox, "Level", 10, 26, 50, 18);
+			NoiseReductionTrackBar = new TrackBar();
+			NoiseReductionTrackBar.Maximum = 100;
+			NoiseReductionTrackBar.TickFrequency = 10;
+			NoiseReductionTrackBar.Location = new Point(60, 18);
+			NoiseReductionTrackBar.Size = new Size(300, 40);
+			NoiseReductionTrackBar.Scroll += NoiseReductionTrackBar_Scroll;
+			NumericNoiseReduction = new NumericUpDown();
+			NumericNoiseReduction.Location = new Point(370, 24);
+			NumericNoiseReduction.Size = new Size(60, 20);
+			NumericNoiseReduction.ValueChanged += NumericNoiseReduction_ValueChanged;
+			NoiseGroupBox.Controls.Add(NoiseReductionTrackBar);
+			NoiseGroupBox.Controls.Add(NumericNoiseReduction);
+			TonalGroupBox = new GroupBox();
+			TonalGroupBox.Text = "Volume";
+			TonalGroupBox.Location = new Point(20, 176);
+			TonalGroupBox.Size = new Size(460, 84);
+			TonalGroupBox.Enabled = false;
+			VolumeLabel = NewLabel(TonalGroupBox, "Level", 10, 26, 50, 18);
+			VolumeTrackBar = new TrackBar();
+			VolumeTrackBar.Maximum = 100;
+			VolumeTrackBar.TickFrequency = 10;
+			VolumeTrackBar.Value = _audioVolume;
+			VolumeTrackBar.Location = new Point(60, 18);
+			VolumeTrackBar.Size = new Size(300, 40);
+			VolumeTrackBar.Scroll += AudioVolumeTrackBar_Scroll;
+			NumericVolume = new NumericUpDown();
+			NumericVolume.Location = new Point(370, 24);
+			NumericVolume.Size = new Size(60, 20);
+			NumericVolume.Value = _audioVolume;
+			NumericVolume.ValueChanged += NumericVolume_ValueChanged;
+			PreNoiseRadio = new RadioButton();
+			PreNoiseRadio.Text = "Before noise reduction";
+			PreNoiseRadio.Location = new Point(60, 58);
+			PreNoiseRadio.Size = new Size(170, 20);
+			PreNoiseRadio.Click += RadioPreNoise_Click;
+			PostNoiseRadio = new RadioButton();
+			PostNoiseRadio.Text = "After noise reduction";
+			PostNoiseRadio.Location = new Point(240, 58);
+			PostNoiseRadio.Size = new Size(170, 20);
+			PostNoiseRadio.Checked = true;
+			PostNoiseRadio.Click += RadioPreNoise_Click;
+			TonalGroupBox.Controls.Add(VolumeTrackBar);
+			TonalGroupBox.Controls.Add(NumericVolume);
+			TonalGroupBox.Controls.Add(PreNoiseRadio);
+			TonalGroupBox.Controls.Add(PostNoiseRadio);
+			PreviewCheck = new CheckBox();
+			PreviewCheck.Appearance = Appearance.Button;
+			PreviewCheck.Text = MorphVOXPro.MyResources.PREVEW_AUDIO;
+			PreviewCheck.Location = new Point(20, 270);
+			PreviewCheck.Size = new Size(120, 24);
+			PreviewCheck.CheckedChanged += PreviewCheck_CheckedChanged;
+			PreRenderCheck = new CheckBox();
+			PreRenderCheck.Text = "Bypass";
+			PreRenderCheck.Location = new Point(160, 272);
+			PreRenderCheck.Size = new Size(80, 20);
+			PreRenderCheck.CheckedChanged += PreRenderCheck_CheckedChanged;
+			PreRenderLabel = NewLabel(NoiseReductionPage, "Preview without clean-up", 240, 274, 240, 18);
+			NoiseReductionPage.Controls.Add(CheckNoise);
+			NoiseReductionPage.Controls.Add(NoiseReductionAlgorithm);
+			NoiseReductionPage.Controls.Add(NoiseGroupBox);
+			NoiseReductionPage.Controls.Add(TonalGroupBox);
+			NoiseReductionPage.Controls.Add(PreviewCheck);
+			NoiseReductionPage.Controls.Add(PreRenderCheck);
+
+			// Output file and voice
+			OutputHeaderPanel = NewHeader(OutputPage, out OutputHeaderLabel, out outputPicture, "Output file");
+			OutputHeaderPicture = outputPicture;
+			OutputDescriptionLabel = NewLabel(OutputPage, "Choose where the morphed file is saved and its format.", 20, 62, 460, 18);
+			DestinationGroupBox = new GroupBox();
+			DestinationGroupBox.Text = "Save as";
+			DestinationGroupBox.Location = new Point(20, 84);
+			DestinationGroupBox.Size = new Size(460, 56);
+			_destPath = new TextBox();
+			_destPath.ReadOnly = true;
+			_destPath.Location = new Point(10, 22);
+			_destPath.Size = new Size(350, 20);
+			OutputConfigure = new Button();
+			OutputConfigure.Text = "Save as...";
+			OutputConfigure.Location = new Point(370, 20);
+			OutputConfigure.Size = new Size(80, 23);
+			OutputConfigure.Click += OutputConfigure_Click;
+			DestinationGroupBox.Controls.Add(_destPath);
+			DestinationGroupBox.Controls.Add(OutputConfigure);
+			SaveToLabel = NewLabel(OutputPage, "Format", 20, 150, 60, 18);
+			_saveToList = new ComboBox();
+			_saveToList.DropDownStyle = ComboBoxStyle.DropDownList;
+			_saveToList.Location = new Point(90, 148);
+			_saveToList.Size = new Size(390, 21);
+			PresetGroupBox = new GroupBox();
+			PresetGroupBox.Text = "Voice";
+			PresetGroupBox.Location = new Point(20, 180);
+			PresetGroupBox.Size = new Size(460, 100);
+			PresetHeaderPanel = new Panel();
+			PresetHeaderPanel.Location = new Point(10, 18);
+			PresetHeaderPanel.Size = new Size(350, 20);
+			PresetHeaderLabel = NewLabel(PresetHeaderPanel, "The file is morphed with this voice:", 0, 0, 350, 20);
+			PresetNameCaption = NewLabel(PresetGroupBox, "Name", 10, 44, 70, 18);
+			PresetNameLabel = NewLabel(PresetGroupBox, string.Empty, 80, 44, 280, 18);
+			PresetCategoryCaption = NewLabel(PresetGroupBox, "Folder", 10, 68, 70, 18);
+			PresetCategoryLabel = NewLabel(PresetGroupBox, string.Empty, 80, 68, 280, 18);
+			TranslationImage = new PictureBox();
+			TranslationImage.Location = new Point(380, 20);
+			TranslationImage.Size = new Size(64, 64);
+			TranslationImage.SizeMode = PictureBoxSizeMode.Zoom;
+			PresetGroupBox.Controls.Add(PresetHeaderPanel);
+			PresetGroupBox.Controls.Add(TranslationImage);
+			OutputPage.Controls.Add(DestinationGroupBox);
+			OutputPage.Controls.Add(_saveToList);
+			OutputPage.Controls.Add(PresetGroupBox);
+
+			// Progress and result
+			ProgressHeaderPanel = NewHeader(ProgressPage, out ProgressHeaderLabel, out progressPicture, "Morphing");
+			ProgressHeaderPicture = progressPicture;
+			ProgressPage.IsFinishPage = true;
+			ProgressDescriptionLabel = NewLabel(ProgressPage, "The file is being morphed.", 20, 62, 460, 18);
+			ProgressLabel = NewLabel(ProgressPage, string.Empty, 20, 90, 460, 18);
+			ProgressBar = new ProgressBar();
+			ProgressBar.Location = new Point(20, 112);
+			ProgressBar.Size = new Size(400, 20);
+			ProgressCaption = NewLabel(ProgressPage, string.Empty, 20, 140, 100, 18);
+			ProgressCompleteLabel = NewLabel(ProgressPage, string.Empty, 430, 114, 60, 18);
+			ErrorLabel = NewLabel(ProgressPage, string.Empty, 20, 164, 460, 36);
+			ErrorLabel.ForeColor = Color.Red;
+			ErrorLabel.Visible = false;
+			DonePlayButton = new Button();
+			DonePlayButton.Text = MorphVOXPro.MyResources.PLAY;
+			DonePlayButton.Location = new Point(20, 210);
+			DonePlayButton.Size = new Size(90, 24);
+			DonePlayButton.Visible = false;
+			DonePlayButton.Click += PlaySummaryOnClick;
+			NativePlayer = new CheckBox();
+			NativePlayer.Text = "Play in the system's player";
+			NativePlayer.Location = new Point(130, 212);
+			NativePlayer.Size = new Size(250, 20);
+			NativePlayer.Visible = false;
+			NativePlayer.CheckedChanged += NativePlayer_CheckedChanged;
+			ProgressPage.Controls.Add(ProgressBar);
+			ProgressPage.Controls.Add(DonePlayButton);
+			ProgressPage.Controls.Add(NativePlayer);
+
+			// Page order and page events
+			IntroPage.ShowFromNext += ConfigActivity;
+			IntroPage.CloseFromNext += delegate { DisableNext(this, EventArgs.Empty); };
+			SourcePage.ShowFromNext += UpdateNextButton;
+			SourcePage.ShowFromBack += UpdateNextButton;
+			NoiseReductionPage.CloseFromNext += PageLeaving;
+			NoiseReductionPage.CloseFromBack += PageLeaving;
+			NoiseReductionPage.CloseFromCancel += PageCancelling;
+			OutputPage.ShowFromNext += TranslationPresetChanged;
+			OutputPage.CloseFromNext += PageChanging;
+			ProgressPage.ShowFromNext += Complete_Click;
+			Wizard.Pages.AddRange(new WizardPage[] { IntroPage, SourcePage, NoiseReductionPage, OutputPage, ProgressPage });
+			Wizard.Dock = DockStyle.Fill;
+
+			OpenDialog = new OpenFileDialog();
+			OpenDialog.Filter = "Sound files (*.wav;*.ogg)|*.wav;*.ogg|All files (*.*)|*.*";
+			SaveAsDialog = new SaveFileDialog();
+			PreviewTimer = new System.Windows.Forms.Timer(components);
+			PreviewTimer.Interval = 500;
+			PreviewTimer.Tick += PreviewTimer_Tick;
+			PlaybackTimer = new System.Windows.Forms.Timer(components);
+			PlaybackTimer.Interval = 4000;
+			PlaybackTimer.Tick += PreviewButtonClick;
+			PreviewTimerClose = new System.Windows.Forms.Timer(components);
+			PreviewTimerClose.Tick += PreviewTimerClose_Tick;
+
+			ClientSize = new Size(500, 360);
+			Controls.Add(Wizard);
+			FormBorderStyle = FormBorderStyle.FixedDialog;
+			MaximizeBox = false;
+			MinimizeBox = false;
+			ShowInTaskbar = false;
+			StartPosition = FormStartPosition.CenterParent;
+			Text = "Morph a sound file";
 		}
 
 		#endregion

@@ -14,7 +14,7 @@ namespace A
     {
         Color thumbColor = Color.Blue;
         public event CZ SliderValueChanged;
-        public event MZ SliderValueCommitted;
+        public event PositionChangedHandler SliderValueCommitted;
         System.Drawing.Image preBackgroundImage = null;
         System.Drawing.Image backgroundImage = null;
         System.Drawing.Image thumbImage = null;

@@ -33,7 +33,7 @@ namespace A
         /// itself over. An exception thrown by one handler stops the handlers after it and
         /// propagates to the raiser. This holds for every event on the hub.
         /// </summary>
-        public event DN DNEvent;
+        public event PitchEventHandler DNEvent;
         public void RaiseDN(object sender, float value)
         {
             // This reads the event field twice, once for the check and once for the call. If
@@ -45,7 +45,7 @@ namespace A
                 this.DNEvent(sender, value);
             }
         }
-        public event QN QNEvent;
+        public event ShiftHandler QNEvent;
         public void RaiseQN(object sender, float value, float value2)
         {
             if (this.QNEvent != null)
@@ -53,7 +53,7 @@ namespace A
                 this.QNEvent(sender, value, value2);
             }
         }
-        public event ZN ZNEvent;
+        public event SenderDoneHandler ZNEvent;
         public void RaiseZN(object sender)
         {
             if (this.ZNEvent != null)
@@ -61,7 +61,7 @@ namespace A
                 this.ZNEvent(sender);
             }
         }
-        public event UN UNEvent;
+        public event SkinHandler UNEvent;
         public void RaiseUN(object sender, string text)
         {
             if (this.UNEvent != null)
@@ -69,7 +69,7 @@ namespace A
                 this.UNEvent(sender, text);
             }
         }
-        public event IN INEvent;
+        public event SenderChangedHandler INEvent;
         public void RaiseIN(object sender)
         {
             if (this.INEvent != null)
@@ -77,7 +77,7 @@ namespace A
                 this.INEvent(sender);
             }
         }
-        public event XN XNEvent;
+        public event ChannelSwitchHandler XNEvent;
         /// <summary>
         /// The index defaults to -1 when the caller omits it. Handlers receive -1 as a real value
         /// and must treat it as "no index given", not as a position.
@@ -89,7 +89,7 @@ namespace A
                 this.XNEvent(sender, flag, index);
             }
         }
-        public event GN GNEvent;
+        public event PresetProgressHandler GNEvent;
         public void RaiseGN(object sender, PresetItem preset, int value, int value2, int value3, string text)
         {
             if (this.GNEvent != null)
@@ -97,7 +97,7 @@ namespace A
                 this.GNEvent(sender, preset, value, value2, value3, text);
             }
         }
-        public event JN JNEvent;
+        public event CompletedHandler JNEvent;
         public void RaiseJN(object sender, bool flag)
         {
             if (this.JNEvent != null)
@@ -105,7 +105,7 @@ namespace A
                 this.JNEvent(sender, flag);
             }
         }
-        public event AN ANEvent;
+        public event PresetItemEventHandler ANEvent;
         public void RaiseAN(object sender, PresetItem preset)
         {
             if (this.ANEvent != null)
@@ -113,7 +113,7 @@ namespace A
                 this.ANEvent(sender, preset);
             }
         }
-        public event FN FNEvent;
+        public event LofiHandler FNEvent;
         /// <summary>
         /// The index defaults to -1 here as well, so handlers see -1 whenever the raiser does not
         /// pass a position.
@@ -125,7 +125,7 @@ namespace A
                 this.FNEvent(sender, flag, index);
             }
         }
-        public event ME MEEvent;
+        public event PrefsHandler MEEvent;
         public void RaiseME(object sender, bool flag)
         {
             if (this.MEEvent != null)
@@ -133,7 +133,7 @@ namespace A
                 this.MEEvent(sender, flag);
             }
         }
-        public event SE SEEvent;
+        public event PercentHandler SEEvent;
         public void RaiseSE(object sender, int value)
         {
             if (this.SEEvent != null)
@@ -141,7 +141,7 @@ namespace A
                 this.SEEvent(sender, value);
             }
         }
-        public event PE PEEvent;
+        public event ErrorHandler PEEvent;
         public void RaisePE(object sender, bool flag, string text)
         {
             if (this.PEEvent != null)
@@ -149,7 +149,7 @@ namespace A
                 this.PEEvent(sender, flag, text);
             }
         }
-        public event KE KEEvent;
+        public event ResultHandler KEEvent;
         public void RaiseKE(object sender, bool flag, string text)
         {
             if (this.KEEvent != null)
@@ -157,7 +157,7 @@ namespace A
                 this.KEEvent(sender, flag, text);
             }
         }
-        public event YE YEEvent;
+        public event SenderActionHandler YEEvent;
         public void RaiseYE(object sender)
         {
             if (this.YEEvent != null)
@@ -165,7 +165,7 @@ namespace A
                 this.YEEvent(sender);
             }
         }
-        public event NE NEEvent;
+        public event NewVersionHandler NEEvent;
         public void RaiseNE(object sender, string text, string text2, string text3)
         {
             if (this.NEEvent != null)
@@ -173,7 +173,7 @@ namespace A
                 this.NEEvent(sender, text, text2, text3);
             }
         }
-        public event EE EEEvent;
+        public event SenderNotifyHandler EEEvent;
         public void RaiseEE(object sender)
         {
             if (this.EEEvent != null)
@@ -181,7 +181,7 @@ namespace A
                 this.EEEvent(sender);
             }
         }
-        public event HE HEEvent;
+        public event SenderEventHandler HEEvent;
         public void RaiseHE(object sender)
         {
             if (this.HEEvent != null)
@@ -189,7 +189,7 @@ namespace A
                 this.HEEvent(sender);
             }
         }
-        public event LE LEEvent;
+        public event FinishedHandler LEEvent;
         public void RaiseLE()
         {
             if (this.LEEvent != null)
@@ -197,7 +197,7 @@ namespace A
                 this.LEEvent();
             }
         }
-        public event WE WEEvent;
+        public event StringListProvider WEEvent;
         public List<string> RequestWE(object sender)
         {
             // With no subscriber the caller receives a new, empty list rather than null, so it can
@@ -213,7 +213,7 @@ namespace A
             }
             return result;
         }
-        public event CE CEEvent;
+        public event IdTextHandler CEEvent;
         public string RequestCE(object sender, string text)
         {
             // With no subscriber the result is an empty string, so callers cannot tell "no
@@ -225,7 +225,7 @@ namespace A
             }
             return result;
         }
-        public event RE REEvent;
+        public event IdChangedHandler REEvent;
         public void RaiseRE(object sender, string text)
         {
             if (this.REEvent != null)
@@ -233,7 +233,7 @@ namespace A
                 this.REEvent(sender, text);
             }
         }
-        public event TE TEEvent;
+        public event SenderStringHandler TEEvent;
         public string RequestTE(object sender)
         {
             string result = string.Empty;
@@ -243,7 +243,7 @@ namespace A
             }
             return result;
         }
-        public event BE BEEvent;
+        public event StringListHandler BEEvent;
         public List<string> RequestBE(object sender)
         {
             List<string> result = new List<string>();
@@ -253,7 +253,7 @@ namespace A
             }
             return result;
         }
-        public event VE VEEvent;
+        public event IdQueryHandler VEEvent;
         public string RequestVE(object sender, string text)
         {
             string result = string.Empty;
@@ -263,7 +263,7 @@ namespace A
             }
             return result;
         }
-        public event DE DEEvent;
+        public event IdHandler DEEvent;
         public void RaiseDE(object sender, string text)
         {
             if (this.DEEvent != null)
@@ -271,7 +271,7 @@ namespace A
                 this.DEEvent(sender, text);
             }
         }
-        public event QE QEEvent;
+        public event SenderNameHandler QEEvent;
         public string RequestQE(object sender)
         {
             string result = string.Empty;
@@ -281,7 +281,7 @@ namespace A
             }
             return result;
         }
-        public event ZE ZEEvent;
+        public event SenderCompleteHandler ZEEvent;
         public void RaiseZE(object sender)
         {
             if (this.ZEEvent != null)
@@ -289,7 +289,7 @@ namespace A
                 this.ZEEvent(sender);
             }
         }
-        public event UE UEEvent;
+        public event SenderAllowHandler UEEvent;
         public bool RequestUE(object sender)
         {
             // With no subscriber the answer is false. A false result therefore does not prove that
@@ -301,7 +301,7 @@ namespace A
             }
             return result;
         }
-        public event OE OEEvent;
+        public event ProfileTitleHandler OEEvent;
         public void RaiseOE(object sender, string text, out string output)
         {
             // The out parameter must be assigned on every path, so it starts as an empty string.
@@ -313,7 +313,7 @@ namespace A
                 this.OEEvent(sender, text, out output);
             }
         }
-        public event IE IEEvent;
+        public event SenderQueryHandler IEEvent;
         public bool RequestIE(object sender)
         {
             bool result = false;
@@ -323,7 +323,7 @@ namespace A
             }
             return result;
         }
-        public event XE XEEvent;
+        public event MorphingHandler XEEvent;
         public void RaiseXE(object sender, bool flag)
         {
             if (this.XEEvent != null)
@@ -331,7 +331,7 @@ namespace A
                 this.XEEvent(sender, flag);
             }
         }
-        public event GE GEEvent;
+        public event SenderPredicate GEEvent;
         public bool RequestGE(object sender)
         {
             bool result = false;
@@ -341,7 +341,7 @@ namespace A
             }
             return result;
         }
-        public event JE JEEvent;
+        public event ListeningHandler JEEvent;
         public void RaiseJE(object sender, bool flag)
         {
             if (this.JEEvent != null)
@@ -349,7 +349,7 @@ namespace A
                 this.JEEvent(sender, flag);
             }
         }
-        public event AE AEEvent;
+        public event SenderCheckHandler AEEvent;
         public bool RequestAE(object sender)
         {
             bool result = false;
@@ -359,7 +359,7 @@ namespace A
             }
             return result;
         }
-        public event XH XHEvent;
+        public event DoneHandler XHEvent;
         public void RaiseXH()
         {
             if (this.XHEvent != null)
@@ -367,7 +367,7 @@ namespace A
                 this.XHEvent();
             }
         }
-        public event GH GHEvent;
+        public event TriggerHandler GHEvent;
         public void RaiseGH()
         {
             if (this.GHEvent != null)
@@ -375,7 +375,7 @@ namespace A
                 this.GHEvent();
             }
         }
-        public event JH JHEvent;
+        public event StartHandler JHEvent;
         public void RaiseJH()
         {
             if (this.JHEvent != null)
@@ -383,7 +383,7 @@ namespace A
                 this.JHEvent();
             }
         }
-        public event AH AHEvent;
+        public event SenderHandler AHEvent;
         public void RaiseAH(object sender)
         {
             if (this.AHEvent != null)
@@ -391,7 +391,7 @@ namespace A
                 this.AHEvent(sender);
             }
         }
-        public event FH FHEvent;
+        public event MenuHandler FHEvent;
         public void RaiseFH(object sender, string text)
         {
             if (this.FHEvent != null)
@@ -399,7 +399,7 @@ namespace A
                 this.FHEvent(sender, text);
             }
         }
-        public event ML MLEvent;
+        public event BufferHandler MLEvent;
         /// <summary>
         /// The byte array is handed to handlers as the same reference the caller holds. A handler
         /// that keeps or changes it shares that buffer with the raiser.
@@ -411,7 +411,7 @@ namespace A
                 this.MLEvent(data, flag, kind);
             }
         }
-        public event YL YLEvent;
+        public event ResetHandler YLEvent;
         public void RaiseYL()
         {
             if (this.YLEvent != null)
@@ -419,7 +419,7 @@ namespace A
                 this.YLEvent();
             }
         }
-        public event SL SLEvent;
+        public event ByteBufferHandler SLEvent;
         /// <summary>
         /// The caller's array reference goes straight to every handler, so all of them see the same
         /// buffer.
@@ -431,7 +431,7 @@ namespace A
                 this.SLEvent(data);
             }
         }
-        public event PL PLEvent;
+        public event BoolProvider PLEvent;
         public bool RequestPL()
         {
             bool result = false;
@@ -441,7 +441,7 @@ namespace A
             }
             return result;
         }
-        public event KL KLEvent;
+        public event PluginHostHandler KLEvent;
         /// <summary>
         /// The Guid identifies the target of the request. The bool tells whether the last
         /// subscribed handler accepted it, and false also covers the case where nobody is
@@ -456,7 +456,7 @@ namespace A
             }
             return result;
         }
-        public event NL NLEvent;
+        public event PluginFileHandler NLEvent;
         public bool RequestNL(Guid id, string text)
         {
             bool result = false;
@@ -466,7 +466,7 @@ namespace A
             }
             return result;
         }
-        public event EL ELEvent;
+        public event PluginActiveHandler ELEvent;
         public void RaiseEL(Guid id, bool flag)
         {
             if (this.ELEvent != null)
@@ -474,7 +474,7 @@ namespace A
                 this.ELEvent(id, flag);
             }
         }
-        public event HL HLEvent;
+        public event PluginConnectionsHandler HLEvent;
         /// <summary>
         /// The two lists are passed by ref, so a handler may replace either list with a new
         /// instance and the caller will see that replacement. The bool return only reports the last
@@ -489,7 +489,7 @@ namespace A
             }
             return result;
         }
-        public event LL LLEvent;
+        public event PluginStateHandler LLEvent;
         public void RaiseLL(Guid id)
         {
             if (this.LLEvent != null)
@@ -497,7 +497,7 @@ namespace A
                 this.LLEvent(id);
             }
         }
-        public event WL WLEvent;
+        public event PluginNotifyHandler WLEvent;
         public void RaiseWL(Guid id)
         {
             if (this.WLEvent != null)
@@ -505,7 +505,7 @@ namespace A
                 this.WLEvent(id);
             }
         }
-        public event CL CLEvent;
+        public event PluginCheckHandler CLEvent;
         /// <summary>
         /// False is returned both when the handler reports false and when no handler is attached.
         /// </summary>
@@ -518,7 +518,7 @@ namespace A
             }
             return result;
         }
-        public event RL RLEvent;
+        public event PluginBypassHandler RLEvent;
         public void RaiseRL(Guid id, int index, bool flag)
         {
             if (this.RLEvent != null)
@@ -526,7 +526,7 @@ namespace A
                 this.RLEvent(id, index, flag);
             }
         }
-        public event TL TLEvent;
+        public event PluginInstanceGainHandler TLEvent;
         public void RaiseTL(Guid id, int index, float value)
         {
             if (this.TLEvent != null)
@@ -534,7 +534,7 @@ namespace A
                 this.TLEvent(id, index, value);
             }
         }
-        public event BL BLEvent;
+        public event PluginMixHandler BLEvent;
         public void RaiseBL(Guid id, int index, float value)
         {
             if (this.BLEvent != null)
@@ -542,7 +542,7 @@ namespace A
                 this.BLEvent(id, index, value);
             }
         }
-        public event VL VLEvent;
+        public event PluginBypassSwitchHandler VLEvent;
         public void RaiseVL(Guid id, bool flag)
         {
             if (this.VLEvent != null)
@@ -550,7 +550,7 @@ namespace A
                 this.VLEvent(id, flag);
             }
         }
-        public event DL DLEvent;
+        public event PluginGainHandler DLEvent;
         public void RaiseDL(Guid id, float value)
         {
             if (this.DLEvent != null)
@@ -558,7 +558,7 @@ namespace A
                 this.DLEvent(id, value);
             }
         }
-        public event QL QLEvent;
+        public event PluginMixLevelHandler QLEvent;
         public void RaiseQL(Guid id, float value)
         {
             if (this.QLEvent != null)
@@ -566,7 +566,7 @@ namespace A
                 this.QLEvent(id, value);
             }
         }
-        public event ZL ZLEvent;
+        public event PluginLevelHandler ZLEvent;
         /// <summary>
         /// Unlike the other methods, this one writes both ref values itself when nobody is
         /// subscribed. Callers always get 0 and 0 in that case, never whatever values they passed
@@ -586,7 +586,7 @@ namespace A
                 second = 0f;
             }
         }
-        public event UL ULEvent;
+        public event PluginHandler ULEvent;
         public void RaiseUL(Guid id)
         {
             if (this.ULEvent != null)
@@ -594,7 +594,7 @@ namespace A
                 this.ULEvent(id);
             }
         }
-        public event OL OLEvent;
+        public event PluginLoadedHandler OLEvent;
         public void RaiseOL(Guid id)
         {
             if (this.OLEvent != null)
@@ -602,7 +602,7 @@ namespace A
                 this.OLEvent(id);
             }
         }
-        public event IL ILEvent;
+        public event RefreshHandler ILEvent;
         public void RaiseIL()
         {
             if (this.ILEvent != null)
@@ -610,7 +610,7 @@ namespace A
                 this.ILEvent();
             }
         }
-        public event XL XLEvent;
+        public event VolumeChangedHandler XLEvent;
         public void RaiseXL(double value)
         {
             if (this.XLEvent != null)
@@ -618,7 +618,7 @@ namespace A
                 this.XLEvent(value);
             }
         }
-        public event GL GLEvent;
+        public event PresetIdHandler GLEvent;
         public void RaiseGL(Guid id)
         {
             if (this.GLEvent != null)
@@ -626,7 +626,7 @@ namespace A
                 this.GLEvent(id);
             }
         }
-        public event JL JLEvent;
+        public event PresetHandler JLEvent;
         public void RaiseJL(PresetItem preset)
         {
             if (this.JLEvent != null)
@@ -634,7 +634,7 @@ namespace A
                 this.JLEvent(preset);
             }
         }
-        public event AL ALEvent;
+        public event PresetItemHandler ALEvent;
         public void RaiseAL(PresetItem preset)
         {
             if (this.ALEvent != null)
@@ -642,7 +642,7 @@ namespace A
                 this.ALEvent(preset);
             }
         }
-        public event FL FLEvent;
+        public event ResourceProvider FLEvent;
         /// <summary>
         /// This returns null when unsubscribed, unlike the list and string requests, which return
         /// empty values. Callers must check for null before using the result.
@@ -656,7 +656,7 @@ namespace A
             }
             return result;
         }
-        public event MW MWEvent;
+        public event FormProvider MWEvent;
         /// <summary>
         /// This returns null when no subscriber supplies a form. Code that uses the result as an
         /// owner or parent window has to allow for having none.
@@ -670,7 +670,7 @@ namespace A
             }
             return result;
         }
-        public event LW LWEvent;
+        public event StageHandler LWEvent;
         public void RaiseLW(bool flag)
         {
             if (this.LWEvent != null)
@@ -678,7 +678,7 @@ namespace A
                 this.LWEvent(flag);
             }
         }
-        public event WW WWEvent;
+        public event EqualizerItemHandler WWEvent;
         public void RaiseWW(EqualizerItem item, bool flag)
         {
             if (this.WWEvent != null)
@@ -686,7 +686,7 @@ namespace A
                 this.WWEvent(item, flag);
             }
         }
-        public event CW CWEvent;
+        public event EffectSwitchHandler CWEvent;
         public void RaiseCW(EffectType effect, bool flag)
         {
             if (this.CWEvent != null)
@@ -694,7 +694,7 @@ namespace A
                 this.CWEvent(effect, flag);
             }
         }
-        public event NH NHEvent;
+        public event IdleHandler NHEvent;
         public void RaiseNH()
         {
             if (this.NHEvent != null)
@@ -702,7 +702,7 @@ namespace A
                 this.NHEvent();
             }
         }
-        public event EH EHEvent;
+        public event UpdateHandler EHEvent;
         public void RaiseEH()
         {
             if (this.EHEvent != null)
@@ -710,7 +710,7 @@ namespace A
                 this.EHEvent();
             }
         }
-        public event HH HHEvent;
+        public event InfoProvider HHEvent;
         /// <summary>
         /// This returns null when nobody is subscribed, so callers need a null check.
         /// </summary>
@@ -723,7 +723,7 @@ namespace A
             }
             return result;
         }
-        public event RW RWEvent;
+        public event MessageHandler RWEvent;
         public void RaiseRW(String text)
         {
             if (this.RWEvent != null)
@@ -731,7 +731,7 @@ namespace A
                 this.RWEvent(text);
             }
         }
-        public event YW YWEvent;
+        public event FileCheckHandler YWEvent;
         public bool RequestYW(String text)
         {
             bool result = false;
@@ -741,7 +741,7 @@ namespace A
             }
             return result;
         }
-        public event SW SWEvent;
+        public event BoolQueryHandler SWEvent;
         /// <summary>
         /// With no subscriber this reports false, the same as an explicit negative answer.
         /// </summary>
@@ -754,7 +754,7 @@ namespace A
             }
             return result;
         }
-        public event PW PWEvent;
+        public event VolumeHandler PWEvent;
         public void RaisePW(double value)
         {
             if (this.PWEvent != null)
@@ -762,7 +762,7 @@ namespace A
                 this.PWEvent(value);
             }
         }
-        public event KW KWEvent;
+        public event RefreshStateHandler KWEvent;
         public void RaiseKW()
         {
             if (this.KWEvent != null)
@@ -770,7 +770,7 @@ namespace A
                 this.KWEvent();
             }
         }
-        public event EW EWEvent;
+        public event SignalHandler EWEvent;
         public void RaiseEW()
         {
             if (this.EWEvent != null)
@@ -778,7 +778,7 @@ namespace A
                 this.EWEvent();
             }
         }
-        public event HW HWEvent;
+        public event ProcessHandler HWEvent;
         public void RaiseHW()
         {
             if (this.HWEvent != null)
@@ -786,7 +786,7 @@ namespace A
                 this.HWEvent();
             }
         }
-        public event NW NWEvent;
+        public event PlayPositionHandler NWEvent;
         public void RaiseNW(long value)
         {
             if (this.NWEvent != null)
@@ -794,7 +794,7 @@ namespace A
                 this.NWEvent(value);
             }
         }
-        public event FE FEEvent;
+        public event CallbackHandler FEEvent;
         public void RaiseFE()
         {
             if (this.FEEvent != null)
@@ -802,7 +802,7 @@ namespace A
                 this.FEEvent();
             }
         }
-        public event MH MHEvent;
+        public event ThresholdHandler MHEvent;
         public void RaiseMH(int value)
         {
             // Copying the delegate into a local means the null check and the call act on the same
@@ -814,7 +814,7 @@ namespace A
                 handler(value);
             }
         }
-        public event YH YHEvent;
+        public event ThresholdChangedHandler YHEvent;
         public void RaiseYH(int value)
         {
             var handler = YHEvent;
@@ -823,7 +823,7 @@ namespace A
                 handler(value);
             }
         }
-        public event SH SHEvent;
+        public event CancelHandler SHEvent;
         public void RaiseSH(bool flag)
         {
             var handler = SHEvent;
@@ -832,7 +832,7 @@ namespace A
                 handler(flag);
             }
         }
-        public event PH PHEvent;
+        public event FrequencyHandler PHEvent;
         public void RaisePH(bool flag, int value)
         {
             var handler = PHEvent;
@@ -841,7 +841,7 @@ namespace A
                 handler(flag, value);
             }
         }
-        public event KH KHEvent;
+        public event SwitchHandler KHEvent;
         public void RaiseKH(bool flag)
         {
             var handler = KHEvent;
@@ -850,7 +850,7 @@ namespace A
                 handler(flag);
             }
         }
-        public event LH LHEvent;
+        public event PitchHandler LHEvent;
         public void RaiseLH(float value)
         {
             var handler = LHEvent;
@@ -859,7 +859,7 @@ namespace A
                 handler(value);
             }
         }
-        public event WH WHEvent;
+        public event FloatRequestHandler WHEvent;
         public float RequestWH()
         {
             // When nobody answers, the default is 1.0 rather than 0. A caller that multiplies by
@@ -873,7 +873,7 @@ namespace A
             }
             return value;
         }
-        public event CH CHEvent;
+        public event TimbreHandler CHEvent;
         public void RaiseCH(float value)
         {
             var handler = CHEvent;
@@ -882,7 +882,7 @@ namespace A
                 handler(value);
             }
         }
-        public event RH RHEvent;
+        public event FloatProvider RHEvent;
         public float RequestRH()
         {
             float value = 1.0f;
@@ -893,7 +893,7 @@ namespace A
             }
             return value;
         }
-        public event TH THEvent;
+        public event TimbreStrengthHandler THEvent;
         public void RaiseTH(float value)
         {
             var handler = THEvent;
@@ -902,7 +902,7 @@ namespace A
                 handler(value);
             }
         }
-        public event BH BHEvent;
+        public event FloatValueHandler BHEvent;
         public float RequestBH()
         {
             float value = 1.0f;
@@ -913,7 +913,7 @@ namespace A
             }
             return value;
         }
-        public event VH VHEvent;
+        public event SenderFlagHandler VHEvent;
         /// <summary>
         /// When nobody is subscribed this returns false, so "unknown" and "no" look the same to the
         /// caller.
@@ -928,7 +928,7 @@ namespace A
             }
             return result;
         }
-        public event DH DHEvent;
+        public event StringListStateHandler DHEvent;
         public List<string> RequestDH(object sender, bool flag)
         {
             // As with the earlier list requests, this returns an empty list when nobody is
@@ -942,7 +942,7 @@ namespace A
             }
             return result;
         }
-        public event QH QHEvent;
+        public event DeviceChangedHandler QHEvent;
         public void RaiseQH(object sender, string text, bool flag)
         {
             var handler = QHEvent;
@@ -951,7 +951,7 @@ namespace A
                 handler(sender, text, flag);
             }
         }
-        public event ZH ZHEvent;
+        public event SenderLabelHandler ZHEvent;
         /// <summary>
         /// With no subscriber the result is an empty string. The same holds for the last request in
         /// this class.
@@ -966,7 +966,7 @@ namespace A
             }
             return result;
         }
-        public event UH UHEvent;
+        public event StringListRequestHandler UHEvent;
         public List<string> RequestUH(object sender, bool flag)
         {
             List<string> result = new List<string>();
@@ -977,7 +977,7 @@ namespace A
             }
             return result;
         }
-        public event OH OHEvent;
+        public event DeviceHandler OHEvent;
         public void RaiseOH(object sender, string text, bool flag)
         {
             var handler = OHEvent;
@@ -986,7 +986,7 @@ namespace A
                 handler(sender, text, flag);
             }
         }
-        public event IH IHEvent;
+        public event SenderTextHandler IHEvent;
         public string RequestIH(object sender)
         {
             string result = string.Empty;

@@ -181,6 +181,17 @@ namespace A
 
 		}
 
+		public FXAlienController(ZalriDor.MorphGlue.PostEffect pe)
+		{
+			this.InitializeComponent();
+			this.m_PostEffect = pe;
+			QB.SetTrack(this.trackDelay, pe.DelayTime * 100f);
+			QB.SetTrack(this.trackFrequency, pe.DistortionLevel * 10f);
+			this.OnEffectChange(pe.On);
+			EventHub.Instance.CWEvent += this.OnEffectChange;
+			this.FormClosed += delegate { EventHub.Instance.CWEvent -= this.OnEffectChange; };
+		}
+
 		#region Set Controls From Effects List
 		/// <summary>
 		/// Only reacts when the notification is for this dialog's effect type.
@@ -199,7 +210,7 @@ namespace A
 		private void trackMix_Scroll(object sender, System.EventArgs e)
 		{
 			m_PostEffect.DelayTime = trackDelay.Value / 100.0f;
-			Morph.Instance.SetupSoundServer( m_PostEffect );
+			QB.Instance.MY( m_PostEffect );
 		}
 
 		/// <summary>
@@ -209,14 +220,14 @@ namespace A
 		private void trackDelay_Scroll(object sender, System.EventArgs e)
 		{
 			m_PostEffect.DistortionLevel = trackFrequency.Value / 10.0f;
-			Morph.Instance.SetupSoundServer( m_PostEffect );
+			QB.Instance.MY( m_PostEffect );
 		}
 
 		private void OnHelpRequested(object sender, System.Windows.Forms.HelpEventArgs hlpevent)
 		{
 			try
 			{
-				JW.YY(this, SJ.MY(37059));
+				ShellHelper.ShowVersionedMessage(this, SJ.MY(37059));
 			}
 			catch
 			{
@@ -229,8 +240,8 @@ namespace A
 		{
 			// Activation goes through the engine, and the toggle then follows the stored effect's
 			// On flag.
-			Morph.Instance.SetActiveEffectIfNotActive(m_PostEffect.EffectsType);
-			PostEffect p = LW.Instance.GetPostEffectByType(m_PostEffect.EffectsType);
+			QB.Instance.MY(m_PostEffect.EffectsType);
+			PostEffect p = AppPreferences.Instance.GetPostEffect(m_PostEffect.EffectsType);
 			m_PostEffect.On = p.On;
 			this.OnEffectChange(p.On);
 		}

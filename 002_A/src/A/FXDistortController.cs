@@ -31,6 +31,16 @@ namespace A
 		/// Ignores notifications for other effect types, so only this dialog's effect updates its
 		/// toggle.
 		/// </summary>
+		public FXDistortController(ZalriDor.MorphGlue.PostEffect pe)
+		{
+			this.InitializeComponent();
+			this.m_PostEffect = pe;
+			QB.SetTrack(this.trackAmount, pe.DistortionLevel * 100f);
+			this.OnEffectChange(pe.On);
+			EventHub.Instance.CWEvent += this.OnEffectChange;
+			this.FormClosed += delegate { EventHub.Instance.CWEvent -= this.OnEffectChange; };
+		}
+
 		private void OnEffectChange(EffectType newEffect, bool active)
 		{
 			if (m_PostEffect.EffectsType == newEffect)
@@ -62,7 +72,7 @@ namespace A
 			{
 				m_PostEffect.ReverbFactor = 1f;
 			}
-			Morph.Instance.SetupSoundServer(m_PostEffect);
+			QB.Instance.MY(m_PostEffect);
 		}
 
 		private void trackAmount_Scroll(object sender, EventArgs e)
@@ -70,7 +80,7 @@ namespace A
 			// The trackbar runs 0 to 100, so the level runs 0.0 to 1.0; for example, 35 gives
 			// 0.35.
 			m_PostEffect.DistortionLevel = trackAmount.Value / 100f;
-			Morph.Instance.SetupSoundServer(m_PostEffect);
+			QB.Instance.MY(m_PostEffect);
 		}
 
 		private void OnHelpRequested(object sender, HelpEventArgs hlpevent)
@@ -78,7 +88,7 @@ namespace A
 			try
 			{
 				// Any failure while opening help falls back to an offline message.
-				JW.YY(this, SJ.MY(36312));
+				ShellHelper.ShowVersionedMessage(this, SJ.MY(36312));
 			}
 			catch
 			{
@@ -92,8 +102,8 @@ namespace A
 		{
 			// Asks the engine to activate the effect, then copies back the stored effect's On flag
 			// rather than the checkbox state, so the toggle shows what the engine holds.
-			Morph.Instance.SetActiveEffectIfNotActive(m_PostEffect.EffectsType);
-			PostEffect postEffect = LW.Instance.GetPostEffectByType(m_PostEffect.EffectsType);
+			QB.Instance.MY(m_PostEffect.EffectsType);
+			PostEffect postEffect = AppPreferences.Instance.GetPostEffect(m_PostEffect.EffectsType);
 			m_PostEffect.On = postEffect.On;
 			this.OnEffectChange(postEffect.On);
 		}

@@ -146,6 +146,15 @@ namespace A
 		// parameter methods
 		//
 
+		public FXReverbController(ZalriDor.MorphGlue.PostEffect pe)
+		{
+			this.InitializeComponent();
+			this.m_PostEffect = pe;
+			this.OnEffectChange(pe.On);
+			EventHub.Instance.CWEvent += this.OnEffectChange;
+			this.FormClosed += delegate { EventHub.Instance.CWEvent -= this.OnEffectChange; };
+		}
+
 		private void OnEffectChange(EffectType newEffect, bool active)
 		{
 			if (m_PostEffect.EffectsType == newEffect)
@@ -239,7 +248,7 @@ namespace A
 			this.m_PostEffect.Mix = this.GetMix();
 			this.m_PostEffect.DelayTime = this.GetDelay();
 			this.m_PostEffect.DecayTime = this.GetDecay();
-			Morph.Instance.SetupSoundServer(this.m_PostEffect);
+			QB.Instance.MY(this.m_PostEffect);
 		}
 
 		private void FXReverbController_Load(object sender, EventArgs e)
@@ -294,7 +303,7 @@ namespace A
 			{
 				// Any failure opening help shows the offline message. The event is handled either
 				// way.
-				JW.YY(this, SJ.MY(36909));
+				ShellHelper.ShowVersionedMessage(this, SJ.MY(36909));
 			}
 			catch
 			{
@@ -307,8 +316,8 @@ namespace A
 		{
 			// The On flag is read back from the stored effect after activation, not taken from the
 			// checkbox.
-			Morph.Instance.SetActiveEffectIfNotActive(this.m_PostEffect.EffectsType);
-			PostEffect postEffect = LW.Instance.GetPostEffectByType(this.m_PostEffect.EffectsType);
+			QB.Instance.MY(this.m_PostEffect.EffectsType);
+			PostEffect postEffect = AppPreferences.Instance.GetPostEffect(this.m_PostEffect.EffectsType);
 			this.m_PostEffect.On = postEffect.On;
 			this.OnEffectChange(postEffect.On);
 		}

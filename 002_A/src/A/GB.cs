@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
-namespace A{public partial class GB:UserControl,ZB{private SN voiceEngine;private WF mainForm;private bool isDirty;private bool isLoaded;private bool isLoading=true;private System.ComponentModel.IContainer
+namespace A{public partial class GB:UserControl,IPanel{private SN voiceEngine;private WF mainForm;private bool isDirty;private bool isLoaded;private bool isLoading=true;private System.ComponentModel.IContainer
 components;private Label titleLabel;private QM talkKeyButton;private TextBox talkKeyTextBox;private
 CheckBox talkKeyCheckBox;private CheckBox talkSoundCheckBox;private AB talkSoundList;private QM defaultsButton;private QM
 revertButton;private QM applyButton;private CheckBox talkSoundOptionCheckBox;private Label talkSoundOptionLabel;private Label talkSoundLabel;private Panel contentPanel;private QM optionsButton;private QM hotkeysButton;private Label

@@ -1,10 +1,9 @@
 using System;
 using System.Windows.Forms;
 using System.Drawing;
-using SBApp;
 using ZalriDor.MorphGlue;
 using ZalriDor.VoiceMorph;
-using SBUtils;
+using ZalriDor.Security.Client.Helpers;
 
 namespace A
 {
@@ -43,7 +42,7 @@ namespace A
             String description;
             // The status goes in the text box and the description comes back through the out
             // parameter to the type label above it.
-            licenseStatusTextBox.Text = this.GetLicenseStatus(XC.aip, out description);
+            licenseStatusTextBox.Text = this.GetLicenseStatus(SingleInstance.ProductCode, out description);
             licenseTypeLabel.Text = description;
         }
 
@@ -81,32 +80,32 @@ namespace A
             // A status matching no case leaves both the returned text and the description empty.
             switch (licenseInfo.Status)
             {
-                case PSY.NFY:
+                case PSY.Activated:
                     description = MorphVOXPro.MyResources.ABOUT_LIC_TO;
                     // License Status
                     format = String.Format(MorphVOXPro.MyResources.ABOUT_LIC_USER, licenseInfo.User);
                     // A timed activation gets an extra suffix on the licensed-user line.
-                    if (YSY.SFY == licenseInfo.ActType)
+                    if (YSY.Timed == licenseInfo.ActType)
                     {
                         format += SJ.MY(399);
                     }
                     format += Environment.NewLine;
                     break;
-                case PSY.DFY:
+                case PSY.NotConnected:
                 // Both statuses share the expired description and text.
-                case PSY.GFY:
+                case PSY.Offline:
                     description = MorphVOXPro.MyResources.ABOUT_EXPIRED;
                     format = licenseInfo.User + SJ.MY(408) + MorphVOXPro.MyResources.ABOUT_NOTCONNECTED;
                     break;
-                case PSY.CFY:
+                case PSY.Trial:
                     description = MorphVOXPro.MyResources.ABOUT_TRIAL;
                     format = String.Format(MorphVOXPro.MyResources.ABOUT_DAYSLEFT, DaysLeft, HoursLeft, MinutesLeft);
                     break;
-                case PSY.LFY:
+                case PSY.Expired:
                     description = MorphVOXPro.MyResources.ABOUT_TRIAL;
                     format = MorphVOXPro.MyResources.ABOUT_EXPIRED2;
                     break;
-                case PSY.EFY:
+                case PSY.Subscription:
                     description = MorphVOXPro.MyResources.ABOUT_NEEDSACTIVATE;
                     format = String.Format(MorphVOXPro.MyResources.ABOUT_DAYSLEFT, DaysLeft, HoursLeft, MinutesLeft);
                     break;
@@ -289,7 +288,7 @@ namespace A
         // click on the web link, go there
         private void webLink_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            JW.YY(this, this.webAddress);
+            ShellHelper.ShowVersionedMessage(this, this.webAddress);
         }
 
         // delete the license
@@ -299,7 +298,7 @@ namespace A
             {
                 // Runs only after the user confirms with Yes; No or closing the box leaves the
                 // license alone.
-                NSY.YY(XC.aip); // blow away license
+                NSY.DeleteLicence(SingleInstance.ProductCode); // blow away license
             }
         }
 
@@ -314,7 +313,7 @@ namespace A
 
         private void aboutLink_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            JW.SY(this, SJ.MY(775));
+            ShellHelper.LaunchMail(this, SJ.MY(775));
         }
 
         #endregion

@@ -15,6 +15,16 @@ namespace A
         /// Other effects' state changes also arrive here, so only those for this dialog's effect
         /// type update the checkbox.
         /// </summary>
+        public IB(ZalriDor.MorphGlue.PostEffect pe)
+        {
+        	this.InitializeComponent();
+        	this.postEffect = pe;
+        	QB.SetTrack(this.distortionTrackBar, pe.DistortionLevel * 100f);
+        	this.UpdateActiveState(pe.On);
+        	EventHub.Instance.CWEvent += this.OnEffectStateChanged;
+        	this.FormClosed += delegate { EventHub.Instance.CWEvent -= this.OnEffectStateChanged; };
+        }
+
         private void OnEffectStateChanged(EffectType effectType, bool isOn)
         {
             if (this.postEffect.EffectsType == effectType)
@@ -30,7 +40,7 @@ namespace A
             this.postEffect.DistortionLevel = this.distortionTrackBar.Value / 100f;
             // The changed effect is sent on at every scroll step, so the sound follows the slider
             // as it moves.
-            QB.MY.MY(this.postEffect);
+            QB.Instance.MY(this.postEffect);
         }
 
         private void OnResetClick(object sender, EventArgs e)
@@ -39,7 +49,7 @@ namespace A
             // sent on as on a scroll.
             this.distortionTrackBar.Value = 0;
             this.postEffect.DistortionLevel = 0;
-            QB.MY.MY(this.postEffect);
+            QB.Instance.MY(this.postEffect);
         }
 
         private void OnHelpRequested(object sender, HelpEventArgs hlpevent)
@@ -47,7 +57,7 @@ namespace A
             try
             {
                 // If showing help throws, an offline message is shown in its place.
-                JW.YY(this, SJ.MY(42576));
+                ShellHelper.ShowVersionedMessage(this, SJ.MY(42576));
             }
             catch
             {
@@ -61,8 +71,8 @@ namespace A
         {
             // The on/off state is read back after the effect type is passed on, rather than taken
             // from the checkbox, so the label and image show the state the effect actually has.
-            QB.MY.MY(this.postEffect.EffectsType);
-            PostEffect effect = NC.MY.MY(this.postEffect.EffectsType);
+            QB.Instance.MY(this.postEffect.EffectsType);
+            PostEffect effect = AppPreferences.Instance.GetPostEffect(this.postEffect.EffectsType);
             this.postEffect.On = effect.On;
             this.UpdateActiveState(effect.On);
         }

@@ -1,4 +1,5 @@
 using System;
+using ZalriDor.Security.Client.Helpers;
 using System.IO;
 using System.Collections;
 using System.Windows.Forms;
@@ -445,7 +446,7 @@ namespace A
 
 			// When this flag is false the hour is turned to a 12-hour clock: 0 becomes 12 a.m., 13
 			// becomes 1 p.m., and 12 stays 12 p.m.
-			if (! NC.MY.JY)
+			if (! AppPreferences.Instance.Use24HourClock)
 			{
 				// 12 form, so split into separate components
 
@@ -563,6 +564,10 @@ namespace A
 				int which = this._alarms.Add(info);
 			}
 
+			// the scheduler plays the file alarms on the stream this dialog was given
+
+			AlarmScheduler.Instance.PlaybackStream = this._rsStream;
+
 			// blow out
 
 			this.Close();
@@ -633,9 +638,9 @@ namespace A
 			{
 				string path = SJ.MY(46880);
 
-				path = NSY.SY(XC.aip, path);
+				path = NSY.SY(SingleInstance.ProductCode, path);
 
-				JW.MY(this, path);
+				ShellHelper.ShowMessage(this, path);
 			}
 			catch
 			{
@@ -667,7 +672,7 @@ namespace A
 			{
 				if (alarm.SayPhrase)
 				{
-					BT.MY.MY (alarm.Phrase);
+					BT.Instance.Speak (alarm.Phrase);
 				}
 				else
 				{
@@ -757,7 +762,7 @@ namespace A
 						{
 							if (alarm.SayPhrase)
 							{
-								BT.MY.MY (alarm.Phrase);
+								BT.Instance.Speak (alarm.Phrase);
 							}
 							else
 							{
@@ -783,7 +788,7 @@ namespace A
 
 								if (alarm.SayPhrase)
 								{
-									BT.MY.MY (alarm.Phrase);
+									BT.Instance.Speak (alarm.Phrase);
 								}
 								else
 								{
@@ -812,15 +817,15 @@ namespace A
 				{
 					// and lastly check for which system to play
 
-					if (NC.MY.HY)
+					if (AppPreferences.Instance.UseDirectShow)
 					{
 						// prepare the stream
 
-						this._rsStream.MY ((float)NC.MY.SY, NC.MY.KS, NC.MY.NS);
+						this._rsStream.MY ((float)AppPreferences.Instance.SampleRate, AppPreferences.Instance.BitDepth, AppPreferences.Instance.Channels);
 
 						// play it
 
-						this._rsStream.YY(NC.MY.KY, path, 1.0, NC.MY.KY);
+						this._rsStream.YY(AppPreferences.Instance.PlaybackDeviceDS, path, 1.0, AppPreferences.Instance.UseWAS);
 					}
 					else
 					{
@@ -935,7 +940,7 @@ namespace A
 
 				ZW errorForm = new ZW(e2);
 
-				errorForm.MY = true;
+				errorForm.HideCloseButton = true;
 
 				errorForm.ShowDialog();
 

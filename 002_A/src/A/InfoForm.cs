@@ -1,4 +1,5 @@
 using System;
+using ZalriDor.Security.Client.Helpers;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
@@ -111,7 +112,7 @@ namespace A
 		private void homeBtn_Click(object sender, System.EventArgs e)
 		{
 			// Closes the form after the call, so the button works as a one-shot action.
-			NSY.MY(this, System.Windows.Forms.Application.ProductName, XC.aip, System.Windows.Forms.Application.ProductVersion);
+			NSY.MY(this, System.Windows.Forms.Application.ProductName, SingleInstance.ProductCode, System.Windows.Forms.Application.ProductVersion);
 			this.Close();
 		}
 	}

@@ -25,7 +25,7 @@ namespace A
             this.transforms[1] = new CS();
             this.cancelled = false;
         }
-        public event VX ProgressChanged;
+        public event ProgressMessageHandler ProgressChanged;
 
         public bool Analyzed { get => this.analyzed; set => this.analyzed = value; }
 

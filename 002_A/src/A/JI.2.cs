@@ -67,12 +67,12 @@ namespace A
 
         private void HandleLoad(object sender, System.EventArgs e)
         {
-            // Which input device to use is read once when the form loads; later changes to NC.MY
+            // Which input device to use is read once when the form loads; later changes to AppPreferences
             // have no effect on this dialog.
-            this.useDeviceName = NC.MY.HY;
-            this.deviceFlag = NC.MY.KY;
-            this.deviceName = NC.MY.NY;
-            this.deviceId = NC.MY.YY;
+            this.useDeviceName = AppPreferences.Instance.UseDirectShow;
+            this.deviceFlag = AppPreferences.Instance.UseWAS;
+            this.deviceName = AppPreferences.Instance.RecordDeviceDS;
+            this.deviceId = AppPreferences.Instance.RecordDevice;
 
             closeButton.Visible = false;
         }
@@ -93,17 +93,17 @@ namespace A
                 HS settings =
                         new HS();
 
-                settings.MY = 1.0f;
-                settings.MY = 0;
-                settings.YY = 0;
-                settings.YY = 0f;
-                settings.SY = 0f;
-                settings.PY = 0.0f;
-                settings.HY = NC.MY.AY;
-                settings.MY = true;
-                settings.LY = NC.MY.FY;
-                settings.YY = NC.MY.SS;
-                settings.SY = NC.MY.PS;
+                settings.Shift = 1.0f;
+                settings.FrameSize = 0;
+                settings.Stft = 0;
+                settings.Timbre = 0f;
+                settings.Envelope = 0f;
+                settings.ListenDelay = 0.0f;
+                settings.MorphThreshold = AppPreferences.Instance.UnvoicedThreshold;
+                settings.MorphOn = true;
+                settings.NoiseReduction = AppPreferences.Instance.BackgroundThresholdVolume;
+                settings.NoiseReductionOn = AppPreferences.Instance.BackgroundCancellation;
+                settings.EchoCancel = AppPreferences.Instance.Huminator;
 
                 // Each recording goes to a new temporary file, and this dialog never deletes it.
                 this.recordingPath = Path.GetTempFileName();
@@ -187,7 +187,7 @@ namespace A
 
             this.timer.Enabled = false;
 
-            this.engine.JY();
+            this.engine.StopRecording();
 
             this.levelMeter.YY = 0;
             this.levelMeter.SY = 0;
@@ -242,7 +242,7 @@ namespace A
                 this.analyzer = new PG(this.recordingPath, this.sampleRate, 1.0, 1.0);
 
 
-                this.analyzer.MY();
+                this.analyzer.Analyze();
 
                 results = this.analyzer.Results;
                 message = MorphVOXPro.MyResources.ANALYSIS_COMPLETE;
@@ -361,7 +361,7 @@ namespace A
             this.recordButton.BorderRoundSize = 3;
             this.recordButton.BorderThickness = 2;
             this.recordButton.CheckBoxMode = false;
-            this.recordButton.MY = false;
+            this.recordButton.Checked = false;
             this.recordButton.ForeColor = System.Drawing.Color.Silver;
             this.recordButton.HighlightColor = System.Drawing.Color.FromArgb(50, 75, 100);
             recordButton.Name = SJ.MY(76392);
@@ -377,7 +377,7 @@ namespace A
             this.closeButton.BorderRoundSize = 3;
             this.closeButton.BorderThickness = 2;
             this.closeButton.CheckBoxMode = false;
-            this.closeButton.MY = false;
+            this.closeButton.Checked = false;
             this.closeButton.ForeColor = System.Drawing.Color.Silver;
             this.closeButton.HighlightColor = System.Drawing.Color.FromArgb(50, 75, 100);
             closeButton.Name = SJ.MY(7599);

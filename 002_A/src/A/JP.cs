@@ -3,7 +3,7 @@ using System.Windows.Forms;
 using System.Net;
 using System.Drawing;
 using ZalriDor.VoiceMorph;
-using SBUtils;
+using ZalriDor.Security.Client.Helpers;
 using System.Collections.Generic;
 using System.Diagnostics;
 using ZalriDor.MorphGlue;
@@ -57,7 +57,7 @@ namespace A
             // This default stays unless the license text holds a tag with at least one digit.
             affiliateId = SJ.MY(2881); // default affiliate, overridden from the license below
 
-            string licenseText = NSY.HY(XC.aip);
+            string licenseText = NSY.HY(SingleInstance.ProductCode);
             #region extractTags
             int i = licenseText.IndexOf(SJ.MY(2884));
             if (i >= 0)
@@ -145,7 +145,7 @@ namespace A
             infoTextBox.AppendText(Environment.UserName + newLine);
 
             // Domain
-            infoTextBox.AppendText(SJ.MY(1058) + NC.MY.WS);
+            infoTextBox.AppendText(SJ.MY(1058) + AppPreferences.Instance.CultureName);
             infoTextBox.AppendText(newLine + newLine);
             infoTextBox.AppendText(SJ.MY(1079));
 
@@ -202,11 +202,11 @@ namespace A
             infoTextBox.AppendText(SJ.MY(1473));
 
             // The three branches are exclusive, and the first flag takes precedence.
-            if (NC.MY.KY)
+            if (AppPreferences.Instance.UseWAS)
             {
                 infoTextBox.AppendText(SJ.MY(1512));
             }
-            else if (NC.MY.HY)
+            else if (AppPreferences.Instance.UseDirectShow)
             {
                 infoTextBox.AppendText(SJ.MY(1555));
             }
@@ -217,11 +217,11 @@ namespace A
 
             infoTextBox.AppendText(newLine);
 
-            infoTextBox.AppendText(string.Format(SJ.MY(1589), NC.MY.SY, NC.MY.KS, NC.MY.NS));
+            infoTextBox.AppendText(string.Format(SJ.MY(1589), AppPreferences.Instance.SampleRate, AppPreferences.Instance.BitDepth, AppPreferences.Instance.Channels));
             infoTextBox.AppendText(newLine);
 
             // show if debug file stuff is on
-            infoTextBox.AppendText(string.Format(SJ.MY(1674), NC.MY.XS ? SJ.MY(1724) : SJ.MY(1719)));
+            infoTextBox.AppendText(string.Format(SJ.MY(1674), AppPreferences.Instance.TrueStereo ? SJ.MY(1724) : SJ.MY(1719)));
             infoTextBox.AppendText(newLine);
 
             infoTextBox.AppendText(newLine);
@@ -235,26 +235,26 @@ namespace A
             Guid MyPipeGUID = Guid.Empty;
             // In one mode the pipe is matched by string, in the other by Guid; only the matching
             // variable gets set.
-            if (NC.MY.HY)
-            { pipeGUID = NC.MY.NY; }
+            if (AppPreferences.Instance.UseDirectShow)
+            { pipeGUID = AppPreferences.Instance.RecordDeviceDS; }
             else
-            { MyPipeGUID = NC.MY.YY; }
+            { MyPipeGUID = AppPreferences.Instance.RecordDevice; }
 
             // you can get some from multiple apps potentially
-            foreach (SS pipe in JY.MY(NC.MY.KY, NC.MY.HY, true))
+            foreach (SS pipe in JY.MY(AppPreferences.Instance.UseWAS, AppPreferences.Instance.UseDirectShow, true))
             {
-                infoTextBox.AppendText(pipe.MY);
+                infoTextBox.AppendText(pipe.Name);
 
                 // if mine
-                if (NC.MY.HY)
+                if (AppPreferences.Instance.UseDirectShow)
                 {
                     // Marks the pipe that belongs to this instance.
-                    if (pipe.MY == pipeGUID)
+                    if (pipe.Name == pipeGUID)
                     {
                         infoTextBox.AppendText(SJ.MY(1756));
                     }
                 }
-                else if (pipe.MY == MyPipeGUID)
+                else if (pipe.Id == MyPipeGUID)
                 {
                     infoTextBox.AppendText(SJ.MY(1756));
                 }
@@ -266,29 +266,29 @@ namespace A
             infoTextBox.AppendText(SJ.MY(1783) + newLine);
 
             // which guid
-            if (NC.MY.HY)
+            if (AppPreferences.Instance.UseDirectShow)
             {
-                pipeGUID = NC.MY.KY;
+                pipeGUID = AppPreferences.Instance.PlaybackDeviceDS;
             }
             else
             {
-                MyPipeGUID = NC.MY.MY;
+                MyPipeGUID = AppPreferences.Instance.PlaybackDevice;
             }
 
             // you can get some from multiple apps potentially
-            foreach (SS pipe in JY.MY(NC.MY.HY, NC.MY.KY))
+            foreach (SS pipe in JY.MY(AppPreferences.Instance.UseDirectShow, AppPreferences.Instance.UseWAS))
             {
-                infoTextBox.AppendText(pipe.MY);
+                infoTextBox.AppendText(pipe.Name);
 
                 // if mine
-                if (NC.MY.HY)
+                if (AppPreferences.Instance.UseDirectShow)
                 {
-                    if (pipe.MY == pipeGUID)
+                    if (pipe.Name == pipeGUID)
                     {
                         infoTextBox.AppendText(SJ.MY(1756));
                     }
                 }
-                else if (pipe.MY == MyPipeGUID)
+                else if (pipe.Id == MyPipeGUID)
                 {
                     infoTextBox.AppendText(SJ.MY(1756));
                 }
@@ -296,8 +296,8 @@ namespace A
             }
             infoTextBox.AppendText(newLine);
 
-            int fftSize = NC.MY.YY;
-            int stepSize = NC.MY.MY;
+            int fftSize = AppPreferences.Instance.STFT;
+            int stepSize = AppPreferences.Instance.FFTFrame;
 
             string mode = string.Empty;
             // Only these four combinations get a name; any other leaves the mode text empty.
@@ -313,39 +313,39 @@ namespace A
 
             // Maps a setting of 0–80 to a percentage, inverted: 0 gives 100, 20 gives 75, 80 gives
             // 0. Values above 80 give a negative result.
-            int volume = (80 - NC.MY.AY) * 100 / 80;
-            infoTextBox.AppendText(SJ.MY(1923) + (NC.MY.SS ? SJ.MY(1981) : SJ.MY(1974)) + newLine);
-            infoTextBox.AppendText(SJ.MY(1986) + NC.MY.FY + SJ.MY(2021) + newLine);
-            infoTextBox.AppendText(SJ.MY(2024) + (NC.MY.IS ? SJ.MY(1981) : SJ.MY(1974)) + newLine);
+            int volume = (80 - AppPreferences.Instance.UnvoicedThreshold) * 100 / 80;
+            infoTextBox.AppendText(SJ.MY(1923) + (AppPreferences.Instance.BackgroundCancellation ? SJ.MY(1981) : SJ.MY(1974)) + newLine);
+            infoTextBox.AppendText(SJ.MY(1986) + AppPreferences.Instance.BackgroundThresholdVolume + SJ.MY(2021) + newLine);
+            infoTextBox.AppendText(SJ.MY(2024) + (AppPreferences.Instance.UnvoicedParser ? SJ.MY(1981) : SJ.MY(1974)) + newLine);
             infoTextBox.AppendText(SJ.MY(2055) + volume + SJ.MY(2021) + newLine);
-            infoTextBox.AppendText(SJ.MY(2086) + NC.MY.MS + SJ.MY(2117) + (NC.MY.PS ? SJ.MY(1981) : SJ.MY(1974)) + newLine);
-            infoTextBox.AppendText(SJ.MY(2130) + (NC.MY.YS ? SJ.MY(1981) : SJ.MY(1974)) + newLine);
-            infoTextBox.AppendText(SJ.MY(2173) + (NC.MY.XY ? SJ.MY(1981) : SJ.MY(1974)) + newLine);
+            infoTextBox.AppendText(SJ.MY(2086) + AppPreferences.Instance.HumFreq + SJ.MY(2117) + (AppPreferences.Instance.Huminator ? SJ.MY(1981) : SJ.MY(1974)) + newLine);
+            infoTextBox.AppendText(SJ.MY(2130) + (AppPreferences.Instance.EchoCancel ? SJ.MY(1981) : SJ.MY(1974)) + newLine);
+            infoTextBox.AppendText(SJ.MY(2173) + (AppPreferences.Instance.HQMode ? SJ.MY(1981) : SJ.MY(1974)) + newLine);
             infoTextBox.AppendText(newLine);
-            infoTextBox.AppendText(SJ.MY(2212) + (NC.MY.YY ? SJ.MY(1981) : SJ.MY(1974)) + newLine);
-            infoTextBox.AppendText(SJ.MY(2247) + (NC.MY.SY ? SJ.MY(1981) : SJ.MY(1974)) + newLine);
-            infoTextBox.AppendText(SJ.MY(2268) + (NC.MY.PY ? SJ.MY(1981) : SJ.MY(1974)) + newLine);
+            infoTextBox.AppendText(SJ.MY(2212) + (AppPreferences.Instance.MuteMicrophone ? SJ.MY(1981) : SJ.MY(1974)) + newLine);
+            infoTextBox.AppendText(SJ.MY(2247) + (AppPreferences.Instance.AudioEngineOn ? SJ.MY(1981) : SJ.MY(1974)) + newLine);
+            infoTextBox.AppendText(SJ.MY(2268) + (AppPreferences.Instance.DuplexOn ? SJ.MY(1981) : SJ.MY(1974)) + newLine);
 
             // Reports yes only when the value is non-empty and the flag is set.
-            infoTextBox.AppendText(SJ.MY(2285) + ((NC.MY.EY != string.Empty && NC.MY.WY) ? SJ.MY(1981) : SJ.MY(1974)));
+            infoTextBox.AppendText(SJ.MY(2285) + ((AppPreferences.Instance.TalkKeyValue != string.Empty && AppPreferences.Instance.TalkKeyOn) ? SJ.MY(1981) : SJ.MY(1974)));
 
-            if (NC.MY.EY != string.Empty)
+            if (AppPreferences.Instance.TalkKeyValue != string.Empty)
             {
-                infoTextBox.AppendText(SJ.MY(2314) + NC.MY.EY + SJ.MY(2321));
+                infoTextBox.AppendText(SJ.MY(2314) + AppPreferences.Instance.TalkKeyValue + SJ.MY(2321));
             }
             infoTextBox.AppendText(newLine);
 
             // The yes and no texts are swapped here compared with the nearby lines, so this line
             // reports the inverse of the flag.
-            infoTextBox.AppendText(SJ.MY(2326) + (NC.MY.GS ? SJ.MY(1974) : SJ.MY(1981)) + newLine);
-            infoTextBox.AppendText(SJ.MY(2373) + (NC.MY.HS ? SJ.MY(1981) : SJ.MY(1974)) + newLine);
+            infoTextBox.AppendText(SJ.MY(2326) + (AppPreferences.Instance.NoDirectInput ? SJ.MY(1974) : SJ.MY(1981)) + newLine);
+            infoTextBox.AppendText(SJ.MY(2373) + (AppPreferences.Instance.StandardUIFlag ? SJ.MY(1981) : SJ.MY(1974)) + newLine);
             infoTextBox.AppendText(newLine);
 
-            PresetItem preset = WU.MY.MY(NC.MY.SY);
+            PresetItem preset = PresetContainer.Instance.GetPreset(AppPreferences.Instance.LastPreset);
             if (preset != null)
             {
                 infoTextBox.AppendText(SJ.MY(2398) + preset.PresetName + newLine); // which shows your current preset
-                LearningItem learned = UC.MY.MY(preset);
+                LearningItem learned = LearningSettings.Instance.GetLearningItem(preset);
                 if (learned != null)
                 {
                     // Shown as a base-2 log, so a ratio of 2 prints 1 and 0.5 prints -1.
@@ -369,12 +369,12 @@ namespace A
             Int32 minutesLeft = 0;
             bool timedLicense = false;
 
-            SSY license = NSY.MY(XC.aip);
+            SSY license = NSY.MY(SingleInstance.ProductCode);
 
             user = license.User;
             minutesLeft = license.MinutesLeft;
 
-            timedLicense = (YSY.SFY == license.ActType);
+            timedLicense = (YSY.Timed == license.ActType);
 
             infoTextBox.AppendText(SJ.MY(2533));
             infoTextBox.AppendText(SJ.MY(944).Substring(SJ.MY(2546).Length));
@@ -418,7 +418,7 @@ namespace A
         private System.ComponentModel.IContainer components;
         private System.Windows.Forms.ContextMenuStrip copyContextMenu;
         private System.Windows.Forms.ToolStripMenuItem copyMenuItem;
-        private WA logoPicture;
+        private ns20.ImageButton logoPicture;
 
         #region Windows Form Designer generated code
 
@@ -436,7 +436,7 @@ namespace A
             this.affiliateLabel = new System.Windows.Forms.Label();
             this.affiliateTextBox = new System.Windows.Forms.TextBox();
             this.saveAffiliateButton = new System.Windows.Forms.Button();
-            this.logoPicture = new WA();
+            this.logoPicture = new ns20.ImageButton();
             this.copyContextMenu.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.logoPicture)).BeginInit();
             this.SuspendLayout();
@@ -489,9 +489,9 @@ namespace A
             // 
             // logoPicture
             // 
-            this.logoPicture.LY = false;
+            this.logoPicture.AllowDrag = false;
             resources.ApplyResources(this.logoPicture, SJ.MY(2820));
-            this.logoPicture.KY = false;
+            this.logoPicture.Checked = false;
             this.logoPicture.Name = SJ.MY(2820);
             this.logoPicture.TabStop = false;
             this.logoPicture.Click += new System.EventHandler(this.logoPicture_Click);
@@ -566,7 +566,7 @@ namespace A
             {
                 return;
             }
-            NSY.YY(XC.aip, affiliate, SJ.MY(2876));
+            NSY.YY(SingleInstance.ProductCode, affiliate, SJ.MY(2876));
         }
 
         // copy it to the clipboard

@@ -7,13 +7,18 @@ namespace A {
     using System.Xml;
 
     using ZalriDor.MorphVOX.PluginInterface;
+    using ZalriDor.Security.Client.Helpers;
 
     internal class PluginManager {
         private const string           PluginsFileName = "Plugins.xml";
+        // The add-on that the main window drives itself (MC asks for it by this number) and a
+        // second one that is closed with it; the first commit doesn't hold the second one's id.
+        private const int              DefaultPluginId = 8449;
+        private const int              AlternatePluginId = 0;
         private static string          keyFileName;
-        private KA                     loader;
-        private XW                     commonWatcher;
-        private XW                     userWatcher;
+        private PluginLoader           loader;
+        private FolderWatcher          commonWatcher;
+        private FolderWatcher          userWatcher;
         private bool                   ignoreWatcher;
         private List<PluginDescriptor> plugins = new List<PluginDescriptor>();
 
@@ -62,10 +67,10 @@ namespace A {
                         string path = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
                         path = Path.Combine(path, "Licensing");
                         path = Path.Combine(path, "registrar_45");
-                        commonWatcher = new XW(path);
-                        commonWatcher.YY();
-                        commonWatcher.SY = PluginsFileName;
-                        commonWatcher.YY += this.OnWatcherChanged;
+                        commonWatcher = new FolderWatcher(path);
+                        commonWatcher.Start();
+                        commonWatcher.MonitoredFilter = PluginsFileName;
+                        commonWatcher.UpdateRequested += this.OnWatcherChanged;
                     }
                 } catch {
                 }
@@ -74,10 +79,10 @@ namespace A {
                         string path = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
                         path = Path.Combine(path, "Licensing");
                         path = Path.Combine(path, "registrar_45");
-                        userWatcher = new XW(path);
-                        userWatcher.YY();
-                        userWatcher.SY = PluginsFileName;
-                        userWatcher.YY += this.OnWatcherChanged;
+                        userWatcher = new FolderWatcher(path);
+                        userWatcher.Start();
+                        userWatcher.MonitoredFilter = PluginsFileName;
+                        userWatcher.UpdateRequested += this.OnWatcherChanged;
                     }
                 } catch {
                 }
@@ -122,17 +127,17 @@ namespace A {
         public void SetWatchersPaused(bool paused) {
             if (commonWatcher != null) {
                 if (paused) {
-                    commonWatcher.SY();
+                    commonWatcher.Stop();
                 } else {
-                    commonWatcher.YY();
+                    commonWatcher.Start();
                 }
             }
 
             if (userWatcher != null) {
                 if (paused) {
-                    userWatcher.SY();
+                    userWatcher.Stop();
                 } else {
-                    userWatcher.YY();
+                    userWatcher.Start();
                 }
             }
         }
@@ -142,7 +147,7 @@ namespace A {
             if (loader == null) {
                 System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentUICulture;
                 try {
-                    string cultureName = NC.MY.WS;
+                    string cultureName = AppPreferences.Instance.CultureName;
                     if (cultureName != null) {
                         if (cultureName.Length > 0) {
                             culture = new System.Globalization.CultureInfo(cultureName);
@@ -151,7 +156,7 @@ namespace A {
                 } catch {
                 }
 
-                loader = new KA(culture);
+                loader = new PluginLoader(culture);
             }
 
             var location = string.Empty;
@@ -163,9 +168,9 @@ namespace A {
             }
 
             if (location.Length > 0) {
-                foreach (var name in loader.MY(location)) {
+                foreach (var name in loader.GetPluginTypeNames(location)) {
                     try {
-                        IPlugInterface iface = loader.MY(location, name, new object[] {"PluginManager"});
+                        IPlugInterface iface = loader.CreatePlugin(location, name, new object[] {"PluginManager"});
                         if (iface != null) {
                             result = iface;
                             break;
@@ -212,11 +217,11 @@ namespace A {
         private void OnWatcherChanged(object sender, UW e) {
             lock (this) {
                 if (!IgnoreWatcher) {
-                    switch (e.MY) {
-                        case XW.OW.MY:
-                        case XW.OW.YY:
-                        case XW.OW.SY:
-                        case XW.OW.PY:
+                    switch (e.Status) {
+                        case FolderWatcher.WatcherEventType.Created:
+                        case FolderWatcher.WatcherEventType.Deleted:
+                        case FolderWatcher.WatcherEventType.Renamed:
+                        case FolderWatcher.WatcherEventType.Changed:
                             ReloadPlugins();
                             break;
                     }
@@ -322,7 +327,7 @@ namespace A {
             string path   = GetPluginDataPath(productId);
             if (path.Length > 0) {
                 string path2 = Path.Combine(path, Path.GetFileName(sourceFile));
-                result = SO.edq(sourceFile, path2);
+                result = ZL.egc(sourceFile, path2);
             }
 
             return result;
@@ -382,7 +387,7 @@ namespace A {
             if (loader == null) {
                 System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentUICulture;
                 try {
-                    string cultureName = NC.MY.WS;
+                    string cultureName = AppPreferences.Instance.CultureName;
                     if (cultureName != null) {
                         if (cultureName.Length > 0) {
                             culture = new System.Globalization.CultureInfo(cultureName);
@@ -391,12 +396,12 @@ namespace A {
                 } catch {
                 }
 
-                loader = new KA(culture);
+                loader = new PluginLoader(culture);
             }
 
-            foreach (var name in loader.MY(path)) {
+            foreach (var name in loader.GetPluginTypeNames(path)) {
                 try {
-                    IPlugInterface iface = loader.MY(path, name, new object[] {"PluginManager"});
+                    IPlugInterface iface = loader.CreatePlugin(path, name, new object[] {"PluginManager"});
                     if (iface != null) {
                         var shouldAdd = true;
                         int pid       = iface.GetProductID();
@@ -408,8 +413,8 @@ namespace A {
                         }
 
                         if (shouldAdd) {
-                            Icon icon1  = JW.MY(path);
-                            Icon icon2  = JW.YY(path);
+                            Icon icon1  = ShellHelper.GetLargeIcon(path);
+                            Icon icon2  = ShellHelper.GetSmallIcon(path);
                             PluginDescriptor pd = new PluginDescriptor(iface, path, keyFile, icon1, icon2);
                             pd.SteamInstalled = steamInstalled;
                             if (pd.SteamInstalled) {
@@ -501,16 +506,16 @@ namespace A {
         }
 
         public void ReloadPlugins() {
-            TW.MY.HY(this);
+            EventHub.Instance.RaiseAH(this);
             LoadPlugins();
             foreach (PluginDescriptor pd in plugins) {
-                TW.MY.KY(this, pd.Plugin.GetMenuName());
+                EventHub.Instance.RaiseFH(this, pd.Plugin.GetMenuName());
             }
-            TW.MY.NY();
+            EventHub.Instance.RaiseJH();
         }
 
         public void InitPlugin(Guid sessionId) {
-            InitPlugin(sessionId, GetPlugin(TK.SY), true);
+            InitPlugin(sessionId, GetPlugin(DefaultPluginId), true);
         }
 
         public void InitPlugin(Guid sessionId, IPlugInterface plugin, bool confirm) {
@@ -522,7 +527,7 @@ namespace A {
                     icon = pd.SmallIcon;
                 }
 
-                if (!confirm || NSY.MY(TK.SY, string.Empty, "PluginManager", false, icon.ToBitmap())) {
+                if (!confirm || NSY.MY(DefaultPluginId, string.Empty, "PluginManager", false, icon.ToBitmap())) {
                     if (plugin.SetInfo(new OU())) {
 
                         plugin.InitNonUI(sessionId);
@@ -532,7 +537,7 @@ namespace A {
         }
 
         public void CloseDefaultPluginUI() {
-            ClosePluginUI(GetPlugin(TK.SY));
+            ClosePluginUI(GetPlugin(DefaultPluginId));
         }
 
         public void ClosePluginUI(IPlugInterface plugin) {
@@ -542,11 +547,11 @@ namespace A {
         }
 
         public void CloseAlternatePluginUI() {
-            ClosePluginUI(GetPlugin(TK.PY));
+            ClosePluginUI(GetPlugin(AlternatePluginId));
         }
 
         public void LoadPluginData(XmlNode node) {
-            LoadPluginData(GetPlugin(TK.SY), node);
+            LoadPluginData(GetPlugin(DefaultPluginId), node);
         }
 
         public void LoadPluginData(IPlugInterface plugin, XmlNode node) {
@@ -556,7 +561,7 @@ namespace A {
         }
 
         public void SavePluginData(XmlDocument doc, XmlNode node) {
-            SavePluginData(GetPlugin(TK.SY), doc, node);
+            SavePluginData(GetPlugin(DefaultPluginId), doc, node);
         }
 
         public void SavePluginData(IPlugInterface plugin, XmlDocument doc, XmlNode node) {
@@ -601,12 +606,12 @@ namespace A {
         private void ReleaseIcons() {
             try {
                 if (icon != null) {
-                    bool result = YY(icon.Handle);
+                    bool result = DestroyIcon(icon.Handle);
                     icon = null;
                 }
 
                 if (smallIcon != null) {
-                    YY(smallIcon.Handle);
+                    DestroyIcon(smallIcon.Handle);
                     smallIcon = null;
                 }
             } catch {
@@ -670,6 +675,9 @@ namespace A {
                 steamDLCID = value;
             }
         }
+
+        [System.Runtime.InteropServices.DllImport("user32.dll")]
+        private static extern bool DestroyIcon(IntPtr handle);
 
         private IPlugInterface plugin;
         private Icon           icon;

@@ -103,6 +103,16 @@ public class KB : Form {
         ResumeLayout(false);
     }
 
+    public KB(ZalriDor.MorphGlue.PostEffect pe)
+    {
+    	this.InitializeComponent();
+    	this.postEffect = pe;
+    	QB.SetTrack(delaySlider, pe.DelayTime * 10f);
+    	this.UpdateOnButton(pe.On);
+    	EventHub.Instance.CWEvent += this.OnEffectToggled;
+    	this.FormClosed += delegate { EventHub.Instance.CWEvent -= this.OnEffectToggled; };
+    }
+
     private void OnEffectToggled(EffectType effectType, bool on) {
         if (postEffect.EffectsType == effectType) {
             UpdateOnButton(on);
@@ -111,12 +121,12 @@ public class KB : Form {
 
     private void DelaySlider_Scroll(object sender, EventArgs e) {
         postEffect.DelayTime = (float)delaySlider.Value / 10;
-        QB.MY.MY(postEffect);
+        QB.Instance.MY(postEffect);
     }
 
     private void DelayDlg_HelpRequested(object sender, HelpEventArgs e) {
         try {
-            JW.YY(this, "545");
+            ShellHelper.ShowVersionedMessage(this, "545");
         } catch {
             DialogResult result = MessageBox.Show(this, MorphVOXPro.MyResources.OFFLINE_TEXT, MorphVOXPro.MyResources.OFFLINE_TITLE);
         }
@@ -124,8 +134,8 @@ public class KB : Form {
     }
 
     private void OnButton_CheckedChanged(object sender, EventArgs e) {
-        QB.MY.MY(postEffect.EffectsType);
-        PostEffect effect = NC.MY.MY(postEffect.EffectsType);
+        QB.Instance.MY(postEffect.EffectsType);
+        PostEffect effect = AppPreferences.Instance.GetPostEffect(postEffect.EffectsType);
         postEffect.On = effect.On;
         UpdateOnButton(effect.On);
     }

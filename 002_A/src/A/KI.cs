@@ -64,7 +64,7 @@ public partial class KI : UserControl, PI
 
 	private Label label5;
 
-	private NV qualityTrackBar;
+	private EZ qualityTrackBar;
 
 	private Label label6;
 
@@ -72,13 +72,13 @@ public partial class KI : UserControl, PI
 
 	private CheckBox echoCancelCheckBox;
 
-	private NV backgroundThresholdTrackBar;
+	private EZ backgroundThresholdTrackBar;
 
 	private Label label8;
 
 	private Label label9;
 
-	private NV unvoicedThresholdTrackBar;
+	private EZ unvoicedThresholdTrackBar;
 
 	private Label label10;
 
@@ -90,7 +90,7 @@ public partial class KI : UserControl, PI
 
 	private Label playDelayMaxLabel;
 
-	private NV playDelayTrackBar;
+	private EZ playDelayTrackBar;
 
 	private Label playDelayLabel;
 
@@ -132,40 +132,40 @@ public partial class KI : UserControl, PI
 	{
 		isLoading = true;
 		isDirty = false;
-		useWas = NC.MY.KY;
-		useDirectShow = NC.MY.HY || useWas;
+		useWas = AppPreferences.Instance.UseWAS;
+		useDirectShow = AppPreferences.Instance.UseDirectShow || useWas;
 		wasOptionCheckBox.Visible = useWas;
 		playDelayLabel.Visible = !useWas;
 		playDelayTrackBar.Visible = !useWas;
 		playDelayMinLabel.Visible = !useWas;
 		playDelayMaxLabel.Visible = !useWas;
-		wasOptionCheckBox.Checked = NC.MY.NY;
-		trueStereoCheckBox.Visible = NC.MY.NS > 1;
-		trueStereoCheckBox.Checked = NC.MY.XS;
-		ownerOptionCheckBox.Checked = NC.MY.LS;
-		SY();
-		int frameSize = NC.MY.MY;
-		int stft = NC.MY.YY;
+		wasOptionCheckBox.Checked = AppPreferences.Instance.ExclusiveMode;
+		trueStereoCheckBox.Visible = AppPreferences.Instance.Channels > 1;
+		trueStereoCheckBox.Checked = AppPreferences.Instance.TrueStereo;
+		ownerOptionCheckBox.Checked = AppPreferences.Instance.RemotingServer;
+		FillDeviceLists();
+		int frameSize = AppPreferences.Instance.FFTFrame;
+		int stft = AppPreferences.Instance.STFT;
 		qualityTrackBar.Value = GetQualityLevel(frameSize, stft);
 		// Clamped so an out-of-range stored value cannot make the Value setter throw.
-		backgroundThresholdTrackBar.Value = Math.Min(backgroundThresholdTrackBar.Maximum, Math.Max(backgroundThresholdTrackBar.Minimum, NC.MY.FY));
+		backgroundThresholdTrackBar.Value = Math.Min(backgroundThresholdTrackBar.Maximum, Math.Max(backgroundThresholdTrackBar.Minimum, AppPreferences.Instance.BackgroundThresholdVolume));
 		playDelayTrackBar.SetRange(0, 3);
 		playDelayTrackBar.TickFrequency = 1;
 		// The stored delay is cast to int and clamped into the 0 to 3 range set just above.
-		playDelayTrackBar.Value = Math.Min(playDelayTrackBar.Maximum, (int)Math.Max(playDelayTrackBar.Minimum, NC.MY.PY));
-		reducedQualityCheckBox.Checked = NC.MY.XY;
+		playDelayTrackBar.Value = Math.Min(playDelayTrackBar.Maximum, (int)Math.Max(playDelayTrackBar.Minimum, AppPreferences.Instance.FullDuplexDelay));
+		reducedQualityCheckBox.Checked = AppPreferences.Instance.HQMode;
 		// The slider shows 80 minus the stored value, so a stored 30 appears as 50; eea and the
 		// dirty check undo it the same way. Both ends are clamped to the slider range.
-		unvoicedThresholdTrackBar.Value = Math.Min(unvoicedThresholdTrackBar.Maximum, Math.Max(unvoicedThresholdTrackBar.Minimum, 80 - NC.MY.AY));
-		echoCancelCheckBox.Checked = NC.MY.YS;
-		backgroundCancellationCheckBox.Checked = NC.MY.SS;
-		huminatorCheckBox.Checked = NC.MY.PS;
-		humFrequencyComboBox.YY.Clear();
-		humFrequencyComboBox.YY.Add(SJ.MY(70752));
-		humFrequencyComboBox.YY.Add(SJ.MY(70763));
+		unvoicedThresholdTrackBar.Value = Math.Min(unvoicedThresholdTrackBar.Maximum, Math.Max(unvoicedThresholdTrackBar.Minimum, 80 - AppPreferences.Instance.UnvoicedThreshold));
+		echoCancelCheckBox.Checked = AppPreferences.Instance.EchoCancel;
+		backgroundCancellationCheckBox.Checked = AppPreferences.Instance.BackgroundCancellation;
+		huminatorCheckBox.Checked = AppPreferences.Instance.Huminator;
+		humFrequencyComboBox.Items.Clear();
+		humFrequencyComboBox.Items.Add(SJ.MY(70752));
+		humFrequencyComboBox.Items.Add(SJ.MY(70763));
 		// Index 0 stands for 60 Hz, and every stored value other than 60 selects index 1, which is
 		// treated as 50 Hz; eea and the dirty check use the same mapping.
-		if (NC.MY.MS == 60)
+		if (AppPreferences.Instance.HumFreq == 60)
 		{
 			humFrequencyComboBox.SelectedIndex = 0;
 		}
@@ -174,12 +174,52 @@ public partial class KI : UserControl, PI
 			humFrequencyComboBox.SelectedIndex = 1;
 		}
 		humFrequencyComboBox.Invalidate();
-		unvoicedParserCheckBox.Checked = NC.MY.IS;
-		wasOptionCheckBox.Checked = NC.MY.NY;
+		unvoicedParserCheckBox.Checked = AppPreferences.Instance.UnvoicedParser;
+		wasOptionCheckBox.Checked = AppPreferences.Instance.ExclusiveMode;
 		applyButton.Enabled = false;
 		revertButton.Enabled = false;
 		settingsLoaded = true;
 		isLoading = false;
+	}
+
+	/// <summary>
+	/// Fills the driver, channel and device lists for the chosen driver and selects the stored entries: devices
+	/// by name for WAS and DirectShow, by id otherwise.
+	/// </summary>
+	private void FillDeviceLists()
+	{
+		if (driverComboBox.Items.Count == 0)
+		{
+			driverComboBox.Items.Add("Windows Audio Session");
+			driverComboBox.Items.Add("DirectShow");
+			driverComboBox.Items.Add("Windows Multimedia");
+			channelsComboBox.Items.Add("Mono");
+			channelsComboBox.Items.Add("Stereo");
+		}
+		driverComboBox.SelectedIndex = useWas ? 0 : (useDirectShow ? 1 : 2);
+		channelsComboBox.SelectedIndex = AppPreferences.Instance.Channels > 1 ? 1 : 0;
+		bool byName = useWas || useDirectShow;
+		// eea and UpdateDirtyState store recordDeviceComboBox as the playback device and playbackDeviceComboBox as
+		// the microphone, so each list holds those devices.
+		FillDevices(recordDeviceComboBox, JY.MY(useDirectShow, useWas), byName, AppPreferences.Instance.PlaybackDeviceDS, AppPreferences.Instance.PlaybackDevice);
+		FillDevices(playbackDeviceComboBox, JY.MY(useDirectShow, useWas, false), byName, AppPreferences.Instance.RecordDeviceDS, AppPreferences.Instance.RecordDevice);
+	}
+
+	private static void FillDevices(GO list, System.Collections.Generic.List<SS> devices, bool byName, string name, Guid id)
+	{
+		list.Items.Clear();
+		foreach (SS device in devices)
+		{
+			int index = list.Items.Add(device);
+			if (byName ? device.Name == name : device.Id == id)
+			{
+				list.SelectedIndex = index;
+			}
+		}
+		if (list.SelectedIndex < 0 && list.Items.Count > 0)
+		{
+			list.SelectedIndex = 0;
+		}
 	}
 
 	/// <summary>
@@ -222,21 +262,21 @@ public partial class KI : UserControl, PI
 	/// </summary>
 	public bool eea()
 	{
-		NC.MY.HY = useDirectShow || useWas;
-		NC.MY.KY = useWas;
-		NC.MY.LS = ownerOptionCheckBox.Checked;
-		NC.MY.NY = wasOptionCheckBox.Checked;
+		AppPreferences.Instance.UseDirectShow = useDirectShow || useWas;
+		AppPreferences.Instance.UseWAS = useWas;
+		AppPreferences.Instance.RemotingServer = ownerOptionCheckBox.Checked;
+		AppPreferences.Instance.ExclusiveMode = wasOptionCheckBox.Checked;
 		// A missing or differently typed device selection makes the cast throw, and the empty
 		// catch leaves the stored device as it was.
 		try
 		{
-			if (NC.MY.HY)
+			if (AppPreferences.Instance.UseDirectShow)
 			{
-				NC.MY.KY = ((SS)recordDeviceComboBox.SY).MY;
+				AppPreferences.Instance.PlaybackDeviceDS = ((SS)recordDeviceComboBox.SelectedItem).Name;
 			}
 			else
 			{
-				NC.MY.MY = ((SS)recordDeviceComboBox.SY).MY;
+				AppPreferences.Instance.PlaybackDevice = ((SS)recordDeviceComboBox.SelectedItem).Id;
 			}
 		}
 		catch
@@ -244,13 +284,13 @@ public partial class KI : UserControl, PI
 		}
 		try
 		{
-			if (NC.MY.HY)
+			if (AppPreferences.Instance.UseDirectShow)
 			{
-				NC.MY.NY = ((SS)playbackDeviceComboBox.SY).MY;
+				AppPreferences.Instance.RecordDeviceDS = ((SS)playbackDeviceComboBox.SelectedItem).Name;
 			}
 			else
 			{
-				NC.MY.YY = ((SS)playbackDeviceComboBox.SY).MY;
+				AppPreferences.Instance.RecordDevice = ((SS)playbackDeviceComboBox.SelectedItem).Id;
 			}
 		}
 		catch
@@ -259,22 +299,22 @@ public partial class KI : UserControl, PI
 		// Any selection other than index 0, including none, is stored as two channels.
 		if (channelsComboBox.SelectedIndex == 0)
 		{
-			NC.MY.NS = 1;
+			AppPreferences.Instance.Channels = 1;
 		}
 		else
 		{
-			NC.MY.NS = 2;
+			AppPreferences.Instance.Channels = 2;
 		}
-		NC.MY.XY = reducedQualityCheckBox.Checked;
-		NC.MY.YS = echoCancelCheckBox.Checked;
-		NC.MY.SS = backgroundCancellationCheckBox.Checked;
-		NC.MY.PS = huminatorCheckBox.Checked;
+		AppPreferences.Instance.HQMode = reducedQualityCheckBox.Checked;
+		AppPreferences.Instance.EchoCancel = echoCancelCheckBox.Checked;
+		AppPreferences.Instance.BackgroundCancellation = backgroundCancellationCheckBox.Checked;
+		AppPreferences.Instance.Huminator = huminatorCheckBox.Checked;
 		ApplyQualityLevel();
-		NC.MY.FY = backgroundThresholdTrackBar.Value;
-		NC.MY.PY = playDelayTrackBar.Value;
-		NC.MY.AY = 80 - unvoicedThresholdTrackBar.Value;
-		NC.MY.MS = ((humFrequencyComboBox.SelectedIndex == 0) ? 60 : 50);
-		NC.MY.IS = unvoicedParserCheckBox.Checked;
+		AppPreferences.Instance.BackgroundThresholdVolume = backgroundThresholdTrackBar.Value;
+		AppPreferences.Instance.FullDuplexDelay = playDelayTrackBar.Value;
+		AppPreferences.Instance.UnvoicedThreshold = 80 - unvoicedThresholdTrackBar.Value;
+		AppPreferences.Instance.HumFreq = ((humFrequencyComboBox.SelectedIndex == 0) ? 60 : 50);
+		AppPreferences.Instance.UnvoicedParser = unvoicedParserCheckBox.Checked;
 		return true;
 	}
 
@@ -287,20 +327,20 @@ public partial class KI : UserControl, PI
 		switch (qualityTrackBar.Value)
 		{
 		case 1:
-			NC.MY.MY = 1024;
-			NC.MY.YY = 4;
+			AppPreferences.Instance.FFTFrame = 1024;
+			AppPreferences.Instance.STFT = 4;
 			break;
 		case 2:
-			NC.MY.MY = 2048;
-			NC.MY.YY = 4;
+			AppPreferences.Instance.FFTFrame = 2048;
+			AppPreferences.Instance.STFT = 4;
 			break;
 		default:
-			NC.MY.MY = 2048;
-			NC.MY.YY = 8;
+			AppPreferences.Instance.FFTFrame = 2048;
+			AppPreferences.Instance.STFT = 8;
 			break;
 		case 4:
-			NC.MY.MY = 2048;
-			NC.MY.YY = 16;
+			AppPreferences.Instance.FFTFrame = 2048;
+			AppPreferences.Instance.STFT = 16;
 			break;
 		}
 	}
@@ -340,7 +380,7 @@ public partial class KI : UserControl, PI
 				}
 				catch
 				{
-					WO.MY(this, string.Format(MorphVOXPro.MyResources.MISSING_SNDVOL32, Environment.NewLine + Environment.NewLine, Environment.NewLine), MorphVOXPro.MyResources.MISSING_SNDVOL32_TITLE);
+					BL.UN(this, string.Format(MorphVOXPro.MyResources.MISSING_SNDVOL32, Environment.NewLine + Environment.NewLine, Environment.NewLine), MorphVOXPro.MyResources.MISSING_SNDVOL32_TITLE);
 				}
 			}
 		}
@@ -360,7 +400,7 @@ public partial class KI : UserControl, PI
 			}
 			catch
 			{
-				WO.MY(this, string.Format(MorphVOXPro.MyResources.MISSING_SNDVOL32, Environment.NewLine + Environment.NewLine, Environment.NewLine), MorphVOXPro.MyResources.MISSING_SNDVOL32_TITLE);
+				BL.UN(this, string.Format(MorphVOXPro.MyResources.MISSING_SNDVOL32, Environment.NewLine + Environment.NewLine, Environment.NewLine), MorphVOXPro.MyResources.MISSING_SNDVOL32_TITLE);
 			}
 		}
 	}
@@ -376,7 +416,7 @@ public partial class KI : UserControl, PI
 		playDelayTrackBar.Visible = !useWas;
 		playDelayMinLabel.Visible = !useWas;
 		playDelayMaxLabel.Visible = !useWas;
-		SY();
+		FillDeviceLists();
 		UpdateDirtyState();
 	}
 
@@ -391,7 +431,7 @@ public partial class KI : UserControl, PI
 	/// </summary>
 	private void ApplyChanges()
 	{
-		FP.MY.YY();
+		SoundCache.Instance.Stop();
 		eea();
 		if (restartNeeded)
 		{
@@ -408,8 +448,8 @@ public partial class KI : UserControl, PI
 		{
 			if (engine != null)
 			{
-				TW.MY.MY(this, false, -1);
-				TW.MY.MY(this, true, -1);
+				EventHub.Instance.RaiseXN(this, false, -1);
+				EventHub.Instance.RaiseXN(this, true, -1);
 			}
 			restartNeeded = false;
 		}
@@ -469,32 +509,24 @@ public partial class KI : UserControl, PI
 		{
 			return;
 		}
-		isDirty = useWas != NC.MY.KY;
-		isDirty = isDirty || useDirectShow != (NC.MY.HY || NC.MY.KY);
+		isDirty = useWas != AppPreferences.Instance.UseWAS;
+		isDirty = isDirty || useDirectShow != (AppPreferences.Instance.UseDirectShow || AppPreferences.Instance.UseWAS);
 		if (!isDirty)
 		{
 			bool deviceMode = useDirectShow || useWas;
 			// Device lists are only compared when they hold items, since an empty list has no
 			// selection to cast.
-			if (playbackDeviceComboBox.YY.Count > 0)
+			if (playbackDeviceComboBox.Items.Count > 0)
 			{
-				isDirty = ((!deviceMode) ? (NC.MY.YY != ((SS)playbackDeviceComboBox.SY).MY) : (NC.MY.NY != ((SS)playbackDeviceComboBox.SY).MY));
+				isDirty = ((!deviceMode) ? (AppPreferences.Instance.RecordDevice != ((SS)playbackDeviceComboBox.SelectedItem).Id) : (AppPreferences.Instance.RecordDeviceDS != ((SS)playbackDeviceComboBox.SelectedItem).Name));
 				if (isDirty)
 				{
 					restartNeeded = true;
 				}
 			}
-			if (!isDirty && recordDeviceComboBox.YY.Count > 0)
+			if (!isDirty && recordDeviceComboBox.Items.Count > 0)
 			{
-				isDirty = ((!deviceMode) ? (NC.MY.MY != ((SS)recordDeviceComboBox.SY).MY) : (NC.MY.KY != ((SS)recordDeviceComboBox.SY).MY));
-				if (isDirty)
-				{
-					restartNeeded = true;
-				}
-			}
-			if (!isDirty)
-			{
-				isDirty = unvoicedParserCheckBox.Checked != NC.MY.IS;
+				isDirty = ((!deviceMode) ? (AppPreferences.Instance.PlaybackDevice != ((SS)recordDeviceComboBox.SelectedItem).Id) : (AppPreferences.Instance.PlaybackDeviceDS != ((SS)recordDeviceComboBox.SelectedItem).Name));
 				if (isDirty)
 				{
 					restartNeeded = true;
@@ -502,7 +534,7 @@ public partial class KI : UserControl, PI
 			}
 			if (!isDirty)
 			{
-				isDirty = wasOptionCheckBox.Checked != NC.MY.NY;
+				isDirty = unvoicedParserCheckBox.Checked != AppPreferences.Instance.UnvoicedParser;
 				if (isDirty)
 				{
 					restartNeeded = true;
@@ -510,7 +542,7 @@ public partial class KI : UserControl, PI
 			}
 			if (!isDirty)
 			{
-				isDirty = NC.MY.LS != ownerOptionCheckBox.Checked;
+				isDirty = wasOptionCheckBox.Checked != AppPreferences.Instance.ExclusiveMode;
 				if (isDirty)
 				{
 					restartNeeded = true;
@@ -518,7 +550,7 @@ public partial class KI : UserControl, PI
 			}
 			if (!isDirty)
 			{
-				isDirty = NC.MY.NS != ((channelsComboBox.SelectedIndex == 0) ? 1 : 2);
+				isDirty = AppPreferences.Instance.RemotingServer != ownerOptionCheckBox.Checked;
 				if (isDirty)
 				{
 					restartNeeded = true;
@@ -526,7 +558,7 @@ public partial class KI : UserControl, PI
 			}
 			if (!isDirty)
 			{
-				isDirty = playDelayTrackBar.Value != NC.MY.PY;
+				isDirty = AppPreferences.Instance.Channels != ((channelsComboBox.SelectedIndex == 0) ? 1 : 2);
 				if (isDirty)
 				{
 					restartNeeded = true;
@@ -534,7 +566,15 @@ public partial class KI : UserControl, PI
 			}
 			if (!isDirty)
 			{
-				isDirty = reducedQualityCheckBox.Checked != NC.MY.XY;
+				isDirty = playDelayTrackBar.Value != AppPreferences.Instance.FullDuplexDelay;
+				if (isDirty)
+				{
+					restartNeeded = true;
+				}
+			}
+			if (!isDirty)
+			{
+				isDirty = reducedQualityCheckBox.Checked != AppPreferences.Instance.HQMode;
 				if (isDirty)
 				{
 					restartNeeded = true;
@@ -545,7 +585,7 @@ public partial class KI : UserControl, PI
 				// Compares through GetQualityLevel rather than the stored pair, so any stored
 				// frame size and STFT pair that maps to the same level as the slider counts as
 				// unchanged.
-				isDirty = qualityTrackBar.Value != GetQualityLevel(NC.MY.MY, NC.MY.YY);
+				isDirty = qualityTrackBar.Value != GetQualityLevel(AppPreferences.Instance.FFTFrame, AppPreferences.Instance.STFT);
 				if (isDirty)
 				{
 					restartNeeded = true;
@@ -553,31 +593,31 @@ public partial class KI : UserControl, PI
 			}
 			if (!isDirty)
 			{
-				isDirty = backgroundThresholdTrackBar.Value != NC.MY.FY;
+				isDirty = backgroundThresholdTrackBar.Value != AppPreferences.Instance.BackgroundThresholdVolume;
 			}
 			if (!isDirty)
 			{
-				isDirty = unvoicedThresholdTrackBar.Value != 80 - NC.MY.AY;
+				isDirty = unvoicedThresholdTrackBar.Value != 80 - AppPreferences.Instance.UnvoicedThreshold;
 			}
 			if (!isDirty)
 			{
-				isDirty = backgroundCancellationCheckBox.Checked != NC.MY.SS;
+				isDirty = backgroundCancellationCheckBox.Checked != AppPreferences.Instance.BackgroundCancellation;
 			}
 			if (!isDirty)
 			{
-				isDirty = echoCancelCheckBox.Checked != NC.MY.YS;
+				isDirty = echoCancelCheckBox.Checked != AppPreferences.Instance.EchoCancel;
 			}
 			if (!isDirty)
 			{
-				isDirty = huminatorCheckBox.Checked != NC.MY.PS;
+				isDirty = huminatorCheckBox.Checked != AppPreferences.Instance.Huminator;
 			}
 			if (!isDirty)
 			{
-				isDirty = ((humFrequencyComboBox.SelectedIndex != 0) ? 50 : 60) != NC.MY.MS;
+				isDirty = ((humFrequencyComboBox.SelectedIndex != 0) ? 50 : 60) != AppPreferences.Instance.HumFreq;
 			}
 			if (!isDirty)
 			{
-				isDirty = trueStereoCheckBox.Checked != NC.MY.XS;
+				isDirty = trueStereoCheckBox.Checked != AppPreferences.Instance.TrueStereo;
 			}
 		}
 		else
@@ -610,8 +650,8 @@ public partial class KI : UserControl, PI
 			LoadSettings();
 			if (engine != null && engine.SY)
 			{
-				TW.MY.MY(this, false, -1);
-				TW.MY.MY(this, true, -1);
+				EventHub.Instance.RaiseXN(this, false, -1);
+				EventHub.Instance.RaiseXN(this, true, -1);
 			}
 			isDirty = false;
 			applyButton.Enabled = false;
@@ -629,7 +669,7 @@ public partial class KI : UserControl, PI
 			{
 				huminatorCheckBox.Checked = false;
 			}
-			TW.MY.MY(huminatorCheckBox.Checked, (humFrequencyComboBox.SelectedIndex != 0) ? 50 : 60);
+			EventHub.Instance.RaisePH(huminatorCheckBox.Checked, (humFrequencyComboBox.SelectedIndex != 0) ? 50 : 60);
 			UpdateDirtyState();
 		}
 	}
@@ -637,7 +677,7 @@ public partial class KI : UserControl, PI
 	private bool ConfirmQualityReduction()
 	{
 		bool result = false;
-		if (DialogResult.Yes == WO.MY(this, MorphVOXPro.MyResources.FEATURE_QUALITY_REDUCTION_MESSAGE, MorphVOXPro.MyResources.FEATURE_QUALITY_REDUCTION_CAPTION, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation))
+		if (DialogResult.Yes == BL.UN(this, MorphVOXPro.MyResources.FEATURE_QUALITY_REDUCTION_MESSAGE, MorphVOXPro.MyResources.FEATURE_QUALITY_REDUCTION_CAPTION, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation))
 		{
 			result = true;
 		}
@@ -666,7 +706,7 @@ public partial class KI : UserControl, PI
 		if (!isLoading)
 		{
 			UpdateDirtyState();
-			TW.MY.MY(backgroundThresholdTrackBar.Value);
+			EventHub.Instance.RaiseMH(backgroundThresholdTrackBar.Value);
 		}
 	}
 
@@ -678,14 +718,14 @@ public partial class KI : UserControl, PI
 			// Saves the stored quality pair, writes the slider's pair so the audio restart picks
 			// it up, then puts the saved pair back so the change stays pending until Apply or
 			// Revert.
-			int frameSize = NC.MY.MY;
-			int stft = NC.MY.YY;
+			int frameSize = AppPreferences.Instance.FFTFrame;
+			int stft = AppPreferences.Instance.STFT;
 			ApplyQualityLevel();
 			// RestartAudio does nothing while isLoading is set, and only clears restartNeeded when
 			// it runs.
 			RestartAudio();
-			NC.MY.MY = frameSize;
-			NC.MY.YY = stft;
+			AppPreferences.Instance.FFTFrame = frameSize;
+			AppPreferences.Instance.STFT = stft;
 		}
 	}
 
@@ -694,7 +734,7 @@ public partial class KI : UserControl, PI
 		if (!isLoading)
 		{
 			UpdateDirtyState();
-			TW.MY.YY(80 - unvoicedThresholdTrackBar.Value);
+			EventHub.Instance.RaiseYH(80 - unvoicedThresholdTrackBar.Value);
 		}
 	}
 
@@ -703,7 +743,7 @@ public partial class KI : UserControl, PI
 		if (!isLoading)
 		{
 			UpdateDirtyState();
-			TW.MY.MY(backgroundCancellationCheckBox.Checked);
+			EventHub.Instance.RaiseKH(backgroundCancellationCheckBox.Checked);
 		}
 		// Runs even while loading, so the threshold slider's enabled state follows the loaded
 		// checkbox.
@@ -714,7 +754,7 @@ public partial class KI : UserControl, PI
 	{
 		if (!isLoading)
 		{
-			TW.MY.MY(huminatorCheckBox.Checked, (humFrequencyComboBox.SelectedIndex != 0) ? 50 : 60);
+			EventHub.Instance.RaisePH(huminatorCheckBox.Checked, (humFrequencyComboBox.SelectedIndex != 0) ? 50 : 60);
 			UpdateDirtyState();
 		}
 	}
@@ -723,7 +763,7 @@ public partial class KI : UserControl, PI
 	{
 		if (!isLoading)
 		{
-			TW.MY.YY(echoCancelCheckBox.Checked);
+			EventHub.Instance.RaiseSH(echoCancelCheckBox.Checked);
 			UpdateDirtyState();
 		}
 	}
@@ -756,7 +796,7 @@ public partial class KI : UserControl, PI
 		if (!isLoading)
 		{
 			UpdateDirtyState();
-			NC.MY.IS = unvoicedParserCheckBox.Checked;
+			AppPreferences.Instance.UnvoicedParser = unvoicedParserCheckBox.Checked;
 			RestartAudio();
 		}
 	}
@@ -767,30 +807,30 @@ public partial class KI : UserControl, PI
 	/// </summary>
 	private void OnRestoreDefaultsClick(object sender, EventArgs e)
 	{
-		if (DialogResult.Yes == WO.MY(this, MorphVOXPro.MyResources.DEFAULT_PREFS, MorphVOXPro.MyResources.DEFAULT_PREFS_TITLE, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation))
+		if (DialogResult.Yes == BL.UN(this, MorphVOXPro.MyResources.DEFAULT_PREFS, MorphVOXPro.MyResources.DEFAULT_PREFS_TITLE, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation))
 		{
-			NC.MY.MY(PrefKey.UseWAS);
-			NC.MY.MY(PrefKey.UseDirectShow);
-			NC.MY.MY(PrefKey.PlaybackDeviceDS);
-			NC.MY.MY(PrefKey.PlaybackDevice);
-			NC.MY.MY(PrefKey.RecordDeviceDS);
-			NC.MY.MY(PrefKey.RecordDevice);
-			NC.MY.MY(PrefKey.Channels);
-			NC.MY.MY(PrefKey.BitDepth);
-			NC.MY.MY(PrefKey.RemotingServer);
-			NC.MY.MY(PrefKey.FFTFrame);
-			NC.MY.MY(PrefKey.STFT);
-			NC.MY.MY(PrefKey.HQMode);
-			NC.MY.MY(PrefKey.BackgroundThresholdVolume);
-			NC.MY.MY(PrefKey.FullDuplexDelay);
-			NC.MY.MY(PrefKey.EchoCancel);
-			NC.MY.MY(PrefKey.UnvoicedThreshold);
-			NC.MY.MY(PrefKey.HQMode);
-			NC.MY.MY(PrefKey.BackgroundCancellation);
-			NC.MY.MY(PrefKey.Huminator);
-			NC.MY.MY(PrefKey.HumFreq);
-			NC.MY.MY(PrefKey.UnvoicedParser);
-			NC.MY.MY(PrefKey.TrueStereo);
+			AppPreferences.Instance.Remove(PrefKey.UseWAS);
+			AppPreferences.Instance.Remove(PrefKey.UseDirectShow);
+			AppPreferences.Instance.Remove(PrefKey.PlaybackDeviceDS);
+			AppPreferences.Instance.Remove(PrefKey.PlaybackDevice);
+			AppPreferences.Instance.Remove(PrefKey.RecordDeviceDS);
+			AppPreferences.Instance.Remove(PrefKey.RecordDevice);
+			AppPreferences.Instance.Remove(PrefKey.Channels);
+			AppPreferences.Instance.Remove(PrefKey.BitDepth);
+			AppPreferences.Instance.Remove(PrefKey.RemotingServer);
+			AppPreferences.Instance.Remove(PrefKey.FFTFrame);
+			AppPreferences.Instance.Remove(PrefKey.STFT);
+			AppPreferences.Instance.Remove(PrefKey.HQMode);
+			AppPreferences.Instance.Remove(PrefKey.BackgroundThresholdVolume);
+			AppPreferences.Instance.Remove(PrefKey.FullDuplexDelay);
+			AppPreferences.Instance.Remove(PrefKey.EchoCancel);
+			AppPreferences.Instance.Remove(PrefKey.UnvoicedThreshold);
+			AppPreferences.Instance.Remove(PrefKey.HQMode);
+			AppPreferences.Instance.Remove(PrefKey.BackgroundCancellation);
+			AppPreferences.Instance.Remove(PrefKey.Huminator);
+			AppPreferences.Instance.Remove(PrefKey.HumFreq);
+			AppPreferences.Instance.Remove(PrefKey.UnvoicedParser);
+			AppPreferences.Instance.Remove(PrefKey.TrueStereo);
 			LoadSettings();
 		}
 	}
@@ -809,19 +849,19 @@ public partial class KI : UserControl, PI
 		bool wasRunning = engine.SY;
 		if (wasRunning)
 		{
-			TW.MY.MY(this, false, -1);
+			EventHub.Instance.RaiseXN(this, false, -1);
 		}
 		JI calibrationDialog = new JI(engine, 44100);
 		calibrationDialog.ShowDialog(this);
 		KG results = calibrationDialog.Results;
 		if (results != null)
 		{
-			NC.MY.PY = results.MagnitudeMaximum;
-			NC.MY.KY = results.MagnitudeMinimum;
+			AppPreferences.Instance.UnvoicedMaxMagn = results.MagnitudeMaximum;
+			AppPreferences.Instance.UnvoicedMinMagn = results.MagnitudeMinimum;
 		}
 		if (wasRunning)
 		{
-			TW.MY.MY(this, true, -1);
+			EventHub.Instance.RaiseXN(this, true, -1);
 		}
 	}
 
@@ -830,7 +870,7 @@ public partial class KI : UserControl, PI
 		if (!isLoading)
 		{
 			UpdateDirtyState();
-			NC.MY.XS = trueStereoCheckBox.Checked;
+			AppPreferences.Instance.TrueStereo = trueStereoCheckBox.Checked;
 			RestartAudio();
 		}
 	}
@@ -840,7 +880,7 @@ public partial class KI : UserControl, PI
 		if (!isLoading)
 		{
 			UpdateDirtyState();
-			NC.MY.NY = wasOptionCheckBox.Checked;
+			AppPreferences.Instance.ExclusiveMode = wasOptionCheckBox.Checked;
 			RestartAudio();
 		}
 	}

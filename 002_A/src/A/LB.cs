@@ -11,7 +11,7 @@ namespace A
     using ZalriDor.VoiceMorph.Folders;
     using System.ServiceModel;
 
-    public partial class LB : UserControl, ZB
+    public partial class LB : UserControl, IPanel
     {
 
         #region Initialization

@@ -12,5 +12,5 @@ public delegate void PluginStateHandler(System.Guid uniqueVSTID);
 public delegate bool EntryActivateHandler(object sender, KN item, bool keyEvent);
 
 public delegate void StageHandler(bool pre);
-public delegate void InfoHandler(QX info);
+public delegate void InfoHandler(AudioTrack info);
 }

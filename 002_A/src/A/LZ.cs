@@ -231,7 +231,7 @@ namespace A
         /// <summary>
         /// Occurs when a node is double clicked or the Return key is pressed
         /// </summary>
-        public event XZ AfterExpandNode;
+        public event ItemActivateHandler AfterExpandNode;
         /// <summary>
         /// Occurs when a node without child nodes is activated
         /// </summary>
@@ -239,7 +239,7 @@ namespace A
         /// <summary>
         /// Occurs when the control gets the focus
         /// </summary>
-        public event JZ Load;
+        public event SenderHandler Load;
         /// <summary>
         /// Occurs when the button of a loaded node is clicked
         /// </summary>
@@ -247,7 +247,7 @@ namespace A
         /// <summary>
         /// Occurs when the button of a node that is not loaded is clicked
         /// </summary>
-        public event KZ RemoveDuo;
+        public event ObjectItemHandler RemoveDuo;
         /// <summary>
         /// Occurs when right mouse button is clicked over a node
         /// </summary>
@@ -255,7 +255,7 @@ namespace A
         /// <summary>
         /// Occurs when the button of a node is clicked while the list is locked
         /// </summary>
-        public event ZZ NodeClicked;
+        public event ItemEventHandler NodeClicked;
         /// <summary>
         /// Occurs when a move button of a node is clicked
         /// </summary>

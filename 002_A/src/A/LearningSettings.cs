@@ -153,7 +153,7 @@ namespace A
         public bool HasCurrentProfile()
         {
             bool result = false;
-            LearningProfile _lp = this.GetProfile(NC.MY.MS);
+            LearningProfile _lp = this.GetProfile(AppPreferences.Instance.VoiceProfile);
             if (_lp != null)
             {
                 result = true;
@@ -172,7 +172,7 @@ namespace A
             {
                 if (_learningProfiles.Length > 0)
                 {
-                    LearningProfile _lp = this.GetProfile(NC.MY.MS);
+                    LearningProfile _lp = this.GetProfile(AppPreferences.Instance.VoiceProfile);
                     if (_lp != null)
                     {
                         foreach (LearningItem _li in _lp.LearnedItems)
@@ -260,11 +260,11 @@ namespace A
                     if(_lp.Title == SJ.MY(21900))
                     {
                         _lp.Title = SJ.MY(21923);
-                        NC.MY.MS = _lp.Title;
+                        AppPreferences.Instance.VoiceProfile = _lp.Title;
                     }
-                    if (NC.MY.MS == string.Empty)
+                    if (AppPreferences.Instance.VoiceProfile == string.Empty)
                     {
-                        NC.MY.MS = _lp.Title;
+                        AppPreferences.Instance.VoiceProfile = _lp.Title;
                     }
                 }
             }
@@ -315,12 +315,12 @@ namespace A
         public LearningProfile ImportProfile(string file)
         {
             LearningProfile tmpProfile = null;            
-            WPY unzip = MT.MY(file);
-            string[] files = unzip.MY(SJ.MY(21938));
+            WPY unzip = MorphTools.OpenZip(file);
+            string[] files = unzip.GetFileNames(SJ.MY(21938));
             if (files.Length > 0) 
             {
                 string path = files[0];
-                MemoryStream data = unzip.MY(path);
+                MemoryStream data = unzip.GetStream(path);
                 if (data != null)
                 {
                     System.Xml.Serialization.XmlSerializer deserializer = new System.Xml.Serialization.XmlSerializer(typeof(LearningProfile));
@@ -399,11 +399,11 @@ namespace A
             if (tmpProfile != null)
             {
                 // now do the file!
-                string [] files2 = unzip.MY(SJ.MY(21945));
+                string [] files2 = unzip.GetFileNames(SJ.MY(21945));
                 if (files2.Length != 0)
                 {
                     string path = files2[0];
-                    MemoryStream data = unzip.MY(path);
+                    MemoryStream data = unzip.GetStream(path);
                     // Written into the app data folder under the entry's own file name,
                     // overwriting any existing file with that name.
                     FileStream fs = new FileStream(Path.Combine(this.GetAppDataFolder(), Path.GetFileName(path)), FileMode.Create, FileAccess.Write);
@@ -435,21 +435,21 @@ namespace A
             string sbzPath = file + SJ.MY(21952);
             CPY zip = new CPY(sbzPath);
             HPY itemProfile = new HPY(tempFile);
-            zip.MY(itemProfile);
+            zip.Add(itemProfile);
             // The profile's data file is added whatever includeFile says. The flag only picks how
             // the archive is written out.
             HPY itemFile = new HPY(filePath);
-            zip.MY(itemFile);
+            zip.Add(itemFile);
 
 
             if(includeFile)
             {
-                MemoryStream ms = zip.MY();
-                MT.MY(sbzPath, ms.ToArray());
+                MemoryStream ms = zip.ToStream();
+                MorphTools.WriteWavFile(sbzPath, ms.ToArray());
             }
             else
             {
-                zip.PY();
+                zip.Save();
             }
             try
             {
@@ -511,8 +511,8 @@ namespace A
                     // Same as the new user profile path. The copied settings are rewritten to
                     // point at it.
                     string sMovedUserProfilePath = System.IO.Path.Combine(sAppDataFolder, SJ.MY(22017));
-                    TG.MY(sOldUserProfilePath, sMovedUserProfilePath,
-                    NC.MY.KS, 1, NC.MY.SY);
+                    AudioTools.ConvertFile(sOldUserProfilePath, sMovedUserProfilePath,
+                    AppPreferences.Instance.BitDepth, 1, AppPreferences.Instance.SampleRate);
 
                     System.Xml.XmlDocument xmldoc2 = new XmlDocument();
                     // If only the user profile exists in the old folder, this load throws. The

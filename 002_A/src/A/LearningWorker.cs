@@ -149,7 +149,7 @@ namespace A
                     int ct = _presets.Count;
 
                     // Learned items are rebuilt from scratch; user-modified entries survive only
-                    // because they were fetched before this clear through UC.Instance.Item.
+                    // because they were fetched before this clear through LearningSettings.GetLearningItem.
                     _profile.LearnedItems.Clear();
 
                     // The source must be scanned once before any Learn call; it also reports an
@@ -166,15 +166,15 @@ namespace A
 
                         PresetItem pi = _presets[rpos] as PresetItem;
 
-                        string itemname = pi.GetVoiceName();
+                        string itemname = pi.GetLocalizedName();
 
                         // Looked up before the items list is rebuilt, so a user's edited values
                         // for this preset can be carried over.
-                        LearningItem learned = UC.Instance.Item(pi);
+                        LearningItem learned = LearningSettings.Instance.GetLearningItem(pi);
 
                         this._itemProgress = 0;
 
-                        TW.Instance.Sample(this, pi, this._overallProgress, ct, this._itemProgress, "");
+                        EventHub.Instance.RaiseGN(this, pi, this._overallProgress, ct, this._itemProgress, "");
 
                         // Presets that are null or not loaded get no item and no further progress
                         // steps; only the zero-progress report above is sent for them.
@@ -186,13 +186,13 @@ namespace A
 
                             _statusText = String.Format(MorphVOXPro.MyResources.LEARNING_START, itemname);
 
-                            TW.Instance.Sample(this, pi, this._overallProgress, ct, this._itemProgress, this._statusText);
+                            EventHub.Instance.RaiseGN(this, pi, this._overallProgress, ct, this._itemProgress, this._statusText);
 
                             this._itemProgress = 40;
 
                             _statusText = String.Format(MorphVOXPro.MyResources.LEARNING_LOAD, itemname);
 
-                            TW.Instance.Sample(this, pi, this._overallProgress, ct, this._itemProgress, this._statusText);
+                            EventHub.Instance.RaiseGN(this, pi, this._overallProgress, ct, this._itemProgress, this._statusText);
 
                             byte[] targetbuff = null;
 
@@ -209,9 +209,9 @@ namespace A
                                 //  Load preset file to get the WAV to use as the reference target
                                 //  for scanning the source audio to determine source vs. target deltas
                                 //
-                                HLPosINClass hlpini = new HLPosINClass(pi.PresetFile);
+                                EU hlpini = new EU(pi.PresetFile);
 
-                                MemoryStream ms2 = hlpini.ExtractFile(pi.TargetFile);
+                                MemoryStream ms2 = hlpini.GetStream(pi.TargetFile);
                                 if (ms2 != null)
                                 {
                                     if (Sound.IsOgg(ms2))
@@ -227,7 +227,7 @@ namespace A
 
                                     _statusText = String.Format(MorphVOXPro.MyResources.LEARNING_ANALYZE, itemname);
 
-                                    TW.Instance.Sample(this, pi, this._overallProgress, ct, this._itemProgress, this._statusText);
+                                    EventHub.Instance.RaiseGN(this, pi, this._overallProgress, ct, this._itemProgress, this._statusText);
 
                                     HS shift = new HS();
                                     // Neutral starting point for Learn: pitch ratio 1.0, meaning
@@ -238,7 +238,7 @@ namespace A
 
                                     _statusText = String.Format(MorphVOXPro.MyResources.LEARNING_ANALYZE, itemname);
 
-                                    _morph.Learn(ref shift, targetbuff, NC.Instance.SampleRate);
+                                    _morph.Learn(ref shift, targetbuff, AppPreferences.Instance.SampleRate);
 
                                     // A negative shift from Learn falls back to the preset's own
                                     // pitch, and also to its own timbre unless timbre is relative.
@@ -264,7 +264,7 @@ namespace A
                                     if (shift.HasEnvelope)
                                         _profileUpgrade = 1;
 
-                                    item.SourceEnvelope = shift.Envelope;
+                                    item.SourceEnvelope = shift.EnvelopeSource;
                                     item.TargetEnvelope = shift.EnvelopeTarget;
                                     item.SourceFrequency = shift.FrequencyShiftSource;
                                     item.TargetFrequency = shift.FrequencyShiftTarget;
@@ -272,7 +272,7 @@ namespace A
                                     // Pre-equalizer is derived from the learned timbre over the
                                     // supplied bands, using 4096 as the size value and the target
                                     // sample rate.
-                                    item.EQPre = TG.EQBandsWithSource(shift.Timbre, _eqBands, 4096, NC.Instance.TargetSampleRate);
+                                    item.EQPre = AudioTools.EQBandsWithSource(shift.Timbre, _eqBands, 4096, AppPreferences.Instance.SampleRate);
 
                                     //  Store 10-band equalizer settings
                                     item.EQ[0] = pi.EQ.EQBand30;
@@ -321,7 +321,7 @@ namespace A
 
                                 _statusText = String.Format(MorphVOXPro.MyResources.LEARNING_TAB_RESULTS, itemname);
 
-                                TW.Instance.Sample(this, pi, this._overallProgress, ct, this._itemProgress, this._statusText);
+                                EventHub.Instance.RaiseGN(this, pi, this._overallProgress, ct, this._itemProgress, this._statusText);
 
                                 item.PresetID = pi.PresetID;
                                 item.PresetName = pi.PresetName;
@@ -344,7 +344,7 @@ namespace A
 
                             _statusText = String.Format(MorphVOXPro.MyResources.LEARNING_FINISHED, itemname);
 
-                            TW.Instance.Sample(this, pi, this._overallProgress, ct, this._itemProgress, this._statusText);
+                            EventHub.Instance.RaiseGN(this, pi, this._overallProgress, ct, this._itemProgress, this._statusText);
 
                             // Short pause after each preset so the progress display can catch up.
                             Thread.Sleep(100);
@@ -353,7 +353,7 @@ namespace A
                         if (_aborted)
                         {
                             _statusText = MorphVOXPro.MyResources.LEARNING_ABORT;
-                            TW.Instance.Sample(this, pi, this._overallProgress, ct, this._itemProgress, this._statusText);
+                            EventHub.Instance.RaiseGN(this, pi, this._overallProgress, ct, this._itemProgress, this._statusText);
                             break;
                         }
                     } //  end of for loop
@@ -365,7 +365,7 @@ namespace A
 
             // Final report carries the abort flag; Busy is cleared and IsFinished is set only
             // after it.
-            TW.Instance.Sample(this, _aborted);
+            EventHub.Instance.RaiseJN(this, _aborted);
 
             _busy = false;
             _finished = true;

@@ -8,6 +8,7 @@ using SBS;
 using SBS.DSP.Various;
 using SBS.Morph.Skin;
 using System;
+using ZalriDor.Security.Client.Helpers;
 using System.Collections.Generic;
 using System.IO;
 using System.Windows.Forms;
@@ -404,7 +405,7 @@ public partial class MC : Form
             List<SS> devices = A.JY.MY(option , true , false);
             foreach (SS item in devices)
             {
-                list.Add(item.MY);
+                list.Add(item.Name);
             }
             return list;
         }
@@ -458,7 +459,7 @@ public partial class MC : Form
             List<SS> devices = A.JY.MY(option , true);
             foreach (SS item in devices)
             {
-                list.Add(item.MY);
+                list.Add(item.Name);
             }
             return list;
         }
@@ -564,7 +565,7 @@ public partial class MC : Form
         {
             if (tk != null)
             {
-                tk.SY(value);
+                tk.SetBackgroundThreshold(value);
             }
         }
 
@@ -719,12 +720,12 @@ public partial class MC : Form
                     return true;
                 }
                 bool flag = false;
-                // When the engine is running and not already in this state, tk.YY(true) is set for
+                // When the engine is running and not already in this state, tk.SetBypass(true) is set for
                 // the whole apply and undone at the end. The flag records whether this call set
                 // it, so a state set by someone else is never undone here.
                 if (tk != null && tk.SY && !NC.MY.YY)
                 {
-                    tk.YY(true);
+                    tk.SetBypass(true);
                     flag = true;
                 }
                 // A null result means no trained profile exists for this preset, so the preset's
@@ -944,7 +945,7 @@ public partial class MC : Form
                 SK();
                 if (tk != null && flag)
                 {
-                    tk.YY(false);
+                    tk.SetBypass(false);
                 }
                 ub = false;
             }

@@ -1,4 +1,5 @@
 using System;
+using ZalriDor.Security.Client.Helpers;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
@@ -909,7 +910,7 @@ namespace A
 		{
 			bool result = true;
 			SSY status = NSY.MY(background.MY);
-			if (status.Status != SSY.Result.MY)
+			if (status.Status != PSY.Purchased)
 			{
 				result = false;
 			}
@@ -986,7 +987,7 @@ namespace A
 
 		private void HY(object state)
 		{
-			tk.SY(AB.MY.MY);
+			tk.SetSpectralPoints(AB.MY.MY);
 		}
 
 		private void JY(object sender, EventArgs e)

@@ -1,4 +1,5 @@
 using System;
+using ZalriDor.Security.Client.Helpers;
 using System.Drawing;
 using System.IO;
 using System.ServiceModel;

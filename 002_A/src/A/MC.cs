@@ -73,7 +73,7 @@ namespace A {
                 this.MY(flag2, -1);
             }
 
-            if (this.tk.PY) {
+            if (this.tk.DriverMissing) {
                 DialogResult result = WO.MY(this, MorphVOXPro.MyResources.MISSINGDRIVERREINSTALL, 
                         MorphVOXPro.MyResources.MISSINGDRIVERREINSTALL_TITLE, MessageBoxButtons.YesNo, 
                         MessageBoxIcon.Exclamation);
@@ -170,7 +170,7 @@ namespace A {
             this.vx.Invalidate();
             NC.MY.SY = muted;
             if (this.tk != null) {
-                this.tk.SY(muted == false);
+                this.tk.SetMicrophone(muted == false);
             }
 
             return muted;
@@ -189,7 +189,7 @@ namespace A {
                 }
 
                 this.OP();
-                if (this.tk.PY) {
+                if (this.tk.DriverMissing) {
                     DialogResult result = WO.MY(this, MorphVOXPro.MyResources.MISSINGDRIVERREINSTALL,
                             MorphVOXPro.MyResources.MISSINGDRIVERREINSTALL_TITLE,
                             MessageBoxButtons.YesNo,
@@ -365,10 +365,10 @@ namespace A {
                         flag = true;
 
                         GR gR = new GR();
-                        gR.MY = version;
-                        gR.YY = notes;
-                        gR.SY = extra;
-                        gR.MY = NC.MY.NS;
+                        gR.Version = version;
+                        gR.Notes = notes;
+                        gR.Extra = extra;
+                        gR.CheckAutomatically = NC.MY.NS;
 
                         DialogResult result = gR.ShowDialog(this);
                         if (DialogResult.Yes == result) {
@@ -378,7 +378,7 @@ namespace A {
                             flag2 = false;
                         }
 
-                        NC.MY.NS = gR.MY;
+                        NC.MY.NS = gR.CheckAutomatically;
                         if (automatic) {
                             NC.MY.OY = version;
                         }
@@ -424,7 +424,7 @@ namespace A {
             this.vy.Invalidate();
             this.wt.Checked = state;
             NC.MY.YY = state;
-            this.tk.YY(state);
+            this.tk.SetBypass(state);
         }
 
         public void IY() {
@@ -507,7 +507,7 @@ namespace A {
                 bool flag = false;
                 deviceId = NC.MY.YY;
                 foreach (SS sS in A.JY.MY(false, false, false)) {
-                    if (sS.MY == deviceId) {
+                    if (sS.Id == deviceId) {
                         flag = true;
                         break;
                     }
@@ -531,7 +531,7 @@ namespace A {
             if (NC.MY.HY) {
                 text = NC.MY.KY;
                 foreach (SS sS in A.JY.MY(true, NC.MY.KY)) {
-                    if (sS.MY == text) {
+                    if (sS.Name == text) {
                         flag = true;
                         break;
                     }
@@ -546,7 +546,7 @@ namespace A {
             else {
                 deviceId = NC.MY.MY;
                 foreach (SS sS in A.JY.MY(false, false)) {
-                    if (sS.MY == deviceId) {
+                    if (sS.Id == deviceId) {
                         flag = true;
                         break;
                     }
@@ -554,7 +554,7 @@ namespace A {
 
                 if (!flag) {
                     changed = true;
-                    deviceId = this.tk.MY();
+                    deviceId = this.tk.DefaultPlaybackDevice();
                     NC.MY.MY = deviceId;
                 }
             }
@@ -625,9 +625,9 @@ namespace A {
                         this.tk.MY(this, voiceId, empty, hS, NC.MY.PY, NC.MY.XY, level, setting, mode);
                     }
 
-                    this.tk.YY();
+                    this.tk.Start();
                     this.tk.MY(NC.MY.GY);
-                    this.tk.SY(AB.MY.MY);
+                    this.tk.SetSpectralPoints(AB.MY.MY);
                     if (NC.MY.IS) {
                         this.tk.HY(NC.MY.PY, NC.MY.KY);
                     }
@@ -639,7 +639,7 @@ namespace A {
 
         private void XY() {
             if (this.tk != null) {
-                this.tk.SY();
+                this.tk.Stop();
             }
         }
 
@@ -804,15 +804,15 @@ namespace A {
                 return;
             }
 
-            ZR.MY(this, text);
+            ZR.UpdateSplash(this, text);
         }
 
         public void SY(string text) {
-            ZR.MY(this, text);
+            ZR.UpdateSplash(this, text);
         }
 
         public void AY() {
-            ZR.YY(this);
+            ZR.CloseSplash(this);
         }
 
         private void FY() {
@@ -863,7 +863,7 @@ namespace A {
         private void MS() {
             this.SS();
             this.tk.YY(NC.MY.YY);
-            this.tk.SY(NC.MY.SY == false);
+            this.tk.SetMicrophone(NC.MY.SY == false);
             this.tk.MY(NC.MY.PY);
         }
 
@@ -943,9 +943,9 @@ namespace A {
             JU.MY.MY(false);
             this.XY();
             if (this.tk != null) {
-                this.tk.SY();
+                this.tk.Stop();
                 this.tk.WY();
-                this.tk.MY();
+                this.tk.Close();
             }
 
             if (this.uj == false) {
@@ -960,7 +960,7 @@ namespace A {
                     if (announceInfo.UseEmbedded) {
                         try {
                             JQ embedded = new JQ();
-                            embedded.MY(announceInfo);
+                            embedded.SetInfo(announceInfo);
                             DialogResult result = embedded.ShowDialog();
                         }
                         catch {

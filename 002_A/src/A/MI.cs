@@ -6,6 +6,8 @@ using System.IO;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.Collections.Generic;
+using MorphGlue.FFT;
+using MorphVOXPro.app;
 
 namespace A
 {
@@ -73,8 +75,8 @@ namespace A
         private OpenFileDialog openFileDialog;
         private System.Windows.Forms.Timer recordTimer;
         private GO presetList;
-        private KZ targetWaveform;
-        private KZ sourceWaveform;
+        private VoiceWaveform targetWaveform;
+        private VoiceWaveform sourceWaveform;
         private RT targetFrame;
         private RT sourceFrame;
         private TableLayoutPanel layoutTable;
@@ -120,16 +122,16 @@ namespace A
 
         private void HandleLoad(object sender, EventArgs e)
         {
-            useNamedInputDevice = NC.MY.HY;
-            inputDeviceOption = NC.MY.KY;
-            inputDeviceName = NC.MY.NY;
-            inputDeviceId = NC.MY.YY;
-            outputDeviceName = NC.MY.KY;
-            outputDeviceId = NC.MY.MY;
-            sampleRate = Convert.ToSingle(NC.MY.SY);
-            bitsPerSample = NC.MY.KS;
+            useNamedInputDevice = AppPreferences.Instance.UseDirectShow;
+            inputDeviceOption = AppPreferences.Instance.UseWAS;
+            inputDeviceName = AppPreferences.Instance.RecordDeviceDS;
+            inputDeviceId = AppPreferences.Instance.RecordDevice;
+            outputDeviceName = AppPreferences.Instance.PlaybackDeviceDS;
+            outputDeviceId = AppPreferences.Instance.PlaybackDevice;
+            sampleRate = Convert.ToSingle(AppPreferences.Instance.SampleRate);
+            bitsPerSample = AppPreferences.Instance.BitDepth;
             channels = 1;
-            foreach (AI pack in MX.MY.Packs)
+            foreach (AI pack in ComparePresetStore.Instance.Packs)
             {
                 foreach (FI preset in pack.Presets)
                 {
@@ -144,14 +146,14 @@ namespace A
 
         public void MY()
         {
-            useNamedInputDevice = NC.MY.HY;
-            inputDeviceOption = NC.MY.KY;
-            inputDeviceName = NC.MY.NY;
-            inputDeviceId = NC.MY.YY;
-            outputDeviceName = NC.MY.KY;
-            outputDeviceId = NC.MY.MY;
-            sampleRate = Convert.ToSingle(NC.MY.SY);
-            bitsPerSample = NC.MY.KS;
+            useNamedInputDevice = AppPreferences.Instance.UseDirectShow;
+            inputDeviceOption = AppPreferences.Instance.UseWAS;
+            inputDeviceName = AppPreferences.Instance.RecordDeviceDS;
+            inputDeviceId = AppPreferences.Instance.RecordDevice;
+            outputDeviceName = AppPreferences.Instance.PlaybackDeviceDS;
+            outputDeviceId = AppPreferences.Instance.PlaybackDevice;
+            sampleRate = Convert.ToSingle(AppPreferences.Instance.SampleRate);
+            bitsPerSample = AppPreferences.Instance.BitDepth;
             channels = Convert.ToInt32(1);
             isPlayingTarget = false;
             isPlayingSource = false;
@@ -176,9 +178,9 @@ namespace A
             {
                 if (Visible)
                 {
-                    audioEngine.IY();
+                    audioEngine.ClearEffects();
                     audioEngine.UY();
-                    TW.MY.YY(this, true, 1);
+                    EventHub.Instance.RaiseFN(this, true, 1);
                     NS.MY.MY(true);
                     ShowSelectedPreset();
                     SetControlsEnabled(true);
@@ -194,14 +196,14 @@ namespace A
                     keepPlaying = false;
                     FP.MY.MY.PY();
                     NS.MY.MY(false);
-                    TW.MY.YY(this, false, -1);
-                    FP.MY.MY.SY(!NC.MY.SY);
-                    FP.MY.MY.MY(NC.MY.PY);
-                    TW.MY.SY(this, NC.MY.SY.ToString());
+                    EventHub.Instance.RaiseFN(this, false, -1);
+                    FP.MY.MY.SY(!AppPreferences.Instance.AudioEngineOn);
+                    FP.MY.MY.MY(AppPreferences.Instance.DuplexOn);
+                    EventHub.Instance.RaiseRE(this, AppPreferences.Instance.LastPreset.ToString());
                     SetControlsEnabled(true);
                     CloseTargetSpectrumWindow();
                     CloseSourceSpectrumWindow();
-                    TW.MY.SY(this, NC.MY.SY.ToString());
+                    EventHub.Instance.RaiseRE(this, AppPreferences.Instance.LastPreset.ToString());
                 }
                 wasShown = true;
             }
@@ -228,7 +230,7 @@ namespace A
                 // fills them in later.
                 if (preset.SoundDataCache == null)
                 {
-                    byte[] soundBytes = MX.MY.MY(preset.SY);
+                    byte[] soundBytes = ComparePresetStore.Instance.GetPackFile(preset.SY);
                     string tempFile = Path.GetTempFileName();
                     using (FileStream stream = new FileStream(tempFile, FileMode.Create, FileAccess.Write))
                     {
@@ -241,8 +243,8 @@ namespace A
                         isLoadingPreset = true;
                         StartLoading(tempFile);
                     }
-                    sourceWaveform.MY(null, false);
-                    sourceWaveform.MY = preset.Phrase;
+                    sourceWaveform.SetVoice(null, false);
+                    sourceWaveform.Caption = preset.Phrase;
                     recordBlinkTimer.Start();
                     pitchInput.Value = decimal.Zero;
                     timbreInput.Value = decimal.Zero;
@@ -252,14 +254,14 @@ namespace A
                     return;
                 }
                 soundData = preset.SoundDataCache;
-                targetWaveform.MY(preset.TargetItem, false);
+                targetWaveform.SetVoice(preset.TargetItem, false);
                 // Presets that already have a recording restore their stored shifts. The match
                 // button is yellow when those shifts were edited after the last match.
                 if (preset.SourceItem != null)
                 {
-                    sourceWaveform.MY = preset.Phrase;
+                    sourceWaveform.Caption = preset.Phrase;
                     recordedFile = preset.SourceItem.VoiceFile;
-                    sourceWaveform.MY(preset.SourceItem, false);
+                    sourceWaveform.SetVoice(preset.SourceItem, false);
                     pitchInput.Value = Convert.ToDecimal(preset.PitchShift);
                     timbreInput.Value = Convert.ToDecimal(preset.TimbreShift);
                     strengthInput.Value = Convert.ToDecimal(preset.TimbreStrength);
@@ -279,8 +281,8 @@ namespace A
                 }
                 else
                 {
-                    sourceWaveform.MY(null, false);
-                    sourceWaveform.MY = preset.Phrase;
+                    sourceWaveform.SetVoice(null, false);
+                    sourceWaveform.Caption = preset.Phrase;
                     recordBlinkTimer.Start();
                     pitchInput.Value = decimal.Zero;
                     timbreInput.Value = decimal.Zero;
@@ -305,7 +307,7 @@ namespace A
                 // Files of this size or larger are refused before any format check or loading.
                 if (fileInfo.Length < maxFileSize)
                 {
-                    if (VG.MY(fileName))
+                    if (AudioDecoder.IsSupported(fileName))
                     {
                         if (!IsTargetNameTaken(fileName))
                         {
@@ -314,19 +316,19 @@ namespace A
                         }
                         else
                         {
-                            WO nameTakenMessage = new WO(MorphVOXPro.MyResources.NAME_TAKEN_TITLE, string.Format(MorphVOXPro.MyResources.NAME_ADDED_ALREADY, fileInfo.Name), MessageBoxButtons.OK, MessageBoxDefaultButton.Button1);
+                            BL nameTakenMessage = new BL(MorphVOXPro.MyResources.NAME_TAKEN_TITLE, string.Format(MorphVOXPro.MyResources.NAME_ADDED_ALREADY, fileInfo.Name), MessageBoxButtons.OK, MessageBoxDefaultButton.Button1);
                             nameTakenMessage.ShowDialog(this);
                         }
                     }
                     else
                     {
-                        WO fileTypeMessage = new WO(MorphVOXPro.MyResources.FILETYPE_ERROR_TITLE, MorphVOXPro.MyResources.FILETYPE_ERROR_TEXT, MessageBoxButtons.OK, MessageBoxDefaultButton.Button1);
+                        BL fileTypeMessage = new BL(MorphVOXPro.MyResources.FILETYPE_ERROR_TITLE, MorphVOXPro.MyResources.FILETYPE_ERROR_TEXT, MessageBoxButtons.OK, MessageBoxDefaultButton.Button1);
                         fileTypeMessage.ShowDialog(this);
                     }
                 }
                 else
                 {
-                    WO tooLargeMessage = new WO(MorphVOXPro.MyResources.FILE_TOO_LARGE_TITLE, MorphVOXPro.MyResources.FILE_TOO_LARGE_TEXT, MessageBoxButtons.OK, MessageBoxDefaultButton.Button1);
+                    BL tooLargeMessage = new BL(MorphVOXPro.MyResources.FILE_TOO_LARGE_TITLE, MorphVOXPro.MyResources.FILE_TOO_LARGE_TEXT, MessageBoxButtons.OK, MessageBoxDefaultButton.Button1);
                     tooLargeMessage.ShowDialog(this);
                 }
             }
@@ -376,7 +378,7 @@ namespace A
                 string fileName = (string)state;
                 soundData = new QX(fileName);
                 bool stopped = false;
-                CX result = WX.MY.MY(soundData, -1.0, out stopped, 1);
+                ConversionResult result = AudioFileConverter.Instance.Convert(soundData, -1.0, out stopped, 1);
                 HandleLoadComplete(result);
             }
             catch
@@ -384,7 +386,7 @@ namespace A
             }
         }
 
-        private void HandleLoadComplete(CX result)
+        private void HandleLoadComplete(ConversionResult result)
         {
             // Called from the load thread. The call is re-posted to the UI thread and only that
             // path does the work.
@@ -397,7 +399,7 @@ namespace A
             if (result.Success)
             {
                 FileInfo fileInfo = new FileInfo(loadingFile);
-                string tempFile = Path.Combine(NC.MY.SS, soundData.TempFile);
+                string tempFile = Path.Combine(AppPreferences.Instance.TempFolder, soundData.TempFile);
                 // A file loaded by the user becomes a new preset at the end of the list and is
                 // selected. A preset's own sound reuses the selected entry.
                 if (!isLoadingPreset)
@@ -413,24 +415,24 @@ namespace A
                 {
                     preset.SoundDataCache = soundData;
                 }
-                preset.TargetItem = voiceAnalyzer.MY(preset.ToString(), tempFile);
+                preset.TargetItem = voiceAnalyzer.AddVoice(preset.ToString(), tempFile);
                 CG analysis = new CG(preset.TargetItem);
                 HO progressDialog = new HO(MorphVOXPro.MyResources.PROCESSING_VOICE_AUDIO, MorphVOXPro.MyResources.PROCESSING_AUDIO, false, analysis)
                 {
                     StartPosition = FormStartPosition.CenterParent
                 };
                 progressDialog.ShowDialog(this);
-                targetWaveform.MY(preset.TargetItem, false);
+                targetWaveform.SetVoice(preset.TargetItem, false);
                 // A fundamental that is NaN or outside 50–500 Hz is treated as no voice found. The
                 // analysis is still kept and drawn.
                 if (double.IsNaN(preset.TargetItem.FundamentalFrequency) || (preset.TargetItem.FundamentalFrequency < 50.0 || preset.TargetItem.FundamentalFrequency > 500.0))
                 {
-                    targetWaveform.MY = MorphVOXPro.MyResources.NO_VOICE_INFORMATION_FOUND;
+                    targetWaveform.Caption = MorphVOXPro.MyResources.NO_VOICE_INFORMATION_FOUND;
                 }
-                sourceWaveform.MY(null, false);
+                sourceWaveform.SetVoice(null, false);
                 if (!isLoadingPreset)
                 {
-                    sourceWaveform.MY = string.Empty;
+                    sourceWaveform.Caption = string.Empty;
                     createVoiceButton.Visible = false;
                 }
                 UpdateTargetSpectrumWindow();
@@ -442,7 +444,7 @@ namespace A
             }
             else
             {
-                WO errorMessage = new WO(MorphVOXPro.MyResources.FILE_LOAD_ERROR_TITLE, string.Format(MorphVOXPro.MyResources.FILE_LOAD_ERROR_TEXT, result.ErrorMessage), MessageBoxButtons.OK, MessageBoxDefaultButton.Button1);
+                BL errorMessage = new BL(MorphVOXPro.MyResources.FILE_LOAD_ERROR_TITLE, string.Format(MorphVOXPro.MyResources.FILE_LOAD_ERROR_TEXT, result.ErrorMessage), MessageBoxButtons.OK, MessageBoxDefaultButton.Button1);
                 errorMessage.ShowDialog(this);
             }
             SetControlsEnabled(true);
@@ -478,8 +480,8 @@ namespace A
                 // Setting the input from code leaves it unfocused, so the value-changed handler
                 // updates the slider without marking the preset dirty.
                 pitchInput.Value = (decimal)(Math.Max(-2.0f, Math.Min(2.0f, octaves)));
-                UX timbreMatch = new UX(preset, (int)(sampleRate), bitsPerSample, channels);
-                OX matchTask = new OX(timbreMatch);
+                TimbreCalculator timbreMatch = new TimbreCalculator(preset, (int)(sampleRate), bitsPerSample, channels);
+                TimbreWorker matchTask = new TimbreWorker(timbreMatch);
                 HO progressDialog = new HO(MorphVOXPro.MyResources.PROCESSING_VOICE_AUDIO, MorphVOXPro.MyResources.PROCESSING_AUDIO, false, matchTask)
                 {
                     StartPosition = FormStartPosition.CenterParent
@@ -490,13 +492,13 @@ namespace A
                 createVoiceButton.Visible = true;
                 return;
             }
-            sourceWaveform.MY = MorphVOXPro.MyResources.NO_VOICE_INFORMATION_FOUND;
+            sourceWaveform.Caption = MorphVOXPro.MyResources.NO_VOICE_INFORMATION_FOUND;
             SetControlsEnabled(true);
         }
 
         private void HandlePlayTargetClick(object sender, EventArgs e)
         {
-            string targetFile = Path.Combine(NC.MY.SS, soundData.TempFile);
+            string targetFile = Path.Combine(AppPreferences.Instance.TempFolder, soundData.TempFile);
             if (!isPlayingTarget)
             {
                 if (File.Exists(targetFile))
@@ -522,13 +524,13 @@ namespace A
 
         private void PlayTarget(string fileName)
         {
-            playTargetButton.YY();
+            playTargetButton.ShowSecondaryImage();
             NS.MY.MY(true);
             FP.MY.MY.SY(true);
             FP.MY.MY.PY();
-            if (NC.MY.IS)
+            if (AppPreferences.Instance.UnvoicedParser)
             {
-                audioEngine.HY(NC.MY.PY, NC.MY.KY);
+                audioEngine.HY(AppPreferences.Instance.DuplexOn, AppPreferences.Instance.PlaybackDeviceDS);
             }
             NS.MY.MY(fileName, targetPlaybackEnded);
             NS.MY.MY(1f);
@@ -536,12 +538,12 @@ namespace A
             playbackLength = fileInfo.Length;
             // The waveform selection is read as fractions of the file length. Example: 0.25 of
             // 400000 bytes is 100000, aligned up.
-            long start = AlignToBlock((long)(targetWaveform.MY * playbackLength));
+            long start = AlignToBlock((long)(targetWaveform.SelectionStart * playbackLength));
             if (start < 0L)
             {
                 start = 0L;
             }
-            long stop = AlignToBlock((long)(targetWaveform.YY * playbackLength));
+            long stop = AlignToBlock((long)(targetWaveform.SelectionEnd * playbackLength));
             // Rounding up can move stop past the end of the file, so it is clamped to
             // playbackLength.
             if (stop > playbackLength)
@@ -565,7 +567,7 @@ namespace A
                 positionHistory = new List<long>();
                 keepPlaying = true;
                 playbackStart = DateTime.Now + new TimeSpan(0, 0, 0, 0, 300);
-                targetWaveform.SY(0.0);
+                targetWaveform.SetPosition(0.0);
                 targetPlaybackTimer.Start();
             }
         }
@@ -577,7 +579,7 @@ namespace A
         /// </summary>
         private long AlignToBlock(long position)
         {
-            int blockSize = NC.MY.KS / 8;
+            int blockSize = AppPreferences.Instance.BitDepth / 8;
             if (position % blockSize != 0L)
             {
                 position += blockSize - position % blockSize;
@@ -589,7 +591,7 @@ namespace A
         {
             long position = NS.MY.MY();
             double progress = GetSmoothedPosition(position, 20);
-            targetWaveform.SY(progress);
+            targetWaveform.SetPosition(progress);
             lastPosition = position;
         }
 
@@ -666,7 +668,7 @@ namespace A
             {
                 if (keepPlaying)
                 {
-                    string targetFile = Path.Combine(NC.MY.SS, soundData.TempFile);
+                    string targetFile = Path.Combine(AppPreferences.Instance.TempFolder, soundData.TempFile);
                     PlayTarget(targetFile);
                 }
                 else
@@ -681,10 +683,10 @@ namespace A
         /// </summary>
         private void StopTargetPlayback()
         {
-            targetWaveform.SY(-1.0);
+            targetWaveform.SetPosition(-1.0);
             targetPlaybackTimer.Stop();
             isPlayingTarget = false;
-            playTargetButton.MY();
+            playTargetButton.ShowPrimaryImage();
         }
 
         private void HandleRecordBlinkTick(object sender, EventArgs e)
@@ -711,28 +713,28 @@ namespace A
                 recordButton.BackColor = Color.FromArgb(20, 20, 20);
                 recordButton.ForeColor = Color.Red;
                 SetControlsEnabled(false);
-                recordButton.YY();
+                recordButton.ShowSecondaryImage();
                 StopPlayback();
-                TW.MY.MY(this, false, 1);
+                EventHub.Instance.RaiseXN(this, false, 1);
                 HS effect = new HS();
-                effect.MY = 1f;
-                effect.MY = 0;
-                effect.YY = 0;
-                effect.YY = 0f;
-                effect.SY = 0f;
-                effect.PY = 0f;
-                effect.HY = NC.MY.AY;
-                effect.MY = true;
-                effect.LY = NC.MY.FY;
-                effect.YY = NC.MY.SS;
-                effect.SY = NC.MY.PS;
-                audioEngine.IY();
+                effect.Shift = 1f;
+                effect.FrameSize = 0;
+                effect.Stft = 0;
+                effect.Timbre = 0f;
+                effect.Envelope = 0f;
+                effect.ListenDelay = 0f;
+                effect.MorphThreshold = AppPreferences.Instance.UnvoicedThreshold;
+                effect.MorphOn = true;
+                effect.NoiseReduction = AppPreferences.Instance.BackgroundThresholdVolume;
+                effect.NoiseReductionOn = AppPreferences.Instance.BackgroundCancellation;
+                effect.EchoCancel = AppPreferences.Instance.Huminator;
+                audioEngine.ClearEffects();
                 audioEngine.UY();
                 // Each take goes to a new temporary file. The preset's source item refers to this
                 // file after StopRecording.
                 recordedFile = Path.GetTempFileName();
                 pendingWaveforms.Clear();
-                sourceWaveform.YY();
+                sourceWaveform.ClearSamples();
                 // The capture buffer is registered before recording starts, so the first chunk
                 // already has somewhere to go.
                 audioEngine.MY(recordBuffer, recordBuffer.Length, recordBufferReady);
@@ -762,7 +764,7 @@ namespace A
         {
             byte[] data = new byte[length];
             Array.Copy(recordBuffer, data, length);
-            double[] samples = TG.MY(data, 1);
+            double[] samples = AudioTools.BytesToDoubles(data, 1);
             pendingWaveforms.Enqueue(samples);
         }
 
@@ -787,7 +789,7 @@ namespace A
             while (pendingWaveforms.Count > 0)
             {
                 double[] samples = pendingWaveforms.Dequeue();
-                sourceWaveform.MY(samples, samples.Length);
+                sourceWaveform.AddSamples(samples, samples.Length);
             }
         }
 
@@ -800,27 +802,27 @@ namespace A
         {
             if (recordTimer.Enabled)
             {
-                sourceWaveform.SY();
+                sourceWaveform.EndSamples();
                 recordTimer.Enabled = false;
-                audioEngine.JY();
+                audioEngine.StopRecording();
                 levelMeter.YY = 0f;
                 levelMeter.SY = 0f;
                 recordButton.Text = MorphVOXPro.MyResources.RECORD;
-                recordButton.MY();
+                recordButton.ShowPrimaryImage();
                 recordButton.ForeColor = Color.Silver;
                 audioEngine.BY();
-                TW.MY.MY(this, true, 1);
+                EventHub.Instance.RaiseXN(this, true, 1);
                 NS.MY.MY(true);
                 FI preset = presetList.SY as FI;
-                WG recording = voiceAnalyzer.MY(SJ.MY(66670) + preset.Title, recordedFile);
+                WG recording = voiceAnalyzer.AddVoice(SJ.MY(66670) + preset.Title, recordedFile);
                 preset.SourceItem = recording;
                 CG analysis = new CG(recording);
                 new HO(MorphVOXPro.MyResources.PROCESSING_VOICE_AUDIO, MorphVOXPro.MyResources.PROCESSING_AUDIO, false, analysis)
                 {
                     StartPosition = FormStartPosition.CenterParent
                 }.ShowDialog(this);
-                sourceWaveform.MY(preset.SourceItem, true);
-                sourceWaveform.MY = preset.Phrase;
+                sourceWaveform.SetVoice(preset.SourceItem, true);
+                sourceWaveform.Caption = preset.Phrase;
                 UpdateSourceSpectrumWindow();
                 matchButton.Visible = true;
                 MatchVoice();
@@ -859,11 +861,11 @@ namespace A
 
         private void PlaySource()
         {
-            playSourceButton.YY();
+            playSourceButton.ShowSecondaryImage();
             FP.MY.MY.PY();
-            if (NC.MY.IS)
+            if (AppPreferences.Instance.UnvoicedParser)
             {
-                audioEngine.HY(NC.MY.PY, NC.MY.KY);
+                audioEngine.HY(AppPreferences.Instance.DuplexOn, AppPreferences.Instance.PlaybackDeviceDS);
             }
             NS.MY.MY(true);
             FP.MY.MY.SY(false);
@@ -872,7 +874,7 @@ namespace A
             // 1.414 and -1 gives 0.5.
             float pitchOctaves = (float)pitchInput.Value;
             float pitchFactor = Convert.ToSingle(Math.Pow(2.0, pitchOctaves));
-            TW.MY.MY(this, pitchFactor);
+            EventHub.Instance.RaiseDN(this, pitchFactor);
             float timbreShift = (float)timbreInput.Value;
             // Positive timbre shifts are halved and negative ones are used as they are. Example:
             // 0.8 becomes 0.4, while -0.8 stays -0.8. The same rule is repeated wherever the
@@ -885,17 +887,17 @@ namespace A
             // Strength is stored as a percentage and passed to the effect as a fraction. Example:
             // 75 becomes 0.75.
             float timbreStrength = (float)strengthInput.Value / 100f;
-            TW.MY.MY(this, timbreShift, timbreStrength);
+            EventHub.Instance.RaiseQN(this, timbreShift, timbreStrength);
             NS.MY.MY(recordedFile, sourcePlaybackEnded);
             NS.MY.MY(1f);
             FileInfo fileInfo = new FileInfo(recordedFile);
             playbackLength = fileInfo.Length;
-            long start = AlignToBlock((long)(sourceWaveform.MY * playbackLength));
+            long start = AlignToBlock((long)(sourceWaveform.SelectionStart * playbackLength));
             if (start < 0L)
             {
                 start = 0L;
             }
-            long stop = AlignToBlock((long)(sourceWaveform.YY * playbackLength));
+            long stop = AlignToBlock((long)(sourceWaveform.SelectionEnd * playbackLength));
             if (stop > playbackLength)
             {
                 stop = playbackLength;
@@ -912,7 +914,7 @@ namespace A
             {
                 keepPlaying = true;
                 positionHistory = new List<long>();
-                sourceWaveform.SY(0.0);
+                sourceWaveform.SetPosition(0.0);
                 playbackStart = DateTime.Now;
                 sourcePlaybackTimer.Start();
             }
@@ -922,7 +924,7 @@ namespace A
         {
             long position = NS.MY.MY();
             double progress = GetSmoothedPosition(position, 40);
-            sourceWaveform.SY(progress);
+            sourceWaveform.SetPosition(progress);
             lastPosition = position;
         }
 
@@ -948,10 +950,10 @@ namespace A
 
         private void StopSourcePlayback()
         {
-            sourceWaveform.SY(-1.0);
+            sourceWaveform.SetPosition(-1.0);
             sourcePlaybackTimer.Stop();
             isPlayingSource = false;
-            playSourceButton.MY();
+            playSourceButton.ShowPrimaryImage();
         }
 
         /// <summary>
@@ -970,7 +972,7 @@ namespace A
         private void HandlePitchValueChanged(object sender, EventArgs e)
         {
             // Keeps the slider in step with the input, including when the value is set from code.
-            pitchSlider.SY = (int)(pitchInput.Value * 100);
+            pitchSlider.Value = (int)(pitchInput.Value * 100);
             float pitchOctaves = (float)pitchInput.Value;
             float pitchFactor = Convert.ToSingle(Math.Pow(2.0, pitchOctaves));
             FI preset = presetList.SY as FI;
@@ -994,7 +996,7 @@ namespace A
             // effect on the next PlaySource.
             if (isPlayingSource)
             {
-                TW.MY.MY(this, pitchFactor);
+                EventHub.Instance.RaiseDN(this, pitchFactor);
             }
         }
 
@@ -1008,7 +1010,7 @@ namespace A
 
         private void HandleTimbreValueChanged(object sender, EventArgs e)
         {
-            timbreSlider.SY = (int)(timbreInput.Value * 100);
+            timbreSlider.Value = (int)(timbreInput.Value * 100);
             float timbreShift = (float)timbreInput.Value;
             if (timbreInput.Value >= decimal.Zero)
             {
@@ -1031,7 +1033,7 @@ namespace A
             }
             if (isPlayingSource)
             {
-                TW.MY.MY(this, timbreShift, timbreStrength);
+                EventHub.Instance.RaiseQN(this, timbreShift, timbreStrength);
             }
         }
 
@@ -1066,7 +1068,7 @@ namespace A
             }
             if (isPlayingSource)
             {
-                TW.MY.MY(this, timbreShift, timbreStrength);
+                EventHub.Instance.RaiseQN(this, timbreShift, timbreStrength);
             }
         }
 
@@ -1074,7 +1076,7 @@ namespace A
         {
             if (InvokeRequired)
             {
-                Delegate callback = new HG(HandleAnalysisProgress);
+                Delegate callback = new WorkItemProgressHandler(HandleAnalysisProgress);
                 Invoke(callback, new object[] { item, status, progress });
             }
         }
@@ -1083,7 +1085,7 @@ namespace A
         {
             if (InvokeRequired)
             {
-                Delegate callback = new LG(HandleAnalysisStatus);
+                Delegate callback = new WorkItemErrorHandler(HandleAnalysisStatus);
                 Invoke(callback, new object[] { status });
             }
         }
@@ -1092,18 +1094,18 @@ namespace A
         {
             if (InvokeRequired)
             {
-                Delegate callback = new EG(HandleAnalysisComplete);
+                Delegate callback = new WorkItemHandler(HandleAnalysisComplete);
                 Invoke(callback, new object[0]);
                 return;
             }
             double sourceFrequency = 0.0;
-            WG source = voiceAnalyzer.MY(SJ.MY(66670));
+            WG source = voiceAnalyzer.FindVoice(SJ.MY(66670));
             if (source != null)
             {
                 sourceFrequency = source.FundamentalFrequency;
             }
             double targetFrequency = 0.0;
-            WG target = voiceAnalyzer.MY(SJ.MY(66689));
+            WG target = voiceAnalyzer.FindVoice(SJ.MY(66689));
             if (target != null)
             {
                 targetFrequency = target.FundamentalFrequency;
@@ -1117,41 +1119,41 @@ namespace A
 
         private void HandleShowSourceDetailsClick(object sender, EventArgs e)
         {
-            RX detailsWindow = new RX();
+            PitchGraphForm detailsWindow = new PitchGraphForm();
             WG source = (presetList.SY as FI).SourceItem;
             if (source != null)
             {
-                double[] magnitudes = source.MY;
-                double[] frequencies = source.YY;
-                int[] peaks = source.MY;
+                double[] magnitudes = source.FrequencyValues;
+                double[] frequencies = source.MagnitudeValues;
+                int[] peaks = source.HarmonicLoadValues;
                 double maximumMagnitude = source.MaximumMagnitude;
                 detailsWindow.MaximumMagnitude = maximumMagnitude;
                 if (magnitudes != null)
                 {
-                    detailsWindow.MY(magnitudes, frequencies, peaks, source.PeakAreaList.ToArray());
+                    detailsWindow.AddValues(magnitudes, frequencies, peaks, source.PeakAreaList.ToArray());
                 }
                 detailsWindow.Show(this);
-                detailsWindow.MY();
+                detailsWindow.RefreshGraph();
             }
         }
 
         private void HandleShowTargetDetailsClick(object sender, EventArgs e)
         {
-            RX detailsWindow = new RX();
+            PitchGraphForm detailsWindow = new PitchGraphForm();
             WG target = (presetList.SY as FI).TargetItem;
             if (target != null)
             {
-                double[] magnitudes = target.MY;
-                double[] frequencies = target.YY;
-                int[] peaks = target.MY;
+                double[] magnitudes = target.FrequencyValues;
+                double[] frequencies = target.MagnitudeValues;
+                int[] peaks = target.HarmonicLoadValues;
                 double maximumMagnitude = target.MaximumMagnitude;
                 detailsWindow.MaximumMagnitude = maximumMagnitude;
                 if (magnitudes != null)
                 {
-                    detailsWindow.MY(magnitudes, frequencies, peaks, target.PeakAreaList.ToArray());
+                    detailsWindow.AddValues(magnitudes, frequencies, peaks, target.PeakAreaList.ToArray());
                 }
                 detailsWindow.Show(this);
-                detailsWindow.MY();
+                detailsWindow.RefreshGraph();
             }
         }
 
@@ -1167,7 +1169,7 @@ namespace A
                 if (preset.SourceItem != null)
                 {
                     WG source = preset.SourceItem;
-                    YX spectrum = source.FFT2DHolder;
+                    FftAnalysis spectrum = source.FFT2DHolder;
                     spectrum.Name = MorphVOXPro.MyResources.YOUR_VOICE + SJ.MY(10722) + preset.Title;
                     // One spectrum window per clip. It is created again only after the previous
                     // one has been closed, and otherwise it is refreshed in place.
@@ -1183,7 +1185,7 @@ namespace A
                 }
                 else
                 {
-                    YX emptySpectrum = new YX(0, 0, 0.0);
+                    FftAnalysis emptySpectrum = new FftAnalysis(0, 0, 0.0);
                     emptySpectrum.Name = MorphVOXPro.MyResources.YOUR_VOICE + SJ.MY(10722) + preset.Title;
                     sourceSpectrumWindow = new YG(emptySpectrum, null);
                     sourceSpectrumWindow.Location = screenLocation;
@@ -1207,15 +1209,15 @@ namespace A
                     {
                         if (preset.SourceItem != null)
                         {
-                            YX spectrum = preset.SourceItem.FFT2DHolder;
+                            FftAnalysis spectrum = preset.SourceItem.FFT2DHolder;
                             spectrum.Name = MorphVOXPro.MyResources.YOUR_VOICE + SJ.MY(10722) + preset.Title;
-                            sourceSpectrumWindow.MY(spectrum, preset.SourceItem.PeakAreaList.ToArray());
+                            sourceSpectrumWindow.SetData(spectrum, preset.SourceItem.PeakAreaList.ToArray());
                             sourceSpectrumWindow.BringToFront();
                             return;
                         }
-                        YX emptySpectrum = new YX(0, 0, 0.0);
+                        FftAnalysis emptySpectrum = new FftAnalysis(0, 0, 0.0);
                         emptySpectrum.Name = MorphVOXPro.MyResources.YOUR_VOICE + SJ.MY(10722) + preset.Title;
-                        sourceSpectrumWindow.MY(emptySpectrum, null);
+                        sourceSpectrumWindow.SetData(emptySpectrum, null);
                     }
                 }
             }
@@ -1240,7 +1242,7 @@ namespace A
                 if (preset.TargetItem != null)
                 {
                     WG target = preset.TargetItem;
-                    YX spectrum = target.FFT2DHolder;
+                    FftAnalysis spectrum = target.FFT2DHolder;
                     spectrum.Name = MorphVOXPro.MyResources.TARGET_VOICE + SJ.MY(10722) + preset.Title;
                     if (targetSpectrumWindow == null || (targetSpectrumWindow != null && targetSpectrumWindow.IsDisposed))
                     {
@@ -1271,15 +1273,15 @@ namespace A
                     {
                         if (preset.TargetItem != null)
                         {
-                            YX spectrum = preset.TargetItem.FFT2DHolder;
+                            FftAnalysis spectrum = preset.TargetItem.FFT2DHolder;
                             spectrum.Name = MorphVOXPro.MyResources.TARGET_VOICE + SJ.MY(10722) + preset.Title;
-                            targetSpectrumWindow.MY(spectrum, preset.TargetItem.PeakAreaList.ToArray());
+                            targetSpectrumWindow.SetData(spectrum, preset.TargetItem.PeakAreaList.ToArray());
                             targetSpectrumWindow.BringToFront();
                             return;
                         }
-                        YX emptySpectrum = new YX(0, 0, 0.0);
+                        FftAnalysis emptySpectrum = new FftAnalysis(0, 0, 0.0);
                         emptySpectrum.Name = MorphVOXPro.MyResources.TARGET_VOICE + SJ.MY(10722) + preset.Title;
-                        targetSpectrumWindow.MY(emptySpectrum, null);
+                        targetSpectrumWindow.SetData(emptySpectrum, null);
                     }
                 }
             }
@@ -1300,7 +1302,7 @@ namespace A
         /// Spectrum windows must be created on the UI thread, so calls from other threads are
         /// re-posted.
         /// </summary>
-        private void ShowSpectrum(YX spectrum)
+        private void ShowSpectrum(FftAnalysis spectrum)
         {
             if (InvokeRequired)
             {
@@ -1320,15 +1322,15 @@ namespace A
         /// maximum is not positive or the frame counts or frame lengths differ. A result of 0.0
         /// therefore does not always mean the spectra are the same.
         /// </summary>
-        private double CompareSpectra(YX first, YX second, int start, int count)
+        private double CompareSpectra(FftAnalysis first, FftAnalysis second, int start, int count)
         {
             double difference = 0.0;
             double firstMaximum = first.MaxMagnitude;
             double secondMaximum = second.MaxMagnitude;
             if (firstMaximum > 0.0 && secondMaximum > 0.0)
             {
-                List<double[]> firstFrames = first.MY(start, count);
-                List<double[]> secondFrames = second.MY(start, count);
+                List<double[]> firstFrames = first.GetScaledData(start, count);
+                List<double[]> secondFrames = second.GetScaledData(start, count);
                 if (firstFrames.Count > 0)
                 {
                     if (secondFrames.Count > 0)
@@ -1376,14 +1378,14 @@ namespace A
             byte[] plainProbe = new byte[44100];
             plainProbe[0] = 64;
             plainProbe[1] = 64;
-            HS effect = TG.MY(pitchFactor, timbreShift, timbreStrength);
-            voiceProcessor.MY(shiftedProbe, shiftedProbe.Length, effect, sampleRate, bitsPerSample, channels);
-            voiceProcessor.YY();
-            voiceProcessor.MY();
-            effect = TG.MY(1f, 0f, timbreStrength);
-            voiceProcessor.MY(plainProbe, plainProbe.Length, effect, sampleRate, bitsPerSample, channels);
-            voiceProcessor.YY();
-            voiceProcessor.MY();
+            HS effect = AudioTools.CreateMorphParameters(pitchFactor, timbreShift, timbreStrength);
+            voiceProcessor.Process(shiftedProbe, shiftedProbe.Length, effect, sampleRate, bitsPerSample, channels);
+            voiceProcessor.Flush();
+            voiceProcessor.Reset();
+            effect = AudioTools.CreateMorphParameters(1f, 0f, timbreStrength);
+            voiceProcessor.Process(plainProbe, plainProbe.Length, effect, sampleRate, bitsPerSample, channels);
+            voiceProcessor.Flush();
+            voiceProcessor.Reset();
             int shiftedStart = 0;
             for (int i = 0; i < shiftedProbe.Length; i++)
             {
@@ -1409,26 +1411,26 @@ namespace A
             int offset = (shiftedStart - plainStart) / 2;
             byte[] recording = File.ReadAllBytes(recordedFile);
             int fadeLength = 2048;
-            double[] samples = TG.MY(recording, 1);
+            double[] samples = AudioTools.BytesToDoubles(recording, 1);
             double[] voicedSamples = new double[samples.Length];
             double[] unvoicedSamples = new double[voicedSamples.Length];
-            WG source = voiceAnalyzer.MY(SJ.MY(66670));
+            WG source = voiceAnalyzer.FindVoice(SJ.MY(66670));
             // The recording is split into voiced samples (inside peak areas) and unvoiced samples
             // (the gaps between them). Each part gets a 2048-sample linear fade at its edges. The
             // voiced part later gets the full effect and the unvoiced part only the neutral one.
             // Nothing happens when there are no peak areas.
             if (source.PeakAreaList.Count > 0)
             {
-                List<IX> gaps = new List<IX>();
+                List<PeakArea> gaps = new List<PeakArea>();
                 int lastStop = 0;
-                foreach (IX peak in source.PeakAreaList)
+                foreach (PeakArea peak in source.PeakAreaList)
                 {
                     // The gap before each peak area covers the blocks from the previous area's
                     // stop up to this area's start. Its file indices are block indices times 2048.
                     // Example: blocks 3..7 become bytes 6144..16384.
                     if (peak.MaxAreaStartIndex > lastStop)
                     {
-                        IX gap = new IX();
+                        PeakArea gap = new PeakArea();
                         gap.MaxAreaStartIndex = lastStop;
                         gap.MaxAreaStopIndex = peak.MaxAreaStartIndex - 1;
                         gap.MaxAreaFileStartIndex = gap.MaxAreaStartIndex * 2048;
@@ -1470,13 +1472,13 @@ namespace A
                 }
                 // The final gap runs from the last area to the end of the recording. Its stop is
                 // int.MaxValue, and the `< Length` checks below cut it back to the real end.
-                IX lastGap = new IX();
+                PeakArea lastGap = new PeakArea();
                 lastGap.MaxAreaStartIndex = lastStop;
                 lastGap.MaxAreaStopIndex = int.MaxValue;
                 lastGap.MaxAreaFileStartIndex = lastGap.MaxAreaStartIndex * 2048;
                 lastGap.MaxAreaFileStopIndex = 2147483647L;
                 gaps.Add(lastGap);
-                foreach (IX area in gaps)
+                foreach (PeakArea area in gaps)
                 {
                     int start = (int)(area.MaxAreaFileStartIndex / 2L) - 1024;
                     if (start < 0)
@@ -1510,18 +1512,18 @@ namespace A
                 byte[] voicedBytes = new byte[voicedSamples.Length * 2];
                 byte[] unvoicedBytes = new byte[unvoicedSamples.Length * 2];
                 double[] secondChannel = null;
-                TG.MY(ref voicedSamples, ref secondChannel, 1, ref voicedBytes);
-                TG.MY(ref unvoicedSamples, ref secondChannel, 1, ref unvoicedBytes);
-                effect = TG.MY(pitchFactor, timbreShift, timbreStrength);
-                voiceProcessor.MY(voicedBytes, voicedBytes.Length, effect, sampleRate, bitsPerSample, channels);
-                voiceProcessor.YY();
-                voiceProcessor.MY();
-                effect = TG.MY(1f, 0f, timbreStrength);
-                voiceProcessor.MY(unvoicedBytes, unvoicedBytes.Length, effect, sampleRate, bitsPerSample, channels);
-                voiceProcessor.YY();
-                voiceProcessor.MY();
-                double[] processedVoiced = TG.MY(voicedBytes, 1);
-                double[] processedUnvoiced = TG.MY(unvoicedBytes, 1);
+                AudioTools.JoinChannels(ref voicedSamples, ref secondChannel, 1, ref voicedBytes);
+                AudioTools.JoinChannels(ref unvoicedSamples, ref secondChannel, 1, ref unvoicedBytes);
+                effect = AudioTools.CreateMorphParameters(pitchFactor, timbreShift, timbreStrength);
+                voiceProcessor.Process(voicedBytes, voicedBytes.Length, effect, sampleRate, bitsPerSample, channels);
+                voiceProcessor.Flush();
+                voiceProcessor.Reset();
+                effect = AudioTools.CreateMorphParameters(1f, 0f, timbreStrength);
+                voiceProcessor.Process(unvoicedBytes, unvoicedBytes.Length, effect, sampleRate, bitsPerSample, channels);
+                voiceProcessor.Flush();
+                voiceProcessor.Reset();
+                double[] processedVoiced = AudioTools.BytesToDoubles(voicedBytes, 1);
+                double[] processedUnvoiced = AudioTools.BytesToDoubles(unvoicedBytes, 1);
                 // When the voiced and unvoiced parts are summed, the voiced part is read `offset`
                 // samples later to cancel the delay measured above. Samples whose shifted index
                 // falls past the end stay at 0.
@@ -1547,17 +1549,17 @@ namespace A
                     }
                 }
                 byte[] mixedBytes = new byte[mixed.Length * 2];
-                TG.MY(ref mixed, ref secondChannel, 1, ref mixedBytes);
-                YX voicedSpectrum = YX.MY(voicedBytes, 0);
+                AudioTools.JoinChannels(ref mixed, ref secondChannel, 1, ref mixedBytes);
+                FftAnalysis voicedSpectrum = FftAnalysis.FromAudio(voicedBytes, 0);
                 voicedSpectrum.Name = SJ.MY(66712);
                 ShowSpectrum(voicedSpectrum);
-                YX unvoicedSpectrum = YX.MY(unvoicedBytes, 0);
+                FftAnalysis unvoicedSpectrum = FftAnalysis.FromAudio(unvoicedBytes, 0);
                 unvoicedSpectrum.Name = SJ.MY(66725);
                 ShowSpectrum(unvoicedSpectrum);
-                YX mixedSpectrum = YX.MY(mixedBytes, 0);
+                FftAnalysis mixedSpectrum = FftAnalysis.FromAudio(mixedBytes, 0);
                 mixedSpectrum.Name = SJ.MY(66742);
                 ShowSpectrum(mixedSpectrum);
-                audioEngine.MY(outputDeviceName, mixedBytes, 1.0, NC.MY.KY);
+                audioEngine.MY(outputDeviceName, mixedBytes, 1.0, AppPreferences.Instance.UseWAS);
             }
         }
 
@@ -1579,7 +1581,7 @@ namespace A
                         timbreShift = (float)timbreInput.Value / 2f;
                     }
                     float timbreStrength = (float)strengthInput.Value / 100f;
-                    FZ voiceSettings = new FZ();
+                    VoiceSettings voiceSettings = new VoiceSettings();
                     voiceSettings.Pitch = pitchFactor;
                     voiceSettings.TimbreShift = timbreShift;
                     voiceSettings.TimbreStrength = timbreStrength;
@@ -1605,14 +1607,14 @@ namespace A
         /// Applies the given settings to the whole recording in memory and writes the result to a
         /// new temporary file. It returns that file's path and leaves recordedFile unchanged.
         /// </summary>
-        public string YY(FZ settings)
+        public string YY(VoiceSettings settings)
         {
             string outputFile = string.Empty;
             byte[] audio = File.ReadAllBytes(recordedFile);
-            HS effect = TG.MY(settings.Pitch, settings.TimbreShift, settings.TimbreStrength);
-            voiceProcessor.MY(audio, audio.Length, effect, sampleRate, bitsPerSample, channels);
-            voiceProcessor.YY();
-            voiceProcessor.MY();
+            HS effect = AudioTools.CreateMorphParameters(settings.Pitch, settings.TimbreShift, settings.TimbreStrength);
+            voiceProcessor.Process(audio, audio.Length, effect, sampleRate, bitsPerSample, channels);
+            voiceProcessor.Flush();
+            voiceProcessor.Reset();
             outputFile = Path.GetTempFileName();
             using (FileStream stream = new FileStream(outputFile, FileMode.Create, FileAccess.Write))
             {
@@ -1646,9 +1648,9 @@ namespace A
             base.Dispose(disposing);
         }
 
-        private delegate void LoadCompleteHandler(CX result);
+        private delegate void LoadCompleteHandler(ConversionResult result);
 
 
-        private delegate void ShowSpectrumHandler(YX fftHolder);
+        private delegate void ShowSpectrumHandler(FftAnalysis fftHolder);
     }
 }

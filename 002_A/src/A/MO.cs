@@ -1,4 +1,5 @@
 using System;
+using ZalriDor.Security.Client.Helpers;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
@@ -21,10 +22,10 @@ namespace A
         private List<ZalriDor.VoiceMorph.Plugins.FormatHolder> openFormats;
         private List<ZalriDor.VoiceMorph.Plugins.FormatHolder> saveFormats;
         private bool loadCancelled;
-        private PS decoder;
+        private SoundFileReader decoder;
         private byte[] decodeBuffer;
         private GCHandle decodeBufferHandle;
-        private BY decodeCallback;
+        private SoundDataCallback decodeCallback;
         private AutoResetEvent decodeFinished;
         private FileStream decodeStream;
         private long totalBytes;
@@ -35,12 +36,32 @@ namespace A
         private static SY renderFormat;
         private LS renderer;
         private Hashtable presetAccess;
-        private Dictionary<int, MA>[] graphSegments;
+        private Dictionary<int, WavePeak>[] graphSegments;
         private List<ZalriDor.MorphVOX.PluginInterface.PlaylistHolder> playlist;
         private string loadedPlaybackFile;
         private Guid hostId;
         private ZalriDor.MorphVOX.PluginInterface.IPlugInterface vstPlugin;
         private WC vstState;
+
+        /// <summary>
+        /// The formats the splicer opens and saves are the ones the decoder reads and the renderer
+        /// writes; decoded files, graph peaks and the playlist start empty.
+        /// </summary>
+        public MO()
+        {
+            openFormats = new List<ZalriDor.VoiceMorph.Plugins.FormatHolder>();
+            openFormats.Add(new ZalriDor.VoiceMorph.Plugins.FormatHolder("Wave", "*.wav", KS.Wave));
+            openFormats.Add(new ZalriDor.VoiceMorph.Plugins.FormatHolder("Ogg Vorbis", "*.ogg", KS.Ogg));
+            openFormats.Add(new ZalriDor.VoiceMorph.Plugins.FormatHolder("MP3", "*.mp3", KS.MP3));
+            saveFormats = new List<ZalriDor.VoiceMorph.Plugins.FormatHolder>();
+            saveFormats.Add(new ZalriDor.VoiceMorph.Plugins.FormatHolder("Wave", "*.wav", KS.Wave));
+            decodeCallback = new SoundDataCallback(this.OnDecodeData);
+            decodedFiles = new Dictionary<string, string>();
+            graphSegments = new Dictionary<int, WavePeak>[] { new Dictionary<int, WavePeak>(), new Dictionary<int, WavePeak>() };
+            presetAccess = new Hashtable();
+            playlist = new List<ZalriDor.MorphVOX.PluginInterface.PlaylistHolder>();
+            playbackFormat = new SY(this.OnPlaybackFinished);
+        }
 
         private void OnPlaybackFinished()
         {
@@ -55,8 +76,8 @@ namespace A
                     PlayPlaylist(pluginId, playlistStart, playlistStart, playlistEnd, repeatPlaylist);
                     return;
                 }
-                FP.MY.MY.PS();
-                FP.MY.MY.SY(true);
+                JY.Instance.StopSplice();
+                JY.Instance.SetMicrophone(true);
                 ResetPlaylist();
                 NotifyPlugin(SJ.MY(65523));
             }
@@ -72,7 +93,7 @@ namespace A
             root.AppendChild(messageNode);
             if (pluginId > 0)
             {
-                ZalriDor.MorphVOX.PluginInterface.IPlugInterface plugin = JU.MY.YY(pluginId);
+                ZalriDor.MorphVOX.PluginInterface.IPlugInterface plugin = PluginManager.Instance.GetPlugin(pluginId);
                 if (plugin != null)
                 {
                     plugin.LoadXmlData(root);
@@ -84,15 +105,15 @@ namespace A
         {
             if (!active)
             {
-                FP.MY.MY.WY(false);
-                FP.MY.MY.PY();
-                TW.MY.YY(this, false, -1);
-                FP.MY.MY.SY(!NC.MY.SY);
-                FP.MY.MY.MY(NC.MY.PY);
+                JY.Instance.SetSpliceMode(false);
+                JY.Instance.StopSplice();
+                EventHub.Instance.RaiseFN(this, false, -1);
+                JY.Instance.SetMicrophone(!AppPreferences.Instance.AudioEngineOn);
+                JY.Instance.MY(AppPreferences.Instance.DuplexOn);
                 return;
             }
-            TW.MY.YY(this, true, -1);
-            FP.MY.MY.WY(true);
+            EventHub.Instance.RaiseFN(this, true, -1);
+            JY.Instance.SetSpliceMode(true);
         }
 
         public string GetOpenFilterList()
@@ -143,7 +164,7 @@ namespace A
         {
             StringBuilder filter = new StringBuilder();
             bool encoderAvailable = false;
-            if (File.Exists(NC.MY.AY))
+            if (File.Exists(AppPreferences.Instance.Mp3Dll))
             {
                 encoderAvailable = true;
             }
@@ -173,7 +194,7 @@ namespace A
         {
             List<string> formats = new List<string>();
             bool encoderAvailable = false;
-            if (File.Exists(NC.MY.AY))
+            if (File.Exists(AppPreferences.Instance.Mp3Dll))
             {
                 encoderAvailable = true;
             }
@@ -207,9 +228,9 @@ namespace A
                 // string wins.
                 if (outputFormat.StartsWith(format.Name))
                 {
-                    foreach (WS preset in ES.MY(format.FileType, NC.MY.KS, NC.MY.SY, NC.MY.NS))
+                    foreach (WS preset in ES.GetPresets(format.FileType, AppPreferences.Instance.BitDepth, AppPreferences.Instance.SampleRate, AppPreferences.Instance.Channels))
                     {
-                        presets.Add(preset.MY);
+                        presets.Add(preset.Name);
                     }
                     break;
                 }
@@ -241,7 +262,7 @@ namespace A
                 // Media is always decoded to the host's current bit depth, channel count and
                 // sample rate, so all cached files share one format. A failed decode leaves no
                 // cache entry.
-                if (DecodeToFile(filename, tempFile, NC.MY.KS, NC.MY.NS, (int)NC.MY.SY))
+                if (DecodeToFile(filename, tempFile, AppPreferences.Instance.BitDepth, AppPreferences.Instance.Channels, (int)AppPreferences.Instance.SampleRate))
                 {
                     decodedFiles.Add(filename, tempFile);
                 }
@@ -271,7 +292,7 @@ namespace A
             if (!decoded)
             {
                 string tempFile = Path.GetTempFileName();
-                if (DecodeToFile(filename, tempFile, NC.MY.KS, NC.MY.NS, (int)NC.MY.SY))
+                if (DecodeToFile(filename, tempFile, AppPreferences.Instance.BitDepth, AppPreferences.Instance.Channels, (int)AppPreferences.Instance.SampleRate))
                 {
                     decodedFiles.Add(filename, tempFile);
                 }
@@ -285,7 +306,7 @@ namespace A
                     // Duration in ms is bytes ÷ bytes per sample ÷ channels ÷ sample rate × 1000.
                     // For example, 1,764,000 bytes of 16-bit stereo at 44100 Hz is 10,000 ms.
                     // Integer division of bit depth by 8 assumes whole-byte depths.
-                    milliseconds = (long)(info.Length / (NC.MY.KS / 8) / NC.MY.NS / NC.MY.SY * 1000d);
+                    milliseconds = (long)(info.Length / (AppPreferences.Instance.BitDepth / 8) / AppPreferences.Instance.Channels / AppPreferences.Instance.SampleRate * 1000d);
                 }
             }
             return milliseconds;
@@ -293,9 +314,9 @@ namespace A
 
         public void GetAudioFormat(out int bitDepth, out int channels, out double sampleRate)
         {
-            bitDepth = NC.MY.KS;
-            channels = NC.MY.NS;
-            sampleRate = NC.MY.SY;
+            bitDepth = AppPreferences.Instance.BitDepth;
+            channels = AppPreferences.Instance.Channels;
+            sampleRate = AppPreferences.Instance.SampleRate;
         }
 
         public void FlushAudioGraphSegments()
@@ -321,7 +342,7 @@ namespace A
             if (!decoded)
             {
                 string tempFile = Path.GetTempFileName();
-                if (DecodeToFile(filename, tempFile, NC.MY.KS, NC.MY.NS, (int)NC.MY.SY))
+                if (DecodeToFile(filename, tempFile, AppPreferences.Instance.BitDepth, AppPreferences.Instance.Channels, (int)AppPreferences.Instance.SampleRate))
                 {
                     decodedFiles.Add(filename, tempFile);
                 }
@@ -337,9 +358,9 @@ namespace A
             XmlDocument document = new XmlDocument();
             document.LoadXml(SJ.MY(48436));
             XmlNode root = document.DocumentElement;
-            foreach (KeyValuePair<int, MA> segment in graphSegments[channelIndex])
+            foreach (KeyValuePair<int, WavePeak> segment in graphSegments[channelIndex])
             {
-                segment.Value.MY(document, root);
+                segment.Value.WriteTo(document, root);
             }
             return document.OuterXml;
         }
@@ -347,16 +368,16 @@ namespace A
         public string GetAliasInfo()
         {
             List<ZalriDor.MorphVOX.PluginInterface.AliasInfoHolder> aliases = new List<ZalriDor.MorphVOX.PluginInterface.AliasInfoHolder>();
-            foreach (ZalriDor.VoiceMorph.PresetItem preset in WU.MY.MY)
+            foreach (ZalriDor.VoiceMorph.PresetItem preset in PresetContainer.Instance.Presets)
             {
                 if (preset.Loaded)
                 {
                     if (HasPresetAccess(preset))
                     {
                         ZalriDor.MorphVOX.PluginInterface.AliasInfoHolder alias = new ZalriDor.MorphVOX.PluginInterface.AliasInfoHolder(preset.PresetName, preset.PresetID);
-                        alias.Picture = WU.MY.ecx(preset);
-                        LC product = WU.MY.ecw(preset);
-                        alias.Product = product.MY;
+                        alias.Picture = PresetContainer.Instance.GetPresetImage(preset);
+                        LicensingProduct product = PresetContainer.Instance.GetLibrary(preset);
+                        alias.Product = product.Name;
                         aliases.Add(alias);
                     }
                 }
@@ -373,7 +394,7 @@ namespace A
 
         public void PlayVoicePreview(Guid presetID)
         {
-            TW.MY.NY(presetID);
+            EventHub.Instance.RaiseGL(presetID);
         }
 
         public void SendPlaylist(string playlistStr)
@@ -408,7 +429,7 @@ namespace A
             playlistPosition = playlistPreferredStart;
             playlistEnd = end;
             repeatPlaylist = repeat;
-            FP.MY.MY.PY();
+            JY.Instance.StopSplice();
             PlayNextPlaylistEntry();
         }
 
@@ -435,15 +456,15 @@ namespace A
                             // it differs from the current one.
                             if (entry.PresetID != Guid.Empty)
                             {
-                                FP.MY.MY.SY(false);
-                                if (NC.MY.SY != entry.PresetID)
+                                JY.Instance.SetMicrophone(false);
+                                if (AppPreferences.Instance.LastPreset != entry.PresetID)
                                 {
-                                    TW.MY.SY(this, entry.PresetID.ToString());
+                                    EventHub.Instance.RaiseRE(this, entry.PresetID.ToString());
                                 }
                             }
                             else
                             {
-                                FP.MY.MY.SY(true);
+                                JY.Instance.SetMicrophone(true);
                             }
                             string decodedFile = decodedFiles[fileName];
                             TimeSpan segmentEnd = entry.EndTime;
@@ -492,12 +513,12 @@ namespace A
         {
             FileInfo info = new FileInfo(fileName);
             long fileLength = info.Length;
-            int frameSize = NC.MY.KS / 8 * NC.MY.NS;
+            int frameSize = AppPreferences.Instance.BitDepth / 8 * AppPreferences.Instance.Channels;
             double startSeconds = start.TotalSeconds;
             // Byte offsets are sample rate × frame size × seconds, rounded up to a whole frame.
             // For example, 44100 Hz, 16-bit stereo (4-byte frames) and 1.5 s gives 264,600,
             // already a frame boundary.
-            long startByte = (long)(NC.MY.SY * frameSize * startSeconds);
+            long startByte = (long)(AppPreferences.Instance.SampleRate * frameSize * startSeconds);
             if (startByte % frameSize != 0L)
             {
                 startByte += frameSize - startByte % frameSize;
@@ -511,7 +532,7 @@ namespace A
                 if (end != TimeSpan.MaxValue)
                 {
                     double endSeconds = end.TotalSeconds;
-                    endByte = (long)(NC.MY.SY * frameSize * endSeconds);
+                    endByte = (long)(AppPreferences.Instance.SampleRate * frameSize * endSeconds);
                     if (endByte % frameSize != 0L)
                     {
                         endByte += frameSize - endByte % frameSize;
@@ -525,18 +546,18 @@ namespace A
                 // the next play always reloads.
                 if (loadedPlaybackFile != fileName)
                 {
-                    FP.MY.MY.YY(fileName, playbackFormat);
+                    JY.Instance.LoadSplice(fileName, playbackFormat);
                     loadedPlaybackFile = fileName;
                 }
-                FP.MY.MY.NY(1f);
-                FP.MY.MY.KS(startByte, endByte);
-                FP.MY.MY.NS();
+                JY.Instance.KY(1f);
+                JY.Instance.SetSpliceSpan(startByte, endByte);
+                JY.Instance.SS();
             }
         }
 
         public void StopPlaylist()
         {
-            FP.MY.MY.PS();
+            JY.Instance.StopSplice();
             ResetPlaylist();
         }
 
@@ -549,16 +570,16 @@ namespace A
 
         public void PausePlaylist()
         {
-            FP.MY.MY.HS();
+            JY.Instance.YS();
         }
 
         public TimeSpan GetPlaylistPosition()
         {
-            long position = FP.MY.MY.YY();
-            int frameSize = NC.MY.KS / 8 * NC.MY.NS;
+            long position = JY.Instance.SplicePosition();
+            int frameSize = AppPreferences.Instance.BitDepth / 8 * AppPreferences.Instance.Channels;
             // Converts the player's byte position to time: bytes × 10,000,000 ticks per second ÷
             // bytes per second. For example, 176,400 bytes at 44100 Hz with 4-byte frames is 1 s.
-            return new TimeSpan(position * 10000000L / ((long)NC.MY.SY * frameSize));
+            return new TimeSpan(position * 10000000L / ((long)AppPreferences.Instance.SampleRate * frameSize));
         }
 
         public void ToggleRepeat(bool repeat)
@@ -568,12 +589,12 @@ namespace A
 
         public void GetPostVolumeLevels(ref float left, ref float right)
         {
-            FP.MY.MY.EY(ref left, ref right);
+            JY.Instance.KY(ref right, ref left);
         }
 
         public void SetVolume(float volume)
         {
-            FP.MY.MY.NY(volume);
+            JY.Instance.KY(volume);
         }
 
         private bool HasPresetAccess(ZalriDor.VoiceMorph.PresetItem preset)
@@ -582,10 +603,10 @@ namespace A
             // need a license pass only when Authorized or Trial, and all others pass.
             if (!presetAccess.ContainsKey(preset.ProductID))
             {
-                if (WU.MY.ecw(preset).YY)
+                if (PresetContainer.Instance.GetLibrary(preset).RequiresPurchase)
                 {
                     SSY license = NSY.MY(preset.ProductID);
-                    if (ZalriDor.MorphGlue.USBKey.LicenseStatus.Authorized == license.Status || ZalriDor.MorphGlue.USBKey.LicenseStatus.Trial == license.Status)
+                    if (PSY.Licensed == license.Status || PSY.Trial == license.Status)
                     {
                         presetAccess[preset.ProductID] = true;
                     }
@@ -619,7 +640,7 @@ namespace A
             {
                 FileInfo info = new FileInfo(fileName);
                 long fileLength = info.Length;
-                int frameSize = NC.MY.KS / 8 * NC.MY.NS;
+                int frameSize = AppPreferences.Instance.BitDepth / 8 * AppPreferences.Instance.Channels;
                 // The buffer holds two segments' worth of bytes: file length in frames divided by
                 // sampleGraphSize, times frameSize, times 2. For example, 1,764,000 bytes at 4
                 // bytes per frame and 100 segments gives 441,000 / 100 * 4 * 2 = 17,640 bytes. A
@@ -629,7 +650,7 @@ namespace A
                 int sampleStep = 1;
                 int bytesPerFrame = 2;
                 int sampleOffset = 0;
-                if (NC.MY.NS == 2)
+                if (AppPreferences.Instance.Channels == 2)
                 {
                     sampleStep = 2;
                     bytesPerFrame = 4;
@@ -707,29 +728,27 @@ namespace A
                                 sample += sampleStep;
                             }
                         }
-                        MA graphSegment = new MA();
+                        WavePeak graphSegment = new WavePeak();
                         // A segment with no positive sample takes its minimum for both fields, and
                         // one with no negative sample takes its maximum. A silent segment leaves
                         // both at zero.
                         if (hasMaximum)
                         {
-                            graphSegment.MY = maximum;
+                            graphSegment.Max = maximum;
                         }
                         else if (hasMinimum)
                         {
-                            graphSegment.MY = minimum;
+                            graphSegment.Max = minimum;
                         }
                         if (hasMinimum)
                         {
-                            graphSegment.YY = minimum;
+                            graphSegment.Min = minimum;
                         }
                         else if (hasMaximum)
                         {
-                            graphSegment.YY = maximum;
+                            graphSegment.Min = maximum;
                         }
-                        // This assignment writes the segment index to MY after the peak value was
-                        // written there.
-                        graphSegment.MY = segment;
+                        graphSegment.Index = segment;
                         graphSegments[channelIndex].Add(segment, graphSegment);
                     }
                     else
@@ -746,23 +765,23 @@ namespace A
         private bool DecodeToFile(string sourceFile, string destinationFile, int bitDepth, int channels, int sampleRate)
         {
             bool decoded = false;
-            decoder = new PS();
-            if (decoder.MY(sourceFile, bitDepth, channels, (double)sampleRate))
+            decoder = new SoundFileReader();
+            if (decoder.Open(sourceFile, bitDepth, channels, (double)sampleRate))
             {
                 try
                 {
                     decodeStream = new FileStream(destinationFile, FileMode.Create, FileAccess.Write);
                     bytesWritten = 0L;
                     int currentBitDepth, currentChannels, currentSampleRate;
-                    decoder.MY(out currentBitDepth, out currentChannels, out currentSampleRate);
+                    decoder.GetFormat(out currentBitDepth, out currentChannels, out currentSampleRate);
                     // When the decoder's native format differs, a conversion to the target depth
                     // and channels is requested. The second query checks that the result matches
                     // exactly, and decoding happens only then.
                     if (bitDepth != currentBitDepth || channels != currentChannels || sampleRate != currentSampleRate)
                     {
-                        decoder.MY(bitDepth, channels, currentSampleRate);
+                        decoder.SetFormat(bitDepth, channels, currentSampleRate);
                     }
-                    decoder.MY(out currentBitDepth, out currentChannels, out currentSampleRate);
+                    decoder.GetFormat(out currentBitDepth, out currentChannels, out currentSampleRate);
                     if (bitDepth == currentBitDepth && channels == currentChannels && sampleRate == currentSampleRate)
                     {
                         // The buffer holds two seconds of PCM at the target format, for example
@@ -776,19 +795,19 @@ namespace A
                         // The buffer is pinned because the decoder writes into it by address from
                         // native code. Any earlier handle is freed first so it is not leaked.
                         decodeBufferHandle = GCHandle.Alloc(decodeBuffer, GCHandleType.Pinned);
-                        if (decoder.MY(decodeBufferHandle.AddrOfPinnedObject(), bufferSize, decodeCallback))
+                        if (decoder.SetBuffer(decodeBufferHandle.AddrOfPinnedObject(), bufferSize, decodeCallback))
                         {
                             decodeFinished = new AutoResetEvent(false);
                             // The expected output size is the decoder's duration in ms × bytes per
                             // second ÷ 1000. This figure feeds the percentage shown during
                             // loading.
-                            totalBytes = decoder.MY() * (sampleRate * channels * (bitDepth / 8)) / 1000L;
-                            if (decoder.MY())
+                            totalBytes = decoder.DurationMs * (sampleRate * channels * (bitDepth / 8)) / 1000L;
+                            if (decoder.Start())
                             {
                                 // Blocks until the data callback reports zero bytes, which signals
                                 // the end of the stream.
                                 decodeFinished.WaitOne();
-                                decoder.YY();
+                                decoder.Stop();
                                 decodeBufferHandle.Free();
                             }
                         }
@@ -806,7 +825,7 @@ namespace A
                         decodeStream.Close();
                     }
                 }
-                decoder.MY();
+                decoder.Close();
             }
             return decoded;
         }
@@ -831,7 +850,7 @@ namespace A
                     int percent = (int)(bytesWritten * 100L / totalBytes);
                     if (pluginId > 0)
                     {
-                        ZalriDor.MorphVOX.PluginInterface.IPlugInterface plugin = JU.MY.YY(pluginId);
+                        ZalriDor.MorphVOX.PluginInterface.IPlugInterface plugin = PluginManager.Instance.GetPlugin(pluginId);
                         if (plugin != null)
                         {
                             plugin.UpdateStatus(0, percent);
@@ -846,15 +865,15 @@ namespace A
             float progress = 0f;
             if (renderer != null)
             {
-                int frameSize = NC.MY.KS / 8 * NC.MY.NS;
+                int frameSize = AppPreferences.Instance.BitDepth / 8 * AppPreferences.Instance.Channels;
                 double startSeconds = playlistStart.TotalSeconds;
-                long startByte = (long)(NC.MY.SY * frameSize * startSeconds);
+                long startByte = (long)(AppPreferences.Instance.SampleRate * frameSize * startSeconds);
                 if (startByte % frameSize != 0L)
                 {
                     startByte += frameSize - startByte % frameSize;
                 }
                 double endSeconds = playlistEnd.TotalSeconds;
-                long endByte = (long)(NC.MY.SY * frameSize * endSeconds);
+                long endByte = (long)(AppPreferences.Instance.SampleRate * frameSize * endSeconds);
                 if (endByte % frameSize != 0L)
                 {
                     endByte += frameSize - endByte % frameSize;
@@ -893,7 +912,7 @@ namespace A
             playlistPosition = start;
             playlistEnd = end;
             // An unknown format name falls back to WAV.
-            KS fileType = KS.MS_WAV;
+            KS fileType = KS.Wave;
             foreach (ZalriDor.VoiceMorph.Plugins.FormatHolder format in saveFormats)
             {
                 if (format.Name == fileTypeStr)
@@ -905,7 +924,7 @@ namespace A
             renderer = new LS();
             renderer.MY();
             renderer.MY(volume);
-            renderer.MY(destinationFile, NC.MY.AY, ES.MY(fileType), fileSettings, fileType, NC.MY.MY, NC.MY.YY, (int)NC.MY.SY, NC.MY.KS, NC.MY.NS);
+            renderer.MY(destinationFile, AppPreferences.Instance.Mp3Dll, ES.FormatExtension(fileType), fileSettings, fileType, AppPreferences.Instance.FFTFrame, AppPreferences.Instance.STFT, (int)AppPreferences.Instance.SampleRate, AppPreferences.Instance.BitDepth, AppPreferences.Instance.Channels);
             // The whole list is rendered synchronously before cleanup runs. RenderNext is not
             // called from the code here.
             if (playlist.Count > 0)
@@ -927,7 +946,7 @@ namespace A
                     {
                         // Each entry sets its own conversion before its audio is fed in. An
                         // unknown or empty preset ID falls back to a neutral conversion.
-                        ZalriDor.VoiceMorph.PresetItem preset = WU.MY.MY(entry.PresetID);
+                        ZalriDor.VoiceMorph.PresetItem preset = PresetContainer.Instance.GetPreset(entry.PresetID);
                         if (preset != null)
                         {
                             ApplyPreset(preset);
@@ -936,7 +955,7 @@ namespace A
                         {
                             ApplyDefaultConversion();
                         }
-                        int bufferSize = 32768 * NC.MY.NS;
+                        int bufferSize = 32768 * AppPreferences.Instance.Channels;
                         renderer.MY(bufferSize);
                         // The lookup throws KeyNotFoundException for an entry whose file was never
                         // decoded. Playback skips such entries, but rendering does not.
@@ -976,9 +995,9 @@ namespace A
         {
             FileInfo info = new FileInfo(fileName);
             totalBytes = info.Length;
-            int frameSize = NC.MY.KS / 8 * NC.MY.NS;
+            int frameSize = AppPreferences.Instance.BitDepth / 8 * AppPreferences.Instance.Channels;
             double startSeconds = start.TotalSeconds;
-            long startByte = (long)(NC.MY.SY * frameSize * startSeconds);
+            long startByte = (long)(AppPreferences.Instance.SampleRate * frameSize * startSeconds);
             if (startByte % frameSize != 0L)
             {
                 startByte += frameSize - startByte % frameSize;
@@ -989,7 +1008,7 @@ namespace A
                 if (end != TimeSpan.MaxValue)
                 {
                     double endSeconds = end.TotalSeconds;
-                    endByte = (long)(NC.MY.SY * frameSize * endSeconds);
+                    endByte = (long)(AppPreferences.Instance.SampleRate * frameSize * endSeconds);
                     if (endByte % frameSize != 0L)
                     {
                         endByte += frameSize - endByte % frameSize;
@@ -1007,19 +1026,19 @@ namespace A
         {
             renderer.PY();
             HS conversion = new HS();
-            conversion.MY = 1f;
-            conversion.MY = NC.MY.MY;
-            conversion.YY = NC.MY.YY;
-            conversion.YY = 0f;
-            conversion.SY = 1f;
-            conversion.SY = conversion.MY / 2;
-            conversion.HY = 10;
-            conversion.MY = true;
-            conversion.LY = 0;
-            conversion.YY = false;
-            conversion.SY = false;
-            conversion.EY = 60f;
-            conversion.PY = 0f;
+            conversion.Shift = 1f;
+            conversion.FrameSize = AppPreferences.Instance.FFTFrame;
+            conversion.Stft = AppPreferences.Instance.STFT;
+            conversion.Timbre = 0f;
+            conversion.Envelope = 1f;
+            conversion.InputCurveLength = conversion.FrameSize / 2;
+            conversion.MorphThreshold = 10;
+            conversion.MorphOn = true;
+            conversion.NoiseReduction = 0;
+            conversion.NoiseReductionOn = false;
+            conversion.EchoCancel = false;
+            conversion.UnvoicedLevel = 60f;
+            conversion.ListenDelay = 0f;
             // Flat unit envelopes and a zero spectrum, presumably with pitch factor 1, form the
             // neutral conversion used for clips without a preset.
             float[] sourceEnvelope = new float[2048];
@@ -1027,21 +1046,21 @@ namespace A
             {
                 sourceEnvelope[i] = 1f;
             }
-            conversion.MY = sourceEnvelope;
+            conversion.InputCurve = sourceEnvelope;
             float[] targetEnvelope = new float[2048];
             for (int i = 0; i < 2048; i++)
             {
                 targetEnvelope[i] = 1f;
             }
-            conversion.YY = targetEnvelope;
-            conversion.PY = true;
+            conversion.OutputCurve = targetEnvelope;
+            conversion.TimeDomain = true;
             float[] spectrum = new float[1024];
             for (int i = 0; i < 1024; i++)
             {
                 spectrum[i] = 0f;
             }
-            conversion.EY = spectrum;
-            conversion.NY = 1024;
+            conversion.Spectrum = spectrum;
+            conversion.SpectrumLength = 1024;
             renderer.YY(false);
             renderer.SY();
             renderer.MY(conversion);
@@ -1068,7 +1087,7 @@ namespace A
                 renderer.YY(true);
                 if (vstPlugin != null)
                 {
-                    TW.MY.MY(preset);
+                    EventHub.Instance.RaiseJL(preset);
                 }
                 // The hosted plugin's frame, volumes and every registered region are passed to the
                 // renderer in dictionary order.
@@ -1094,7 +1113,7 @@ namespace A
                 {
                     renderer.MY(clip);
                 }
-                renderer.KY(NC.MY.GY, preset.ClipInSilence, preset.ClipAllowVoice, preset.ClipReplacePercent, preset.ClipMixVoice, preset.ClipOneShot, preset.ClipTimeSpace, preset.ClipPostVoiceTime);
+                renderer.KY(AppPreferences.Instance.MorphThreshold, preset.ClipInSilence, preset.ClipAllowVoice, preset.ClipReplacePercent, preset.ClipMixVoice, preset.ClipOneShot, preset.ClipTimeSpace, preset.ClipPostVoiceTime);
                 renderer.MY(true);
             }
         }
@@ -1126,14 +1145,14 @@ namespace A
         private HS CreateConversionInfo(ZalriDor.VoiceMorph.PresetItem preset)
         {
             HS conversion = new HS();
-            conversion.MY = NC.MY.MY;
-            conversion.YY = NC.MY.YY;
-            conversion.HY = NC.MY.AY;
-            conversion.LY = NC.MY.FY;
-            conversion.YY = NC.MY.SS;
-            conversion.SY = NC.MY.PS;
-            conversion.EY = (float)NC.MY.MS;
-            ZalriDor.VoiceMorph.LearningItem learning = UC.MY.MY(preset);
+            conversion.FrameSize = AppPreferences.Instance.FFTFrame;
+            conversion.Stft = AppPreferences.Instance.STFT;
+            conversion.MorphThreshold = AppPreferences.Instance.UnvoicedThreshold;
+            conversion.NoiseReduction = AppPreferences.Instance.BackgroundThresholdVolume;
+            conversion.NoiseReductionOn = AppPreferences.Instance.BackgroundCancellation;
+            conversion.EchoCancel = AppPreferences.Instance.Huminator;
+            conversion.UnvoicedLevel = (float)AppPreferences.Instance.HumFreq;
+            ZalriDor.VoiceMorph.LearningItem learning = LearningSettings.Instance.GetLearningItem(preset);
             if (learning == null)
             {
                 // Without learned data the envelope is set to unity and pitch and timbre come from
@@ -1141,90 +1160,90 @@ namespace A
                 // 10-band EQ.
                 for (int i = 0; i < 2048; i++)
                 {
-                    conversion.SY[i] = 1f;
+                    conversion.EnvelopeSource[i] = 1f;
                 }
-                conversion.KY = conversion.SY.Length;
-                conversion.MY = preset.PitchShift;
-                conversion.YY = preset.Timbre;
-                conversion.SY = preset.TimbreStrength;
-                conversion.KY = new float[2048];
-                conversion.NY = new float[2048];
-                conversion.EY = 0;
-                conversion.KY = 150f;
-                conversion.NY = 150f;
-                conversion.PY = preset.TDMode;
-                AB spectral = new AB();
-                spectral.MY();
-                spectral.MY = preset.SpectralDrawMode;
+                conversion.EnvelopeLength = conversion.EnvelopeSource.Length;
+                conversion.Shift = preset.PitchShift;
+                conversion.Timbre = preset.Timbre;
+                conversion.Envelope = preset.TimbreStrength;
+                conversion.CurveSource = new float[2048];
+                conversion.CurveTarget = new float[2048];
+                conversion.EnvelopeMode = 0;
+                conversion.FrequencyShiftSource = 150f;
+                conversion.FrequencyShiftTarget = 150f;
+                conversion.TimeDomain = preset.TDMode;
+                SpectralEnvelope spectral = new SpectralEnvelope();
+                spectral.Reset();
+                spectral.DrawMode = preset.SpectralDrawMode;
                 foreach (ZalriDor.VoiceMorph.PostFX.SpectralPoint point in preset.SpectralPoints)
                 {
-                    spectral.MY.Add(point);
+                    spectral.SpectralPoints.Add(point);
                 }
-                spectral.YY();
-                conversion.EY = spectral.MY;
-                conversion.NY = spectral.MY.Length;
+                spectral.Update();
+                conversion.Spectrum = spectral.Values;
+                conversion.SpectrumLength = spectral.Values.Length;
             }
             else
             {
-                conversion.MY = learning.Pitch;
-                conversion.YY = learning.TimbreShift;
-                conversion.SY = learning.TimbreStrength;
-                conversion.KY = learning.SourceFrequency;
-                conversion.NY = learning.TargetFrequency;
-                conversion.PY = preset.TDMode;
+                conversion.Shift = learning.Pitch;
+                conversion.Timbre = learning.TimbreShift;
+                conversion.Envelope = learning.TimbreStrength;
+                conversion.FrequencyShiftSource = learning.SourceFrequency;
+                conversion.FrequencyShiftTarget = learning.TargetFrequency;
+                conversion.TimeDomain = preset.TDMode;
                 if (learning.SourceEnvelope != null)
                 {
                     float[] envelope = learning.SourceEnvelope;
-                    conversion.SY = envelope;
-                    conversion.KY = envelope.Length;
+                    conversion.EnvelopeSource = envelope;
+                    conversion.EnvelopeLength = envelope.Length;
                 }
                 else
                 {
                     for (int i = 0; i < 2048; i++)
                     {
-                        conversion.SY[i] = 1f;
+                        conversion.EnvelopeSource[i] = 1f;
                     }
-                    conversion.KY = conversion.SY.Length;
+                    conversion.EnvelopeLength = conversion.EnvelopeSource.Length;
                 }
                 ZalriDor.VoiceMorph.EqualizerItem equalizer = new ZalriDor.VoiceMorph.EqualizerItem();
                 // The band centres run 30 Hz to 16 kHz. learning.EQ and EQPre must each hold at
                 // least ten values.
-                equalizer.MY(30, learning.EQ[0]);
-                equalizer.MY(60, learning.EQ[1]);
-                equalizer.MY(125, learning.EQ[2]);
-                equalizer.MY(250, learning.EQ[3]);
-                equalizer.MY(500, learning.EQ[4]);
-                equalizer.MY(1000, learning.EQ[5]);
-                equalizer.MY(2000, learning.EQ[6]);
-                equalizer.MY(4000, learning.EQ[7]);
-                equalizer.MY(8000, learning.EQ[8]);
-                equalizer.MY(16000, learning.EQ[9]);
-                conversion.SY = NC.MY.MY / 2;
-                conversion.MY = TG.YY(equalizer.dyc(), equalizer.dyb(), NC.MY.MY, NC.MY.SY);
+                equalizer.SetBand(30, learning.EQ[0]);
+                equalizer.SetBand(60, learning.EQ[1]);
+                equalizer.SetBand(125, learning.EQ[2]);
+                equalizer.SetBand(250, learning.EQ[3]);
+                equalizer.SetBand(500, learning.EQ[4]);
+                equalizer.SetBand(1000, learning.EQ[5]);
+                equalizer.SetBand(2000, learning.EQ[6]);
+                equalizer.SetBand(4000, learning.EQ[7]);
+                equalizer.SetBand(8000, learning.EQ[8]);
+                equalizer.SetBand(16000, learning.EQ[9]);
+                conversion.InputCurveLength = AppPreferences.Instance.FFTFrame / 2;
+                conversion.InputCurve = AudioTools.BuildEqualizerCurve(equalizer.EQBands(), equalizer.EQValues(), AppPreferences.Instance.FFTFrame, AppPreferences.Instance.SampleRate);
                 ZalriDor.VoiceMorph.EqualizerItem preEqualizer = new ZalriDor.VoiceMorph.EqualizerItem();
-                preEqualizer.MY(30, learning.EQPre[0]);
-                preEqualizer.MY(60, learning.EQPre[1]);
-                preEqualizer.MY(125, learning.EQPre[2]);
-                preEqualizer.MY(250, learning.EQPre[3]);
-                preEqualizer.MY(500, learning.EQPre[4]);
-                preEqualizer.MY(1000, learning.EQPre[5]);
-                preEqualizer.MY(2000, learning.EQPre[6]);
-                preEqualizer.MY(4000, learning.EQPre[7]);
-                preEqualizer.MY(8000, learning.EQPre[8]);
-                preEqualizer.MY(16000, learning.EQPre[9]);
-                conversion.PY = NC.MY.MY / 2;
+                preEqualizer.SetBand(30, learning.EQPre[0]);
+                preEqualizer.SetBand(60, learning.EQPre[1]);
+                preEqualizer.SetBand(125, learning.EQPre[2]);
+                preEqualizer.SetBand(250, learning.EQPre[3]);
+                preEqualizer.SetBand(500, learning.EQPre[4]);
+                preEqualizer.SetBand(1000, learning.EQPre[5]);
+                preEqualizer.SetBand(2000, learning.EQPre[6]);
+                preEqualizer.SetBand(4000, learning.EQPre[7]);
+                preEqualizer.SetBand(8000, learning.EQPre[8]);
+                preEqualizer.SetBand(16000, learning.EQPre[9]);
+                conversion.OutputCurveLength = AppPreferences.Instance.FFTFrame / 2;
                 // This second curve combines the main equalizer's first output with the
                 // pre-equalizer's second.
-                conversion.YY = TG.YY(equalizer.dyc(), preEqualizer.dyb(), NC.MY.MY, NC.MY.SY);
-                AB.MY.MY();
-                AB.MY.MY = preset.SpectralDrawMode;
+                conversion.OutputCurve = AudioTools.BuildEqualizerCurve(equalizer.EQBands(), preEqualizer.EQValues(), AppPreferences.Instance.FFTFrame, AppPreferences.Instance.SampleRate);
+                SpectralEnvelope.Instance.Reset();
+                SpectralEnvelope.Instance.DrawMode = preset.SpectralDrawMode;
                 foreach (ZalriDor.VoiceMorph.PostFX.SpectralPoint point in preset.SpectralPoints)
                 {
-                    AB.MY.MY.Add(point);
+                    SpectralEnvelope.Instance.SpectralPoints.Add(point);
                 }
-                AB.MY.YY();
-                conversion.EY = AB.MY.MY;
-                conversion.NY = AB.MY.MY.Length;
+                SpectralEnvelope.Instance.Update();
+                conversion.Spectrum = SpectralEnvelope.Instance.Values;
+                conversion.SpectrumLength = SpectralEnvelope.Instance.Values.Length;
             }
             return conversion;
         }
@@ -1232,7 +1251,7 @@ namespace A
         private List<ZalriDor.MorphGlue.PostEffect> GetPostEffects(ZalriDor.VoiceMorph.PresetItem preset)
         {
             List<ZalriDor.MorphGlue.PostEffect> effects = null;
-            ZalriDor.VoiceMorph.LearningItem learning = UC.MY.MY(preset);
+            ZalriDor.VoiceMorph.LearningItem learning = LearningSettings.Instance.GetLearningItem(preset);
             if (learning == null)
             {
                 // Every effect is switched on before rendering, and this writes to the preset's
@@ -1252,7 +1271,7 @@ namespace A
                 {
                     effect.On = true;
                 }
-                effects = learning.PostEffects;
+                effects = new List<ZalriDor.MorphGlue.PostEffect>(learning.PostEffects);
             }
             return effects;
         }
@@ -1260,8 +1279,8 @@ namespace A
         private ArrayList LoadClips(ZalriDor.VoiceMorph.PresetItem preset)
         {
             ArrayList clips = new ArrayList();
-            MU progress = new MU();
-            progress.MY = WU.MY.ecx(preset);
+            ns30.ClipLoadDlg progress = new ns30.ClipLoadDlg();
+            progress.Picture = PresetContainer.Instance.GetPresetImage(preset);
             bool showProgress = preset.TranslationPreset;
             if (showProgress)
             {
@@ -1275,11 +1294,11 @@ namespace A
                 {
                     if (showProgress)
                     {
-                        progress.MY = string.Format(MorphVOXPro.MyResources.LOADING_CLIPS, clipIndex, preset.TranslationClips.Count);
+                        progress.ProgressText = string.Format(MorphVOXPro.MyResources.LOADING_CLIPS, clipIndex, preset.TranslationClips.Count);
                         progress.Update();
                     }
                     clipIndex++;
-                    byte[] clip = TG.MY(preset.PresetFile, clipName);
+                    byte[] clip = AudioTools.ReadArchiveEntry(preset.PresetFile, clipName);
                     // Clips that fail to load or are empty are skipped, so the count can be lower
                     // than TranslationClips.
                     if (clip != null && clip.Length != 0)
@@ -1297,7 +1316,7 @@ namespace A
             if (vstPlugin != null)
             {
                 string vstInfo = null;
-                ZalriDor.VoiceMorph.LearningItem learning = UC.MY.MY(preset);
+                ZalriDor.VoiceMorph.LearningItem learning = LearningSettings.Instance.GetLearningItem(preset);
                 if (learning != null)
                 {
                     vstInfo = learning.VSTInfo;
@@ -1312,10 +1331,10 @@ namespace A
                     document.LoadXml(SJ.MY(8550));
                     XmlNode root = document.DocumentElement;
                     root.InnerXml = vstInfo;
-                    JU.MY.MY(vstPlugin, root);
+                    PluginManager.Instance.LoadPluginData(vstPlugin, root);
                     return;
                 }
-                JU.MY.MY(vstPlugin, (XmlNode)null);
+                PluginManager.Instance.LoadPluginData(vstPlugin, (XmlNode)null);
             }
         }
 

@@ -188,6 +188,17 @@ namespace A {
 		/// Reacts only to on/off notices for this dialog's own effect type and ignores notices for
 		/// other effects.
 		/// </summary>
+		public MV(ZalriDor.MorphGlue.PostEffect pe)
+		{
+			this.InitializeComponent();
+			this.EffectsIndex = pe;
+			QB.SetTrack(this.MConfig, pe.DistortionLevel * 10f);
+			QB.SetTrack(this.ConfigParam, pe.DelayTime * 100f);
+			this.SetOptChecked(pe.On);
+			EventHub.Instance.CWEvent += this.CheckEffectsListener;
+			this.FormClosed += delegate { EventHub.Instance.CWEvent -= this.CheckEffectsListener; };
+		}
+
 		private void CheckEffectsListener(EffectType eType, bool on) {
 			if (EffectsIndex.EffectsType == eType) {
 				this.SetOptChecked(on);
@@ -202,7 +213,7 @@ namespace A {
 
 			EffectsIndex.DistortionLevel = ((float) MConfig.Value)/10f;
 
-			PluginUITransmitter.Instance.UpdatePlugin(EffectsIndex);
+			QB.Instance.MY(EffectsIndex);
 		}
 
 		/// <summary>
@@ -215,7 +226,7 @@ namespace A {
 			// The decay is derived after the delay is set, so the two always move together and
 			// there is no separate control for the decay.
 			EffectsIndex.DecayTime = EffectsIndex.DelayTime * 0.67f;
-			PluginUITransmitter.Instance.UpdatePlugin(EffectsIndex);
+			QB.Instance.MY(EffectsIndex);
 		}
 
 		/// <summary>
@@ -224,7 +235,7 @@ namespace A {
 		/// </summary>
 		private void FB_HelpRequested(object sender, System.Windows.Forms.HelpEventArgs hlpevent) {
 			try {
-				Browser.OpenUrl(this, MorphVOXPro.MyResources.URL_HELP_PLUGIN_FLANGER);
+				ShellHelper.ShowVersionedMessage(this, MorphVOXPro.MyResources.URL_HELP_PLUGIN_FLANGER);
 			}
 			catch { 
 				DialogResult result = MessageBox.Show(this, MorphVOXPro.MyResources.OFFLINE_TEXT, MorphVOXPro.MyResources.OFFLINE_TITLE);
@@ -238,8 +249,8 @@ namespace A {
 		/// the real state rather than the checkbox's own state.
 		/// </summary>
 		private void CheckOpt_Checked(object sender, System.EventArgs e) {
-			PluginUITransmitter.Instance.RequestPluginToggle(EffectsIndex.EffectsType);
-			PostEffect effect = Helper.Instance.GetRackEffect(EffectsIndex.EffectsType);
+			QB.Instance.MY(EffectsIndex.EffectsType);
+			PostEffect effect = AppPreferences.Instance.GetPostEffect(EffectsIndex.EffectsType);
             EffectsIndex.On = effect.On;
             SetOptChecked(effect.On);
 		}

@@ -1,4 +1,5 @@
 using System;
+using ZalriDor.Security.Client.Helpers;
 using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
@@ -39,7 +40,7 @@ namespace A {
       btnYes.BorderRoundSize = 3;
       btnYes.BorderThickness = 2;
       btnYes.CheckBoxMode = false;
-      btnYes.MY = false;
+      btnYes.Checked = false;
       btnYes.DialogResult = DialogResult.OK;
       btnYes.ForeColor = Color.Silver;
       btnYes.HighlightColor = Color.FromArgb(50, 75, 100);
@@ -53,7 +54,7 @@ namespace A {
       btnUpgrade.BorderRoundSize = 3;
       btnUpgrade.BorderThickness = 2;
       btnUpgrade.CheckBoxMode = false;
-      btnUpgrade.MY = false;
+      btnUpgrade.Checked = false;
       btnUpgrade.ForeColor = Color.Silver;
       btnUpgrade.HighlightColor = Color.FromArgb(50, 75, 100);
       btnUpgrade.Name = "btnUpgrade";
@@ -66,7 +67,7 @@ namespace A {
       btnBrowser.BorderRoundSize = 3;
       btnBrowser.BorderThickness = 2;
       btnBrowser.CheckBoxMode = false;
-      btnBrowser.MY = false;
+      btnBrowser.Checked = false;
       btnBrowser.ForeColor = Color.Silver;
       btnBrowser.HighlightColor = Color.FromArgb(50, 75, 100);
       btnBrowser.Name = "btnBrowser";
@@ -105,7 +106,7 @@ namespace A {
     }
     private void OpenBrowser(object sender, EventArgs e) {
       // Opens the notice outside the app and closes the dialog, so it is not shown twice.
-      JW.YY(this, info.BrowserUrl);
+      ShellHelper.ShowVersionedMessage(this, info.BrowserUrl);
       Close();
     }
     private void ShowUpgradePage(object sender, EventArgs e) {

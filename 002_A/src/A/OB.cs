@@ -148,6 +148,16 @@ namespace A
 
 		}
 		#endregion
+		public OB(ZalriDor.MorphGlue.PostEffect pe)
+		{
+			this.InitializeComponent();
+			this.postEffect = pe;
+			QB.SetTrack(this.delayTrackBar, pe.DelayTime * 10f);
+			this.UpdateActiveState(pe.On);
+			EventHub.Instance.CWEvent += this.OnEffectStateChanged;
+			this.FormClosed += delegate { EventHub.Instance.CWEvent -= this.OnEffectStateChanged; };
+		}
+
 		private void OnEffectStateChanged(EffectType effectType, bool isOn)
 		{
 			if (postEffect.EffectsType == effectType) 
@@ -160,7 +170,7 @@ namespace A
 			// The slider runs 3 to 15, so the delay runs from 0.3 to 1.5 in steps of 0.1; the
 			// default 9 gives 0.9. This uses a different scale from the delay in ZB.
 			this.postEffect.DelayTime = this.delayTrackBar.Value / 10F;
-			QB.MY.MY(this.postEffect);
+			QB.Instance.MY(this.postEffect);
 		}
 		private void Form_HelpRequested(object sender, HelpEventArgs e)
 		{
@@ -168,7 +178,7 @@ namespace A
 			{
 				// Any failure to open help falls back to the offline message box. e.Handled is
 				// then set so the help request goes no further.
-				JW.YY(this, "XT-Guide.html#D-EFX3");
+				ShellHelper.ShowVersionedMessage(this, "XT-Guide.html#D-EFX3");
 			} 
 			catch 
 			{
@@ -180,8 +190,8 @@ namespace A
 		{
 			// The engine's state after the call to QB.MY.MY is read back from NC.MY.MY instead of
 			// trusting the checkbox.
-			QB.MY.MY(this.postEffect.EffectsType);
-			PostEffect me = NC.MY.MY(this.postEffect.EffectsType);
+			QB.Instance.MY(this.postEffect.EffectsType);
+			PostEffect me = AppPreferences.Instance.GetPostEffect(this.postEffect.EffectsType);
 			this.postEffect.On = me.On;
 			this.UpdateActiveState(me.On);
 		}

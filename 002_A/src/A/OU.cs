@@ -1,5 +1,6 @@
 #region References
 using System;
+using ZalriDor.Security.Client.Helpers;
 using System.Diagnostics.CodeAnalysis;
 using System.Runtime.CompilerServices;
 using System.Threading;
@@ -31,23 +32,23 @@ namespace A
         /// </summary>
         public object GetAppHandler(Guid handlerType)
         {
-            if (DJ.MY == handlerType)
+            if (AppHandlerTypes.FileFormatHandler == handlerType)
             {
                 return new XU();
             }
-            if (GJ.MY == handlerType)
+            if (AppHandlerTypes.FilterHandler == handlerType)
             {
                 return new FU();
             }
-            if (OJ.MY == handlerType)
+            if (AppHandlerTypes.StreamSoundBufferHandler == handlerType)
             {
                 return new GU();
             }
-            if (TJ.MY == handlerType)
+            if (AppHandlerTypes.AppHandler == handlerType)
             {
                 return new UU();
             }
-            if (FJ.MY == handlerType)
+            if (AppHandlerTypes.VoiceSplicerHandler == handlerType)
             {
                 return new MO();
             }
@@ -104,20 +105,20 @@ namespace A
         {
             if (DialogResult.Yes == MessageBox.Show(MorphVOXPro.MyResources.DELETELICENSE_TEXT, MorphVOXPro.MyResources.DELETELICENSE_TITLE, MessageBoxButtons.YesNo))
             {
-                NSY.YY(productID);
+                NSY.DeleteLicence(productID);
             }
         }
 
 
         public void LaunchURL(int productID, string version, string url)
         {
-            JW.MY(null, url, productID, version);
+            ShellHelper.ShowFormattedMessage(null, url, productID, version);
         }
 
 
         public void LaunchEmail(int productID, string email)
         {
-            JW.SY(null, email);
+            ShellHelper.LaunchMail(null, email);
         }
 
 
@@ -158,7 +159,7 @@ namespace A
             {
                 url += SJ.MY(8445) + culture;
             }
-            JW.MY(null, url);
+            ShellHelper.ShowMessage(null, url);
         }
     }
 }

@@ -3,6 +3,7 @@
 using Microsoft.Win32;
 using ZalriDor.VoiceMorph;
 using System;
+using ZalriDor.Security.Client.Helpers;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Globalization;

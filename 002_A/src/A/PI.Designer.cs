@@ -774,7 +774,7 @@ namespace A
 		{
 			if (this.InvokeRequired)
 			{
-				SR method = OnMorphCompleted;
+				ResultHandler method = OnMorphCompleted;
 				this.BeginInvoke(method, new object[]{sender, error, message});
 				return;
 			}

@@ -77,13 +77,13 @@ namespace A {
         public void HandleConnection(NamedPipeServerStream pipe) {
             try 
             {
-                KL reader = new KL(pipe);
+                StreamString reader = new StreamString(pipe);
                 string response = string.Empty;
-                string request = reader.UN();
+                string request = reader.ReadString();
                 if ((request.Length > 0)) {
-                    response = TL.UN(JsonHelper.Deserialize<PipeRequest>(request));
+                    response = PipeCommandHandler.HandleRequest(JsonHelper.Deserialize<PipeRequest>(request));
                 }
-                int id = reader.UN(response);
+                int id = reader.WriteString(response);
             }
             catch (IOException x) {
                 Console.WriteLine(KD.UN(64853), x.Message);

@@ -216,7 +216,7 @@ namespace A
                     {
                         // Runs once per call, at the first low-band step. 247 to 269 is 258 ± 11,
                         // the fine-search window around the band switch.
-                        CD.NN(_correlations, 247, 269);
+                        ArrayExtensions.ClearRange(_correlations, 247, 269);
                         lowBandCleared = true;
                     }
                     data = lowBand;

@@ -45,7 +45,7 @@ namespace A
 			}
 		}
 
-		public BX Direction
+		public PitchDirection Direction
 		{
 			get
 			{
@@ -128,15 +128,15 @@ namespace A
 				double lastValue = this.LastValue;
 				if (value > lastValue)
 				{
-					this.Direction = BX.YY;
+					this.Direction = PitchDirection.Up;
 				}
 				else if (value < lastValue)
 				{
-					this.Direction = BX.SY;
+					this.Direction = PitchDirection.Down;
 				}
 				else
 				{
-					this.Direction = BX.MY;
+					this.Direction = PitchDirection.Same;
 				}
 			}
 			this.Values.Add(value);
@@ -161,10 +161,20 @@ namespace A
 
 		private double minValue = 1.7976931348623157E+308;
 
-		private BX direction;
+		private PitchDirection direction;
 
 		private double magnitudeTop;
 
 		private double maxMagnitude = 1.0;
+	}
+
+	/// <summary>
+	/// How a column's newest value moved against the one before it.
+	/// </summary>
+	public enum PitchDirection
+	{
+		Same,
+		Up,
+		Down
 	}
 }

@@ -43,7 +43,7 @@ namespace A
 		/// Each incoming value is replaced by the mean of the positive values among the last five,
 		/// or -1 when none are positive, so gaps stay marked.
 		/// </summary>
-		public void AddValues(double[] values, double[] magnitudes, int[] flags, IX[] areas)
+		public void AddValues(double[] values, double[] magnitudes, int[] flags, PeakArea[] areas)
 		{
 			for (int i = 0; i < values.Length; i++)
 			{
@@ -264,7 +264,7 @@ namespace A
 					float lastY = -1f;
 					if (this.areas != null)
 					{
-						foreach (IX area in this.areas)
+						foreach (PeakArea area in this.areas)
 						{
 							// Areas are positioned by their index fraction of the whole width.
 							float left = (float)area.MaxAreaStartIndex / (float)area.IndexTotal * (float)width;
@@ -398,7 +398,7 @@ namespace A
 
 		private double bottomValue = double.MaxValue;
 
-		private IX[] areas;
+		private PeakArea[] areas;
 
 		private double valuesPerPixel;
 

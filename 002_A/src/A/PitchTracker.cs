@@ -41,10 +41,10 @@ namespace A
         private PitchDetector _pitch;
 
         // Circular buffer of the low band audio data
-        private ND<double> _buffer;
+        private RingBuffer<double> _buffer;
 
         // Circular buffer of the high band audio data
-        private ND<double> _buffer2;
+        private RingBuffer<double> _buffer2;
 
         // Sample rate of the data to be processed
         private double _freq;
@@ -81,10 +81,10 @@ namespace A
         private PitchRecord _current;
 
         // Filters that split the input into a low and a high band
-        private RD _inputFilter;
-        private RD _lowBandFilter;
-        private RD _inputFilter2;
-        private RD _highBandFilter;
+        private IirFilter _inputFilter;
+        private IirFilter _lowBandFilter;
+        private IirFilter _inputFilter2;
+        private IirFilter _highBandFilter;
 
         // Settable attribute that determines threshhold of silence vs. pitch, and therefore filters out background noise
         private float _sen = 0.01f;
@@ -292,23 +292,23 @@ namespace A
 
             _last.Clear();
 
-            _inputFilter.CN();
-            _lowBandFilter.CN();
-            _inputFilter2.CN();
-            _highBandFilter.CN();
+            _inputFilter.ClearHistory();
+            _lowBandFilter.ClearHistory();
+            _inputFilter2.ClearHistory();
+            _highBandFilter.ClearHistory();
 
-            this._buffer.UN();
-            this._buffer.NN();
-            this._buffer2.UN();
-            this._buffer2.NN();
-            CD.UN(this._window);
-            CD.UN(this._window2);
+            this._buffer.Reset();
+            this._buffer.Clear();
+            this._buffer2.Reset();
+            this._buffer2.Clear();
+            ArrayExtensions.Clear(this._window);
+            ArrayExtensions.Clear(this._window2);
 
-            this._buffer.UN = (long)(-_lag);
-            this._buffer.UN = _lag;
+            this._buffer.StartPosition = (long)(-_lag);
+            this._buffer.Count = _lag;
 
-            this._buffer2.UN = (long)(-_lag);
-            this._buffer2.UN = _lag;
+            this._buffer2.StartPosition = (long)(-_lag);
+            this._buffer2.Count = _lag;
         }
 
         /// <summary>
@@ -337,29 +337,29 @@ namespace A
             {
                 // Filter the block into both bands
                 int len = Math.Min(lmt - img, _len + _lag);
-                _inputFilter.UN(samples, (long)img, _window, 0L, (long)len);
-                _lowBandFilter.UN(_window, 0L, _window, 0L, (long)len);
-                _inputFilter2.UN(samples, (long)img, this._window2, 0L, (long)len);
-                _highBandFilter.UN(this._window2, 0L, this._window2, 0L, (long)len);
+                _inputFilter.Process(samples, (long)img, _window, 0L, (long)len);
+                _lowBandFilter.Process(_window, 0L, _window, 0L, (long)len);
+                _inputFilter2.Process(samples, (long)img, this._window2, 0L, (long)len);
+                _highBandFilter.Process(this._window2, 0L, this._window2, 0L, (long)len);
 
                 // Feed buffers
-                _buffer.UN(_window, len);
-                _buffer2.UN(_window2, len);
+                _buffer.Write(_window, len);
+                _buffer2.Write(_window2, len);
 
                 // Each pass advances _recording by _hop, so one block can produce several records
                 // or none.
-                while (_buffer.UN(_window, _recording, _len + _lag))
+                while (_buffer.Read(_window, _recording, _len + _lag))
                 {
                     double pitch = 0;
 
-                    _buffer2.UN(_window2, _recording, _len + _lag);
+                    _buffer2.Read(_window2, _recording, _len + _lag);
                     double pitch1 = _pitch.DetectPitch(_window, _window2, _len);
 
                     if (pitch1 > 0)
                     {
                         // Check the pitch again a little later before accepting it
-                        CD.UN(_window, _window, _lag, 0, _len);
-                        CD.UN(_window2, _window2, _lag, 0, _len);
+                        ArrayExtensions.CopyTo(_window, _window, _lag, 0, _len);
+                        ArrayExtensions.CopyTo(_window2, _window2, _lag, 0, _len);
 
                         double pitch2 = _pitch.DetectPitch(_window, _window2, _len);
                         // The two detections must differ by less than about 5%. 200 and 209 Hz
@@ -402,36 +402,36 @@ namespace A
             _pitch = new PitchDetector(_freq, DefaultLowestFreq, DefaultHighestFreq, _sen);
 
             // Filters for the low band
-            _inputFilter = new RD();
-            _inputFilter.UN = RD.ED.NN;
-            _inputFilter.UN = RD.MD.CN;
-            _inputFilter.UN = 5;
-            _inputFilter.NN = 45f;
-            _inputFilter.UN = (float)_freq;
+            _inputFilter = new IirFilter();
+            _inputFilter.Family = IirFilter.FilterFamily.Butterworth;
+            _inputFilter.Band = IirFilter.PassBand.HighPass;
+            _inputFilter.Order = 5;
+            _inputFilter.LowFrequency = 45f;
+            _inputFilter.SampleRate = (float)_freq;
 
-            _lowBandFilter = new RD();
-            _lowBandFilter.UN = RD.ED.NN;
-            _lowBandFilter.UN = RD.MD.NN;
-            _lowBandFilter.UN = 5;
+            _lowBandFilter = new IirFilter();
+            _lowBandFilter.Family = IirFilter.FilterFamily.Butterworth;
+            _lowBandFilter.Band = IirFilter.PassBand.LowPass;
+            _lowBandFilter.Order = 5;
             // The low and high chains are set up alike except for this value: 280 for the low band
             // and 1500 for the high band.
-            _lowBandFilter.CN = 280f;
-            _lowBandFilter.UN = (float)_freq;
+            _lowBandFilter.HighFrequency = 280f;
+            _lowBandFilter.SampleRate = (float)_freq;
 
             // Filters for the high band
-            _inputFilter2 = new RD();
-            _inputFilter2.UN = RD.ED.NN;
-            _inputFilter2.UN = RD.MD.CN;
-            _inputFilter2.UN = 5;
-            _inputFilter2.NN = 45f;
-            _inputFilter2.UN = (float)_freq;
+            _inputFilter2 = new IirFilter();
+            _inputFilter2.Family = IirFilter.FilterFamily.Butterworth;
+            _inputFilter2.Band = IirFilter.PassBand.HighPass;
+            _inputFilter2.Order = 5;
+            _inputFilter2.LowFrequency = 45f;
+            _inputFilter2.SampleRate = (float)_freq;
 
-            _highBandFilter = new RD();
-            _highBandFilter.UN = RD.ED.NN;
-            _highBandFilter.UN = RD.MD.NN;
-            _highBandFilter.UN = 5;
-            _highBandFilter.CN = 1500f;
-            _highBandFilter.UN = (float)_freq;
+            _highBandFilter = new IirFilter();
+            _highBandFilter.Family = IirFilter.FilterFamily.Butterworth;
+            _highBandFilter.Band = IirFilter.PassBand.LowPass;
+            _highBandFilter.Order = 5;
+            _highBandFilter.HighFrequency = 1500f;
+            _highBandFilter.SampleRate = (float)_freq;
 
             // Init ginormous variables
             _lag = (int)(0.004999999888241291 * this._freq);
@@ -444,8 +444,8 @@ namespace A
             this._window = new double[this._len + _lag];
             this._window2 = new double[this._len + _lag];
             _hop = (int)Math.Round(this._freq / _mov);
-            this._buffer = new ND<double>((int)(1 * _freq + 0.5) + 10000);
-            this._buffer2 = new ND<double>((int)(1 * _freq + 0.5) + 10000);
+            this._buffer = new RingBuffer<double>((int)(1 * _freq + 0.5) + 10000);
+            this._buffer2 = new RingBuffer<double>((int)(1 * _freq + 0.5) + 10000);
         }
 
         /// <summary>

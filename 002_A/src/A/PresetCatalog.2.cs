@@ -49,20 +49,20 @@ namespace A
 			return this._productsById.ContainsKey(productId);
 		}
 
-		public LC GetProduct(int productId)
+		public LicensingProduct GetProduct(int productId)
 		{
-			LC product = null;
+			LicensingProduct product = null;
 			if (this._productsById.ContainsKey(productId))
 			{
-				product = (LC)this._productsById[productId];
+				product = (LicensingProduct)this._productsById[productId];
 			}
 			return product;
 		}
 
-		public void AddProduct(LC product)
+		public void AddProduct(LicensingProduct product)
 		{
 			// Hashtable.Add throws if a product with the same id is already present.
-			this._productsById.Add(product.MY, product);
+			this._productsById.Add(product.ProductID, product);
 		}
 
 		public void AddOrReplacePreset(PresetItem preset)
@@ -102,10 +102,10 @@ namespace A
 			}
 		}
 
-		public LC GetProductForPreset(PresetItem preset)
+		public LicensingProduct GetProductForPreset(PresetItem preset)
 		{
 			// Returns null if no product has that id, since the Hashtable indexer does not throw.
-			return this._productsById[preset.ProductID] as LC;
+			return this._productsById[preset.ProductID] as LicensingProduct;
 		}
 
 		public PresetItem FindStandalonePreset(System.Guid presetId)
@@ -142,7 +142,7 @@ namespace A
 
 			public int Compare(PresetItem itemX, PresetItem itemY)
 			{
-				return new System.Collections.CaseInsensitiveComparer().Compare(itemX.eaf(), itemY.eaf());
+				return new System.Collections.CaseInsensitiveComparer().Compare(itemX.GetLocalizedName(), itemY.GetLocalizedName());
 			}
 		}
 	}

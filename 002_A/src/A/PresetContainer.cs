@@ -7,7 +7,6 @@ using System.Reflection;
 using System.Windows.Forms;
 using System.Runtime.Remoting;
 using System.Collections.Generic;
-using WCFClassLibrary;
 using ZalriDor.MorphGlue;
 using ZalriDor.VoiceMorph;
 using ZalriDor.VoiceMorph.PostFX;
@@ -36,8 +35,9 @@ namespace A {
 		public const int CompareLess = -1;
 		public const int CompareGreater = 1;
 		#region Member Declaration
-		private HC presets;
+		private PresetCatalog presets;
 		private bool learningTestRunning = false;
+		private bool changed;
 
 		#endregion
 
@@ -45,14 +45,14 @@ namespace A {
 		private const int UserProductID = -1;
 		#endregion
 
-		public class LibraryComparer : IComparer<LC> {
-			#region IComparer<LC> Members
+		public class LibraryComparer : IComparer<LicensingProduct> {
+			#region IComparer<LicensingProduct> Members
 
 			/// <summary>
 			/// Libraries are ordered by KY() text, ignoring case.
 			/// </summary>
-			public int Compare(LC itemX, LC itemY) {
-				return new CaseInsensitiveComparer().Compare(itemX.KY(), itemY.KY());
+			public int Compare(LicensingProduct itemX, LicensingProduct itemY) {
+				return new CaseInsensitiveComparer().Compare(itemX.GetName(), itemY.GetName());
 			}
 
 			#endregion
@@ -75,7 +75,7 @@ namespace A {
 
 		#region Constructors
 		private PresetContainer() {
-			presets = new HC();
+			presets = new PresetCatalog();
 		}
 
 		#endregion ctor
@@ -83,7 +83,7 @@ namespace A {
 		#region Public Members & Methods
 		public List<PresetItem> Presets {
 			get {
-				return presets.MY;
+				return presets.Presets;
 			}
 		}
 
@@ -118,14 +118,14 @@ namespace A {
 						baseFolder = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
 						break;
 				}
-				string path = Path.Combine(baseFolder, MorphVOXPro.MyResources.ZALROREL_COMPUTING);
+				string path = Path.Combine(baseFolder, System.Windows.Forms.Application.CompanyName);
 				if(create == true) {
 					if(System.IO.Directory.Exists(path) == false) {
 						// Create the folder if it does not already exist
 						DirectoryInfo dirInfo = System.IO.Directory.CreateDirectory(path);
 					}
 				}
-				path = Path.Combine(path, MorphVOXPro.MyResources.MORPHVOX_PRO);
+				path = Path.Combine(path, System.Windows.Forms.Application.ProductName);
 				if(create == true) {
 					if(System.IO.Directory.Exists(path) == false) {
 						// Create the folder if it does not already exist
@@ -165,7 +165,7 @@ namespace A {
 		}
 
 		public void Load() {
-			bool registered = JY.WY();
+			bool registered = JY.IsRegistered();
 
 			// The whole reload runs under this lock, including the network calls in
 			// LoadOnlineLibraries, so other callers locking this instance wait until online
@@ -173,7 +173,7 @@ namespace A {
 			lock(this) {
 				// Clears the collection first, so a reload replaces everything rather than adding
 				// duplicates.
-				presets.MY();
+				presets.Clear();
 				learningTestRunning = false;
 
 				FileInfo[] files = null;
@@ -265,8 +265,8 @@ namespace A {
 				#region Process the Presets
 				// Every Settings.xml entry in the package is parsed. A file that cannot be opened
 				// is skipped silently.
-				foreach(string entry in archive.ecp("Settings.xml")) {
-					MemoryStream stream = archive.MY(entry);
+				foreach(string entry in archive.GetFileNames("Settings.xml")) {
+					MemoryStream stream = archive.GetStream(entry);
 					if(stream != null) {
 						LoadPresetStream(stream, path, steamInstalled);
 						stream.Close();
@@ -291,15 +291,15 @@ namespace A {
 
 					// Add libraries.
 					foreach(XmlNode node in selectSingleNode.SelectNodes("PresetLibrary")) {
-						LC library = new LC();
-						library.MY(node);
+						LicensingProduct library = new LicensingProduct();
+						library.Load(node);
 						library.SteamInstalled = steamInstalled;
 						library.PackFile = path;
 						// A library is added only if its product ID is not already present.
 						// Install files are read first, so their copy of a library wins over later
 						// folders and over the online list.
-						if(presets.MY(library.MY) == false) {
-							presets.MY(library);
+						if(presets.ContainsProduct(library.ProductID) == false) {
+							presets.AddProduct(library);
 						}
 					}
 				}
@@ -310,9 +310,9 @@ namespace A {
 
 		private void AddPreset(XmlNode node, string path) {
 			PresetItem pi = new PresetItem(path);
-			pi.MY(node);
+			pi.Load(node);
 			pi.Loaded = true;
-			presets.MY(pi);
+			presets.AddOrReplacePreset(pi);
 		}
 
 		//---------------
@@ -320,24 +320,24 @@ namespace A {
 		//	 
 
 		public bool HasPreset(String name) {
-			return presets.MY(name);
+			return presets.ContainsPresetName(name);
 		}
 
 		public bool HasLibrary(int productID) {
-			return presets.MY(productID);
+			return presets.ContainsProduct(productID);
 		}
 
-		public LC GetLibrary(int productID) {
-			return presets.eac(productID);
+		public LicensingProduct GetLibrary(int productID) {
+			return presets.GetProduct(productID);
 		}
 
 		#region Onyx Interface
 		private void AddPreset(PresetItem preset) {
-			presets.MY(preset);
+			presets.AddOrReplacePreset(preset);
 		}
 
-		public LC GetLibrary(PresetItem preset) {
-			return presets.ead(preset);
+		public LicensingProduct GetLibrary(PresetItem preset) {
+			return presets.GetProductForPreset(preset);
 		}
 		#endregion
 
@@ -350,7 +350,7 @@ namespace A {
 			try {
 				String fileName = Path.GetFileName(downloaded);
 				String target = GetNewPresetPath(fileName);
-				if(SO.edq(downloaded, target) == true) {
+				if(ZL.egc(downloaded, target) == true) {
 					// A successful copy triggers a full reload so the new pack replaces the online
 					// placeholders.
 					Load();
@@ -366,16 +366,16 @@ namespace A {
 			try {
 				// The cached list is used when present. With no cache, a failure in the web read
 				// is caught below and no online libraries are added.
-				XmlDocument document = YO.YY(cacheName); // Read from disk first.
+				XmlDocument document = LocalCache.LoadIndex(cacheName); // Read from disk first.
 				if(document == null) { //If not on disk then just read from web.
 					LD client = new LD(new BasicHttpsBinding(), new EndpointAddress(MorphVOXPro.MyResources.PACK_SERVICE_ADDRESS));
 
-					String url = client.BY(XC.aip);
+					String url = client.BY(SingleInstance.ProductCode);
 					document = new XmlDocument();
 					document.Load(url);
 
-					String version = client.TY(XC.aip);
-					YO.MY(cacheName, version, document);
+					String version = client.TY(SingleInstance.ProductCode);
+					LocalCache.SaveIndex(cacheName, version, document);
 				}
 				else {
 					// Only about one load in four (a 0.25 chance) asks the service for the current
@@ -385,19 +385,19 @@ namespace A {
 						try {
 							LD client = new LD(new BasicHttpsBinding(), new EndpointAddress(MorphVOXPro.MyResources.PACK_SERVICE_ADDRESS));
 
-							String version = client.TY(XC.aip);
+							String version = client.TY(SingleInstance.ProductCode);
 
 							if(version != null) {
 								// The cache is replaced only when the service returns a version
 								// that differs from the cached one. A null version keeps the
 								// cache.
-								if(YO.MY(document) != version) {
-									YO.MY(cacheName); // Get rid of the existing one.
-									String url = client.BY(XC.aip);
+								if(LocalCache.GetStamp(document) != version) {
+									LocalCache.ClearCache(cacheName); // Get rid of the existing one.
+									String url = client.BY(SingleInstance.ProductCode);
 									document = new XmlDocument();
 									document.Load(url);
 
-									YO.MY(cacheName, version, document);
+									LocalCache.SaveIndex(cacheName, version, document);
 								}
 							}
 						}
@@ -431,23 +431,23 @@ namespace A {
 
 						// A product ID that is already known, for example from an installed pack,
 						// keeps its local library. Its online presets are not listed either.
-						if(presets.MY(productID) == false) {
-							LC library = new LC(title, productID);
-							library.PY = version;
-							library.YY = description;
-							library.YY = isOEM;
+						if(presets.ContainsProduct(productID) == false) {
+							LicensingProduct library = new LicensingProduct(title, productID);
+							library.VersionMinor = version;
+							library.LocalizedName = description;
+							library.RequiresCertificate = isOEM;
 							foreach(XmlNode titleNode in node.SelectNodes("LocalizedTitles/Title")) {
 								string language = titleNode.Attributes["Language"].Value;
 								string text = titleNode.InnerText;
-								library.MY.Add(language, text);
+								library.Names.Add(language, text);
 							}
 							foreach(XmlNode descriptionNode in node.SelectNodes("LocalizedDescriptions/Description")) {
 								string language = descriptionNode.Attributes["Language"].Value;
 								string text = descriptionNode.InnerText;
-								library.YY.Add(language, text);
+								library.LocalizedNames.Add(language, text);
 							}
 
-							presets.MY(library);
+							presets.AddProduct(library);
 
 							LoadLibraryPresets(productID);
 						}
@@ -456,14 +456,14 @@ namespace A {
 			}
 		}
 		private void LoadLibraryPresets(int productID) {
-			XmlDocument document = YO.MY(cacheName, productID); // Read from disk first.
+			XmlDocument document = LocalCache.LoadPage(cacheName, productID); // Read from disk first.
 			if(document == null) { //If not on disk then just read from web.
 				try {
 					LD client = new LD(new BasicHttpsBinding(), new EndpointAddress(MorphVOXPro.MyResources.PACK_SERVICE_ADDRESS));
-					String url = client.TY(XC.aip, productID);
+					String url = client.TY(SingleInstance.ProductCode, productID);
 					document = new XmlDocument();
 					document.Load(url);
-					YO.MY(cacheName, productID, document);
+					LocalCache.SavePage(cacheName, productID, document);
 				}
 				catch {
 				}
@@ -482,8 +482,8 @@ namespace A {
 								// A preset's image is downloaded only when it is not already
 								// cached under its preset file name. Download or decode failures
 								// leave it uncached, and the next load tries again.
-								if(YO.edp(cacheName, presetFile) == false) {
-									TW.MY.MY(string.Format(MorphVOXPro.MyResources.DOWNLOADING_X, title));
+								if(LocalCache.HasImage(cacheName, presetFile) == false) {
+									EventHub.Instance.RaiseRW(string.Format(MorphVOXPro.MyResources.DOWNLOADING_X, title));
 									string imageUrl = baseUri + MorphVOXPro.MyResources.PACK_TOKEN_PRESETS + presetFile + MorphVOXPro.MyResources.API_GET_STREAM;
 									try {
 										WebClient webClient = new WebClient();
@@ -491,7 +491,7 @@ namespace A {
 										if(data.Length > 0) {
 											Image image = Image.FromStream(new MemoryStream(data));
 											if(image != null) {
-												YO.MY(cacheName, presetFile, image);
+												LocalCache.SaveImage(cacheName, presetFile, image);
 											}
 										}
 									}
@@ -525,7 +525,7 @@ namespace A {
 									// Online presets are marked not loaded, which makes the tree
 									// draw them faded until the pack is downloaded.
 									preset.Loaded = false;
-									presets.MY(preset);
+									presets.AddOrReplacePreset(preset);
 								}
 								catch {
 								}
@@ -540,40 +540,40 @@ namespace A {
 
 		#region FX Glue
 		public void ToggleShowAllLibraries(object sender) {
-			NC.MY.WS = !NC.MY.WS;
-			TW.MY.dxt();
+			AppPreferences.Instance.ShowPresetFavorites = !AppPreferences.Instance.ShowPresetFavorites;
+			EventHub.Instance.RaiseFE();
 		}
 
-		HV AddLibraryNode(IV tree, LC library) {
+		HV AddLibraryNode(IV tree, LicensingProduct library) {
 			HV re = null;
 			bool found = false;
 
-			foreach(HV node in tree.MY) {
+			foreach(HV node in tree.NativeItems) {
 				if(node.Tag == library) {
 					found = true;
 					break;
 				}
 			}
 			if(found == false) {
-				HV libraryNode = new HV(null, library.KY(), true);
+				HV libraryNode = new HV(null, library.GetName(), true);
 				libraryNode.Tag = library;
 				re = libraryNode;
-				tree.MY.Add(libraryNode);
+				tree.NativeItems.Add(libraryNode);
 			}
 			return re;
 		}
 		void AddPresetNode(IV tree, PresetItem preset) {
 			HV libraryNode = null;
-			foreach(HV node in tree.MY) {
-				if(node.Tag is LC) {
-					if(((LC)node.Tag).MY == preset.ParentID) {
+			foreach(HV node in tree.NativeItems) {
+				if(node.Tag is LicensingProduct) {
+					if(((LicensingProduct)node.Tag).ProductID == preset.ParentID) {
 						libraryNode = node;
 						break;
 					}
 				}
 			}
 			if(libraryNode != null) {
-				HV presetNode = new HV(libraryNode, preset.eaf(), false);
+				HV presetNode = new HV(libraryNode, preset.GetLocalizedName(), false);
 				presetNode.Tag = preset;
 				// A preset node inherits the virtual state of its library node.
 				presetNode.Virtual = libraryNode.Virtual;
@@ -581,7 +581,7 @@ namespace A {
 				// Unloaded presets are drawn at 0.7 of full strength. The original image is
 				// disposed after the faded copy is made.
 				if(preset.Loaded == false) {
-					Bitmap faded = MT.MY((Bitmap)image, 0.7f);
+					Bitmap faded = MorphTools.ToGrayscale((Bitmap)image, 0.7f);
 					image.Dispose();
 					image = faded;
 				}
@@ -591,23 +591,88 @@ namespace A {
 			}
 		}
 
+		/// <summary>
+		/// Fills the tree with a node per library and the presets whose name holds the filter, then
+		/// the user's own folders of the voice group.
+		/// </summary>
+		public void FillTree(IV tree, string filter) {
+			tree.Clear();
+			// User presets read back from disk carry no library of their own.
+			if(presets.ContainsProduct(-1) == false) {
+				foreach(PresetItem preset in presets.Presets) {
+					if(preset.ProductID == -1) {
+						LicensingProduct userLibrary = new LicensingProduct(MorphVOXPro.MyResources.USER_PRESETS, -1);
+						userLibrary.SteamDLCID = -1;
+						userLibrary.LocalizedName = MorphVOXPro.MyResources.USER_PRESETS;
+						presets.AddProduct(userLibrary);
+						break;
+					}
+				}
+			}
+			List<LicensingProduct> libraries = new List<LicensingProduct>();
+			foreach(PresetItem preset in presets.Presets) {
+				LicensingProduct library = presets.GetProductForPreset(preset);
+				if(library != null && libraries.Contains(library) == false) {
+					libraries.Add(library);
+				}
+			}
+			libraries.Sort(new LibraryComparer());
+			foreach(LicensingProduct library in libraries) {
+				AddLibraryNode(tree, library);
+			}
+			foreach(PresetItem preset in presets.Presets) {
+				if(String.IsNullOrEmpty(filter) || preset.GetLocalizedName().IndexOf(filter, StringComparison.OrdinalIgnoreCase) >= 0) {
+					AddPresetNode(tree, preset);
+				}
+			}
+			foreach(Folder folder in FolderRepository.Instance.GetGroup(PresetFolderType).Folders) {
+				if(folder.StandardPack) {
+					continue;
+				}
+				LicensingProduct pack = folder.Tag as LicensingProduct;
+				if(pack == null) {
+					pack = new LicensingProduct(folder.Name, folder.ProductID);
+					folder.Tag = pack;
+				}
+				HV folderNode = AddLibraryNode(tree, pack);
+				if(folderNode != null) {
+					folderNode.Virtual = true;
+					foreach(FolderItem item in folder.Items) {
+						PresetItem preset = item.Tag as PresetItem;
+						if(preset == null) {
+							preset = presets.FindPreset(item.ID);
+						}
+						if(preset != null) {
+							HV presetNode = new HV(folderNode, item.Name, false);
+							presetNode.DisplayName = preset.GetLocalizedName();
+							presetNode.Tag = preset;
+							presetNode.Virtual = true;
+							presetNode.Loaded = preset.Loaded;
+							presetNode.BoardImage = GetPresetImage(preset);
+							folderNode.Nodes.Add(presetNode);
+						}
+					}
+				}
+			}
+		}
+
 		public void ShowPresetNode(IV tree, PresetItem preset) {
 			HV node = FindPresetNode(tree, preset);
 			if(node != null) {
-				tree.SY(node);
-				tree.PY(node);
+				tree.HighlightSelected(node);
+				tree.EnsureVisible(node);
 			}
 		}
 
 		private HV FindPresetNode(IV tree, PresetItem preset) {
 			HV re = null;
-			foreach(HV libraryNode in tree.MY) {
-				LC library = libraryNode.Tag as LC;
+			foreach(HV libraryNode in tree.NativeItems) {
+				LicensingProduct library = libraryNode.Tag as LicensingProduct;
 				if(library != null) {
 					// Unless all libraries are shown, only the library matching the preset's
 					// product ID is searched.
-					if(NC.MY.WS == false) {
-						if(library.MY != preset.ProductID) {
+					if(AppPreferences.Instance.ShowPresetFavorites == false) {
+						if(library.ProductID != preset.ProductID) {
 							continue;
 						}
 					}
@@ -627,7 +692,7 @@ namespace A {
 		}
 
 		public void UpdatePresetIcons(IV tree) {
-			foreach(HV libraryNode in tree.MY) {
+			foreach(HV libraryNode in tree.NativeItems) {
 				foreach(HV presetNode in libraryNode.Nodes) {
 					PresetItem preset = presetNode.Tag as PresetItem;
 					if(preset != null) {
@@ -642,13 +707,13 @@ namespace A {
 			if(node != null) {
 				Assembly assembly = Assembly.GetEntryAssembly();
 
-				LearningItem learning = UC.MY.MY(preset);
+				LearningItem learning = LearningSettings.Instance.GetLearningItem(preset);
 				if(learning != null && (learning.UserModified || !learning.DefaultMode)) {
 					// When the tree supplies shared icons, they are assigned directly instead of
 					// loading new bitmaps from resources.
-					if(tree.KY != null && tree.NY != null) {
-						node.ItemIcon = tree.KY;
-						node.ItemIconHighlight = tree.NY;
+					if(tree.EditImage != null && tree.EditImageHover != null) {
+						node.ItemIcon = tree.EditImage;
+						node.ItemIconHighlight = tree.EditImageHover;
 						return;
 					}
 					Stream iconStream = assembly.GetManifestResourceStream("SpectralPresetIcon_H.png");
@@ -671,10 +736,10 @@ namespace A {
 					}
 					return;
 				}
-				if(tree.SY != null) {
-					if(tree.PY != null) {
-						node.ItemIcon = tree.SY;
-						node.ItemIconHighlight = tree.PY;
+				if(tree.ItemImage != null) {
+					if(tree.PropetyImg != null) {
+						node.ItemIcon = tree.ItemImage;
+						node.ItemIconHighlight = tree.PropetyImg;
 						return;
 					}
 				}
@@ -706,9 +771,9 @@ namespace A {
 			// by preset ID, then the embedded default bitmap.
 			if(icon != null) {
 				EU archive = new EU(presetFile);
-				using(MemoryStream stream = archive.MY(icon)) {
+				using(MemoryStream stream = archive.GetStream(icon)) {
 					if(stream == null) {
-						re = YO.MY(cacheName, preset.PresetID.ToString());
+						re = LocalCache.LoadImage(cacheName, preset.PresetID.ToString());
 						if(re == null) {
 							re = new Bitmap(Assembly.GetEntryAssembly().GetManifestResourceStream("DefaultPreset.bmp"));
 						}
@@ -719,7 +784,7 @@ namespace A {
 				}
 			}
 			else {
-				re = YO.MY(cacheName, preset.PresetID.ToString());
+				re = LocalCache.LoadImage(cacheName, preset.PresetID.ToString());
 				if(re == null) {
 					re = new Bitmap(Assembly.GetEntryAssembly().GetManifestResourceStream("DefaultPreset.bmp"));
 				}
@@ -741,7 +806,7 @@ namespace A {
 
 		public void PlaySample(PresetItem preset, double volume) {
 			EU archive = new EU(preset.PresetFile);
-			FP.MY.MY(preset.PresetID, preset.SampleFile, archive.MY, volume);
+			SoundCache.Instance.PlaySound(preset.PresetID, preset.SampleFile, archive, volume);
 		}
 
 		public void PlaySample(Guid compareID, string compareFile, PresetItem preset) {
@@ -749,7 +814,7 @@ namespace A {
 		}
 		public void PlaySample(Guid compareID, string compareFile, PresetItem preset, double volume) {
 			EU archive = new EU(preset.PresetFile);
-			FP.MY.MY(preset.PresetID, preset.SampleFile, archive.MY, compareID, compareFile, volume);
+			SoundCache.Instance.PlayCombinedSound(preset.PresetID, preset.SampleFile, archive, compareID, compareFile, volume);
 		}
 		#endregion Preset Sample Test Onboard
 
@@ -764,7 +829,7 @@ namespace A {
 		}
 		public void StartLearningTest() {
 			learningTestRunning = true;
-			TW.MY.SY(this);
+			EventHub.Instance.RaiseEE(this);
 		}
 		#endregion Learning Preset Testing Onboard
 
@@ -772,11 +837,11 @@ namespace A {
 		public Guid CreatePreset(string name, float pitchShift, float timbre, float timbreStrength, string sampleFile, string icon, Hashtable equalizer, List<PostEffect> effects, List<SpectralPoint> spectralPoints) {
 			// User presets belong to the library with ID -1, which is created the first time a
 			// user preset is made.
-			if(presets.MY(-1) == false) {
-				LC userLibrary = new LC(MorphVOXPro.MyResources.USER_PRESETS, -1);
-				userLibrary.YY = -1;
-				userLibrary.SY = MorphVOXPro.MyResources.USER_PRESETS;
-				presets.MY(userLibrary);
+			if(presets.ContainsProduct(-1) == false) {
+				LicensingProduct userLibrary = new LicensingProduct(MorphVOXPro.MyResources.USER_PRESETS, -1);
+				userLibrary.SteamDLCID = -1;
+				userLibrary.LocalizedName = MorphVOXPro.MyResources.USER_PRESETS;
+				presets.AddProduct(userLibrary);
 			}
 			Guid id = Guid.NewGuid();
 			PresetItem preset = new PresetItem(name, id, -1, "");
@@ -794,7 +859,7 @@ namespace A {
 			while(entries.MoveNext()) {
 				int band = (int)entries.Key;
 				int value = (int)entries.Value;
-				eq.MY(band, value);
+				eq.SetBand(band, value);
 			}
 
 			preset.EQ = eq;
@@ -804,15 +869,33 @@ namespace A {
 				SpectralPoint copy = point;
 				int index = preset.SpectralPoints.Add(copy);
 			}
-			preset.SpectralDrawMode = AB.MY.MY;
+			preset.SpectralDrawMode = SpectralEnvelope.Instance.DrawMode;
 
-			presets.MY(preset);
+			presets.AddOrReplacePreset(preset);
 			return id;
+		}
+
+		public bool IsChanged {
+			get {
+				return this.changed;
+			}
+		}
+
+		public void ClearChanged() {
+			this.changed = false;
+		}
+
+		/// <summary>
+		/// The flag is set before the hub is notified, so handlers already see IsChanged true.
+		/// </summary>
+		public void MarkChanged() {
+			this.changed = true;
+			EventHub.Instance.RaiseIN(this);
 		}
 
 		public PresetItem FindPresetByName(String name) {
 			PresetItem re = null;
-			foreach(PresetItem preset in presets.MY) {
+			foreach(PresetItem preset in presets.Presets) {
 				if(preset.PresetName.ToLower() == name.ToLower()) {
 					re = preset;
 					break;
@@ -821,11 +904,11 @@ namespace A {
 			return re;
 		}
 		public PresetItem GetPreset(Guid id) {
-			return presets.YY(id);
+			return presets.FindPreset(id);
 		}
 
 		public void DeletePreset(Guid id) {
-			PresetItem preset = presets.eae(id);
+			PresetItem preset = presets.FindStandalonePreset(id);
 			// Preset to be deleted so remove preset file from file system.
 			try {
 				// If the ID is unknown, preset is null. The resulting exception is caught, and the
@@ -837,13 +920,13 @@ namespace A {
 			catch {
 			}
 			// The preset is removed from memory even when deleting its file failed.
-			presets.MY(id);
+			presets.RemovePreset(id);
 		}
 
 		#region Onyx Interface
 
 		public void SavePreset(Guid id, string path) {
-			PresetItem preset = presets.eae(id);
+			PresetItem preset = presets.FindStandalonePreset(id);
 			if(preset != null) {
 				// Update PresetFile
 				preset.PresetFile = path;
@@ -866,48 +949,48 @@ namespace A {
 		/// <param name="id">the preset to edit</param>
 		public PresetItem EditPreset(Form owner, Guid id) {
 			PresetItem re = null;
-			PresetItem preset = presets.eae(id);
+			PresetItem preset = presets.FindStandalonePreset(id);
 			if(preset != null) {
-				PU dialog = new PU();
-				dialog.MY = preset.MY();
+				ParameterContainer dialog = new ParameterContainer();
+				dialog.Preset = preset.Clone();
 				if(dialog.ShowDialog(owner) == DialogResult.OK) {
 					// The old package is renamed to .zip first, so the new save cannot collide
 					// with it while its media is still read from it.
-					string archivePath = Path.ChangeExtension(dialog.MY.PresetFile, ".zip");
-					File.Move(dialog.MY.PresetFile, archivePath);
-					string newPath = GetNewPresetPath(dialog.MY.PresetName);
+					string archivePath = Path.ChangeExtension(dialog.Preset.PresetFile, ".zip");
+					File.Move(dialog.Preset.PresetFile, archivePath);
+					string newPath = GetNewPresetPath(dialog.Preset.PresetName);
 					EU archive = new EU(archivePath);
 					// Media is extracted to temp files because SavePresets packs entries from file
 					// paths. A missing entry yields an empty path.
-					dialog.MY.SampleFile = ExtractToTempFile(archive, dialog.MY.SampleFile);
-					dialog.MY.TargetFile = ExtractToTempFile(archive, dialog.MY.TargetFile);
-					if(dialog.MY == false) {
-						dialog.MY.Icon = ExtractToTempFile(archive, dialog.MY.Icon);
+					dialog.Preset.SampleFile = ExtractToTempFile(archive, dialog.Preset.SampleFile);
+					dialog.Preset.TargetFile = ExtractToTempFile(archive, dialog.Preset.TargetFile);
+					if(dialog.IconChanged == false) {
+						dialog.Preset.Icon = ExtractToTempFile(archive, dialog.Preset.Icon);
 					}
 
 					List<PresetItem> items = new List<PresetItem>();
-					items.Add(dialog.MY);
+					items.Add(dialog.Preset);
 					SavePresets(newPath, items, null);
 					// The old package and the temp files are removed only after the new package is
 					// written.
 					File.Delete(archivePath);
-					if(dialog.MY.SampleFile.Length > 0) {
-						File.Delete(dialog.MY.SampleFile);
+					if(dialog.Preset.SampleFile.Length > 0) {
+						File.Delete(dialog.Preset.SampleFile);
 					}
-					if(dialog.MY.TargetFile.Length > 0) {
-						File.Delete(dialog.MY.TargetFile);
+					if(dialog.Preset.TargetFile.Length > 0) {
+						File.Delete(dialog.Preset.TargetFile);
 					}
-					if(dialog.MY == false) {
-						if(dialog.MY.Icon.Length > 0) {
-							File.Delete(dialog.MY.Icon);
+					if(dialog.IconChanged == false) {
+						if(dialog.Preset.Icon.Length > 0) {
+							File.Delete(dialog.Preset.Icon);
 						}
 					}
 					// The old entry is dropped and the new file is reloaded, so the returned item
 					// reflects what was saved. It is null if the reload did not produce this ID.
-					presets.MY(id);
+					presets.RemovePreset(id);
 					LoadPresetFile(newPath, false);
 
-					re = presets.eae(id);
+					re = presets.FindStandalonePreset(id);
 				}
 			}
 			return re;
@@ -922,7 +1005,7 @@ namespace A {
 		/// <param name="path">the filename to save as</param>
 		/// <param name="items">the list of PresetItems</param>
 		/// <param name="library">the library to save, or null to save the libraries of the presets</param>
-		public void SavePresets(string path, List<PresetItem> items, LC library) {
+		public void SavePresets(string path, List<PresetItem> items, LicensingProduct library) {
 			// An empty list writes nothing and leaves any existing file untouched.
 			if(items.Count > 0) {
 				XmlDocument xmlDocument = new XmlDocument();
@@ -938,60 +1021,60 @@ namespace A {
 				if(library == null) {
 					foreach(PresetItem item in items) {
 						if(savedLibraries.ContainsKey(item.ProductID) == false) {
-							LC itemLibrary = presets.ead(item);
+							LicensingProduct itemLibrary = presets.GetProductForPreset(item);
 							if(itemLibrary != null) {
-								itemLibrary.MY(xmlDocument, documentElement);
+								itemLibrary.Save(xmlDocument, documentElement);
 								savedLibraries.Add(item.ProductID, 1);
 							}
 						}
 					}
 				}
 				else {
-					if(savedLibraries.ContainsKey(library.MY) == false) {
-						library.MY(xmlDocument, documentElement);
-						savedLibraries.Add(library.MY, 1);
+					if(savedLibraries.ContainsKey(library.ProductID) == false) {
+						library.Save(xmlDocument, documentElement);
+						savedLibraries.Add(library.ProductID, 1);
 					}
 				}
 
 				foreach(PresetItem item in items) {
-					PresetItem copy = item.MY();
+					PresetItem copy = item.Clone();
 					// The saved settings refer to media by file name only. The archive entries are
 					// added from the full paths on the items below.
 					copy.SampleFile = Path.GetFileName(item.SampleFile);
 					copy.TargetFile = Path.GetFileName(item.TargetFile);
 					copy.Icon = Path.GetFileName(item.Icon);
 
-					copy.MY(xmlDocument, documentElement);
+					copy.Save(xmlDocument, documentElement);
 				}
 
 				CPY archive = new CPY();
 				byte[] settings = new System.Text.UTF8Encoding().GetBytes(xmlDocument.OuterXml);
-				archive.MY("Settings.xml", settings);
+				archive.Add("Settings.xml", settings);
 				foreach(PresetItem item in items) {
 					if(item.TargetFile.Length != 0) {
-						archive.YY(item.TargetFile);
+						archive.AddFile(item.TargetFile);
 
 					}
 					if(item.SampleFile.Length != 0) {
-						archive.YY(item.SampleFile);
+						archive.AddFile(item.SampleFile);
 					}
 
 					if(item.Icon != null) {
 						if(item.Icon.Length != 0) {
-							archive.YY(item.Icon);
+							archive.AddFile(item.Icon);
 						}
 					}
 
 					// Translation presets also carry every translation clip in the package.
 					if(item.TranslationPreset == true) {
 						foreach(string clip in item.TranslationClips) {
-							archive.YY(clip);
+							archive.AddFile(clip);
 						}
 					}
 				}
 
-				MemoryStream stream = archive.MY();
-				MT.MY(path, stream.ToArray());
+				MemoryStream stream = archive.ToStream();
+				MorphTools.WriteWavFile(path, stream.ToArray());
 			}
 		}
 
@@ -999,7 +1082,7 @@ namespace A {
 			// An empty string means the entry was not found, and callers check Length before
 			// deleting.
 			string re = "";
-			MemoryStream stream = archive.MY(entry);
+			MemoryStream stream = archive.GetStream(entry);
 			if(stream != null) {
 				// Path.GetTempFileName creates the file. The caller is responsible for deleting
 				// it.

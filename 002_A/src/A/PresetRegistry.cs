@@ -1,10 +1,8 @@
 using System;
 using System.Windows.Forms;
 using ZalriDor.VoiceMorph;
-using SBUtils;
 using System.IO;
 using ZalriDor.MorphGlue;
-using SBApp;
 
 namespace A
 {

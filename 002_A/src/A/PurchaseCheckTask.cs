@@ -8,7 +8,7 @@ namespace A
     /// Background task that checks ownership of ProductID and reports the outcome to Dlg; YY
     /// reports false.
     /// </summary>
-    public class PurchaseCheckTask: LO
+    public class PurchaseCheckTask: LL
 
     {
 
@@ -24,15 +24,15 @@ namespace A
 
         }
 
-        public override void MY()
+        public override void UN()
 
         {
 
-            if (LR.MY.YY(ProductID))
+            if (SfxManager.Instance.DownloadSet(ProductID))
 
             {
 
-                Dlg.MY(true);
+                Dlg.UN(true);
 
             }
 
@@ -40,17 +40,17 @@ namespace A
 
             {
 
-                Dlg.MY(false);
+                Dlg.UN(false);
 
             }
 
         }
 
-        public override void YY()
+        public override void NN()
 
         {
 
-            Dlg.MY(false);
+            Dlg.UN(false);
 
         }
 

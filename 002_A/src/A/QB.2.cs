@@ -21,10 +21,24 @@ namespace A {
         /// </summary>
         static QB() { QB.instance = new QB(); }
 
+        // The effects the board lists, in the order of the editor factory below
+        private static readonly EffectType[] boardEffects = {
+            EffectType.Chorus, EffectType.Distortion, EffectType.METAL_CHIP, EffectType.Tremolo, EffectType.VOX_CANCEL,
+            EffectType.VOX_ISOLATE, EffectType.VOX_REVERSE, EffectType.VOX_DOUBLER, EffectType.ROBOTICS, EffectType.FLANGE,
+            EffectType.REVERB_LATE, EffectType.REVERB_EARLY, EffectType.DELAY, EffectType.VOX_LEVELER, EffectType.TRAIN,
+            EffectType.SPEED, EffectType.DAMPENER, EffectType.LO_FOLD, EffectType.VOX_ROBOTICS, EffectType.CHIP_OUT,
+            EffectType.CHIP_OUTRO };
+
         // Constructor
         private QB() {
+            EventHub.Instance.CWEvent += this.onEffectSwitched;
         }
 
+
+        // An editor's slider shows an effect value, kept within the slider's range
+        internal static void SetTrack(TrackBar bar, float value) {
+            bar.Value = Math.Max(bar.Minimum, Math.Min(bar.Maximum, (int)Math.Round(value)));
+        }
 
         // Accessors
         public static QB Instance {
@@ -41,7 +55,7 @@ namespace A {
         // PostEffects - Toggle
         public void MY(ZalriDor.MorphGlue.EffectType ePostEffectType) {
             // An effect type with no stored effect is ignored.
-            ZalriDor.MorphGlue.PostEffect pe = A.NC.MY.MY(ePostEffectType);
+            ZalriDor.MorphGlue.PostEffect pe = AppPreferences.Instance.GetPostEffect(ePostEffectType);
             if (pe != null) {
                 bool fToggle = true;
 
@@ -51,15 +65,15 @@ namespace A {
 
                 // Cancel and Isolate - Make them Exclusive
                 if (pe.EffectsType == EffectType.VOX_CANCEL && pe.On == true) {
-                    ZalriDor.MorphGlue.PostEffect maybeEffect = A.NC.MY.MY(EffectType.VOX_ISOLATE);
+                    ZalriDor.MorphGlue.PostEffect maybeEffect = AppPreferences.Instance.GetPostEffect(EffectType.VOX_ISOLATE);
                     maybeEffect.On = false;
-                    A.NC.MY.MY(maybeEffect);
+                    AppPreferences.Instance.SetPostEffect(maybeEffect);
                     this.updateTreeViewEffect(maybeEffect.EffectsType);
                 } else if (pe.EffectsType == EffectType.VOX_ISOLATE) {
                     if (pe.On == true) {
-                        ZalriDor.MorphGlue.PostEffect maybeEffect = A.NC.MY.MY(EffectType.VOX_CANCEL);
+                        ZalriDor.MorphGlue.PostEffect maybeEffect = AppPreferences.Instance.GetPostEffect(EffectType.VOX_CANCEL);
                         maybeEffect.On = false;
-                        A.NC.MY.MY(maybeEffect);
+                        AppPreferences.Instance.SetPostEffect(maybeEffect);
                         this.updateTreeViewEffect(maybeEffect.EffectsType);
                     }
                 }
@@ -67,12 +81,12 @@ namespace A {
                 if (fToggle == true) {
                     // Store the toggled effect before the refresh, because the refresh reads state
                     // back from the store.
-                    A.NC.MY.MY(pe);
+                    AppPreferences.Instance.SetPostEffect(pe);
                     this.updateTreeViewEffect(pe.EffectsType);
                     this.MY();
 
                     // Save Transaction
-                    WU.MY.KY();
+                    PresetContainer.Instance.MarkChanged();
                 }
             }
         }
@@ -81,9 +95,9 @@ namespace A {
         public void MY() {
             // The chain is cleared and rebuilt from every stored effect, so the order follows the
             // EffectType enum order.
-            Helper.IY();
+            Helper.ClearEffects();
             foreach (EffectType eType in Enum.GetValues(typeof(EffectType))) {
-                ZalriDor.MorphGlue.PostEffect pe = A.NC.MY.MY(eType);
+                ZalriDor.MorphGlue.PostEffect pe = AppPreferences.Instance.GetPostEffect(eType);
                 if (pe != null) {
                     switch (eType) {
                         default:
@@ -94,11 +108,11 @@ namespace A {
                     }
 
                     if (pe.On == true) {
-                        if (eType == EffectType.BACKGROUND) {
+                        if (eType == EffectType.Background) {
                             pe.PlayBackground = true;
                         }
 
-                        Helper.MY(pe);
+                        Helper.AddEffect(pe);
                     }
 
                     // Each effect's list checkbox is resynced, whether it is on or off.
@@ -116,14 +130,14 @@ namespace A {
         internal void MY(ZalriDor.MorphGlue.PostEffect pe) {
             // The chain is rebuilt from the stored effects that are on, and then pe is added after
             // them.
-            Helper.IY();
+            Helper.ClearEffects();
             foreach (EffectType eType in Enum.GetValues(typeof(EffectType))) {
-                ZalriDor.MorphGlue.PostEffect pe2 = A.NC.MY.MY(eType);
+                ZalriDor.MorphGlue.PostEffect pe2 = AppPreferences.Instance.GetPostEffect(eType);
                 if (pe2 != null) {
                     switch (eType) {
                         default:
                             if (pe2.On == true) {
-                                Helper.MY(pe2);
+                                Helper.AddEffect(pe2);
                             }
                             break;
                     }
@@ -132,13 +146,13 @@ namespace A {
 
             // An effect that is off is neither added nor stored here.
             if (pe.On == true) {
-                if (pe.EffectsType == EffectType.BACKGROUND) {
+                if (pe.EffectsType == EffectType.Background) {
                     pe.PlayBackground = true;
                 }
 
-                Helper.MY(pe);
+                Helper.AddEffect(pe);
 
-                A.NC.MY.MY(pe);
+                AppPreferences.Instance.SetPostEffect(pe);
                 TW.MY.SY(this);
             }
         }
@@ -149,32 +163,32 @@ namespace A {
             // no case returns null.
             if (node.Tag is EffectType) {
                 EffectType eType = (EffectType)node.Tag;
-                ZalriDor.MorphGlue.PostEffect pe = A.NC.MY.MY(eType);
+                ZalriDor.MorphGlue.PostEffect pe = AppPreferences.Instance.GetPostEffect(eType);
                 if (pe != null) {
                     switch (eType) {
-                        case EffectType.CHORUS: return new SB(pe);
-                        case EffectType.DISTORTION: return new UB(pe);
-                        case EffectType.METAL_CHIP: return new MB(pe);
-                        case EffectType.TREMOLO: return new VB(pe);
+                        case EffectType.Chorus: return new ConditionerForm(pe);
+                        case EffectType.Distortion: return new UB(pe);
+                        case EffectType.METAL_CHIP: return new FXDistortController(pe);
+                        case EffectType.Tremolo: return new VB(pe);
                         case EffectType.VOX_CANCEL: return new TB(pe);
                         case EffectType.VOX_ISOLATE: return new CB(pe);
                         case EffectType.VOX_REVERSE: return new SV(pe);
                         case EffectType.VOX_DOUBLER: return new KB(pe);
-                        case EffectType.ROBOTICS: return new WB(pe);
+                        case EffectType.ROBOTICS: return new OctaverForm(pe);
                         case EffectType.FLANGE: return new ZB(pe);
-                        case EffectType.REVERB_LATE: return new DB(pe);
+                        case EffectType.REVERB_LATE: return new ClubXForm(pe);
                         case EffectType.REVERB_EARLY: return new BB(pe);
-                        case EffectType.DELAY: return new PB(pe);
+                        case EffectType.DELAY: return new FXReverbController(pe);
 
                         case EffectType.VOX_LEVELER: return new MV(pe);
-                        case EffectType.TRAIN: return new AT(pe);
-                        case EffectType.SPEED: return new FT(pe);
+                        case EffectType.TRAIN: return new FXAlienController(pe);
+                        case EffectType.SPEED: return new FXAlienController(pe);
 
                         case EffectType.DAMPENER: return new RB(pe);
                         case EffectType.LO_FOLD: return new IB(pe);
-                        case EffectType.VOX_ROBOTICS: return new YV(pe);
+                        case EffectType.VOX_ROBOTICS: return new ConditionerForm(pe);
                         case EffectType.CHIP_OUT: return new OB(pe);
-                        case EffectType.CHIP_OUTRO: return new YB(pe);
+                        case EffectType.CHIP_OUTRO: return new OB(pe);
                     }
                 }
             }
@@ -182,12 +196,50 @@ namespace A {
             return null;
         }
 
+        // Fill the effects board: one group with a node per effect, tagged with its EffectType
+        public void FillBoard(A.IV board, JY helper, string filter) {
+            treeview = board;
+            Helper = helper;
+            board.Clear();
+            HV group = new HV(null, MorphVOXPro.MyResources.AFTER_EFFECTS, true);
+            group.Expanded = true;
+            foreach (EffectType eType in boardEffects) {
+                string name = eType.ToString();
+                if (!string.IsNullOrEmpty(filter) && name.IndexOf(filter, StringComparison.OrdinalIgnoreCase) < 0) {
+                    continue;
+                }
+
+                // An effect never stored yet starts with its defaults, switched off.
+                ZalriDor.MorphGlue.PostEffect pe = AppPreferences.Instance.GetPostEffect(eType);
+                if (pe == null) {
+                    pe = new ZalriDor.MorphGlue.PostEffect(eType);
+                    AppPreferences.Instance.SetPostEffect(pe);
+                }
+
+                HV node = new HV(group, name, false);
+                node.DisplayName = name;
+                node.Loaded = true;
+                node.Tag = eType;
+                node.Checked = pe.On;
+                group.Nodes.Add(node);
+            }
+            board.NativeItems.Add(group);
+        }
+
+        // An effect switched on or off elsewhere (the board's check mark) is brought to that state
+        private void onEffectSwitched(EffectType eType, bool on) {
+            ZalriDor.MorphGlue.PostEffect pe = AppPreferences.Instance.GetPostEffect(eType);
+            if (pe != null && pe.On != on) {
+                this.MY(eType);
+            }
+        }
+
         // Update Tree View visible flag
         private void updateTreeViewEffect(ZalriDor.MorphGlue.EffectType effectType) {
             A.HV effectsListView = null;
             if (treeview != null) {
                 // The search stops at the first item whose tag matches.
-                foreach (A.HV effectsListGroup in treeview.MY) {
+                foreach (A.HV effectsListGroup in treeview.NativeItems) {
                     foreach (A.HV pluginListItem in effectsListGroup.Nodes) {
                         // The cast assumes every item in every group has an EffectType tag.
                         if ((EffectType)pluginListItem.Tag == effectType) {
@@ -202,7 +254,7 @@ namespace A {
                 }
 
                 if (effectsListView != null) {
-                    ZalriDor.MorphGlue.PostEffect maybeEffect = A.NC.MY.MY(effectType);
+                    ZalriDor.MorphGlue.PostEffect maybeEffect = AppPreferences.Instance.GetPostEffect(effectType);
                     if (maybeEffect != null) {
                         // The checkbox mirrors On only when the effect exists in the store.
                         effectsListView.Checked = maybeEffect.On;

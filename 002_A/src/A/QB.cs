@@ -5,7 +5,7 @@ using ZalriDor.VoiceMorph;
 
 namespace A
 {
-    public partial class QB : UserControl, ZB
+    public partial class QB : UserControl, IPanel
     {
         private bool useWas = false;
         private bool useDirectShow = false;

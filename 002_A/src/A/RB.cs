@@ -24,6 +24,17 @@ namespace A
 		private System.Windows.Forms.ImageList imlCheckBox;
 		private System.Windows.Forms.CheckBox chkActive;
 
+		public RB(ZalriDor.MorphGlue.PostEffect pe)
+		{
+			this.InitializeComponent();
+			this.mEffect = pe;
+			QB.SetTrack(this.tbrLevel, pe.DistortionLevel);
+			QB.SetTrack(this.tbrMix, pe.Mix * 100f);
+			this.onToggle(pe.On);
+			EventHub.Instance.CWEvent += this.OnEffectToggled;
+			this.FormClosed += delegate { EventHub.Instance.CWEvent -= this.OnEffectToggled; };
+		}
+
 		private void OnEffectToggled(ZalriDor.MorphGlue.EffectType t, bool b) 
 		{
 			// Notifications for other effect types are ignored.
@@ -38,7 +49,7 @@ namespace A
 			// Unlike the flanger dialogs, the slider value is passed unscaled, so the level equals
 			// the tick position; the designer default is 2.
 			this.mEffect.DistortionLevel = (float)this.tbrLevel.Value;
-			QB.MY.MY(this.mEffect);
+			QB.Instance.MY(this.mEffect);
 		}
 
 		private void tbrMix_Scroll(object sender, System.EventArgs e)
@@ -46,7 +57,7 @@ namespace A
 			// Slider 0..100 maps to a mix of 0.0 to 1.0 in steps of 0.01; the designer default of
 			// 20 gives 0.2.
 			this.mEffect.Mix = this.tbrMix.Value / 100.0f;
-			QB.MY.MY(this.mEffect);
+			QB.Instance.MY(this.mEffect);
 		}
 		
 
@@ -54,7 +65,7 @@ namespace A
 		{
 			try
 			{
-				JW.YY(this, "http://www.voicehelp.example/faq/morphvox_pro.html#reverb");
+				ShellHelper.ShowVersionedMessage(this, "http://www.voicehelp.example/faq/morphvox_pro.html#reverb");
 			}
 			catch
 			{
@@ -68,8 +79,8 @@ namespace A
 		{
 			// The checkbox shows the state NC.MY.MY reports afterwards, not chkActive.Checked, so
 			// the two cannot drift apart.
-			QB.MY.MY(this.mEffect.EffectsType);
-			ZalriDor.MorphGlue.PostEffect pe = NC.MY.MY(this.mEffect.EffectsType);
+			QB.Instance.MY(this.mEffect.EffectsType);
+			ZalriDor.MorphGlue.PostEffect pe = AppPreferences.Instance.GetPostEffect(this.mEffect.EffectsType);
 			this.mEffect.On = pe.On;
 			onToggle(pe.On);
 		}

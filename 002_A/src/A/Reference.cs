@@ -3,6 +3,120 @@ namespace A {
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
     [System.ServiceModel.MessageContractAttribute(IsWrapped=false)]
+    public class GetPacksHashRequest {
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://zalridor.com/DownloadService/", Name="GetPacksHash", Order=0)]
+        public ZalriDor.VoiceMorph.BkgManager.GetPacksHashRequestBody Body;
+        
+        public GetPacksHashRequest() {
+        }
+        
+        public GetPacksHashRequest(ZalriDor.VoiceMorph.BkgManager.GetPacksHashRequestBody Body) {
+            this.Body = Body;
+        }
+    }
+}
+
+namespace ZalriDor.VoiceMorph.BkgManager {
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.Runtime.Serialization.DataContractAttribute(Namespace="http://zalridor.com/DownloadService/")]
+    public class GetPacksHashRequestBody {
+        
+        [System.Runtime.Serialization.DataMemberAttribute(Order=0)]
+        public int productID;
+        
+        public GetPacksHashRequestBody() {
+        }
+        
+        public GetPacksHashRequestBody(int productID) {
+            this.productID = productID;
+        }
+    }
+}
+
+namespace A {
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.ServiceModel.MessageContractAttribute(IsWrapped=false)]
+    public class GetPacksHashResponse {
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://zalridor.com/DownloadService/", Name="GetPacksHashResponse", Order=0)]
+        public ZalriDor.VoiceMorph.BkgManager.GetPacksHashResponseBody Body;
+        
+        public GetPacksHashResponse() {
+        }
+        
+        public GetPacksHashResponse(ZalriDor.VoiceMorph.BkgManager.GetPacksHashResponseBody Body) {
+            this.Body = Body;
+        }
+    }
+}
+
+namespace ZalriDor.VoiceMorph.BkgManager {
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.Runtime.Serialization.DataContractAttribute(Namespace="http://zalridor.com/DownloadService/")]
+    public class GetPacksHashResponseBody {
+        
+        [System.Runtime.Serialization.DataMemberAttribute(EmitDefaultValue=false, Order=0)]
+        public string GetPacksHashResult;
+        
+        public GetPacksHashResponseBody() {
+        }
+        
+        public GetPacksHashResponseBody(string GetPacksHashResult) {
+            this.GetPacksHashResult = GetPacksHashResult;
+        }
+    }
+}
+
+namespace A {
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.ServiceModel.MessageContractAttribute(IsWrapped=false)]
+    public class GetPackListFileRequest {
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://zalridor.com/DownloadService/", Name="GetPackListFile", Order=0)]
+        public ZalriDor.VoiceMorph.BkgManager.GetPackListFileRequestBody Body;
+        
+        public GetPackListFileRequest() {
+        }
+        
+        public GetPackListFileRequest(ZalriDor.VoiceMorph.BkgManager.GetPackListFileRequestBody Body) {
+            this.Body = Body;
+        }
+    }
+}
+
+namespace ZalriDor.VoiceMorph.BkgManager {
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.Runtime.Serialization.DataContractAttribute(Namespace="http://zalridor.com/DownloadService/")]
+    public class GetPackListFileRequestBody {
+        
+        [System.Runtime.Serialization.DataMemberAttribute(Order=0)]
+        public int productID;
+        
+        public GetPackListFileRequestBody() {
+        }
+        
+        public GetPackListFileRequestBody(int productID) {
+            this.productID = productID;
+        }
+    }
+}
+
+namespace A {
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.ServiceModel.MessageContractAttribute(IsWrapped=false)]
     public class GetPackListFileResponse {
         
         [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://zalridor.com/DownloadService/", Name="GetPackListFileResponse", Order=0)]
@@ -378,6 +492,12 @@ namespace A {
 
         public BkgManagerSoapClient(System.ServiceModel.Channels.Binding binding, System.ServiceModel.EndpointAddress remoteAddress) : 
                 base(binding, remoteAddress) {
+        }
+        
+        /// <summary>A client of the service at this address, over plain HTTP or HTTPS as the address says.</summary>
+        public static BkgManagerSoapClient Open(string remoteAddress) {
+            System.ServiceModel.Channels.Binding binding = remoteAddress.StartsWith("https:", System.StringComparison.OrdinalIgnoreCase) ? (System.ServiceModel.Channels.Binding)new System.ServiceModel.BasicHttpsBinding() : new System.ServiceModel.BasicHttpBinding();
+            return new BkgManagerSoapClient(binding, new System.ServiceModel.EndpointAddress(remoteAddress));
         }
 
         [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]

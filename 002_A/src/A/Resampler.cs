@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ZalriDor.MorphGlue;
-using ZalriDor.MorphSkin;
 
 namespace A
 {
@@ -12,13 +10,13 @@ namespace A
   /// </summary>
   public class Resampler
   {
-    private QG state;
+    private ResamplerState state;
     private const int FixedShift = 16;
     private uint fixedOne = 65536u;
 
     public Resampler()
     {
-      state = new QG();
+      state = new ResamplerState();
     }
 
     public void Initialize(long inputRate, long outputRate)
@@ -28,23 +26,23 @@ namespace A
       // 90311 in 16.16).
       double ratio = (double)outputRate / (double)inputRate;
       ratio = 1.0 / ratio;
-      state.drx = (int)System.Math.Floor(ratio);
+      state.Factor = (int)System.Math.Floor(ratio);
       // Upsampling gives a ratio below 1, which floors to 0; a decimation factor of 1 means no
       // decimation.
-      if (0 == state.drx) state.drx = 1;
-      state.MY = (uint)((ratio / state.drx) * fixedOne);
-      state.YY = fixedOne;
-      state.drw = 0;
-      state.SY = state.drx;
-      state.PY = 0;
+      if (0 == state.Factor) state.Factor = 1;
+      state.Step = (uint)((ratio / state.Factor) * fixedOne);
+      state.Phase = fixedOne;
+      state.Previous = 0;
+      state.Countdown = state.Factor;
+      state.Sum = 0;
       // Multiplying the sum of a group by this and shifting right 16 divides by the group size
       // without a division per sample.
-      state.KY = (int)(fixedOne / state.drx);
+      state.Scale = (int)(fixedOne / state.Factor);
     }
     private int Interpolate(short[] output, short[] input, int count)
     {
-      uint phase = state.YY;
-      int previous = state.drw;
+      uint phase = state.Phase;
+      int previous = state.Previous;
       int current;
       int written;
 
@@ -57,7 +55,7 @@ namespace A
         // Blends the previous and current sample by the fractional phase; the weights always sum
         // to 65536, so the shift restores the sample scale.
         output[written++] = (short)((previous * (fixedOne - phase) + current * phase) >> FixedShift);
-        phase += state.MY;
+        phase += state.Step;
         while (phase >= fixedOne)
         {
           phase -= fixedOne;
@@ -71,8 +69,8 @@ namespace A
 
       // The last sample read becomes the left neighbour for the next block, so no step is lost at
       // block boundaries.
-      state.drw = current;
-      state.YY = phase;
+      state.Previous = current;
+      state.Phase = phase;
       return written;
     }
     private int Decimate(short[] output, short[] input, int count)
@@ -80,24 +78,24 @@ namespace A
       int written;
       int read = 0;
       written = 0;
-      int countdown = state.SY;
-      int sum = state.PY;
+      int countdown = state.Countdown;
+      int sum = state.Sum;
 
       while (read < count)
       {
         sum += input[read++];
         if (0 == --countdown)
         {
-          output[written++] = (short)((sum * state.KY) >> FixedShift);
-          countdown = state.drx;
+          output[written++] = (short)((sum * state.Scale) >> FixedShift);
+          countdown = state.Factor;
           sum = 0;
         }
         if (read >= count) break;
       }
 
       // A partial group is carried over, not dropped, and finishes on the next call.
-      state.PY = sum;
-      state.SY = countdown;
+      state.Sum = sum;
+      state.Countdown = countdown;
       return written;
     }
 
@@ -107,7 +105,7 @@ namespace A
       // fits.
       short[] buffer = new short[count];
       short[] source;
-      if (state.drx > 1)
+      if (state.Factor > 1)
       {
         source = buffer;
         count = this.Decimate(source, input, count);
@@ -116,7 +114,7 @@ namespace A
       {
         source = input;
       }
-      if (state.MY != fixedOne)
+      if (state.Step != fixedOne)
       {
         count = this.Interpolate(output, source, count);
       }
@@ -128,5 +126,19 @@ namespace A
       }
       return count;
     }
+  }
+
+  /// <summary>
+  /// State that Resampler carries from one block to the next.
+  /// </summary>
+  public class ResamplerState
+  {
+    public int Factor;
+    public uint Step;
+    public uint Phase;
+    public int Previous;
+    public int Countdown;
+    public int Sum;
+    public int Scale;
   }
 }

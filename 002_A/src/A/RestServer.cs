@@ -67,7 +67,7 @@ namespace A
                     {
                         // Cancellation exceptions are swallowed below so the loop re-checks the
                         // token and exits.
-                        var context = await ML.UN<HttpListenerContext>(listener.GetContextAsync(), token); // 1: wait for any incoming connections
+                        var context = await TaskHelper.WithCancellation(listener.GetContextAsync(), token); // 1: wait for any incoming connections
  
                         if (context != null)
                         {
@@ -161,7 +161,7 @@ namespace A
                         // stream errors with 500.
                         try
                         {
-                            string response = TL.UN(JL.NN<PipeRequest>(data));
+                            string response = PipeCommandHandler.HandleRequest(JsonHelper.Deserialize<PipeRequest>(data));
                             context.Response.StatusCode = 200;
                             await WriteTo(context, response);
                         }

@@ -77,10 +77,10 @@ namespace A
             int firstPart = Math.Min(length, capacity - writeIndex);
             int secondPart = length - firstPart;
 
-            YD.UN(data, 0, items, writeIndex, firstPart);
+            PitchDetector.Arraycopy(data, 0, items, writeIndex, firstPart);
             if (secondPart > 0)
             {
-                YD.UN(data, firstPart, items, 0, secondPart);
+                PitchDetector.Arraycopy(data, firstPart, items, 0, secondPart);
             }
 
             if (secondPart == 0)
@@ -120,10 +120,10 @@ namespace A
             int readIndex = (int)((position - startPosition + head) % capacity);
             int firstPart = Math.Min(length, capacity - readIndex);
             int secondPart = length - firstPart;
-            YD.UN(items, readIndex, destination, 0, firstPart);
+            PitchDetector.Arraycopy(items, readIndex, destination, 0, firstPart);
             if (secondPart > 0)
             {
-                YD.UN(items, 0, destination, firstPart, secondPart);
+                PitchDetector.Arraycopy(items, 0, destination, firstPart, secondPart);
             }
             return true;
         }

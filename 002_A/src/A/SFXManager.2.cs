@@ -19,7 +19,7 @@ namespace A
         private string description;
         private int version;
         private int packId;
-        private List<WR> effects;
+        private List<SoundEffect> effects;
         private string filePath;
         private bool isProtected;
         private bool isHidden;
@@ -37,7 +37,7 @@ namespace A
             this.localizedDescriptions = new Dictionary<string, string>();
             this.version = 0;
             this.packId = -1;
-            this.effects = new List<WR>();
+            this.effects = new List<SoundEffect>();
             this.filePath = string.Empty;
             this.isProtected = false;
             this.isHidden = false;
@@ -54,7 +54,7 @@ namespace A
             this.localizedDescriptions = new Dictionary<string, string>();
             this.version = 0;
             this.packId = -1;
-            this.effects = new List<WR>();
+            this.effects = new List<SoundEffect>();
             this.filePath = filePath;
             this.isProtected = false;
             this.isHidden = false;
@@ -186,13 +186,21 @@ namespace A
             }
         }
 
-        public List<WR> Effects
+        public List<SoundEffect> Effects
         {
             get
             {
                 return effects;
             }
         }
+
+        public int SortOrder { get; set; }
+
+        public string Location { get; set; }
+
+        public bool FavoritesAllowed { get; set; }
+
+        public bool Enabled { get; set; }
 
         public string GetFilePath()
         {
@@ -203,11 +211,11 @@ namespace A
         /// Matches by MY instead of by reference, and removes only the first match; the loop breaks
         /// at once because changing the list ends enumeration.
         /// </summary>
-        public void RemoveEffect(WR effect)
+        public void RemoveEffect(SoundEffect effect)
         {
-            foreach (WR wr in effects)
+            foreach (SoundEffect wr in effects)
             {
-                if (wr.MY == effect.MY)
+                if (wr.Id == effect.Id)
                 {
                     effects.Remove(wr);
                     break;
@@ -333,7 +341,7 @@ namespace A
                 fileStream.CopyTo(memoryStream);
             }
             // The bytes are copied as they are; the content is not checked to be a valid pack.
-            MT.MY(destinationPath, memoryStream.ToArray());
+            MorphTools.WriteWavFile(destinationPath, memoryStream.ToArray());
         }
 
         public void Save(SoundEffectPack soundPack, string path, ICollection effects, bool inMemory)
@@ -350,25 +358,25 @@ namespace A
             // already stored there can be carried over.
             if (sourceArchivePath == string.Empty)
             {
-                writer.MY = archive;
+                writer.Source = archive;
             }
             else
             {
-                writer.MY = new WPY(sourceArchivePath);
+                writer.Source = new WPY(sourceArchivePath);
             }
             {
                 IEnumerator enumerator = effects.GetEnumerator();
                 while (enumerator.MoveNext())
                 {
-                    WR wr = (WR)enumerator.Current;
-                    HPY hpy = new HPY(wr.SY);
+                    SoundEffect wr = (SoundEffect)enumerator.Current;
+                    HPY hpy = new HPY(wr.FileName);
                     // An effect or icon file that no longer exists on disk is flagged on its entry
                     // rather than skipped, so the entry is still written to the new archive.
-                    if (!File.Exists(wr.SY))
+                    if (!File.Exists(wr.FileName))
                     {
-                        hpy.MY = true;
+                        hpy.FromSource = true;
                     }
-                    writer.MY(hpy);
+                    writer.Add(hpy);
                     // Icons are optional; a null icon adds no entry here and no icon element in
                     // AppendEffectNode, and the two checks must stay in step.
                     if (wr.Icon != null)
@@ -376,9 +384,9 @@ namespace A
                         hpy = new HPY(wr.Icon);
                         if (!File.Exists(wr.Icon))
                         {
-                            hpy.MY = true;
+                            hpy.FromSource = true;
                         }
-                        writer.MY(hpy);
+                        writer.Add(hpy);
                     }
                 }
             }
@@ -447,26 +455,26 @@ namespace A
                 IEnumerator enumerator = effects.GetEnumerator();
                 while (enumerator.MoveNext())
                 {
-                    WR wr = (WR)enumerator.Current;
+                    SoundEffect wr = (SoundEffect)enumerator.Current;
                     AppendEffectNode(xmlDocument, xmlNode2, wr);
                 }
             }
 
             UTF8Encoding utf8Encoding = new UTF8Encoding();
             byte[] buffer = utf8Encoding.GetBytes(xmlDocument.OuterXml);
-            writer.MY(A.SJ.MY(30156), buffer);
+            writer.Add(A.SJ.MY(30156), buffer);
 
             // In memory the finished archive is taken as a stream and written out whole to the
             // side file; otherwise the writer flushes to the side file itself. Both branches must
             // leave that file complete before the copy below.
             if (inMemory)
             {
-                MemoryStream memoryStream = writer.MY();
-                MT.MY(text, memoryStream.ToArray());
+                MemoryStream memoryStream = writer.ToStream();
+                MorphTools.WriteWavFile(text, memoryStream.ToArray());
             }
             else
             {
-                writer.PY();
+                writer.Save();
             }
 
             // The archive is built in a side file and copied over the target only after it is
@@ -476,17 +484,17 @@ namespace A
             File.Delete(text);
         }
 
-        public void RemoveEffect(WR effect)
+        public void RemoveEffect(SoundEffect effect)
         {
-            // Only effects whose MY is -1 are handled, and the pack they name must load; for
+            // Only effects whose SetId is -1 are handled, and the pack they name must load; for
             // anything else this method does nothing.
-            if (-1 == effect.MY && this.Load(effect.PY))
+            if (-1 == effect.SetId && this.Load(effect.PackagePath))
             {
                 bool flag = false;
-                List<WR> list = new List<WR>();
-                foreach (WR wr in this.pack.Effects)
+                List<SoundEffect> list = new List<SoundEffect>();
+                foreach (SoundEffect wr in this.pack.Effects)
                 {
-                    if (effect.MY != wr.MY)
+                    if (effect.Id != wr.Id)
                     {
                         list.Add(wr);
                     }
@@ -513,17 +521,17 @@ namespace A
             }
         }
 
-        private void AppendEffectNode(XmlDocument document, XmlNode parent, WR effect)
+        private void AppendEffectNode(XmlDocument document, XmlNode parent, SoundEffect effect)
         {
             XmlNode xmlNode = document.CreateElement(A.SJ.MY(29562));
             XmlNode xmlNode2 = document.CreateElement(A.SJ.MY(4966));
-            xmlNode2.InnerText = effect.MY.ToString();
+            xmlNode2.InnerText = effect.Id.ToString();
             xmlNode.AppendChild(xmlNode2);
             XmlNode xmlNode3 = document.CreateElement(A.SJ.MY(4971));
-            xmlNode3.InnerText = effect.MY;
+            xmlNode3.InnerText = effect.Name;
             xmlNode.AppendChild(xmlNode3);
 
-            foreach (KeyValuePair<string, string> keyValuePair in effect.MY)
+            foreach (KeyValuePair<string, string> keyValuePair in effect.LocalizedNames)
             {
                 XmlNode xmlNode4 = document.CreateElement(A.SJ.MY(5003));
                 XmlAttribute xmlAttribute = document.CreateAttribute(A.SJ.MY(4876));
@@ -537,7 +545,7 @@ namespace A
             // An effect path that exists on disk is reduced to its file name, e.g. a full path
             // ending in "laugh.wav" is stored as "laugh.wav", matching the entry added to the
             // archive; a path that does not exist is written unchanged.
-            string text = effect.SY;
+            string text = effect.FileName;
             if (File.Exists(text))
             {
                 text = new FileInfo(text).Name;
@@ -558,10 +566,10 @@ namespace A
             }
 
             XmlNode xmlNode6 = document.CreateElement(A.SJ.MY(4980));
-            xmlNode6.InnerText = effect.YY;
+            xmlNode6.InnerText = effect.Description;
             xmlNode.AppendChild(xmlNode6);
 
-            foreach (KeyValuePair<string, string> keyValuePair2 in effect.YY)
+            foreach (KeyValuePair<string, string> keyValuePair2 in effect.LocalizedDescriptions)
             {
                 XmlNode xmlNode7 = document.CreateElement(A.SJ.MY(5030));
                 XmlAttribute xmlAttribute2 = document.CreateAttribute(A.SJ.MY(4876));
@@ -599,9 +607,9 @@ namespace A
         private bool LoadFromArchive()
         {
             bool result = false;
-            foreach (string text in archive.MY(SJ.MY(5345)))
+            foreach (string text in archive.GetFileNames(SJ.MY(5345)))
             {
-                MemoryStream mem = archive.MY(text);
+                MemoryStream mem = archive.GetStream(text);
                 if (mem != null)
                 {
                     this.ParsePackXml(mem);
@@ -695,7 +703,7 @@ namespace A
                         // The pack id must be read before effects are built, since each effect
                         // takes it here. An id that is not a valid Guid throws and fails the whole
                         // load.
-                        WR wr = new WR(new System.Guid(xmlNode12.InnerText), rr.PackId, xmlNode13.InnerText, xmlNode14.InnerText, xmlNode15.InnerText, loadedPath);
+                        SoundEffect wr = new SoundEffect(new System.Guid(xmlNode12.InnerText), rr.PackId, xmlNode13.InnerText, xmlNode15.InnerText, string.Empty, loadedPath) { Description = xmlNode14.InnerText };
                         foreach (XmlNode xmlNode16 in xmlNode11.SelectNodes(A.SJ.MY(5003)))
                         {
                             XmlAttribute xmlAttribute = xmlNode16.Attributes[A.SJ.MY(4876)];
@@ -705,7 +713,7 @@ namespace A
                             {
                                 string key3 = xmlAttribute.Value;
                                 string value3 = xmlNode16.InnerText;
-                                wr.MY.Add(key3, value3);
+                                wr.LocalizedNames.Add(key3, value3);
                             }
                         }
 
@@ -716,7 +724,7 @@ namespace A
                             {
                                 string key4 = xmlAttribute2.Value;
                                 string value4 = xmlNode17.InnerText;
-                                wr.YY.Add(key4, value4);
+                                wr.LocalizedDescriptions.Add(key4, value4);
                             }
                         }
                         rr.Effects.Add(wr);

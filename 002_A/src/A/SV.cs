@@ -186,6 +186,17 @@ namespace A {
 		/// <summary>
 		/// Reacts only to on/off notices for this dialog's own effect type.
 		/// </summary>
+		public SV(ZalriDor.MorphGlue.PostEffect pe)
+		{
+			this.InitializeComponent();
+			this.EffectsIndex = pe;
+			QB.SetTrack(this.ConfigParam1, pe.DistortionLevel * 100f);
+			QB.SetTrack(this.ConfigParam2, 20f - pe.DelayTime * 20f);
+			this.SetOptChecked(pe.On);
+			EventHub.Instance.CWEvent += this.CheckEffectsListener;
+			this.FormClosed += delegate { EventHub.Instance.CWEvent -= this.CheckEffectsListener; };
+		}
+
 		private void CheckEffectsListener(EffectType eType, bool on) {
 			if (EffectsIndex.EffectsType == eType) {
 				this.SetOptChecked(on);
@@ -198,7 +209,7 @@ namespace A {
 		/// </summary>
 		private void TrackBar1_Scroll(object sender, System.EventArgs e) {
 			EffectsIndex.DistortionLevel = ((float) ConfigParam1.Value)/100f;
-			PluginUITransmitter.Instance.UpdatePlugin(EffectsIndex);
+			QB.Instance.MY(EffectsIndex);
 		}
 
 		/// <summary>
@@ -208,7 +219,7 @@ namespace A {
 		/// </summary>
 		private void TrackBar2_Scroll(object sender, System.EventArgs e) {
 			EffectsIndex.DelayTime = ((float) (20-ConfigParam2.Value))/20f;
-			PluginUITransmitter.Instance.UpdatePlugin(EffectsIndex);
+			QB.Instance.MY(EffectsIndex);
 		}
 
 		/// <summary>
@@ -217,7 +228,7 @@ namespace A {
 		/// </summary>
 		private void FB_HelpRequested(object sender, System.Windows.Forms.HelpEventArgs hlpevent) {
 			try {
-				Browser.OpenUrl(this, MorphVOXPro.MyResources.URL_HELP_PLUGIN_DISTORTION);
+				ShellHelper.ShowVersionedMessage(this, MorphVOXPro.MyResources.URL_HELP_PLUGIN_DISTORTION);
 			}
 			catch { 
 				DialogResult result = MessageBox.Show(this, MorphVOXPro.MyResources.OFFLINE_TEXT, MorphVOXPro.MyResources.OFFLINE_TITLE);
@@ -231,8 +242,8 @@ namespace A {
 		/// checkbox's own state.
 		/// </summary>
 		private void CheckOpt_Checked(object sender, System.EventArgs e) {
-			PluginUITransmitter.Instance.RequestPluginToggle(EffectsIndex.EffectsType);
-			PostEffect effect = Helper.Instance.GetRackEffect(EffectsIndex.EffectsType);
+			QB.Instance.MY(EffectsIndex.EffectsType);
+			PostEffect effect = AppPreferences.Instance.GetPostEffect(EffectsIndex.EffectsType);
             EffectsIndex.On = effect.On;
             SetOptChecked(effect.On);
 		}

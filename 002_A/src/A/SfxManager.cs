@@ -27,9 +27,9 @@ namespace A
         private static SfxManager instance = new SfxManager();
         private bool keyChecked;
         private bool keyValid;
-        private List<SoundEffectSet> sets;
-        private Dictionary<Guid, SoundEffectSet> setsByEffectId;
-        private SfxPackage currentPackage;
+        private List<SoundEffectPack> sets;
+        private Dictionary<Guid, SoundEffectPack> setsByEffectId;
+        private WPY currentPackage;
         private string currentPackagePath;
 
         private SfxManager()
@@ -38,17 +38,17 @@ namespace A
 			// Starts true, but the first GetSfxFolder call overwrites it, and Reload always calls
 			// GetSfxFolder before reading it.
 			this.keyValid = true;
-			this.sets = new List<SoundEffectSet>();
-			this.setsByEffectId = new Dictionary<Guid, SoundEffectSet>();
+			this.sets = new List<SoundEffectPack>();
+			this.setsByEffectId = new Dictionary<Guid, SoundEffectPack>();
 		}
-		public SfxPackage CurrentPackage
+		public WPY CurrentPackage
 		{
 			get
 			{
 				return this.currentPackage;
 			}
 		}
-		public List<SoundEffectSet> Sets
+		public List<SoundEffectPack> Sets
 		{
 			get
 			{
@@ -157,21 +157,21 @@ namespace A
 		}
 		public bool IsSetLoaded(int setId)
 		{
-			foreach (SoundEffectSet current in this.sets)
+			foreach (SoundEffectPack current in this.sets)
 			{
-				if (current.Id == setId)
+				if (current.PackId == setId)
 				{
 					return current.Loaded;
 				}
 			}
 			return false;
 		}
-		public SoundEffectSet FindSet(int setId)
+		public SoundEffectPack FindSet(int setId)
 		{
-			SoundEffectSet result = null;
-			foreach (SoundEffectSet current in this.sets)
+			SoundEffectPack result = null;
+			foreach (SoundEffectPack current in this.sets)
 			{
-				if (current.Id == setId)
+				if (current.PackId == setId)
 				{
 					result = current;
 					break;
@@ -186,7 +186,7 @@ namespace A
 		public List<SoundEffect> GetBasicEffects()
 		{
 			List<SoundEffect> list = new List<SoundEffect>();
-			foreach (SoundEffectSet current in SfxManager.Instance.Sets)
+			foreach (SoundEffectPack current in SfxManager.Instance.Sets)
 			{
 				if (current.SortOrder <= BasicSortOrderLimit)
 				{
@@ -270,15 +270,13 @@ namespace A
 		public bool DownloadSet(int setId)
 		{
 			bool result = false;
-			BasicHttpsBinding binding = new BasicHttpsBinding();
-			EndpointAddress remoteAddress = new EndpointAddress("https://morph.vox.alrenia.net/Morph.svc");
-			MorphServiceClient client = new MorphServiceClient(binding, remoteAddress);
-			string text = client.GetSetDownloadUrl(setId);
+			BkgManagerSoapClient client = BkgManagerSoapClient.Open(AppPreferences.Instance.SfxServiceAddress);
+			string text = client.GetPackFile(setId);
 			try
 			{
 				string fileName = Path.GetFileName(text);
 				string text2 = SfxManager.Instance.GetUniquePackagePath(fileName);
-				if (FileDownloader.Download(text, text2))
+				if (ZL.egc(text, text2))
 				{
 					this.Reload();
 					result = true;
@@ -298,33 +296,29 @@ namespace A
 		{
 			try
 			{
-                XmlDocument catalog = SfxCache.LoadCatalog(SoundEffectsFolder);
+                XmlDocument catalog = LocalCache.LoadIndex(SoundEffectsFolder);
 				if (catalog == null)
 				{
-					BasicHttpsBinding binding = new BasicHttpsBinding(BasicHttpsSecurityMode.Transport);
-					EndpointAddress remoteAddress = new EndpointAddress("https://morph.vox.alrenia.net/Morph.svc");
-					MorphServiceClient client = new MorphServiceClient(binding, remoteAddress);
-					string url = client.GetCatalogUrl(ProductInfo.ProductId);
+					BkgManagerSoapClient client = BkgManagerSoapClient.Open(AppPreferences.Instance.SfxServiceAddress);
+					string url = client.GetPackListFile(SingleInstance.ProductCode);
                     catalog = new XmlDocument();
                     catalog.Load(url);
-					string checkSum = client.GetCatalogChecksum(ProductInfo.ProductId);
-					SfxCache.SaveCatalog(SoundEffectsFolder, checkSum, catalog);
+					string checkSum = client.GetPacksHash(SingleInstance.ProductCode);
+					LocalCache.SaveIndex(SoundEffectsFolder, checkSum, catalog);
 				}
 				else if (new Random().NextDouble() < 0.25)
 				{
-					BasicHttpsBinding binding2 = new BasicHttpsBinding(BasicHttpsSecurityMode.Transport);
-					EndpointAddress remoteAddress2 = new EndpointAddress("https://morph.vox.alrenia.net/Morph.svc");
-					MorphServiceClient client2 = new MorphServiceClient(binding2, remoteAddress2);
-					string text = client2.GetCatalogChecksum(ProductInfo.ProductId);
+					BkgManagerSoapClient client2 = BkgManagerSoapClient.Open(AppPreferences.Instance.SfxServiceAddress);
+					string text = client2.GetPacksHash(SingleInstance.ProductCode);
                     if (text != null)
                     {
-                        if (SfxCache.GetChecksum(catalog) != text)
+                        if (LocalCache.GetStamp(catalog) != text)
                         {
-                            SfxCache.ClearCatalog(SoundEffectsFolder);
-                            string url2 = client2.GetCatalogUrl(ProductInfo.ProductId);
+                            LocalCache.ClearCache(SoundEffectsFolder);
+                            string url2 = client2.GetPackListFile(SingleInstance.ProductCode);
                             catalog = new XmlDocument();
                             catalog.Load(url2);
-                            SfxCache.SaveCatalog(SoundEffectsFolder, text, catalog);
+                            LocalCache.SaveIndex(SoundEffectsFolder, text, catalog);
                         }
                     }
                 }
@@ -361,9 +355,9 @@ namespace A
 						bool flag2 = false;
 						// Sets that came from local packages take precedence over catalog entries
 						// with the same Id.
-						foreach (SoundEffectSet current in this.sets)
+						foreach (SoundEffectPack current in this.sets)
 						{
-							if (current.Id == num)
+							if (current.PackId == num)
 							{
 								flag2 = true;
 								break;
@@ -371,11 +365,11 @@ namespace A
 						}
 						if (!flag2)
 						{
-							SoundEffectSet set = new SoundEffectSet();
-							set.Id = num;
+							SoundEffectPack set = new SoundEffectPack();
+							set.PackId = num;
 							set.SortOrder = num2;
 							set.Location = innerText;
-							set.Version = innerText2;
+							set.Version = int.Parse(innerText2);
 							set.FavoritesAllowed = flag;
 							foreach (XmlNode xmlNode4 in xmlNode3.SelectNodes("localizedNames/localizedName"))
 							{
@@ -410,18 +404,16 @@ namespace A
 		/// </summary>
 		private XmlDocument GetSetDocument(int setId)
 		{
-			XmlDocument xmlDocument = SfxCache.LoadSetDocument(SoundEffectsFolder, setId);
+			XmlDocument xmlDocument = LocalCache.LoadPage(SoundEffectsFolder, setId);
 			if (xmlDocument == null)
 			{
 				try
 				{
-					BasicHttpsBinding binding = new BasicHttpsBinding(BasicHttpsSecurityMode.Transport);
-					EndpointAddress remoteAddress = new EndpointAddress("https://morph.vox.alrenia.net/Morph.svc");
-					MorphServiceClient client = new MorphServiceClient(binding, remoteAddress);
-					string url = client.GetSetDataUrl(ProductInfo.ProductId, setId);
+					BkgManagerSoapClient client = BkgManagerSoapClient.Open(AppPreferences.Instance.SfxServiceAddress);
+					string url = client.GetPackInfoFile(SingleInstance.ProductCode, setId);
 					xmlDocument = new XmlDocument();
 					xmlDocument.Load(url);
-					SfxCache.SaveSetDocument(SoundEffectsFolder, setId, xmlDocument);
+					LocalCache.SavePage(SoundEffectsFolder, setId, xmlDocument);
 				}
 				catch
 				{
@@ -433,7 +425,7 @@ namespace A
 		/// Fills a catalog set with placeholder effects: no file, no duration, no package path.
 		/// Icons are downloaded into the cache only when the set data names a stub icon location.
 		/// </summary>
-		private void ParseSetDocument(SoundEffectSet set, XmlDocument responseDoc)
+		private void ParseSetDocument(SoundEffectPack set, XmlDocument responseDoc)
 		{
 			XmlNode xmlNode = responseDoc.SelectSingleNode("sfxSetData");
 			if (xmlNode != null)
@@ -451,7 +443,7 @@ namespace A
 					{
 						string innerText = xmlNode4.SelectSingleNode("UUID").InnerText;
 						string innerText2 = xmlNode4.SelectSingleNode("DisplayName").InnerText;
-						SoundEffect effect = new SoundEffect(Guid.Parse(innerText), set.Id, innerText2, string.Empty, string.Empty, string.Empty);
+						SoundEffect effect = new SoundEffect(Guid.Parse(innerText), set.PackId, innerText2, string.Empty, string.Empty, string.Empty);
 						effect.Name = innerText2;
 						foreach (XmlNode xmlNode7 in xmlNode4.SelectNodes("localizedNames/localizedName"))
 						{
@@ -479,9 +471,9 @@ namespace A
 							// Each icon is fetched only once, because the cache is keyed by the
 							// effect UUID string. Download or decode errors are ignored and leave
 							// no cached image.
-							if (!SfxCache.HasImage(SoundEffectsFolder, innerText))
+							if (!LocalCache.HasImage(SoundEffectsFolder, innerText))
 							{
-								StatusReporter.Instance.ShowStatus(string.Format(Strings.DOWNLOADING_X, innerText2));
+								EventHub.Instance.RaiseRW(string.Format(MorphVOXPro.MyResources.DOWNLOADING_X, innerText2));
 								string iconUrl = text + StringTable.Get(5071) + innerText + StringTable.Get(5074);
 								try
 								{
@@ -492,7 +484,7 @@ namespace A
 										Image image = Image.FromStream(new MemoryStream(data));
 										if (image != null)
 										{
-											SfxCache.SaveImage(SoundEffectsFolder, innerText, image);
+											LocalCache.SaveImage(SoundEffectsFolder, innerText, image);
 										}
 									}
 								}
@@ -542,7 +534,7 @@ namespace A
 			this.currentPackagePath = packagePath;
 			if (File.Exists(packagePath))
 			{
-				this.currentPackage = new SfxPackage(packagePath);
+				this.currentPackage = new WPY(packagePath);
 				result = this.LoadCurrentPackage(steamInstalled);
 			}
 			return result;
@@ -554,9 +546,9 @@ namespace A
 		private bool LoadCurrentPackage(bool steamInstalled)
 		{
 			bool result = false;
-			foreach (string text in this.currentPackage.GetEntryNames("SfxBank\\"))
+			foreach (string text in this.currentPackage.GetFileNames("SfxBank\\"))
 			{
-				MemoryStream memoryStream = this.currentPackage.Extract(text);
+				MemoryStream memoryStream = this.currentPackage.GetStream(text);
 				if (memoryStream != null)
 				{
 					this.ParsePackage(memoryStream, steamInstalled);
@@ -590,7 +582,7 @@ namespace A
 					XmlNode xmlNode6 = xmlNode2.SelectSingleNode("sortOrder");
 					XmlNode xmlNode7 = xmlNode2.SelectSingleNode("favorites_allowed");
 					XmlNode xmlNode8 = xmlNode2.SelectSingleNode("IDEx");
-					SoundEffectSet set = new SoundEffectSet(xmlNode3.InnerText, xmlNode4.InnerText, this.currentPackagePath);
+					SoundEffectPack set = new SoundEffectPack(xmlNode3.InnerText, xmlNode4.InnerText, this.currentPackagePath);
 					set.SteamInstalled = steamInstalled;
 					XmlNode xmlNode9 = xmlNode2.SelectSingleNode(SteamDlcIdKey);
 					if (xmlNode9 != null)
@@ -625,14 +617,14 @@ namespace A
 					}
 					if (xmlNode6 != null)
 					{
-						set.Id = int.Parse(xmlNode6.InnerText);
+						set.PackId = int.Parse(xmlNode6.InnerText);
 					}
 					// An Id of -1 skips the duplicate check, so several such sets can be loaded.
-					if (-1 != set.Id)
+					if (-1 != set.PackId)
 					{
-						foreach (SoundEffectSet current in this.sets)
+						foreach (SoundEffectPack current in this.sets)
 						{
-							if (current.Id == set.Id)
+							if (current.PackId == set.PackId)
 							{
 								return;
 							}
@@ -653,7 +645,7 @@ namespace A
 						XmlNode xmlNode14 = xmlNode12.SelectSingleNode("DisplayName");
 						XmlNode xmlNode15 = xmlNode12.SelectSingleNode("FileName");
 						XmlNode xmlNode16 = xmlNode12.SelectSingleNode("duration");
-						SoundEffect effect = new SoundEffect(new Guid(xmlNode13.InnerText), set.Id, xmlNode14.InnerText, xmlNode15.InnerText, xmlNode16.InnerText, this.currentPackagePath);
+						SoundEffect effect = new SoundEffect(new Guid(xmlNode13.InnerText), set.PackId, xmlNode14.InnerText, xmlNode15.InnerText, xmlNode16.InnerText, this.currentPackagePath);
 						XmlNode xmlNode17 = xmlNode12.SelectSingleNode("IconLocation");
 						if (xmlNode17 != null)
 						{
@@ -692,7 +684,7 @@ namespace A
 			}
 			catch
 			{
-                MessageBox.Show(Strings.OUTOFDATE_SFX);
+                MessageBox.Show(MorphVOXPro.MyResources.OUTOFDATE_SFX);
             }
         }
 		/// <summary>
@@ -709,12 +701,12 @@ namespace A
 			{
 				if (File.Exists(packagePath))
 				{
-					SfxPackage package = new SfxPackage(packagePath);
-					using (MemoryStream memoryStream = package.Extract(icon))
+					WPY package = new WPY(packagePath);
+					using (MemoryStream memoryStream = package.GetStream(icon))
 					{
 						if (memoryStream == null)
 						{
-							image = SfxCache.LoadImage(SoundEffectsFolder, effect.Id.ToString());
+							image = LocalCache.LoadImage(SoundEffectsFolder, effect.Id.ToString());
 						}
 						else
 						{
@@ -725,7 +717,7 @@ namespace A
 			}
 			else
 			{
-				image = SfxCache.LoadImage(SoundEffectsFolder, effect.Id.ToString());
+				image = LocalCache.LoadImage(SoundEffectsFolder, effect.Id.ToString());
 			}
 			if (image == null)
 			{
@@ -733,9 +725,9 @@ namespace A
 			}
 			return image;
 		}
-		private void AddEffectNode(SfxTreeNode parent, SoundEffect effect)
+		private void AddEffectNode(HV parent, SoundEffect effect)
 		{
-			SfxTreeNode node = new SfxTreeNode(parent, effect.GetLocalizedName(), false);
+			HV node = new HV(parent, effect.GetLocalizedName(), false);
 			node.Virtual = parent.Virtual;
 			node.Tag = effect;
 			Image image = this.GetImage(effect);
@@ -743,7 +735,7 @@ namespace A
 			// keeps only the faded copy.
 			if (!effect.Loaded)
 			{
-				Bitmap bitmap = SfxUtils.Fade((Bitmap)image, 0.4f);
+				Bitmap bitmap = MorphTools.ToGrayscale((Bitmap)image, 0.4f);
 				image.Dispose();
 				image = bitmap;
 			}
@@ -754,38 +746,38 @@ namespace A
 		private void OnEffectSelected(object sender, object tag)
 		{
 			SoundEffect effect = tag as SoundEffect;
-			this.Play(effect, SfxSettings.Instance.Volume);
+			this.Play(effect, AppPreferences.Instance.FXVolume);
 		}
 		public void Play(SoundEffect effect, double volume)
 		{
-			SourceModelData sourceModelData = SfxUtils.GetSourceModel(effect.PackagePath);
-			SfxPlayer.Instance.Play(effect.Id, effect.Duration, sourceModelData, volume);
+			WPY sourceModelData = MorphTools.OpenZip(effect.PackagePath);
+			SoundCache.Instance.PlaySound(effect.Id, effect.FileName, sourceModelData, volume);
 		}
 		public void Play(Guid targetId, string targetName, SoundEffect effect)
 		{
-			SourceModelData sourceModelData = SfxUtils.GetSourceModel(effect.PackagePath);
-			SfxPlayer.Instance.Play(effect.Id, effect.Duration, sourceModelData, targetId, targetName, 1.0);
+			WPY sourceModelData = MorphTools.OpenZip(effect.PackagePath);
+			SoundCache.Instance.PlayCombinedSound(effect.Id, effect.FileName, sourceModelData, targetId, targetName, 1.0);
 		}
 		public void Stop()
 		{
-			SfxPlayer.Instance.StopAll();
+			SoundCache.Instance.Stop();
 		}
 		/// <summary>
 		/// Looks up the set by effect Guid first, then falls back to a linear search by SetId.
 		/// Returns null if neither finds it.
 		/// </summary>
-		public SoundEffectSet GetSetForEffect(SoundEffect effect)
+		public SoundEffectPack GetSetForEffect(SoundEffect effect)
 		{
-			SoundEffectSet result = null;
+			SoundEffectPack result = null;
 			if (this.setsByEffectId.ContainsKey(effect.Id))
 			{
 				result = this.setsByEffectId[effect.Id];
 			}
 			if (result == null)
 			{
-				foreach (SoundEffectSet current in this.sets)
+				foreach (SoundEffectPack current in this.sets)
 				{
-					if (current.Id == effect.SetId)
+					if (current.PackId == effect.SetId)
 					{
 						result = current;
 						break;
@@ -795,9 +787,9 @@ namespace A
 			return result;
 		}
 
-		public class SetSortOrderComparer : IComparer<SoundEffectSet>
+		public class SetSortOrderComparer : IComparer<SoundEffectPack>
 		{
-			public int Compare(SoundEffectSet itemX, SoundEffectSet itemY)
+			public int Compare(SoundEffectPack itemX, SoundEffectPack itemY)
 			{
 				// CaseInsensitiveComparer compares the boxed ints numerically, so the case rules
 				// do not apply.
@@ -813,11 +805,11 @@ namespace A
 			}
 		}
 
-		public class SetNameComparer : IComparer<SoundEffectSet>
+		public class SetNameComparer : IComparer<SoundEffectPack>
 		{
-			public int Compare(SoundEffectSet itemX, SoundEffectSet itemY)
+			public int Compare(SoundEffectPack itemX, SoundEffectPack itemY)
 			{
-				return new CaseInsensitiveComparer().Compare(itemX.GetDisplayName(), itemY.GetDisplayName());
+				return new CaseInsensitiveComparer().Compare(itemX.GetLocalizedName(), itemY.GetLocalizedName());
 			}
 		}
 

@@ -6,6 +6,7 @@ using System.Security.Principal;
 using System.Security.AccessControl;
 using System;
 
+using ZalriDor.Security.Client.Helpers;
 using Microsoft.Win32;
 using System.Security;
 
@@ -46,7 +47,7 @@ namespace A
 				message = message.Substring(0, index);
 			}
 
-			string s = NSY.WY(XC.aip, Application.ProductVersion, message);		// FormText Function
+			string s = NSY.WY(SingleInstance.ProductCode, Application.ProductVersion, message);		// FormText Function
 			// The split-off tail is appended unchanged after the formatted text, so it always ends
 			// up last.
 			if (sURL.Length > 0)
@@ -88,7 +89,7 @@ namespace A
 			catch (Exception e)
 			{
 				// The exception text follows the fixed message after a blank line.
-				WO.MY(owner, MorphVOXPro.MyResources.MAILCLIENT_LAUNCH_TEXT + Environment.NewLine + Environment.NewLine + e.Message, MorphVOXPro.MyResources.MAILCLIENT_LAUNCH_TITLE);
+				BL.UN(owner, MorphVOXPro.MyResources.MAILCLIENT_LAUNCH_TEXT + Environment.NewLine + Environment.NewLine + e.Message, MorphVOXPro.MyResources.MAILCLIENT_LAUNCH_TITLE);
 			}
 		}
 
@@ -111,7 +112,7 @@ namespace A
 			}
 			catch
 			{
-				DialogResult ircErr = WO.MY(owner, string.Format(MorphVOXPro.MyResources.APPSTART_TEXT, command), MorphVOXPro.MyResources.APPSTART_TITLE);
+				DialogResult ircErr = BL.UN(owner, string.Format(MorphVOXPro.MyResources.APPSTART_TEXT, command), MorphVOXPro.MyResources.APPSTART_TITLE);
 			}//try
 		}
 
@@ -125,7 +126,7 @@ namespace A
 			{
 				// GetModuleHandle returns a handle only for a module already loaded in this
 				// process; any other file goes through the associated-icon branch.
-				IntPtr hInst = NativeMethods.GetModuleHandle(file);
+				IntPtr hInst = NativeMethods.TryGetModuleHandle(file);
 				if (IntPtr.Zero != hInst)
 				{
 					const int IDI_APPLICATION = 32512;
@@ -170,7 +171,7 @@ namespace A
 			Icon iconForFiles = null;
 			try
 			{
-				IntPtr hInst = NativeMethods.GetModuleHandle(file);
+				IntPtr hInst = NativeMethods.TryGetModuleHandle(file);
 				if (IntPtr.Zero != hInst)
 				{
 					const int IDI_APPLICATION = 32512;
@@ -228,6 +229,24 @@ namespace A
 			/// <param name="lpModuleName">module name</param>
 			[DllImport("kernel32.dll", EntryPoint = "GetModuleHandle")]
 			internal static extern IntPtr GetModuleHandle(string lpModuleName);
+
+			/// <summary>Gets a module handle; none where the system has no kernel32 (Mono on Linux),
+			/// so the icon then comes from the file itself</summary>
+			/// <param name="lpModuleName">module name</param>
+			internal static IntPtr TryGetModuleHandle(string lpModuleName)
+			{
+				try
+				{
+					return GetModuleHandle(lpModuleName);
+				}
+				catch (EntryPointNotFoundException)
+				{
+				}
+				catch (DllNotFoundException)
+				{
+				}
+				return IntPtr.Zero;
+			}
 
 
 			/// <summary>Extracts icons from a file</summary>

@@ -1,4 +1,5 @@
 using System;
+using ZalriDor.Security.Client.Helpers;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
@@ -114,10 +115,29 @@ namespace A {
 				// Ownership is given back straight away. Only the existence of the named mutex is
 				// used as the signal, not its lock.
 				instanceMutex.ReleaseMutex();
+				// Mono keeps a named mutex inside its own process, so the running copy also leaves
+				// its process id in a file of the same name, and a copy whose recorded process is
+				// still alive counts as running.
+				createdNew = !IsRecordedCopyAlive(Path.Combine(Path.GetTempPath(), SJ.MY(28183) + exeName));
 			}
 
 			return !createdNew;
 		} 
 		#endregion
+
+		static bool IsRecordedCopyAlive(string pidFile)
+		{
+			int current = Process.GetCurrentProcess().Id;
+			try {
+				int recorded = int.Parse(File.ReadAllText(pidFile));
+				if (recorded != current && !Process.GetProcessById(recorded).HasExited)
+					return true;
+			}
+			catch {
+				// No file, no number in it, or no such process: no other copy runs.
+			}
+			File.WriteAllText(pidFile, current.ToString());
+			return false;
+		}
 	}
 }

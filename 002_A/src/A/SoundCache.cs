@@ -97,15 +97,16 @@ namespace A
 				{
 					if (source != null)
 					{
-						Stream stream = source.MY(fileName, ref bytesLoaded);
+						Stream stream = source.GetStream(fileName);
 						if (stream != null)
 						{
+							bytesLoaded = stream.Length;
 							if (bytesLoaded > maxNumBytesForEntryInMemory)
 							{
 								string tempFile = Path.GetTempFileName();
-								if (LJ.MY(tempFile, stream, 1.0, NC.MY.KS, NC.MY.NS, NC.MY.SY))
+								if (SaveClip(tempFile, stream))
 								{
-									JC sci = new JC(id, tempFile);
+									SoundCacheEntry sci = new SoundCacheEntry(id, tempFile);
 									soundCache.Add(id, sci);
 									this.TrimCache();
 									coreAudioReadSucceeded = true;
@@ -128,18 +129,18 @@ namespace A
 						// failed; the clip is then read again into memory.
 						if (!coreAudioReadSucceeded)
 						{
-							MemoryStream ms = source.MY(fileName);
+							MemoryStream ms = source.GetStream(fileName);
 							if (ms != null)
 							{
-								if (LJ.MY(ms))
+								if (Sound.IsOgg(ms))
 								{
-									tmp = LJ.YY(ms, 1.0, NC.MY.KS, NC.MY.NS, NC.MY.SY);
+									tmp = Sound.OggToWav(ms);
 									if (tmp != null)
 									{
 										long pos = tmp.Seek(0, SeekOrigin.Begin);
 										byte[] data = new byte[tmp.Length];
 										int read = tmp.Read(data, 0, (int)tmp.Length);
-										JC sci = new JC(id, fileName, data, (int)tmp.Length);
+										SoundCacheEntry sci = new SoundCacheEntry(id, fileName, Sound.PcmData(data), (int)tmp.Length);
 										soundCache.Add(id, sci);
 										tmp.Close();
 										tmp = null;
@@ -153,15 +154,15 @@ namespace A
 							}
 						}
 					}
-					else if (LJ.MY(fileName))
+					else if (IsOggFile(fileName))
 					{
-						tmp = LJ.MY(fileName, 1.0, NC.MY.KS, NC.MY.NS, NC.MY.SY);
+						tmp = Sound.OggToWav(File.OpenRead(fileName));
 						if (tmp != null)
 						{
 							long pos = tmp.Seek(0, SeekOrigin.Begin);
 							byte[] data = new byte[tmp.Length];
 							int read = tmp.Read(data, 0, (int)tmp.Length);
-							JC sci = new JC(id, fileName, data, (int)tmp.Length);
+							SoundCacheEntry sci = new SoundCacheEntry(id, fileName, Sound.PcmData(data), (int)tmp.Length);
 							soundCache.Add(id, sci);
 							tmp.Close();
 							tmp = null;
@@ -170,8 +171,8 @@ namespace A
 					}
 					else
 					{
-						VG fs = new VG();
-						if (fs.MY(null, fileName, out MemoryStream ms))
+						AudioDecoder fs = new AudioDecoder();
+						if (fs.Decode(null, fileName, out MemoryStream ms))
 						{
 							tmp = ms;
 							long pos = tmp.Seek(0, SeekOrigin.Begin);
@@ -187,7 +188,7 @@ namespace A
 						int read = tmp.Read(data, 0, length);
 						tmp.Close();
 						data = SoundCache.ExtractWaveData(data);
-						JC sci = new JC(id, fileName, data, length);
+						SoundCacheEntry sci = new SoundCacheEntry(id, fileName, data, length);
 						soundCache.Add(id, sci);
 						this.TrimCache();
 					}
@@ -206,18 +207,18 @@ namespace A
 		{
 			if (soundCache.Count > 10)
 			{
-				JC oldest = null;
+				SoundCacheEntry oldest = null;
 				IDictionaryEnumerator enumerator = soundCache.GetEnumerator();
 				while (enumerator.MoveNext())
 				{
-					JC tmp = enumerator.Value as JC;
+					SoundCacheEntry tmp = enumerator.Value as SoundCacheEntry;
 					if (oldest == null)
 					{
 						oldest = tmp;
 					}
 					else
 					{
-						if (tmp.MY < oldest.MY)
+						if (tmp.Size < oldest.Size)
 						{
 							oldest = tmp;
 						}
@@ -226,8 +227,30 @@ namespace A
 
 				if (oldest != null)
 				{
-					soundCache.Remove(oldest.MY);
+					soundCache.Remove(oldest.Id);
 				}
+			}
+		}
+
+		/// <summary>
+		/// Writes a large clip to a temp file as a WAV image, decoding it when it is Ogg Vorbis.
+		/// </summary>
+		private static bool SaveClip(string tempFile, Stream clip)
+		{
+			Stream wave = Sound.IsOgg(clip) ? Sound.OggToWav(clip) : clip;
+			using (FileStream file = File.Create(tempFile))
+			{
+				wave.Seek(0, SeekOrigin.Begin);
+				wave.CopyTo(file);
+			}
+			return true;
+		}
+
+		private static bool IsOggFile(string fileName)
+		{
+			using (FileStream file = File.OpenRead(fileName))
+			{
+				return Sound.IsOgg(file);
 			}
 		}
 
@@ -257,7 +280,7 @@ namespace A
 
 			if (this.IsCached(id))
 			{
-				JC sci = soundCache[id] as JC;
+				SoundCacheEntry sci = soundCache[id] as SoundCacheEntry;
 				
 				byte[] src = null;
 				
@@ -265,37 +288,37 @@ namespace A
 				// length; 2.0 gives 88200 bytes.
 				if (lengthLimit > 0.0f)
 				{
-					long count = (long)Math.Min(lengthLimit * 44100f, (float)sci.MY.Length);
+					long count = (long)Math.Min(lengthLimit * 44100f, (float)sci.Data.Length);
 					src = new byte[count];
-					Array.Copy(sci.MY, src, count);
+					Array.Copy(sci.Data, src, count);
 				}
 				else
 				{
-					src = sci.MY;
+					src = sci.Data;
 				}
 
 				if (src != null)
 				{
-					if (NC.MY.HY == true)
+					if (AppPreferences.Instance.UseDirectShow == true)
 					{
-						si.MY((float)NC.MY.SY, NC.MY.KS, NC.MY.NS);
-						si.MY(NC.MY.KY, src, volume, NC.MY.KY);
+						si.MY((float)AppPreferences.Instance.SampleRate, AppPreferences.Instance.BitDepth, AppPreferences.Instance.Channels);
+						si.MY(AppPreferences.Instance.PlaybackDeviceDS, src, volume, AppPreferences.Instance.UseWAS);
 					}
 					else
 					{
-						si.MY(owningControl, NC.MY.MY, src, volume);
+						si.MY(owningControl, AppPreferences.Instance.PlaybackDevice, src, volume);
 					}
 				}
-                else if (sci.MY)
+                else if (sci.IsFile)
                 {
-					if (NC.MY.HY == true)
+					if (AppPreferences.Instance.UseDirectShow == true)
 					{
-						si.MY((float)NC.MY.SY, NC.MY.KS, NC.MY.NS);
-						si.YY(sci.YY, NC.MY.KY, false, volume, NC.MY.KY);
+						si.MY((float)AppPreferences.Instance.SampleRate, AppPreferences.Instance.BitDepth, AppPreferences.Instance.Channels);
+						si.YY(sci.TempFile, AppPreferences.Instance.PlaybackDeviceDS, false, volume, AppPreferences.Instance.UseWAS);
 					}
 					else
 					{
-						si.MY(owningControl, NC.MY.MY, sci.YY, false, volume);
+						si.MY(owningControl, AppPreferences.Instance.PlaybackDevice, sci.TempFile, false, volume);
 					}
 				}
 			}
@@ -311,18 +334,18 @@ namespace A
 			
 			if (this.IsCached(id))
 			{
-				JC sci1 = soundCache[id] as JC;
+				SoundCacheEntry sci1 = soundCache[id] as SoundCacheEntry;
 				
-				if (sci1.MY)
+				if (sci1.IsFile)
 				{
-					if (NC.MY.HY == true)
+					if (AppPreferences.Instance.UseDirectShow == true)
 					{
-						si.MY((float)NC.MY.SY, NC.MY.KS, NC.MY.NS);
-						si.MY(sci1.YY, NC.MY.KY, volume, NC.MY.KY);
+						si.MY((float)AppPreferences.Instance.SampleRate, AppPreferences.Instance.BitDepth, AppPreferences.Instance.Channels);
+						si.MY(sci1.TempFile, AppPreferences.Instance.PlaybackDeviceDS, volume, AppPreferences.Instance.UseWAS);
 					}
 					else
 					{
-						si.MY(sci1.YY, owningControl, NC.MY.MY, volume);
+						si.MY(sci1.TempFile, owningControl, AppPreferences.Instance.PlaybackDevice, volume);
 					}
 				}
 				else
@@ -331,36 +354,36 @@ namespace A
 
 					if (this.IsCached(introId))
 					{
-						JC sci2 = soundCache[introId] as JC;
+						SoundCacheEntry sci2 = soundCache[introId] as SoundCacheEntry;
 						
-						if (sci2.MY)
+						if (sci2.IsFile)
 						{
-							if (NC.MY.HY == true)
+							if (AppPreferences.Instance.UseDirectShow == true)
 							{
-								si.MY((float)NC.MY.SY, NC.MY.KS, NC.MY.NS);
-								si.MY(NC.MY.KY, sci1.MY, volume, NC.MY.KY);
+								si.MY((float)AppPreferences.Instance.SampleRate, AppPreferences.Instance.BitDepth, AppPreferences.Instance.Channels);
+								si.MY(AppPreferences.Instance.PlaybackDeviceDS, sci1.Data, volume, AppPreferences.Instance.UseWAS);
 							}
 							else
 							{
-								si.MY(owningControl, NC.MY.MY, sci1.MY, volume);
+								si.MY(owningControl, AppPreferences.Instance.PlaybackDevice, sci1.Data, volume);
 							}
 						}
 						else
 						{
 							// The joined buffer is intro then main clip, sized to the sum of both
 							// lengths.
-							byte[] tmp = new byte[sci2.MY.Length + sci1.MY.Length];
-							sci2.MY.CopyTo(tmp, 0);
-							sci1.MY.CopyTo(tmp, sci2.MY.Length);
+							byte[] tmp = new byte[sci2.Data.Length + sci1.Data.Length];
+							sci2.Data.CopyTo(tmp, 0);
+							sci1.Data.CopyTo(tmp, sci2.Data.Length);
 
-							if (NC.MY.HY == true)
+							if (AppPreferences.Instance.UseDirectShow == true)
 							{
-								si.MY((float)NC.MY.SY, NC.MY.KS, NC.MY.NS);
-								si.MY(NC.MY.KY, tmp, volume, NC.MY.KY);
+								si.MY((float)AppPreferences.Instance.SampleRate, AppPreferences.Instance.BitDepth, AppPreferences.Instance.Channels);
+								si.MY(AppPreferences.Instance.PlaybackDeviceDS, tmp, volume, AppPreferences.Instance.UseWAS);
 							}
 							else
 							{
-								si.MY(owningControl, NC.MY.MY, tmp, volume);
+								si.MY(owningControl, AppPreferences.Instance.PlaybackDevice, tmp, volume);
 							}
 						}
 					}
@@ -368,31 +391,31 @@ namespace A
 			}
 		}
 		
-		public void LoadSoundInto(JY player, WR entry, double volume, SY settings)
+		public void LoadSoundInto(JY player, SoundEffect entry, double volume, SY settings)
 		{
 			// The player is stopped before anything is loaded into it, even when entry is null.
 			player.BY();
 
 			if (entry != null)
 			{
-				if (!this.IsCached(entry.MY))
+				if (!this.IsCached(entry.Id))
 				{
-					WPY stream = MT.MY(entry.PY);
-					this.LoadSound(entry.MY, entry.SY, stream);
+					WPY stream = MorphTools.OpenZip(entry.PackagePath);
+					this.LoadSound(entry.Id, entry.FileName, stream);
 				}
 				
-				if (this.IsCached(entry.MY))
+				if (this.IsCached(entry.Id))
 				{
-					JC sci = soundCache[entry.MY] as JC;
+					SoundCacheEntry sci = soundCache[entry.Id] as SoundCacheEntry;
 
-					if (sci.MY)
+					if (sci.IsFile)
 					{
-						player.MY(sci.YY, NC.MY.MY, 0L, settings);
+						player.MY(sci.TempFile, AppPreferences.Instance.FXVolume, 0L, settings);
 					}
                     else
                     {
 						player.RY();
-						player.MY(sci.MY, false, NC.MY.MY, settings);
+						player.MY(sci.Data, false, AppPreferences.Instance.FXVolume, settings);
 					}
 				}
 			}
@@ -400,14 +423,14 @@ namespace A
 
 		public void PlayFile(string fileName)
 		{
-			if (NC.MY.HY == true)
+			if (AppPreferences.Instance.UseDirectShow == true)
 			{
-				si.MY((float)NC.MY.SY, NC.MY.KS, NC.MY.NS);
-				si.YY(NC.MY.KY, fileName, NC.MY.MY, NC.MY.KY);
+				si.MY((float)AppPreferences.Instance.SampleRate, AppPreferences.Instance.BitDepth, AppPreferences.Instance.Channels);
+				si.YY(AppPreferences.Instance.PlaybackDeviceDS, fileName, AppPreferences.Instance.FXVolume, AppPreferences.Instance.UseWAS);
 			}
 			else
 			{
-				si.YY(si.YY(false), fileName, NC.MY.MY, false);
+				si.YY(si.YY(false), fileName, AppPreferences.Instance.FXVolume, false);
 			}
 		}
 
@@ -521,5 +544,37 @@ namespace A
 			ms.Close();
 			return wavHeader;
 		}
+	}
+
+	/// <summary>
+	/// One cached clip: its samples in memory, or a temp file that is streamed.
+	/// </summary>
+	public class SoundCacheEntry
+	{
+		public SoundCacheEntry(Guid id, string tempFile)
+		{
+			this.Id = id;
+			this.TempFile = tempFile;
+			this.IsFile = true;
+			this.Size = new FileInfo(tempFile).Length;
+		}
+
+		public SoundCacheEntry(Guid id, string fileName, byte[] data, int length)
+		{
+			this.Id = id;
+			this.TempFile = fileName;
+			this.Data = data;
+			this.Size = length;
+		}
+
+		public Guid Id { get; }
+
+		public string TempFile { get; }
+
+		public byte[] Data { get; }
+
+		public bool IsFile { get; }
+
+		public long Size { get; }
 	}
 }

@@ -21,6 +21,7 @@ namespace A
 		private int parentId;
 		private bool loaded;
 		private string icon;
+		private string description;
 		private Dictionary<string, string> localizedNames = new Dictionary<string, string>();
 		private Dictionary<string, string> localizedDescriptions = new Dictionary<string, string>();
 		public SoundEffect(Guid id, int setId, string name, string fileName, string duration, string packagePath)
@@ -89,6 +90,17 @@ namespace A
 			set
 			{
 				this.fileName = value;
+			}
+		}
+		public string Description
+		{
+			get
+			{
+				return this.description;
+			}
+			set
+			{
+				this.description = value;
 			}
 		}
 		public Dictionary<string, string> LocalizedDescriptions

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Collections;
 using ZalriDor.MorphGlue;
-using ZalriDor.MorphSkin;
 
 namespace A
 {
@@ -34,7 +33,7 @@ namespace A
       errorMessage = String.Empty;
       tempFile = String.Empty;
       outputFile = String.Empty;
-      buildMode = KS.Standard;
+      buildMode = KS.Wave;
       preset = null;
       soundEffects = null;
       rate = 44100f;
@@ -73,9 +72,9 @@ namespace A
     {
       // Model-file mode needs the configured model path to exist; otherwise nothing is stored and
       // false is returned.
-      if (KS.ModelFile == mode)
+      if (KS.MP3 == mode)
       {
-        if (!File.Exists(NC.MY.AY))
+        if (!File.Exists(AppPreferences.Instance.Mp3Dll))
         {
           return false;
         }
@@ -107,56 +106,55 @@ namespace A
       progress = 0;
       finished = false;
       cancelled = false;
-      if (engine.MY(sourceFile, outputFile, morphParameters, NC.MY.AY,
-        ES.MY(buildMode), presetFileName, buildMode, rate,
+      if (engine.Open(sourceFile, outputFile, morphParameters, AppPreferences.Instance.Mp3Dll,
+        ES.FormatExtension(buildMode), presetFileName, buildMode, rate,
         bits, channelCount))
       {
         if (null != postEffects)
         {
           foreach (PostEffect effect in postEffects)
           {
-            engine.MY(effect);
+            engine.AddEffect(effect);
           }
         }
         if (null != soundEffects && soundEffects.MY)
         {
-          engine.MY(soundEffects.acm, soundEffects.aci);
-          engine.SY(true);
-          engine.PY(soundEffects.YY);
-          engine.MY(soundEffects.ack);
-          engine.YY(soundEffects.acj);
+          engine.SetPlugin(soundEffects.acm, soundEffects.aci);
+          engine.SetPluginOn(true);
+          engine.SetPluginBypass(soundEffects.YY);
+          engine.SetPluginGains(soundEffects.ack, soundEffects.acj);
 
           System.Collections.Generic.Dictionary<int, TO>.Enumerator layers = soundEffects.acl.GetEnumerator();
           while (layers.MoveNext())
           {
             TO layer = layers.Current.Value;
             int id = layer.PY;
-            engine.MY(layer.MY, layer.YY, layer.SY, id,
+            engine.AddPluginRegion(layer.MY, layer.YY, layer.SY, id,
               layer.chx, ref layer.chy, ref layer.chz);
-            engine.YY(id, layer.cib);
-            engine.MY(id, layer.cia);
+            engine.SetRegionInverse(id, layer.cib);
+            engine.SetRegionMix(id, layer.cia);
           }
-          engine.EY();
+          engine.ApplyPlugin();
         }
         // Effects, layers and clips are all set up before the engine starts.
         ApplyTranslationClips();
-        if (NC.MY.IS)
+        if (AppPreferences.Instance.UnvoicedParser)
         {
-          engine.HY(NC.MY.PY,NC.MY.KY);
+          engine.SetUnvoicedRange(AppPreferences.Instance.UnvoicedMaxMagn,AppPreferences.Instance.UnvoicedMinMagn);
         }
-        engine.MY();
+        engine.Start();
         // Polls every half second until the engine reports done or Cancel is called.
-        while (!engine.YY() && !cancelled)
+        while (!engine.IsDone && !cancelled)
         {
-          progress = engine.MY();
-          TW.MY.MY(this, progress);
+          progress = engine.Progress;
+          EventHub.Instance.RaiseSE(this, progress);
           System.Threading.Thread.Sleep(500);
         }
-        engine.PY();
+        engine.Stop();
       }
       else
       {
-        errorMessage = engine.MY;
+        errorMessage = engine.ErrorMessage;
       }
       if (tempFile.Length > 0)
       {
@@ -167,7 +165,7 @@ namespace A
       // produced file.
       outputFile = String.Empty;
       finished = true;
-      TW.MY.MY(this, engine.MY, engine.MY);
+      EventHub.Instance.RaisePE(this, engine.HasError, engine.ErrorMessage);
     }
     public void SetPostEffects(System.Collections.Generic.List<ZalriDor.MorphGlue.PostEffect> effects)
     {
@@ -188,12 +186,12 @@ namespace A
       {
         if (preset.TranslationPreset && null != engine)
         {
-          engine.YY();
+          engine.ClearClips();
           foreach (byte[] clip in clips)
           {
-            engine.MY(clip);
+            engine.AddClip(clip);
           }
-          engine.SY(NC.MY.GY,
+          engine.SetClipOptions(AppPreferences.Instance.MorphThreshold,
             preset.ClipInSilence,
             preset.ClipAllowVoice,
             preset.ClipReplacePercent,
@@ -201,7 +199,7 @@ namespace A
             preset.ClipOneShot,
             preset.ClipTimeSpace,
             preset.ClipPostVoiceTime);
-          engine.YY(true);
+          engine.SetClipsOn(true);
         }
       }
     }
@@ -212,7 +210,7 @@ namespace A
       {
         if (null != engine)
         {
-          engine.KY();
+          engine.Cancel();
         }
         cancelled = true;
       }

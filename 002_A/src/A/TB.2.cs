@@ -5,7 +5,7 @@ using System.Net;
 using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
-namespace A{public partial class HB:UserControl,ZB{private
+namespace A{public partial class HB:UserControl,IPanel{private
 SN voiceEngine;private WF mainForm;private YZ selectedItem;private System.ComponentModel.IContainer
 components;private Label titleLabel;private LZ packList;private ContextMenuStrip itemMenu;private
 ToolStripMenuItem openMenuItem;private ToolStripSeparator menuSeparator;private ToolStripMenuItem

@@ -135,6 +135,16 @@ namespace A
 		}
 		#endregion
 
+		public TB(ZalriDor.MorphGlue.PostEffect pe)
+		{
+			this.InitializeComponent();
+			this.mEffect = pe;
+			QB.SetTrack(this.tbrLevel, pe.DistortionLevel * 10f);
+			this.onToggle(pe.On);
+			EventHub.Instance.CWEvent += this.OnEffectToggled;
+			this.FormClosed += delegate { EventHub.Instance.CWEvent -= this.OnEffectToggled; };
+		}
+
 		private void OnEffectToggled(ZalriDor.MorphGlue.EffectType t, bool b) 
 		{
 			// Only notifications for this dialog's own effect type change the checkbox.
@@ -150,14 +160,14 @@ namespace A
 			// The slider divided by 10 gives the level; with the TrackBar default range of 0..10
 			// this is 0.0 to 1.0, and the designer default of 10 gives 1.0.
 			this.mEffect.DistortionLevel = this.tbrLevel.Value / 10.0f;
-			QB.MY.MY(this.mEffect);
+			QB.Instance.MY(this.mEffect);
 		}
 
 		private void TB_HelpRequested(object sender, System.Windows.Forms.HelpEventArgs hlpevent)
 		{
 			try
 			{
-				JW.YY(this, "http://www.voicehelp.example/faq/morphvox_pro.html#pr_flanger");
+				ShellHelper.ShowVersionedMessage(this, "http://www.voicehelp.example/faq/morphvox_pro.html#pr_flanger");
 			}
 			catch
 			{
@@ -171,8 +181,8 @@ namespace A
 		{
 			// The checkbox shows what NC.MY.MY reports afterwards rather than its own Checked
 			// value.
-			QB.MY.MY(this.mEffect.EffectsType);
-			ZalriDor.MorphGlue.PostEffect pe = NC.MY.MY(this.mEffect.EffectsType);
+			QB.Instance.MY(this.mEffect.EffectsType);
+			ZalriDor.MorphGlue.PostEffect pe = AppPreferences.Instance.GetPostEffect(this.mEffect.EffectsType);
 			this.mEffect.On = pe.On;
 			onToggle(pe.On);
 		}

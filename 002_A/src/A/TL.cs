@@ -27,191 +27,191 @@ namespace A
 			// falls through to the unknown branch.
 			if (functionName == KD.UN(64874))
 			{
-				response = JL.UN<MVPipeBool>(new MVPipeBool(voice.IsServerAlive()));
+				response = JsonHelper.Serialize<MVPipeBool>(new MVPipeBool(voice.IsServerAlive()));
 			}
 			else if (functionName == KD.UN(64901))
 			{
-				response = JL.UN<MVPipeInt>(new MVPipeInt(voice.GetSDKVersion()));
+				response = JsonHelper.Serialize<MVPipeInt>(new MVPipeInt(voice.GetSDKVersion()));
 			}
 			else if (functionName == KD.UN(65009))
 			{
-				response = JL.UN<MVPipeStringList>(new MVPipeStringList(voice.GetVoiceList()));
+				response = JsonHelper.Serialize<MVPipeStringList>(new MVPipeStringList(voice.GetVoiceList()));
 			}
 			else if (functionName == KD.UN(65034))
 			{
 				// Commands that take a string argument read it from StrVal, and the other argument
 				// fields are ignored.
-				response = JL.UN<MVPipeString>(new MVPipeString(voice.GetVoiceName(request.StrVal)));
+				response = JsonHelper.Serialize<MVPipeString>(new MVPipeString(voice.GetVoiceName(request.StrVal)));
 			}
 			else if (functionName == KD.UN(65059))
 			{
 				// Setters and actions always reply with an MVPipeInt of 0 once the call returns.
 				// The client cannot tell from this reply whether the change took effect.
 				voice.SetVoice(request.StrVal);
-				response = JL.UN<MVPipeInt>(new MVPipeInt(0));
+				response = JsonHelper.Serialize<MVPipeInt>(new MVPipeInt(0));
 			}
 			else if (functionName == KD.UN(65161))
 			{
-				response = JL.UN<MVPipeString>(new MVPipeString(voice.GetCurrentVoiceID()));
+				response = JsonHelper.Serialize<MVPipeString>(new MVPipeString(voice.GetCurrentVoiceID()));
 			}
 			else if (functionName == KD.UN(65301))
 			{
-				response = JL.UN<MVPipeStringList>(new MVPipeStringList(voice.GetProfileList()));
+				response = JsonHelper.Serialize<MVPipeStringList>(new MVPipeStringList(voice.GetProfileList()));
 			}
 			else if (functionName == KD.UN(65330))
 			{
-				response = JL.UN<MVPipeString>(new MVPipeString(voice.GetProfileName(request.StrVal)));
+				response = JsonHelper.Serialize<MVPipeString>(new MVPipeString(voice.GetProfileName(request.StrVal)));
 			}
 			else if (functionName == KD.UN(65388))
 			{
 				voice.SetProfile(request.StrVal);
-				response = JL.UN<MVPipeInt>(new MVPipeInt(0));
+				response = JsonHelper.Serialize<MVPipeInt>(new MVPipeInt(0));
 			}
 			else if (functionName == KD.UN(65472))
 			{
-				response = JL.UN<MVPipeString>(new MVPipeString(voice.GetCurrentProfileID()));
+				response = JsonHelper.Serialize<MVPipeString>(new MVPipeString(voice.GetCurrentProfileID()));
 			}
 			else if (functionName == KD.UN(65511))
 			{
 				voice.LearnCurrentProfile();
-				response = JL.UN<MVPipeInt>(new MVPipeInt(0));
+				response = JsonHelper.Serialize<MVPipeInt>(new MVPipeInt(0));
 			}
 			else if (functionName == KD.UN(65231))
 			{
-				response = JL.UN<MVPipeBool>(new MVPipeBool(voice.IsLearningProfile()));
+				response = JsonHelper.Serialize<MVPipeBool>(new MVPipeBool(voice.IsLearningProfile()));
 			}
 			else if (functionName == KD.UN(64928))
 			{
 				voice.ImportProfile(request.StrVal);
-				response = JL.UN<MVPipeInt>(new MVPipeInt(0));
+				response = JsonHelper.Serialize<MVPipeInt>(new MVPipeInt(0));
 			}
 			else if (functionName == KD.UN(65628))
 			{
-				response = JL.UN<MVPipeBool>(new MVPipeBool(voice.IsImportingProfile()));
+				response = JsonHelper.Serialize<MVPipeBool>(new MVPipeBool(voice.IsImportingProfile()));
 			}
 			else if (functionName == KD.UN(65076))
 			{
 				// Switch commands read their flag from BoolVal.
 				voice.SetMorph(request.BoolVal);
-				response = JL.UN<MVPipeInt>(new MVPipeInt(0));
+				response = JsonHelper.Serialize<MVPipeInt>(new MVPipeInt(0));
 			}
 			else if (functionName == KD.UN(65093))
 			{
-				response = JL.UN<MVPipeBool>(new MVPipeBool(voice.GetMorph()));
+				response = JsonHelper.Serialize<MVPipeBool>(new MVPipeBool(voice.GetMorph()));
 			}
 			else if (functionName == KD.UN(65665))
 			{
 				voice.SetListen(request.BoolVal);
-				response = JL.UN<MVPipeInt>(new MVPipeInt(0));
+				response = JsonHelper.Serialize<MVPipeInt>(new MVPipeInt(0));
 			}
 			else if (functionName == KD.UN(65684))
 			{
-				response = JL.UN<MVPipeBool>(new MVPipeBool(voice.GetListen()));
+				response = JsonHelper.Serialize<MVPipeBool>(new MVPipeBool(voice.GetListen()));
 			}
 			else if (functionName == KD.UN(65110))
 			{
 				// Pitch and the timbre settings take their value from IntVal.
 				voice.SetPitch(request.IntVal);
-				response = JL.UN<MVPipeInt>(new MVPipeInt(0));
+				response = JsonHelper.Serialize<MVPipeInt>(new MVPipeInt(0));
 			}
 			else if (functionName == KD.UN(65127))
 			{
-				response = JL.UN<MVPipeInt>(new MVPipeInt(voice.GetPitch()));
+				response = JsonHelper.Serialize<MVPipeInt>(new MVPipeInt(voice.GetPitch()));
 			}
 			else if (functionName == KD.UN(65703))
 			{
 				voice.SetTimbre(request.IntVal);
-				response = JL.UN<MVPipeInt>(new MVPipeInt(0));
+				response = JsonHelper.Serialize<MVPipeInt>(new MVPipeInt(0));
 			}
 			else if (functionName == KD.UN(65722))
 			{
-				response = JL.UN<MVPipeInt>(new MVPipeInt(voice.GetTimbre()));
+				response = JsonHelper.Serialize<MVPipeInt>(new MVPipeInt(voice.GetTimbre()));
 			}
 			else if (functionName == KD.UN(65266))
 			{
 				voice.SetTimbreStrength(request.IntVal);
-				response = JL.UN<MVPipeInt>(new MVPipeInt(0));
+				response = JsonHelper.Serialize<MVPipeInt>(new MVPipeInt(0));
 			}
 			else if (functionName == KD.UN(65196))
 			{
-				response = JL.UN<MVPipeInt>(new MVPipeInt(voice.GetTimbreStrength()));
+				response = JsonHelper.Serialize<MVPipeInt>(new MVPipeInt(voice.GetTimbreStrength()));
 			}
 			else if (functionName == KD.UN(65779))
 			{
 				voice.SaveVoiceChanges();
-				response = JL.UN<MVPipeInt>(new MVPipeInt(0));
+				response = JsonHelper.Serialize<MVPipeInt>(new MVPipeInt(0));
 			}
 			else if (functionName == KD.UN(65550))
 			{
 				voice.DiscardVoiceChanges();
-				response = JL.UN<MVPipeInt>(new MVPipeInt(0));
+				response = JsonHelper.Serialize<MVPipeInt>(new MVPipeInt(0));
 			}
 			else if (functionName == KD.UN(65812))
 			{
 				// Unlike the other setters, this one passes back the boolean result of the call.
-				response = JL.UN<MVPipeBool>(new MVPipeBool(voice.SetPlayFile(request.StrVal)));
+				response = JsonHelper.Serialize<MVPipeBool>(new MVPipeBool(voice.SetPlayFile(request.StrVal)));
 			}
 			else if (functionName == KD.UN(64955))
 			{
-				response = JL.UN<MVPipeBool>(new MVPipeBool(voice.IsFilePlaying()));
+				response = JsonHelper.Serialize<MVPipeBool>(new MVPipeBool(voice.IsFilePlaying()));
 			}
 			else if (functionName == KD.UN(64982))
 			{
 				// Volume is the only argument read from DoubleVal.
 				voice.SetFileVolume(request.DoubleVal);
-				response = JL.UN<MVPipeInt>(new MVPipeInt(0));
+				response = JsonHelper.Serialize<MVPipeInt>(new MVPipeInt(0));
 			}
 			else if (functionName == KD.UN(65741))
 			{
 				voice.StartFile();
-				response = JL.UN<MVPipeInt>(new MVPipeInt(0));
+				response = JsonHelper.Serialize<MVPipeInt>(new MVPipeInt(0));
 			}
 			else if (functionName == KD.UN(65760))
 			{
 				voice.PauseFile();
-				response = JL.UN<MVPipeInt>(new MVPipeInt(0));
+				response = JsonHelper.Serialize<MVPipeInt>(new MVPipeInt(0));
 			}
 			else if (functionName == KD.UN(65144))
 			{
 				voice.StopFile();
-				response = JL.UN<MVPipeInt>(new MVPipeInt(0));
+				response = JsonHelper.Serialize<MVPipeInt>(new MVPipeInt(0));
 			}
 			else if (functionName == KD.UN(65589))
 			{
 				// The start position is the only argument read from LongVal.
 				voice.StartFileAtPosition(request.LongVal);
-				response = JL.UN<MVPipeInt>(new MVPipeInt(0));
+				response = JsonHelper.Serialize<MVPipeInt>(new MVPipeInt(0));
 			}
 			else if (functionName == KD.UN(65835))
 			{
-				response = JL.UN<MVPipeBool>(new MVPipeBool(voice.IsWASDriver()));
+				response = JsonHelper.Serialize<MVPipeBool>(new MVPipeBool(voice.IsWASDriver()));
 			}
 			else if (functionName == KD.UN(65409))
 			{
 				// Device commands take the name from StrVal and a flag from BoolVal together.
 				voice.SetMicName(request.StrVal, request.BoolVal);
-				response = JL.UN<MVPipeInt>(new MVPipeInt(0));
+				response = JsonHelper.Serialize<MVPipeInt>(new MVPipeInt(0));
 			}
 			else if (functionName == KD.UN(65451))
 			{
-				response = JL.UN<MVPipeStringList>(new MVPipeStringList(voice.GetMicList(request.BoolVal)));
+				response = JsonHelper.Serialize<MVPipeStringList>(new MVPipeStringList(voice.GetMicList(request.BoolVal)));
 			}
 			else if (functionName == KD.UN(65430))
 			{
-				response = JL.UN<MVPipeString>(new MVPipeString(voice.GetMicName()));
+				response = JsonHelper.Serialize<MVPipeString>(new MVPipeString(voice.GetMicName()));
 			}
 			else if (functionName == KD.UN(65359))
 			{
-				response = JL.UN<MVPipeStringList>(new MVPipeStringList(voice.GetSpeakerList(request.BoolVal)));
+				response = JsonHelper.Serialize<MVPipeStringList>(new MVPipeStringList(voice.GetSpeakerList(request.BoolVal)));
 			}
 			else if (functionName == KD.UN(65858))
 			{
 				voice.SetPlaybackName(request.StrVal, request.BoolVal);
-				response = JL.UN<MVPipeInt>(new MVPipeInt(0));
+				response = JsonHelper.Serialize<MVPipeInt>(new MVPipeInt(0));
 			}
 			else if (functionName == KD.UN(65889))
 			{
-				response = JL.UN<MVPipeString>(new MVPipeString(voice.GetPlaybackName()));
+				response = JsonHelper.Serialize<MVPipeString>(new MVPipeString(voice.GetPlaybackName()));
 			}
 			else
 			{

@@ -291,7 +291,7 @@ namespace A
             this.recordTimer.Stop();
             this.RemoveEffects();
             this.effectsApplied = false;
-            this.engine.JY();
+            this.engine.StopRecording();
             if (this.recordingTest)
             {
                 this.recordingTest = false;
@@ -337,18 +337,18 @@ namespace A
         {
             if (this.effects.MY && NC.MY.SY)
             {
-                bool flag = this.engine.YY(this.effects.acm, this.effects.aci);
-                this.engine.TY(true);
-                this.engine.BY(this.effects.YY);
-                this.engine.LY(this.effects.ack);
-                this.engine.WY(this.effects.acj);
+                bool flag = this.engine.MY(this.effects.acm, this.effects.aci);
+                this.engine.CY(true);
+                this.engine.RY(this.effects.YY);
+                this.engine.EY(this.effects.ack);
+                this.engine.HY(this.effects.acj);
                 foreach (KeyValuePair<int, TO> keyValuePair in this.effects.acl)
                 {
                     var to = keyValuePair.Value;
                     int count = to.PY;
-                    bool flag2 = this.engine.SY(to.MY, to.YY, to.SY, count, to.chx, ref to.chy, ref to.chz);
-                    this.engine.PY(count, to.cib);
-                    this.engine.SY(count, to.cia);
+                    bool flag2 = this.engine.YY(to.MY, to.YY, to.SY, count, to.chx, ref to.chy, ref to.chz);
+                    this.engine.YY(count, to.cib);
+                    this.engine.MY(count, to.cia);
                 }
                 this.engine.RS();
             }
@@ -363,8 +363,8 @@ namespace A
         {
             if (this.effectsApplied && this.effects.MY)
             {
-                this.engine.TY(false);
-                this.engine.LY();
+                this.engine.CY(false);
+                this.engine.LS();
             }
         }
 

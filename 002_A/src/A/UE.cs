@@ -1,4 +1,3 @@
-using SBControls;
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;

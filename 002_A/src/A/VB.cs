@@ -175,6 +175,17 @@ namespace A {
 
         }
 
+        public VB(ZalriDor.MorphGlue.PostEffect pe)
+        {
+        	this.InitializeComponent();
+        	this.pe = pe;
+        	QB.SetTrack(this.trackBarDepth, pe.DistortionLevel * 20f);
+        	QB.SetTrack(this.trackbarRate, pe.Mix * 10f);
+        	this.updateTextForLanguage(pe.On);
+        	EventHub.Instance.CWEvent += this.PostEffectsManager_onPostEffectChange;
+        	this.FormClosed += delegate { EventHub.Instance.CWEvent -= this.PostEffectsManager_onPostEffectChange; };
+        }
+
         // The PostEffectsManager Changed
         private void PostEffectsManager_onPostEffectChange(ZalriDor.MorphGlue.EffectType ePostEffectType, bool bPremiumContentCleared) {
             // Only refresh the button when the notification concerns this window's own effect.
@@ -207,7 +218,7 @@ namespace A {
         private void YoutubeForm_HelpRequested(object sender, HelpEventArgs hlpevent) {
             try {
                 // Any failure to open the online help falls through to the offline message.
-                JW.YY(this, SJ.MY(40221));
+                ShellHelper.ShowVersionedMessage(this, SJ.MY(40221));
             } catch {
                 DialogResult result = MessageBox.Show(this, MorphVOXPro.MyResources.OFFLINE_TEXT, MorphVOXPro.MyResources.OFFLINE_TITLE);
             }
@@ -221,7 +232,7 @@ namespace A {
             // Toggle through the manager so exclusivity, the list checkbox and the save all apply,
             // then mirror the stored state.
             QB.Instance.MY(pe.EffectsType);
-            ZalriDor.MorphGlue.PostEffect current = A.NC.MY.MY(pe.EffectsType);
+            ZalriDor.MorphGlue.PostEffect current = AppPreferences.Instance.GetPostEffect(pe.EffectsType);
             pe.On = current.On;
             this.updateTextForLanguage(current.On);
         }

@@ -16,7 +16,7 @@ namespace A
     {
         #region Declarations
 
-        private OC _learner = null;
+        private LearningWorker _learner = null;
         private LearningProfile _profile;
         private List<PresetItem> _targetItems;
         private Thread _learningThread;
@@ -62,11 +62,33 @@ namespace A
             {
                 // This reads the learner without a null check, so it throws before learning has
                 // been started.
-                if (_learner.MY <= 0)
+                if (_learner.OverallProgress <= 0)
                     return false;
 
                 return true;
             }
+        }
+
+        #endregion
+
+        #region Constructors
+
+        public VT()
+        {
+            InitializeComponent();
+            _voiceImages = new Hashtable();
+            EventHub.Instance.GNEvent += UpdateProgress;
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                EventHub.Instance.GNEvent -= UpdateProgress;
+                if (components != null)
+                    components.Dispose();
+            }
+            base.Dispose(disposing);
         }
 
         #endregion
@@ -172,7 +194,7 @@ namespace A
             if (null != _learningThread)
             {
                 if (null != _learner)
-                    _learner.YY();
+                    _learner.AbortLearning();
 
                 // The wait is capped at half a second; a thread still running after that is just
                 // dropped from the field.
@@ -197,21 +219,21 @@ namespace A
             StopThread();
 
             _profile.LearnedItems.Clear();
-            TW.MY.MY(this, null);
+            EventHub.Instance.RaiseAN(this, null);
 
             //
             // Determine the training file.
             //
-            float consecutiveSeconds = (float)NC.MY.SY;
-            int slices = NC.MY.KS;
-            int rate = NC.MY.NS;
-            _learner = new OC(_profile, _targetItems, FreqBands, BackgroundNoise, consecutiveSeconds, slices, rate);
-            _learner.MY = (float)NC.MY.MS;
+            float consecutiveSeconds = (float)AppPreferences.Instance.SampleRate;
+            int slices = AppPreferences.Instance.BitDepth;
+            int rate = AppPreferences.Instance.Channels;
+            _learner = new LearningWorker(_profile, _targetItems, FreqBands, BackgroundNoise, consecutiveSeconds, slices, rate);
+            _learner.ShiftTime = (float)AppPreferences.Instance.HumFreq;
 
             //
             // Configure and start the learning thread.
             //
-            _learningThread = new Thread(new ThreadStart(_learner.MY));
+            _learningThread = new Thread(new ThreadStart(_learner.DoWork));
             // The worker thread copies the UI culture so text it produces uses the same language
             // as the interface.
             _learningThread.CurrentUICulture = Thread.CurrentThread.CurrentUICulture;
@@ -223,7 +245,7 @@ namespace A
         /// </summary>
         public void Stop()
         {
-            _learner.YY();
+            _learner.AbortLearning();
         }
         #endregion
 
@@ -260,7 +282,7 @@ namespace A
             // before touching any control.
             if (InvokeRequired)
             {
-                GN handler = new GN(UpdateProgress);
+                PresetProgressHandler handler = new PresetProgressHandler(UpdateProgress);
                 BeginInvoke(handler, new object[] { sender, item, progress, total, percentage, text });
                 return;
             }
@@ -313,7 +335,7 @@ namespace A
                 // Voice images are cached by preset so each is built only once.
                 if (false == _voiceImages.ContainsKey(item.PresetID))
                 {
-                    _voiceImages.Add(item.PresetID, WU.MY.ecx(item));
+                    _voiceImages.Add(item.PresetID, PresetContainer.Instance.GetPresetImage(item));
                 }
 
                 _pictureVoice.Image = _voiceImages[item.PresetID] as Image;

@@ -6,7 +6,7 @@ using System.Windows.Forms;
 
 namespace A
 {
-	public class WB : System.Windows.Forms.Form
+	public class OctaverForm : System.Windows.Forms.Form
 	{
 		private ZalriDor.MorphGlue.PostEffect mEffect;
 		
@@ -59,7 +59,7 @@ namespace A
 		private void InitializeComponent()
 		{
 			this.components = new System.ComponentModel.Container();
-			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(WB));
+			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(OctaverForm));
 			this.grpOctaver = new System.Windows.Forms.GroupBox();
 			this.cbxLevel = new System.Windows.Forms.ComboBox();
 			this.lblCaption4 = new System.Windows.Forms.Label();
@@ -213,6 +213,18 @@ namespace A
 		}
 		#endregion
 
+		public OctaverForm(ZalriDor.MorphGlue.PostEffect pe)
+		{
+			this.InitializeComponent();
+			this.mEffect = pe;
+			this.cbxLevel.Items.AddRange(new object[] { new LB(MorphVOXPro.MyResources.LBL_LOW, 0.5f), new LB(MorphVOXPro.MyResources.LBL_MEDIUM, 1.0f), new LB(MorphVOXPro.MyResources.LBL_HIGH, 2.0f) });
+			this.cbxLevel.SelectedIndex = pe.DistortionLevel < 1.0f ? 0 : (pe.DistortionLevel > 1.0f ? 2 : 1);
+			QB.SetTrack(this.tbrMix, pe.WetLevel / 1.8f * 10f);
+			this.onToggle(pe.On);
+			EventHub.Instance.CWEvent += this.OnEffectToggled;
+			this.FormClosed += delegate { EventHub.Instance.CWEvent -= this.OnEffectToggled; };
+		}
+
 		private void OnEffectToggled(ZalriDor.MorphGlue.EffectType t, bool b) 
 		{
 			// Toggle notifications for other effect types are ignored, so several dialogs can
@@ -243,14 +255,14 @@ namespace A
 			// stops rising while the other keeps falling.
 			this.mEffect.DryLevel = Math.Min(1.8f - wetLevel, 1.0f); // can't go up any higher
 			this.mEffect.WetLevel = Math.Min(wetLevel, 1.0f); // can't go up any higher
-			QB.MY.MY(this.mEffect);
+			QB.Instance.MY(this.mEffect);
 		}
 
 		private void UpdateOctaver()
 		{
 			// Gate and level combine into one DistortionLevel, so both handlers recompute from the
 			// current control state instead of adjusting the stored value.
-			WB.LB selectedItem = this.cbxLevel.SelectedItem as WB.LB;
+			OctaverForm.LB selectedItem = this.cbxLevel.SelectedItem as OctaverForm.LB;
 
 			float level = 1.0f; // default: nothing
 
@@ -264,19 +276,19 @@ namespace A
 			}
 
 			// The gate position scales the chosen level: -1 halves it, +1 doubles it. A selected
-			// item of 1.25 with the gate at +1 gives 2.5. SelectedItem must be a WB.LB, otherwise
+			// item of 1.25 with the gate at +1 gives 2.5. SelectedItem must be a OctaverForm.LB, otherwise
 			// selectedItem is null and this line throws.
 			level *= selectedItem.duv;
 			this.mEffect.DistortionLevel = level;
 
-			QB.MY.MY(this.mEffect);
+			QB.Instance.MY(this.mEffect);
 		}
 
 		private void WB_HelpRequested(object sender, System.Windows.Forms.HelpEventArgs hlpevent)
 		{
 			try
 			{
-				JW.YY(this, "http://www.voicehelp.example/faq/morphvox_pro.html#octaver");
+				ShellHelper.ShowVersionedMessage(this, "http://www.voicehelp.example/faq/morphvox_pro.html#octaver");
 			}
 			catch
 			{
@@ -293,8 +305,8 @@ namespace A
 		{
 			// The displayed state is read back from NC.MY.MY after the call, not taken from
 			// chkActive.Checked, so the box always shows what the effect reports.
-			QB.MY.MY(this.mEffect.EffectsType);
-			ZalriDor.MorphGlue.PostEffect pe = NC.MY.MY(this.mEffect.EffectsType);
+			QB.Instance.MY(this.mEffect.EffectsType);
+			ZalriDor.MorphGlue.PostEffect pe = AppPreferences.Instance.GetPostEffect(this.mEffect.EffectsType);
 			this.mEffect.On = pe.On;
 			onToggle(pe.On);
 		}

@@ -104,7 +104,7 @@ namespace A
         {
             if (base.InvokeRequired)
             {
-                YY d = new YY(this.UN);
+                IdTextHandler d = new IdTextHandler(this.UN);
                 bool flag = base.BeginInvoke(d, new object[]
                 {
                     state,
@@ -280,7 +280,7 @@ namespace A
                 if (learningProfile != null)
                 {
                     title = learningProfile.Title;
-                    ZB element = this.ebp(KD.UN(8121));
+                    IPanel element = this.ebp(KD.UN(8121));
                     if (element != null)
                     {
                         VB vb = element as VB;
@@ -359,7 +359,7 @@ namespace A
         {
             if (base.InvokeRequired)
             {
-                PY d = new PY(this.NN);
+                MorphingHandler d = new MorphingHandler(this.NN);
                 base.BeginInvoke(d, new object[]
                 {
                     state,
@@ -670,7 +670,7 @@ namespace A
         {
             if (base.InvokeRequired)
             {
-                XY d = new XY(this.ebs);
+                SenderLabelHandler d = new SenderLabelHandler(this.ebs);
                 bool flag = base.BeginInvoke(d, new object[]
                 {
                     state
@@ -702,7 +702,7 @@ namespace A
         {
             if (base.InvokeRequired)
             {
-                AY d = new AY(this.ebv);
+                IdHandler d = new IdHandler(this.ebv);
                 IAsyncResult asyncResult = base.BeginInvoke(d, new object[]
                 {
                     state,
@@ -1178,7 +1178,7 @@ namespace A
             if (equalizer != null)
             {
                 bool flag = false;
-                ZB element = this.ebp(KD.UN(8234));
+                IPanel element = this.ebp(KD.UN(8234));
                 if (element != null)
                 {
                     IB ib = (IB)element;
@@ -1263,7 +1263,7 @@ namespace A
             if (equalizer != null)
             {
                 bool flag = false;
-                ZB element = this.ebp(KD.UN(8234));
+                IPanel element = this.ebp(KD.UN(8234));
                 if (element != null)
                 {
                     IB ib = (IB)element;

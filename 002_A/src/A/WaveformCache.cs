@@ -25,7 +25,7 @@ namespace A
 
             new Dictionary<String, List<AudioSegmentItem>>();
 
-        Dictionary<Int32, NZ>[] peaks = new Dictionary<Int32, NZ>[2];
+        Dictionary<Int32, WavePeak>[] peaks = new Dictionary<Int32, WavePeak>[2];
 
         Dictionary<String, String> filePaths = new Dictionary<String, String>();
 
@@ -33,9 +33,9 @@ namespace A
 
         {
 
-            peaks[0] = new Dictionary<Int32, NZ>();
+            peaks[0] = new Dictionary<Int32, WavePeak>();
 
-            peaks[1] = new Dictionary<Int32, NZ>();
+            peaks[1] = new Dictionary<Int32, WavePeak>();
 
         }
 
@@ -173,7 +173,7 @@ namespace A
 
             {
 
-                entry.Value.MY(document, root);
+                entry.Value.WriteTo(document, root);
 
             }
 
@@ -215,7 +215,7 @@ namespace A
 
                 Int64 fileLength = fileInfo.Length;
 
-                Int32 frameSize = NC.MY.KS / 8 * NC.MY.NS;
+                Int32 frameSize = AppPreferences.Instance.BitDepth / 8 * AppPreferences.Instance.Channels;
 
                 // Room for twice one column's share of frames. A 4,000,000-byte stereo file over
                 // 1000 columns gives 1000 frames, so 8000 bytes.
@@ -231,7 +231,7 @@ namespace A
 
                     Int32 step = 1; Int32 frameBytes = 2; Int32 channelOffset = 0;
 
-                    if (NC.MY.NS == 2)
+                    if (AppPreferences.Instance.Channels == 2)
 
                     {
 
@@ -358,7 +358,7 @@ namespace A
 
                             }
 
-                            NZ peak = new NZ();
+                            WavePeak peak = new WavePeak();
 
                             // Both extremes start at 0, so an all-positive column has min 0 and
                             // all-negative max 0. Silence leaves both unset.
@@ -366,7 +366,7 @@ namespace A
 
                             {
 
-                                peak.MY = maximum;
+                                peak.Max = maximum;
 
                             }
 
@@ -374,7 +374,7 @@ namespace A
 
                             {
 
-                                peak.MY = minimum;
+                                peak.Max = minimum;
 
                             }
 
@@ -382,7 +382,7 @@ namespace A
 
                             {
 
-                                peak.YY = minimum;
+                                peak.Min = minimum;
 
                             }
 
@@ -390,11 +390,11 @@ namespace A
 
                             {
 
-                                peak.YY = maximum;
+                                peak.Min = maximum;
 
                             }
 
-                            peak.MY = column;
+                            peak.Index = column;
 
                             peaks[channel].Add(column, peak);
 

@@ -72,10 +72,10 @@ namespace A
 		{
 			// The icon browser starts in the last folder used and remembers the new one after a
 			// pick.
-			openFileDialogIcon.InitialDirectory = NC.MY.PS;
+			openFileDialogIcon.InitialDirectory = AppPreferences.Instance.LastImageFindFolder;
 			if (DialogResult.OK == openFileDialogIcon.ShowDialog(this))
 			{
-				NC.MY.PS = 
+				AppPreferences.Instance.LastImageFindFolder = 
 					Path.GetDirectoryName(openFileDialogIcon.FileName);
 				try
 				{
@@ -97,13 +97,13 @@ namespace A
 		private void OnBrowseClicked(object sender, EventArgs e)
 		{
 			// The sound browser remembers its own folder, separate from the icon folder.
-			openFileDialog1.InitialDirectory = NC.MY.KS;
+			openFileDialog1.InitialDirectory = AppPreferences.Instance.LastAudioFindFolder;
 			XU xu=new XU();
 			// The file type filter comes from XU.
 			openFileDialog1.Filter=xu.GetOpenFilterList();
 			if (DialogResult.OK == openFileDialog1.ShowDialog(this))
 			{
-				NC.MY.KS=Path.GetDirectoryName(
+				AppPreferences.Instance.LastAudioFindFolder=Path.GetDirectoryName(
 					openFileDialog1.FileName);
 				textPath.Text = openFileDialog1.FileName;
 				SoundFile=openFileDialog1.FileName;
@@ -164,7 +164,7 @@ namespace A
 			this.buttonCancel.BorderRoundSize = 3;
 			this.buttonCancel.BorderThickness = 2;
 			this.buttonCancel.CheckBoxMode = false;
-			this.buttonCancel.MY = false;
+			this.buttonCancel.Checked = false;
 			this.buttonCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
 			this.buttonCancel.ForeColor = System.Drawing.Color.Silver;
 			this.buttonCancel.HighlightColor = System.Drawing.Color.FromArgb(((int)(((byte)(50)))), ((int)(((byte)(75)))), ((int)(((byte)(100)))));
@@ -179,7 +179,7 @@ namespace A
 			this.buttonOK.BorderRoundSize = 3;
 			this.buttonOK.BorderThickness = 2;
 			this.buttonOK.CheckBoxMode = false;
-			this.buttonOK.MY = false;
+			this.buttonOK.Checked = false;
 			this.buttonOK.DialogResult = System.Windows.Forms.DialogResult.OK;
 			this.buttonOK.ForeColor = System.Drawing.Color.Silver;
 			this.buttonOK.HighlightColor = System.Drawing.Color.FromArgb(((int)(((byte)(50)))), ((int)(((byte)(75)))), ((int)(((byte)(100)))));
@@ -201,7 +201,7 @@ namespace A
 			this.buttonBrowseIcon.BorderRoundSize = 3;
 			this.buttonBrowseIcon.BorderThickness = 2;
 			this.buttonBrowseIcon.CheckBoxMode = false;
-			this.buttonBrowseIcon.MY = false;
+			this.buttonBrowseIcon.Checked = false;
 			this.buttonBrowseIcon.ForeColor = System.Drawing.Color.Silver;
 			this.buttonBrowseIcon.HighlightColor = System.Drawing.Color.FromArgb(((int)(((byte)(50)))), ((int)(((byte)(75)))), ((int)(((byte)(100)))));
 			this.buttonBrowseIcon.Name = SJ.MY(155);
@@ -226,7 +226,7 @@ namespace A
 			this.buttonBrowse.BorderRoundSize = 3;
 			this.buttonBrowse.BorderThickness = 2;
 			this.buttonBrowse.CheckBoxMode = false;
-			this.buttonBrowse.MY = false;
+			this.buttonBrowse.Checked = false;
 			this.buttonBrowse.ForeColor = System.Drawing.Color.Silver;
 			this.buttonBrowse.HighlightColor = System.Drawing.Color.FromArgb(((int)(((byte)(50)))), ((int)(((byte)(75)))), ((int)(((byte)(100)))));
 			this.buttonBrowse.Name = SJ.MY(206);

@@ -2,6 +2,7 @@ namespace A
 {
     using ZalriDor.MorphGlue;
     using System;
+    using ZalriDor.Security.Client.Helpers;
     using System.Collections;
     using System.Collections.Generic;
     using System.ComponentModel;

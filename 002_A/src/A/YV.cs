@@ -7,7 +7,7 @@ using ZalriDor.MorphGlue;
 using System.Resources;
 
 namespace A {
-	public class YV : System.Windows.Forms.Form {
+	public class ConditionerForm : System.Windows.Forms.Form {
 		private ZalriDor.MorphGlue.PostEffect EffectsIndex;
 		/// <summary>
 		/// This is true only while SetupCombos fills the list, so the selection made there does not
@@ -38,6 +38,21 @@ namespace A {
 		/// <summary>
 		/// Reacts only to on/off notices for this dialog's own effect type.
 		/// </summary>
+		public ConditionerForm(ZalriDor.MorphGlue.PostEffect pe)
+		{
+			this.InitializeComponent();
+			this.EffectsIndex = pe;
+			this.SetupCombos();
+			this.combos_loaded = true;
+			this.comboBox1.SelectedIndex = pe.DistortionLevel < 0.5f ? 0 : (pe.DistortionLevel > 0.5f ? 2 : 1);
+			this.combos_loaded = false;
+			QB.SetTrack(this.ConfigParam1, pe.DelayTime * 10f);
+			QB.SetTrack(this.ConfigParam2, pe.Mix * 10f);
+			this.SetOptChecked(pe.On);
+			EventHub.Instance.CWEvent += this.CheckEffectsListener;
+			this.FormClosed += delegate { EventHub.Instance.CWEvent -= this.CheckEffectsListener; };
+		}
+
 		private void CheckEffectsListener(EffectType eType, bool on) {
 			if (EffectsIndex.EffectsType == eType) {
 				this.SetOptChecked(on);
@@ -73,7 +88,7 @@ namespace A {
 				else {
 					this.EffectsIndex.DistortionLevel = 0.75f;
 				}
-				PluginUITransmitter.Instance.UpdatePlugin(EffectsIndex);
+				QB.Instance.MY(EffectsIndex);
 			}
 		}
       
@@ -83,7 +98,7 @@ namespace A {
 		/// </summary>
 		private void TrackBar1_Scroll(object sender, System.EventArgs e) {
 			EffectsIndex.DelayTime = this.ConfigParam1.Value/10f;
-			PluginUITransmitter.Instance.UpdatePlugin(EffectsIndex);
+			QB.Instance.MY(EffectsIndex);
 		}
 
 		/// <summary>
@@ -92,7 +107,7 @@ namespace A {
 		/// </summary>
 		private void ConfigParam_Scroll(object sender, System.EventArgs e) {
 			EffectsIndex.Mix = this.ConfigParam2.Value/10f;
-			PluginUITransmitter.Instance.UpdatePlugin(EffectsIndex);
+			QB.Instance.MY(EffectsIndex);
 		}
 
 		/// <summary>
@@ -101,7 +116,7 @@ namespace A {
 		/// </summary>
 		private void FB_HelpRequested(object sender, System.Windows.Forms.HelpEventArgs hlpevent) {
 			try {
-				Browser.OpenUrl(this, MorphVOXPro.MyResources.URL_HELP_PLUGIN_CHORUS);
+				ShellHelper.ShowVersionedMessage(this, MorphVOXPro.MyResources.URL_HELP_PLUGIN_CHORUS);
 			}
 			catch { 
 				DialogResult result = MessageBox.Show(this, MorphVOXPro.MyResources.OFFLINE_TEXT, MorphVOXPro.MyResources.OFFLINE_TITLE);
@@ -115,8 +130,8 @@ namespace A {
 		/// the label.
 		/// </summary>
 		private void CheckOpt_Checked(object sender, System.EventArgs e) {
-			PluginUITransmitter.Instance.RequestPluginToggle(EffectsIndex.EffectsType);
-			PostEffect effect = Helper.Instance.GetRackEffect(EffectsIndex.EffectsType);
+			QB.Instance.MY(EffectsIndex.EffectsType);
+			PostEffect effect = AppPreferences.Instance.GetPostEffect(EffectsIndex.EffectsType);
             EffectsIndex.On = effect.On;
             SetOptChecked(effect.On);
 		}
@@ -159,7 +174,7 @@ namespace A {
 		/// </summary>
 		private void InitializeComponent() {
 			this.components = new System.ComponentModel.Container();
-			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(YV));
+			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ConditionerForm));
 			this.lblConditioner = new System.Windows.Forms.Label();
 			this.comboBox1 = new System.Windows.Forms.ComboBox();
 			this.Label4 = new System.Windows.Forms.Label();

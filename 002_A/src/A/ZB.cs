@@ -269,6 +269,17 @@ namespace A
 
 		}
 		#endregion
+		public ZB(ZalriDor.MorphGlue.PostEffect pe)
+		{
+			this.InitializeComponent();
+			this.postEffect = pe;
+			QB.SetTrack(this.delayTrackBar, pe.DelayTime / 1378.125f - 1f);
+			QB.SetTrack(this.levelTrackBar, pe.DistortionLevel / 2f);
+			this.UpdateActiveState(pe.On);
+			EventHub.Instance.CWEvent += this.OnEffectStateChanged;
+			this.FormClosed += delegate { EventHub.Instance.CWEvent -= this.OnEffectStateChanged; };
+		}
+
 		private void OnEffectStateChanged(EffectType effectType, bool isOn) 
 		{
 			if (postEffect.EffectsType == effectType) 
@@ -281,14 +292,14 @@ namespace A
 			// The slider runs 1 to 9, so the delay runs from 2 * 1378.125 = 2756.25 up to 10 *
 			// 1378.125 = 13781.25; the default position 5 gives 8268.75.
 			this.postEffect.DelayTime = (delayTrackBar.Value + 1) * 1378.125F;
-			QB.MY.MY(this.postEffect);
+			QB.Instance.MY(this.postEffect);
 		}
 		private void levelTrackBar_Scroll(object sender, EventArgs e) 
 		{
 			// The slider runs 1 to 8, so the level runs from 2 to 16 in steps of 2; the default
 			// position 4 gives 8.
 			this.postEffect.DistortionLevel = this.levelTrackBar.Value * 2F;
-			QB.MY.MY(this.postEffect);
+			QB.Instance.MY(this.postEffect);
 		}
 		private void Form_HelpRequested(object sender, HelpEventArgs e)
 		{
@@ -296,7 +307,7 @@ namespace A
 			{
 				// Any exception from opening help is treated as help being unreachable and shows
 				// the offline message.
-				JW.YY(this, "XT-Guide.html#D-Dist");
+				ShellHelper.ShowVersionedMessage(this, "XT-Guide.html#D-Dist");
 			} 
 			catch 
 			{
@@ -310,8 +321,8 @@ namespace A
 		/// </summary>
 		private void activeCheckBox_CheckedChanged(object sender, EventArgs e)
 		{
-			QB.MY.MY(this.postEffect.EffectsType);
-			PostEffect me = NC.MY.MY(this.postEffect.EffectsType);
+			QB.Instance.MY(this.postEffect.EffectsType);
+			PostEffect me = AppPreferences.Instance.GetPostEffect(this.postEffect.EffectsType);
 			this.postEffect.On = me.On;
 			this.UpdateActiveState(me.On);
 		}

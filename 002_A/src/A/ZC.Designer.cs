@@ -13,6 +13,10 @@ namespace A
         /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                EventHub.Instance.JNEvent -= OnLearningFinished;
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();

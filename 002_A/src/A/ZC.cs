@@ -17,6 +17,16 @@ namespace A
         private int[] freqBands;
         private System.Windows.Forms.Button cancelButton;
         private VT profileList;
+
+        public ZC(List<ZalriDor.VoiceMorph.PresetItem> presets, JY learningData, int[] freqBands)
+        {
+            InitializeComponent();
+            this.presets = presets;
+            this.learningData = learningData;
+            this.freqBands = freqBands;
+            EventHub.Instance.JNEvent += OnLearningFinished;
+        }
+
         private void InitializeComponent()
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ZC));
@@ -34,11 +44,11 @@ namespace A
             // profileList
             // 
             resources.ApplyResources(profileList, SJ.MY(21792));
-            profileList.MY = null;
+            profileList.Profile = null;
             profileList.FreqBands = null;
             profileList.Name = SJ.MY(21792);
-            profileList.MY = null;
-            profileList.MY = null;
+            profileList.TargetItems = null;
+            profileList.BackgroundNoise = null;
             // 
             // LearningProfileConfigForm
             // 
@@ -63,7 +73,7 @@ namespace A
         /// </summary>
         private void OnCancelOrClose(object sender, System.EventArgs e)
         {
-            profileList.SY();
+            profileList.Stop();
         }
         /// <summary>
         /// Builds a fresh working profile that keeps the stored profile's identity but starts with
@@ -71,7 +81,7 @@ namespace A
         /// </summary>
         private void ZC_Load(object sender, System.EventArgs e)
         {
-            string tmpTitle = NC.MY.MS;
+            string tmpTitle = AppPreferences.Instance.VoiceProfile;
             // An empty current title gets the default profile name as its display title.
             if(tmpTitle == string.Empty)
             {
@@ -81,7 +91,7 @@ namespace A
             tmpLP.Title = tmpTitle;
             // The lookup uses the raw current title rather than tmpTitle. With an empty title, it
             // only finds a stored profile whose title is also empty.
-            LearningProfile lp = LearningSettings.Instance.GetProfile(NC.MY.MS);
+            LearningProfile lp = LearningSettings.Instance.GetProfile(AppPreferences.Instance.VoiceProfile);
             if(lp == null)
             {
                 // A new profile gets a fresh ID. Its file name comes from a second, separate Guid,
@@ -99,19 +109,19 @@ namespace A
                 tmpLP.Description = lp.Description;
                 tmpLP.FilePath = lp.FilePath;
             }
-            profileList.MY = tmpLP;
-            if(profileList.MY == null)
+            profileList.Profile = tmpLP;
+            if(profileList.TargetItems == null)
             {
-                profileList.MY = new List<ZalriDor.VoiceMorph.PresetItem>();
+                profileList.TargetItems = new List<ZalriDor.VoiceMorph.PresetItem>();
             }
             // presets must be non-null here, or loading throws.
             foreach (ZalriDor.VoiceMorph.PresetItem _pi in presets)
             {
-                profileList.MY.Add(_pi);
+                profileList.TargetItems.Add(_pi);
             }
-            profileList.MY = learningData;
+            profileList.BackgroundNoise = learningData;
             profileList.FreqBands = freqBands;
-            profileList.YY();
+            profileList.StartImage();
         }
         /// <summary>
         /// May be raised off the UI thread. BeginInvoke re-posts the call with the same arguments
@@ -121,7 +131,7 @@ namespace A
         {
             if (this.InvokeRequired)
             {
-                JN del = new JN(OnLearningFinished);
+                CompletedHandler del = new CompletedHandler(OnLearningFinished);
                 object[] tmpobj = new object[2];
                 tmpobj[0] = sender;
                 tmpobj[1] = cancelled;
@@ -131,7 +141,7 @@ namespace A
             {
                 if(!cancelled)
                 {
-                    LearningProfile newProfile = profileList.MY;
+                    LearningProfile newProfile = profileList.Profile;
                     // A run that learned nothing still ends with OK, and the settings are left
                     // untouched.
                     if(newProfile.Items.Length > 0)
@@ -151,7 +161,7 @@ namespace A
                             {                                
                                 foreach (LearningProfile lp in LearningSettings.Instance.Profiles)
                                 {
-                                    if (lp.Title != NC.MY.MS)
+                                    if (lp.Title != AppPreferences.Instance.VoiceProfile)
                                     {
                                         tmpProfileList.Add(lp);
                                     }

@@ -16,8 +16,8 @@ namespace A
                 ApplyFileAction( action, productId, filePath );
             else
             {
-                if ( productId == JE.CN )
-                    WH.UN.YN();
+                if ( productId == SingleInstance.ProductCode )
+                    PluginManager.Instance.CleanPluginData();
                 string productCode = FindProductCode( productId );
                 if ( productCode.Length > 0 )
                 {
@@ -38,11 +38,11 @@ namespace A
                     {
                         case QL.NN:
                             File.Delete( filePath );
-                            JF.UN.eai();
+                            PresetContainer.Instance.Load();
                             return;
                         case QL.CN:
                             File.Delete( filePath );
-                            JF.UN.MN();
+                            SfxManager.Instance.Reload();
                             return;
                         case QL.MN:
                             DeleteMatchingFiles( filePath );
@@ -69,7 +69,7 @@ namespace A
             {
                 File.Delete( file );
             }
-            JF.UN.EN();
+            BackgroundManager.Instance.Refresh();
         }
         private static void RemovePackFolder( int productId, string filePath )
         {
@@ -77,8 +77,8 @@ namespace A
             if ( !Directory.Exists( directory ) )
                 return;
             bool deleted = false;
-            WH.UN.IgnoreWatcher = true;
-            WH.UN.efr( productId );
+            PluginManager.Instance.IgnoreWatcher = true;
+            PluginManager.Instance.RemovePlugin( productId );
             CreateMarkerFile( directory );
             string[] files = Directory.GetFiles( directory, KD.UN( 64162 ) );
             for ( int i = 0; i < files.Length; i++ )
@@ -104,8 +104,8 @@ namespace A
                     CreateMarkerFile( directory );
                 }
             }
-            JF.UN.AN( null );
-            WH.UN.IgnoreWatcher = false;
+            EventHub.Instance.RaiseAH( null );
+            PluginManager.Instance.IgnoreWatcher = false;
         }
         private static void CreateMarkerFile( string directory )
         {
@@ -183,8 +183,8 @@ namespace A
             Guid parsed = Guid.Empty;
             if ( Guid.TryParse( productCode.Replace( KD.UN( 66103 ), string.Empty ).Replace( KD.UN( 66106 ), string.Empty ), out parsed ) )
             {
-                WH.UN.UN( false );
-                WH.UN.UN( productCode );
+                PluginManager.Instance.SetWatchersPaused( true );
+                PluginManager.Instance.RemovePluginByKeyFile( productCode );
                 Process process = Process.Start( KD.UN( 66109 ), string.Concat( new string[]
                 {
                     KD.UN(66132),
@@ -192,9 +192,9 @@ namespace A
                     KD.UN(66137)
                 } ) );
                 process.WaitForExit( 120000 );
-                JH.UN.UN();
-                YT.UN.edc();
-                WH.UN.UN( true );
+                PresetContainer.Instance.Load();
+                SfxManager.Instance.Reload();
+                PluginManager.Instance.SetWatchersPaused( false );
                 return;
             }
             UninstallFromRegistry( productName, productCode );
@@ -294,7 +294,7 @@ namespace A
                                 {
                                     try
                                     {
-                                        WH.UN.UN( false );
+                                        PluginManager.Instance.SetWatchersPaused( true );
                                         Process process = Process.Start( new System.Diagnostics.ProcessStartInfo
                                         {
                                             FileName = uninstallCommand,
@@ -302,9 +302,9 @@ namespace A
                                             UseShellExecute = false
                                         } );
                                         process.WaitForExit( 120000 );
-                                        JH.UN.UN();
-                                        YT.UN.edc();
-                                        WH.UN.UN( true );
+                                        PresetContainer.Instance.Load();
+                                        SfxManager.Instance.Reload();
+                                        PluginManager.Instance.SetWatchersPaused( false );
                                     }
                                     catch
                                     {
@@ -324,5 +324,18 @@ namespace A
                 }
             }
         }
+    }
+
+    /// <summary>
+    /// What ZL.UN removes: a preset file (NN), a sound-effect pack (CN), the files of a background pack (MN) or the
+    /// folder of an add-on pack (UN); Delete removes nothing by itself.
+    /// </summary>
+    public enum QL
+    {
+        NN,
+        CN,
+        MN,
+        UN,
+        Delete
     }
 }

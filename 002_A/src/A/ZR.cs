@@ -31,6 +31,26 @@ namespace A
         static readonly object loq = new object();
 
         /// <summary>
+        /// Shows the product's name, version and company over the splash picture; the updates,
+        /// the stop and the closed events of the static calls reach this form's own handlers.
+        /// </summary>
+        public ZR()
+        {
+            InitializeComponent();
+            name = Application.ProductName;
+            version = Application.ProductVersion;
+            id = string.Empty;
+            company = Application.CompanyName;
+            fontName = new Font(FontFamily.GenericSansSerif, 12f, FontStyle.Bold);
+            fontVersion = new Font(FontFamily.GenericSansSerif, 9f);
+            fontCompany = new Font(FontFamily.GenericSansSerif, 8f);
+            brush = Brushes.Navy;
+            UpdateEvent += Update;
+            StopEvent += StopSplash;
+            ClosedEvent += RefreshSplash;
+        }
+
+        /// <summary>
         /// Shows the splash on a new thread.
         /// </summary>
         /// <param name="arg">Argument to pass to the thread.</param>

@@ -1,4 +1,5 @@
 using System;
+using ZalriDor.Security.Client.Helpers;
 using System.Text;
 using System.IO;
 using System.Collections;							// DragEvent Args
@@ -157,12 +158,12 @@ namespace A
     /// </summary>
     private void supportLink_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
     {
-      VC browserShell = new VC();
+      MapiMailer browserShell = new MapiMailer();
 
-      browserShell.MY(SJ.MY(775), SJ.MY(775), false);
+      browserShell.AddRecipient(SJ.MY(775), SJ.MY(775), false);
 
       // Get the User
-			SSY user = NSY.MY(XC.aip);
+			SSY user = NSY.MY(SingleInstance.ProductCode);
       StringBuilder builder = new StringBuilder();
 
       builder.Append(Environment.NewLine);
@@ -185,14 +186,14 @@ namespace A
       string pathFile = Path.GetDirectoryName(System.Windows.Forms.Application.ExecutablePath);
       builder.Append(SJ.MY(1411) + pathFile);
       builder.Append(Environment.NewLine);
-      builder.Append(TSY.MY(XC.aip));
+      builder.Append(TSY.MY(SingleInstance.ProductCode));
       builder.Append(Environment.NewLine);
       builder.Append(Environment.NewLine);
       builder.Append(exceptionItem.Message);
       builder.Append(Environment.NewLine);
       builder.Append(Environment.NewLine);
       builder.Append(exceptionItem.ToString());
-      browserShell.YY(SJ.MY(7832), builder.ToString());
+      browserShell.Send(SJ.MY(7832), builder.ToString());
     }
 
     /// <summary>

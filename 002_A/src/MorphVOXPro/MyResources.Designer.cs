@@ -264,6 +264,12 @@ namespace MorphVOXPro {
             }
         }
         
+        internal static string API_GET_STREAM {
+            get {
+                return ResourceManager.GetString("API_GET_STREAM", resourceCulture);
+            }
+        }
+        
         internal static string APPSTART_TEXT {
             get {
                 return ResourceManager.GetString(StringDecoder.Decode(49771), resourceCulture);
@@ -916,6 +922,24 @@ namespace MorphVOXPro {
             }
         }
         
+        internal static string LBL_HIGH {
+            get {
+                return ResourceManager.GetString("LBL_HIGH", resourceCulture);
+            }
+        }
+        
+        internal static string LBL_LOW {
+            get {
+                return ResourceManager.GetString("LBL_LOW", resourceCulture);
+            }
+        }
+        
+        internal static string LBL_MEDIUM {
+            get {
+                return ResourceManager.GetString("LBL_MEDIUM", resourceCulture);
+            }
+        }
+        
         internal static string LEARNING_ABORT {
             get {
                 return ResourceManager.GetString(StringDecoder.Decode(53075), resourceCulture);
@@ -1327,6 +1351,18 @@ namespace MorphVOXPro {
         internal static string PACK_PART_OF {
             get {
                 return ResourceManager.GetString(StringDecoder.Decode(55059), resourceCulture);
+            }
+        }
+        
+        internal static string PACK_SERVICE_ADDRESS {
+            get {
+                return ResourceManager.GetString("PACK_SERVICE_ADDRESS", resourceCulture);
+            }
+        }
+        
+        internal static string PACK_TOKEN_PRESETS {
+            get {
+                return ResourceManager.GetString("PACK_TOKEN_PRESETS", resourceCulture);
             }
         }
         
@@ -2239,6 +2275,24 @@ namespace MorphVOXPro {
         internal static string UPDATESETTINGS_TITLE {
             get {
                 return ResourceManager.GetString(StringDecoder.Decode(60267), resourceCulture);
+            }
+        }
+        
+        internal static string URL_HELP_PLUGIN_CHORUS {
+            get {
+                return ResourceManager.GetString("URL_HELP_PLUGIN_CHORUS", resourceCulture);
+            }
+        }
+        
+        internal static string URL_HELP_PLUGIN_DISTORTION {
+            get {
+                return ResourceManager.GetString("URL_HELP_PLUGIN_DISTORTION", resourceCulture);
+            }
+        }
+        
+        internal static string URL_HELP_PLUGIN_FLANGER {
+            get {
+                return ResourceManager.GetString("URL_HELP_PLUGIN_FLANGER", resourceCulture);
             }
         }
         

@@ -23,23 +23,23 @@ namespace ZalriDor.Voice
         public List<string> GetVoiceList()
 		{
 			List<string> List = new List<string>();
-			return A.TW.MY.MY(this);
+			return A.EventHub.Instance.RequestWE(this);
 		}
 
 		public string GetVoiceName(string id)
 		{
-			return A.TW.MY.dxe(this, id);
+			return A.EventHub.Instance.RequestCE(this, id);
 		}
 
 		public void SetVoice(string id)
 		{
-			A.TW.MY.SY(this, id);
+			A.EventHub.Instance.RaiseRE(this, id);
 		}
 
 		public string GetCurrentVoiceID()
 		{
 			string text = string.Empty;
-			return A.TW.MY.dxr(this);
+			return A.EventHub.Instance.RequestTE(this);
 		}
 
         //----- Profile -----
@@ -47,67 +47,67 @@ namespace ZalriDor.Voice
 		public List<string> GetProfileList()
 		{
 			List<string> List = new List<string>();
-			return A.TW.MY.dxb(this);
+			return A.EventHub.Instance.RequestBE(this);
 		}
 
 		public string GetProfileName(string id)
 		{
 			string result = string.Empty;
-			return A.TW.MY.YY(this, id);
+			return A.EventHub.Instance.RequestVE(this, id);
 		}
 
         public void SetProfile(string id)
 		{
-			A.TW.MY.PY(this, id);
+			A.EventHub.Instance.RaiseDE(this, id);
 		}
 
 		public string GetCurrentProfileID()
 		{
 			string result = string.Empty;
-			return A.TW.MY.dxc(this);
+			return A.EventHub.Instance.RequestQE(this);
 		}
 
 		public void LearnCurrentProfile()
 		{
-			A.TW.MY.EY(this);
+			A.EventHub.Instance.RaiseZE(this);
 		}
 
 		public bool IsLearningProfile()
 		{
-			return A.TW.MY.dxs(this);
+			return A.EventHub.Instance.RequestUE(this);
 		}
 
 		public void ImportProfile(string profilePath)
 		{
 			string result;
-			A.TW.MY.MY(this, profilePath, out result);
+			A.EventHub.Instance.RaiseOE(this, profilePath, out result);
         }
 
 		public bool IsImportingProfile()
 		{
-			return A.TW.MY.dxd(this);
+			return A.EventHub.Instance.RequestIE(this);
 		}
 
         //----- Morph -----
 
 		public void SetMorph(bool isMorphing)
 		{
-			A.TW.MY.SY(this, isMorphing);
+			A.EventHub.Instance.RaiseXE(this, isMorphing);
 		}
 
 		public bool GetMorph()
 		{
-			return A.TW.MY.dxf(this);
+			return A.EventHub.Instance.RequestGE(this);
 		}
 
 		public void SetListen(bool isListening)
 		{
-			A.TW.MY.PY(this, isListening);
+			A.EventHub.Instance.RaiseJE(this, isListening);
 		}
 
 		public bool GetListen()
 		{
-			return A.TW.MY.dxj(this);
+			return A.EventHub.Instance.RequestAE(this);
 		}
 
         //----- Utility -----
@@ -136,7 +136,7 @@ namespace ZalriDor.Voice
 			// 0.25, and 0 gives 1.0.
 			float p = pitch / 100.0f;
 			float val = (float)Math.Pow(2, p);
-			A.TW.MY.MY(val);
+			A.EventHub.Instance.RaiseLH(val);
 
         }
 
@@ -145,7 +145,7 @@ namespace ZalriDor.Voice
 			// This is the inverse of SetPitch. For example, a stored 0.5 gives log2 = -1, which is
 			// returned as -100. The clamp keeps the result within -200..200, and the int cast
 			// truncates toward zero.
-			float p = (float)Math.Log(A.TW.MY.dxm(), 2);
+			float p = (float)Math.Log(A.EventHub.Instance.RequestWH(), 2);
 			p = Math.Min(2.0f, Math.Max(-2.0f, p));
 			return (int)(p * 100);
 		}
@@ -160,13 +160,13 @@ namespace ZalriDor.Voice
 			{
 				p /= 2;
 			}
-			A.TW.MY.YY(p);
+			A.EventHub.Instance.RaiseCH(p);
 
         }
 
 		public int GetTimbre()
 		{
-			float p = A.TW.MY.YY();
+			float p = A.EventHub.Instance.RequestRH();
 			// Undoes the halving done in SetTimbre. For example, a stored 0.5 is returned as 100.
 			if (p >= 0)
 			{
@@ -181,91 +181,96 @@ namespace ZalriDor.Voice
 			// Clamped to 0..100 and stored as 0.0..1.0. For example, 40 is stored as 0.4.
 			timbreStrength = Math.Min(100, Math.Max(0, timbreStrength));
 			float p = timbreStrength / 100.0f;
-			A.TW.MY.SY(p);
+			A.EventHub.Instance.RaiseTH(p);
 
         }
 
 		public int GetTimbreStrength()
 		{
-			return (int)(A.TW.MY.SY() * 100);
+			return (int)(A.EventHub.Instance.RequestBH() * 100);
 		}
 
 		public void SaveVoiceChanges()
 		{
-			A.TW.MY.MY();
+			A.EventHub.Instance.RaiseNH();
+		}
+
+		public void DiscardVoiceChanges()
+		{
+			A.EventHub.Instance.RaiseEH();
 		}
 
         //----- File Test -----
 		public bool SetPlayFile(string fileName)
 		{
-			return A.TW.MY.dxx(fileName);
+			return A.EventHub.Instance.RequestYW(fileName);
 		}
 
 		public bool IsFilePlaying()
 		{
-			return A.TW.MY.dxu();
+			return A.EventHub.Instance.RequestSW();
 		}
 
 		public void SetFileVolume(double volume)
 		{
-			A.TW.MY.YY(volume);
+			A.EventHub.Instance.RaisePW(volume);
 		}
 
 		public void StartFile()
 		{
-			A.TW.MY.LY();
+			A.EventHub.Instance.RaiseKW();
 		}
 
 		public void PauseFile()
 		{
-			A.TW.MY.WY();
+			A.EventHub.Instance.RaiseEW();
 		}
 
 		public void StopFile()
 		{
-			A.TW.MY.CY();
+			A.EventHub.Instance.RaiseHW();
 		}
 
 		public void StartFileAtPosition(long msPos)
 		{
-			A.TW.MY.MY(msPos);
+			A.EventHub.Instance.RaiseNW(msPos);
 		}
 
         //----- was -----
 
 		public bool IsWASDriver()
 		{
-			return A.TW.MY.dxl(this);
+			return A.EventHub.Instance.RequestVH(this);
 		}
 
 		public void SetMicName(string deviceName, bool was)
 		{
-			A.TW.MY.SY(this, deviceName, was);
+			A.EventHub.Instance.RaiseQH(this, deviceName, was);
 		}
 
 		public List<string> GetMicList(bool was)
 		{
-			return A.TW.MY.dxh(this, was);
+			return A.EventHub.Instance.RequestDH(this, was);
 		}
 
 		public string GetMicName()
 		{
-			return A.TW.MY.dxg(this);
+			return A.EventHub.Instance.RequestZH(this);
 		}
 
 		public List<string> GetSpeakerList(bool was)
 		{
-			return A.TW.MY.dxi(this, was);
+			return A.EventHub.Instance.RequestUH(this, was);
 		}
 
         public void SetPlaybackName(string deviceName, bool was)
         {
-			A.TW.MY.PY(this, deviceName, was);
+			A.EventHub.Instance.RaiseOH(this, deviceName, was);
         }
 
         public string GetPlaybackName()
         {
-            return A.TW.MY.dxk(this);
+            return A.EventHub.Instance.RequestIH(this);
         }
 
     }

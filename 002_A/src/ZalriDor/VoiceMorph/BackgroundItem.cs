@@ -207,6 +207,12 @@ namespace ZalriDor.VoiceMorph
             set { m_SteamDLCID = value; }
         }
 
+        //! Whether the sound is installed here; a catalog entry of the pack service is not.
+        public bool Loaded { get; set; }
+
+        //! Whether the licence check passed once for this background in this session.
+        public bool Licensed { get; set; }
+
         #endregion
 
         #region Methods

@@ -364,16 +364,16 @@ namespace ZalriDor.VoiceMorph
 
     public void ReadFromSettings()
     {
-      this.SetBand(30, A.NC.MY.SY);
-      this.SetBand(60, A.NC.MY.PY);
-      this.SetBand(125, A.NC.MY.KY);
-      this.SetBand(250, A.NC.MY.NY);
-      this.SetBand(500, A.NC.MY.EY);
-      this.SetBand(1000, A.NC.MY.HY);
-      this.SetBand(2000, A.NC.MY.LY);
-      this.SetBand(4000, A.NC.MY.WY);
-      this.SetBand(8000, A.NC.MY.CY);
-      this.SetBand(16000, A.NC.MY.RY);
+      this.SetBand(30, A.AppPreferences.Instance.EQBand30);
+      this.SetBand(60, A.AppPreferences.Instance.EQBand60);
+      this.SetBand(125, A.AppPreferences.Instance.EQBand125);
+      this.SetBand(250, A.AppPreferences.Instance.EQBand250);
+      this.SetBand(500, A.AppPreferences.Instance.EQBand500);
+      this.SetBand(1000, A.AppPreferences.Instance.EQBand1000);
+      this.SetBand(2000, A.AppPreferences.Instance.EQBand2000);
+      this.SetBand(4000, A.AppPreferences.Instance.EQBand4000);
+      this.SetBand(8000, A.AppPreferences.Instance.EQBand8000);
+      this.SetBand(16000, A.AppPreferences.Instance.EQBand16000);
     }
 
 		/// <summary>

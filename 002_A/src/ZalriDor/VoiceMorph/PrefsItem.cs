@@ -1,7 +1,7 @@
 /*
  * Holds one user setting as a string key, value and default, so XML saving only ever sees text.
  * Typed constructors format the value and a zero-like default (0, False, 0.0) through the provider
- * from A.VF.UN() and record the type name in ValueType. The typed properties parse the stored text
+ * from A.CultureProvider.GetCulture() and record the type name in ValueType. The typed properties parse the stored text
  * back on demand and fall back to those same zero-like values when parsing fails.
  */
 namespace ZalriDor.VoiceMorph
@@ -44,7 +44,7 @@ namespace ZalriDor.VoiceMorph
 		public PrefsItem(string key, int value)
 		{
 			int defaultValue = 0;
-			System.IFormatProvider provider = A.VF.UN();
+			System.IFormatProvider provider = A.CultureProvider.GetCulture();
 			_key = key;
 			_value = value.ToString(provider);
 			_default = defaultValue.ToString(provider);
@@ -60,7 +60,7 @@ namespace ZalriDor.VoiceMorph
 		public PrefsItem(string key, bool value)
 		{
 			bool defaultValue = false;
-			System.IFormatProvider provider = A.VF.UN();
+			System.IFormatProvider provider = A.CultureProvider.GetCulture();
 			_key = key;
 			_value = value.ToString(provider);
 			_default = defaultValue.ToString(provider);
@@ -76,7 +76,7 @@ namespace ZalriDor.VoiceMorph
 		public PrefsItem(string key, double value)
 		{
 			double defaultValue = 0.0;
-			System.IFormatProvider provider = A.VF.UN();
+			System.IFormatProvider provider = A.CultureProvider.GetCulture();
 			_key = key;
 			_value = value.ToString(provider);
 			_default = defaultValue.ToString(provider);
@@ -184,7 +184,7 @@ namespace ZalriDor.VoiceMorph
 			{
 				// Parsing here and formatting in the setter use the same provider as the double
 				// constructor, so text written by either reads back the same.
-				System.IFormatProvider provider = A.VF.UN();
+				System.IFormatProvider provider = A.CultureProvider.GetCulture();
 				double result;
 				if (_value != string.Empty)
 				{
@@ -205,7 +205,7 @@ namespace ZalriDor.VoiceMorph
 			}
 			set
 			{
-				System.IFormatProvider provider = A.VF.UN();
+				System.IFormatProvider provider = A.CultureProvider.GetCulture();
 				_value = value.ToString(provider);
 			}
 		}

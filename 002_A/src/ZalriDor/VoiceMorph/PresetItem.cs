@@ -350,7 +350,7 @@ namespace ZalriDor.VoiceMorph
 
         {
 
-            IFormatProvider provider = PGUI.GetFormatProvider();
+            IFormatProvider provider = PostEffect.CultureCache.GetCulture();
 
 
 
@@ -440,7 +440,7 @@ namespace ZalriDor.VoiceMorph
                 preset.AppendChild(doc.CreateWhitespace(Environment.NewLine));
             }
 
-            _eq.Save(doc, preset);
+            _eq.WriteXml(doc, preset);
             preset.AppendChild(doc.CreateWhitespace(Environment.NewLine));
 
             if (_translatorClips != null)
@@ -491,7 +491,7 @@ namespace ZalriDor.VoiceMorph
                 foreach (PostEffect effect in _effects)
                 {
                     XmlNode effectNode = doc.CreateElement("Effect");
-                    effect.WriteXMLSection(doc, effectNode);
+                    effect.WriteXml(doc, effectNode);
                     if (first)
                     {
                         element.AppendChild(doc.CreateWhitespace(Environment.NewLine));
@@ -511,7 +511,7 @@ namespace ZalriDor.VoiceMorph
             // Saving has a side effect: when a learning item exists for this preset, its points
             // replace the stored spectral points before they are written. Later reads of
             // SpectralPoints then return the learned curve, not the one that was loaded.
-            LearningItem learningItem = Equalizer.GetLearningItem(this);
+            LearningItem learningItem = A.LearningSettings.Instance.GetLearningItem(this);
             if (learningItem != null)
             {
                 _spectralPoints.Clear();
@@ -555,7 +555,7 @@ namespace ZalriDor.VoiceMorph
 
         {
 
-            IFormatProvider provider = PGUI.GetFormatProvider();
+            IFormatProvider provider = PostEffect.CultureCache.GetCulture();
 
 
 
@@ -610,7 +610,7 @@ namespace ZalriDor.VoiceMorph
             element.InnerText = _age.ToString();
             preset.AppendChild(element);
             preset.AppendChild(doc.CreateWhitespace(Environment.NewLine));
-            _eq.Save(doc, preset);
+            _eq.WriteXml(doc, preset);
             preset.AppendChild(doc.CreateWhitespace(Environment.NewLine));
 
             if (_translatorClips != null)
@@ -655,7 +655,7 @@ namespace ZalriDor.VoiceMorph
                 foreach (PostEffect effect in _effects)
                 {
                     XmlNode effectNode = doc.CreateElement("Effect");
-                    effect.WriteXMLSection(doc, effectNode);
+                    effect.WriteXml(doc, effectNode);
                     if (first)
                     {
                         element.AppendChild(doc.CreateWhitespace(Environment.NewLine));
@@ -670,14 +670,14 @@ namespace ZalriDor.VoiceMorph
 
             // The export stores the curve's calculated values rather than its control points. The
             // draw mode is applied first, so the packed values match how the curve is drawn.
-            SpectralCurve curve = new SpectralCurve();
-            curve.Initialize();
+            A.SpectralEnvelope curve = new A.SpectralEnvelope();
+            curve.Reset();
             curve.DrawMode = SpectralDrawMode;
             foreach (SpectralPoint point in SpectralPoints)
             {
-                curve.Points.Add(point);
+                curve.SpectralPoints.Add(point);
             }
-            curve.Calculate();
+            curve.Update();
             float[] values = curve.Values;
             // A curve that calculates to no values writes no Visual element.
             if (values.Length != 0)
@@ -720,7 +720,7 @@ namespace ZalriDor.VoiceMorph
             // Floats must be parsed with the same provider that Save uses to format them.
             // Otherwise the decimal separator can differ between cultures and the values will not
             // round-trip.
-            IFormatProvider provider = PGUI.GetFormatProvider();
+            IFormatProvider provider = PostEffect.CultureCache.GetCulture();
 
             XmlNode element = node.SelectSingleNode("Name");
             _presetName = element.InnerText;
@@ -779,7 +779,7 @@ namespace ZalriDor.VoiceMorph
             }
             element = node.SelectSingleNode("Equalizer");
             EQ = new EqualizerItem();
-            EQ.Load(element);
+            EQ.ReadXml(element);
             element = node.SelectSingleNode("OtherFlags");
             if (element != null)
             {
@@ -870,7 +870,7 @@ namespace ZalriDor.VoiceMorph
                         // Each effect starts with a PitchShift type before its section is read
                         // into it.
                         PostEffect effect = new PostEffect(EffectType.PitchShift);
-                        effect.ReadXMLSection(effectNode);
+                        effect.ReadXml(effectNode);
                         _effects.Add(effect);
                     }
                 }

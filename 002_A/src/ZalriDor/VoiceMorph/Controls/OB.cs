@@ -15,7 +15,7 @@ namespace ZalriDor.VoiceMorph.Controls
     using System.Windows.Forms;
     using ZalriDor.MorphGlue;
 
-    public partial class OB : UserControl, ZB
+    public partial class OB : UserControl, IPanel
     {
         private SN board;
         /// <summary>

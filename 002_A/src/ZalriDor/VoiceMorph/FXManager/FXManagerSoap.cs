@@ -8,40 +8,40 @@ namespace ZalriDor.VoiceMorph.FXManager {
     public interface FXManagerSoap {
         
         [System.ServiceModel.OperationContractAttribute(Action="http://zalridor.com/DownloadService/GetPacksHash", ReplyAction="*")]
-        GetPacksHashResponseGetPacksHashResult GetPacksHash(GetPacksHashRequest request);
+        A.GetPacksHashResponse GetPacksHash(A.GetPacksHashRequest request);
         
         [System.ServiceModel.OperationContractAttribute(Action="http://zalridor.com/DownloadService/GetPacksHash", ReplyAction="*")]
-        System.Threading.Tasks.Task<GetPacksHashResponseGetPacksHashResult> GetPacksHashAsync(GetPacksHashRequest request);
+        System.Threading.Tasks.Task<A.GetPacksHashResponse> GetPacksHashAsync(A.GetPacksHashRequest request);
         
         [System.ServiceModel.OperationContractAttribute(Action="http://zalridor.com/DownloadService/GetPackListFile", ReplyAction="*")]
-        GetPackListFileResponseGetPackListFileResult GetPackListFile(GetPackListFileRequest request);
+        A.GetPackListFileResponse GetPackListFile(A.GetPackListFileRequest request);
         
         [System.ServiceModel.OperationContractAttribute(Action="http://zalridor.com/DownloadService/GetPackListFile", ReplyAction="*")]
-        System.Threading.Tasks.Task<GetPackListFileResponseGetPackListFileResult> GetPackListFileAsync(GetPackListFileRequest request);
+        System.Threading.Tasks.Task<A.GetPackListFileResponse> GetPackListFileAsync(A.GetPackListFileRequest request);
         
         [System.ServiceModel.OperationContractAttribute(Action="http://zalridor.com/DownloadService/GetPackInfoFile", ReplyAction="*")]
-        GetPackInfoFileResponseGetPackInfoFileResult GetPackInfoFile(GetPackInfoFileRequest request);
+        A.GetPackInfoFileResponse GetPackInfoFile(A.GetPackInfoFileRequest request);
         
         [System.ServiceModel.OperationContractAttribute(Action="http://zalridor.com/DownloadService/GetPackInfoFile", ReplyAction="*")]
-        System.Threading.Tasks.Task<GetPackInfoFileResponseGetPackInfoFileResult> GetPackInfoFileAsync(GetPackInfoFileRequest request);
+        System.Threading.Tasks.Task<A.GetPackInfoFileResponse> GetPackInfoFileAsync(A.GetPackInfoFileRequest request);
         
         [System.ServiceModel.OperationContractAttribute(Action="http://zalridor.com/DownloadService/GetPackListFileLang", ReplyAction="*")]
-        GetPackListFileLangResponseGetPackListFileLangResult GetPackListFileLang(GetPackListFileLangRequest request);
+        A.GetPackListFileLangResponse GetPackListFileLang(A.GetPackListFileLangRequest request);
         
         [System.ServiceModel.OperationContractAttribute(Action="http://zalridor.com/DownloadService/GetPackListFileLang", ReplyAction="*")]
-        System.Threading.Tasks.Task<GetPackListFileLangResponseGetPackListFileLangResult> GetPackListFileLangAsync(GetPackListFileLangRequest request);
+        System.Threading.Tasks.Task<A.GetPackListFileLangResponse> GetPackListFileLangAsync(A.GetPackListFileLangRequest request);
         
         [System.ServiceModel.OperationContractAttribute(Action="http://zalridor.com/DownloadService/GetPackInfoFileLang", ReplyAction="*")]
-        GetPackInfoFileLangResponseGetPackInfoFileLangResult GetPackInfoFileLang(GetPackInfoFileLangRequest request);
+        A.GetPackInfoFileLangResponse GetPackInfoFileLang(A.GetPackInfoFileLangRequest request);
         
         [System.ServiceModel.OperationContractAttribute(Action="http://zalridor.com/DownloadService/GetPackInfoFileLang", ReplyAction="*")]
-        System.Threading.Tasks.Task<GetPackInfoFileLangResponseGetPackInfoFileLangResult> GetPackInfoFileLangAsync(GetPackInfoFileLangRequest request);
+        System.Threading.Tasks.Task<A.GetPackInfoFileLangResponse> GetPackInfoFileLangAsync(A.GetPackInfoFileLangRequest request);
         
         [System.ServiceModel.OperationContractAttribute(Action="http://zalridor.com/DownloadService/GetPackFile", ReplyAction="*")]
-        GetPackFileResponseGetPackFileResult GetPackFile(GetPackFileRequest request);
+        A.GetPackFileResponse GetPackFile(A.GetPackFileRequest request);
         
         [System.ServiceModel.OperationContractAttribute(Action="http://zalridor.com/DownloadService/GetPackFile", ReplyAction="*")]
-        System.Threading.Tasks.Task<GetPackFileResponseGetPackFileResult> GetPackFileAsync(GetPackFileRequest request);
+        System.Threading.Tasks.Task<A.GetPackFileResponse> GetPackFileAsync(A.GetPackFileRequest request);
     }
 }
 

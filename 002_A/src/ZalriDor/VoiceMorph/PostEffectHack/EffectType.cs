@@ -1,8 +1,8 @@
 /*
  * Every effect has an explicit number, with No at 0, so reordering members keeps their values. A
- * new effect needs an unused number, 29 or higher.
+ * new effect needs an unused number, 54 or higher.
  */
-namespace ZalriDor.VoiceMorph.PostEffectHack
+namespace ZalriDor.MorphGlue
 {
 	public enum EffectType
 	{
@@ -35,5 +35,30 @@ namespace ZalriDor.VoiceMorph.PostEffectHack
 		Animal = 26,
 		Reverse = 27,
 		Diode = 28,
+		Distortion = 29,
+		METAL_CHIP = 30,
+		VOX_CANCEL = 31,
+		VOX_ISOLATE = 32,
+		VOX_REVERSE = 33,
+		VOX_DOUBLER = 34,
+		ROBOTICS = 35,
+		FLANGE = 36,
+		REVERB_LATE = 37,
+		REVERB_EARLY = 38,
+		DELAY = 39,
+		VOX_LEVELER = 40,
+		TRAIN = 41,
+		SPEED = 42,
+		DAMPENER = 43,
+		LO_FOLD = 44,
+		VOX_ROBOTICS = 45,
+		CHIP_OUT = 46,
+		CHIP_OUTRO = 47,
+		DistortionPlusCompressor = 48,
+		Robot = 49,
+		Compander = 50,
+		Limiter = 51,
+		KeyPlayback = 52,
+		PitchShift = 53,
 	}
 }

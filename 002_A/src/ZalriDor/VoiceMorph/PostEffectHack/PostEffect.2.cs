@@ -1,4 +1,5 @@
 using System;
+using ZalriDor.MorphGlue;
 
 namespace ZalriDor.VoiceMorph.PostEffectHack
 {

@@ -87,7 +87,7 @@ namespace ZalriDor.VoiceMorph.PostFX
 		public void Save(XmlDocument xmlDoc, XmlNode parentNode)
 		{
 			// Floats are written and read with the same provider so Save and Load round-trip.
-			IFormatProvider formatProvider = AW.MY();
+			IFormatProvider formatProvider = ZalriDor.MorphGlue.PostEffect.CultureCache.GetCulture();
 
 			XmlNode spectralPointNode = xmlDoc.CreateElement("SpectralPoint");
 
@@ -123,7 +123,7 @@ namespace ZalriDor.VoiceMorph.PostFX
 		/// </summary>
 		public void Load(XmlNode spectralPointNode)
 		{
-			IFormatProvider formatProvider = AW.MY();
+			IFormatProvider formatProvider = ZalriDor.MorphGlue.PostEffect.CultureCache.GetCulture();
 
 			XmlNode rangeNode = spectralPointNode.SelectSingleNode("Range");
 			range = float.Parse(rangeNode.InnerText, formatProvider);

@@ -127,7 +127,7 @@ namespace ZalriDor.VoiceMorph.TrackView
 		}
 
 		/// <summary>
-		/// Walks the columns of the visible width, offset by BZ.MY.MY(). A column with Max equal to
+		/// Walks the columns of the visible width, offset by TrackViewEvents.Instance.QueryScrollOffset(). A column with Max equal to
 		/// Min is treated as a flat point and joined to its neighbour with a line; a column with a
 		/// span is drawn as a vertical bar.
 		/// </summary>
@@ -145,8 +145,8 @@ namespace ZalriDor.VoiceMorph.TrackView
 
 				g.SmoothingMode = SmoothingMode.AntiAlias;
 
-				int total = _rcParent.Width + BZ.MY.MY();
-				for (int x = BZ.MY.MY(); x < total; x++) //波峰圖片資料在場景圖片資料的畫面位置
+				int total = _rcParent.Width + TrackViewEvents.Instance.QueryScrollOffset();
+				for (int x = TrackViewEvents.Instance.QueryScrollOffset(); x < total; x++) //波峰圖片資料在場景圖片資料的畫面位置
 				{
 					//音訊波峰檔的實際寬度*WAV檔中該Tick的相對位置
 					int usage = (int)Math.Round(((float)x / width) * setted);
@@ -160,7 +160,7 @@ namespace ZalriDor.VoiceMorph.TrackView
 						if (peaks.ContainsKey(x))
 						{
 							newDot = peaks[x];
-							int realx = x + rect.Left - BZ.MY.MY();
+							int realx = x + rect.Left - TrackViewEvents.Instance.QueryScrollOffset();
 
 							// A column with a span, or the first column found, is drawn as a bar.
 							// For example, Max 0.5 and Min -0.5 at half height 40 reach from 20 to

@@ -1,0 +1,11 @@
+using System;
+
+namespace A
+{
+	/// <summary>
+	/// The argument of ValueChangedEventHandler.
+	/// </summary>
+	public class NN : EventArgs
+	{
+	}
+}

@@ -1,0 +1,216 @@
+// Stand-in for the wizard control library that the program's wizard dialogs are built on (outside code, not in the
+// repository). A Wizard shows one WizardPage at a time above a Back / Next (Finish) / Cancel button row. Pages tell
+// when they are left (CloseFromNext / CloseFromBack / CloseFromCancel: a handler may cancel or redirect) and shown
+// (ShowFromNext / ShowFromBack); Next on a finish page closes the form with OK, Cancel closes it with Cancel.
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace A
+{
+	public class PageEventArgs : EventArgs
+	{
+		public PageEventArgs(WizardPage page)
+		{
+			Page = page;
+		}
+
+		/// <summary>The page that comes next; a handler may point it at another page.</summary>
+		public WizardPage Page { get; set; }
+
+		public bool Cancel { get; set; }
+	}
+
+	public delegate void PageEventHandler(object sender, PageEventArgs e);
+
+	public class WizardPage : Panel
+	{
+		public bool IsFinishPage { get; set; }
+
+		public event EventHandler ShowFromNext;
+		public event EventHandler ShowFromBack;
+		public event PageEventHandler CloseFromNext;
+		public event PageEventHandler CloseFromBack;
+		public event PageEventHandler CloseFromCancel;
+
+		internal void RaiseShow(bool fromNext)
+		{
+			EventHandler handler = fromNext ? ShowFromNext : ShowFromBack;
+			if (handler != null) handler(this, EventArgs.Empty);
+		}
+
+		internal void RaiseClose(PageEventHandler handler, PageEventArgs e)
+		{
+			if (handler != null) handler(this, e);
+		}
+
+		internal PageEventHandler NextHandler { get { return CloseFromNext; } }
+		internal PageEventHandler BackHandler { get { return CloseFromBack; } }
+		internal PageEventHandler CancelHandler { get { return CloseFromCancel; } }
+	}
+
+	public class Wizard : UserControl
+	{
+		private readonly List<WizardPage> pages = new List<WizardPage>();
+		private readonly Panel buttonPanel = new Panel();
+		private readonly Button backButton = new Button();
+		private readonly Button nextButton = new Button();
+		private readonly Button cancelButton = new Button();
+		private WizardPage page;
+
+		public Wizard()
+		{
+			buttonPanel.Dock = DockStyle.Bottom;
+			buttonPanel.Height = 40;
+			backButton.Text = "< Back";
+			nextButton.Text = "Next >";
+			cancelButton.Text = "Cancel";
+			foreach (Button button in new[] { backButton, nextButton, cancelButton })
+			{
+				button.Size = new Size(75, 23);
+				button.Anchor = AnchorStyles.Top | AnchorStyles.Right;
+				buttonPanel.Controls.Add(button);
+			}
+			backButton.Click += delegate { Back(); };
+			nextButton.Click += delegate { Next(); };
+			cancelButton.Click += delegate { Cancel(); };
+			buttonPanel.Resize += delegate { LayoutButtons(); };
+			Controls.Add(buttonPanel);
+		}
+
+		public event CancelEventHandler CloseFromCancel;
+
+		public List<WizardPage> Pages
+		{
+			get { return pages; }
+		}
+
+		/// <summary>The page shown now.</summary>
+		public WizardPage Page
+		{
+			get { return page; }
+		}
+
+		public bool NextEnabled
+		{
+			get { return nextButton.Enabled; }
+			set { nextButton.Enabled = value; }
+		}
+
+		public bool BackEnabled
+		{
+			get { return backButton.Enabled; }
+			set { backButton.Enabled = value; }
+		}
+
+		public bool CancelEnabled
+		{
+			get { return cancelButton.Enabled; }
+			set { cancelButton.Enabled = value; }
+		}
+
+		public void Next()
+		{
+			if (page == null) return;
+			int index = pages.IndexOf(page);
+			PageEventArgs e = new PageEventArgs(index + 1 < pages.Count ? pages[index + 1] : null);
+			page.RaiseClose(page.NextHandler, e);
+			if (e.Cancel) return;
+			if (page.IsFinishPage || e.Page == null)
+			{
+				Form form = FindForm();
+				if (form != null)
+				{
+					form.DialogResult = DialogResult.OK;
+					form.Close();
+				}
+				return;
+			}
+			ActivatePage(e.Page, true);
+		}
+
+		public void Back()
+		{
+			if (page == null) return;
+			int index = pages.IndexOf(page);
+			if (index <= 0) return;
+			PageEventArgs e = new PageEventArgs(pages[index - 1]);
+			page.RaiseClose(page.BackHandler, e);
+			if (e.Cancel || e.Page == null) return;
+			ActivatePage(e.Page, false);
+		}
+
+		public void NextTo(WizardPage target)
+		{
+			ActivatePage(target, true);
+		}
+
+		public void BackTo(WizardPage target)
+		{
+			ActivatePage(target, false);
+		}
+
+		private void Cancel()
+		{
+			if (page != null)
+			{
+				PageEventArgs e = new PageEventArgs(page);
+				page.RaiseClose(page.CancelHandler, e);
+				if (e.Cancel) return;
+			}
+			CancelEventArgs args = new CancelEventArgs();
+			if (CloseFromCancel != null) CloseFromCancel(this, args);
+			if (args.Cancel) return;
+			Form form = FindForm();
+			if (form != null)
+			{
+				form.DialogResult = DialogResult.Cancel;
+				form.Close();
+			}
+		}
+
+		private void ActivatePage(WizardPage target, bool fromNext)
+		{
+			if (target == null) return;
+			if (!Controls.Contains(target))
+			{
+				target.Dock = DockStyle.Fill;
+				Controls.Add(target);
+				target.BringToFront();
+			}
+			foreach (WizardPage other in pages)
+			{
+				other.Visible = other == target;
+			}
+			page = target;
+			backButton.Enabled = pages.IndexOf(target) > 0;
+			nextButton.Text = target.IsFinishPage ? "Finish" : "Next >";
+			target.RaiseShow(fromNext);
+		}
+
+		protected override void OnLoad(EventArgs e)
+		{
+			base.OnLoad(e);
+			foreach (WizardPage other in pages)
+			{
+				if (!Controls.Contains(other))
+				{
+					other.Dock = DockStyle.Fill;
+					Controls.Add(other);
+					other.BringToFront();
+				}
+			}
+			if (page == null && pages.Count > 0) ActivatePage(pages[0], true);
+		}
+
+		private void LayoutButtons()
+		{
+			int right = buttonPanel.ClientSize.Width - 8;
+			cancelButton.Location = new Point(right - 75, 8);
+			nextButton.Location = new Point(right - 75 - 8 - 75, 8);
+			backButton.Location = new Point(right - 75 - 8 - 75 - 75, 8);
+		}
+	}
+}

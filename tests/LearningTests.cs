@@ -1,0 +1,199 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Windows.Forms;
+using A;
+using NAudio.Wave;
+using Xunit;
+using ZalriDor.VoiceMorph;
+
+namespace VoiceChanger.Tests
+{
+    /// <summary>
+    /// Learning profiles: learning a voice against each voice's target sample (ZC, VT, LearningWorker and the
+    /// engine's learning), the profile store (LearningSettings) and its archive.
+    /// </summary>
+    [Collection("Learning")]
+    public class LearningTests : IDisposable
+    {
+        readonly string folder = Path.Combine(Path.GetTempPath(), "learning-" + Guid.NewGuid().ToString("N"));
+
+        public LearningTests()
+        {
+            Directory.CreateDirectory(folder);
+            // The store lives in the user's application data: point that at a folder of this test.
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", folder);
+            LearningSettings.Instance.Profiles = null;
+            AppPreferences.Instance.VoiceProfile = "Mine";
+        }
+
+        public void Dispose()
+        {
+            LearningSettings.Instance.Profiles = null;
+        }
+
+        // A sawtooth voice of the given pitch, 16-bit mono WAV at 44.1 kHz.
+        string Voice(string name, double hz, double seconds = 1.5)
+        {
+            string path = Path.Combine(folder, name);
+            using (var writer = new WaveFileWriter(path, new WaveFormat(44100, 16, 1)))
+            {
+                int count = (int)(seconds * 44100);
+                for (int i = 0; i < count; i++)
+                {
+                    double phase = i * hz / 44100 % 1.0;
+                    writer.WriteSample((float)(0.5 * (2 * phase - 1)));
+                }
+            }
+            return path;
+        }
+
+        // A voice whose preset archive holds its target sample.
+        PresetItem Preset(double targetHz)
+        {
+            string file = Path.Combine(folder, "voice" + targetHz + ".zip");
+            var archive = new CPY(file);
+            archive.AddFile(Voice("target.wav", targetHz));
+            archive.Save();
+            return new PresetItem("Voice " + targetHz, Guid.NewGuid(), 0, file) { TargetFile = "target.wav" };
+        }
+
+        LearningProfile Profile(double voiceHz)
+        {
+            var profile = new LearningProfile("Mine", "", Voice("mine.wav", voiceHz), Guid.NewGuid().ToString());
+            LearningSettings.Instance.Profiles = new[] { profile };
+            return profile;
+        }
+
+        static DialogResult Learn(List<PresetItem> presets)
+        {
+            using (var dialog = new ZC(presets, new JY(), new[] { 30, 60, 125, 250, 500, 1000, 2000, 4000, 8000, 16000 }))
+            using (var failsafe = new Timer { Interval = 60000 })
+            {
+                failsafe.Tick += delegate { dialog.Close(); };
+                failsafe.Start();
+                return dialog.ShowDialog();
+            }
+        }
+
+        [Fact]
+        public void LearningAVoiceStoresItsPitchShiftAndReadsItBackAfterARestart()
+        {
+            Profile(120);
+            PresetItem voice = Preset(240);
+
+            Assert.Equal(DialogResult.OK, Learn(new List<PresetItem> { voice }));
+
+            LearningSettings.Instance.Profiles = null;
+            LearningSettings.Instance.Load();
+            LearningItem item = LearningSettings.Instance.GetLearningItem(voice);
+            Assert.False(item.DefaultMode);
+            Assert.Equal(2.0, item.Pitch, 1);
+            Assert.Equal(120.0, item.SourceFrequency, 0);
+            Assert.Equal(240.0, item.TargetFrequency, 0);
+            Assert.Equal(10, item.EQPre.Length);
+        }
+
+        [Fact]
+        public void LearningAgainKeepsValuesTheUserTunedAndTheOtherVoices()
+        {
+            LearningProfile profile = Profile(120);
+            PresetItem tuned = Preset(240);
+            PresetItem other = Preset(180);
+            var kept = new LearningItem { PresetID = other.PresetID, Pitch = 3f };
+            var tweak = new LearningItem { PresetID = tuned.PresetID, Pitch = 0.75f, UserModified = true };
+            profile.LearnedItems.Add(kept);
+            profile.LearnedItems.Add(tweak);
+
+            Assert.Equal(DialogResult.OK, Learn(new List<PresetItem> { tuned }));
+
+            LearningItem[] items = LearningSettings.Instance.GetProfile("Mine").Items;
+            Assert.Equal(2, items.Length);
+            Assert.Equal(3f, Array.Find(items, i => i.PresetID == other.PresetID).Pitch);
+            Assert.Equal(0.75f, Array.Find(items, i => i.PresetID == tuned.PresetID).Pitch);
+        }
+
+        [Fact]
+        public void AVoiceWithoutTargetSampleGetsNoShift()
+        {
+            Profile(120);
+            PresetItem voice = Preset(240);
+            voice.TargetFile = "missing.wav";
+
+            Assert.Equal(DialogResult.OK, Learn(new List<PresetItem> { voice }));
+
+            Assert.Equal(1f, LearningSettings.Instance.GetLearningItem(voice).Pitch);
+        }
+
+        [Fact]
+        public void AnUnlearnedVoiceTakesItsOwnSettings()
+        {
+            Profile(120);
+            PresetItem voice = Preset(240);
+            voice.PitchShift = 1.5f;
+            voice.Timbre = -0.25f;
+
+            LearningItem item = LearningSettings.Instance.GetLearningItem(voice);
+
+            Assert.True(item.DefaultMode);
+            Assert.Equal(1.5f, item.Pitch);
+            Assert.Equal(-0.25f, item.TimbreShift);
+        }
+
+        [Fact]
+        public void ExportWritesTheProfileAndItsVoiceSampleIntoOneArchive()
+        {
+            LearningProfile profile = Profile(120);
+            string file = Path.Combine(folder, "mine.vlp");
+
+            LearningSettings.Instance.ExportProfile(file, profile, false);
+
+            var archive = new WPY(file);
+            Assert.Contains("mine.wav", archive.GetFileNames("*.wav"));
+            string[] tmp = archive.GetFileNames("*.tmp");
+            Assert.Single(tmp);
+            var read = (LearningProfile)new System.Xml.Serialization.XmlSerializer(typeof(LearningProfile)).Deserialize(archive.GetStream(tmp[0]));
+            Assert.Equal(profile.UniqueID, read.UniqueID);
+        }
+
+        // A profile archive as the import reads it: the profile under the entry name the program looks for, and
+        // its voice sample (both names from the program's own string accessor).
+        string ProfileArchive(LearningProfile profile)
+        {
+            string xml = Path.Combine(folder, SJ.MY(21938));
+            using (var writer = new StreamWriter(xml))
+                new System.Xml.Serialization.XmlSerializer(typeof(LearningProfile)).Serialize(writer, profile);
+            string sample = Path.Combine(folder, SJ.MY(21945));
+            File.Copy(profile.FilePath, sample, true);
+            string file = Path.Combine(folder, "import.vlp");
+            var archive = new CPY(file);
+            archive.AddFile(xml);
+            archive.AddFile(sample);
+            archive.Save();
+            return file;
+        }
+
+        [Fact]
+        public void ImportAddsANewProfileAndReplacesAChangedCopyButNotAnEqualOne()
+        {
+            LearningProfile mine = Profile(120);
+            var other = new LearningProfile("Other", "", mine.FilePath, Guid.NewGuid().ToString());
+
+            Assert.Equal("Other", LearningSettings.Instance.ImportProfile(ProfileArchive(other)).Title);
+            Assert.Equal(2, LearningSettings.Instance.Profiles.Length);
+
+            Assert.Null(LearningSettings.Instance.ImportProfile(ProfileArchive(other)));
+
+            other.LearnedItems.Add(new LearningItem { Pitch = 2f });
+            LearningSettings.Instance.ImportProfile(ProfileArchive(other));
+            LearningProfile[] profiles = LearningSettings.Instance.Profiles;
+            Assert.Equal(2, profiles.Length);
+            Assert.Single(profiles[1].Items);
+        }
+    }
+
+    [CollectionDefinition("Learning", DisableParallelization = true)]
+    public class LearningCollection
+    {
+    }
+}
