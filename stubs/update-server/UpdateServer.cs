@@ -1,8 +1,12 @@
-// Stand-in for the vendor's update service, which can't be had here. It listens on 127.0.0.1 only and answers
-// GET /update?product=ID&version=X.Y.Z with the newest release of that product from releases.xml when that
-// release is newer than X.Y.Z:
-//   <update><version>5.1.0.0</version><notes>...</notes><extra>...</extra></update>
-// and with an empty <update /> when the caller is up to date or the product is unknown.
+// Stand-in for the vendor's update and announcement service, which can't be had here. It listens on 127.0.0.1
+// only and answers, from releases.xml:
+// GET /update?product=ID&version=X.Y.Z: the newest release of that product when it is newer than X.Y.Z,
+//   <update><version>5.1.0.0</version><notes>...</notes><extra>...</extra></update>,
+//   and an empty <update /> when the caller is up to date or the product is unknown;
+// GET /announce?product=ID&version=X.Y.Z: the product's announcement for versions below its "below" version,
+//   <AnnounceInfo><UseEmbedded>true</UseEmbedded><EmbeddedUrl>...</EmbeddedUrl><BrowserUrl>...</BrowserUrl></AnnounceInfo>,
+//   and an empty <none /> otherwise;
+// GET /news/ID: the announcement's text as a page.
 // Start: mono UpdateServer.exe [port] [releases.xml]   (port 8931 by default; runs until it is stopped)
 using System;
 using System.IO;
@@ -45,14 +49,25 @@ namespace UpdateServer
 			string body;
 			try
 			{
-				if (context.Request.Url.AbsolutePath.TrimEnd('/') != "/update")
+				string path = context.Request.Url.AbsolutePath.TrimEnd('/');
+				string product = context.Request.QueryString["product"];
+				string version = context.Request.QueryString["version"];
+				if (path == "/update")
 				{
-					status = 404;
-					body = "<error>unknown path</error>";
+					body = Answer((string)state[1], product, version);
+				}
+				else if (path == "/announce")
+				{
+					body = Announcement((string)state[1], product, version, "http://127.0.0.1:" + context.Request.Url.Port);
+				}
+				else if (path.StartsWith("/news/"))
+				{
+					body = News((string)state[1], path.Substring("/news/".Length));
 				}
 				else
 				{
-					body = Answer((string)state[1], context.Request.QueryString["product"], context.Request.QueryString["version"]);
+					status = 404;
+					body = "<error>unknown path</error>";
 				}
 			}
 			catch (Exception e)
@@ -63,7 +78,7 @@ namespace UpdateServer
 			Console.WriteLine(context.Request.Url.PathAndQuery + " -> " + status);
 			byte[] bytes = Encoding.UTF8.GetBytes(body);
 			context.Response.StatusCode = status;
-			context.Response.ContentType = "text/xml; charset=utf-8";
+			context.Response.ContentType = (body.StartsWith("<html>") ? "text/html" : "text/xml") + "; charset=utf-8";
 			context.Response.ContentLength64 = bytes.Length;
 			context.Response.OutputStream.Write(bytes, 0, bytes.Length);
 			context.Response.Close();
@@ -93,6 +108,31 @@ namespace UpdateServer
 			return "<update><version>" + SecurityElementEscape(best.GetAttribute("version")) + "</version><notes>"
 				+ SecurityElementEscape(best.SelectSingleNode("notes").InnerText) + "</notes><extra>"
 				+ SecurityElementEscape(best.SelectSingleNode("extra").InnerText) + "</extra></update>";
+		}
+
+		/// <summary>
+		/// The product's announcement when the caller's version is below the one it is meant for, else none.
+		/// </summary>
+		public static string Announcement(string releasesFile, string product, string version, string server)
+		{
+			XmlDocument doc = new XmlDocument();
+			doc.Load(releasesFile);
+			XmlElement item = (XmlElement)doc.SelectSingleNode("/releases/announcement[@product='" + int.Parse(product) + "']");
+			if (item == null || new Version(version) >= new Version(item.GetAttribute("below")))
+			{
+				return "<none />";
+			}
+			string page = server + "/news/" + int.Parse(product);
+			return "<AnnounceInfo><UseEmbedded>" + (item.GetAttribute("embedded") == "true" ? "true" : "false")
+				+ "</UseEmbedded><EmbeddedUrl>" + page + "</EmbeddedUrl><BrowserUrl>" + page + "</BrowserUrl></AnnounceInfo>";
+		}
+
+		public static string News(string releasesFile, string product)
+		{
+			XmlDocument doc = new XmlDocument();
+			doc.Load(releasesFile);
+			XmlNode item = doc.SelectSingleNode("/releases/announcement[@product='" + int.Parse(product) + "']");
+			return "<html><body><p>" + SecurityElementEscape(item == null ? string.Empty : item.InnerText) + "</p></body></html>";
 		}
 
 		private static string SecurityElementEscape(string text)

@@ -2,7 +2,6 @@ namespace A
 {
   using ZalriDor.VoiceMorph;
   using ZalriDor.VoiceMorph.Folders;
-  using SBUtility;
   using System;
   using System.Collections;
   using System.Collections.Generic;
@@ -11,7 +10,7 @@ namespace A
   using System.IO;
   using System.Threading;
   using System.Windows.Forms;
-  public class AX : Form
+  public partial class AX : Form
   {
         private JY audioEngine;
         private HS morphSettings;
@@ -40,25 +39,25 @@ namespace A
         private bool updatingVolume;
         private bool bypassCleanup;
         private KS outputFormat;
-        private DX volumeProcessor;
-        private DX noiseProcessor;
+        private NoiseReducer volumeProcessor;
+        private NoiseReducer noiseProcessor;
         private Thread analyzeThread;
-        private QX previewHolder;
-        private QX morphHolder;
+        private AudioTrack previewHolder;
+        private AudioTrack morphHolder;
         private bool applyCleanup;
         private Thread prepareThread;
         private Thread morphThread;
-        private BG fileMorpher;
+        private SpeechBuilder fileMorpher;
         private int prepareSteps;
         private int morphSteps;
-        private DX previewProcessor;
+        private NoiseReducer previewProcessor;
         private bool isPlaying;
         private AY previewCleaner;
-        private ZX noiseReductionMode;
-        private static KY pendingCallback;
+        private CV noiseReductionMode;
+        private static NotifyHandler pendingCallback;
         private IContainer components;
-        private OA wizard;
-        private XA resultsPage;
+        private Wizard wizard;
+        private WizardPage resultsPage;
         private Label errorLabel;
         private CheckBox externalPlayerCheckBox;
         private Button playButton;
@@ -66,7 +65,7 @@ namespace A
         private PictureBox resultsPictureBox;
         private Panel resultsHeaderPanel;
         private Label resultsInfoLabel;
-        private XA morphPage;
+        private WizardPage morphPage;
         private Label statusLabel;
         private Label progressCaptionLabel;
         private Label percentLabel;
@@ -75,7 +74,7 @@ namespace A
         private PictureBox morphPictureBox;
         private Panel morphHeaderPanel;
         private Label morphInfoLabel;
-        private XA outputPage;
+        private WizardPage outputPage;
         private GroupBox voiceGroupBox;
         private Label folderLabel;
         private Label voiceLabel;
@@ -91,7 +90,7 @@ namespace A
         private PictureBox outputPictureBox;
         private Panel outputHeaderPanel;
         private Label outputInfoLabel;
-        private XA cleanupPage;
+        private WizardPage cleanupPage;
         private GroupBox volumeGroupBox;
         private Label volumeLabel;
         private RadioButton volumeAfterRadioButton;
@@ -110,7 +109,7 @@ namespace A
         private PictureBox cleanupPictureBox;
         private Panel cleanupHeaderPanel;
         private Label cleanupInfoLabel;
-        private XA recordPage;
+        private WizardPage recordPage;
         private Label recordTitleLabel;
         private PictureBox recordPictureBox;
         private Panel recordHeaderPanel;
@@ -136,8 +135,8 @@ namespace A
             if (this.InvokeRequired)
             {
 
-                KY callback;
-                callback = new KY(MY);
+                NotifyHandler callback;
+                callback = new NotifyHandler(MY);
                 this.BeginInvoke(callback);
                 return;
             }
@@ -150,10 +149,10 @@ namespace A
             {
 
                 StopRecording();
-                useNamedDevices = NC.MY.HY;
-                useDefaultDevice = NC.MY.KY;
+                useNamedDevices = AppPreferences.Instance.UseDirectShow;
+                useDefaultDevice = AppPreferences.Instance.UseWAS;
                 inputDeviceName = deviceName;
-                inputDeviceId = NC.MY.YY;
+                inputDeviceId = AppPreferences.Instance.RecordDevice;
             }
         }
 
@@ -164,22 +163,22 @@ namespace A
             changed = false;
             string result = string.Empty;
             deviceId = Guid.Empty;
-            if (NC.MY.HY)
+            if (AppPreferences.Instance.UseDirectShow)
             {
                 // An empty stored device name switches to the default device before the engine
                 // resolves it.
-                if (NC.MY.NY.Length == 0)
-                    NC.MY.KY = true;
-                result = audioEngine.YY(NC.MY.NY, NC.MY.KY);
+                if (AppPreferences.Instance.RecordDeviceDS.Length == 0)
+                    AppPreferences.Instance.UseWAS = true;
+                result = audioEngine.YY(AppPreferences.Instance.RecordDeviceDS, AppPreferences.Instance.UseWAS);
                 // The engine may return a different name than the one asked for. That difference
                 // is what counts as a change, and the returned name is saved.
-                changed = result != NC.MY.NY;
-                NC.MY.NY = result;
+                changed = result != AppPreferences.Instance.RecordDeviceDS;
+                AppPreferences.Instance.RecordDeviceDS = result;
             }
             else
             {
                 bool found = false;
-                deviceId = NC.MY.YY;
+                deviceId = AppPreferences.Instance.RecordDevice;
 
                 foreach (SS item in JY.MY(false, false, false))
                 {
@@ -196,7 +195,7 @@ namespace A
                 {
                     changed = true;
                     deviceId = audioEngine.YY();
-                    NC.MY.YY = deviceId;
+                    AppPreferences.Instance.RecordDevice = deviceId;
                 }
             }
             return result;
@@ -205,15 +204,15 @@ namespace A
           object sender,
           EventArgs e)
         {
-            wizard.MY = false;
+            wizard.NextEnabled = false;
         }
 
         private void CleanupPage_Enter(
           object sender,
           EventArgs e)
         {
-            wizard.MY = false;
-            wizard.YY = true;
+            wizard.NextEnabled = false;
+            wizard.BackEnabled = true;
         }
 
         private void RecordButton_Click(
@@ -224,17 +223,17 @@ namespace A
             {
                 recordingDone = false;
                 HS settings = new HS();
-                settings.MY = 1f;
-                settings.MY = 0;
-                settings.YY = 0;
-                settings.YY = 0.0f;
-                settings.SY = 0.0f;
-                settings.PY = 0.0f;
-                settings.HY = NC.MY.AY;
-                settings.MY = true;
-                settings.LY = NC.MY.FY;
-                settings.YY = NC.MY.SS;
-                settings.SY = NC.MY.PS;
+                settings.Shift = 1f;
+                settings.FrameSize = 0;
+                settings.Stft = 0;
+                settings.Timbre = 0.0f;
+                settings.Envelope = 0.0f;
+                settings.ListenDelay = 0.0f;
+                settings.MorphThreshold = AppPreferences.Instance.UnvoicedThreshold;
+                settings.MorphOn = true;
+                settings.NoiseReduction = AppPreferences.Instance.BackgroundThresholdVolume;
+                settings.NoiseReductionOn = AppPreferences.Instance.BackgroundCancellation;
+                settings.EchoCancel = AppPreferences.Instance.Huminator;
                 // Path.GetTempFileName creates an empty file on disk. File.Exists is therefore
                 // true even before any audio is written, which is why StopListening also checks
                 // the length.
@@ -276,8 +275,8 @@ namespace A
                 float level = audioEngine.MY();
                 // The engine level is scaled by 32000 for the meter. For example, a level of 0.5
                 // shows as 16000 on both channels.
-                levelMeter.YY = level * 32000f;
-                levelMeter.SY = level * 32000f;
+                levelMeter.Level = level * 32000f;
+                levelMeter.Peak = level * 32000f;
             }
         }
 
@@ -286,11 +285,11 @@ namespace A
             recordTimer.Stop();
             recordTimer.Enabled = false;
             audioEngine.StopRecording();
-            levelMeter.YY = 0.0f;
-            levelMeter.SY = 0.0f;
+            levelMeter.Level = 0.0f;
+            levelMeter.Peak = 0.0f;
             // Going forward in the wizard is allowed only once the recording file is on disk.
             if (System.IO.File.Exists(recordedFile))
-                wizard.MY = true;
+                wizard.NextEnabled = true;
             recordButton.Text = MorphVOXPro.MyResources.RECORD;
             listenButton.Enabled = true;
             recordingDone = true;
@@ -310,7 +309,7 @@ namespace A
                 {
                     if (useNamedDevices)
                     {
-                        audioEngine.MY((float)NC.MY.SY, NC.MY.KS, NC.MY.NS);
+                        audioEngine.MY((float)AppPreferences.Instance.SampleRate, AppPreferences.Instance.BitDepth, AppPreferences.Instance.Channels);
                         audioEngine.MY(recordedFile, outputDeviceName, 1.0, useDefaultDevice);
 
                     }
@@ -353,7 +352,7 @@ namespace A
                 // enough.
                 if ((fileLength.Length > 0L))
                 {
-                    wizard.MY = true;
+                    wizard.NextEnabled = true;
                 }
             }
         }
@@ -382,10 +381,10 @@ namespace A
             {
                 // A holder returned for this file is played directly. Otherwise the file is
                 // analysed first on a worker thread so the UI thread is not blocked.
-                QX holder = WX.MY.MY(recordedFile);
+                AudioTrack holder = AudioFileConverter.Instance.FindByPath(recordedFile);
                 if (holder == null)
                 {
-                    holder = new QX(recordedFile);
+                    holder = new AudioTrack(recordedFile);
                     ParameterizedThreadStart threadStart = new ParameterizedThreadStart(AnalyzePreview);
                     analyzeThread = new Thread(threadStart);
                     analyzeThread.Start(holder);
@@ -401,9 +400,9 @@ namespace A
         {
             try
             {
-                QX holder = state as QX;
+                AudioTrack holder = state as AudioTrack;
                 bool analyzed = false;
-                WX.MY.MY(holder, 5.0, out analyzed, channelCount);
+                AudioFileConverter.Instance.Convert(holder, 5.0, out analyzed, channelCount);
                 // This event is raised on the analysis thread, so any handler must marshal to the
                 // UI thread before touching controls.
                 PreviewAnalyzed(holder);
@@ -411,7 +410,7 @@ namespace A
             catch { }
         }
 
-        private void OnPreviewAnalyzed(QX holder)
+        private void OnPreviewAnalyzed(AudioTrack holder)
         {
             if (this.InvokeRequired)
             {
@@ -424,13 +423,13 @@ namespace A
             }
         }
 
-        private void PlayPreview(QX holder)
+        private void PlayPreview(AudioTrack holder)
         {
             // Only the first MY * 4 bytes of the processed temp file are read for the preview.
             // bytesRead, not the buffer length, is what the cleaner receives.
-            int bufferSize = holder.MY * 4;
+            int bufferSize = holder.BytesPerSecond * 4;
             byte[] buffer = new byte[bufferSize];
-            string tempPath = Path.Combine(NC.MY.SS, holder.TempFile);
+            string tempPath = Path.Combine(AppPreferences.Instance.TempFolder, holder.TempFile);
             previewHolder = holder;
             using (FileStream stream = new FileStream(tempPath, FileMode.Open, FileAccess.Read))
             {
@@ -440,42 +439,42 @@ namespace A
                     // The preview processor is created once and reused across later previews.
                     if (previewProcessor == null)
                     {
-                        previewProcessor = new DX(holder);
-                        previewProcessor.MY += new VX(OnPreviewProgress);
+                        previewProcessor = new NoiseReducer(holder);
+                        previewProcessor.ProgressChanged += new ProgressMessageHandler(OnPreviewProgress);
                     }
                     if (cleanupCheckBox.Checked)
                     {
                         if (!previewProcessor.Analyzed)
                         {
-                            previewProcessor.MY(false, 5f);
-                            previewProcessor.MY();
+                            previewProcessor.Analyze(false, 5f);
+                            previewProcessor.CalculateNoiseProfile();
                         }
                         // The volume step runs either before or after noise reduction, never both.
                         // The two checks on volumeBeforeNoiseReduction are mutually exclusive.
                         if (volumeBeforeNoiseReduction)
                         {
-                            buffer = previewProcessor.YY(volumeLevel, buffer);
+                            buffer = previewProcessor.ApplyVolume(volumeLevel, buffer);
                         }
                         // Modes MY and SY use the processor's noise reduction, and modes YY and SY
                         // use the cleaner. SY therefore applies both, in that order.
-                        if (noiseReductionMode == ZX.MY || noiseReductionMode == ZX.SY)
+                        if (noiseReductionMode == CV.UN || noiseReductionMode == CV.CN)
                         {
-                            buffer = previewProcessor.MY(noiseReductionStrength, buffer);
+                            buffer = previewProcessor.ReduceNoise(noiseReductionStrength, buffer);
                         }
-                        if (noiseReductionMode == ZX.YY || noiseReductionMode == ZX.SY)
+                        if (noiseReductionMode == CV.NN || noiseReductionMode == CV.CN)
                         {
-                            HS settings = TG.MY(1f, 0.0f, 0.0f);
-                            settings.YY = true;
-                            settings.LY = noiseReductionStrength;
-                            previewCleaner.MY(buffer, bytesRead, settings, (int)NC.MY.SY, NC.MY.KS, NC.MY.NS);
-                            previewCleaner.YY();
-                            previewCleaner.MY();
+                            HS settings = AudioTools.CreateMorphParameters(1f, 0.0f, 0.0f);
+                            settings.NoiseReductionOn = true;
+                            settings.NoiseReduction = noiseReductionStrength;
+                            previewCleaner.Process(buffer, bytesRead, settings, (int)AppPreferences.Instance.SampleRate, AppPreferences.Instance.BitDepth, AppPreferences.Instance.Channels);
+                            previewCleaner.Flush();
+                            previewCleaner.Reset();
                         }
                         if (!volumeBeforeNoiseReduction)
                         {
-                            buffer = previewProcessor.YY(volumeLevel, buffer);
+                            buffer = previewProcessor.ApplyVolume(volumeLevel, buffer);
                         }
-                        previewProcessor.MY(true, 5f);
+                        previewProcessor.Analyze(true, 5f);
                     }
                 }
                 stream.Close();
@@ -483,7 +482,7 @@ namespace A
             // Playback is skipped when there is no buffer to send.
             if (buffer.Length != 0)
             {
-                audioEngine.MY(NC.MY.KY, buffer, 1.0, NC.MY.KY);
+                audioEngine.MY(AppPreferences.Instance.PlaybackDeviceDS, buffer, 1.0, AppPreferences.Instance.UseWAS);
             }
 
             this.Cursor = Cursors.Default;
@@ -506,7 +505,7 @@ namespace A
           object sender,
           EventArgs e)
         {
-            noiseReductionMode = (ZX)noiseModeComboBox.SelectedIndex;
+            noiseReductionMode = (CV)noiseModeComboBox.SelectedIndex;
             if (previewCheckBox.Checked)
             {
                 // Stopping and restarting the timer resets its countdown. A run of quick changes
@@ -641,28 +640,28 @@ namespace A
           object sender,
           EventArgs e)
         {
-            Guid voiceId = NC.MY.SY;
-            PresetItem preset = WU.MY.MY(voiceId);
+            Guid voiceId = AppPreferences.Instance.LastPreset;
+            PresetItem preset = PresetContainer.Instance.GetPreset(voiceId);
             if (preset != null)
             {
-                voiceLabel.Text = preset.eaf();
-                Folder folder = CO.MY.MY(ZalriDor.VoiceMorph.Folders.FolderType.Voice).GetFolderByID(preset.ParentID);
+                voiceLabel.Text = preset.GetLocalizedName();
+                Folder folder = FolderRepository.Instance.GetGroup(ZalriDor.VoiceMorph.Folders.FolderType.Voice).GetFolderByID(preset.ParentID);
                 if (folder != null)
                 {
                     folderLabel.Text = folder.Name;
                 }
-                voicePictureBox.Image = WU.MY.ecx(preset);
+                voicePictureBox.Image = PresetContainer.Instance.GetPresetImage(preset);
             }
             // Going forward from this page requires an output path.
-            wizard.MY = (outputFileTextBox.Text.Length > 0);
+            wizard.NextEnabled = (outputFileTextBox.Text.Length > 0);
         }
 
         private void BrowseButton_Click(
           object sender,
           EventArgs e)
         {
-            saveFileDialog.InitialDirectory = NC.MY.GY;
-            saveFileDialog.FilterIndex = NC.MY.SS;
+            saveFileDialog.InitialDirectory = AppPreferences.Instance.LastDstWaveFolder;
+            saveFileDialog.FilterIndex = AppPreferences.Instance.LastDstRenderFilter;
             XU filters = new XU();
             saveFileDialog.Filter = filters.GetOutputSaveAsFilterList();
             saveFileDialog.FileName = SJ.MY(76923);
@@ -671,36 +670,36 @@ namespace A
             saveFileDialog.CreatePrompt = false;
             if (DialogResult.OK == saveFileDialog.ShowDialog(this))
             {
-                NC.MY.GY = Path.GetDirectoryName(saveFileDialog.FileName);
-                NC.MY.SS = saveFileDialog.FilterIndex;
+                AppPreferences.Instance.LastDstWaveFolder = Path.GetDirectoryName(saveFileDialog.FileName);
+                AppPreferences.Instance.LastDstRenderFilter = saveFileDialog.FilterIndex;
                 outputFileTextBox.Text = saveFileDialog.FileName;
-                wizard.MY = (outputFileTextBox.Text.Length > 0);
+                wizard.NextEnabled = (outputFileTextBox.Text.Length > 0);
                 // FilterIndex is 1-based. Index 1 and any index not listed fall to the default
                 // format.
                 switch (saveFileDialog.FilterIndex)
                 {
                     default:
-                        outputFormat = KS.YY;
+                        outputFormat = KS.Wave;
                         break;
                     case 2:
-                        outputFormat = KS.SY;
+                        outputFormat = KS.Ogg;
                         break;
                     case 3:
-                        outputFormat = KS.KY;
+                        outputFormat = KS.Wma;
                         break;
                     case 4:
-                        outputFormat = KS.PY;
+                        outputFormat = KS.MP3;
                         break;
                 }
-                string lastFormat = NC.MY.JY;
+                string lastFormat = AppPreferences.Instance.LastDstRenderPreset;
                 int selectedIndex = 0;
                 formatComboBox.Items.Clear();
-                foreach (WS format in ES.MY(outputFormat, NC.MY.KS, NC.MY.SY, NC.MY.NS))
+                foreach (WS format in ES.GetPresets(outputFormat, AppPreferences.Instance.BitDepth, AppPreferences.Instance.SampleRate, AppPreferences.Instance.Channels))
                 {
-                    int index = formatComboBox.Items.Add(format.MY);
+                    int index = formatComboBox.Items.Add(format.Name);
                     // The previously used format is selected again if it is offered. Otherwise the
                     // first entry, index 0, is selected.
-                    if (lastFormat.CompareTo(format.MY) == 0)
+                    if (lastFormat.CompareTo(format.Name) == 0)
                     {
                         selectedIndex = index;
                     }
@@ -713,8 +712,8 @@ namespace A
            object sender,
            EventArgs e)
         {
-            wizard.YY = false;
-            wizard.MY = false;
+            wizard.BackEnabled = false;
+            wizard.NextEnabled = false;
             prepareSteps = 0;
             morphSteps = 0;
             errorLabel.Visible = false;
@@ -724,10 +723,10 @@ namespace A
             applyCleanup = cleanupCheckBox.Checked;
             // A cached holder for the recording is reused. Otherwise a new one is built, and
             // PrepareMorph analyses it.
-            QX holder = WX.MY.MY(fileName);
+            AudioTrack holder = AudioFileConverter.Instance.FindByPath(fileName);
             if (holder == null)
             {
-                holder = new QX(fileName);
+                holder = new AudioTrack(fileName);
             }
             morphHolder = holder;
             prepareThread = new Thread(PrepareMorph);
@@ -742,13 +741,13 @@ namespace A
                 ++morphSteps;
                 if (morphHolder != null)
                 {
-                    WX.MY.YY(morphHolder);
-                    volumeProcessor = new DX(morphHolder);
-                    volumeProcessor.MY += new VX(OnVolumeProgress);
-                    noiseProcessor = new DX(morphHolder);
-                    noiseProcessor.MY += new VX(OnNoiseProgress);
+                    AudioFileConverter.Instance.Remove(morphHolder);
+                    volumeProcessor = new NoiseReducer(morphHolder);
+                    volumeProcessor.ProgressChanged += new ProgressMessageHandler(OnVolumeProgress);
+                    noiseProcessor = new NoiseReducer(morphHolder);
+                    noiseProcessor.ProgressChanged += new ProgressMessageHandler(OnNoiseProgress);
                     bool analyzed = false;
-                    WX.MY.MY(morphHolder, -1.0, out analyzed, channelCount);
+                    AudioFileConverter.Instance.Convert(morphHolder, -1.0, out analyzed, channelCount);
                     ++prepareSteps;
                     // Volume and noise settings are stored on the holder as well as applied, in
                     // the same order the preview used.
@@ -757,24 +756,24 @@ namespace A
                         if (volumeBeforeNoiseReduction)
                         {
                             morphHolder.AudioVolume = volumeLevel;
-                            volumeProcessor.YY(volumeLevel);
+                            volumeProcessor.ApplyVolume(volumeLevel);
                         }
-                        if (noiseReductionMode == ZX.MY || noiseReductionMode == ZX.SY)
+                        if (noiseReductionMode == CV.UN || noiseReductionMode == CV.CN)
                         {
                             morphHolder.NoiseReduction = true;
                             morphHolder.NoiseReductionStrength = noiseReductionStrength;
                             morphHolder.PreNRVolume = volumeBeforeNoiseReduction;
-                            noiseProcessor.MY(noiseReductionStrength);
+                            noiseProcessor.ReduceNoise(noiseReductionStrength);
                         }
                         if (!volumeBeforeNoiseReduction)
                         {
                             morphHolder.AudioVolume = volumeLevel;
-                            new DX(morphHolder);
-                            volumeProcessor.YY(volumeLevel);
+                            new NoiseReducer(morphHolder);
+                            volumeProcessor.ApplyVolume(volumeLevel);
                         }
                         ++prepareSteps;
                     }
-                    noiseProcessor.SY(NC.MY.NS);
+                    noiseProcessor.AddWaveHeader(AppPreferences.Instance.Channels);
                     StartMorph();
                 }
             }
@@ -787,7 +786,7 @@ namespace A
         {
             if (this.InvokeRequired)
             {
-                Delegate callback = new VX(OnNoiseProgress);
+                Delegate callback = new ProgressMessageHandler(OnNoiseProgress);
                 this.Invoke(callback, new object[] { (object)percent, (object)message });
             }
             else
@@ -806,7 +805,7 @@ namespace A
         {
             if (this.InvokeRequired)
             {
-                Delegate callback = new VX(OnNoiseProgress);
+                Delegate callback = new ProgressMessageHandler(OnNoiseProgress);
                 this.Invoke(callback, new object[]
                 {
           percent,
@@ -834,40 +833,40 @@ namespace A
             }
             else
             {
-                string tempPath = System.IO.Path.Combine(NC.MY.SS, morphHolder.TempFile);
-                if (VG.MY(tempPath))
+                string tempPath = System.IO.Path.Combine(AppPreferences.Instance.TempFolder, morphHolder.TempFile);
+                if (AudioDecoder.IsSupported(tempPath))
                 {
-                    fileMorpher = new BG();
-                    float sampleRate = (float)NC.MY.SY;
-                    int bitsPerSample = NC.MY.KS;
+                    fileMorpher = new SpeechBuilder();
+                    float sampleRate = (float)AppPreferences.Instance.SampleRate;
+                    int bitsPerSample = AppPreferences.Instance.BitDepth;
                     // Output format PY always gets 2 channels. Every other format uses the stored
                     // channel count.
-                    int channels = (outputFormat == KS.PY) ? 2 : NC.MY.NS;
-                    Guid voiceId = NC.MY.SY;
-                    PresetItem preset = WU.MY.MY(voiceId);
+                    int channels = (outputFormat == KS.MP3) ? 2 : AppPreferences.Instance.Channels;
+                    Guid voiceId = AppPreferences.Instance.LastPreset;
+                    PresetItem preset = PresetContainer.Instance.GetPreset(voiceId);
                     if (preset != null)
                     {
                         string selectedFormat = (string)formatComboBox.SelectedItem;
                         // The chosen format is saved so the browse dialog can select it again next
                         // time.
-                        NC.MY.JY = selectedFormat;
+                        AppPreferences.Instance.LastDstRenderPreset = selectedFormat;
                         // The morph thread starts only if settings exist and the morpher accepts
                         // the paths and format. Otherwise the method ends with no error shown.
-                        if (morphSettings != null && fileMorpher.MY(tempPath, outputFileTextBox.Text, morphSettings, selectedFormat, outputFormat, sampleRate, bitsPerSample, channels))
+                        if (morphSettings != null && fileMorpher.Prepare(tempPath, outputFileTextBox.Text, morphSettings, selectedFormat, outputFormat, sampleRate, bitsPerSample, channels))
                         {
-                            morphSettings.MY = true;
+                            morphSettings.MorphOn = true;
 
                             // Modes YY and SY carry noise reduction into the morph settings. Any
                             // other mode clears both the flag and the strength.
-                            if (noiseReductionMode == ZX.YY || noiseReductionMode == ZX.SY)
+                            if (noiseReductionMode == CV.NN || noiseReductionMode == CV.CN)
                             {
-                                morphSettings.YY = true;
-                                morphSettings.LY = noiseReductionStrength;
+                                morphSettings.NoiseReductionOn = true;
+                                morphSettings.NoiseReduction = noiseReductionStrength;
                             }
                             else
                             {
-                                morphSettings.YY = false;
-                                morphSettings.LY = 0;
+                                morphSettings.NoiseReductionOn = false;
+                                morphSettings.NoiseReduction = 0;
                             }
                             List<ZalriDor.MorphGlue.PostEffect> list = new List<ZalriDor.MorphGlue.PostEffect>();
                             // Enabled post effects are collected in enum order. Missing or
@@ -875,23 +874,23 @@ namespace A
                             foreach (object obj in Enum.GetValues(typeof(ZalriDor.MorphGlue.EffectType)))
                             {
                                 ZalriDor.MorphGlue.EffectType effectType = (ZalriDor.MorphGlue.EffectType)obj;
-                                ZalriDor.MorphGlue.PostEffect value = NC.MY.MY(effectType);
+                                ZalriDor.MorphGlue.PostEffect value = AppPreferences.Instance.GetPostEffect(effectType);
                                 if (value != null && value.On)
                                 {
                                     list.Add(value);
                                 }
                             }
-                            fileMorpher.MY(list);
+                            fileMorpher.SetPostEffects(list);
                             if (extraSettings != null)
                             {
-                                fileMorpher.MY(extraSettings);
+                                fileMorpher.SetSoundEffects(extraSettings);
                             }
                             if (preset.TranslationPreset)
                             {
                                 LoadTranslationClips(preset);
                             }
                             ++morphSteps;
-                            morphThread = new System.Threading.Thread(new System.Threading.ThreadStart(fileMorpher.YY));
+                            morphThread = new System.Threading.Thread(new System.Threading.ThreadStart(fileMorpher.Build));
                             morphThread.Start();
                             // Returning here skips the error branch, which belongs only to the
                             // file check above.
@@ -903,7 +902,7 @@ namespace A
                 {
                     errorLabel.Text = MorphVOXPro.MyResources.FORMAT_ERROR_NR;
                     errorLabel.Visible = true;
-                    wizard.YY();
+                    wizard.Next();
                 }
             }
         }
@@ -911,9 +910,9 @@ namespace A
         private void LoadTranslationClips(PresetItem preset)
         {
             System.Collections.ArrayList arrayList = new ArrayList();
-            MU progressForm = new MU();
+            ns30.ClipLoadDlg progressForm = new ns30.ClipLoadDlg();
             progressForm.Owner = this;
-            progressForm.MY = WU.MY.ecx(preset);
+            progressForm.Picture = PresetContainer.Instance.GetPresetImage(preset);
             bool showProgress = preset.TranslationPreset;
             if (showProgress)
             {
@@ -931,12 +930,12 @@ namespace A
                     string text = (string)obj;
                     if (showProgress)
                     {
-                        progressForm.MY = string.Format(MorphVOXPro.MyResources.LOADING_CLIPS, num, preset.TranslationClips.Count);
+                        progressForm.ProgressText = string.Format(MorphVOXPro.MyResources.LOADING_CLIPS, num, preset.TranslationClips.Count);
 
                         progressForm.Update();
                     }
                     num++;
-                    byte[] array = TG.MY(preset.PresetFile, text);
+                    byte[] array = AudioTools.ReadArchiveEntry(preset.PresetFile, text);
 
                     // Null or empty clip data is skipped, so the morpher receives only clips with
                     // data.
@@ -949,14 +948,14 @@ namespace A
             }
 
             progressForm.Close();
-            fileMorpher.MY(preset, arrayList);
+            fileMorpher.SetPreset(preset, arrayList);
         }
 
         private void OnMorphProgress(object sender, int percent)
         {
             if (this.InvokeRequired)
             {
-                SE callback = new SE(OnMorphProgress);
+                PercentHandler callback = new PercentHandler(OnMorphProgress);
                 BeginInvoke(callback, new object[2] { sender, percent });
             }
             else
@@ -976,7 +975,7 @@ namespace A
         {
             if (InvokeRequired)
             {
-                PE callback = new PE(OnMorphComplete);
+                ErrorHandler callback = new ErrorHandler(OnMorphComplete);
                 BeginInvoke(callback, new object[3] { sender, failed, message });
             }
             else
@@ -1001,12 +1000,12 @@ namespace A
                 }
                 // Both wizard flags are cleared before checking whether the results page is
                 // showing.
-                wizard.MY = false;
-                wizard.YY = false;
+                wizard.NextEnabled = false;
+                wizard.BackEnabled = false;
                 
-                if (wizard.MY != resultsPage)
+                if (wizard.Page != resultsPage)
                 {
-                    wizard.YY();
+                    wizard.Next();
                 }
             }
         }
@@ -1017,7 +1016,7 @@ namespace A
             {
                 if (fileMorpher != null)
                 {
-                    fileMorpher.PY();
+                    fileMorpher.Cancel();
                 }
                 // The wait is capped at 500 ms so the UI thread is never blocked for long. The
                 // thread may still be running when its reference is cleared.
@@ -1027,7 +1026,7 @@ namespace A
                 
                 if (fileMorpher != null)
                 {
-                    fileMorpher.MY();
+                    fileMorpher.DeleteFiles();
                     fileMorpher = null;
                 }
             }
@@ -1081,31 +1080,31 @@ namespace A
                     return;
                 if (File.Exists(outputFileTextBox.Text))
                 {
-                    if (NC.MY.LY)
+                    if (AppPreferences.Instance.InternalPlayback)
                     {
                         int num;
-                        if (outputFormat == KS.MY)
+                        if (outputFormat == KS.UNKNOWN)
                         {
                             num = GetWaveDuration(outputFileTextBox.Text);
                         }
                         else
                         {
                             // This converts seconds to milliseconds.
-                            num = (int)(VG.eev(outputFileTextBox.Text) * 1000f);
+                            num = (int)(AudioDecoder.GetDuration(outputFileTextBox.Text) * 1000f);
                         }
 
-                        if (NC.MY.HY)
+                        if (AppPreferences.Instance.UseDirectShow)
                         {
-                            audioEngine.MY((float)NC.MY.SY, NC.MY.KS, 2);
-                            audioEngine.YY(NC.MY.KY, outputFileTextBox.Text, 1.0, NC.MY.KY);
+                            audioEngine.MY((float)AppPreferences.Instance.SampleRate, AppPreferences.Instance.BitDepth, 2);
+                            audioEngine.YY(AppPreferences.Instance.PlaybackDeviceDS, outputFileTextBox.Text, 1.0, AppPreferences.Instance.UseWAS);
                         }
-                        else if (KS.YY == outputFormat)
+                        else if (KS.Wave == outputFormat)
                         {
-                            audioEngine.MY(this, NC.MY.MY, outputFileTextBox.Text, true, 1.0);
+                            audioEngine.MY(this, AppPreferences.Instance.PlaybackDevice, outputFileTextBox.Text, true, 1.0);
                         }
-                        else if (outputFormat == KS.MY)
+                        else if (outputFormat == KS.UNKNOWN)
                         {
-                            audioEngine.MY(this, NC.MY.MY, outputFileTextBox.Text, false, 1.0);
+                            audioEngine.MY(this, AppPreferences.Instance.PlaybackDevice, outputFileTextBox.Text, false, 1.0);
                         }
                         // The extra 250 ms gives playback time to finish before the timer stops
                         // it.
@@ -1116,7 +1115,7 @@ namespace A
                         playButton.Text = MorphVOXPro.MyResources.STOP;
                     }
                     else
-                        JW.PY(this, outputFileTextBox.Text);
+                        ShellHelper.LaunchApplication(this, outputFileTextBox.Text);
                 }
             }
         }
@@ -1129,7 +1128,7 @@ namespace A
             {
                 // With named devices the engine is polled once a second and playback stops only
                 // when it reports it has finished. Otherwise the first tick ends playback.
-                if (NC.MY.HY && audioEngine.KY())
+                if (AppPreferences.Instance.UseDirectShow && audioEngine.KY())
                 {
                     playTimer.Interval = 1000;
                     playTimer.Start();
@@ -1153,18 +1152,18 @@ namespace A
         {
             // The stored flag is the inverse of the checkbox. Checking it sends playback to the
             // external player.
-            NC.MY.LY = !externalPlayerCheckBox.Checked;
+            AppPreferences.Instance.InternalPlayback = !externalPlayerCheckBox.Checked;
         }
 
         private void ResultsPage_Enter(
           object sender,
           EventArgs e)
         {
-            wizard.YY = false;
-            wizard.MY = true;
+            wizard.BackEnabled = false;
+            wizard.NextEnabled = true;
         }
 
-        internal delegate void GX(QX holder);
+        internal delegate void GX(AudioTrack holder);
 
         private delegate void StartMorphCallback();
     }

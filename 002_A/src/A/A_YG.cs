@@ -1046,7 +1046,7 @@ namespace A
         }
     }
 
-    public class CG : LO
+    public class CG : LL
     {
         private WG _voice;
 
@@ -1060,25 +1060,25 @@ namespace A
 
         private void OnProgress(WG sender, string message, int percent)
         {
-            Dlg.MY(percent);
+            Dlg.UN(percent);
         }
 
         private void OnFinished(WG sender)
         {
-            Dlg.MY(true);
+            Dlg.UN(true);
         }
 
         private void OnFailed(WG sender, string message)
         {
-            Dlg.MY(false);
+            Dlg.UN(false);
         }
 
-        public override void YY()
+        public override void NN()
         {
             this._voice.Cancel();
         }
 
-        public override void MY()
+        public override void UN()
         {
             this._voice.Analyze();
         }

@@ -1,7 +1,7 @@
 namespace A
 {
 	/// <summary>
-	/// Settings of the sound-effect, background and pack jobs that the shared settings don't hold.
+	/// Settings of the sound-effect, background, quick-key and pack jobs that the shared settings don't hold.
 	/// </summary>
 	public partial class AppPreferences
 	{

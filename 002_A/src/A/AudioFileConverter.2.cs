@@ -18,7 +18,11 @@ namespace A
 			AudioFileConverter.instance = new AudioFileConverter();
 		}
 
-		private AudioFileConverter()
+		/// <summary>
+		/// Public so that a caller can also decode or encode one file on an instance of its own (the
+		/// methods of AudioFileConverter.cs); the session lists belong to Instance.
+		/// </summary>
+		public AudioFileConverter()
 		{
 			this.lastProgress = -1;
 			this.sourceChannels = 2;

@@ -256,7 +256,7 @@ namespace A
         long position = stream.Seek(0, System.IO.SeekOrigin.Begin);
         data = new byte[stream.Length];
         int read = stream.Read(data, 0, (int)stream.Length);
-        data = Sound.PcmData(data);
+        data = SoundCache.ExtractWaveData(data);
         stream.Close();
       }
       return data;

@@ -31,8 +31,8 @@ namespace A
                 default:
                     if ( buttons != MessageBoxButtons.YesNo )
                         break;
-                    cancelButton.Text = IP.NO;
-                    okButton.Text = IP.YES;
+                    cancelButton.Text = MorphVOXPro.MyResources.NO;
+                    okButton.Text = MorphVOXPro.MyResources.YES;
                     break;
             }
         }

@@ -120,9 +120,9 @@ namespace A
  BackupPluginSettings(archive, document, root);
  // The index is stored as UTF-8 text of the whole document, declaration included.
  byte[] indexBytes = new System.Text.UTF8Encoding().GetBytes(document.OuterXml);
- archive.MY(SJ.MY(44691), indexBytes);
+ archive.Add(SJ.MY(44691), indexBytes);
  // Nothing is added after this call; the index must be written before it.
- archive.PY();
+ archive.Save();
  this.AppendLogLine(string.Empty);
  logRichTextBox.SelectionColor = System.Drawing.Color.DarkGreen;
  this.AppendLogLine(MorphVOXPro.MyResources.FINISHING_BACKUP +SJ.MY(6860));
@@ -134,22 +134,22 @@ namespace A
  /// </summary>
  private void WriteHeader(CPY archive, XmlDocument document, XmlNode parent)
  {
- XmlNode header = document.CreateElement(CK.gx);
- XmlNode version = document.CreateElement(CK.YY);
+ XmlNode header = document.CreateElement(BackupXmlNames.METADATA_FIELD);
+ XmlNode version = document.CreateElement(BackupXmlNames.METADATA_VERSION_FIELD);
  version.InnerText = 1.ToString();
  header.AppendChild(version);
- XmlNode name = document.CreateElement(CK.SY);
+ XmlNode name = document.CreateElement(BackupXmlNames.METADATA_TITLE_FIELD);
  name.InnerText = backupNameTextBox.Text;
  header.AppendChild(name);
- XmlNode description = document.CreateElement(CK.PY);
+ XmlNode description = document.CreateElement(BackupXmlNames.METADATA_NOTES_FIELD);
  description.InnerText = backupDescriptionTextBox.Text;
  header.AppendChild(description);
- XmlNode date = document.CreateElement(CK.NY);
+ XmlNode date = document.CreateElement(BackupXmlNames.METADATA_DATE_FIELD);
  // Uses the current culture's format, so the stored date text depends on the machine that made the
  // backup.
  date.InnerText = DateTime.Now.ToString();
  header.AppendChild(date);
- XmlNode extra = document.CreateElement(CK.KY);
+ XmlNode extra = document.CreateElement(BackupXmlNames.METADATA_AUTHOR_FIELD);
  extra.InnerText = string.Empty;
  header.AppendChild(extra);
  parent.AppendChild(header);
@@ -160,8 +160,8 @@ namespace A
  /// </summary>
  private void BackupCustomVoices(CPY archive, XmlDocument document, XmlNode parent)
  {
- var section = document.CreateElement(CK.EY);
- string folder = WU.MY.MY(WU.HU.YY, true);
+ var section = document.CreateElement(BackupXmlNames.BACKUP_VOICE_DATA_XML_NODE);
+ string folder = PresetContainer.Instance.GetPresetFolder(PresetContainer.FolderLocation.UserAppData, true);
  // A missing folder still yields an empty section element, so every backup has the same set of
  // sections.
  if(Directory.Exists(folder))
@@ -169,27 +169,27 @@ namespace A
  foreach(string filePath in Directory.GetFiles(folder))
  {
  var fileInfo = new FileInfo(filePath);
- XmlNode fileNode = document.CreateElement(CK.QY);
+ XmlNode fileNode = document.CreateElement(BackupXmlNames.FILE_NAME_HASH_FIELD);
  fileNode.InnerText = fileInfo.Name;
  section.AppendChild(fileNode);
- archive.YY(filePath);
+ archive.AddFile(filePath);
  }
  }
  parent.AppendChild(section);
  }
  private void BackupVoiceLearning(CPY archive, XmlDocument document, XmlNode parent)
  {
- XmlNode section = document.CreateElement(CK.HY);
- string folder = UC.MY.MY();
+ XmlNode section = document.CreateElement(BackupXmlNames.BACKUP_SPEECH_TRAINING_XML_NODE);
+ string folder = LearningSettings.Instance.GetAppDataFolder();
  if(Directory.Exists(folder))
  {
  foreach(string filePath in Directory.GetFiles(folder))
  {
  var fileInfo = new FileInfo(filePath);
- XmlNode fileNode = document.CreateElement(CK.QY);
+ XmlNode fileNode = document.CreateElement(BackupXmlNames.FILE_NAME_HASH_FIELD);
  fileNode.InnerText = fileInfo.Name;
  section.AppendChild(fileNode);
- archive.YY(filePath);
+ archive.AddFile(filePath);
  }
  }
  parent.AppendChild(section);
@@ -199,14 +199,14 @@ namespace A
  /// </summary>
  private void BackupPreferences(CPY archive, XmlDocument document, XmlNode parent)
  {
- XmlNode section = document.CreateElement(CK.LY);
- if(File.Exists(NC.MY.MY))
+ XmlNode section = document.CreateElement(BackupXmlNames.BACKUP_PREFERENCES_XML_NODE);
+ if(File.Exists(AppPreferences.Instance.PrefsFilePath))
  {
- var fileInfo = new FileInfo(NC.MY.MY);
- XmlNode fileNode = document.CreateElement(CK.QY);
+ var fileInfo = new FileInfo(AppPreferences.Instance.PrefsFilePath);
+ XmlNode fileNode = document.CreateElement(BackupXmlNames.FILE_NAME_HASH_FIELD);
  fileNode.InnerText = fileInfo.Name;
  section.AppendChild(fileNode);
- archive.YY(NC.MY.MY);
+ archive.AddFile(AppPreferences.Instance.PrefsFilePath);
  }
  parent.AppendChild(section);
  }
@@ -215,94 +215,94 @@ namespace A
  /// </summary>
  private void BackupKeyMappings(CPY archive, XmlDocument document, XmlNode parent)
  {
- XmlNode keySection = document.CreateElement(CK.WY);
- string keyFile = DT.MY();
+ XmlNode keySection = document.CreateElement(BackupXmlNames.BACKUP_KEYMAPPINGS_XML_NODE);
+ string keyFile = DT.GetFilePath();
  if(File.Exists(keyFile))
  {
  var keyFileInfo = new FileInfo(keyFile);
- XmlNode keyFileNode = document.CreateElement(CK.QY);
+ XmlNode keyFileNode = document.CreateElement(BackupXmlNames.FILE_NAME_HASH_FIELD);
  keyFileNode.InnerText = keyFileInfo.Name;
  keySection.AppendChild(keyFileNode);
- archive.YY(keyFile);
+ archive.AddFile(keyFile);
  }
  parent.AppendChild(keySection);
- XmlNode secondSection = document.CreateElement(CK.CY);
- var secondFile = OT.MY();
+ XmlNode secondSection = document.CreateElement(BackupXmlNames.BACKUP_QUICKKEY_XML_NODE);
+ var secondFile = OT.GetMapPath();
  if(File.Exists(secondFile))
  {
  var secondFileInfo = new FileInfo(secondFile);
- XmlNode secondFileNode = document.CreateElement(CK.QY);
+ XmlNode secondFileNode = document.CreateElement(BackupXmlNames.FILE_NAME_HASH_FIELD);
  secondFileNode.InnerText = secondFileInfo.Name;
  secondSection.AppendChild(secondFileNode);
- archive.YY(secondFile);
+ archive.AddFile(secondFile);
  }
  parent.AppendChild(secondSection);
  }
  private void BackupSoundEffects(CPY archive, XmlDocument document, XmlNode parent)
  {
- var section = document.CreateElement(CK.RY);
- var folder = LR.MY.MY(LR.KR.YY, false);
+ var section = document.CreateElement(BackupXmlNames.BACKUP_SFX_XML_NODE);
+ var folder = SfxManager.Instance.GetSfxFolder(SfxManager.SfxLocation.UserApplicationData, false);
  if(Directory.Exists(folder))
  {
  foreach(string filePath in Directory.GetFiles(folder))
  {
  var fileInfo = new FileInfo(filePath);
- XmlNode fileNode = document.CreateElement(CK.QY);
+ XmlNode fileNode = document.CreateElement(BackupXmlNames.FILE_NAME_HASH_FIELD);
  fileNode.InnerText = fileInfo.Name;
  section.AppendChild(fileNode);
- archive.YY(filePath);
+ archive.AddFile(filePath);
  }
  }
  parent.AppendChild(section);
  }
  private void BackupBackgrounds(CPY archive, XmlDocument document, XmlNode parent)
  {
- XmlNode section = document.CreateElement(CK.TY);
- string folder = KK.MY.MY(KK.SK.YY, false);
+ XmlNode section = document.CreateElement(BackupXmlNames.BACKUP_BACKGROUND_XML_NODE);
+ string folder = BackgroundManager.Instance.GetPath(BackgroundManager.Location.UserData, false);
  if(Directory.Exists(folder))
  {
  foreach(string filePath in Directory.GetFiles(folder))
  {
  var fileInfo = new FileInfo(filePath);
- XmlNode fileNode = document.CreateElement(CK.QY);
+ XmlNode fileNode = document.CreateElement(BackupXmlNames.FILE_NAME_HASH_FIELD);
  fileNode.InnerText = fileInfo.Name;
  section.AppendChild(fileNode);
- archive.YY(filePath);
+ archive.AddFile(filePath);
  }
  }
  parent.AppendChild(section);
  }
  private void BackupAlarmSettings(CPY archive, XmlDocument document, XmlNode parent)
  {
- XmlNode section = document.CreateElement(CK.BY);
- string filePath = XQ.MY.ecj();
+ XmlNode section = document.CreateElement(BackupXmlNames.BACKUP_ALARM_XML_NODE);
+ string filePath = AlarmScheduler.Instance.GetAlarmsPath();
  if(File.Exists(filePath))
  {
  var fileInfo = new FileInfo(filePath);
- XmlNode fileNode = document.CreateElement(CK.QY);
+ XmlNode fileNode = document.CreateElement(BackupXmlNames.FILE_NAME_HASH_FIELD);
  fileNode.InnerText = fileInfo.Name;
  section.AppendChild(fileNode);
- archive.YY(filePath);
+ archive.AddFile(filePath);
  }
  parent.AppendChild(section);
  }
  private void BackupFavorites(CPY archive, XmlDocument document, XmlNode parent)
  {
- XmlNode section = document.CreateElement(CK.VY);
- string filePath = AP.MY.YY();
+ XmlNode section = document.CreateElement(BackupXmlNames.BACKUP_FAVORITES_XML_NODE);
+ string filePath = FavoritesLocator.Instance.GetFilePath();
  if(File.Exists(filePath))
  {
  var fileInfo = new FileInfo(filePath);
- XmlNode fileNode = document.CreateElement(CK.QY);
+ XmlNode fileNode = document.CreateElement(BackupXmlNames.FILE_NAME_HASH_FIELD);
  fileNode.InnerText = fileInfo.Name;
  section.AppendChild(fileNode);
- archive.YY(filePath);
+ archive.AddFile(filePath);
  }
  parent.AppendChild(section);
  }
  private void BackupPluginSettings(CPY archive, XmlDocument document, XmlNode parent)
  {
- var section = document.CreateElement(CK.DY);
+ var section = document.CreateElement(BackupXmlNames.BACKUP_PLUGINS_XML_NODE);
  // Plugin settings are read from a fixed subfolder of the roaming application data folder, not
  // from a path supplied by the plugins.
  string folder = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
@@ -312,10 +312,10 @@ namespace A
  foreach(string filePath in Directory.GetFiles(folder))
  {
  var fileInfo = new FileInfo(filePath);
- XmlNode fileNode = document.CreateElement(CK.QY);
+ XmlNode fileNode = document.CreateElement(BackupXmlNames.FILE_NAME_HASH_FIELD);
  fileNode.InnerText = fileInfo.Name;
  section.AppendChild(fileNode);
- archive.YY(filePath);
+ archive.AddFile(filePath);
  }
  }
  parent.AppendChild(section);

@@ -15,13 +15,13 @@ namespace A
     {
         bool hasCustomPacks = false;
 
-        TR packWriter;
+        SoundEffectPackFile packWriter;
 
         string packFile;
 
         bool soundsLoaded;
 
-        RR editPack;
+        SoundEffectPack editPack;
 
         bool editMode;
 
@@ -29,9 +29,9 @@ namespace A
 
         bool playing;
 
-        OA wizard;
+        Wizard wizard;
 
-        XA introPage;
+        WizardPage introPage;
 
         private System.Windows.Forms.Label label1;
 
@@ -41,13 +41,13 @@ namespace A
 
         private System.Windows.Forms.Label label3;
 
-        XA soundsPage;
+        WizardPage soundsPage;
 
-        XA namePage;
+        WizardPage namePage;
 
-        XA summaryPage;
+        WizardPage summaryPage;
 
-        XA progressPage;
+        WizardPage progressPage;
 
         private System.Windows.Forms.Label label4;
 
@@ -59,9 +59,9 @@ namespace A
 
         private System.Windows.Forms.RadioButton existingPackRadioButton;
 
-        XA choosePage;
+        WizardPage choosePage;
 
-        XA selectPackPage;
+        WizardPage selectPackPage;
 
         private System.Windows.Forms.Label label6;
 
@@ -131,13 +131,13 @@ namespace A
 
         bool changed = false;
 
-        RR pack;
+        SoundEffectPack pack;
 
         /// <summary>
         /// Initializes an instance of the <see cref="BR"/> class.
         /// </summary>
         /// <param name="pack">The pack.</param>
-        public BR(RR pack) : this()
+        public BR(SoundEffectPack pack) : this()
         {
             // The chained constructor runs first and resets editPack and editMode, so these
             // assignments must come after it to switch the form into edit mode.
@@ -159,7 +159,7 @@ namespace A
             this.editMode = false;
             this.hasCustomPacks = false;
             // One writer is created per form and reused by CreatePack.
-            this.packWriter = new TR(null);
+            this.packWriter = new SoundEffectPackFile(null);
             this.soundsLoaded = false;
 
             this.packComboBox.Items.Clear();
@@ -189,7 +189,7 @@ namespace A
         /// Gets or sets the pack.
         /// </summary>
         /// <value>The pack.</value>
-        public RR Pack
+        public SoundEffectPack Pack
         {
             get
             {
@@ -239,9 +239,9 @@ namespace A
             if (this.editPack == null) 
             {
                 bool f = false;
-                foreach (RR p in LR.MY.MY) 
+                foreach (SoundEffectPack p in SfxManager.Instance.Sets) 
                 {
-                    if (p.YY == -1) 
+                    if (p.PackId == -1) 
                     {
                         f = true;
                         break;
@@ -254,7 +254,7 @@ namespace A
                 // In edit mode the pack is already known, so the existing-pack option is forced
                 // and the wizard is sent on to the name page.
                 this.existingPackRadioButton.Checked = true;
-                this.wizard.SY(this.namePage);
+                this.wizard.NextTo(this.namePage);
             }
         }
 
@@ -296,12 +296,12 @@ namespace A
             if (this.nameTextBox.Text.Length > 0) 
             {
                 this.errorProvider.SetError(this.nameTextBox, "");
-                this.wizard.MY = true;
+                this.wizard.NextEnabled = true;
             }
             else 
             {
                 this.errorProvider.SetError(this.nameTextBox, SJ.MY(31360));
-                this.wizard.MY = false;
+                this.wizard.NextEnabled = false;
             }
         }
 
@@ -314,7 +314,7 @@ namespace A
         {
             if (!this.hasCustomPacks) 
             {
-                this.wizard.SY(this.choosePage);
+                this.wizard.NextTo(this.choosePage);
             }
         }
 
@@ -326,7 +326,7 @@ namespace A
         {
             if (!this.hasCustomPacks) 
             {
-                this.wizard.PY(this.introPage);
+                this.wizard.BackTo(this.introPage);
             }
         }
 
@@ -335,7 +335,7 @@ namespace A
         {
             if (this.newPackRadioButton.Checked)
             {
-                this.wizard.SY(this.namePage);
+                this.wizard.NextTo(this.namePage);
             }
             else 
             {
@@ -344,9 +344,9 @@ namespace A
                 // the existing list and the current selection.
                 if (this.packComboBox.Items.Count == 0) 
                 {
-                    foreach (RR p in LR.MY.MY) 
+                    foreach (SoundEffectPack p in SfxManager.Instance.Sets) 
                     {
-                        if (p.YY == -1) 
+                        if (p.PackId == -1) 
                         {
                             int index = this.packComboBox.Items.Add(p);
                         }
@@ -356,7 +356,7 @@ namespace A
                     if (this.packComboBox.Items.Count > 0) 
                     {
                         this.packComboBox.SelectedIndex = 0;
-                        this.wizard.MY = true;
+                        this.wizard.NextEnabled = true;
                     }
                 }
             }
@@ -371,7 +371,7 @@ namespace A
         {
             if (this.newPackRadioButton.Checked) 
             {
-                this.wizard.PY(this.choosePage);
+                this.wizard.BackTo(this.choosePage);
             }
         }
 
@@ -387,12 +387,12 @@ namespace A
             if (this.nameTextBox.Text.Length > 0) 
             {
                 this.errorProvider.SetError(this.nameTextBox, "");
-                this.wizard.MY = true;
+                this.wizard.NextEnabled = true;
             }
             else 
             {
                 this.errorProvider.SetError(this.nameTextBox, SJ.MY(31360));
-                this.wizard.MY = false;
+                this.wizard.NextEnabled = false;
             }                
         }
 
@@ -405,14 +405,14 @@ namespace A
         {
             if (this.existingPackRadioButton.Checked) 
             {
-                this.wizard.SY(this.selectPackPage);
+                this.wizard.NextTo(this.selectPackPage);
             }
             else 
             {
                 // A new pack needs a name, so Next stays disabled until one has been typed.
                 if (this.nameTextBox.Text.Length == 0)
                 {
-                    this.wizard.MY = false;
+                    this.wizard.NextEnabled = false;
                 }
             }
         }
@@ -446,7 +446,7 @@ namespace A
                         text += item + SJ.MY(408);
                     }
                     string msg = string.Format(MorphVOXPro.MyResources.UNABLE_TO_ADD, text);
-                    DialogResult result = WO.MY(this, msg, MorphVOXPro.MyResources.ERROR_ADDING_FILES);
+                    DialogResult result = BL.UN(this, msg, MorphVOXPro.MyResources.ERROR_ADDING_FILES);
                 }
             }
         }
@@ -464,17 +464,17 @@ namespace A
             string error = string.Empty;
             FileInfo fi = new FileInfo(soundFile);
             // The file format is checked first; a file VG.MY rejects is never added.
-            if (VG.MY(soundFile)) 
+            if (AudioDecoder.IsSupported(soundFile)) 
             {
                 // Duplicates are detected by file path, not by display name, so the same file
                 // cannot be added twice even under a different name.
                 if (!this.ContainsSound(soundFile)) 
                 {
                     // The item records packFile as it stands when the sound is added.
-                    WR wav = new WR(Guid.NewGuid(), -1, soundName, "", soundFile, this.packFile);
+                    SoundEffect wav = new SoundEffect(Guid.NewGuid(), -1, soundName, soundFile, "", this.packFile);
                     wav.Icon = icon;
-                    wav.MY = soundName;
-                    wav.YY = description;
+                    wav.Name = soundName;
+                    wav.Description = description;
                     int index = this.soundListBox.Items.Add(wav);
                     // The first sound added gets selected so the Listen, Edit and Remove buttons
                     // become enabled.
@@ -502,9 +502,9 @@ namespace A
         private bool ContainsSound(string soundFile)
         {
             bool res = false;
-            foreach (WR wav in this.soundListBox.Items) 
+            foreach (SoundEffect wav in this.soundListBox.Items) 
             {
-                if (wav.SY == soundFile) 
+                if (wav.FileName == soundFile) 
                 {
                     res = true;
                     break;
@@ -518,7 +518,7 @@ namespace A
         /// </summary>
         /// <param name="sender">Event sender.</param>
         /// <param name="e">Event arguments.</param>
-        private void ClearNameError(object sender, UA e)
+        private void ClearNameError(object sender, PageEventArgs e)
         {
             this.errorProvider.SetError(this.nameTextBox, "");
         }
@@ -528,10 +528,10 @@ namespace A
         /// </summary>
         /// <param name="sender">Event sender.</param>
         /// <param name="e">Event arguments.</param>
-        private void BuildPackFileName(object sender, UA e)
+        private void BuildPackFileName(object sender, PageEventArgs e)
         {
             this.errorProvider.SetError(this.nameTextBox, "");
-            string name = LR.MY.MY(LR.KR.YY, true) + SJ.MY(7358) + this.nameTextBox.Text.Trim() + SJ.MY(8938);
+            string name = SfxManager.Instance.GetSfxFolder(SfxManager.SfxLocation.UserApplicationData, true) + SJ.MY(7358) + this.nameTextBox.Text.Trim() + SJ.MY(8938);
             this.packFile = name;
         }
 
@@ -591,31 +591,31 @@ namespace A
         {
             if (this.soundListBox.SelectedItems.Count > 0)
             {
-                WR wav = this.soundListBox.SelectedItem as WR;
+                SoundEffect wav = this.soundListBox.SelectedItem as SoundEffect;
                 if (wav != null)
                 {
                     try
                     {
                         
                         // Files on disk are played through soundCue; a sound with no file on disk
-                        // is passed to LR.MY.MY along with the wav item instead.
-                        if (File.Exists(wav.SY)) 
+                        // is passed to SfxManager's Play along with the wav item instead.
+                        if (File.Exists(wav.FileName)) 
                         {
-                            // When NC.MY.HY is true, soundCue is configured with the NC settings
+                            // When DirectShow is used, soundCue is configured with the format settings
                             // before playback starts.
-                            if (NC.MY.HY)
+                            if (AppPreferences.Instance.UseDirectShow)
                             {
-                                this.soundCue.MY((float)NC.MY.SY, NC.MY.KS, NC.MY.NS);
-                                this.soundCue.YY(NC.MY.KY, wav.SY, 1d, NC.MY.KY);
+                                this.soundCue.MY((float)AppPreferences.Instance.SampleRate, AppPreferences.Instance.BitDepth, AppPreferences.Instance.Channels);
+                                this.soundCue.YY(AppPreferences.Instance.PlaybackDeviceDS, wav.FileName, 1d, AppPreferences.Instance.UseWAS);
                             }
                             else 
                             {
-                                this.soundCue.YY(this.soundCue.YY(NC.MY.KY), wav.SY, 1d, NC.MY.KY);
+                                this.soundCue.YY(this.soundCue.YY(AppPreferences.Instance.UseWAS), wav.FileName, 1d, AppPreferences.Instance.UseWAS);
                             }
                         }
                         else 
                         {
-                            LR.MY.MY(wav, NC.MY.MY);
+                            SfxManager.Instance.Play(wav, AppPreferences.Instance.FXVolume);
                         }
                         
                         
@@ -649,7 +649,7 @@ namespace A
                 {
                     this.soundCue.BY();
                 }
-                LR.MY.PY();
+                SfxManager.Instance.Stop();
             }
             catch { }
         }
@@ -663,7 +663,7 @@ namespace A
         {
             if (this.soundListBox.SelectedItems.Count > 0) 
             {
-                WR wav = this.soundListBox.SelectedItem as WR;
+                SoundEffect wav = this.soundListBox.SelectedItem as SoundEffect;
                 this.soundListBox.Items.Remove(wav);
                 // After a removal the first item is selected, so the buttons stay usable while any
                 // sound remains.
@@ -683,28 +683,28 @@ namespace A
         {
             if (this.soundListBox.SelectedItems.Count > 0) 
             {
-                WR wav = soundListBox.SelectedItem as WR;
-                PR g = new PR(wav);
+                SoundEffect wav = soundListBox.SelectedItem as SoundEffect;
+                XP g = new XP(wav);
                 if (g.ShowDialog(this) == DialogResult.OK)
                 {
                     // An empty title keeps the old name, but the description and icon are always
                     // overwritten.
-                    if (g.Title.Length > 0)
+                    if (g.SoundName.Length > 0)
                     {
-                        wav.MY = g.Title;
+                        wav.Name = g.SoundName;
                     }
-                    wav.YY = g.Description;
+                    wav.Description = g.Description;
                     wav.Icon = g.IconFile;
 
                     // The list is rebuilt because a ListBox does not redraw the text of an item
                     // whose properties change; re-adding the items shows the new name.
-                    List<WR> definitions = new List<WR>();            
-                    foreach (WR wr in soundListBox.Items) 
+                    List<SoundEffect> definitions = new List<SoundEffect>();            
+                    foreach (SoundEffect wr in soundListBox.Items) 
                     {
                         definitions.Add(wr);
                     }
                     soundListBox.Items.Clear();
-                    foreach (WR item in definitions) 
+                    foreach (SoundEffect item in definitions) 
                     {
                         soundListBox.Items.Add(item);
                     }
@@ -724,13 +724,13 @@ namespace A
             {
                 // When an existing pack is being edited, the summary shows that pack's name
                 // instead of the text box.
-                this.summaryNameTextBox.Text = this.editPack.MY;
+                this.summaryNameTextBox.Text = this.editPack.Name;
             }
 
             this.summarySoundsTextBox.Text = string.Empty;
-            foreach (WR wav in this.soundListBox.Items) 
+            foreach (SoundEffect wav in this.soundListBox.Items) 
             {
-                this.summarySoundsTextBox.Text += wav.MY + System.Environment.NewLine;
+                this.summarySoundsTextBox.Text += wav.Name + System.Environment.NewLine;
             }
             // Resets the progress bar so a second visit to the summary starts from zero.
             this.progressBar.Value = 0;      
@@ -741,7 +741,7 @@ namespace A
         /// </summary>
         /// <param name="sender">Event sender.</param>
         /// <param name="e">Event arguments.</param>
-        private void CreatePack(object sender, UA e)
+        private void CreatePack(object sender, PageEventArgs e)
         {
             this.Cursor = Cursors.WaitCursor;
             int ctr = 0;
@@ -751,34 +751,34 @@ namespace A
             float p;
             ArrayList ol = new ArrayList();
 
-            foreach (WR wav in this.soundListBox.Items) 
+            foreach (SoundEffect wav in this.soundListBox.Items) 
             {
                 ctr++;
                 // The percentage is based on items finished so far; for example, with n = 4 the
                 // values are 25, 50, 75 and 100.
                 p = ((float)ctr/(float)n)*100.0F;
-                string sf = wav.SY;
+                string sf = wav.FileName;
                 if (File.Exists(sf)) 
                 {
                     // Each existing file is converted into its own temp file, and the item is
                     // pointed at that copy so the writer reads the converted audio.
                     string tmp = Path.GetTempFileName();
                     ol.Add(tmp);
-                    VG converter = new VG();
-                    converter.MY(sf, tmp, -1f);
-                    wav.SY = tmp;
+                    AudioDecoder converter = new AudioDecoder();
+                    converter.Convert(sf, tmp, -1f);
+                    wav.FileName = tmp;
                 }
 
                 this.progressBar.Value = (int)p;
                 this.progressBar.Invalidate();
             }
 
-            RR pack = new RR();
-            pack.MY = this.summaryNameTextBox.Text;
-            // Setting YY to -1 marks the new pack as custom, so CheckCustomPacks and
+            SoundEffectPack pack = new SoundEffectPack();
+            pack.Name = this.summaryNameTextBox.Text;
+            // Setting PackId to -1 marks the new pack as custom, so CheckCustomPacks and
             // LoadPackChoices will find it.
-            pack.YY = -1;
-            this.packWriter.MY(pack, this.packFile, this.soundListBox.Items, false);
+            pack.PackId = -1;
+            this.packWriter.Save(pack, this.packFile, this.soundListBox.Items, false);
             this.Changed = true;
             this.Pack = pack;
 
@@ -802,7 +802,7 @@ namespace A
         {
             if (this.existingPackRadioButton.Checked)
             {
-                this.wizard.SY(this.soundsPage);
+                this.wizard.NextTo(this.soundsPage);
             }
         }
 
@@ -811,14 +811,14 @@ namespace A
         /// </summary>
         /// <param name="sender">Event sender.</param>
         /// <param name="e">Event arguments.</param>
-        private void LoadPackSounds(object sender, UA e)
+        private void LoadPackSounds(object sender, PageEventArgs e)
         {
             // This handles only the non-edit path; CheckPackName loads the sounds in edit mode.
             if (!this.editMode) 
             {
-                RR pack = this.editPack;
+                SoundEffectPack pack = this.editPack;
 
-                this.packFile = pack.SY();
+                this.packFile = pack.GetFilePath();
 
                 if (this.existingPackRadioButton.Checked) 
                 {
@@ -829,7 +829,7 @@ namespace A
                         if (!this.soundsLoaded)
                         {
                             this.soundListBox.Items.Clear();
-                            foreach (WR wav in pack.MY)
+                            foreach (SoundEffect wav in pack.Effects)
                             {
                                 int index = this.soundListBox.Items.Add(wav);
                             }
@@ -851,10 +851,10 @@ namespace A
             if (this.editMode) 
             {
                 // In edit mode Back is disabled from this point on.
-                this.wizard.YY = false;
-                RR pack = this.editPack;
+                this.wizard.BackEnabled = false;
+                SoundEffectPack pack = this.editPack;
 
-                this.packFile = pack.SY();
+                this.packFile = pack.GetFilePath();
 
                 if (this.existingPackRadioButton.Checked) 
                 {
@@ -863,7 +863,7 @@ namespace A
                         if (!this.soundsLoaded)
                         {
                             this.soundListBox.Items.Clear();
-                            foreach (WR wav in pack.MY)
+                            foreach (SoundEffect wav in pack.Effects)
                             {
                                 int index = this.soundListBox.Items.Add(wav);
                             }
@@ -880,11 +880,11 @@ namespace A
                     // the wizard sent back so the user must enter another.
                     if (File.Exists(this.packFile)) 
                     {
-                        DialogResult result = WO.MY(this, string.Format(MorphVOXPro.MyResources.SFX_DUP_NAME, this.nameTextBox.Text));
+                        DialogResult result = BL.UN(this, string.Format(MorphVOXPro.MyResources.SFX_DUP_NAME, this.nameTextBox.Text));
                         this.nameTextBox.Text = string.Empty;
                         this.packFile = string.Empty;
-                        this.wizard.MY = false;
-                        this.wizard.PY(this.choosePage);
+                        this.wizard.NextEnabled = false;
+                        this.wizard.BackTo(this.choosePage);
                     }
                 }
             }
@@ -899,12 +899,12 @@ namespace A
         {
             // Choosing a different pack clears the flag so its sounds are loaded the next time.
             this.soundsLoaded = false;
-            this.editPack = this.packComboBox.SelectedItem as RR;
+            this.editPack = this.packComboBox.SelectedItem as SoundEffectPack;
         }
 
         private void DisableBack(object sender, System.EventArgs e)
         {
-            this.wizard.YY = false;
+            this.wizard.BackEnabled = false;
         }
 
         /// <summary>
@@ -912,7 +912,7 @@ namespace A
         /// </summary>
         /// <param name="sender">Event sender.</param>
         /// <param name="e">Event arguments.</param>
-        private void StopOnPageClose(object sender, UA e)
+        private void StopOnPageClose(object sender, PageEventArgs e)
         {
             this.StopSound();
         }
@@ -922,7 +922,7 @@ namespace A
         /// </summary>
         /// <param name="sender">Event sender.</param>
         /// <param name="e">Event arguments.</param>
-        private void StopOnPageCancel(object sender, UA e)
+        private void StopOnPageCancel(object sender, PageEventArgs e)
         {
             this.StopSound();
         }
@@ -945,7 +945,7 @@ namespace A
         {
             if (this.editMode)
             {
-                this.wizard.YY = false;
+                this.wizard.BackEnabled = false;
             }
         }
 
@@ -958,11 +958,11 @@ namespace A
         {
             try
             {
-                JW.YY(this, SJ.MY(31387));
+                ShellHelper.ShowVersionedMessage(this, SJ.MY(31387));
             }
             catch 
             {
-                WO.MY(this, MorphVOXPro.MyResources.OFFLINE_TEXT, MorphVOXPro.MyResources.OFFLINE_TITLE);
+                BL.UN(this, MorphVOXPro.MyResources.OFFLINE_TEXT, MorphVOXPro.MyResources.OFFLINE_TITLE);
             }
             // Marking the event handled stops the request from also reaching the parent.
             e.Handled = true;
@@ -997,14 +997,14 @@ namespace A
         /// <param name="e">Event arguments.</param>
         private void browseButton_Click(object sender, System.EventArgs e)
         {
-            this.openFileDialog.InitialDirectory = NC.MY.KS;
+            this.openFileDialog.InitialDirectory = AppPreferences.Instance.LastAudioFindFolder;
 
             XU xs = new XU();
             this.openFileDialog.Filter = xs.GetOpenFilterList();
             if (this.openFileDialog.ShowDialog(this) == DialogResult.OK) 
             {
                 // The chosen folder is remembered as the starting folder for the next browse.
-                NC.MY.KS = Path.GetDirectoryName(this.openFileDialog.FileName);
+                AppPreferences.Instance.LastAudioFindFolder = Path.GetDirectoryName(this.openFileDialog.FileName);
 
                 List<string> errors = new List<string>();
                 foreach (string sf in this.openFileDialog.FileNames) 
@@ -1026,7 +1026,7 @@ namespace A
                         text += item + SJ.MY(408);
                     }
                     string msg = string.Format(MorphVOXPro.MyResources.UNABLE_TO_ADD, text);
-                    DialogResult result = WO.MY(this, msg, MorphVOXPro.MyResources.ERROR_ADDING_FILES);
+                    DialogResult result = BL.UN(this, msg, MorphVOXPro.MyResources.ERROR_ADDING_FILES);
                 }
 
             }

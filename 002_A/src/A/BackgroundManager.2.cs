@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using ZalriDor.MorphGlue;
 using ZalriDor.VoiceMorph;
+using ZalriDor.VoiceMorph.Folders;
 using System.IO;
 using System.Xml;
 using System.Windows.Forms;
@@ -207,6 +208,55 @@ namespace A
             }
 
             this.LoadLocalBackgrounds();
+        }
+
+        /// <summary>
+        /// Fills the board with a product node for each category, then one for each of the user's background folders,
+        /// each holding the backgrounds whose name contains the filter (all of them for an empty filter). Categories
+        /// and folders with no matching background are left out.
+        /// </summary>
+        public void FillTree(IV board, string filter)
+        {
+            board.NativeItems.Clear();
+            foreach (BackgroundCategory category in this.categories)
+            {
+                HV root = new HV(null, category.Name, true);
+                root.Tag = category;
+                foreach (BackgroundItem background in category.Items)
+                {
+                    if (Matches(background, filter))
+                    {
+                        this.AppendBackground(root, background);
+                    }
+                }
+                if (root.Nodes.Count > 0)
+                {
+                    board.NativeItems.Add(root);
+                }
+            }
+            foreach (Folder folder in FolderRepository.Instance.GetGroup(FolderType.Background).Folders)
+            {
+                HV root = new HV(null, folder.Name, true);
+                root.Virtual = true;
+                root.Tag = new BackgroundCategory { Name = folder.Name, ID = folder.ProductID };
+                foreach (FolderItem entry in folder.Items)
+                {
+                    BackgroundItem background = this.FindByGuid(entry.ID.ToString());
+                    if (background != null && Matches(background, filter))
+                    {
+                        this.AppendBackground(root, background);
+                    }
+                }
+                if (root.Nodes.Count > 0)
+                {
+                    board.NativeItems.Add(root);
+                }
+            }
+        }
+
+        private static bool Matches(BackgroundItem background, string filter)
+        {
+            return string.IsNullOrEmpty(filter) || background.GetLocalizedName().IndexOf(filter, StringComparison.CurrentCultureIgnoreCase) >= 0;
         }
 
         /// <summary>
@@ -984,7 +1034,7 @@ namespace A
                 stream.Read(samples, 0, (int)stream.Length);
 
                 // The raw bytes pass through FP before any channel or rate conversion.
-                samples = Sound.PcmData(samples);
+                samples = SoundCache.ExtractWaveData(samples);
 
                 // need to morph from iChannelCount and iKHz to engine's current format
                 if (channels != 1 && AppPreferences.Instance.Channels == 1 || 44100 != sampleRate)

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using SBControls;
 using ZalriDor.MorphGlue;
 using ZalriDor.VoiceMorph;
 namespace A
@@ -95,7 +94,7 @@ namespace A
 			this.host = owner;
 			this.config = settings;
 			this.InitializeComponent();
-			this.visualizer.MY(this.config);
+			this.visualizer.AttachPlayer(this.config);
 		}
 
 		/// <summary>
@@ -118,7 +117,7 @@ namespace A
 				this.isSettingBand = true;
 				if (this.modeCombo.SelectedIndex == 1)
 				{
-					this.band30Slider.SY = value;
+					this.band30Slider.Value = value;
 					this.toolTip.SetToolTip(this.band30Slider, SJ.MY(74109) + this.FormatGain(value) + SJ.MY(74124));
 				}
 				this.isSettingBand = false;
@@ -137,7 +136,7 @@ namespace A
 				this.isSettingBand = true;
 				if (this.modeCombo.SelectedIndex == 0)
 				{
-					this.band30Slider.SY = value;
+					this.band30Slider.Value = value;
 					this.toolTip.SetToolTip(this.band30Slider, SJ.MY(74109) + this.FormatGain(value) + SJ.MY(74124));
 				}
 				this.isSettingBand = false;
@@ -156,7 +155,7 @@ namespace A
 				this.isSettingBand = true;
 				if (this.modeCombo.SelectedIndex == 1)
 				{
-					this.band60Slider.SY = value;
+					this.band60Slider.Value = value;
 					this.toolTip.SetToolTip(this.band60Slider, SJ.MY(74131) + this.FormatGain(value) + SJ.MY(74124));
 				}
 				this.isSettingBand = false;
@@ -175,7 +174,7 @@ namespace A
 				this.isSettingBand = true;
 				if (this.modeCombo.SelectedIndex == 0)
 				{
-					this.band60Slider.SY = value;
+					this.band60Slider.Value = value;
 					this.toolTip.SetToolTip(this.band60Slider, SJ.MY(74131) + this.FormatGain(value) + SJ.MY(74124));
 				}
 				this.isSettingBand = false;
@@ -194,7 +193,7 @@ namespace A
 				this.isSettingBand = true;
 				if (this.modeCombo.SelectedIndex == 1)
 				{
-					this.band125Slider.SY = value;
+					this.band125Slider.Value = value;
 					this.toolTip.SetToolTip(this.band125Slider, SJ.MY(74146) + this.FormatGain(value) + SJ.MY(74124));
 				}
 				this.isSettingBand = false;
@@ -213,7 +212,7 @@ namespace A
 				this.isSettingBand = true;
 				if (this.modeCombo.SelectedIndex == 0)
 				{
-					this.band125Slider.SY = value;
+					this.band125Slider.Value = value;
 					this.toolTip.SetToolTip(this.band125Slider, SJ.MY(74146) + this.FormatGain(value) + SJ.MY(74124));
 				}
 				this.isSettingBand = false;
@@ -232,7 +231,7 @@ namespace A
 				this.isSettingBand = true;
 				if (this.modeCombo.SelectedIndex == 1)
 				{
-					this.band250Slider.SY = value;
+					this.band250Slider.Value = value;
 					this.toolTip.SetToolTip(this.band250Slider, SJ.MY(74163) + this.FormatGain(value) + SJ.MY(74124));
 				}
 				this.isSettingBand = false;
@@ -251,7 +250,7 @@ namespace A
 				this.isSettingBand = true;
 				if (this.modeCombo.SelectedIndex == 0)
 				{
-					this.band250Slider.SY = value;
+					this.band250Slider.Value = value;
 					this.toolTip.SetToolTip(this.band250Slider, SJ.MY(74163) + this.FormatGain(value) + SJ.MY(74124));
 				}
 				this.isSettingBand = false;
@@ -270,7 +269,7 @@ namespace A
 				this.isSettingBand = true;
 				if (this.modeCombo.SelectedIndex == 1)
 				{
-					this.band500Slider.SY = value;
+					this.band500Slider.Value = value;
 					this.toolTip.SetToolTip(this.band500Slider, SJ.MY(74180) + this.FormatGain(value) + SJ.MY(74124));
 				}
 				this.isSettingBand = false;
@@ -289,7 +288,7 @@ namespace A
 				this.isSettingBand = true;
 				if (this.modeCombo.SelectedIndex == 0)
 				{
-					this.band500Slider.SY = value;
+					this.band500Slider.Value = value;
 					this.toolTip.SetToolTip(this.band500Slider, SJ.MY(74180) + this.FormatGain(value) + SJ.MY(74124));
 				}
 				this.isSettingBand = false;
@@ -308,7 +307,7 @@ namespace A
 				this.isSettingBand = true;
 				if (this.modeCombo.SelectedIndex == 1)
 				{
-					this.band1kSlider.SY = value;
+					this.band1kSlider.Value = value;
 					this.toolTip.SetToolTip(this.band1kSlider, SJ.MY(74197) + this.FormatGain(value) + SJ.MY(74124));
 				}
 				this.isSettingBand = false;
@@ -327,10 +326,10 @@ namespace A
 				this.isSettingBand = true;
 				if (this.modeCombo.SelectedIndex == 0)
 				{
-					this.band1kSlider.SY = value;
+					this.band1kSlider.Value = value;
 					this.toolTip.SetToolTip(this.band1kSlider, SJ.MY(74197) + this.FormatGain(value) + SJ.MY(74124));
-					this.isSettingBand = false;
 				}
+				this.isSettingBand = false;
 			}
 		}
 
@@ -346,7 +345,7 @@ namespace A
 				this.isSettingBand = true;
 				if (this.modeCombo.SelectedIndex == 1)
 				{
-					this.band2kSlider.SY = value;
+					this.band2kSlider.Value = value;
 					this.toolTip.SetToolTip(this.band2kSlider, SJ.MY(74212) + this.FormatGain(value) + SJ.MY(74124));
 				}
 				this.isSettingBand = false;
@@ -365,7 +364,7 @@ namespace A
 				this.isSettingBand = true;
 				if (this.modeCombo.SelectedIndex == 0)
 				{
-					this.band2kSlider.SY = value;
+					this.band2kSlider.Value = value;
 					this.toolTip.SetToolTip(this.band2kSlider, SJ.MY(74212) + this.FormatGain(value) + SJ.MY(74124));
 				}
 				this.isSettingBand = false;
@@ -384,7 +383,7 @@ namespace A
 				this.isSettingBand = true;
 				if (this.modeCombo.SelectedIndex == 1)
 				{
-					this.band4kSlider.SY = value;
+					this.band4kSlider.Value = value;
 					this.toolTip.SetToolTip(this.band4kSlider, SJ.MY(74227) + this.FormatGain(value) + SJ.MY(74124));
 				}
 				this.isSettingBand = false;
@@ -403,7 +402,7 @@ namespace A
 				this.isSettingBand = true;
 				if (this.modeCombo.SelectedIndex == 0)
 				{
-					this.band4kSlider.SY = value;
+					this.band4kSlider.Value = value;
 					this.toolTip.SetToolTip(this.band4kSlider, SJ.MY(74227) + this.FormatGain(value) + SJ.MY(74124));
 				}
 				this.isSettingBand = false;
@@ -422,7 +421,7 @@ namespace A
 				this.isSettingBand = true;
 				if (this.modeCombo.SelectedIndex == 1)
 				{
-					this.band8kSlider.SY = value;
+					this.band8kSlider.Value = value;
 					this.toolTip.SetToolTip(this.band8kSlider, SJ.MY(74242) + this.FormatGain(value) + SJ.MY(74124));
 				}
 				this.isSettingBand = false;
@@ -441,7 +440,7 @@ namespace A
 				this.isSettingBand = true;
 				if (this.modeCombo.SelectedIndex == 0)
 				{
-					this.band8kSlider.SY = value;
+					this.band8kSlider.Value = value;
 					this.toolTip.SetToolTip(this.band8kSlider, SJ.MY(74242) + this.FormatGain(value) + SJ.MY(74124));
 				}
 				this.isSettingBand = false;
@@ -460,7 +459,7 @@ namespace A
 				this.isSettingBand = true;
 				if (this.modeCombo.SelectedIndex == 1)
 				{
-					this.band16kSlider.SY = value;
+					this.band16kSlider.Value = value;
 					this.toolTip.SetToolTip(this.band16kSlider, SJ.MY(74257) + this.FormatGain(value) + SJ.MY(74124));
 				}
 				this.isSettingBand = false;
@@ -479,7 +478,7 @@ namespace A
 				this.isSettingBand = true;
 				if (this.modeCombo.SelectedIndex == 0)
 				{
-					this.band16kSlider.SY = value;
+					this.band16kSlider.Value = value;
 					this.toolTip.SetToolTip(this.band16kSlider, SJ.MY(74257) + this.FormatGain(value) + SJ.MY(74124));
 				}
 				this.isSettingBand = false;
@@ -511,16 +510,16 @@ namespace A
 		{
 			this.isLoading = true;
 			this.equalizerPresets = new DW();
-			this.equalizerPresets.dya();
+			this.equalizerPresets.LoadDefaultItems();
 			this.BuildPresetMenu();
 			MenuItem menuItem = new MenuItem(MorphVOXPro.MyResources.CUSTOM);
 			menuItem.Visible = false;
 			this.presetMenu.MenuItems.Add(menuItem);
-			this.equalizerPresets.SY();
+			this.equalizerPresets.LoadUserItems();
 			this.BuildCustomPresetMenu();
-			this.visualizerCombo.YY.Add(new VisualizerItem(MorphVOXPro.MyResources.VIZTYPE_COLOR_BLAST, PZ.PY));
-			this.visualizerCombo.YY.Add(new VisualizerItem(MorphVOXPro.MyResources.VIZTYPE_SPECTRUM, PZ.MY));
-			this.visualizerCombo.YY.Add(new VisualizerItem(SJ.MY(74274), PZ.KY));
+			this.visualizerCombo.YY.Add(new VisualizerItem(MorphVOXPro.MyResources.VIZTYPE_COLOR_BLAST, VisPanelType.HeatMap));
+			this.visualizerCombo.YY.Add(new VisualizerItem(MorphVOXPro.MyResources.VIZTYPE_SPECTRUM, VisPanelType.Spectrum));
+			this.visualizerCombo.YY.Add(new VisualizerItem(SJ.MY(74274), VisPanelType.HeartBeats));
 			this.visualizerCombo.SelectedIndex = 0;
 			this.modeCombo.YY.Add(SJ.MY(74297));
 			this.modeCombo.YY.Add(SJ.MY(74304));
@@ -531,46 +530,46 @@ namespace A
 
 		private void RefreshFromSettings()
 		{
-			this.SetPitchShift(NC.MY.MY);
-			this.SetTimbre(NC.MY.YY);
-			this.SetTimbreStrength(NC.MY.SY);
+			this.SetPitchShift(AppPreferences.Instance.PitchShift);
+			this.SetTimbre(AppPreferences.Instance.TimbreShift);
+			this.SetTimbreStrength(AppPreferences.Instance.TimbreStrength);
 			this.LoadBandValues();
 		}
 
 		/// <summary>
-		/// Fills both band sets from NC.MY. The second set comes from NC.MY.SY through RY and the
+		/// Fills both band sets from NC.MY. The second set comes from AppPreferences.Instance.EQBand30 through RY and the
 		/// first set from TY through XY. The band handlers and the reset write to the same members,
 		/// so this mapping must stay aligned with them.
 		/// </summary>
 		private void LoadBandValues()
 		{
-			this.YY = NC.MY.SY;
-			this.PY = NC.MY.PY;
-			this.NY = NC.MY.KY;
-			this.HY = NC.MY.NY;
-			this.WY = NC.MY.EY;
-			this.RY = NC.MY.HY;
-			this.BY = NC.MY.LY;
-			this.DY = NC.MY.WY;
-			this.ZY = NC.MY.CY;
-			this.OY = NC.MY.RY;
-			this.SY = NC.MY.TY;
-			this.KY = NC.MY.BY;
-			this.EY = NC.MY.VY;
-			this.LY = NC.MY.DY;
-			this.CY = NC.MY.QY;
-			this.TY = NC.MY.ZY;
-			this.VY = NC.MY.UY;
-			this.QY = NC.MY.OY;
-			this.UY = NC.MY.IY;
-			this.IY = NC.MY.XY;
+			this.YY = AppPreferences.Instance.EQBand30;
+			this.PY = AppPreferences.Instance.EQBand60;
+			this.NY = AppPreferences.Instance.EQBand125;
+			this.HY = AppPreferences.Instance.EQBand250;
+			this.WY = AppPreferences.Instance.EQBand500;
+			this.RY = AppPreferences.Instance.EQBand1000;
+			this.BY = AppPreferences.Instance.EQBand2000;
+			this.DY = AppPreferences.Instance.EQBand4000;
+			this.ZY = AppPreferences.Instance.EQBand8000;
+			this.OY = AppPreferences.Instance.EQBand16000;
+			this.SY = AppPreferences.Instance.PreEQBand30;
+			this.KY = AppPreferences.Instance.PreEQBand60;
+			this.EY = AppPreferences.Instance.PreEQBand125;
+			this.LY = AppPreferences.Instance.PreEQBand250;
+			this.CY = AppPreferences.Instance.PreEQBand500;
+			this.TY = AppPreferences.Instance.PreEQBand1000;
+			this.VY = AppPreferences.Instance.PreEQBand2000;
+			this.QY = AppPreferences.Instance.PreEQBand4000;
+			this.UY = AppPreferences.Instance.PreEQBand8000;
+			this.IY = AppPreferences.Instance.PreEQBand16000;
 		}
 
 		private void BuildPresetMenu()
 		{
 			this.presetMenu.MenuItems.Clear();
 			int count = 0;
-			foreach (object entry in this.equalizerPresets.YY())
+			foreach (object entry in this.equalizerPresets.GetDefaultItems())
 			{
 				EqualizerItem preset = (EqualizerItem)entry;
 				MenuItem menuItem = new MenuItem(preset.EQName);
@@ -596,7 +595,7 @@ namespace A
 			menuItem.Visible = false;
 			this.presetMenu.MenuItems.Add(menuItem);
 			int count2 = 0;
-			foreach (object entry in this.equalizerPresets.dxy())
+			foreach (object entry in this.equalizerPresets.GetUserItems())
 			{
 				EqualizerItem preset = (EqualizerItem)entry;
 				MenuItem menuItem2 = new MenuItem(preset.EQName);
@@ -616,8 +615,8 @@ namespace A
 			MenuItem menuItem = sender as MenuItem;
 			if (menuItem != null)
 			{
-				EqualizerItem preset = this.equalizerPresets.YY()[menuItem.Index] as EqualizerItem;
-				TW.MY.MY(preset, this.modeCombo.SelectedIndex == 0);
+				EqualizerItem preset = this.equalizerPresets.GetDefaultItems()[menuItem.Index] as EqualizerItem;
+				EventHub.Instance.RaiseWW(preset, this.modeCombo.SelectedIndex == 0);
 			}
 		}
 
@@ -626,8 +625,8 @@ namespace A
 			MenuItem menuItem = sender as MenuItem;
 			if (menuItem != null)
 			{
-				EqualizerItem preset = this.equalizerPresets.dxy()[menuItem.Index] as EqualizerItem;
-				TW.MY.MY(preset, this.modeCombo.SelectedIndex == 0);
+				EqualizerItem preset = this.equalizerPresets.GetUserItems()[menuItem.Index] as EqualizerItem;
+				EventHub.Instance.RaiseWW(preset, this.modeCombo.SelectedIndex == 0);
 			}
 		}
 
@@ -641,7 +640,7 @@ namespace A
 			// 0.5 gives -100, and 8 (3 octaves) clamps to 2 and slider 200.
 			float octaves = (float)Math.Log((double)pitch, 2.0);
 			octaves = Math.Min(2f, Math.Max(-2f, octaves));
-			this.pitchSlider.SY = (int)(octaves * 100f);
+			this.pitchSlider.Value = (int)(octaves * 100f);
 			this.pitchInput.Value = (decimal)octaves;
 			this.isUpdatingMorph = false;
 		}
@@ -661,7 +660,7 @@ namespace A
 				value *= 2f;
 			}
 			value = Math.Min(1f, Math.Max(-1f, value));
-			this.timbreSlider.SY = (int)(value * 100f);
+			this.timbreSlider.Value = (int)(value * 100f);
 			this.timbreInput.Value = (decimal)value;
 			this.isUpdatingMorph = false;
 		}
@@ -674,7 +673,7 @@ namespace A
 		{
 			this.isUpdatingMorph = true;
 			strength = Math.Min(1f, Math.Max(0f, strength));
-			this.strengthSlider.SY = (int)(strength * 100f);
+			this.strengthSlider.Value = (int)(strength * 100f);
 			this.strengthInput.Value = (decimal)strength * 100m;
 			this.isUpdatingMorph = false;
 		}
@@ -691,13 +690,13 @@ namespace A
 		/// </summary>
 		private void OnPitchInputChanged(object sender, EventArgs e)
 		{
-			this.pitchSlider.SY = (int)(this.pitchInput.Value * 100m);
+			this.pitchSlider.Value = (int)(this.pitchInput.Value * 100m);
 			if (!this.isLoading && !this.isUpdatingMorph)
 			{
 				float octaves = (float)this.pitchInput.Value;
 				float pitch = (float)Math.Pow(2.0, (double)octaves);
-				TW.MY.MY(this, pitch);
-				WU.MY.KY();
+				EventHub.Instance.RaiseDN(this, pitch);
+				PresetContainer.Instance.MarkChanged();
 			}
 		}
 
@@ -713,7 +712,7 @@ namespace A
 		/// </summary>
 		private void OnTimbreInputChanged(object sender, EventArgs e)
 		{
-			this.timbreSlider.SY = (int)(this.timbreInput.Value * 100m);
+			this.timbreSlider.Value = (int)(this.timbreInput.Value * 100m);
 			if (!this.isLoading && !this.isUpdatingMorph)
 			{
 				float timbre = (float)this.timbreInput.Value;
@@ -722,8 +721,8 @@ namespace A
 					timbre = (float)this.timbreInput.Value / 2f;
 				}
 				float strength = (float)this.strengthInput.Value / 100f;
-				TW.MY.MY(this, timbre, strength);
-				WU.MY.KY();
+				EventHub.Instance.RaiseQN(this, timbre, strength);
+				PresetContainer.Instance.MarkChanged();
 			}
 		}
 
@@ -734,7 +733,7 @@ namespace A
 
 		private void OnStrengthInputChanged(object sender, EventArgs e)
 		{
-			this.strengthSlider.SY = (int)this.strengthInput.Value;
+			this.strengthSlider.Value = (int)this.strengthInput.Value;
 			if (!this.isLoading && !this.isUpdatingMorph)
 			{
 				// Timbre is converted the same way as in OnTimbreInputChanged, so a strength
@@ -745,8 +744,8 @@ namespace A
 					timbre = (float)this.timbreInput.Value / 2f;
 				}
 				float strength = (float)this.strengthInput.Value / 100f;
-				TW.MY.MY(this, timbre, strength);
-				WU.MY.KY();
+				EventHub.Instance.RaiseQN(this, timbre, strength);
+				PresetContainer.Instance.MarkChanged();
 			}
 		}
 
@@ -766,7 +765,7 @@ namespace A
 
 		private void OnEffectToggled(object sender)
 		{
-			WU.MY.KY();
+			PresetContainer.Instance.MarkChanged();
 		}
 
 		/// <summary>
@@ -783,21 +782,21 @@ namespace A
 				if (this.modeCombo.SelectedIndex == 0)
 				{
 					this.firstBand30 = value;
-					if (value != NC.MY.TY && !this.isSettingBand)
+					if (value != AppPreferences.Instance.PreEQBand30 && !this.isSettingBand)
 					{
-						NC.MY.TY = value;
-						WU.MY.KY();
-						TW.MY.SY(true);
+						AppPreferences.Instance.PreEQBand30 = value;
+						PresetContainer.Instance.MarkChanged();
+						EventHub.Instance.RaiseLW(true);
 					}
 				}
 				else
 				{
 					this.secondBand30 = value;
-					if (value != NC.MY.SY && !this.isSettingBand)
+					if (value != AppPreferences.Instance.EQBand30 && !this.isSettingBand)
 					{
-						NC.MY.SY = value;
-						WU.MY.KY();
-						TW.MY.SY(false);
+						AppPreferences.Instance.EQBand30 = value;
+						PresetContainer.Instance.MarkChanged();
+						EventHub.Instance.RaiseLW(false);
 					}
 				}
 			}
@@ -811,21 +810,21 @@ namespace A
 				if (this.modeCombo.SelectedIndex == 0)
 				{
 					this.firstBand60 = value;
-					if (value != NC.MY.BY && !this.isSettingBand)
+					if (value != AppPreferences.Instance.PreEQBand60 && !this.isSettingBand)
 					{
-						NC.MY.BY = value;
-						WU.MY.KY();
-						TW.MY.SY(true);
+						AppPreferences.Instance.PreEQBand60 = value;
+						PresetContainer.Instance.MarkChanged();
+						EventHub.Instance.RaiseLW(true);
 					}
 				}
 				else
 				{
 					this.secondBand60 = value;
-					if (value != NC.MY.PY && !this.isSettingBand)
+					if (value != AppPreferences.Instance.EQBand60 && !this.isSettingBand)
 					{
-						NC.MY.PY = value;
-						WU.MY.KY();
-						TW.MY.SY(false);
+						AppPreferences.Instance.EQBand60 = value;
+						PresetContainer.Instance.MarkChanged();
+						EventHub.Instance.RaiseLW(false);
 					}
 				}
 			}
@@ -839,21 +838,21 @@ namespace A
 				if (this.modeCombo.SelectedIndex == 0)
 				{
 					this.firstBand125 = value;
-					if (value != NC.MY.VY && !this.isSettingBand)
+					if (value != AppPreferences.Instance.PreEQBand125 && !this.isSettingBand)
 					{
-						NC.MY.VY = value;
-						WU.MY.KY();
-						TW.MY.SY(true);
+						AppPreferences.Instance.PreEQBand125 = value;
+						PresetContainer.Instance.MarkChanged();
+						EventHub.Instance.RaiseLW(true);
 					}
 				}
 				else
 				{
 					this.secondBand125 = value;
-					if (value != NC.MY.KY && !this.isSettingBand)
+					if (value != AppPreferences.Instance.EQBand125 && !this.isSettingBand)
 					{
-						NC.MY.KY = value;
-						WU.MY.KY();
-						TW.MY.SY(false);
+						AppPreferences.Instance.EQBand125 = value;
+						PresetContainer.Instance.MarkChanged();
+						EventHub.Instance.RaiseLW(false);
 					}
 				}
 			}
@@ -867,21 +866,21 @@ namespace A
 				if (this.modeCombo.SelectedIndex == 0)
 				{
 					this.firstBand250 = value;
-					if (value != NC.MY.DY && !this.isSettingBand)
+					if (value != AppPreferences.Instance.PreEQBand250 && !this.isSettingBand)
 					{
-						NC.MY.DY = value;
-						WU.MY.KY();
-						TW.MY.SY(true);
+						AppPreferences.Instance.PreEQBand250 = value;
+						PresetContainer.Instance.MarkChanged();
+						EventHub.Instance.RaiseLW(true);
 					}
 				}
 				else
 				{
 					this.secondBand250 = value;
-					if (value != NC.MY.NY && !this.isSettingBand)
+					if (value != AppPreferences.Instance.EQBand250 && !this.isSettingBand)
 					{
-						NC.MY.NY = value;
-						WU.MY.KY();
-						TW.MY.SY(false);
+						AppPreferences.Instance.EQBand250 = value;
+						PresetContainer.Instance.MarkChanged();
+						EventHub.Instance.RaiseLW(false);
 					}
 				}
 			}
@@ -895,21 +894,21 @@ namespace A
 				if (this.modeCombo.SelectedIndex == 0)
 				{
 					this.firstBand500 = value;
-					if (value != NC.MY.QY && !this.isSettingBand)
+					if (value != AppPreferences.Instance.PreEQBand500 && !this.isSettingBand)
 					{
-						NC.MY.QY = value;
-						WU.MY.KY();
-						TW.MY.SY(true);
+						AppPreferences.Instance.PreEQBand500 = value;
+						PresetContainer.Instance.MarkChanged();
+						EventHub.Instance.RaiseLW(true);
 					}
 				}
 				else
 				{
 					this.secondBand500 = value;
-					if (value != NC.MY.EY && !this.isSettingBand)
+					if (value != AppPreferences.Instance.EQBand500 && !this.isSettingBand)
 					{
-						NC.MY.EY = value;
-						WU.MY.KY();
-						TW.MY.SY(false);
+						AppPreferences.Instance.EQBand500 = value;
+						PresetContainer.Instance.MarkChanged();
+						EventHub.Instance.RaiseLW(false);
 					}
 				}
 			}
@@ -923,21 +922,21 @@ namespace A
 				if (this.modeCombo.SelectedIndex == 0)
 				{
 					this.firstBand1k = value;
-					if (value != NC.MY.ZY && !this.isSettingBand)
+					if (value != AppPreferences.Instance.PreEQBand1000 && !this.isSettingBand)
 					{
-						NC.MY.ZY = value;
-						WU.MY.KY();
-						TW.MY.SY(true);
+						AppPreferences.Instance.PreEQBand1000 = value;
+						PresetContainer.Instance.MarkChanged();
+						EventHub.Instance.RaiseLW(true);
 					}
 				}
 				else
 				{
 					this.secondBand1k = value;
-					if (value != NC.MY.HY && !this.isSettingBand)
+					if (value != AppPreferences.Instance.EQBand1000 && !this.isSettingBand)
 					{
-						NC.MY.HY = value;
-						WU.MY.KY();
-						TW.MY.SY(false);
+						AppPreferences.Instance.EQBand1000 = value;
+						PresetContainer.Instance.MarkChanged();
+						EventHub.Instance.RaiseLW(false);
 					}
 				}
 			}
@@ -951,21 +950,21 @@ namespace A
 				if (this.modeCombo.SelectedIndex == 0)
 				{
 					this.firstBand2k = value;
-					if (value != NC.MY.UY && !this.isSettingBand)
+					if (value != AppPreferences.Instance.PreEQBand2000 && !this.isSettingBand)
 					{
-						NC.MY.UY = value;
-						WU.MY.KY();
-						TW.MY.SY(true);
+						AppPreferences.Instance.PreEQBand2000 = value;
+						PresetContainer.Instance.MarkChanged();
+						EventHub.Instance.RaiseLW(true);
 					}
 				}
 				else
 				{
 					this.secondBand2k = value;
-					if (value != NC.MY.LY && !this.isSettingBand)
+					if (value != AppPreferences.Instance.EQBand2000 && !this.isSettingBand)
 					{
-						NC.MY.LY = value;
-						WU.MY.KY();
-						TW.MY.SY(false);
+						AppPreferences.Instance.EQBand2000 = value;
+						PresetContainer.Instance.MarkChanged();
+						EventHub.Instance.RaiseLW(false);
 					}
 				}
 			}
@@ -979,21 +978,21 @@ namespace A
 				if (this.modeCombo.SelectedIndex == 0)
 				{
 					this.firstBand4k = value;
-					if (value != NC.MY.OY && !this.isSettingBand)
+					if (value != AppPreferences.Instance.PreEQBand4000 && !this.isSettingBand)
 					{
-						NC.MY.OY = value;
-						WU.MY.KY();
-						TW.MY.SY(true);
+						AppPreferences.Instance.PreEQBand4000 = value;
+						PresetContainer.Instance.MarkChanged();
+						EventHub.Instance.RaiseLW(true);
 					}
 				}
 				else
 				{
 					this.secondBand4k = value;
-					if (value != NC.MY.WY && !this.isSettingBand)
+					if (value != AppPreferences.Instance.EQBand4000 && !this.isSettingBand)
 					{
-						NC.MY.WY = value;
-						WU.MY.KY();
-						TW.MY.SY(false);
+						AppPreferences.Instance.EQBand4000 = value;
+						PresetContainer.Instance.MarkChanged();
+						EventHub.Instance.RaiseLW(false);
 					}
 				}
 			}
@@ -1007,21 +1006,21 @@ namespace A
 				if (this.modeCombo.SelectedIndex == 0)
 				{
 					this.firstBand8k = value;
-					if (value != NC.MY.IY && !this.isSettingBand)
+					if (value != AppPreferences.Instance.PreEQBand8000 && !this.isSettingBand)
 					{
-						NC.MY.IY = value;
-						WU.MY.KY();
-						TW.MY.SY(true);
+						AppPreferences.Instance.PreEQBand8000 = value;
+						PresetContainer.Instance.MarkChanged();
+						EventHub.Instance.RaiseLW(true);
 					}
 				}
 				else
 				{
 					this.secondBand8k = value;
-					if (value != NC.MY.CY && !this.isSettingBand)
+					if (value != AppPreferences.Instance.EQBand8000 && !this.isSettingBand)
 					{
-						NC.MY.CY = value;
-						WU.MY.KY();
-						TW.MY.SY(false);
+						AppPreferences.Instance.EQBand8000 = value;
+						PresetContainer.Instance.MarkChanged();
+						EventHub.Instance.RaiseLW(false);
 					}
 				}
 			}
@@ -1035,21 +1034,21 @@ namespace A
 				if (this.modeCombo.SelectedIndex == 0)
 				{
 					this.firstBand16k = value;
-					if (value != NC.MY.XY && !this.isSettingBand)
+					if (value != AppPreferences.Instance.PreEQBand16000 && !this.isSettingBand)
 					{
-						NC.MY.XY = value;
-						WU.MY.KY();
-						TW.MY.SY(true);
+						AppPreferences.Instance.PreEQBand16000 = value;
+						PresetContainer.Instance.MarkChanged();
+						EventHub.Instance.RaiseLW(true);
 					}
 				}
 				else
 				{
 					this.secondBand16k = value;
-					if (value != NC.MY.RY && !this.isSettingBand)
+					if (value != AppPreferences.Instance.EQBand16000 && !this.isSettingBand)
 					{
-						NC.MY.RY = value;
-						WU.MY.KY();
-						TW.MY.SY(false);
+						AppPreferences.Instance.EQBand16000 = value;
+						PresetContainer.Instance.MarkChanged();
+						EventHub.Instance.RaiseLW(false);
 					}
 				}
 			}
@@ -1069,61 +1068,61 @@ namespace A
 				if (this.SY != 0)
 				{
 					this.SY = 0;
-					NC.MY.TY = 0;
+					AppPreferences.Instance.PreEQBand30 = 0;
 					changed = true;
 				}
 				if (this.KY != 0)
 				{
 					this.KY = 0;
-					NC.MY.BY = 0;
+					AppPreferences.Instance.PreEQBand60 = 0;
 					changed = true;
 				}
 				if (this.EY != 0)
 				{
 					this.EY = 0;
-					NC.MY.VY = 0;
+					AppPreferences.Instance.PreEQBand125 = 0;
 					changed = true;
 				}
 				if (this.LY != 0)
 				{
 					this.LY = 0;
-					NC.MY.DY = 0;
+					AppPreferences.Instance.PreEQBand250 = 0;
 					changed = true;
 				}
 				if (this.CY != 0)
 				{
 					this.CY = 0;
-					NC.MY.QY = 0;
+					AppPreferences.Instance.PreEQBand500 = 0;
 					changed = true;
 				}
 				if (this.TY != 0)
 				{
 					this.TY = 0;
-					NC.MY.ZY = 0;
+					AppPreferences.Instance.PreEQBand1000 = 0;
 					changed = true;
 				}
 				if (this.VY != 0)
 				{
 					this.VY = 0;
-					NC.MY.UY = 0;
+					AppPreferences.Instance.PreEQBand2000 = 0;
 					changed = true;
 				}
 				if (this.QY != 0)
 				{
 					this.QY = 0;
-					NC.MY.OY = 0;
+					AppPreferences.Instance.PreEQBand4000 = 0;
 					changed = true;
 				}
 				if (this.UY != 0)
 				{
 					this.UY = 0;
-					NC.MY.IY = 0;
+					AppPreferences.Instance.PreEQBand8000 = 0;
 					changed = true;
 				}
 				if (this.IY != 0)
 				{
 					this.IY = 0;
-					NC.MY.XY = 0;
+					AppPreferences.Instance.PreEQBand16000 = 0;
 					changed = true;
 				}
 			}
@@ -1132,68 +1131,68 @@ namespace A
 				if (this.YY != 0)
 				{
 					this.YY = 0;
-					NC.MY.SY = 0;
+					AppPreferences.Instance.EQBand30 = 0;
 					changed = true;
 				}
 				if (this.PY != 0)
 				{
 					this.PY = 0;
-					NC.MY.PY = 0;
+					AppPreferences.Instance.EQBand60 = 0;
 					changed = true;
 				}
 				if (this.NY != 0)
 				{
 					this.NY = 0;
-					NC.MY.KY = 0;
+					AppPreferences.Instance.EQBand125 = 0;
 					changed = true;
 				}
 				if (this.HY != 0)
 				{
 					this.HY = 0;
-					NC.MY.NY = 0;
+					AppPreferences.Instance.EQBand250 = 0;
 					changed = true;
 				}
 				if (this.WY != 0)
 				{
 					this.WY = 0;
-					NC.MY.EY = 0;
+					AppPreferences.Instance.EQBand500 = 0;
 					changed = true;
 				}
 				if (this.RY != 0)
 				{
 					this.RY = 0;
-					NC.MY.HY = 0;
+					AppPreferences.Instance.EQBand1000 = 0;
 					changed = true;
 				}
 				if (this.BY != 0)
 				{
 					this.BY = 0;
-					NC.MY.LY = 0;
+					AppPreferences.Instance.EQBand2000 = 0;
 					changed = true;
 				}
 				if (this.DY != 0)
 				{
 					this.DY = 0;
-					NC.MY.WY = 0;
+					AppPreferences.Instance.EQBand4000 = 0;
 					changed = true;
 				}
 				if (this.ZY != 0)
 				{
 					this.ZY = 0;
-					NC.MY.CY = 0;
+					AppPreferences.Instance.EQBand8000 = 0;
 					changed = true;
 				}
 				if (this.OY != 0)
 				{
 					this.OY = 0;
-					NC.MY.RY = 0;
+					AppPreferences.Instance.EQBand16000 = 0;
 					changed = true;
 				}
 			}
 			if (changed)
 			{
-				WU.MY.KY();
-				TW.MY.SY(this.modeCombo.SelectedIndex == 0);
+				PresetContainer.Instance.MarkChanged();
+				EventHub.Instance.RaiseLW(this.modeCombo.SelectedIndex == 0);
 			}
 		}
 
@@ -1213,8 +1212,8 @@ namespace A
 			QW dialog = new QW();
 			if (DialogResult.OK == dialog.ShowDialog(this))
 			{
-				EqualizerItem equalizerItem = new EqualizerItem(dialog.MY);
-				equalizerItem.EQDetails = dialog.YY;
+				EqualizerItem equalizerItem = new EqualizerItem(dialog.EnteredName);
+				equalizerItem.EQDetails = dialog.EnteredDescription;
 				if (this.modeCombo.SelectedIndex == 0)
 				{
 					equalizerItem.EQBand30 = this.SY;
@@ -1241,8 +1240,8 @@ namespace A
 					equalizerItem.EQBand8000 = this.ZY;
 					equalizerItem.EQBand16000 = this.OY;
 				}
-				this.equalizerPresets.YY(equalizerItem);
-				this.equalizerPresets.PY();
+				this.equalizerPresets.AddUserItem(equalizerItem);
+				this.equalizerPresets.SaveUserItems();
 				this.BuildCustomPresetMenu();
 			}
 		}
@@ -1256,7 +1255,7 @@ namespace A
 			VW dialog = new VW(this.equalizerPresets);
 			if (DialogResult.OK == dialog.ShowDialog(this))
 			{
-				this.equalizerPresets.PY();
+				this.equalizerPresets.SaveUserItems();
 				this.BuildCustomPresetMenu();
 			}
 		}
@@ -1278,7 +1277,7 @@ namespace A
 
 		private void OnVisualizerTypeChanged(object sender, EventArgs e)
 		{
-			this.visualizer.MY = ((VisualizerItem)this.visualizerCombo.SY).ItemType;
+			this.visualizer.PanelType = ((VisualizerItem)this.visualizerCombo.SY).ItemType;
 		}
 
 		private void OnSettingsButtonClick(object sender, EventArgs e)
@@ -1288,7 +1287,7 @@ namespace A
 
 		private void OnRestoreButtonClick(object sender, EventArgs e)
 		{
-			TW.MY.YY(this, true);
+			EventHub.Instance.RaiseME(this, true);
 		}
 
 		private void OnMoreButtonClick(object sender, EventArgs e)
@@ -1309,29 +1308,29 @@ namespace A
 				this.isSwitchingMode = true;
 				if (this.modeCombo.SelectedIndex == 0)
 				{
-					this.band30Slider.SY = this.firstBand30;
-					this.band60Slider.SY = this.firstBand60;
-					this.band125Slider.SY = this.firstBand125;
-					this.band250Slider.SY = this.firstBand250;
-					this.band500Slider.SY = this.firstBand500;
-					this.band1kSlider.SY = this.firstBand1k;
-					this.band2kSlider.SY = this.firstBand2k;
-					this.band4kSlider.SY = this.firstBand4k;
-					this.band8kSlider.SY = this.firstBand8k;
-					this.band16kSlider.SY = this.firstBand16k;
+					this.band30Slider.Value = this.firstBand30;
+					this.band60Slider.Value = this.firstBand60;
+					this.band125Slider.Value = this.firstBand125;
+					this.band250Slider.Value = this.firstBand250;
+					this.band500Slider.Value = this.firstBand500;
+					this.band1kSlider.Value = this.firstBand1k;
+					this.band2kSlider.Value = this.firstBand2k;
+					this.band4kSlider.Value = this.firstBand4k;
+					this.band8kSlider.Value = this.firstBand8k;
+					this.band16kSlider.Value = this.firstBand16k;
 				}
 				else
 				{
-					this.band30Slider.SY = this.secondBand30;
-					this.band60Slider.SY = this.secondBand60;
-					this.band125Slider.SY = this.secondBand125;
-					this.band250Slider.SY = this.secondBand250;
-					this.band500Slider.SY = this.secondBand500;
-					this.band1kSlider.SY = this.secondBand1k;
-					this.band2kSlider.SY = this.secondBand2k;
-					this.band4kSlider.SY = this.secondBand4k;
-					this.band8kSlider.SY = this.secondBand8k;
-					this.band16kSlider.SY = this.secondBand16k;
+					this.band30Slider.Value = this.secondBand30;
+					this.band60Slider.Value = this.secondBand60;
+					this.band125Slider.Value = this.secondBand125;
+					this.band250Slider.Value = this.secondBand250;
+					this.band500Slider.Value = this.secondBand500;
+					this.band1kSlider.Value = this.secondBand1k;
+					this.band2kSlider.Value = this.secondBand2k;
+					this.band4kSlider.Value = this.secondBand4k;
+					this.band8kSlider.Value = this.secondBand8k;
+					this.band16kSlider.Value = this.secondBand16k;
 				}
 				this.isSwitchingMode = false;
 			}
@@ -1353,9 +1352,9 @@ namespace A
 		private class VisualizerItem
 		{
 			private string name;
-			private PZ itemType;
+			private VisPanelType itemType;
 
-			public VisualizerItem(string name, PZ itemType)
+			public VisualizerItem(string name, VisPanelType itemType)
 			{
 				this.Name = name;
 				this.ItemType = itemType;
@@ -1373,7 +1372,7 @@ namespace A
 				}
 			}
 
-			public PZ ItemType
+			public VisPanelType ItemType
 			{
 				get
 				{

@@ -30,7 +30,8 @@ namespace A
 			// threads arriving first can each build one.
 			if (null == culture)
 			{
-				culture = new CultureInfo(SJ.MY(7900));										// Creates a ci
+				try { culture = new CultureInfo(SJ.MY(7900)); }										// Creates a ci
+				catch (CultureNotFoundException) { return culture = CultureInfo.InvariantCulture; }
 				culture.DateTimeFormat.DateSeparator = SJ.MY(5071);
 				culture.DateTimeFormat.TimeSeparator = SJ.MY(7911);
 				culture.DateTimeFormat.PMDesignator = SJ.MY(7914);

@@ -67,14 +67,14 @@ namespace A
         }
 
         private IContainer components;
-        private QM m_ButtonImage;
+        private ZP m_ButtonImage;
         private TextBox m_DescriptionEditBox;
         private Label m_LabelDescription;
         private Label m_LabelTitle;
         private TextBox m_TitleBox;
-        private QM m_ButtonCancel;
-        private QM m_ButtonOK;
-        private QM m_ButtonBrowse;
+        private ZP m_ButtonCancel;
+        private ZP m_ButtonOK;
+        private ZP m_ButtonBrowse;
         private Label m_LabelFile;
         private TextBox m_IncrementingEditBox;
         private OpenFileDialog m_ImageFileDialog;
@@ -96,12 +96,12 @@ namespace A
 
         private void OnImageClick(object sender, EventArgs e)
         {
-            m_ImageFileDialog.InitialDirectory = MJ.UN.RC;
+            m_ImageFileDialog.InitialDirectory = AppPreferences.Instance.LastImageFindFolder;
             if (m_ImageFileDialog.ShowDialog(this) == DialogResult.OK)
             {
                 // The remembered image folder is updated before the load is tried, so even an
                 // unreadable pick moves the next start folder.
-                MJ.UN.RC = Path.GetDirectoryName(m_ImageFileDialog.FileName);
+                AppPreferences.Instance.LastImageFindFolder = Path.GetDirectoryName(m_ImageFileDialog.FileName);
                 try
                 {
                     m_AvatarImage.Image = (Image)Image.FromFile(m_ImageFileDialog.FileName).Clone();
@@ -128,7 +128,7 @@ namespace A
             }
             else
             {
-                DialogResult result = BL.UN(this, IP.NEED_FILE);
+                DialogResult result = BL.UN(this, MorphVOXPro.MyResources.NEED_FILE);
                 // The OK button carries DialogResult.OK, so resetting it to None keeps the dialog
                 // open until a file is chosen.
                 DialogResult = DialogResult.None;
@@ -146,12 +146,12 @@ namespace A
         {
             // This folder is remembered apart from the image folder, so each browser reopens where
             // it last was.
-            m_FileDialog.InitialDirectory = MJ.UN.YC;
-            VH fileTypes = new VH();
+            m_FileDialog.InitialDirectory = AppPreferences.Instance.LastAudioFindFolder;
+            XU fileTypes = new XU();
             m_FileDialog.Filter = fileTypes.GetOpenFilterList();
             if (m_FileDialog.ShowDialog() == DialogResult.OK)
             {
-                MJ.UN.YC = Path.GetDirectoryName(m_FileDialog.FileName);
+                AppPreferences.Instance.LastAudioFindFolder = Path.GetDirectoryName(m_FileDialog.FileName);
                 return m_FileDialog.FileName;
             }
             return String.Empty;
@@ -172,14 +172,14 @@ namespace A
         private void InitializeComponent()
         {
             ComponentResourceManager resources = new ComponentResourceManager(typeof(DB));
-            this.m_ButtonImage = new QM();
+            this.m_ButtonImage = new ZP();
             this.m_DescriptionEditBox = new TextBox();
             this.m_LabelDescription = new Label();
             this.m_LabelTitle = new Label();
             this.m_TitleBox = new TextBox();
-            this.m_ButtonCancel = new QM();
-            this.m_ButtonOK = new QM();
-            this.m_ButtonBrowse = new QM();
+            this.m_ButtonCancel = new ZP();
+            this.m_ButtonOK = new ZP();
+            this.m_ButtonBrowse = new ZP();
             this.m_LabelFile = new Label();
             this.m_IncrementingEditBox = new TextBox();
             this.m_ImageFileDialog = new OpenFileDialog();
@@ -195,7 +195,7 @@ namespace A
             this.m_ButtonImage.BorderRoundSize = 3;
             this.m_ButtonImage.BorderThickness = 2;
             this.m_ButtonImage.CheckBoxMode = false;
-            this.m_ButtonImage.UN = false;
+            this.m_ButtonImage.Checked = false;
             this.m_ButtonImage.ForeColor = Color.Silver;
             this.m_ButtonImage.HighlightColor = Color.FromArgb(50, 75, 100);
             this.m_ButtonImage.Name = KD.UN(268);
@@ -235,7 +235,7 @@ namespace A
             this.m_ButtonCancel.BorderRoundSize = 3;
             this.m_ButtonCancel.BorderThickness = 2;
             this.m_ButtonCancel.CheckBoxMode = false;
-            this.m_ButtonCancel.UN = false;
+            this.m_ButtonCancel.Checked = false;
             this.m_ButtonCancel.DialogResult = DialogResult.Cancel;
             this.m_ButtonCancel.ForeColor = Color.Silver;
             this.m_ButtonCancel.HighlightColor = Color.FromArgb(50, 75, 100);
@@ -250,7 +250,7 @@ namespace A
             this.m_ButtonOK.BorderRoundSize = 3;
             this.m_ButtonOK.BorderThickness = 2;
             this.m_ButtonOK.CheckBoxMode = false;
-            this.m_ButtonOK.UN = false;
+            this.m_ButtonOK.Checked = false;
             this.m_ButtonOK.DialogResult = DialogResult.OK;
             this.m_ButtonOK.ForeColor = Color.Silver;
             this.m_ButtonOK.HighlightColor = Color.FromArgb(50, 75, 100);
@@ -266,7 +266,7 @@ namespace A
             this.m_ButtonBrowse.BorderRoundSize = 3;
             this.m_ButtonBrowse.BorderThickness = 2;
             this.m_ButtonBrowse.CheckBoxMode = false;
-            this.m_ButtonBrowse.UN = false;
+            this.m_ButtonBrowse.Checked = false;
             this.m_ButtonBrowse.ForeColor = Color.Silver;
             this.m_ButtonBrowse.HighlightColor = Color.FromArgb(50, 75, 100);
             this.m_ButtonBrowse.Name = KD.UN(319);

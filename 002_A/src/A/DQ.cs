@@ -90,7 +90,7 @@ namespace A {
 				MemoryStream memoryStream = null;
 				try {
 					WPY backupFile = new WPY(openFileDialog.FileName);
-					memoryStream = backupFile.MY(SJ.MY(44691));
+					memoryStream = backupFile.GetStream(SJ.MY(44691));
 					if (memoryStream != null) {
 						XmlDocument xmlDocument = new XmlDocument();
 						// With no resolver, loading the archive's XML cannot pull in external DTDs
@@ -98,13 +98,13 @@ namespace A {
 						xmlDocument.XmlResolver = null;
 						xmlDocument.Load(memoryStream);
 						XmlNode rootNode = xmlDocument.SelectSingleNode(SJ.MY(44678));
-						XmlNode infoNode = rootNode.SelectSingleNode(CK.gx);
-						XmlNode detailNode1 = infoNode.SelectSingleNode(CK.SY);
-						XmlNode detailNode2 = infoNode.SelectSingleNode(CK.PY);
-						XmlNode detailNode3 = infoNode.SelectSingleNode(CK.NY);
+						XmlNode infoNode = rootNode.SelectSingleNode(BackupXmlNames.METADATA_FIELD);
+						XmlNode detailNode1 = infoNode.SelectSingleNode(BackupXmlNames.METADATA_TITLE_FIELD);
+						XmlNode detailNode2 = infoNode.SelectSingleNode(BackupXmlNames.METADATA_NOTES_FIELD);
+						XmlNode detailNode3 = infoNode.SelectSingleNode(BackupXmlNames.METADATA_DATE_FIELD);
 						// Only format version 1 is accepted. A missing or non-numeric version
 						// throws, is caught, and leaves the path box empty.
-						int formatVersion = int.Parse(infoNode.SelectSingleNode(CK.YY).InnerText);
+						int formatVersion = int.Parse(infoNode.SelectSingleNode(BackupXmlNames.METADATA_VERSION_FIELD).InnerText);
 						if (formatVersion == 1 && ValidateBackup(backupFile, rootNode)) {
 							backupDetailTextBox1.Text = detailNode1.InnerText;
 							backupDetailTextBox2.Text = detailNode2.InnerText;
@@ -152,41 +152,41 @@ namespace A {
 				AppendLine(MorphVOXPro.MyResources.STARTING_RESTORE + SJ.MY(6860));
 				AppendLine(string.Empty);
 				WPY backupFile = new WPY(backupFileTextBox.Text);
-				MemoryStream memoryStream = backupFile.MY(SJ.MY(44691));
+				MemoryStream memoryStream = backupFile.GetStream(SJ.MY(44691));
 				if (memoryStream != null) {
 					XmlDocument xmlDocument = new XmlDocument();
 					xmlDocument.XmlResolver = null;
 					xmlDocument.Load(memoryStream);
 					XmlNode rootNode = xmlDocument.SelectSingleNode(SJ.MY(44678));
 					AppendLine(MorphVOXPro.MyResources.RESTORING_CUSTOM_USER_VOICES + SJ.MY(6860));
-					XmlNode voicesNode = rootNode.SelectSingleNode(CK.EY);
+					XmlNode voicesNode = rootNode.SelectSingleNode(BackupXmlNames.BACKUP_VOICE_DATA_XML_NODE);
 					// False means the files are actually written, not just checked for presence.
 					RestoreCustomVoices(backupFile, voicesNode, false);
 					AppendLine(MorphVOXPro.MyResources.RESTORING_VOICE_LEARNING + SJ.MY(6860));
-					XmlNode voiceLearningNode = rootNode.SelectSingleNode(CK.HY);
+					XmlNode voiceLearningNode = rootNode.SelectSingleNode(BackupXmlNames.BACKUP_SPEECH_TRAINING_XML_NODE);
 					RestoreVoiceLearning(backupFile, voiceLearningNode, false);
 					AppendLine(MorphVOXPro.MyResources.RESTORING_PREFERENCES + SJ.MY(6860));
-					XmlNode preferencesNode = rootNode.SelectSingleNode(CK.LY);
+					XmlNode preferencesNode = rootNode.SelectSingleNode(BackupXmlNames.BACKUP_PREFERENCES_XML_NODE);
 					RestorePreferences(backupFile, preferencesNode, false);
 					AppendLine(MorphVOXPro.MyResources.RESTORING_KEYMAPPINGS + SJ.MY(6860));
-					XmlNode keyMappingsNode = rootNode.SelectSingleNode(CK.WY);
+					XmlNode keyMappingsNode = rootNode.SelectSingleNode(BackupXmlNames.BACKUP_KEYMAPPINGS_XML_NODE);
 					RestoreKeyMappings(backupFile, keyMappingsNode, false);
-					XmlNode extraSettingsNode = rootNode.SelectSingleNode(CK.CY);
+					XmlNode extraSettingsNode = rootNode.SelectSingleNode(BackupXmlNames.BACKUP_QUICKKEY_XML_NODE);
 					RestoreExtraSettings(backupFile, extraSettingsNode, false);
 					AppendLine(MorphVOXPro.MyResources.RESTORING_CUSTOM_SOUND_EFFECTS + SJ.MY(6860));
-					XmlNode soundEffectsNode = rootNode.SelectSingleNode(CK.RY);
+					XmlNode soundEffectsNode = rootNode.SelectSingleNode(BackupXmlNames.BACKUP_SFX_XML_NODE);
 					RestoreSoundEffects(backupFile, soundEffectsNode, false);
 					AppendLine(MorphVOXPro.MyResources.RESTORING_CUSTOM_BACKGROUNDS + SJ.MY(6860));
-					XmlNode backgroundsNode = rootNode.SelectSingleNode(CK.TY);
+					XmlNode backgroundsNode = rootNode.SelectSingleNode(BackupXmlNames.BACKUP_BACKGROUND_XML_NODE);
 					RestoreBackgrounds(backupFile, backgroundsNode, false);
 					AppendLine(MorphVOXPro.MyResources.RESTORING_ALARM_SETTINGS + SJ.MY(6860));
-					XmlNode alarmsNode = rootNode.SelectSingleNode(CK.BY);
+					XmlNode alarmsNode = rootNode.SelectSingleNode(BackupXmlNames.BACKUP_ALARM_XML_NODE);
 					RestoreAlarmSettings(backupFile, alarmsNode, false);
 					AppendLine(MorphVOXPro.MyResources.RESTORING_FAVORITES + SJ.MY(6860));
-					XmlNode favoritesNode = rootNode.SelectSingleNode(CK.VY);
+					XmlNode favoritesNode = rootNode.SelectSingleNode(BackupXmlNames.BACKUP_FAVORITES_XML_NODE);
 					RestoreFavorites(backupFile, favoritesNode, false);
 					AppendLine(MorphVOXPro.MyResources.RESTORING_PLUGIN_SETTINGS + SJ.MY(6860));
-					XmlNode pluginSettingsNode = rootNode.SelectSingleNode(CK.DY);
+					XmlNode pluginSettingsNode = rootNode.SelectSingleNode(BackupXmlNames.BACKUP_PLUGINS_XML_NODE);
 					RestorePluginSettings(backupFile, pluginSettingsNode, false);
 					memoryStream.Close();
 					memoryStream = null;
@@ -201,50 +201,50 @@ namespace A {
 		}
 
 		private bool RestoreCustomVoices(WPY backupFile, XmlNode filesNode, bool verifyOnly) {
-			string targetFolder = WU.MY.MY(WU.HU.YY, true);
+			string targetFolder = PresetContainer.Instance.GetPresetFolder(PresetContainer.FolderLocation.UserAppData, true);
 			return RestoreFiles(backupFile, filesNode, targetFolder, verifyOnly);
 		}
 
 		private bool RestoreVoiceLearning(WPY backupFile, XmlNode filesNode, bool verifyOnly) {
-			string targetFolder = UC.MY.MY();
+			string targetFolder = LearningSettings.Instance.GetAppDataFolder();
 			return RestoreFiles(backupFile, filesNode, targetFolder, verifyOnly);
 		}
 
 		private bool RestorePreferences(WPY backupFile, XmlNode filesNode, bool verifyOnly) {
-			string targetFolder = NC.MY.YY;
+			string targetFolder = AppPreferences.Instance.PrefsFolder;
 			return RestoreFiles(backupFile, filesNode, targetFolder, verifyOnly);
 		}
 
 		private bool RestoreKeyMappings(WPY backupFile, XmlNode filesNode, bool verifyOnly) {
-			FileInfo fileInfo = new FileInfo(DT.MY());
+			FileInfo fileInfo = new FileInfo(DT.GetFilePath());
 			string directoryName = fileInfo.DirectoryName;
 			return RestoreFiles(backupFile, filesNode, directoryName, verifyOnly);
 		}
 
 		private bool RestoreExtraSettings(WPY backupFile, XmlNode filesNode, bool verifyOnly) {
-			FileInfo fileInfo = new FileInfo(OT.MY());
+			FileInfo fileInfo = new FileInfo(OT.GetMapPath());
 			string directoryName = fileInfo.DirectoryName;
 			return RestoreFiles(backupFile, filesNode, directoryName, verifyOnly);
 		}
 
 		private bool RestoreSoundEffects(WPY backupFile, XmlNode filesNode, bool verifyOnly) {
-			string targetFolder = LR.MY.MY(LR.KR.YY, false);
+			string targetFolder = SfxManager.Instance.GetSfxFolder(SfxManager.SfxLocation.UserApplicationData, false);
 			return RestoreFiles(backupFile, filesNode, targetFolder, verifyOnly);
 		}
 
 		private bool RestoreBackgrounds(WPY backupFile, XmlNode filesNode, bool verifyOnly) {
-			string targetFolder = KK.MY.MY(KK.SK.YY, false);
+			string targetFolder = BackgroundManager.Instance.GetPath(BackgroundManager.Location.UserData, false);
 			return RestoreFiles(backupFile, filesNode, targetFolder, verifyOnly);
 		}
 
 		private bool RestoreAlarmSettings(WPY backupFile, XmlNode filesNode, bool verifyOnly) {
-			FileInfo fileInfo = new FileInfo(XQ.MY.ecj());
+			FileInfo fileInfo = new FileInfo(AlarmScheduler.Instance.GetAlarmsPath());
 			string directoryName = fileInfo.DirectoryName;
 			return RestoreFiles(backupFile, filesNode, directoryName, verifyOnly);
 		}
 
 		private bool RestoreFavorites(WPY backupFile, XmlNode filesNode, bool verifyOnly) {
-			FileInfo fileInfo = new FileInfo(AP.MY.YY());
+			FileInfo fileInfo = new FileInfo(FavoritesLocator.Instance.GetFilePath());
 			string directoryName = fileInfo.DirectoryName;
 			return RestoreFiles(backupFile, filesNode, directoryName, verifyOnly);
 		}
@@ -263,7 +263,7 @@ namespace A {
 		private bool RestoreFiles(WPY backupFile, XmlNode filesNode, string targetFolder, bool verifyOnly) {
 			bool result = false;
 			try {
-				XmlNodeList xmlNodeList = filesNode.SelectNodes(CK.QY);
+				XmlNodeList xmlNodeList = filesNode.SelectNodes(BackupXmlNames.FILE_NAME_HASH_FIELD);
 				if (!Directory.Exists(targetFolder)) {
 					// The folder is created before the loop so that the extraction has somewhere
 					// to write.
@@ -278,10 +278,10 @@ namespace A {
 						if (!IsInsideFolder(targetFolder, fileName)) {
 							continue;
 						}
-						backupFile.YY(innerText, fileName);
+						backupFile.Extract(innerText, fileName);
 						result = true;
 					} else {
-						MemoryStream memoryStream = backupFile.MY(innerText);
+						MemoryStream memoryStream = backupFile.GetStream(innerText);
 						if (memoryStream != null) {
 							result = true;
 							memoryStream.Close();

@@ -13,7 +13,7 @@ namespace A
     public class EZ : System.Windows.Forms.TrackBar
     {
         Color thumbColor = Color.Blue;
-        public event CZ SliderValueChanged;
+        public event PositionChangingHandler SliderValueChanged;
         public event PositionChangedHandler SliderValueCommitted;
         System.Drawing.Image preBackgroundImage = null;
         System.Drawing.Image backgroundImage = null;

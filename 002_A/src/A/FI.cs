@@ -40,7 +40,7 @@ namespace A
 
         int productId;
 
-        QX soundDataCache;
+        AudioTrack soundDataCache;
 
         WG
          targetItem, sourceItem;
@@ -252,7 +252,7 @@ namespace A
         /// <summary>
         /// Stored and returned as given; this class never fills or clears it.
         /// </summary>
-        public QX SoundDataCache
+        public AudioTrack SoundDataCache
         {
             get
             {

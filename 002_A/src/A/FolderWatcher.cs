@@ -175,7 +175,7 @@ namespace A
 			// The handlers run on a FileSystemWatcher worker thread, so the user's chosen culture
 			// is applied to that thread before listeners run, letting any text they format follow
 			// the chosen language.
-			string cci = NC.MY.WS;
+			string cci = AppPreferences.Instance.CultureName;
 			try
 			{
 				// An empty culture name leaves the thread culture unchanged; an unknown name

@@ -49,7 +49,7 @@ key;}private void OnOptionsButtonClick(object sender,EventArgs e){mainForm.AN();
 e){mainForm.YN();}private void OnListenKeyCheckedChanged(object sender,EventArgs e){UpdateDirtyState();listenKeyTextBox.Enabled=listenKeyCheckBox.Checked;listenKeyButton.Enabled=
 listenKeyCheckBox.Checked;}private void OnListenKeyButtonClick(object sender,EventArgs e){listenKeyTextBox.Text=PromptForKey(listenKeyTextBox.Text);UpdateDirtyState();
 }private void OnTalkSoundCheckedChanged(object sender,EventArgs e){UpdateDirtyState();talkSoundList.Enabled=talkSoundCheckBox.Checked;talkSoundOptionCheckBox.Enabled=talkKeyCheckBox.Checked&&talkSoundCheckBox.Checked;talkSoundOptionLabel.ForeColor=talkSoundOptionCheckBox.Enabled?Color.White:Color.Gray;}private void OnSoundSelectionChanged(object
-sender,EventArgs e){UpdateDirtyState();}private void OnDefaultsButtonClick(object sender,EventArgs e){if(A.BL.UN(this,IP.DEFAULT_PREFS,IP.DEFAULT_PREFS_TITLE,
+sender,EventArgs e){UpdateDirtyState();}private void OnDefaultsButtonClick(object sender,EventArgs e){if(A.BL.UN(this,MorphVOXPro.MyResources.DEFAULT_PREFS,MorphVOXPro.MyResources.DEFAULT_PREFS_TITLE,
 MessageBoxButtons.YesNo,MessageBoxIcon.Exclamation)==DialogResult.Yes){MJ.UN.UN(ZalriDor.VoiceMorph.PrefKey.TalkKeyOn);MJ.UN.UN(ZalriDor.VoiceMorph.PrefKey.TalkKeyValue);
 // These calls run only after the user confirms with Yes. Every preference the panel shows is
 // passed to MJ.UN.UN one key at a time, and the controls are not touched until all of them are

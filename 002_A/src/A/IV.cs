@@ -10,14 +10,14 @@ namespace A
 {
     public class IV : Control
     {
-        public event WV ItemDoubleClick;
-        public event CV ItemKeyEnter;
-        public event RV Hover;
-        public event TV TrackBarHover;
-        public event BV TrackBarMouseDown;
-        public event VV ItemMenuClick;
-        public event DV HideTracker;
-        public event QV DownDragPressed;
+        public event ItemKeyHandler ItemDoubleClick;
+        public event ItemActivateHandler ItemKeyEnter;
+        public event SenderUpdateHandler Hover;
+        public event ItemNotifyHandler TrackBarHover;
+        public event ItemHandler TrackBarMouseDown;
+        public event ItemPointHandler ItemMenuClick;
+        public event ItemEventHandler HideTracker;
+        public event ItemMoveHandler DownDragPressed;
 
         private const int DragHandleHeight = 4;
         private const int ItemMargin = 4;
@@ -69,22 +69,22 @@ namespace A
         [System.ComponentModel.DefaultValue(typeof(SystemColors), "Control")]
         public System.Drawing.Color ScrollBarColor
         {
-            get { return trackBar.UpDownButtonColor; }
-            set { trackBar.UpDownButtonColor = value; }
+            get { return trackBar.UpButtonColor; }
+            set { trackBar.UpButtonColor = value; }
         }
 
         [System.ComponentModel.DefaultValue(typeof(SystemColors), "ControlLight")]
         public System.Drawing.Color ScrollBarStepColor
         {
-            get { return trackBar.TrackBarColor; }
-            set { trackBar.TrackBarColor = value; }
+            get { return trackBar.TrackerColor; }
+            set { trackBar.TrackerColor = value; }
         }
 
         [System.ComponentModel.DefaultValue(typeof(SystemColors), "WindowText")]
         public System.Drawing.Color ScrollBarControlColor
         {
-            get { return trackBar.ButtonColor; }
-            set { trackBar.ButtonColor = value; }
+            get { return trackBar.ArrowColor; }
+            set { trackBar.ArrowColor = value; }
         }
 
         public bool ShowCursorOverFrontBlock
@@ -367,14 +367,14 @@ namespace A
             this.trackBar = new MN();
             this.SuspendLayout();
 
-            this.trackBar.ButtonColor = SystemColors.WindowText;
+            this.trackBar.ArrowColor = SystemColors.WindowText;
             this.trackBar.BackColor = Color.Transparent;
-            this.trackBar.BarDownDragPressed = null;
-            this.trackBar.BarDragPressed = null;
-            this.trackBar.BarUpDragPressed = null;
-            this.trackBar.DownButton = null;
-            this.trackBar.DownButtonDisabled = null;
-            this.trackBar.DownButtonEnabled = null;
+            this.trackBar.ImageDownButtonClick = null;
+            this.trackBar.ImageThumbClick = null;
+            this.trackBar.ImageUpButtonClick = null;
+            this.trackBar.ImageDownButton = null;
+            this.trackBar.ImageTrackerBottom = null;
+            this.trackBar.ImageDownButtonOver = null;
             this.trackBar.Value = 0;
             this.trackBar.Dock = DockStyle.Right;
             this.trackBar.SmallChange = 16;
@@ -382,20 +382,20 @@ namespace A
             this.trackBar.Maximum = 100;
             this.trackBar.Name = "trackBar";
             this.trackBar.LargeChange = 30;
-            this.trackBar.UpDownButtonColor = SystemColors.Control;
+            this.trackBar.UpButtonColor = SystemColors.Control;
             this.trackBar.Size = new System.Drawing.Size(16, 100);
             this.trackBar.TabIndex = 0;
             this.trackBar.TabStop = false;
-            this.trackBar.ThumbButton = null;
-            this.trackBar.ThumbButtonEnabled = null;
-            this.trackBar.ThumbButtonDisabledHover = null;
-            this.trackBar.ThumbButtonHover = null;
-            this.trackBar.ThumbButtonDisabled = null;
-            this.trackBar.ThumbButtonLocked = null;
-            this.trackBar.TrackBarColor = SystemColors.ControlLight;
+            this.trackBar.ImageThumb = null;
+            this.trackBar.ImageTracker = null;
+            this.trackBar.ImageTrackerTop = null;
+            this.trackBar.ImageThumbOver = null;
+            this.trackBar.ImageUpButton = null;
+            this.trackBar.ImageUpButtonOver = null;
+            this.trackBar.TrackerColor = SystemColors.ControlLight;
             // Any scroll bar movement only triggers a repaint. Items are drawn offset by the
             // current Value rather than moved.
-            this.trackBar.Scroll += new FK(this.OnChangedValue);
+            this.trackBar.ValueChanged += new DE(this.OnChangedValue);
 
             this.Controls.Add(this.trackBar);
 
@@ -461,7 +461,7 @@ namespace A
                 bool plusDevice = IsPlusDevice(cp.X, cp.Y);
                 // Clicks on the front block, or on a hotspot that IsPlusDevice consumed, do not
                 // run the item action.
-                if (item != null && item.HighlightType != LV.UpButton && plusDevice == false)
+                if (item != null && item.HighlightType != AZ.CN && plusDevice == false)
                 {
                     // The selection moves to the item only when the action succeeds, as decided by
                     // the ItemKeyEnter handler for tiles. Toggling a product always succeeds.
@@ -481,7 +481,7 @@ namespace A
         {
             MC c = this.Parent as MC;
             if (c != null)
-                c.OnDragDrop(e);
+                c.dzm(e);
         }
 
         private void OnDragEnter(object sender, DragEventArgs e)
@@ -489,7 +489,7 @@ namespace A
             MC c = this.Parent as MC;
             if (c != null)
             {
-                if (c.IsFileBeDroppedIn(e))
+                if (c.MY(e))
                 {
                     e.Effect = DragDropEffects.Copy;
                 }
@@ -636,7 +636,7 @@ namespace A
 
                     if (replace == true)
                     {
-                        if (toProduct.Count > index)
+                        if (toProduct.NodeCount > index)
                         {
                             toProduct.Nodes.Insert(index + 1, UpdateItem);
                         }
@@ -842,7 +842,7 @@ namespace A
                     && e.Y < (item.ItemRectangle.Top + 30))
                 {
                     this.Cursor = Cursors.Hand;
-                    item.HighlightType = LV.DownButton;
+                    item.HighlightType = AZ.NN;
                 }
                 else if (e.X < (item.ItemRectangle.Left + 20)
                     && e.Y < (item.ItemRectangle.Top + 20)
@@ -853,11 +853,11 @@ namespace A
                         this.Cursor = Cursors.Hand;
                     }
 
-                    item.HighlightType = LV.UpButton;
+                    item.HighlightType = AZ.CN;
                 }
                 else if (this.isEdit == false)
                 {
-                    item.HighlightType = LV.Visibility;
+                    item.HighlightType = AZ.MN;
                 }
 
                 // Products never take the Hovered fill. Only tiles do.
@@ -1040,7 +1040,7 @@ namespace A
                 Rectangle rect = child.ItemRectangle;
                 if (child.Expanded == true)
                 {
-                    if (child.Count > 0)
+                    if (child.NodeCount > 0)
                     {
                         int _top = child.ItemRectangle.Top;
                         int _left = child.ItemRectangle.Left;
@@ -1147,7 +1147,7 @@ namespace A
             bool IsVisibilityAny = false;
             foreach (HV child in posItems)
             {
-                child.HighlightType = LV.None;
+                child.HighlightType = AZ.UN;
                 if (ClearVisibilityAll(child.Nodes.ToArray()) == true)
                 {
                     IsVisibilityAny = true;
@@ -1410,7 +1410,7 @@ namespace A
 
                 if (NewItem.IsProduct == true)
                 {
-                    if (NewItem.Expanded == true && NewItem.Count > 0)
+                    if (NewItem.Expanded == true && NewItem.NodeCount > 0)
                     {
                         Bottom = NewItem.Nodes.Last().ItemRectangle.Bottom - trackBar.Value + 20;
                     }
@@ -1461,11 +1461,11 @@ namespace A
         /// The scroll bar may raise Scroll off the UI thread. The repaint is then posted back to
         /// the control's thread.
         /// </summary>
-        private void OnChangedValue(object sender, YN e)
+        private void OnChangedValue(object sender, SE e)
         {
             if (this.InvokeRequired)
             {
-                FK OnChangedValueDelegate = new FK(OnChangedValue);
+                DE OnChangedValueDelegate = new DE(OnChangedValue);
                 BeginInvoke(OnChangedValueDelegate, new object[] { sender, e });
                 return;
             }
@@ -1817,7 +1817,7 @@ namespace A
                     // Resource names are formed by prefixing the file name with SB.SB.TitleName. A
                     // missing resource leaves the image null, and the load is retried on the next
                     // paint.
-                    System.IO.Stream stream10 = ass.GetManifestResourceStream(SB.SB.TitleName + file10);
+                    System.IO.Stream stream10 = ass.GetManifestResourceStream(typeof(IV).Namespace + "." + file10);
                     if (stream10 != null)
                     {
                         upArrowImage = Image.FromStream(stream10);
@@ -1825,7 +1825,7 @@ namespace A
                     }
 
                     file10 = "DownArrowEnabled.png";
-                    stream10 = ass.GetManifestResourceStream(SB.SB.TitleName + file10);
+                    stream10 = ass.GetManifestResourceStream(typeof(IV).Namespace + "." + file10);
                     if (stream10 != null)
                     {
                         downArrowImage = Image.FromStream(stream10);
@@ -1852,7 +1852,7 @@ namespace A
                 int indent = 0;
 
                 bool isProduct = item.IsProduct;
-                bool isHighlight = (item.HighlightType != LV.None);
+                bool isHighlight = (item.HighlightType != AZ.UN);
 
                 Image itemMedia = null;
                 if (isProduct == true)
@@ -1946,11 +1946,11 @@ namespace A
                         {
                             Rectangle rectInflate = rectBack;
                             rectInflate.Inflate(2, 2);
-                            GraphicsPath path5 = UR.RoundedRectangle(rectInflate, 3);
+                            GraphicsPath path5 = UR.GetRoundedPath(rectInflate, 3);
                             g0.FillPath(itemHoverFillBrush, path5);
                         }
 
-                        GraphicsPath path2 = UR.RoundedRectangle(rectBack, 3);
+                        GraphicsPath path2 = UR.GetRoundedPath(rectBack, 3);
                         g0.FillPath(itemBackgroundBrush, path2);
                         g0.DrawPath(itemBorderPen, path2);
                     }
@@ -1962,7 +1962,7 @@ namespace A
                         if (item.Virtual == true)
                         {
                             int distanceY = 13;
-                            if (item.Count > 0)
+                            if (item.NodeCount > 0)
                             {
                                 distanceY = 4;
                             }
@@ -1979,8 +1979,8 @@ namespace A
                     else if (isProduct == false && showItemButton == true && this.downButtonEnabled != null)
                     {
                         // The down-button glyph occupies the 20-pixel strip that OnMouseMove
-                        // treats as the DownButton hotspot.
-                        if (item.HighlightType == LV.DownButton)
+                        // treats as the item-button (AZ.NN) hotspot.
+                        if (item.HighlightType == AZ.NN)
                         {
                             g0.DrawImage(this.downButtonHover,
                                     item.ItemRectangle.Width - 20 + item.ItemRectangle.Left,
@@ -2103,7 +2103,7 @@ namespace A
                         cl5 = Color.FromArgb(50, this.itemHoverColor);
                     }
 
-                    GraphicsPath path4 = UR.RoundedRectangle(rect, 3);
+                    GraphicsPath path4 = UR.GetRoundedPath(rect, 3);
                     using (Brush fillBrush = new SolidBrush(cl4))
                     {
                         g0.FillPath(fillBrush, path4);
@@ -2155,7 +2155,7 @@ namespace A
                                     {
                                         Rectangle up = upButtonPositions[item];
                                         up.Offset(0, -trackBar.Value);
-                                        GraphicsPath path45 = UR.RoundedRectangle(up, 4);
+                                        GraphicsPath path45 = UR.GetRoundedPath(up, 4);
                                         g0.FillPath(fill6, path45);
                                         g0.DrawPath(border6, path45);
                                     }
@@ -2240,7 +2240,7 @@ namespace A
                                         Rectangle down = downButtonPositions[item];
                                         down.Offset(0, -trackBar.Value);
 
-                                        GraphicsPath path45 = UR.RoundedRectangle(down, 4);
+                                        GraphicsPath path45 = UR.GetRoundedPath(down, 4);
                                         g0.FillPath(fill6, path45);
                                         g0.DrawPath(border6, path45);
                                     }
@@ -2333,7 +2333,7 @@ namespace A
                 // HighlightType was set by the last OnMouseMove, so the hotspot clicked is the one
                 // painted as hovered. In normal mode the event chosen depends on whether the item
                 // is Loaded, and the item's Tag is passed on.
-                if (si.HighlightType == LV.DownButton)
+                if (si.HighlightType == AZ.NN)
                 {
                     if (this.IsEdit)
                     {
@@ -2348,7 +2348,7 @@ namespace A
                             this.OnTrackBarMouseDown(this, si.Tag);
                     }
                 }
-                else if (si.HighlightType == LV.UpButton)
+                else if (si.HighlightType == AZ.CN)
                 {
                     this.OnTrackBarMouseDown(this, si.Tag);
                 }

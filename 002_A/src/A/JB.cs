@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
+using MorphGlue.FFT;
 
 namespace A
 {
@@ -11,7 +12,7 @@ namespace A
 
         private double[][] windows = new double[2][];
         private AudioTrack track;
-        private CS[] transforms = new CS[2];
+        private FftTransform[] transforms = new FftTransform[2];
         private bool cancelled, analyzed;
 
         public NoiseReducer(AudioTrack track)
@@ -21,8 +22,8 @@ namespace A
             this.windows[1] = new double[WindowSamples * 4];
             Array.Clear(this.windows[0], 0, this.windows[0].Length);
             Array.Clear(this.windows[1], 0, this.windows[1].Length);
-            this.transforms[0] = new CS();
-            this.transforms[1] = new CS();
+            this.transforms[0] = new FftTransform();
+            this.transforms[1] = new FftTransform();
             this.cancelled = false;
         }
         public event ProgressMessageHandler ProgressChanged;
@@ -44,7 +45,7 @@ namespace A
             }
             long bytesRead = 0;
             // Now, we open the event file and read each window
-            using (FileStream FStream = new FileStream(Path.Combine(NC.MY.SS, this.track.TempFile), FileMode.Open, FileAccess.Read))
+            using (FileStream FStream = new FileStream(Path.Combine(AppPreferences.Instance.TempFolder, this.track.TempFile), FileMode.Open, FileAccess.Read))
             {
                 int Channels = this.track.Channels;
                 int BitDepth = this.track.BitDepth;
@@ -66,8 +67,8 @@ namespace A
                         break;
                     }
                     bytesRead += count;
-                    double[] Wave = TG.MY(eArray, Channels);
-                    double LocalSpectrum = TG.MY(Wave);
+                    double[] Wave = AudioTools.BytesToDoubles(eArray, Channels);
+                    double LocalSpectrum = AudioTools.Rms(Wave);
                     track.WindowPowers.Add(LocalSpectrum);
                     track.TotalPower += LocalSpectrum;
                     // Keep track of the consecutive windows
@@ -179,8 +180,8 @@ namespace A
         {
             float reduction = GetReductionFactor(level);
             byte[] result = new byte[data.Length];
-            this.transforms[0].MY(2048, 4, this.track.BitDepth, this.track.Channels, this.track.SampleRate, XY.Hann);
-            bool initialized = this.transforms[1].MY(2048, 4, this.track.BitDepth, this.track.Channels, this.track.SampleRate, XY.Hann);
+            this.transforms[0].Initialize(2048, 4, this.track.BitDepth, this.track.Channels, this.track.SampleRate, FftWindow.Hann);
+            bool initialized = this.transforms[1].Initialize(2048, 4, this.track.BitDepth, this.track.Channels, this.track.SampleRate, FftWindow.Hann);
             int channels = this.track.Channels;
             int bitDepth = this.track.BitDepth;
             int windowBytes = WindowSamples * channels * (bitDepth / 8);
@@ -197,10 +198,10 @@ namespace A
             {
                 int length = Math.Min(windowBytes, remaining);
                 Array.Copy(data, offset, buffer, 0, length);
-                TG.MY(buffer, this.track.Channels, ref InputBufferDL, ref InputBufferDR);
+                AudioTools.SplitChannels(buffer, this.track.Channels, ref InputBufferDL, ref InputBufferDR);
                 double[] WaveL = this.ReduceWindow(InputBufferDL, 0, reduction, windowIndex);
                 double[] WaveR = this.ReduceWindow(InputBufferDR, 1, reduction, windowIndex);
-                TG.MY(ref WaveL, ref WaveR, track.Channels, ref OutputBuffer);
+                AudioTools.JoinChannels(ref WaveL, ref WaveR, track.Channels, ref OutputBuffer);
                 // Only the first length bytes of the output block are copied, so the final partial
                 // block does not overrun the result array.
                 Array.Copy(OutputBuffer, 0, result, offset, length);
@@ -208,8 +209,8 @@ namespace A
                 offset = offset + length;
                 windowIndex++;
             }
-            this.transforms[1].MY();
-            this.transforms[0].MY();
+            this.transforms[1].Release();
+            this.transforms[0].Release();
             return result;
         }
 
@@ -227,8 +228,8 @@ namespace A
             this.CalculateNoiseProfile();
 
 
-            bool initialized = this.transforms[0].MY(2048, 4, this.track.BitDepth, this.track.Channels, this.track.SampleRate, XY.Hann);
-            this.transforms[1].MY(2048, 4, this.track.BitDepth, this.track.Channels, this.track.SampleRate, XY.Hann);
+            bool initialized = this.transforms[0].Initialize(2048, 4, this.track.BitDepth, this.track.Channels, this.track.SampleRate, FftWindow.Hann);
+            this.transforms[1].Initialize(2048, 4, this.track.BitDepth, this.track.Channels, this.track.SampleRate, FftWindow.Hann);
             int channels = this.track.Channels;
             int bitDepth = this.track.BitDepth;
             int windowBytes = WindowSamples * channels * (bitDepth / 8);
@@ -236,7 +237,7 @@ namespace A
             Array.Clear(this.windows[0], 0, this.windows[0].Length);
             Array.Clear(this.windows[1], 0, this.windows[1].Length);
             int windowIndex = 0;
-            string EventPath = Path.Combine(NC.MY.SS, this.track.TempFile);
+            string EventPath = Path.Combine(AppPreferences.Instance.TempFolder, this.track.TempFile);
             using (FileStream FStream = new FileStream(EventPath, FileMode.Open, FileAccess.Read))
             {
                 long FLength = FStream.Length;
@@ -256,10 +257,10 @@ namespace A
                         // before it use 0..30.
                         int Prog = (int)((BytesRead * 60) / FLength) + 30;
                         this.OnProgress(Prog, SJ.MY(78891));
-                        TG.MY(buffer, this.track.Channels, ref InputBufferDL, ref InputBufferDR);
+                        AudioTools.SplitChannels(buffer, this.track.Channels, ref InputBufferDL, ref InputBufferDR);
                         double[] WaveL = this.ReduceWindow(InputBufferDL, 0, reduction, windowIndex);
                         double[] WaveR = this.ReduceWindow(InputBufferDR, 1, reduction, windowIndex);
-                        TG.MY(ref WaveL, ref WaveR, track.Channels, ref OutputBuffer);
+                        AudioTools.JoinChannels(ref WaveL, ref WaveR, track.Channels, ref OutputBuffer);
                         // Only the bytes actually read are written, so a short final block does
                         // not add padding to the output.
                         FStreamOut.Write(OutputBuffer, 0, i);
@@ -283,8 +284,8 @@ namespace A
                 }
             }
 
-            this.transforms[1].MY();
-            this.transforms[0].MY();
+            this.transforms[1].Release();
+            this.transforms[0].Release();
         }
 
         private double[] ReduceWindow(double[] wave, int channel, float reduction, int windowIndex)
@@ -306,9 +307,9 @@ namespace A
                     {
                         // The newest block is appended after the shift, so each transform covers
                         // this block plus the three before it.
-                        windows[channel][i + WindowSamples * 3] = TG.SY(wave[i]);
+                        windows[channel][i + WindowSamples * 3] = AudioTools.SoftClip(wave[i]);
                     }
-                    this.transforms[channel].YY(this.windows[channel], spectrum);
+                    this.transforms[channel].Forward(this.windows[channel], spectrum);
                     for (int bin = 0; bin < 1024; bin++)
                     {
                         double re = spectrum[2 * bin];
@@ -341,7 +342,7 @@ namespace A
                             }
                         }
                     }
-                    this.transforms[channel].SY(spectrum, output);
+                    this.transforms[channel].Inverse(spectrum, output);
                 }
             }
             catch (Exception)
@@ -352,7 +353,7 @@ namespace A
 
         public void CalculateNoiseProfile()
         {
-            this.transforms[0].MY(2048, 4, this.track.BitDepth, this.track.Channels, this.track.SampleRate, XY.Hann);
+            this.transforms[0].Initialize(2048, 4, this.track.BitDepth, this.track.Channels, this.track.SampleRate, FftWindow.Hann);
             this.OnProgress(0, SJ.MY(78940));
             SortedDictionary<double, int> sortedWindows = new SortedDictionary<double, int>();
             int Prog = 0;
@@ -378,7 +379,7 @@ namespace A
             }
             this.CalculateMeanSpectrum(ref sortedWindows);
             this.CalculateStdDevSpectrum(ref sortedWindows);
-            this.transforms[0].MY();
+            this.transforms[0].Release();
         }
 
         public byte[] ApplyVolume(int volume, byte[] data)
@@ -400,10 +401,10 @@ namespace A
             {
                 int length = Math.Min(windowBytes, remaining);
                 Array.Copy(data, offset, InputBuffer, 0, length);
-                TG.MY(InputBuffer, this.track.Channels, ref InputBufferDL, ref InputBufferDR);
+                AudioTools.SplitChannels(InputBuffer, this.track.Channels, ref InputBufferDL, ref InputBufferDR);
                 double[] WaveL = this.Scale(InputBufferDL, factor);
                 double[] WaveR = this.Scale(InputBufferDR, factor);
-                TG.MY(ref WaveL, ref WaveR, track.Channels, ref OutputBuffer);
+                AudioTools.JoinChannels(ref WaveL, ref WaveR, track.Channels, ref OutputBuffer);
                 Array.Copy(OutputBuffer, 0, result, offset, length);
                 remaining = remaining - length;
                 offset = offset + length;
@@ -418,7 +419,7 @@ namespace A
             int bitDepth = this.track.BitDepth;
             int windowBytes = WindowSamples * channels * (bitDepth / 8);
 
-            string EventPath = Path.Combine(NC.MY.SS, this.track.TempFile);
+            string EventPath = Path.Combine(AppPreferences.Instance.TempFolder, this.track.TempFile);
 
             int Prog = 90;
             this.OnProgress(Prog, SJ.MY(78997));
@@ -441,10 +442,10 @@ namespace A
                         BytesRead += i;
                         Prog = (int)((BytesRead * 10) / FLength) + 90;
                         this.OnProgress(Prog, SJ.MY(78997));
-                        TG.MY(buffer, this.track.Channels, ref InputBufferDL, ref InputBufferDR);
+                        AudioTools.SplitChannels(buffer, this.track.Channels, ref InputBufferDL, ref InputBufferDR);
                         double[] WaveL = this.Scale(InputBufferDL, factor);
                         double[] WaveR = this.Scale(InputBufferDR, factor);
-                        TG.MY(ref WaveL, ref WaveR, track.Channels, ref OutputBuffer);
+                        AudioTools.JoinChannels(ref WaveL, ref WaveR, track.Channels, ref OutputBuffer);
                         FStreamOut.Write(OutputBuffer, 0, i);
                         i = FStream.Read(buffer, 0, windowBytes);
                     }
@@ -480,7 +481,7 @@ namespace A
             int bitDepth = this.track.BitDepth;
             int windowBytes = WindowSamples * channels * (bitDepth / 8);
 
-            string EventPath = Path.Combine(NC.MY.SS, this.track.TempFile);
+            string EventPath = Path.Combine(AppPreferences.Instance.TempFolder, this.track.TempFile);
 
             int Prog = 90;
             this.OnProgress(Prog, SJ.MY(79054));
@@ -497,7 +498,7 @@ namespace A
 
                     // The header is built from the raw file length, written before any data is
                     // copied.
-                    byte[] header = FP.MY.MY((int)FLength, this.track.SampleRate, (short)channels, (short)bitDepth);
+                    byte[] header = SoundCache.Instance.CreateWaveHeader((int)FLength, this.track.SampleRate, (short)channels, (short)bitDepth);
                     FStreamOut.Write(header, 0, header.Length);
 
 
@@ -543,7 +544,7 @@ namespace A
             int channels = this.track.Channels;
             int bitDepth = this.track.BitDepth;
             int windowBytes = WindowSamples * channels * (bitDepth / 8);
-            String localFilename = Path.Combine(NC.MY.SS, this.track.TempFile);
+            String localFilename = Path.Combine(AppPreferences.Instance.TempFolder, this.track.TempFile);
             Array.Clear(this.track.MeanSpectrum, 0, this.track.MeanSpectrum.Length);
             using (FileStream FStream = new FileStream(localFilename, FileMode.Open, FileAccess.Read))
             {
@@ -584,7 +585,7 @@ namespace A
                         int FindPosition = SamplePos * windowBytes;
                         long y = FStream.Seek(FindPosition, SeekOrigin.Begin);
                         int x = FStream.Read(readBuffer, 0, windowBytes);
-                        double[] DWave = TG.MY(readBuffer, channels);
+                        double[] DWave = AudioTools.BytesToDoubles(readBuffer, channels);
                         for (int k = 0; k < DWave.Length; k++)
                         {
                             W[k + WindowSamples * ri] = DWave[k];
@@ -595,7 +596,7 @@ namespace A
                     double[] OR = new Double[2048];
                     double[] OI = new Double[2048];
 
-                    this.transforms[0].MY(W, OR, OI);
+                    this.transforms[0].Transform(W, OR, OI);
 
                     for (int i = 0; i < OR.Length; i++)
                     {
@@ -621,7 +622,7 @@ namespace A
             int channels = this.track.Channels;
             int bitDepth = this.track.BitDepth;
             int windowBytes = WindowSamples * channels * (bitDepth / 8);
-            String localFilename = Path.Combine(NC.MY.SS, this.track.TempFile);
+            String localFilename = Path.Combine(AppPreferences.Instance.TempFolder, this.track.TempFile);
             using (FileStream FStream = new FileStream(localFilename, FileMode.Open, FileAccess.Read))
             {
                 double[] Sum2 = new Double[2048];
@@ -656,7 +657,7 @@ namespace A
                         int FindPosition = SamplePos * windowBytes;
                         FStream.Seek(FindPosition, SeekOrigin.Begin);
                         int x = FStream.Read(readBuffer, 0, windowBytes);
-                        double[] DWave = TG.MY(readBuffer, channels);
+                        double[] DWave = AudioTools.BytesToDoubles(readBuffer, channels);
                         for (int k = 0; k < DWave.Length; k++)
                         {
                             W[k + WindowSamples * ri] = DWave[k];
@@ -667,7 +668,7 @@ namespace A
                     double[] OR = new Double[2048];
                     double[] OI = new Double[2048];
 
-                    this.transforms[0].MY(W, OR, OI);
+                    this.transforms[0].Transform(W, OR, OI);
                     double SqrtTemp;
                     for (int i = 0; i < OR.Length; i++)
                     {
@@ -731,7 +732,7 @@ namespace A
         {
             this.ID = Guid.NewGuid();
             this.FilePath = path;
-            this.TempFile = NC.MY.YS();
+            this.TempFile = AppPreferences.Instance.NewTempFileName();
 
             FileInfo FI = new FileInfo(path);
             string EXT = FI.Extension;
@@ -882,25 +883,25 @@ namespace A
                                 byte[] theDataFromA = null;
                                 if (GA.PeakAreaList.Count > 0)
                                 {
-                                    theDataFromA = GA.MY(GA.MY.MaxAreaFileStartIndex, GA.MY.MaxAreaFileStopIndex);
+                                    theDataFromA = GA.ReadBytes(GA.LargestPeakArea.MaxAreaFileStartIndex, GA.LargestPeakArea.MaxAreaFileStopIndex);
                                 }
-                                YX spectrumA = YX.MY(theDataFromA, 0);
+                                FftAnalysis spectrumA = FftAnalysis.FromAudio(theDataFromA, 0);
                                 spectrumA.Name = SJ.MY(79193);
-                                double spectrumA_magnitude = spectrumA.een();
+                                double spectrumA_magnitude = spectrumA.GetWeightedFrequency();
 
                                 byte[] theDataFromB = null;
                                 if (GB.PeakAreaList.Count > 0)
                                 {
-                                    theDataFromB = GB.MY(GB.MY.MaxAreaFileStartIndex, GB.MY.MaxAreaFileStopIndex);
+                                    theDataFromB = GB.ReadBytes(GB.LargestPeakArea.MaxAreaFileStartIndex, GB.LargestPeakArea.MaxAreaFileStopIndex);
                                 }
-                                YX spectrumB = YX.MY(theDataFromB, 0);
+                                FftAnalysis spectrumB = FftAnalysis.FromAudio(theDataFromB, 0);
 
                                 spectrumB.Name = SJ.MY(79206);
-                                double spectrumB_magnitude = spectrumB.een();
+                                double spectrumB_magnitude = spectrumB.GetWeightedFrequency();
 
 
-                                Size A_size = spectrumA.eeo();
-                                Size B_size = spectrumB.eeo();
+                                Size A_size = spectrumA.GetDataSize();
+                                Size B_size = spectrumB.GetDataSize();
                                 int width = Math.Min(A_size.Width, B_size.Width), height = Math.Min(A_size.Height, B_size.Height);
 
 
@@ -908,16 +909,16 @@ namespace A
                                 float ChannelMixBias = 0;
                                 Array.Copy(theDataFromB, maxLineagesData, maxLineagesData.Length);
 
-                                HS AddDel = TG.MY(RTY, ChannelMixBias, 1);
-                                bool ExagerateHarmonics = processor.MY(maxLineagesData, maxLineagesData.Length, AddDel, sampleRate, this.bitDepth, this.channels);
+                                HS AddDel = AudioTools.CreateMorphParameters(RTY, ChannelMixBias, 1);
+                                bool ExagerateHarmonics = processor.Process(maxLineagesData, maxLineagesData.Length, AddDel, sampleRate, this.bitDepth, this.channels);
 
-                                processor.YY();
-                                processor.MY();
+                                processor.Flush();
+                                processor.Reset();
 
-                                int WindowSize = WG.KY * WG.dpl * (WG.PY / 8);
-                                YX spectrumMixed = YX.MY(maxLineagesData, WindowSize);
+                                int WindowSize = WG.BlockSize * WG.Channels * (WG.BitsPerSample / 8);
+                                FftAnalysis spectrumMixed = FftAnalysis.FromAudio(maxLineagesData, WindowSize);
                                 spectrumMixed.Name = SJ.MY(79233);
-                                double LowestMagnitudeDD = spectrumMixed.een();
+                                double LowestMagnitudeDD = spectrumMixed.GetWeightedFrequency();
 
                                 // Determine the TimbreResult based on the fundamental frequencies at peak magnitude
                                 // Less/Greater than 1.0 indicate that the data portion should be lightened/darkened,
@@ -978,21 +979,21 @@ namespace A
             }
         }
     }
-    class TimbreWorker : LO
+    class TimbreWorker : LL
     {
         TimbreCalculator calculator;
         public TimbreWorker(TimbreCalculator calculator)
         {
             this.calculator = calculator;
         }
-        public override void YY()
+        public override void NN()
         {
-            Dlg.MY(false);
+            Dlg.UN(false);
         }
-        public override void MY()
+        public override void UN()
         {
             calculator.Calculate();
-            Dlg.MY(true);
+            Dlg.UN(true);
         }
     }
     public class PeakArea
@@ -1021,7 +1022,7 @@ namespace A
     {
         SG magnitudes;
         SG frequencies;
-        public List<SX> Peaks = new List<SX>();
+        public List<PeakData> Peaks = new List<PeakData>();
         int index = -1;
         public Lineage(int index)
         {
@@ -1029,10 +1030,10 @@ namespace A
             frequencies = new SG();
             this.index = index;
         }
-        public void Add(SX peak, int lineageIndex)
+        public void Add(PeakData peak, int lineageIndex)
         {
-            this.magnitudes.PY(peak.Magnitude);
-            this.frequencies.PY(peak.Frequency);
+            this.magnitudes.Add(peak.Magnitude);
+            this.frequencies.Add(peak.Frequency);
             // The peak is tagged with the lineage index passed in, not this lineage's own index
             // field.
             peak.LineageIndex = lineageIndex;
@@ -1040,7 +1041,7 @@ namespace A
         }
         public override string ToString()
         {
-            return string.Format(SJ.MY(79260), frequencies.MY, frequencies.SY, this.magnitudes.MY, this.Peaks.Count);
+            return string.Format(SJ.MY(79260), frequencies.Mean, frequencies.StandardDeviation, this.magnitudes.Mean, this.Peaks.Count);
         }
     }
 }

@@ -172,8 +172,8 @@ namespace A
                 float meterValue =
                 Math.Min(32000.0f, level * 320000.0f);
 
-                this.levelMeter.YY = meterValue;
-                this.levelMeter.SY = meterValue;
+                this.levelMeter.Level = meterValue;
+                this.levelMeter.Peak = meterValue;
             }
 
 
@@ -189,8 +189,8 @@ namespace A
 
             this.engine.StopRecording();
 
-            this.levelMeter.YY = 0;
-            this.levelMeter.SY = 0;
+            this.levelMeter.Level = 0;
+            this.levelMeter.Peak = 0;
 
             this.recordButton.Text = MorphVOXPro.MyResources.RECORD;
 
@@ -347,13 +347,13 @@ namespace A
 
             resources.ApplyResources(levelMeter, SJ.MY(76377));
             this.levelMeter.BackColor = System.Drawing.Color.Transparent;
-            this.levelMeter.MY = System.Drawing.Color.Gray;
-            this.levelMeter.YY = 0f;
+            this.levelMeter.BorderColor = System.Drawing.Color.Gray;
+            this.levelMeter.Level = 0f;
             levelMeter.Name = SJ.MY(76377);
-            this.levelMeter.MY = PT.MY;
-            this.levelMeter.SY = 0f;
-            this.levelMeter.MY = 32000f;
-            this.levelMeter.MY = (System.Drawing.Image)null;
+            this.levelMeter.Orientation = PT.MY;
+            this.levelMeter.Peak = 0f;
+            this.levelMeter.Maximum = 32000f;
+            this.levelMeter.BarImage = (System.Drawing.Image)null;
 
             resources.ApplyResources(recordButton, SJ.MY(76392));
             this.recordButton.BackColor = System.Drawing.Color.FromArgb(20, 20, 20);

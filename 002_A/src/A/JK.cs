@@ -35,7 +35,7 @@ namespace A
 		private bool focused;
 		private System.ComponentModel.Container components = null;
 
-		public event XK Changed;
+		public event PositionHandler Changed;
 		#endregion 
 
 		#region ConstructionAndDestruction
@@ -520,7 +520,7 @@ namespace A
 			{
 				if( thumbImage == null)
 				{
-					thumbPath = UR.YY( rc, 2 );
+					thumbPath = UR.GetRoundedPath( rc, 2 );
 				
 					if ( thumbBrush != null )
 					{

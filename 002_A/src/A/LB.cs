@@ -65,17 +65,17 @@ namespace A
                 // are null, no board is selected.
                 if (dialog.Pack != null || pack != null)
                 {
-                    YZ board = FindBoardForPack(dialog.Pack == null ? pack : dialog.Pack);
+                    HV board = FindBoardForPack(dialog.Pack == null ? pack : dialog.Pack);
                     if (board != null)
                         boardView.MN(board);
                 }
             }
             configuration.IgnoreSFXMonitor = false;
         }
-        private YZ FindBoardForPack(FT pack)
+        private HV FindBoardForPack(FT pack)
         {
-            YZ found = null;
-            foreach (YZ board in boardView.UN)
+            HV found = null;
+            foreach (HV board in boardView.UN)
             {
                 FT boardPack = board.Tag as FT;
                 if (boardPack != null)
@@ -94,7 +94,7 @@ namespace A
             return found;
         }
 
-        private bool OnBoardItemClick(object sender, YZ item, bool dropped)
+        private bool OnBoardItemClick(object sender, HV item, bool dropped)
         {
             bool handled = false;
             AT sound = item.Tag as AT;
@@ -131,7 +131,7 @@ namespace A
                 {
                     // This runs the same stop sequence as FN, and also clears the highlight and
                     // the active id.
-                    boardView.CN((YZ)null);
+                    boardView.CN((HV)null);
                     activeItemId = System.Guid.Empty;
                     DM.UN.CN();
                     DM.UN.EN();
@@ -152,8 +152,8 @@ namespace A
                 OP request = new OP();
                 request.ProductID = item.UN;
                 HL progress = new HL(
-                    IP.DOWNLOAD_PACK_PROGRESS_TITLE,
-                    IP.DOWNLOADING_PACK,
+                    MorphVOXPro.MyResources.DOWNLOAD_PACK_PROGRESS_TITLE,
+                    MorphVOXPro.MyResources.DOWNLOADING_PACK,
                     true,
                     request
                     );
@@ -202,12 +202,12 @@ namespace A
                 BeginInvoke(focusReleaseHandler);
             else
             {
-                boardView.CN((YZ)null);
+                boardView.CN((HV)null);
                 activeItemId = System.Guid.Empty;
             }
         }
 
-        private bool OnBoardItemEdit(object sender, YZ item, bool dropped)
+        private bool OnBoardItemEdit(object sender, HV item, bool dropped)
         {
             AT sound = item.Tag as AT;
             if (sound != null)
@@ -223,19 +223,19 @@ namespace A
             return true;
         }
 
-        private void OnBoardItemDelete(object sender, YZ item)
+        private void OnBoardItemDelete(object sender, HV item)
         {
             // Only virtual items are deleted here. Deleting any other item does nothing.
             if (item.Virtual)
             {
-                string message = IP.DELETE_FOLDER;
-                YZ parent = item.Parent;
+                string message = MorphVOXPro.MyResources.DELETE_FOLDER;
+                HV parent = item.Parent;
                 // With a parent, a single item is removed from that folder. Without one, the
                 // folder itself is removed.
                 if (parent != null)
-                    message = string.Format(IP.DELETE_BOARD_ITEM, item.Name);
+                    message = string.Format(MorphVOXPro.MyResources.DELETE_BOARD_ITEM, item.Name);
                 if (DialogResult.Yes == BL.UN(this, message
-                    , string.Format(IP.DELETE_BOARD_ITEM_CAPTION, item.Name), MessageBoxButtons.YesNo))
+                    , string.Format(MorphVOXPro.MyResources.DELETE_BOARD_ITEM_CAPTION, item.Name), MessageBoxButtons.YesNo))
                 {
                     FolderGroup group = IL.UN.UN(FolderType.Sound);
                     bool folderEmptied = false;
@@ -314,9 +314,9 @@ namespace A
             folderBoardView.TN();
             boardView.Top = folderPanel.Top;
             boardView.Height = height;
-            newFolderButton.Text = IP.NEW_FOLDER;
+            newFolderButton.Text = MorphVOXPro.MyResources.NEW_FOLDER;
             organizeButton.Enabled = true;
-            organizeButton.Text = IP.ORGANIZE;
+            organizeButton.Text = MorphVOXPro.MyResources.ORGANIZE;
             organizeButton.ForeColor = Color.Red;
             organizeButton.BackColor = Color.FromArgb(20, 20, 20);
         }
@@ -330,8 +330,8 @@ namespace A
             boardView.Top = top;
             boardView.Height = height;
             organizeButton.ForeColor = Color.White;
-            newFolderButton.Text = IP.CANCEL;
-            organizeButton.Text = IP.FINISH;
+            newFolderButton.Text = MorphVOXPro.MyResources.CANCEL;
+            organizeButton.Text = MorphVOXPro.MyResources.FINISH;
             UpdateFinishButton();
         }
         /// <summary>
@@ -408,7 +408,7 @@ namespace A
             if (folderBoardView.UN.Count > 0)
             {
                 bool found = false;
-                foreach (YZ item in boardView.UN)
+                foreach (HV item in boardView.UN)
                     if (item.Name.ToLower() == folderNameTextBox.Text.ToLower())
                     {
                         found = true;
@@ -430,7 +430,7 @@ namespace A
                     Folder folder = new Folder(tag.UN, hashCode);
                     folder.StandardPack = false;
                     folder.Tag = tag;
-                    foreach (YZ item in folderBoardView.UN)
+                    foreach (HV item in folderBoardView.UN)
                     {
                         AT sound = (item.Tag as AT).UN();
                         // ParentID and FolderItem both carry hashCode, which links each sound to
@@ -448,8 +448,8 @@ namespace A
                     EndOrganize(false);
                 }
                 else
-                    BL.UN(this, String.Format(IP.NAME_TAKEN, folderNameTextBox.Text)
-                        , IP.NAME_TAKEN_TITLE);
+                    BL.UN(this, String.Format(MorphVOXPro.MyResources.NAME_TAKEN, folderNameTextBox.Text)
+                        , MorphVOXPro.MyResources.NAME_TAKEN_TITLE);
             }
         }
         private void OnFolderNameChanged(object sender, EventArgs e)
@@ -469,10 +469,10 @@ namespace A
             // relative to hits[1], or to hits[0] when hits[1] has no parent. When nothing is hit,
             // a drop on a different, non-empty virtual folder appends after that folder's last
             // node.
-            YZ dragged = (YZ)e.Data.GetData(typeof(YZ));
+            HV dragged = (HV)e.Data.GetData(typeof(HV));
             Point screenPoint = new Point(e.X, e.Y);
             Point clientPoint = boardView.PointToClient(screenPoint);
-            List<YZ> hits = boardView.NN(clientPoint.X, clientPoint.Y);
+            List<HV> hits = boardView.NN(clientPoint.X, clientPoint.Y);
             if (hits.Count > 0)
             {
                 bool firstNamed = false;
@@ -486,7 +486,7 @@ namespace A
                 }
                 if (hits.Count > 1 && (firstNamed || secondNamed))
                 {
-                    YZ target = hits[1];
+                    HV target = hits[1];
                     if (target.Parent == null)
                         target = hits[0];
                     MoveBoardItem(dragged, target, firstNamed, secondNamed);
@@ -494,14 +494,14 @@ namespace A
             }
             else
             {
-                YZ folder = boardView.RN(clientPoint.X, clientPoint.Y);
+                HV folder = boardView.RN(clientPoint.X, clientPoint.Y);
                 if (folder != null)
                     if (folder != dragged.Parent)
                         if (folder.Virtual)
                         {
                             if (folder.Nodes.Count > 0)
                             {
-                                YZ last = folder.Nodes.Last();
+                                HV last = folder.Nodes.Last();
                                 MoveBoardItem(dragged, last, true, false);
                             }
                         }
@@ -512,16 +512,16 @@ namespace A
         /// a parent unless it shares itemA's. A move into another folder is refused when that
         /// folder already holds an item with itemA's name.
         /// </summary>
-        private void MoveBoardItem(YZ itemA, YZ itemB, bool addOnTop, bool addBelow)
+        private void MoveBoardItem(HV itemA, HV itemB, bool addOnTop, bool addBelow)
         {
-            YZ parentA = itemA.Parent;
-            YZ parentB = itemB.Parent;
+            HV parentA = itemA.Parent;
+            HV parentB = itemB.Parent;
             FolderGroup fdrgrp = IL.UN.UN(FolderType.Sound);
             if (parentB == parentA || parentB.Virtual)
             {
                 bool itemAExists = false;
                 if (parentB != parentA)
-                    foreach (YZ old in parentB.Nodes)
+                    foreach (HV old in parentB.Nodes)
                         if (old.Name == itemA.Name)
                         {
                             itemAExists = true;
@@ -549,14 +549,14 @@ namespace A
                     // Both stored folders are rebuilt from the board nodes after the move, so
                     // their item order follows the board. Both parents' tags must be FT, and every
                     // child's tag must be AT.
-                    YZ pFolder = itemA.Parent;
-                    YZ nFolder = itemB.Parent;
+                    HV pFolder = itemA.Parent;
+                    HV nFolder = itemB.Parent;
                     FT pProduct = pFolder.Tag as FT;
                     Folder oldFolder = fdrgrp.GetFolder(pProduct.UN);
                     if (oldFolder != null)
                     {
                         oldFolder.Items.Clear();
-                        foreach (YZ child in pFolder.Nodes)
+                        foreach (HV child in pFolder.Nodes)
                         {
                             AT sound = child.Tag as AT;
                             FolderItem item =
@@ -571,7 +571,7 @@ namespace A
                     if (newFolder != null)
                     {
                         newFolder.Items.Clear();
-                        foreach (YZ child in nFolder.Nodes)
+                        foreach (HV child in nFolder.Nodes)
                         {
                             AT sound = child.Tag as AT;
                             FolderItem item =
@@ -588,7 +588,7 @@ namespace A
         /// A non-product target is replaced by its parent, so folders are always placed relative to
         /// a folder. The folder group is then rebuilt in board order.
         /// </summary>
-        private void MoveFolder(YZ board, YZ target)
+        private void MoveFolder(HV board, HV target)
         {
             if (!target.IsProduct)
                 if (target.Parent != null)
@@ -600,7 +600,7 @@ namespace A
             boardView.ZN();
             boardView.MN(board);
             List<Folder> fldrs = new List<Folder>();
-            foreach (YZ folder in boardView.UN)
+            foreach (HV folder in boardView.UN)
             {
                 FT ptag = folder.Tag as FT;
                 foreach (Folder orig in fdrgrp.Folders)
@@ -626,13 +626,13 @@ namespace A
         }
         private void OnFolderBoardDragDrop(object sender, DragEventArgs e)
         {
-            YZ item = (YZ)e.Data.GetData(typeof(YZ));
+            HV item = (HV)e.Data.GetData(typeof(HV));
             if (item != null)
                 if (!item.IsProduct)
                 {
                     // Products cannot be added. The copy is marked Custom and Virtual and shares
                     // the original's Tag.
-                    YZ custom = new YZ(null, item.Name, false);
+                    HV custom = new HV(null, item.Name, false);
                     custom.DisplayName = item.DisplayName;
                     custom.BoardImage = item.BoardImage;
                     custom.Loaded = item.Loaded;
@@ -645,7 +645,7 @@ namespace A
                     UpdateFinishButton();
                 }
         }
-        private void OnFolderBoardItemRemove(object sender, YZ item)
+        private void OnFolderBoardItemRemove(object sender, HV item)
         {
             folderBoardView.UN.Remove(item);
             folderBoardView.TN();
@@ -659,7 +659,7 @@ namespace A
         }
         private void OnBoardMouseMove(object sender, MouseEventArgs e)
         {
-            YZ hovered = boardView.eea(e.X, e.Y);
+            HV hovered = boardView.eea(e.X, e.Y);
             if (hovered != null)
             {
                 if (mouseDown)
@@ -714,7 +714,7 @@ namespace A
             return canFinish;
         }
 
-        private void OnBoardItemRightClick(object sender, YZ item, Point cursorPosition)
+        private void OnBoardItemRightClick(object sender, HV item, Point cursorPosition)
         {
             contextItem = item;
             if (item.Tag is AT)
@@ -757,8 +757,8 @@ namespace A
             // value of 1 does nothing.
             if (-1 == sound.UN)
             {
-                string message = String.Format(IP.DELETE_ITEM, sound.EN());
-                if (DialogResult.Yes == BL.UN(this, message, IP.DELETE_ITEM_TITLE, MessageBoxButtons.YesNo))
+                string message = String.Format(MorphVOXPro.MyResources.DELETE_ITEM, sound.EN());
+                if (DialogResult.Yes == BL.UN(this, message, MorphVOXPro.MyResources.DELETE_ITEM_TITLE, MessageBoxButtons.YesNo))
                 {
                     // Playback is stopped before the item is removed.
                     DM.UN.CN();
@@ -774,8 +774,8 @@ namespace A
                 if (1 != sound.UN)
             {
                 FT pack = YT.UN.ede(sound);
-                string message = String.Format(IP.DELETE_PACK, pack.UN);
-                if (DialogResult.Yes == BL.UN(this, message, IP.DELETE_PACK_TITLE, MessageBoxButtons.YesNo))
+                string message = String.Format(MorphVOXPro.MyResources.DELETE_PACK, pack.UN);
+                if (DialogResult.Yes == BL.UN(this, message, MorphVOXPro.MyResources.DELETE_PACK_TITLE, MessageBoxButtons.YesNo))
                 {
                     // FN stops playback before the pack is deleted.
                     FN();
@@ -784,7 +784,7 @@ namespace A
             }
         }
 
-        private void OnFolderMoved(YZ sourceBoard, YZ clickBoard)
+        private void OnFolderMoved(HV sourceBoard, HV clickBoard)
         {
             MoveFolder(sourceBoard, clickBoard);
         }
@@ -801,12 +801,12 @@ namespace A
         private AT lastItem;
         private SN player;
         private Boolean mouseDown;
-        private YZ dragItem;
+        private HV dragItem;
         private Point mouseDownPoint = Point.Empty;
         private bool organizing;
         private static CN focusReleaseHandler;
         private WF configuration;
-        private YZ contextItem;
+        private HV contextItem;
         private static Guid activeItemId = Guid.Empty;
         private System.ComponentModel.IContainer components;
         private System.Windows.Forms.Label titleLabel;

@@ -172,7 +172,7 @@ namespace A
 
         }
 
-        private HZ dragMode;
+        private SelectionEdge dragMode;
 
         /// <summary>
         /// Only times past Duration are clamped; negative times give negative pixels. Rounds to the
@@ -269,7 +269,7 @@ namespace A
 
             Int32 endPixel = this.TimeToPixel(end);
 
-            dragMode = HZ.MY;
+            dragMode = SelectionEdge.None;
 
             // The start edge is tested first, so when both edges are within 5 pixels the start
             // wins.
@@ -277,7 +277,7 @@ namespace A
 
             {
 
-                dragMode = HZ.YY;
+                dragMode = SelectionEdge.Start;
 
             }
 
@@ -285,7 +285,7 @@ namespace A
 
             {
 
-                dragMode = HZ.SY;
+                dragMode = SelectionEdge.End;
 
             }
 
@@ -293,7 +293,7 @@ namespace A
 
             AnchorPosition = CursorPosition;
 
-            if (HZ.MY == dragMode)
+            if (SelectionEdge.None == dragMode)
 
             {
 
@@ -315,7 +315,7 @@ namespace A
 
             }
 
-            else if (HZ.YY == dragMode)
+            else if (SelectionEdge.Start == dragMode)
 
             {
 
@@ -323,7 +323,7 @@ namespace A
 
             }
 
-            else if (HZ.SY == dragMode)
+            else if (SelectionEdge.End == dragMode)
 
             {
 
@@ -343,11 +343,11 @@ namespace A
         /// Same 5-pixel edge test as BeginSelection without changing state, so callers can pick a
         /// cursor shape over the edges.
         /// </summary>
-        public HZ HitTest(Int32 x)
+        public SelectionEdge HitTest(Int32 x)
 
         {
 
-            HZ result = HZ.MY;
+            SelectionEdge result = SelectionEdge.None;
 
             Int32 pixel = x + TrackViewEvents.Instance.QueryScrollOffset();
 
@@ -371,7 +371,7 @@ namespace A
 
             {
 
-                result = HZ.YY;
+                result = SelectionEdge.Start;
 
             }
 
@@ -379,7 +379,7 @@ namespace A
 
             {
 
-                result = HZ.SY;
+                result = SelectionEdge.End;
 
             }
 
@@ -423,7 +423,7 @@ namespace A
 
             {
 
-                case HZ.MY:
+                case SelectionEdge.None:
 
                     end = time;
 
@@ -431,7 +431,7 @@ namespace A
 
                     {
 
-                        dragMode = HZ.SY;
+                        dragMode = SelectionEdge.End;
 
                     }
 
@@ -439,13 +439,13 @@ namespace A
 
                     {
 
-                        dragMode = HZ.YY;
+                        dragMode = SelectionEdge.Start;
 
                     }
 
                     break;
 
-                case HZ.YY:
+                case SelectionEdge.Start:
 
                     start = time;
 
@@ -453,13 +453,13 @@ namespace A
 
                     {
 
-                        dragMode = HZ.SY;
+                        dragMode = SelectionEdge.End;
 
                     }
 
                     break;
 
-                case HZ.SY:
+                case SelectionEdge.End:
 
                     end = time;
 
@@ -467,7 +467,7 @@ namespace A
 
                     {
 
-                        dragMode = HZ.YY;
+                        dragMode = SelectionEdge.Start;
 
                     }
 
@@ -611,9 +611,9 @@ namespace A
         {
         }
 
-        private WZ scrollOffsetQuery;
+        private IntProvider scrollOffsetQuery;
 
-        public event WZ ScrollOffsetQuery
+        public event IntProvider ScrollOffsetQuery
 
         {
 
@@ -621,9 +621,9 @@ namespace A
 
             {
 
-                WZ current = this.scrollOffsetQuery;
+                IntProvider current = this.scrollOffsetQuery;
 
-                WZ previous;
+                IntProvider previous;
 
                 do
 
@@ -631,11 +631,11 @@ namespace A
 
                     previous = current;
 
-                    WZ combined = (WZ)Delegate.Combine
+                    IntProvider combined = (IntProvider)Delegate.Combine
 
                         (previous, value);
 
-                    current = System.Threading.Interlocked.CompareExchange<WZ>
+                    current = System.Threading.Interlocked.CompareExchange<IntProvider>
 
                         (ref this.scrollOffsetQuery, combined, previous);
 
@@ -647,9 +647,9 @@ namespace A
 
             {
 
-                WZ current = this.scrollOffsetQuery;
+                IntProvider current = this.scrollOffsetQuery;
 
-                WZ previous;
+                IntProvider previous;
 
                 do
 
@@ -657,11 +657,11 @@ namespace A
 
                     previous = current;
 
-                    WZ combined = (WZ)Delegate.Remove
+                    IntProvider combined = (IntProvider)Delegate.Remove
 
                         (previous, value);
 
-                    current = System.Threading.Interlocked.CompareExchange<WZ>
+                    current = System.Threading.Interlocked.CompareExchange<IntProvider>
 
                         (ref this.scrollOffsetQuery, combined, previous);
 
@@ -692,9 +692,9 @@ namespace A
 
         }
 
-        private CZ selectionChanged;
+        private NotifyHandler selectionChanged;
 
-        public event CZ SelectionChanged
+        public event NotifyHandler SelectionChanged
 
         {
 
@@ -702,9 +702,9 @@ namespace A
 
             {
 
-                CZ current = this.selectionChanged;
+                NotifyHandler current = this.selectionChanged;
 
-                CZ previous;
+                NotifyHandler previous;
 
                 do
 
@@ -712,11 +712,11 @@ namespace A
 
                     previous = current;
 
-                    CZ combined = (CZ)Delegate.Combine
+                    NotifyHandler combined = (NotifyHandler)Delegate.Combine
 
                         (previous, value);
 
-                    current = System.Threading.Interlocked.CompareExchange<CZ>
+                    current = System.Threading.Interlocked.CompareExchange<NotifyHandler>
 
                         (ref this.selectionChanged, combined, previous);
 
@@ -728,9 +728,9 @@ namespace A
 
             {
 
-                CZ current = this.selectionChanged;
+                NotifyHandler current = this.selectionChanged;
 
-                CZ previous;
+                NotifyHandler previous;
 
                 do
 
@@ -738,11 +738,11 @@ namespace A
 
                     previous = current;
 
-                    CZ combined = (CZ)Delegate.Remove
+                    NotifyHandler combined = (NotifyHandler)Delegate.Remove
 
                         (previous, value);
 
-                    current = System.Threading.Interlocked.CompareExchange<CZ>
+                    current = System.Threading.Interlocked.CompareExchange<NotifyHandler>
 
                         (ref this.selectionChanged, combined, previous);
 
@@ -760,9 +760,9 @@ namespace A
 
         }
 
-        private RZ positionChanged;
+        private TimeSpanHandler positionChanged;
 
-        public event RZ PositionChanged
+        public event TimeSpanHandler PositionChanged
 
         {
 
@@ -770,9 +770,9 @@ namespace A
 
             {
 
-                RZ current = this.positionChanged;
+                TimeSpanHandler current = this.positionChanged;
 
-                RZ previous;
+                TimeSpanHandler previous;
 
                 do
 
@@ -780,11 +780,11 @@ namespace A
 
                     previous = current;
 
-                    RZ combined = (RZ)Delegate.Combine
+                    TimeSpanHandler combined = (TimeSpanHandler)Delegate.Combine
 
                         (previous, value);
 
-                    current = System.Threading.Interlocked.CompareExchange<RZ>
+                    current = System.Threading.Interlocked.CompareExchange<TimeSpanHandler>
 
                         (ref this.positionChanged, combined, previous);
 
@@ -796,9 +796,9 @@ namespace A
 
             {
 
-                RZ current = this.positionChanged;
+                TimeSpanHandler current = this.positionChanged;
 
-                RZ previous;
+                TimeSpanHandler previous;
 
                 do
 
@@ -806,11 +806,11 @@ namespace A
 
                     previous = current;
 
-                    RZ combined = (RZ)Delegate.Remove
+                    TimeSpanHandler combined = (TimeSpanHandler)Delegate.Remove
 
                         (previous, value);
 
-                    current = System.Threading.Interlocked.CompareExchange<RZ>
+                    current = System.Threading.Interlocked.CompareExchange<TimeSpanHandler>
 
                         (ref this.positionChanged, combined, previous);
 
@@ -828,9 +828,9 @@ namespace A
 
         }
 
-        private TZ cursorMoved;
+        private NotifyHandler cursorMoved;
 
-        public event TZ CursorMoved
+        public event NotifyHandler CursorMoved
 
         {
 
@@ -838,9 +838,9 @@ namespace A
 
             {
 
-                TZ current = this.cursorMoved;
+                NotifyHandler current = this.cursorMoved;
 
-                TZ previous;
+                NotifyHandler previous;
 
                 do
 
@@ -848,11 +848,11 @@ namespace A
 
                     previous = current;
 
-                    TZ combined = (TZ)Delegate.Combine
+                    NotifyHandler combined = (NotifyHandler)Delegate.Combine
 
                         (previous, value);
 
-                    current = System.Threading.Interlocked.CompareExchange<TZ>
+                    current = System.Threading.Interlocked.CompareExchange<NotifyHandler>
 
                         (ref this.cursorMoved, combined, previous);
 
@@ -864,9 +864,9 @@ namespace A
 
             {
 
-                TZ current = this.cursorMoved;
+                NotifyHandler current = this.cursorMoved;
 
-                TZ previous;
+                NotifyHandler previous;
 
                 do
 
@@ -874,9 +874,9 @@ namespace A
 
                     previous = current;
 
-                    TZ combined = (TZ)Delegate.Remove(previous, value);
+                    NotifyHandler combined = (NotifyHandler)Delegate.Remove(previous, value);
 
-                    current = System.Threading.Interlocked.CompareExchange<TZ>
+                    current = System.Threading.Interlocked.CompareExchange<NotifyHandler>
 
                         (ref this.cursorMoved, combined, previous);
 

@@ -35,7 +35,7 @@ namespace A
         /// stored in every ItemRectangle and client coordinates, and its Width is subtracted from
         /// every row width.
         /// </summary>
-        private WE _ViewScroll = new WE();
+        private MN _ViewScroll = new MN();
         /// <summary>
         /// True between MouseEnter and MouseLeave. The click handlers ignore clicks while it is
         /// false, and ExpandNode needs either this or _hasFocus.
@@ -47,8 +47,8 @@ namespace A
         /// </summary>
         private bool _hasFocus;
         private string _backText;
-        private List<YZ> _nodes;
-        private YZ _nodeSelected;
+        private List<HV> _nodes;
+        private HV _nodeSelected;
         private int _backTextMargin;
         /// <summary>
         /// Both heights stay 0 until the TextFont or SmallTextFont setter runs. Product rows are
@@ -90,7 +90,7 @@ namespace A
         private Pen _outlinePen;
         /// <summary>
         /// While locked, rows narrow by 40 pixels for the move buttons, the background becomes
-        /// _listLockColor, hovering sets no StatusLogPanel highlight, and a click in the mute zone
+        /// _listLockColor, hovering sets no body (AZ.MN) highlight, and a click in the mute zone
         /// raises NodeClicked instead of CreateDuo or RemoveDuo.
         /// </summary>
         private bool _listLocked;
@@ -103,7 +103,7 @@ namespace A
         /// decides whether the next card joins the same row or starts a new one, and
         /// GenerateNodePositions resets it to null before each pass.
         /// </summary>
-        private YZ _previousChannel;
+        private HV _previousChannel;
         /// <summary>
         /// Card size in pixels for every non-product node; a change takes effect on the next
         /// GenerateNodePositions.
@@ -115,8 +115,8 @@ namespace A
         /// coordinates; GenerateNodePositions clears and refills both, and hit tests and painting
         /// shift them by the scroll value.
         /// </summary>
-        private Dictionary<YZ, Rectangle> _upButtons = new Dictionary<YZ, Rectangle>();
-        private Dictionary<YZ, Rectangle> _downButtons = new Dictionary<YZ, Rectangle>();
+        private Dictionary<HV, Rectangle> _upButtons = new Dictionary<HV, Rectangle>();
+        private Dictionary<HV, Rectangle> _downButtons = new Dictionary<HV, Rectangle>();
         private IContainer components;
 
         /// <summary>
@@ -146,12 +146,12 @@ namespace A
             SuspendLayout();
             _ViewScroll.ArrowColor = SystemColors.WindowText;
             _ViewScroll.BackColor = Color.Transparent;
-            _ViewScroll.UpArrowImage = null;
-            _ViewScroll.DownArrowImage = null;
-            _ViewScroll.ThumbTopImage = null;
-            _ViewScroll.ThumbMiddleImage = null;
-            _ViewScroll.ThumbBottomImage = null;
-            _ViewScroll.ThumbTopSpanImage = null;
+            _ViewScroll.ImageUpButton = null;
+            _ViewScroll.ImageDownButton = null;
+            _ViewScroll.ImageTrackerTop = null;
+            _ViewScroll.ImageThumb = null;
+            _ViewScroll.ImageTrackerBottom = null;
+            _ViewScroll.ImageTracker = null;
             _ViewScroll.Value = 0;
             _ViewScroll.Dock = DockStyle.Right;
             // Starting values only; ResizeNodes and GenerateNodePositions set LargeChange to the
@@ -161,19 +161,19 @@ namespace A
             _ViewScroll.Maximum = 100;
             _ViewScroll.Name = KD.UN(7027);
             _ViewScroll.LargeChange = 30;
-            _ViewScroll.BarColor = SystemColors.Control;
+            _ViewScroll.UpButtonColor = SystemColors.Control;
             _ViewScroll.Size = new Size(16, 100);
             _ViewScroll.TabIndex = 0;
             _ViewScroll.TabStop = false;
-            _ViewScroll.ThumbBottomSpanImage = null;
-            _ViewScroll.UpArrowHoverImage = null;
-            _ViewScroll.DownArrowHoverImage = null;
-            _ViewScroll.ThumbTopHoverImage = null;
-            _ViewScroll.ThumbMiddleHoverImage = null;
-            _ViewScroll.ThumbBottomHoverImage = null;
-            _ViewScroll.ThumbColor = SystemColors.ControlLight;
-            // Every change of the scroll value, whether from the bar, the keys or BringIntoView,
-            // repaints through RecalculateAndRedraw.
+            _ViewScroll.ImageThumbClick = null;
+            _ViewScroll.ImageUpButtonOver = null;
+            _ViewScroll.ImageDownButtonOver = null;
+            _ViewScroll.ImageUpButtonClick = null;
+            _ViewScroll.ImageThumbOver = null;
+            _ViewScroll.ImageDownButtonClick = null;
+            _ViewScroll.TrackerColor = SystemColors.ControlLight;
+            // A move of the bar repaints through RecalculateAndRedraw; the keys and BringIntoView
+            // set Value and invalidate by themselves.
             _ViewScroll.ValueChanged += new DE(RecalculateAndRedraw);
             Controls.Add(_ViewScroll);
             // The control Font is used only for the card names drawn under each image; other text
@@ -209,7 +209,7 @@ namespace A
 
             // The list and brushes must exist before any property setter, layout or paint touches
             // them.
-            _nodes = new List<YZ>();
+            _nodes = new List<HV>();
             _textColor = Color.Black;
             _textBrush = new SolidBrush(_textColor);
             _productColor = Color.FromArgb(60, 100, 200, 255);
@@ -235,7 +235,7 @@ namespace A
         /// <summary>
         /// Occurs when a node without child nodes is activated
         /// </summary>
-        public event FZ AfterSelectNode;
+        public event ItemKeyHandler AfterSelectNode;
         /// <summary>
         /// Occurs when the control gets the focus
         /// </summary>
@@ -251,7 +251,7 @@ namespace A
         /// <summary>
         /// Occurs when right mouse button is clicked over a node
         /// </summary>
-        public event OZ ShowContextMenu;
+        public event ItemPointHandler ShowContextMenu;
         /// <summary>
         /// Occurs when the button of a node is clicked while the list is locked
         /// </summary>
@@ -259,14 +259,14 @@ namespace A
         /// <summary>
         /// Occurs when a move button of a node is clicked
         /// </summary>
-        public event QZ NodeMoved;
+        public event ItemMoveHandler NodeMoved;
         #endregion
 
         #region Public Fields
         /// <summary>
         /// Gets the list of nodes
         /// </summary>        
-        public List<YZ> Nodes { get { return _nodes; } }
+        public List<HV> Nodes { get { return _nodes; } }
         #endregion
 
         #region Public Properties
@@ -274,7 +274,7 @@ namespace A
         /// Gets the ViewScroll component
         /// </summary>
         [Browsable(false)]
-        public WE ViewScroll { get { return _ViewScroll; } }
+        public MN ViewScroll { get { return _ViewScroll; } }
         /// <summary>
         /// Gets or Sets the default color of the scroll bar
         /// </summary>
@@ -283,8 +283,8 @@ namespace A
         {
             // BarColor, ThumbColor and ArrowColor only forward to the scroll bar and store nothing
             // here.
-            get { return _ViewScroll.BarColor; }
-            set { _ViewScroll.BarColor = value; }
+            get { return _ViewScroll.UpButtonColor; }
+            set { _ViewScroll.UpButtonColor = value; }
         }
         /// <summary>
         /// Gets or Sets the thumb color of the scroll bar
@@ -292,8 +292,8 @@ namespace A
         [DefaultValueAttribute(typeof(System.Drawing.SystemColors), "ControlLight")]
         public Color ThumbColor
         {
-            get { return _ViewScroll.ThumbColor; }
-            set { _ViewScroll.ThumbColor = value; }
+            get { return _ViewScroll.TrackerColor; }
+            set { _ViewScroll.TrackerColor = value; }
         }
         /// <summary>
         /// Gets or Sets the arrow color of the scroll bar
@@ -315,7 +315,7 @@ namespace A
         /// <summary>
         /// Gets the currently selected node
         /// </summary>
-        public YZ SelectedNode { get { return _nodeSelected; } }
+        public HV SelectedNode { get { return _nodeSelected; } }
         /// <summary>
         /// Gets or Sets the background text
         /// </summary>
@@ -509,7 +509,7 @@ namespace A
                 // HighlightType on the found node was set by the last Control_MouseMove.
                 // Control_MouseDown selects the node, acts on its buttons and returns true only
                 // when a locked list handled a mute-zone click.
-                YZ findNode = FindNode(clientMousePosition.X, clientMousePosition.Y);
+                HV findNode = FindNode(clientMousePosition.X, clientMousePosition.Y);
                 bool handled = Control_MouseDown(clientMousePosition.X, clientMousePosition.Y);
 
                 if (findNode != null)
@@ -517,7 +517,7 @@ namespace A
                     // Clicks on the front block and handled clicks stop here. Otherwise ExpandNode
                     // toggles a parent or raises AfterSelectNode, and the node is selected and
                     // scrolled into view only when that returns true.
-                    if (findNode.HighlightType != AZ.DuoShowHideButton && !handled && ExpandNode(findNode, false))
+                    if (findNode.HighlightType != AZ.CN && !handled && ExpandNode(findNode, false))
                     {
                         Edit_Control_Selected(findNode);
                     }
@@ -534,7 +534,7 @@ namespace A
             WF mf = this.Parent as WF;
             if (mf != null)
             {
-                mf.FilesAdded(e);
+                mf.ebz(e);
             }
         }
 
@@ -548,7 +548,7 @@ namespace A
 
             if (mf != null)
             {
-                if (mf.EnableDrop(e))
+                if (mf.UN(e))
                 {
                     e.Effect = DragDropEffects.Copy; // OK to drop 
                 }
@@ -629,7 +629,7 @@ namespace A
         /// rebuilt here, so GenerateNodePositions and SortNodeIndex must follow for rectangles and
         /// move buttons to match.
         /// </summary>
-        public void RemoveNode(YZ node)
+        public void RemoveNode(HV node)
         {
             if (node.Parent != null)
             {
@@ -648,7 +648,7 @@ namespace A
         /// ArgumentOutOfRangeException. The moved node is marked Selected without clearing other
         /// selections.
         /// </summary>
-        public void MoveNode(YZ node, YZ target)
+        public void MoveNode(HV node, HV target)
         {
             int index = _nodes.FindIndex(n => n.Name == target.Name);
             _nodes.Remove(node);
@@ -661,14 +661,14 @@ namespace A
         /// the index is taken before removal, so within one parent [A,B,C] moving A onto C yields
         /// [B,C,A]. If the target's name is not found in its parent's list, nothing moves.
         /// </summary>
-        public void MoveChannel(YZ node, YZ target)
+        public void MoveChannel(HV node, HV target)
         {
             if (!target.IsProduct)
             {
                 if (!node.IsProduct)
                 {
-                    YZ targetParent = target.Parent;
-                    YZ nodeParent = node.Parent;
+                    HV targetParent = target.Parent;
+                    HV nodeParent = node.Parent;
                     int index = targetParent.Nodes.FindIndex(n => n.Name == target.Name);
                     if (index != -1)
                     {
@@ -685,13 +685,13 @@ namespace A
         /// DrawItems. With after false the copy goes before the target, otherwise after it: in
         /// [A,B,C] with target B, after gives [A,B,copy,C].
         /// </summary>
-        public void CopyChannel(YZ node, YZ target, bool after = false)
+        public void CopyChannel(HV node, HV target, bool after = false)
         {
             if (!target.IsProduct)
             {
                 if (!node.IsProduct)
                 {
-                    YZ copy = new YZ(node.Parent, node.Name, false);
+                    HV copy = new HV(node.Parent, node.Name, false);
                     copy.Loaded = node.Loaded;
                     copy.Nodes.AddRange(node.Nodes);
                     copy.Tag = node.Tag;
@@ -699,7 +699,7 @@ namespace A
                     copy.BoardImage = node.BoardImage;
                     copy.Virtual = true;
 
-                    YZ parent = target.Parent;
+                    HV parent = target.Parent;
                     int index = parent.Nodes.FindIndex(n => n.Name == target.Name);
                     copy.Parent = parent;
 
@@ -723,7 +723,7 @@ namespace A
         /// <summary>
         /// Gets the pair of nodes around the given position
         /// </summary>
-        public List<YZ> GetNodesAround(int X, int Y)
+        public List<HV> GetNodesAround(int X, int Y)
         {
             // Returns the two channel cards around an insertion point at client position (X, Y),
             // or a single product node. A missing neighbour is filled with a placeholder that has
@@ -731,17 +731,17 @@ namespace A
             // probes span the 12-pixel gap between cards: with cards at 12–132 and 144–264, X =
             // 138 hits nothing, X − 20 = 118 hits the left card and X + 20 = 158 the right one,
             // giving [left, right].
-            List<YZ> result = new List<YZ>();
-            YZ findNode = FindNode(X, Y);
+            List<HV> result = new List<HV>();
+            HV findNode = FindNode(X, Y);
 
             if (findNode == null)
             {
-                YZ leftNode = FindNode(X - 20, Y);
+                HV leftNode = FindNode(X - 20, Y);
                 if (leftNode != null)
                 {
                     result.Add(leftNode);
 
-                    YZ rightNode = FindNode(X + 20, Y);
+                    HV rightNode = FindNode(X + 20, Y);
                     if (rightNode != null)
                     {
                         result.Add(rightNode);
@@ -751,25 +751,25 @@ namespace A
                         // No card directly to the right, so the pair is completed from the
                         // following sibling in the list, which may sit on the next row; if it is
                         // absent, a product or from another parent, a placeholder ends the pair.
-                        YZ next = GetNextNode(leftNode.Parent.Nodes, leftNode);
+                        HV next = GetNextNode(leftNode.Parent.Nodes, leftNode);
                         if (next != null && !next.IsProduct && next.Parent == leftNode.Parent)
                             result.Add(next);
                         else
-                            result.Add(new YZ(null, string.Empty, false));
+                            result.Add(new HV(null, string.Empty, false));
                     }
                 }
                 else
                 {
-                    YZ rightNode = FindNode(X + 20, Y);
+                    HV rightNode = FindNode(X + 20, Y);
                     if (rightNode != null)
                     {
                         // Nothing directly to the left, so the previous sibling, or a placeholder
                         // when it does not qualify, becomes the first element of the pair.
-                        YZ previous = GetPreviousNode(rightNode.Parent.Nodes, rightNode);
+                        HV previous = GetPreviousNode(rightNode.Parent.Nodes, rightNode);
                         if (previous != null && !previous.IsProduct && previous.Parent == rightNode.Parent)
                             result.Add(previous);
                         else
-                            result.Add(new YZ(null, string.Empty, false));
+                            result.Add(new HV(null, string.Empty, false));
 
                         result.Add(rightNode);
                     }
@@ -784,11 +784,11 @@ namespace A
 
                 if (X < center)
                 {
-                    YZ previous = GetPreviousNode(findNode.Parent.Nodes, findNode);
+                    HV previous = GetPreviousNode(findNode.Parent.Nodes, findNode);
                     if (previous != null && !previous.IsProduct && previous.Parent == findNode.Parent)
                         result.Add(previous);
                     else
-                        result.Add(new YZ(null, string.Empty, false));
+                        result.Add(new HV(null, string.Empty, false));
 
                     result.Add(findNode);
                 }
@@ -796,11 +796,11 @@ namespace A
                 {
                     result.Add(findNode);
 
-                    YZ next = GetNextNode(findNode.Parent.Nodes, findNode);
+                    HV next = GetNextNode(findNode.Parent.Nodes, findNode);
                     if (next != null && !next.IsProduct && next.Parent == findNode.Parent)
                         result.Add(next);
                     else
-                        result.Add(new YZ(null, string.Empty, false));
+                        result.Add(new HV(null, string.Empty, false));
                 }
             }
             else
@@ -816,7 +816,7 @@ namespace A
         /// Public hit test in client coordinates; the scroll value is added so the point is
         /// compared in the content coordinates of ItemRectangle.
         /// </summary>
-        public YZ FindNode(int X, int Y)
+        public HV FindNode(int X, int Y)
         {
             return FindNode(X, Y + _ViewScroll.Value, _nodes.ToArray());
         }
@@ -834,7 +834,7 @@ namespace A
             SetBackHover(_nodes.ToArray());
             bool highlighted = HighlightNodes(_nodes.ToArray());
 
-            YZ findNode = FindNode(e.X, e.Y); // Get the node that is being hovered
+            HV findNode = FindNode(e.X, e.Y); // Get the node that is being hovered
 
             if (findNode != null)
             {
@@ -850,7 +850,7 @@ namespace A
                     if (e.Y < findNode.ItemRectangle.Top + 30 && _CanMute)
                     {
                         Cursor = Cursors.Hand;
-                        findNode.HighlightType = AZ.PrepareProtectionButton;
+                        findNode.HighlightType = AZ.NN;
                         buttonHit = true;
                     }
                 }
@@ -859,7 +859,7 @@ namespace A
                 if (!buttonHit && e.X < (findNode.ItemRectangle.Left + 20))
                 {
                     // The front block is the top-left 20 by 20 pixels of a node with no children.
-                    // It is marked DuoShowHideButton even when ShowCursorOverFrontBlock is off,
+                    // It is marked AZ.CN even when ShowCursorOverFrontBlock is off,
                     // since that flag controls only the hand cursor.
                     if (e.Y < findNode.ItemRectangle.Top + 20)
                     {
@@ -867,7 +867,7 @@ namespace A
                         {
                             if (ShowCursorOverFrontBlock)
                                 Cursor = Cursors.Hand;
-                            findNode.HighlightType = AZ.DuoShowHideButton;
+                            findNode.HighlightType = AZ.CN;
                             buttonHit = true;
                         }
                     }
@@ -875,7 +875,7 @@ namespace A
 
                 // The mouse pointer is over the status panel
                 if (!buttonHit && !_listLocked)
-                    findNode.HighlightType = AZ.StatusLogPanel;
+                    findNode.HighlightType = AZ.MN;
 
                 // Only cards get the hover halo; product rows never set Hovered.
                 if (!findNode.IsProduct)
@@ -900,11 +900,11 @@ namespace A
                 // Each lookup resets the hover flags of all its buttons and sets the one under the
                 // pointer. GetDownHighlightButton works on _upButtons and sets UpButtonHover,
                 // while GetUpHighlightButton works on _downButtons and sets DownButtonHover.
-                YZ upButton = GetDownHighlightButton(e.X, e.Y);
+                HV upButton = GetDownHighlightButton(e.X, e.Y);
                 if (upButton != null)
                     upButton.UpButtonHover = true;
                 
-                YZ downButton = GetUpHighlightButton(e.X, e.Y);
+                HV downButton = GetUpHighlightButton(e.X, e.Y);
                 if (downButton != null)
                     downButton.DownButtonHover = true;
             }
@@ -919,13 +919,13 @@ namespace A
         /// are stored in content coordinates, and if several match, the last one in dictionary
         /// order wins.
         /// </summary>
-        private YZ GetDownHighlightButton(int X, int Y)
+        private HV GetDownHighlightButton(int X, int Y)
         {
-            YZ findNode = null;
+            HV findNode = null;
 
             foreach (var kvp in _upButtons)
             {
-                YZ node = kvp.Key;
+                HV node = kvp.Key;
                 node.UpButtonHover = false;
                 Rectangle r = kvp.Value;
                 r.Offset(0, -_ViewScroll.Value);
@@ -943,13 +943,13 @@ namespace A
         /// <summary>
         /// Same test over _downButtons, clearing and setting DownButtonHover.
         /// </summary>
-        private YZ GetUpHighlightButton(int X, int Y)
+        private HV GetUpHighlightButton(int X, int Y)
         {
-            YZ findNode = null;
+            HV findNode = null;
 
-            foreach (KeyValuePair<YZ, Rectangle> kvp in _downButtons)
+            foreach (KeyValuePair<HV, Rectangle> kvp in _downButtons)
             {
-                YZ node = kvp.Key;
+                HV node = kvp.Key;
                 node.DownButtonHover = false;
                 Rectangle r = kvp.Value;
                 r.Offset(0, -_ViewScroll.Value);
@@ -967,11 +967,11 @@ namespace A
         /// <summary>
         /// Expands or collapses a node with child nodes, otherwise raises AfterSelectNode
         /// </summary>
-        private bool ExpandNode(YZ node, bool keyboard)
+        private bool ExpandNode(HV node, bool keyboard)
         {
             // Returns true unless an AfterSelectNode handler returns false; a null node, or a
             // control with neither mouse nor keyboard focus, does nothing and returns true. A node
-            // with children toggles Expanded and rebuilds the layout, and for products IL.UN.UN
+            // with children toggles Expanded and rebuilds the layout, and for products FolderRepository.SetMinimized
             // receives the Tag and the new collapsed state; a childless node raises
             // AfterSelectNode with the keyboard flag.
             bool result = true;
@@ -985,7 +985,7 @@ namespace A
                         node.Expanded = !node.Expanded;
                         if (node.IsProduct)
                         {
-                            IL.UN.UN(node.Tag, !node.Expanded);
+                            ZalriDor.VoiceMorph.Folders.FolderRepository.Instance.SetMinimized(node.Tag, !node.Expanded);
                         }
                         GenerateNodePositions();
                     }
@@ -1045,9 +1045,9 @@ namespace A
         /// scroll bar minus 4) and re-truncates its name. Nodes with empty rectangles are skipped,
         /// but their children are still visited.
         /// </summary>
-        private void ResizeNodeWidths(YZ[] nodes)
+        private void ResizeNodeWidths(HV[] nodes)
         {
-            foreach (YZ node in nodes)
+            foreach (HV node in nodes)
             {
                 Rectangle rect = node.ItemRectangle;
                 if (!rect.IsEmpty)
@@ -1064,14 +1064,14 @@ namespace A
         /// <summary>
         /// Gets the top level node whose area, including its child nodes, holds the position
         /// </summary>
-        public YZ FindProductNode(int X, int Y)
+        public HV FindProductNode(int X, int Y)
         {
             // Unlike FindNode, an expanded product claims the whole band from its own top to the
             // bottom of its last child, so any card or gap in that band returns the product. Only
             // the last child is measured, which relies on GenerateNodeRectangle placing it lowest.
-            YZ findNode = null;
+            HV findNode = null;
 
-            foreach (YZ node in _nodes)
+            foreach (HV node in _nodes)
             {
                 // Client Y becomes content Y; X is used unchanged because nothing scrolls
                 // horizontally.
@@ -1114,7 +1114,7 @@ namespace A
             bool focused = Focus();
             _nodeSelected = null;
 
-            YZ findNode = FindNode(X, Y);
+            HV findNode = FindNode(X, Y);
 
             SetSelected(_nodes.ToArray());
 
@@ -1125,11 +1125,11 @@ namespace A
 
                 _nodeSelected = findNode;
 
-                // PrepareProtectionButton marks the mute zone found by Control_MouseMove. When
+                // AZ.NN marks the mute zone found by Control_MouseMove. When
                 // locked, it raises NodeClicked and reports the click handled, so Control_Click
                 // goes no further; when unlocked, it raises CreateDuo for Loaded nodes and
                 // RemoveDuo otherwise, passing the node's Tag.
-                if (findNode.HighlightType == AZ.PrepareProtectionButton)
+                if (findNode.HighlightType == AZ.NN)
                 {
                     if (_listLocked)
                     {
@@ -1148,7 +1148,7 @@ namespace A
                         
                     }
                 }
-                else if (findNode.HighlightType == AZ.DuoShowHideButton)
+                else if (findNode.HighlightType == AZ.CN)
                 {
                     // A click on the front block raises RemoveDuo with the node's Tag.
                     OnRemoveDuo(this, findNode.Tag);
@@ -1156,7 +1156,7 @@ namespace A
             }
             
             // Find the node above the one that was clicked
-            YZ nodeAbove = GetDownHighlightButton(X, Y);
+            HV nodeAbove = GetDownHighlightButton(X, Y);
             // The neighbour is looked up in _nodes by Index, so Index must equal the position in
             // _nodes, which SortNodeIndex ensures. Clicking the up button of the node at index 3
             // raises NodeMoved(node, _nodes[2]), and the first node has no neighbour above.
@@ -1165,13 +1165,13 @@ namespace A
                 int indexOfNodeAbove = nodeAbove.Index - 1;
                 if (indexOfNodeAbove >= 0)
                 {
-                    YZ node = _nodes[indexOfNodeAbove];
+                    HV node = _nodes[indexOfNodeAbove];
                     NodeMoved?.Invoke(nodeAbove, node);
                 }
             }
 
             // Find the node below the one that was clicked
-            YZ nodeBelow = GetUpHighlightButton(X, Y);
+            HV nodeBelow = GetUpHighlightButton(X, Y);
             if (nodeBelow != null)
             {
                 // The down button pairs the node with _nodes[Index + 1]; for the last node nothing
@@ -1179,7 +1179,7 @@ namespace A
                 int indexOfNodeBelow = nodeBelow.Index + 1;
                 if (indexOfNodeBelow < _nodes.Count)
                 {
-                    YZ node = _nodes[indexOfNodeBelow];
+                    HV node = _nodes[indexOfNodeBelow];
                     NodeMoved?.Invoke(nodeBelow, node);
                 }
             }
@@ -1200,7 +1200,7 @@ namespace A
             SortNodeIndex(_nodes.ToArray());
         }
 
-        private void SortNodeIndex(YZ[] nodes)
+        private void SortNodeIndex(HV[] nodes)
         {
             for (int pos = 0; pos < nodes.Length; pos++)
             {
@@ -1290,7 +1290,7 @@ namespace A
         /// <summary>
         /// Updates the accessible name and description for the node
         /// </summary>
-        private void UpdateAccessibleText(YZ findNode)
+        private void UpdateAccessibleText(HV findNode)
         {
             // Null does nothing. For a card, the name is DisplayName and the description is its
             // parent's Name, or its own DisplayName when it has no parent; for a product, the
@@ -1361,7 +1361,7 @@ namespace A
                 Point mousePosition = Control.MousePosition;
                 Point clientMousePosition = this.PointToClient(mousePosition);
 
-                YZ findNode = FindNode(clientMousePosition.X, clientMousePosition.Y);
+                HV findNode = FindNode(clientMousePosition.X, clientMousePosition.Y);
                 if (findNode != null && AfterExpandNode != null)
                 {
                     AfterExpandNode(this, findNode, false);
@@ -1381,7 +1381,7 @@ namespace A
         {
             if (_nodes.Count > 0)
             {
-                YZ node = _nodes[0];
+                HV node = _nodes[0];
                 if (node.Nodes.Count > 0)
                 {
                     node = node.Nodes[0];
@@ -1395,7 +1395,7 @@ namespace A
         /// Clears every selection first, so a null node leaves nothing selected; Refresh repaints
         /// at once instead of queueing a paint like Invalidate.
         /// </summary>
-        public void Edit_Control_Selected(YZ node)
+        public void Edit_Control_Selected(HV node)
         {
             SetSelected(_nodes.ToArray());
             if (node != null)
@@ -1413,9 +1413,9 @@ namespace A
         /// Clears Selected on the given nodes and all their descendants; callers pass the roots to
         /// reset the whole tree.
         /// </summary>
-        private void SetSelected(YZ[] nodes)
+        private void SetSelected(HV[] nodes)
         {
-            foreach (YZ node in nodes)
+            foreach (HV node in nodes)
             {
                 node.Selected = false;
                 SetSelected(node.Nodes.ToArray());
@@ -1425,9 +1425,9 @@ namespace A
         /// <summary>
         /// Clears Hovered on the given nodes and all their descendants.
         /// </summary>
-        private void SetBackHover(YZ[] nodes)
+        private void SetBackHover(HV[] nodes)
         {
-            foreach (YZ node in nodes)
+            foreach (HV node in nodes)
             {
                 node.Hovered = false;
                 SetBackHover(node.Nodes.ToArray());
@@ -1437,13 +1437,13 @@ namespace A
         /// <summary>
         /// Resets HighlightType to None on the given nodes and all their descendants.
         /// </summary>
-        private bool HighlightNodes(YZ[] nodes)
+        private bool HighlightNodes(HV[] nodes)
         {
             bool r = false;
 
-            foreach (YZ node in nodes)
+            foreach (HV node in nodes)
             {
-                node.HighlightType = AZ.None;
+                node.HighlightType = AZ.UN;
 
                 if (HighlightNodes(node.Nodes.ToArray()))
                     r = true;
@@ -1483,7 +1483,7 @@ namespace A
         {
             if (_nodeSelected != null)
             {
-                YZ parent = _nodeSelected.Parent;
+                HV parent = _nodeSelected.Parent;
 
                 // top level node
                 if (parent == null)
@@ -1492,7 +1492,7 @@ namespace A
 
                     if (isExpanded)
                     {
-                        List<YZ> nodes = _nodeSelected.Nodes;
+                        List<HV> nodes = _nodeSelected.Nodes;
                         int count = nodes.Count;
                         
                         if (count > 0)
@@ -1507,7 +1507,7 @@ namespace A
                         }
                     }
 
-                    YZ n = GetNextNode(_nodes, _nodeSelected);
+                    HV n = GetNextNode(_nodes, _nodeSelected);
 
                     if (n != null)
                     {
@@ -1523,7 +1523,7 @@ namespace A
                 else
                 {
                     // get the next node in the list
-                    YZ n = GetNextNode(parent.Nodes, _nodeSelected);
+                    HV n = GetNextNode(parent.Nodes, _nodeSelected);
 
                     if (n != null)
                     {
@@ -1574,15 +1574,15 @@ namespace A
         /// Linear scan by reference that returns the element after parentNode, or null when
         /// parentNode is last or not in the list.
         /// </summary>
-        private YZ GetNextNode(List<YZ> nodes, YZ parentNode)
+        private HV GetNextNode(List<HV> nodes, HV parentNode)
         {
-            YZ foundNode = null;
+            HV foundNode = null;
             bool foundCurrentNode = false;
             int i = 0;
 
             while (i < nodes.Count)
             {
-                YZ n = nodes[i];
+                HV n = nodes[i];
 
                 // The node has previously been selected and is now the next one in the node list
                 if (foundCurrentNode)
@@ -1611,12 +1611,12 @@ namespace A
         {
             if (_nodeSelected != null)
             {
-                YZ parent = _nodeSelected.Parent;
+                HV parent = _nodeSelected.Parent;
 
                 // Child node
                 if (parent != null)
                 {
-                    YZ n = GetPreviousNode(parent.Nodes, _nodeSelected);
+                    HV n = GetPreviousNode(parent.Nodes, _nodeSelected);
                     // If there is a node in the list
                     if (n != null)
                     {
@@ -1642,13 +1642,13 @@ namespace A
                 else
                 {
                     // Top level node
-                    YZ n = GetPreviousNode(_nodes, _nodeSelected);
+                    HV n = GetPreviousNode(_nodes, _nodeSelected);
 
                     if (n != null)
                     {
                         if (n.Expanded)
                         {
-                            List<YZ> nodes = n.Nodes;
+                            List<HV> nodes = n.Nodes;
                             int count = nodes.Count;
                             
                             if (count > 0)
@@ -1692,14 +1692,14 @@ namespace A
         /// Scans from the end and returns the element just before nodeSelected, or null when
         /// nodeSelected is first or not in the list.
         /// </summary>
-        private YZ GetPreviousNode(List<YZ> nodes, YZ nodeSelected)
+        private HV GetPreviousNode(List<HV> nodes, HV nodeSelected)
         {
-            YZ foundNode = null;
+            HV foundNode = null;
             bool foundCurrentNode = false;
 
             for (int i = nodes.Count - 1; i >= 0; i--)
             {
-                YZ node = nodes[i];
+                HV node = nodes[i];
 
                 // The node has previously been selected and is now the previous one in the node list
                 if (foundCurrentNode)
@@ -1723,7 +1723,7 @@ namespace A
         /// margin above and 20 below; an expanded product with children extends to its last child
         /// so the whole group shows, and a collapsed product adds 16 more.
         /// </summary>
-        public void BringIntoView(YZ item)
+        public void BringIntoView(HV item)
         {
             if (item != null)
             {
@@ -1790,7 +1790,7 @@ namespace A
             RemoveDuo?.Invoke(sender, arg);
         }
 
-        public void OnObjectMove(object sender, YZ node)
+        public void OnObjectMove(object sender, HV node)
         {
             NodeClicked?.Invoke(sender, node);
         }
@@ -1924,7 +1924,7 @@ namespace A
                             _cachedHeight += this.ItemWidth;
                     }
 
-                    foreach (YZ node in _nodes.ToArray())
+                    foreach (HV node in _nodes.ToArray())
                     {
                         // Move buttons of a top level node
                         if (node.IsProduct)
@@ -1974,9 +1974,9 @@ namespace A
         /// ItemHeight, placed 12 pixels right of the previous card or wrapped to a new row.
         /// Children are laid out right after their expanded parent.
         /// </summary>
-        private void GenerateNodeRectangle(YZ[] nodes, Graphics graphics, ref int cachedHeight)
+        private void GenerateNodeRectangle(HV[] nodes, Graphics graphics, ref int cachedHeight)
         {
-            foreach (YZ node in nodes)
+            foreach (HV node in nodes)
             {
                 float heightOfItem = 0.0f;
                 bool isChannel = false;
@@ -2080,7 +2080,7 @@ namespace A
         /// name is wider, characters are dropped from the end one at a time until name plus suffix
         /// fits, then the suffix is added; if nothing fits, only the suffix remains.
         /// </summary>
-        private void ResizeNode(YZ item)
+        private void ResizeNode(HV item)
         {
             using (var graphics = CreateGraphics())
             {
@@ -2176,16 +2176,16 @@ namespace A
         /// children of expanded nodes, then the selection overlay and, for locked products, the
         /// move buttons. Every position is ItemRectangle minus the scroll value.
         /// </summary>
-        private void DrawItems(YZ[] drawNodes, Graphics graphics)
+        private void DrawItems(HV[] drawNodes, Graphics graphics)
         {
             graphics.TextRenderingHint = System.Drawing.Text.TextRenderingHint.ClearTypeGridFit;
            
-            foreach (YZ node in drawNodes)
+            foreach (HV node in drawNodes)
             {
                 Font font = null;
                 int productTypeWidth = 0;
                 bool isProduct = node.IsProduct;
-                bool hover = node.HighlightType != AZ.None;
+                bool hover = node.HighlightType != AZ.UN;
                 Image imageToDraw = null;
 
                 // Duo font and image
@@ -2268,11 +2268,11 @@ namespace A
                         {
                             Rectangle hoverRect = itemRect;
                             hoverRect.Inflate(2, 2);
-                            GraphicsPath hoverPath = GT.RoundedRectangle(hoverRect, 3);
+                            GraphicsPath hoverPath = UR.GetRoundedPath(hoverRect, 3);
                             graphics.FillPath(_backOverProductColorBrush, hoverPath);
                         }
 
-                        GraphicsPath itemPath = GT.RoundedRectangle(itemRect, 3);
+                        GraphicsPath itemPath = UR.GetRoundedPath(itemRect, 3);
                         graphics.FillPath(_backOverBrush, itemPath);
                         graphics.DrawPath(_outlinePen, itemPath);
                     }
@@ -2301,7 +2301,7 @@ namespace A
                         // The mute icon appears only when unlocked, on cards, with CanMute and a
                         // mute image set; in the hovered mute zone the hover image is drawn at the
                         // size of the normal image.
-                        if (node.HighlightType == AZ.PrepareProtectionButton)
+                        if (node.HighlightType == AZ.NN)
                         {
                             graphics.DrawImage(_leafCloseHoverImage, node.ItemRectangle.Width - 20 + node.ItemRectangle.Left, node.ItemRectangle.Top - _ViewScroll.Value + 13, _leafCloseImage.Width, _leafCloseImage.Height);
                         }
@@ -2396,7 +2396,7 @@ namespace A
                         outLine = Color.FromArgb(50, _overProductColor);
                     }
 
-                    GraphicsPath bgpath = GT.RoundedRectangle(rc, 3);
+                    GraphicsPath bgpath = UR.GetRoundedPath(rc, 3);
                     using (var fillBrush = new SolidBrush(fill))
                     {
                         graphics.FillPath(fillBrush, bgpath);
@@ -2446,7 +2446,7 @@ namespace A
                                 {
                                     Rectangle rc = _upButtons[node];
                                     rc.Offset(0, -_ViewScroll.Value);
-                                    GraphicsPath path = GT.RoundedRectangle(rc, 4);
+                                    GraphicsPath path = UR.GetRoundedPath(rc, 4);
                                     graphics.FillPath(fillBrush, path);
                                     graphics.DrawPath(linePen, path);
                                 }
@@ -2526,7 +2526,7 @@ namespace A
                                     {
                                         Rectangle rc = _downButtons[node];
                                         rc.Offset(0, -_ViewScroll.Value);
-                                        GraphicsPath path = GT.RoundedRectangle(rc, 4);
+                                        GraphicsPath path = UR.GetRoundedPath(rc, 4);
                                         graphics.FillPath(fillBrush, path);
                                         graphics.DrawPath(linePen, path);
                                     }
@@ -2590,7 +2590,7 @@ namespace A
             Point clientMousePosition = PointToClient(mousePosition);
 
             // Get the node that is at the mouse pointer
-            YZ findNode = FindNode(clientMousePosition.X, clientMousePosition.Y);
+            HV findNode = FindNode(clientMousePosition.X, clientMousePosition.Y);
 
             // If there is a node under the mouse pointer
             if (findNode != null)
@@ -2603,11 +2603,11 @@ namespace A
         /// Depth-first hit test in content coordinates. A node's own rectangle is tested before its
         /// children, only expanded nodes are descended into, and the first match wins.
         /// </summary>
-        private YZ FindNode(int x, int y, YZ[] nodes)
+        private HV FindNode(int x, int y, HV[] nodes)
         {
-            YZ findNode = null;
+            HV findNode = null;
 
-            foreach (YZ node in nodes)
+            foreach (HV node in nodes)
             {
                 if (node.ItemRectangle.Contains(new Point(x, y)))
                 {

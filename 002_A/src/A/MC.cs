@@ -15,6 +15,401 @@ namespace A {
     using ZalriDor.VoiceMorph.QuickFX;
     
     public partial class MC : Form {
+        // Sound ids of the hot-key feedback sounds (record on/off, noise gate on/off) and of the
+        // voice sample played when a voice is switched by hot key.
+        private Guid sf = Guid.NewGuid();
+        private Guid sl = Guid.NewGuid();
+        private Guid sn = Guid.NewGuid();
+        private Guid sp = Guid.NewGuid();
+        private Guid sr = Guid.NewGuid();
+        private YY tc;
+        private YY td;
+        private YY te;
+        private YY tf;
+        private List<QuickKeyInfo> th;
+        private List<QuickKeyInfo> ti;
+        private JY tk;
+        /// <summary>
+        /// Morph settings of the voice that is applied. Both envelopes are 2048 entries long.
+        /// </summary>
+        private HS tl = new HS() { EnvelopeSource = new float[2048], EnvelopeTarget = new float[2048] };
+        private bool tm;
+        private FolderWatcher to;
+        private FolderWatcher tp;
+        private FolderWatcher tq;
+        private GB ty;
+        private System.Runtime.Remoting.Channels.Tcp.TcpChannel tz;
+        private BK ua;
+        private bool ub;
+        private Guid uc = Guid.NewGuid();
+        private WC ud = new WC();
+        private float ue;
+        private int uf;
+        private int ug;
+        private int uh;
+        private bool aborting;
+        private bool uj;
+        private int ul = -1;
+        private System.Windows.Threading.DispatcherTimer um;
+        private bool ut;
+        private bool uu;
+        private float uv;
+        private float uw;
+        private float ux;
+        private bool uy;
+        private string uz = string.Empty;
+        private string va = string.Empty;
+        private bool ignorePresetMonitor;
+        private bool ignoreSFXMonitor;
+        private bool ignoreBackgroundMonitor;
+
+        public MC() {
+            if (!DesignMode) {
+                AppPreferences.Instance.Load();
+                string cultureName = AppPreferences.Instance.CultureName;
+                try {
+                    if (cultureName.Length > 0) {
+                        CultureInfo culture = new CultureInfo(cultureName);
+                        Thread.CurrentThread.CurrentCulture = culture;
+                        Thread.CurrentThread.CurrentUICulture = culture;
+                    }
+                }
+                catch {
+                }
+            }
+
+            this.OK();
+            OP renderer = new OP(new UP());
+            this.wf.Renderer = renderer;
+            this.wf.ForeColor = UP.SY;
+            this.zz.Renderer = renderer;
+            this.zz.ForeColor = UP.SY;
+            foreach (ToolStripItem item in this.wf.Items) {
+                this.MY(item);
+            }
+
+            foreach (ToolStripItem item in this.zz.Items) {
+                this.MY(item);
+            }
+
+            this.tc = this.ZS;
+            this.td = this.XS;
+            this.te = this.GS;
+            this.tf = this.JS;
+        }
+
+        public bool Aborting {
+            get {
+                return this.aborting;
+            }
+            set {
+                this.aborting = value;
+            }
+        }
+
+        public bool IgnorePresetMonitor {
+            get {
+                return this.ignorePresetMonitor;
+            }
+            set {
+                this.ignorePresetMonitor = value;
+            }
+        }
+
+        public bool IgnoreSFXMonitor {
+            get {
+                return this.ignoreSFXMonitor;
+            }
+            set {
+                this.ignoreSFXMonitor = value;
+            }
+        }
+
+        public bool IgnoreBackgroundMonitor {
+            get {
+                return this.ignoreBackgroundMonitor;
+            }
+            set {
+                this.ignoreBackgroundMonitor = value;
+            }
+        }
+
+        /// <summary>
+        /// Gives a menu item and every item below it the menu text colour.
+        /// </summary>
+        private void MY(ToolStripItem menuItem) {
+            menuItem.ForeColor = UP.SY;
+            ToolStripMenuItem dropDown = menuItem as ToolStripMenuItem;
+            if (dropDown != null) {
+                foreach (ToolStripItem child in dropDown.DropDownItems) {
+                    this.MY(child);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Start: hands the engine to the parts that play through it, loads the voices, profiles,
+        /// sounds, alarms and add-ons, creates the pages, starts the engine with the stored voice and
+        /// registers the hot keys, the hub requests and the folder monitors.
+        /// </summary>
+        private void MY(object sender, EventArgs e) {
+            this.tm = true;
+            this.YY(Application.ProductName);
+            if (AppPreferences.Instance.AppSize.Width > 0 && AppPreferences.Instance.AppSize.Height > 0) {
+                this.MinimumSize = AppPreferences.Instance.AppMinSize;
+                this.Location = AppPreferences.Instance.AppLocation;
+                this.Size = AppPreferences.Instance.AppSize;
+            }
+
+            this.tk = new JY();
+            QB.Instance.MY(this.tk);
+            SoundCache.Instance.OwningControl = this;
+            SoundCache.Instance.SoundInterface = this.tk;
+            AlarmScheduler.Instance.PlaybackStream = this.tk;
+            LearningSettings.Instance.Engine = this;
+            LearningSettings.Instance.Load();
+            PresetContainer.Instance.Load();
+            SfxManager.Instance.Reload();
+            BackgroundManager.Instance.ReloadLocal();
+            SpectralEnvelope.Instance.Load();
+            AlarmScheduler.Instance.Load();
+            PluginManager.Instance.LoadPlugins();
+            PluginManager.Instance.InitPlugin(this.uc);
+            this.FP();
+            this.LY();
+
+            this.zi.Controls.Add(new RI(this, this.tk) { Name = SJ.MY(8002) });
+            this.zi.Controls.Add(new YI(this, this.tk) { Name = SJ.MY(8040) });
+            this.zi.Controls.Add(new HI(this.tk) { Name = SJ.MY(8069) });
+            this.zi.Controls.Add(new MI(this, this.tk) { Name = SJ.MY(8090) });
+            this.zi.Controls.Add(new CI(this, this.tk) { Name = SJ.MY(8115) });
+            this.zi.Controls.Add(new SI(this.tk) { Name = SJ.MY(8134) });
+            this.zi.Controls.Add(new KI(this, this.tk) { Name = SJ.MY(8157) });
+            this.zi.Controls.Add(new NI(this.tk, this) { Name = SJ.MY(8186) });
+            foreach (Control page in this.zi.Controls) {
+                page.Dock = DockStyle.Fill;
+                page.Visible = false;
+            }
+
+            PresetItem preset = PresetContainer.Instance.GetPreset(AppPreferences.Instance.LastPreset);
+            if (preset == null || !preset.Loaded || !this.SY(preset, true)) {
+                this.BS();
+            }
+
+            this.dyd();
+            this.MS();
+            this.PY();
+            this.VY();
+            this.FY();
+            if (AppPreferences.Instance.RemotingServer) {
+                this.SY(true);
+            }
+
+            this.to = new FolderWatcher(PresetContainer.Instance.GetPresetFolder(PresetContainer.FolderLocation.UserAppData, true));
+            this.to.UpdateRequested += this.MY;
+            this.tp = new FolderWatcher(SfxManager.Instance.GetSfxFolder(SfxManager.SfxLocation.UserApplicationData, true));
+            this.tp.UpdateRequested += this.YY;
+            this.tq = new FolderWatcher(BackgroundManager.Instance.GetPath(BackgroundManager.Location.User, true));
+            this.tq.UpdateRequested += this.SY;
+            this.to.Start();
+            this.tp.Start();
+            this.tq.Start();
+            this.SubscribeHub();
+
+            this.MY();
+            if (NSY.MY(SingleInstance.ProductCode).Status == PSY.Trial) {
+                this.UK();
+                this.um = new System.Windows.Threading.DispatcherTimer();
+                this.um.Interval = new TimeSpan(0, 1, 0);
+                this.um.Tick += new EventHandler(this.FK);
+                this.um.Start();
+            }
+            else {
+                this.zm.Visible = false;
+                this.zl.Visible = false;
+            }
+
+            if (AlarmScheduler.Instance.Alarms.Count > 0) {
+                this.zp.Enabled = true;
+                this.zp.Start();
+            }
+
+            if (AppPreferences.Instance.TipOfDay) {
+                this.ES();
+            }
+
+            this.zr.Enabled = true;
+            this.zr.Start();
+            this.EK();
+            if (AppPreferences.Instance.StartMinimized) {
+                this.NS();
+            }
+
+            this.AY();
+            this.tm = false;
+        }
+
+        /// <summary>
+        /// Closing with the tray icon on asks whether to hide to the tray instead; every other close
+        /// runs the shutdown.
+        /// </summary>
+        private void MY(object sender, FormClosingEventArgs e) {
+            if (AppPreferences.Instance.ShowTrayIcon) {
+                if (CloseReason.UserClosing == e.CloseReason) {
+                    if (DialogResult.OK != this.DialogResult) {
+                        if (DialogResult.Yes == BL.UN(this, MorphVOXPro.MyResources.MINIMIZE_TO_TRAY, MorphVOXPro.MyResources.MINIMIZE_TO_TRAY_TITLE, MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk)) {
+                            e.Cancel = true;
+                            this.LS();
+                            return;
+                        }
+                    }
+                }
+            }
+
+            this.PS();
+        }
+
+        /// <summary>
+        /// Stops the engine and reports whether it was running, so that MY(wasRunning, option) can
+        /// start it again.
+        /// </summary>
+        private bool dyi() {
+            bool wasRunning = (this.tk != null) && this.tk.SY;
+            if (wasRunning) {
+                this.XY();
+            }
+
+            return wasRunning;
+        }
+
+        /// <summary>
+        /// Starts the engine again with the stored settings when it ran before.
+        /// </summary>
+        private void MY(bool wasRunning, int option) {
+            if (wasRunning) {
+                this.dyd(option);
+            }
+        }
+
+        /// <summary>
+        /// Rebuilds the tray menu's list of recent voices from the loaded voices and selects the
+        /// current one.
+        /// </summary>
+        private void MY() {
+            this.tm = true;
+            this.aai.Items.Clear();
+            foreach (PresetItem item in PresetContainer.Instance.Presets) {
+                if (item.Loaded) {
+                    this.aai.Items.Add(item);
+                }
+            }
+
+            PresetItem preset = PresetContainer.Instance.GetPreset(AppPreferences.Instance.LastPreset);
+            if (preset != null) {
+                this.SY(preset);
+            }
+
+            this.tm = false;
+        }
+
+        /// <summary>
+        /// Shows the stored settings in the window: always on top, the tray icon and the morph,
+        /// listen and mute toggles.
+        /// </summary>
+        private void PY() {
+            this.TopMost = AppPreferences.Instance.AlwaysOnTop;
+            this.zy.Visible = AppPreferences.Instance.ShowTrayIcon;
+            this.vx.Checked = AppPreferences.Instance.AudioEngineOn;
+            this.vw.Checked = AppPreferences.Instance.DuplexOn;
+            this.YY(AppPreferences.Instance.MuteMicrophone);
+        }
+
+        /// <summary>
+        /// Answers the hub: the remote control (VoiceRemoting), the add-ons, the pages and the
+        /// engine's buffer calls reach this window through it.
+        /// </summary>
+        private void SubscribeHub() {
+            EventHub hub = EventHub.Instance;
+            hub.DNEvent += this.MY;
+            hub.QNEvent += this.SY;
+            hub.ZNEvent += this.PY;
+            hub.INEvent += this.KY;
+            hub.XNEvent += this.MY;
+            hub.FNEvent += this.YY;
+            hub.YEEvent += this.NY;
+            hub.NEEvent += this.SY;
+            hub.LEEvent += this.NP;
+            hub.WEEvent += this.dye;
+            hub.CEEvent += this.MY;
+            hub.REEvent += this.dzi;
+            hub.TEEvent += this.dzf;
+            hub.BEEvent += this.dyn;
+            hub.VEEvent += this.YY;
+            hub.DEEvent += this.dzh;
+            hub.QEEvent += this.dyf;
+            hub.ZEEvent += this.EY;
+            hub.UEEvent += this.dyg;
+            hub.OEEvent += this.MY;
+            hub.IEEvent += this.dyo;
+            hub.XEEvent += this.YY;
+            hub.GEEvent += this.SY;
+            hub.JEEvent += this.SY;
+            hub.AEEvent += this.dze;
+            hub.AHEvent += this.LY;
+            hub.FHEvent += this.PY;
+            hub.MLEvent += this.MY;
+            hub.YLEvent += this.MK;
+            hub.SLEvent += this.MY;
+            hub.PLEvent += this.dza;
+            hub.KLEvent += this.MY;
+            hub.NLEvent += this.MY;
+            hub.ELEvent += this.MY;
+            hub.HLEvent += this.MY;
+            hub.LLEvent += this.SY;
+            hub.WLEvent += this.PY;
+            hub.CLEvent += this.dzl;
+            hub.RLEvent += this.MY;
+            hub.TLEvent += this.MY;
+            hub.BLEvent += this.YY;
+            hub.VLEvent += this.YY;
+            hub.DLEvent += this.MY;
+            hub.QLEvent += this.YY;
+            hub.ZLEvent += this.KY;
+            hub.ULEvent += this.NY;
+            hub.OLEvent += this.EY;
+            hub.ILEvent += this.VY;
+            hub.JLEvent += this.PY;
+            hub.MWEvent += this.RequestMainForm;
+            hub.FLEvent += this.dyl;
+            hub.HHEvent += this.dym;
+            hub.NHEvent += this.JY;
+            hub.RWEvent += this.YY;
+            hub.YWEvent += this.dzb;
+            hub.SWEvent += this.dyx;
+            hub.PWEvent += this.MY;
+            hub.KWEvent += this.CS;
+            hub.EWEvent += this.RS;
+            hub.HWEvent += this.WS;
+            hub.NWEvent += this.MY;
+            hub.LHEvent += this.MY;
+            hub.WHEvent += this.dyj;
+            hub.CHEvent += this.YY;
+            hub.RHEvent += this.dyr;
+            hub.THEvent += this.SY;
+            hub.BHEvent += this.dyu;
+            hub.VHEvent += this.dzg;
+            hub.DHEvent += this.dyy;
+            hub.QHEvent += this.MY;
+            hub.ZHEvent += this.dyp;
+            hub.UHEvent += this.dzj;
+            hub.OHEvent += this.YY;
+            hub.IHEvent += this.dzk;
+        }
+
+        private Form RequestMainForm() {
+            return this;
+        }
+
         /// <summary>
         /// Initiates the settings dialog.
         /// </summary>

@@ -181,7 +181,7 @@ namespace A
                     audioEngine.ClearEffects();
                     audioEngine.UY();
                     EventHub.Instance.RaiseFN(this, true, 1);
-                    NS.MY.MY(true);
+                    JY.Instance.SetSpliceMode(true);
                     ShowSelectedPreset();
                     SetControlsEnabled(true);
                 }
@@ -194,11 +194,11 @@ namespace A
                     StopTargetPlayback();
                     StopSourcePlayback();
                     keepPlaying = false;
-                    FP.MY.MY.PY();
-                    NS.MY.MY(false);
+                    JY.Instance.StopSplice();
+                    JY.Instance.SetSpliceMode(false);
                     EventHub.Instance.RaiseFN(this, false, -1);
-                    FP.MY.MY.SY(!AppPreferences.Instance.AudioEngineOn);
-                    FP.MY.MY.MY(AppPreferences.Instance.DuplexOn);
+                    JY.Instance.SetMicrophone(!AppPreferences.Instance.AudioEngineOn);
+                    JY.Instance.MY(AppPreferences.Instance.DuplexOn);
                     EventHub.Instance.RaiseRE(this, AppPreferences.Instance.LastPreset.ToString());
                     SetControlsEnabled(true);
                     CloseTargetSpectrumWindow();
@@ -417,7 +417,7 @@ namespace A
                 }
                 preset.TargetItem = voiceAnalyzer.AddVoice(preset.ToString(), tempFile);
                 CG analysis = new CG(preset.TargetItem);
-                HO progressDialog = new HO(MorphVOXPro.MyResources.PROCESSING_VOICE_AUDIO, MorphVOXPro.MyResources.PROCESSING_AUDIO, false, analysis)
+                HL progressDialog = new HL(MorphVOXPro.MyResources.PROCESSING_VOICE_AUDIO, MorphVOXPro.MyResources.PROCESSING_AUDIO, false, analysis)
                 {
                     StartPosition = FormStartPosition.CenterParent
                 };
@@ -482,7 +482,7 @@ namespace A
                 pitchInput.Value = (decimal)(Math.Max(-2.0f, Math.Min(2.0f, octaves)));
                 TimbreCalculator timbreMatch = new TimbreCalculator(preset, (int)(sampleRate), bitsPerSample, channels);
                 TimbreWorker matchTask = new TimbreWorker(timbreMatch);
-                HO progressDialog = new HO(MorphVOXPro.MyResources.PROCESSING_VOICE_AUDIO, MorphVOXPro.MyResources.PROCESSING_AUDIO, false, matchTask)
+                HL progressDialog = new HL(MorphVOXPro.MyResources.PROCESSING_VOICE_AUDIO, MorphVOXPro.MyResources.PROCESSING_AUDIO, false, matchTask)
                 {
                     StartPosition = FormStartPosition.CenterParent
                 };
@@ -508,7 +508,7 @@ namespace A
                     if (isPlayingSource)
                     {
                         keepPlaying = false;
-                        NS.MY.PY();
+                        JY.Instance.StopSplice();
                         HandleSourcePlaybackEnded();
                     }
                     PlayTarget(targetFile);
@@ -518,22 +518,22 @@ namespace A
             // Reached when the target is already playing or its file is missing. Either way,
             // target playback is stopped.
             keepPlaying = false;
-            NS.MY.PY();
+            JY.Instance.StopSplice();
             HandleTargetPlaybackEnded();
         }
 
         private void PlayTarget(string fileName)
         {
             playTargetButton.ShowSecondaryImage();
-            NS.MY.MY(true);
-            FP.MY.MY.SY(true);
-            FP.MY.MY.PY();
+            JY.Instance.SetSpliceMode(true);
+            JY.Instance.SetMicrophone(true);
+            JY.Instance.StopSplice();
             if (AppPreferences.Instance.UnvoicedParser)
             {
                 audioEngine.HY(AppPreferences.Instance.DuplexOn, AppPreferences.Instance.PlaybackDeviceDS);
             }
-            NS.MY.MY(fileName, targetPlaybackEnded);
-            NS.MY.MY(1f);
+            JY.Instance.LoadSplice(fileName, targetPlaybackEnded);
+            JY.Instance.KY(1f);
             FileInfo fileInfo = new FileInfo(fileName);
             playbackLength = fileInfo.Length;
             // The waveform selection is read as fractions of the file length. Example: 0.25 of
@@ -556,8 +556,8 @@ namespace A
                 start = 0L;
                 stop = playbackLength;
             }
-            NS.MY.YY(start, stop);
-            NS.MY.SY();
+            JY.Instance.SetSpliceSpan(start, stop);
+            JY.Instance.SS();
             isPlayingTarget = true;
             // keepPlaying is still true when this is re-entered from the ended callback to loop.
             // In that case the history, the cursor and the timer are kept, so the loop plays
@@ -589,7 +589,7 @@ namespace A
 
         private void HandleTargetPlaybackTick(object sender, EventArgs e)
         {
-            long position = NS.MY.MY();
+            long position = JY.Instance.SplicePosition();
             double progress = GetSmoothedPosition(position, 20);
             targetWaveform.SetPosition(progress);
             lastPosition = position;
@@ -782,8 +782,8 @@ namespace A
             }
             float level = audioEngine.MY();
             // The engine level is scaled by 32000 for the meter.
-            levelMeter.YY = level * 32000f;
-            levelMeter.SY = level * 32000f;
+            levelMeter.Level = level * 32000f;
+            levelMeter.Peak = level * 32000f;
             // Waveform chunks are queued by the engine callback and drawn here on the UI timer, so
             // the waveform control is only updated from the UI thread.
             while (pendingWaveforms.Count > 0)
@@ -805,19 +805,19 @@ namespace A
                 sourceWaveform.EndSamples();
                 recordTimer.Enabled = false;
                 audioEngine.StopRecording();
-                levelMeter.YY = 0f;
-                levelMeter.SY = 0f;
+                levelMeter.Level = 0f;
+                levelMeter.Peak = 0f;
                 recordButton.Text = MorphVOXPro.MyResources.RECORD;
                 recordButton.ShowPrimaryImage();
                 recordButton.ForeColor = Color.Silver;
                 audioEngine.BY();
                 EventHub.Instance.RaiseXN(this, true, 1);
-                NS.MY.MY(true);
+                JY.Instance.SetSpliceMode(true);
                 FI preset = presetList.SY as FI;
                 WG recording = voiceAnalyzer.AddVoice(SJ.MY(66670) + preset.Title, recordedFile);
                 preset.SourceItem = recording;
                 CG analysis = new CG(recording);
-                new HO(MorphVOXPro.MyResources.PROCESSING_VOICE_AUDIO, MorphVOXPro.MyResources.PROCESSING_AUDIO, false, analysis)
+                new HL(MorphVOXPro.MyResources.PROCESSING_VOICE_AUDIO, MorphVOXPro.MyResources.PROCESSING_AUDIO, false, analysis)
                 {
                     StartPosition = FormStartPosition.CenterParent
                 }.ShowDialog(this);
@@ -843,7 +843,7 @@ namespace A
                             if (isPlayingTarget)
                             {
                                 keepPlaying = false;
-                                NS.MY.PY();
+                                JY.Instance.StopSplice();
                                 HandleTargetPlaybackEnded();
                             }
                             PlaySource();
@@ -851,7 +851,7 @@ namespace A
                         else
                         {
                             keepPlaying = false;
-                            NS.MY.PY();
+                            JY.Instance.StopSplice();
                             HandleSourcePlaybackEnded();
                         }
                     }
@@ -862,13 +862,13 @@ namespace A
         private void PlaySource()
         {
             playSourceButton.ShowSecondaryImage();
-            FP.MY.MY.PY();
+            JY.Instance.StopSplice();
             if (AppPreferences.Instance.UnvoicedParser)
             {
                 audioEngine.HY(AppPreferences.Instance.DuplexOn, AppPreferences.Instance.PlaybackDeviceDS);
             }
-            NS.MY.MY(true);
-            FP.MY.MY.SY(false);
+            JY.Instance.SetSpliceMode(true);
+            JY.Instance.SetMicrophone(false);
             audioEngine.UY();
             // The octave value becomes a frequency factor, 2^octaves. Example: 0.5 gives about
             // 1.414 and -1 gives 0.5.
@@ -888,8 +888,8 @@ namespace A
             // 75 becomes 0.75.
             float timbreStrength = (float)strengthInput.Value / 100f;
             EventHub.Instance.RaiseQN(this, timbreShift, timbreStrength);
-            NS.MY.MY(recordedFile, sourcePlaybackEnded);
-            NS.MY.MY(1f);
+            JY.Instance.LoadSplice(recordedFile, sourcePlaybackEnded);
+            JY.Instance.KY(1f);
             FileInfo fileInfo = new FileInfo(recordedFile);
             playbackLength = fileInfo.Length;
             long start = AlignToBlock((long)(sourceWaveform.SelectionStart * playbackLength));
@@ -907,8 +907,8 @@ namespace A
                 start = 0L;
                 stop = playbackLength;
             }
-            NS.MY.YY(start, stop);
-            NS.MY.SY();
+            JY.Instance.SetSpliceSpan(start, stop);
+            JY.Instance.SS();
             isPlayingSource = true;
             if (!keepPlaying)
             {
@@ -922,7 +922,7 @@ namespace A
 
         private void HandleSourcePlaybackTick(object sender, EventArgs e)
         {
-            long position = NS.MY.MY();
+            long position = JY.Instance.SplicePosition();
             double progress = GetSmoothedPosition(position, 40);
             sourceWaveform.SetPosition(progress);
             lastPosition = position;
@@ -1592,8 +1592,8 @@ namespace A
                     {
                         voiceSettings.Phrase = MorphVOXPro.MyResources.WHATEVER;
                     }
-                    AZ renderTask = new AZ(this, voiceSettings);
-                    new HO(MorphVOXPro.MyResources.PROCESSING_VOICE_AUDIO, MorphVOXPro.MyResources.PROCESSING_AUDIO, false, renderTask)
+                    VoiceRenderTask renderTask = new VoiceRenderTask(this, voiceSettings);
+                    new HL(MorphVOXPro.MyResources.PROCESSING_VOICE_AUDIO, MorphVOXPro.MyResources.PROCESSING_AUDIO, false, renderTask)
                     {
                         StartPosition = FormStartPosition.CenterParent
                     }.ShowDialog(this);
@@ -1630,7 +1630,7 @@ namespace A
         /// </summary>
         private void StopPlayback()
         {
-            NS.MY.PY();
+            JY.Instance.StopSplice();
             StopTargetPlayback();
             StopSourcePlayback();
             keepPlaying = false;
@@ -1652,5 +1652,33 @@ namespace A
 
 
         private delegate void ShowSpectrumHandler(FftAnalysis fftHolder);
+    }
+
+    /// <summary>
+    /// Renders the matched voice into a new file while the progress window shows; TempFile is that file.
+    /// </summary>
+    public class VoiceRenderTask : LL
+    {
+        private readonly MI page;
+        private readonly VoiceSettings settings;
+
+        public VoiceRenderTask(MI page, VoiceSettings settings)
+        {
+            this.page = page;
+            this.settings = settings;
+        }
+
+        public string TempFile { get; private set; }
+
+        public override void UN()
+        {
+            TempFile = page.YY(settings);
+            Dlg.UN(true);
+        }
+
+        public override void NN()
+        {
+            Dlg.UN(false);
+        }
     }
 }

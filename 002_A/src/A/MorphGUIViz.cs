@@ -512,6 +512,15 @@ namespace A {
       return cloneWaveform;
     }
   }
+  /// <summary>
+  /// The views of the visualiser panel. HeartBeats needs no renderer, so it is the safe default.
+  /// </summary>
+  public enum VisPanelType {
+    HeartBeats,
+    Waveform,
+    Spectrum,
+    HeatMap,
+  }
   public class SZ : System.Windows.Forms.Control {
     private JY m_player;
     private bool m_bForceRedrawWindow = false;
@@ -607,8 +616,8 @@ namespace A {
       }
       // A change of scale factor alone forces a repaint, since the labelled frequency depends on
       // it.
-      if (m_nScaleFactor != NC.MY.MY) {
-        m_nScaleFactor = NC.MY.MY;
+      if (m_nScaleFactor != AppPreferences.Instance.PitchShift) {
+        m_nScaleFactor = AppPreferences.Instance.PitchShift;
         m_bForceRedrawWindow = true;
       }
       double fPos = m_player.MY();

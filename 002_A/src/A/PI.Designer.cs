@@ -14,7 +14,7 @@ using ZalriDor.VoiceMorph.Folders;
 
 namespace A
 {
-	public class PI : Form
+	public class EX : Form
 	{
 		#region Fields
 		internal event ClipLoadedHandler ClipLoaded;

@@ -61,7 +61,7 @@ public class ParametricEqControl : UserControl {
     }
 
     private void NotifyChanged() {
-        TW.MY.NY(this);
+        EventHub.Instance.RaiseHE(this);
     }
 
     /// <summary>

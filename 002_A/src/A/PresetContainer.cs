@@ -346,7 +346,7 @@ namespace A {
 			LD client = new LD(new BasicHttpsBinding(), new EndpointAddress(MorphVOXPro.MyResources.PACK_SERVICE_ADDRESS));
 			// This service call sits outside the try block, so its exceptions reach the caller.
 			// Only the copy and reload failures are swallowed.
-			String downloaded = client.VY(productID);
+			String downloaded = client.GetPackUrl(productID);
 			try {
 				String fileName = Path.GetFileName(downloaded);
 				String target = GetNewPresetPath(fileName);
@@ -370,11 +370,11 @@ namespace A {
 				if(document == null) { //If not on disk then just read from web.
 					LD client = new LD(new BasicHttpsBinding(), new EndpointAddress(MorphVOXPro.MyResources.PACK_SERVICE_ADDRESS));
 
-					String url = client.BY(SingleInstance.ProductCode);
+					String url = client.GetLibraryListUrl(SingleInstance.ProductCode);
 					document = new XmlDocument();
 					document.Load(url);
 
-					String version = client.TY(SingleInstance.ProductCode);
+					String version = client.GetLibraryListVersion(SingleInstance.ProductCode);
 					LocalCache.SaveIndex(cacheName, version, document);
 				}
 				else {
@@ -385,7 +385,7 @@ namespace A {
 						try {
 							LD client = new LD(new BasicHttpsBinding(), new EndpointAddress(MorphVOXPro.MyResources.PACK_SERVICE_ADDRESS));
 
-							String version = client.TY(SingleInstance.ProductCode);
+							String version = client.GetLibraryListVersion(SingleInstance.ProductCode);
 
 							if(version != null) {
 								// The cache is replaced only when the service returns a version
@@ -393,7 +393,7 @@ namespace A {
 								// cache.
 								if(LocalCache.GetStamp(document) != version) {
 									LocalCache.ClearCache(cacheName); // Get rid of the existing one.
-									String url = client.BY(SingleInstance.ProductCode);
+									String url = client.GetLibraryListUrl(SingleInstance.ProductCode);
 									document = new XmlDocument();
 									document.Load(url);
 
@@ -460,7 +460,7 @@ namespace A {
 			if(document == null) { //If not on disk then just read from web.
 				try {
 					LD client = new LD(new BasicHttpsBinding(), new EndpointAddress(MorphVOXPro.MyResources.PACK_SERVICE_ADDRESS));
-					String url = client.TY(SingleInstance.ProductCode, productID);
+					String url = client.GetLibraryUrl(SingleInstance.ProductCode, productID);
 					document = new XmlDocument();
 					document.Load(url);
 					LocalCache.SavePage(cacheName, productID, document);
@@ -1036,6 +1036,8 @@ namespace A {
 					}
 				}
 
+				// Load reads the presets from Custom_Presets under the root.
+				XmlNode customPresets = documentElement.AppendChild(xmlDocument.CreateElement("Custom_Presets"));
 				foreach(PresetItem item in items) {
 					PresetItem copy = item.Clone();
 					// The saved settings refer to media by file name only. The archive entries are
@@ -1044,7 +1046,7 @@ namespace A {
 					copy.TargetFile = Path.GetFileName(item.TargetFile);
 					copy.Icon = Path.GetFileName(item.Icon);
 
-					copy.Save(xmlDocument, documentElement);
+					copy.Save(xmlDocument, customPresets);
 				}
 
 				CPY archive = new CPY();

@@ -153,7 +153,7 @@ namespace A {
                 Helper.AddEffect(pe);
 
                 AppPreferences.Instance.SetPostEffect(pe);
-                TW.MY.SY(this);
+                EventHub.Instance.RaiseEE(this);
             }
         }
 

@@ -126,7 +126,7 @@ namespace A
 			this.UpdateStatus();
 
 			string status;
-			TW.MY.MY(this, directory.Text, out status);
+			EventHub.Instance.RaiseOE(this, directory.Text, out status);
 
 			this.AppendLine(SJ.MY(21056));
 			// An empty status string is treated as a failed query and reported in red.

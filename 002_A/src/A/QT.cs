@@ -16,8 +16,8 @@ namespace A
         public QT()
         {
 			InitializeComponent();
-			m_checkActivateHotkeys.Checked = NC.MY.QY;
-			m_textHotkeyRestoreDefault.Text = NC.MY.BY;
+			m_checkActivateHotkeys.Checked = AppPreferences.Instance.KMAListenOn;
+			m_textHotkeyRestoreDefault.Text = AppPreferences.Instance.KMAListenValue;
 		    // The restore-default controls follow the master switch from the start. Afterwards
 		    // OnActivateHotkeysCheckedChanged keeps them in step.
 		    m_btnSetDefaultHotkey.Enabled = m_checkActivateHotkeys.Checked;
@@ -210,8 +210,8 @@ namespace A
 		/// </summary>
 		public Boolean ApplyChanges()
 		{
-			NC.MY.QY = m_checkActivateHotkeys.Checked ;
-			NC.MY.BY = m_textHotkeyRestoreDefault.Text ;
+			AppPreferences.Instance.KMAListenOn = m_checkActivateHotkeys.Checked ;
+			AppPreferences.Instance.KMAListenValue = m_textHotkeyRestoreDefault.Text ;
 			return true;
 		}
 
@@ -349,21 +349,21 @@ namespace A
 		/// </summary>
 		private String GetNewKey( String currentKey )
 		{
-			JT dlg = new JT();
-			dlg.MY = m_QFX;
-			dlg.MY = currentKey;
+			MorphVOXPro.KeyCaptureDialog dlg = new MorphVOXPro.KeyCaptureDialog();
+			dlg.KeyboardHook = m_QFX;
+			dlg.MappedKey = currentKey;
 			if( DialogResult.OK == dlg.ShowDialog( this ) )
 			{
 				Boolean inUse = false;
 				Int32 index = 0;
-				if( dlg.MY.Length > 0 )
+				if( dlg.MappedKey.Length > 0 )
 				{
 					// After this loop, index is the position in m_list of the first entry holding
 					// the chosen key. It is only read when inUse is true, so it always points at a
 					// real entry.
 					foreach( QuickKeyInfo qki in m_list )
 					{
-						if( 0 == qki.Key.CompareTo( dlg.MY ) )
+						if( 0 == qki.Key.CompareTo( dlg.MappedKey ) )
 						{
 							inUse = true;
 							break;
@@ -377,10 +377,10 @@ namespace A
 					String crlf = Environment.NewLine + Environment.NewLine;
 					// The key, the holder's name and two blank-line breaks are passed in that
 					// order, so the text resource must place its slots to match.
-					String message = String.Format( MorphVOXPro.MyResources.MAPPINGKEY_USED_TEXT, dlg.MY, crlf, m_list[ index ].Name, crlf );
-					if( DialogResult.Yes == WO.MY( this, message, MorphVOXPro.MyResources.MAPPINGKEY_USED_TITLE, MessageBoxButtons.YesNo, MessageBoxIcon.Warning ) )
+					String message = String.Format( MorphVOXPro.MyResources.MAPPINGKEY_USED_TEXT, dlg.MappedKey, crlf, m_list[ index ].Name, crlf );
+					if( DialogResult.Yes == BL.UN( this, message, MorphVOXPro.MyResources.MAPPINGKEY_USED_TITLE, MessageBoxButtons.YesNo, MessageBoxIcon.Warning ) )
 					{
-						currentKey = dlg.MY;
+						currentKey = dlg.MappedKey;
 						// Taking the key strips it from the old holder and switches that holder
 						// off, both in the list and in its grid row. Two effects never end up
 						// sharing one key this way.
@@ -401,7 +401,7 @@ namespace A
 				}
 				else
 				{
-					currentKey = dlg.MY;
+					currentKey = dlg.MappedKey;
 				}
 			}
 			return currentKey;
@@ -427,11 +427,11 @@ namespace A
             // handled either way, so no default help appears.
             try
             {
-				JW.YY(this, SJ.MY(33118));
+				ShellHelper.ShowVersionedMessage(this, SJ.MY(33118));
 			}
 			catch
 			{
-				DialogResult res = WO.MY(this, MorphVOXPro.MyResources.OFFLINE_TEXT, MorphVOXPro.MyResources.OFFLINE_TITLE);
+				DialogResult res = BL.UN(this, MorphVOXPro.MyResources.OFFLINE_TEXT, MorphVOXPro.MyResources.OFFLINE_TITLE);
 			}
 			e.Handled = true;
 		}

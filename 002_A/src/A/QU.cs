@@ -73,7 +73,7 @@ namespace A
             this.closeButton.BorderRoundSize = 3;
             this.closeButton.BorderThickness = 2;
             this.closeButton.CheckBoxMode = false;
-            this.closeButton.MY = false;
+            this.closeButton.Checked = false;
             this.closeButton.DialogResult = DialogResult.Cancel;
             this.closeButton.ForeColor = Color.Silver;
             this.closeButton.HighlightColor = Color.FromArgb(50, 75, 100);
@@ -95,7 +95,7 @@ namespace A
             this.okButton.BorderRoundSize = 3;
             this.okButton.BorderThickness = 2;
             this.okButton.CheckBoxMode = false;
-            this.okButton.MY = false;
+            this.okButton.Checked = false;
             this.okButton.DialogResult = DialogResult.OK;
             this.okButton.ForeColor = Color.Silver;
             this.okButton.HighlightColor = Color.FromArgb(50, 75, 100);

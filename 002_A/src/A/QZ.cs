@@ -14,9 +14,9 @@ namespace A
 
     {
 
-        WR sfxItem;
+        SoundEffect sfxItem;
 
-        public WR SFXItem
+        public SoundEffect SFXItem
 
         {
 
@@ -54,23 +54,23 @@ namespace A
 
         {
 
-            RR pack = LR.MY.eas(SFXItem);
+            SoundEffectPack pack = SfxManager.Instance.GetSetForEffect(SFXItem);
 
-            String title = String.Format(MorphVOXPro.MyResources.DOWNLOAD_PACK_TITLE, SFXItem.MY);
+            String title = String.Format(MorphVOXPro.MyResources.DOWNLOAD_PACK_TITLE, SFXItem.Name);
 
             this.Text = title;
 
-            String description = String.Format(MorphVOXPro.MyResources.DOWNLOAD_PACK_DESC, pack.MY);
+            String description = String.Format(MorphVOXPro.MyResources.DOWNLOAD_PACK_DESC, pack.Name);
 
             description += Environment.NewLine;
 
             description += Environment.NewLine;
 
-            if (pack.YY)
+            if (pack.IsProtected)
 
             {
 
-                if (NSY.MY(pack.YY).Status !=
+                if (NSY.MY(pack.PackId).Status !=
 
                      PSY.US_IN_STORE)
 
@@ -78,7 +78,7 @@ namespace A
 
                     buyButton.Visible = true;
 
-                    description += String.Format(MorphVOXPro.MyResources.DOWNLOAD_PACK_PREMIUM, SFXItem.MY);
+                    description += String.Format(MorphVOXPro.MyResources.DOWNLOAD_PACK_PREMIUM, SFXItem.Name);
 
                 }
 
@@ -88,7 +88,7 @@ namespace A
 
                     buyButton.Visible = false;
 
-                    description += String.Format(MorphVOXPro.MyResources.DOWNLOAD_PACK_PREMIUM_PAID, SFXItem.MY);
+                    description += String.Format(MorphVOXPro.MyResources.DOWNLOAD_PACK_PREMIUM_PAID, SFXItem.Name);
 
                 }
 
@@ -100,11 +100,11 @@ namespace A
 
                 buyButton.Visible = false;
 
-                description += String.Format(MorphVOXPro.MyResources.DOWNLOAD_PACK_FREE, pack.MY);
+                description += String.Format(MorphVOXPro.MyResources.DOWNLOAD_PACK_FREE, pack.Name);
 
             }
 
-            titleLabel.Text = SFXItem.MY;
+            titleLabel.Text = SFXItem.Name;
 
             descriptionLabel.Text = description;
 
@@ -119,9 +119,9 @@ namespace A
 
             Close();
 
-            RR pack = LR.MY.eas(SFXItem);
+            SoundEffectPack pack = SfxManager.Instance.GetSetForEffect(SFXItem);
 
-            NSY.MY(this, pack.MY, pack.YY, pack.MY.ToString());
+            NSY.MY(this, pack.Name, pack.PackId, pack.Version.ToString());
 
         }
 
@@ -211,7 +211,7 @@ namespace A
 
             this.buyButton.CheckBoxMode = false;
 
-            this.buyButton.MY = false;
+            this.buyButton.Checked = false;
 
             this.buyButton.ForeColor = System.Drawing.Color.Red;
 
@@ -237,7 +237,7 @@ namespace A
 
             this.cancelButton.CheckBoxMode = false;
 
-            this.cancelButton.MY = false;
+            this.cancelButton.Checked = false;
 
             this.cancelButton.ForeColor = System.Drawing.Color.Silver;
 
@@ -263,7 +263,7 @@ namespace A
 
             this.downloadButton.CheckBoxMode = false;
 
-            this.downloadButton.MY = false;
+            this.downloadButton.Checked = false;
 
             this.downloadButton.ForeColor = System.Drawing.Color.Silver;
 

@@ -7,6 +7,7 @@ using System.Linq;
 using System.Windows.Forms;
 using ZalriDor.VoiceMorph;
 using ZalriDor.VoiceMorph.Folders;
+using ZalriDor.Security.Client.Helpers;
 
 namespace A
 {
@@ -83,13 +84,13 @@ namespace A
 
 		public void MY()
 		{
-			this.cxt.NY();
-			WU.MY.MY(this.cxt, "");
-			this.cxt.RY();
+			this.cxt.Clear();
+			PresetContainer.Instance.FillTree(this.cxt, "");
+			this.cxt.RecalcMaxWidth();
 			this.cxt.Refresh();
 			LoadLearningProfiles();
 
-			PresetItem current = WU.MY.MY(NC.MY.SY);
+			PresetItem current = PresetContainer.Instance.GetPreset(AppPreferences.Instance.LastPreset);
 			if (null != current)
 			{
 				if (current.Loaded)
@@ -97,7 +98,7 @@ namespace A
 					HV hv = this.FindPresetNode(current);
 					if (null != hv)
 					{
-						this.cxt.SY(hv);
+						this.cxt.HighlightSelected(hv);
 						return;
 					}
 				}
@@ -117,7 +118,7 @@ namespace A
 			if (null != preset)
 			{
 				HV hv = this.FindPresetNode(preset);
-				this.cxt.PY(hv);
+				this.cxt.EnsureVisible(hv);
 			}
 		}
 
@@ -125,7 +126,7 @@ namespace A
 		{
 			if (null != preset)
 			{
-				foreach (HV group in this.cxt.MY)
+				foreach (HV group in this.cxt.NativeItems)
 				{
 					foreach (HV node in group.Nodes)
 					{
@@ -168,9 +169,9 @@ namespace A
 				{
 					message = string.Format(MorphVOXPro.MyResources.DELETE_BOARD_ITEM, node.Name);
 				}
-				if (DialogResult.Yes == WO.MY(this, message, string.Format(MorphVOXPro.MyResources.DELETE_BOARD_ITEM_CAPTION, node.Name), MessageBoxButtons.YesNo))
+				if (DialogResult.Yes == BL.UN(this, message, string.Format(MorphVOXPro.MyResources.DELETE_BOARD_ITEM_CAPTION, node.Name), MessageBoxButtons.YesNo))
 				{
-					FolderGroup group = CO.MY.MY(FolderType.Voice);
+					FolderGroup group = FolderRepository.Instance.GetGroup(FolderType.Voice);
 					bool removeFolder = false;
 					if (null != parent)
 					{
@@ -192,10 +193,10 @@ namespace A
 							// The item is removed from both the folder model and the tree before
 							// checking the count, so a folder left with zero children is deleted
 							// as well.
-							this.cxt.YY(node);
+							this.cxt.Remove(node);
 							// When the last preset leaves a folder, node is switched to the folder
 							// itself so the block below removes the whole folder.
-							if (node.Parent.MY < 1)
+							if (node.Parent.NodeCount < 1)
 							{
 								removeFolder = true;
 								node = node.Parent;
@@ -203,7 +204,7 @@ namespace A
 							}
 							else
 							{
-								this.cxt.RY();
+								this.cxt.RecalcMaxWidth();
 								this.cxt.Refresh();
 								break;
 							}
@@ -216,10 +217,10 @@ namespace A
 						Folder folder = group.GetFolder(node.Name);
 						// The tree node is removed only for folder nodes tagged with a pack; the
 						// folder model entry is removed either way.
-						if (null != node.Tag as LC)
+						if (null != node.Tag as LicensingProduct)
 						{
-							this.cxt.YY(node);
-							this.cxt.RY();
+							this.cxt.Remove(node);
+							this.cxt.RecalcMaxWidth();
 							this.cxt.Refresh();
 						}
 						bool flag2 = group.Folders.Remove(folder);
@@ -271,13 +272,13 @@ namespace A
 
 		private void ActivatePreset(PresetItem preset)
 		{
-			if (!this.cxt.YY)
+			if (!this.cxt.IsEdit)
 			{
 				if (preset.Loaded)
 				{
 					if (this.controller.MY(preset, true))
 					{
-						TW.MY.SY(this, preset.PresetID.ToString());
+						EventHub.Instance.RaiseRE(this, preset.PresetID.ToString());
 					}
 				}
 				else
@@ -299,11 +300,11 @@ namespace A
 			};
 			if (DialogResult.OK == packDialog.ShowDialog(this))
 			{
-				XZ download = new XZ()
+				WB download = new WB()
 				{
 					ProductID = preset.ProductID
 				};
-				HO progressDialog = new HO(MorphVOXPro.MyResources.DOWNLOAD_PACK_PROGRESS_TITLE, MorphVOXPro.MyResources.DOWNLOADING_PACK, true, download)
+				HL progressDialog = new HL(MorphVOXPro.MyResources.DOWNLOAD_PACK_PROGRESS_TITLE, MorphVOXPro.MyResources.DOWNLOADING_PACK, true, download)
 				{
 					StartPosition = FormStartPosition.CenterParent
 				};
@@ -318,14 +319,14 @@ namespace A
 			this.controller.IgnorePresetMonitor = false;
 			// The preset is looked up again by ID because the instance passed in still describes
 			// the pack as not loaded; it is activated only when the reload shows it loaded.
-			PresetItem reloaded = WU.MY.MY(preset.PresetID);
+			PresetItem reloaded = PresetContainer.Instance.GetPreset(preset.PresetID);
 			if (null != reloaded)
 			{
 				if (reloaded.Loaded)
 				{
 					if (this.controller.MY(reloaded, false))
 					{
-						TW.MY.SY(this, reloaded.PresetID.ToString());
+						EventHub.Instance.RaiseRE(this, reloaded.PresetID.ToString());
 					}
 				}
 			}
@@ -347,10 +348,10 @@ namespace A
 			Point point1 = this.cxt.PointToClient(point);
 			// A non-empty list means the drop point lies between rows; an empty list means it lies
 			// on a single row.
-			List<HV> hVs = this.cxt.YY(point1.X, point1.Y);
+			List<HV> hVs = this.cxt.AroundItem(point1.X, point1.Y);
 			if (hVs.Count <= 0)
 			{
-				HV hV = this.cxt.NY(point1.X, point1.Y);
+				HV hV = this.cxt.GetItemByArea(point1.X, point1.Y);
 				if (null != hV)
 				{
 					// Dropping on a row adds the item to the end of a virtual folder that has
@@ -406,7 +407,7 @@ namespace A
 		{
 			HV parent = source.Parent;
 			HV hV = target.Parent;
-			FolderGroup group = CO.MY.MY(FolderType.Voice);
+			FolderGroup group = FolderRepository.Instance.GetGroup(FolderType.Voice);
 			// Items may be reordered within their own folder or moved into a virtual folder, never
 			// into a pack folder.
 			if (hV == parent || hV.Virtual)
@@ -440,23 +441,23 @@ namespace A
 					}
 					if (flag1)
 					{
-						this.cxt.PY(source, target);
+						this.cxt.MoveTo(source, target);
 					}
 					else
 					{
 						bool flag2 = aboveSet && !belowSet;
-						this.cxt.SY(source, target, flag2);
+						this.cxt.Clone(source, target, flag2);
 					}
-					this.cxt.RY();
+					this.cxt.RecalcMaxWidth();
 					this.cxt.Refresh();
-					this.cxt.BY();
+					this.cxt.OnIndexChange();
 					HV hV1 = source.Parent;
 					HV parent1 = target.Parent;
 					// After the tree changes, both folders' item lists are rebuilt from their
 					// nodes so the saved order matches what is shown. When source and target share
 					// a folder, that folder is rebuilt twice with the same result.
-					LC tag = hV1.Tag as LC;
-					Folder sourceFolder = group.GetFolder(tag.MY);
+					LicensingProduct tag = hV1.Tag as LicensingProduct;
+					Folder sourceFolder = group.GetFolder(tag.Name);
 					if (null != sourceFolder)
 					{
 						sourceFolder.Items.Clear();
@@ -474,8 +475,8 @@ namespace A
 							}
 						}
 					}
-					LC lC = parent1.Tag as LC;
-					Folder folder = group.GetFolder(lC.MY);
+					LicensingProduct lC = parent1.Tag as LicensingProduct;
+					Folder folder = group.GetFolder(lC.Name);
 					if (null != folder)
 					{
 						folder.Items.Clear();
@@ -508,21 +509,21 @@ namespace A
 					target = target.Parent;
 				}
 			}
-			this.cxt.SY(source, target);
-			this.cxt.RY();
+			this.cxt.Replace(source, target);
+			this.cxt.RecalcMaxWidth();
 			this.cxt.Refresh();
-			this.cxt.BY();
-			this.cxt.PY(source);
-			FolderGroup group = CO.MY.MY(FolderType.Voice);
+			this.cxt.OnIndexChange();
+			this.cxt.EnsureVisible(source);
+			FolderGroup group = FolderRepository.Instance.GetGroup(FolderType.Voice);
 			List<Folder> ordered = new List<Folder>();
 			// Folders are reordered to match the tree's top-level order; folders with no matching
 			// tree node are dropped from the group.
-			foreach (HV item in this.cxt.MY)
+			foreach (HV item in this.cxt.NativeItems)
 			{
-				LC tag = item.Tag as LC;
+				LicensingProduct tag = item.Tag as LicensingProduct;
 				foreach (Folder folder in group.Folders)
 				{
-					if (folder.ProductID != tag.MY)
+					if (folder.ProductID != tag.ProductID)
 					{
 						continue;
 					}
@@ -537,13 +538,13 @@ namespace A
 		private void YY(object sender, MouseEventArgs e)
 		{
 			this.mouseDown = true;
-			this.dragNode = this.cxt.ebo(e.X, e.Y);
+			this.dragNode = this.cxt.GetItemByPosition(e.X, e.Y);
 			this.dragStart = new Point(e.X, e.Y);
 		}
 
 		private void SY(object sender, MouseEventArgs e)
 		{
-			HV hV = this.cxt.ebo(e.X, e.Y);
+			HV hV = this.cxt.GetItemByPosition(e.X, e.Y);
 			if (null != hV)
 			{
 				if (!hV.IsProduct)
@@ -601,7 +602,7 @@ namespace A
 			this.organizing = true;
 			this.cye.Visible = true;
 			this.cyf.ForeColor = Color.Red;
-			this.cxt.YY = true;
+			this.cxt.IsEdit = true;
 			this.cxy.Visible = false;
 			this.cyj.Visible = false;
 			this.cxq.Visible = false;
@@ -616,7 +617,7 @@ namespace A
 			this.cyf.Enabled = true;
 			this.cye.Visible = false;
 			this.cyf.ForeColor = Color.Silver;
-			this.cxt.YY = false;
+			this.cxt.IsEdit = false;
 			this.cxy.Visible = true;
 			this.cyj.Visible = true;
 			this.cxq.Visible = true;
@@ -624,7 +625,7 @@ namespace A
 			this.cyk.Visible = true;
 			if (!skipSave)
 			{
-				CO.MY.SY();
+				FolderRepository.Instance.Save();
 			}
 		}
 
@@ -676,8 +677,8 @@ namespace A
 						Virtual = true,
 						Tag = data.Tag
 					};
-					this.cxu.MY.Add(hV);
-					this.cxu.RY();
+					this.cxu.NativeItems.Add(hV);
+					this.cxu.RecalcMaxWidth();
 					this.cxu.Refresh();
 					this.UpdateFinishButton();
 				}
@@ -686,17 +687,17 @@ namespace A
 
 		private void SY(object sender, HV node)
 		{
-			bool flag = this.cxu.MY.Remove(node);
-			this.cxu.RY();
+			bool flag = this.cxu.NativeItems.Remove(node);
+			this.cxu.RecalcMaxWidth();
 			this.cxu.Refresh();
 		}
 
 		private void CreateFolder()
 		{
-			if (this.cxu.MY.Count > 0)
+			if (this.cxu.NativeItems.Count > 0)
 			{
 				bool flag = false;
-				using (List<HV>.Enumerator enumerator = this.cxt.MY.GetEnumerator())
+				using (List<HV>.Enumerator enumerator = this.cxt.NativeItems.GetEnumerator())
 				{
 					while (enumerator.MoveNext())
 					{
@@ -720,21 +721,21 @@ namespace A
 					{
 						hashCode = -hashCode;
 					}
-					LC pack = new LC(this.cxw.Text, hashCode);
-					FolderGroup group = CO.MY.MY(FolderType.Voice);
-					Folder folder = new Folder(pack.MY, hashCode)
+					LicensingProduct pack = new LicensingProduct(this.cxw.Text, hashCode);
+					FolderGroup group = FolderRepository.Instance.GetGroup(FolderType.Voice);
+					Folder folder = new Folder(pack.Name, hashCode)
 					{
 						StandardPack = false,
 						Tag = pack
 					};
-					using (List<HV>.Enumerator enumerator = this.cxu.MY.GetEnumerator())
+					using (List<HV>.Enumerator enumerator = this.cxu.NativeItems.GetEnumerator())
 					{
 						while (enumerator.MoveNext())
 						{
 							HV node = enumerator.Current;
 							// Each preset is copied and re-parented to the new folder so the
 							// pack's own preset keeps its ParentID.
-							PresetItem copy = (node.Tag as PresetItem).MY();
+							PresetItem copy = (node.Tag as PresetItem).Clone();
 							copy.ParentID = hashCode;
 							FolderItem sZ = new FolderItem(node.Name, string.Empty, copy.PresetID, hashCode)
 							{
@@ -744,15 +745,15 @@ namespace A
 						}
 					}
 					group.Folders.Add(folder);
-					this.cxu.MY.Clear();
-					WU.MY.MY(this.cxt, "");
-					this.cxt.RY();
+					this.cxu.NativeItems.Clear();
+					PresetContainer.Instance.FillTree(this.cxt, "");
+					this.cxt.RecalcMaxWidth();
 					this.cxt.Refresh();
 					this.EndOrganize(false);
 					this.cxr.Text = string.Empty;
 					return;
 				}
-				DialogResult result = WO.MY(this, string.Format(MorphVOXPro.MyResources.NAME_TAKEN, this.cxw.Text), MorphVOXPro.MyResources.NAME_TAKEN_TITLE);
+				DialogResult result = BL.UN(this, string.Format(MorphVOXPro.MyResources.NAME_TAKEN, this.cxw.Text), MorphVOXPro.MyResources.NAME_TAKEN_TITLE);
 			}
 		}
 
@@ -762,8 +763,8 @@ namespace A
 			// The tree's bottom edge stays put while it grows back up to the panel's top; e.g.
 			// bottom 500, panel top 60 gives height 440.
 			int bottom = this.cxt.Bottom - this.cxv.Top;
-			this.cxu.MY.Clear();
-			this.cxu.RY();
+			this.cxu.NativeItems.Clear();
+			this.cxu.RecalcMaxWidth();
 			this.cxw.Text = string.Empty;
 			this.cxt.Top = this.cxv.Top;
 			this.cxt.Height = bottom;
@@ -820,7 +821,7 @@ namespace A
 			}
 			if (flag)
 			{
-				if (this.cxu.MY.Count == 0)
+				if (this.cxu.NativeItems.Count == 0)
 				{
 					flag = false;
 				}
@@ -839,12 +840,12 @@ namespace A
 			// is being refilled.
 			this.loadingProfiles = true;
 			this.cyj.YY.Clear();
-			if (UC.MY.MY != null)
+			if (LearningSettings.Instance.Profiles != null)
 			{
-				foreach (LearningProfile learningProfile in UC.MY.MY)
+				foreach (LearningProfile learningProfile in LearningSettings.Instance.Profiles)
 				{
 					this.cyj.YY.Add(learningProfile.Title);
-					if (learningProfile.Title != NC.MY.MS)
+					if (learningProfile.Title != AppPreferences.Instance.VoiceProfile)
 					{
 						continue;
 					}
@@ -880,15 +881,15 @@ namespace A
 			if (!this.loadingProfiles)
 			{
 				string title = this.cyj.SY as string;
-				LearningProfile profile = UC.MY.MY(title);
+				LearningProfile profile = LearningSettings.Instance.GetProfile(title);
 				if (null != profile)
 				{
-					TW.MY.PY(this, title);
+					EventHub.Instance.RaiseDE(this, title);
 					return;
 				}
 				// A title with no matching profile is the "new profile" entry, which starts
 				// creating one.
-				TW.MY.YY(this, true);
+				EventHub.Instance.RaiseME(this, true);
 			}
 		}
 
@@ -914,21 +915,21 @@ namespace A
 
 		private void LY(object sender, EventArgs e)
 		{
-			WU.MY.MY(this.cxt, this.cxr.Text);
-			this.cxt.RY();
+			PresetContainer.Instance.FillTree(this.cxt, this.cxr.Text);
+			this.cxt.RecalcMaxWidth();
 			this.cxt.Refresh();
 		}
 
 		private void WY(object sender, EventArgs e)
 		{
-			PresetItem current = WU.MY.MY(NC.MY.SY);
+			PresetItem current = PresetContainer.Instance.GetPreset(AppPreferences.Instance.LastPreset);
 			if (null != current)
 			{
 				// Presets from a pack that is not owned lead to the purchase prompt and details
 				// dialog instead.
 				if (!this.IsPresetOwned(current))
 				{
-					if (DialogResult.Yes == WO.MY(this, string.Format(MorphVOXPro.MyResources.MUST_PURCHASE, current.eaf()), MorphVOXPro.MyResources.MUST_PURCHASE_TITLE, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation))
+					if (DialogResult.Yes == BL.UN(this, string.Format(MorphVOXPro.MyResources.MUST_PURCHASE, current.GetLocalizedName()), MorphVOXPro.MyResources.MUST_PURCHASE_TITLE, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation))
 					{
 						Image boardImage = null;
 						HV hV = this.FindPresetNode(current);
@@ -941,13 +942,13 @@ namespace A
 				}
 				else
 				{
-					Guid empty = this.controller.MY(default(FZ));
+					Guid empty = this.controller.MY(default(VoiceSettings));
 					this.MY();
 					// An empty GUID means no new preset was produced, so nothing is selected after
 					// the reload.
 					if (empty != Guid.Empty)
 					{
-						current = WU.MY.MY(empty);
+						current = PresetContainer.Instance.GetPreset(empty);
 						if (null != current)
 						{
 							this.YY(current);
@@ -960,12 +961,12 @@ namespace A
 		private bool IsPresetOwned(PresetItem preset)
 		{
 			bool flag = false;
-			LC pack = WU.MY.ecw(preset);
+			LicensingProduct pack = PresetContainer.Instance.GetLibrary(preset);
 			// Packs that are neither of the two flagged kinds count as owned; flagged packs must
 			// be purchased or confirmed by the controller.
-			if (pack.YY || pack.MY)
+			if (pack.RequiresCertificate || pack.RequiresPurchase)
 			{
-				if (NSY.MY(pack.MY).Status == PSY.Purchased)
+				if (NSY.MY(pack.ProductID).Status == PSY.Purchased)
 				{
 					flag = true;
 				}
@@ -988,12 +989,12 @@ namespace A
 
 		private void RY(object sender, EventArgs e)
 		{
-			TW.MY.EY();
+			EventHub.Instance.RaiseLE();
 		}
 
 		private void TY(object sender, EventArgs e)
 		{
-			TW.MY.HY();
+			EventHub.Instance.RaiseXH();
 		}
 
 		private void BY(object sender, EventArgs e)
@@ -1005,23 +1006,23 @@ namespace A
 				// whole pack it belongs to; ID 1 cannot be deleted.
 				if (-1 == tag.ProductID)
 				{
-					string str = string.Format(MorphVOXPro.MyResources.DELETE_ITEM, tag.eaf());
-					if (DialogResult.Yes == WO.MY(this, str, MorphVOXPro.MyResources.DELETE_ITEM_TITLE, MessageBoxButtons.YesNo))
+					string str = string.Format(MorphVOXPro.MyResources.DELETE_ITEM, tag.GetLocalizedName());
+					if (DialogResult.Yes == BL.UN(this, str, MorphVOXPro.MyResources.DELETE_ITEM_TITLE, MessageBoxButtons.YesNo))
 					{
-						SO.MY(PO.YY, tag.ProductID, tag.PresetName, tag.PresetFile);
+						ZL.UN(QL.NN, tag.ProductID, tag.PresetName, tag.PresetFile);
 						this.MY();
 						return;
 					}
 				}
 				else if (1 != tag.ProductID)
 				{
-					LC pack = WU.MY.ecw(tag);
+					LicensingProduct pack = PresetContainer.Instance.GetLibrary(tag);
 					if (null != pack)
 					{
-						string str1 = string.Format(MorphVOXPro.MyResources.DELETE_PACK, pack.MY);
-						if (DialogResult.Yes == WO.MY(this, str1, MorphVOXPro.MyResources.DELETE_PACK_TITLE, MessageBoxButtons.YesNo))
+						string str1 = string.Format(MorphVOXPro.MyResources.DELETE_PACK, pack.GetName());
+						if (DialogResult.Yes == BL.UN(this, str1, MorphVOXPro.MyResources.DELETE_PACK_TITLE, MessageBoxButtons.YesNo))
 						{
-							SO.MY(PO.YY, pack.MY, pack.MY, pack.PackFile);
+							ZL.UN(QL.NN, pack.ProductID, pack.Name, pack.PackFile);
 							this.MY();
 						}
 					}

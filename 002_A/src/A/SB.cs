@@ -2,6 +2,8 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
+using ZalriDor.Security.Client.Helpers;
+using ZalriDor.VoiceMorph;
 
 namespace A
 {
@@ -11,8 +13,8 @@ namespace A
     /// </summary>
     public class SB : Form
     {
-        private ME m_DownloadableItem;
-        public ME Item
+        private BackgroundItem m_DownloadableItem;
+        public BackgroundItem Item
         {
             get
             {
@@ -28,9 +30,9 @@ namespace A
         private IContainer components;
         private Label m_LabelTitle;
         private Label m_LabelDescription;
-        private QM m_ButtonOK;
-        private QM m_ButtonCancel;
-        private QM m_ButtonPurchase;
+        private ZP m_ButtonOK;
+        private ZP m_ButtonCancel;
+        private ZP m_ButtonPurchase;
 
         public SB()
         {
@@ -39,10 +41,10 @@ namespace A
 
         private void SB_Load(object sender, EventArgs e)
         {
-            MI pack = CE.UN.dzf(Item.UN);
-            string title = String.Format(IP.DOWNLOAD_PACK_TITLE, Item.XN());
+            BackgroundCategory pack = BackgroundManager.Instance.GetCategory(Item.ProductID);
+            string title = String.Format(MorphVOXPro.MyResources.DOWNLOAD_PACK_TITLE, Item.GetLocalizedName());
             this.Text = title;
-            string description = String.Format(IP.DOWNLOAD_PACK_DESC, pack.Name);
+            string description = String.Format(MorphVOXPro.MyResources.DOWNLOAD_PACK_DESC, pack.Name);
             // A blank line separates the pack sentence from the price sentence.
             description += Environment.NewLine;
             description += Environment.NewLine;
@@ -50,23 +52,23 @@ namespace A
             {
                 // The Purchase button shows only for a premium pack not yet owned; owned premium
                 // and free packs get their own wording.
-                if (ICN.UN(pack.ID).Status != LCN.OWNED)
+                if (NSY.MY(pack.ID).Status != PSY.Purchased)
                 {
                     m_ButtonPurchase.Visible = true;
-                    description += String.Format(IP.DOWNLOAD_PACK_PREMIUM, Item.XN());
+                    description += String.Format(MorphVOXPro.MyResources.DOWNLOAD_PACK_PREMIUM, Item.GetLocalizedName());
                 }
                 else
                 {
                     m_ButtonPurchase.Visible = false;
-                    description += String.Format(IP.DOWNLOAD_PACK_PREMIUM_PAID, Item.XN());
+                    description += String.Format(MorphVOXPro.MyResources.DOWNLOAD_PACK_PREMIUM_PAID, Item.GetLocalizedName());
                 }
             }
             else
             {
                 m_ButtonPurchase.Visible = false;
-                description += String.Format(IP.DOWNLOAD_PACK_FREE, pack.Name);
+                description += String.Format(MorphVOXPro.MyResources.DOWNLOAD_PACK_FREE, pack.Name);
             }
-            m_LabelTitle.Text = Item.XN();
+            m_LabelTitle.Text = Item.GetLocalizedName();
             m_LabelDescription.Text = description;
         }
 
@@ -75,8 +77,8 @@ namespace A
             // Closing without setting DialogResult leaves the modal result as Cancel, so the
             // caller does not see OK when a purchase starts.
             Close();
-            MI pack = CE.UN.dzf(Item.UN);
-            ICN.UN(this, pack.Name, pack.ID, KD.UN(59854));
+            BackgroundCategory pack = BackgroundManager.Instance.GetCategory(Item.ProductID);
+            NSY.MY(this, pack.Name, pack.ID, KD.UN(59854));
         }
 
         private void OnCancelClick(object sender, EventArgs e)
@@ -109,9 +111,9 @@ namespace A
             ComponentResourceManager resources = new ComponentResourceManager(typeof(SB));
             this.m_LabelTitle = new Label();
             this.m_LabelDescription = new Label();
-            this.m_ButtonOK = new QM();
-            this.m_ButtonCancel = new QM();
-            this.m_ButtonPurchase = new QM();
+            this.m_ButtonOK = new ZP();
+            this.m_ButtonCancel = new ZP();
+            this.m_ButtonPurchase = new ZP();
             this.SuspendLayout();
             // 
             // m_LabelTitle
@@ -133,7 +135,7 @@ namespace A
             this.m_ButtonOK.BorderRoundSize = 3;
             this.m_ButtonOK.BorderThickness = 2;
             this.m_ButtonOK.CheckBoxMode = false;
-            this.m_ButtonOK.UN = false;
+            this.m_ButtonOK.Checked = false;
             this.m_ButtonOK.ForeColor = Color.Silver;
             this.m_ButtonOK.HighlightColor = Color.FromArgb(50, 75, 100);
             this.m_ButtonOK.Name = KD.UN(47483);
@@ -149,7 +151,7 @@ namespace A
             this.m_ButtonCancel.BorderRoundSize = 3;
             this.m_ButtonCancel.BorderThickness = 2;
             this.m_ButtonCancel.CheckBoxMode = false;
-            this.m_ButtonCancel.UN = false;
+            this.m_ButtonCancel.Checked = false;
             this.m_ButtonCancel.DialogResult = DialogResult.Cancel;
             this.m_ButtonCancel.ForeColor = Color.Silver;
             this.m_ButtonCancel.HighlightColor = Color.FromArgb(50, 75, 100);
@@ -166,7 +168,7 @@ namespace A
             this.m_ButtonPurchase.BorderRoundSize = 3;
             this.m_ButtonPurchase.BorderThickness = 3;
             this.m_ButtonPurchase.CheckBoxMode = false;
-            this.m_ButtonPurchase.UN = false;
+            this.m_ButtonPurchase.Checked = false;
             this.m_ButtonPurchase.ForeColor = Color.Red;
             this.m_ButtonPurchase.HighlightColor = Color.FromArgb(50, 75, 100);
             this.m_ButtonPurchase.Name = KD.UN(30672);

@@ -30,9 +30,9 @@ namespace A
 
         private void OnControlLoad(object sender, EventArgs e)
         {
-            QB.MY.MY(this.effectBoard, this.player, "");
-            this.effectBoard.RY();
-            this.effectBoard.EY();
+            QB.Instance.FillBoard(this.effectBoard, this.player, "");
+            this.effectBoard.RecalcMaxWidth();
+            this.effectBoard.FocusOnSelectedItem();
         }
 
         private bool OnEffectClick(object sender, HV node, bool play)
@@ -49,7 +49,7 @@ namespace A
         /// </summary>
         private void ShowEffectForm(HV node)
         {
-            Form qh1 = QB.MY.MY(node);
+            Form qh1 = QB.Instance.MY(node);
 
             if (effectForm != null)
             {
@@ -67,7 +67,7 @@ namespace A
                         this.effectForm = null;
 
                         // console
-                        Form form = TW.MY.dxp();
+                        Form form = EventHub.Instance.RequestMW();
 
                         // effect
                         this.effectForm = qh1;
@@ -97,7 +97,7 @@ namespace A
             qh1.Tag = node.Tag;
 
             // console
-            Form form1 = TW.MY.dxp();
+            Form form1 = EventHub.Instance.RequestMW();
 
             // effectForm here is either null or an already disposed form, whose last Location is
             // reused.
@@ -132,7 +132,7 @@ namespace A
         {
             bool found = false;
 
-            foreach (HV folder in this.effectBoard.MY)
+            foreach (HV folder in this.effectBoard.NativeItems)
             {
                 foreach (HV item in folder.Nodes)
                 {
@@ -152,7 +152,7 @@ namespace A
                         // create a settings object for this effect
                         EffectType effect = (EffectType)item.Tag;
 
-                        TW.MY.MY(effect, item.Checked);
+                        EventHub.Instance.RaiseCW(effect, item.Checked);
 
                         found = true;
                     }
@@ -172,16 +172,16 @@ namespace A
 
         public void MY()
         {
-            QB.MY.MY(this.effectBoard, this.player, "");
-            this.effectBoard.RY();
+            QB.Instance.FillBoard(this.effectBoard, this.player, "");
+            this.effectBoard.RecalcMaxWidth();
             this.effectBoard.Refresh();
         }
 
         #region SEARCH ROUTINES
         private void OnSearchTextChanged(object sender, System.EventArgs e)
         {
-            QB.MY.MY(this.effectBoard, this.player, searchTextBox.Text);
-            this.effectBoard.RY();
+            QB.Instance.FillBoard(this.effectBoard, this.player, searchTextBox.Text);
+            this.effectBoard.RecalcMaxWidth();
             this.effectBoard.Refresh();
         }
         #endregion

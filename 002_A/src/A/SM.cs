@@ -10,26 +10,27 @@ using System.IO;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Collections.Generic;
+using ZalriDor.VoiceMorph;
 namespace A
 {
 	public class SM : System.Windows.Forms.Form
 	{
 		private System.Windows.Forms.PictureBox logoPictureBox;
 		private System.Windows.Forms.ToolTip toolTip;
-		private A.QM okButton;
+		private ZP okButton;
 		private System.Windows.Forms.ContextMenu contextMenu;
 		private System.Windows.Forms.MenuItem menuItem1;
 		private System.Windows.Forms.MenuItem menuItem2;
 		private System.Windows.Forms.MenuItem menuItem3;
 		private System.Windows.Forms.MenuItem menuItem4;
 		private System.Windows.Forms.ListBox packListBox;
-		private QM addButton;
-		private QM editButton;
+		private ZP addButton;
+		private ZP editButton;
 		private GroupBox packGroupBox;
-		private QM deleteButton;
+		private ZP deleteButton;
 		private System.ComponentModel.IContainer components;
-		private List<ME> packs = new System.Collections.Generic.List<ME>();
-		public SM(A.KB host)
+		private List<BackgroundItem> packs = new System.Collections.Generic.List<BackgroundItem>();
+		public SM(YI host)
 		{
 			// host is stored before InitializeComponent runs, so it is already set when
 			// DeleteButton_Click calls it.
@@ -49,7 +50,7 @@ namespace A
 			}
 		}
 		private bool changed = false;
-		public ME Item
+		public BackgroundItem Item
 		{
 			get
 			{
@@ -60,7 +61,7 @@ namespace A
 				this.item = value;
 			}
 		}
-		private ME item = null;
+		private BackgroundItem item = null;
 		protected override void Dispose(bool disposing)
 		{
 			if (disposing)
@@ -81,19 +82,19 @@ namespace A
 			this.packs.Clear();
 			this.packListBox.Items.Clear();
 			// Only items of groups whose ID is 0 are gathered.
-			foreach (A.MI group in CE.UN.UN)
+			foreach (BackgroundCategory group in BackgroundManager.Instance.Categories)
 			{
 				if (group.ID == 0)
 				{
-					foreach (ME item in group.Items)
+					foreach (BackgroundItem item in group.Items)
 					{
 						this.packs.Add(item);
 					}
 				}
 			}
-			foreach (ME item in this.packs)
+			foreach (BackgroundItem item in this.packs)
 			{
-				if (item.UN == false)
+				if (item.Hidden == false)
 				{
 					this.packListBox.Items.Add(item);
 				}
@@ -102,9 +103,9 @@ namespace A
 			// SelectedIndexChanged, which enables edit and delete.
 			if (this.Item != null)
 			{
-				foreach (ME item in this.packListBox.Items)
+				foreach (BackgroundItem item in this.packListBox.Items)
 				{
-					if (item.UN == this.Item.UN)
+					if (item.ID == this.Item.ID)
 					{
 						this.packListBox.SelectedItem = item;
 						break;
@@ -127,12 +128,12 @@ namespace A
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(SM));
 			this.logoPictureBox = new System.Windows.Forms.PictureBox();
 			this.toolTip = new System.Windows.Forms.ToolTip(this.components);
-			this.okButton = new A.QM();
+			this.okButton = new ZP();
 			this.packListBox = new System.Windows.Forms.ListBox();
-			this.addButton = new A.QM();
-			this.editButton = new A.QM();
+			this.addButton = new ZP();
+			this.editButton = new ZP();
 			this.packGroupBox = new System.Windows.Forms.GroupBox();
-			this.deleteButton = new A.QM();
+			this.deleteButton = new ZP();
 			this.contextMenu = new System.Windows.Forms.ContextMenu();
 			this.menuItem1 = new System.Windows.Forms.MenuItem();
 			this.menuItem2 = new System.Windows.Forms.MenuItem();
@@ -151,7 +152,7 @@ namespace A
 			this.okButton.BorderRoundSize = 3;
 			this.okButton.BorderThickness = 2;
 			this.okButton.CheckBoxMode = false;
-			this.okButton.UN = false;
+			this.okButton.Checked = false;
 			this.okButton.DialogResult = System.Windows.Forms.DialogResult.OK;
 			this.okButton.ForeColor = System.Drawing.Color.Silver;
 			this.okButton.HighlightColor = System.Drawing.Color.FromArgb(((System.Byte)(50)), ((System.Byte)(75)), ((System.Byte)(100)));
@@ -168,7 +169,7 @@ namespace A
 			this.addButton.BorderRoundSize = 3;
 			this.addButton.BorderThickness = 2;
 			this.addButton.CheckBoxMode = false;
-			this.addButton.UN = false;
+			this.addButton.Checked = false;
 			this.addButton.ForeColor = System.Drawing.Color.Silver;
 			this.addButton.HighlightColor = System.Drawing.Color.FromArgb(((System.Byte)(50)), ((System.Byte)(75)), ((System.Byte)(100)));
 			this.addButton.Name = KD.UN(4202);
@@ -181,7 +182,7 @@ namespace A
 			this.editButton.BorderRoundSize = 3;
 			this.editButton.BorderThickness = 2;
 			this.editButton.CheckBoxMode = false;
-			this.editButton.UN = false;
+			this.editButton.Checked = false;
 			this.editButton.ForeColor = System.Drawing.Color.Silver;
 			this.editButton.HighlightColor = System.Drawing.Color.FromArgb(((System.Byte)(50)), ((System.Byte)(75)), ((System.Byte)(100)));
 			this.editButton.Name = KD.UN(4268);
@@ -204,7 +205,7 @@ namespace A
 			this.deleteButton.BorderRoundSize = 3;
 			this.deleteButton.BorderThickness = 2;
 			this.deleteButton.CheckBoxMode = false;
-			this.deleteButton.UN = false;
+			this.deleteButton.Checked = false;
 			this.deleteButton.ForeColor = System.Drawing.Color.Silver;
 			this.deleteButton.HighlightColor = System.Drawing.Color.FromArgb(((System.Byte)(50)), ((System.Byte)(75)), ((System.Byte)(100)));
 			this.deleteButton.Name = KD.UN(4368);
@@ -251,29 +252,29 @@ namespace A
 			if (dialog.ShowDialog(this) == System.Windows.Forms.DialogResult.OK)
 			{
 				string fileName = dialog.FileName;
-				if (WV.UN(fileName))
+				if (AudioDecoder.IsSupported(fileName))
 				{
 					// Changed is set as soon as the file passes WV.UN.
 					Changed = true;
-					ME newItem = new ME();
+					BackgroundItem newItem = new BackgroundItem();
 					// Title, description and image are assigned only after the pack file has been
 					// copied.
 					if (this.CopyPackFile(newItem, fileName))
 					{
-						newItem.UN = dialog.Title;
-						newItem.NN = dialog.Description;
-						newItem.MN = dialog.ImageFile;
+						newItem.Title = dialog.Title;
+						newItem.Description = dialog.Description;
+						newItem.ImageFile = dialog.ImageFile;
 						CopyImage(newItem);
-						newItem.dzi();
-						CE.UN.UN(CE.UE.NN, false);
-						MJ.UN.LN = newItem.UN.ToString();
+						newItem.SaveXml();
+						BackgroundManager.Instance.GetPath(BackgroundManager.Location.UserData, false);
+						AppPreferences.Instance.BackgroundFile = newItem.ID.ToString();
 						this.Item = newItem;
 						this.packListBox.Items.Add(newItem);
 					}
 				}
 				else
 				{
-					MessageBox.Show(IP.BADSRC_FILE);
+					MessageBox.Show(MorphVOXPro.MyResources.BADSRC_FILE);
 				}
 			}
 		}
@@ -282,7 +283,7 @@ namespace A
 		/// </summary>
 		private void PackListBox_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
-			ME pack = this.packListBox.SelectedItem as ME;
+			BackgroundItem pack = this.packListBox.SelectedItem as BackgroundItem;
 			if (pack != null)
 			{
 				this.editButton.Enabled = true;
@@ -299,7 +300,7 @@ namespace A
 		}
 		private void EditButton_Click(object sender, System.EventArgs e)
 		{
-			ME pack = this.packListBox.SelectedItem as ME;
+			BackgroundItem pack = this.packListBox.SelectedItem as BackgroundItem;
 			if (pack != null)
 			{
 				UJ dlg = new UJ(pack);
@@ -307,42 +308,42 @@ namespace A
 				{
 					// The image is copied only when its path changed. An unchanged MN already
 					// holds the short name that CopyImage stored.
-					if (pack.MN != dlg.Item.MN)
+					if (pack.ImageFile != dlg.Item.ImageFile)
 					{
 						this.CopyImage(dlg.Item);
 					}
 					pack = dlg.Item;
 					Changed = true;
-					pack.dzi();
-					CE.UN.NN();
+					pack.SaveXml();
+					BackgroundManager.Instance.Refresh();
 					RefreshPacks();
 				}
 			}
 		}
 		/// <summary>
-		/// Copies the image into the pack directory under pack.UN with the image's extension,
+		/// Copies the image into the pack directory under pack.ID with the image's extension,
 		/// overwriting any existing file, then replaces MN with that short name. For example, UN
 		/// "Robot" and MN "c:\pics\r.png" produce "Robot.png". On any error, MN keeps its full
 		/// path.
 		/// </summary>
-		private void CopyImage(ME pack)
+		private void CopyImage(BackgroundItem pack)
 		{
-			if (pack.MN != null)
+			if (pack.ImageFile != null)
 			{
 				try
 				{
-					if (System.IO.File.Exists(pack.MN))
+					if (System.IO.File.Exists(pack.ImageFile))
 					{
-						string root = CE.UN.UN(CE.UE.NN, false);
-						string nm = pack.UN.ToString();
-						nm = System.IO.Path.ChangeExtension(nm, System.IO.Path.GetExtension(pack.MN));
+						string root = BackgroundManager.Instance.GetPath(BackgroundManager.Location.UserData, false);
+						string nm = pack.ID.ToString();
+						nm = System.IO.Path.ChangeExtension(nm, System.IO.Path.GetExtension(pack.ImageFile));
 						string dest = System.IO.Path.Combine(root, nm);
 						if (!System.IO.Directory.Exists(root))
 						{
 							System.IO.Directory.CreateDirectory(root);
 						}
-						System.IO.File.Copy(pack.MN, dest, true);
-						pack.MN = nm;
+						System.IO.File.Copy(pack.ImageFile, dest, true);
+						pack.ImageFile = nm;
 					}
 				}
 				catch { }
@@ -352,15 +353,15 @@ namespace A
 		/// Returns true only when the copy succeeded. CN gets the copied name, EN gets the same
 		/// name with the extension from KD.UN(4627), and RN gets the directory.
 		/// </summary>
-		private bool CopyPackFile(ME pack, string sourceFile)
+		private bool CopyPackFile(BackgroundItem pack, string sourceFile)
 		{
 			bool copied = false;
 			try
 			{
 				if (System.IO.File.Exists(sourceFile))
 				{
-					string root = CE.UN.UN(CE.UE.NN, false);
-					string nm = pack.UN.ToString();
+					string root = BackgroundManager.Instance.GetPath(BackgroundManager.Location.UserData, false);
+					string nm = pack.ID.ToString();
 					nm = System.IO.Path.ChangeExtension(nm, System.IO.Path.GetExtension(sourceFile));
 					string dest = System.IO.Path.Combine(root, nm);
 					if (!System.IO.Directory.Exists(root))
@@ -368,9 +369,9 @@ namespace A
 						System.IO.Directory.CreateDirectory(root);
 					}
 					System.IO.File.Copy(sourceFile, dest, true);
-					pack.CN = nm;
-					pack.EN = nm = System.IO.Path.ChangeExtension(nm, KD.UN(4627));
-					pack.RN = root;
+					pack.SoundFile = nm;
+					pack.XmlFileName = nm = System.IO.Path.ChangeExtension(nm, KD.UN(4627));
+					pack.Directory = root;
 					copied = true;
 				}
 			}
@@ -379,15 +380,15 @@ namespace A
 		}
 		private void DeleteButton_Click(object sender, System.EventArgs e)
 		{
-			ME pack = this.packListBox.SelectedItem as ME;
+			BackgroundItem pack = this.packListBox.SelectedItem as BackgroundItem;
 			if (pack != null)
 			{
-				string question = System.String.Format(IP.DELETE_PACK, pack.UN);
-				if (BL.UN(this, question, IP.DELETE_PACK_TITLE, System.Windows.Forms.MessageBoxButtons.YesNo) == System.Windows.Forms.DialogResult.Yes)
+				string question = System.String.Format(MorphVOXPro.MyResources.DELETE_PACK, pack.Title);
+				if (BL.UN(this, question, MorphVOXPro.MyResources.DELETE_PACK_TITLE, System.Windows.Forms.MessageBoxButtons.YesNo) == System.Windows.Forms.DialogResult.Yes)
 				{
 					// host.EN() runs before ZL.UN receives the full path built from RN and EN.
-					this.host.EN();
-					ZL.UN(QL.MN, pack.UN, pack.UN, System.IO.Path.Combine(pack.RN, pack.EN));
+					this.host.KY();
+					ZL.UN(QL.MN, pack.ProductID, pack.Title, System.IO.Path.Combine(pack.Directory, pack.XmlFileName));
 					RefreshPacks();
 				}
 			}
@@ -396,16 +397,16 @@ namespace A
 		{
 			try
 			{
-				IF.NN(this, KD.UN(4634));
+				ShellHelper.ShowMessage(this, KD.UN(4634));
 			}
 			catch
 			{
-				System.Windows.Forms.MessageBox.Show(this, IP.OFFLINE_TEXT, IP.OFFLINE_TITLE);
+				System.Windows.Forms.MessageBox.Show(this, MorphVOXPro.MyResources.OFFLINE_TEXT, MorphVOXPro.MyResources.OFFLINE_TITLE);
 			}
 			// Marking the event handled stops it from reaching parent controls, whether or not
 			// help opened.
 			hlpevent.Handled = true;
 		}
-		private KB host = null;
+		private YI host = null;
 	}
 }

@@ -5,6 +5,17 @@ using System.Collections;
 namespace A
 {
 	/// <summary>
+	/// Hover state of a node: none, over the item, over its clone button, over its icon
+	/// </summary>
+	public enum NN
+	{
+		MY,
+		YY,
+		SY,
+		PY
+	}
+
+	/// <summary>
 	/// A generic tree node for morph
 	/// </summary>
 	public class KN

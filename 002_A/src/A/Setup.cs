@@ -1,6 +1,4 @@
 using System.IO;
-using SBSkinnedForms;
-using SControls;
 using ZalriDor.VoiceMorph;
 
 namespace A {
@@ -10,12 +8,12 @@ namespace A {
 	}
 
 	/// <summary>
-	/// Thin wrapper over the archive MT.MY opens from sPath; every lookup goes to that archive.
+	/// Thin wrapper over the archive MorphTools.OpenZip opens from sPath; every lookup goes to that archive.
 	/// </summary>
 	public class ZipPackage {
 		WPY archive = null;
 		public ZipPackage(string sPath) {
-			this.archive = MT.MY(sPath);
+			this.archive = MorphTools.OpenZip(sPath);
 		}
 
 		public WPY Archive {
@@ -25,10 +23,10 @@ namespace A {
 		}
 
     public MemoryStream OpenStream(string name) {
-      return archive.OpenStream(name);
+      return archive.GetStream(name);
     }
 		public string[] ListFiles(string name) {
-			return archive.ListFiles(name);
+			return archive.GetFileNames(name);
 		}
 		public bool FileExists(string name) {
 			return archive.FileExists(name);

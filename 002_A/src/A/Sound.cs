@@ -49,23 +49,5 @@ namespace A
 			return wav;
 		}
 
-		/// <summary>
-		/// The sample bytes of a clip: the data chunk of a WAV image, or the bytes as they are when they hold no RIFF
-		/// header.
-		/// </summary>
-		public static byte[] PcmData(byte[] data)
-		{
-			if (data == null || data.Length < 12 || data[0] != 'R' || data[1] != 'I' || data[2] != 'F' || data[3] != 'F')
-			{
-				return data;
-			}
-			using (WaveFileReader reader = new WaveFileReader(new MemoryStream(data, false)))
-			{
-				byte[] samples = new byte[reader.Length];
-				int read = reader.Read(samples, 0, samples.Length);
-				Array.Resize(ref samples, read);
-				return samples;
-			}
-		}
 	}
 }

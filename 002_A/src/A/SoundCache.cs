@@ -140,7 +140,7 @@ namespace A
 										long pos = tmp.Seek(0, SeekOrigin.Begin);
 										byte[] data = new byte[tmp.Length];
 										int read = tmp.Read(data, 0, (int)tmp.Length);
-										SoundCacheEntry sci = new SoundCacheEntry(id, fileName, Sound.PcmData(data), (int)tmp.Length);
+										SoundCacheEntry sci = new SoundCacheEntry(id, fileName, SoundCache.ExtractWaveData(data), (int)tmp.Length);
 										soundCache.Add(id, sci);
 										tmp.Close();
 										tmp = null;
@@ -162,7 +162,7 @@ namespace A
 							long pos = tmp.Seek(0, SeekOrigin.Begin);
 							byte[] data = new byte[tmp.Length];
 							int read = tmp.Read(data, 0, (int)tmp.Length);
-							SoundCacheEntry sci = new SoundCacheEntry(id, fileName, Sound.PcmData(data), (int)tmp.Length);
+							SoundCacheEntry sci = new SoundCacheEntry(id, fileName, SoundCache.ExtractWaveData(data), (int)tmp.Length);
 							soundCache.Add(id, sci);
 							tmp.Close();
 							tmp = null;

@@ -35,6 +35,9 @@ namespace A
     internal static string Get( int offset )
     {
       int lLen = 0;
+      // The table's resource is not in the repository: a placeholder made from the offset, as SJ answers.
+      if ( data.Length == 0 )
+        return "t" + offset;
       if ( ( ( data[offset] ) & 0x80 ) == 0 )
       {
         lLen = data[offset];

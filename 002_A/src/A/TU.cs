@@ -30,11 +30,11 @@ namespace A
         private HS morphSettings;
         private WC effects;
         private bool effectsApplied;
-        private OA wizard;
-        private XA introPage;
-        private XA aliasPage;
-        private XA phrasePage;
-        private XA finishPage;
+        private Wizard wizard;
+        private WizardPage introPage;
+        private WizardPage aliasPage;
+        private WizardPage phrasePage;
+        private WizardPage finishPage;
         private PictureBox pictureBox1;
         private Label label1;
         private Label label2;
@@ -75,7 +75,7 @@ namespace A
         /// Optional voice: when given, the wizard starts with that voice's recorded phrase and
         /// text, so playback is enabled and the record button offers to record again.
         /// </summary>
-        public TU(FZ voice = null)
+        public TU(VoiceSettings voice = null)
         {
             this.InitializeComponent();
             this.testFile = "";
@@ -97,7 +97,7 @@ namespace A
             this.playingPhrase = false;
             this.playingTest = false;
             // Read once at construction; it is never written back in this class.
-            this.savedSetting = NC.MY.GY;
+            this.savedSetting = AppPreferences.Instance.MorphThreshold;
             // The bundled default picture is shown until the user picks an image file.
             Stream manifestResourceStream = Assembly.GetEntryAssembly().GetManifestResourceStream(SJ.MY(61428));
             this.aliasPicture.Image = new Bitmap(manifestResourceStream);
@@ -199,11 +199,11 @@ namespace A
         private void BrowseImageClick(object sender, EventArgs e)
         {
 
-            this.imageFileDialog.InitialDirectory = NC.MY.PS;
+            this.imageFileDialog.InitialDirectory = AppPreferences.Instance.LastImageFindFolder;
             if (DialogResult.OK == this.imageFileDialog.ShowDialog(this))
             {
                 // Remembers the chosen folder so the next browse starts there.
-                NC.MY.PS = Path.GetDirectoryName(this.imageFileDialog.FileName);
+                AppPreferences.Instance.LastImageFindFolder = Path.GetDirectoryName(this.imageFileDialog.FileName);
                 this.imageFile = this.imageFileDialog.FileName;
                 this.LoadImage(this.imageFile);
             }
@@ -252,21 +252,21 @@ namespace A
                     // Works on a copy of the morph settings, so the overrides below do not touch
                     // the shared settings.
                     HS hsc = this.morphSettings.MY();
-                    hsc.MY = true;
-                    hsc.PY = 0f;
-                    float sampleRate = (float)NC.MY.SY;
-                    int bits = NC.MY.KS;
-                    int audioChannels = NC.MY.NS;
+                    hsc.MorphOn = true;
+                    hsc.ListenDelay = 0f;
+                    float sampleRate = (float)AppPreferences.Instance.SampleRate;
+                    int bits = AppPreferences.Instance.BitDepth;
+                    int audioChannels = AppPreferences.Instance.Channels;
                     // Reset before starting, because the timer adds 250 ms per tick and stops the
                     // test after 5000 ms.
                     this.elapsed = 0;
-                    if (NC.MY.HY)
+                    if (AppPreferences.Instance.UseDirectShow)
                     {
-                        int num = this.engine.MY(this.testFile, NC.MY.NY, hsc, 5, false, sampleRate, bits, audioChannels, NC.MY.KY);
+                        int num = this.engine.MY(this.testFile, AppPreferences.Instance.RecordDeviceDS, hsc, 5, false, sampleRate, bits, audioChannels, AppPreferences.Instance.UseWAS);
                     }
                     else
                     {
-                        int num2 = this.engine.MY(this.testFile, NC.MY.YY, hsc, 5, false, sampleRate, bits, audioChannels);
+                        int num2 = this.engine.MY(this.testFile, AppPreferences.Instance.RecordDevice, hsc, 5, false, sampleRate, bits, audioChannels);
                     }
                     this.recordingTest = true;
                     this.ApplyEffects();
@@ -303,8 +303,8 @@ namespace A
                     this.recordButton.Text = MorphVOXPro.MyResources.RECORD;
                     this.playButton.Enabled = true;
                     this.recordingPhrase = false;
-                    this.levelMeter.YY = 0f;
-                    this.levelMeter.SY = 0f;
+                    this.levelMeter.Level = 0f;
+                    this.levelMeter.Peak = 0f;
                 }
             }
         }
@@ -335,7 +335,7 @@ namespace A
         /// </summary>
         private void ApplyEffects()
         {
-            if (this.effects.MY && NC.MY.SY)
+            if (this.effects.MY && AppPreferences.Instance.AudioEngineOn)
             {
                 bool flag = this.engine.MY(this.effects.acm, this.effects.aci);
                 this.engine.CY(true);
@@ -387,19 +387,19 @@ namespace A
                     {
                         // Returns before the playing flag and timer are set, so on this branch
                         // playback is neither tracked nor stopped by the timer.
-                        this.engine.MY(this.testFile, 0L, NC.MY.MY);
+                        this.engine.MY(this.testFile, 0L, AppPreferences.Instance.FXVolume);
                         return;
                     }
                     else
                     {
-                        if (NC.MY.HY)
+                        if (AppPreferences.Instance.UseDirectShow)
                         {
-                            this.engine.MY((float)NC.MY.SY, NC.MY.KS, NC.MY.NS);
-                            this.engine.MY(this.testFile, NC.MY.KY, 1.0, NC.MY.NS, NC.MY.KY);
+                            this.engine.MY((float)AppPreferences.Instance.SampleRate, AppPreferences.Instance.BitDepth, AppPreferences.Instance.Channels);
+                            this.engine.MY(this.testFile, AppPreferences.Instance.PlaybackDeviceDS, 1.0, AppPreferences.Instance.Channels, AppPreferences.Instance.UseWAS);
                         }
                         else
                         {
-                            this.engine.MY(this.testFile, this, NC.MY.MY, 1.0, NC.MY.NS);
+                            this.engine.MY(this.testFile, this, AppPreferences.Instance.PlaybackDevice, 1.0, AppPreferences.Instance.Channels);
                         }
                     }
                     this.playingTest = true;
@@ -433,16 +433,16 @@ namespace A
                     this.recordButton.Text = MorphVOXPro.MyResources.STOP;
                     this.playButton.Enabled = false;
                     HS hsc = this.morphSettings.MY();
-                    hsc.PY = 0f;
-                    hsc.MY = true;
+                    hsc.ListenDelay = 0f;
+                    hsc.MorphOn = true;
                     this.elapsed = 0;
-                    if (NC.MY.HY)
+                    if (AppPreferences.Instance.UseDirectShow)
                     {
-                        int num = this.engine.MY(this.phraseFile, NC.MY.NY, hsc, 10, false, 44100f, 16, 1, NC.MY.KY);
+                        int num = this.engine.MY(this.phraseFile, AppPreferences.Instance.RecordDeviceDS, hsc, 10, false, 44100f, 16, 1, AppPreferences.Instance.UseWAS);
                     }
                     else
                     {
-                        int num2 = this.engine.MY(this.phraseFile, NC.MY.YY, hsc, 10, false, 44100f, 16, 1);
+                        int num2 = this.engine.MY(this.phraseFile, AppPreferences.Instance.RecordDevice, hsc, 10, false, 44100f, 16, 1);
                     }
                     this.recordingPhrase = true;
                     this.ApplyEffects();
@@ -474,8 +474,8 @@ namespace A
                 {
                     // The level is scaled by 32000 to fill the meter. Only the phrase recording
                     // drives it.
-                    this.levelMeter.YY = num * 32000f;
-                    this.levelMeter.SY = num * 32000f;
+                    this.levelMeter.Level = num * 32000f;
+                    this.levelMeter.Peak = num * 32000f;
                 }
             }
         }
@@ -499,19 +499,19 @@ namespace A
                 {
                     if (this.engine.SY)
                     {
-                        this.engine.MY(this.phraseFile, 0L, NC.MY.MY);
+                        this.engine.MY(this.phraseFile, 0L, AppPreferences.Instance.FXVolume);
                         return;
                     }
                     else
                     {
-                        if (NC.MY.HY)
+                        if (AppPreferences.Instance.UseDirectShow)
                         {
-                            this.engine.MY((float)NC.MY.SY, NC.MY.KS, NC.MY.NS);
-                            this.engine.MY(this.phraseFile, NC.MY.KY, 1.0, NC.MY.NS, NC.MY.KY);
+                            this.engine.MY((float)AppPreferences.Instance.SampleRate, AppPreferences.Instance.BitDepth, AppPreferences.Instance.Channels);
+                            this.engine.MY(this.phraseFile, AppPreferences.Instance.PlaybackDeviceDS, 1.0, AppPreferences.Instance.Channels, AppPreferences.Instance.UseWAS);
                         }
                         else
                         {
-                            this.engine.MY(this.phraseFile, this, NC.MY.MY, 1.0, NC.MY.NS);
+                            this.engine.MY(this.phraseFile, this, AppPreferences.Instance.PlaybackDevice, 1.0, AppPreferences.Instance.Channels);
                         }
                     }
                     this.playingPhrase = true;
@@ -534,11 +534,11 @@ namespace A
             bool result = true;
             if (this.aliasTextBox.Text.Length > 0)
             {
-                if (WU.MY.ecs(this.aliasTextBox.Text))
+                if (PresetContainer.Instance.HasPreset(this.aliasTextBox.Text))
                 {
                     if (showMessages)
                     {
-                        DialogResult dialogResult = WO.MY(this, string.Format(MorphVOXPro.MyResources.BADALIAS_TITLE, Environment.NewLine + Environment.NewLine), MorphVOXPro.MyResources.BADALIAS_TITLE_TITLE, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                        DialogResult dialogResult = BL.UN(this, string.Format(MorphVOXPro.MyResources.BADALIAS_TITLE, Environment.NewLine + Environment.NewLine), MorphVOXPro.MyResources.BADALIAS_TITLE_TITLE, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     }
                     result = false;
                 }
@@ -565,7 +565,7 @@ namespace A
             {
                 if (showMessages)
                 {
-                    WO.MY(this, MorphVOXPro.MyResources.ALIAS_BLANK, MorphVOXPro.MyResources.ALIAS_BAD_CHARS_TITLE, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                    BL.UN(this, MorphVOXPro.MyResources.ALIAS_BLANK, MorphVOXPro.MyResources.ALIAS_BAD_CHARS_TITLE, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 }
                 result = false;
             }
@@ -597,10 +597,10 @@ namespace A
         {
             if (this.aliasTextBox.Text.Length > 0)
             {
-                this.wizard.MY = true;
+                this.wizard.NextEnabled = true;
                 return;
             }
-            this.wizard.MY = false;
+            this.wizard.NextEnabled = false;
         }
 
 
@@ -608,10 +608,10 @@ namespace A
         {
             if (this.aliasTextBox.Text.Length > 0)
             {
-                this.wizard.MY = true;
+                this.wizard.NextEnabled = true;
                 return;
             }
-            this.wizard.MY = false;
+            this.wizard.NextEnabled = false;
         }
 
 
@@ -620,7 +620,7 @@ namespace A
         }
 
 
-        private void AliasPageNext(object sender, UA e)
+        private void AliasPageNext(object sender, PageEventArgs e)
         {
             bool flag = this.ValidateAlias(true);
         }
@@ -633,14 +633,14 @@ namespace A
         {
             if (!this.ValidateAlias(false))
             {
-                this.wizard.PY(this.aliasPage);
+                this.wizard.BackTo(this.aliasPage);
             }
         }
 
 
         private void FormHelpRequested(object sender, HelpEventArgs e)
         {
-            JW.YY(this, SJ.MY(61311));
+            ShellHelper.ShowVersionedMessage(this, SJ.MY(61311));
             e.Handled = true;
         }
 
@@ -652,8 +652,8 @@ namespace A
         {
             if (this.phraseFile.Length == 0)
             {
-                DialogResult dialogResult = WO.MY(this, MorphVOXPro.MyResources.PHRASE_REQ, MorphVOXPro.MyResources.PHRASE_REQ_TITLE);
-                this.wizard.PY(this.phrasePage);
+                DialogResult dialogResult = BL.UN(this, MorphVOXPro.MyResources.PHRASE_REQ, MorphVOXPro.MyResources.PHRASE_REQ_TITLE);
+                this.wizard.BackTo(this.phrasePage);
             }
         }
 

@@ -2,6 +2,8 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
+using ZalriDor.Security.Client.Helpers;
+using ZalriDor.VoiceMorph;
 using System.IO;
 
 namespace A
@@ -12,9 +14,9 @@ namespace A
     /// </summary>
     public class UI : Form
     {
-        private KB m_Browser;
-        private ME m_DownloadableItem;
-        public ME Item
+        private YI m_Browser;
+        private BackgroundItem m_DownloadableItem;
+        public BackgroundItem Item
         {
             get
             {
@@ -40,14 +42,14 @@ namespace A
         }
 
         private IContainer components;
-        private QM m_ButtonClose;
+        private ZP m_ButtonClose;
         private Label m_LabelTitle;
         private Label m_LabelDescription;
-        private QM m_ButtonAction2;
-        private QM m_ButtonPurchase;
+        private ZP m_ButtonAction2;
+        private ZP m_ButtonPurchase;
         private PictureBox m_PictureBoxItemImage;
 
-        public UI(KB p_Parent)
+        public UI(YI p_Parent)
         {
             m_Browser = p_Parent;
             InitializeComponent();
@@ -60,27 +62,27 @@ namespace A
 
         private void UI_Load(object sender, EventArgs e)
         {
-            m_LabelTitle.Text = Item.XN();
-            m_LabelDescription.Text = Item.FN();
+            m_LabelTitle.Text = Item.GetLocalizedName();
+            m_LabelDescription.Text = Item.GetLocalizedDescription();
             m_PictureBoxItemImage.Image = ItemImage;
             // The pack is looked up for every item, including 0 and -1, since its name goes into
             // the text.
-            MI pack = CE.UN.dzf(Item.UN);
-            string description = Item.FN();
+            BackgroundCategory pack = BackgroundManager.Instance.GetCategory(Item.ProductID);
+            string description = Item.GetLocalizedDescription();
             description += Environment.NewLine;
             description += Environment.NewLine;
-            description += String.Format(IP.PACK_PART_OF, pack.UN());
+            description += String.Format(MorphVOXPro.MyResources.PACK_PART_OF, pack.Name);
             description += Environment.NewLine;
             description += Environment.NewLine;
             // Item.UN picks the mode: 0 turns the buttons into Edit and Delete, -1 hides both, and
             // any other value is a pack whose Purchase button shows only while premium and not
             // owned.
-            if (Item.UN == 0)
+            if (Item.ProductID == 0)
             {
-                m_ButtonPurchase.Text = IP.EDIT;
-                m_ButtonAction2.Text = IP.DELETE;
+                m_ButtonPurchase.Text = MorphVOXPro.MyResources.EDIT;
+                m_ButtonAction2.Text = MorphVOXPro.MyResources.DELETE;
             }
-            else if (-1 == Item.UN)
+            else if (-1 == Item.ProductID)
             {
                 m_ButtonPurchase.Visible = false;
                 m_ButtonAction2.Visible = false;
@@ -90,15 +92,15 @@ namespace A
             {
                 if (pack.RequiresPurchase)
                 {
-                    if (ICN.UN(pack.ID).Status != LCN.OWNED)
+                    if (NSY.MY(pack.ID).Status != PSY.Purchased)
                     {
                         m_ButtonPurchase.Visible = true;
-                        description += IP.PACK_CAN_PURCHASE;
+                        description += MorphVOXPro.MyResources.PACK_CAN_PURCHASE;
                     }
                     else
                     {
                         m_ButtonPurchase.Visible = false;
-                        description += IP.PACK_YOU_PURCHASED;
+                        description += MorphVOXPro.MyResources.PACK_YOU_PURCHASED;
                     }
                 }
                 else
@@ -109,7 +111,7 @@ namespace A
                 // The second button keeps its designer text unless the pack is not loaded.
                 if (!pack.Loaded)
                 {
-                    m_ButtonAction2.Text = IP.DOWNLOAD;
+                    m_ButtonAction2.Text = MorphVOXPro.MyResources.DOWNLOAD;
                 }
             }
 
@@ -120,14 +122,14 @@ namespace A
         {
             // The dialog closes first, so any prompt or browser action comes after it is gone.
             Close();
-            if (Item.UN == 0)
+            if (Item.ProductID == 0)
             {
-                m_Browser.egm(Item);
+                m_Browser.edz(Item);
             }
             else
             {
-                MI pack = CE.UN.dzf(Item.UN);
-                ICN.UN(this, pack.Name, pack.ID, KD.UN(59854));
+                BackgroundCategory pack = BackgroundManager.Instance.GetCategory(Item.ProductID);
+                NSY.MY(this, pack.Name, pack.ID, KD.UN(59854));
             }
         }
 
@@ -138,38 +140,38 @@ namespace A
             // nothing, its button being hidden.
             if (Item.Loaded)
             {
-                if (Item.UN == 0)
+                if (Item.ProductID == 0)
                 {
                     // delete item
-                    String question = String.Format(IP.DELETE_ITEM, Item.XN());
-                    DialogResult result = BL.UN(this, question, IP.DELETE_ITEM_TITLE, MessageBoxButtons.YesNo);
+                    String question = String.Format(MorphVOXPro.MyResources.DELETE_ITEM, Item.GetLocalizedName());
+                    DialogResult result = BL.UN(this, question, MorphVOXPro.MyResources.DELETE_ITEM_TITLE, MessageBoxButtons.YesNo);
                     if (result == DialogResult.Yes)
                     {
                         // The item's file path is built from RN and EN, then the browser list is
                         // refreshed.
-                        ZL.UN(QL.MN, Item.UN, Item.YN, Path.Combine(Item.RN, Item.EN));
-                        m_Browser.UN();
+                        ZL.UN(QL.MN, Item.ProductID, Item.ProductName, Path.Combine(Item.Directory, Item.XmlFileName));
+                        m_Browser.MY();
                     }
                 }
-                else if (-1 != Item.UN)
+                else if (-1 != Item.ProductID)
                 {
                     // delete pack
-                    MI pack = CE.UN.dzf(Item.UN);
-                    String question = String.Format(IP.DELETE_PACK, pack.Name);
-                    DialogResult result = BL.UN(this, question, IP.DELETE_PACK_TITLE, MessageBoxButtons.YesNo);
+                    BackgroundCategory pack = BackgroundManager.Instance.GetCategory(Item.ProductID);
+                    String question = String.Format(MorphVOXPro.MyResources.DELETE_PACK, pack.Name);
+                    DialogResult result = BL.UN(this, question, MorphVOXPro.MyResources.DELETE_PACK_TITLE, MessageBoxButtons.YesNo);
                     if (result == DialogResult.Yes)
                     {
                         // The browser's EN runs before the pack file is removed, and its UN
                         // refresh runs after.
-                        m_Browser.EN();
+                        m_Browser.KY();
                         ZL.UN(QL.MN, pack.ID, pack.Name, pack.PackFile);
-                        m_Browser.UN();
+                        m_Browser.MY();
                     }
                 }
             }
             else
             {
-                bool downloadStarted = m_Browser.CN(Item);
+                bool downloadStarted = m_Browser.SY(Item);
             }
         }
 
@@ -188,11 +190,11 @@ namespace A
         private void InitializeComponent()
         {
             ComponentResourceManager resources = new ComponentResourceManager(typeof(UI));
-            this.m_ButtonClose = new QM();
+            this.m_ButtonClose = new ZP();
             this.m_LabelTitle = new Label();
             this.m_LabelDescription = new Label();
-            this.m_ButtonAction2 = new QM();
-            this.m_ButtonPurchase = new QM();
+            this.m_ButtonAction2 = new ZP();
+            this.m_ButtonPurchase = new ZP();
             this.m_PictureBoxItemImage = new PictureBox();
             ((ISupportInitialize)this.m_PictureBoxItemImage).BeginInit();
             this.SuspendLayout();
@@ -204,7 +206,7 @@ namespace A
             this.m_ButtonClose.BorderRoundSize = 3;
             this.m_ButtonClose.BorderThickness = 2;
             this.m_ButtonClose.CheckBoxMode = false;
-            this.m_ButtonClose.UN = false;
+            this.m_ButtonClose.Checked = false;
             this.m_ButtonClose.ForeColor = Color.Silver;
             this.m_ButtonClose.HighlightColor = Color.FromArgb(50, 75, 100);
             this.m_ButtonClose.Name = KD.UN(7718);
@@ -232,7 +234,7 @@ namespace A
             this.m_ButtonAction2.BorderRoundSize = 3;
             this.m_ButtonAction2.BorderThickness = 2;
             this.m_ButtonAction2.CheckBoxMode = false;
-            this.m_ButtonAction2.UN = false;
+            this.m_ButtonAction2.Checked = false;
             this.m_ButtonAction2.ForeColor = Color.Silver;
             this.m_ButtonAction2.HighlightColor = Color.FromArgb(50, 75, 100);
             this.m_ButtonAction2.Name = KD.UN(47554);
@@ -248,7 +250,7 @@ namespace A
             this.m_ButtonPurchase.BorderRoundSize = 3;
             this.m_ButtonPurchase.BorderThickness = 2;
             this.m_ButtonPurchase.CheckBoxMode = false;
-            this.m_ButtonPurchase.UN = false;
+            this.m_ButtonPurchase.Checked = false;
             this.m_ButtonPurchase.ForeColor = Color.Red;
             this.m_ButtonPurchase.HighlightColor = Color.FromArgb(50, 75, 100);
             this.m_ButtonPurchase.Name = KD.UN(30672);

@@ -4,25 +4,26 @@ using System.Drawing;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
+using ZalriDor.VoiceMorph;
 
 namespace A
 {
 	/// <summary>
-	/// Edits the object returned by item.UN(), not the argument itself; callers read the result
+	/// Edits the object returned by item.Clone(), not the argument itself; callers read the result
 	/// from Item.
 	/// </summary>
 	public class UJ : System.Windows.Forms.Form
 	{
-		private ME item;
-		private QM okButton;
-		private QM cancelButton;
+		private BackgroundItem item;
+		private ZP okButton;
+		private ZP cancelButton;
 		private System.Windows.Forms.TextBox nameTextBox;
 		private System.Windows.Forms.Label nameLabel;
 		private System.Windows.Forms.Label descriptionLabel;
 		private System.Windows.Forms.TextBox descriptionTextBox;
 		private System.Windows.Forms.CheckBox secondaryCheckBox;
 		private System.Windows.Forms.CheckBox primaryCheckBox;
-		private QM browseButton;
+		private ZP browseButton;
 		private System.Windows.Forms.OpenFileDialog openFileDialog;
 		private System.Windows.Forms.PictureBox pictureBox;
 		/// <summary>
@@ -30,24 +31,24 @@ namespace A
 		/// </summary>
 		private System.ComponentModel.Container components=null;
 
-		public UJ(ME item)
+		public UJ(BackgroundItem item)
 		{
 			InitializeComponent();
 		
-			Item = item.UN();
-			Text = item.CN;
-			nameTextBox.Text = Item.UN;
-			descriptionTextBox.Text = Item.NN;
-			LoadImage(Path.Combine(Item.RN, Item.MN));
+			Item = item.Clone();
+			Text = item.SoundFile;
+			nameTextBox.Text = Item.Title;
+			descriptionTextBox.Text = Item.Description;
+			LoadImage(Path.Combine(Item.Directory, Item.ImageFile));
 			primaryCheckBox.Visible = false;
 			secondaryCheckBox.Visible = false;
 			// Primary is set before secondary, so a true secondary forces primary on through the
 			// change handler.
-			primaryCheckBox.Checked = Item.CN;
-			secondaryCheckBox.Checked = Item.MN;
+			primaryCheckBox.Checked = Item.RequiresPurchase;
+			secondaryCheckBox.Checked = Item.RequiresCertificate;
 		}
 
-		public ME Item
+		public BackgroundItem Item
 		{
 			get 
 			{
@@ -81,15 +82,15 @@ namespace A
 		private void InitializeComponent()
 		{
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(UJ));
-			this.okButton = new QM();
-			this.cancelButton = new QM();
+			this.okButton = new ZP();
+			this.cancelButton = new ZP();
 			this.nameTextBox = new System.Windows.Forms.TextBox();
 			this.nameLabel = new System.Windows.Forms.Label();
 			this.descriptionLabel = new System.Windows.Forms.Label();
 			this.descriptionTextBox = new System.Windows.Forms.TextBox();
 			this.secondaryCheckBox = new System.Windows.Forms.CheckBox();
 			this.primaryCheckBox = new System.Windows.Forms.CheckBox();
-			this.browseButton = new QM();
+			this.browseButton = new ZP();
 			this.openFileDialog = new System.Windows.Forms.OpenFileDialog();
 			this.pictureBox = new System.Windows.Forms.PictureBox();
 			((System.ComponentModel.ISupportInitialize)(this.pictureBox)).BeginInit();
@@ -102,7 +103,7 @@ namespace A
 			this.okButton.BorderRoundSize = 3;
 			this.okButton.BorderThickness = 2;
 			this.okButton.CheckBoxMode = false;
-			this.okButton.UN = false;
+			this.okButton.Checked = false;
 			this.okButton.DialogResult = System.Windows.Forms.DialogResult.OK;
 			this.okButton.ForeColor = System.Drawing.Color.Silver;
 			this.okButton.HighlightColor = System.Drawing.Color.FromArgb(((int)(((byte)(50)))), ((int)(((byte)(75)))), ((int)(((byte)(100)))));
@@ -118,7 +119,7 @@ namespace A
 			this.cancelButton.BorderRoundSize = 3;
 			this.cancelButton.BorderThickness = 2;
 			this.cancelButton.CheckBoxMode = false;
-			this.cancelButton.UN = false;
+			this.cancelButton.Checked = false;
 			this.cancelButton.DialogResult = System.Windows.Forms.DialogResult.Cancel;
 			this.cancelButton.ForeColor = System.Drawing.Color.Silver;
 			this.cancelButton.HighlightColor = System.Drawing.Color.FromArgb(((int)(((byte)(50)))), ((int)(((byte)(75)))), ((int)(((byte)(100)))));
@@ -173,7 +174,7 @@ namespace A
 			this.browseButton.BorderRoundSize = 3;
 			this.browseButton.BorderThickness = 2;
 			this.browseButton.CheckBoxMode = false;
-			this.browseButton.UN = false;
+			this.browseButton.Checked = false;
 			this.browseButton.ForeColor = System.Drawing.Color.Silver;
 			this.browseButton.HighlightColor = System.Drawing.Color.FromArgb(((int)(((byte)(50)))), ((int)(((byte)(75)))), ((int)(((byte)(100)))));
 			this.browseButton.Name = "olkButton42";
@@ -227,10 +228,10 @@ namespace A
 		/// </summary>
 		private void OnOkClick(object sender, System.EventArgs e)
 		{
-			Item.UN = nameTextBox.Text;
-			Item.NN = descriptionTextBox.Text;
-			Item.CN = primaryCheckBox.Checked;
-			Item.MN = secondaryCheckBox.Checked;
+			Item.Title = nameTextBox.Text;
+			Item.Description = descriptionTextBox.Text;
+			Item.RequiresPurchase = primaryCheckBox.Checked;
+			Item.RequiresCertificate = secondaryCheckBox.Checked;
 		}
 
 		/// <summary>
@@ -253,14 +254,14 @@ namespace A
 
 		private void OnBrowseClick(object sender, System.EventArgs e)
 		{
-			openFileDialog.InitialDirectory = MJ.UN.RC;
+			openFileDialog.InitialDirectory = AppPreferences.Instance.LastImageFindFolder;
 			if (DialogResult.OK == openFileDialog.ShowDialog(this))
 			{
-				MJ.UN.RC = Path.GetDirectoryName(openFileDialog.FileName);
+				AppPreferences.Instance.LastImageFindFolder = Path.GetDirectoryName(openFileDialog.FileName);
 				LoadImage(openFileDialog.FileName);
 				// Set at once, so the new picture path stays on Item even if the dialog is then
 				// cancelled.
-				Item.MN = openFileDialog.FileName;
+				Item.ImageFile = openFileDialog.FileName;
 			}
 		}
 

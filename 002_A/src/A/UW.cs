@@ -8,7 +8,7 @@ namespace A
 	/// </summary>
 	public class UW : System.EventArgs
 	{
-		private XW.OW _status;
+		private FolderWatcher.WatcherEventType _status;
 		private string _fileName       = "";
 		private string _text = "";
 		private string _description    = "";
@@ -18,7 +18,7 @@ namespace A
     /// Immutable drag-and-drop data; fields default to empty strings, but the constructor can still
     /// store null values passed to it.
     /// </summary>
-    public UW(string fileName, string text, string ext, string description, XW.OW status)
+    public UW(string fileName, string text, string ext, string description, FolderWatcher.WatcherEventType status)
 		{
       _fileName = fileName; 
       _text = text;
@@ -47,7 +47,7 @@ namespace A
 			get { return _ext; }
 		}
 
-		public XW.OW Status
+		public FolderWatcher.WatcherEventType Status
 		{
 			get { return _status; }
 		}

@@ -34,7 +34,7 @@ namespace A
 		private System.Windows.Forms.TextBox talkKeyTextBox;
 		private System.Windows.Forms.CheckBox talkKeyCheckBox;
 		private System.Windows.Forms.CheckBox pttSoundCheckBox;
-		private GO pttSoundComboBox;
+		private System.Windows.Forms.ComboBox pttSoundComboBox;
 		private ZP defaultsButton;
 		private ZP resetButton;
 		private ZP applyButton;
@@ -77,39 +77,39 @@ namespace A
 	
 		public bool YY()
 		{
-			NC prefs = NC.MY ;
+			AppPreferences prefs = AppPreferences.Instance ;
 		
 			// A hotkey is stored as on only when its box is checked and a key is entered. For
 			// example, checked with an empty key box saves WY as false but still saves the empty
 			// text.
-			prefs.WY = (talkKeyCheckBox.Checked && (talkKeyTextBox.Text.Length > 0)) ;
-			prefs.EY = talkKeyTextBox.Text ;
+			prefs.TalkKeyOn = (talkKeyCheckBox.Checked && (talkKeyTextBox.Text.Length > 0)) ;
+			prefs.TalkKeyValue = talkKeyTextBox.Text ;
 
-			prefs.CY = (bypassKeyCheckBox.Checked && (bypassKeyTextBox.Text.Length > 0)) ;
-			prefs.HY = bypassKeyTextBox.Text ;
+			prefs.BypassKeyOn = (bypassKeyCheckBox.Checked && (bypassKeyTextBox.Text.Length > 0)) ;
+			prefs.BypassKeyValue = bypassKeyTextBox.Text ;
 
-			prefs.RY = (muteKeyCheckBox.Checked && (muteKeyTextBox.Text.Length > 0)) ;
-			prefs.LY = muteKeyTextBox.Text ;
+			prefs.MuteKeyOn = (muteKeyCheckBox.Checked && (muteKeyTextBox.Text.Length > 0)) ;
+			prefs.MuteKeyValue = muteKeyTextBox.Text ;
 
-			prefs.OY = (timeKeyCheckBox.Checked && (timeKeyTextBox.Text.Length > 0)) ;
-			prefs.QY = timeKeyTextBox.Text ;
-			prefs.JY = use24HourCheckBox.Checked ;
+			prefs.KMCCurTimeOn = (timeKeyCheckBox.Checked && (timeKeyTextBox.Text.Length > 0)) ;
+			prefs.KMCCurTimeValue = timeKeyTextBox.Text ;
+			prefs.Use24HourClock = use24HourCheckBox.Checked ;
 	
-			prefs.IY = (listenKeyCheckBox.Checked && (listenKeyTextBox.Text.Length > 0)) ;
-			prefs.ZY = listenKeyTextBox.Text ;
+			prefs.KMListenOn = (listenKeyCheckBox.Checked && (listenKeyTextBox.Text.Length > 0)) ;
+			prefs.KMListenValue = listenKeyTextBox.Text ;
 
 			// Direct input is stored inverted: a checked box saves GS as false.
-			prefs.GS = !directInputCheckBox.Checked ;
+			prefs.NoDirectInput = !directInputCheckBox.Checked ;
 
-			prefs.JS = pttSoundCheckBox.Checked ;
+			prefs.PTTSoundOn = pttSoundCheckBox.Checked ;
 			// With no loaded sounds there is nothing to read from SY, so the stored PY is left
 			// unchanged.
-			if (pttSoundComboBox.YY.Count > 0)
+			if (pttSoundComboBox.Items.Count > 0)
 			{
-				prefs.PY = ((WR) pttSoundComboBox.SY).MY ;
+				prefs.PTTSoundID = ((SoundEffect) pttSoundComboBox.SelectedItem).Id ;
 			}
-			prefs.AS = pttSoundOptionCheckBox.Checked ;
-			prefs.TS = presetSwitchAudioCheckBox.Checked ; 
+			prefs.PTTSoundEcho = pttSoundOptionCheckBox.Checked ;
+			prefs.PresetSwitchAudio = presetSwitchAudioCheckBox.Checked ; 
 			return true ;
 		}
 
@@ -122,44 +122,44 @@ namespace A
 			updating = true ;
 			modified = false ;
 
-         talkKeyCheckBox.Checked = NC.MY.WY;
-         talkKeyTextBox.Text = NC.MY.EY;
+         talkKeyCheckBox.Checked = AppPreferences.Instance.TalkKeyOn;
+         talkKeyTextBox.Text = AppPreferences.Instance.TalkKeyValue;
 			talkKeyButton.Enabled = talkKeyCheckBox.Checked ;
 			talkKeyTextBox.Enabled = talkKeyCheckBox.Checked ;
 	
-			bypassKeyCheckBox.Checked = NC.MY.CY;
-			bypassKeyTextBox.Text = NC.MY.HY ;
+			bypassKeyCheckBox.Checked = AppPreferences.Instance.BypassKeyOn;
+			bypassKeyTextBox.Text = AppPreferences.Instance.BypassKeyValue ;
 			bypassKeyButton.Enabled = bypassKeyCheckBox.Checked ;
 			bypassKeyTextBox.Enabled = bypassKeyCheckBox.Checked ;
 
-			muteKeyCheckBox.Checked = NC.MY.RY;
-			muteKeyTextBox.Text = NC.MY.LY ;
+			muteKeyCheckBox.Checked = AppPreferences.Instance.MuteKeyOn;
+			muteKeyTextBox.Text = AppPreferences.Instance.MuteKeyValue ;
 			muteKeyButton.Enabled = muteKeyCheckBox.Checked ;
 			muteKeyTextBox.Enabled = muteKeyCheckBox.Checked ;
 
-			timeKeyCheckBox.Checked = NC.MY.OY;
-			timeKeyTextBox.Text = NC.MY.QY ;
+			timeKeyCheckBox.Checked = AppPreferences.Instance.KMCCurTimeOn;
+			timeKeyTextBox.Text = AppPreferences.Instance.KMCCurTimeValue ;
 			timeKeyButton.Enabled = timeKeyCheckBox.Checked ;
 			timeKeyTextBox.Enabled = timeKeyCheckBox.Checked ;
-			use24HourCheckBox.Checked = NC.MY.JY;
+			use24HourCheckBox.Checked = AppPreferences.Instance.Use24HourClock;
 			use24HourCheckBox.Enabled = timeKeyCheckBox.Checked ;
 			use24HourLabel.ForeColor = use24HourCheckBox.Enabled ? Color.White : Color.Gray ;
 
-			listenKeyCheckBox.Checked = NC.MY.IY;
-			listenKeyTextBox.Text = NC.MY.ZY ;
+			listenKeyCheckBox.Checked = AppPreferences.Instance.KMListenOn;
+			listenKeyTextBox.Text = AppPreferences.Instance.KMListenValue ;
 			listenKeyButton.Enabled = listenKeyCheckBox.Checked ;
 			listenKeyTextBox.Enabled = listenKeyCheckBox.Checked ;
 
-			directInputCheckBox.Checked = !NC.MY.GS ;
+			directInputCheckBox.Checked = !AppPreferences.Instance.NoDirectInput ;
 
          // The list must be filled before the stored sound is looked up below. Only sounds whose
          // Loaded is true are offered.
          this.FillSoundList(pttSoundComboBox);
 			
-			pttSoundCheckBox.Checked = NC.MY.JS;
+			pttSoundCheckBox.Checked = AppPreferences.Instance.PTTSoundOn;
 
 
-			pttSoundOptionCheckBox.Checked = NC.MY.AS;
+			pttSoundOptionCheckBox.Checked = AppPreferences.Instance.PTTSoundEcho;
 			pttSoundComboBox.Enabled = pttSoundCheckBox.Checked ;
 			pttSoundCheckBox.Enabled = talkKeyCheckBox.Checked ;
 			pttSoundLabel.ForeColor = pttSoundCheckBox.Enabled ? Color.White : Color.Gray ;
@@ -170,12 +170,12 @@ namespace A
 
 			// Falls back to the first entry when the stored PY matches no listed sound. With an
 			// empty list nothing is selected.
-			if (pttSoundComboBox.YY.Count > 0)
+			if (pttSoundComboBox.Items.Count > 0)
 			{
 				pttSoundComboBox.SelectedIndex = 0 ;
-				for (int i = 0; i < pttSoundComboBox.YY.Count; i++)
+				for (int i = 0; i < pttSoundComboBox.Items.Count; i++)
 				{
-					if (((WR) pttSoundComboBox.YY[i]).MY == NC.MY.PY)
+					if (((SoundEffect) pttSoundComboBox.Items[i]).Id == AppPreferences.Instance.PTTSoundID)
 					{
 						pttSoundComboBox.SelectedIndex = i ;
 						break ;
@@ -183,7 +183,7 @@ namespace A
 				} 
 			}
 
-			presetSwitchAudioCheckBox.Checked = NC.MY.TS ;
+			presetSwitchAudioCheckBox.Checked = AppPreferences.Instance.PresetSwitchAudio ;
 
          // The controls now match the stored prefs, so there is nothing to apply or reset.
          applyButton.Enabled = false;
@@ -197,14 +197,14 @@ namespace A
 		/// <summary>
 		/// Fills the sound list with the loaded sounds.
 		/// </summary>
-		private void FillSoundList(GO list)
+		private void FillSoundList(System.Windows.Forms.ComboBox list)
 		{
-			pttSoundComboBox.YY.Clear() ;
-			foreach (WR sound in LR.MY.eao())
+			pttSoundComboBox.Items.Clear() ;
+			foreach (SoundEffect sound in SfxManager.Instance.GetBasicEffects())
 			{
 				if (sound.Loaded)
 				{
-					pttSoundComboBox.YY.Add(sound) ;
+					pttSoundComboBox.Items.Add(sound) ;
 				}
 			}
 		}
@@ -223,34 +223,34 @@ namespace A
 	
 				// Recomputed from scratch by comparing every control with the stored prefs.
 				// Toggling a control back to its stored value turns Apply and Reset off again.
-				modified = !(NC.MY.WY == talkKeyCheckBox.Checked);
-            modified = modified || NC.MY.EY != talkKeyTextBox.Text;
+				modified = !(AppPreferences.Instance.TalkKeyOn == talkKeyCheckBox.Checked);
+            modified = modified || AppPreferences.Instance.TalkKeyValue != talkKeyTextBox.Text;
 	
-				modified = modified || (NC.MY.CY != bypassKeyCheckBox.Checked);
-				modified = modified || NC.MY.HY != bypassKeyTextBox.Text ;
+				modified = modified || (AppPreferences.Instance.BypassKeyOn != bypassKeyCheckBox.Checked);
+				modified = modified || AppPreferences.Instance.BypassKeyValue != bypassKeyTextBox.Text ;
 	
-				modified = modified || (NC.MY.RY != muteKeyCheckBox.Checked);
-				modified = modified || NC.MY.LY != muteKeyTextBox.Text ;
+				modified = modified || (AppPreferences.Instance.MuteKeyOn != muteKeyCheckBox.Checked);
+				modified = modified || AppPreferences.Instance.MuteKeyValue != muteKeyTextBox.Text ;
 	
-				modified = modified || (NC.MY.OY != timeKeyCheckBox.Checked);
-				modified = modified || NC.MY.QY != timeKeyTextBox.Text ;
-				modified = modified || NC.MY.JY != use24HourCheckBox.Checked;
+				modified = modified || (AppPreferences.Instance.KMCCurTimeOn != timeKeyCheckBox.Checked);
+				modified = modified || AppPreferences.Instance.KMCCurTimeValue != timeKeyTextBox.Text ;
+				modified = modified || AppPreferences.Instance.Use24HourClock != use24HourCheckBox.Checked;
 	
-				modified = modified || (NC.MY.IY != listenKeyCheckBox.Checked);
-				modified = modified || NC.MY.ZY != listenKeyTextBox.Text ;
+				modified = modified || (AppPreferences.Instance.KMListenOn != listenKeyCheckBox.Checked);
+				modified = modified || AppPreferences.Instance.KMListenValue != listenKeyTextBox.Text ;
 
-				modified = modified || NC.MY.GS != !directInputCheckBox.Checked ;
+				modified = modified || AppPreferences.Instance.NoDirectInput != !directInputCheckBox.Checked ;
 
-				modified = modified || NC.MY.JS != pttSoundCheckBox.Checked ;
+				modified = modified || AppPreferences.Instance.PTTSoundOn != pttSoundCheckBox.Checked ;
 
 				// Same guard as in YY: with an empty sound list the sound choice never counts as a
 				// change.
-				if (pttSoundComboBox.YY.Count > 0)
+				if (pttSoundComboBox.Items.Count > 0)
 				{
-					modified = modified || NC.MY.PY != ((WR) pttSoundComboBox.SY).MY ;
+					modified = modified || AppPreferences.Instance.PTTSoundID != ((SoundEffect) pttSoundComboBox.SelectedItem).Id ;
 				}
-				modified = modified || NC.MY.AS != pttSoundOptionCheckBox.Checked ;
-				modified = modified || NC.MY.TS != presetSwitchAudioCheckBox.Checked ;
+				modified = modified || AppPreferences.Instance.PTTSoundEcho != pttSoundOptionCheckBox.Checked ;
+				modified = modified || AppPreferences.Instance.PresetSwitchAudio != presetSwitchAudioCheckBox.Checked ;
 
 				applyButton.Enabled = modified ;
 				resetButton.Enabled = modified ;
@@ -264,7 +264,7 @@ namespace A
          // TW.MY.RY is only called when there is an owner and its SY is true.
          if ((owner != null) && owner.SY)
          {
-            TW.MY.RY();
+            EventHub.Instance.RaiseIL();
          }
 
 			modified = false ; 
@@ -357,15 +357,15 @@ namespace A
 		/// </summary>
 		private string EditHotKey(string key)
 		{
-			JT jt = new JT() ;
+			MorphVOXPro.KeyCaptureDialog jt = new MorphVOXPro.KeyCaptureDialog() ;
          // Follows the checkbox as it is now, not the saved setting, so an unapplied change
          // already takes effect here.
          jt.NoDirectInput = !directInputCheckBox.Checked;
-			jt.MY = owner ;
-			jt.MY = key ;
+			jt.KeyboardHook = owner ;
+			jt.MappedKey = key ;
 			if (jt.ShowDialog(this) == DialogResult.OK)
 			{
-				key = jt.MY ;
+				key = jt.MappedKey ;
 			}
 			return key ;
 		}
@@ -415,27 +415,27 @@ namespace A
 
 		private void defaultsButton_Click(object sender, System.EventArgs e)
 		{
-			if (DialogResult.Yes == WO.MY(this,
+			if (DialogResult.Yes == BL.UN(this,
 				MorphVOXPro.MyResources.DEFAULT_PREFS, MorphVOXPro.MyResources.DEFAULT_PREFS_TITLE, 
 				MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation))
 			{
 				// Each pref is reset one by one. LoadSettings then rereads them so the controls
 				// show the defaults. A new pref on this page needs its own line here.
-				NC.MY.MY(PrefKey.TalkKeyOn) ;
-				NC.MY.MY(PrefKey.TalkKeyValue) ;
-				NC.MY.MY(PrefKey.BypassKeyOn) ;
-				NC.MY.MY(PrefKey.BypassKeyValue) ;
-				NC.MY.MY(PrefKey.MuteKeyOn) ;
-				NC.MY.MY(PrefKey.MuteKeyValue) ;
-				NC.MY.MY(PrefKey.KMCCurTimeOn) ;
-				NC.MY.MY(PrefKey.KMCCurTimeValue) ;
-				NC.MY.MY(PrefKey.KMListenOn) ;
-				NC.MY.MY(PrefKey.KMListenValue) ;
-				NC.MY.MY(PrefKey.NoDirectInput) ;
-				NC.MY.MY(PrefKey.PTTSoundOn) ;
-				NC.MY.MY(PrefKey.PTTSoundID) ;
-				NC.MY.MY(PrefKey.Use24HourClock) ;
-				NC.MY.MY(PrefKey.PresetSwitchAudio) ;
+				AppPreferences.Instance.Remove(PrefKey.TalkKeyOn) ;
+				AppPreferences.Instance.Remove(PrefKey.TalkKeyValue) ;
+				AppPreferences.Instance.Remove(PrefKey.BypassKeyOn) ;
+				AppPreferences.Instance.Remove(PrefKey.BypassKeyValue) ;
+				AppPreferences.Instance.Remove(PrefKey.MuteKeyOn) ;
+				AppPreferences.Instance.Remove(PrefKey.MuteKeyValue) ;
+				AppPreferences.Instance.Remove(PrefKey.KMCCurTimeOn) ;
+				AppPreferences.Instance.Remove(PrefKey.KMCCurTimeValue) ;
+				AppPreferences.Instance.Remove(PrefKey.KMListenOn) ;
+				AppPreferences.Instance.Remove(PrefKey.KMListenValue) ;
+				AppPreferences.Instance.Remove(PrefKey.NoDirectInput) ;
+				AppPreferences.Instance.Remove(PrefKey.PTTSoundOn) ;
+				AppPreferences.Instance.Remove(PrefKey.PTTSoundID) ;
+				AppPreferences.Instance.Remove(PrefKey.Use24HourClock) ;
+				AppPreferences.Instance.Remove(PrefKey.PresetSwitchAudio) ;
 				LoadSettings() ;
 			}
 		}
@@ -450,7 +450,7 @@ namespace A
 				LoadSettings() ;
 				if ((owner != null)&& owner.SY)
 				{
-					TW.MY.RY() ;
+					EventHub.Instance.RaiseIL() ;
 				}
 
 				modified = false ; 
@@ -567,12 +567,12 @@ namespace A
 			//
 			this.InitializeComponent() ;
 
-			// Clips the form to the region returned by MY, sized one pixel past the form's width
+			// Clips the form to the region returned by CreateRoundRectRgn, sized one pixel past the form's width
 			// and height.
 			this.Region = System.Drawing.Region.FromHrgn(
-				MY(0, 0, 
+				CreateRoundRectRgn(0, 0, 
 				Width + 1, Height + 1,
-				framePanel.MY + 5, framePanel.MY + 5)) ;
+				framePanel.BorderRadius + 5, framePanel.BorderRadius + 5)) ;
 
 			// The name box starts empty, so OK starts grey.
 			ShowOkDisabled() ;
@@ -676,7 +676,7 @@ namespace A
 			this.cancelButton.BorderRoundSize = 3;
 			this.cancelButton.BorderThickness = 2;
 			this.cancelButton.CheckBoxMode = false;
-			this.cancelButton.MY = false;
+			this.cancelButton.Checked = false;
 			this.cancelButton.DialogResult = System.Windows.Forms.DialogResult.Cancel;
 			this.cancelButton.ForeColor = System.Drawing.Color.Silver;
 			this.cancelButton.HighlightColor = System.Drawing.Color.FromArgb(((int)(((byte)(50)))), ((int)(((byte)(75)))), ((int)(((byte)(100)))));
@@ -693,7 +693,7 @@ namespace A
 			this.okButton.BorderRoundSize = 3;
 			this.okButton.BorderThickness = 2;
 			this.okButton.CheckBoxMode = false;
-			this.okButton.MY = false;
+			this.okButton.Checked = false;
 			this.okButton.ForeColor = System.Drawing.Color.Silver;
 			this.okButton.HighlightColor = System.Drawing.Color.FromArgb(((int)(((byte)(50)))), ((int)(((byte)(75)))), ((int)(((byte)(100)))));
 			this.okButton.Name = "okButton";
@@ -705,10 +705,10 @@ namespace A
 			// panel1
 			// 
 			resources.ApplyResources(this.namePanel, "panel1");
-			this.namePanel.MY = System.Drawing.Color.FromArgb(((int)(((byte)(40)))), ((int)(((byte)(40)))), ((int)(((byte)(40)))));
+			this.namePanel.FillColor = System.Drawing.Color.FromArgb(((int)(((byte)(40)))), ((int)(((byte)(40)))), ((int)(((byte)(40)))));
 			this.namePanel.Controls.Add(this.nameTextBox);
-			this.namePanel.MY = 4;
-			this.namePanel.YY = System.Drawing.Color.FromArgb(((int)(((byte)(60)))), ((int)(((byte)(60)))), ((int)(((byte)(60)))));
+			this.namePanel.BorderRadius = 4;
+			this.namePanel.BorderColor = System.Drawing.Color.FromArgb(((int)(((byte)(60)))), ((int)(((byte)(60)))), ((int)(((byte)(60)))));
 			this.namePanel.Name = "panel1";
 			// 
 			// NameTextBox
@@ -729,13 +729,13 @@ namespace A
 			// panel2
 			// 
 			resources.ApplyResources(this.framePanel, "panel2");
-			this.framePanel.MY = System.Drawing.Color.Black;
+			this.framePanel.FillColor = System.Drawing.Color.Black;
 			this.framePanel.Controls.Add(this.cancelButton);
 			this.framePanel.Controls.Add(this.okButton);
 			this.framePanel.Controls.Add(this.promptLabel);
 			this.framePanel.Controls.Add(this.namePanel);
-			this.framePanel.MY = 6;
-			this.framePanel.YY = System.Drawing.Color.FromArgb(((int)(((byte)(64)))), ((int)(((byte)(64)))), ((int)(((byte)(64)))));
+			this.framePanel.BorderRadius = 6;
+			this.framePanel.BorderColor = System.Drawing.Color.FromArgb(((int)(((byte)(64)))), ((int)(((byte)(64)))), ((int)(((byte)(64)))));
 			this.framePanel.Name = "panel2";
 			// 
 			// NameDialog
@@ -789,14 +789,14 @@ namespace A
 		private void PackView_Load(object sender, System.EventArgs e)
 		{
 			MY() ;
-			packList.EY() ;
+			packList.ResizeUpdate() ;
 		}
 
 		public void MY()
 		{
 			LoadPacks() ;
 			
-			packList.RY() ;
+			packList.RecalcMaxWidth() ;
 			packList.Refresh() ;
 		}
 
@@ -804,7 +804,7 @@ namespace A
 		private void LoadPacks()
 		{
 			// The list is always cleared first. A missing or empty resource leaves it empty.
-			packList.MY.Clear() ;
+			packList.NativeItems.Clear() ;
 			string names = ReadResource(SJ.MY(72514)) ;
 			if (!String.IsNullOrEmpty(names))
 			{
@@ -842,7 +842,7 @@ namespace A
 								// A localized name replaces the default when the first two letters
 								// of its language attribute match those of NC.MY.WS. The first
 								// match wins.
-								if (lg.Substring(0, 2) == NC.MY.WS.Substring(0, 2))
+								if (lg.Substring(0, 2) == AppPreferences.Instance.CultureName.Substring(0, 2))
 								{
 									mn = pn_s ;
 									break ;
@@ -852,7 +852,7 @@ namespace A
 							{
 								string lg = s.Attributes[SJ.MY(4876)].Value ;
 								string cr_s = s.InnerText ;
-								if (lg.Substring(0, 2) == NC.MY.WS.Substring(0, 2))
+								if (lg.Substring(0, 2) == AppPreferences.Instance.CultureName.Substring(0, 2))
 								{
 									break ;
 								}
@@ -873,18 +873,18 @@ namespace A
 							// ID.
 							item.Disabled = true ;
 							item.BoardImage = LoadBoardImage(brd) ;
-							foreach (AU au in JU.MY.MY)
+							foreach (PluginDescriptor au in PluginManager.Instance.Plugins)
 							{
-								if (au.YY.GetProductID() == ID)
+								if (au.Plugin.GetProductID() == ID)
 								{
-									item.Name = au.YY.GetMenuName() ;
+									item.Name = au.Plugin.GetMenuName() ;
 									item.Disabled = false ;
 									// This file name is what the delete handler passes on, so it
 									// is set only for installed packs.
-									extra.FileName = au.SY ;
+									extra.FileName = au.FilePath ;
 								}
 							}
-							packList.MY.Add(item) ;
+							packList.NativeItems.Add(item) ;
 						}
 					}
 				}
@@ -966,27 +966,27 @@ namespace A
 
 					// IgnoreWatcher stays true for the whole download and is reset whether or not
 					// the download succeeded.
-					JU.MY.IgnoreWatcher = true ;
-					HO progress = new HO(MorphVOXPro.MyResources.DOWNLOAD_PACK_PROGRESS_TITLE,
+					PluginManager.Instance.IgnoreWatcher = true ;
+					HL progress = new HL(MorphVOXPro.MyResources.DOWNLOAD_PACK_PROGRESS_TITLE,
 						MorphVOXPro.MyResources.DOWNLOADING_PACK, true, dwn) ;
 					progress.StartPosition = FormStartPosition.CenterParent ;
 					// Only after a successful download are the packs reloaded, the list rebuilt
 					// and the new pack selected by name.
 					if (DialogResult.OK == progress.ShowDialog(this))
 					{
-						JU.MY.MY() ;
+						PluginManager.Instance.ReloadPlugins() ;
 						MY() ;
-                  TW.MY.KY(this, item.Name);
-                  JU.MY.MY(this.ParentForm, item.Name);
+                  EventHub.Instance.RaiseFH(this, item.Name);
+                  PluginManager.Instance.ShowPluginUI(this.ParentForm, item.Name);
 					}
-					JU.MY.IgnoreWatcher = false ;
+					PluginManager.Instance.IgnoreWatcher = false ;
 					return ;
 				}				
 			}
 			else
 			{
 				// selection made
-				JU.MY.MY(this.ParentForm, item.Name);
+				PluginManager.Instance.ShowPluginUI(this.ParentForm, item.Name);
 			}
 		}
 
@@ -1024,7 +1024,7 @@ namespace A
 			if (selectedItem.Tag is ZU)
 			{
 				string pn = string.Format(MorphVOXPro.MyResources.DELETE_PLUGIN, selectedItem.DisplayName) ;
-				if (DialogResult.Yes == WO.MY(this, 
+				if (DialogResult.Yes == BL.UN(this, 
 					pn, MorphVOXPro.MyResources.DELETE_PLUGIN_TITLE, 
 					MessageBoxButtons.YesNo))
 				{
@@ -1032,10 +1032,10 @@ namespace A
 
 					// After removal, the installed entries are reloaded and the list is rebuilt,
 					// so the pack shows as disabled again.
-					SO.MY(PO.MY, extra.ProductID, selectedItem.DisplayName, extra.FileName) ;
-					JU.MY.MY() ;
+					ZL.UN(QL.UN, extra.ProductID, selectedItem.DisplayName, extra.FileName) ;
+					PluginManager.Instance.ReloadPlugins() ;
 					MY() ;
-               TW.MY.HY(null);
+               EventHub.Instance.RaiseAH(null);
 				}
 			}
 

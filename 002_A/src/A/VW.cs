@@ -118,8 +118,8 @@ namespace A
             // bandEqualizer
             // 
             resources.ApplyResources(this.bandEqualizer, "bandEqualizer");
-            this.bandEqualizer.LY = false;
-            this.bandEqualizer.KY = false;
+            this.bandEqualizer.AllowDrag = false;
+            this.bandEqualizer.Checked = false;
             this.bandEqualizer.Name = "bandEqualizer";
             this.bandEqualizer.TabStop = false;
             // 
@@ -157,8 +157,8 @@ namespace A
       // box, not from the helper.
       if (equalizerItems.SelectedItems.Count > 0) 
       {
-        string msg = String.Format(A.IZ.DELETE_EQ_TEXT, equalizerItems.SelectedItem.ToString());
-        if ((int)WO.MY(this, msg, A.IZ.DELETE_EQ_TITLE, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation) == (int)DialogResult.Yes)
+        string msg = String.Format(MorphVOXPro.MyResources.DELETE_EQ_TEXT, equalizerItems.SelectedItem.ToString());
+        if ((int)BL.UN(this, msg, MorphVOXPro.MyResources.DELETE_EQ_TITLE, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation) == (int)DialogResult.Yes)
           equalizerItems.Items.Remove(equalizerItems.SelectedItem);
       }
     }

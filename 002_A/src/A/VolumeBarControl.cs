@@ -43,8 +43,8 @@ namespace A
 			valueChangedByMouse = false;
 		}
 
-		public event PV ValueChanging;
-		public event KV ValueCommitted;
+		public event PositionChangingHandler ValueChanging;
+		public event PositionChangedHandler ValueCommitted;
 
 		// Properties
 

@@ -21,11 +21,11 @@ namespace A
         }
 
         /// <summary>
-        /// Reports true only when CE.UN.UN accepts ProductID; NN always reports false.
+        /// Reports true only when BackgroundManager downloads the pack ProductID; NN always reports false.
         /// </summary>
         public override void UN()
         {
-            if (CE.UN.UN(ProductID))
+            if (BackgroundManager.Instance.MakePurchase(ProductID))
             {
                 Dlg.UN(true);
                 return;

@@ -52,9 +52,9 @@ namespace A
         private void HandleLoad(object sender, EventArgs e)
         {
             SpectralPoint first = new SpectralPoint(0, 0);
-            AB.MY.MY.Add(first);
+            SpectralEnvelope.Instance.SpectralPoints.Add(first);
             SpectralPoint last = new SpectralPoint(1, 0);
-            AB.MY.MY.Add(last);
+            SpectralEnvelope.Instance.SpectralPoints.Add(last);
             this.UpdateHitRect(first);
             this.UpdateHitRect(last);
             this.RebuildCurve();
@@ -66,13 +66,13 @@ namespace A
         /// </summary>
         public void MY()
         {
-            if (AB.MY.MY.Count > 2)
+            if (SpectralEnvelope.Instance.SpectralPoints.Count > 2)
             {
                 // Everything between the first and last entries is removed.
-                AB.MY.MY.RemoveRange(1, AB.MY.MY.Count - 2);
+                SpectralEnvelope.Instance.SpectralPoints.RemoveRange(1, SpectralEnvelope.Instance.SpectralPoints.Count - 2);
             }
-            AB.MY.MY[0].Amplitude = 0;
-            AB.MY.MY[1].Amplitude = 0;
+            SpectralEnvelope.Instance.SpectralPoints[0].Amplitude = 0;
+            SpectralEnvelope.Instance.SpectralPoints[1].Amplitude = 0;
             this.UpdateHitRects();
             this.RebuildCurve();
             this.Refresh();
@@ -86,7 +86,7 @@ namespace A
 
         private void RebuildCurve()
         {
-            switch (AB.MY.MY)
+            switch (SpectralEnvelope.Instance.DrawMode)
             {
             case DrawModeType.Freehand:
             {
@@ -99,8 +99,8 @@ namespace A
             }
             break;
             }
-            AB.MY.KY();
-            TW.MY.KY(this);
+            SpectralEnvelope.Instance.UpdateValues();
+            EventHub.Instance.RaiseIN(this);
         }
 
         private void BuildFreehandPath()
@@ -114,7 +114,7 @@ namespace A
             {
                 PointF model = ToModel(new PointF(x, 0));
                 float key = model.X;
-                float amplitude = AB.MY.MY(key);
+                float amplitude = SpectralEnvelope.Instance.GetLinearValue(key);
                 PointF display = ToDisplay(new PointF(key, amplitude));
                 if (previous != PointF.Empty)
                 {
@@ -130,17 +130,17 @@ namespace A
         private void BuildSplinePath()
         {
             // With only the two endpoints, the freehand path is drawn instead of a spline.
-            if (AB.MY.MY.Count > 2)
+            if (SpectralEnvelope.Instance.SpectralPoints.Count > 2)
             {
                 Rectangle plot = this.GetPlotRectangle();
-                AB.MY.NY();
+                SpectralEnvelope.Instance.CalculatePolynomials();
                 curvePath = new GraphicsPath();
                 PointF pf = PointF.Empty;
                 for (int x = plot.Left; x <= plot.Right; x++)
                 {
                     PointF model = ToModel(new PointF(x, 0));
                     float key = model.X;
-                    float amplitude = AB.MY.YY(key);
+                    float amplitude = SpectralEnvelope.Instance.GetSplineValue(key);
                     PointF display = ToDisplay(new PointF(key, amplitude));
                     if (pf != PointF.Empty)
                     {
@@ -186,7 +186,7 @@ namespace A
             Graphics G = graphics;
             G.SmoothingMode = SmoothingMode.AntiAlias;
             Pen pen = this.curvePen;
-            if (AB.MY.MY)
+            if (SpectralEnvelope.Instance.Bypass)
             {
                 pen = disabledPen;
             }
@@ -229,7 +229,7 @@ namespace A
 
         private void DrawPoints(Graphics graphics)
         {
-            foreach (SpectralPoint item in AB.MY.MY)
+            foreach (SpectralPoint item in SpectralEnvelope.Instance.SpectralPoints)
             {
                 this.DrawPoint(graphics, item);
             }
@@ -238,7 +238,7 @@ namespace A
         private void DrawPoint(Graphics graphics, SpectralPoint point)
         {
             Pen p = curvePen;
-            if (AB.MY.MY)
+            if (SpectralEnvelope.Instance.Bypass)
             {
                 p = disabledPen;
             }
@@ -252,7 +252,7 @@ namespace A
 
         private void UpdateHitRects()
         {
-            foreach (SpectralPoint item in AB.MY.MY)
+            foreach (SpectralPoint item in SpectralEnvelope.Instance.SpectralPoints)
             {
                 this.UpdateHitRect(item);
             }
@@ -398,15 +398,15 @@ namespace A
                 {
                     if (p != null)
                     {
-                        if (AB.MY.MY.Contains(p))
+                        if (SpectralEnvelope.Instance.SpectralPoints.Contains(p))
                         {
                             // Right click removes any point except the first and last, so both
                             // endpoints always remain.
-                            if (p != AB.MY.MY[0])
+                            if (p != SpectralEnvelope.Instance.SpectralPoints[0])
                             {
-                                if (p != AB.MY.MY[AB.MY.MY.Count - 1])
+                                if (p != SpectralEnvelope.Instance.SpectralPoints[SpectralEnvelope.Instance.SpectralPoints.Count - 1])
                                 {
-                                    bool removed = AB.MY.MY.Remove(p);
+                                    bool removed = SpectralEnvelope.Instance.SpectralPoints.Remove(p);
                                     this.RebuildCurve();
                                 }
                             }
@@ -471,9 +471,9 @@ namespace A
                 else if (selectedPoint != null)
                 {
                     //move selected point
-                    if (selectedPoint != AB.MY.MY[0])
+                    if (selectedPoint != SpectralEnvelope.Instance.SpectralPoints[0])
                     {
-                        if (selectedPoint != AB.MY.MY[AB.MY.MY.Count - 1])
+                        if (selectedPoint != SpectralEnvelope.Instance.SpectralPoints[SpectralEnvelope.Instance.SpectralPoints.Count - 1])
                         {
                             // A drag that would reach or pass a neighbour's Range is ignored for
                             // X. This keeps the list strictly ordered by Range.
@@ -505,9 +505,9 @@ namespace A
             bool toReturn = false;
             bool found = false;
             int foundIndex = -1;
-            for (int i = 0; i < AB.MY.MY.Count; i++)
+            for (int i = 0; i < SpectralEnvelope.Instance.SpectralPoints.Count; i++)
             {
-                if (point == AB.MY.MY[i])
+                if (point == SpectralEnvelope.Instance.SpectralPoints[i])
                 {
                     found = true;
                     foundIndex = i;
@@ -518,14 +518,14 @@ namespace A
             {
                 if (foundIndex > 0)
                 {
-                    if (AB.MY.MY[foundIndex - 1].Range >= range)
+                    if (SpectralEnvelope.Instance.SpectralPoints[foundIndex - 1].Range >= range)
                     {
                         toReturn = true;
                     }
                 }
-                if (foundIndex < AB.MY.MY.Count - 1)
+                if (foundIndex < SpectralEnvelope.Instance.SpectralPoints.Count - 1)
                 {
-                    if (AB.MY.MY[foundIndex + 1].Range <= range)
+                    if (SpectralEnvelope.Instance.SpectralPoints[foundIndex + 1].Range <= range)
                     {
                         toReturn = true;
                     }
@@ -538,7 +538,7 @@ namespace A
         {
             SpectralPoint toReturn = null;
             // When hit boxes overlap, the last match in the list is returned.
-            foreach (SpectralPoint item in AB.MY.MY)
+            foreach (SpectralPoint item in SpectralEnvelope.Instance.SpectralPoints)
             {
                 if (item.HitRect.Contains(location))
                 {
@@ -561,9 +561,9 @@ namespace A
             {
                 // The list is re-sorted after each insertion so that neighbour checks by index and
                 // the first/last endpoint rules stay valid.
-                AB.MY.MY.Add(point);
+                SpectralEnvelope.Instance.SpectralPoints.Add(point);
                 toReturn = point;
-                AB.MY.MY.Sort();
+                SpectralEnvelope.Instance.SpectralPoints.Sort();
             }
             return toReturn;
         }
@@ -571,7 +571,7 @@ namespace A
         private bool HasPointWithKey(SpectralPoint point)
         {
             bool toReturn = false;
-            foreach (SpectralPoint item in AB.MY.MY)
+            foreach (SpectralPoint item in SpectralEnvelope.Instance.SpectralPoints)
             {
                 if (item.GetKey() == point.GetKey())
                 {

@@ -39,6 +39,18 @@ namespace A
 			InitializeComponent();
 		}
 
+		/// <summary>
+		/// Edits a sound already added: the dialog opens with its file, name, description and icon.
+		/// </summary>
+		public XP(SoundEffect sound) : this()
+		{
+			SoundFile = sound.FileName;
+			textPath.Text = sound.FileName;
+			textSoundName.Text = sound.Name;
+			textDescription.Text = sound.Description;
+			IconFile = sound.Icon;
+		}
+
 		// IconFile
 		public string IconFile
 		{

@@ -18,9 +18,15 @@ namespace A
             { "Ogg Vorbis (*.ogg)", "*.ogg" },
         };
 
+        /// <summary>
+        /// In the order of the save dialogs' filter index: 1 Wave, 2 Ogg, 3 Wma, 4 MP3.
+        /// </summary>
         private static readonly string[,] saveFormats =
         {
             { "Wave (*.wav)", "*.wav" },
+            { "Ogg Vorbis (*.ogg)", "*.ogg" },
+            { "Windows Media Audio (*.wma)", "*.wma" },
+            { "MP3 (*.mp3)", "*.mp3" },
         };
 
         /// <summary>

@@ -18,7 +18,9 @@ namespace A
     using System.ServiceModel.Description;
     using System.Threading;
     using System.Windows.Forms;
+    using ZalriDor.VoiceMorph;
     using ZalriDor.VoiceMorph.Folders;
+    using ZalriDor.Security.Client.Helpers;
 
     public partial class YI : UserControl, PI
     {
@@ -76,8 +78,8 @@ namespace A
         /// </summary>
         public void MY()
         {
-            KK.MY.MY(this.board, "");
-            this.board.RY();
+            BackgroundManager.Instance.FillTree(this.board, "");
+            this.board.RecalcMaxWidth();
             this.board.Refresh();
             this.SelectActiveBoard();
         }
@@ -92,34 +94,34 @@ namespace A
             bool bPlay = false;
 
             // if there's a valid saved activeboardid, use it. otherwise, default.
-            if (!string.IsNullOrEmpty(NC.MY.UY))
+            if (!string.IsNullOrEmpty(AppPreferences.Instance.BackgroundFile))
             {
-                NK item = KK.MY.MY(NC.MY.UY);
+                BackgroundItem item = BackgroundManager.Instance.GetItem(AppPreferences.Instance.BackgroundFile);
                 if (item != null && item.Loaded)
                 {
                     ShowItemInfo(item);
 
                     // The node is looked up twice because two board calls each take it; FindNode
                     // returns null when the sound is not under any folder.
-                    this.board.PY(FindNode(item));
-                    NC.MY.UY = item.MY.ToString();
-                    this.board.SY(FindNode(item));
+                    this.board.EnsureVisible(FindNode(item));
+                    AppPreferences.Instance.BackgroundFile = item.ID.ToString();
+                    this.board.HighlightSelected(FindNode(item));
                     bPlay = true;
                 }
             }
 
             if (!bPlay)
             {
-                List<NK> items = KK.MY.dwo();
-                foreach (NK iter in items)
+                List<BackgroundItem> items = BackgroundManager.Instance.GetAllBackgrounds();
+                foreach (BackgroundItem iter in items)
                 {
                     if (true == iter.Loaded)
                     {
                         ShowItemInfo(iter);
 
-                        this.board.PY(FindNode(iter));
-                        NC.MY.UY = iter.MY.ToString();
-                        this.board.SY(FindNode(iter));
+                        this.board.EnsureVisible(FindNode(iter));
+                        AppPreferences.Instance.BackgroundFile = iter.ID.ToString();
+                        this.board.HighlightSelected(FindNode(iter));
                         break; // only the first item loaded
                     }
                 }
@@ -132,24 +134,24 @@ namespace A
         /// </summary>
         public void SY()
         {
-            NK item = KK.MY.MY(NC.MY.UY);
+            BackgroundItem item = BackgroundManager.Instance.GetItem(AppPreferences.Instance.BackgroundFile);
             
             // if there's a valid activeboarditem, start it up
             if (item != null)
             {
-                if (KK.MY.IsPlaying == true)
+                if (BackgroundManager.Instance.IsPlaying == true)
                 {
                     // stop it if it was already playing
-                    KK.MY.YY(this.player);
+                    BackgroundManager.Instance.Stop(this.player);
 
                     // scale volume from 0-100
-                    float fVolume = this.volumeSlider.SY / 100F;
+                    float fVolume = this.volumeSlider.Value / 100F;
 
                     // restart with new background sound
-                    KK.MY.MY(this.player, fVolume);
-                    KK.MY.MY(this.player, item, true);
+                    BackgroundManager.Instance.SetVolume(this.player, fVolume);
+                    BackgroundManager.Instance.SetBackground(this.player, item, true);
 
-                    KK.MY.MY(this.player);
+                    BackgroundManager.Instance.Play(this.player);
                 }
             }
         }
@@ -158,17 +160,17 @@ namespace A
         /// Searches only one level below each root node, so a sound shown directly at root level is
         /// never found. Stops at the first id match, so duplicates in later folders are ignored.
         /// </summary>
-        private HV FindNode(NK sound)
+        private HV FindNode(BackgroundItem sound)
         {
             HV result = null;
-            foreach (HV node in this.board.MY)
+            foreach (HV node in this.board.NativeItems)
             {
                 foreach (HV child in node.Nodes)
                 {
-                    NK nk = child.Tag as NK;
+                    BackgroundItem nk = child.Tag as BackgroundItem;
                     if (nk != null)
                     {
-                        if (nk.MY == sound.MY)
+                        if (nk.ID == sound.ID)
                         {
                             result = child;
                             break;
@@ -191,13 +193,13 @@ namespace A
             bool result = true;
 
             // we can't check for "IsProduct" since unlicensed boards will always be the case.
-            NK nk = node.Tag as NK;
+            BackgroundItem nk = node.Tag as BackgroundItem;
             if (nk != null)
             {
                 // Any click on a node not highlighted this way turns the preview off.
-                if (node.HighlightType != LV.SY)
+                if (node.HighlightType != AZ.CN)
                 {
-                    this.previewButton.MY = false;
+                    this.previewButton.Checked = false;
                 }
 
                 ShowItemInfo(nk);
@@ -207,22 +209,22 @@ namespace A
                 {
                     if (this.EnsureLicensed(nk))
                     {
-                        NC.MY.UY = nk.MY.ToString();
+                        AppPreferences.Instance.BackgroundFile = nk.ID.ToString();
 
                         // Clearing IsPlaying first makes OnPlayBackgroundClick take its start
                         // branch, so the newly active sound starts instead of the old one being
                         // toggled off.
-                        if ((play == true) || (KK.MY.IsPlaying == true))
+                        if ((play == true) || (BackgroundManager.Instance.IsPlaying == true))
                         {
                             // already playing?
-                            if (KK.MY.IsPlaying == true)
-                                KK.MY.IsPlaying = false;
+                            if (BackgroundManager.Instance.IsPlaying == true)
+                                BackgroundManager.Instance.IsPlaying = false;
 
                             this.OnPlayBackgroundClick(this, new EventArgs()); // must happen after active board was set above
                         }
                     }
                 }
-                else if (this.board.YY == false)
+                else if (this.board.IsEdit == false)
                 {
                     // else show error
                     this.SY(nk);
@@ -236,11 +238,11 @@ namespace A
         /// Also resets the selected node to the first node holding this sound, which may differ
         /// from the node actually clicked.
         /// </summary>
-        private void ShowItemInfo(NK sound)
+        private void ShowItemInfo(BackgroundItem sound)
         {
-            this.titleDisplay.MY = sound.LY();
-            this.infoLabel.Text = sound.WY();
-            this.detailLabel.Text = sound.CY();
+            this.titleDisplay.Text = sound.GetLocalizedName();
+            this.infoLabel.Text = sound.GetLocalizedDescription();
+            this.detailLabel.Text = sound.GetLocalizedProductName();
 
             selectedNode = this.FindNode(sound);
         }
@@ -250,21 +252,21 @@ namespace A
         /// runs, and only outside organize mode. On success KY is set, so later calls skip the
         /// check.
         /// </summary>
-        private bool EnsureLicensed(NK sound)
+        private bool EnsureLicensed(BackgroundItem sound)
         {
             bool bSuccess = true;
-            if (true == sound.SY || sound.PY == true)
+            if (true == sound.RequiresCertificate || sound.RequiresPurchase == true)
             {
-                if (sound.KY == false)
+                if (sound.Licensed == false)
                 {
-                    if (this.board.YY == false)
+                    if (this.board.IsEdit == false)
                     {
-                        if (NSY.MY(sound.MY, string.Empty, sound.CY(), false, KK.MY.dwl(sound)) == false)
+                        if (NSY.MY(sound.ProductID, string.Empty, sound.GetLocalizedProductName(), false, BackgroundManager.Instance.LoadImage(sound)) == false)
                         {
                             bSuccess = false;
                         }
                         else
-                            sound.KY = true;
+                            sound.Licensed = true;
                     }
                     else
                         bSuccess = false;
@@ -276,7 +278,7 @@ namespace A
 
         private bool OnBoardItemDoubleClick(object sender, HV node, bool play)
         {
-            this.ShowItemViewer(node.Tag as NK, node.BoardImage);
+            this.ShowItemViewer(node.Tag as BackgroundItem, node.BoardImage);
 
             return true;
         }
@@ -285,11 +287,11 @@ namespace A
         /// A null sound opens nothing, for example when a folder node with no sound is
         /// double-clicked.
         /// </summary>
-        private void ShowItemViewer(NK sound, Image image)
+        private void ShowItemViewer(BackgroundItem sound, Image image)
         {
             if (sound != null)
             {
-                DI frmStreamingSoundViewer = new DI(this);
+                UI frmStreamingSoundViewer = new UI(this);
                 frmStreamingSoundViewer.Item = sound;
                 frmStreamingSoundViewer.ItemImage = image;
                 frmStreamingSoundViewer.StartPosition = FormStartPosition.CenterParent;
@@ -307,7 +309,7 @@ namespace A
         /// </summary>
         private void OnPlayBackgroundClick(object sender, EventArgs e)
         {
-            NK item = KK.MY.MY(NC.MY.UY);
+            BackgroundItem item = BackgroundManager.Instance.GetItem(AppPreferences.Instance.BackgroundFile);
 
             // if there's a valid activeboarditem, start it up
             if (item != null)
@@ -317,26 +319,26 @@ namespace A
                     if (this.EnsureLicensed(item))
                     {
                         // just copy tts property flag over
-                        NC.MY.IY = item.SY;
+                        AppPreferences.Instance.KMListenOn = item.RequiresCertificate;
 
-                        if (KK.MY.IsPlaying == false)
+                        if (BackgroundManager.Instance.IsPlaying == false)
                         {
                             // This uses the saved volume, not the slider position; OnVolumeChanged
                             // keeps the two in step.
-                            float fVolume = NC.MY.KY;
+                            float fVolume = AppPreferences.Instance.BackgroundSoundVolume;
 
-                            KK.MY.MY(this.player, fVolume);
-                            KK.MY.MY(this.player, item, true);
+                            BackgroundManager.Instance.SetVolume(this.player, fVolume);
+                            BackgroundManager.Instance.SetBackground(this.player, item, true);
 
-                            KK.MY.MY(this.player);
+                            BackgroundManager.Instance.Play(this.player);
                         }
                         else
                         {
-                            KK.MY.YY(this.player);
+                            BackgroundManager.Instance.Stop(this.player);
                         }
                     }
                 }
-                else if (this.board.YY == false)
+                else if (this.board.IsEdit == false)
                 {
                     bool bAdd = this.SY(item);
                 }
@@ -348,23 +350,23 @@ namespace A
         /// the board is then rebuilt so the new sound appears. The monitor flag is cleared on every
         /// path that does not throw.
         /// </summary>
-        public bool SY(NK MY)
+        public bool SY(BackgroundItem MY)
         {
             bool result = false;
 
             this.owner.IgnoreBackgroundMonitor = true;
 
-            VI frmPurchaseBackgroundSounds = new VI();
+            SB frmPurchaseBackgroundSounds = new SB();
             frmPurchaseBackgroundSounds.Item = MY;
             frmPurchaseBackgroundSounds.StartPosition = FormStartPosition.CenterParent;
 
             // The dialog result is compared as an integer, and 1 is DialogResult.OK.
             if (1 == (int)frmPurchaseBackgroundSounds.ShowDialog(this))
             {
-                BI request = new BI();
-                request.ProductID = MY.MY;
+                WB request = new WB();
+                request.ProductID = MY.ProductID;
 
-                HO dlg = new HO(MorphVOXPro.MyResources.DOWNLOAD_PACK_PROGRESS_TITLE, MorphVOXPro.MyResources.DOWNLOADING_PACK, true, request);
+                HL dlg = new HL(MorphVOXPro.MyResources.DOWNLOAD_PACK_PROGRESS_TITLE, MorphVOXPro.MyResources.DOWNLOADING_PACK, true, request);
                 
                 dlg.StartPosition = FormStartPosition.CenterParent;
                 if (DialogResult.OK == dlg.ShowDialog(this))
@@ -386,17 +388,17 @@ namespace A
         private void OnPreviewRequested(object sender, object tag)
         {
             // item can be null
-            NK item = tag as NK;
+            BackgroundItem item = tag as BackgroundItem;
 
-            this.previewButton.MY = this.previewButton.MY == false;
+            this.previewButton.Checked = this.previewButton.Checked == false;
             
             if (item != null)
             {
-                if (this.previewButton.MY == true)
+                if (this.previewButton.Checked == true)
                 {
                     if (this.EnsureLicensed(item) == true)
                     {
-                        KK.MY.dwn(item);
+                        BackgroundManager.Instance.Preload(item);
                     }
                 }
                 else
@@ -411,16 +413,16 @@ namespace A
         {
             // This runs after the button has already toggled, so MY here is the new state: true
             // starts a preview of the selected node, false stops it.
-            if (this.previewButton.MY == true)
+            if (this.previewButton.Checked == true)
             {
                 HV selected = this.selectedNode;
                 if (selected != null && selected.Tag != null)
                 {
-                    NK nk = selected.Tag as NK;
+                    BackgroundItem nk = selected.Tag as BackgroundItem;
                     // If the selected node's tag is not a sound, nk is null here.
                     if (this.EnsureLicensed(nk) == true)
                     {
-                        KK.MY.dwn(nk);
+                        BackgroundManager.Instance.Preload(nk);
                     }
                 }
             }
@@ -437,7 +439,7 @@ namespace A
 
         public void KY()
         {
-            KK.MY.YY(this.player);
+            BackgroundManager.Instance.Stop(this.player);
         }
 
         /// <summary>
@@ -445,21 +447,21 @@ namespace A
         /// cache reloaded and the board rebuilt; the sound the dialog ended on, or else the one
         /// passed in, is then reselected.
         /// </summary>
-        public void edz(NK MY)
+        public void edz(BackgroundItem MY)
         {
             this.owner.IgnoreBackgroundMonitor = true;
 
-            YK frmBackgrounds = new YK(this);
+            SM frmBackgrounds = new SM(this);
             frmBackgrounds.Item = MY;
 
             frmBackgrounds.ShowDialog(this);
             if (frmBackgrounds.Changed)
             {
-                KK.MY.YY();
+                BackgroundManager.Instance.ReloadLocal();
                 this.MY();
 
                 if (MY != null || frmBackgrounds.Item != null)
-                    this.board.PY(this.FindNode(frmBackgrounds.Item != null ? frmBackgrounds.Item : MY));
+                    this.board.EnsureVisible(this.FindNode(frmBackgrounds.Item != null ? frmBackgrounds.Item : MY));
             }
             this.owner.IgnoreBackgroundMonitor = false;
         }
@@ -470,22 +472,22 @@ namespace A
         /// </summary>
         private void OnVolumeChanged(object sender, int value)
         {
-            NK item = KK.MY.MY(NC.MY.UY);
+            BackgroundItem item = BackgroundManager.Instance.GetItem(AppPreferences.Instance.BackgroundFile);
 
             // if there's a valid activeboarditem, start it up
             if (item != null)
             {
                 // scale volume from 0-100
                 float fVolume = value / 100F;
-                NC.MY.KY = fVolume;
+                AppPreferences.Instance.BackgroundSoundVolume = fVolume;
 
                 // if sound playing, restart with new background sound
                 if (item != null)
                 {
-                    KK.MY.MY(this.player, fVolume);
+                    BackgroundManager.Instance.SetVolume(this.player, fVolume);
                 }
 
-                FP.MY.YY();// SAVESETTINGS.
+                AppPreferences.Instance.Save();// SAVESETTINGS.
             }
         }
 
@@ -501,14 +503,14 @@ namespace A
                 this.playButton.Image = null;
             }
 
-            if (this.playButton.MY == true)
+            if (this.playButton.Checked == true)
             {
-                this.playButton.Image = MT.eax(SJ.MY(68283));
+                this.playButton.Image = MorphTools.LoadResourceImage(SJ.MY(68283));
                 this.playButton.Text = MorphVOXPro.MyResources.STOP_BACKGROUND;
             }
             else
             {
-                this.playButton.Image = MT.eax(SJ.MY(68209));
+                this.playButton.Image = MorphTools.LoadResourceImage(SJ.MY(68209));
                 this.playButton.Text = MorphVOXPro.MyResources.PLAY_BACKGROUND;
             }
         }
@@ -521,10 +523,10 @@ namespace A
                 this.previewButton.Image = null;
             }
 
-            if (this.previewButton.MY == true)
+            if (this.previewButton.Checked == true)
             {
                 this.previewButton.Text = MorphVOXPro.MyResources.STOP_PREVIEW;
-                this.previewButton.Image = MT.eax(SJ.MY(68316));
+                this.previewButton.Image = MorphTools.LoadResourceImage(SJ.MY(68316));
 
                 // Stopping and starting the timer again resets the preview's time limit each time
                 // the preview is switched on.
@@ -540,7 +542,7 @@ namespace A
 
                 this.player.BY();
                 this.previewButton.Text = MorphVOXPro.MyResources.START_PREVIEW;
-                this.previewButton.Image = MT.eax(SJ.MY(68242));
+                this.previewButton.Image = MorphTools.LoadResourceImage(SJ.MY(68242));
             }
         }
 
@@ -550,20 +552,20 @@ namespace A
         /// </summary>
         private void OnPreviewTimerTick(object sender, EventArgs e)
         {
-            this.previewButton.MY = false;
+            this.previewButton.Checked = false;
         }
 
         private void OnBoardItemRightClick(object sender, HV node, Point location)
         {
             this.selectedNode = node;
-            if (node.Tag is NK)
+            if (node.Tag is BackgroundItem)
             {
-                NK nk = node.Tag as NK;
+                BackgroundItem nk = node.Tag as BackgroundItem;
 
                 // Menu entries 1 and 2 are shown only for loaded sounds whose id is not -1; this
                 // depends on the order of items in the menu.
-                this.boardMenu.Items[1].Visible = nk.Loaded == true && nk.MY != -1;
-                this.boardMenu.Items[2].Visible = nk.Loaded == true && nk.MY != -1;
+                this.boardMenu.Items[1].Visible = nk.Loaded == true && nk.ProductID != -1;
+                this.boardMenu.Items[2].Visible = nk.Loaded == true && nk.ProductID != -1;
 
                 this.boardMenu.Show(this.board, location);
             }
@@ -571,7 +573,7 @@ namespace A
 
         private void OnViewMenuItemClick(object sender, EventArgs e)
         {
-            this.ShowItemViewer(this.selectedNode.Tag as NK, this.selectedNode.BoardImage);
+            this.ShowItemViewer(this.selectedNode.Tag as BackgroundItem, this.selectedNode.BoardImage);
         }
 
         /// <summary>
@@ -582,8 +584,8 @@ namespace A
         {
             this.newFolderPanel.Visible = false;
 
-            this.newFolderBoard.MY.Clear();
-            this.newFolderBoard.RY();
+            this.newFolderBoard.NativeItems.Clear();
+            this.newFolderBoard.RecalcMaxWidth();
 
             int h = this.board.Bottom - this.newFolderPanel.Top;
             this.board.Top = this.newFolderPanel.Top;
@@ -646,7 +648,7 @@ namespace A
             this.newFolderButton.Visible = true;
             this.organizeButton.ForeColor = Color.Red;
 
-            this.board.YY = true;
+            this.board.IsEdit = true;
 
             this.searchLabel.Visible = false;
             this.searchFrame.Visible = false;
@@ -669,7 +671,7 @@ namespace A
             this.newFolderButton.Visible = false;
             this.organizeButton.ForeColor = Color.Silver;
 
-            this.board.YY = false;
+            this.board.IsEdit = false;
             
             // Reset the controls
             this.searchLabel.Visible = true;
@@ -683,14 +685,14 @@ namespace A
             // save this setting
             if (false == skipSave)
             {
-                CO.MY.SY();
+                FolderRepository.Instance.Save();
             }
         }
 
         private void OnBoardMouseDown(object sender, MouseEventArgs e)
         {
             this.mouseDown = true;
-            this.dragNode = this.board.ebo(e.X, e.Y);
+            this.dragNode = this.board.GetItemByArea(e.X, e.Y);
             mouseDownPoint = new Point(e.X, e.Y);
         }
 
@@ -703,7 +705,7 @@ namespace A
         /// </summary>
         private void OnBoardMouseMove(object sender, MouseEventArgs e)
         {
-            HV tn = this.board.ebo(e.X, e.Y);
+            HV tn = this.board.GetItemByArea(e.X, e.Y);
             if (tn != null)
             {
                 if (this.mouseDown)
@@ -760,7 +762,7 @@ namespace A
             Point clientpoint = this.board.PointToClient(point);
 
             // see what node we hit here
-            List<HV> nodes = this.board.YY(clientpoint.X, clientpoint.Y);
+            List<HV> nodes = this.board.AroundItem(clientpoint.X, clientpoint.Y);
             if (nodes.Count > 0)
             {
                 // don't allow dropping onto the dummy root node created in the backgroundsound class
@@ -794,7 +796,7 @@ namespace A
             else
             {
                 HV t = null;
-                t = this.board.NY(clientpoint.X, clientpoint.Y);
+                t = this.board.GetItemByPosition(clientpoint.X, clientpoint.Y);
                 if (t != null)
                 {
                     if (t != data.Parent && t.Virtual == true)
@@ -820,7 +822,7 @@ namespace A
             HV target = targetNode.Parent;
 
             // get groupe bgsFolders from the config file corresponding to results from the board
-            FolderGroup bgsFolders = CO.MY.MY(FolderType.Background);
+            FolderGroup bgsFolders = FolderRepository.Instance.GetGroup(FolderType.Background);
 
             if (target == source || target.Virtual == true)
             {
@@ -852,25 +854,25 @@ namespace A
 
                     if (same == true)
                     {
-                        this.board.PY(node, targetNode);
+                        this.board.MoveTo(node, targetNode);
                     }
                     else
                     {
                         // The item goes before the target only when the first hit node was named
                         // and the second was not.
                         bool before = firstIsFolder == true && secondIsFolder == false;
-                        this.board.SY(node, targetNode, before);
+                        this.board.Clone(node, targetNode, before);
                     }
 
-                    this.board.RY();
+                    this.board.RecalcMaxWidth();
                     this.board.Refresh();
-                    this.board.BY();
+                    this.board.OnIndexChange();
 
                     // rebuild both folders
                     HV parentF1 = node.Parent;
                     HV parentF2 = targetNode.Parent;
 
-                    UI f1 = parentF1.Tag as UI;
+                    BackgroundCategory f1 = parentF1.Tag as BackgroundCategory;
                     Folder folder1 = bgsFolders.GetFolder(f1.Name);
                     if (folder1 != null)
                     {
@@ -880,14 +882,14 @@ namespace A
                         while (en.MoveNext())
                         {
                             HV item = en.Current as HV;
-                            NK tag = item.Tag as NK;
-                            FolderItem bgsb = new FolderItem(item.Name, string.Empty, tag.MY, folder1.ProductID);
+                            BackgroundItem tag = item.Tag as BackgroundItem;
+                            FolderItem bgsb = new FolderItem(item.Name, string.Empty, tag.ID, folder1.ProductID);
                             bgsb.Tag = tag;
                             folder1.Items.Add(bgsb);
                         }
                     }
 
-                    UI f2 = parentF2.Tag as UI;
+                    BackgroundCategory f2 = parentF2.Tag as BackgroundCategory;
                     Folder folder2 = bgsFolders.GetFolder(f2.Name);
                     if (folder2 != null)
                     {
@@ -897,8 +899,8 @@ namespace A
                         while (en.MoveNext())
                         {
                             HV item = en.Current as HV;
-                            NK tag = item.Tag as NK;
-                            FolderItem bgsb = new FolderItem(item.Name, string.Empty, tag.MY, folder2.ProductID);
+                            BackgroundItem tag = item.Tag as BackgroundItem;
+                            FolderItem bgsb = new FolderItem(item.Name, string.Empty, tag.ID, folder2.ProductID);
                             bgsb.Tag = tag;
                             folder2.Items.Add(bgsb);
                         }
@@ -921,22 +923,22 @@ namespace A
             }
 
             // get groupe bgsFolders from the config file corresponding to results from the board
-            FolderGroup bgsFolders = CO.MY.MY(FolderType.Background);
+            FolderGroup bgsFolders = FolderRepository.Instance.GetGroup(FolderType.Background);
 
-            this.board.SY(node, targetNode);
+            this.board.Clone(node, targetNode);
 
-            this.board.RY();
+            this.board.RecalcMaxWidth();
             this.board.Refresh();
 
-            this.board.BY();
+            this.board.OnIndexChange();
 
-            this.board.PY(node);
+            this.board.EnsureVisible(node);
 
             // now clean up the config file by recrecreating the items in it in the sequence from the board
             List<Folder> items = new List<Folder>();
-            foreach (HV root in this.board.MY)
+            foreach (HV root in this.board.NativeItems)
             {
-                UI rootData = root.Tag as UI;
+                BackgroundCategory rootData = root.Tag as BackgroundCategory;
                 foreach (Folder found in bgsFolders.Folders)
                 {
                     if (found.ProductID == rootData.ID)
@@ -969,11 +971,11 @@ namespace A
                     message = string.Format(MorphVOXPro.MyResources.DELETE_BOARD_ITEM, node.Name);
                 }
 
-                DialogResult result = WO.MY(this, message, string.Format(MorphVOXPro.MyResources.DELETE_BOARD_ITEM_CAPTION, node.Name), MessageBoxButtons.YesNo);
+                DialogResult result = BL.UN(this, message, string.Format(MorphVOXPro.MyResources.DELETE_BOARD_ITEM_CAPTION, node.Name), MessageBoxButtons.YesNo);
                 if (result == DialogResult.Yes)
                 {
                     // get groupe bgsFolders from the config file corresponding to results from the board
-                    FolderGroup bgsFolders = CO.MY.MY(FolderType.Background);
+                    FolderGroup bgsFolders = FolderRepository.Instance.GetGroup(FolderType.Background);
 
                     bool parentFolderDeleted = false;
 
@@ -984,20 +986,20 @@ namespace A
                         // remove the fx sample from this user folder 
                         foreach (FolderItem item in theFolder.Items)
                         {
-                            NK nkItem = node.Tag as NK;
+                            BackgroundItem nkItem = node.Tag as BackgroundItem;
                             if (nkItem != null)
                             {
                                 // The loop breaks right after Remove, so changing the collection
                                 // during the foreach does not throw.
-                                if (nkItem.MY == item.ID)
+                                if (nkItem.ID == item.ID)
                                 {
                                     bool r1 = theFolder.Items.Remove(item);
 
                                     // remove this node from the board since we removed it's corresponding configuration item.
-                                    this.board.YY(node);
+                                    this.board.Remove(node);
                                     // MY on the parent is compared against 1 after removal; a
                                     // value below 1 means no children remain.
-                                    if (node.Parent.MY < 1)
+                                    if (node.Parent.NodeCount < 1)
                                     {
                                         // this is the last item in a user defiend folder. remove it.
                                         parentFolderDeleted = true;
@@ -1005,7 +1007,7 @@ namespace A
                                     }
                                     else
                                     {
-                                        this.board.RY();
+                                        this.board.RecalcMaxWidth();
                                         this.board.Refresh();
                                     }
 
@@ -1020,12 +1022,12 @@ namespace A
                         // get the corresponding folder to this HV. should be named folder as returned below
                         Folder findFolder = bgsFolders.GetFolder(node.Name);
 
-                        UI tag = node.Tag as UI;
+                        BackgroundCategory tag = node.Tag as BackgroundCategory;
                         if (tag != null)
                         {
                             // remove it from the board first.
-                            this.board.YY(node);
-                            this.board.RY();
+                            this.board.Remove(node);
+                            this.board.RecalcMaxWidth();
                             this.board.Refresh();
                         }
 
@@ -1071,8 +1073,8 @@ namespace A
                     item.Virtual = true; // always dragging folders in the editor
                     item.Tag = data.Tag;
 
-                    this.newFolderBoard.MY.Add(item);
-                    this.newFolderBoard.RY();
+                    this.newFolderBoard.NativeItems.Add(item);
+                    this.newFolderBoard.RecalcMaxWidth();
                     this.newFolderBoard.Refresh();
 
                     UpdateOrganizeButton();
@@ -1082,8 +1084,8 @@ namespace A
 
         private void OnNewFolderItemDelete(object sender, HV node)
         {
-            bool r1 = this.newFolderBoard.MY.Remove(node);
-            this.newFolderBoard.RY();
+            bool r1 = this.newFolderBoard.NativeItems.Remove(node);
+            this.newFolderBoard.RecalcMaxWidth();
             this.newFolderBoard.Refresh();
         }
 
@@ -1107,11 +1109,11 @@ namespace A
         /// </summary>
         private void CreateFolder()
         {
-            if (this.newFolderBoard.MY.Count > 0)
+            if (this.newFolderBoard.NativeItems.Count > 0)
             {
                 // first, ensure we have a name
                 bool exists = false;
-                foreach (HV oneFolder in this.board.MY)
+                foreach (HV oneFolder in this.board.NativeItems)
                 {
                     if (oneFolder.Name.ToLower() == folderNameTextBox.Text.ToLower())// not case sensitive
                         exists = true;
@@ -1128,25 +1130,25 @@ namespace A
                     if( id < 0 )
                         id = id * -1;
                     
-                    UI item = new UI();
+                    BackgroundCategory item = new BackgroundCategory();
                     item.Name = folderNameTextBox.Text;
                     item.ID = id;
 
                     // get groupe bgsFolders from the config file corresponding to results from the board
-                    FolderGroup bgsFolders = CO.MY.MY(FolderType.Background);
+                    FolderGroup bgsFolders = FolderRepository.Instance.GetGroup(FolderType.Background);
 
                     Folder folder = new Folder(item.Name, id);
                     folder.StandardPack = false;
                     folder.Tag = item;
 
-                    foreach (HV file in newFolderBoard.MY)
+                    foreach (HV file in newFolderBoard.NativeItems)
                     {
                         // Each sound is copied before its ParentID is set, so the original cached
                         // entry keeps its own parent.
-                        NK data = (file.Tag as NK).MY();
+                        BackgroundItem data = (file.Tag as BackgroundItem).Clone();
                         data.ParentID = id;
 
-                        FolderItem bgsb = new FolderItem(file.Name, string.Empty, data.MY, id);
+                        FolderItem bgsb = new FolderItem(file.Name, string.Empty, data.ID, id);
                         bgsb.Tag = data;
                         folder.Items.Add(bgsb);
                     }
@@ -1154,11 +1156,11 @@ namespace A
                     bgsFolders.Folders.Add(folder);
 
                     // clean up
-                    newFolderBoard.MY.Clear();
+                    newFolderBoard.NativeItems.Clear();
 
                     // update the list
-                    KK.MY.MY(this.board, "");
-                    this.board.RY();
+                    BackgroundManager.Instance.FillTree(this.board, "");
+                    this.board.RecalcMaxWidth();
                     this.board.Refresh();
 
                     this.ExitOrganizeMode(false); // exit expand mode
@@ -1166,7 +1168,7 @@ namespace A
                 }
                 else
                 {
-                    DialogResult result = WO.MY(this, string.Format(MorphVOXPro.MyResources.NAME_TAKEN, folderNameTextBox.Text), MorphVOXPro.MyResources.NAME_TAKEN_TITLE);
+                    DialogResult result = BL.UN(this, string.Format(MorphVOXPro.MyResources.NAME_TAKEN, folderNameTextBox.Text), MorphVOXPro.MyResources.NAME_TAKEN_TITLE);
                 }
             }
         }
@@ -1190,8 +1192,8 @@ namespace A
 
         private void OnSearchTextChanged(object sender, System.EventArgs e)
         {
-            KK.MY.MY(this.board, searchTextBox.Text);
-            this.board.RY();
+            BackgroundManager.Instance.FillTree(this.board, searchTextBox.Text);
+            this.board.RecalcMaxWidth();
             this.board.Refresh();
         }
 
@@ -1215,7 +1217,7 @@ namespace A
 
             if (result == true)
             {
-                if (this.newFolderBoard.MY.Count == 0)
+                if (this.newFolderBoard.NativeItems.Count == 0)
                     result = false;
             }
 
@@ -1229,34 +1231,34 @@ namespace A
         private void OnDeleteMenuItemClick(object sender, EventArgs e)
         {
             // right clicked a background item to delete
-            NK nkBg = selectedNode.Tag as NK;
-            if (nkBg != null && nkBg.MY == 0)
+            BackgroundItem nkBg = selectedNode.Tag as BackgroundItem;
+            if (nkBg != null && nkBg.ProductID == 0)
             {
-                string deletemsg = string.Format(MorphVOXPro.MyResources.DELETE_ITEM, nkBg.LY());
-                DialogResult result = WO.MY(this, deletemsg, MorphVOXPro.MyResources.DELETE_ITEM_TITLE, MessageBoxButtons.YesNo);
+                string deletemsg = string.Format(MorphVOXPro.MyResources.DELETE_ITEM, nkBg.GetLocalizedName());
+                DialogResult result = BL.UN(this, deletemsg, MorphVOXPro.MyResources.DELETE_ITEM_TITLE, MessageBoxButtons.YesNo);
                 if (result == DialogResult.Yes)
                 {
-                    SO.MY(PO.PY, nkBg.MY, nkBg.EY, Path.Combine(nkBg.NY, nkBg.KY));
+                    ZL.UN(QL.MN, nkBg.ProductID, nkBg.ProductName, Path.Combine(nkBg.Directory, nkBg.XmlFileName));
                     this.MY();
                 }
             }
-            else if (nkBg == null || nkBg.MY != -1)// right clicked a background pack to delete
+            else if (nkBg == null || nkBg.ProductID != -1)// right clicked a background pack to delete
             {
                 // we aren't given a product id here, so retrieve it from the folder items using the cached name in .Name.
                 // this folder is contained in bgsFolder.
-                UI item = null;
+                BackgroundCategory item = null;
                 if (nkBg != null)
-                    item = KK.MY.dws(nkBg.MY);
+                    item = BackgroundManager.Instance.GetCategory(nkBg.ProductID);
                 else
-                    item = selectedNode.Tag as UI;
+                    item = selectedNode.Tag as BackgroundCategory;
 
                 string deletemsg = string.Format(MorphVOXPro.MyResources.DELETE_PACK, item.Name);
-                DialogResult result = WO.MY(this, deletemsg, MorphVOXPro.MyResources.DELETE_PACK_TITLE, MessageBoxButtons.YesNo);
+                DialogResult result = BL.UN(this, deletemsg, MorphVOXPro.MyResources.DELETE_PACK_TITLE, MessageBoxButtons.YesNo);
                 if (result == DialogResult.Yes)
                 {
                     // be sure to unload bgsFolders first since background board items cache data from bgsFolders
                     this.KY();
-                    SO.MY(PO.PY, item.ID, item.Name, item.PackFile);
+                    ZL.UN(QL.MN, item.ID, item.Name, item.PackFile);
                     this.MY();
                 }
             }

@@ -8,7 +8,7 @@ namespace A
     /// Tree node for menu and list entries. Parent and Nodes are not linked here: adding to Nodes
     /// does not set the child's Parent.
     /// </summary>
-    public class YZ
+    public class HV
     {
         string name;
 
@@ -60,9 +60,9 @@ namespace A
         /// Nodes starts as an empty list under both constructors. It is null only if assigned null,
         /// and then NodeCount throws.
         /// </summary>
-        List<YZ> nodes = new List<YZ>();
+        List<HV> nodes = new List<HV>();
 
-        public List<YZ> Nodes
+        public List<HV> Nodes
         {
             get { return nodes; }
             set { nodes = value; }
@@ -75,9 +75,9 @@ namespace A
         {
             get { return this.Nodes.Count; }
         }
-        YZ parent;
+        HV parent;
 
-        public YZ Parent
+        public HV Parent
         {
             get { return parent; }
             set { parent = value; }
@@ -197,9 +197,9 @@ namespace A
         /// Defaults apply only to this constructor: expanded, not selected, empty rectangle until
         /// assigned.
         /// </summary>
-        public YZ()
+        public HV()
         {
-            this.Nodes = new List<YZ>();
+            this.Nodes = new List<HV>();
             this.Tag = KD.UN(7016);
             this.HighlightType = AZ.UN;
             this.ItemRectangle = System.Drawing.Rectangle.Empty;
@@ -211,7 +211,7 @@ namespace A
         /// Tag, HighlightType and Expanded are not set here. They keep field defaults (null,
         /// default value, false), so nodes from this constructor start collapsed.
         /// </summary>
-        public YZ(YZ parent, string name, bool product)
+        public HV(HV parent, string name, bool product)
         {
             this.Parent = parent;
             this.Name = name;

@@ -8,17 +8,29 @@ using System.Timers;
 
 namespace A
 {
+	/// <summary>What moved the scroll bar (MN.ValueChanged): none, thumb, line up/down, page up/down.</summary>
+	public enum SE
+	{
+		MY,
+		NY,
+		YY,
+		SY,
+		PY,
+		KY
+	}
+
 	/// <summary>
 	/// Summary description for MorphScrollBar.
 	/// </summary>
 	public class MN : System.Windows.Forms.Control
 	{
-		private FK valueChanged;
+		private DE valueChanged;
 
 		private int scrollValue;
 		private int maximum;
 		private int largeChange;
 		private int trackButtonSize;
+		private int smallChange = 5;
 		private bool upButtonOver;
 		private bool downButtonOver;
 		private bool thumbOver;
@@ -42,7 +54,7 @@ namespace A
 		private Image imageThumbOver;
 		private Image imageThumbClick;
 
-		private YN scrollAction;
+		private SE scrollAction;
 		private System.Timers.Timer scrollTimer;
 		/// <summary>
 		/// Required designer variable.
@@ -86,7 +98,7 @@ namespace A
 			imageThumb = null;
 			imageThumbOver = null;
 			imageThumbClick = null;
-			scrollAction = YN.MY;
+			scrollAction = SE.MY;
 
 			upButtonOver = false;
 			downButtonOver = false;
@@ -99,18 +111,18 @@ namespace A
 		/// <summary>
 		/// Called when the thumb movement changes
 		/// </summary>
-		public event FK ValueChanged
+		public event DE ValueChanged
 		{
 			add
 			{
 				// Lock-free add. It retries the combine whenever another thread swapped the
 				// delegate between the read and the CompareExchange, so no subscriber is lost.
-				FK original;
-				FK current = valueChanged;
+				DE original;
+				DE current = valueChanged;
 				do
 				{
 					original = current;
-					FK combined = (FK) System.Delegate.Combine(original, value);
+					DE combined = (DE) System.Delegate.Combine(original, value);
 					current = System.Threading.Interlocked.CompareExchange(ref valueChanged, combined, original);
 				}
 				while ((object) current != (object) original);
@@ -118,12 +130,12 @@ namespace A
 			remove
 			{
 				// Lock-free remove, using the same retry loop as add.
-				FK original;
-				FK current = valueChanged;
+				DE original;
+				DE current = valueChanged;
 				do
 				{
 					original = current;
-					FK combined = (FK) System.Delegate.Remove(original, value);
+					DE combined = (DE) System.Delegate.Remove(original, value);
 					current = System.Threading.Interlocked.CompareExchange(ref valueChanged, combined, original);
 				}
 				while ((object) current != (object) original);
@@ -168,6 +180,15 @@ namespace A
 					largeChange = maximum;
 				this.Invalidate();
 			}
+		}
+
+		/// <summary>
+		/// Step of the arrow buttons
+		/// </summary>
+		public int SmallChange
+		{
+			get { return smallChange; }
+			set { smallChange = value; }
 		}
 
 		public int TrackButtonSize
@@ -433,7 +454,7 @@ namespace A
 		/// </summary>
 		private void FillRoundRectangle( Graphics g, Rectangle r, float angle, bool reverse, float highlightPercent )
 		{
-			GraphicsPath p = UR.YY( r, 3 );
+			GraphicsPath p = UR.GetRoundedPath( r, 3 );
 			// Start and end colours here are placeholders. InterpolationColors below replaces them
 			// with the four-stop blend.
 			LinearGradientBrush brush = new LinearGradientBrush( r, this.upButtonColor, this.upButtonColor, angle );
@@ -661,7 +682,7 @@ namespace A
 				this.thumbClicked = true;
 				// Marks a drag. MouseMove then follows the pointer through JumpTo for as long as
 				// the left button stays down.
-				this.scrollAction = YN.NY;
+				this.scrollAction = SE.NY;
 			}
 			else if( e.Y < buttonR.Top )
 			{
@@ -684,9 +705,9 @@ namespace A
 		/// </summary>
 		private void ScrollUp()
 		{
-			this.scrollAction = YN.YY;
+			this.scrollAction = SE.YY;
 			// Fixed step of 5 value units per tick, clamped at 0.
-			this.scrollValue -= 5;
+			this.scrollValue -= this.smallChange;
 			if( this.scrollValue < 0 )
 				this.scrollValue = 0;
 
@@ -697,8 +718,8 @@ namespace A
 
 		private void ScrollDown()
 		{
-			this.scrollAction = YN.SY;
-			this.scrollValue += 5;
+			this.scrollAction = SE.SY;
+			this.scrollValue += this.smallChange;
 			// The clamp can go negative when largeChange is greater than maximum.
 			if( this.scrollValue > this.maximum - this.largeChange )
 				this.scrollValue = this.maximum - this.largeChange;
@@ -727,7 +748,7 @@ namespace A
 				newVal = maximum - largeChange;
 			scrollValue = newVal;
 			if( valueChanged != null )
-				valueChanged( this, YN.NY );
+				valueChanged( this, SE.NY );
 			this.Invalidate();
 		}
 
@@ -752,7 +773,7 @@ namespace A
 			if( this.scrollValue < 0 )
 				this.scrollValue = 0;
 
-			this.scrollAction = YN.PY;
+			this.scrollAction = SE.PY;
 			if( this.valueChanged != null )
 				this.valueChanged( this, this.scrollAction );
 			this.Invalidate();
@@ -777,7 +798,7 @@ namespace A
 			if( this.scrollValue > this.maximum - this.largeChange )
 				this.scrollValue = this.maximum - this.largeChange;
 
-			this.scrollAction = YN.KY;
+			this.scrollAction = SE.KY;
 			if( this.valueChanged != null )
 				this.valueChanged( this, this.scrollAction );
 			this.Invalidate();
@@ -791,16 +812,16 @@ namespace A
 		{
 			switch( this.scrollAction )
 			{
-				case YN.YY:
+				case SE.YY:
 					this.ScrollUp();        
 					break;
-				case YN.SY:
+				case SE.SY:
 					this.ScrollDown();
 					break;
-				case YN.PY:
+				case SE.PY:
 					this.ScrollPageUp();
 					break;
-				case YN.KY:
+				case SE.KY:
 					this.ScrollPageDown();
 					break;
 				default:
@@ -817,7 +838,7 @@ namespace A
 			// Stopping the timer and resetting scrollAction ends both auto-repeat and dragging.
 			this.scrollTimer.Stop();
 			this.scrollTimer.Enabled = false;
-			this.scrollAction = YN.MY;
+			this.scrollAction = SE.MY;
 		}
 
 		private void ScrollBar_MouseMove(object sender, MouseEventArgs e)
@@ -828,7 +849,7 @@ namespace A
 			// While dragging, the hover state is left cleared and only the thumb is moved.
 			if( Control.MouseButtons == MouseButtons.Left )
 			{
-				if( this.scrollAction == YN.NY )
+				if( this.scrollAction == SE.NY )
 				{
 					this.JumpTo( e.Y );
 					return;
@@ -883,34 +904,34 @@ namespace A
 		/// <summary>
 		/// Invoked by FireClickEvent with the skin object, not with this node.
 		/// </summary>
-		private SN buttonClick;
+		private SenderHandler buttonClick;
 
 		public PN( KN parentNode, string text ) : base( parentNode, text )
 		{
 		}
 
-		public event SN ButtonClick
+		public event SenderHandler ButtonClick
 		{
 			add
 			{
-				SN original;
-				SN current = this.buttonClick;
+				SenderHandler original;
+				SenderHandler current = this.buttonClick;
 				do
 				{
 					original = current;
-					SN combined = (SN) System.Delegate.Combine(original, value);
+					SenderHandler combined = (SenderHandler) System.Delegate.Combine(original, value);
 					current = System.Threading.Interlocked.CompareExchange(ref this.buttonClick, combined, original);
 				}
 				while ((object) current != (object) original);
 			}
 			remove
 			{
-				SN original;
-				SN current = this.buttonClick;
+				SenderHandler original;
+				SenderHandler current = this.buttonClick;
 				do
 				{
 					original = current;
-					SN combined = (SN) System.Delegate.Remove(original, value);
+					SenderHandler combined = (SenderHandler) System.Delegate.Remove(original, value);
 					current = System.Threading.Interlocked.CompareExchange(ref this.buttonClick, combined, original);
 				}
 				while ((object) current != (object) original);

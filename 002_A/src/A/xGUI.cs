@@ -493,7 +493,7 @@ namespace A
             // edge.
             rectangle.Y += this.headerHeight / 2;
             rectangle.Height -= this.headerHeight / 2;
-            using (GraphicsPath graphicsPath = UR.YY(rectangle, 7))
+            using (GraphicsPath graphicsPath = UR.GetRoundedPath(rectangle, 7))
             {
                 pe.Graphics.FillPath(this.panelBrush, graphicsPath);
                 pe.Graphics.DrawPath(this.borderPen, graphicsPath);
@@ -504,7 +504,7 @@ namespace A
             this.DrawHeader(pe.Graphics, new Point(clientRectangle.Left + this.innerLeft, clientRectangle.Top + this.headerHeight / 2), new Point(clientRectangle.Right - (this.innerRight + this.innerLeft), clientRectangle.Top + this.headerHeight / 2));
             if (this.showInner)
             {
-                using (GraphicsPath graphicsPath2 = UR.YY(new Rectangle(clientRectangle.Left + this.innerLeft, clientRectangle.Top + this.innerTop, clientRectangle.Width - (this.innerLeft + this.innerRight), clientRectangle.Height - (this.innerTop + this.innerBottom)), 4))
+                using (GraphicsPath graphicsPath2 = UR.GetRoundedPath(new Rectangle(clientRectangle.Left + this.innerLeft, clientRectangle.Top + this.innerTop, clientRectangle.Width - (this.innerLeft + this.innerRight), clientRectangle.Height - (this.innerTop + this.innerBottom)), 4))
                 {
                     pe.Graphics.FillPath(this.innerBrush, graphicsPath2);
                     byte red = (byte)Math.Max(0, (int)(this.innerColor.R - 20));
@@ -556,7 +556,7 @@ namespace A
                 this.headerPath.Dispose();
                 this.headerPath = null;
             }
-            this.headerPath = UR.YY(rectangle, this.headerRadius);
+            this.headerPath = UR.GetRoundedPath(rectangle, this.headerRadius);
             if (this.headerBrush != null)
             {
                 this.headerBrush.Dispose();
@@ -708,7 +708,7 @@ namespace A
             clientRectangle.Height -= 1;
             clientRectangle.Height -= 8;
             clientRectangle.Y += 8;
-            using (GraphicsPath graphicsPath = UR.YY(clientRectangle, 4))
+            using (GraphicsPath graphicsPath = UR.GetRoundedPath(clientRectangle, 4))
             {
                 Pen pen = new Pen(this.borderColor);
                 try
@@ -1122,6 +1122,264 @@ namespace A
         private void InitializeComponent()
         {
             this.components = new Container();
+        }
+    }
+
+    /// <summary>
+    /// Direction a LevelMeter bar grows: MY from the left, YY from the bottom.
+    /// </summary>
+    public enum PT
+    {
+        MY,
+        YY
+    }
+
+    /// <summary>
+    /// The level meter control: it holds a LevelMeter and draws it over its whole client area.
+    /// Level and Peak are in the same units as Maximum (for example 0 to 32000).
+    /// </summary>
+    public class ST : Control
+    {
+        private LevelMeter meter;
+        private float maximum;
+
+        public ST()
+        {
+            this.maximum = 32000f;
+            this.meter = new LevelMeter(Math.Log10(this.maximum), PT.MY);
+            base.SetStyle(ControlStyles.OptimizedDoubleBuffer, true);
+            base.SetStyle(ControlStyles.AllPaintingInWmPaint, true);
+            base.SetStyle(ControlStyles.UserPaint, true);
+            base.SetStyle(ControlStyles.ResizeRedraw, true);
+            base.SetStyle(ControlStyles.SupportsTransparentBackColor, true);
+        }
+
+        public Color BorderColor
+        {
+            get { return this.meter.BorderColor; }
+            set { this.meter.BorderColor = value; this.Invalidate(); }
+        }
+
+        public float Level
+        {
+            get { return this.meter.Level; }
+            set { this.meter.Level = value; this.Invalidate(); }
+        }
+
+        public float Peak
+        {
+            get { return this.meter.Peak; }
+            set { this.meter.Peak = value; this.Invalidate(); }
+        }
+
+        public PT Orientation
+        {
+            get { return this.meter.Orientation; }
+            set { this.meter.Orientation = value; this.Invalidate(); }
+        }
+
+        /// <summary>
+        /// Full scale. The meter is rebuilt on its logarithm, keeping the other settings.
+        /// </summary>
+        public float Maximum
+        {
+            get { return this.maximum; }
+            set
+            {
+                LevelMeter old = this.meter;
+                this.maximum = value;
+                this.meter = new LevelMeter(Math.Log10(value), old.Orientation);
+                this.meter.BorderColor = old.BorderColor;
+                this.meter.BarImage = old.BarImage;
+                this.meter.Level = old.Level;
+                this.meter.Peak = old.Peak;
+                this.Invalidate();
+            }
+        }
+
+        public Image BarImage
+        {
+            get { return this.meter.BarImage; }
+            set { this.meter.BarImage = value; this.Invalidate(); }
+        }
+
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            base.OnPaint(e);
+            // One pixel is left on the top and left for the frame that Draw puts outside Bounds.
+            Rectangle bounds = base.ClientRectangle;
+            this.meter.Bounds = new Rectangle(bounds.Left + 1, bounds.Top + 1, Math.Max(1, bounds.Width - 2), Math.Max(1, bounds.Height - 2));
+            this.meter.Draw(e.Graphics);
+        }
+    }
+
+    /// <summary>
+    /// Whether the voice shown in a DO is as stored or has unsaved changes.
+    /// </summary>
+    public enum QO
+    {
+        Normal,
+        Modified
+    }
+
+    /// <summary>
+    /// The voice name display: a rounded box with the name drawn after a left margin that leaves
+    /// room for a child picture. A modified voice is drawn in ModifiedColor; while Blink is on the
+    /// name alternates with BlinkColor every BlinkInterval milliseconds.
+    /// </summary>
+    public class DO : Panel
+    {
+        private Color borderColor = Color.Gray;
+        private Color fillColor = Color.Black;
+        private Color blinkColor = Color.Orange;
+        private Color modifiedColor = Color.Gold;
+        private int borderWidth = 1;
+        private int cornerRadius = 3;
+        private int textLeft;
+        private int textPadding;
+        private int textWidth;
+        private string presetName = string.Empty;
+        private QO state;
+        private Timer blinkTimer;
+        private bool blinkOn;
+
+        public DO()
+        {
+            this.blinkTimer = new Timer();
+            this.blinkTimer.Interval = 1000;
+            this.blinkTimer.Tick += new EventHandler(this.OnBlink);
+            base.SetStyle(ControlStyles.OptimizedDoubleBuffer, true);
+            base.SetStyle(ControlStyles.AllPaintingInWmPaint, true);
+            base.SetStyle(ControlStyles.UserPaint, true);
+            base.SetStyle(ControlStyles.ResizeRedraw, true);
+        }
+
+        public Color BorderColor
+        {
+            get { return this.borderColor; }
+            set { this.borderColor = value; this.Invalidate(); }
+        }
+
+        public int BorderWidth
+        {
+            get { return this.borderWidth; }
+            set { this.borderWidth = value; this.Invalidate(); }
+        }
+
+        /// <summary>Space in pixels kept free inside the frame on each side.</summary>
+        public int TextPadding
+        {
+            get { return this.textPadding; }
+            set { this.textPadding = value; this.Invalidate(); }
+        }
+
+        /// <summary>Left margin of the name, past the child picture.</summary>
+        public int TextLeft
+        {
+            get { return this.textLeft; }
+            set { this.textLeft = value; this.Invalidate(); }
+        }
+
+        /// <summary>Smallest width given to the name.</summary>
+        public int TextWidth
+        {
+            get { return this.textWidth; }
+            set { this.textWidth = value; this.Invalidate(); }
+        }
+
+        public int CornerRadius
+        {
+            get { return this.cornerRadius; }
+            set { this.cornerRadius = value; this.Invalidate(); }
+        }
+
+        public Color FillColor
+        {
+            get { return this.fillColor; }
+            set { this.fillColor = value; this.Invalidate(); }
+        }
+
+        public bool Blink
+        {
+            get { return this.blinkTimer.Enabled; }
+            set
+            {
+                this.blinkOn = false;
+                this.blinkTimer.Enabled = value;
+                this.Invalidate();
+            }
+        }
+
+        public Color BlinkColor
+        {
+            get { return this.blinkColor; }
+            set { this.blinkColor = value; this.Invalidate(); }
+        }
+
+        public int BlinkInterval
+        {
+            get { return this.blinkTimer.Interval; }
+            set { this.blinkTimer.Interval = value; }
+        }
+
+        public string PresetName
+        {
+            get { return this.presetName; }
+            set { this.presetName = value ?? string.Empty; this.Invalidate(); }
+        }
+
+        public QO State
+        {
+            get { return this.state; }
+            set { this.state = value; this.Invalidate(); }
+        }
+
+        public Color ModifiedColor
+        {
+            get { return this.modifiedColor; }
+            set { this.modifiedColor = value; this.Invalidate(); }
+        }
+
+        private void OnBlink(object sender, EventArgs e)
+        {
+            this.blinkOn = !this.blinkOn;
+            this.Invalidate();
+        }
+
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            Rectangle bounds = new Rectangle(0, 0, base.ClientSize.Width - 1, base.ClientSize.Height - 1);
+            if (bounds.Width <= 0 || bounds.Height <= 0)
+            {
+                return;
+            }
+            e.Graphics.Clear(this.BackColor);
+            e.Graphics.SmoothingMode = SmoothingMode.AntiAlias;
+            using (GraphicsPath path = UR.GetRoundedPath(bounds, Math.Max(1, this.cornerRadius)))
+            using (Brush fill = new SolidBrush(this.fillColor))
+            using (Pen border = new Pen(this.borderColor, this.borderWidth))
+            {
+                e.Graphics.FillPath(fill, path);
+                e.Graphics.DrawPath(border, path);
+            }
+            e.Graphics.SmoothingMode = SmoothingMode.Default;
+            Color color = this.state == QO.Modified ? this.modifiedColor : this.ForeColor;
+            if (this.blinkOn)
+            {
+                color = this.blinkColor;
+            }
+            int left = this.textLeft + this.textPadding;
+            Rectangle text = new Rectangle(left, this.textPadding, Math.Max(this.textWidth, bounds.Width - left - this.textPadding), bounds.Height - 2 * this.textPadding);
+            TextRenderer.DrawText(e.Graphics, this.presetName, this.Font, text, color, TextFormatFlags.Left | TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis);
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                this.blinkTimer.Dispose();
+            }
+            base.Dispose(disposing);
         }
     }
 }

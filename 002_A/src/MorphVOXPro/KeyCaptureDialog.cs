@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Forms;
 using System.Timers;
+using A;
 
 namespace MorphVOXPro
 {
@@ -372,7 +373,7 @@ namespace MorphVOXPro
 		{
             try
 			{
-				JW.YY(this, "keystroke.html");
+				ShellHelper.ShowVersionedMessage(this, "keystroke.html");
 			}
 			catch
 			{

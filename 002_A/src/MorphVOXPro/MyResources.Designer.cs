@@ -1354,6 +1354,12 @@ namespace MorphVOXPro {
             }
         }
         
+        internal static string NEED_FILE {
+            get {
+                return ResourceManager.GetString("NEED_FILE", resourceCulture);
+            }
+        }
+        
         internal static string PACK_SERVICE_ADDRESS {
             get {
                 return ResourceManager.GetString("PACK_SERVICE_ADDRESS", resourceCulture);

@@ -57,7 +57,10 @@ namespace A
 				return Find(zip, name) != null;
 		}
 
-		/// <summary>Names of the entries that equal the pattern, lie in it as a folder or match its * and ? wildcards.</summary>
+		/// <summary>
+		/// Names of the entries that end with the pattern (a name or an extension), lie in it as a folder or match its
+		/// * and ? wildcards; case is ignored.
+		/// </summary>
 		public string[] GetFileNames(string pattern)
 		{
 			List<string> names = new List<string>();
@@ -69,7 +72,7 @@ namespace A
 					foreach (ZipArchiveEntry entry in zip.Entries)
 					{
 						string name = entry.FullName;
-						if (wildcard.IsMatch(name) || wildcard.IsMatch(entry.Name) || (p.Length > 0 && name.StartsWith(p.TrimEnd('/') + "/", StringComparison.OrdinalIgnoreCase)))
+						if (wildcard.IsMatch(name) || wildcard.IsMatch(entry.Name) || (p.Length > 0 && (name.EndsWith(p, StringComparison.OrdinalIgnoreCase) || name.StartsWith(p.TrimEnd('/') + "/", StringComparison.OrdinalIgnoreCase))))
 							names.Add(name);
 					}
 			}

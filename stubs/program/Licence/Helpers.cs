@@ -1,5 +1,5 @@
-// Stand-in for the licence SDK's small helpers (outside code): the announcement service (OSY; no service
-// here, so there is no announcement), the browser helper (VSY; no browser here: the address it is asked to
+// Stand-in for the licence SDK's small helpers (outside code): the announcement service (OSY; it asks the
+// update service stand-in through its client, stubs/program/Update), the browser helper (VSY; no browser here: the address it is asked to
 // open is written to the console and added to opened-addresses.txt in the temp folder), the check of a
 // product file beside the program (HSY), the licence line of reports (TSY) and the reader of the
 // announcement service's answers (VMY).
@@ -12,10 +12,10 @@ namespace ZalriDor.Security.Client.Helpers
 {
 	public static class OSY
 	{
-		/// <summary>The announcement for the product, or null when the service has none (no service runs here).</summary>
+		/// <summary>The announcement for the product, or null when the service has none or can't be reached.</summary>
 		public static AnnounceInfo MY(int productId, string version, string culture, bool startup)
 		{
-			return null;
+			return A.UpdateServiceClient.Announcement(productId, version);
 		}
 	}
 

@@ -213,6 +213,17 @@ namespace ZalriDor.VoiceMorph
         //! Whether the licence check passed once for this background in this session.
         public bool Licensed { get; set; }
 
+        //! The user folder that shows this background (0 when it is shown in its category only).
+        public int ParentID { get; set; }
+
+        /// <summary>
+        /// A shallow copy: the copy shares the localization dictionaries with this background.
+        /// </summary>
+        public BackgroundItem Clone()
+        {
+            return (BackgroundItem)MemberwiseClone();
+        }
+
         #endregion
 
         #region Methods

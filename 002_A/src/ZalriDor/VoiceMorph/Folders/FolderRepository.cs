@@ -1,5 +1,4 @@
 using A;
-using SBS;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -127,10 +126,10 @@ namespace ZalriDor.VoiceMorph.Folders
             }
             catch (Exception exception)
             {
-                Exception exception2 = new Exception(string.Concat(string.Format(IP.SAVE_PREF_PROBLEM, text), IP.SAVE_PREF_LOCKED), exception);
-                new QF(exception2)
+                Exception exception2 = new Exception(string.Concat(string.Format(MorphVOXPro.MyResources.SAVE_PREF_PROBLEM, text), MorphVOXPro.MyResources.SAVE_PREF_LOCKED), exception);
+                new ZW(exception2)
                 {
-                    UN = true
+                    HideCloseButton = true
                 }.ShowDialog();
             }
         }
@@ -196,22 +195,22 @@ namespace ZalriDor.VoiceMorph.Folders
             // both markers empty, and nothing changes.
             int num = -1;
             string text = string.Empty;
-            if (item is FT)
+            if (item is SoundEffectPack)
             {
-                FT fT = item as FT;
-                num = (item as FT).NN;
-                text = fT.UN;
+                SoundEffectPack fT = item as SoundEffectPack;
+                num = (item as SoundEffectPack).PackId;
+                text = fT.Name;
             }
-            else if (item is YJ)
+            else if (item is LicensingProduct)
             {
-                YJ yJ = item as YJ;
-                num = (item as YJ).UN;
-                text = yJ.UN;
+                LicensingProduct yJ = item as LicensingProduct;
+                num = (item as LicensingProduct).ProductID;
+                text = yJ.Name;
             }
-            else if (item is MI)
+            else if (item is BackgroundCategory)
             {
-                MI mI = item as MI;
-                num = (item as MI).ID;
+                BackgroundCategory mI = item as BackgroundCategory;
+                num = (item as BackgroundCategory).ID;
                 text = mI.Name;
             }
             if (-1 != num || 0 < text.Length)

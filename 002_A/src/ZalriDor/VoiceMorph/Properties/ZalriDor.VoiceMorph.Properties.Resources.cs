@@ -1767,5 +1767,19 @@ namespace ZalriDor.VoiceMorph.Properties
                 return ZalriDor.VoiceMorph.Properties.Resources.ResourceManager.GetString("VOICES", ZalriDor.VoiceMorph.Properties.Resources.resourceCulture);
             }
         }
+        internal static string XMLTAG_REQUIRESCERTIFICATE
+        {
+            get
+            {
+                return ZalriDor.VoiceMorph.Properties.Resources.ResourceManager.GetString("XMLTAG_REQUIRESCERTIFICATE", ZalriDor.VoiceMorph.Properties.Resources.resourceCulture);
+            }
+        }
+        internal static string XMLTAG_REQUIRESPURCHASE
+        {
+            get
+            {
+                return ZalriDor.VoiceMorph.Properties.Resources.ResourceManager.GetString("XMLTAG_REQUIRESPURCHASE", ZalriDor.VoiceMorph.Properties.Resources.resourceCulture);
+            }
+        }
     }
 }

@@ -1,0 +1,11 @@
+using System.Windows.Forms;
+
+namespace A
+{
+	/// <summary>
+	/// Frame around the equalizer's band sliders on the voice page.
+	/// </summary>
+	public class HT : ET
+	{
+	}
+}

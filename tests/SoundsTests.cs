@@ -1,0 +1,222 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using A;
+using NAudio.Wave;
+using NAudio.Wave.SampleProviders;
+using Xunit;
+using ZalriDor.VoiceMorph;
+using ZalriDor.VoiceMorph.QuickFX;
+
+namespace VoiceChanger.Tests
+{
+    [Collection("Sounds")]
+    public class SoundsTests : IDisposable
+    {
+        readonly string dir = Path.Combine(Path.GetTempPath(), "sounds-" + Guid.NewGuid().ToString("N"));
+        readonly List<string> made = new List<string>();
+
+        public SoundsTests()
+        {
+            Directory.CreateDirectory(dir);
+        }
+
+        public void Dispose()
+        {
+            foreach (string file in made) File.Delete(file);
+            try { Directory.Delete(dir, true); } catch (IOException) { }
+        }
+
+        // A constant-loudness sine of the given peak, as a 16-bit mono WAV image.
+        static byte[] Tone(double peak, double seconds)
+        {
+            var tone = new SignalGenerator(44100, 1) { Frequency = 440, Gain = peak, Type = SignalGeneratorType.Sin };
+            var stream = new MemoryStream();
+            using (var writer = new WaveFileWriter(new NAudio.Utils.IgnoreDisposeStream(stream), new WaveFormat(44100, 16, 1)))
+            {
+                float[] buffer = new float[(int)(44100 * seconds)];
+                int read = tone.Read(buffer, 0, buffer.Length);
+                writer.WriteSamples(buffer, 0, read);
+            }
+            return stream.ToArray();
+        }
+
+        // A sound-effect package in the program's format: one manifest under SfxBank, the sounds beside it.
+        string Package(string folder, string name, int setId, params (Guid id, string title, string file, byte[] wav)[] sounds)
+        {
+            Directory.CreateDirectory(folder);
+            string path = Path.Combine(folder, name);
+            var manifest = new StringBuilder("<SfxList><SfxSetInfo><GUID>" + name + "</GUID><Location>test</Location><version>1</version>"
+                + "<sortOrder>" + setId + "</sortOrder></SfxSetInfo>");
+            foreach (var s in sounds)
+                manifest.Append("<sfxFileInfo><UUID>" + s.id + "</UUID><DisplayName>" + s.title + "</DisplayName><FileName>" + s.file
+                    + "</FileName><duration>1</duration></sfxFileInfo>");
+            manifest.Append("</SfxList>");
+            using (var zip = ZipFile.Open(path, ZipArchiveMode.Create))
+            {
+                using (var w = new StreamWriter(zip.CreateEntry("SfxBank/sfx.xml").Open())) w.Write(manifest.ToString());
+                foreach (var s in sounds)
+                    using (var e = zip.CreateEntry(s.file).Open()) e.Write(s.wav, 0, s.wav.Length);
+            }
+            made.Add(path);
+            return path;
+        }
+
+        static float OutputPeak(JY engine)
+        {
+            float right = 0f, left = 0f;
+            for (int i = 0; i < 20 && right == 0f; i++)
+            {
+                Thread.Sleep(60);
+                engine.KY(ref right, ref left);
+            }
+            return right;
+        }
+
+        [Fact]
+        public void ProgramSoundIsListedAndPlaysThroughTheEngineAtItsVolume()
+        {
+            Guid id = Guid.NewGuid();
+            string folder = SfxManager.Instance.GetSfxFolder(SfxManager.SfxLocation.CommonApplicationData, true);
+            Package(folder, "ZalriDor_FactoryContent_" + id.ToString("N") + ".sbfx", 9001, (id, "Boom", "boom.wav", Tone(0.8, 2)));
+
+            SfxManager.Instance.Reload();
+            SoundEffect boom = SfxManager.Instance.GetBasicEffects().Single(e => e.Id == id);
+            var engine = new JY();
+            SoundCache.Instance.SoundInterface = engine;
+            SfxManager.Instance.Play(boom, 0.5);
+
+            Assert.True(engine.KY());
+            Assert.InRange(OutputPeak(engine), 0.35f, 0.45f);
+            SfxManager.Instance.Stop();
+        }
+
+        [Fact]
+        public void UserPackagesStayUnlistedWhileThePackageKeyDoesNotMatch()
+        {
+            Guid id = Guid.NewGuid();
+            string folder = SfxManager.Instance.GetSfxFolder(SfxManager.SfxLocation.UserApplicationData, true);
+            Package(folder, "user" + id.ToString("N") + ".sbfx", 9002, (id, "Mine", "mine.wav", Tone(0.5, 0.2)));
+
+            SfxManager.Instance.Reload();
+
+            Assert.DoesNotContain(SfxManager.Instance.Sets.SelectMany(s => s.Effects), e => e.Id == id);
+        }
+
+        [Fact]
+        public void AddedUserSoundIsCopiedIntoItsPack()
+        {
+            // What the add-sounds wizard does on its last page: the chosen WAV is written into the user's pack file.
+            string wav = Path.Combine(dir, "laugh.wav");
+            File.WriteAllBytes(wav, Tone(0.5, 0.3));
+            string packPath = Path.Combine(dir, "mine.pack");
+            var sound = new SoundEffect(Guid.NewGuid(), -1, "Laugh", wav, string.Empty, packPath) { Description = "a laugh" };
+            var pack = new SoundEffectPack { Name = "Mine", PackId = -1 };
+
+            new SoundEffectPackFile(null).Save(pack, packPath, new[] { sound }, false);
+
+            using (var zip = ZipFile.OpenRead(packPath))
+            {
+                ZipArchiveEntry entry = zip.GetEntry("laugh.wav");
+                Assert.NotNull(entry);
+                using (var copy = new MemoryStream())
+                {
+                    entry.Open().CopyTo(copy);
+                    Assert.Equal(File.ReadAllBytes(wav), copy.ToArray());
+                }
+                Assert.Equal(2, zip.Entries.Count);
+            }
+        }
+
+        [Fact]
+        public void BackgroundIsListedPlaysUnderTheVoiceAndStops()
+        {
+            // A loose background of the shared folder: its manifest and its sound.
+            string folder = BackgroundManager.Instance.GetPath(BackgroundManager.Location.SharedData, true);
+            string sound = Path.Combine(folder, "rain" + Guid.NewGuid().ToString("N") + ".wav");
+            File.WriteAllBytes(sound, Tone(0.6, 2));
+            made.Add(sound);
+            var manifest = new BackgroundItem();
+            manifest.LoadFromSoundFile(sound);
+            manifest.Title = "Rain";
+            string xml = Path.Combine(folder, SJ.MY(5303));
+            manifest.ToXml().Save(xml);
+            made.Add(xml);
+
+            BackgroundManager.Instance.Refresh();
+            BackgroundItem rain = BackgroundManager.Instance.GetAllBackgrounds().Single(b => b.ID == manifest.ID);
+            var engine = new JY();
+            SoundCache.Instance.SoundInterface = engine;
+            engine.Start();
+            BackgroundManager.Instance.SetVolume(engine, 0.5f);
+            BackgroundManager.Instance.SetBackground(engine, rain, true);
+            BackgroundManager.Instance.Play(engine);
+
+            Assert.True(BackgroundManager.Instance.IsPlaying);
+            Assert.InRange(OutputPeak(engine), 0.25f, 0.35f);
+            BackgroundManager.Instance.Stop(engine);
+            Thread.Sleep(200);
+            float right = 1f, left = 1f;
+            engine.KY(ref right, ref left);
+            Assert.Equal(0f, right);
+            engine.Stop();
+        }
+
+        [Fact]
+        public void QuickSoundKeysAreKeptByName()
+        {
+            var effects = new List<SoundEffect> { new SoundEffect(Guid.NewGuid(), 1, "Boom" + Guid.NewGuid().ToString("N"), "b.wav", "", "") };
+            List<QuickKeyInfo> keys = OT.GetKeyList(effects);
+            keys[0].Active = true;
+            keys[0].Key = "CNTRL+F5";
+            OT.PutKeyMap(keys);
+
+            QuickKeyInfo again = OT.GetKeyList(effects).Single();
+
+            Assert.True(again.Active);
+            Assert.Equal("CNTRL+F5", again.Key);
+        }
+
+        [Fact]
+        public void PackServiceListsAPackThatDownloadsAndIsRemoved()
+        {
+            int setId = 9100 + new Random().Next(800);
+            string served = Path.Combine(dir, "served");
+            Directory.CreateDirectory(Path.Combine(served, "sfx", SingleInstance.ProductCode.ToString()));
+            File.WriteAllText(Path.Combine(served, "sfx", SingleInstance.ProductCode.ToString(), "list.xml"),
+                "<sfxList><sfxSets><sfxSetInfo><sfxSetID>" + setId + "</sfxSetID><location>x</location><sortOrder>2</sortOrder><version>1</version>"
+                + "<favorites_allowed>1</favorites_allowed><displayName>Served</displayName></sfxSetInfo></sfxSets></sfxList>");
+            File.WriteAllText(Path.Combine(served, "sfx", SingleInstance.ProductCode.ToString(), setId + ".xml"),
+                "<sfxSetData><sfxFiles><sfxFileInfo><UUID>" + Guid.NewGuid() + "</UUID><DisplayName>Horn</DisplayName></sfxFileInfo></sfxFiles></sfxSetData>");
+            Package(Path.Combine(served, "sfx", "packs"), setId + ".sbfx", setId, (Guid.NewGuid(), "Horn", "horn.wav", Tone(0.5, 0.2)));
+            int port = 20000 + new Random().Next(30000);
+            var server = new PackServer.Server(served, port);
+            server.Start();
+            string before = AppPreferences.Instance.SfxServiceAddress;
+            AppPreferences.Instance.SfxServiceAddress = "http://127.0.0.1:" + port + "/sfx/DownloadService.asmx";
+            try
+            {
+                LocalCache.ClearCache("Sound Effects");
+                SfxManager.Instance.Reload();
+                SoundEffectPack offered = SfxManager.Instance.FindSet(setId);
+                Assert.False(offered.Loaded);
+
+                string downloaded = SfxManager.Instance.GetUniquePackagePath(setId + ".sbfx");
+                Assert.True(SfxManager.Instance.DownloadSet(setId));
+                Assert.True(File.Exists(downloaded));
+
+                ZL.UN(QL.CN, setId, offered.Name, downloaded);
+                Assert.False(File.Exists(downloaded));
+            }
+            finally
+            {
+                AppPreferences.Instance.SfxServiceAddress = before;
+                server.Stop();
+            }
+        }
+    }
+}

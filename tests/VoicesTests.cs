@@ -1,0 +1,194 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using A;
+using Xunit;
+using ZalriDor.MorphGlue;
+using ZalriDor.VoiceMorph;
+using ZalriDor.VoiceMorph.PostFX;
+
+namespace VoiceChanger.Tests
+{
+    /// <summary>
+    /// Voices: the preset store and list (PresetContainer, RI's tree), the voice page (CI), the effects and their
+    /// editors (QB, SI's board), the equalizer presets (DW, VW).
+    /// </summary>
+    [Collection("Voices")]
+    public class VoicesTests : IDisposable
+    {
+        readonly string folder = Path.Combine(Path.GetTempPath(), "voices-" + Guid.NewGuid().ToString("N"));
+
+        public VoicesTests()
+        {
+            Directory.CreateDirectory(folder);
+            // The user's preset folder and settings live in the application data: a folder of this test.
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", folder);
+        }
+
+        public void Dispose()
+        {
+            PresetContainer.Instance.ClearChanged();
+        }
+
+        static Guid CreateUserPreset(string name, float pitch, float timbre)
+        {
+            var effects = new List<PostEffect> { new PostEffect(EffectType.FLANGE) { On = true, DelayTime = 0.25f } };
+            Guid id = PresetContainer.Instance.CreatePreset(name, pitch, timbre, 0.5f, "", "", new Hashtable(), effects, new List<SpectralPoint>());
+            PresetContainer.Instance.SavePreset(id, PresetContainer.Instance.GetNewPresetPath(name));
+            return id;
+        }
+
+        static IEnumerable<T> All<T>(Control root) where T : Control
+        {
+            foreach (Control c in root.Controls)
+            {
+                if (c is T t) yield return t;
+                foreach (T d in All<T>(c)) yield return d;
+            }
+        }
+
+        [Fact]
+        public void UserPresetsAreSavedToTheUserFolderAndListedAfterARestart()
+        {
+            Guid robot = CreateUserPreset("Robot", 1.5f, 0.25f);
+            Guid giant = CreateUserPreset("Giant", 0.5f, -0.5f);
+
+            PresetContainer.Instance.Load();   // what the next start does
+
+            PresetItem read = PresetContainer.Instance.GetPreset(robot);
+            Assert.NotNull(read);
+            Assert.Equal(1.5f, read.PitchShift);
+            Assert.Equal(0.25f, read.Timbre);
+            Assert.Equal(EffectType.FLANGE, read.Effects.Single().EffectsType);
+            Assert.StartsWith(PresetContainer.Instance.GetPresetFolder(PresetContainer.FolderLocation.UserAppData, false), read.PresetFile);
+
+            var tree = new IV();
+            PresetContainer.Instance.FillTree(tree, "");
+            HV user = tree.NativeItems.Single(n => n.Tag is LicensingProduct p && p.ProductID == -1);
+            Assert.Equal(new[] { giant, robot }, user.Nodes.Select(n => ((PresetItem)n.Tag).PresetID).OrderBy(g => g == robot));
+
+            PresetContainer.Instance.FillTree(tree, "gia");
+            Assert.Equal("Giant", tree.NativeItems.SelectMany(n => n.Nodes).Single().Name);
+        }
+
+        [Fact]
+        public void ANewPresetWithATakenNameGetsANumberedFile()
+        {
+            string first = PresetContainer.Instance.GetNewPresetPath("Echo");
+            File.WriteAllText(first, "");
+            string second = PresetContainer.Instance.GetNewPresetPath("Echo");
+            Assert.Equal("Echo.sbpreset", Path.GetFileName(first));
+            Assert.Equal("Echo_0.sbpreset", Path.GetFileName(second));
+        }
+
+        [Fact]
+        public void DeletingAUserPresetRemovesItsFile()
+        {
+            Guid id = CreateUserPreset("Gone", 1f, 0f);
+            string file = PresetContainer.Instance.GetPreset(id).PresetFile;
+            PresetContainer.Instance.DeletePreset(id);
+            Assert.False(File.Exists(file));
+            Assert.Null(PresetContainer.Instance.GetPreset(id));
+        }
+
+        [Fact]
+        public void ChangingThePitchOnTheVoicePageSendsItToTheEngineAndMarksThePresetChanged()
+        {
+            float sent = 0;
+            PitchEventHandler handler = (s, v) => sent = v;
+            EventHub.Instance.DNEvent += handler;
+            try
+            {
+                using (var form = new Form())
+                {
+                    var page = new CI(null, new JY());
+                    form.Controls.Add(page);
+                    form.Show();
+                    Application.DoEvents();
+                    IP pitch = All<IP>(page).First();
+                    pitch.Value = 1m;   // one octave up
+                    Assert.Equal(2f, sent, 3);
+                    Assert.True(PresetContainer.Instance.IsChanged);
+                }
+            }
+            finally
+            {
+                EventHub.Instance.DNEvent -= handler;
+            }
+        }
+
+        [Fact]
+        public void VoxCancelAndVoxIsolateStayExclusiveAndTheEngineRunsTheEffectsThatAreOn()
+        {
+            var engine = new JY();
+            var board = new IV();
+            QB.Instance.FillBoard(board, engine, "");
+            foreach (EffectType t in new[] { EffectType.VOX_CANCEL, EffectType.VOX_ISOLATE })
+            {
+                PostEffect off = AppPreferences.Instance.GetPostEffect(t);
+                off.On = false;
+                AppPreferences.Instance.SetPostEffect(off);
+            }
+
+            EventHub.Instance.RaiseCW(EffectType.VOX_CANCEL, true);     // the board's check mark
+            EventHub.Instance.RaiseCW(EffectType.VOX_ISOLATE, true);
+
+            Assert.False(AppPreferences.Instance.GetPostEffect(EffectType.VOX_CANCEL).On);
+            Assert.True(AppPreferences.Instance.GetPostEffect(EffectType.VOX_ISOLATE).On);
+            Assert.Contains(engine.Effects, e => e.EffectsType == EffectType.VOX_ISOLATE);
+            Assert.DoesNotContain(engine.Effects, e => e.EffectsType == EffectType.VOX_CANCEL);
+            HV isolate = board.NativeItems.SelectMany(n => n.Nodes).Single(n => (EffectType)n.Tag == EffectType.VOX_ISOLATE);
+            Assert.True(isolate.Checked);
+        }
+
+        [Fact]
+        public void EachEffectOnTheBoardOpensItsEditorShowingItsSettings()
+        {
+            var board = new IV();
+            QB.Instance.FillBoard(board, new JY(), "");
+            PostEffect chorus = AppPreferences.Instance.GetPostEffect(EffectType.Chorus);
+            chorus.Mix = 0.7f;
+            AppPreferences.Instance.SetPostEffect(chorus);
+
+            foreach (HV node in board.NativeItems.SelectMany(n => n.Nodes))
+            {
+                using (Form editor = QB.Instance.MY(node))
+                {
+                    Assert.NotNull(editor);
+                    Assert.IsNotType<SB>(editor);
+                }
+            }
+            HV chorusNode = board.NativeItems.SelectMany(n => n.Nodes).Single(n => (EffectType)n.Tag == EffectType.Chorus);
+            using (Form editor = QB.Instance.MY(chorusNode))
+            {
+                Assert.IsType<ConditionerForm>(editor);
+                Assert.Contains(All<TrackBar>(editor), t => t.Value == 7);
+            }
+        }
+
+        [Fact]
+        public void SavedEqualizerPresetsAreReadBackAndDeletedOnes()
+        {
+            var presets = new DW();
+            presets.LoadUserItems();
+            var loud = new EqualizerItem("Loud") { EQBand1000 = 12 };
+            presets.AddUserItem(loud);
+            presets.AddUserItem(new EqualizerItem("Soft") { EQBand1000 = -12 });
+            presets.SaveUserItems();
+
+            var again = new DW();
+            again.LoadUserItems();
+            Assert.Equal(new[] { "Loud", "Soft" }, again.GetUserItems().Cast<EqualizerItem>().Select(i => i.EQName));
+            Assert.Equal(12, again.GetUserItems().Cast<EqualizerItem>().First().EQBand1000);
+
+            again.RemoveUserItem(again.GetUserItems()[0]);
+            again.SaveUserItems();
+            var last = new DW();
+            last.LoadUserItems();
+            Assert.Equal("Soft", last.GetUserItems().Cast<EqualizerItem>().Single().EQName);
+        }
+    }
+}
