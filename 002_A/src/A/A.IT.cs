@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Windows.Forms;
-using ZalriDor.Externalized;
 using ZalriDor.VoiceMorph;
 using ZalriDor.VoiceMorph.QuickFX;
 
@@ -112,7 +111,7 @@ namespace A
             // place.
             if (System.IO.Directory.Exists(_mhIUTextBoxSPDefaultDir.Text))
             {
-                NC.MY.PY =
+                AppPreferences.Instance.TempDir =
                     _mhIUTextBoxSPDefaultDir.Text;
 
                 bRet = true;
@@ -124,7 +123,7 @@ namespace A
 
         private void OnLoad(object mh, System.EventArgs mhEventArgs)
         {
-            string strPath = NC.MY.PY;
+            string strPath = AppPreferences.Instance.TempDir;
 
             // If the stored folder is missing, the system temp path is shown instead. It is not
             // saved until DoPersist runs.

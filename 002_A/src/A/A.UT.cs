@@ -82,12 +82,12 @@ namespace A
             // Both auto-switch controls start from the stored preferences, and the button and text
             // box are enabled only when their check box is ticked, matching what the
             // CheckedChanged handlers do later.
-            _mhUTCheckBoxAutoCostume.Checked = NC.MY.TY;
-            _mhUTTextBoxAutoCostume.Text = NC.MY.WY;
+            _mhUTCheckBoxAutoCostume.Checked = AppPreferences.Instance.KMSFListenOn;
+            _mhUTTextBoxAutoCostume.Text = AppPreferences.Instance.KMSFListenValue;
             _mhUTButtonAutoCostume.Enabled = _mhUTCheckBoxAutoCostume.Checked;
             _mhUTTextBoxAutoCostume.Enabled = _mhUTCheckBoxAutoCostume.Checked;
-            _mhUTCheckBoxAutoCostumeReset.Checked = NC.MY.BY;
-            _mhUTTextBoxAutoCostumeReset.Text = NC.MY.CY;
+            _mhUTCheckBoxAutoCostumeReset.Checked = AppPreferences.Instance.KMSFPlayOn;
+            _mhUTTextBoxAutoCostumeReset.Text = AppPreferences.Instance.KMSFPlayValue;
             _mhUTButtonAutoCostumeReset.Enabled = _mhUTCheckBoxAutoCostumeReset.Checked;
             _mhUTTextBoxAutoCostumeReset.Enabled = _mhUTCheckBoxAutoCostumeReset.Checked;
 
@@ -211,7 +211,7 @@ namespace A
             int tempVar2 = mhDataGridTableStyle.GridColumnStyles.Add(mhDataGridTextBoxColumn);
 
             // change key
-            ZT mhDataGridButtonColumn = new ZT();
+            ButtonColumn mhDataGridButtonColumn = new ButtonColumn();
             mhDataGridButtonColumn.MappingName = SJ.MY(32870);
             mhDataGridButtonColumn.HeaderText = MorphVOXPro.MyResources.CHANGE;
             mhDataGridButtonColumn.Width = iKeyFormat / 2;
@@ -317,10 +317,10 @@ namespace A
         public bool DoPersist()
         {
             // Preferences are written only here, so Cancel leaves the stored values as they were.
-            NC.MY.TY = _mhUTCheckBoxAutoCostume.Checked;
-            NC.MY.WY = _mhUTTextBoxAutoCostume.Text;
-            NC.MY.BY = _mhUTCheckBoxAutoCostumeReset.Checked;
-            NC.MY.CY = _mhUTTextBoxAutoCostumeReset.Text;
+            AppPreferences.Instance.KMSFListenOn = _mhUTCheckBoxAutoCostume.Checked;
+            AppPreferences.Instance.KMSFListenValue = _mhUTTextBoxAutoCostume.Text;
+            AppPreferences.Instance.KMSFPlayOn = _mhUTCheckBoxAutoCostumeReset.Checked;
+            AppPreferences.Instance.KMSFPlayValue = _mhUTTextBoxAutoCostumeReset.Text;
 
             return true;
         }
@@ -481,11 +481,11 @@ namespace A
 
         private string HandleButtonClick(string mh)
         {
-            JT mhKeyDialog = new JT();
-            mhKeyDialog.MY = _mhJY;
-            mhKeyDialog.MS = mh;
+            MorphVOXPro.KeyCaptureDialog mhKeyDialog = new MorphVOXPro.KeyCaptureDialog();
+            mhKeyDialog.KeyboardHook = _mhJY;
+            mhKeyDialog.MappedKey = mh;
 
-            // The key dialog returns its result in MS. Anything other than OK keeps the old key.
+            // The key dialog returns its result in MappedKey. Anything other than OK keeps the old key.
             DialogResult mhDialogResultKeyDialog = mhKeyDialog.ShowDialog(this);
             if (DialogResult.OK == mhDialogResultKeyDialog)
             {
@@ -494,7 +494,7 @@ namespace A
                 int iIndex = 0;
                 // An empty key is never checked against other entries, so any number of entries
                 // can be left unbound.
-                if (mhKeyDialog.MS.Length > 0)
+                if (mhKeyDialog.MappedKey.Length > 0)
                 {
                     using (System.Collections.Generic.List<QuickKeyInfo>.Enumerator e = _mhQuickFXQuickKeyInfoList.GetEnumerator())
                     {
@@ -503,7 +503,7 @@ namespace A
                             // The first entry with the same key is found, which can be the entry
                             // being edited itself. In that case confirming clears that entry's row
                             // before the caller writes the key back.
-                            if (e.Current.Key.CompareTo(mhKeyDialog.MS) == 0)
+                            if (e.Current.Key.CompareTo(mhKeyDialog.MappedKey) == 0)
                             {
                                 bKeyUsed = true;
                                 break;
@@ -516,9 +516,9 @@ namespace A
                 if (bKeyUsed)
                 {
                     string mhNewLine = Environment.NewLine + Environment.NewLine;
-                    if (DialogResult.Yes == WO.MY(
+                    if (DialogResult.Yes == BL.UN(
                         this,
-                        String.Format(MorphVOXPro.MyResources.MAPPINGKEY_USED_TEXT, mhKeyDialog.MS, mhNewLine, _mhQuickFXQuickKeyInfoList[iIndex].Name, mhNewLine),
+                        String.Format(MorphVOXPro.MyResources.MAPPINGKEY_USED_TEXT, mhKeyDialog.MappedKey, mhNewLine, _mhQuickFXQuickKeyInfoList[iIndex].Name, mhNewLine),
                         MorphVOXPro.MyResources.MAPPINGKEY_USED_TITLE,
                         MessageBoxButtons.YesNo,
                         MessageBoxIcon.Warning))
@@ -526,7 +526,7 @@ namespace A
                         // When the user confirms, the key moves to the new owner: the old entry is
                         // switched off and its key cleared, both in the list and in its grid row.
                         // If the user says no, the old key stays.
-                        mh = mhKeyDialog.MS;
+                        mh = mhKeyDialog.MappedKey;
                         // clear it out
                         _mhQuickFXQuickKeyInfoList[iIndex].Active = false;
                         _mhQuickFXQuickKeyInfoList[iIndex].Key = String.Empty;
@@ -546,7 +546,7 @@ namespace A
                 else
                 {
                     // With no conflict the new key is taken as it is, including an empty one.
-                    mh = mhKeyDialog.MS;
+                    mh = mhKeyDialog.MappedKey;
                 }
             }
 
@@ -595,12 +595,12 @@ namespace A
             try
             {
                 // display help
-                JW.YY(this, SJ.MY(33300));
+                ShellHelper.ShowVersionedMessage(this, SJ.MY(33300));
             }
             catch
             {
                 // go online
-                DialogResult mhDialogResultMHUT = WO.MY(
+                DialogResult mhDialogResultMHUT = BL.UN(
                     this,
                     MorphVOXPro.MyResources.OFFLINE_TEXT,
                     MorphVOXPro.MyResources.OFFLINE_TITLE);

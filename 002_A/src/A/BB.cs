@@ -20,6 +20,15 @@ namespace A {
         private System.Windows.Forms.CheckBox activeButton;
         private System.ComponentModel.IContainer components;
 
+        public BB(ZalriDor.MorphGlue.PostEffect pe) {
+            this.InitializeComponent();
+            this.pe = pe;
+            QB.SetTrack(this.trackbarBeat, pe.DistortionLevel);
+            this.updateTextForLanguage(pe.On);
+            EventHub.Instance.CWEvent += this.PostEffectsManager_onPostEffectChange;
+            this.Disposed += delegate { EventHub.Instance.CWEvent -= this.PostEffectsManager_onPostEffectChange; };
+        }
+
         protected override void Dispose(bool disposing) {
             if (disposing) {
                 if (components != null) {
@@ -158,7 +167,7 @@ namespace A {
             try {
                 // Any failure to open the online help, such as having no connection, falls through
                 // to the offline message.
-                JW.YY(this, SJ.MY(39725));
+                ShellHelper.ShowVersionedMessage(this, SJ.MY(39725));
             } catch {
                 DialogResult result = MessageBox.Show(this, MorphVOXPro.MyResources.OFFLINE_TEXT, MorphVOXPro.MyResources.OFFLINE_TITLE);
             }
@@ -174,7 +183,7 @@ namespace A {
             // preset save all happen, then read the stored effect back, because its state decides
             // what this window shows.
             QB.Instance.MY(pe.EffectsType);
-            ZalriDor.MorphGlue.PostEffect current = A.NC.MY.MY(pe.EffectsType);
+            ZalriDor.MorphGlue.PostEffect current = AppPreferences.Instance.GetPostEffect(pe.EffectsType);
             pe.On = current.On;
             this.updateTextForLanguage(current.On);
         }

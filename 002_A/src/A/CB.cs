@@ -21,6 +21,16 @@ namespace A
 		private System.Windows.Forms.CheckBox chkActive;
 		private System.ComponentModel.IContainer components;
 
+		public CB(ZalriDor.MorphGlue.PostEffect pe)
+		{
+			this.InitializeComponent();
+			this.mEffect = pe;
+			QB.SetTrack(this.tbrLevel, pe.DistortionLevel * 10f);
+			this.onToggle(pe.On);
+			EventHub.Instance.CWEvent += this.OnEffectToggled;
+			this.Disposed += delegate { EventHub.Instance.CWEvent -= this.OnEffectToggled; };
+		}
+
 		protected override void Dispose( bool disposing )
 		{
 			if( disposing ) 
@@ -153,14 +163,14 @@ namespace A
 			// Slider range 10..30 divided by 10 gives a level of 1.0 to 3.0; the designer default
 			// of 20 gives 2.0.
 			this.mEffect.DistortionLevel = this.tbrLevel.Value / 10.0f;
-			QB.MY.MY(this.mEffect);
+			QB.Instance.MY(this.mEffect);
 		}
 
 		private void CB_HelpRequested(object sender, System.Windows.Forms.HelpEventArgs hlpevent)
 		{
 			try
 			{
-				JW.YY(this, "http://www.voicehelp.example/faq/morphvox_pro.html#flanger");
+				ShellHelper.ShowVersionedMessage(this, "http://www.voicehelp.example/faq/morphvox_pro.html#flanger");
 			}
 			catch
 			{
@@ -173,10 +183,10 @@ namespace A
 
 		private void chkActive_CheckedChanged(object sender, System.EventArgs e)
 		{
-			// The effect state comes from NC.MY.MY after the call, and the checkbox look follows
+			// The effect state comes from the stored settings after the call, and the checkbox look follows
 			// that state rather than its own Checked value.
-			QB.MY.MY(this.mEffect.EffectsType);
-			ZalriDor.MorphGlue.PostEffect pe = NC.MY.MY(this.mEffect.EffectsType);
+			QB.Instance.MY(this.mEffect.EffectsType);
+			ZalriDor.MorphGlue.PostEffect pe = AppPreferences.Instance.GetPostEffect(this.mEffect.EffectsType);
 			this.mEffect.On = pe.On;
 			onToggle(pe.On);
 		}

@@ -15,6 +15,27 @@ namespace A {
     #endregion FW nested type
     }
 
+  /// <summary>
+  /// A rich text box that can hold links: a link inserted by MY shows its text and hands
+  /// "text,address" to LinkClicked.
+  /// </summary>
+  public class AA : System.Windows.Forms.RichTextBox {
+    public AA() {
+      this.DetectUrls = false;
+    }
+
+    /// <summary>
+    /// Inserts text at position (past the end: at the end) as a link to address.
+    /// </summary>
+    public void MY(string address, string text, int position) {
+      if(position < 0 || position > this.TextLength) {
+        position = this.TextLength;
+      }
+      this.Select(position, 0);
+      this.SelectedRtf = @"{\rtf1\ansi{\field{\*\fldinst{HYPERLINK """ + text + "," + address + @"""}}{\fldrslt{\ul " + text + "}}}}";
+    }
+  }
+
   public class YC : System.Windows.Forms.Form {
     private AA richTextBox;
     private System.Windows.Forms.Button buttonOk;
@@ -128,12 +149,12 @@ namespace A {
       // The clicked text carries the display text and the address separated by a comma; everything
       // after the first comma is passed on as the address. With no comma the whole text is used.
       string url = e.LinkText.Substring(e.LinkText.IndexOf(",") + 1);
-      JW.MY(this, url);
+      ShellHelper.ShowMessage(this, url);
     }
   }
 
   public class SC : System.Windows.Forms.Form {
-    private NK item;
+    private ZalriDor.VoiceMorph.BackgroundItem item;
     private ZP okButton;
     private ZP cancelButton;
     private System.Windows.Forms.TextBox filenameTextBox;
@@ -147,24 +168,24 @@ namespace A {
     private System.Windows.Forms.PictureBox previewPicture;
     private System.ComponentModel.Container components;
 
-    public SC(NK item) {
+    public SC(ZalriDor.VoiceMorph.BackgroundItem item) {
       this.InitializeComponent();
-      // The dialog works on whatever item.MY() returns, and Item is written back only on OK, so
+      // The dialog works on whatever item.Clone() returns, and Item is written back only on OK, so
       // Cancel leaves the caller's item as it was.
-      this.Item = item.MY();
-      this.Text = item.SY;
-      this.filenameTextBox.Text = this.Item.MY;
-      this.messageTextBox.Text = this.Item.YY;
-      this.LoadPreview(Path.Combine(this.Item.NY, this.Item.PY));
+      this.Item = item.Clone();
+      this.Text = item.SoundFile;
+      this.filenameTextBox.Text = this.Item.Title;
+      this.messageTextBox.Text = this.Item.Description;
+      this.LoadPreview(Path.Combine(this.Item.Directory, this.Item.ImageFile));
       centerCursorCheckBox.Visible = false;
       customCursorCheckBox.Visible = false;
       // Both checkboxes are hidden, yet their values are still loaded here and copied back to the
       // item on OK.
-      this.centerCursorCheckBox.Checked = this.Item.SY;
-      this.customCursorCheckBox.Checked = this.Item.PY;
+      this.centerCursorCheckBox.Checked = this.Item.RequiresCertificate;
+      this.customCursorCheckBox.Checked = this.Item.RequiresPurchase;
     }
     #region WNABD.OptionItem Item
-    public NK Item {
+    public ZalriDor.VoiceMorph.BackgroundItem Item {
       get {
         return item;
       }
@@ -208,7 +229,7 @@ namespace A {
       this.okButton.BorderRoundSize = 3;
       this.okButton.BorderThickness = 2;
       this.okButton.CheckBoxMode = false;
-      this.okButton.MY = false;
+      this.okButton.Checked = false;
       this.okButton.DialogResult = System.Windows.Forms.DialogResult.OK;
       this.okButton.ForeColor = System.Drawing.Color.Silver;
       this.okButton.HighlightColor = System.Drawing.Color.FromArgb(((int)(((byte)(50)))), ((int)(((byte)(75)))), ((int)(((byte)(100)))));
@@ -224,7 +245,7 @@ namespace A {
       this.cancelButton.BorderRoundSize = 3;
       this.cancelButton.BorderThickness = 2;
       this.cancelButton.CheckBoxMode = false;
-      this.cancelButton.MY = false;
+      this.cancelButton.Checked = false;
       this.cancelButton.DialogResult = System.Windows.Forms.DialogResult.Cancel;
       this.cancelButton.ForeColor = System.Drawing.Color.Silver;
       this.cancelButton.HighlightColor = System.Drawing.Color.FromArgb(((int)(((byte)(50)))), ((int)(((byte)(75)))), ((int)(((byte)(100)))));
@@ -279,7 +300,7 @@ namespace A {
       this.browseButton.BorderRoundSize = 3;
       this.browseButton.BorderThickness = 2;
       this.browseButton.CheckBoxMode = false;
-      this.browseButton.MY = false;
+      this.browseButton.Checked = false;
       this.browseButton.ForeColor = System.Drawing.Color.Silver;
       this.browseButton.HighlightColor = System.Drawing.Color.FromArgb(((int)(((byte)(50)))), ((int)(((byte)(75)))), ((int)(((byte)(100)))));
       this.browseButton.Name = "Browse_Button";
@@ -329,10 +350,10 @@ namespace A {
     #endregion
 
     private void OkButton_Click(object sender, EventArgs e) {
-      Item.MY = this.filenameTextBox.Text;
-      Item.YY = this.messageTextBox.Text;
-      Item.SY = this.centerCursorCheckBox.Checked;
-      Item.PY = this.customCursorCheckBox.Checked;
+      Item.Title = this.filenameTextBox.Text;
+      Item.Description = this.messageTextBox.Text;
+      Item.RequiresCertificate = this.centerCursorCheckBox.Checked;
+      Item.RequiresPurchase = this.customCursorCheckBox.Checked;
     }
 
     private void CustomCursorCheckBox_CheckedChanged(object sender, EventArgs e) {
@@ -350,12 +371,11 @@ namespace A {
     }
 
     private void BrowseButton_Click(object sender, System.EventArgs e) {
-      openCursorDialog.InitialDirectory = NC.MY.PS;
+      openCursorDialog.InitialDirectory = AppPreferences.Instance.LastImageFindFolder;
       if(DialogResult.OK == openCursorDialog.ShowDialog(this)) {
-        NC.MY.PS = Path.GetDirectoryName(openCursorDialog.FileName);
+        AppPreferences.Instance.LastImageFindFolder = Path.GetDirectoryName(openCursorDialog.FileName);
         this.LoadPreview(openCursorDialog.FileName);
-        // This value is overwritten on OK with the custom checkbox state.
-        Item.PY = openCursorDialog.FileName;
+        Item.ImageFile = openCursorDialog.FileName;
       }
     }
 
@@ -372,6 +392,13 @@ namespace A {
     }
   }
 
+  /// <summary>
+  /// Pages of the settings dialog PC.
+  /// </summary>
+  public enum BK {
+    Options
+  }
+
   public class PC : System.Windows.Forms.Form {
     private bool cancelClose;
     private BK activeTab;
@@ -381,7 +408,7 @@ namespace A {
     private System.Windows.Forms.Panel stackedListPanel;
     private System.Windows.Forms.Button cancelButton;
     private System.Windows.Forms.Button okButton;
-    private XT optionsControl;
+    private MorphVOXPro.UC_OcxOptions_100 optionsControl;
     private System.Windows.Forms.LinkLabel catalogLinkLabel;
     private System.Windows.Forms.Button resetButton;
     private System.ComponentModel.Container components;
@@ -427,7 +454,7 @@ namespace A {
       this.cancelButton = new System.Windows.Forms.Button();
       this.catalogPanel = new System.Windows.Forms.Panel();
       this.stackedListPanel = new System.Windows.Forms.Panel();
-      this.optionsControl = new XT();
+      this.optionsControl = new MorphVOXPro.UC_OcxOptions_100();
       this.areaPanel = new System.Windows.Forms.Panel();
       this.catalogLinkLabel = new System.Windows.Forms.LinkLabel();
       this.buttonPanel.SuspendLayout();
@@ -481,7 +508,7 @@ namespace A {
       // 
       resources.ApplyResources(this.optionsControl, "optionsControl");
       this.optionsControl.Name = "optionsControl";
-      this.optionsControl.MY = null;
+      this.optionsControl.Controller = null;
       // 
       // areaPanel
       // 
@@ -532,16 +559,16 @@ namespace A {
     #endregion
 
     private void PC_Load(object sender, EventArgs e) {
-      this.optionsControl.MY = this;
+      this.optionsControl.Controller = this;
       this.ShowActiveTab();
     }
 
     private void ShowActiveTab() {
-      // Only BK.MY shows a page; any other value leaves every page disabled.
+      // Only BK.Options shows a page; any other value leaves every page disabled.
       this.DisableAll();
       BK activeTab = this.activeTab;
       switch(activeTab) {
-      case BK.MY:
+      case BK.Options:
         this.ShowOptions();
         break;
       default:
@@ -563,7 +590,7 @@ namespace A {
       this.optionsControl.Enabled = true;
       this.optionsControl.BringToFront();
       this.catalogLinkLabel.LinkVisited = true;
-      this.activeTab = BK.MY;
+      this.activeTab = BK.Options;
       this.optionsControl.Focus();
     }
 
@@ -585,7 +612,7 @@ namespace A {
 
     private void PC_HelpRequested(object sender, HelpEventArgs e) {
       try {
-        JW.YY(this, "morph-voxpro.pdf");
+        ShellHelper.ShowVersionedMessage(this, "morph-voxpro.pdf");
       }
       catch {
         DialogResult Result = MessageBox.Show(this, MorphVOXPro.MyResources.OFFLINE_TEXT, MorphVOXPro.MyResources.OFFLINE_TITLE);
@@ -596,7 +623,7 @@ namespace A {
 
     private void ResetButton_Click(object sender, EventArgs e) {
       if(DialogResult.Yes == MessageBox.Show(this, MorphVOXPro.MyResources.RESETPREFS_TEXT, MorphVOXPro.MyResources.RESETPREFS_TITLE, MessageBoxButtons.YesNo)) {
-        this.optionsControl.YY();
+        this.optionsControl.ResetPreferences();
       }
     }
   }

@@ -189,7 +189,7 @@ namespace A {
         	QB.SetTrack(this.trackbarBeat, pe.DistortionLevel * 10f);
         	this.updateTextForLanguage(pe.On);
         	EventHub.Instance.CWEvent += this.PostEffectsManager_onPostEffectChange;
-        	this.FormClosed += delegate { EventHub.Instance.CWEvent -= this.PostEffectsManager_onPostEffectChange; };
+        	this.Disposed += delegate { EventHub.Instance.CWEvent -= this.PostEffectsManager_onPostEffectChange; };
         }
 
         // The PostEffectsManager Changed

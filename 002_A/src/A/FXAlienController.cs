@@ -189,7 +189,7 @@ namespace A
 			QB.SetTrack(this.trackFrequency, pe.DistortionLevel * 10f);
 			this.OnEffectChange(pe.On);
 			EventHub.Instance.CWEvent += this.OnEffectChange;
-			this.FormClosed += delegate { EventHub.Instance.CWEvent -= this.OnEffectChange; };
+			this.Disposed += delegate { EventHub.Instance.CWEvent -= this.OnEffectChange; };
 		}
 
 		#region Set Controls From Effects List

@@ -38,7 +38,7 @@ namespace A
 			QB.SetTrack(this.trackAmount, pe.DistortionLevel * 100f);
 			this.OnEffectChange(pe.On);
 			EventHub.Instance.CWEvent += this.OnEffectChange;
-			this.FormClosed += delegate { EventHub.Instance.CWEvent -= this.OnEffectChange; };
+			this.Disposed += delegate { EventHub.Instance.CWEvent -= this.OnEffectChange; };
 		}
 
 		private void OnEffectChange(EffectType newEffect, bool active)

@@ -152,7 +152,7 @@ namespace A
 			this.m_PostEffect = pe;
 			this.OnEffectChange(pe.On);
 			EventHub.Instance.CWEvent += this.OnEffectChange;
-			this.FormClosed += delegate { EventHub.Instance.CWEvent -= this.OnEffectChange; };
+			this.Disposed += delegate { EventHub.Instance.CWEvent -= this.OnEffectChange; };
 		}
 
 		private void OnEffectChange(EffectType newEffect, bool active)

@@ -22,7 +22,7 @@ namespace A
         	QB.SetTrack(this.distortionTrackBar, pe.DistortionLevel * 100f);
         	this.UpdateActiveState(pe.On);
         	EventHub.Instance.CWEvent += this.OnEffectStateChanged;
-        	this.FormClosed += delegate { EventHub.Instance.CWEvent -= this.OnEffectStateChanged; };
+        	this.Disposed += delegate { EventHub.Instance.CWEvent -= this.OnEffectStateChanged; };
         }
 
         private void OnEffectStateChanged(EffectType effectType, bool isOn)

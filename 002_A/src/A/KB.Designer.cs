@@ -110,7 +110,7 @@ public class KB : Form {
     	QB.SetTrack(delaySlider, pe.DelayTime * 10f);
     	this.UpdateOnButton(pe.On);
     	EventHub.Instance.CWEvent += this.OnEffectToggled;
-    	this.FormClosed += delegate { EventHub.Instance.CWEvent -= this.OnEffectToggled; };
+    	this.Disposed += delegate { EventHub.Instance.CWEvent -= this.OnEffectToggled; };
     }
 
     private void OnEffectToggled(EffectType effectType, bool on) {

@@ -9,23 +9,23 @@ namespace A
 
     using ZalriDor.VoiceMorph;
     using ZalriDor.VoiceMorph.Folders;
-    using System.ServiceModel;
+    using ZalriDor.Security.Client.Helpers;
 
-    public partial class LB : UserControl, IPanel
+    public partial class LI : UserControl, PI
     {
 
         #region Initialization
 
         /// <summary>
-        /// focusReleaseHandler is static, so each new LB replaces the shared delegate with one
+        /// focusReleaseHandler is static, so each new LI replaces the shared delegate with one
         /// bound to the newest instance.
         /// </summary>
-        public LB(WF configuration, SN player)
+        public LI(MC configuration, JY player)
         {
             InitializeComponent();
             this.player = player;
             this.configuration = configuration;
-            focusReleaseHandler = new CN(OnFocusRelease);
+            focusReleaseHandler = new SY(OnFocusRelease);
         }
 
         #endregion
@@ -36,55 +36,55 @@ namespace A
         private void OnReloadClick(Object sender, EventArgs e)
         {
             EndOrganize(true);
-            UN();
-            boardView.YN();
+            MY();
+            boardView.SelectFirst();
         }
-        public void UN()
+        public void MY()
         {
             // The scroll value is read before the board is refilled and written back after it, so
             // the view stays where the user left it.
-            int scrollPosition = boardView.UN.UN;
-            YT.UN.UN(boardView, "");
-            boardView.TN();
-            boardView.UN.UN = scrollPosition;
+            int scrollPosition = boardView.ViewScroll.Value;
+            SfxManager.Instance.FillBoard(boardView.Nodes, "");
+            boardView.GenerateNodePositions();
+            boardView.ViewScroll.Value = scrollPosition;
             boardView.Refresh();
         }
-        public void NN(FT pack)
+        public void YY(SoundEffectPack pack)
         {
             // IgnoreSFXMonitor is raised around each modal dialog in this class and lowered once
             // the dialog closes.
             configuration.IgnoreSFXMonitor = true;
-            TT dialog = pack == null ? new TT() : new TT(pack);
-            dialog.UN = player;
+            BR dialog = pack == null ? new BR() : new BR(pack);
+            dialog.SoundCue = player;
             DialogResult result = dialog.ShowDialog(this);
             if (dialog.Changed)
             {
-                YT.UN.edc();
-                UN();
+                SfxManager.Instance.Reload();
+                MY();
                 // The dialog's pack is preferred and the passed pack is the fallback. When both
                 // are null, no board is selected.
                 if (dialog.Pack != null || pack != null)
                 {
                     HV board = FindBoardForPack(dialog.Pack == null ? pack : dialog.Pack);
                     if (board != null)
-                        boardView.MN(board);
+                        boardView.BringIntoView(board);
                 }
             }
             configuration.IgnoreSFXMonitor = false;
         }
-        private HV FindBoardForPack(FT pack)
+        private HV FindBoardForPack(SoundEffectPack pack)
         {
             HV found = null;
-            foreach (HV board in boardView.UN)
+            foreach (HV board in boardView.Nodes)
             {
-                FT boardPack = board.Tag as FT;
+                SoundEffectPack boardPack = board.Tag as SoundEffectPack;
                 if (boardPack != null)
                 {
                     // A board matches when its NN equals the pack's NN. An NN of -1 is shared by
                     // many packs, so in that case UN must match as well. For example, two packs
                     // with NN -1 match only if their UN values are equal, while NN 42 matches any
                     // board with NN 42. pack must not be null here.
-                    if (boardPack.NN == pack.NN && (-1 != boardPack.NN || boardPack.UN == pack.UN))
+                    if (boardPack.PackId == pack.PackId && (-1 != boardPack.PackId || boardPack.Name == pack.Name))
                     {
                         found = board;
                         break;
@@ -97,12 +97,12 @@ namespace A
         private bool OnBoardItemClick(object sender, HV item, bool dropped)
         {
             bool handled = false;
-            AT sound = item.Tag as AT;
+            SoundEffect sound = item.Tag as SoundEffect;
             if (sound != null)
             {
                 // Clicking the item that is already active stops it instead of restarting it.
                 // activeItemId is static, so this state is shared by every LB instance.
-                if (activeItemId != sound.UN)
+                if (activeItemId != sound.Id)
                 {
                     lastItem = sound;
                     if (sound.Loaded)
@@ -110,20 +110,20 @@ namespace A
                         if (CanPlayItem(sound))
                         {
                             handled = true;
-                            activeItemId = sound.UN;
-                            // MJ.UN.NN and MJ.UN.MN decide which calls run. With NN true, only
-                            // YT.UN.UN runs. With NN false and MN true, only DM.UN.UN runs. With
-                            // both false, both run.
-                            if (!MJ.UN.NN)
-                                DM.UN.UN(player, sound, MJ.UN.UN, focusReleaseHandler);
-                            if (!MJ.UN.MN || MJ.UN.NN)
-                                YT.UN.UN(sound, MJ.UN.UN);
+                            activeItemId = sound.Id;
+                            // MuteMicrophone and DuplexOn decide which calls run. With the microphone muted
+                            // only the local player runs; unmuted while listening only the engine plays it;
+                            // unmuted and not listening, both run.
+                            if (!AppPreferences.Instance.MuteMicrophone)
+                                SoundCache.Instance.LoadSoundInto(player, sound, AppPreferences.Instance.FXVolume, focusReleaseHandler);
+                            if (!AppPreferences.Instance.DuplexOn || AppPreferences.Instance.MuteMicrophone)
+                                SfxManager.Instance.Play(sound, AppPreferences.Instance.FXVolume);
                         }
                     }
                     else
-                        if (!boardView.NN)
+                        if (!boardView.ListLocked)
                         {
-                            NN(sound);
+                            YY(sound);
                             handled = true;
                         }
                 }
@@ -131,26 +131,26 @@ namespace A
                 {
                     // This runs the same stop sequence as FN, and also clears the highlight and
                     // the active id.
-                    boardView.CN((HV)null);
+                    boardView.Edit_Control_Selected((HV)null);
                     activeItemId = System.Guid.Empty;
-                    DM.UN.CN();
-                    DM.UN.EN();
-                    YT.UN.MN();
+                    SoundCache.Instance.Stop();
+                    SoundCache.Instance.Reset();
+                    SfxManager.Instance.Stop();
                 }
             }
             return handled;
         }
 
-        public void NN(AT item)
+        public void YY(SoundEffect item)
         {
             configuration.IgnoreSFXMonitor = true;
-            ZP dialog = new ZP();
+            QZ dialog = new QZ();
             dialog.SFXItem = item;
             dialog.StartPosition = FormStartPosition.CenterParent;
             if (DialogResult.OK == dialog.ShowDialog(this))
             {
-                OP request = new OP();
-                request.ProductID = item.UN;
+                SfxSetDownloadTask request = new SfxSetDownloadTask();
+                request.ProductID = item.SetId;
                 HL progress = new HL(
                     MorphVOXPro.MyResources.DOWNLOAD_PACK_PROGRESS_TITLE,
                     MorphVOXPro.MyResources.DOWNLOADING_PACK,
@@ -159,32 +159,32 @@ namespace A
                     );
                 progress.StartPosition = FormStartPosition.CenterParent;
                 if (DialogResult.OK == progress.ShowDialog(this))
-                    UN();
+                    MY();
             }
             configuration.IgnoreSFXMonitor = false;
         }
 
         /// <summary>
         /// A sound without a pack, or whose pack has neither flag set, is always allowed.
-        /// Otherwise, while item.UN is false, the ICN.UN check must pass. On success item.UN is
-        /// set, so later plays skip the check. While boardView.NN is true, such items are refused.
+        /// Otherwise, while item.IsFavorite is false, the NSY check must pass. On success item.IsFavorite is
+        /// set, so later plays skip the check. While boardView.ListLocked is true, such items are refused.
         /// </summary>
-        private bool CanPlayItem(AT item)
+        private bool CanPlayItem(SoundEffect item)
         {
             bool allowed = true;
-            FT pack = YT.UN.ede(item);
+            SoundEffectPack pack = SfxManager.Instance.GetSetForEffect(item);
             if (pack != null)
             {
-                if (pack.UN || pack.NN)
+                if (pack.IsProtected || pack.IsHidden)
                 {
-                    if (!item.UN)
+                    if (!item.IsFavorite)
                     {
-                        if (!boardView.NN)
+                        if (!boardView.ListLocked)
                         {
-                            if (!ICN.UN(pack.NN, string.Empty, pack.MN(), false, YT.UN.UN(item)))
+                            if (!NSY.MY(pack.PackId, string.Empty, pack.GetLocalizedName(), false, SfxManager.Instance.GetImage(item)))
                                 allowed = false;
                             else
-                                item.UN = true;
+                                item.IsFavorite = true;
                         }
                         else
                             allowed = false;
@@ -202,17 +202,17 @@ namespace A
                 BeginInvoke(focusReleaseHandler);
             else
             {
-                boardView.CN((HV)null);
+                boardView.Edit_Control_Selected((HV)null);
                 activeItemId = System.Guid.Empty;
             }
         }
 
         private bool OnBoardItemEdit(object sender, HV item, bool dropped)
         {
-            AT sound = item.Tag as AT;
+            SoundEffect sound = item.Tag as SoundEffect;
             if (sound != null)
             {
-                QP properties = new QP(this);
+                ZZ properties = new ZZ(this);
                 properties.SFXItem = sound;
                 properties.ItemImage = item.BoardImage;
                 properties.StartPosition = FormStartPosition.CenterParent;
@@ -237,7 +237,7 @@ namespace A
                 if (DialogResult.Yes == BL.UN(this, message
                     , string.Format(MorphVOXPro.MyResources.DELETE_BOARD_ITEM_CAPTION, item.Name), MessageBoxButtons.YesNo))
                 {
-                    FolderGroup group = IL.UN.UN(FolderType.Sound);
+                    FolderGroup group = FolderRepository.Instance.GetGroup(FolderType.Sound);
                     bool folderEmptied = false;
                     if (parent != null)
                     {
@@ -246,24 +246,24 @@ namespace A
                         // further once it has been changed.
                         foreach (FolderItem folderItem in parentFolder.Items)
                         {
-                            AT sound = item.Tag as AT;
+                            SoundEffect sound = item.Tag as SoundEffect;
                             if (sound != null)
                             {
-                                if (sound.UN == folderItem.ID)
+                                if (sound.Id == folderItem.ID)
                                 {
                                     var itemRemoved = parentFolder.Items.Remove(folderItem);
-                                    boardView.NN(item);
-                                    // When the parent has no items left (UN below 1), item is
+                                    boardView.RemoveNode(item);
+                                    // When the parent has no items left (NodeCount below 1), item is
                                     // switched to the parent, so the block below deletes the whole
                                     // folder instead of leaving an empty one.
-                                    if (item.Parent.UN < 1)
+                                    if (item.Parent.NodeCount < 1)
                                     {
                                         folderEmptied = true;
                                         item = item.Parent;
                                     }
                                     else
                                     {
-                                        boardView.TN();
+                                        boardView.GenerateNodePositions();
                                         boardView.Refresh();
                                     }
                                     break;
@@ -273,14 +273,14 @@ namespace A
                     }
                     if (parent == null || folderEmptied)
                     {
-                        // The board node is removed only when its Tag is FT, but the stored folder
+                        // The board node is removed only when its Tag is a pack, but the stored folder
                         // is removed in either case.
                         var folder = group.GetFolder(item.Name);
-                        FT pack = item.Tag as FT;
+                        SoundEffectPack pack = item.Tag as SoundEffectPack;
                         if (pack != null)
                         {
-                            boardView.NN(item);
-                            boardView.TN();
+                            boardView.RemoveNode(item);
+                            boardView.GenerateNodePositions();
                             boardView.Refresh();
                         }
                         var folderRemoved = group.Folders.Remove(folder);
@@ -290,17 +290,17 @@ namespace A
         }
         private void OnManagePacksClick(object sender, EventArgs e)
         {
-            NN((FT)null);
+            YY((SoundEffectPack)null);
         }
         private void OnVolumeChanged(object sender, int decibels)
         {
             // The cast keeps the fraction, so 250 becomes 2.5 and -600 becomes -6.0. The
             // comparison avoids calling the player when the value has not changed.
             double amount = (double)decibels / 100;
-            if (MJ.UN.UN != amount)
+            if (AppPreferences.Instance.FXVolume != amount)
             {
-                MJ.UN.UN = amount;
-                player.UN(amount);
+                AppPreferences.Instance.FXVolume = amount;
+                player.MY(amount);
             }
         }
 
@@ -310,8 +310,8 @@ namespace A
             // The height is taken before boardView moves up, so its bottom edge stays where it was
             // and it grows into the panel's space.
             int height = boardView.Bottom - folderPanel.Top;
-            folderBoardView.UN.Clear();
-            folderBoardView.TN();
+            folderBoardView.Nodes.Clear();
+            folderBoardView.GenerateNodePositions();
             boardView.Top = folderPanel.Top;
             boardView.Height = height;
             newFolderButton.Text = MorphVOXPro.MyResources.NEW_FOLDER;
@@ -361,14 +361,14 @@ namespace A
             organizing = true;
             newFolderButton.Visible = true;
             organizeButton.ForeColor = Color.Red;
-            boardView.NN = true;
+            boardView.ListLocked = true;
             searchLabel.Visible = false;
             searchTextBox.Visible = false;
             searchIcon.Visible = false;
             packsButton.Enabled = false;
         }
         /// <summary>
-        /// skipSave is true only from reload, which discards unsaved changes. IL.UN.CN runs only
+        /// skipSave is true only from reload, which discards unsaved changes. FolderRepository.Save runs only
         /// when saving.
         /// </summary>
         private void EndOrganize(bool skipSave)
@@ -378,23 +378,23 @@ namespace A
             organizeButton.Enabled = true;
             newFolderButton.Visible = false;
             organizeButton.ForeColor = Color.Silver;
-            boardView.NN = false;
+            boardView.ListLocked = false;
             searchLabel.Visible = true;
             searchTextBox.Visible = true;
             searchIcon.Visible = true;
             packsButton.Enabled = true;
             if (!skipSave)
-                IL.UN.CN();
+                FolderRepository.Instance.Save();
         }
 
         private void OnNewFolderClick(object sender, EventArgs e)
         {
             if (!folderBoardView.Visible)
             {
-                PB dialog = new PB();
+                EI dialog = new EI();
                 if (DialogResult.OK == dialog.ShowDialog(this))
                 {
-                    folderNameTextBox.Text = dialog.UN;
+                    folderNameTextBox.Text = dialog.MY;
                     ShowFolderPanel();
                 }
             }
@@ -405,10 +405,10 @@ namespace A
         {
             // With no items collected, nothing happens. UpdateFinishButton also keeps the button
             // disabled in that case.
-            if (folderBoardView.UN.Count > 0)
+            if (folderBoardView.Nodes.Count > 0)
             {
                 bool found = false;
-                foreach (HV item in boardView.UN)
+                foreach (HV item in boardView.Nodes)
                     if (item.Name.ToLower() == folderNameTextBox.Text.ToLower())
                     {
                         found = true;
@@ -424,26 +424,26 @@ namespace A
                     int hashCode = folderId.GetHashCode();
                     if (hashCode < 0)
                         hashCode *= -1;
-                    FT tag = new FT(folderNameTextBox.Text, String.Empty, String.Empty);
-                    tag.NN = hashCode;
-                    FolderGroup group = IL.UN.UN(FolderType.Sound);
-                    Folder folder = new Folder(tag.UN, hashCode);
+                    SoundEffectPack tag = new SoundEffectPack(folderNameTextBox.Text, String.Empty, String.Empty);
+                    tag.PackId = hashCode;
+                    FolderGroup group = FolderRepository.Instance.GetGroup(FolderType.Sound);
+                    Folder folder = new Folder(tag.Name, hashCode);
                     folder.StandardPack = false;
                     folder.Tag = tag;
-                    foreach (HV item in folderBoardView.UN)
+                    foreach (HV item in folderBoardView.Nodes)
                     {
-                        AT sound = (item.Tag as AT).UN();
+                        SoundEffect sound = (item.Tag as SoundEffect).Clone();
                         // ParentID and FolderItem both carry hashCode, which links each sound to
                         // the new folder.
                         sound.ParentID = hashCode;
-                        FolderItem folderItem = new FolderItem(item.Name, String.Empty, sound.UN, hashCode);
+                        FolderItem folderItem = new FolderItem(item.Name, String.Empty, sound.Id, hashCode);
                         folderItem.Tag = sound;
                         folder.Items.Add(folderItem);
                     }
                     group.Folders.Add(folder);
-                    folderBoardView.UN.Clear();
-                    YT.UN.UN(boardView, "");
-                    boardView.TN();
+                    folderBoardView.Nodes.Clear();
+                    SfxManager.Instance.FillBoard(boardView.Nodes, "");
+                    boardView.GenerateNodePositions();
                     boardView.Refresh();
                     EndOrganize(false);
                 }
@@ -472,7 +472,7 @@ namespace A
             HV dragged = (HV)e.Data.GetData(typeof(HV));
             Point screenPoint = new Point(e.X, e.Y);
             Point clientPoint = boardView.PointToClient(screenPoint);
-            List<HV> hits = boardView.NN(clientPoint.X, clientPoint.Y);
+            List<HV> hits = boardView.GetNodesAround(clientPoint.X, clientPoint.Y);
             if (hits.Count > 0)
             {
                 bool firstNamed = false;
@@ -494,7 +494,7 @@ namespace A
             }
             else
             {
-                HV folder = boardView.RN(clientPoint.X, clientPoint.Y);
+                HV folder = boardView.FindProductNode(clientPoint.X, clientPoint.Y);
                 if (folder != null)
                     if (folder != dragged.Parent)
                         if (folder.Virtual)
@@ -516,7 +516,7 @@ namespace A
         {
             HV parentA = itemA.Parent;
             HV parentB = itemB.Parent;
-            FolderGroup fdrgrp = IL.UN.UN(FolderType.Sound);
+            FolderGroup fdrgrp = FolderRepository.Instance.GetGroup(FolderType.Sound);
             if (parentB == parentA || parentB.Virtual)
             {
                 bool itemAExists = false;
@@ -530,53 +530,53 @@ namespace A
                 if (!itemAExists)
                 {
                     bool moveDirect = true;
-                    // Leaving a non-virtual parent for another folder goes through boardView.CN
-                    // with a placement flag. Every other move uses boardView.MN.
+                    // Leaving a non-virtual parent for another folder copies the item with a
+                    // placement flag (CopyChannel). Every other move uses MoveChannel.
                     if (parentB != parentA && !parentA.Virtual)
                         moveDirect = false;
                     if (moveDirect)
-                        boardView.MN(itemA, itemB);
+                        boardView.MoveChannel(itemA, itemB);
                     else
                     {
                         // addDown is true only for (true, false). The empty-area drop path passes
                         // exactly that to place the item after the folder's last node.
                         bool addDown = addOnTop && !addBelow;
-                        boardView.CN(itemA, itemB, addDown);
+                        boardView.CopyChannel(itemA, itemB, addDown);
                     }
-                    boardView.TN();
+                    boardView.GenerateNodePositions();
                     boardView.Refresh();
-                    boardView.ZN();
+                    boardView.SortNodeIndex();
                     // Both stored folders are rebuilt from the board nodes after the move, so
-                    // their item order follows the board. Both parents' tags must be FT, and every
-                    // child's tag must be AT.
+                    // their item order follows the board. Both parents\' tags must be packs, and every
+                    // child\'s tag must be a sound effect.
                     HV pFolder = itemA.Parent;
                     HV nFolder = itemB.Parent;
-                    FT pProduct = pFolder.Tag as FT;
-                    Folder oldFolder = fdrgrp.GetFolder(pProduct.UN);
+                    SoundEffectPack pProduct = pFolder.Tag as SoundEffectPack;
+                    Folder oldFolder = fdrgrp.GetFolder(pProduct.Name);
                     if (oldFolder != null)
                     {
                         oldFolder.Items.Clear();
                         foreach (HV child in pFolder.Nodes)
                         {
-                            AT sound = child.Tag as AT;
+                            SoundEffect sound = child.Tag as SoundEffect;
                             FolderItem item =
                                 new FolderItem(child.Name, String.Empty,
-                                sound.UN, oldFolder.ProductID);
+                                sound.Id, oldFolder.ProductID);
                             item.Tag = sound;
                             oldFolder.Items.Add(item);
                         }
                     }
-                    FT nProduct = nFolder.Tag as FT;
-                    Folder newFolder = fdrgrp.GetFolder(nProduct.UN);
+                    SoundEffectPack nProduct = nFolder.Tag as SoundEffectPack;
+                    Folder newFolder = fdrgrp.GetFolder(nProduct.Name);
                     if (newFolder != null)
                     {
                         newFolder.Items.Clear();
                         foreach (HV child in nFolder.Nodes)
                         {
-                            AT sound = child.Tag as AT;
+                            SoundEffect sound = child.Tag as SoundEffect;
                             FolderItem item =
                                 new FolderItem(child.Name, String.Empty,
-                                sound.UN, newFolder.ProductID);
+                                sound.Id, newFolder.ProductID);
                             item.Tag = sound;
                             newFolder.Items.Add(item);
                         }
@@ -593,18 +593,18 @@ namespace A
             if (!target.IsProduct)
                 if (target.Parent != null)
                     target = target.Parent;
-            FolderGroup fdrgrp = IL.UN.UN(FolderType.Sound);
-            boardView.CN(board, target);
-            boardView.TN();
+            FolderGroup fdrgrp = FolderRepository.Instance.GetGroup(FolderType.Sound);
+            boardView.MoveNode(board, target);
+            boardView.GenerateNodePositions();
             boardView.Refresh();
-            boardView.ZN();
-            boardView.MN(board);
+            boardView.SortNodeIndex();
+            boardView.BringIntoView(board);
             List<Folder> fldrs = new List<Folder>();
-            foreach (HV folder in boardView.UN)
+            foreach (HV folder in boardView.Nodes)
             {
-                FT ptag = folder.Tag as FT;
+                SoundEffectPack ptag = folder.Tag as SoundEffectPack;
                 foreach (Folder orig in fdrgrp.Folders)
-                    if (orig.ProductID == ptag.NN && (-1 != orig.ProductID || orig.Name == ptag.UN))
+                    if (orig.ProductID == ptag.PackId && (-1 != orig.ProductID || orig.Name == ptag.Name))
                     {
                         fldrs.Add(orig);
                         break;
@@ -639,27 +639,27 @@ namespace A
                     custom.Custom = true;
                     custom.Virtual = true;
                     custom.Tag = item.Tag;
-                    folderBoardView.UN.Add(custom);
-                    folderBoardView.TN();
+                    folderBoardView.Nodes.Add(custom);
+                    folderBoardView.GenerateNodePositions();
                     folderBoardView.Refresh();
                     UpdateFinishButton();
                 }
         }
         private void OnFolderBoardItemRemove(object sender, HV item)
         {
-            folderBoardView.UN.Remove(item);
-            folderBoardView.TN();
+            folderBoardView.Nodes.Remove(item);
+            folderBoardView.GenerateNodePositions();
             folderBoardView.Refresh();
         }
         private void OnBoardMouseDown(object sender, MouseEventArgs e)
         {
             mouseDown = true;
-            dragItem = boardView.eea(e.X, e.Y);
+            dragItem = boardView.FindNode(e.X, e.Y);
             mouseDownPoint = new Point(e.X, e.Y);
         }
         private void OnBoardMouseMove(object sender, MouseEventArgs e)
         {
-            HV hovered = boardView.eea(e.X, e.Y);
+            HV hovered = boardView.FindNode(e.X, e.Y);
             if (hovered != null)
             {
                 if (mouseDown)
@@ -709,7 +709,7 @@ namespace A
             if (folderNameTextBox.Text == String.Empty)
                 canFinish = false;
             if (canFinish)
-                if (folderBoardView.UN.Count == 0)
+                if (folderBoardView.Nodes.Count == 0)
                     canFinish = false;
             return canFinish;
         }
@@ -717,20 +717,20 @@ namespace A
         private void OnBoardItemRightClick(object sender, HV item, Point cursorPosition)
         {
             contextItem = item;
-            if (item.Tag is AT)
+            if (item.Tag is SoundEffect)
             {
-                AT sound = item.Tag as AT;
+                SoundEffect sound = item.Tag as SoundEffect;
                 // Items 1 and 2 depend on the designer order of itemMenu. They are shown only for
-                // loaded sounds whose UN is not 1.
-                itemMenu.Items[1].Visible = sound.Loaded && sound.UN != 1;
-                itemMenu.Items[2].Visible = sound.Loaded && sound.UN != 1;
+                // loaded sounds whose SetId is not 1.
+                itemMenu.Items[1].Visible = sound.Loaded && sound.SetId != 1;
+                itemMenu.Items[2].Visible = sound.Loaded && sound.SetId != 1;
                 itemMenu.Show(boardView, cursorPosition);
             }
         }
         private void OnPropertiesMenuClick(object sender, EventArgs e)
         {
-            QP properties = new QP(this);
-            properties.SFXItem = contextItem.Tag as AT;
+            ZZ properties = new ZZ(this);
+            properties.SFXItem = contextItem.Tag as SoundEffect;
             properties.ItemImage = contextItem.BoardImage;
             properties.StartPosition = FormStartPosition.CenterParent;
             configuration.IgnoreSFXMonitor = true;
@@ -739,47 +739,47 @@ namespace A
         }
         private void OnSearchTextChanged(object sender, EventArgs e)
         {
-            YT.UN.UN(boardView, searchTextBox.Text);
-            boardView.TN();
+            SfxManager.Instance.FillBoard(boardView.Nodes, searchTextBox.Text);
+            boardView.GenerateNodePositions();
             boardView.Refresh();
         }
-        public void FN()
+        public void WY()
         {
-            DM.UN.CN();
-            DM.UN.EN();
-            YT.UN.MN();
+            SoundCache.Instance.Stop();
+            SoundCache.Instance.Reset();
+            SfxManager.Instance.Stop();
         }
 
         private void OnDeleteMenuClick(object sender, EventArgs e)
         {
-            AT sound = contextItem.Tag as AT;
-            // UN of -1 deletes the single item. Any other value except 1 deletes the whole pack. A
+            SoundEffect sound = contextItem.Tag as SoundEffect;
+            // SetId -1 deletes the single item. Any other value except 1 deletes the whole pack. A
             // value of 1 does nothing.
-            if (-1 == sound.UN)
+            if (-1 == sound.SetId)
             {
-                string message = String.Format(MorphVOXPro.MyResources.DELETE_ITEM, sound.EN());
+                string message = String.Format(MorphVOXPro.MyResources.DELETE_ITEM, sound.GetLocalizedName());
                 if (DialogResult.Yes == BL.UN(this, message, MorphVOXPro.MyResources.DELETE_ITEM_TITLE, MessageBoxButtons.YesNo))
                 {
                     // Playback is stopped before the item is removed.
-                    DM.UN.CN();
-                    DM.UN.EN();
-                    YT.UN.MN();
-                    DM.UN.NN();
-                    JT remover = new JT(null);
-                    remover.UN(sound);
-                    JF.UN.MN();
+                    SoundCache.Instance.Stop();
+                    SoundCache.Instance.Reset();
+                    SfxManager.Instance.Stop();
+                    SoundCache.Instance.Clear();
+                    SoundEffectPackFile remover = new SoundEffectPackFile(null);
+                    remover.RemoveEffect(sound);
+                    EventHub.Instance.RaiseGH();
                 }
             }
             else
-                if (1 != sound.UN)
+                if (1 != sound.SetId)
             {
-                FT pack = YT.UN.ede(sound);
-                string message = String.Format(MorphVOXPro.MyResources.DELETE_PACK, pack.UN);
+                SoundEffectPack pack = SfxManager.Instance.GetSetForEffect(sound);
+                string message = String.Format(MorphVOXPro.MyResources.DELETE_PACK, pack.Name);
                 if (DialogResult.Yes == BL.UN(this, message, MorphVOXPro.MyResources.DELETE_PACK_TITLE, MessageBoxButtons.YesNo))
                 {
-                    // FN stops playback before the pack is deleted.
-                    FN();
-                    ZL.UN(QL.Delete, pack.NN, pack.UN, pack.CN());
+                    // WY stops playback before the pack is deleted.
+                    WY();
+                    ZL.UN(QL.Delete, pack.PackId, pack.Name, pack.GetFilePath());
                 }
             }
         }
@@ -798,20 +798,20 @@ namespace A
         }
         #endregion
 
-        private AT lastItem;
-        private SN player;
+        private SoundEffect lastItem;
+        private JY player;
         private Boolean mouseDown;
         private HV dragItem;
         private Point mouseDownPoint = Point.Empty;
         private bool organizing;
-        private static CN focusReleaseHandler;
-        private WF configuration;
+        private static SY focusReleaseHandler;
+        private MC configuration;
         private HV contextItem;
         private static Guid activeItemId = Guid.Empty;
         private System.ComponentModel.IContainer components;
         private System.Windows.Forms.Label titleLabel;
         private LZ boardView;
-        private IE volumeControl;
+        private VolumeBarControl volumeControl;
         private System.Windows.Forms.Label volumeLabel;
         private System.Windows.Forms.Label searchLabel;
         private System.Windows.Forms.Panel folderPanel;
@@ -820,14 +820,33 @@ namespace A
         private LZ folderBoardView;
         private ContextMenuStrip itemMenu;
         private ToolStripMenuItem propertiesMenuItem;
-        private QM packsButton;
-        private QM newFolderButton;
-        private QM organizeButton;
+        private ZP packsButton;
+        private ZP newFolderButton;
+        private ZP organizeButton;
         private ToolStripSeparator menuSeparator;
         private ToolStripMenuItem deleteMenuItem;
-        private FK headerIcon;
-        private FK searchIcon;
+        private RT headerIcon;
+        private RT searchIcon;
         private TextBox searchTextBox;
 
+    }
+
+    /// <summary>
+    /// Downloads the sound-effect set ProductID under the progress dialog; reports whether it
+    /// arrived.
+    /// </summary>
+    public class SfxSetDownloadTask : LL
+    {
+        public int ProductID { get; set; }
+
+        public override void UN()
+        {
+            Dlg.UN(SfxManager.Instance.DownloadSet(ProductID));
+        }
+
+        public override void NN()
+        {
+            Dlg.UN(false);
+        }
     }
 }

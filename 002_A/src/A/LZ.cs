@@ -526,29 +526,29 @@ namespace A
         }
 
         /// <summary>
-        /// Dropped data is forwarded only when the parent is a WF; with any other parent nothing
-        /// happens.
+        /// Dropped data is forwarded only when the parent is the main window; with any other parent
+        /// nothing happens.
         /// </summary>
         private void Control_DragDrop(object sender, DragEventArgs e)
         {
-            WF mf = this.Parent as WF;
+            MC mf = this.Parent as MC;
             if (mf != null)
             {
-                mf.ebz(e);
+                mf.dzm(e);
             }
         }
 
         /// <summary>
-        /// Copy is allowed only when the WF parent's EnableDrop accepts the data; with a different
-        /// parent the Effect is left as it came in.
+        /// Copy is allowed only when the main window accepts the data; with a different parent the
+        /// Effect is left as it came in.
         /// </summary>
         private void Control_DragEnter(object sender, DragEventArgs e)
         {
-            WF mf = this.Parent as WF;
+            MC mf = this.Parent as MC;
 
             if (mf != null)
             {
-                if (mf.UN(e))
+                if (mf.MY(e))
                 {
                     e.Effect = DragDropEffects.Copy; // OK to drop 
                 }

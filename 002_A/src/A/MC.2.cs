@@ -1,12 +1,6 @@
 using ZalriDor.MorphGlue;
-using ZalriDor.VOSK;
 using ZalriDor.VoiceMorph;
 using ZalriDor.VoiceMorph.PostFX;
-using ZalriDor.VoiceMorph.Voices;
-using SBPlugin;
-using SBS;
-using SBS.DSP.Various;
-using SBS.Morph.Skin;
 using System;
 using ZalriDor.Security.Client.Helpers;
 using System.Collections.Generic;
@@ -24,9 +18,9 @@ public partial class MC : Form
         private List<string> dyn(object sender)
         {
             List<string> result = new List<string>();
-            if (UC.MY.MY != null)
+            if (LearningSettings.Instance.Profiles != null)
             {
-                foreach (LearningProfile item in UC.MY.MY)
+                foreach (LearningProfile item in LearningSettings.Instance.Profiles)
                 {
                     result.Add(item.Title);
                 }
@@ -43,7 +37,7 @@ public partial class MC : Form
         {
             if (InvokeRequired)
             {
-                DE d = dzh;
+                IdHandler d = dzh;
                 BeginInvoke(d , new object[] { sender, value });
             }
             else
@@ -54,7 +48,7 @@ public partial class MC : Form
 
         private string dyf(object sender)
         {
-            return NC.MY.MS;
+            return AppPreferences.Instance.VoiceProfile;
         }
 
         /// <summary>
@@ -64,33 +58,33 @@ public partial class MC : Form
         /// </summary>
         private void EY(object sender)
         {
-            if (InvokeRequired && UC.MY.MY)
+            if (InvokeRequired && LearningSettings.Instance.DetectionSalvage)
             {
                 return;
             }
-            UC.MY.MY = true;
-            ZE callback = default;
+            LearningSettings.Instance.DetectionSalvage = true;
+            SenderCompleteHandler callback = default;
             if (InvokeRequired)
             {
-                callback = new ZE(EY);
+                callback = new SenderCompleteHandler(EY);
                 BeginInvoke(callback, new object[] { sender });
                 return;
             }
             else
             {
-                LearningProfile profile = UC.MY.MY(NC.MY.MS);
+                LearningProfile profile = LearningSettings.Instance.GetProfile(AppPreferences.Instance.VoiceProfile);
                 if (profile != null)
                 {
                     List<PresetItem> presets = new List<PresetItem>();
                     // Only loaded presets that still use default, unmodified learning data are
                     // offered. Presets the user has tuned are left alone.
-                    foreach (PresetItem item in WU.MY.MY)
+                    foreach (PresetItem item in PresetContainer.Instance.Presets)
                     {
                         if (!item.Loaded)
                         {
                             continue;
                         }
-                        LearningItem learningItem = UC.MY.MY(item);
+                        LearningItem learningItem = LearningSettings.Instance.GetLearningItem(item);
                         if (learningItem.DefaultMode && !learningItem.UserModified)
                         {
                             presets.Add(item);
@@ -98,23 +92,23 @@ public partial class MC : Form
                     }
                     if (presets.Count > 0 && new ZC(presets , tk , dyk()).ShowDialog(this) == DialogResult.OK)
                     {
-                        LearningProfile currentProfile = UC.MY.MY(NC.MY.MS);
+                        LearningProfile currentProfile = LearningSettings.Instance.GetProfile(AppPreferences.Instance.VoiceProfile);
                         if (currentProfile != null)
                         {
                             // UniqueID is incremented so that the changed profile counts as a new
                             // revision before it is saved.
                             currentProfile.UniqueID = currentProfile.UniqueID + 1;
                         }
-                        UC.MY.eai();
+                        LearningSettings.Instance.Save();
                     }
                 }
             }
-            UC.MY.MY = false;
+            LearningSettings.Instance.DetectionSalvage = false;
         }
 
         private bool dyg(object sender)
         {
-            return UC.MY.MY;
+            return LearningSettings.Instance.DetectionSalvage;
         }
 
         /// <summary>
@@ -126,41 +120,41 @@ public partial class MC : Form
         private void MY(object sender , string fileName , out string title)
         {
             title = string.Empty;
-            if (InvokeRequired && UC.MY.IsProfileImportBusy)
+            if (InvokeRequired && LearningSettings.Instance.IsProfileImportBusy)
             {
                 return;
             }
-            UC.MY.IsProfileImportBusy = true;
+            LearningSettings.Instance.IsProfileImportBusy = true;
             if (InvokeRequired)
             {
-                OE oE = this.MY;
+                ProfileTitleHandler oE = this.MY;
                 BeginInvoke(oE , new object[] { sender, fileName, title });
                 return;
             }
             else if (File.Exists(fileName))
             {
-                LearningProfile learningProfile = UC.MY.YY(fileName);
+                LearningProfile learningProfile = LearningSettings.Instance.ImportProfile(fileName);
                 if (learningProfile != null)
                 {
                     title = learningProfile.Title;
                     if (dzc(SJ.MY(8002)) is RI rI)
                     {
                         rI.MY();
-                        rI.YY(WU.MY.MY(NC.MY.SY));
+                        rI.YY(PresetContainer.Instance.GetPreset(AppPreferences.Instance.LastPreset));
                     }
                 }
-                PresetItem learningItem = WU.MY.MY(NC.MY.SY);
+                PresetItem learningItem = PresetContainer.Instance.GetPreset(AppPreferences.Instance.LastPreset);
                 if (learningItem != null)
                 {
                     this.SY(learningItem , true);
                 }
             }
-            UC.MY.IsProfileImportBusy = false;
+            LearningSettings.Instance.IsProfileImportBusy = false;
         }
 
         private bool dyo(object sender)
         {
-            return UC.MY.IsProfileImportBusy;
+            return LearningSettings.Instance.IsProfileImportBusy;
         }
 
         /// <summary>
@@ -219,17 +213,17 @@ public partial class MC : Form
         {
             if (InvokeRequired)
             {
-                XE xE = this.YY;
+                MorphingHandler xE = this.YY;
                 BeginInvoke(xE , new object[] { sender, enabled });
             }
             else if (enabled)
             {
-                if (!NC.MY.SY)
+                if (!AppPreferences.Instance.AudioEngineOn)
                 {
                     _ = dyq();
                 }
             }
-            else if (NC.MY.SY)
+            else if (AppPreferences.Instance.AudioEngineOn)
             {
                 dyq();
             }
@@ -244,12 +238,12 @@ public partial class MC : Form
         {
             if (InvokeRequired)
             {
-                GE callback = SY;
+                SenderPredicate callback = SY;
                 BeginInvoke(callback , new object[] { sender }).AsyncWaitHandle.WaitOne();
             }
             else
             {
-                ut = NC.MY.SY;
+                ut = AppPreferences.Instance.AudioEngineOn;
             }
             return ut;
         }
@@ -258,17 +252,17 @@ public partial class MC : Form
         {
             if (InvokeRequired)
             {
-                JE jE = this.SY;
+                ListeningHandler jE = this.SY;
                 BeginInvoke(jE , new object[] { sender, enabled });
             }
             else if (enabled)
             {
-                if (!NC.MY.PY)
+                if (!AppPreferences.Instance.DuplexOn)
                 {
                     _ = dyt();
                 }
             }
-            else if (NC.MY.PY)
+            else if (AppPreferences.Instance.DuplexOn)
             {
                 _ = dyt();
             }
@@ -278,12 +272,12 @@ public partial class MC : Form
         {
             if (InvokeRequired)
             {
-                AE callback = dze;
+                SenderCheckHandler callback = dze;
                 BeginInvoke(callback , new object[] { sender }).AsyncWaitHandle.WaitOne();
             }
             else
             {
-                uu = NC.MY.PY;
+                uu = AppPreferences.Instance.DuplexOn;
             }
             return uu;
         }
@@ -296,16 +290,16 @@ public partial class MC : Form
         {
             if (InvokeRequired)
             {
-                LH lH = this.MY;
+                PitchHandler lH = this.MY;
                 object message = pitch;
                 _ = BeginInvoke(lH , new object[] { message });
             }
-            else if (pitch != NC.MY.MY)
+            else if (pitch != AppPreferences.Instance.PitchShift)
             {
                 // Marking the preset modified and refreshing the view come before the engine
                 // update, so the UI reflects the change even when the engine is stopped.
-                WU.MY.KY();
-                TW.MY.SY(this);
+                PresetContainer.Instance.MarkChanged();
+                EventHub.Instance.RaiseEE(this);
                 PY(pitch);
                 this.MY(this , pitch);
             }
@@ -315,12 +309,12 @@ public partial class MC : Form
         {
             if (InvokeRequired)
             {
-                WH callback = dyj;
+                FloatRequestHandler callback = dyj;
                 _ = BeginInvoke(callback).AsyncWaitHandle.WaitOne();
             }
             else
             {
-                uv = NC.MY.MY;
+                uv = AppPreferences.Instance.PitchShift;
             }
             return uv;
         }
@@ -329,15 +323,15 @@ public partial class MC : Form
         {
             if (InvokeRequired)
             {
-                CH cH = YY;
+                TimbreHandler cH = YY;
                 BeginInvoke(cH , new object[] { timbre });
             }
-            else if (timbre != NC.MY.YY)
+            else if (timbre != AppPreferences.Instance.TimbreShift)
             {
-                WU.MY.KY();
-                TW.MY.SY(this);
+                PresetContainer.Instance.MarkChanged();
+                EventHub.Instance.RaiseEE(this);
                 KY(timbre);
-                SY(this , timbre , NC.MY.SY);
+                SY(this , timbre , AppPreferences.Instance.TimbreStrength);
             }
         }
 
@@ -345,12 +339,12 @@ public partial class MC : Form
         {
             if (InvokeRequired)
             {
-                WH callback = dyr;
+                FloatProvider callback = dyr;
                 BeginInvoke(callback).AsyncWaitHandle.WaitOne();
             }
             else
             {
-                uw = NC.MY.YY;
+                uw = AppPreferences.Instance.TimbreShift;
             }
             return uw;
         }
@@ -359,15 +353,15 @@ public partial class MC : Form
         {
             if (InvokeRequired)
             {
-                CH cH = SY;
+                TimbreStrengthHandler cH = SY;
                 BeginInvoke(cH , new object[] { strength });
             }
-            else if (strength != NC.MY.SY)
+            else if (strength != AppPreferences.Instance.TimbreStrength)
             {
-                WU.MY.KY();
-                TW.MY.SY(this);
+                PresetContainer.Instance.MarkChanged();
+                EventHub.Instance.RaiseEE(this);
                 NY(strength);
-                SY(this , NC.MY.YY , strength);
+                SY(this , AppPreferences.Instance.TimbreShift , strength);
             }
         }
 
@@ -375,12 +369,12 @@ public partial class MC : Form
         {
             if (InvokeRequired)
             {
-                WH callback = dyu;
+                FloatValueHandler callback = dyu;
                 _ = BeginInvoke(callback).AsyncWaitHandle.WaitOne();
             }
             else
             {
-                ux = NC.MY.SY;
+                ux = AppPreferences.Instance.TimbreStrength;
             }
             return ux;
         }
@@ -389,12 +383,12 @@ public partial class MC : Form
         {
             if (InvokeRequired)
             {
-                VH vH = dzg;
+                SenderFlagHandler vH = dzg;
                 BeginInvoke(vH , new object[] { sender }).AsyncWaitHandle.WaitOne();
             }
             else
             {
-                uy = NC.MY.KY;
+                uy = AppPreferences.Instance.UseWAS;
             }
             return uy;
         }
@@ -418,15 +412,15 @@ public partial class MC : Form
         {
             if (InvokeRequired)
             {
-                QH qH = MY;
+                DeviceChangedHandler qH = MY;
                 BeginInvoke(qH , new object[] { sender, name, flag });
             }
             else
             {
                 bool restart = dyi();
-                NC.MY.HY = true;
-                NC.MY.KY = flag;
-                NC.MY.NY = name;
+                AppPreferences.Instance.UseDirectShow = true;
+                AppPreferences.Instance.UseWAS = flag;
+                AppPreferences.Instance.RecordDeviceDS = name;
                 MY(restart , -1);
             }
         }
@@ -439,16 +433,16 @@ public partial class MC : Form
         {
             if (InvokeRequired)
             {
-                ZH zH = dyp;
+                SenderLabelHandler zH = dyp;
                 BeginInvoke(zH , new object[] { sender }).AsyncWaitHandle.WaitOne();
             }
-            else if (NC.MY.HY)
+            else if (AppPreferences.Instance.UseDirectShow)
             {
-                uz = NC.MY.NY;
+                uz = AppPreferences.Instance.RecordDeviceDS;
             }
             else
             {
-                uz = NC.MY.YY.ToString();
+                uz = AppPreferences.Instance.RecordDevice.ToString();
             }
             return uz;
         }
@@ -468,15 +462,15 @@ public partial class MC : Form
         {
             if (InvokeRequired)
             {
-                OH oH = YY;
+                DeviceHandler oH = YY;
                 BeginInvoke(oH , new object[] { sender, name, flag });
             }
             else
             {
                 bool restart = dyi();
-                NC.MY.HY = true;
-                NC.MY.KY = flag;
-                NC.MY.KY = name;
+                AppPreferences.Instance.UseDirectShow = true;
+                AppPreferences.Instance.UseWAS = flag;
+                AppPreferences.Instance.PlaybackDeviceDS = name;
                 MY(restart , -1);
             }
         }
@@ -485,10 +479,10 @@ public partial class MC : Form
         {
             if (InvokeRequired)
             {
-                IH iH = dzk;
+                SenderTextHandler iH = dzk;
                 bool flag = BeginInvoke(iH , new object[] { sender }).AsyncWaitHandle.WaitOne();
             }
-            return NC.MY.KY;
+            return AppPreferences.Instance.PlaybackDeviceDS;
         }
 
         /// <summary>
@@ -499,14 +493,14 @@ public partial class MC : Form
         {
             if (InvokeRequired)
             {
-                TE tE = dzf;
+                SenderStringHandler tE = dzf;
                 _ = BeginInvoke(tE , new object[] { sender }).AsyncWaitHandle.WaitOne();
             }
             else
             {
                 try
                 {
-                    PresetItem learningItem = WU.MY.MY(NC.MY.SY);
+                    PresetItem learningItem = PresetContainer.Instance.GetPreset(AppPreferences.Instance.LastPreset);
                     if (learningItem != null)
                     {
                         va = learningItem.PresetID.ToString();
@@ -528,13 +522,13 @@ public partial class MC : Form
         {
             if (InvokeRequired)
             {
-                RE rE = dzi;
+                IdChangedHandler rE = dzi;
                 BeginInvoke(rE , new object[] { sender, presetId });
             }
             else if (!(string.Empty == presetId))
             {
                 Guid guid = new Guid(presetId);
-                PresetItem learningItem = WU.MY.MY(guid);
+                PresetItem learningItem = PresetContainer.Instance.GetPreset(guid);
                 if (learningItem != null && learningItem.Loaded && YY(learningItem , true))
                 {
                     _ = SY(learningItem , true);
@@ -613,9 +607,9 @@ public partial class MC : Form
                 return false;
             }
             bool result = true;
-            LC license = WU.MY.ecw(preset);
+            LicensingProduct license = PresetContainer.Instance.GetLibrary(preset);
             // Only presets whose license is flagged go through the trial check. All others pass.
-            if (license.YY || license.MY)
+            if (license.RequiresPurchase || license.RequiresCertificate)
             {
                 result = MY(license , preset , showDialog);
             }
@@ -627,14 +621,14 @@ public partial class MC : Form
         /// successful answer sets TrialSkip so the user is not asked again in this session. Without
         /// a dialog, only a Licensed status passes.
         /// </summary>
-        private bool MY(LC license , PresetItem preset , bool showDialog)
+        private bool MY(LicensingProduct license , PresetItem preset , bool showDialog)
         {
             bool result = true;
             if (!preset.TrialSkip)
             {
                 if (showDialog)
                 {
-                    if (!NSY.MY(license.MY , string.Empty , license.KY() , false , WU.MY.ecx(preset)))
+                    if (!NSY.MY(license.ProductID , string.Empty , license.GetLocalizedName() , false , PresetContainer.Instance.GetPresetImage(preset)))
                     {
                         result = false;
                     }
@@ -645,13 +639,13 @@ public partial class MC : Form
                 }
                 else
                 {
-                    result = ((NSY.MY(license.MY).Status == PSY.Licensed) ? true : false);
+                    result = ((NSY.MY(license.ProductID).Status == PSY.Licensed) ? true : false);
                 }
             }
             return result;
         }
 
-        public bool MY(LC MY)
+        public bool MY(LicensingProduct MY)
         {
             return false;
         }
@@ -663,7 +657,7 @@ public partial class MC : Form
         /// </summary>
         public void BS()
         {
-            foreach (PresetItem item in WU.MY.MY)
+            foreach (PresetItem item in PresetContainer.Instance.Presets)
             {
                 if (!item.Loaded)
                 {
@@ -671,7 +665,7 @@ public partial class MC : Form
                 }
                 if (MY(item , false) && SY(item , false))
                 {
-                    NC.MY.SY = item.PresetID;
+                    AppPreferences.Instance.LastPreset = item.PresetID;
                     break;
                 }
             }
@@ -703,10 +697,10 @@ public partial class MC : Form
                 // When the current preset has unsaved changes, the user can keep them before they
                 // are overwritten. EP runs only on a Yes answer, and the apply goes ahead either
                 // way.
-                if (!NC.MY.VS && WU.MY.MY)
+                if (!AppPreferences.Instance.FirstModifiedVoiceFlag && PresetContainer.Instance.IsChanged)
                 {
-                    PresetItem learningItem = WU.MY.MY(NC.MY.SY);
-                    if (learningItem != null && WO.MY(this , string.Format(MorphVOXPro.MyResources.MODIFIED_ALIAS_MESSAGE , learningItem.eaf()) , MorphVOXPro.MyResources.MODIFIED_ALIAS_CAPTION , MessageBoxButtons.YesNo , MessageBoxIcon.Exclamation) == DialogResult.Yes)
+                    PresetItem learningItem = PresetContainer.Instance.GetPreset(AppPreferences.Instance.LastPreset);
+                    if (learningItem != null && BL.UN(this , string.Format(MorphVOXPro.MyResources.MODIFIED_ALIAS_MESSAGE , learningItem.GetLocalizedName()) , MorphVOXPro.MyResources.MODIFIED_ALIAS_CAPTION , MessageBoxButtons.YesNo , MessageBoxIcon.Exclamation) == DialogResult.Yes)
                     {
                         EP();
                     }
@@ -714,7 +708,7 @@ public partial class MC : Form
                 // Re-selecting the preset that is already active, with nothing modified and force
                 // off, is skipped as a no-op. Callers that must reload the same preset pass force
                 // true.
-                if (!force && NC.MY.SY == preset.PresetID && !WU.MY.MY)
+                if (!force && AppPreferences.Instance.LastPreset == preset.PresetID && !PresetContainer.Instance.IsChanged)
                 {
                     ub = false;
                     return true;
@@ -723,18 +717,18 @@ public partial class MC : Form
                 // When the engine is running and not already in this state, tk.SetBypass(true) is set for
                 // the whole apply and undone at the end. The flag records whether this call set
                 // it, so a state set by someone else is never undone here.
-                if (tk != null && tk.SY && !NC.MY.YY)
+                if (tk != null && tk.SY && !AppPreferences.Instance.MuteMicrophone)
                 {
                     tk.SetBypass(true);
                     flag = true;
                 }
                 // A null result means no trained profile exists for this preset, so the preset's
                 // own values are used. Otherwise the stored profile values replace them.
-                LearningItem learning = UC.MY.MY(preset);
+                LearningItem learning = LearningSettings.Instance.GetLearningItem(preset);
                 if (learning == null)
                 {
-                    TW.MY.MY(this , preset.PitchShift);
-                    TW.MY.MY(this , preset.Timbre , preset.TimbreStrength);
+                    EventHub.Instance.RaiseDN(this , preset.PitchShift);
+                    EventHub.Instance.RaiseQN(this , preset.Timbre , preset.TimbreStrength);
                     PY(preset.PitchShift);
                     KY(preset.Timbre);
                     NY(preset.TimbreStrength);
@@ -746,33 +740,33 @@ public partial class MC : Form
                     for (int i = 0; i < 2048; i++)
                     {
                         array[i] = 1f;
-                        tl.SY[i] = 1f;
+                        tl.EnvelopeSource[i] = 1f;
                     }
-                    tl.KY = tl.SY.Length;
-                    tl.MY = preset.PitchShift;
-                    tl.YY = preset.Timbre;
-                    tl.SY = preset.TimbreStrength;
-                    tl.KY = new float[2048];
-                    tl.NY = new float[2048];
-                    tl.EY = 0;
-                    tl.KY = 150f;
-                    tl.NY = 150f;
-                    tl.PY = preset.TDMode;
+                    tl.EnvelopeLength = tl.EnvelopeSource.Length;
+                    tl.Shift = preset.PitchShift;
+                    tl.Timbre = preset.Timbre;
+                    tl.Envelope = preset.TimbreStrength;
+                    tl.CurveSource = new float[2048];
+                    tl.CurveTarget = new float[2048];
+                    tl.EnvelopeMode = 0;
+                    tl.FrequencyShiftSource = 150f;
+                    tl.FrequencyShiftTarget = 150f;
+                    tl.TimeDomain = preset.TDMode;
                     if (tk != null && tk.SY)
                     {
                         tk.VY(preset.TDMode);
-                        tk.QY(array , array2 , array.Length , tl.KY , tl.NY , tl.EY , tl.KY , tl.NY);
+                        tk.QY(array , array2 , array.Length , tl.CurveSource , tl.CurveTarget , tl.EnvelopeMode , tl.FrequencyShiftSource , tl.FrequencyShiftTarget);
                     }
                     // Every known post effect is switched off first so that no effect from the
                     // previous voice survives. Then only the ones listed by the new voice are
                     // switched on.
                     foreach (EffectType current2 in Enum.GetValues(typeof(EffectType)))
                     {
-                        PostEffect postEffect = NC.MY.MY(current2);
+                        PostEffect postEffect = AppPreferences.Instance.GetPostEffect(current2);
                         if (postEffect != null)
                         {
                             postEffect.On = false;
-                            NC.MY.MY(postEffect);
+                            AppPreferences.Instance.SetPostEffect(postEffect);
                         }
                     }
                     if (preset.Effects != null)
@@ -780,36 +774,36 @@ public partial class MC : Form
                         foreach (PostEffect effect in preset.Effects)
                         {
                             effect.On = true;
-                            NC.MY.MY(effect);
+                            AppPreferences.Instance.SetPostEffect(effect);
                         }
                     }
                     // The spectral point list is cleared before it is refilled from the preset.
                     // Without the clear, points from the previous voice would pile up.
-                    QB.MY.MY();
-                    AB.MY.MY();
+                    QB.Instance.MY();
+                    SpectralEnvelope.Instance.Reset();
                     foreach (ZalriDor.VoiceMorph.PostFX.SpectralPoint spectralPoint in preset.SpectralPoints)
                     {
-                        AB.MY.MY.Add(spectralPoint);
+                        SpectralEnvelope.Instance.SpectralPoints.Add(spectralPoint);
                     }
-                    AB.MY.YY();
-                    TW.MY.KY(this);
+                    SpectralEnvelope.Instance.Update();
+                    EventHub.Instance.RaiseIN(this);
                     if (preset.VSTInfo != null)
                     {
-                        JU.MY.MY(preset.VSTInfo);
+                        PluginManager.Instance.LoadPluginData(preset.VSTInfo);
                     }
                 }
                 else
                 {
-                    TW.MY.MY(this , learning.Pitch);
-                    TW.MY.MY(this , learning.TimbreShift , learning.TimbreStrength);
+                    EventHub.Instance.RaiseDN(this , learning.Pitch);
+                    EventHub.Instance.RaiseQN(this , learning.TimbreShift , learning.TimbreStrength);
                     float[] sourceEnvelope = new float[2048];
                     float[] targetEnvelope = new float[2048];
-                    tl.MY = learning.Pitch;
-                    tl.YY = learning.TimbreShift;
-                    tl.SY = learning.TimbreStrength;
-                    tl.KY = learning.SourceFrequency;
-                    tl.NY = learning.TargetFrequency;
-                    tl.PY = preset.TDMode;
+                    tl.Shift = learning.Pitch;
+                    tl.Timbre = learning.TimbreShift;
+                    tl.Envelope = learning.TimbreStrength;
+                    tl.FrequencyShiftSource = learning.SourceFrequency;
+                    tl.FrequencyShiftTarget = learning.TargetFrequency;
+                    tl.TimeDomain = preset.TDMode;
                     if (tk != null && tk.SY)
                     {
                         tk.VY(preset.TDMode);
@@ -824,10 +818,10 @@ public partial class MC : Form
                         {
                             // The profile envelopes go to the engine with their own length, which
                             // need not be 2048, while the extra curve buffers stay 2048 zeros.
-                            tk.QY(sourceEnvelope , targetEnvelope , sourceEnvelope.Length , new float[2048] , new float[2048] , tl.EY , tl.KY , tl.NY);
+                            tk.QY(sourceEnvelope , targetEnvelope , sourceEnvelope.Length , new float[2048] , new float[2048] , tl.EnvelopeMode , tl.FrequencyShiftSource , tl.FrequencyShiftTarget);
                         }
-                        tl.SY = sourceEnvelope;
-                        tl.KY = sourceEnvelope.Length;
+                        tl.EnvelopeSource = sourceEnvelope;
+                        tl.EnvelopeLength = sourceEnvelope.Length;
                     }
                     else
                     {
@@ -840,70 +834,70 @@ public partial class MC : Form
                     // index 9 to 16 kHz, the same order as dyk. Both EQ arrays must have at least
                     // ten entries, or the indexer throws.
                     EqualizerItem equalizerItem = new EqualizerItem();
-                    equalizerItem.MY(30 , learning.EQ[0]);
-                    equalizerItem.MY(60 , learning.EQ[1]);
-                    equalizerItem.MY(125 , learning.EQ[2]);
-                    equalizerItem.MY(250 , learning.EQ[3]);
-                    equalizerItem.MY(500 , learning.EQ[4]);
-                    equalizerItem.MY(1000 , learning.EQ[5]);
-                    equalizerItem.MY(2000 , learning.EQ[6]);
-                    equalizerItem.MY(4000 , learning.EQ[7]);
-                    equalizerItem.MY(8000 , learning.EQ[8]);
-                    equalizerItem.MY(16000 , learning.EQ[9]);
+                    equalizerItem.SetBand(30 , learning.EQ[0]);
+                    equalizerItem.SetBand(60 , learning.EQ[1]);
+                    equalizerItem.SetBand(125 , learning.EQ[2]);
+                    equalizerItem.SetBand(250 , learning.EQ[3]);
+                    equalizerItem.SetBand(500 , learning.EQ[4]);
+                    equalizerItem.SetBand(1000 , learning.EQ[5]);
+                    equalizerItem.SetBand(2000 , learning.EQ[6]);
+                    equalizerItem.SetBand(4000 , learning.EQ[7]);
+                    equalizerItem.SetBand(8000 , learning.EQ[8]);
+                    equalizerItem.SetBand(16000 , learning.EQ[9]);
                     YY(equalizerItem , false);
                     // The curve sent to the engine is also kept in tl, together with its length,
                     // so that it matches the bands just shown in the panel.
-                    tl.MY = TG.YY(equalizerItem.dyc() , equalizerItem.dyb() , NC.MY.MY , NC.MY.SY);
-                    tl.SY = tl.MY.Length;
+                    tl.InputCurve = AudioTools.BuildEqualizerCurve(equalizerItem.EQBands() , equalizerItem.EQValues() , AppPreferences.Instance.FFTFrame , AppPreferences.Instance.SampleRate);
+                    tl.InputCurveLength = tl.InputCurve.Length;
                     EqualizerItem equalizerItem2 = new EqualizerItem();
-                    equalizerItem2.MY(30 , learning.EQPre[0]);
-                    equalizerItem2.MY(60 , learning.EQPre[1]);
-                    equalizerItem2.MY(125 , learning.EQPre[2]);
-                    equalizerItem2.MY(250 , learning.EQPre[3]);
-                    equalizerItem2.MY(500 , learning.EQPre[4]);
-                    equalizerItem2.MY(1000 , learning.EQPre[5]);
-                    equalizerItem2.MY(2000 , learning.EQPre[6]);
-                    equalizerItem2.MY(4000 , learning.EQPre[7]);
-                    equalizerItem2.MY(8000 , learning.EQPre[8]);
-                    equalizerItem2.MY(16000 , learning.EQPre[9]);
+                    equalizerItem2.SetBand(30 , learning.EQPre[0]);
+                    equalizerItem2.SetBand(60 , learning.EQPre[1]);
+                    equalizerItem2.SetBand(125 , learning.EQPre[2]);
+                    equalizerItem2.SetBand(250 , learning.EQPre[3]);
+                    equalizerItem2.SetBand(500 , learning.EQPre[4]);
+                    equalizerItem2.SetBand(1000 , learning.EQPre[5]);
+                    equalizerItem2.SetBand(2000 , learning.EQPre[6]);
+                    equalizerItem2.SetBand(4000 , learning.EQPre[7]);
+                    equalizerItem2.SetBand(8000 , learning.EQPre[8]);
+                    equalizerItem2.SetBand(16000 , learning.EQPre[9]);
                     SY(equalizerItem2 , false);
-                    tl.YY = TG.YY(equalizerItem2.dyc() , equalizerItem2.dyb() , NC.MY.MY , NC.MY.SY);
-                    tl.PY = tl.YY.Length;
+                    tl.OutputCurve = AudioTools.BuildEqualizerCurve(equalizerItem2.EQBands() , equalizerItem2.EQValues() , AppPreferences.Instance.FFTFrame , AppPreferences.Instance.SampleRate);
+                    tl.OutputCurveLength = tl.OutputCurve.Length;
                     foreach (EffectType current3 in Enum.GetValues(typeof(EffectType)))
                     {
-                        PostEffect postEffect2 = NC.MY.MY(current3);
+                        PostEffect postEffect2 = AppPreferences.Instance.GetPostEffect(current3);
                         if (postEffect2 != null)
                         {
                             postEffect2.On = false;
-                            NC.MY.MY(postEffect2);
+                            AppPreferences.Instance.SetPostEffect(postEffect2);
                         }
                     }
                     foreach (PostEffect postEffect3 in learning.PostEffects)
                     {
                         postEffect3.On = true;
-                        NC.MY.MY(postEffect3);
+                        AppPreferences.Instance.SetPostEffect(postEffect3);
                     }
-                    QB.MY.MY();
-                    AB.MY.MY();
+                    QB.Instance.MY();
+                    SpectralEnvelope.Instance.Reset();
                     // A profile with no spectral points of its own falls back to the preset's
                     // points and draw mode.
                     if (learning.SpectralPoints.Count > 0)
                     {
                         foreach (ZalriDor.VoiceMorph.PostFX.SpectralPoint spectralPoint2 in learning.SpectralPoints)
                         {
-                            AB.MY.MY.Add(spectralPoint2);
+                            SpectralEnvelope.Instance.SpectralPoints.Add(spectralPoint2);
                         }
-                        AB.MY.MY = learning.SpectralDrawMode;
+                        SpectralEnvelope.Instance.DrawMode = learning.SpectralDrawMode;
                     }
                     else
                     {
-                        AB.MY.MY = preset.SpectralDrawMode;
+                        SpectralEnvelope.Instance.DrawMode = preset.SpectralDrawMode;
                         foreach (ZalriDor.VoiceMorph.PostFX.SpectralPoint spectralPoint3 in preset.SpectralPoints)
                         {
-                            AB.MY.MY.Add(spectralPoint3);
+                            SpectralEnvelope.Instance.SpectralPoints.Add(spectralPoint3);
                         }
                     }
-                    AB.MY.YY();
+                    SpectralEnvelope.Instance.Update();
                     // The stored plugin state is an XML fragment. It is wrapped in a root element
                     // so that it can be passed on as a node. Any parse or load error is swallowed,
                     // so a broken plugin state never stops the voice from being applied.
@@ -916,13 +910,13 @@ public partial class MC : Form
                             xmlDocument.LoadXml(SJ.MY(8550));
                             XmlNode xmlNode = xmlDocument.DocumentElement;
                             xmlNode.InnerXml = xML;
-                            JU.MY.MY(xmlNode);
+                            PluginManager.Instance.LoadPluginData(xmlNode);
                         }
                         else
                         {
                             // A profile with no plugin state passes null on purpose, so that the
                             // previous voice's plugin state is not carried over.
-                            JU.MY.MY(null);
+                            PluginManager.Instance.LoadPluginData(null);
                         }
                     }
                     catch
@@ -930,17 +924,17 @@ public partial class MC : Form
                     }
                     if (tk != null && tk.SY)
                     {
-                        TW.MY.KY(this);
+                        EventHub.Instance.RaiseIN(this);
                     }
                 }
-                // The steps after applying update the UI and persist the selection. NC.MY.SY must
+                // The steps after applying update the UI and persist the selection. AppPreferences.Instance.LastPreset must
                 // hold the new preset ID before SY(preset) and SK run.
                 YY(preset);
-                WU.MY.PY();
-                zn.MY = QO.MY;
+                PresetContainer.Instance.ClearChanged();
+                zn.State = QO.Normal;
                 zt.Visible = false;
-                MY(WU.MY.ecx(preset));
-                NC.MY.SY = preset.PresetID;
+                MY(PresetContainer.Instance.GetPresetImage(preset));
+                AppPreferences.Instance.LastPreset = preset.PresetID;
                 SY(preset);
                 SK();
                 if (tk != null && flag)
@@ -959,15 +953,15 @@ public partial class MC : Form
 
         public void VS()
         {
-            MY(NC.MY.SY);
+            MY(AppPreferences.Instance.LastPreset);
         }
 
         public void MY(Guid MY)
         {
-            PresetItem learningItem = WU.MY.MY(MY);
+            PresetItem learningItem = PresetContainer.Instance.GetPreset(MY);
             if (learningItem != null)
             {
-                WU.MY.YY(learningItem);
+                PresetContainer.Instance.PlaySample(learningItem);
             }
         }
 
@@ -1006,66 +1000,66 @@ public partial class MC : Form
                 if (panel.YY != equalizer.EQBand30)
                 {
                     panel.YY = equalizer.EQBand30;
-                    NC.MY.SY = equalizer.EQBand30;
+                    AppPreferences.Instance.EQBand30 = equalizer.EQBand30;
                     flag = true;
                 }
                 if (panel.PY != equalizer.EQBand60)
                 {
                     panel.PY = equalizer.EQBand60;
-                    NC.MY.PY = equalizer.EQBand60;
+                    AppPreferences.Instance.EQBand60 = equalizer.EQBand60;
                     flag = true;
                 }
                 if (panel.NY != equalizer.EQBand125)
                 {
                     panel.NY = equalizer.EQBand125;
-                    NC.MY.KY = equalizer.EQBand125;
+                    AppPreferences.Instance.EQBand125 = equalizer.EQBand125;
                     flag = true;
                 }
                 if (panel.HY != equalizer.EQBand250)
                 {
                     panel.HY = equalizer.EQBand250;
-                    NC.MY.NY = equalizer.EQBand250;
+                    AppPreferences.Instance.EQBand250 = equalizer.EQBand250;
                     flag = true;
                 }
                 if (panel.WY != equalizer.EQBand500)
                 {
                     panel.WY = equalizer.EQBand500;
-                    NC.MY.EY = equalizer.EQBand500;
+                    AppPreferences.Instance.EQBand500 = equalizer.EQBand500;
                     flag = true;
                 }
                 if (panel.RY != equalizer.EQBand1000)
                 {
                     panel.RY = equalizer.EQBand1000;
-                    NC.MY.HY = equalizer.EQBand1000;
+                    AppPreferences.Instance.EQBand1000 = equalizer.EQBand1000;
                     flag = true;
                 }
                 if (panel.BY != equalizer.EQBand2000)
                 {
                     panel.BY = equalizer.EQBand2000;
-                    NC.MY.LY = equalizer.EQBand2000;
+                    AppPreferences.Instance.EQBand2000 = equalizer.EQBand2000;
                     flag = true;
                 }
                 if (panel.DY != equalizer.EQBand4000)
                 {
                     panel.DY = equalizer.EQBand4000;
-                    NC.MY.WY = equalizer.EQBand4000;
+                    AppPreferences.Instance.EQBand4000 = equalizer.EQBand4000;
                     flag = true;
                 }
                 if (panel.ZY != equalizer.EQBand8000)
                 {
                     panel.ZY = equalizer.EQBand8000;
-                    NC.MY.CY = equalizer.EQBand8000;
+                    AppPreferences.Instance.EQBand8000 = equalizer.EQBand8000;
                     flag = true;
                 }
                 if (panel.OY != equalizer.EQBand16000)
                 {
                     panel.OY = equalizer.EQBand16000;
-                    NC.MY.RY = equalizer.EQBand16000;
+                    AppPreferences.Instance.EQBand16000 = equalizer.EQBand16000;
                     flag = true;
                 }
                 if (flag & markModified)
                 {
-                    WU.MY.KY();
+                    PresetContainer.Instance.MarkChanged();
                     DS();
                 }
                 else if (flag)
@@ -1091,66 +1085,66 @@ public partial class MC : Form
                 if (panel.SY != equalizer.EQBand30)
                 {
                     panel.SY = equalizer.EQBand30;
-                    NC.MY.TY = equalizer.EQBand30;
+                    AppPreferences.Instance.PreEQBand30 = equalizer.EQBand30;
                     flag = true;
                 }
                 if (panel.KY != equalizer.EQBand60)
                 {
                     panel.KY = equalizer.EQBand60;
-                    NC.MY.BY = equalizer.EQBand60;
+                    AppPreferences.Instance.PreEQBand60 = equalizer.EQBand60;
                     flag = true;
                 }
                 if (panel.EY != equalizer.EQBand125)
                 {
                     panel.EY = equalizer.EQBand125;
-                    NC.MY.VY = equalizer.EQBand125;
+                    AppPreferences.Instance.PreEQBand125 = equalizer.EQBand125;
                     flag = true;
                 }
                 if (panel.LY != equalizer.EQBand250)
                 {
                     panel.LY = equalizer.EQBand250;
-                    NC.MY.DY = equalizer.EQBand250;
+                    AppPreferences.Instance.PreEQBand250 = equalizer.EQBand250;
                     flag = true;
                 }
                 if (panel.CY != equalizer.EQBand500)
                 {
                     panel.CY = equalizer.EQBand500;
-                    NC.MY.QY = equalizer.EQBand500;
+                    AppPreferences.Instance.PreEQBand500 = equalizer.EQBand500;
                     flag = true;
                 }
                 if (panel.TY != equalizer.EQBand1000)
                 {
                     panel.TY = equalizer.EQBand1000;
-                    NC.MY.ZY = equalizer.EQBand1000;
+                    AppPreferences.Instance.PreEQBand1000 = equalizer.EQBand1000;
                     flag = true;
                 }
                 if (panel.VY != equalizer.EQBand2000)
                 {
                     panel.VY = equalizer.EQBand2000;
-                    NC.MY.UY = equalizer.EQBand2000;
+                    AppPreferences.Instance.PreEQBand2000 = equalizer.EQBand2000;
                     flag = true;
                 }
                 if (panel.QY != equalizer.EQBand4000)
                 {
                     panel.QY = equalizer.EQBand4000;
-                    NC.MY.OY = equalizer.EQBand4000;
+                    AppPreferences.Instance.PreEQBand4000 = equalizer.EQBand4000;
                     flag = true;
                 }
                 if (panel.UY != equalizer.EQBand8000)
                 {
                     panel.UY = equalizer.EQBand8000;
-                    NC.MY.IY = equalizer.EQBand8000;
+                    AppPreferences.Instance.PreEQBand8000 = equalizer.EQBand8000;
                     flag = true;
                 }
                 if (panel.IY != equalizer.EQBand16000)
                 {
                     panel.IY = equalizer.EQBand16000;
-                    NC.MY.XY = equalizer.EQBand16000;
+                    AppPreferences.Instance.PreEQBand16000 = equalizer.EQBand16000;
                     flag = true;
                 }
                 if (flag & markModified)
                 {
-                    WU.MY.KY();
+                    PresetContainer.Instance.MarkChanged();
                     QS();
                 }
                 else if (flag)
@@ -1180,7 +1174,7 @@ public partial class MC : Form
         {
             int[] array = dyk();
             int[] values = dys();
-            float[] array2 = TG.YY(array , values , NC.MY.MY , NC.MY.SY);
+            float[] array2 = AudioTools.BuildEqualizerCurve(array , values , AppPreferences.Instance.FFTFrame , AppPreferences.Instance.SampleRate);
             tk.MY(array2);
         }
 
@@ -1188,7 +1182,7 @@ public partial class MC : Form
         {
             int[] array = dyk();
             int[] values = dyv();
-            float[] curve = TG.YY(array , values , NC.MY.MY , NC.MY.SY);
+            float[] curve = AudioTools.BuildEqualizerCurve(array , values , AppPreferences.Instance.FFTFrame , AppPreferences.Instance.SampleRate);
             tk.YY(curve);
         }
 
@@ -1243,19 +1237,19 @@ public partial class MC : Form
         /// Trial check for an item. A license that is flagged and not yet accepted prompts once.
         /// Acceptance is remembered on the item, and a null license passes.
         /// </summary>
-        private bool MY(WR item)
+        private bool MY(SoundEffect item)
         {
             bool result = true;
-            RR license = LR.MY.eas(item);
-            if (license != null && (license.MY || license.YY) && !item.MY)
+            SoundEffectPack license = SfxManager.Instance.GetSetForEffect(item);
+            if (license != null && (license.IsProtected || license.IsHidden) && !item.IsFavorite)
             {
-                if (!NSY.YY(license.YY , string.Empty , license.PY() , false , true))
+                if (!NSY.YY(license.PackId , string.Empty , license.GetLocalizedName() , false , true))
                 {
                     result = false;
                 }
                 else
                 {
-                    item.MY = true;
+                    item.IsFavorite = true;
                 }
             }
             return result;
@@ -1308,7 +1302,7 @@ public partial class MC : Form
                         KP();
                         break;
                     case 12:
-                        BT.MY.MY(SJ.MY(8696) , NC.MY.JY);
+                        BT.Instance.Speak(SJ.MY(8696) , AppPreferences.Instance.Use24HourClock);
                         break;
                     case 400:
                         IS();

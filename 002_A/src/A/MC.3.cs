@@ -18,32 +18,32 @@ namespace A
 		private void US()
 		{
 			bool isRecording = dyq();
-			if (NC.MY.TS)
+			if (AppPreferences.Instance.PresetSwitchAudio)
 			{
 				string iconPath = System.IO.Path.GetDirectoryName(Application.ExecutablePath);
 				iconPath = System.IO.Path.Combine(iconPath, isRecording ? "Resources/Stop.png" : "Resources/Record.png");
 				if (isRecording)
 				{
-					A.FP.MY.YY(sl, iconPath, null);
+					SoundCache.Instance.PlaySound(sl, iconPath, null);
 					return;
 				}
-				A.FP.MY.YY(sn, iconPath, null);
+				SoundCache.Instance.PlaySound(sn, iconPath, null);
 			}
 		}
 
 		private void OS()
 		{
-			YY(!NC.MY.YY);
-			if (NC.MY.TS)
+			YY(!AppPreferences.Instance.MuteMicrophone);
+			if (AppPreferences.Instance.PresetSwitchAudio)
 			{
 				string iconPath = System.IO.Path.GetDirectoryName(Application.ExecutablePath);
-				iconPath = System.IO.Path.Combine(iconPath, NC.MY.YY ? "Resources/noise_gate_off.png" : "Resources/noise_gate.png");
-				if (NC.MY.YY)
+				iconPath = System.IO.Path.Combine(iconPath, AppPreferences.Instance.MuteMicrophone ? "Resources/noise_gate_off.png" : "Resources/noise_gate.png");
+				if (AppPreferences.Instance.MuteMicrophone)
 				{
-					A.FP.MY.YY(sp, iconPath, null);
+					SoundCache.Instance.PlaySound(sp, iconPath, null);
 					return;
 				}
-				A.FP.MY.YY(sr, iconPath, null);
+				SoundCache.Instance.PlaySound(sr, iconPath, null);
 			}
 		}
 
@@ -107,27 +107,27 @@ namespace A
 				var asyncResult = BeginInvoke(callback, new object[] { key, state });
 				return;
 			}
-			YY(NC.MY.PY);
+			YY(AppPreferences.Instance.DuplexOn);
 		}
 
 		public void YY(Guid soundId)
 		{
-			foreach (WR sound in LR.MY.eao())
+			foreach (SoundEffect sound in SfxManager.Instance.GetBasicEffects())
 			{
-				if (sound.MY == soundId)
+				if (sound.Id == soundId)
 				{
 					if (MY(sound))
 					{
 						if (tk.SY)
 						{
-							A.FP.MY.MY(tk, sound, NC.MY.MY, null);
+							SoundCache.Instance.LoadSoundInto(tk, sound, AppPreferences.Instance.FXVolume, null);
 						}
 						// When the PY setting is on and tk.SY holds, the sound was already routed
 						// through tk above, so local playback is skipped to avoid playing it
 						// twice.
-						if (NC.MY.AS && !(NC.MY.PY && tk.SY))
+						if (AppPreferences.Instance.PTTSoundEcho && !(AppPreferences.Instance.DuplexOn && tk.SY))
 						{
-							LR.MY.MY(sound, NC.MY.MY);
+							SfxManager.Instance.Play(sound, AppPreferences.Instance.FXVolume);
 						}
 					}
 					break;
@@ -137,11 +137,11 @@ namespace A
 
 		public void PY(string soundName)
 		{
-			foreach (WR sound in LR.MY.eao())
+			foreach (SoundEffect sound in SfxManager.Instance.GetBasicEffects())
 			{
 				// Names are matched with an ordinal-culture CompareTo, and only the first match is
 				// used; later sounds with the same name are never reached.
-				if (sound.KY().CompareTo(soundName) == 0)
+				if (sound.GetLocalizedName().CompareTo(soundName) == 0)
 				{
 					if (MY(sound))
 					{
@@ -149,18 +149,18 @@ namespace A
 						{
 							if (tk.SY)
 							{
-								A.FP.MY.MY(tk, sound, NC.MY.MY, null);
+								SoundCache.Instance.LoadSoundInto(tk, sound, AppPreferences.Instance.FXVolume, null);
 							}
 							// Same rule as the Guid overload: with PY on and tk.SY true, playback
 							// stops after the tk call and LR does not also play it.
-							if (NC.MY.PY)
+							if (AppPreferences.Instance.DuplexOn)
 							{
 								if (tk.SY)
 								{
 									break;
 								}
 							}
-							LR.MY.MY(sound, NC.MY.MY);
+							SfxManager.Instance.Play(sound, AppPreferences.Instance.FXVolume);
 						}
 					}
 					break;
@@ -186,11 +186,11 @@ namespace A
 
 		private void SP()
 		{
-			PresetItem preset = WU.MY.MY(NC.MY.SY);
+			PresetItem preset = PresetContainer.Instance.GetPreset(AppPreferences.Instance.LastPreset);
 			if (preset != null)
 			{
 				string folder = System.IO.Path.GetDirectoryName(Application.ExecutablePath);
-				WU.MY.MY(sf, System.IO.Path.Combine(folder, "Resources/ studentexplain219Delete.png"), preset, 1d);
+				PresetContainer.Instance.PlaySample(sf, System.IO.Path.Combine(folder, "Resources/ studentexplain219Delete.png"), preset, 1d);
 			}
 		}
 
@@ -204,18 +204,18 @@ namespace A
 
 		private void KY(string presetName)
 		{
-			foreach (PresetItem preset in WU.MY.MY)
+			foreach (PresetItem preset in PresetContainer.Instance.Presets)
 			{
-				if (presetName.CompareTo(preset.eaf()) == 0)
+				if (presetName.CompareTo(preset.GetLocalizedName()) == 0)
 				{
 					if (preset.Loaded)
 					{
 						if (dzd(preset))
 						{
-							if (NC.MY.TS)
+							if (AppPreferences.Instance.PresetSwitchAudio)
 							{
 								string folder = System.IO.Path.GetDirectoryName(Application.ExecutablePath);
-								WU.MY.MY(sf, System.IO.Path.Combine(folder, "Resources/ studentexplain219Delete.png"), preset);
+								PresetContainer.Instance.PlaySample(sf, System.IO.Path.Combine(folder, "Resources/ studentexplain219Delete.png"), preset);
 							}
 						}
 					}
@@ -226,10 +226,10 @@ namespace A
 
 		public void NY(string presetName)
 		{
-			PresetItem preset = WU.MY.ect(presetName);
+			PresetItem preset = PresetContainer.Instance.FindPresetByName(presetName);
 			if (preset != null)
 			{
-				WU.MY.YY(preset);
+				PresetContainer.Instance.PlaySample(preset);
 			}
 		}
 
@@ -238,9 +238,9 @@ namespace A
 			// The slider value is in hundredths, so 150 becomes a pitch of 1.5; tk is only updated
 			// when the value actually changes.
 			double pitch = (double)value / 100.0;
-			if (NC.MY.MY != pitch)
+			if (AppPreferences.Instance.FXVolume != pitch)
 			{
-				NC.MY.MY = pitch;
+				AppPreferences.Instance.FXVolume = pitch;
 				tk.MY(pitch);
 			}
 		}
@@ -248,34 +248,34 @@ namespace A
 		private void VY(object sender, EventArgs e)
 		{
 			SS();
-			if (NC.MY.MY == ViewModeType.TWEAK)
+			if (AppPreferences.Instance.ViewMode == ViewModeType.TWEAK)
 			{
-				NC.MY.MY = ViewModeType.MAIN;
+				AppPreferences.Instance.ViewMode = ViewModeType.MAIN;
 			}
 			else
 			{
-				NC.MY.MY = ViewModeType.TWEAK;
-				MY(this, NC.MY.MY);
-				SY(this, NC.MY.YY, NC.MY.SY);
+				AppPreferences.Instance.ViewMode = ViewModeType.TWEAK;
+				MY(this, AppPreferences.Instance.PitchShift);
+				SY(this, AppPreferences.Instance.TimbreShift, AppPreferences.Instance.TimbreStrength);
 			}
 			Invalidate();
 		}
 
 		private void PY(float value)
 		{
-			PI control = dzc("voiceShape");
+			PI control = dzc(SJ.MY(8115));
 			if (control != null)
 			{
-				(control as CI).YY(value);
+				(control as CI).SetPitchShift(value);
 			}
 		}
 
 		private void KY(float value)
 		{
-			PI control = dzc("voiceShape");
+			PI control = dzc(SJ.MY(8115));
 			if (control != null)
 			{
-				(control as CI).SY(value);
+				(control as CI).SetTimbre(value);
 			}
 		}
 
@@ -283,20 +283,20 @@ namespace A
 		{
 			// The label is cleared first so it refreshes even when the new text equals the old
 			// one.
-			zn.MY = string.Empty;
-			string text = preset.eaf();
+			zn.PresetName = string.Empty;
+			string text = preset.GetLocalizedName();
 			// Titles longer than 24 characters are cut to 21 plus "...", so a 30-character name
 			// shows as 24 characters.
 			if (text.Length > 24)
 			{
 				text = text.Substring(0, 21) + "...";
 			}
-			zn.MY = text;
+			zn.PresetName = text;
 			Text = Application.ProductName + " - " + text;
-			if (NC.MY.QS)
+			if (AppPreferences.Instance.ShowTrayIcon)
 			{
 				zy.Text = Application.ProductName + " - " + text;
-				var array = zz.Items.Find("comboLastPresets", false);
+				var array = zz.Items.Find(SJ.MY(8215), false);
 				if (array != null)
 				{
 					// Find returns an empty array rather than null when nothing matches, so index
@@ -319,7 +319,7 @@ namespace A
 		{
 			if (InvokeRequired)
 			{
-				LE callback = new LE(NP);
+				FinishedHandler callback = new FinishedHandler(NP);
 				BeginInvoke(callback, new object[0]);
 			}
 			else
@@ -330,15 +330,15 @@ namespace A
 
 		private void EP()
 		{
-			PresetItem preset = WU.MY.MY(NC.MY.SY);
+			PresetItem preset = PresetContainer.Instance.GetPreset(AppPreferences.Instance.LastPreset);
 			if (preset != null)
 			{
-				LearningItem learningItem = UC.MY.MY(preset);
+				LearningItem learningItem = LearningSettings.Instance.GetLearningItem(preset);
 				if (learningItem != null)
 				{
-					learningItem.Pitch = NC.MY.MY;
-					learningItem.TimbreShift = NC.MY.YY;
-					learningItem.TimbreStrength = NC.MY.SY;
+					learningItem.Pitch = AppPreferences.Instance.PitchShift;
+					learningItem.TimbreShift = AppPreferences.Instance.TimbreShift;
+					learningItem.TimbreStrength = AppPreferences.Instance.TimbreStrength;
 					learningItem.EQ = dys();
 					learningItem.EQPre = dyv();
 					learningItem.UserModified = true;
@@ -348,33 +348,33 @@ namespace A
 					EffectType[] array = (EffectType[])Enum.GetValues(typeof(EffectType));
 					foreach (EffectType effectType in array)
 					{
-						PostEffect effect = NC.MY.MY(effectType);
+						PostEffect effect = AppPreferences.Instance.GetPostEffect(effectType);
 						if (effect != null && effect.On)
 						{
 							learningItem.AddEffect(effect);
 						}
 					}
 					learningItem.SpectralPoints.Clear();
-					foreach (SpectralPoint point in AB.MY.MY)
+					foreach (SpectralPoint point in SpectralEnvelope.Instance.SpectralPoints)
 					{
 						learningItem.SpectralPoints.Add(point);
 					}
-					learningItem.SpectralDrawMode = AB.MY.MY;
+					learningItem.SpectralDrawMode = SpectralEnvelope.Instance.DrawMode;
 					// VST state is serialized under a temporary <VST/> root and only the inner XML
 					// is stored, so the root element is not kept.
 					var xmlDocument = new System.Xml.XmlDocument();
 					xmlDocument.LoadXml("<VST/>");
 					var documentElement = xmlDocument.DocumentElement;
-					JU.MY.MY(xmlDocument, documentElement);
+					PluginManager.Instance.SavePluginData(xmlDocument, documentElement);
 					learningItem.VSTInfo = documentElement.InnerXml;
 					// A default profile is created when there are no profiles, or when the first
 					// profile holds no items; the item then becomes its only entry and the
 					// default-mode item.
-					if (UC.MY.MY == null || (UC.MY.MY != null && UC.MY.MY.Length != 0 && UC.MY.MY[0].Items.Length == 0))
+					if (LearningSettings.Instance.Profiles == null || (LearningSettings.Instance.Profiles != null && LearningSettings.Instance.Profiles.Length != 0 && LearningSettings.Instance.Profiles[0].Items.Length == 0))
 					{
 						string title = MorphVOXPro.MyResources.DEFAULT_PROFILE;
 						LearningProfile profile = new LearningProfile();
-						profile.FilePath = System.IO.Path.Combine(UC.MY.MY(), string.Format("LearnedProfile{0}.xml", Guid.NewGuid().ToString()));
+						profile.FilePath = System.IO.Path.Combine(LearningSettings.Instance.GetAppDataFolder(), string.Format("LearnedProfile{0}.xml", Guid.NewGuid().ToString()));
 						profile.Title = title;
 						profile.Description = "<No Description>";
 						profile.UniqueID = Guid.NewGuid().ToString();
@@ -382,28 +382,28 @@ namespace A
 						learningItem.PresetName = preset.PresetName;
 						learningItem.DefaultMode = true;
 						int i = profile.LearnedItems.Add(learningItem);
-						UC.MY.MY = new LearningProfile[] { profile };
-						NC.MY.MS = title;
+						LearningSettings.Instance.Profiles = new LearningProfile[] { profile };
+						AppPreferences.Instance.VoiceProfile = title;
 					}
 					else if (learningItem.PresetID == Guid.Empty)
 					{
 						learningItem.PresetID = preset.PresetID;
 						learningItem.PresetName = preset.PresetName;
-						LearningProfile currentProfile = UC.MY.MY(NC.MY.MS);
+						LearningProfile currentProfile = LearningSettings.Instance.GetProfile(AppPreferences.Instance.VoiceProfile);
 						if (currentProfile != null)
 						{
 							int j = currentProfile.LearnedItems.Add(learningItem);
 						}
 					}
-					LearningProfile activeProfile = UC.MY.MY(NC.MY.MS);
+					LearningProfile activeProfile = LearningSettings.Instance.GetProfile(AppPreferences.Instance.VoiceProfile);
 					// Profiles saved without an id receive one before being written out by eai.
 					if (activeProfile != null && string.IsNullOrEmpty(activeProfile.UniqueID))
 					{
 						activeProfile.UniqueID = Guid.NewGuid().ToString();
 					}
-					UC.MY.eai();
-					WU.MY.PY();
-					zn.MY = QO.MY;
+					LearningSettings.Instance.Save();
+					PresetContainer.Instance.ClearChanged();
+					zn.State = QO.Normal;
 					zt.Visible = false;
 					vo.Refresh();
 				}
@@ -413,7 +413,7 @@ namespace A
 		private void QY(object sender, EventArgs e)
 		{
 			SS();
-			NC.MY.MY = ViewModeType.MAIN;
+			AppPreferences.Instance.ViewMode = ViewModeType.MAIN;
 		}
 
 		private void ZY(object sender, EventArgs e)
@@ -503,11 +503,11 @@ namespace A
 				WPY archive = new WPY(file.FullName);
 				if (archive != null)
 				{
-					string[] array = archive.MY("index");
+					string[] array = archive.GetFileNames("index");
 					if (array.Length > 0)
 					{
 						string text = array[0];
-						System.IO.MemoryStream stream = archive.MY(text);
+						System.IO.MemoryStream stream = archive.GetStream(text);
 						if (stream != null)
 						{
 							var xmlDocument = new System.Xml.XmlDocument();
@@ -542,14 +542,14 @@ namespace A
 			catch
 			{
 				EU legacyArchive = new EU(file.FullName);
-				string[] array2 = legacyArchive.ecp("index");
+				string[] array2 = legacyArchive.GetFileNames("index");
 				string[] array3 = array2;
 				int j = 0;
 				// This loop only ever looks at the first entry; every path leads to a break.
 				while (j < array3.Length)
 				{
 					string entryName = array3[j];
-					System.IO.MemoryStream stream2 = legacyArchive.MY(entryName);
+					System.IO.MemoryStream stream2 = legacyArchive.GetStream(entryName);
 					if (stream2 == null || stream2 == null)
 					{
 						break;
@@ -572,13 +572,13 @@ namespace A
 			// not be loaded.
 			if (!flag)
 			{
-				DialogResult dialogResult = WO.MY(this, string.Format(MorphVOXPro.MyResources.NO_LOAD, Application.ProductName, file.Name));
+				DialogResult dialogResult = BL.UN(this, string.Format(MorphVOXPro.MyResources.NO_LOAD, Application.ProductName, file.Name));
 			}
 		}
 
 		private void YY(FileInfo file)
 		{
-			string text = WU.MY.MY(file.Name);
+			string text = PresetContainer.Instance.GetNewPresetPath(file.Name);
 			FileInfo fileInfo = new FileInfo(text);
 			FileInfo fileInfo2 = new FileInfo(text);
 			if (!System.IO.Directory.Exists(fileInfo.DirectoryName))
@@ -588,7 +588,7 @@ namespace A
 			bool flag = true;
 			// An existing file is overwritten only after the user answers Yes; any other answer
 			// leaves it untouched.
-			if (System.IO.File.Exists(text) && WO.MY(this, string.Format(MorphVOXPro.MyResources.PACKFILE_OVERWRITE, fileInfo2.Name, MorphVOXPro.MyResources.ALIAS), string.Format(MorphVOXPro.MyResources.PACKFILE_EXISTS, MorphVOXPro.MyResources.ALIAS), MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation) != DialogResult.Yes)
+			if (System.IO.File.Exists(text) && BL.UN(this, string.Format(MorphVOXPro.MyResources.PACKFILE_OVERWRITE, fileInfo2.Name, MorphVOXPro.MyResources.ALIAS), string.Format(MorphVOXPro.MyResources.PACKFILE_EXISTS, MorphVOXPro.MyResources.ALIAS), MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation) != DialogResult.Yes)
 			{
 				flag = false;
 			}
@@ -600,7 +600,7 @@ namespace A
 
 		private void SY(FileInfo file)
 		{
-			string text = LR.MY.MY(LR.KR.MY, true);
+			string text = SfxManager.Instance.GetSfxFolder(SfxManager.SfxLocation.CommonApplicationData, true);
 			if (!System.IO.Directory.Exists(text))
 			{
 				System.IO.Directory.CreateDirectory(text);
@@ -610,7 +610,7 @@ namespace A
 			string fileName = System.IO.Path.ChangeExtension(file.Name, ".sfx");
 			string text2 = System.IO.Path.Combine(text, fileName);
 			bool flag = true;
-			if (System.IO.File.Exists(text2) && WO.MY(this, string.Format(MorphVOXPro.MyResources.PACKFILE_OVERWRITE, fileName, MorphVOXPro.MyResources.SFX), string.Format(MorphVOXPro.MyResources.PACKFILE_EXISTS, MorphVOXPro.MyResources.SFX), MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation) != DialogResult.Yes)
+			if (System.IO.File.Exists(text2) && BL.UN(this, string.Format(MorphVOXPro.MyResources.PACKFILE_OVERWRITE, fileName, MorphVOXPro.MyResources.SFX), string.Format(MorphVOXPro.MyResources.PACKFILE_EXISTS, MorphVOXPro.MyResources.SFX), MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation) != DialogResult.Yes)
 			{
 				flag = false;
 			}
@@ -622,7 +622,7 @@ namespace A
 
 		private void PY(FileInfo file)
 		{
-			string text = A.KK.MY.MY(A.KK.SK.MY, true);
+			string text = BackgroundManager.Instance.GetPath(BackgroundManager.Location.SharedData, true);
 			if (!System.IO.Directory.Exists(text))
 			{
 				System.IO.DirectoryInfo directoryInfo = System.IO.Directory.CreateDirectory(text);
@@ -630,7 +630,7 @@ namespace A
 			string fileName = System.IO.Path.ChangeExtension(file.Name, ".bck");
 			string text2 = System.IO.Path.Combine(text, fileName);
 			bool flag = true;
-			if (System.IO.File.Exists(text2) && WO.MY(this, string.Format(MorphVOXPro.MyResources.PACKFILE_OVERWRITE, fileName, MorphVOXPro.MyResources.BACKGROUND), string.Format(MorphVOXPro.MyResources.PACKFILE_EXISTS, MorphVOXPro.MyResources.BACKGROUND), MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation) != DialogResult.Yes)
+			if (System.IO.File.Exists(text2) && BL.UN(this, string.Format(MorphVOXPro.MyResources.PACKFILE_OVERWRITE, fileName, MorphVOXPro.MyResources.BACKGROUND), string.Format(MorphVOXPro.MyResources.PACKFILE_EXISTS, MorphVOXPro.MyResources.BACKGROUND), MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation) != DialogResult.Yes)
 			{
 				flag = false;
 			}
@@ -648,21 +648,21 @@ namespace A
 				// thread before the lists are rebuilt under the form lock.
 				if (InvokeRequired)
 				{
-					XW.IW callback = new XW.IW(this.MY);
+					FolderWatcher.UpdateRequestHandler callback = new FolderWatcher.UpdateRequestHandler(this.MY);
 					BeginInvoke(callback, new object[] { sender, e });
 					return;
 				}
 				lock (this)
 				{
-					switch (e.MY)
+					switch (e.Status)
 					{
 					// For this event kind the preset list is reloaded and then the default
 					// learning items are offered for review; the other kind only reloads.
-					case XW.OW.MY:
+					case FolderWatcher.WatcherEventType.Created:
 						CP();
 						RP();
 						return;
-					case XW.OW.YY:
+					case FolderWatcher.WatcherEventType.Deleted:
 						CP();
 						return;
 					}
@@ -677,8 +677,8 @@ namespace A
 
 		private void CP()
 		{
-			WU.MY.MY();
-			PI control = dzc("presetList");
+			PresetContainer.Instance.Load();
+			PI control = dzc(SJ.MY(8002));
 			if (control != null)
 			{
 				control.MY();
@@ -688,16 +688,16 @@ namespace A
 
 		public void RP()
 		{
-			if (UC.MY.eah())
+			if (LearningSettings.Instance.HasCurrentProfile())
 			{
 				// The flag is set while the review dialog runs and cleared afterwards, whatever
 				// the dialog result.
-				UC.MY.MY = true;
+				LearningSettings.Instance.DetectionSalvage = true;
 				List<PresetItem> list = new List<PresetItem>();
-				foreach (PresetItem item in WU.MY.MY)
+				foreach (PresetItem item in PresetContainer.Instance.Presets)
 				{
 					PresetItem preset = item;
-					LearningItem learningItem = UC.MY.MY(preset);
+					LearningItem learningItem = LearningSettings.Instance.GetLearningItem(preset);
 					// Only presets still at their default learning that the user never tuned are
 					// offered.
 					if (learningItem.DefaultMode && !learningItem.UserModified)
@@ -710,17 +710,17 @@ namespace A
 					ZC dialog = new ZC(list, tk, dyk());
 					if (dialog.ShowDialog(this) == DialogResult.OK)
 					{
-						LearningProfile profile = UC.MY.MY(NC.MY.MS);
+						LearningProfile profile = LearningSettings.Instance.GetProfile(AppPreferences.Instance.VoiceProfile);
 						if (profile != null)
 						{
 							// UniqueID is a string, so += 1 appends the character "1" rather than
 							// adding to a number.
 							profile.UniqueID += 1;
 						}
-						UC.MY.eai();
+						LearningSettings.Instance.Save();
 					}
 				}
-				UC.MY.MY = false;
+				LearningSettings.Instance.DetectionSalvage = false;
 			}
 			MY();
 		}
@@ -731,18 +731,18 @@ namespace A
 			{
 				if (InvokeRequired)
 				{
-					XW.IW callback = new XW.IW(this.YY);
+					FolderWatcher.UpdateRequestHandler callback = new FolderWatcher.UpdateRequestHandler(this.YY);
 					BeginInvoke(callback, new object[] { sender, e });
 					return;
 				}
 				lock (this)
 				{
-					switch (e.MY)
+					switch (e.Status)
 					{
-					case XW.OW.MY:
+					case FolderWatcher.WatcherEventType.Created:
 						VP();
 						return;
-					case XW.OW.YY:
+					case FolderWatcher.WatcherEventType.Deleted:
 						VP();
 						return;
 					}
@@ -757,8 +757,8 @@ namespace A
 
 		private void VP()
 		{
-			LR.MY.eap();
-			PI control = dzc("sfxList");
+			SfxManager.Instance.Reload();
+			PI control = dzc(SJ.MY(8021));
 			if (control != null)
 			{
 				control.MY();
@@ -771,18 +771,18 @@ namespace A
 			{
 				if (InvokeRequired)
 				{
-					XW.IW callback = new XW.IW(this.SY);
+					FolderWatcher.UpdateRequestHandler callback = new FolderWatcher.UpdateRequestHandler(this.SY);
 					BeginInvoke(callback, new object[] { sender, e });
 					return;
 				}
 				lock (this)
 				{
-					switch (e.MY)
+					switch (e.Status)
 					{
-					case XW.OW.MY:
+					case FolderWatcher.WatcherEventType.Created:
 						QP();
 						return;
-					case XW.OW.YY:
+					case FolderWatcher.WatcherEventType.Deleted:
 						QP();
 						return;
 					}
@@ -797,8 +797,8 @@ namespace A
 
 		private void QP()
 		{
-			A.KK.MY.MY();
-			PI control = dzc("backgroundList");
+			BackgroundManager.Instance.Refresh();
+			PI control = dzc(SJ.MY(8040));
 			if (control != null)
 			{
 				control.MY();
@@ -817,21 +817,21 @@ namespace A
 
 		public void ZP()
 		{
-			NC.MY.WY = !NC.MY.WY;
-			bool flag = NC.MY.EY != string.Empty;
+			AppPreferences.Instance.TalkKeyOn = !AppPreferences.Instance.TalkKeyOn;
+			bool flag = AppPreferences.Instance.TalkKeyValue != string.Empty;
 			VY();
 		}
 
 		public void UP()
 		{
 			IQ dialog = new IQ();
-			dialog.MY = this.tk;
-			dialog.MY = XQ.MY.MY;
+			dialog.PlaybackStream = this.tk;
+			dialog.Alarms = AlarmScheduler.Instance.Alarms;
 			if (dialog.ShowDialog(this) == DialogResult.OK)
 			{
-				XQ.MY.MY = dialog.MY;
-				XQ.MY.YY();
-				if (XQ.MY.MY.Count > 0)
+				AlarmScheduler.Instance.Alarms = dialog.Alarms;
+				AlarmScheduler.Instance.Save();
+				if (AlarmScheduler.Instance.Alarms.Count > 0)
 				{
 					if (!zp.Enabled)
 					{
@@ -850,66 +850,66 @@ namespace A
 		private void XY(object sender, EventArgs e)
 		{
 			SS();
-			if (NC.MY.MY == ViewModeType.BACKGROUNDS)
+			if (AppPreferences.Instance.ViewMode == ViewModeType.BACKGROUNDS)
 			{
-				NC.MY.MY = ViewModeType.MAIN;
+				AppPreferences.Instance.ViewMode = ViewModeType.MAIN;
 			}
 			else
 			{
-				NC.MY.MY = ViewModeType.BACKGROUNDS;
-				QB.MY.MY();
+				AppPreferences.Instance.ViewMode = ViewModeType.BACKGROUNDS;
+				QB.Instance.MY();
 			}
 			Invalidate();
 		}
 
 		public void GY(object sender, EventArgs e)
 		{
-			NK background = A.KK.MY.MY(NC.MY.UY);
+			BackgroundItem background = BackgroundManager.Instance.GetItem(AppPreferences.Instance.BackgroundFile);
 			if (background != null)
 			{
 				if (MY(background))
 				{
-					NC.MY.IY = background.SY;
+					AppPreferences.Instance.LastBackgroundSet = background.SoundFile;
 					// When nothing is playing, volume is set and the background loaded before play
 					// is started; otherwise the call goes to YY on the player.
-					if (!A.KK.MY.IsPlaying)
+					if (!BackgroundManager.Instance.IsPlaying)
 					{
-						float volumePercent = NC.MY.KY;
-						A.KK.MY.MY(tk, volumePercent);
-						A.KK.MY.MY(tk, background, true);
-						A.KK.MY.MY(tk);
+						float volumePercent = AppPreferences.Instance.BackgroundSoundVolume;
+						BackgroundManager.Instance.SetVolume(tk, volumePercent);
+						BackgroundManager.Instance.SetBackground(tk, background, true);
+						BackgroundManager.Instance.Play(tk);
 					}
 					else
 					{
-						A.KK.MY.YY(tk);
+						BackgroundManager.Instance.Stop(tk);
 					}
 				}
 			}
 		}
 
-		private bool MY(NK background)
+		private bool MY(BackgroundItem background)
 		{
 			bool result = true;
-			// Backgrounds flagged by SY or PY must pass the NSY check once; KY records that so
-			// later plays skip it.
-			if ((background.SY || background.PY) && !background.KY)
+			// Backgrounds that need a certificate or a purchase must pass the NSY check once;
+			// SkipTrial records that so later plays skip it.
+			if ((background.RequiresCertificate || background.RequiresPurchase) && !background.SkipTrial)
 			{
-				if (!NSY.YY(background.MY, string.Empty, background.CY(), false, true))
+				if (!NSY.YY(background.ProductID, string.Empty, background.GetLocalizedProductName(), false, true))
 				{
 					result = false;
 				}
 				else
 				{
-					background.KY = true;
+					background.SkipTrial = true;
 				}
 			}
 			return result;
 		}
 
-		private bool YY(NK background)
+		private bool YY(BackgroundItem background)
 		{
 			bool result = true;
-			SSY status = NSY.MY(background.MY);
+			SSY status = NSY.MY(background.ProductID);
 			if (status.Status != PSY.Purchased)
 			{
 				result = false;
@@ -919,24 +919,24 @@ namespace A
 
 		public void YY(object sender, int value)
 		{
-			NK background = A.KK.MY.MY(NC.MY.UY);
+			BackgroundItem background = BackgroundManager.Instance.GetItem(AppPreferences.Instance.BackgroundFile);
 			if (background != null)
 			{
 				// The slider value is in hundredths, so 75 gives a volume of 0.75, stored before
 				// it is applied to the player.
 				float num = (float)value / 100f;
-				NC.MY.KY = num;
+				AppPreferences.Instance.BackgroundSoundVolume = num;
 				if (background != null)
 				{
-					A.KK.MY.MY(tk, num);
+					BackgroundManager.Instance.SetVolume(tk, num);
 				}
-				A.FP.MY.YY();
+				SoundCache.Instance.Stop();
 			}
 		}
 
 		private void OP()
 		{
-			PI control = dzc("backgroundList");
+			PI control = dzc(SJ.MY(8040));
 			if (control != null)
 			{
 				(control as YI).SY();
@@ -947,14 +947,14 @@ namespace A
 		{
 			if (InvokeRequired)
 			{
-				NE callback = new NE(this.SY);
+				NewVersionHandler callback = new NewVersionHandler(this.SY);
 				var asyncResult = BeginInvoke(callback, new object[] { sender, first, second, third });
 				return;
 			}
-			// TW.MY.PY is only reached when NS is set, the check call returns false and GY is set.
-			if (NC.MY.NS && !MY(false, true, true, first, second, third) && NC.MY.GY)
+			// EventHub.Instance.PY is only reached when NS is set, the check call returns false and GY is set.
+			if (AppPreferences.Instance.PromptNewUpdateDlg && !MY(false, true, true, first, second, third) && AppPreferences.Instance.TipOfDay)
 			{
-				TW.MY.PY(this);
+				EventHub.Instance.RaiseYE(this);
 			}
 		}
 
@@ -987,7 +987,7 @@ namespace A
 
 		private void HY(object state)
 		{
-			tk.SetSpectralPoints(AB.MY.MY);
+			tk.SetSpectralPoints(SpectralEnvelope.Instance.SpectralPoints);
 		}
 
 		private void JY(object sender, EventArgs e)
@@ -997,8 +997,8 @@ namespace A
 
 		public void XP()
 		{
-			GQ dialog = new GQ();
-			dialog.MainForm = this;
+			ns39.ActivateAddOns dialog = new ns39.ActivateAddOns();
+			dialog.Owner = this;
 			DialogResult dialogResult = dialog.ShowDialog(this);
 			foreach (Control control in zi.Controls)
 			{
@@ -1017,13 +1017,13 @@ namespace A
 
 		private void GP()
 		{
-			bool state = NC.MY.HS;
+			bool state = AppPreferences.Instance.StandardUIFlag;
 		}
 
 		private void JP()
 		{
-			WU.MY.MY();
-			PI control = dzc("presetList");
+			PresetContainer.Instance.Load();
+			PI control = dzc(SJ.MY(8002));
 			if (control != null)
 			{
 				control.MY();
@@ -1033,16 +1033,16 @@ namespace A
 
 		private void AP(float first, float second)
 		{
-			vp.YY = first;
-			vp.SY = second;
+			vp.Level = first;
+			vp.Peak = second;
 		}
 
 		private void NY(float value)
 		{
-			PI control = dzc("voiceShape");
+			PI control = dzc(SJ.MY(8115));
 			if (control != null)
 			{
-				(control as CI).PY(value);
+				(control as CI).SetTimbreStrength(value);
 			}
 		}
 
@@ -1057,18 +1057,18 @@ namespace A
 
 		public void HY(string profileTitle)
 		{
-			if (NC.MY.MS != profileTitle)
+			if (AppPreferences.Instance.VoiceProfile != profileTitle)
 			{
-				LearningProfile profile = UC.MY.MY(profileTitle);
+				LearningProfile profile = LearningSettings.Instance.GetProfile(profileTitle);
 				if (profile != null)
 				{
-					NC.MY.MS = profileTitle;
-					PresetItem preset = WU.MY.MY(NC.MY.SY);
+					AppPreferences.Instance.VoiceProfile = profileTitle;
+					PresetItem preset = PresetContainer.Instance.GetPreset(AppPreferences.Instance.LastPreset);
 					if (preset != null)
 					{
 						bool loaded = SY(preset, true);
 					}
-					PI control = dzc("presetList");
+					PI control = dzc(SJ.MY(8002));
 					if (control != null)
 					{
 						(control as RI).WY();
@@ -1083,10 +1083,10 @@ namespace A
 			if (toolStripMenuItem != null)
 			{
 				string text = toolStripMenuItem.Text;
-				DialogResult dialogResult = WO.MY(this, string.Format(MorphVOXPro.MyResources.REMOVE_PROFILE_MESSAGE, text), MorphVOXPro.MyResources.REMOVE_PROFILE_CAPTION, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation);
+				DialogResult dialogResult = BL.UN(this, string.Format(MorphVOXPro.MyResources.REMOVE_PROFILE_MESSAGE, text), MorphVOXPro.MyResources.REMOVE_PROFILE_CAPTION, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation);
 				if (dialogResult == DialogResult.Yes)
 				{
-					LearningProfile profile = UC.MY.MY(text);
+					LearningProfile profile = LearningSettings.Instance.GetProfile(text);
 					if (profile != null)
 					{
 						string filePath = profile.FilePath;
@@ -1096,9 +1096,9 @@ namespace A
 						}
 					}
 					List<LearningProfile> list = new List<LearningProfile>();
-					if (UC.MY.MY != null)
+					if (LearningSettings.Instance.Profiles != null)
 					{
-						foreach (LearningProfile item in UC.MY.MY)
+						foreach (LearningProfile item in LearningSettings.Instance.Profiles)
 						{
 							// Profiles are matched by title, so every profile with the removed
 							// title is dropped from the list, while only the first match had its
@@ -1109,23 +1109,23 @@ namespace A
 							}
 						}
 					}
-					UC.MY.MY = list.ToArray();
-					UC.MY.eai();
+					LearningSettings.Instance.Profiles = list.ToArray();
+					LearningSettings.Instance.Save();
 					// When the active profile is removed, the first remaining one becomes active,
 					// or none if the list is now empty.
-					if (NC.MY.MS == text)
+					if (AppPreferences.Instance.VoiceProfile == text)
 					{
-						NC.MY.MS = string.Empty;
-						if (UC.MY.MY.Length != 0)
+						AppPreferences.Instance.VoiceProfile = string.Empty;
+						if (LearningSettings.Instance.Profiles.Length != 0)
 						{
-							NC.MY.MS = UC.MY.MY[0].Title;
+							AppPreferences.Instance.VoiceProfile = LearningSettings.Instance.Profiles[0].Title;
 						}
 					}
-					RI presetList = dzc("presetList") as RI;
+					RI presetList = dzc(SJ.MY(8002)) as RI;
 					if (presetList != null)
 					{
 						presetList.MY();
-						presetList.YY(WU.MY.MY(NC.MY.SY));
+						presetList.YY(PresetContainer.Instance.GetPreset(AppPreferences.Instance.LastPreset));
 					}
 					MY();
 				}
@@ -1136,7 +1136,7 @@ namespace A
 		{
 			if (InvokeRequired)
 			{
-				FH callback = new FH(PY);
+				MenuHandler callback = new MenuHandler(PY);
 				// This uses a blocking Invoke, unlike the hotkey handlers, so the caller waits
 				// until the menu item exists.
 				Invoke(callback, new object[] { sender, title });
@@ -1144,10 +1144,10 @@ namespace A
 			}
 			EventHandler handler = HY;
 			ToolStripMenuItem toolStripMenuItem = new ToolStripMenuItem(title, null, handler);
-			AU icon = JU.MY.edi(title);
+			PluginDescriptor icon = PluginManager.Instance.GetPluginDescriptor(title);
 			if (icon != null)
 			{
-				toolStripMenuItem.Image = icon.YY.ToBitmap();
+				toolStripMenuItem.Image = icon.SmallIcon.ToBitmap();
 				toolStripMenuItem.ForeColor = A.UP.SY;
 				// An item is only added to the menu when it has an icon; titles without one are
 				// skipped.
@@ -1164,7 +1164,7 @@ namespace A
 				item.Click -= HY;
 			}
 			xb.DropDownItems.Clear();
-			List<string> list = JU.MY.edd();
+			List<string> list = PluginManager.Instance.GetMenuNames();
 			if (list.Count > 0)
 			{
 				EventHandler handler = HY;
@@ -1178,10 +1178,10 @@ namespace A
 						// Unlike the single-item path, every title is added here, and the icon is
 						// optional.
 						xb.DropDownItems.Add(toolStripMenuItem);
-						AU icon = JU.MY.edi(text);
+						PluginDescriptor icon = PluginManager.Instance.GetPluginDescriptor(text);
 						if (icon != null)
 						{
-							toolStripMenuItem.Image = icon.YY.ToBitmap();
+							toolStripMenuItem.Image = icon.SmallIcon.ToBitmap();
 						}
 					}
 				}
@@ -1192,7 +1192,7 @@ namespace A
 		{
 			if (InvokeRequired)
 			{
-				AH callback = new AH(LY);
+				SenderHandler callback = new SenderHandler(LY);
 				Invoke(callback, new object[] { state });
 				return;
 			}
@@ -1208,7 +1208,7 @@ namespace A
 		{
 			if (tk != null)
 			{
-				tk.MY(data, flag, NC.MY.MY, context);
+				tk.MY(data, flag, AppPreferences.Instance.FXVolume, context);
 			}
 		}
 

@@ -20,21 +20,21 @@ namespace A
         {
             if (InvokeRequired)
             {
-                SL d = MY;
+                ByteBufferHandler d = MY;
                 IAsyncResult result = this.BeginInvoke(d, new object[1] { buffer });
                 return;
             }
-            // When NC.MY.HY is set, the three settings are pushed to tk first and the buffer is
+            // When AppPreferences.Instance.UseDirectShow is set, the three settings are pushed to tk first and the buffer is
             // then passed through the second overload; otherwise a single call hands the form and
             // buffer to tk.
-            if (NC.MY.HY)
+            if (AppPreferences.Instance.UseDirectShow)
             {
-                tk.MY(NC.MY.SY, NC.MY.KS, NC.MY.NS);
-                tk.MY(NC.MY.KY, buffer, NC.MY.MY, NC.MY.KY);
+                tk.MY(AppPreferences.Instance.SampleRate, AppPreferences.Instance.BitDepth, AppPreferences.Instance.Channels);
+                tk.MY(AppPreferences.Instance.PlaybackDeviceDS, buffer, AppPreferences.Instance.FXVolume, AppPreferences.Instance.UseWAS);
             }
             else
             {
-                tk.MY(this, NC.MY.MY, buffer, NC.MY.MY);
+                tk.MY(this, AppPreferences.Instance.PlaybackDevice, buffer, AppPreferences.Instance.FXVolume);
             }
         }
 
@@ -304,8 +304,8 @@ namespace A
 
         /// <summary>
         /// Builds an XML element from a fixed template and appends the current preset's name and
-        /// the preset count. Nothing is sent when no preset matches NC.MY.SY, and any exception
-        /// from JU.MY.MY is discarded.
+        /// the preset count. Nothing is sent when no preset matches AppPreferences.Instance.LastPreset, and any exception
+        /// from PluginManager.Instance.MY is discarded.
         /// </summary>
         private void SK()
         {
@@ -314,7 +314,7 @@ namespace A
 
             XmlNode root = document.DocumentElement;
 
-            ZalriDor.VoiceMorph.PresetItem preset = WU.MY.MY(NC.MY.SY);
+            ZalriDor.VoiceMorph.PresetItem preset = PresetContainer.Instance.GetPreset(AppPreferences.Instance.LastPreset);
 
             if (preset != null)
             {
@@ -323,12 +323,12 @@ namespace A
                 XmlNode appended = root.AppendChild(nameNode);
 
                 XmlNode countNode = document.CreateElement(SJ.MY(9312));
-                countNode.InnerText = WU.MY.MY.Count.ToString();
+                countNode.InnerText = PresetContainer.Instance.Presets.Count.ToString();
                 root.AppendChild(countNode);
 
                 try
                 {
-                    JU.MY.MY(root);
+                    PluginManager.Instance.LoadPluginData(root);
                 }
                 catch { }
             }
@@ -338,7 +338,7 @@ namespace A
         {
             if (id == uc)
             {
-                WU.MY.KY();
+                PresetContainer.Instance.MarkChanged();
             }
         }
         #endregion
@@ -351,15 +351,15 @@ namespace A
 
         private void PK()
         {
-            foreach (string name in JU.MY.edd())
+            foreach (string name in PluginManager.Instance.GetMenuNames())
             {
-                AU item = JU.MY.edi(name);
+                PluginDescriptor item = PluginManager.Instance.GetPluginDescriptor(name);
             }
         }
 
         private void MS(object sender, EventArgs e)
         {
-            if (JU.MY.MY.Count == 0)
+            if (PluginManager.Instance.Plugins.Count == 0)
             {
                 QU dialog = new QU();
                 DialogResult result = dialog.ShowDialog(this);
@@ -374,13 +374,13 @@ namespace A
         {
             if (InvokeRequired)
             {
-                JL d = PY;
+                PresetHandler d = PY;
                 bool result = BeginInvoke(d, new object[1] { preset }).AsyncWaitHandle.WaitOne();
                 return;
             }
 
 
-            TW.MY.YY(preset);
+            EventHub.Instance.RaiseAL(preset);
         }
 
         /// <summary>
@@ -402,12 +402,12 @@ namespace A
                 System.Diagnostics.Process process = System.Diagnostics.Process.Start(startInfo);
                 process.WaitForExit();
 
-                DialogResult result = WO.MY(this, MorphVOXPro.MyResources.REINSTALL_DRIVER_DONE, MorphVOXPro.MyResources.REINSTALL_DRIVER_DONE_TITLE, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                DialogResult result = BL.UN(this, MorphVOXPro.MyResources.REINSTALL_DRIVER_DONE, MorphVOXPro.MyResources.REINSTALL_DRIVER_DONE_TITLE, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 
             }
             catch (Exception e)
             {
-                DialogResult result = WO.MY(this, MorphVOXPro.MyResources.REINSTALL_DRIVER_ERROR + SJ.MY(9405) + e.Message, MorphVOXPro.MyResources.REINSTALL_DRIVER_ERR_TITLE, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                DialogResult result = BL.UN(this, MorphVOXPro.MyResources.REINSTALL_DRIVER_ERROR + SJ.MY(9405) + e.Message, MorphVOXPro.MyResources.REINSTALL_DRIVER_ERR_TITLE, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             }
         }
 
@@ -423,10 +423,10 @@ namespace A
         /// </summary>
         private void LY(string language)
         {
-            NC.MY.WS = language;
-            NC.MY.KY();
+            AppPreferences.Instance.CultureName = language;
+            AppPreferences.Instance.Save();
 
-            DialogResult DResult = WO.MY(this, MorphVOXPro.MyResources.CHANGE_LANG, MorphVOXPro.MyResources.CHANGE_LANG_TITLE, MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk);
+            DialogResult DResult = BL.UN(this, MorphVOXPro.MyResources.CHANGE_LANG, MorphVOXPro.MyResources.CHANGE_LANG_TITLE, MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk);
 
             if (DialogResult.Yes == (DialogResult)DResult)
             {
@@ -480,7 +480,7 @@ namespace A
 
         /// <summary>
         /// Timer tick that drives the level meters and the echo check. Nothing is sampled while tk
-        /// is null, while NC.MY.MY is set, or while the window is minimized.
+        /// is null, while AppPreferences.Instance.IsCompactMode is set, or while the window is minimized.
         /// </summary>
         private void CS(object sender, EventArgs e)
         {
@@ -488,7 +488,7 @@ namespace A
 
             if (tk != null)
             {
-                if (NC.MY.MY == false)
+                if (AppPreferences.Instance.IsCompactMode == false)
                 {
                     if (WindowState != FormWindowState.Minimized)
                     {
@@ -508,10 +508,10 @@ namespace A
                             }
                             else
                             {
-                                // Once NC.MY.US is set, by either branch below and whatever the
+                                // Once AppPreferences.Instance.SuppressScreechTest is set, by either branch below and whatever the
                                 // user answered, no further echo samples are taken and the prompt
                                 // is not shown again.
-                                if (NC.MY.US == false)
+                                if (AppPreferences.Instance.SuppressScreechTest == false)
                                 {
                                     float average = (level1 + level2) / 2;
                                     ue += average;
@@ -531,34 +531,34 @@ namespace A
                                             // -1) can restore it after the settings are saved.
                                             bool wasActive = dyi();
 
-                                            if (NC.MY.XY == true)
+                                            if (AppPreferences.Instance.HQMode == true)
                                             {
-                                                DialogResult answer = WO.MY(this, MorphVOXPro.MyResources.ECHO_VOLUME_MESSAGE.Replace(SJ.MY(9487), SJ.MY(9492)), MorphVOXPro.MyResources.ECHO_VOLUME_CAPTION, MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
+                                                DialogResult answer = BL.UN(this, MorphVOXPro.MyResources.ECHO_VOLUME_MESSAGE.Replace(SJ.MY(9487), SJ.MY(9492)), MorphVOXPro.MyResources.ECHO_VOLUME_CAPTION, MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
 
                                                 if (DialogResult.Yes == answer)
                                                 {
-                                                    NC.MY.PY = false;
-                                                    bool state = NC.MY.HS;
+                                                    AppPreferences.Instance.DuplexOn = false;
+                                                    bool state = AppPreferences.Instance.StandardUIFlag;
                                                 }
 
-                                                NC.MY.US = true;
+                                                AppPreferences.Instance.SuppressScreechTest = true;
                                             }
                                             else
                                             {
-                                                DialogResult answer = WO.MY(this, MorphVOXPro.MyResources.ECHO_CANCELLATION_MESSAGE.Replace(SJ.MY(9487), SJ.MY(9492)), MorphVOXPro.MyResources.ECHO_CANCELLATION_CAPTION, MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
+                                                DialogResult answer = BL.UN(this, MorphVOXPro.MyResources.ECHO_CANCELLATION_MESSAGE.Replace(SJ.MY(9487), SJ.MY(9492)), MorphVOXPro.MyResources.ECHO_CANCELLATION_CAPTION, MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
 
                                                 if (DialogResult.Yes == answer)
                                                 {
-                                                    NC.MY.XY = true;
+                                                    AppPreferences.Instance.HQMode = true;
                                                 }
 
-                                                NC.MY.US = true;
+                                                AppPreferences.Instance.SuppressScreechTest = true;
                                             }
 
                                             // Settings are saved before the state is restored, so
                                             // the answer and the US flag persist even when the
                                             // user declined.
-                                            NC.MY.KY();
+                                            AppPreferences.Instance.Save();
 
                                             MY(wasActive, -1);
                                             OP();
@@ -599,7 +599,7 @@ namespace A
 
         private void TS(object sender, EventArgs e)
         {
-            if (NC.MY.QS == true)
+            if (AppPreferences.Instance.ShowTrayIcon == true)
             {
                 if (WindowState == FormWindowState.Minimized)
                 {
@@ -907,9 +907,9 @@ namespace A
             xq.Visible = false;
             xr.Visible = false;
 
-            wr.Checked = NC.MY.SY;
-            ws.Checked = NC.MY.PY;
-            wt.Checked = NC.MY.YY;
+            wr.Checked = AppPreferences.Instance.AudioEngineOn;
+            ws.Checked = AppPreferences.Instance.DuplexOn;
+            wt.Checked = AppPreferences.Instance.MuteMicrophone;
         }
 
         private void MY(object sender, ToolStripDropDownClosedEventArgs e)
@@ -932,13 +932,13 @@ namespace A
 
         private void YP(object sender, EventArgs e)
         {
-            NC.MY.KY();
-            A.CK.MY.MY();
+            AppPreferences.Instance.Save();
+            new BQ().ShowDialog(this);
         }
 
         /// <summary>
-        /// Profile reload. The three panels are paused, JU is switched off, and all are resumed in
-        /// reverse order after the reload whether or not dwy succeeded.
+        /// Restore of a backup (DQ), then a full reload. The three monitors are paused, JU is
+        /// switched off, and all are resumed in reverse order whether or not the restore succeeded.
         /// </summary>
         private void SP(object sender, EventArgs e)
         {
@@ -946,35 +946,37 @@ namespace A
 
             if (to != null)
             {
-                to.SY();
+                to.Stop();
             }
 
             if (tp != null)
             {
-                tp.SY();
+                tp.Stop();
             }
 
             if (tq != null)
             {
-                tq.SY();
+                tq.Stop();
             }
 
-            JU.MY.MY(false);
+            PluginManager.Instance.SetWatchersPaused(false);
 
-            // The full refresh runs only when dwy returns true; the previous state is restored in
-            // both branches.
-            if (A.CK.MY.dwy())
+            // The full refresh runs only when the restore succeeded; the previous state is restored
+            // in both branches.
+            DQ restore = new DQ();
+            restore.ShowDialog(this);
+            if (restore.MY)
             {
-                NC.MY.PY();
+                AppPreferences.Instance.Load();
                 PY();
-                JU.MY.MY();
-                A.AP.MY.dwk();
-                XQ.MY.SY();
+                PluginManager.Instance.ReloadPlugins();
+                FavoritesLocator.Instance.Reload();
+                AlarmScheduler.Instance.Load();
 
                 MY(wasActive, -1);
-                JU.MY.MY(uc);
+                PluginManager.Instance.InitPlugin(uc);
 
-                UC.MY.eag();
+                LearningSettings.Instance.Load();
 
                 CP();
 
@@ -990,20 +992,20 @@ namespace A
 
             if (to != null)
             {
-                to.YY();
+                to.Start();
             }
 
             if (tp != null)
             {
-                tp.YY();
+                tp.Start();
             }
 
             if (tq != null)
             {
-                tq.YY();
+                tq.Start();
             }
 
-            JU.MY.MY(true);
+            PluginManager.Instance.SetWatchersPaused(true);
         }
 
         private void PP(object sender, EventArgs e)
@@ -1072,41 +1074,41 @@ namespace A
             }
             catch (Exception ex)
             {
-                DialogResult DResult = WO.MY(this, MorphVOXPro.MyResources.NODEFDEVICE_TEXT + System.Environment.NewLine + System.Environment.NewLine + ex.Message, MorphVOXPro.MyResources.NODEFDEVICE_TITLE);
+                DialogResult DResult = BL.UN(this, MorphVOXPro.MyResources.NODEFDEVICE_TEXT + System.Environment.NewLine + System.Environment.NewLine + ex.Message, MorphVOXPro.MyResources.NODEFDEVICE_TITLE);
             }
         }
 
         private void NP(object sender, EventArgs e)
         {
-            JW.YY(this, SJ.MY(9693));
+            ShellHelper.ShowVersionedMessage(this, SJ.MY(9693));
         }
 
         private void EP(object sender, EventArgs e)
         {
             string address = SJ.MY(9744);
 
-            JW.YY(this, address);
+            ShellHelper.ShowVersionedMessage(this, address);
         }
 
         private void WP(object sender, EventArgs e)
         {
             string address = SJ.MY(9831);
 
-            JW.YY(this, address);
+            ShellHelper.ShowVersionedMessage(this, address);
         }
 
         private void CP(object sender, EventArgs e)
         {
             string address = SJ.MY(9922);
 
-            JW.YY(this, address);
+            ShellHelper.ShowVersionedMessage(this, address);
         }
 
         private void RP(object sender, EventArgs e)
         {
             string address = SJ.MY(10015);
 
-            JW.YY(this, address);
+            ShellHelper.ShowVersionedMessage(this, address);
         }
 
         /// <summary>
@@ -1115,11 +1117,11 @@ namespace A
         /// </summary>
         private void TP(object sender, EventArgs e)
         {
-            VC report = new VC();
-            report.MY(SJ.MY(775), SJ.MY(775), false);
+            MapiMailer report = new MapiMailer();
+            report.AddRecipient(SJ.MY(775), SJ.MY(775), false);
 
 
-            SSY info = NSY.MY(XC.aip);
+            SSY info = NSY.MY(SingleInstance.ProductCode);
 
 
             System.Text.StringBuilder text = new System.Text.StringBuilder();
@@ -1138,19 +1140,19 @@ namespace A
             text.Append(System.Environment.Version);
 
             text.Append(System.Environment.NewLine);
-            text.Append(SJ.MY(1058) + NC.MY.WS);
+            text.Append(SJ.MY(1058) + AppPreferences.Instance.CultureName);
 
             text.Append(System.Environment.NewLine);
             text.Append(System.Environment.NewLine);
             text.Append(SJ.MY(2533));
             text.Append(info.User);
 
-            report.YY(SJ.MY(10163), text.ToString());
+            report.Send(SJ.MY(10163), text.ToString());
         }
 
         private void VP(object sender, EventArgs e)
         {
-            DialogResult DResult = WO.MY(this, MorphVOXPro.MyResources.REINSTALL_DRIVER, MorphVOXPro.MyResources.REINSTALL_DRIVER_TITLE, MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
+            DialogResult DResult = BL.UN(this, MorphVOXPro.MyResources.REINSTALL_DRIVER, MorphVOXPro.MyResources.REINSTALL_DRIVER_TITLE, MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
 
             if (DialogResult.Yes == (DialogResult)DResult)
             {
@@ -1160,8 +1162,8 @@ namespace A
 
         private void DP(object sender, EventArgs e)
         {
-            string address = UC.MY.MY();
-            JW.PY(this, address);
+            string address = LearningSettings.Instance.GetAppDataFolder();
+            ShellHelper.LaunchApplication(this, address);
         }
 
 
@@ -1218,12 +1220,12 @@ namespace A
 
         private void QK()
         {
-            JW.YY(this, SJ.MY(10212));
+            ShellHelper.ShowVersionedMessage(this, SJ.MY(10212));
         }
 
         private void FP(object sender, EventArgs e)
         {
-            FB dialog = new FB(tk);
+            ns21.TargetVoiceEntry dialog = new ns21.TargetVoiceEntry(tk);
             DialogResult result = dialog.ShowDialog(this);
 
         }
@@ -1250,7 +1252,7 @@ namespace A
 
         /// <summary>
         /// Handlers are detached before the items are cleared so old items do not keep references
-        /// to AY and FY. Only the first menu marks the profile whose title matches NC.MY.MS.
+        /// to AY and FY. Only the first menu marks the profile whose title matches AppPreferences.Instance.VoiceProfile.
         /// </summary>
         private void PK(object sender, EventArgs e)
         {
@@ -1262,9 +1264,9 @@ namespace A
             xi.DropDownItems.Clear();
 
 
-            if (UC.MY.MY != null)
+            if (LearningSettings.Instance.Profiles != null)
             {
-                foreach (ZalriDor.VoiceMorph.LearningProfile profile in UC.MY.MY)
+                foreach (ZalriDor.VoiceMorph.LearningProfile profile in LearningSettings.Instance.Profiles)
                 {
                     ToolStripMenuItem menuItem = new ToolStripMenuItem(profile.Title);
 
@@ -1273,7 +1275,7 @@ namespace A
 
                     menuItem.Click += AY;
 
-                    if (profile.Title == NC.MY.MS)
+                    if (profile.Title == AppPreferences.Instance.VoiceProfile)
                     {
                         menuItem.Checked = true;
                     }
@@ -1290,9 +1292,9 @@ namespace A
 
             xj.DropDownItems.Clear();
 
-            if (UC.MY.MY != null)
+            if (LearningSettings.Instance.Profiles != null)
             {
-                foreach (ZalriDor.VoiceMorph.LearningProfile profile in UC.MY.MY)
+                foreach (ZalriDor.VoiceMorph.LearningProfile profile in LearningSettings.Instance.Profiles)
                 {
                     ToolStripMenuItem menuItem = new ToolStripMenuItem(profile.Title);
                     menuItem.ForeColor = A.UP.SY;
@@ -1307,11 +1309,11 @@ namespace A
             QC dialog = new QC();
             DialogResult result = dialog.ShowDialog(this);
 
-            // The preset is reapplied only when the dialog reports a change through its MY flag
-            // and a preset matches NC.MY.SY.
-            if (dialog.MY == true)
+            // The preset is reapplied only when the dialog reports a change through its QueryPerformed flag
+            // and a preset matches AppPreferences.Instance.LastPreset.
+            if (dialog.QueryPerformed == true)
             {
-                ZalriDor.VoiceMorph.PresetItem preset = WU.MY.MY(NC.MY.SY);
+                ZalriDor.VoiceMorph.PresetItem preset = PresetContainer.Instance.GetPreset(AppPreferences.Instance.LastPreset);
 
                 if (preset != null)
                 {
@@ -1328,7 +1330,7 @@ namespace A
 
         private void EK(object sender, EventArgs e)
         {
-            MY((FZ)null);
+            MY((VoiceSettings)null);
         }
 
 
@@ -1339,7 +1341,7 @@ namespace A
 
         private void LK(object sender, EventArgs e)
         {
-            ZalriDor.VoiceMorph.PresetItem preset = WU.MY.MY(NC.MY.SY);
+            ZalriDor.VoiceMorph.PresetItem preset = PresetContainer.Instance.GetPreset(AppPreferences.Instance.LastPreset);
 
             if (preset != null)
             {

@@ -8,8 +8,6 @@ using ZalriDor.VoiceMorph;
 using ZalriDor.MorphGlue;
 using System.Windows.Forms;
 using System.ComponentModel;
-using ZalriDor.SBZipUtil;
-using ZalriDor.Plugins;
 using System.Runtime.Remoting;
 using ZalriDor.ZenviRa;
 
@@ -24,10 +22,10 @@ namespace A
             if (DialogResult.OK == zg.ShowDialog(this))
             {
                 // If no preset matches, nothing is written even though the dialog returned OK.
-                PresetItem preset = WU.MY.MY(NC.MY.SY);
+                PresetItem preset = PresetContainer.Instance.GetPreset(AppPreferences.Instance.LastPreset);
                 if (preset != null)
                 {
-                    LearningItem learning = UC.MY.MY(preset);
+                    LearningItem learning = LearningSettings.Instance.GetLearningItem(preset);
 
                     // The report is built in memory and written in one go only after every section
                     // is complete.
@@ -306,7 +304,7 @@ namespace A
             // the trial data.
             if (-1 == ul)
             {
-                SSY trial = NSY.MY(XC.aip);
+                SSY trial = NSY.MY(SingleInstance.ProductCode);
                 ul = trial.MinutesLeft;
             }
             else
@@ -341,12 +339,12 @@ namespace A
             // Stops the timer and disables it so that it fires only once.
             zo.Enabled = false;
 
-            TW.MY.PY(this);
+            EventHub.Instance.RaiseYE(this);
         }
 
         private void SN(object sender, System.EventArgs e)
         {
-            XQ.MY.MY();
+            AlarmScheduler.Instance.CheckAlarms();
         }
 
         private void PN(object sender, System.EventArgs e)
@@ -355,7 +353,7 @@ namespace A
             // Stops the timer and disables it so that it fires only once.
             zr.Enabled = false;
 
-            TW.MY.YY(this, true);
+            EventHub.Instance.RaiseME(this, true);
         }
 
         private WC dyl()
@@ -372,9 +370,9 @@ namespace A
         {
             // Runs the same reset steps as NN, but then calls EP rather than reapplying the
             // preset.
-            WU.MY.PY();
+            PresetContainer.Instance.ClearChanged();
 
-            zn.MY = QO.MY;
+            zn.State = QO.Normal;
 
             zt.Visible = false;
 
@@ -383,14 +381,14 @@ namespace A
 
         private void NN(object sender, System.EventArgs e)
         {
-            WU.MY.PY();
+            PresetContainer.Instance.ClearChanged();
 
-            zn.MY = QO.MY;
+            zn.State = QO.Normal;
 
             zt.Visible = false;
 
             // After the reset, the currently selected preset is looked up again and applied.
-            PresetItem preset = WU.MY.MY(NC.MY.SY);
+            PresetItem preset = PresetContainer.Instance.GetPreset(AppPreferences.Instance.LastPreset);
 
             this.SY(preset, true);
         }
@@ -429,7 +427,7 @@ namespace A
 
         private void CN(object sender, System.EventArgs e)
         {
-            this.YY(!NC.MY.YY);
+            this.YY(!AppPreferences.Instance.MuteMicrophone);
         }
 
         private void RN(object sender, System.EventArgs e)
@@ -447,9 +445,9 @@ namespace A
         private void MY(object sender, CancelEventArgs e)
         {
             // Syncs the menu checkmarks to the current settings each time the menu opens.
-            aac.Checked = NC.MY.SY;
-            aad.Checked = NC.MY.PY;
-            aae.Checked = NC.MY.YY;
+            aac.Checked = AppPreferences.Instance.AudioEngineOn;
+            aad.Checked = AppPreferences.Instance.DuplexOn;
+            aae.Checked = AppPreferences.Instance.MuteMicrophone;
         }
 
         private void TN(object sender, EventArgs e)

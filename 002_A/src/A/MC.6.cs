@@ -30,7 +30,7 @@ namespace A
             zw = new ZP();
             zu = new System.Windows.Forms.Label();
             zn = new DO();
-            vo = new IK();
+            vo = new System.Windows.Forms.PictureBox();
             zm = new System.Windows.Forms.Label();
             zl = new System.Windows.Forms.Label();
             vz = new RT();
@@ -352,7 +352,7 @@ namespace A
             zi.Name = SJ.MY(12098);
             we.SetToolTip(zi, resources.GetString(SJ.MY(12121)));
             resources.ApplyResources(zt, SJ.MY(12160));
-            zt.MY = System.Drawing.Color.Yellow;
+            zt.BorderColor = System.Drawing.Color.Yellow;
             zt.Controls.Add(zv);
             zt.Controls.Add(zw);
             zt.Controls.Add(zu);
@@ -365,7 +365,7 @@ namespace A
             zv.BorderThickness = 2;
             // With CheckBoxMode off, zv and zw act as push buttons, not toggles.
             zv.CheckBoxMode = false;
-            zv.MY = false;
+            zv.Checked = false;
             zv.ForeColor = System.Drawing.Color.Silver;
             zv.HighlightColor = System.Drawing.Color.FromArgb(50, 75, 100);
             zv.Name = SJ.MY(12230);
@@ -381,7 +381,7 @@ namespace A
             zw.BorderRoundSize = 3;
             zw.BorderThickness = 2;
             zw.CheckBoxMode = false;
-            zw.MY = false;
+            zw.Checked = false;
             zw.ForeColor = System.Drawing.Color.Silver;
             zw.HighlightColor = System.Drawing.Color.FromArgb(50, 75, 100);
             zw.Name = SJ.MY(12304);
@@ -396,25 +396,25 @@ namespace A
             we.SetToolTip(zu, resources.GetString(SJ.MY(12411)));
             resources.ApplyResources(zn, SJ.MY(12460));
             zn.BackColor = System.Drawing.Color.Black;
-            zn.MY = System.Drawing.Color.FromArgb(30, 30, 30);
-            zn.YY = 4;
-            zn.PY = 20;
-            zn.KY = 100;
+            zn.BorderColor = System.Drawing.Color.FromArgb(30, 30, 30);
+            zn.TextPadding = 4;
+            zn.TextLeft = 20;
+            zn.TextWidth = 100;
             // vo is a child of zn and is drawn over zn's black background through its transparent
             // back color.
             zn.Controls.Add(vo);
-            zn.MY = 3;
+            zn.CornerRadius = 3;
             zn.Cursor = System.Windows.Forms.Cursors.Default;
-            zn.PY = System.Drawing.Color.Black;
+            zn.FillColor = System.Drawing.Color.Black;
             zn.ForeColor = System.Drawing.Color.White;
-            zn.MY = false;
-            zn.SY = System.Drawing.Color.Orange;
-            zn.SY = 1000;
+            zn.Blink = false;
+            zn.BlinkColor = System.Drawing.Color.Orange;
+            zn.BlinkInterval = 1000;
             zn.Name = SJ.MY(12460);
-            zn.MY = SJ.MY(12495);
+            zn.PresetName = SJ.MY(12495);
             we.SetToolTip(zn, resources.GetString(SJ.MY(12522)));
-            zn.MY = QO.MY;
-            zn.YY = System.Drawing.Color.Gold;
+            zn.State = QO.Normal;
+            zn.ModifiedColor = System.Drawing.Color.Gold;
             resources.ApplyResources(vo, SJ.MY(12573));
             // A transparent back color makes the control show its parent's painted background, not
             // the controls behind it.
@@ -433,34 +433,32 @@ namespace A
             zl.ForeColor = System.Drawing.Color.IndianRed;
             zl.Name = SJ.MY(12733);
             we.SetToolTip(zl, resources.GetString(SJ.MY(12752)));
-            // A Click handler named IK also exists as a method, separate from the field vo of type
-            // IK; the delegate binds to the method.
             zl.Click += new System.EventHandler(IK);
             zl.MouseLeave += new System.EventHandler(JK);
             zl.MouseHover += new System.EventHandler(GK);
             resources.ApplyResources(vz, SJ.MY(12787));
-            vz.MY = System.Drawing.Color.Black;
+            vz.FillColor = System.Drawing.Color.Black;
             // vp and the three toggles live inside vz, so moving or hiding vz moves or hides them
             // all.
             vz.Controls.Add(vp);
             vz.Controls.Add(vw);
             vz.Controls.Add(vy);
             vz.Controls.Add(vx);
-            vz.MY = 3;
-            vz.YY = System.Drawing.Color.FromArgb(60, 60, 60);
+            vz.BorderRadius = 3;
+            vz.BorderColor = System.Drawing.Color.FromArgb(60, 60, 60);
             vz.Name = SJ.MY(12787);
             we.SetToolTip(vz, resources.GetString(SJ.MY(12824)));
             resources.ApplyResources(vp, SJ.MY(12877));
             // vp is transparent as well, so vz's background shows through it.
             vp.BackColor = System.Drawing.Color.Transparent;
-            vp.MY = System.Drawing.Color.DimGray;
-            vp.YY = 0F;
+            vp.BorderColor = System.Drawing.Color.DimGray;
+            vp.Level = 0F;
             vp.Name = SJ.MY(12877);
-            vp.MY = PT.YY;
-            vp.SY = 0F;
+            vp.Orientation = PT.YY;
+            vp.Peak = 0F;
             we.SetToolTip(vp, resources.GetString(SJ.MY(12904)));
-            vp.MY = 32000F;
-            vp.MY = null;
+            vp.Maximum = 32000F;
+            vp.BarImage = null;
             resources.ApplyResources(vw, SJ.MY(12947));
             // The CheckButton role makes accessibility tools report these toggles as checkable
             // buttons, not generic controls.
@@ -1008,7 +1006,7 @@ namespace A
         private ZP zw;
         private System.Windows.Forms.Label zu;
         private DO zn;
-        private IK vo;
+        private System.Windows.Forms.PictureBox vo;
         private System.Windows.Forms.Label zm;
         private System.Windows.Forms.Label zl;
         private RT vz;

@@ -79,11 +79,11 @@ namespace A {
             }
 
             this.OK();
-            OP renderer = new OP(new UP());
+            OP renderer = new OP(new A.UP());
             this.wf.Renderer = renderer;
-            this.wf.ForeColor = UP.SY;
+            this.wf.ForeColor = A.UP.SY;
             this.zz.Renderer = renderer;
-            this.zz.ForeColor = UP.SY;
+            this.zz.ForeColor = A.UP.SY;
             foreach (ToolStripItem item in this.wf.Items) {
                 this.MY(item);
             }
@@ -138,7 +138,7 @@ namespace A {
         /// Gives a menu item and every item below it the menu text colour.
         /// </summary>
         private void MY(ToolStripItem menuItem) {
-            menuItem.ForeColor = UP.SY;
+            menuItem.ForeColor = A.UP.SY;
             ToolStripMenuItem dropDown = menuItem as ToolStripMenuItem;
             if (dropDown != null) {
                 foreach (ToolStripItem child in dropDown.DropDownItems) {
@@ -176,9 +176,9 @@ namespace A {
             PluginManager.Instance.LoadPlugins();
             PluginManager.Instance.InitPlugin(this.uc);
             this.FP();
-            this.LY();
 
             this.zi.Controls.Add(new RI(this, this.tk) { Name = SJ.MY(8002) });
+            this.zi.Controls.Add(new LI(this, this.tk) { Name = SJ.MY(8021) });
             this.zi.Controls.Add(new YI(this, this.tk) { Name = SJ.MY(8040) });
             this.zi.Controls.Add(new HI(this.tk) { Name = SJ.MY(8069) });
             this.zi.Controls.Add(new MI(this, this.tk) { Name = SJ.MY(8090) });
@@ -209,7 +209,7 @@ namespace A {
             this.to.UpdateRequested += this.MY;
             this.tp = new FolderWatcher(SfxManager.Instance.GetSfxFolder(SfxManager.SfxLocation.UserApplicationData, true));
             this.tp.UpdateRequested += this.YY;
-            this.tq = new FolderWatcher(BackgroundManager.Instance.GetPath(BackgroundManager.Location.User, true));
+            this.tq = new FolderWatcher(BackgroundManager.Instance.GetPath(BackgroundManager.Location.UserData, true));
             this.tq.UpdateRequested += this.SY;
             this.to.Start();
             this.tp.Start();
@@ -411,55 +411,214 @@ namespace A {
         }
 
         /// <summary>
+        /// Makes a new voice with the new-voice wizard TU, from the voice-match page's settings or,
+        /// without them, from the current tweaks. The engine is stopped while the wizard records
+        /// and started again afterwards. Returns the new voice's id, or Guid.Empty when cancelled.
+        /// </summary>
+        public Guid MY(VoiceSettings voice) {
+            Guid id = Guid.Empty;
+            bool wasRunning = this.dyi();
+            TU wizard = new TU(voice);
+            wizard.Engine = this.tk;
+            wizard.MorphSettings = this.tl;
+            wizard.Effects = this.ud;
+            if (DialogResult.OK == wizard.ShowDialog(this)) {
+                List<ZalriDor.MorphGlue.PostEffect> effects = new List<ZalriDor.MorphGlue.PostEffect>();
+                foreach (ZalriDor.MorphGlue.EffectType type in Enum.GetValues(typeof(ZalriDor.MorphGlue.EffectType))) {
+                    ZalriDor.MorphGlue.PostEffect effect = AppPreferences.Instance.GetPostEffect(type);
+                    if (effect != null && effect.On) {
+                        effects.Add(effect);
+                    }
+                }
+
+                EqualizerItem equalizer = new EqualizerItem();
+                equalizer.ReadFromSettings();
+                float pitch = (voice != null) ? voice.Pitch : AppPreferences.Instance.PitchShift;
+                float timbre = (voice != null) ? voice.TimbreShift : AppPreferences.Instance.TimbreShift;
+                float strength = (voice != null) ? voice.TimbreStrength : AppPreferences.Instance.TimbreStrength;
+                this.IgnorePresetMonitor = true;
+                id = PresetContainer.Instance.CreatePreset(wizard.Alias, pitch, timbre, strength, wizard.RecordedFile, wizard.ImageFile,
+                        equalizer.BandTable(), effects, new List<ZalriDor.VoiceMorph.PostFX.SpectralPoint>(SpectralEnvelope.Instance.SpectralPoints));
+                PresetContainer.Instance.SavePreset(id, PresetContainer.Instance.GetNewPresetPath(wizard.Alias));
+                this.IgnorePresetMonitor = false;
+                this.MY();
+            }
+
+            this.MY(wasRunning, -1);
+            return id;
+        }
+
+        /// <summary>
+        /// Learns the voices of the current profile again (the learning dialog ZC over every loaded
+        /// voice). newProfile starts the profile afresh; defaultsOnly offers only the voices that
+        /// still have their default, untuned learning; keepTuned leaves the user's tuned voices out.
+        /// The engine is stopped while the dialog runs and the current voice is applied again
+        /// afterwards.
+        /// </summary>
+        private void MY(bool newProfile, bool defaultsOnly, bool keepTuned) {
+            bool wasRunning = this.dyi();
+            if (newProfile) {
+                AppPreferences.Instance.VoiceProfile = string.Empty;
+            }
+
+            List<PresetItem> presets = new List<PresetItem>();
+            foreach (PresetItem item in PresetContainer.Instance.Presets) {
+                if (!item.Loaded) {
+                    continue;
+                }
+
+                LearningItem learningItem = LearningSettings.Instance.GetLearningItem(item);
+                if (defaultsOnly && (learningItem == null || !learningItem.DefaultMode)) {
+                    continue;
+                }
+
+                if (keepTuned && learningItem != null && learningItem.UserModified) {
+                    continue;
+                }
+
+                presets.Add(item);
+            }
+
+            if (presets.Count > 0) {
+                ZC dialog = new ZC(presets, this.tk, this.dyk());
+                if (DialogResult.OK == dialog.ShowDialog(this)) {
+                    LearningSettings.Instance.Save();
+                }
+            }
+
+            this.MY(wasRunning, -1);
+            PresetItem preset = PresetContainer.Instance.GetPreset(AppPreferences.Instance.LastPreset);
+            if (preset != null) {
+                this.SY(preset, true);
+            }
+
+            PI page = this.dzc(SJ.MY(8002));
+            if (page != null) {
+                page.MY();
+            }
+
+            this.MY();
+        }
+
+        /// <summary>
+        /// Quick sound-effect keys (dialog UT). The hot keys are let go while it runs; on OK the
+        /// list is stored and kept in th. The hot keys are registered again either way.
+        /// </summary>
+        public void EY() {
+            this.tk.WY();
+            UT dialog = new UT();
+            dialog.Owner = this;
+            dialog.SoundManager = this.tk;
+            dialog.Morpher = this;
+            dialog.QuickFXQuickKeyInfoList = OT.GetKeyList(SfxManager.Instance.GetBasicEffects());
+            if (DialogResult.OK == dialog.ShowDialog(this)) {
+                dialog.DoPersist();
+                OT.PutKeyMap(dialog.QuickFXQuickKeyInfoList);
+                this.th = dialog.QuickFXQuickKeyInfoList;
+            }
+
+            this.VY();
+        }
+
+        /// <summary>
+        /// Quick voice keys (dialog QT), kept in ti on OK, in the same way as EY.
+        /// </summary>
+        public void HY() {
+            this.tk.WY();
+            QT dialog = new QT();
+            dialog.Owner = this;
+            dialog.Effects = this.tk;
+            dialog.Actions = this;
+            dialog.QuickKeys = DT.GetVoices(PresetContainer.Instance.Presets);
+            if (DialogResult.OK == dialog.ShowDialog(this)) {
+                dialog.ApplyChanges();
+                DT.SaveVoices(dialog.QuickKeys);
+                this.ti = dialog.QuickKeys;
+            }
+
+            this.VY();
+        }
+
+        /// <summary>
+        /// Click handlers of the application menu's zf entry and the help menu's first entry (ye).
+        /// What the two open is not in the repository, so a click does nothing.
+        /// </summary>
+        private void YY(object sender, EventArgs e) {
+        }
+
+        private void KY(object sender, EventArgs e) {
+        }
+
+        /// <summary>
+        /// The file-morph wizard: a sound file is run through the current voice.
+        /// </summary>
+        private void SY(object sender, EventArgs e) {
+            bool wasRunning = this.dyi();
+            EX dialog = new EX(this.tk, this.tl, this.ud);
+            dialog.ShowDialog(this);
+            this.MY(wasRunning, -1);
+        }
+
+        /// <summary>
+        /// The record-and-morph wizard: a recording is made and run through the current voice.
+        /// </summary>
+        private void PY(object sender, EventArgs e) {
+            bool wasRunning = this.dyi();
+            AX dialog = new AX(this.tk, this.tl, this.ud);
+            dialog.ShowDialog(this);
+            this.MY(wasRunning, -1);
+        }
+
+        /// <summary>
         /// Initiates the settings dialog.
         /// </summary>
         public void BY() {
-            string previousInputDevice = NC.MY.NY;
-            string previousOutputDevice = NC.MY.KY;
+            string previousInputDevice = AppPreferences.Instance.RecordDeviceDS;
+            string previousOutputDevice = AppPreferences.Instance.PlaybackDeviceDS;
             PC pC = new PC();
             pC.Owner = this;
-            pC.MY = this.tk;
+            pC.Context = this.tk;
             pC.MY = this.ua;
             if (1 == (int)pC.ShowDialog(this)) {
                 bool flag = this.dyi();
                 if (flag == false) {
-                    flag = (previousInputDevice.Equals(NC.MY.NY) == false) ||
-                            (previousOutputDevice.Equals(NC.MY.KY) == false);
+                    flag = (previousInputDevice.Equals(AppPreferences.Instance.RecordDeviceDS) == false) ||
+                            (previousOutputDevice.Equals(AppPreferences.Instance.PlaybackDeviceDS) == false);
                 }
                 
-                A.FP.MY.YY();
-                this.TopMost = NC.MY.ZS;
+                SoundCache.Instance.Stop();
+                this.TopMost = AppPreferences.Instance.AlwaysOnTop;
                 if (this.tz != null) {
-                    if (NC.MY.LS == false) {
+                    if (AppPreferences.Instance.RemotingServer == false) {
                         this.SY(false);
                     }
                 }
                 else {
-                    if (NC.MY.LS == true) {
+                    if (AppPreferences.Instance.RemotingServer == true) {
                         this.SY(true);
                     }
                 }
 
-                float gain = NC.MY.MY;
-                float pitch = NC.MY.YY;
-                float smoothing = NC.MY.SY;
+                float gain = AppPreferences.Instance.PitchShift;
+                float pitch = AppPreferences.Instance.TimbreShift;
+                float smoothing = AppPreferences.Instance.TimbreStrength;
                 this.PY(gain);
                 this.KY(pitch);
                 this.NY(smoothing);
-                NC.MY.KY();
-                XQ.MY.YY();
+                AppPreferences.Instance.Save();
+                AlarmScheduler.Instance.Save();
                 this.MY(flag, -1);
                 this.OP();
-                this.tk.MY(NC.MY.PY);
-                this.zy.Visible = NC.MY.QS;
-                if (NC.MY.QS) {
+                this.tk.MY(AppPreferences.Instance.DuplexOn);
+                this.zy.Visible = AppPreferences.Instance.ShowTrayIcon;
+                if (AppPreferences.Instance.ShowTrayIcon) {
                     this.MY();
                 }
 
-                IPlugInterface plgI = JU.MY.YY(8449);
+                IPlugInterface plgI = PluginManager.Instance.GetPlugin(8449);
                 if (plgI != null) {
                     if (plgI.IsUIOpen()) {
-                        TW.MY.YY(this, true, -1);
+                        EventHub.Instance.RaiseFN(this, true, -1);
                     }
                 }
             }
@@ -469,7 +628,7 @@ namespace A {
             }
 
             if (this.tk.DriverMissing) {
-                DialogResult result = WO.MY(this, MorphVOXPro.MyResources.MISSINGDRIVERREINSTALL, 
+                DialogResult result = BL.UN(this, MorphVOXPro.MyResources.MISSINGDRIVERREINSTALL, 
                         MorphVOXPro.MyResources.MISSINGDRIVERREINSTALL_TITLE, MessageBoxButtons.YesNo, 
                         MessageBoxIcon.Exclamation);
                 if (result == DialogResult.Yes) {
@@ -488,47 +647,47 @@ namespace A {
         /// </summary>
         private void VY() {
             this.tk.WY();
-            this.tk.NY(NC.MY.GS);
-            if (NC.MY.WY) {
-                this.tk.MY(this, NC.MY.EY);
-                if (NC.MY.JS) {
-                    this.tk.MY(this, 1, NC.MY.EY, this.tf);
+            this.tk.NY(AppPreferences.Instance.NoDirectInput);
+            if (AppPreferences.Instance.TalkKeyOn) {
+                this.tk.MY(this, AppPreferences.Instance.TalkKeyValue);
+                if (AppPreferences.Instance.PTTSoundOn) {
+                    this.tk.MY(this, 1, AppPreferences.Instance.TalkKeyValue, this.tf);
                 }
             }
             else {
                 this.tk.LY();
             }
 
-            if (NC.MY.CY && (NC.MY.HY.Length > 0)) {
-                this.tk.MY(this, 2, NC.MY.HY, tc);
+            if (AppPreferences.Instance.BypassKeyOn && (AppPreferences.Instance.BypassKeyValue.Length > 0)) {
+                this.tk.MY(this, 2, AppPreferences.Instance.BypassKeyValue, tc);
             }
 
-            if (NC.MY.RY && (NC.MY.LY.Length > 0)) {
-                this.tk.MY(this , 3, NC.MY.LY, tc);
+            if (AppPreferences.Instance.MuteKeyOn && (AppPreferences.Instance.MuteKeyValue.Length > 0)) {
+                this.tk.MY(this , 3, AppPreferences.Instance.MuteKeyValue, tc);
             }
 
-            if (NC.MY.QY && (NC.MY.BY.Length > 0)) {
-                this.tk.MY(this, 8, NC.MY.BY, tc);
+            if (AppPreferences.Instance.KMAListenOn && (AppPreferences.Instance.KMAListenValue.Length > 0)) {
+                this.tk.MY(this, 8, AppPreferences.Instance.KMAListenValue, tc);
             }
 
-            if (NC.MY.TY && (NC.MY.WY.Length > 0)) {
-                this.tk.MY(this, 4, NC.MY.WY, tc);
+            if (AppPreferences.Instance.KMSFListenOn && (AppPreferences.Instance.KMSFListenValue.Length > 0)) {
+                this.tk.MY(this, 4, AppPreferences.Instance.KMSFListenValue, tc);
             }
 
-            if (NC.MY.BY && (NC.MY.CY.Length > 0)) {
-                this.tk.MY(this, 5, NC.MY.CY, tc);
+            if (AppPreferences.Instance.KMSFPlayOn && (AppPreferences.Instance.KMSFPlayValue.Length > 0)) {
+                this.tk.MY(this, 5, AppPreferences.Instance.KMSFPlayValue, tc);
             }
 
-            if (NC.MY.OY && (NC.MY.QY.Length > 0)) {
-                this.tk.MY(this, 12, NC.MY.QY, tc);
+            if (AppPreferences.Instance.KMCCurTimeOn && (AppPreferences.Instance.KMCCurTimeValue.Length > 0)) {
+                this.tk.MY(this, 12, AppPreferences.Instance.KMCCurTimeValue, tc);
             }
 
-            if (NC.MY.IY && (NC.MY.ZY.Length > 0)) {
-                this.tk.MY(this, 400, NC.MY.ZY, tc);
+            if (AppPreferences.Instance.KMListenOn && (AppPreferences.Instance.KMListenValue.Length > 0)) {
+                this.tk.MY(this, 400, AppPreferences.Instance.KMListenValue, tc);
             }
 
             if (this.th == null) {
-                this.th = OT.MY(LR.MY.eao());
+                this.th = OT.GetKeyList(SfxManager.Instance.GetBasicEffects());
             }
 
             int id = 13;
@@ -543,7 +702,7 @@ namespace A {
             }
 
             if (this.ti == null) {
-                this.ti = DT.MY(WU.MY.MY);
+                this.ti = DT.GetVoices(PresetContainer.Instance.Presets);
             }
 
             id = 200;
@@ -563,7 +722,7 @@ namespace A {
             this.vx.Checked = this.vx.Checked == false;
             muted = this.vx.Checked;
             this.vx.Invalidate();
-            NC.MY.SY = muted;
+            AppPreferences.Instance.AudioEngineOn = muted;
             if (this.tk != null) {
                 this.tk.SetMicrophone(muted == false);
             }
@@ -576,16 +735,16 @@ namespace A {
             this.vw.Checked = this.vw.Checked == false;
             this.vw.Invalidate();
             inLoose = this.vw.Checked;
-            NC.MY.PY = inLoose;
+            AppPreferences.Instance.DuplexOn = inLoose;
             if (this.tk != null) {
                 this.tk.MY(inLoose);
-                if (NC.MY.IS) {
-                    this.tk.HY(NC.MY.PY, NC.MY.KY);
+                if (AppPreferences.Instance.UnvoicedParser) {
+                    this.tk.HY(AppPreferences.Instance.DuplexOn, AppPreferences.Instance.PlaybackDeviceDS);
                 }
 
                 this.OP();
                 if (this.tk.DriverMissing) {
-                    DialogResult result = WO.MY(this, MorphVOXPro.MyResources.MISSINGDRIVERREINSTALL,
+                    DialogResult result = BL.UN(this, MorphVOXPro.MyResources.MISSINGDRIVERREINSTALL,
                             MorphVOXPro.MyResources.MISSINGDRIVERREINSTALL_TITLE,
                             MessageBoxButtons.YesNo,
                             MessageBoxIcon.Exclamation);
@@ -605,7 +764,7 @@ namespace A {
         /// Initiates the about dialog.
         /// </summary>
         public void DY() {
-            NSY.MY(this, Application.ProductName, XC.aip, Application.ProductVersion);
+            NSY.MY(this, Application.ProductName, SingleInstance.ProductCode, Application.ProductVersion);
         }
 
         /// <summary>
@@ -613,20 +772,20 @@ namespace A {
         /// It will show the restore UI if the user has confirmed they want to restore the voice.
         /// </summary>
         public void QY() {
-            DialogResult dialogResult = WO.MY(this, MorphVOXPro.MyResources.RESTORE_VOICE, MorphVOXPro.MyResources.RESTORE_VOICE_TITLE, MessageBoxButtons.YesNo);
+            DialogResult dialogResult = BL.UN(this, MorphVOXPro.MyResources.RESTORE_VOICE, MorphVOXPro.MyResources.RESTORE_VOICE_TITLE, MessageBoxButtons.YesNo);
 
             if (DialogResult.Yes == dialogResult) {
-                if (UC.MY.MY.Length != 0) {
-                    PresetItem presetItem = WU.MY.MY(NC.MY.SY);
+                if (LearningSettings.Instance.Profiles.Length != 0) {
+                    PresetItem presetItem = PresetContainer.Instance.GetPreset(AppPreferences.Instance.LastPreset);
                     if (presetItem != null) {
-                        LearningProfile learningProfile = UC.MY.MY(NC.MY.MS);
+                        LearningProfile learningProfile = LearningSettings.Instance.GetProfile(AppPreferences.Instance.VoiceProfile);
                         if (learningProfile != null) {
                             this.MY(learningProfile, presetItem);
                         }
 
                         ZC fC = new ZC(new List<PresetItem> { presetItem }, this.tk, this.dyk());
                         if (1 == (int)fC.ShowDialog(this)) {
-                            UC.MY.eai();
+                            LearningSettings.Instance.Save();
                         }
 
                         this.SY(presetItem, true);
@@ -636,12 +795,12 @@ namespace A {
         }
 
         public void ZY() {
-            DialogResult dialogResult = WO.MY(this, MorphVOXPro.MyResources.RESET_VOICE, MorphVOXPro.MyResources.RESET_VOICE_TITLE, MessageBoxButtons.YesNo);
+            DialogResult dialogResult = BL.UN(this, MorphVOXPro.MyResources.RESET_VOICE, MorphVOXPro.MyResources.RESET_VOICE_TITLE, MessageBoxButtons.YesNo);
             if (DialogResult.Yes == dialogResult) {
-                if (UC.MY.MY.Length != 0) {
-                    PresetItem presetItem = WU.MY.MY(NC.MY.SY);
+                if (LearningSettings.Instance.Profiles.Length != 0) {
+                    PresetItem presetItem = PresetContainer.Instance.GetPreset(AppPreferences.Instance.LastPreset);
                     if (presetItem != null) {
-                        LearningProfile learningProfile = UC.MY.MY(NC.MY.MS);
+                        LearningProfile learningProfile = LearningSettings.Instance.GetProfile(AppPreferences.Instance.VoiceProfile);
                         if (learningProfile != null) {
                             this.MY(learningProfile, presetItem);
                         }
@@ -652,7 +811,7 @@ namespace A {
         }
 
         private void MY(LearningProfile profile, PresetItem preset) {
-			WU.MY.PY();
+			PresetContainer.Instance.ClearChanged();
 			LearningItem[] items = profile.Items;
 			List<LearningItem> list = new List<LearningItem>();
 			for (int i = 0; i < items.Length; i++) {
@@ -663,12 +822,12 @@ namespace A {
 			}
 			profile.LearnedItems.Clear();
 			profile.LearnedItems.AddRange(list.ToArray());
-			UC.MY.eai();
+			LearningSettings.Instance.Save();
 		}
 
         public bool dyw() {
             bool loaded = false;
-            PresetItem presetItem = WU.MY.MY(NC.MY.SY);
+            PresetItem presetItem = PresetContainer.Instance.GetPreset(AppPreferences.Instance.LastPreset);
             if (presetItem != null) {
                 loaded = true;
             }
@@ -679,7 +838,7 @@ namespace A {
         public void MY(PresetItem preset) {
             if (preset != null) {
                 if (preset.ProductID == -1) {
-                    PresetItem presetItem = WU.MY.MY(this, preset.PresetID);
+                    PresetItem presetItem = PresetContainer.Instance.EditPreset(this, preset.PresetID);
                     if (presetItem != null) {
                         RI rI = this.dzc(SJ.MY(8002)) as RI;
                         if (rI != null) {
@@ -697,29 +856,29 @@ namespace A {
         /// This will delete the selected alias.
         /// </summary>
         public void UY() {
-            PresetItem presetItem = WU.MY.MY(NC.MY.SY);
+            PresetItem presetItem = PresetContainer.Instance.GetPreset(AppPreferences.Instance.LastPreset);
             if (presetItem != null) {
                 if (presetItem.ProductID == -1) {
-                    DialogResult dialogResult = WO.MY(this,
+                    DialogResult dialogResult = BL.UN(this,
                             string.Format(MorphVOXPro.MyResources.VERIFY_DELETE_TEXT, presetItem.PresetName),
                             MorphVOXPro.MyResources.DELETE_ALIAS, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation);
                     
                     if (DialogResult.Yes == dialogResult) {
                         if (File.Exists(presetItem.PresetFile)) {
-                            LearningItem learningItem = UC.MY.MY(presetItem);
+                            LearningItem learningItem = LearningSettings.Instance.GetLearningItem(presetItem);
                             if (learningItem != null) {
-                                if (UC.MY.MY != null) {
-                                    if (UC.MY.MY.GetLength(0) > 0) {
-                                        foreach (LearningProfile lP in UC.MY.MY) {
+                                if (LearningSettings.Instance.Profiles != null) {
+                                    if (LearningSettings.Instance.Profiles.GetLength(0) > 0) {
+                                        foreach (LearningProfile lP in LearningSettings.Instance.Profiles) {
                                             lP.LearnedItems.Remove(learningItem);
                                         }
 
-                                        UC.MY.eai();
+                                        LearningSettings.Instance.Save();
                                     }
                                 }
                             }
 
-                            WU.MY.ecz(presetItem.PresetID);
+                            PresetContainer.Instance.DeletePreset(presetItem.PresetID);
                         }
                     }
                 }
@@ -751,19 +910,19 @@ namespace A {
             }
 
             if (flag3 == false) {
-                flag3 = NSY.MY(XC.aip, Application.ProductVersion, out version, out notes, out extra);
+                flag3 = NSY.MY(SingleInstance.ProductCode, Application.ProductVersion, out version, out notes, out extra);
             }
 
             if (flag3) {
                 if (string.IsNullOrEmpty(version) == false) {
-                    if ((automatic == false) || (NC.MY.OY != version)) {
+                    if ((automatic == false) || (AppPreferences.Instance.CheckForUpdateLastVersion != version)) {
                         flag = true;
 
                         GR gR = new GR();
                         gR.Version = version;
                         gR.Notes = notes;
                         gR.Extra = extra;
-                        gR.CheckAutomatically = NC.MY.NS;
+                        gR.CheckAutomatically = AppPreferences.Instance.PromptNewUpdateDlg;
 
                         DialogResult result = gR.ShowDialog(this);
                         if (DialogResult.Yes == result) {
@@ -773,9 +932,9 @@ namespace A {
                             flag2 = false;
                         }
 
-                        NC.MY.NS = gR.CheckAutomatically;
+                        AppPreferences.Instance.PromptNewUpdateDlg = gR.CheckAutomatically;
                         if (automatic) {
-                            NC.MY.OY = version;
+                            AppPreferences.Instance.CheckForUpdateLastVersion = version;
                         }
                     }
                 }
@@ -783,8 +942,8 @@ namespace A {
 
             if (flag2) {
                 string lang = SJ.MY(8305);
-                lang = lang + XC.aip + SJ.MY(8404) + Application.ProductVersion;
-                GMY gMY = NSY.YY(XC.aip);
+                lang = lang + SingleInstance.ProductCode + SJ.MY(8404) + Application.ProductVersion;
+                GMY gMY = NSY.YY(SingleInstance.ProductCode);
                 if (gMY != null) {
                     lang = lang + SJ.MY(8415) + gMY.AdId + SJ.MY(8428) + gMY.AdType;
                 }
@@ -793,7 +952,7 @@ namespace A {
                     lang = lang + SJ.MY(8445) + name;
                 }
 
-                JW.MY(this, lang);
+                ShellHelper.ShowMessage(this, lang);
             }
 
             return flag;
@@ -818,13 +977,13 @@ namespace A {
 
             this.vy.Invalidate();
             this.wt.Checked = state;
-            NC.MY.YY = state;
+            AppPreferences.Instance.MuteMicrophone = state;
             this.tk.SetBypass(state);
         }
 
         public void IY() {
             BR bR = new BR();
-            bR.MY = this.tk;
+            bR.SoundCue = this.tk;
             bR.ShowDialog(this);
         }
 
@@ -833,17 +992,17 @@ namespace A {
             MemoryStream memoryStream = null;
             
             EU eU = new EU(archivePath);
-            memoryStream = eU.MY(entryName);
+            memoryStream = eU.GetStream(entryName);
             if (null != memoryStream) {
-                if (LJ.MY(memoryStream)) {
-                    memoryStream = LJ.MY((Stream)memoryStream);
+                if (Sound.IsOgg(memoryStream)) {
+                    memoryStream = Sound.OggToWav((Stream)memoryStream);
                 }
 
                 long seek = memoryStream.Seek(0L, SeekOrigin.Begin);
                 buffer = new byte[memoryStream.Length];
                 int num = memoryStream.Read(buffer, 0, (int)memoryStream.Length);
 
-                buffer = A.FP.MY(buffer);
+                buffer = SoundCache.ExtractWaveData(buffer);
                 memoryStream.Close();
             }
 
@@ -851,9 +1010,9 @@ namespace A {
         }
 
         private void YY(PresetItem preset) {
-            MU mU = new MU();
+            ns30.ClipLoadDlg mU = new ns30.ClipLoadDlg();
             mU.Owner = this;
-            mU.MY = WU.MY.ecx(preset);
+            mU.Picture = PresetContainer.Instance.GetPresetImage(preset);
             bool flag2 = (this.tm == false) && preset.TranslationPreset;
             if (flag2) {
                 mU.Show(this);
@@ -865,7 +1024,7 @@ namespace A {
                 int num3 = 0;
                 foreach (string text2 in preset.TranslationClips) {
                     if (flag2) {
-                        mU.MY = string.Format(MorphVOXPro.MyResources.LOADING_CLIPS, num3, preset.TranslationClips.Count);
+                        mU.ProgressText = string.Format(MorphVOXPro.MyResources.LOADING_CLIPS, num3, preset.TranslationClips.Count);
                         mU.Update();
                     }
 
@@ -876,7 +1035,7 @@ namespace A {
                     }
                 }
 
-                this.tk.OY(NC.MY.GY, preset.ClipInSilence, preset.ClipAllowVoice, 
+                this.tk.OY(AppPreferences.Instance.MorphThreshold, preset.ClipInSilence, preset.ClipAllowVoice, 
                         preset.ClipReplacePercent, preset.ClipMixVoice, preset.ClipOneShot, 
                         preset.ClipTimeSpace, preset.ClipPostVoiceTime);
                 this.tk.LY(true);
@@ -889,18 +1048,18 @@ namespace A {
             changed = false;
             string text = string.Empty;
             deviceId = Guid.Empty;
-            if (NC.MY.HY) {
-                if (NC.MY.NY.Length == 0) {
-                    NC.MY.KY = true;
+            if (AppPreferences.Instance.UseDirectShow) {
+                if (AppPreferences.Instance.RecordDeviceDS.Length == 0) {
+                    AppPreferences.Instance.UseWAS = true;
                 }
 
-                text = this.tk.YY(NC.MY.NY, NC.MY.KY);
-                changed = (text != NC.MY.NY);
-                NC.MY.NY = text;
+                text = this.tk.YY(AppPreferences.Instance.RecordDeviceDS, AppPreferences.Instance.UseWAS);
+                changed = (text != AppPreferences.Instance.RecordDeviceDS);
+                AppPreferences.Instance.RecordDeviceDS = text;
             }
             else {
                 bool flag = false;
-                deviceId = NC.MY.YY;
+                deviceId = AppPreferences.Instance.RecordDevice;
                 foreach (SS sS in A.JY.MY(false, false, false)) {
                     if (sS.Id == deviceId) {
                         flag = true;
@@ -911,7 +1070,7 @@ namespace A {
                 if (!flag) {
                     changed = true;
                     deviceId = this.tk.YY();
-                    NC.MY.YY = deviceId;
+                    AppPreferences.Instance.RecordDevice = deviceId;
                 }
             }
 
@@ -923,9 +1082,9 @@ namespace A {
             bool flag = false;
             string text = string.Empty;
             deviceId = Guid.Empty;
-            if (NC.MY.HY) {
-                text = NC.MY.KY;
-                foreach (SS sS in A.JY.MY(true, NC.MY.KY)) {
+            if (AppPreferences.Instance.UseDirectShow) {
+                text = AppPreferences.Instance.PlaybackDeviceDS;
+                foreach (SS sS in A.JY.MY(true, AppPreferences.Instance.UseWAS)) {
                     if (sS.Name == text) {
                         flag = true;
                         break;
@@ -934,12 +1093,12 @@ namespace A {
 
                 if (!flag) {
                     changed = true;
-                    text = this.tk.YY(NC.MY.KY);
-                    NC.MY.KY = text;
+                    text = this.tk.YY(AppPreferences.Instance.UseWAS);
+                    AppPreferences.Instance.PlaybackDeviceDS = text;
                 }
             }
             else {
-                deviceId = NC.MY.MY;
+                deviceId = AppPreferences.Instance.PlaybackDevice;
                 foreach (SS sS in A.JY.MY(false, false)) {
                     if (sS.Id == deviceId) {
                         flag = true;
@@ -950,7 +1109,7 @@ namespace A {
                 if (!flag) {
                     changed = true;
                     deviceId = this.tk.DefaultPlaybackDevice();
-                    NC.MY.MY = deviceId;
+                    AppPreferences.Instance.PlaybackDevice = deviceId;
                 }
             }
 
@@ -961,70 +1120,70 @@ namespace A {
             if (this.tk != null) {
                 try {
                     HS hS = new HS();
-                    hS.MY = NC.MY.MY;
-                    hS.MY = NC.MY.MY;
-                    hS.YY = NC.MY.YY;
-                    hS.YY = NC.MY.YY;
-                    hS.SY = NC.MY.SY;
-                    hS.HY = NC.MY.AY;
-                    hS.MY = NC.MY.YS;
-                    hS.LY = NC.MY.FY;
-                    hS.YY = NC.MY.SS;
-                    hS.SY = NC.MY.PS;
-                    hS.EY = (float)NC.MY.MS;
-                    hS.KY = NC.MY.IS;
-                    hS.NY = NC.MY.XS;
-                    if (NC.MY.PY) {
-                        hS.PY = NC.MY.PY;
+                    hS.Shift = AppPreferences.Instance.PitchShift;
+                    hS.FrameSize = AppPreferences.Instance.FFTFrame;
+                    hS.Timbre = AppPreferences.Instance.TimbreShift;
+                    hS.Stft = AppPreferences.Instance.STFT;
+                    hS.Envelope = AppPreferences.Instance.TimbreStrength;
+                    hS.MorphThreshold = AppPreferences.Instance.UnvoicedThreshold;
+                    hS.MorphOn = AppPreferences.Instance.EchoCancel;
+                    hS.NoiseReduction = AppPreferences.Instance.BackgroundThresholdVolume;
+                    hS.NoiseReductionOn = AppPreferences.Instance.BackgroundCancellation;
+                    hS.EchoCancel = AppPreferences.Instance.Huminator;
+                    hS.UnvoicedLevel = (float)AppPreferences.Instance.HumFreq;
+                    hS.Duplex = AppPreferences.Instance.UnvoicedParser;
+                    hS.TrueStereo = AppPreferences.Instance.TrueStereo;
+                    if (AppPreferences.Instance.DuplexOn) {
+                        hS.ListenDelay = AppPreferences.Instance.FullDuplexDelay;
                     }
                     else {
-                        hS.PY = 0f;
+                        hS.ListenDelay = 0f;
                     }
 
-                    hS.SY = NC.MY.MY / 2;
-                    float[] levels = TG.YY(this.dyk(), this.dys(), NC.MY.MY, NC.MY.SY);
-                    hS.MY = levels;
-                    hS.PY = NC.MY.MY / 2;
-                    float[] levels2 = TG.YY(this.dyk(), this.dyv(), NC.MY.MY, NC.MY.SY);
-                    hS.YY = levels2;
-                    PresetItem currentPreset = WU.MY.MY(NC.MY.SY);
+                    hS.InputCurveLength = AppPreferences.Instance.FFTFrame / 2;
+                    float[] levels = AudioTools.BuildEqualizerCurve(this.dyk(), this.dys(), AppPreferences.Instance.FFTFrame, AppPreferences.Instance.SampleRate);
+                    hS.InputCurve = levels;
+                    hS.OutputCurveLength = AppPreferences.Instance.FFTFrame / 2;
+                    float[] levels2 = AudioTools.BuildEqualizerCurve(this.dyk(), this.dyv(), AppPreferences.Instance.FFTFrame, AppPreferences.Instance.SampleRate);
+                    hS.OutputCurve = levels2;
+                    PresetItem currentPreset = PresetContainer.Instance.GetPreset(AppPreferences.Instance.LastPreset);
                     if (currentPreset != null) {
-                        LearningItem learningItem = UC.MY.MY(currentPreset);
+                        LearningItem learningItem = LearningSettings.Instance.GetLearningItem(currentPreset);
                         if (learningItem != null) {
                             if (learningItem.SourceEnvelope != null) {
-                                hS.SY = learningItem.SourceEnvelope;
-                                hS.KY = learningItem.SourceEnvelope.Length;
+                                hS.EnvelopeSource = learningItem.SourceEnvelope;
+                                hS.EnvelopeLength = learningItem.SourceEnvelope.Length;
                             }
 
                             if (learningItem.TargetEnvelope != null) {
-                                hS.PY = learningItem.TargetEnvelope;
+                                hS.EnvelopeTarget = learningItem.TargetEnvelope;
                             }
                         }
-                        hS.PY = currentPreset.TDMode;
+                        hS.TimeDomain = currentPreset.TDMode;
                         this.YY(currentPreset);
                     }
 
                     string inputDevice = this.MY(out var voiceId, out bool flag);
                     string outputDevice = this.YY(out var empty, out flag);
-                    float level = (float)NC.MY.SY;
-                    int setting = NC.MY.KS;
-                    int mode = NC.MY.NS;
+                    float level = (float)AppPreferences.Instance.SampleRate;
+                    int setting = AppPreferences.Instance.BitDepth;
+                    int mode = AppPreferences.Instance.Channels;
                     if (option != -1) {
                         mode = option;
                     }
 
-                    if (NC.MY.HY) {
-                        this.tk.YY(this, inputDevice, outputDevice, hS, NC.MY.PY, NC.MY.XY, level, setting, mode, NC.MY.KY, NC.MY.NY);
+                    if (AppPreferences.Instance.UseDirectShow) {
+                        this.tk.YY(this, inputDevice, outputDevice, hS, AppPreferences.Instance.DuplexOn, AppPreferences.Instance.HQMode, level, setting, mode, AppPreferences.Instance.UseWAS, AppPreferences.Instance.RecordDeviceDS);
                     }
                     else {
-                        this.tk.MY(this, voiceId, empty, hS, NC.MY.PY, NC.MY.XY, level, setting, mode);
+                        this.tk.MY(this, voiceId, empty, hS, AppPreferences.Instance.DuplexOn, AppPreferences.Instance.HQMode, level, setting, mode);
                     }
 
                     this.tk.Start();
-                    this.tk.MY(NC.MY.GY);
-                    this.tk.SetSpectralPoints(AB.MY.MY);
-                    if (NC.MY.IS) {
-                        this.tk.HY(NC.MY.PY, NC.MY.KY);
+                    this.tk.MY(AppPreferences.Instance.MorphThreshold);
+                    this.tk.SetSpectralPoints(SpectralEnvelope.Instance.SpectralPoints);
+                    if (AppPreferences.Instance.UnvoicedParser) {
+                        this.tk.HY(AppPreferences.Instance.DuplexOn, AppPreferences.Instance.PlaybackDeviceDS);
                     }
                 }
                 catch {
@@ -1043,13 +1202,13 @@ namespace A {
         /// </summary>
         public void MY(object sender, float gain) {
             if (this.InvokeRequired) {
-                System.Delegate method = new DN(this.MY);
+                System.Delegate method = new PitchEventHandler(this.MY);
                 IAsyncResult fE = BeginInvoke(method, new object[] { sender, gain });
                 return;
             }
 
             gain = Math.Min(4f, Math.Max(0.25f, gain));
-            NC.MY.MY = gain;
+            AppPreferences.Instance.PitchShift = gain;
             if (this.tk != null) {
                 if (this.tk.SY) {
                     this.tk.YY(gain);
@@ -1062,7 +1221,7 @@ namespace A {
         /// </summary>
         public void SY(object sender, float pitch, float smoothing) {
             if (this.InvokeRequired) {
-                QN method = new QN(this.SY);
+                ShiftHandler method = new ShiftHandler(this.SY);
                 var flag = BeginInvoke(method, new object[] { sender, pitch, smoothing });
                 return;
             }
@@ -1070,8 +1229,8 @@ namespace A {
             pitch = Math.Min(0.5f, Math.Max(-1f, pitch));
             smoothing = Math.Min(1f, Math.Max(0f, smoothing));
 
-            NC.MY.YY = pitch;
-            NC.MY.SY = smoothing;
+            AppPreferences.Instance.TimbreShift = pitch;
+            AppPreferences.Instance.TimbreStrength = smoothing;
 
             if (this.tk != null) {
                 if (this.tk.SY) {
@@ -1081,7 +1240,7 @@ namespace A {
         }
 
         public void GY() {
-            KY kY;
+            MethodInvoker kY;
             if (this.InvokeRequired) {
                 kY = this.GY;
                 IAsyncResult fE = BeginInvoke(kY, new object[] { });
@@ -1110,7 +1269,7 @@ namespace A {
 
         private void PY(object sender) {
             if (this.InvokeRequired) {
-                ZN zN = new ZN(this.PY);
+                SenderDoneHandler zN = new SenderDoneHandler(this.PY);
                 IAsyncResult fE = BeginInvoke(zN, new object[] { sender });
                 return;
             }
@@ -1120,18 +1279,18 @@ namespace A {
 
         public void KY(object sender) {
             if (this.InvokeRequired) {
-                IN method = new IN(this.KY);
+                SenderChangedHandler method = new SenderChangedHandler(this.KY);
                 IAsyncResult fE = BeginInvoke(method, new object[] { sender });
                 return;
             }
 
             if (this.dyw()) {
-                PresetItem presetItem = WU.MY.MY(NC.MY.SY);
+                PresetItem presetItem = PresetContainer.Instance.GetPreset(AppPreferences.Instance.LastPreset);
                 if (presetItem != null) {
-                    LearningItem learningItem = UC.MY.MY(presetItem);
+                    LearningItem learningItem = LearningSettings.Instance.GetLearningItem(presetItem);
                     if (learningItem != null) {
                         this.zt.Visible = true;
-                        this.zn.MY = QO.YY;
+                        this.zn.State = QO.Modified;
                     }
                 }
             }
@@ -1139,14 +1298,14 @@ namespace A {
 
         private void JY() {
             if (this.InvokeRequired) {
-                VO d = new VO(this.JY);
+                IdleHandler d = new IdleHandler(this.JY);
                 object obj = this.Invoke(d, new object[0]);
                 return;
             }
 
-            this.zn.MY = QO.MY;
+            this.zn.State = QO.Normal;
             this.zt.Visible = false;
-            PresetItem presetItem = WU.MY.MY(NC.MY.SY);
+            PresetItem presetItem = PresetContainer.Instance.GetPreset(AppPreferences.Instance.LastPreset);
             if (presetItem != null) {
                 this.EP();
             }
@@ -1156,7 +1315,7 @@ namespace A {
 
         private void MY(object sender, bool restart, int option = -1) {
             if (this.InvokeRequired) {
-                XN method = new XN(this.MY);
+                ChannelSwitchHandler method = new ChannelSwitchHandler(this.MY);
                 IAsyncResult fE = BeginInvoke(method, new object[] { sender, restart, option });
                 return;
             }
@@ -1174,7 +1333,7 @@ namespace A {
 
         public void YY(object sender, bool reload, int option = -1) {
             if (this.InvokeRequired) {
-                FN method = new FN(this.YY);
+                LofiHandler method = new LofiHandler(this.YY);
                 IAsyncResult fE = BeginInvoke(method, new object[] { sender, reload, option });
                 return;
             }
@@ -1183,8 +1342,8 @@ namespace A {
                 this.XY();
                 if (reload) {
                     this.dyd(option);
-                    A.FP.MY.MY.SY(true);
-                    A.FP.MY.MY.MY(true);
+                    SoundCache.Instance.SoundInterface.SetMicrophone(true);
+                    SoundCache.Instance.SoundInterface.MY(true);
                 }
                 else {
                     this.dyd(option);
@@ -1194,7 +1353,7 @@ namespace A {
 
         public void YY(string text) {
             if (this.InvokeRequired) {
-                System.Delegate method = new RW(this.YY);
+                System.Delegate method = new MessageHandler(this.YY);
                 IAsyncResult fE = BeginInvoke(method, new object[] { text });
                 return;
             }
@@ -1257,19 +1416,19 @@ namespace A {
 
         private void MS() {
             this.SS();
-            this.tk.YY(NC.MY.YY);
-            this.tk.SetMicrophone(NC.MY.SY == false);
-            this.tk.MY(NC.MY.PY);
+            this.tk.YY(AppPreferences.Instance.MuteMicrophone);
+            this.tk.SetMicrophone(AppPreferences.Instance.AudioEngineOn == false);
+            this.tk.MY(AppPreferences.Instance.DuplexOn);
         }
 
         private void HY(object sender, EventArgs e) {
-            JU.MY.MY(this, sender.ToString());
+            PluginManager.Instance.ShowPluginUI(this, sender.ToString());
         }
 
         public void SY(bool enable) {
             if (enable) {
                 try {
-                    this.tz = new System.Runtime.Remoting.Channels.Tcp.TcpChannel(NC.MY.ES);
+                    this.tz = new System.Runtime.Remoting.Channels.Tcp.TcpChannel(AppPreferences.Instance.RemotingPort);
                     ChannelServices.RegisterChannel(this.tz, false);
                     RemotingConfiguration.RegisterWellKnownServiceType(typeof(VoiceRemoting), SJ.MY(8488), WellKnownObjectMode.SingleCall);
                 }
@@ -1311,31 +1470,31 @@ namespace A {
                 this.zq.Enabled = false;
             }
 
-            JU.MY.EY();
-            JU.MY.HY();
+            PluginManager.Instance.CloseDefaultPluginUI();
+            PluginManager.Instance.CloseAlternatePluginUI();
             if (WindowState != FormWindowState.Normal) {
                 WindowState = FormWindowState.Normal;
             }
 
-            NC.MY.MY = this.Location;
-            NC.MY.YY = this.MinimumSize;
-            NC.MY.MY = this.Size;
-            NC.MY.KY();
-            XQ.MY.YY();
-            AB.MY.SY();
+            AppPreferences.Instance.AppLocation = this.Location;
+            AppPreferences.Instance.AppMinSize = this.MinimumSize;
+            AppPreferences.Instance.AppSize = this.Size;
+            AppPreferences.Instance.Save();
+            AlarmScheduler.Instance.Save();
+            SpectralEnvelope.Instance.Save();
             if (this.to != null) {
-                this.to.SY();
+                this.to.Stop();
             }
 
             if (this.tp != null) {
-                this.tp.SY();
+                this.tp.Stop();
             }
 
             if (this.tq != null) {
-                this.tq.SY();
+                this.tq.Stop();
             }
 
-            JU.MY.MY(false);
+            PluginManager.Instance.SetWatchersPaused(false);
             this.XY();
             if (this.tk != null) {
                 this.tk.Stop();
@@ -1350,7 +1509,7 @@ namespace A {
 
         private void PY(bool announceFlag) {
             try {
-                AnnounceInfo announceInfo = OSY.MY(XC.aip, Application.ProductVersion, NC.MY.WS, announceFlag);
+                AnnounceInfo announceInfo = OSY.MY(SingleInstance.ProductCode, Application.ProductVersion, AppPreferences.Instance.CultureName, announceFlag);
                 if (announceInfo != null) {
                     if (announceInfo.UseEmbedded) {
                         try {
@@ -1359,11 +1518,11 @@ namespace A {
                             DialogResult result = embedded.ShowDialog();
                         }
                         catch {
-                            JW.MY(this, announceInfo.BrowserUrl);
+                            ShellHelper.ShowMessage(this, announceInfo.BrowserUrl);
                         }
                     }
                     else {
-                        JW.MY(this, announceInfo.BrowserUrl);
+                        ShellHelper.ShowMessage(this, announceInfo.BrowserUrl);
                     }
                 }
             }
@@ -1393,7 +1552,7 @@ namespace A {
         }
 
         private void NS() {
-            if (NC.MY.QS == false) {
+            if (AppPreferences.Instance.ShowTrayIcon == false) {
                 WindowState = FormWindowState.Minimized;
                 WindowState = FormWindowState.Normal;
             }
@@ -1415,7 +1574,7 @@ namespace A {
 
         public void HS() {
             try {
-                IR iR = new IR();
+                AdLink iR = new AdLink();
                 iR.ShowDialog(this);
             }
             catch {
@@ -1424,7 +1583,7 @@ namespace A {
 
         public void NY(object sender) {
             if (InvokeRequired) {
-                YE method = new YE(this.NY);
+                SenderActionHandler method = new SenderActionHandler(this.NY);
                 object obj = base.Invoke(method, new object[] { sender });
                 return;
             }
@@ -1441,7 +1600,7 @@ namespace A {
         }
 
         private void LS() {
-            if (NC.MY.QS) {
+            if (AppPreferences.Instance.ShowTrayIcon) {
                 this.Visible = false;
             }
 
@@ -1450,7 +1609,7 @@ namespace A {
 
         public bool MY(PresetItem preset, bool flagValue) {
             bool flag = false;
-            LC lC = WU.MY.ecw(preset);
+            LicensingProduct lC = PresetContainer.Instance.GetLibrary(preset);
             if (lC != null) {
                 flag = true;
                 if (flag) {
@@ -1463,7 +1622,7 @@ namespace A {
 
         private List<string> dye(object sender) {
             List<string> list = new List<string>();
-            foreach (PresetItem item in WU.MY.MY) {
+            foreach (PresetItem item in PresetContainer.Instance.Presets) {
                 if (true == item.Loaded) {
                     list.Add(item.PresetID.ToString());
                 }
@@ -1473,7 +1632,7 @@ namespace A {
         }
 
         private string MY(object sender, string presetId) {
-            return WU.MY.MY(new Guid(presetId)).eaf();
+            return PresetContainer.Instance.GetPreset(new Guid(presetId)).GetLocalizedName();
         }
     }
 }

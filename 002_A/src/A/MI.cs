@@ -28,7 +28,7 @@ namespace A
         private int bitsPerSample;
         private int channels;
         private string loadingFile;
-        private QX soundData;
+        private AudioTrack soundData;
         private bool isPlayingTarget;
         private long playbackLength;
         private SY targetPlaybackEnded;
@@ -376,7 +376,7 @@ namespace A
             try
             {
                 string fileName = (string)state;
-                soundData = new QX(fileName);
+                soundData = new AudioTrack(fileName);
                 bool stopped = false;
                 ConversionResult result = AudioFileConverter.Instance.Convert(soundData, -1.0, out stopped, 1);
                 HandleLoadComplete(result);
@@ -1379,11 +1379,11 @@ namespace A
             plainProbe[0] = 64;
             plainProbe[1] = 64;
             HS effect = AudioTools.CreateMorphParameters(pitchFactor, timbreShift, timbreStrength);
-            voiceProcessor.Process(shiftedProbe, shiftedProbe.Length, effect, sampleRate, bitsPerSample, channels);
+            voiceProcessor.Process(shiftedProbe, shiftedProbe.Length, effect, (int)sampleRate, bitsPerSample, channels);
             voiceProcessor.Flush();
             voiceProcessor.Reset();
             effect = AudioTools.CreateMorphParameters(1f, 0f, timbreStrength);
-            voiceProcessor.Process(plainProbe, plainProbe.Length, effect, sampleRate, bitsPerSample, channels);
+            voiceProcessor.Process(plainProbe, plainProbe.Length, effect, (int)sampleRate, bitsPerSample, channels);
             voiceProcessor.Flush();
             voiceProcessor.Reset();
             int shiftedStart = 0;
@@ -1515,11 +1515,11 @@ namespace A
                 AudioTools.JoinChannels(ref voicedSamples, ref secondChannel, 1, ref voicedBytes);
                 AudioTools.JoinChannels(ref unvoicedSamples, ref secondChannel, 1, ref unvoicedBytes);
                 effect = AudioTools.CreateMorphParameters(pitchFactor, timbreShift, timbreStrength);
-                voiceProcessor.Process(voicedBytes, voicedBytes.Length, effect, sampleRate, bitsPerSample, channels);
+                voiceProcessor.Process(voicedBytes, voicedBytes.Length, effect, (int)sampleRate, bitsPerSample, channels);
                 voiceProcessor.Flush();
                 voiceProcessor.Reset();
                 effect = AudioTools.CreateMorphParameters(1f, 0f, timbreStrength);
-                voiceProcessor.Process(unvoicedBytes, unvoicedBytes.Length, effect, sampleRate, bitsPerSample, channels);
+                voiceProcessor.Process(unvoicedBytes, unvoicedBytes.Length, effect, (int)sampleRate, bitsPerSample, channels);
                 voiceProcessor.Flush();
                 voiceProcessor.Reset();
                 double[] processedVoiced = AudioTools.BytesToDoubles(voicedBytes, 1);
@@ -1612,7 +1612,7 @@ namespace A
             string outputFile = string.Empty;
             byte[] audio = File.ReadAllBytes(recordedFile);
             HS effect = AudioTools.CreateMorphParameters(settings.Pitch, settings.TimbreShift, settings.TimbreStrength);
-            voiceProcessor.Process(audio, audio.Length, effect, sampleRate, bitsPerSample, channels);
+            voiceProcessor.Process(audio, audio.Length, effect, (int)sampleRate, bitsPerSample, channels);
             voiceProcessor.Flush();
             voiceProcessor.Reset();
             outputFile = Path.GetTempFileName();

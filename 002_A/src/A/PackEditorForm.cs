@@ -21,8 +21,8 @@ namespace A
 			voiceTag = string.Empty;
 			pack = null;
 			// Starts with an empty pack so saving works before any file is opened.
-			packFile = new TR(null);
-			pack = new RR();
+			packFile = new SoundEffectPackFile(null);
+			pack = new SoundEffectPack();
 		}
 		#endregion
 
@@ -327,25 +327,25 @@ namespace A
 			{
 				// The pack is replaced only when the file loads; on failure the current fields are
 				// left as they were.
-				if  (packFile.MY(MVSP_FD_OPEN_DIALOG.FileName))
+				if  (packFile.Load(MVSP_FD_OPEN_DIALOG.FileName))
 				{
-					pack = packFile.MY;
+					pack = packFile.Pack;
 					
 					if(pack != null)
 					{
-						SUP_TXT_MVPATH.Text = pack.MY;
-						SUP_TXT_PWD.Text = pack.YY;
+						SUP_TXT_MVPATH.Text = pack.Name;
+						SUP_TXT_PWD.Text = pack.Description;
 						// The cast assumes the stored value fits the control's range; a value
 						// outside it makes NumericUpDown throw.
-						MVSP_TXT_JSS_FREQ.Value = (decimal)pack.MY;
-						SUP_TXT_PHNBOOK_CUSTOMURL.Text = pack.YY.ToString();
+						MVSP_TXT_JSS_FREQ.Value = (decimal)pack.Version;
+						SUP_TXT_PHNBOOK_CUSTOMURL.Text = pack.PackId.ToString();
 
 						// Clear list
 						MVSP_LBL_VOICESLIST.Items.Clear();
 						
 						// Every voice loaded from a file starts checked, so saving right away
 						// keeps them all.
-						foreach(WR voice in pack.MY)
+						foreach(SoundEffect voice in pack.Effects)
 						{
 							int index =  MVSP_LBL_VOICESLIST.Items.Add(voice);
 							MVSP_LBL_VOICESLIST.SetItemCheckState(MVSP_LBL_VOICESLIST.Items.Count-1, CheckState.Checked);
@@ -358,13 +358,13 @@ namespace A
 		#region Name: MVSP_LBL_VOICESLIST_SelectedIndexChanged, Returns: void, Access: private
 		void MVSP_LBL_VOICESLIST_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
-			WR voice = MVSP_LBL_VOICESLIST.SelectedItem as WR;
+			SoundEffect voice = MVSP_LBL_VOICESLIST.SelectedItem as SoundEffect;
 			if(voice != null)
 			{
-				SUP_TXT_PHNBOOK_VOICEID.Text = voice.MY.ToString();
-				MVSP_TXT_PHONEBOOKNAME.Text = voice.MY;
-				MVSP_TXT_PHONEBOOKREVO.Text = voice.YY;
-				SUP_TXT_JSSURI.Text = voice.SY;
+				SUP_TXT_PHNBOOK_VOICEID.Text = voice.Id.ToString();
+				MVSP_TXT_PHONEBOOKNAME.Text = voice.Name;
+				MVSP_TXT_PHONEBOOKREVO.Text = voice.Description;
+				SUP_TXT_JSSURI.Text = voice.FileName;
 			}
 		} 
 		#endregion
@@ -386,12 +386,12 @@ namespace A
 		/// </summary>
 		private void MVSP_BTN_PHONEBOOKUPDT_Click(object sender, System.EventArgs e)
 		{
-			WR voice = MVSP_LBL_VOICESLIST.SelectedItem as WR;
+			SoundEffect voice = MVSP_LBL_VOICESLIST.SelectedItem as SoundEffect;
 			if(voice != null)
 			{
-				voice.MY = MVSP_TXT_PHONEBOOKNAME.Text;
-				voice.YY = MVSP_TXT_PHONEBOOKREVO.Text;
-				voice.SY = SUP_TXT_JSSURI.Text;
+				voice.Name = MVSP_TXT_PHONEBOOKNAME.Text;
+				voice.Description = MVSP_TXT_PHONEBOOKREVO.Text;
+				voice.FileName = SUP_TXT_JSSURI.Text;
 			}
 		} 
 		#endregion
@@ -402,11 +402,11 @@ namespace A
 			// gives -1 and "12" gives 12.
 			int VoiceId = -1;
 			try{VoiceId = int.Parse(SUP_TXT_PHNBOOK_CUSTOMURL.Text);}catch{}
-			WR voice = new WR(System.Guid.NewGuid(),VoiceId,
+			SoundEffect voice = new SoundEffect(System.Guid.NewGuid(),VoiceId,
 				MVSP_TXT_PHONEBOOKNAME.Text,
-				MVSP_TXT_PHONEBOOKREVO.Text,
-				SUP_TXT_JSSURI.Text,this.voiceTag);
-			SUP_TXT_PHNBOOK_VOICEID.Text = voice.MY.ToString();
+				SUP_TXT_JSSURI.Text,
+				string.Empty,this.voiceTag) { Description = MVSP_TXT_PHONEBOOKREVO.Text };
+			SUP_TXT_PHNBOOK_VOICEID.Text = voice.Id.ToString();
 			int index = MVSP_LBL_VOICESLIST.Items.Add(voice);
 			// New voices are checked so that they are included when the pack is saved.
 			MVSP_LBL_VOICESLIST.SetItemCheckState(MVSP_LBL_VOICESLIST.Items.Count-1, CheckState.Checked);
@@ -433,14 +433,14 @@ namespace A
 				// 0 is written when expiry is turned off; otherwise the spinner value, 3 by
 				// default.
 				if(SUP_CB_SJP.Checked) {expires = (int)MVSP_TXT_JSS_FREQ.Value;}
-				pack.MY = SUP_TXT_MVPATH.Text;        			
-				pack.YY = SUP_TXT_PWD.Text;					
-				pack.MY = expires;         
-				pack.YY = int.Parse(SUP_TXT_PHNBOOK_CUSTOMURL.Text);       
-				pack.MY = MV_CHK_JSS_FREQ.Checked;    
-				pack.YY = MV_CHK_JSS_POST_RES.Checked;
+				pack.Name = SUP_TXT_MVPATH.Text;        			
+				pack.Description = SUP_TXT_PWD.Text;					
+				pack.Version = expires;         
+				pack.PackId = int.Parse(SUP_TXT_PHNBOOK_CUSTOMURL.Text);       
+				pack.IsProtected = MV_CHK_JSS_FREQ.Checked;    
+				pack.IsHidden = MV_CHK_JSS_POST_RES.Checked;
 
-				packFile.MY(pack, mvpath, MVSP_LBL_VOICESLIST.CheckedItems, true);
+				packFile.Save(pack, mvpath, MVSP_LBL_VOICESLIST.CheckedItems, true);
 			}
 		} 
 		#endregion
@@ -480,9 +480,9 @@ namespace A
 		{
 			if(MVSP_LBL_VOICESLIST.SelectedIndex != -1)
 			{
-				// The selected item is passed on as a WR; an item of any other type arrives as
+				// The selected item is passed on as a SoundEffect; an item of any other type arrives as
 				// null.
-				SR r = new SR(MVSP_LBL_VOICESLIST.SelectedItem as WR);
+				ns11.SoundLocalizedNameEditor r = new ns11.SoundLocalizedNameEditor(MVSP_LBL_VOICESLIST.SelectedItem as SoundEffect);
 				DialogResult result = r.ShowDialog(this);
 			}
 		} 
@@ -507,15 +507,15 @@ namespace A
 
 				int expires = 0;
 				if(SUP_CB_SJP.Checked) {expires = (int)MVSP_TXT_JSS_FREQ.Value;}
-				pack.MY = SUP_TXT_MVPATH.Text;        			
-				pack.YY = SUP_TXT_PWD.Text;					
-				pack.MY = expires;         
-				pack.YY = int.Parse(SUP_TXT_PHNBOOK_CUSTOMURL.Text);       
-				pack.MY = MV_CHK_JSS_FREQ.Checked;    
-				pack.YY = MV_CHK_JSS_POST_RES.Checked;
+				pack.Name = SUP_TXT_MVPATH.Text;        			
+				pack.Description = SUP_TXT_PWD.Text;					
+				pack.Version = expires;         
+				pack.PackId = int.Parse(SUP_TXT_PHNBOOK_CUSTOMURL.Text);       
+				pack.IsProtected = MV_CHK_JSS_FREQ.Checked;    
+				pack.IsHidden = MV_CHK_JSS_POST_RES.Checked;
 
-				// Saves packFile.PY rather than the edited pack and voice selection written above.
-				packFile.MY(packFile.PY,mvpath);
+				// Saves packFile.SourceArchivePath rather than the edited pack and voice selection written above.
+				packFile.ImportPack(packFile.SourceArchivePath,mvpath);
 			}
 		} 
 		#endregion
@@ -523,8 +523,8 @@ namespace A
 
 		#region Fields
 
-		#region Name: packFile, Decl: private TR packFile
-		private TR packFile;
+		#region Name: packFile, Decl: private SoundEffectPackFile packFile
+		private SoundEffectPackFile packFile;
 		#endregion
 
 		#region Name: components, Decl: private System.ComponentModel.Container components
@@ -659,8 +659,8 @@ namespace A
 		private string voiceTag;
 		#endregion
 
-		#region Name: pack, Decl: private RR pack
-		private RR pack;
+		#region Name: pack, Decl: private SoundEffectPack pack
+		private SoundEffectPack pack;
 		#endregion
 		#endregion
 	}

@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using System.Windows.Forms;
-using SBSkinnedForms;
-using SControls;
 using ZalriDor.VoiceMorph;
 
 namespace A {
@@ -42,7 +40,7 @@ namespace A {
 				if(File.Exists(this.preset.Icon))
 					this.pictureIcon.Image = (System.Drawing.Image)System.Drawing.Image.FromFile(this.preset.Icon).Clone() ;
 				else
-					this.pictureIcon.Image = (System.Drawing.Image)A.AppConfig.MY.ecx(this.preset).Clone();
+					this.pictureIcon.Image = (System.Drawing.Image)PresetContainer.Instance.GetPresetImage(this.preset).Clone();
 				this.checkNoTimbreShift.Checked = this.preset.NoTimbreShift;
 				this.checkNoTimbreStrength.Checked = this.preset.NoTimbreStrength;
 				// The checkbox is the inverse of TDMode: checked means TDMode is false.
@@ -77,8 +75,8 @@ namespace A {
 			this.buttonIcon = new ZP();
 			this.checkNoTimbreShift = new System.Windows.Forms.CheckBox();
 			this.checkNoTimbreStrength = new System.Windows.Forms.CheckBox();
-			this.buttonOK = new SControls.ZP();
-			this.buttonCancel = new SControls.ZP();
+			this.buttonOK = new ZP();
+			this.buttonCancel = new ZP();
 			this.openIconDialog = new System.Windows.Forms.OpenFileDialog();
 			this.groupOptions = new System.Windows.Forms.GroupBox();
 			this.checkNoTDMode = new System.Windows.Forms.CheckBox();
@@ -100,7 +98,7 @@ namespace A {
 			this.buttonIcon.BorderRoundSize = 3;
 			this.buttonIcon.BorderThickness = 2;
 			this.buttonIcon.CheckBoxMode = false;
-			this.buttonIcon.CheckState = false;
+			this.buttonIcon.Checked = false;
 			this.buttonIcon.ForeColor = System.Drawing.Color.Silver;
 			this.buttonIcon.HighlightColor = System.Drawing.Color.FromArgb(((int)(((byte)(50)))), ((int)(((byte)(75)))), ((int)(((byte)(100)))));
 			this.buttonIcon.Name = "bza";
@@ -119,7 +117,7 @@ namespace A {
 			this.buttonOK.BorderRoundSize = 3;
 			this.buttonOK.BorderThickness = 2;
 			this.buttonOK.CheckBoxMode = false;
-			this.buttonOK.CheckState = false;
+			this.buttonOK.Checked = false;
 			this.buttonOK.DialogResult = System.Windows.Forms.DialogResult.OK;
 			this.buttonOK.ForeColor = System.Drawing.Color.Silver;
 			this.buttonOK.HighlightColor = System.Drawing.Color.FromArgb(((int)(((byte)(50)))), ((int)(((byte)(75)))), ((int)(((byte)(100)))));
@@ -132,7 +130,7 @@ namespace A {
 			this.buttonCancel.BorderRoundSize = 3;
 			this.buttonCancel.BorderThickness = 2;
 			this.buttonCancel.CheckBoxMode = false;
-			this.buttonCancel.CheckState = false;
+			this.buttonCancel.Checked = false;
 			this.buttonCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
 			this.buttonCancel.ForeColor = System.Drawing.Color.Silver;
 			this.buttonCancel.HighlightColor = System.Drawing.Color.FromArgb(((int)(((byte)(50)))), ((int)(((byte)(75)))), ((int)(((byte)(100)))));
@@ -187,10 +185,10 @@ namespace A {
 			this.PerformLayout();
 		}
 		void buttonIcon_Click(object sender,System.EventArgs e) {
-			this.openIconDialog.InitialDirectory = AppConfig.MY.PS;
+			this.openIconDialog.InitialDirectory = AppPreferences.Instance.LastImageFindFolder;
 			if(System.Windows.Forms.DialogResult.OK == this.openIconDialog.ShowDialog(this)) {
 				//remember current location and update
-				AppConfig.MY.PS = Path.GetDirectoryName(this.openIconDialog.FileName);
+				AppPreferences.Instance.LastImageFindFolder = Path.GetDirectoryName(this.openIconDialog.FileName);
 				preset.Icon = this.openIconDialog.FileName;
 				LoadIcon(this.preset.Icon);
 				// Callers read IconChanged to learn the preset's Icon path was replaced.
@@ -226,11 +224,11 @@ namespace A {
 			// An unchanged name skips both checks, so the preset may keep its own name.
 			if(preset.PresetName != this.textAlias.Text) {
 				// ecs returning true rejects the name and keeps focus in the text box.
-				e.Cancel = A.AppConfig.MY.ecs(this.textAlias.Text);
+				e.Cancel = PresetContainer.Instance.HasPreset(this.textAlias.Text);
 				if(e.Cancel) {
-					DialogResult d = SBSkinnedForms.MessageBoxEx.Show(this,
-						String.Format(Res.BADALIAS_TITLE, Environment.NewLine + Environment.NewLine),
-						Res.BADALIAS_TITLE_TITLE
+					DialogResult d = BL.UN(this,
+						String.Format(MorphVOXPro.MyResources.BADALIAS_TITLE, Environment.NewLine + Environment.NewLine),
+						MorphVOXPro.MyResources.BADALIAS_TITLE_TITLE
 						,MessageBoxButtons.OK
 						,MessageBoxIcon.Warning
 						);
@@ -246,8 +244,8 @@ namespace A {
 						c != ' ' &&
 						c != '-') {
 						DialogResult d = MessageBox.Show(this,
-							String.Format(Res.ALIAS_BAD_CHARS_TEXT, Environment.NewLine + Environment.NewLine, c),
-							Res.ALIAS_BAD_CHARS_TITLE
+							String.Format(MorphVOXPro.MyResources.ALIAS_BAD_CHARS_TEXT, Environment.NewLine + Environment.NewLine, c),
+							MorphVOXPro.MyResources.ALIAS_BAD_CHARS_TITLE
 							,MessageBoxButtons.OK
 							,MessageBoxIcon.Warning
 							);
@@ -265,7 +263,7 @@ namespace A {
 		}
 
 		void ParameterContainer_HelpRequested(object sender, System.Windows.Forms.HelpEventArgs e) {
-			A.URLHandler.YY(this, "parameter_editing.html");
+			ShellHelper.ShowVersionedMessage(this, "parameter_editing.html");
 			e.Handled = true;
 		}
 

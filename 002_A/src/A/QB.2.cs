@@ -128,12 +128,12 @@ namespace A {
 
         // Change the status of a PostEffect
         internal void MY(ZalriDor.MorphGlue.PostEffect pe) {
-            // The chain is rebuilt from the stored effects that are on, and then pe is added after
-            // them.
+            // The chain is rebuilt from the other stored effects that are on, and then pe is added
+            // after them.
             Helper.ClearEffects();
             foreach (EffectType eType in Enum.GetValues(typeof(EffectType))) {
                 ZalriDor.MorphGlue.PostEffect pe2 = AppPreferences.Instance.GetPostEffect(eType);
-                if (pe2 != null) {
+                if (pe2 != null && eType != pe.EffectsType) {
                     switch (eType) {
                         default:
                             if (pe2.On == true) {

@@ -32,7 +32,7 @@ namespace A
 			QB.SetTrack(this.tbrMix, pe.Mix * 100f);
 			this.onToggle(pe.On);
 			EventHub.Instance.CWEvent += this.OnEffectToggled;
-			this.FormClosed += delegate { EventHub.Instance.CWEvent -= this.OnEffectToggled; };
+			this.Disposed += delegate { EventHub.Instance.CWEvent -= this.OnEffectToggled; };
 		}
 
 		private void OnEffectToggled(ZalriDor.MorphGlue.EffectType t, bool b) 

@@ -6,7 +6,7 @@ using System.Drawing;
 namespace A
 {
 	/// <summary>
-	/// Edits the pack's report names and destinations. The two dictionaries on the pack share the
+	/// Edits the pack's names and descriptions per language. The two dictionaries on the pack share the
 	/// same keys and are kept in step on every add, edit and remove.
 	/// </summary>
 	public class ReportsForm : System.Windows.Forms.Form
@@ -14,8 +14,8 @@ namespace A
 		#region Methods
 
 		//==============================================================================
-		#region Name: ReportsForm, Decl: public ReportsForm(RR pack)
-		public ReportsForm(RR pack)
+		#region Name: ReportsForm, Decl: public ReportsForm(SoundEffectPack pack)
+		public ReportsForm(SoundEffectPack pack)
 		{
 			InitializeComponent();
 			this.pack = pack;
@@ -25,7 +25,7 @@ namespace A
 		private void ReportsForm_Load(object sender, System.EventArgs e)
 		{
 			// Read-only display; this form never writes the value back.
-			SUP_TXT_PWD.Text = pack.MY;
+			SUP_TXT_PWD.Text = pack.Name;
 			RefreshReports();
 		}
 		#endregion
@@ -36,7 +36,7 @@ namespace A
 			// The list is rebuilt from the dictionary after every change, so dictionary order
 			// decides display order.
 			MV_LST_REPORTS.Items.Clear();
-			Dictionary<string,string>.Enumerator enumerator = pack.MY.GetEnumerator();
+			Dictionary<string,string>.Enumerator enumerator = pack.LocalizedNames.GetEnumerator();
 			while(enumerator.MoveNext())
 			{
 				string Reportname = enumerator.Current.Key;
@@ -59,15 +59,15 @@ namespace A
 			{
 				// Names are stored lower-cased, so "Sales" and "sales" count as duplicates. An
 				// existing entry is kept and the add is dropped.
-				if(pack.MY.ContainsKey(report.MY.ToLower()) == true)
+				if(pack.LocalizedNames.ContainsKey(report.Language.ToLower()) == true)
 				{
-					DialogResult result = MessageBox.Show(SJ.MY(6100) + report.MY);
+					DialogResult result = MessageBox.Show(SJ.MY(6100) + report.Language);
 					return;
 				}
 				// Both dictionaries get the same key, so later edits and removes find the entry in
 				// each.
-				pack.MY.Add(report.MY.ToLower(),report.YY);
-				pack.YY.Add(report.MY.ToLower(),report.SY);
+				pack.LocalizedNames.Add(report.Language.ToLower(),report.LocalizedName);
+				pack.LocalizedDescriptions.Add(report.Language.ToLower(),report.LocalizedDescription);
 				RefreshReports();
 			}
 		}
@@ -88,16 +88,16 @@ namespace A
 				// Column 1 holds the destination set in RefreshReports.
 				string DestUrl = lvi.SubItems [1].Text;
 
-				System.Collections.Generic.Dictionary<string, string> Shorturls = pack.YY;
+				System.Collections.Generic.Dictionary<string, string> Shorturls = pack.LocalizedDescriptions;
 
 				// Relies on YY holding every key in MY; a missing key throws KeyNotFoundException.
 				YR report = new YR (Reportname, DestUrl, Shorturls [Reportname]);
 				if (DialogResult.OK == report.ShowDialog (this)) {
 					// The name keeps its original key; only the values change, even if the name
 					// was edited in the dialog.
-					if (pack.MY.ContainsKey (Reportname)) {
-						pack.MY [Reportname] = report.YY;
-						pack.YY [Reportname] = report.SY;
+					if (pack.LocalizedNames.ContainsKey (Reportname)) {
+						pack.LocalizedNames [Reportname] = report.LocalizedName;
+						pack.LocalizedDescriptions [Reportname] = report.LocalizedDescription;
 						RefreshReports ();
 					}
 				}
@@ -112,14 +112,14 @@ namespace A
 			if(MV_LST_REPORTS.SelectedItems.Count > 0)
 			{
 				string Reportname = MV_LST_REPORTS.SelectedItems[0].Text;
-				if(pack.MY.ContainsKey(Reportname)== true)
+				if(pack.LocalizedNames.ContainsKey(Reportname)== true)
 				{
-					bool rm = pack.MY.Remove(Reportname);
+					bool rm = pack.LocalizedNames.Remove(Reportname);
 					// YY is checked separately so a key missing there does not stop removal from
 					// MY.
-					if(pack.YY.ContainsKey(Reportname) == true)
+					if(pack.LocalizedDescriptions.ContainsKey(Reportname) == true)
 					{
-						bool rmS = pack.YY.Remove (Reportname);
+						bool rmS = pack.LocalizedDescriptions.Remove (Reportname);
 					}
 					RefreshReports();
 				}
@@ -235,8 +235,8 @@ namespace A
 		#region Fields
 
 		//==============================================================================
-		#region Name: pack, Decl: private RR pack
-		private RR pack;
+		#region Name: pack, Decl: private SoundEffectPack pack
+		private SoundEffectPack pack;
 		#endregion
 
 		#region Name: components, Decl: private System.ComponentModel.IContainer components

@@ -194,7 +194,7 @@ namespace A {
 			QB.SetTrack(this.ConfigParam2, 20f - pe.DelayTime * 20f);
 			this.SetOptChecked(pe.On);
 			EventHub.Instance.CWEvent += this.CheckEffectsListener;
-			this.FormClosed += delegate { EventHub.Instance.CWEvent -= this.CheckEffectsListener; };
+			this.Disposed += delegate { EventHub.Instance.CWEvent -= this.CheckEffectsListener; };
 		}
 
 		private void CheckEffectsListener(EffectType eType, bool on) {

@@ -182,7 +182,7 @@ namespace A
 			QB.SetTrack(this.mixTrackBar, pe.Mix * 20f);
 			this.UpdateActiveState(pe.On);
 			EventHub.Instance.CWEvent += this.OnEffectStateChanged;
-			this.FormClosed += delegate { EventHub.Instance.CWEvent -= this.OnEffectStateChanged; };
+			this.Disposed += delegate { EventHub.Instance.CWEvent -= this.OnEffectStateChanged; };
 		}
 
 		private void OnEffectStateChanged(EffectType effectType, bool isOn)

@@ -183,7 +183,7 @@ namespace A {
         	QB.SetTrack(this.trackbarRate, pe.Mix * 10f);
         	this.updateTextForLanguage(pe.On);
         	EventHub.Instance.CWEvent += this.PostEffectsManager_onPostEffectChange;
-        	this.FormClosed += delegate { EventHub.Instance.CWEvent -= this.PostEffectsManager_onPostEffectChange; };
+        	this.Disposed += delegate { EventHub.Instance.CWEvent -= this.PostEffectsManager_onPostEffectChange; };
         }
 
         // The PostEffectsManager Changed

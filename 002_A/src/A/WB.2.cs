@@ -222,7 +222,7 @@ namespace A
 			QB.SetTrack(this.tbrMix, pe.WetLevel / 1.8f * 10f);
 			this.onToggle(pe.On);
 			EventHub.Instance.CWEvent += this.OnEffectToggled;
-			this.FormClosed += delegate { EventHub.Instance.CWEvent -= this.OnEffectToggled; };
+			this.Disposed += delegate { EventHub.Instance.CWEvent -= this.OnEffectToggled; };
 		}
 
 		private void OnEffectToggled(ZalriDor.MorphGlue.EffectType t, bool b) 

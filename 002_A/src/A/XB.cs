@@ -88,7 +88,7 @@ namespace A
         {
             switch (SpectralEnvelope.Instance.DrawMode)
             {
-            case DrawModeType.Freehand:
+            case DrawModeType.Linear:
             {
                 this.BuildFreehandPath();
             }

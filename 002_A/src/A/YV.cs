@@ -50,7 +50,7 @@ namespace A {
 			QB.SetTrack(this.ConfigParam2, pe.Mix * 10f);
 			this.SetOptChecked(pe.On);
 			EventHub.Instance.CWEvent += this.CheckEffectsListener;
-			this.FormClosed += delegate { EventHub.Instance.CWEvent -= this.CheckEffectsListener; };
+			this.Disposed += delegate { EventHub.Instance.CWEvent -= this.CheckEffectsListener; };
 		}
 
 		private void CheckEffectsListener(EffectType eType, bool on) {

@@ -18,9 +18,9 @@ namespace A
 
         LI library;
 
-        WR sfxItem;
+        SoundEffect sfxItem;
 
-        public WR SFXItem
+        public SoundEffect SFXItem
 
         {
 
@@ -61,32 +61,32 @@ namespace A
         }
 
         /// <summary>
-        /// Fills the view. MY of -1 allows edit and delete, 1 hides both buttons, and any other
+        /// Fills the view. SetId -1 allows edit and delete, 1 hides both buttons, and any other
         /// value is treated as a pack item. In that case pack is used without a null check.
         /// </summary>
         private void ZZ_Load(Object sender, EventArgs e)
 
         {
 
-            titleLabel.Text = SFXItem.MY;
+            titleLabel.Text = SFXItem.Name;
 
-            descriptionLabel.Text = SFXItem.YY;
+            descriptionLabel.Text = SFXItem.Description;
 
             itemPictureBox.Image = ItemImage;
 
-            String description = SFXItem.YY;
+            String description = SFXItem.Description;
 
             description += Environment.NewLine;
 
             description += Environment.NewLine;
 
-            RR pack = LR.MY.eas(SFXItem);
+            SoundEffectPack pack = SfxManager.Instance.GetSetForEffect(SFXItem);
 
             if (pack != null)
 
             {
 
-                description += String.Format(MorphVOXPro.MyResources.PACK_PART_OF, pack.MY);
+                description += String.Format(MorphVOXPro.MyResources.PACK_PART_OF, pack.Name);
 
                 description += Environment.NewLine;
 
@@ -94,7 +94,7 @@ namespace A
 
             }
 
-            if (-1 == SFXItem.MY)
+            if (-1 == SFXItem.SetId)
 
             {
 
@@ -104,7 +104,7 @@ namespace A
 
             }
 
-            else if (1 == SFXItem.MY)
+            else if (1 == SFXItem.SetId)
 
             {
 
@@ -118,11 +118,11 @@ namespace A
 
             {
 
-                if (pack.YY)
+                if (pack.IsHidden)
 
                 {
 
-                    if (NSY.MY(pack.YY).Status !=
+                    if (NSY.MY(pack.PackId).Status !=
 
                         PSY.US_IN_STORE)
 
@@ -170,7 +170,7 @@ namespace A
         }
 
         /// <summary>
-        /// Closes first, then for MY -1 edits the item, otherwise starts the pack purchase.
+        /// Closes first, then for SetId -1 edits the item, otherwise starts the pack purchase.
         /// </summary>
         private void actionButton_Click(Object sender, EventArgs e)
 
@@ -178,11 +178,11 @@ namespace A
 
             Close();
 
-            if (-1 == SFXItem.MY)
+            if (-1 == SFXItem.SetId)
 
             {
 
-                library.YY(LR.MY.eaq(SFXItem.MY));
+                library.YY(SfxManager.Instance.FindSet(SFXItem.SetId));
 
             }
 
@@ -190,9 +190,9 @@ namespace A
 
             {
 
-                RR pack = LR.MY.eas(SFXItem);
+                SoundEffectPack pack = SfxManager.Instance.GetSetForEffect(SFXItem);
 
-                NSY.MY(this, pack.MY, pack.YY, pack.MY.ToString());
+                NSY.MY(this, pack.Name, pack.PackId, pack.Version.ToString());
 
             }
 
@@ -200,7 +200,7 @@ namespace A
 
         /// <summary>
         /// Loaded -1 items are deleted after a yes; loaded pack items remove the whole pack after a
-        /// yes. Unloaded items go to library.YY instead, and a loaded item with MY 1 does nothing.
+        /// yes. Unloaded items go to library.YY instead, and a loaded item with SetId 1 does nothing.
         /// </summary>
         private void deleteButton_Click(Object sender, EventArgs e)
 
@@ -212,25 +212,25 @@ namespace A
 
             {
 
-                if (-1 == SFXItem.MY)
+                if (-1 == SFXItem.SetId)
 
                 {
 
                     String message = String.Format(MorphVOXPro.MyResources.DELETE_ITEM,
 
-                        SFXItem.KY());
+                        SFXItem.GetLocalizedName());
 
                     if (DialogResult.Yes ==
 
-                        WO.MY(this, message, MorphVOXPro.MyResources.DELETE_ITEM_TITLE, MessageBoxButtons.YesNo))
+                        BL.UN(this, message, MorphVOXPro.MyResources.DELETE_ITEM_TITLE, MessageBoxButtons.YesNo))
 
                     {
 
-                        TR deleter = new TR(null);
+                        SoundEffectPackFile deleter = new SoundEffectPackFile(null);
 
-                        deleter.MY(SFXItem);
+                        deleter.RemoveEffect(SFXItem);
 
-                        TW.MY.dxv();
+                        EventHub.Instance.RaiseGH();
 
                         return;
 
@@ -238,23 +238,23 @@ namespace A
 
                 }
 
-                else if (1 != SFXItem.MY)
+                else if (1 != SFXItem.SetId)
 
                 {
 
-                    RR pack = LR.MY.eas(SFXItem);
+                    SoundEffectPack pack = SfxManager.Instance.GetSetForEffect(SFXItem);
 
-                    String message = String.Format(MorphVOXPro.MyResources.DELETE_PACK, pack.MY);
+                    String message = String.Format(MorphVOXPro.MyResources.DELETE_PACK, pack.Name);
 
                     if (DialogResult.Yes ==
 
-                        WO.MY(this, message, MorphVOXPro.MyResources.DELETE_PACK_TITLE, MessageBoxButtons.YesNo))
+                        BL.UN(this, message, MorphVOXPro.MyResources.DELETE_PACK_TITLE, MessageBoxButtons.YesNo))
 
                     {
 
                         library.WY();
 
-                        SO.MY(PO.SY, pack.YY, pack.MY, pack.SY());
+                        ZL.UN(QL.CN, pack.PackId, pack.Name, pack.GetFilePath());
 
                         return;
 
@@ -364,7 +364,7 @@ namespace A
 
             this.actionButton.CheckBoxMode = false;
 
-            this.actionButton.MY = false;
+            this.actionButton.Checked = false;
 
             this.actionButton.ForeColor = System.Drawing.Color.Red;
 
@@ -390,7 +390,7 @@ namespace A
 
             this.deleteButton.CheckBoxMode = false;
 
-            this.deleteButton.MY = false;
+            this.deleteButton.Checked = false;
 
             this.deleteButton.ForeColor = System.Drawing.Color.Silver;
 
@@ -416,7 +416,7 @@ namespace A
 
             this.closeButton.CheckBoxMode = false;
 
-            this.closeButton.MY = false;
+            this.closeButton.Checked = false;
 
             this.closeButton.ForeColor = System.Drawing.Color.Silver;
 

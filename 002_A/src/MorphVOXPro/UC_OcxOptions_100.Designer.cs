@@ -5,7 +5,7 @@ namespace MorphVOXPro
 {
     public class UC_OcxOptions_100 : System.Windows.Forms.UserControl, ZalriDor.VoiceMorph.IPrefUI
     {
-        private PC controller;
+        private A.PC controller;
         private System.Windows.Forms.Label descriptionLabel;
         private System.Windows.Forms.GroupBox optionsGroup;
         private System.Windows.Forms.GroupBox startupGroup;
@@ -31,7 +31,7 @@ namespace MorphVOXPro
             InitializeComponent();
         }
 
-        public PC Controller
+        public A.PC Controller
         {
             get { return controller; }
             set { controller = value; }
@@ -197,42 +197,42 @@ namespace MorphVOXPro
 
         public void ResetPreferences()
         {
-            NC.MY.MY(ZalriDor.VoiceMorph.PrefKey.TipOfDay);
-            NC.MY.MY(ZalriDor.VoiceMorph.PrefKey.Use24HourClock);
-            NC.MY.MY(ZalriDor.VoiceMorph.PrefKey.VoiceDoctorStartup);
-            NC.MY.MY(ZalriDor.VoiceMorph.PrefKey.ShowAddOnUI);
-            NC.MY.MY(ZalriDor.VoiceMorph.PrefKey.PresetSwitchAudio);
-            NC.MY.MY(ZalriDor.VoiceMorph.PrefKey.StartMinimized);
-            NC.MY.MY(ZalriDor.VoiceMorph.PrefKey.ShowTrayIcon);
-            NC.MY.MY(ZalriDor.VoiceMorph.PrefKey.AlwaysOnTop);
-            NC.MY.MY(ZalriDor.VoiceMorph.PrefKey.LegacyLearning);
+            A.AppPreferences.Instance.Remove(ZalriDor.VoiceMorph.PrefKey.TipOfDay);
+            A.AppPreferences.Instance.Remove(ZalriDor.VoiceMorph.PrefKey.Use24HourClock);
+            A.AppPreferences.Instance.Remove(ZalriDor.VoiceMorph.PrefKey.VoiceDoctorStartup);
+            A.AppPreferences.Instance.Remove(ZalriDor.VoiceMorph.PrefKey.ShowAddOnUI);
+            A.AppPreferences.Instance.Remove(ZalriDor.VoiceMorph.PrefKey.PresetSwitchAudio);
+            A.AppPreferences.Instance.Remove(ZalriDor.VoiceMorph.PrefKey.StartMinimized);
+            A.AppPreferences.Instance.Remove(ZalriDor.VoiceMorph.PrefKey.ShowTrayIcon);
+            A.AppPreferences.Instance.Remove(ZalriDor.VoiceMorph.PrefKey.AlwaysOnTop);
+            A.AppPreferences.Instance.Remove(ZalriDor.VoiceMorph.PrefKey.LegacyLearning);
             LoadPreferences();
         }
 
         private void LoadPreferences()
         {
-            tipOfDayCheckBox.Checked = NC.MY.GY;
-            use24HourClockCheckBox.Checked = NC.MY.JY;
-            voiceDoctorStartupCheckBox.Checked = NC.MY.MS;
-            showAddOnUICheckBox.Checked = NC.MY.KS;
-            presetSwitchAudioCheckBox.Checked = NC.MY.TS;
-            startMinimizedCheckBox.Checked = NC.MY.BS;
-            showTrayIconCheckBox.Checked = NC.MY.QS;
-            alwaysOnTopCheckBox.Checked = NC.MY.ZS;
-            legacyLearningCheckBox.Checked = NC.MY.OS;
+            tipOfDayCheckBox.Checked = A.AppPreferences.Instance.TipOfDay;
+            use24HourClockCheckBox.Checked = A.AppPreferences.Instance.Use24HourClock;
+            voiceDoctorStartupCheckBox.Checked = A.AppPreferences.Instance.VoiceDoctorStartup;
+            showAddOnUICheckBox.Checked = A.AppPreferences.Instance.ShowAddOnUI;
+            presetSwitchAudioCheckBox.Checked = A.AppPreferences.Instance.PresetSwitchAudio;
+            startMinimizedCheckBox.Checked = A.AppPreferences.Instance.StartMinimized;
+            showTrayIconCheckBox.Checked = A.AppPreferences.Instance.ShowTrayIcon;
+            alwaysOnTopCheckBox.Checked = A.AppPreferences.Instance.AlwaysOnTop;
+            legacyLearningCheckBox.Checked = A.AppPreferences.Instance.LegacyLearning;
         }
 
         public bool DoPersist()
         {
-            NC.MY.GY = tipOfDayCheckBox.Checked;
-            NC.MY.JY = use24HourClockCheckBox.Checked;
-            NC.MY.MS = voiceDoctorStartupCheckBox.Checked;
-            NC.MY.KS = showAddOnUICheckBox.Checked;
-            NC.MY.TS = presetSwitchAudioCheckBox.Checked;
-            NC.MY.BS = startMinimizedCheckBox.Checked;
-            NC.MY.QS = showTrayIconCheckBox.Checked;
-            NC.MY.ZS = alwaysOnTopCheckBox.Checked;
-            NC.MY.OS = legacyLearningCheckBox.Checked;
+            A.AppPreferences.Instance.TipOfDay = tipOfDayCheckBox.Checked;
+            A.AppPreferences.Instance.Use24HourClock = use24HourClockCheckBox.Checked;
+            A.AppPreferences.Instance.VoiceDoctorStartup = voiceDoctorStartupCheckBox.Checked;
+            A.AppPreferences.Instance.ShowAddOnUI = showAddOnUICheckBox.Checked;
+            A.AppPreferences.Instance.PresetSwitchAudio = presetSwitchAudioCheckBox.Checked;
+            A.AppPreferences.Instance.StartMinimized = startMinimizedCheckBox.Checked;
+            A.AppPreferences.Instance.ShowTrayIcon = showTrayIconCheckBox.Checked;
+            A.AppPreferences.Instance.AlwaysOnTop = alwaysOnTopCheckBox.Checked;
+            A.AppPreferences.Instance.LegacyLearning = legacyLearningCheckBox.Checked;
             return true;
         }
 
@@ -240,7 +240,7 @@ namespace MorphVOXPro
         {
             try
             {
-                JW.YY(this, "preferences.html");
+                A.ShellHelper.ShowVersionedMessage(this, "preferences.html");
             }
             catch
             {

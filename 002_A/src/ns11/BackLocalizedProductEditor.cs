@@ -11,6 +11,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using ZalriDor.VoiceMorph;
+using A;
 
 namespace ns11
 {
@@ -53,19 +54,19 @@ namespace ns11
 
         private void buttonAdd_Click(object sender, EventArgs e)
         {
-            SoundEditLocalNameDialog editor = new SoundEditLocalNameDialog(string.Empty, string.Empty, string.Empty);
+            EntryDialog editor = new EntryDialog(string.Empty, string.Empty, string.Empty);
             if (DialogResult.OK == editor.ShowDialog(this))
             {
                 // Keys are stored in lower case, so "EN" and "en" count as the same language; a
                 // repeat only shows a message and nothing is added.
-                if (this.backgroundItem.LocalizedProductName.ContainsKey(editor.Language.ToLower()))
+                if (this.backgroundItem.LocalizedProductName.ContainsKey(editor.EntryName.ToLower()))
                 {
-                    MessageBox.Show("A localized name already exists for " + editor.Language);
+                    MessageBox.Show("A localized name already exists for " + editor.EntryName);
                 }
                 else
                 {
-                    this.backgroundItem.LocalizedProductName.Add(editor.Language.ToLower(), editor.LocalizedName);
-                    this.backgroundItem.LocalizedProductDesc.Add(editor.Language.ToLower(), editor.LocalizedDescription);
+                    this.backgroundItem.LocalizedProductName.Add(editor.EntryName.ToLower(), editor.EntryValue);
+                    this.backgroundItem.LocalizedProductDesc.Add(editor.EntryName.ToLower(), editor.EntryDescription);
                     this.RefreshList();
                 }
             }
@@ -87,14 +88,14 @@ namespace ns11
                 // The list does not hold descriptions, so this one is read from the dictionary
                 // under the row's key.
                 string desc = this.backgroundItem.LocalizedProductDesc[key];
-                SoundEditLocalNameDialog editor = new SoundEditLocalNameDialog(key, name, desc);
+                EntryDialog editor = new EntryDialog(key, name, desc);
                 // The row's original key is used, so a language changed in the dialog is ignored
                 // and only name and description are replaced; the ContainsKey check skips the
                 // write if that key is no longer present.
                 if ((DialogResult.OK == editor.ShowDialog(this)) && this.backgroundItem.LocalizedProductName.ContainsKey(key))
                 {
-                    this.backgroundItem.LocalizedProductName[key] = editor.LocalizedName;
-                    this.backgroundItem.LocalizedProductDesc[key] = editor.LocalizedDescription;
+                    this.backgroundItem.LocalizedProductName[key] = editor.EntryValue;
+                    this.backgroundItem.LocalizedProductDesc[key] = editor.EntryDescription;
                     this.RefreshList();
                 }
             }

@@ -1,6 +1,6 @@
 /*
- * Two-bar level control. Each of two PlotTrace objects holds a current value (Single_0) and a held
- * peak (Single_1), and painting asks each trace to draw itself through method_0. Setting a value
+ * Two-bar level control. Each of two LevelMeter objects holds a current value (Level) and a held
+ * peak (Peak), and painting asks each meter to draw itself through Draw. Setting a value
  * raises that trace's peak when exceeded and restarts its one-shot 500 ms timer. When the timer
  * fires, the peak drops to 0 and the control repaints. Resize splits the client area in half and
  * gives each trace its rectangle; Mode, Background and TraceColor push one value into both traces.
@@ -11,21 +11,22 @@ using System.Drawing;
 using System.Threading;
 using System.Windows.Forms;
 using ZalriDor.VoiceMorph.Properties;
+using A;
 
 namespace ns11
 {
 	public class DualPlotControl : Control
 	{
-		private PlotMode mode;
+		private PT mode;
 		private float ceiling;
 		private double logCeiling;
-		private PlotTrace firstTrace;
-		private PlotTrace secondTrace;
+		private LevelMeter firstTrace;
+		private LevelMeter secondTrace;
 		private Image background;
 		private System.Timers.Timer firstPeakTimer;
 		private System.Timers.Timer secondPeakTimer;
 		private System.ComponentModel.Container components;
-		public PlotMode Mode
+		public PT Mode
 		{
 			get
 			{
@@ -36,11 +37,11 @@ namespace ns11
 				mode = value;
 				if (firstTrace != null)
 				{
-					firstTrace.GEnum21_0 = value;
+					firstTrace.Orientation = value;
 				}
 				if (secondTrace != null)
 				{
-					secondTrace.GEnum21_0 = value;
+					secondTrace.Orientation = value;
 				}
 			}
 		}
@@ -66,19 +67,19 @@ namespace ns11
 		{
 			get
 			{
-				return firstTrace.Single_0;
+				return firstTrace.Level;
 			}
-			// The peak is only ever raised here. A value above Single_1 replaces it and restarts
+			// The peak is only ever raised here. A value above Peak replaces it and restarts
 			// the timer, so the hold counts from the newest peak. A lower value leaves the peak
 			// and the timer untouched.
 			set
 			{
-				firstTrace.Single_0 = value;
-				if (firstTrace.Single_1 < firstTrace.Single_0)
+				firstTrace.Level = value;
+				if (firstTrace.Peak < firstTrace.Level)
 				{
 					firstPeakTimer.Stop();
 					firstPeakTimer.Enabled = false;
-					firstTrace.Single_1 = firstTrace.Single_0;
+					firstTrace.Peak = firstTrace.Level;
 					firstPeakTimer.Enabled = true;
 					firstPeakTimer.Start();
 				}
@@ -94,16 +95,16 @@ namespace ns11
 		{
 			get
 			{
-				return secondTrace.Single_0;
+				return secondTrace.Level;
 			}
 			set
 			{
-				secondTrace.Single_0 = value;
-				if (secondTrace.Single_1 < secondTrace.Single_0)
+				secondTrace.Level = value;
+				if (secondTrace.Peak < secondTrace.Level)
 				{
 					secondPeakTimer.Stop();
 					secondPeakTimer.Enabled = false;
-					secondTrace.Single_1 = secondTrace.Single_0;
+					secondTrace.Peak = secondTrace.Level;
 					secondPeakTimer.Enabled = true;
 					secondPeakTimer.Start();
 				}
@@ -123,8 +124,8 @@ namespace ns11
 			set
 			{
 				background = value;
-				firstTrace.Image_0 = value;
-				secondTrace.Image_0 = value;
+				firstTrace.BarImage = value;
+				secondTrace.BarImage = value;
 			}
 		}
 
@@ -132,12 +133,12 @@ namespace ns11
 		{
 			get
 			{
-				return firstTrace.Color_0;
+				return firstTrace.BorderColor;
 			}
 			set
 			{
-				firstTrace.Color_0 = value;
-				secondTrace.Color_0 = value;
+				firstTrace.BorderColor = value;
+				secondTrace.BorderColor = value;
 			}
 		}
 
@@ -150,10 +151,10 @@ namespace ns11
 			SetStyle(ControlStyles.ResizeRedraw, true);
 			SetStyle(ControlStyles.SupportsTransparentBackColor, true);
 			BackColor = Color.Transparent;
-			mode = PlotMode.Horizontal;
+			mode = PT.MY;
 			Ceiling = 32000f;
-			firstTrace = new PlotTrace(logCeiling, mode);
-			secondTrace = new PlotTrace(logCeiling, mode);
+			firstTrace = new LevelMeter(logCeiling, mode);
+			secondTrace = new LevelMeter(logCeiling, mode);
 			background = null;
 		}
 		protected override void Dispose(bool disposing)
@@ -191,25 +192,25 @@ namespace ns11
 		private void DualPlotControl_Resize(object sender, EventArgs e)
 		{
 			Rectangle client = ClientRectangle;
-			if (Mode == PlotMode.Horizontal)
+			if (Mode == PT.MY)
 			{
 				// Stacked halves with a 4-pixel gap at the midline. For example, a 100x60 client
 				// gives the first trace (2,2,96,26) and the second (2,32,96,26).
 				int firstBottom = client.Height / 2 - 2;
 				int right = client.Width - 2;
-				firstTrace.Rectangle_0 = new Rectangle(2, 2, right - 2, firstBottom - 2);
+				firstTrace.Bounds = new Rectangle(2, 2, right - 2, firstBottom - 2);
 				int secondTop = client.Height / 2 + 2;
 				int bottom = client.Height - 2;
-				secondTrace.Rectangle_0 = new Rectangle(2, secondTop, right - 2, bottom - secondTop);
+				secondTrace.Bounds = new Rectangle(2, secondTop, right - 2, bottom - secondTop);
 				return;
 			}
 			// Side-by-side halves otherwise. A 100x60 client gives (2,2,46,56) and (52,2,46,56).
 			int firstRight = client.Width / 2 - 2;
 			int height = client.Height - 2;
-			firstTrace.Rectangle_0 = new Rectangle(2, 2, firstRight - 2, height - 2);
+			firstTrace.Bounds = new Rectangle(2, 2, firstRight - 2, height - 2);
 			int secondLeft = client.Width / 2 + 2;
 			int secondRight = client.Width - 2;
-			secondTrace.Rectangle_0 = new Rectangle(secondLeft, 2, secondRight - secondLeft, height - 2);
+			secondTrace.Bounds = new Rectangle(secondLeft, 2, secondRight - secondLeft, height - 2);
 		}
 		protected override void OnPaint(PaintEventArgs pe)
 		{
@@ -218,8 +219,8 @@ namespace ns11
 		}
 		private void DrawTraces(Graphics graphics)
 		{
-			firstTrace.method_0(graphics);
-			secondTrace.method_0(graphics);
+			firstTrace.Draw(graphics);
+			secondTrace.Draw(graphics);
 		}
 		/// <summary>
 		/// When the hold ends, the peak falls straight to 0 instead of decaying, and a repaint
@@ -229,7 +230,7 @@ namespace ns11
 		{
 			firstPeakTimer.Stop();
 			firstPeakTimer.Enabled = false;
-			firstTrace.Single_1 = 0f;
+			firstTrace.Peak = 0f;
 			if (!ClientRectangle.IsEmpty)
 			{
 				Invalidate(ClientRectangle);
@@ -239,7 +240,7 @@ namespace ns11
 		{
 			secondPeakTimer.Stop();
 			secondPeakTimer.Enabled = false;
-			secondTrace.Single_1 = 0f;
+			secondTrace.Peak = 0f;
 			if (!ClientRectangle.IsEmpty)
 			{
 				Invalidate(ClientRectangle);

@@ -4,6 +4,7 @@ namespace ns11 {
     using System.Drawing;
     using System.Drawing.Drawing2D;
     using System.Windows.Forms;
+    using A;
 
     public class MorphSlider : Control {
         private Image trackImage;
@@ -24,7 +25,7 @@ namespace ns11 {
         private Container components;
         private Color buttonColor = Color.Blue;
 
-        public event SliderChangedHandler ValueChanged;
+        public event PositionChangedHandler ValueChanged;
 
         public MorphSlider() {
             this.InitializeComponent();
@@ -308,7 +309,7 @@ namespace ns11 {
 
         private void CreateButtonResources(Graphics graphics, Rectangle bounds) {
             if ((this.buttonPath == null) && (this.thumbImage == null)) {
-                this.buttonPath = PathHelper.smethod_1(bounds, 2);
+                this.buttonPath = UR.GetRoundedPath(bounds, 2);
                 if (this.buttonBrush != null) {
                     this.buttonBrush.Dispose();
                     this.buttonBrush = null;

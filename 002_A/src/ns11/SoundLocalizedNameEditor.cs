@@ -1,7 +1,7 @@
 /*
  * Lets the user keep per-language names and descriptions on one sound effect item, writing every
  * change straight into that item's LocalizedNames and LocalizedDescriptions dictionaries, which
- * share the same language keys. Add, Edit and Remove each use a SoundEditLocalNameDialog or the
+ * share the same language keys. Add, Edit and Remove each use a EntryDialog or the
  * list selection, change both dictionaries together, then call RefreshList to rebuild the rows
  * from LocalizedNames. The Load event fills the read-only default name and builds the first list.
  */
@@ -12,6 +12,7 @@ namespace ns11
     using System.ComponentModel;
     using System.Drawing;
     using System.Windows.Forms;
+    using A;
 
     public class SoundLocalizedNameEditor : Form
     {
@@ -21,7 +22,7 @@ namespace ns11
         /// Every handler reads and writes this item's dictionaries directly; the form has no
         /// separate working copy and no commit step.
         /// </summary>
-        private SoundEffectItem soundEffectItem;
+        private SoundEffect soundEffectItem;
         private ListView listView1;
         private TextBox textBoxName;
         private Button buttonAdd;
@@ -30,7 +31,7 @@ namespace ns11
         private ColumnHeader columnHeaderName;
         private Button buttonEdit;
 
-        public SoundLocalizedNameEditor(SoundEffectItem sfxItem)
+        public SoundLocalizedNameEditor(SoundEffect sfxItem)
         {
             this.InitializeComponent();
             this.soundEffectItem = sfxItem;
@@ -39,21 +40,21 @@ namespace ns11
         private void buttonAdd_Click(object sender, EventArgs e)
         {
             // Empty strings open a blank dialog for a new entry.
-            SoundEditLocalNameDialog dialog = new SoundEditLocalNameDialog(string.Empty, string.Empty, string.Empty);
+            EntryDialog dialog = new EntryDialog(string.Empty, string.Empty, string.Empty);
             if (DialogResult.OK == dialog.ShowDialog(this))
             {
                 // Keys are stored lowercased, so "EN" and "en" count as the same language. A
                 // duplicate stops here with a message, and nothing is changed.
-                if (this.soundEffectItem.LocalizedNames.ContainsKey(dialog.String_0.ToLower()))
+                if (this.soundEffectItem.LocalizedNames.ContainsKey(dialog.EntryName.ToLower()))
                 {
-                    MessageBox.Show("A localized name already exists for " + dialog.String_0);
+                    MessageBox.Show("A localized name already exists for " + dialog.EntryName);
                     return;
                 }
                 // The name and the description are added under the same key, which keeps both
                 // dictionaries in step so EditSelected can later look up the description by that
                 // key.
-                this.soundEffectItem.LocalizedNames.Add(dialog.String_0.ToLower(), dialog.String_1);
-                this.soundEffectItem.LocalizedDescriptions.Add(dialog.String_0.ToLower(), dialog.String_2);
+                this.soundEffectItem.LocalizedNames.Add(dialog.EntryName.ToLower(), dialog.EntryValue);
+                this.soundEffectItem.LocalizedDescriptions.Add(dialog.EntryName.ToLower(), dialog.EntryDescription);
                 this.RefreshList();
             }
         }
@@ -206,14 +207,14 @@ namespace ns11
                 // Looks up the description by the same key. This relies on Add having put a
                 // description under every name key.
                 string description = this.soundEffectItem.LocalizedDescriptions[language];
-                SoundEditLocalNameDialog dialog = new SoundEditLocalNameDialog(language, name, description);
+                EntryDialog dialog = new EntryDialog(language, name, description);
                 // Only the name and description are written back. The language key never changes
-                // here, whatever the dialog returns in String_0, and the ContainsKey check skips
+                // here, whatever the dialog returns in EntryName, and the ContainsKey check skips
                 // the update if the entry is gone.
                 if ((DialogResult.OK == dialog.ShowDialog(this)) && this.soundEffectItem.LocalizedNames.ContainsKey(language))
                 {
-                    this.soundEffectItem.LocalizedNames[language] = dialog.String_1;
-                    this.soundEffectItem.LocalizedDescriptions[language] = dialog.String_2;
+                    this.soundEffectItem.LocalizedNames[language] = dialog.EntryValue;
+                    this.soundEffectItem.LocalizedDescriptions[language] = dialog.EntryDescription;
                     this.RefreshList();
                 }
             }
@@ -221,8 +222,8 @@ namespace ns11
 
         private void SoundLocalizedNameEditor_Load(object sender, EventArgs e)
         {
-            // Puts the item's String_0 into the read-only box before the list is first built.
-            this.textBoxName.Text = this.soundEffectItem.String_0;
+            // Puts the item's Name into the read-only box before the list is first built.
+            this.textBoxName.Text = this.soundEffectItem.Name;
             this.RefreshList();
         }
     }

@@ -1,12 +1,13 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
+using A;
 
 namespace ns11
 {
 	public class SoundLocalizedProductEditor : System.Windows.Forms.Form
 	{
-        private AddOnEntry addOnEntry;
+        private SoundEffectPack addOnEntry;
 		private System.ComponentModel.IContainer components;
 		private System.Windows.Forms.Label labelName;
 		private System.Windows.Forms.TextBox textBoxName;
@@ -17,7 +18,7 @@ namespace ns11
 		private System.Windows.Forms.ColumnHeader columnHeaderName;
 		private System.Windows.Forms.Button buttonEdit;
 
-		public SoundLocalizedProductEditor(AddOnEntry sfxItem)
+		public SoundLocalizedProductEditor(SoundEffectPack sfxItem)
 		{
 			InitializeComponent();
             addOnEntry = sfxItem;
@@ -47,17 +48,17 @@ namespace ns11
 
 		private void buttonAdd_Click(object sender, System.EventArgs e)
 		{
-            SoundEditLocalNameDialog sfxEditText = new SoundEditLocalNameDialog(string.Empty, string.Empty, string.Empty);
+            EntryDialog sfxEditText = new EntryDialog(string.Empty, string.Empty, string.Empty);
             if (DialogResult.OK == sfxEditText.ShowDialog(this))
             {
-                if (addOnEntry.LocalizedNames.ContainsKey(sfxEditText.Language.ToLower()))
+                if (addOnEntry.LocalizedNames.ContainsKey(sfxEditText.EntryName.ToLower()))
                 {
-                    MessageBox.Show("A localized name already exists for " + sfxEditText.Language);
+                    MessageBox.Show("A localized name already exists for " + sfxEditText.EntryName);
                 }
                 else
                 {
-                    addOnEntry.LocalizedNames.Add(sfxEditText.Language.ToLower(), sfxEditText.LocalName);
-                    addOnEntry.LocalizedDetails.Add(sfxEditText.Language.ToLower(), sfxEditText.LocalDetails);
+                    addOnEntry.LocalizedNames.Add(sfxEditText.EntryName.ToLower(), sfxEditText.EntryValue);
+                    addOnEntry.LocalizedDescriptions.Add(sfxEditText.EntryName.ToLower(), sfxEditText.EntryDescription);
                     RefreshNameList();
                 }
             }
@@ -75,14 +76,14 @@ namespace ns11
                 ListViewItem listViewItem = listView1.SelectedItems[0];
                 string text = listViewItem.Text;
                 string text2 = listViewItem.SubItems[1].Text;
-                string info = addOnEntry.LocalizedDetails[text];
-                SoundEditLocalNameDialog sfxEditText = new SoundEditLocalNameDialog(text, text2, info);
+                string info = addOnEntry.LocalizedDescriptions[text];
+                EntryDialog sfxEditText = new EntryDialog(text, text2, info);
                 if (DialogResult.OK == sfxEditText.ShowDialog(this))
                 {
                     if (addOnEntry.LocalizedNames.ContainsKey(text))
                     {
-                        addOnEntry.LocalizedNames[text] = sfxEditText.LocalName;
-                        addOnEntry.LocalizedDetails[text] = sfxEditText.LocalDetails;
+                        addOnEntry.LocalizedNames[text] = sfxEditText.EntryValue;
+                        addOnEntry.LocalizedDescriptions[text] = sfxEditText.EntryDescription;
                         RefreshNameList();
                     }
                 }
@@ -98,9 +99,9 @@ namespace ns11
                 if (addOnEntry.LocalizedNames.ContainsKey(text))
                 {
                     addOnEntry.LocalizedNames.Remove(text);
-                    if (addOnEntry.LocalizedDetails.ContainsKey(text))
+                    if (addOnEntry.LocalizedDescriptions.ContainsKey(text))
                     {
-                        addOnEntry.LocalizedDetails.Remove(text);
+                        addOnEntry.LocalizedDescriptions.Remove(text);
                     }
                     RefreshNameList();
                 }

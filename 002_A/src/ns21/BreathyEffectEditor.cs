@@ -1,7 +1,7 @@
 /*
  * A dialog that edits a PostEffect in place while the user drags two sliders. Each Scroll handler
  * writes the slider value straight into the caller's effect and passes it to
- * EffectEngine.Instance, so the sound changes at once. A clone taken in the constructor is the
+ * QB.Instance.MY, so the sound changes at once. A clone taken in the constructor is the
  * only record of the starting values. When the form closes with DialogResult.Cancel, the Closed
  * handler copies DistortionLevel and Mix back from that clone.
  */
@@ -10,8 +10,8 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using ZalriDor.MorphGlue;
 using ZalriDor.VoiceMorph;
-using ns11;
-using ns12;
+using A;
+using ZalriDor.Security.Client.Helpers;
 
 namespace ns21
 {
@@ -217,14 +217,14 @@ namespace ns21
 			// This reverses the constructor's scaling: slider 2 gives Mix 0.2.
 			m_OriginalEffect.Mix = trackLevel.Value / 10.0f;
 			// Update the plug-in right away.
-			EffectEngine.Instance.SetPostEffect(m_OriginalEffect);
+			QB.Instance.MY(m_OriginalEffect);
 		}
 
 		private void trackNoise_Scroll(object sender, EventArgs e)
 		{
 			m_OriginalEffect.DistortionLevel = trackNoise.Value;
 			// Update the plug-in right away.
-			EffectEngine.Instance.SetPostEffect(m_OriginalEffect);
+			QB.Instance.MY(m_OriginalEffect);
 		}
 
 		private void BreathyEffectEditor_Closed(object sender, EventArgs e)
@@ -244,9 +244,9 @@ namespace ns21
 			int adid;
 			string adtype;
 			// The values returned here fill the query string of the support page.
-			AdInfoProvider.GetAdInfo(4100, out adid, out adtype);
+			GMY adInfo = NSY.YY(4100); adid = adInfo.AdId; adtype = adInfo.AdType.ToString();
 			string text = string.Format("http://www.zalridor.com/support/MVPro40/VoiceEffects/BreathyEffect.aspx?ADTYPE={0}&ADID={1}", adtype, adid);
-			BrowserLauncher.OpenUrl(this, text);
+			ShellHelper.ShowMessage(this, text);
 			// Marking the event handled stops the form's default help processing.
 			e.Handled = true;
 		}

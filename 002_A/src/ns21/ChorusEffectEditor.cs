@@ -1,12 +1,12 @@
 /*
  * Edits a caller-owned chorus effect live with two sliders and restores it on Cancel. The delay
  * slider runs from 1 to 25 and maps to DelayTime in hundredths. The balance slider splits a total
- * of 1 between dry and wet levels. Each scroll passes the effect to EffectEngine at once. The
+ * of 1 between dry and wet levels. Each scroll passes the effect to QB.Instance.MY at once. The
  * clone taken in the constructor supplies the delay, dry and wet values that are put back when the
  * dialog closes with Cancel.
  */
-using ns11;
-using ns12;
+using A;
+using ZalriDor.Security.Client.Helpers;
 using ZalriDor.MorphGlue;
 using System;
 using System.ComponentModel;
@@ -226,7 +226,7 @@ namespace ns21
 		{
 			// The slider range 1 to 25 gives 0.01 to 0.25.
 			this.postEffect_0.DelayTime = (float)this.trackDelay.Value / 100f;
-			EffectEngine.Instance.ApplyEffect(this.postEffect_0);
+			QB.Instance.MY(this.postEffect_0);
 		}
 
 		private void trackBalance_Scroll(object sender, EventArgs e)
@@ -235,7 +235,7 @@ namespace ns21
 			// 0.7.
 			this.postEffect_0.DryLevel = (float)this.trackBalance.Value / 10f;
 			this.postEffect_0.WetLevel = (float)(10 - this.trackBalance.Value) / 10f;
-			EffectEngine.Instance.ApplyEffect(this.postEffect_0);
+			QB.Instance.MY(this.postEffect_0);
 		}
 
 		private void ChorusEffectEditor_Closed(object sender, EventArgs e)
@@ -253,9 +253,9 @@ namespace ns21
 			int num;
 			string advertisementFormatStr;
 			// The two out values become the ADTYPE and ADID query values of the help address.
-			AdInfoProvider.GetFirstAdvertisementFormat(4100, out num, out advertisementFormatStr);
+			GMY adInfo = NSY.YY(4100); num = adInfo.AdId; advertisementFormatStr = adInfo.AdType.ToString();
 			string url = string.Format("http://www.voicehelp.example/support/MVPro40/VoiceEffects/ChorusEffect.aspx?ADTYPE={0}&ADID={1}", advertisementFormatStr, num);
-			BrowserLauncher.OpenUrl(this, url);
+			ShellHelper.ShowMessage(this, url);
 			e.Handled = true;
 		}
 	}

@@ -1,7 +1,7 @@
 /*
  * Edits an echo PostEffect in place and lets the user hear each change at once. The constructor
  * keeps a clone of the effect. Every change to the level slider or the delay or duration list
- * writes all three values onto the effect and passes it to EffectEngine.Instance.method_0. Closing
+ * writes all three values onto the effect and passes it to QB.Instance.MY. Closing
  * with Cancel copies the clone's values back. The loading flag keeps the change handlers silent
  * while Load fills the controls from the effect. F1 or the help button opens an online help page.
  */
@@ -9,8 +9,8 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using ns11;
-using ns12;
+using A;
+using ZalriDor.Security.Client.Helpers;
 using ZalriDor.MorphGlue;
 using ZalriDor.VoiceMorph.Properties;
 
@@ -304,7 +304,7 @@ namespace ns21
 			this.effect.DecayTime = this.GetDecayTime();
 			// All three values are rewritten together, so a change to any one control resends the
 			// whole effect.
-			EffectEngine.Instance.method_0(this.effect);
+			QB.Instance.MY(this.effect);
 		}
 
 		private void EchoEffectEditor_Closed(object sender, EventArgs e)
@@ -366,9 +366,9 @@ namespace ns21
 				string adType;
 				// Fills the section and ad-type values that go into the help link, using a fixed
 				// ID.
-				AdInfoProvider.smethod_29(4100, out sectionID, out adType);
+				GMY adInfo = NSY.YY(4100); sectionID = adInfo.AdId; adType = adInfo.AdType.ToString();
 				string text = string.Format("http://www.voicetools.example/support/MVPro40/VoiceEffects/EchoEffect.aspx?ADTYPE={0}&ADID={1}", adType, sectionID);
-				BrowserLauncher.smethod_0(this, text);
+				ShellHelper.ShowMessage(this, text);
 			}
 			catch
 			{

@@ -1,6 +1,6 @@
 /*
  * A dialog for a low-cut PostEffect that works like the other effect editors. The sliders edit the
- * caller's effect object directly and push it to EffectEngine.Instance on every Scroll. A clone
+ * caller's effect object directly and push it to QB.Instance.MY on every Scroll. A clone
  * made at construction lets FormClosed restore DistortionLevel and Mix when the result is Cancel.
  * Strength uses hundredths with rounding. If opening the help page fails, an offline message box
  * is shown instead.
@@ -12,8 +12,8 @@ using System.Windows.Forms;
 using ZalriDor.MorphGlue;
 using ZalriDor.VoiceMorph;
 using ZalriDor.VoiceMorph.Properties;
-using ns11;
-using ns12;
+using A;
+using ZalriDor.Security.Client.Helpers;
 
 namespace ns21
 {
@@ -62,7 +62,7 @@ namespace ns21
 		{
 			m_OriginalEffect.DistortionLevel = trackCutSize.Value;
 			// Update the plug-in right away.
-			EffectEngine.Instance.SetPostEffect(m_OriginalEffect);
+			QB.Instance.MY(m_OriginalEffect);
 		}
 
 		private void trackStrength_Scroll(object sender, System.EventArgs e)
@@ -70,7 +70,7 @@ namespace ns21
 			// Slider 20 gives Mix 0.20. The engine receives the same object the caller owns.
 			m_OriginalEffect.Mix = trackStrength.Value / 100.0f;
 			// Update the plug-in right away.
-			EffectEngine.Instance.SetPostEffect(m_OriginalEffect);
+			QB.Instance.MY(m_OriginalEffect);
 		}
 
 		private void LowCutEditor_HelpRequested(object sender, HelpEventArgs e)
@@ -79,10 +79,10 @@ namespace ns21
 			{
 				int adid;
 				string adtype;
-				AdInfoProvider.GetAdInfo(4100, out adid, out adtype);
+				GMY adInfo = NSY.YY(4100); adid = adInfo.AdId; adtype = adInfo.AdType.ToString();
 
 				string url = string.Format("http://www.zalridor.com/support/MVPro40/VoiceEffects/LowCutEffect.aspx?ADTYPE={0}&ADID={1}", adtype, adid);
-				BrowserLauncher.OpenUrl(this, url);
+				ShellHelper.ShowMessage(this, url);
 			}
 			catch
 			{

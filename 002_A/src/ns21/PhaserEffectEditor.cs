@@ -1,12 +1,12 @@
 /*
  * Lets the user tune a PostEffect's DelayTime and DistortionLevel with two sliders, handing the
- * changed effect to EffectEngine.Instance.method_0 on every scroll so the change is heard at once.
+ * changed effect to QB.Instance.MY on every scroll so the change is heard at once.
  * The caller's effect is edited in place. A clone taken in the constructor lets Cancel restore the
  * earlier values on close. The help handler opens a page in the browser and shows an offline
  * message if anything in that path throws.
  */
-using ns11;
-using ns12;
+using A;
+using ZalriDor.Security.Client.Helpers;
 using ZalriDor.MorphGlue;
 using System;
 using System.ComponentModel;
@@ -234,13 +234,13 @@ namespace ns21
         {
             // Positions 1 to 101 give a DelayTime of 0.0001 to 0.0101.
             editedEffect.DelayTime = trackDelay.Value / 10000f;
-            EffectEngine.Instance.method_0(editedEffect);
+            QB.Instance.MY(editedEffect);
         }
 
         private void trackStrength_Scroll(object sender, EventArgs e)
         {
             editedEffect.DistortionLevel = trackStrength.Value / 10f;
-            EffectEngine.Instance.method_0(editedEffect);
+            QB.Instance.MY(editedEffect);
         }
 
         private void PhaserEffectEditor_Closed(object sender, EventArgs e)
@@ -256,9 +256,9 @@ namespace ns21
         {
             try
             {
-                AdInfoProvider.smethod_29(4100, out var adId, out var adType);
+                GMY adInfo = NSY.YY(4100); int adId = adInfo.AdId; string adType = adInfo.AdType.ToString();
                 string text = string.Format("http://www.voicesupport.example/support/MVPro40/VoiceEffects/PhaserEffect.aspx?ADTYPE={0}&ADID={1}", adType, adId);
-                BrowserLauncher.smethod_0(this, text);
+                ShellHelper.ShowMessage(this, text);
             }
             catch
             {

@@ -1,14 +1,14 @@
 /*
  * Lets the user adjust two settings of a PostEffect with sliders and hands the changed effect to
- * EffectEngine.Instance.method_0 on every scroll, so each change is heard at once. The constructor
+ * QB.Instance.MY on every scroll, so each change is heard at once. The constructor
  * keeps the caller's effect as editedEffect, which the sliders change in place. It keeps a clone
  * as originalEffect and maps the effect's DelayTime and DistortionLevel onto slider positions.
  * When the dialog closes with Cancel, the two values are copied back from the clone, while OK
  * keeps the live edits. The help handler builds a page address and opens it, and shows an offline
  * message if that fails.
  */
-using ns11;
-using ns12;
+using A;
+using ZalriDor.Security.Client.Helpers;
 using ZalriDor.MorphGlue;
 using System;
 using System.ComponentModel;
@@ -316,7 +316,7 @@ namespace ns21
         private void trackSampleRate_Scroll(object sender, EventArgs e)
         {
             editedEffect.DelayTime = (trackSampleRate.Value + 1) * SampleRateStep;
-            EffectEngine.Instance.method_0(editedEffect);
+            QB.Instance.MY(editedEffect);
         }
 
         private void trackBitDepth_Scroll(object sender, EventArgs e)
@@ -324,7 +324,7 @@ namespace ns21
             // Slider positions 1 to 8 give DistortionLevel 2 to 16 in steps of 2, which the
             // constructor halves back into a position.
             editedEffect.DistortionLevel = trackBitDepth.Value * 2;
-            EffectEngine.Instance.method_0(editedEffect);
+            QB.Instance.MY(editedEffect);
         }
 
         private void ResampleEffectEditor_Closed(object sender, EventArgs e)
@@ -342,9 +342,9 @@ namespace ns21
         {
             try
             {
-                AdInfoProvider.smethod_29(4100, out var adId, out var adType);
+                GMY adInfo = NSY.YY(4100); int adId = adInfo.AdId; string adType = adInfo.AdType.ToString();
                 string text = string.Format("http://www.voicesupport.example/support/MVPro40/VoiceEffects/ResampleEffect.aspx?ADTYPE={0}&ADID={1}", adType, adId);
-                BrowserLauncher.smethod_0(this, text);
+                ShellHelper.ShowMessage(this, text);
             }
             catch
             {

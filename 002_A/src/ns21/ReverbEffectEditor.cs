@@ -2,12 +2,12 @@
  * Edits a caller-owned reverb effect live and undoes the edits on Cancel. The constructor keeps
  * the caller's effect, takes a clone as a snapshot, and sets the preset list and strength slider
  * from the effect's current values. Every preset change or slider scroll writes into that same
- * effect and passes it to EffectEngine at once. Preset changes also load a matching picture from
+ * effect and passes it to QB.Instance.MY at once. Preset changes also load a matching picture from
  * the entry assembly's embedded resources. When the dialog closes with Cancel, the factor and mix
  * are copied back from the snapshot, while OK keeps them.
  */
-using ns11;
-using ns12;
+using A;
+using ZalriDor.Security.Client.Helpers;
 using ZalriDor.MorphGlue;
 using ZalriDor.VoiceMorph.Properties;
 using System;
@@ -273,7 +273,7 @@ namespace ns21
 				break;
 			}
 			this.postEffect_0.ReverbFactor = reverbFactor;
-			EffectEngine.Instance.ApplyEffect(this.postEffect_0);
+			QB.Instance.MY(this.postEffect_0);
 			if (text != string.Empty)
 			{
 				Stream manifestResourceStream = entryAssembly.GetManifestResourceStream("ZalriDor.VoiceMorph.Resources." + text);
@@ -298,7 +298,7 @@ namespace ns21
 			// This is the inverse of the constructor's mapping. For example, slider value 5 gives
 			// a Mix of 0.25.
 			this.postEffect_0.Mix = (float)this.trackLevel.Value / 20f;
-			EffectEngine.Instance.ApplyEffect(this.postEffect_0);
+			QB.Instance.MY(this.postEffect_0);
 		}
 
 		private void ReverbEffectEditor_Closed(object sender, EventArgs e)
@@ -318,9 +318,9 @@ namespace ns21
 				int num;
 				string advertisementFormatStr;
 				// The two out values become the ADTYPE and ADID query values of the help address.
-				AdInfoProvider.GetFirstAdvertisementFormat(4100, out num, out advertisementFormatStr);
+				GMY adInfo = NSY.YY(4100); num = adInfo.AdId; advertisementFormatStr = adInfo.AdType.ToString();
 				string url = string.Format("http://www.voicehelp.example/support/MVPro40/VoiceEffects/ReverbEffect.aspx?ADTYPE={0}&ADID={1}", advertisementFormatStr, num);
-				BrowserLauncher.OpenUrl(this, url);
+				ShellHelper.ShowMessage(this, url);
 			}
 			catch
 			{

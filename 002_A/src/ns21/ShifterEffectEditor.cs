@@ -2,14 +2,14 @@
  * Edits one effect's DistortionLevel through a slider from -50 to 50, where each step is 0.01 of
  * level, giving -0.5 to 0.5. The constructor keeps the caller's effect for live edits and a clone
  * as a snapshot. Scroll and Reset write into the live object and pass it to
- * EffectEngine.Instance.method_0. FormClosed copies the snapshot's level back when the dialog ends
+ * QB.Instance.MY. FormClosed copies the snapshot's level back when the dialog ends
  * with Cancel.
  */
 namespace ns21
 {
     using Loader;
-    using ns11;
-    using ns12;
+    using A;
+    using ZalriDor.Security.Client.Helpers;
     using ZalriDor.MorphGlue;
     using ZalriDor.VoiceMorph.Properties;
     using System;
@@ -58,7 +58,7 @@ namespace ns21
             // engine explicitly below.
             this.trackShfiterLevel.Value = 0;
             this.postEffect_0.DistortionLevel = 0f;
-            EffectEngine.Instance.method_0(this.postEffect_0);
+            QB.Instance.MY(this.postEffect_0);
         }
 
         protected override void Dispose(bool disposing)
@@ -214,9 +214,9 @@ namespace ns21
                 string adType;
                 // The two out values fill the help address's query string. Any exception from here
                 // through the browser launch falls to the offline message.
-                AdInfoProvider.smethod_29(0x1004, out id, out adType);
+                GMY adInfo = NSY.YY(0x1004); id = adInfo.AdId; adType = adInfo.AdType.ToString();
                 string url = string.Format("http://www.zalridor.com/support/MVPro40/VoiceEffects/DetunerEffect.aspx?ADTYPE={0}&ADID={1}", adType, id);
-                BrowserLauncher.smethod_0(this, url);
+                ShellHelper.ShowMessage(this, url);
             }
             catch
             {
@@ -230,7 +230,7 @@ namespace ns21
         {
             // Inverse of the constructor's scaling: slider 25 becomes 0.25.
             this.postEffect_0.DistortionLevel = ((float) this.trackShfiterLevel.Value) / 100f;
-            EffectEngine.Instance.method_0(this.postEffect_0);
+            QB.Instance.MY(this.postEffect_0);
         }
     }
 }

@@ -1,18 +1,15 @@
 /*
  * A dialog that picks a target-voice audio file and passes its converted samples to the
  * AudioEngine given to the constructor. Browse fills the read-only path box, and Clear empties it.
- * OK closes the dialog with DialogResult.OK and calls SendAudioFile. SendAudioFile converts an
- * existing file with AudioConverter.method_3, decompresses the result if needed, runs it through
- * AudioDataFilter.smethod_0 and passes the bytes to engine.method_95. A missing or empty path
- * sends a one-byte array instead.
+ * OK closes the dialog with DialogResult.OK and calls SendAudioFile. SendAudioFile decodes an
+ * existing file with AudioDecoder.Decode, decompresses the result if needed, strips its wave
+ * header with SoundCache.ExtractWaveData and passes the bytes to the engine's target (JY.PY). A
+ * missing or empty path sends a one-byte array instead.
  */
 using System;
 using System.IO;
 using System.Windows.Forms;
-using ns11;
-using ns27;
-using ns28;
-using ns8;
+using A;
 
 namespace ns21
 {
@@ -21,9 +18,9 @@ namespace ns21
         /// <summary>
         /// This engine is set once by the constructor, and every OK click sends to it.
         /// </summary>
-        private AudioEngine audioEngine;
+        private JY audioEngine;
 
-        public TargetVoiceEntry(AudioEngine audioHandler)
+        public TargetVoiceEntry(JY audioHandler)
         {
             InitializeComponent();
             this.audioEngine = audioHandler;
@@ -50,33 +47,33 @@ namespace ns21
             this.SendAudioFile(this.audioEngine, this.textTargetFile.Text);
         }
 
-        public void SendAudioFile(AudioEngine engine, string fileName)
+        public void SendAudioFile(JY engine, string fileName)
         {
             if (File.Exists(fileName)) {
-                AudioConverter converter = new AudioConverter();
+                AudioDecoder converter = new AudioDecoder();
                 MemoryStream converted;
                 // Nothing is sent when conversion fails, so the engine keeps whatever it had
                 // before.
-                if (converter.method_3(null, fileName, out converted)) {
+                if (converter.Decode(null, fileName, out converted)) {
                     this.SendAudioStream(engine, converted, 44100, 1, 16);
                     converted.Close();
                 }
             } else {
-                // This branch also handles an empty path. The one zero byte is passed to method_95
+                // This branch also handles an empty path. The one zero byte is passed to the engine
                 // in place of audio data.
                 byte[] empty = new byte[1];
-                engine.method_95(empty);
+                engine.PY(empty);
             }
         }
 
-        private void SendAudioStream(AudioEngine engine, MemoryStream source, int sampleRate, int channels, short bitsPerSample)
+        private void SendAudioStream(JY engine, MemoryStream source, int sampleRate, int channels, short bitsPerSample)
         {
             Stream stream;
             // The source is rewound after the check, so decompression starts at byte 0 whatever
             // position the check left.
-            if (CompressedStreamHelper.smethod_0(source)) {
+            if (Sound.IsOgg(source)) {
                 source.Seek(0L, SeekOrigin.Begin);
-                stream = CompressedStreamHelper.smethod_2(source);
+                stream = Sound.OggToWav(source);
                 stream.Seek(0L, SeekOrigin.Begin);
             } else {
                 stream = source;
@@ -86,9 +83,9 @@ namespace ns21
                 // The whole stream is read into one array sized by its Length.
                 byte[] data = new byte[stream.Length];
                 stream.Read(data, 0, (int)stream.Length);
-                data = AudioDataFilter.smethod_0(data);
+                data = SoundCache.ExtractWaveData(data);
                 if (channels != 1 || sampleRate != 44100) {
-                    short[] samples = OggConverter.smethod_9(data, data.Length);
+                    short[] samples = AudioTools.BytesToSamples(data, data.Length);
                     int sampleCount = samples.Length;
                     if (channels != 1) {
                         int monoIndex = 0;
@@ -107,14 +104,14 @@ namespace ns21
                     int outputCount = sampleCount;
                     if (sampleRate != 44100) {
                         Resampler resampler = new Resampler();
-                        resampler.method_0(sampleRate, 44100L);
+                        resampler.Initialize(sampleRate, 44100L);
                         double ratio = 44100d / sampleRate;
                         output = new short[(int)(sampleCount * ratio * 2d)];
-                        outputCount = resampler.method_3(output, samples, sampleCount);
+                        outputCount = resampler.Process(output, samples, sampleCount);
                     }
-                    data = OggConverter.smethod_5(output, outputCount);
+                    data = AudioTools.SamplesToBytes(output, outputCount);
                 }
-                engine.method_95(data);
+                engine.PY(data);
                 // Closes whichever stream was used. When no decompression happened, that is the
                 // caller's stream, which SendAudioFile closes again afterwards.
                 stream.Close();

@@ -3,14 +3,14 @@
  * DistortionLevel 0.25, 0.5 or 0.75; speed, from a 1 to 9 slider, becomes DelayTime in tenths;
  * intensity, from a second slider, becomes Mix in tenths. The constructor keeps the live effect
  * plus a clone. Each handler writes the live object and passes it to
- * EffectEngine.Instance.method_0. A Cancel close copies all three fields back from the clone. A
+ * QB.Instance.MY. A Cancel close copies all three fields back from the clone. A
  * flag keeps the list handler from writing while the list is being filled.
  */
 namespace ns21
 {
     using Loader;
-    using ns11;
-    using ns12;
+    using A;
+    using ZalriDor.Security.Client.Helpers;
     using ZalriDor.MorphGlue;
     using ZalriDor.VoiceMorph.Properties;
     using System;
@@ -100,7 +100,7 @@ namespace ns21
                 }
                 // Sent on every user change of selection, so the new size is heard without closing
                 // the dialog.
-                EffectEngine.Instance.method_0(this.postEffect_0);
+                QB.Instance.MY(this.postEffect_0);
             }
         }
 
@@ -298,14 +298,14 @@ namespace ns21
         {
             // Slider 1 to 9 maps to DelayTime 0.1 to 0.9; for example, 7 gives 0.7.
             this.postEffect_0.DelayTime = ((float) this.trackBubbleSpeed.Value) / 10f;
-            EffectEngine.Instance.method_0(this.postEffect_0);
+            QB.Instance.MY(this.postEffect_0);
         }
 
         private void trackIntensity_Scroll(object sender, EventArgs e)
         {
             // Slider steps map to Mix in tenths; 4 gives 0.4.
             this.postEffect_0.Mix = ((float) this.trackIntensity.Value) / 10f;
-            EffectEngine.Instance.method_0(this.postEffect_0);
+            QB.Instance.MY(this.postEffect_0);
         }
 
         private void UnderwaterEffectEditor_FormClosed(object sender, FormClosedEventArgs e)
@@ -328,9 +328,9 @@ namespace ns21
                 string adType;
                 // The out values fill the query string. Any exception up to the browser launch
                 // shows the offline message instead.
-                AdInfoProvider.smethod_29(0x1004, out id, out adType);
+                GMY adInfo = NSY.YY(0x1004); id = adInfo.AdId; adType = adInfo.AdType.ToString();
                 string url = string.Format("http://www.zalridor.com/support/MVPro40/VoiceEffects/UnderwaterEffect.aspx?ADTYPE={0}&ADID={1}", adType, id);
-                BrowserLauncher.smethod_0(this, url);
+                ShellHelper.ShowMessage(this, url);
             }
             catch
             {

@@ -9,10 +9,8 @@ using Microsoft.Win32;
 
 using ZalriDor.VoiceMorph;
 using VoiceMorph = ZalriDor.VoiceMorph;
-using ns11;
-using ns12;
-using ns22;
-using ns30;
+using A;
+using ZalriDor.Security.Client.Helpers;
 
 namespace ns39
 {
@@ -215,13 +213,13 @@ namespace ns39
 
     private void ProductsFromVoicePacks( ref List <ProductHolder> dataGridItemCollection )
     {
-      foreach( PresetItem item in AudioEngine.Instance.VoicesManifest )
+      foreach( PresetItem item in PresetContainer.Instance.Presets )
       {
         ProductHolder phForThis = GetItemInGridView(item.ProductID);
         if( phForThis == null )
         {
-          PresetProduct preset = AudioEngine.Instance.GetPresetProductForPresetId( item );
-          if( preset.ProductID > 1 )
+          LicensingProduct preset = PresetContainer.Instance.GetLibrary( item );
+          if( preset != null && preset.ProductID > 1 )
           {
             bool forceddIsNotInGridView = true;
             if( preset.SteamInstalled )
@@ -240,7 +238,7 @@ namespace ns39
             }
             if( forceddIsNotInGridView )
             {
-              phForThis = new ProductHolder( item.ProductID, preset.GetLocalizedName(), preset.VersionNumber );
+              phForThis = new ProductHolder( item.ProductID, preset.GetLocalizedName(), preset.VersionMajor + "." + preset.VersionMinor );
               phForThis.IsActivated = true;
               phForThis.IsSteamInstalled = preset.SteamInstalled;
               phForThis.SteamDlcId = preset.SteamDLCID;
@@ -276,11 +274,11 @@ namespace ns39
 
     private void ProductsFromSoundEffectPacks( ref List <ProductHolder> dataGridItemCollection )
     {
-      foreach( AddOnEntry sp in AddOnCatalog.Instance.SoundPacks )
+      foreach( SoundEffectPack sp in SfxManager.Instance.Sets )
       {
-        if( sp.ProductID > 1 )
+        if( sp.PackId > 1 )
         {
-          ProductHolder phForThis = GetItemInGridView(sp.ProductID);
+          ProductHolder phForThis = GetItemInGridView(sp.PackId);
           if( phForThis == null )
           {
             bool forceddIsNotInGridView = true;
@@ -300,12 +298,12 @@ namespace ns39
             }
             if( forceddIsNotInGridView )
             {
-              phForThis = new ProductHolder( sp.ProductID, sp.GetLocalizedName(), sp.Version.ToString() );
+              phForThis = new ProductHolder( sp.PackId, sp.GetLocalizedName(), sp.Version.ToString() );
               phForThis.IsActivated = true;
               phForThis.IsSteamInstalled = sp.SteamInstalled;
               phForThis.SteamDlcId = sp.SteamDLCID;
 
-              foreach( SoundEffectItem soundEffectItem in sp.SoundPackEntries )
+              foreach( SoundEffect soundEffectItem in sp.Effects )
                 phForThis.Voices.Add(soundEffectItem.GetLocalizedName());
 
               if( phForThis.IsSteamInstalled == false )
@@ -319,7 +317,7 @@ namespace ns39
                 phForThis.StatusText = VoiceMorph.Properties.Resources.STEAM_DLC;
               }
 
-              if( sp.RequiresPurchase )
+              if( sp.IsProtected )
               {
                 phForThis.RequiresPurchase = true;
                 phForThis.IsActivated = false;
@@ -338,7 +336,7 @@ namespace ns39
 
     private void ProductsFromBackgrounds( ref List<ProductHolder> dataGridItemCollection)
     {
-      List <BackgroundItem> backgroundItemList = BackgroundLibrary.Instance.GetBackgroundItems( BackgroundLibrary.BackgroundCategory.BACKGROUND_IS_DEFAULT );
+      List <BackgroundItem> backgroundItemList = BackgroundManager.Instance.GetAllBackgrounds();
 
       foreach( BackgroundItem bgItem in backgroundItemList )
       {
@@ -404,19 +402,19 @@ namespace ns39
     private void ProductsFromPlugins(ref List <ProductHolder> dataGridItemCollection)
     {
       //Add Plug-ins.
-      foreach( PluginEntry plugin in PluginHost.Instance.Plugins )
+      foreach( PluginDescriptor plugin in PluginManager.Instance.Plugins )
       {
-        ProductHolder phForThis = new ProductHolder( plugin.PlugInterface.GetProductId(),
-                                                     plugin.PlugInterface.GetProductName(),
+        ProductHolder phForThis = new ProductHolder( plugin.Plugin.GetProductID(),
+                                                     plugin.Plugin.GetProductName(),
                                                      "1.0" );
         phForThis.StatusText = "MorphVOX Pro Plugin";
         phForThis.IsActivated = false;
         phForThis.IsInstalled = true;
         phForThis.RequiresPurchase = true;
-        phForThis.IsSteamInstalled = plugin.InstalledFromSteam;
-        phForThis.SteamDlcId = plugin.SteamID;
-        phForThis.Description = plugin.PlugInterface.GetProductDescription();
-        phForThis.ProductCode = plugin.PluginFileName;
+        phForThis.IsSteamInstalled = plugin.SteamInstalled;
+        phForThis.SteamDlcId = plugin.SteamDLCID;
+        phForThis.Description = plugin.Plugin.GetProductDescription();
+        phForThis.ProductCode = plugin.KeyFile;
         PurchaseRequired(phForThis);
         dataGridItemCollection.Add(phForThis);
       }
@@ -426,8 +424,7 @@ namespace ns39
     {
       string installedPath = string.Empty;
       int versionInstalled = 0;
-      if( LicenseState.ErrorNone == 
-                        AdInfoProvider.Check( ph.ProductId, out installedPath, out versionInstalled ) )
+      if( PSY.Activated == NSY.MY( ph.ProductId ).Status )
         ph.IsActivated = true;
       else
         ph.IsActivated = false;
@@ -500,7 +497,7 @@ namespace ns39
       {
         string displayName = GetDisplayNameForProductId(ph.ProductId);
         RegistryKey key = Registry.LocalMachine;
-        key = key.OpenSubKey(  "", false );
+        key = key.OpenSubKey(  @"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall", false );
 
         string [] subKeyNames = key.GetSubKeyNames();
         foreach( string subKeyName in subKeyNames )
@@ -672,19 +669,20 @@ namespace ns39
       bool actAddOn = false;
       string keyValue;
       int version;
-      if( LicenseState.ErrorNone == AdInfoProvider.Check( productId, out keyValue, out version ) )
+      if( PSY.Activated == NSY.MY( productId ).Status )
       {
         actAddOn = true;
       }
       else
       {
         System.Drawing.Icon productIcon = null;
-        PluginEntry plugin = PluginHost.Instance.GetPluginForProductId(productId);
+        PluginDescriptor plugin = PluginManager.Instance.GetPluginDescriptor(productId);
         if( plugin != null )
         {
-          productIcon = plugin.ProductIcon;
+          productIcon = plugin.Icon;
         }
-        if( AdInfoProvider.ShowLicenseActivationDialog( productId, "1.0", ph.ProductName, productIcon ) )
+        NSY.MY( this, ph.ProductName, productId, "1.0" );
+        if( PSY.Activated == NSY.MY( productId ).Status )
         {
           actAddOn = true;
         }
@@ -704,7 +702,7 @@ namespace ns39
           VoiceMorph.Properties.Resources.DELETELICENSE_TITLE,
           MessageBoxButtons.YesNo) )
       {     
-        AdInfoProvider.DeleteAddOnLicenseFromMapFile( productId );
+        NSY.DeleteLicence( productId );
         ph.IsActivated = false;
         LoadProducts();
       }
@@ -735,9 +733,9 @@ namespace ns39
           MessageBoxButtons.YesNo );
         if( DialogResult.Yes == dialogResult )
         {
-          if( ph.ProductId == ProductIds.VST_PRODUCT_ID ) 
+          if( PluginManager.Instance.GetPlugin( ph.ProductId ) != null ) 
           {
-            PluginHost.Instance.StopVstHost();
+            PluginManager.Instance.RemovePlugin( ph.ProductId );
           }
           
           string keyValue = GetUninstallGuidForItem(ph);
@@ -816,15 +814,15 @@ namespace ns39
 
     private void UninstallAddOn(string keyValue)
     {
-      PluginHost.Instance.SetThreadRunning(false);
-      PluginHost.Instance.UnloadPlugin(keyValue);
+      PluginManager.Instance.SetWatchersPaused(true);
+      PluginManager.Instance.RemovePluginByKeyFile(keyValue);
       string productCode = (keyValue ?? string.Empty).Replace("\"", string.Empty).Trim();
       System.Diagnostics.Process process = System.Diagnostics.Process.Start("msiexec.exe", "/x \"" + productCode + "\" /passive");
       process.WaitForExit(30000);
-      AudioEngine.Instance.Initialize();
-      AddOnCatalog.Instance.Initialize();
+      PresetContainer.Instance.Load();
+      SfxManager.Instance.Reload();
       LoadProducts();
-      PluginHost.Instance.SetThreadRunning(true);
+      PluginManager.Instance.SetWatchersPaused(false);
     }
 
     private void comboBoxFilter_SelectedIndexChanged(object sender, EventArgs e)

@@ -18,8 +18,11 @@ namespace A
 			data = File.Exists(path) ? File.ReadAllBytes(path) : null;
 		}
 
+		/// <summary>The whole stream is the archive, wherever its position stands.</summary>
 		public WPY(Stream stream)
 		{
+			if (stream.CanSeek)
+				stream.Position = 0;
 			MemoryStream buffer = new MemoryStream();
 			stream.CopyTo(buffer);
 			data = buffer.ToArray();

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
-using MorphGlue.Double;
+using A;
 
 namespace MorphGlue.FFT
 {
@@ -19,7 +19,7 @@ namespace MorphGlue.FFT
 
         private List<double[]> _dataPoints = new List<double[]>();
         private int _frameIndex;
-        public List<XX> Lineages = new List<XX>();
+        public List<Lineage> Lineages = new List<Lineage>();
         private bool _logMode;
         private double _maxMagnitude;
         public FftAnalysis(int sampleRate, int chunkSize, double interval)
@@ -71,7 +71,7 @@ namespace MorphGlue.FFT
             double binSize = (double)_sampleRate / data.Length / 2;
             // binSize -> frequency size(Hz) of one data point 
 
-            List<PeakData> peaks = TG.MY(data, binSize);
+            List<PeakData> peaks = AudioTools.FindPeaks(data, binSize);
             if (peaks.Count > 0)
             {
                 // Only leading entries are removed, so this drops peaks below 60 Hz only if the
@@ -110,10 +110,10 @@ namespace MorphGlue.FFT
                             {
                                 bool added = false;
                                 double closestDistance = double.MaxValue;
-                                XX closest = null;
-                                foreach (XX lineage in Lineages)
+                                Lineage closest = null;
+                                foreach (Lineage lineage in Lineages)
                                 {
-                                    double distance = Math.Abs(lineage.djp.Last().Frequency - peak.Frequency);
+                                    double distance = Math.Abs(lineage.Peaks.Last().Frequency - peak.Frequency);
                                     if (distance < closestDistance)
                                     {
                                         closestDistance = distance;
@@ -128,15 +128,15 @@ namespace MorphGlue.FFT
                                     // Otherwise it starts a new lineage.
                                     if (closestDistance < minDistance)
                                     {
-                                        closest.MY(peak, _frameIndex);
+                                        closest.Add(peak, _frameIndex);
                                         added = true;
                                     }
                                 }
 
                                 if (!added)
                                 {
-                                    XX newLineage = new XX(_frameIndex);
-                                    newLineage.MY(peak, _frameIndex);
+                                    Lineage newLineage = new Lineage(_frameIndex);
+                                    newLineage.Add(peak, _frameIndex);
                                     Lineages.Add(newLineage);
                                 }
                             }
@@ -148,8 +148,8 @@ namespace MorphGlue.FFT
                         {
                             if (peak.Magnitude > 1)
                             {
-                                XX newLineage = new XX(_frameIndex);
-                                newLineage.MY(peak, _frameIndex);
+                                Lineage newLineage = new Lineage(_frameIndex);
+                                newLineage.Add(peak, _frameIndex);
                                 Lineages.Add(newLineage);
                             }
                         }
@@ -172,12 +172,12 @@ namespace MorphGlue.FFT
             // get weighted average
             double weightedSum = 0;
             double totalMagnitude = 0;
-            foreach (XX lineage in Lineages)
+            foreach (Lineage lineage in Lineages)
             {
                 // only care about values below 500Hz
-                if (lineage.djp.Last().Frequency < 500)
+                if (lineage.Peaks.Last().Frequency < 500)
                 {
-                    foreach (PeakData peak in lineage.djp)
+                    foreach (PeakData peak in lineage.Peaks)
                     {
                         double weighted = peak.Frequency * peak.Magnitude;
                         totalMagnitude += peak.Magnitude;
@@ -357,20 +357,20 @@ namespace MorphGlue.FFT
         /// </summary>
         static public FftAnalysis FromAudio(byte[] data, int offset = 0)
         {
-            int chunkSize = WG.KY * WG.dpl * (WG.PY / 8);
+            int chunkSize = WG.BlockSize * WG.Channels * (WG.BitsPerSample / 8);
 
-            FftAnalysis analysis = new FftAnalysis(WG.dpk, chunkSize, WG.dpn);
+            FftAnalysis analysis = new FftAnalysis(WG.SampleRate, chunkSize, WG.FrequencyResolution);
 
             // DFFT instance
-            CS fft = new CS();
+            FftTransform fft = new FftTransform();
             // The window holds four blocks of `KY` samples. Each step shifts out the oldest block
             // and appends a new one, so consecutive windows overlap by three quarters.
-            int windowSize = WG.KY * 4;
-            fft.MY(windowSize, 4, WG.PY, WG.dpl, WG.dpk, XY.dlj);
-            byte[] chunk = new byte[WG.KY * 2];
+            int windowSize = WG.BlockSize * 4;
+            fft.Initialize(windowSize, 4, WG.BitsPerSample, WG.Channels, WG.SampleRate, FftWindow.Hann);
+            byte[] chunk = new byte[WG.BlockSize * 2];
             double[] window = new double[windowSize];
-            double[] magnitudes = new double[WG.KY * 2];
-            double[] phases = new double[WG.KY * 2];
+            double[] magnitudes = new double[WG.BlockSize * 2];
+            double[] phases = new double[WG.BlockSize * 2];
 
             // peakfft loop
             int position = offset;
@@ -381,24 +381,24 @@ namespace MorphGlue.FFT
                 // stale bytes.
                 Array.Clear(chunk, 0, chunk.Length);
                 Array.Copy(data, position, chunk, 0, count);
-                double[] samples = TG.MY(chunk, WG.dpl);
+                double[] samples = AudioTools.BytesToDoubles(chunk, WG.Channels);
                 // move back in the source array
-                for (int i = 0; i < WG.KY * 3; i++)
+                for (int i = 0; i < WG.BlockSize * 3; i++)
                 {
-                    window[i] = window[i + WG.KY];
+                    window[i] = window[i + WG.BlockSize];
 
                 }
                 // put in the fresh data
-                for (int i = 0; i < WG.KY; i++)
+                for (int i = 0; i < WG.BlockSize; i++)
                 {
-                    window[i + WG.KY * 3] = TG.SY(samples[i]);
+                    window[i + WG.BlockSize * 3] = AudioTools.SoftClip(samples[i]);
                 }
-                fft.MY(window, magnitudes, phases);
+                fft.Transform(window, magnitudes, phases);
                 analysis.AddData(magnitudes);
                 // move along
                 position += chunkSize;
             }
-            fft.MY();
+            fft.Release();
             return analysis;
 
         }

@@ -5,7 +5,7 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Xml;
-using SBZipUtil;
+using A;
 
 namespace MorphVOXPro.app
 {
@@ -70,9 +70,9 @@ namespace MorphVOXPro.app
                         // built over it.
                         resStream.CopyTo(ms);
                         WPY zipLib = new WPY(ms);
-                        if (zipLib.MY(SJ.MY(76567)))
+                        if (zipLib.FileExists(SJ.MY(76567)))
                         {
-                            using (MemoryStream xmlStream = zipLib.MY(SJ.MY(76567)))
+                            using (MemoryStream xmlStream = zipLib.GetStream(SJ.MY(76567)))
                             {
                                 string xml = Encoding.UTF8.GetString(xmlStream.ToArray());
                                 // `GetString` keeps a leading UTF-8 byte-order mark as a U+FEFF
@@ -111,9 +111,9 @@ namespace MorphVOXPro.app
                     {
                         resStream.CopyTo(ms);
                         WPY zipLib = new WPY(ms);
-                        if (zipLib.MY(fileName))
+                        if (zipLib.FileExists(fileName))
                         {
-                            using (MemoryStream mp3Stream = zipLib.MY(fileName))
+                            using (MemoryStream mp3Stream = zipLib.GetStream(fileName))
                             {
                                 data = mp3Stream.ToArray();
                             }

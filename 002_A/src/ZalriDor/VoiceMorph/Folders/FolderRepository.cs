@@ -126,7 +126,7 @@ namespace ZalriDor.VoiceMorph.Folders
             }
             catch (Exception exception)
             {
-                Exception exception2 = new Exception(string.Concat(string.Format(MorphVOXPro.MyResources.SAVE_PREF_PROBLEM, text), MorphVOXPro.MyResources.SAVE_PREF_LOCKED), exception);
+                Exception exception2 = new Exception(string.Concat(string.Format(global::MorphVOXPro.MyResources.SAVE_PREF_PROBLEM, text), global::MorphVOXPro.MyResources.SAVE_PREF_LOCKED), exception);
                 new ZW(exception2)
                 {
                     HideCloseButton = true
