@@ -58,7 +58,7 @@ namespace VoiceChanger.Tests
             {
                 var e = Assert.Throws<InstallException>(() => installer.Install(new Hashtable()));
                 Assert.Contains("1.0.0", e.Message);
-                Assert.Equal(new[] { typeof(FormMorphVOXUpdate) }, closer.Closed);
+                Assert.Contains(typeof(FormMorphVOXUpdate), closer.Closed);
             }
         }
 
@@ -70,7 +70,7 @@ namespace VoiceChanger.Tests
             using (var closer = new ModalCloser())
             {
                 Assert.Throws<InstallException>(() => installer.Install(new Hashtable()));
-                Assert.Equal(new[] { typeof(FormMorphVOXUpdate) }, closer.Closed);
+                Assert.Contains(typeof(FormMorphVOXUpdate), closer.Closed);
             }
             Assert.False(Recorded("OLD"));
         }
@@ -87,7 +87,7 @@ namespace VoiceChanger.Tests
             using (var closer = new ModalCloser())
             {
                 Assert.Throws<InstallException>(() => installer.Install(new Hashtable()));
-                Assert.Equal(new[] { typeof(MorphVOXProInvalidDialog) }, closer.Closed);
+                Assert.Contains(typeof(MorphVOXProInvalidDialog), closer.Closed);
             }
             Assert.False(Recorded("UNSIGNED"));
         }

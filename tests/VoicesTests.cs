@@ -150,7 +150,7 @@ namespace VoiceChanger.Tests
             var board = new IV();
             QB.Instance.FillBoard(board, new JY(), "");
             PostEffect chorus = AppPreferences.Instance.GetPostEffect(EffectType.Chorus);
-            chorus.Mix = 0.7f;
+            chorus.DelayTime = 0.1f;
             AppPreferences.Instance.SetPostEffect(chorus);
 
             foreach (HV node in board.NativeItems.SelectMany(n => n.Nodes))
@@ -164,8 +164,8 @@ namespace VoiceChanger.Tests
             HV chorusNode = board.NativeItems.SelectMany(n => n.Nodes).Single(n => (EffectType)n.Tag == EffectType.Chorus);
             using (Form editor = QB.Instance.MY(chorusNode))
             {
-                Assert.IsType<ConditionerForm>(editor);
-                Assert.Contains(All<TrackBar>(editor), t => t.Value == 7);
+                Assert.IsType<ns21.ChorusEffectEditor>(editor);
+                Assert.Contains(All<TrackBar>(editor), t => t.Value == 10);
             }
         }
 

@@ -40,8 +40,7 @@ namespace A
 			// used or attached to any handlers.
 			this.watcher = new FileSystemWatcher();
 			// Initialize runs before the overloaded constructors assign the path and filter, so
-			// the inner watcher is built with the default path and filter; Start copies the
-			// current values onto it later.
+			// the inner watcher is built without them; Start copies the current values onto it.
 			this.Initialize();
 		}
 
@@ -156,7 +155,7 @@ namespace A
 		/// <summary>Sets up the watcher and its events</summary>
 		private void Initialize()
 		{
-			this.watcher = new FileSystemWatcher(this.monitoredPath, this.monitoredFilter);
+			this.watcher = new FileSystemWatcher();
 			// Without LastWrite in this filter, content edits would raise no Changed event;
 			// FileName and DirectoryName cover creation, deletion and renaming of both files and
 			// folders.

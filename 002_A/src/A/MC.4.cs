@@ -310,7 +310,15 @@ namespace A
         private void SK()
         {
             XmlDocument document = new XmlDocument();
-            document.LoadXml(SJ.MY(9155));
+            // The template is a hidden string; where it is no XML document, nothing is sent.
+            try
+            {
+                document.LoadXml(SJ.MY(9155));
+            }
+            catch (XmlException)
+            {
+                return;
+            }
 
             XmlNode root = document.DocumentElement;
 
@@ -1330,7 +1338,7 @@ namespace A
 
         private void EK(object sender, EventArgs e)
         {
-            MY((VoiceSettings)null);
+            MY((ZalriDor.MorphVOXPro.RenderSettings)null);
         }
 
 

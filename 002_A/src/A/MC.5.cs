@@ -396,11 +396,11 @@ namespace A
         private void EN(object sender, System.EventArgs e)
         {
 
-            // Keeps a single GB window. A new one is created only if none exists or the last one
+            // Keeps a single status window. A new one is created only if none exists or the last one
             // was closed.
             if (ty == null || ty.IsDisposed)
             {
-                ty = new GB();
+                ty = new RegistrationStatusForm();
                 ty.Show(this);
             }
             else

@@ -37,7 +37,7 @@ namespace A {
         private FolderWatcher to;
         private FolderWatcher tp;
         private FolderWatcher tq;
-        private GB ty;
+        private RegistrationStatusForm ty;
         private System.Runtime.Remoting.Channels.Tcp.TcpChannel tz;
         private BK ua;
         private bool ub;
@@ -154,6 +154,7 @@ namespace A {
         /// </summary>
         private void MY(object sender, EventArgs e) {
             this.tm = true;
+            ZR.ShowSplashThreaded(this);
             this.YY(Application.ProductName);
             if (AppPreferences.Instance.AppSize.Width > 0 && AppPreferences.Instance.AppSize.Height > 0) {
                 this.MinimumSize = AppPreferences.Instance.AppMinSize;
@@ -267,6 +268,7 @@ namespace A {
             }
 
             this.PS();
+            this.UnsubscribeHub();
         }
 
         /// <summary>
@@ -406,6 +408,87 @@ namespace A {
             hub.IHEvent += this.dzk;
         }
 
+        /// <summary>
+        /// Lets go of the hub when the window closes (a closed window answers nothing).
+        /// </summary>
+        private void UnsubscribeHub() {
+            EventHub hub = EventHub.Instance;
+            hub.DNEvent -= this.MY;
+            hub.QNEvent -= this.SY;
+            hub.ZNEvent -= this.PY;
+            hub.INEvent -= this.KY;
+            hub.XNEvent -= this.MY;
+            hub.FNEvent -= this.YY;
+            hub.YEEvent -= this.NY;
+            hub.NEEvent -= this.SY;
+            hub.LEEvent -= this.NP;
+            hub.WEEvent -= this.dye;
+            hub.CEEvent -= this.MY;
+            hub.REEvent -= this.dzi;
+            hub.TEEvent -= this.dzf;
+            hub.BEEvent -= this.dyn;
+            hub.VEEvent -= this.YY;
+            hub.DEEvent -= this.dzh;
+            hub.QEEvent -= this.dyf;
+            hub.ZEEvent -= this.EY;
+            hub.UEEvent -= this.dyg;
+            hub.OEEvent -= this.MY;
+            hub.IEEvent -= this.dyo;
+            hub.XEEvent -= this.YY;
+            hub.GEEvent -= this.SY;
+            hub.JEEvent -= this.SY;
+            hub.AEEvent -= this.dze;
+            hub.AHEvent -= this.LY;
+            hub.FHEvent -= this.PY;
+            hub.MLEvent -= this.MY;
+            hub.YLEvent -= this.MK;
+            hub.SLEvent -= this.MY;
+            hub.PLEvent -= this.dza;
+            hub.KLEvent -= this.MY;
+            hub.NLEvent -= this.MY;
+            hub.ELEvent -= this.MY;
+            hub.HLEvent -= this.MY;
+            hub.LLEvent -= this.SY;
+            hub.WLEvent -= this.PY;
+            hub.CLEvent -= this.dzl;
+            hub.RLEvent -= this.MY;
+            hub.TLEvent -= this.MY;
+            hub.BLEvent -= this.YY;
+            hub.VLEvent -= this.YY;
+            hub.DLEvent -= this.MY;
+            hub.QLEvent -= this.YY;
+            hub.ZLEvent -= this.KY;
+            hub.ULEvent -= this.NY;
+            hub.OLEvent -= this.EY;
+            hub.ILEvent -= this.VY;
+            hub.JLEvent -= this.PY;
+            hub.MWEvent -= this.RequestMainForm;
+            hub.FLEvent -= this.dyl;
+            hub.HHEvent -= this.dym;
+            hub.NHEvent -= this.JY;
+            hub.RWEvent -= this.YY;
+            hub.YWEvent -= this.dzb;
+            hub.SWEvent -= this.dyx;
+            hub.PWEvent -= this.MY;
+            hub.KWEvent -= this.CS;
+            hub.EWEvent -= this.RS;
+            hub.HWEvent -= this.WS;
+            hub.NWEvent -= this.MY;
+            hub.LHEvent -= this.MY;
+            hub.WHEvent -= this.dyj;
+            hub.CHEvent -= this.YY;
+            hub.RHEvent -= this.dyr;
+            hub.THEvent -= this.SY;
+            hub.BHEvent -= this.dyu;
+            hub.VHEvent -= this.dzg;
+            hub.DHEvent -= this.dyy;
+            hub.QHEvent -= this.MY;
+            hub.ZHEvent -= this.dyp;
+            hub.UHEvent -= this.dzj;
+            hub.OHEvent -= this.YY;
+            hub.IHEvent -= this.dzk;
+        }
+
         private Form RequestMainForm() {
             return this;
         }
@@ -415,7 +498,7 @@ namespace A {
         /// without them, from the current tweaks. The engine is stopped while the wizard records
         /// and started again afterwards. Returns the new voice's id, or Guid.Empty when cancelled.
         /// </summary>
-        public Guid MY(VoiceSettings voice) {
+        public Guid MY(ZalriDor.MorphVOXPro.RenderSettings voice) {
             Guid id = Guid.Empty;
             bool wasRunning = this.dyi();
             TU wizard = new TU(voice);
@@ -498,6 +581,20 @@ namespace A {
             }
 
             this.MY();
+        }
+
+        /// <summary>
+        /// Brings the window to the front; the splash screen calls it when it closes. Calls from
+        /// other threads are queued on the UI thread.
+        /// </summary>
+        public void MY(object sender) {
+            if (this.InvokeRequired) {
+                FW callback = new FW(this.MY);
+                IAsyncResult result = this.BeginInvoke(callback, new object[] { sender });
+                return;
+            }
+
+            this.BringToFront();
         }
 
         /// <summary>

@@ -14,7 +14,7 @@ namespace A
             this.infoButton = new ZP();
             this.descriptionLabel = new System.Windows.Forms.Label();
             this.targetFrame = new RT();
-            this.targetWaveform = new VoiceWaveform();
+            this.targetWaveform = new TrackView();
             this.separatorLine = new ET();
             this.sourceLabel = new System.Windows.Forms.Label();
             this.recordButton = new ZP();
@@ -22,7 +22,7 @@ namespace A
             this.detailsButton = new ZP();
             this.levelMeter = new ST();
             this.sourceFrame = new RT();
-            this.sourceWaveform = new VoiceWaveform();
+            this.sourceWaveform = new TrackView();
             this.bottomLine = new ET();
             this.adjustPanel = new System.Windows.Forms.Panel();
             this.pitchLabel = new System.Windows.Forms.Label();

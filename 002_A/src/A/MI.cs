@@ -75,8 +75,8 @@ namespace A
         private OpenFileDialog openFileDialog;
         private System.Windows.Forms.Timer recordTimer;
         private GO presetList;
-        private VoiceWaveform targetWaveform;
-        private VoiceWaveform sourceWaveform;
+        private TrackView targetWaveform;
+        private TrackView sourceWaveform;
         private RT targetFrame;
         private RT sourceFrame;
         private TableLayoutPanel layoutTable;
@@ -243,8 +243,8 @@ namespace A
                         isLoadingPreset = true;
                         StartLoading(tempFile);
                     }
-                    sourceWaveform.SetVoice(null, false);
-                    sourceWaveform.Caption = preset.Phrase;
+                    sourceWaveform.LoadTrack(null, false);
+                    sourceWaveform.EmptyTrackText = preset.Phrase;
                     recordBlinkTimer.Start();
                     pitchInput.Value = decimal.Zero;
                     timbreInput.Value = decimal.Zero;
@@ -254,14 +254,14 @@ namespace A
                     return;
                 }
                 soundData = preset.SoundDataCache;
-                targetWaveform.SetVoice(preset.TargetItem, false);
+                targetWaveform.LoadTrack(preset.TargetItem, false);
                 // Presets that already have a recording restore their stored shifts. The match
                 // button is yellow when those shifts were edited after the last match.
                 if (preset.SourceItem != null)
                 {
-                    sourceWaveform.Caption = preset.Phrase;
+                    sourceWaveform.EmptyTrackText = preset.Phrase;
                     recordedFile = preset.SourceItem.VoiceFile;
-                    sourceWaveform.SetVoice(preset.SourceItem, false);
+                    sourceWaveform.LoadTrack(preset.SourceItem, false);
                     pitchInput.Value = Convert.ToDecimal(preset.PitchShift);
                     timbreInput.Value = Convert.ToDecimal(preset.TimbreShift);
                     strengthInput.Value = Convert.ToDecimal(preset.TimbreStrength);
@@ -281,8 +281,8 @@ namespace A
                 }
                 else
                 {
-                    sourceWaveform.SetVoice(null, false);
-                    sourceWaveform.Caption = preset.Phrase;
+                    sourceWaveform.LoadTrack(null, false);
+                    sourceWaveform.EmptyTrackText = preset.Phrase;
                     recordBlinkTimer.Start();
                     pitchInput.Value = decimal.Zero;
                     timbreInput.Value = decimal.Zero;
@@ -422,17 +422,17 @@ namespace A
                     StartPosition = FormStartPosition.CenterParent
                 };
                 progressDialog.ShowDialog(this);
-                targetWaveform.SetVoice(preset.TargetItem, false);
+                targetWaveform.LoadTrack(preset.TargetItem, false);
                 // A fundamental that is NaN or outside 50–500 Hz is treated as no voice found. The
                 // analysis is still kept and drawn.
                 if (double.IsNaN(preset.TargetItem.FundamentalFrequency) || (preset.TargetItem.FundamentalFrequency < 50.0 || preset.TargetItem.FundamentalFrequency > 500.0))
                 {
-                    targetWaveform.Caption = MorphVOXPro.MyResources.NO_VOICE_INFORMATION_FOUND;
+                    targetWaveform.EmptyTrackText = MorphVOXPro.MyResources.NO_VOICE_INFORMATION_FOUND;
                 }
-                sourceWaveform.SetVoice(null, false);
+                sourceWaveform.LoadTrack(null, false);
                 if (!isLoadingPreset)
                 {
-                    sourceWaveform.Caption = string.Empty;
+                    sourceWaveform.EmptyTrackText = string.Empty;
                     createVoiceButton.Visible = false;
                 }
                 UpdateTargetSpectrumWindow();
@@ -492,7 +492,7 @@ namespace A
                 createVoiceButton.Visible = true;
                 return;
             }
-            sourceWaveform.Caption = MorphVOXPro.MyResources.NO_VOICE_INFORMATION_FOUND;
+            sourceWaveform.EmptyTrackText = MorphVOXPro.MyResources.NO_VOICE_INFORMATION_FOUND;
             SetControlsEnabled(true);
         }
 
@@ -538,12 +538,12 @@ namespace A
             playbackLength = fileInfo.Length;
             // The waveform selection is read as fractions of the file length. Example: 0.25 of
             // 400000 bytes is 100000, aligned up.
-            long start = AlignToBlock((long)(targetWaveform.SelectionStart * playbackLength));
+            long start = AlignToBlock((long)(targetWaveform.StartRatio * playbackLength));
             if (start < 0L)
             {
                 start = 0L;
             }
-            long stop = AlignToBlock((long)(targetWaveform.SelectionEnd * playbackLength));
+            long stop = AlignToBlock((long)(targetWaveform.EndRatio * playbackLength));
             // Rounding up can move stop past the end of the file, so it is clamped to
             // playbackLength.
             if (stop > playbackLength)
@@ -567,7 +567,7 @@ namespace A
                 positionHistory = new List<long>();
                 keepPlaying = true;
                 playbackStart = DateTime.Now + new TimeSpan(0, 0, 0, 0, 300);
-                targetWaveform.SetPosition(0.0);
+                targetWaveform.SetCursorPosition(0.0);
                 targetPlaybackTimer.Start();
             }
         }
@@ -591,7 +591,7 @@ namespace A
         {
             long position = JY.Instance.SplicePosition();
             double progress = GetSmoothedPosition(position, 20);
-            targetWaveform.SetPosition(progress);
+            targetWaveform.SetCursorPosition(progress);
             lastPosition = position;
         }
 
@@ -683,7 +683,7 @@ namespace A
         /// </summary>
         private void StopTargetPlayback()
         {
-            targetWaveform.SetPosition(-1.0);
+            targetWaveform.SetCursorPosition(-1.0);
             targetPlaybackTimer.Stop();
             isPlayingTarget = false;
             playTargetButton.ShowPrimaryImage();
@@ -734,7 +734,7 @@ namespace A
                 // file after StopRecording.
                 recordedFile = Path.GetTempFileName();
                 pendingWaveforms.Clear();
-                sourceWaveform.ClearSamples();
+                sourceWaveform.StartLive();
                 // The capture buffer is registered before recording starts, so the first chunk
                 // already has somewhere to go.
                 audioEngine.MY(recordBuffer, recordBuffer.Length, recordBufferReady);
@@ -789,7 +789,7 @@ namespace A
             while (pendingWaveforms.Count > 0)
             {
                 double[] samples = pendingWaveforms.Dequeue();
-                sourceWaveform.AddSamples(samples, samples.Length);
+                sourceWaveform.AddLiveSamples(samples, samples.Length);
             }
         }
 
@@ -802,7 +802,7 @@ namespace A
         {
             if (recordTimer.Enabled)
             {
-                sourceWaveform.EndSamples();
+                sourceWaveform.StopLive();
                 recordTimer.Enabled = false;
                 audioEngine.StopRecording();
                 levelMeter.Level = 0f;
@@ -821,8 +821,8 @@ namespace A
                 {
                     StartPosition = FormStartPosition.CenterParent
                 }.ShowDialog(this);
-                sourceWaveform.SetVoice(preset.SourceItem, true);
-                sourceWaveform.Caption = preset.Phrase;
+                sourceWaveform.LoadTrack(preset.SourceItem, true);
+                sourceWaveform.EmptyTrackText = preset.Phrase;
                 UpdateSourceSpectrumWindow();
                 matchButton.Visible = true;
                 MatchVoice();
@@ -892,12 +892,12 @@ namespace A
             JY.Instance.KY(1f);
             FileInfo fileInfo = new FileInfo(recordedFile);
             playbackLength = fileInfo.Length;
-            long start = AlignToBlock((long)(sourceWaveform.SelectionStart * playbackLength));
+            long start = AlignToBlock((long)(sourceWaveform.StartRatio * playbackLength));
             if (start < 0L)
             {
                 start = 0L;
             }
-            long stop = AlignToBlock((long)(sourceWaveform.SelectionEnd * playbackLength));
+            long stop = AlignToBlock((long)(sourceWaveform.EndRatio * playbackLength));
             if (stop > playbackLength)
             {
                 stop = playbackLength;
@@ -914,7 +914,7 @@ namespace A
             {
                 keepPlaying = true;
                 positionHistory = new List<long>();
-                sourceWaveform.SetPosition(0.0);
+                sourceWaveform.SetCursorPosition(0.0);
                 playbackStart = DateTime.Now;
                 sourcePlaybackTimer.Start();
             }
@@ -924,7 +924,7 @@ namespace A
         {
             long position = JY.Instance.SplicePosition();
             double progress = GetSmoothedPosition(position, 40);
-            sourceWaveform.SetPosition(progress);
+            sourceWaveform.SetCursorPosition(progress);
             lastPosition = position;
         }
 
@@ -950,7 +950,7 @@ namespace A
 
         private void StopSourcePlayback()
         {
-            sourceWaveform.SetPosition(-1.0);
+            sourceWaveform.SetCursorPosition(-1.0);
             sourcePlaybackTimer.Stop();
             isPlayingSource = false;
             playSourceButton.ShowPrimaryImage();
@@ -1581,7 +1581,7 @@ namespace A
                         timbreShift = (float)timbreInput.Value / 2f;
                     }
                     float timbreStrength = (float)strengthInput.Value / 100f;
-                    VoiceSettings voiceSettings = new VoiceSettings();
+                    ZalriDor.MorphVOXPro.RenderSettings voiceSettings = new ZalriDor.MorphVOXPro.RenderSettings();
                     voiceSettings.Pitch = pitchFactor;
                     voiceSettings.TimbreShift = timbreShift;
                     voiceSettings.TimbreStrength = timbreStrength;
@@ -1592,7 +1592,7 @@ namespace A
                     {
                         voiceSettings.Phrase = MorphVOXPro.MyResources.WHATEVER;
                     }
-                    VoiceRenderTask renderTask = new VoiceRenderTask(this, voiceSettings);
+                    ZalriDor.MorphVOXPro.RenderProcess renderTask = new ZalriDor.MorphVOXPro.RenderProcess(this, voiceSettings);
                     new HL(MorphVOXPro.MyResources.PROCESSING_VOICE_AUDIO, MorphVOXPro.MyResources.PROCESSING_AUDIO, false, renderTask)
                     {
                         StartPosition = FormStartPosition.CenterParent
@@ -1607,7 +1607,7 @@ namespace A
         /// Applies the given settings to the whole recording in memory and writes the result to a
         /// new temporary file. It returns that file's path and leaves recordedFile unchanged.
         /// </summary>
-        public string YY(VoiceSettings settings)
+        public string YY(ZalriDor.MorphVOXPro.RenderSettings settings)
         {
             string outputFile = string.Empty;
             byte[] audio = File.ReadAllBytes(recordedFile);
@@ -1652,33 +1652,5 @@ namespace A
 
 
         private delegate void ShowSpectrumHandler(FftAnalysis fftHolder);
-    }
-
-    /// <summary>
-    /// Renders the matched voice into a new file while the progress window shows; TempFile is that file.
-    /// </summary>
-    public class VoiceRenderTask : LL
-    {
-        private readonly MI page;
-        private readonly VoiceSettings settings;
-
-        public VoiceRenderTask(MI page, VoiceSettings settings)
-        {
-            this.page = page;
-            this.settings = settings;
-        }
-
-        public string TempFile { get; private set; }
-
-        public override void UN()
-        {
-            TempFile = page.YY(settings);
-            Dlg.UN(true);
-        }
-
-        public override void NN()
-        {
-            Dlg.UN(false);
-        }
     }
 }

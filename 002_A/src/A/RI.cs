@@ -256,7 +256,7 @@ namespace A
 		{
 			if (null != preset)
 			{
-				JZ detailsDialog = new JZ(this)
+				ZalriDor.MorphVOXPro.PresetDownloadDialog detailsDialog = new ZalriDor.MorphVOXPro.PresetDownloadDialog(this)
 				{
 					Item = preset,
 					ItemImage = image,
@@ -293,14 +293,14 @@ namespace A
 			// The monitor stays paused across both the purchase dialog and the download progress
 			// dialog, and is resumed before the reloaded preset is activated.
 			this.controller.IgnorePresetMonitor = true;
-			GZ packDialog = new GZ()
+			ZalriDor.MorphVOXPro.PackDownloadDialog packDialog = new ZalriDor.MorphVOXPro.PackDownloadDialog()
 			{
 				Item = preset,
 				StartPosition = FormStartPosition.CenterParent
 			};
 			if (DialogResult.OK == packDialog.ShowDialog(this))
 			{
-				WB download = new WB()
+				ZalriDor.MorphVOXPro.GameCheckInfo download = new ZalriDor.MorphVOXPro.GameCheckInfo()
 				{
 					ProductID = preset.ProductID
 				};
@@ -942,7 +942,7 @@ namespace A
 				}
 				else
 				{
-					Guid empty = this.controller.MY(default(VoiceSettings));
+					Guid empty = this.controller.MY(default(ZalriDor.MorphVOXPro.RenderSettings));
 					this.MY();
 					// An empty GUID means no new preset was produced, so nothing is selected after
 					// the reload.

@@ -54,20 +54,20 @@ namespace A
 		private void AddReport_Click(object sender, System.EventArgs e)
 		{
 			// Empty strings give the report dialog blank fields for a new entry.
-			YR report = new YR(string.Empty,string.Empty,string.Empty);
+			EntryDialog report = new EntryDialog(string.Empty,string.Empty,string.Empty);
 			if(DialogResult.OK == report.ShowDialog(this))
 			{
 				// Names are stored lower-cased, so "Sales" and "sales" count as duplicates. An
 				// existing entry is kept and the add is dropped.
-				if(pack.LocalizedNames.ContainsKey(report.Language.ToLower()) == true)
+				if(pack.LocalizedNames.ContainsKey(report.EntryName.ToLower()) == true)
 				{
-					DialogResult result = MessageBox.Show(SJ.MY(6100) + report.Language);
+					DialogResult result = MessageBox.Show(SJ.MY(6100) + report.EntryName);
 					return;
 				}
 				// Both dictionaries get the same key, so later edits and removes find the entry in
 				// each.
-				pack.LocalizedNames.Add(report.Language.ToLower(),report.LocalizedName);
-				pack.LocalizedDescriptions.Add(report.Language.ToLower(),report.LocalizedDescription);
+				pack.LocalizedNames.Add(report.EntryName.ToLower(),report.EntryValue);
+				pack.LocalizedDescriptions.Add(report.EntryName.ToLower(),report.EntryDescription);
 				RefreshReports();
 			}
 		}
@@ -91,13 +91,13 @@ namespace A
 				System.Collections.Generic.Dictionary<string, string> Shorturls = pack.LocalizedDescriptions;
 
 				// Relies on YY holding every key in MY; a missing key throws KeyNotFoundException.
-				YR report = new YR (Reportname, DestUrl, Shorturls [Reportname]);
+				EntryDialog report = new EntryDialog (Reportname, DestUrl, Shorturls [Reportname]);
 				if (DialogResult.OK == report.ShowDialog (this)) {
 					// The name keeps its original key; only the values change, even if the name
 					// was edited in the dialog.
 					if (pack.LocalizedNames.ContainsKey (Reportname)) {
-						pack.LocalizedNames [Reportname] = report.LocalizedName;
-						pack.LocalizedDescriptions [Reportname] = report.LocalizedDescription;
+						pack.LocalizedNames [Reportname] = report.EntryValue;
+						pack.LocalizedDescriptions [Reportname] = report.EntryDescription;
 						RefreshReports ();
 					}
 				}

@@ -8,6 +8,7 @@ using System.Reflection;
 using System.ServiceModel;
 using System.Windows.Forms;
 using System.Xml;
+using ZalriDor.VoiceMorph.Folders;
 
 namespace A
 {
@@ -725,6 +726,60 @@ namespace A
 			}
 			return image;
 		}
+		/// <summary>
+		/// Fills a board: a node for each of the user's sound folders, then one for each set, each holding the effects
+		/// whose name contains the filter (all of them for an empty filter). Folders and sets with no such effect are
+		/// left out.
+		/// </summary>
+		public void FillBoard(List<HV> nodes, string filter)
+		{
+			nodes.Clear();
+			foreach (Folder folder in FolderRepository.Instance.GetGroup(FolderType.Sound).Folders)
+			{
+				HV top = new HV(null, folder.Name, true);
+				top.Virtual = true;
+				top.Tag = new SoundEffectPack(folder.Name, string.Empty, string.Empty) { PackId = folder.ProductID };
+				foreach (FolderItem entry in folder.Items)
+				{
+					SoundEffectPack set;
+					if (this.setsByEffectId.TryGetValue(entry.ID, out set))
+					{
+						SoundEffect effect = set.Effects.Find(e => e.Id == entry.ID);
+						if (effect != null && SfxManager.Matches(effect, filter))
+						{
+							this.AddEffectNode(top, effect);
+						}
+					}
+				}
+				if (top.Nodes.Count > 0)
+				{
+					nodes.Add(top);
+				}
+			}
+			foreach (SoundEffectPack set in this.sets)
+			{
+				HV top = new HV(null, set.GetLocalizedName(), true);
+				top.DisplayName = set.GetLocalizedName();
+				top.Tag = set;
+				foreach (SoundEffect effect in set.Effects)
+				{
+					if (SfxManager.Matches(effect, filter))
+					{
+						this.AddEffectNode(top, effect);
+					}
+				}
+				if (top.Nodes.Count > 0)
+				{
+					nodes.Add(top);
+				}
+			}
+		}
+
+		private static bool Matches(SoundEffect effect, string filter)
+		{
+			return string.IsNullOrEmpty(filter) || effect.GetLocalizedName().IndexOf(filter, StringComparison.CurrentCultureIgnoreCase) >= 0;
+		}
+
 		private void AddEffectNode(HV parent, SoundEffect effect)
 		{
 			HV node = new HV(parent, effect.GetLocalizedName(), false);

@@ -46,9 +46,9 @@ namespace A
 			// If there is a file, load the file data
 			if (File.Exists(path))
 			{
-				VG decoder = new VG();
+				AudioDecoder decoder = new AudioDecoder();
 				MemoryStream sound;
-				if (decoder.MY(null, path, out sound))
+				if (decoder.Decode(null, path, out sound))
 				{
 					// The decoder output is taken as mono, 44100 Hz and 16-bit, so the conversion
 					// branch below never runs from here.
@@ -70,11 +70,11 @@ namespace A
 		{
 			Stream cStream = null;
 
-			if (LJ.MY(stream))
+			if (Sound.IsOgg(stream))
 			{
 				// ogg decoder wants the stream in beginning
 				long pos = stream.Seek(0, SeekOrigin.Begin);
-				cStream = LJ.MY((Stream)stream);
+				cStream = Sound.OggToWav((Stream)stream);
 				cStream.Seek(0, SeekOrigin.Begin);
 			}
 			else
@@ -89,12 +89,12 @@ namespace A
 				// The cast to int assumes the stream is under 2 GB.
 				int numRead = cStream.Read(fileData, 0, (int)(cStream.Length));
 
-				fileData = FP.MY(fileData);
+				fileData = SoundCache.ExtractWaveData(fileData);
 
 				if (1 != channels || 44100 != sampleRate)
 				{
 					// convert to mono and/or sample rate
-					short[] s16 = TG.YY(fileData, fileData.Length);
+					short[] s16 = AudioTools.BytesToSamples(fileData, fileData.Length);
 					int cSamples = s16.Length;
 
 					if (1 != channels)
@@ -120,19 +120,19 @@ namespace A
 
 					if (sampleRate != 44100)
 					{
-						RG converter = new RG();
-						converter.MY(sampleRate, 44100);
+						Resampler converter = new Resampler();
+						converter.Initialize(sampleRate, 44100);
 						double ratio = 44100.0 / sampleRate;
 
 						// Twice the scaled length leaves headroom in the output buffer. 1000
 						// samples at 22050 Hz gives a ratio of 2 and a 4000-sample buffer.
 						srcSamples16 = new short[(int)(cSamples * ratio * 2)];
-						srcSamples = converter.SY(srcSamples16, s16, cSamples);
+						srcSamples = converter.Process(srcSamples16, s16, cSamples);
 
-						fileData = TG.eet(srcSamples16, srcSamples);
+						fileData = AudioTools.SamplesToBytes(srcSamples16, srcSamples);
 					}
 
-					fileData = TG.eet(srcSamples16, srcSamples);
+					fileData = AudioTools.SamplesToBytes(srcSamples16, srcSamples);
 				}
 
 				// The buffer goes to the processor after any conversion.

@@ -10,8 +10,8 @@ namespace A
 		private PT orientation = PT.MY;
 		private float maxValue;
 		private double logMaxValue;
-		private A.KT processedMeter = null;
-		private A.KT playbackMeter = null;
+		private LevelMeter processedMeter = null;
+		private LevelMeter playbackMeter = null;
 		private System.Drawing.Image backImage = null;
 		private System.Timers.Timer processedT;
 		private System.Timers.Timer playbackT;
@@ -34,8 +34,8 @@ namespace A
 			// Must be set before the meters are created, because they receive logMaxValue. 32000
 			// gives a log10 of about 4.5.
 			MaxValue = 32000.0f;
-			processedMeter = new KT(logMaxValue, orientation);
-			playbackMeter = new KT(logMaxValue, orientation);
+			processedMeter = new LevelMeter(logMaxValue, orientation);
+			playbackMeter = new LevelMeter(logMaxValue, orientation);
 			backImage = null;
 		}
 		public PT Orientation
@@ -48,9 +48,9 @@ namespace A
 			{
 				orientation = value;
 				if (processedMeter != null)
-					processedMeter.MY = value;
+					processedMeter.Orientation = value;
 				if (playbackMeter != null)
-					playbackMeter.MY = value;
+					playbackMeter.Orientation = value;
 				this.LayoutMeters();
 			}
 		}
@@ -71,18 +71,18 @@ namespace A
 		{
 			get
 			{
-				return processedMeter.MY;
+				return processedMeter.Level;
 			}
 			set
 			{
-				processedMeter.MY = value;
+				processedMeter.Level = value;
 				// A new peak restarts the 500 ms one-shot timer, so the held value stays until no
 				// higher level has arrived for that long.
-				if (processedMeter.YY < processedMeter.MY)
+				if (processedMeter.Peak < processedMeter.Level)
 				{
 					processedT.Stop();
 					processedT.Enabled = false;
-					processedMeter.YY = processedMeter.MY;
+					processedMeter.Peak = processedMeter.Level;
 					processedT.Enabled = true;
 					processedT.Start();
 				}
@@ -96,16 +96,16 @@ namespace A
 		{
 			get
 			{
-				return playbackMeter.MY;
+				return playbackMeter.Level;
 			}
 			set
 			{
-				playbackMeter.MY = value;
-				if (playbackMeter.YY < playbackMeter.MY)
+				playbackMeter.Level = value;
+				if (playbackMeter.Peak < playbackMeter.Level)
 				{
 					playbackT.Stop();
 					playbackT.Enabled = false;
-					playbackMeter.YY = playbackMeter.MY;
+					playbackMeter.Peak = playbackMeter.Level;
 					playbackT.Enabled = true;
 					playbackT.Start();
 				}
@@ -125,20 +125,20 @@ namespace A
 			set
 			{
 				backImage = value;
-				processedMeter.MY = value;
-				playbackMeter.MY = value;
+				processedMeter.BarImage = value;
+				playbackMeter.BarImage = value;
 			}
 		}
 		public Color BarColor
 		{
 			set
 			{
-				processedMeter.MY = value;
-				playbackMeter.MY = value;
+				processedMeter.BorderColor = value;
+				playbackMeter.BorderColor = value;
 			}
 			get
 			{
-				return processedMeter.MY;
+				return processedMeter.BorderColor;
 			}
 		}
 		protected override void Dispose(bool disposing)
@@ -202,7 +202,7 @@ namespace A
 				int processedWidth = 2;
 				clientMaxHeight = this.ClientRectangle;
 				int minusWidth = clientMaxHeight.Width - 2;
-				processedMeter.MY = new Rectangle(processedWidth, processedGap, minusWidth - processedWidth, processedHeight - processedGap);
+				processedMeter.Bounds = new Rectangle(processedWidth, processedGap, minusWidth - processedWidth, processedHeight - processedGap);
 
 				clientMaxHeight = this.ClientRectangle;
 				playbackGap = clientMaxHeight.Height / 2 + 2;
@@ -211,7 +211,7 @@ namespace A
 				int playbackWidth = 2;
 				clientMaxHeight = this.ClientRectangle;
 				int plusWidth = clientMaxHeight.Width - 2;
-				playbackMeter.MY = new Rectangle(playbackWidth, playbackGap, plusWidth - playbackWidth, playbackHeight - playbackGap);
+				playbackMeter.Bounds = new Rectangle(playbackWidth, playbackGap, plusWidth - playbackWidth, playbackHeight - playbackGap);
 			}
 			else
 			{
@@ -221,7 +221,7 @@ namespace A
 				int minusWidth = 2;
 				clientMaxHeight = this.ClientRectangle;
 				int minusGap = clientMaxHeight.Height - 2;
-				processedMeter.MY = new Rectangle(minusWidth, processedHeight, processedWidth - minusWidth, minusGap - processedHeight);
+				processedMeter.Bounds = new Rectangle(minusWidth, processedHeight, processedWidth - minusWidth, minusGap - processedHeight);
 
 				clientMaxHeight = this.ClientRectangle;
 				playbackGap = clientMaxHeight.Width / 2 + 2;
@@ -230,7 +230,7 @@ namespace A
 				int plusWidth = 2;
 				clientMaxHeight = this.ClientRectangle;
 				int plusGap = clientMaxHeight.Height - 2;
-				playbackMeter.MY = new Rectangle(playbackGap, plusWidth, playbackWidth - playbackGap, plusGap - plusWidth);
+				playbackMeter.Bounds = new Rectangle(playbackGap, plusWidth, playbackWidth - playbackGap, plusGap - plusWidth);
 			}
 		}
 		protected override void OnPaint(PaintEventArgs pe)
@@ -240,15 +240,15 @@ namespace A
 		}
 		private void DrawMeters(Graphics graphics)
 		{
-			processedMeter.MY(graphics);
-			playbackMeter.MY(graphics);
+			processedMeter.Draw(graphics);
+			playbackMeter.Draw(graphics);
 		}
 		private void processedT_Elapsed(object sender, System.Timers.ElapsedEventArgs e)
 		{
 			processedT.Stop();
 			processedT.Enabled = false;
 			// Resets the held value to zero once the hold time runs out.
-			processedMeter.YY = 0.0f;
+			processedMeter.Peak = 0.0f;
 			if (!this.ClientRectangle.IsEmpty)
 			{
 				Invalidate(this.ClientRectangle);
@@ -258,7 +258,7 @@ namespace A
 		{
 			playbackT.Stop();
 			playbackT.Enabled = false;
-			playbackMeter.YY = 0.0f;
+			playbackMeter.Peak = 0.0f;
 			if (!this.ClientRectangle.IsEmpty)
 			{
 				Invalidate(this.ClientRectangle);

@@ -75,7 +75,7 @@ namespace A
         /// Optional voice: when given, the wizard starts with that voice's recorded phrase and
         /// text, so playback is enabled and the record button offers to record again.
         /// </summary>
-        public TU(VoiceSettings voice = null)
+        public TU(ZalriDor.MorphVOXPro.RenderSettings voice = null)
         {
             this.InitializeComponent();
             this.testFile = "";

@@ -10,7 +10,7 @@ namespace A
     /// </summary>
     public class VisualizerControl : Control
     {
-        private SN source;
+        private JY source;
         private bool needsRedraw;
         private double pitchFrequency;
         private double volume;
@@ -81,7 +81,7 @@ namespace A
                 }
             }
         }
-        public void SetSource(SN newSource)
+        public void SetSource(JY newSource)
         { 
             source = newSource;
             // A fresh spectrum prevents data from the previous source being drawn.
@@ -124,14 +124,14 @@ namespace A
         private void refreshTimer_Tick(object sender, EventArgs e)
         {
             this.needsRedraw = false;
-            if(this.source != null && this.source.CN)
+            if(this.source != null && this.source.SY)
             {
-                if(pitchScale != MJ.UN.UN)
+                if(pitchScale != AppPreferences.Instance.PitchShift)
                 {
-                    pitchScale = MJ.UN.UN;
+                    pitchScale = AppPreferences.Instance.PitchShift;
                     needsRedraw = true;
                 }
-                double frequency = this.source.UN();
+                double frequency = this.source.MY();
                 // A pitch change alone does not request a repaint. In pitch mode, repaints come
                 // from volume or scale changes.
                 if(frequency != pitchFrequency)
@@ -139,7 +139,7 @@ namespace A
                     pitchFrequency = frequency;
                 }
                 float level = 0, peakLevel = 0;
-                this.source.EN(ref level, ref peakLevel);
+                this.source.KY(ref level, ref peakLevel);
                 if(volume != level)
                 {
                     volume = level;
@@ -154,7 +154,7 @@ namespace A
                     {
                         spectrum.SpectrumArray = new double[spectrum.SpectrumSize];
                     }
-                    this.source.UN(spectrum.SpectrumArray, spectrum.SpectrumSize);
+                    this.source.MY(spectrum.SpectrumArray, spectrum.SpectrumSize);
                     // 256 / 8 gives 32 bars, each the mean of 8 consecutive bins. For example, bar
                     // 3 averages bins 24–31.
                     int binsPerBar = 8;

@@ -692,7 +692,7 @@ namespace A
         private void OnBoardMouseDown(object sender, MouseEventArgs e)
         {
             this.mouseDown = true;
-            this.dragNode = this.board.GetItemByArea(e.X, e.Y);
+            this.dragNode = this.board.GetItemByPosition(e.X, e.Y);
             mouseDownPoint = new Point(e.X, e.Y);
         }
 
@@ -705,7 +705,7 @@ namespace A
         /// </summary>
         private void OnBoardMouseMove(object sender, MouseEventArgs e)
         {
-            HV tn = this.board.GetItemByArea(e.X, e.Y);
+            HV tn = this.board.GetItemByPosition(e.X, e.Y);
             if (tn != null)
             {
                 if (this.mouseDown)
@@ -796,7 +796,7 @@ namespace A
             else
             {
                 HV t = null;
-                t = this.board.GetItemByPosition(clientpoint.X, clientpoint.Y);
+                t = this.board.GetItemByArea(clientpoint.X, clientpoint.Y);
                 if (t != null)
                 {
                     if (t != data.Parent && t.Virtual == true)

@@ -1233,7 +1233,6 @@ namespace A
         private Color fillColor = Color.Black;
         private Color blinkColor = Color.Orange;
         private Color modifiedColor = Color.Gold;
-        private int borderWidth = 1;
         private int cornerRadius = 3;
         private int textLeft;
         private int textPadding;
@@ -1258,12 +1257,6 @@ namespace A
         {
             get { return this.borderColor; }
             set { this.borderColor = value; this.Invalidate(); }
-        }
-
-        public int BorderWidth
-        {
-            get { return this.borderWidth; }
-            set { this.borderWidth = value; this.Invalidate(); }
         }
 
         /// <summary>Space in pixels kept free inside the frame on each side.</summary>
@@ -1357,7 +1350,7 @@ namespace A
             e.Graphics.SmoothingMode = SmoothingMode.AntiAlias;
             using (GraphicsPath path = UR.GetRoundedPath(bounds, Math.Max(1, this.cornerRadius)))
             using (Brush fill = new SolidBrush(this.fillColor))
-            using (Pen border = new Pen(this.borderColor, this.borderWidth))
+            using (Pen border = new Pen(this.borderColor))
             {
                 e.Graphics.FillPath(fill, path);
                 e.Graphics.DrawPath(border, path);

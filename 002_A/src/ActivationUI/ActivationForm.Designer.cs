@@ -94,7 +94,7 @@ namespace ActivationUI {
 		private void ActivationForm_Validating( object sender, CancelEventArgs e ) {
 			if( radioActCode.Checked ) {
 				if( textBox1.Text.Length < 10 ) {
-					MessageBox.Show( this, ns13.AppMessages.GetString( "S_MANUALACT_NOCODE" ), ns13.AppMessages.GetString( "S_PROMPT_ERRTITLE" ), 
+					MessageBox.Show( this, ZalriDor.Security.Res_Default.ResourceManager.GetString( "S_MANUALACT_NOCODE" ), ZalriDor.Security.Res_Default.ResourceManager.GetString( "S_PROMPT_ERRTITLE" ), 
 											MessageBoxButtons.OK, MessageBoxIcon.Warning);
 					e.Cancel = true;
 					return;
@@ -102,7 +102,7 @@ namespace ActivationUI {
 			}
 			else if( radioActKey.Checked ) {
 				if( textBox0.Text.Length < 4 ) {
-					MessageBox.Show( this, ns13.AppMessages.GetString( "S_MANUALACT_NOKEY" ), ns13.AppMessages.GetString( "Note" ), 
+					MessageBox.Show( this, ZalriDor.Security.Res_Default.ResourceManager.GetString( "S_MANUALACT_NOKEY" ), ZalriDor.Security.Res_Default.ResourceManager.GetString( "Note" ), 
 											MessageBoxButtons.OK, MessageBoxIcon.Warning);
 					e.Cancel = true;
 					return;

@@ -3,8 +3,8 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
-using ns12;
-using ns13;
+using ZalriDor.Security;
+using ZalriDor.Security.Client.Helpers;
 
 namespace DemoNag
 {
@@ -65,7 +65,7 @@ namespace DemoNag
 			{
 				if (value)
 				{
-					this.lblDemoComments.Text = AppMessages.smethod_3("S_NAG_DLG_NE");
+					this.lblDemoComments.Text = Res_Default.ResourceManager.GetString("S_NAG_DLG_NE");
 					this.lblConnection.Visible = false;
 				}
 			}
@@ -81,15 +81,15 @@ namespace DemoNag
 		{
 			if (this.IsConnected())
 			{
-				AppMessages.smethod_12(this, this.storedKey);
+				VSY.MY(this, this.storedKey);
 				return;
 			}
-			MessageBox.Show(this, AppMessages.smethod_3("S_NOCONNECT"), AppMessages.smethod_3("S_NOCONNECT_TITLE"), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+			MessageBox.Show(this, Res_Default.ResourceManager.GetString("S_NOCONNECT"), Res_Default.ResourceManager.GetString("S_NOCONNECT_TITLE"), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 		}
 
 		private void lblProgName_Click(object sender, EventArgs e)
 		{
-			AppMessages.smethod_9(this.appId, this.lblProgName.Text);
+			NSY.MY(this, this.lblProgName.Text, this.appId, string.Empty);
 		}
 
 		private void txtboxKey_Validating(object sender, CancelEventArgs e)
@@ -99,7 +99,7 @@ namespace DemoNag
 			{
 				if (!char.IsLetterOrDigit(c) && '-' != c)
 				{
-					MessageBox.Show(AppMessages.smethod_3("S_BAD_KEY_CHAR"), AppMessages.smethod_3("S_BAD_KEY_TITLE"), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+					MessageBox.Show(Res_Default.ResourceManager.GetString("S_BAD_KEY_CHAR"), Res_Default.ResourceManager.GetString("S_BAD_KEY_TITLE"), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 					e.Cancel = true;
 					return;
 				}
@@ -108,9 +108,9 @@ namespace DemoNag
 
 		private void linkDelLic_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
 		{
-			if (DialogResult.Yes == MessageBox.Show(this, AppMessages.smethod_3("S_DELETE_TRIAL"), AppMessages.smethod_3("S_DELETE_TITLE"), MessageBoxButtons.YesNo))
+			if (DialogResult.Yes == MessageBox.Show(this, Res_Default.ResourceManager.GetString("S_DELETE_TRIAL"), Res_Default.ResourceManager.GetString("S_DELETE_TITLE"), MessageBoxButtons.YesNo))
 			{
-				AdInfoProvider.smethod_27(this.appId);
+				NSY.DeleteLicence(this.appId);
 			}
 		}
 

@@ -3,7 +3,8 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-using ns13;
+using ZalriDor.Security;
+using ZalriDor.Security.Client.Helpers;
 
 namespace DemoNag
 {
@@ -413,7 +414,7 @@ namespace DemoNag
 			}
 			if (e.Cancel)
 			{
-				MessageBox.Show(AppMessages.smethod_3("S_INVALIDEMAIL"), AppMessages.smethod_3("S_INVALIDEMAIL_TITLE"), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+				MessageBox.Show(Res_Default.ResourceManager.GetString("S_INVALIDEMAIL"), Res_Default.ResourceManager.GetString("S_INVALIDEMAIL_TITLE"), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 			}
 		}
 
@@ -422,7 +423,7 @@ namespace DemoNag
 			e.Cancel = !IsAlphanumeric(txtFirst.Text);
 			if (e.Cancel)
 			{
-				MessageBox.Show(AppMessages.smethod_3("S_INVALIDFN"), AppMessages.smethod_3("S_INVALIDFN_TITLE"), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+				MessageBox.Show(Res_Default.ResourceManager.GetString("S_INVALIDFN"), Res_Default.ResourceManager.GetString("S_INVALIDFN_TITLE"), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 			}
 		}
 
@@ -431,7 +432,7 @@ namespace DemoNag
 			e.Cancel = !IsAlphanumeric(txtLast.Text);
 			if (e.Cancel)
 			{
-				MessageBox.Show(AppMessages.smethod_3("S_INVALIDLN"), AppMessages.smethod_3("S_INVALIDLN_TITLE"), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+				MessageBox.Show(Res_Default.ResourceManager.GetString("S_INVALIDLN"), Res_Default.ResourceManager.GetString("S_INVALIDLN_TITLE"), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 			}
 		}
 
@@ -450,7 +451,7 @@ namespace DemoNag
 			}
 			if (e.Cancel)
 			{
-				MessageBox.Show(AppMessages.smethod_3("S_INVALIDAGE"), AppMessages.smethod_3("S_INVALIDAGE_TITLE"), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+				MessageBox.Show(Res_Default.ResourceManager.GetString("S_INVALIDAGE"), Res_Default.ResourceManager.GetString("S_INVALIDAGE_TITLE"), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 			}
 		}
 
@@ -473,7 +474,7 @@ namespace DemoNag
 
 		private void linkPrivacy_LinkClicked(object sender, System.Windows.Forms.LinkLabelLinkClickedEventArgs e)
 		{
-			AppMessages.smethod_12(this, privacyUrl);
+			VSY.MY(this, privacyUrl);
 		}
 
 		private void chkHasKey_CheckedChanged(object sender, System.EventArgs e)
@@ -497,7 +498,7 @@ namespace DemoNag
 			{
 				if (!char.IsLetterOrDigit(c) && '-' != c)
 				{
-					MessageBox.Show(AppMessages.smethod_3("S_INVALIDSNUMBER"), AppMessages.smethod_3("S_INVALIDSNUMBER_TITLE"), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+					MessageBox.Show(Res_Default.ResourceManager.GetString("S_INVALIDSNUMBER"), Res_Default.ResourceManager.GetString("S_INVALIDSNUMBER_TITLE"), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 					e.Cancel = true;
 					return;
 				}

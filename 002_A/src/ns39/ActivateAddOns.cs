@@ -405,7 +405,7 @@ namespace ns39
       foreach( PluginDescriptor plugin in PluginManager.Instance.Plugins )
       {
         ProductHolder phForThis = new ProductHolder( plugin.Plugin.GetProductID(),
-                                                     plugin.Plugin.GetProductName(),
+                                                     plugin.Plugin.GetMenuName(),
                                                      "1.0" );
         phForThis.StatusText = "MorphVOX Pro Plugin";
         phForThis.IsActivated = false;
@@ -413,7 +413,7 @@ namespace ns39
         phForThis.RequiresPurchase = true;
         phForThis.IsSteamInstalled = plugin.SteamInstalled;
         phForThis.SteamDlcId = plugin.SteamDLCID;
-        phForThis.Description = plugin.Plugin.GetProductDescription();
+        phForThis.Description = string.Empty;
         phForThis.ProductCode = plugin.KeyFile;
         PurchaseRequired(phForThis);
         dataGridItemCollection.Add(phForThis);

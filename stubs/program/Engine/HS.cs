@@ -20,6 +20,7 @@ namespace A
 		public bool NoiseReductionOn;
 		public bool EchoCancel;
 		public bool Duplex;
+		public bool TrueStereo;
 		public float UnvoicedLevel;
 		public float ListenDelay;
 		/// <summary>Equalizer gain per bin over 0 Hz to half the sample rate, before the morph.</summary>

@@ -3,15 +3,17 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 using ZalriDor.VoiceMorph;
-using ZalriDor.MorphVOXPro.Resources;
+using A;
+using ZalriDor.Security.Client.Helpers;
+using Strings = MorphVOXPro.MyResources;
 
 namespace ZalriDor.MorphVOXPro
 {
 	/// <summary>
-	/// Long-running check that reports through Dlg.Finish whether the product with ProductID is the
-	/// current foreground target.
+	/// Long-running download of the voice pack ProductID (run under the progress dialog HL); reports
+	/// through Dlg whether the pack arrived.
 	/// </summary>
-	public class GameCheckInfo : LongProcess
+	public class GameCheckInfo : LL
 	{
 		/// <summary>
 		/// Zero until a caller sets ProductID, so it should be set before Process runs.
@@ -29,30 +31,27 @@ namespace ZalriDor.MorphVOXPro
 		}
 
 		/// <summary>
-		/// Checks whether the product is the current foreground target
+		/// Downloads the pack and reloads the voices
 		/// </summary>
-		public override void Process()
+		public override void UN()
 		{
-			// The boolean passed to Finish is the whole answer; true means the product is in front
-			// right now.
-			if ( MorphUtils.MasterConfig.IsForegroundTarget(ProductID) )
+			// The boolean passed to Dlg is the whole answer; true means the pack arrived.
+			if ( PresetContainer.Instance.DownloadPack(ProductID) )
 			{
-				// its a foreground target right now
-				Dlg.Finish( true );
+				Dlg.UN( true );
 			}
 			else
 			{
-				// its not a foreground target
-				Dlg.Finish( false );
+				Dlg.UN( false );
 			}
 		}
 
 		/// <summary>
-		/// Completion without a result from Process is reported the same as "not in front".
+		/// A cancelled download is reported as failed.
 		/// </summary>
-		public override void ProcessComplete()
+		public override void NN()
 		{
-			Dlg.Finish( false );
+			Dlg.UN( false );
 		}
 	}
 
@@ -68,9 +67,9 @@ namespace ZalriDor.MorphVOXPro
 
         private Label m_lblName;
         private Label m_lblDescription;
-        private MorphControls.MFXButton m_btnGetItem;
-        private MorphControls.MFXButton m_btnClose;
-        private MorphControls.MFXButton m_btnPurchase;
+        private ZP m_btnGetItem;
+        private ZP m_btnClose;
+        private ZP m_btnPurchase;
 
 		public PackDownloadDialog()
 		{
@@ -95,9 +94,9 @@ namespace ZalriDor.MorphVOXPro
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(PackDownloadDialog));
             this.m_lblName = new System.Windows.Forms.Label();
             this.m_lblDescription = new System.Windows.Forms.Label();
-            this.m_btnGetItem = new MorphControls.MFXButton();
-            this.m_btnClose = new MorphControls.MFXButton();
-            this.m_btnPurchase = new MorphControls.MFXButton();
+            this.m_btnGetItem = new ZP();
+            this.m_btnClose = new ZP();
+            this.m_btnPurchase = new ZP();
             this.SuspendLayout();
             // 
             // m_lblName
@@ -203,20 +202,20 @@ namespace ZalriDor.MorphVOXPro
 		{
 			// The pack info is looked up from the item on every use rather than stored, so it
 			// follows the current master config.
-			MorphUtils.ContentPackInfo packInfo = MorphUtils.MasterConfig.packInfoOfPresetItem( Item );
+			LicensingProduct packInfo = PresetContainer.Instance.GetLibrary( Item );
 
 			string title = string.Format( Strings.DOWNLOAD_PACK_TITLE, Item.PresetName );
 			this.Text = title;
 
-			string desc = string.Format( Strings.DOWNLOAD_PACK_DESC, packInfo.PackName );
+			string desc = string.Format( Strings.DOWNLOAD_PACK_DESC, packInfo.GetName() );
 			// Two line breaks set the status sentence apart from the pack description.
 			desc += System.Environment.NewLine;
 			desc += System.Environment.NewLine;
 			// Only premium packs check the licence; free packs never show the purchase button.
-			if ( packInfo.IsPremium )
+			if ( packInfo.RequiresCertificate || packInfo.RequiresPurchase )
 			{
 				// test for owned item
-				if ( License.RegProduct(packInfo.ProductID).Status != ZalriDor.RegAPI.eRegStatus.RREG_xaccess )
+				if ( NSY.MY( packInfo.ProductID ).Status != PSY.Purchased )
 				{
 					// not owned yet, so offer the purchase
 					m_btnPurchase.Visible = true;
@@ -233,7 +232,7 @@ namespace ZalriDor.MorphVOXPro
 			{
 				// free is default
 				m_btnPurchase.Visible = false;
-				desc += string.Format( Strings.DOWNLOAD_PACK_FREE, packInfo.PackName );
+				desc += string.Format( Strings.DOWNLOAD_PACK_FREE, packInfo.GetName() );
 			}
 
 			m_lblName.Text = Item.PresetName;
@@ -248,11 +247,11 @@ namespace ZalriDor.MorphVOXPro
 			this.Close();
 
 			// we need productID for this
-			MorphUtils.ContentPackInfo packInfo = MorphUtils.MasterConfig.packInfoOfPresetItem( Item );
+			LicensingProduct packInfo = PresetContainer.Instance.GetLibrary( Item );
 
 			// The product ID goes along with the buy URL so the browser helper can match the
 			// purchase to this pack.
-			Util.WebUtil.LaunchNativeBrowser( this, packInfo.BuyURL, packInfo.ProductID, MorphGlobals.OSInfo.THANKS_URL_BUY );
+			NSY.MY( this, packInfo.GetLocalizedName(), packInfo.ProductID, string.Empty );
 		}
 
 		private void m_btnClose_Click(object sender, System.EventArgs e)

@@ -2,8 +2,9 @@ using System;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
-using MorphUtils;
-using ZalriDor.MorphVOXPro.Resources;
+using A;
+using ZalriDor.Security.Client.Helpers;
+using Strings = MorphVOXPro.MyResources;
 
 namespace ZalriDor.MorphVOXPro
 {
@@ -14,22 +15,22 @@ namespace ZalriDor.MorphVOXPro
 	/// </summary>
 	public class PresetDownloadDialog : System.Windows.Forms.Form
 	{
-		private MorphControls.MFXButton mOKButton;
+		private ZP mOKButton;
 		private System.Windows.Forms.Label m_lblName;
 		private System.Windows.Forms.Label m_lblDescription;
-		private MorphControls.MFXButton mStartButton;
-		private MorphControls.MFXButton m_btnPurchase;
+		private ZP mStartButton;
+		private ZP m_btnPurchase;
 		private System.Windows.Forms.PictureBox mItemPicture;
 		private System.ComponentModel.IContainer components;
 		private ZalriDor.VoiceMorph.PresetItem mPresetItem;
 		private System.Drawing.Image mImage;
-		private ZalriDor.MorphVOXPro.UserInterface mUI;
+		private RI mUI;
 
 		/// <summary>
 		/// The UI object receives the follow-up actions (configure, download, reset) once this
 		/// dialog has closed.
 		/// </summary>
-		public PresetDownloadDialog(ZalriDor.MorphVOXPro.UserInterface ui)
+		public PresetDownloadDialog(RI ui)
 		{
 			mUI = ui;
 			//
@@ -61,20 +62,20 @@ namespace ZalriDor.MorphVOXPro
 
 		private void PresetDownloadDialog_Load(object sender, System.EventArgs e)
 		{
-			m_lblName.Text = Item.GetDisplayName();
+			m_lblName.Text = Item.GetLocalizedName();
 			mItemPicture.Image = ItemImage;
 
-			MorphUtils.ContentPackInfo packInfo = MorphUtils.MasterConfig.packInfoOfPresetItem( Item );
+			LicensingProduct packInfo = PresetContainer.Instance.GetLibrary( Item );
 
 			// we now tell the user if the item is included or not at this point
 			//
 			// special consideration for the 'custom' ID.
-			string incl = Item.GetPackInclusionInfo();
+			string incl = Item.GetLocalizedDescription();
 			incl += System.Environment.NewLine;
 			incl += System.Environment.NewLine;
 
 			// The "part of pack" line is added for every kind of item, custom ones included.
-			incl += string.Format( Strings.PACK_PART_OF, packInfo.GetPackTitle() );
+			incl += string.Format( Strings.PACK_PART_OF, packInfo.GetName() );
 			incl += System.Environment.NewLine;
 			incl += System.Environment.NewLine;
 
@@ -83,8 +84,8 @@ namespace ZalriDor.MorphVOXPro
 			if ( -1 == Item.ProductID )
 			{
 				// CUSTOM ITEM
-				m_btnPurchase.Text = Resources.Strings.EDIT;
-				mStartButton.Text = Resources.Strings.DELETE;
+				m_btnPurchase.Text = Strings.EDIT;
+				mStartButton.Text = Strings.DELETE;
 			}
 			else if ( 1 == Item.ProductID )
 			{
@@ -95,10 +96,10 @@ namespace ZalriDor.MorphVOXPro
 			else
 			{
 				// we must test for premium status
-				if ( packInfo.IsPremium )
+				if ( packInfo.RequiresCertificate || packInfo.RequiresPurchase )
 				{
 					// test for owned item
-					if ( License.RegProduct( packInfo.ProductID ).Status != ZalriDor.RegAPI.eRegStatus.RREG_xaccess )
+					if ( NSY.MY( packInfo.ProductID ).Status != PSY.Purchased )
 					{
 						// not owned yet, so offer the purchase
 						m_btnPurchase.Visible = true;
@@ -141,13 +142,13 @@ namespace ZalriDor.MorphVOXPro
 			if ( -1 == Item.ProductID )
 			{
 				// CUSTOM
-				mUI.ConfigurePreset( Item );
+				mUI.SY( Item );
 				return;
 			}
 
-			MorphUtils.ContentPackInfo packInfo = MorphUtils.MasterConfig.packInfoOfPresetItem( Item );
+			LicensingProduct packInfo = PresetContainer.Instance.GetLibrary( Item );
 
-			Util.WebUtil.LaunchNativeBrowser( this, packInfo.BuyURL, packInfo.ProductID, MorphGlobals.OSInfo.THANKS_URL_BUY );
+			NSY.MY( this, packInfo.GetLocalizedName(), packInfo.ProductID, string.Empty );
 		}
 
 		/// <summary>
@@ -163,15 +164,15 @@ namespace ZalriDor.MorphVOXPro
 				if ( -1 == Item.ProductID )
 				{
 					// CUSTOM (DELETE)
-					String title = string.Format( Resources.Strings.DELETE_ITEM, Item.GetDisplayName() );
-					if ( DialogResult.Yes == UIUtil.ShowQuestion( this, title, Resources.Strings.DELETE_ITEM_TITLE ) )
+					String title = string.Format( Strings.DELETE_ITEM, Item.GetLocalizedName() );
+					if ( DialogResult.Yes == BL.UN( this, title, Strings.DELETE_ITEM_TITLE, MessageBoxButtons.YesNo ) )
 					{
 						// Only the single custom preset's file is removed.
-						MorphUtils.LocalFile.ConfigrationFile.Delete( FileSystemCategory.USER_CUSTOM_PRESET, Item.ProductID, Item.PresetName, Item.PresetFile );
+						ZL.UN( QL.NN, Item.ProductID, Item.PresetName, Item.PresetFile );
 
 						// The download control is refreshed so the deleted entry no longer
 						// appears.
-						mUI.ResetDownloadControl();
+						mUI.MY();
 						
 						return;
 					}
@@ -182,23 +183,23 @@ namespace ZalriDor.MorphVOXPro
 					if ( 1 != Item.ProductID )
 					{
 						// this particular item can be deleted as a pack
-						MorphUtils.ContentPackInfo packInfo = MorphUtils.MasterConfig.packInfoOfPresetItem( Item );
+						LicensingProduct packInfo = PresetContainer.Instance.GetLibrary( Item );
 						// An item with no matching pack info gets no delete prompt.
 						if ( null != packInfo )
 						{
-							String title = string.Format( Resources.Strings.DELETE_PACK, packInfo.PackName );
-							if ( DialogResult.Yes == UIUtil.ShowQuestion( this, title, Resources.Strings.DELETE_PACK_TITLE ) )
+							String title = string.Format( Strings.DELETE_PACK, packInfo.GetName() );
+							if ( DialogResult.Yes == BL.UN( this, title, Strings.DELETE_PACK_TITLE, MessageBoxButtons.YesNo ) )
 							{
 								// Deletes the whole pack file, not just this preset, so every
 								// preset in the pack goes with it.
-								MorphUtils.LocalFile.ConfigrationFile.Delete(
-										FileSystemCategory.USER_CUSTOM_PRESET,
+								ZL.UN(
+										QL.NN,
 										packInfo.ProductID,
-										packInfo.PackName,
+										packInfo.Name,
 										packInfo.PackFile
 									);
 
-								mUI.ResetDownloadControl();
+								mUI.MY();
 								
 								return;
 							}
@@ -211,7 +212,7 @@ namespace ZalriDor.MorphVOXPro
 			else
 			{
 				// not loaded, so its a download.
-				mUI.DownloadPreset( Item );
+				mUI.KY( Item );
 			}
 		}
 
@@ -234,11 +235,11 @@ namespace ZalriDor.MorphVOXPro
 		private void InitializeComponent()
 		{
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(PresetDownloadDialog));
-			this.mOKButton = new MorphControls.MFXButton();
+			this.mOKButton = new ZP();
 			this.m_lblName = new System.Windows.Forms.Label();
 			this.m_lblDescription = new System.Windows.Forms.Label();
-			this.mStartButton = new MorphControls.MFXButton();
-			this.m_btnPurchase = new MorphControls.MFXButton();
+			this.mStartButton = new ZP();
+			this.m_btnPurchase = new ZP();
 			this.mItemPicture = new System.Windows.Forms.PictureBox();
 			((System.ComponentModel.ISupportInitialize)(this.mItemPicture)).BeginInit();
 			this.SuspendLayout();

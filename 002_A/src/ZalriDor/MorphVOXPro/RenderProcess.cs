@@ -4,13 +4,13 @@ namespace ZalriDor.MorphVOXPro
 	/// Renders a recording on the background process and keeps the rendered file's path in
 	/// TempFile.
 	/// </summary>
-	internal class RenderProcess : LongProcess
+	internal class RenderProcess : A.LL
 	{
-		private VoiceRenderer m_Renderer;
+		private A.MI m_Renderer;
 		private RenderSettings m_Settings;
 		private string m_strTempFile;
 
-		public RenderProcess(VoiceRenderer renderer, RenderSettings settings)
+		public RenderProcess(A.MI renderer, RenderSettings settings)
 		{
 			m_Renderer = renderer;
 			m_Settings = settings;
@@ -25,17 +25,17 @@ namespace ZalriDor.MorphVOXPro
 		/// <summary>
 		/// A finish without a completed render reports failure, and TempFile stays unset.
 		/// </summary>
-		public override void ProcessComplete()
+		public override void NN()
 		{
-			Dlg.Finish( false );
+			Dlg.UN( false );
 		}
 
-		public override void Process()
+		public override void UN()
 		{
 			// TempFile is assigned before Finish(true), so a caller that reacts to success can
 			// already read the path.
-			TempFile = m_Renderer.Render( m_Settings );
-			Dlg.Finish( true );
+			TempFile = m_Renderer.YY( m_Settings );
+			Dlg.UN( true );
 		}
 	}
 }

@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
-using ZalriDor.MorphVOXPro.Resources;
+using Strings = MorphVOXPro.MyResources;
 
 namespace ZalriDor.MorphVOXPro
 {
@@ -171,7 +171,7 @@ namespace ZalriDor.MorphVOXPro
 		/// </summary>
 		private void YesNoCancel_HelpRequested(object sender, System.Windows.Forms.HelpEventArgs hlpevent)
 		{
-			UIUtil.LaunchHelp( this, Strings.YN_HELP );
+			A.ShellHelper.ShowVersionedMessage( this, Strings.YN_HELP );
 			hlpevent.Handled = true;
 		}
 	}
