@@ -5,8 +5,11 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Reflection;
+using System.Runtime.Remoting.Channels;
+using System.Threading;
 using System.Windows.Forms;
 using A;
+using ZalriDor.Voice;
 using ZalriDor.VoiceMorph.Alarms;
 using Xunit;
 
@@ -115,20 +118,23 @@ namespace VoiceChanger.Tests
             string wav = Path.Combine(home, "ring.wav");
             WriteTone(wav);
             var engine = new JY();
+            var alarms = new ArrayList { new AlarmInfo { UseElapsed = true, TimeValue = new DateTime(2000, 1, 1), FilePath = wav } };
             using (var dialog = new IQ())
             {
                 dialog.PlaybackStream = engine;
-                dialog.Alarms = new ArrayList { new AlarmInfo { UseElapsed = true, TimeValue = new DateTime(2000, 1, 1), FilePath = wav } };
+                dialog.Alarms = alarms;
                 dialog.Show();
                 ((CheckedListBox)Field(dialog, "_alarmList")).SetItemChecked(0, true);
                 ((Button)Field(dialog, "_ok")).PerformClick();
             }
-            Assert.True(((AlarmInfo)AlarmScheduler.Instance.Alarms[0]).Active);
+            // As the main window does after OK (MC.UP).
+            AlarmScheduler.Instance.Alarms = alarms;
+            Assert.True(((AlarmInfo)alarms[0]).Active);
 
             AlarmScheduler.Instance.CheckAlarms();
 
             Assert.True(engine.KY());
-            Assert.False(((AlarmInfo)AlarmScheduler.Instance.Alarms[0]).Active);
+            Assert.False(((AlarmInfo)alarms[0]).Active);
         }
 
         [Fact]
@@ -201,6 +207,68 @@ namespace VoiceChanger.Tests
             }
             string mail = File.ReadAllText(Directory.GetFiles(outbox).Single());
             Assert.Contains("the sound card went away", mail);
+        }
+
+        [Fact]
+        public void TheRemoteClientListsTheVoicesAndSetsOneAndTheMainWindowFollows()
+        {
+            int port = FreePort();
+            AppPreferences.Instance.RemotingServer = true;
+            AppPreferences.Instance.RemotingPort = port;
+            AppPreferences.Instance.Save();
+            // No copy of the program runs before this one: forget the record of an earlier one.
+            File.Delete(Path.Combine(Path.GetTempPath(), SJ.MY(28183) + Path.GetFileName(typeof(MC).Assembly.Location)));
+            FieldInfo mutex = typeof(SingleInstance).GetField("instanceMutex", BindingFlags.NonPublic | BindingFlags.Static);
+            (mutex.GetValue(null) as Mutex)?.Close();
+            mutex.SetValue(null, null);
+
+            string[] voices = null;
+            string chosen = null, current = null;
+            Exception failure = null;
+            MC form = new MC();
+            form.Shown += delegate
+            {
+                // The calls come from another thread, as from another program; the window keeps running.
+                new Thread(() =>
+                {
+                    try
+                    {
+                        var voice = (VoiceRemoting)Activator.GetObject(typeof(VoiceRemoting), "tcp://127.0.0.1:" + port + "/" + SJ.MY(8488));
+                        voices = voice.GetVoiceList().ToArray();
+                        chosen = voices[voices.Length - 1];
+                        voice.SetVoice(chosen);
+                        current = voice.GetCurrentVoiceID();
+                    }
+                    catch (Exception e)
+                    {
+                        failure = e;
+                    }
+                    form.BeginInvoke(new MethodInvoker(form.Close));
+                }) { IsBackground = true }.Start();
+            };
+            // A page that faults in its Load under the test host (no entry assembly) must not end the run.
+            ThreadExceptionEventHandler keepRunning = delegate { };
+            Application.ThreadException += keepRunning;
+            try
+            {
+                using (new ModalCloser())
+                {
+                    SingleInstance.RunSingleInstance(form);
+                }
+            }
+            finally
+            {
+                Application.ThreadException -= keepRunning;
+                foreach (IChannel channel in ChannelServices.RegisteredChannels)
+                {
+                    ChannelServices.UnregisterChannel(channel);
+                }
+            }
+
+            Assert.Null(failure);
+            Assert.True(voices.Length > 1);
+            Assert.Equal(chosen, current);
+            Assert.Equal(new Guid(chosen), AppPreferences.Instance.LastPreset);
         }
 
         static object Field(object owner, string name)

@@ -18,11 +18,14 @@ namespace VoiceChanger.Tests
     {
         readonly string folder = Path.Combine(Path.GetTempPath(), "learning-" + Guid.NewGuid().ToString("N"));
 
+        readonly string store = LearningSettings.Instance.GetSettingsFilePath();
+        readonly byte[] stored;
+
         public LearningTests()
         {
             Directory.CreateDirectory(folder);
-            // The store lives in the user's application data: point that at a folder of this test.
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", folder);
+            // The store lives in the user's application data: it is put back as it was after each test.
+            stored = File.Exists(store) ? File.ReadAllBytes(store) : null;
             LearningSettings.Instance.Profiles = null;
             AppPreferences.Instance.VoiceProfile = "Mine";
         }
@@ -30,6 +33,11 @@ namespace VoiceChanger.Tests
         public void Dispose()
         {
             LearningSettings.Instance.Profiles = null;
+            if (stored != null)
+                File.WriteAllBytes(store, stored);
+            else if (File.Exists(store))
+                File.Delete(store);
+            Directory.Delete(folder, true);
         }
 
         // A sawtooth voice of the given pitch, 16-bit mono WAV at 44.1 kHz.

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
@@ -8,7 +7,6 @@ using NAudio.Wave;
 using NAudio.Wave.SampleProviders;
 using ns21;
 using ns39;
-using ZalriDor.VoiceMorph;
 using Xunit;
 
 namespace VoiceChanger.Tests
@@ -52,11 +50,18 @@ namespace VoiceChanger.Tests
         {
             string folder = PresetContainer.Instance.GetPresetFolder(PresetContainer.FolderLocation.UserAppData, true);
             string file = Path.Combine(folder, "premium-" + Guid.NewGuid().ToString("N") + ".sbpreset");
-            var product = new LicensingProduct("Premium voices", 4301) { RequiresPurchase = true, VersionMajor = 1, VersionMinor = "0" };
-            var preset = new PresetItem("Premium voice", Guid.NewGuid(), 4301, file);
+            // A voice pack laid out as the shipped one: its library (product 4301, to be bought) and one voice.
+            string settings = string.Format("<Preset><PresetLibrary><{0}>4301</{0}><{1}>Premium voices</{1}><{2}>1</{2}>"
+                + "<{3}>0</{3}><{4}>True</{4}></PresetLibrary><Custom_Presets><Preset><ID>{5}</ID><Name>Premium voice</Name>"
+                + "<ProductID>4301</ProductID><PitchShift>1</PitchShift><Timbre>0</Timbre><TimbreStrength>0</TimbreStrength>"
+                + "<SampleFile></SampleFile><TargetFile></TargetFile><Icon></Icon><UseTDMode>True</UseTDMode>"
+                + "<VisualDrawMode>Linear</VisualDrawMode></Preset></Custom_Presets></Preset>",
+                SJ.MY(5438), SJ.MY(5363), SJ.MY(20694), SJ.MY(20709), SJ.MY(5496), Guid.NewGuid());
             try
             {
-                PresetContainer.Instance.SavePresets(file, new List<PresetItem> { preset }, product);
+                var pack = new CPY(file);
+                pack.Add("Settings.xml", System.Text.Encoding.UTF8.GetBytes(settings));
+                pack.Save();
                 PresetContainer.Instance.Load();
                 using (var closer = new ModalCloser())
                 using (var dialog = new ActivateAddOns())

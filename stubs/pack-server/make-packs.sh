@@ -38,7 +38,7 @@ tone "$work/rain.wav" 3 220
 mkdir -p "$out/sfx/$product" "$out/sfx/packs" "$out/bkg/$product" "$out/bkg/packs"
 horn=3f0c6e1a-5b1d-4d6e-9c1b-0a1b2c3d4e01
 cat > "$out/sfx/$product/list.xml" <<EOF
-<sfxList><sfxSets><sfxSetInfo><sfxSetID>7101</sfxSetID><location>horns</location><sortOrder>3</sortOrder><version>1</version><favorites_allowed>1</favorites_allowed><displayName>Horns</displayName></sfxSetInfo></sfxSets></sfxList>
+<sfxList><sfxSets><sfxSetInfo><sfxSetID>7101</sfxSetID><location>horns</location><sortOrder>3</sortOrder><version>1</version><favorites_allowed>1</favorites_allowed><displayName>Horns</displayName><localizedNames><localizedName lang="en">Horns</localizedName></localizedNames></sfxSetInfo></sfxSets></sfxList>
 EOF
 cat > "$out/sfx/$product/7101.xml" <<EOF
 <sfxSetData><sfxFiles><sfxFileInfo><UUID>$horn</UUID><DisplayName>Horn</DisplayName></sfxFileInfo></sfxFiles></sfxSetData>

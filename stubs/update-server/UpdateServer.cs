@@ -89,7 +89,7 @@ namespace UpdateServer
 		/// </summary>
 		public static string Answer(string releasesFile, string product, string version)
 		{
-			Version have = new Version(version);
+			Version have = ParseVersion(version);
 			XmlDocument doc = new XmlDocument();
 			doc.Load(releasesFile);
 			XmlElement best = null;
@@ -118,7 +118,7 @@ namespace UpdateServer
 			XmlDocument doc = new XmlDocument();
 			doc.Load(releasesFile);
 			XmlElement item = (XmlElement)doc.SelectSingleNode("/releases/announcement[@product='" + int.Parse(product) + "']");
-			if (item == null || new Version(version) >= new Version(item.GetAttribute("below")))
+			if (item == null || ParseVersion(version) >= new Version(item.GetAttribute("below")))
 			{
 				return "<none />";
 			}
@@ -133,6 +133,20 @@ namespace UpdateServer
 			doc.Load(releasesFile);
 			XmlNode item = doc.SelectSingleNode("/releases/announcement[@product='" + int.Parse(product) + "']");
 			return "<html><body><p>" + SecurityElementEscape(item == null ? string.Empty : item.InnerText) + "</p></body></html>";
+		}
+
+		/// <summary>
+		/// The numbers at the start of a version text: "1.0.0+5ea57d4" (a build's informational version) is 1.0.0.
+		/// </summary>
+		private static Version ParseVersion(string text)
+		{
+			int end = 0;
+			while (end < text.Length && (char.IsDigit(text[end]) || text[end] == '.'))
+			{
+				end++;
+			}
+			string numbers = text.Substring(0, end).TrimEnd('.');
+			return new Version(numbers.Contains(".") ? numbers : numbers + ".0");
 		}
 
 		private static string SecurityElementEscape(string text)

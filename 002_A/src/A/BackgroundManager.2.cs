@@ -221,6 +221,7 @@ namespace A
             foreach (BackgroundCategory category in this.categories)
             {
                 HV root = new HV(null, category.Name, true);
+                root.Expanded = true;
                 root.Tag = category;
                 foreach (BackgroundItem background in category.Items)
                 {
@@ -238,6 +239,7 @@ namespace A
             {
                 HV root = new HV(null, folder.Name, true);
                 root.Virtual = true;
+                root.Expanded = !folder.Minimized;
                 root.Tag = new BackgroundCategory { Name = folder.Name, ID = folder.ProductID };
                 foreach (FolderItem entry in folder.Items)
                 {

@@ -72,7 +72,7 @@ namespace A
     /// </summary>
     public void LoadDefaultItems()
     {
-      Stream stream = System.Reflection.Assembly.GetEntryAssembly().GetManifestResourceStream("XXIV.EQ.xml");
+      Stream stream = typeof(DW).Assembly.GetManifestResourceStream("XXIV.EQ.xml");
       if (stream != null)
       {
         System.Type[] types = new System.Type[1];

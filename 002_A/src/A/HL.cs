@@ -8,7 +8,7 @@ namespace A
 	/// <summary>
 	/// Progress window of a background task (LL): it runs the task's UN() on a worker thread when it is shown and
 	/// closes with OK or Cancel when the task reports its outcome through UN(bool). With cancel allowed, its button
-	/// asks the task to stop through NN().
+	/// asks the task to stop through NN(); a task whose UN() throws is ended through NN() as well.
 	/// </summary>
 	public class HL : Form
 	{
@@ -37,7 +37,20 @@ namespace A
 		protected override void OnShown(EventArgs e)
 		{
 			base.OnShown(e);
-			new Thread(() => this.task.UN()) { IsBackground = true }.Start();
+			new Thread(this.Run) { IsBackground = true }.Start();
+		}
+
+		/// <summary>Runs the task; a failure is handed to the task's NN(), which reports it (as the progress dialog did).</summary>
+		private void Run()
+		{
+			try
+			{
+				this.task.UN();
+			}
+			catch (Exception)
+			{
+				this.task.NN();
+			}
 		}
 
 		/// <summary>The task has ended: the window closes with OK when it succeeded, else with Cancel.</summary>

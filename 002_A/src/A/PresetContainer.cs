@@ -775,7 +775,7 @@ namespace A {
 					if(stream == null) {
 						re = LocalCache.LoadImage(cacheName, preset.PresetID.ToString());
 						if(re == null) {
-							re = new Bitmap(Assembly.GetEntryAssembly().GetManifestResourceStream("DefaultPreset.bmp"));
+							re = new Bitmap(typeof(PresetContainer).Assembly.GetManifestResourceStream("DefaultPreset.bmp"));
 						}
 					}
 					else {
@@ -786,7 +786,7 @@ namespace A {
 			else {
 				re = LocalCache.LoadImage(cacheName, preset.PresetID.ToString());
 				if(re == null) {
-					re = new Bitmap(Assembly.GetEntryAssembly().GetManifestResourceStream("DefaultPreset.bmp"));
+					re = new Bitmap(typeof(PresetContainer).Assembly.GetManifestResourceStream("DefaultPreset.bmp"));
 				}
 			}
 			return re;

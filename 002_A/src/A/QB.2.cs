@@ -209,10 +209,13 @@ namespace A {
                     continue;
                 }
 
-                // An effect never stored yet starts with its defaults, switched off.
+                // An effect never stored yet starts with its defaults, switched off, its dry and wet
+                // levels sharing a total of 1.
                 ZalriDor.MorphGlue.PostEffect pe = AppPreferences.Instance.GetPostEffect(eType);
                 if (pe == null) {
                     pe = new ZalriDor.MorphGlue.PostEffect(eType);
+                    pe.DryLevel = 0.5f;
+                    pe.WetLevel = 0.5f;
                     AppPreferences.Instance.SetPostEffect(pe);
                 }
 
@@ -220,6 +223,8 @@ namespace A {
                 node.DisplayName = name;
                 node.Loaded = true;
                 node.Tag = eType;
+                // The effects have no pictures of their own: a blank tile.
+                node.BoardImage = new System.Drawing.Bitmap(board.ItemWidth, board.ItemHeight);
                 node.Checked = pe.On;
                 group.Nodes.Add(node);
             }

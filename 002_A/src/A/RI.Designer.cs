@@ -76,6 +76,9 @@ namespace A
 			this.cxw.Size = new Size(200, 20);
 			this.cxw.TextChanged += new System.EventHandler(this.KY);
 			this.cxu.AllowDrop = true;
+			this.cxu.BackColor = Color.FromArgb(20, 20, 20);
+			this.cxu.ProductFont = new Font("Segoe UI", 9f, FontStyle.Bold);
+			this.cxu.ItemFont = new Font("Segoe UI", 9f);
 			this.cxu.Location = new Point(0, 26);
 			this.cxu.Size = new Size(580, 94);
 			this.cxu.DragEnter += new DragEventHandler(this.KY);
@@ -87,6 +90,11 @@ namespace A
 			this.cxv.Controls.Add(this.cxu);
 			// the tree of voices
 			this.cxt.AllowDrop = true;
+			this.cxt.BackColor = Color.FromArgb(20, 20, 20);
+			this.cxt.ProductFont = new Font("Segoe UI", 9f, FontStyle.Bold);
+			this.cxt.ItemFont = new Font("Segoe UI", 9f);
+			this.cxt.ItemWidth = 100;
+			this.cxt.ItemHeight = 90;
 			this.cxt.Location = new Point(10, 58);
 			this.cxt.Size = new Size(580, 370);
 			this.cxt.ContextMenuStrip = null;

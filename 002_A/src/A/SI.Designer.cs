@@ -32,11 +32,21 @@ namespace A
             this.searchTextBox.Location = new Point(6, 5);
             this.searchTextBox.Size = new Size(168, 16);
             this.searchTextBox.TextChanged += new System.EventHandler(this.OnSearchTextChanged);
+            this.effectBoard.BackColor = Color.FromArgb(20, 20, 20);
+            this.effectBoard.ProductFont = new Font("Segoe UI", 9f, FontStyle.Bold);
+            this.effectBoard.ItemFont = new Font("Segoe UI", 9f);
+            this.effectBoard.ItemWidth = 100;
+            this.effectBoard.ItemHeight = 60;
             this.effectBoard.Location = new Point(10, 36);
             this.effectBoard.Size = new Size(580, 425);
             this.effectBoard.ItemKeyEnter += this.OnEffectClick;
             this.effectBoard.ItemDoubleClick += this.OnEffectDoubleClick;
             this.effectBoard.TrackBarHover += this.OnEffectToggled;
+            // The top-left block of a tile shows and flips the effect's check mark.
+            this.effectBoard.ShowCursorOverFrontBlock = true;
+            this.effectBoard.DownButtonDisabled = CheckGlyph(false);
+            this.effectBoard.ArrowPanImage = CheckGlyph(true);
+            this.effectBoard.TrackBarMouseDown += this.OnEffectToggled;
             this.Controls.Add(this.headerLabel);
             this.Controls.Add(this.searchLabel);
             this.Controls.Add(this.searchFrame);
@@ -46,6 +56,23 @@ namespace A
             this.Size = new Size(600, 470);
             this.Load += new System.EventHandler(this.OnControlLoad);
             this.ResumeLayout(false);
+        }
+
+        /// <summary>
+        /// The check mark of a tile: a filled green box when the effect is on, an empty grey one when off.
+        /// </summary>
+        private static Image CheckGlyph(bool on)
+        {
+            Bitmap glyph = new Bitmap(14, 14);
+            using (Graphics g = Graphics.FromImage(glyph))
+            {
+                if (on)
+                {
+                    g.FillRectangle(Brushes.LimeGreen, 1, 1, 12, 12);
+                }
+                g.DrawRectangle(Pens.Gray, 1, 1, 12, 12);
+            }
+            return glyph;
         }
     }
 }

@@ -738,6 +738,7 @@ namespace A
 			{
 				HV top = new HV(null, folder.Name, true);
 				top.Virtual = true;
+				top.Expanded = !folder.Minimized;
 				top.Tag = new SoundEffectPack(folder.Name, string.Empty, string.Empty) { PackId = folder.ProductID };
 				foreach (FolderItem entry in folder.Items)
 				{
@@ -760,6 +761,7 @@ namespace A
 			{
 				HV top = new HV(null, set.GetLocalizedName(), true);
 				top.DisplayName = set.GetLocalizedName();
+				top.Expanded = true;
 				top.Tag = set;
 				foreach (SoundEffect effect in set.Effects)
 				{

@@ -68,6 +68,7 @@ namespace A
 			this.Controls.AddRange(new Control[] { this.headerLabel, this.titleLabel, this.mainPanel, this.defaultsButton, this.resetButton,
 				this.applyButton, this.okButton, this.closeButton });
 			this.Name = "NI";
+			this.ForeColor = Color.Silver;
 			this.Size = new Size(480, 392);
 			this.ResumeLayout(false);
 		}
@@ -106,6 +107,7 @@ namespace A
 			this.Load += this.PackView_Load;
 			this.Controls.AddRange(new Control[] { this.titleLabel, this.infoLabel, this.packList });
 			this.Name = "HI";
+			this.ForeColor = Color.Silver;
 			this.Size = new Size(480, 384);
 			this.ResumeLayout(false);
 		}

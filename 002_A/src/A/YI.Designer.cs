@@ -76,6 +76,7 @@ namespace A
 				this.titleDisplay, this.infoLabel, this.detailLabel, this.volumeSlider, this.playButton, this.previewButton,
 				this.manageButton, this.newFolderButton, this.organizeButton, this.newFolderPanel });
 			this.Name = "backgroundList";
+			this.ForeColor = Color.Silver;
 			this.Size = new Size(560, 450);
 			this.ResumeLayout(false);
 		}

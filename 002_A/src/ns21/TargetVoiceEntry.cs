@@ -1,6 +1,6 @@
 /*
  * A dialog that picks a target-voice audio file and passes its converted samples to the
- * AudioEngine given to the constructor. Browse fills the read-only path box, and Clear empties it.
+ * engine (JY) given to the constructor. Browse fills the read-only path box, and Clear empties it.
  * OK closes the dialog with DialogResult.OK and calls SendAudioFile. SendAudioFile decodes an
  * existing file with AudioDecoder.Decode, decompresses the result if needed, strips its wave
  * header with SoundCache.ExtractWaveData and passes the bytes to the engine's target (JY.PY). A

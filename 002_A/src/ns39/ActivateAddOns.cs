@@ -238,7 +238,7 @@ namespace ns39
             }
             if( forceddIsNotInGridView )
             {
-              phForThis = new ProductHolder( item.ProductID, preset.GetLocalizedName(), preset.VersionMajor + "." + preset.VersionMinor );
+              phForThis = new ProductHolder( item.ProductID, preset.GetName(), preset.VersionMajor + "." + preset.VersionMinor );
               phForThis.IsActivated = true;
               phForThis.IsSteamInstalled = preset.SteamInstalled;
               phForThis.SteamDlcId = preset.SteamDLCID;

@@ -2,7 +2,8 @@
 // The program opens a file with a wanted format, reads the source format back, sets the format it wants, hands
 // over a pinned buffer and a callback, and starts: the reader fills the buffer and calls back with the byte
 // count of each block, then with 0 at the end. WAV is read by NAudio, Ogg Vorbis by NVorbis; channels, rate and
-// sample size are converted by NAudio. A file that is neither can't be opened.
+// sample size are converted by NAudio. The program's own 44-byte wave headers are read too (see PlainHeaderSource).
+// A file that is none of these can't be opened.
 using System;
 using System.IO;
 using System.Runtime.InteropServices;
@@ -149,7 +150,78 @@ namespace A
 			string tag = System.Text.Encoding.ASCII.GetString(magic);
 			if (tag == "RIFF") return new WaveSource(new WaveFileReader(fileName));
 			if (tag == "OggS") return new OggSource(new NVorbis.VorbisReader(fileName));
-			return null;
+			return PlainHeaderSource(fileName);
+		}
+
+		/// <summary>
+		/// A 44-byte PCM wave header whose four chunk names are not the usual ones: the program writes its headers
+		/// with names from its hidden string table (SoundCache.CreateWaveHeader), which read here as placeholders.
+		/// Such a file is taken by the layout of its format fields, which must agree with each other; any other
+		/// file is no sound file (null).
+		/// </summary>
+		private static ISampleProviderSource PlainHeaderSource(string fileName)
+		{
+			byte[] header = new byte[44];
+			long length;
+			using (FileStream probe = File.OpenRead(fileName))
+			{
+				length = probe.Length;
+				if (probe.Read(header, 0, 44) < 44) return null;
+			}
+			int formatSize = BitConverter.ToInt32(header, 16);
+			int format = BitConverter.ToInt16(header, 20);
+			int channels = BitConverter.ToInt16(header, 22);
+			int rate = BitConverter.ToInt32(header, 24);
+			int byteRate = BitConverter.ToInt32(header, 28);
+			int blockAlign = BitConverter.ToInt16(header, 32);
+			int bits = BitConverter.ToInt16(header, 34);
+			int dataSize = BitConverter.ToInt32(header, 40);
+			if (formatSize != 16 || format != 1 || channels < 1 || channels > 2 || (bits != 8 && bits != 16) || rate < 4000 || rate > 192000
+				|| blockAlign != channels * bits / 8 || byteRate != rate * blockAlign || BitConverter.ToInt32(header, 4) != dataSize + 36)
+			{
+				return null;
+			}
+			Stream data = new OffsetStream(File.OpenRead(fileName), 44, Math.Min(dataSize, length - 44));
+			return new WaveSource(new RawSourceWaveStream(data, new WaveFormat(rate, bits, channels)));
+		}
+
+		/// <summary>The part of a file from an offset, for a given length.</summary>
+		private sealed class OffsetStream : Stream
+		{
+			private readonly Stream inner;
+			private readonly long offset;
+			private readonly long length;
+
+			public OffsetStream(Stream inner, long offset, long length)
+			{
+				this.inner = inner;
+				this.offset = offset;
+				this.length = length;
+				inner.Position = offset;
+			}
+
+			public override bool CanRead { get { return true; } }
+			public override bool CanSeek { get { return true; } }
+			public override bool CanWrite { get { return false; } }
+			public override long Length { get { return length; } }
+			public override long Position { get { return inner.Position - offset; } set { inner.Position = offset + value; } }
+			public override void Flush() { }
+			public override int Read(byte[] buffer, int index, int count)
+			{
+				return inner.Read(buffer, index, (int)Math.Max(0, Math.Min(count, length - Position)));
+			}
+			public override long Seek(long to, SeekOrigin origin)
+			{
+				Position = origin == SeekOrigin.Begin ? to : origin == SeekOrigin.Current ? Position + to : length + to;
+				return Position;
+			}
+			public override void SetLength(long value) { throw new NotSupportedException(); }
+			public override void Write(byte[] buffer, int index, int count) { throw new NotSupportedException(); }
+			protected override void Dispose(bool disposing)
+			{
+				if (disposing) inner.Dispose();
+				base.Dispose(disposing);
+			}
 		}
 
 		internal interface ISampleProviderSource : IDisposable
@@ -162,8 +234,8 @@ namespace A
 
 		private sealed class WaveSource : ISampleProviderSource
 		{
-			private readonly WaveFileReader reader;
-			public WaveSource(WaveFileReader reader) { this.reader = reader; Samples = reader.ToSampleProvider(); }
+			private readonly WaveStream reader;
+			public WaveSource(WaveStream reader) { this.reader = reader; Samples = reader.ToSampleProvider(); }
 			public ISampleProvider Samples { get; private set; }
 			public WaveFormat Format { get { return reader.WaveFormat; } }
 			public int Bits { get { return reader.WaveFormat.BitsPerSample; } }

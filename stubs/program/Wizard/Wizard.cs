@@ -1,7 +1,7 @@
 // Stand-in for the wizard control library that the program's wizard dialogs are built on (outside code, not in the
 // repository). A Wizard shows one WizardPage at a time above a Back / Next (Finish) / Cancel button row. Pages tell
 // when they are left (CloseFromNext / CloseFromBack / CloseFromCancel: a handler may cancel or redirect) and shown
-// (ShowFromNext / ShowFromBack); Next on a finish page closes the form with OK, Cancel closes it with Cancel.
+// (ShowFromNext / ShowFromBack); the Finish button of a finish page closes the form with OK, Cancel with Cancel.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -74,7 +74,7 @@ namespace A
 				buttonPanel.Controls.Add(button);
 			}
 			backButton.Click += delegate { Back(); };
-			nextButton.Click += delegate { Next(); };
+			nextButton.Click += delegate { if (page != null && page.IsFinishPage) Finish(); else Next(); };
 			cancelButton.Click += delegate { Cancel(); };
 			buttonPanel.Resize += delegate { LayoutButtons(); };
 			Controls.Add(buttonPanel);
@@ -111,24 +111,29 @@ namespace A
 			set { cancelButton.Enabled = value; }
 		}
 
+		/// <summary>Shows the next page; on the last page it does nothing (the Finish button ends the wizard).</summary>
 		public void Next()
 		{
 			if (page == null) return;
 			int index = pages.IndexOf(page);
-			PageEventArgs e = new PageEventArgs(index + 1 < pages.Count ? pages[index + 1] : null);
+			if (index + 1 >= pages.Count) return;
+			PageEventArgs e = new PageEventArgs(pages[index + 1]);
+			page.RaiseClose(page.NextHandler, e);
+			if (e.Cancel || e.Page == null) return;
+			ActivatePage(e.Page, true);
+		}
+
+		private void Finish()
+		{
+			PageEventArgs e = new PageEventArgs(null);
 			page.RaiseClose(page.NextHandler, e);
 			if (e.Cancel) return;
-			if (page.IsFinishPage || e.Page == null)
+			Form form = FindForm();
+			if (form != null)
 			{
-				Form form = FindForm();
-				if (form != null)
-				{
-					form.DialogResult = DialogResult.OK;
-					form.Close();
-				}
-				return;
+				form.DialogResult = DialogResult.OK;
+				form.Close();
 			}
-			ActivatePage(e.Page, true);
 		}
 
 		public void Back()
