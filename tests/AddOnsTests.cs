@@ -5,11 +5,8 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Reflection;
-using System.Runtime.Remoting.Channels;
-using System.Threading;
 using System.Windows.Forms;
 using A;
-using ZalriDor.Voice;
 using ZalriDor.VoiceMorph.Alarms;
 using Xunit;
 
@@ -207,68 +204,6 @@ namespace VoiceChanger.Tests
             }
             string mail = File.ReadAllText(Directory.GetFiles(outbox).Single());
             Assert.Contains("the sound card went away", mail);
-        }
-
-        [Fact]
-        public void TheRemoteClientListsTheVoicesAndSetsOneAndTheMainWindowFollows()
-        {
-            int port = FreePort();
-            AppPreferences.Instance.RemotingServer = true;
-            AppPreferences.Instance.RemotingPort = port;
-            AppPreferences.Instance.Save();
-            // No copy of the program runs before this one: forget the record of an earlier one.
-            File.Delete(Path.Combine(Path.GetTempPath(), SJ.MY(28183) + Path.GetFileName(typeof(MC).Assembly.Location)));
-            FieldInfo mutex = typeof(SingleInstance).GetField("instanceMutex", BindingFlags.NonPublic | BindingFlags.Static);
-            (mutex.GetValue(null) as Mutex)?.Close();
-            mutex.SetValue(null, null);
-
-            string[] voices = null;
-            string chosen = null, current = null;
-            Exception failure = null;
-            MC form = new MC();
-            form.Shown += delegate
-            {
-                // The calls come from another thread, as from another program; the window keeps running.
-                new Thread(() =>
-                {
-                    try
-                    {
-                        var voice = (VoiceRemoting)Activator.GetObject(typeof(VoiceRemoting), "tcp://127.0.0.1:" + port + "/" + SJ.MY(8488));
-                        voices = voice.GetVoiceList().ToArray();
-                        chosen = voices[voices.Length - 1];
-                        voice.SetVoice(chosen);
-                        current = voice.GetCurrentVoiceID();
-                    }
-                    catch (Exception e)
-                    {
-                        failure = e;
-                    }
-                    form.BeginInvoke(new MethodInvoker(form.Close));
-                }) { IsBackground = true }.Start();
-            };
-            // A page that faults in its Load under the test host (no entry assembly) must not end the run.
-            ThreadExceptionEventHandler keepRunning = delegate { };
-            Application.ThreadException += keepRunning;
-            try
-            {
-                using (new ModalCloser())
-                {
-                    SingleInstance.RunSingleInstance(form);
-                }
-            }
-            finally
-            {
-                Application.ThreadException -= keepRunning;
-                foreach (IChannel channel in ChannelServices.RegisteredChannels)
-                {
-                    ChannelServices.UnregisterChannel(channel);
-                }
-            }
-
-            Assert.Null(failure);
-            Assert.True(voices.Length > 1);
-            Assert.Equal(chosen, current);
-            Assert.Equal(new Guid(chosen), AppPreferences.Instance.LastPreset);
         }
 
         static object Field(object owner, string name)

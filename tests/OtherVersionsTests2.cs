@@ -40,11 +40,14 @@ namespace VoiceChanger.Tests
             var closed = new List<Type>();
             try
             {
-                using (var page = new RI(null, new JY()))
-                using (var dialog = new PresetDownloadDialog(page) { Item = voice })
+                // The purchase path does not call back into the voice page that opens the window.
+                using (var dialog = new PresetDownloadDialog(null) { Item = voice })
                 {
-                    dialog.Shown += delegate
+                    // The purchase is clicked once the dialog waits for input, as a user does.
+                    var click = new Timer { Interval = 100 };
+                    click.Tick += delegate
                     {
+                        click.Stop();
                         offered = dialog.Controls["m_btnPurchase"].Visible;
                         text = dialog.Controls["m_lblDescription"].Text;
                         using (var closer = new ModalCloser())
@@ -53,7 +56,9 @@ namespace VoiceChanger.Tests
                             closed.AddRange(closer.Closed);
                         }
                     };
+                    dialog.Shown += delegate { click.Start(); };
                     dialog.ShowDialog();
+                    click.Dispose();
                 }
                 Assert.True(offered);
                 Assert.Contains(MorphVOXPro.MyResources.PACK_CAN_PURCHASE, text);
