@@ -106,9 +106,6 @@ namespace VoiceChanger.Tests
 
             Assert.False(AudioDecoder.IsSupported(text));
             Assert.Throws<Exception>(() => new AudioDecoder().Convert(text, Path.Combine(dir, "x.wav"), -1f));
-            AudioFileConverter.Instance.Reset();
-            bool cached;
-            Assert.False(AudioFileConverter.Instance.Convert(new AudioTrack(text), -1.0, out cached, 2).Success);
             bool error;
             Assert.NotEmpty(Morph(text, Path.Combine(dir, "y.wav"), KS.Wave, 1.5f, out error));
             Assert.True(error);

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.IO.Compression;
 using System.Linq;
 using System.Text;
 using System.Threading;
@@ -56,12 +55,12 @@ namespace VoiceChanger.Tests
                 manifest.Append("<sfxFileInfo><UUID>" + s.id + "</UUID><DisplayName>" + s.title + "</DisplayName><FileName>" + s.file
                     + "</FileName><duration>1</duration></sfxFileInfo>");
             manifest.Append("</SfxList>");
-            using (var zip = ZipFile.Open(path, ZipArchiveMode.Create))
-            {
-                using (var w = new StreamWriter(zip.CreateEntry("SfxBank/sfx.xml").Open())) w.Write(manifest.ToString());
-                foreach (var s in sounds)
-                    using (var e = zip.CreateEntry(s.file).Open()) e.Write(s.wav, 0, s.wav.Length);
-            }
+            // The program's own archive writer (CPY) builds the package.
+            var zip = new CPY(path);
+            zip.Add("SfxBank/sfx.xml", Encoding.UTF8.GetBytes(manifest.ToString()));
+            foreach (var s in sounds)
+                zip.Add(s.file, s.wav);
+            zip.Save();
             made.Add(path);
             return path;
         }
@@ -119,17 +118,12 @@ namespace VoiceChanger.Tests
 
             new SoundEffectPackFile(null).Save(pack, packPath, new[] { sound }, false);
 
-            using (var zip = ZipFile.OpenRead(packPath))
-            {
-                ZipArchiveEntry entry = zip.GetEntry("laugh.wav");
-                Assert.NotNull(entry);
-                using (var copy = new MemoryStream())
-                {
-                    entry.Open().CopyTo(copy);
-                    Assert.Equal(File.ReadAllBytes(wav), copy.ToArray());
-                }
-                Assert.Equal(2, zip.Entries.Count);
-            }
+            // Read back with the program's own archive reader (WPY).
+            var zip = new WPY(packPath);
+            MemoryStream copy = zip.GetStream("laugh.wav");
+            Assert.NotNull(copy);
+            Assert.Equal(File.ReadAllBytes(wav), copy.ToArray());
+            Assert.Equal(2, zip.GetFileNames("*").Length);
         }
 
         [Fact]

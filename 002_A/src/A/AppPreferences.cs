@@ -1618,7 +1618,8 @@ namespace A
 				{
 					id = SJ.MY(19728);
 				}
-				return new Guid(id);
+				Guid guid;
+				return Guid.TryParse(id, out guid) ? guid : Guid.Empty;
 			}
 			set { SetValue(PrefKey.PTTSoundID.ToString(), value.ToString()); }
 		}

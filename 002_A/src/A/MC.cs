@@ -191,6 +191,8 @@ namespace A {
                 page.Dock = DockStyle.Fill;
                 page.Visible = false;
             }
+            this.TP();
+            this.DP();
 
             PresetItem preset = PresetContainer.Instance.GetPreset(AppPreferences.Instance.LastPreset);
             if (preset == null || !preset.Loaded || !this.SY(preset, true)) {

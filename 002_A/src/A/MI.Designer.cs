@@ -48,6 +48,7 @@ namespace A
             this.headerLabel.Location = new System.Drawing.Point(12, 8);
             this.headerLabel.Size = new System.Drawing.Size(400, 22);
             this.headerLabel.Name = "headerLabel";
+            this.headerLabel.ForeColor = System.Drawing.Color.Silver;
             this.headerLabel.Text = "Voice matching";
             this.headerLabel.Font = new System.Drawing.Font(this.Font, System.Drawing.FontStyle.Bold);
             this.Controls.Add(this.headerLabel);
@@ -58,6 +59,7 @@ namespace A
             this.targetLabel.Location = new System.Drawing.Point(12, 40);
             this.targetLabel.Size = new System.Drawing.Size(120, 20);
             this.targetLabel.Name = "targetLabel";
+            this.targetLabel.ForeColor = System.Drawing.Color.Silver;
             this.targetLabel.Text = "Target voice";
             this.Controls.Add(this.targetLabel);
             this.presetList.Location = new System.Drawing.Point(136, 38);
@@ -86,6 +88,7 @@ namespace A
             this.descriptionLabel.Location = new System.Drawing.Point(12, 66);
             this.descriptionLabel.Size = new System.Drawing.Size(616, 18);
             this.descriptionLabel.Name = "descriptionLabel";
+            this.descriptionLabel.ForeColor = System.Drawing.Color.Silver;
             this.Controls.Add(this.descriptionLabel);
             this.targetFrame.Location = new System.Drawing.Point(12, 86);
             this.targetFrame.Size = new System.Drawing.Size(616, 80);
@@ -103,6 +106,7 @@ namespace A
             this.sourceLabel.Location = new System.Drawing.Point(12, 184);
             this.sourceLabel.Size = new System.Drawing.Size(120, 20);
             this.sourceLabel.Name = "sourceLabel";
+            this.sourceLabel.ForeColor = System.Drawing.Color.Silver;
             this.sourceLabel.Text = "Your voice";
             this.Controls.Add(this.sourceLabel);
             this.recordButton.Location = new System.Drawing.Point(404, 180);
@@ -147,6 +151,7 @@ namespace A
             this.pitchLabel.Location = new System.Drawing.Point(0, 6);
             this.pitchLabel.Size = new System.Drawing.Size(100, 20);
             this.pitchLabel.Name = "pitchLabel";
+            this.pitchLabel.ForeColor = System.Drawing.Color.Silver;
             this.pitchLabel.Text = "Pitch";
             this.adjustPanel.Controls.Add(this.pitchLabel);
             this.pitchSlider.Location = new System.Drawing.Point(104, 4);
@@ -169,6 +174,7 @@ namespace A
             this.timbreLabel.Location = new System.Drawing.Point(0, 36);
             this.timbreLabel.Size = new System.Drawing.Size(100, 20);
             this.timbreLabel.Name = "timbreLabel";
+            this.timbreLabel.ForeColor = System.Drawing.Color.Silver;
             this.timbreLabel.Text = "Timbre";
             this.adjustPanel.Controls.Add(this.timbreLabel);
             this.timbreSlider.Location = new System.Drawing.Point(104, 34);
@@ -191,6 +197,7 @@ namespace A
             this.strengthLabel.Location = new System.Drawing.Point(0, 66);
             this.strengthLabel.Size = new System.Drawing.Size(100, 20);
             this.strengthLabel.Name = "strengthLabel";
+            this.strengthLabel.ForeColor = System.Drawing.Color.Silver;
             this.strengthLabel.Text = "Strength";
             this.adjustPanel.Controls.Add(this.strengthLabel);
             this.strengthSlider.Location = new System.Drawing.Point(104, 64);
@@ -199,6 +206,7 @@ namespace A
             this.strengthSlider.Horizontal = true;
             this.strengthSlider.Minimum = 0;
             this.strengthSlider.Maximum = 100;
+            this.strengthSlider.Value = 100;
             this.strengthSlider.Changed += this.HandleStrengthSliderChanged;
             this.adjustPanel.Controls.Add(this.strengthSlider);
             this.strengthInput.Location = new System.Drawing.Point(410, 64);

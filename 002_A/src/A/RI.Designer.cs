@@ -77,6 +77,7 @@ namespace A
 			this.cxw.TextChanged += new System.EventHandler(this.KY);
 			this.cxu.AllowDrop = true;
 			this.cxu.BackColor = Color.FromArgb(20, 20, 20);
+			this.cxu.BackgroundColor = Color.Silver;
 			this.cxu.ProductFont = new Font("Segoe UI", 9f, FontStyle.Bold);
 			this.cxu.ItemFont = new Font("Segoe UI", 9f);
 			this.cxu.Location = new Point(0, 26);
@@ -91,6 +92,7 @@ namespace A
 			// the tree of voices
 			this.cxt.AllowDrop = true;
 			this.cxt.BackColor = Color.FromArgb(20, 20, 20);
+			this.cxt.BackgroundColor = Color.Silver;
 			this.cxt.ProductFont = new Font("Segoe UI", 9f, FontStyle.Bold);
 			this.cxt.ItemFont = new Font("Segoe UI", 9f);
 			this.cxt.ItemWidth = 100;

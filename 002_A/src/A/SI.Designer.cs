@@ -33,6 +33,7 @@ namespace A
             this.searchTextBox.Size = new Size(168, 16);
             this.searchTextBox.TextChanged += new System.EventHandler(this.OnSearchTextChanged);
             this.effectBoard.BackColor = Color.FromArgb(20, 20, 20);
+            this.effectBoard.BackgroundColor = Color.Silver;
             this.effectBoard.ProductFont = new Font("Segoe UI", 9f, FontStyle.Bold);
             this.effectBoard.ItemFont = new Font("Segoe UI", 9f);
             this.effectBoard.ItemWidth = 100;

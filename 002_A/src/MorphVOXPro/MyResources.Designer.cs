@@ -1360,6 +1360,12 @@ namespace MorphVOXPro {
             }
         }
         
+        internal static string YN_HELP {
+            get {
+                return ResourceManager.GetString("YN_HELP", resourceCulture);
+            }
+        }
+        
         internal static string PACK_SERVICE_ADDRESS {
             get {
                 return ResourceManager.GetString("PACK_SERVICE_ADDRESS", resourceCulture);
