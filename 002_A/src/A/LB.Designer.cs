@@ -47,6 +47,7 @@ namespace A
             this.volumeLabel.Location = new Point(250, 12);
             this.volumeLabel.Size = new Size(60, 18);
             this.volumeLabel.Anchor = AnchorStyles.Top | AnchorStyles.Right;
+            this.volumeControl.AutoSize = false;
             this.volumeControl.Location = new Point(312, 8);
             this.volumeControl.Size = new Size(150, 24);
             this.volumeControl.Anchor = AnchorStyles.Top | AnchorStyles.Right;

@@ -369,7 +369,8 @@ namespace A
         {
             if (PluginManager.Instance.Plugins.Count == 0)
             {
-                QU dialog = new QU();
+                // QU reads its item when it loads; with no add-on installed there is none to name.
+                QU dialog = new QU() { Item = new HV() };
                 DialogResult result = dialog.ShowDialog(this);
             }
         }

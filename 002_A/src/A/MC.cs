@@ -174,6 +174,7 @@ namespace A {
             BackgroundManager.Instance.ReloadLocal();
             SpectralEnvelope.Instance.Load();
             AlarmScheduler.Instance.Load();
+            AudioFileConverter.Instance.Reset();
             PluginManager.Instance.LoadPlugins();
             PluginManager.Instance.InitPlugin(this.uc);
             this.FP();
@@ -198,6 +199,8 @@ namespace A {
             if (preset == null || !preset.Loaded || !this.SY(preset, true)) {
                 this.BS();
             }
+
+            this.dzc(SJ.MY(8002)).MY();
 
             this.dyd();
             this.MS();
@@ -1581,6 +1584,7 @@ namespace A {
             AppPreferences.Instance.Save();
             AlarmScheduler.Instance.Save();
             SpectralEnvelope.Instance.Save();
+            AudioFileConverter.Instance.DeleteSessionFiles();
             if (this.to != null) {
                 this.to.Stop();
             }

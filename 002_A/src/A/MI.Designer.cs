@@ -65,7 +65,7 @@ namespace A
             this.presetList.Location = new System.Drawing.Point(136, 38);
             this.presetList.Size = new System.Drawing.Size(260, 21);
             this.presetList.Name = "presetList";
-            this.presetList.SelectedIndexChanged += new System.EventHandler(this.HandlePresetChanged);
+            this.presetList.SelectionChangeCommitted += new System.EventHandler(this.HandlePresetChanged);
             this.Controls.Add(this.presetList);
             this.loadFileButton.Location = new System.Drawing.Point(404, 36);
             this.loadFileButton.Size = new System.Drawing.Size(70, 26);

@@ -290,7 +290,8 @@ namespace A {
 					}
 
 					// Add libraries.
-					foreach(XmlNode node in selectSingleNode.SelectNodes("PresetLibrary")) {
+					// LicensingProduct.Save writes each library under SJ.MY(20650).
+					foreach(XmlNode node in selectSingleNode.SelectNodes(SJ.MY(20650))) {
 						LicensingProduct library = new LicensingProduct();
 						library.Load(node);
 						library.SteamInstalled = steamInstalled;
@@ -597,18 +598,6 @@ namespace A {
 		/// </summary>
 		public void FillTree(IV tree, string filter) {
 			tree.Clear();
-			// User presets read back from disk carry no library of their own.
-			if(presets.ContainsProduct(-1) == false) {
-				foreach(PresetItem preset in presets.Presets) {
-					if(preset.ProductID == -1) {
-						LicensingProduct userLibrary = new LicensingProduct(MorphVOXPro.MyResources.USER_PRESETS, -1);
-						userLibrary.SteamDLCID = -1;
-						userLibrary.LocalizedName = MorphVOXPro.MyResources.USER_PRESETS;
-						presets.AddProduct(userLibrary);
-						break;
-					}
-				}
-			}
 			List<LicensingProduct> libraries = new List<LicensingProduct>();
 			foreach(PresetItem preset in presets.Presets) {
 				LicensingProduct library = presets.GetProductForPreset(preset);

@@ -99,6 +99,7 @@ namespace A
 			this.cxt.ItemHeight = 90;
 			this.cxt.Location = new Point(10, 58);
 			this.cxt.Size = new Size(580, 370);
+			this.cxt.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
 			this.cxt.ContextMenuStrip = null;
 			this.cxt.ItemKeyEnter += this.SY;
 			this.cxt.ItemDoubleClick += this.YY;

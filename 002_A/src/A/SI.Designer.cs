@@ -40,6 +40,7 @@ namespace A
             this.effectBoard.ItemHeight = 60;
             this.effectBoard.Location = new Point(10, 36);
             this.effectBoard.Size = new Size(580, 425);
+            this.effectBoard.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
             this.effectBoard.ItemKeyEnter += this.OnEffectClick;
             this.effectBoard.ItemDoubleClick += this.OnEffectDoubleClick;
             this.effectBoard.TrackBarHover += this.OnEffectToggled;
