@@ -200,6 +200,107 @@ namespace VoiceChanger.Tests
         }
     }
 
+    /// <summary>
+    /// The voice-match page (MI) and the calibration that the audio page (KI) opens (JI).
+    /// </summary>
+    [Collection("Learning")]
+    public class VoiceMatchTests : IDisposable
+    {
+        readonly string folder = Path.Combine(Path.GetTempPath(), "match-" + Guid.NewGuid().ToString("N"));
+
+        public VoiceMatchTests()
+        {
+            Directory.CreateDirectory(folder);
+        }
+
+        public void Dispose()
+        {
+            Environment.SetEnvironmentVariable("VOICECHANGER_INPUT_WAV", null);
+            Directory.Delete(folder, true);
+        }
+
+        string Voice(string name, double hz, double seconds)
+        {
+            string path = Path.Combine(folder, name);
+            using (var writer = new WaveFileWriter(path, new WaveFormat(44100, 16, 1)))
+            {
+                for (int i = 0; i < (int)(seconds * 44100); i++)
+                    writer.WriteSample((float)(0.5 * (2 * (i * hz / 44100 % 1.0) - 1)));
+            }
+            return path;
+        }
+
+        static WG Analysed(NG voices, string name, string file)
+        {
+            WG voice = voices.AddVoice(name, file);
+            var done = new System.Threading.ManualResetEvent(false);
+            voice.AnalysisFinished += item => done.Set();
+            voice.Analyze();
+            Assert.True(done.WaitOne(60000));
+            return voice;
+        }
+
+        static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(owner);
+        }
+
+        static void Call(object owner, string name, params object[] args)
+        {
+            owner.GetType().GetMethod(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(owner, args);
+        }
+
+        [Fact]
+        public void MatchingSetsThePitchFromTheFundamentalsOfBothVoices()
+        {
+            using (var page = new MI(null, new JY()))
+            {
+                page.MY();
+                var voices = new NG();
+                var preset = new FI { Title = "Target" };
+                preset.TargetItem = Analysed(voices, "target", Voice("target.wav", 240, 2));
+                preset.SourceItem = Analysed(voices, "source", Voice("source.wav", 120, 2));
+                GO list = Field<GO>(page, "presetList");
+                list.Items.Add(preset);
+                list.SelectedIndex = 0;
+
+                Call(page, "MatchVoice");
+
+                Assert.Equal(1.0m, Math.Round(Field<IP>(page, "pitchInput").Value, 1));
+                Assert.False(preset.DirtyFlag);
+            }
+        }
+
+        [Fact]
+        public void CalibrationMeasuresTheMicrophoneAndStoresTheLevels()
+        {
+            Environment.SetEnvironmentVariable("VOICECHANGER_INPUT_WAV", Voice("input.wav", 150, 4));
+            AppPreferences.Instance.UnvoicedMaxMagn = 0;
+            AppPreferences.Instance.UnvoicedMinMagn = 0;
+            using (var page = new KI(null, new JY()))
+            using (var driver = new Timer { Interval = 250 })
+            {
+                bool started = false;
+                driver.Tick += delegate
+                {
+                    // The dialog's own buttons: Record once, then Close when the analysis shows it.
+                    foreach (Form form in new List<Form>(Application.OpenForms.Cast()))
+                    {
+                        if (!(form is JI)) continue;
+                        Button close = (Button)form.Controls.Find(SJ.MY(7599), false)[0];
+                        if (close.Visible) close.PerformClick();
+                        else if (!started) ((Button)form.Controls.Find(SJ.MY(76392), false)[0]).PerformClick();
+                        started = true;
+                    }
+                };
+                driver.Start();
+                Call(page, "OnCalibrateClick", null, EventArgs.Empty);
+            }
+            Assert.True(AppPreferences.Instance.UnvoicedMaxMagn > 0.1);
+            Assert.True(AppPreferences.Instance.UnvoicedMinMagn < -0.1);
+        }
+    }
+
     [CollectionDefinition("Learning", DisableParallelization = true)]
     public class LearningCollection
     {

@@ -51,12 +51,12 @@ namespace VoiceChanger.Tests
             string folder = PresetContainer.Instance.GetPresetFolder(PresetContainer.FolderLocation.UserAppData, true);
             string file = Path.Combine(folder, "premium-" + Guid.NewGuid().ToString("N") + ".sbpreset");
             // A voice pack laid out as the shipped one: its library (product 4301, to be bought) and one voice.
-            string settings = string.Format("<Preset><PresetLibrary><{0}>4301</{0}><{1}>Premium voices</{1}><{2}>1</{2}>"
-                + "<{3}>0</{3}><{4}>True</{4}></PresetLibrary><Custom_Presets><Preset><ID>{5}</ID><Name>Premium voice</Name>"
+            string settings = string.Format("<Preset><{6}><{0}>4301</{0}><{1}>Premium voices</{1}><{2}>1</{2}>"
+                + "<{3}>0</{3}><{4}>True</{4}></{6}><Custom_Presets><Preset><ID>{5}</ID><Name>Premium voice</Name>"
                 + "<ProductID>4301</ProductID><PitchShift>1</PitchShift><Timbre>0</Timbre><TimbreStrength>0</TimbreStrength>"
                 + "<SampleFile></SampleFile><TargetFile></TargetFile><Icon></Icon><UseTDMode>True</UseTDMode>"
                 + "<VisualDrawMode>Linear</VisualDrawMode></Preset></Custom_Presets></Preset>",
-                SJ.MY(5438), SJ.MY(5363), SJ.MY(20694), SJ.MY(20709), SJ.MY(5496), Guid.NewGuid());
+                SJ.MY(5438), SJ.MY(5363), SJ.MY(20694), SJ.MY(20709), SJ.MY(5496), Guid.NewGuid(), SJ.MY(20650));
             try
             {
                 var pack = new CPY(file);

@@ -184,7 +184,7 @@ namespace VoiceChanger.Tests
             Assert.Equal(new[] { "Loud", "Soft" }, again.GetUserItems().Cast<EqualizerItem>().Select(i => i.EQName));
             Assert.Equal(12, again.GetUserItems().Cast<EqualizerItem>().First().EQBand1000);
 
-            again.RemoveUserItem(again.GetUserItems()[0]);
+            again.RemoveUserItem((EqualizerItem)again.GetUserItems()[0]);
             again.SaveUserItems();
             var last = new DW();
             last.LoadUserItems();

@@ -260,9 +260,7 @@ namespace A
 
             // Pages
             recordPage.ShowFromNext += RecordPage_Enter;
-            recordPage.ShowFromBack += RecordPage_Enter;
-            cleanupPage.ShowFromNext += CleanupPage_Enter;
-            cleanupPage.ShowFromBack += CleanupPage_Enter;
+            recordPage.ShowFromBack += RecordPageBack_Enter;
             outputPage.ShowFromNext += OutputPage_Enter;
             outputPage.ShowFromBack += OutputPage_Enter;
             morphPage.ShowFromNext += MorphPage_Enter;

@@ -207,7 +207,7 @@ namespace A
             wizard.NextEnabled = false;
         }
 
-        private void CleanupPage_Enter(
+        private void RecordPageBack_Enter(
           object sender,
           EventArgs e)
         {

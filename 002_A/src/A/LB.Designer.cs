@@ -71,17 +71,22 @@ namespace A
                 button.ForeColor = Color.Silver;
                 button.HighlightColor = Color.FromArgb(50, 75, 100);
                 button.Size = new Size(80, 24);
-                button.Anchor = AnchorStyles.Top | AnchorStyles.Right;
             }
-            this.organizeButton.Location = new Point(214, 40);
+            // The buttons lie in a panel of their own: Mono does not move a hidden anchored control (new folder).
+            Panel buttonPanel = new Panel();
+            buttonPanel.Controls.AddRange(new Control[] { this.organizeButton, this.newFolderButton, this.packsButton });
+            buttonPanel.Location = new Point(214, 40);
+            buttonPanel.Size = new Size(248, 24);
+            buttonPanel.Anchor = AnchorStyles.Top | AnchorStyles.Right;
+            this.organizeButton.Location = new Point(0, 0);
             this.organizeButton.Text = MorphVOXPro.MyResources.ORGANIZE;
             this.organizeButton.BackColor = Color.FromArgb(20, 20, 20);
             this.organizeButton.Click += new System.EventHandler(this.OnOrganizeClick);
-            this.newFolderButton.Location = new Point(298, 40);
+            this.newFolderButton.Location = new Point(84, 0);
             this.newFolderButton.Text = MorphVOXPro.MyResources.NEW_FOLDER;
             this.newFolderButton.Visible = false;
             this.newFolderButton.Click += new System.EventHandler(this.OnNewFolderClick);
-            this.packsButton.Location = new Point(382, 40);
+            this.packsButton.Location = new Point(168, 0);
             this.packsButton.Text = "Packs...";
             this.packsButton.Click += new System.EventHandler(this.OnManagePacksClick);
             //
@@ -104,7 +109,6 @@ namespace A
             this.folderPanel.Controls.AddRange(new Control[] { this.folderNameLabel, this.folderNameTextBox, this.folderBoardView });
             this.folderPanel.Location = new Point(4, 70);
             this.folderPanel.Size = new Size(464, 124);
-            this.folderPanel.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
             this.folderPanel.Visible = false;
             //
             // boardView
@@ -136,7 +140,7 @@ namespace A
             // LI
             //
             this.BackColor = Color.FromArgb(30, 30, 30);
-            this.Controls.AddRange(new Control[] { this.headerIcon, this.titleLabel, this.volumeLabel, this.volumeControl, this.searchIcon, this.searchLabel, this.searchTextBox, this.organizeButton, this.newFolderButton, this.packsButton, this.folderPanel, this.boardView });
+            this.Controls.AddRange(new Control[] { this.headerIcon, this.titleLabel, this.volumeLabel, this.volumeControl, this.searchIcon, this.searchLabel, this.searchTextBox, buttonPanel, this.folderPanel, this.boardView });
             this.Name = SJ.MY(8021);
             this.Size = new Size(472, 404);
             this.folderPanel.ResumeLayout(false);

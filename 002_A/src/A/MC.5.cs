@@ -95,9 +95,9 @@ namespace A
                         // Integer division drops the fraction, so 2000 gives "2" plus the suffix
                         // and 1500 gives "1".
                         if (eqBands[i] >= 1000) band = (eqBands[i] / 1000).ToString() + SJ.MY(10719);
-                        // Pads each band label to a five-character column. A label longer than
-                        // five characters, or padding shorter than five, makes Substring throw.
-                        report += band + padding.Substring(0, 5 - band.Length) + SJ.MY(10722);
+                        // Pads each band label to a five-character column; a longer label gets no
+                        // padding.
+                        report += band + padding.Substring(0, Math.Max(0, Math.Min(padding.Length, 5 - band.Length))) + SJ.MY(10722);
 
                         if (eqGains[i] > 0)
                         {
@@ -589,6 +589,9 @@ namespace A
             if (disposing && (vb != null))
             {
                 vb.Dispose();
+                // Mono's NotifyIcon does not add itself to the container it is given; left to its
+                // finalizer, the tray icon blocks the end of the process.
+                zy.Dispose();
             }
             // The base call must run in every case so the form's own resources are released.
             base.Dispose(disposing);

@@ -130,7 +130,9 @@ namespace A {
 			int current = Process.GetCurrentProcess().Id;
 			try {
 				int recorded = int.Parse(File.ReadAllText(pidFile));
-				if (recorded != current && !Process.GetProcessById(recorded).HasExited)
+				Process other = Process.GetProcessById(recorded);
+				// A process that started after the record was written only reuses the number.
+				if (recorded != current && !other.HasExited && other.StartTime <= File.GetLastWriteTime(pidFile))
 					return true;
 			}
 			catch {

@@ -139,7 +139,7 @@ namespace A
             this.label13.Size = new Size(456, 40);
             this.phrasePage.Controls.AddRange(new Control[] { this.pictureBox3, this.label9, this.label10, this.label11, this.phraseLabel, this.label12, this.recordButton, this.playButton, this.levelMeter, this.label13 });
             this.phrasePage.Validating += new System.ComponentModel.CancelEventHandler(this.PhrasePageValidating);
-            this.phrasePage.Leave += new System.EventHandler(this.PhrasePageLeave);
+            this.phrasePage.CloseFromNext += new PageEventHandler(this.PhrasePageLeave);
             //
             // finishPage
             //

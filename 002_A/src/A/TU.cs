@@ -99,7 +99,7 @@ namespace A
             // Read once at construction; it is never written back in this class.
             this.savedSetting = AppPreferences.Instance.MorphThreshold;
             // The bundled default picture is shown until the user picks an image file.
-            Stream manifestResourceStream = Assembly.GetEntryAssembly().GetManifestResourceStream(SJ.MY(61428));
+            Stream manifestResourceStream = typeof(TU).Assembly.GetManifestResourceStream(SJ.MY(61428));
             this.aliasPicture.Image = new Bitmap(manifestResourceStream);
         }
 
@@ -223,7 +223,7 @@ namespace A
             }
             catch
             {
-                Stream manifestResourceStream = Assembly.GetEntryAssembly().GetManifestResourceStream(SJ.MY(61428));
+                Stream manifestResourceStream = typeof(TU).Assembly.GetManifestResourceStream(SJ.MY(61428));
                 this.aliasPicture.Image = new Bitmap(manifestResourceStream);
             }
         }

@@ -28,9 +28,21 @@ namespace A
 			data = buffer.ToArray();
 		}
 
+		/// <summary>Set by EU: data that is no zip archive reads as an empty archive instead of throwing.</summary>
+		protected bool Lenient;
+
 		private ZipArchive Open()
 		{
-			return data == null ? null : new ZipArchive(new MemoryStream(data, false), ZipArchiveMode.Read);
+			try
+			{
+				return data == null ? null : new ZipArchive(new MemoryStream(data, false), ZipArchiveMode.Read);
+			}
+			catch (InvalidDataException)
+			{
+				if (Lenient)
+					return null;
+				throw;
+			}
 		}
 
 		private static string Normal(string name)
@@ -104,11 +116,15 @@ namespace A
 		}
 	}
 
-	/// <summary>Reader of the older archives; here the same zip reader.</summary>
+	/// <summary>
+	/// Reader of the older archives; here the same zip reader, which answers no entries for a file it cannot read (the
+	/// program falls back to it when WPY fails, and then tells the user the file could not be loaded).
+	/// </summary>
 	public class EU : WPY
 	{
 		public EU(string path) : base(path)
 		{
+			Lenient = true;
 		}
 	}
 
