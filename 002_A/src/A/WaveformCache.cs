@@ -165,7 +165,8 @@ namespace A
 
             XmlDocument document = new XmlDocument();
 
-            document.LoadXml(SJ.MY(48436));
+            // The document's hidden template is its empty root, the element the track reader selects.
+            document.AppendChild(document.CreateElement(SJ.MY(48322)));
 
             XmlNode root = document.DocumentElement;
 
