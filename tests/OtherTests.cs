@@ -1,10 +1,19 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using System.Text;
+using System.Threading;
 using System.Windows.Forms;
 using A;
+using NAudio.Wave;
+using NAudio.Wave.SampleProviders;
 using Xunit;
+using ZalriDor.VoiceMorph;
+using ZalriDor.VoiceMorph.PostFX;
 
 namespace VoiceChanger.Tests
 {
@@ -17,6 +26,39 @@ namespace VoiceChanger.Tests
             var args = new MouseEventArgs(MouseButtons.Left, 1, x, y, 0);
             down.Invoke(control, new object[] { args });
             up.Invoke(control, new object[] { args });
+        }
+
+        static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
+        }
+
+        // A 16-bit mono 300 Hz tone, as a WAV image.
+        static byte[] Tone(double seconds)
+        {
+            var tone = new SignalGenerator(44100, 1) { Frequency = 300, Gain = 0.5 };
+            var stream = new MemoryStream();
+            using (var writer = new WaveFileWriter(new NAudio.Utils.IgnoreDisposeStream(stream), new WaveFormat(44100, 16, 1)))
+            {
+                float[] buffer = new float[(int)(44100 * seconds)];
+                writer.WriteSamples(buffer, 0, tone.Read(buffer, 0, buffer.Length));
+            }
+            return stream.ToArray();
+        }
+
+        // The wizard's Next button, as the user presses it (a disabled button does nothing).
+        static void Next(Wizard steps)
+        {
+            steps.Controls.OfType<Panel>().SelectMany(p => p.Controls.OfType<Button>()).Single(b => b.Text == "Next >").PerformClick();
+        }
+
+        static void WaitFor(Func<bool> done)
+        {
+            for (int i = 0; i < 300 && !done(); i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(100);
+            }
         }
 
         // The boards' scroll bar: an arrow moves the view one step and tells the board which way;
@@ -74,6 +116,176 @@ namespace VoiceChanger.Tests
                 if (saved != null)
                     File.WriteAllText(path, saved);
                 favourites.Reload();
+            }
+        }
+
+        // The sound-effect page (LI, as MC creates it): it lists the sounds of the installed packs, and its
+        // search box keeps only the sounds whose name holds the text.
+        [Fact]
+        public void SoundPageListsTheInstalledSoundsAndItsSearchFilters()
+        {
+            Guid id = Guid.NewGuid();
+            string pack = Path.Combine(SfxManager.Instance.GetSfxFolder(SfxManager.SfxLocation.CommonApplicationData, true),
+                "ZalriDor_FactoryContent_" + id.ToString("N") + ".sbfx");
+            var zip = new CPY(pack);
+            zip.Add("SfxBank/sfx.xml", Encoding.UTF8.GetBytes("<SfxList><SfxSetInfo><GUID>" + id + "</GUID><Location>test</Location><version>1</version><sortOrder>77</sortOrder></SfxSetInfo>"
+                + "<sfxFileInfo><UUID>" + id + "</UUID><DisplayName>Klaxon</DisplayName><FileName>k.wav</FileName><duration>1</duration><IconLocation>k.png</IconLocation></sfxFileInfo></SfxList>"));
+            zip.Add("k.wav", Tone(0.2));
+            using (var icon = new Bitmap(8, 8))
+            using (var png = new MemoryStream())
+            {
+                icon.Save(png, System.Drawing.Imaging.ImageFormat.Png);
+                zip.Add("k.png", png.ToArray());
+            }
+            zip.Save();
+            try
+            {
+                SfxManager.Instance.Reload();
+                using (var page = new LI(null, new JY()))
+                {
+                    page.MY();
+                    List<HV> board = Field<LZ>(page, "boardView").Nodes;
+                    Func<bool> listed = () => board.SelectMany(n => n.Nodes).Any(n => n.Tag is SoundEffect e && e.Id == id);
+                    Assert.True(listed());
+
+                    TextBox search = Field<TextBox>(page, "searchTextBox");
+                    search.Text = "klax";
+                    Assert.True(listed());
+                    Assert.All(board.SelectMany(n => n.Nodes), n => Assert.Contains("Klax", n.Name));
+                    search.Text = "no such sound";
+                    Assert.False(listed());
+                }
+            }
+            finally
+            {
+                File.Delete(pack);
+                SfxManager.Instance.Reload();
+            }
+        }
+
+        // The new-voice wizard (TU, opened by MC): the name and the recorded phrase are what MC makes the voice
+        // from; a name with a character outside letters, digits, space and hyphen sends it back to the name page.
+        [Fact]
+        public void NewVoiceWizardKeepsTheNameAndTheRecordedPhrase()
+        {
+            using (var wizard = new TU { Engine = new JY(), MorphSettings = new HS(), Effects = new WC() })
+            {
+                wizard.Show();
+                Wizard steps = Field<Wizard>(wizard, "wizard");
+                Next(steps);
+                TextBox alias = Field<TextBox>(wizard, "aliasTextBox");
+                alias.Text = "Test Voice";
+                Next(steps);
+                Button record = Field<Button>(wizard, "recordButton");
+                record.PerformClick();
+                Thread.Sleep(400);
+                record.PerformClick();
+                Next(steps);
+
+                Assert.True(steps.Page.IsFinishPage);
+                Assert.Equal("Test Voice", wizard.Alias);
+                Assert.True(new FileInfo(wizard.RecordedFile).Length > 44);
+
+                alias.Text = "Test/Voice";
+                steps.NextTo(steps.Page);
+                Assert.Same(steps.Pages[1], steps.Page);
+            }
+        }
+
+        // The record-and-morph wizard (AX, opened by MC): the microphone is recorded, run through the current
+        // voice and written to the chosen file.
+        [Fact]
+        public void RecordAndMorphWizardWritesTheMorphedRecording()
+        {
+            string input = Path.Combine(Path.GetTempPath(), "mic-" + Guid.NewGuid().ToString("N") + ".wav");
+            string output = Path.ChangeExtension(input, ".out.wav");
+            File.WriteAllBytes(input, Tone(2));
+            Environment.SetEnvironmentVariable("VOICECHANGER_INPUT_WAV", input);
+            Guid last = AppPreferences.Instance.LastPreset;
+            Guid voice = PresetContainer.Instance.CreatePreset("Morph Test", 1.5f, 0f, 0f, "", "", new Hashtable(), new List<ZalriDor.MorphGlue.PostEffect>(), new List<SpectralPoint>());
+            PresetContainer.Instance.SavePreset(voice, PresetContainer.Instance.GetNewPresetPath("Morph Test"));
+            AppPreferences.Instance.LastPreset = voice;
+            AudioFileConverter.Instance.Reset();   // as the program's start does
+            try
+            {
+                using (var wizard = new AX(new JY(), AudioTools.CreateMorphParameters(1.5f, 0f, 0f), null))
+                {
+                    wizard.Show();
+                    Wizard steps = Field<Wizard>(wizard, "wizard");
+                    Button record = Field<Button>(wizard, "recordButton");
+                    record.PerformClick();
+                    Thread.Sleep(800);
+                    record.PerformClick();
+                    Next(steps);
+                    // What the output page's save dialog fills in.
+                    Field<TextBox>(wizard, "outputFileTextBox").Text = output;
+                    ComboBox format = Field<ComboBox>(wizard, "formatComboBox");
+                    format.SelectedIndex = format.Items.Add(((WS)ES.GetPresets(KS.Wave, 16, 44100, 1)[0]).Name);
+                    Next(steps);
+                    Next(steps);
+                    WaitFor(() => steps.Page.IsFinishPage);
+
+                    Assert.True(steps.Page.IsFinishPage);
+                    Assert.False(Field<Label>(wizard, "errorLabel").Visible);
+                    float peak = 0;
+                    using (var morphed = new WaveFileReader(output))
+                    {
+                        float[] samples = new float[morphed.WaveFormat.SampleRate];
+                        int read = morphed.ToSampleProvider().Read(samples, 0, samples.Length);
+                        peak = samples.Take(read).Max(Math.Abs);
+                    }
+                    Assert.InRange(peak, 0.1f, 1f);
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("VOICECHANGER_INPUT_WAV", null);
+                AppPreferences.Instance.LastPreset = last;
+                PresetContainer.Instance.DeletePreset(voice);
+                File.Delete(input);
+                File.Delete(output);
+            }
+        }
+
+        // Backup (BQ) and restore (DQ), the two entries of MC's menu: a file the backup held is back after a
+        // restore.
+        [Fact]
+        public void ARestoreBringsBackTheFavouritesTheBackupHeld()
+        {
+            string path = FavoritesLocator.Instance.GetFilePath();
+            string saved = File.Exists(path) ? File.ReadAllText(path) : null;
+            string archive = Path.Combine(Path.GetTempPath(), "backup-" + Guid.NewGuid().ToString("N") + ".bak");
+            Guid marked = Guid.NewGuid();
+            try
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(path));
+                File.WriteAllText(path, marked + Environment.NewLine);
+                using (var backup = new BQ())
+                {
+                    backup.Show();
+                    Field<TextBox>(backup, "backupFileTextBox").Text = archive;
+                    Field<Button>(backup, "startBackupButton").PerformClick();
+                }
+                File.Delete(path);
+
+                using (var restore = new DQ())
+                {
+                    restore.Show();
+                    Field<TextBox>(restore, "backupFileTextBox").Text = archive;
+                    Field<Button>(restore, "restoreButton").PerformClick();
+                    Assert.True(restore.MY);
+                }
+                FavoritesLocator.Instance.Reload();
+                Assert.True(FavoritesLocator.Instance.IsFavorite(marked));
+            }
+            finally
+            {
+                if (saved != null)
+                    File.WriteAllText(path, saved);
+                else
+                    File.Delete(path);
+                File.Delete(archive);
+                FavoritesLocator.Instance.Reload();
             }
         }
     }

@@ -117,6 +117,7 @@ namespace A
             this.boardView.Location = new Point(4, 70);
             this.boardView.Size = new Size(464, 330);
             this.boardView.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+            this.boardView.LeafExpandHoverImage = new Bitmap(16, 16); // blank: the folder marker drawn while organizing
             this.boardView.AfterSelectNode += new ItemKeyHandler(this.OnBoardItemClick);
             this.boardView.AfterExpandNode += new ItemActivateHandler(this.OnBoardItemEdit);
             this.boardView.NodeClicked += new ItemEventHandler(this.OnBoardItemDelete);

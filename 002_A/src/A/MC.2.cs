@@ -714,12 +714,12 @@ public partial class MC : Form
                     return true;
                 }
                 bool flag = false;
-                // When the engine is running and not already in this state, tk.SetBypass(true) is set for
+                // When the engine is running and not already muted, the microphone is muted for
                 // the whole apply and undone at the end. The flag records whether this call set
                 // it, so a state set by someone else is never undone here.
                 if (tk != null && tk.SY && !AppPreferences.Instance.MuteMicrophone)
                 {
-                    tk.SetBypass(true);
+                    tk.SetMicrophone(false);
                     flag = true;
                 }
                 // A null result means no trained profile exists for this preset, so the preset's
@@ -939,7 +939,7 @@ public partial class MC : Form
                 SK();
                 if (tk != null && flag)
                 {
-                    tk.SetBypass(false);
+                    tk.SetMicrophone(true);
                 }
                 ub = false;
             }

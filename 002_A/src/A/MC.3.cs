@@ -605,9 +605,9 @@ namespace A
 			{
 				System.IO.Directory.CreateDirectory(text);
 			}
-			// The copy always gets the .sfx extension, so an imported .pch file is stored as a
-			// sound effect under its own base name.
-			string fileName = System.IO.Path.ChangeExtension(file.Name, ".sfx");
+			// The copy gets the extension the sound-effect manager reads (.sbfx), so an imported .pch
+			// file is stored as a sound effect under its own base name.
+			string fileName = System.IO.Path.ChangeExtension(file.Name, ".sbfx");
 			string text2 = System.IO.Path.Combine(text, fileName);
 			bool flag = true;
 			if (System.IO.File.Exists(text2) && BL.UN(this, string.Format(MorphVOXPro.MyResources.PACKFILE_OVERWRITE, fileName, MorphVOXPro.MyResources.SFX), string.Format(MorphVOXPro.MyResources.PACKFILE_EXISTS, MorphVOXPro.MyResources.SFX), MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation) != DialogResult.Yes)

@@ -954,6 +954,10 @@ namespace A
             // refused.
             this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(MY);
             this.Load += new System.EventHandler(MY);
+            // Sound, background, voice and voice-pack files dropped on the window are copied into their folders.
+            this.AllowDrop = true;
+            this.DragEnter += new System.Windows.Forms.DragEventHandler(MY);
+            this.DragDrop += new System.Windows.Forms.DragEventHandler(YY);
             // Mouse down, move and up on the form itself each have handlers. They see only clicks
             // on bare form area, not on child controls.
             this.MouseDown += new System.Windows.Forms.MouseEventHandler(YY);

@@ -364,6 +364,7 @@ namespace A {
             hub.AEEvent += this.dze;
             hub.AHEvent += this.LY;
             hub.FHEvent += this.PY;
+            hub.JHEvent += this.AddOnsReloaded;
             hub.MLEvent += this.MY;
             hub.YLEvent += this.MK;
             hub.SLEvent += this.MY;
@@ -414,6 +415,13 @@ namespace A {
         }
 
         /// <summary>
+        /// The add-ons were reloaded: the add-on menu is built again from the new list.
+        /// </summary>
+        private void AddOnsReloaded() {
+            this.LY(this);
+        }
+
+        /// <summary>
         /// Lets go of the hub when the window closes (a closed window answers nothing).
         /// </summary>
         private void UnsubscribeHub() {
@@ -445,6 +453,7 @@ namespace A {
             hub.AEEvent -= this.dze;
             hub.AHEvent -= this.LY;
             hub.FHEvent -= this.PY;
+            hub.JHEvent -= this.AddOnsReloaded;
             hub.MLEvent -= this.MY;
             hub.YLEvent -= this.MK;
             hub.SLEvent -= this.MY;
@@ -826,7 +835,7 @@ namespace A {
             this.vx.Invalidate();
             AppPreferences.Instance.AudioEngineOn = muted;
             if (this.tk != null) {
-                this.tk.SetMicrophone(muted == false);
+                this.tk.SetBypass(muted == false);
             }
 
             return muted;
@@ -1080,7 +1089,7 @@ namespace A {
             this.vy.Invalidate();
             this.wt.Checked = state;
             AppPreferences.Instance.MuteMicrophone = state;
-            this.tk.SetBypass(state);
+            this.tk.SetMicrophone(state == false);
         }
 
         public void IY() {
@@ -1444,7 +1453,7 @@ namespace A {
                 this.XY();
                 if (reload) {
                     this.dyd(option);
-                    SoundCache.Instance.SoundInterface.SetMicrophone(true);
+                    SoundCache.Instance.SoundInterface.SetBypass(true);
                     SoundCache.Instance.SoundInterface.MY(true);
                 }
                 else {
@@ -1518,8 +1527,8 @@ namespace A {
 
         private void MS() {
             this.SS();
-            this.tk.YY(AppPreferences.Instance.MuteMicrophone);
-            this.tk.SetMicrophone(AppPreferences.Instance.AudioEngineOn == false);
+            this.tk.SetMicrophone(AppPreferences.Instance.MuteMicrophone == false);
+            this.tk.SetBypass(AppPreferences.Instance.AudioEngineOn == false);
             this.tk.MY(AppPreferences.Instance.DuplexOn);
         }
 

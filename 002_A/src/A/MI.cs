@@ -197,7 +197,7 @@ namespace A
                     JY.Instance.StopSplice();
                     JY.Instance.SetSpliceMode(false);
                     EventHub.Instance.RaiseFN(this, false, -1);
-                    JY.Instance.SetMicrophone(!AppPreferences.Instance.AudioEngineOn);
+                    JY.Instance.SetBypass(!AppPreferences.Instance.AudioEngineOn);
                     JY.Instance.MY(AppPreferences.Instance.DuplexOn);
                     EventHub.Instance.RaiseRE(this, AppPreferences.Instance.LastPreset.ToString());
                     SetControlsEnabled(true);
@@ -526,7 +526,7 @@ namespace A
         {
             playTargetButton.ShowSecondaryImage();
             JY.Instance.SetSpliceMode(true);
-            JY.Instance.SetMicrophone(true);
+            JY.Instance.SetBypass(true);
             JY.Instance.StopSplice();
             if (AppPreferences.Instance.UnvoicedParser)
             {
@@ -868,7 +868,7 @@ namespace A
                 audioEngine.HY(AppPreferences.Instance.DuplexOn, AppPreferences.Instance.PlaybackDeviceDS);
             }
             JY.Instance.SetSpliceMode(true);
-            JY.Instance.SetMicrophone(false);
+            JY.Instance.SetBypass(false);
             audioEngine.UY();
             // The octave value becomes a frequency factor, 2^octaves. Example: 0.5 gives about
             // 1.414 and -1 gives 0.5.

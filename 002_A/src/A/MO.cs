@@ -77,7 +77,7 @@ namespace A
                     return;
                 }
                 JY.Instance.StopSplice();
-                JY.Instance.SetMicrophone(true);
+                JY.Instance.SetBypass(true);
                 ResetPlaylist();
                 NotifyPlugin(SJ.MY(65523));
             }
@@ -108,7 +108,7 @@ namespace A
                 JY.Instance.SetSpliceMode(false);
                 JY.Instance.StopSplice();
                 EventHub.Instance.RaiseFN(this, false, -1);
-                JY.Instance.SetMicrophone(!AppPreferences.Instance.AudioEngineOn);
+                JY.Instance.SetBypass(!AppPreferences.Instance.AudioEngineOn);
                 JY.Instance.MY(AppPreferences.Instance.DuplexOn);
                 return;
             }
@@ -456,7 +456,7 @@ namespace A
                             // it differs from the current one.
                             if (entry.PresetID != Guid.Empty)
                             {
-                                JY.Instance.SetMicrophone(false);
+                                JY.Instance.SetBypass(false);
                                 if (AppPreferences.Instance.LastPreset != entry.PresetID)
                                 {
                                     EventHub.Instance.RaiseRE(this, entry.PresetID.ToString());
@@ -464,7 +464,7 @@ namespace A
                             }
                             else
                             {
-                                JY.Instance.SetMicrophone(true);
+                                JY.Instance.SetBypass(true);
                             }
                             string decodedFile = decodedFiles[fileName];
                             TimeSpan segmentEnd = entry.EndTime;

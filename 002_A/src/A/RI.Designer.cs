@@ -80,6 +80,7 @@ namespace A
 			this.cxu.BackgroundColor = Color.Silver;
 			this.cxu.ProductFont = new Font("Segoe UI", 9f, FontStyle.Bold);
 			this.cxu.ItemFont = new Font("Segoe UI", 9f);
+			this.cxu.ItemImage = new Bitmap(16, 16);
 			this.cxu.Location = new Point(0, 26);
 			this.cxu.Size = new Size(580, 94);
 			this.cxu.DragEnter += new DragEventHandler(this.KY);
@@ -96,6 +97,7 @@ namespace A
 			this.cxt.ProductFont = new Font("Segoe UI", 9f, FontStyle.Bold);
 			this.cxt.ItemFont = new Font("Segoe UI", 9f);
 			this.cxt.ItemWidth = 100;
+			this.cxt.ItemImage = new Bitmap(16, 16); // blank: the marker drawn on clones while organizing
 			this.cxt.ItemHeight = 90;
 			this.cxt.Location = new Point(10, 58);
 			this.cxt.Size = new Size(580, 370);

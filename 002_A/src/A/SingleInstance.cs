@@ -14,6 +14,7 @@ namespace A {
 	/// </summary>
 	public class SingleInstance {
 		static System.Threading.Mutex instanceMutex;
+		static string recordFile;
 		[DllImport("user32.dll")]
 		static extern int ShowWindow(IntPtr hWnd, int nCmdShow);
 		[DllImport("user32.dll")]
@@ -78,6 +79,7 @@ namespace A {
 			if (!((MC)form).Aborting) {
 				Application.Run(form);
 			}
+			ReleaseRecord();
 			return true;
 		} 
 		#endregion
@@ -127,6 +129,7 @@ namespace A {
 
 		static bool IsRecordedCopyAlive(string pidFile)
 		{
+			recordFile = pidFile;
 			int current = Process.GetCurrentProcess().Id;
 			try {
 				int recorded = int.Parse(File.ReadAllText(pidFile));
@@ -140,6 +143,21 @@ namespace A {
 			}
 			File.WriteAllText(pidFile, current.ToString());
 			return false;
+		}
+
+		/// <summary>
+		/// A copy whose window has closed takes its process id out of the record (unless another copy
+		/// wrote its own since), so that a restart it starts is not taken for a second copy.
+		/// </summary>
+		static void ReleaseRecord()
+		{
+			try {
+				if (File.ReadAllText(recordFile) == Process.GetCurrentProcess().Id.ToString())
+					File.Delete(recordFile);
+			}
+			catch {
+				// No record: nothing to release.
+			}
 		}
 	}
 }

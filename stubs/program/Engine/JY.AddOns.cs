@@ -9,11 +9,21 @@ namespace A
 	public partial class JY
 	{
 		private bool spliceMode;
+		private bool microphoneBeforeSplice;
 		private long spanStart;
 
-		/// <summary>The splicer takes the engine (the microphone is off while it plays) or gives it back.</summary>
+		/// <summary>The splicer takes the engine (the microphone is off while it plays) or gives it back (the
+		/// microphone as it was).</summary>
 		public void SetSpliceMode(bool on)
 		{
+			if (on && !spliceMode)
+			{
+				microphoneBeforeSplice = microphoneOn;
+			}
+			else if (!on && spliceMode)
+			{
+				SetMicrophone(microphoneBeforeSplice);
+			}
 			spliceMode = on;
 			if (on)
 			{

@@ -119,7 +119,8 @@ namespace A
 			if (index + 1 >= pages.Count) return;
 			PageEventArgs e = new PageEventArgs(pages[index + 1]);
 			page.RaiseClose(page.NextHandler, e);
-			if (e.Cancel || e.Page == null) return;
+			// A handler that moved the wizard itself (BackTo, NextTo) has already shown its page.
+			if (e.Cancel || e.Page == null || page != pages[index]) return;
 			ActivatePage(e.Page, true);
 		}
 
