@@ -198,6 +198,61 @@ namespace VoiceChanger.Tests
             Assert.Equal(2, profiles.Length);
             Assert.Single(profiles[1].Items);
         }
+
+        [Fact]
+        public void RestoreVoiceRelearnsTheCurrentVoiceOnlyWhenAProfileExists()
+        {
+            int asked = 0;
+            string keptConfig = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+            // A start of its own (settings, trial record and profiles in a folder of this test), shown as the program shows it.
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", folder);
+            // Pages that read their resources through Assembly.GetEntryAssembly() find none under the test host.
+            System.Threading.ThreadExceptionEventHandler ignore = delegate { };
+            Application.ThreadException += ignore;
+            using (MC form = new MC())
+            using (var answer = new Timer { Interval = 100 })
+            using (var failsafe = new Timer { Interval = 60000 })
+            {
+                // Yes to the question; learning closes its dialog itself when it is done.
+                answer.Tick += delegate
+                {
+                    foreach (Form dialog in new List<Form>(Application.OpenForms.Cast()))
+                    {
+                        if (dialog is BL && dialog.DialogResult == DialogResult.None)
+                        {
+                            asked++;
+                            dialog.DialogResult = DialogResult.Yes;
+                        }
+                    }
+                };
+                failsafe.Tick += delegate { foreach (Form dialog in new List<Form>(Application.OpenForms.Cast())) if (dialog is ZC) dialog.Close(); };
+                answer.Start();
+                failsafe.Start();
+                form.Show();
+                // A fresh install has no profile: the question is asked and nothing else happens.
+                LearningSettings.Instance.Profiles = null;
+                form.QY();
+                Assert.Equal(1, asked);
+                Assert.Null(LearningSettings.Instance.Profiles);
+
+                LearningProfile profile = Profile(120);
+                AppPreferences.Instance.VoiceProfile = "Mine";   // the start read the stored settings
+                Guid voice = PresetContainer.Instance.CreatePreset("Restore Test", 1f, 0f, 0f, "", "",
+                    new System.Collections.Hashtable(), new List<ZalriDor.MorphGlue.PostEffect>(), new List<ZalriDor.VoiceMorph.PostFX.SpectralPoint>());
+                PresetItem learned = Preset(240);   // its archive holds the target sample
+                PresetContainer.Instance.GetPreset(voice).PresetFile = learned.PresetFile;
+                PresetContainer.Instance.GetPreset(voice).TargetFile = learned.TargetFile;
+                AppPreferences.Instance.LastPreset = voice;
+                // Twice: the first learning dialog, closed, must not take the second run's reports.
+                form.QY();
+                form.QY();
+                Assert.Equal(3, asked);
+                Assert.Equal(2.0, Array.Find(LearningSettings.Instance.GetProfile("Mine").Items, item => item.PresetID == voice).Pitch, 1);
+                form.Close();
+            }
+            Application.ThreadException -= ignore;
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", keptConfig);
+        }
     }
 
     /// <summary>

@@ -69,11 +69,16 @@ namespace A
         }
         /// <summary>
         /// Shared by the Cancel button and FormClosed, so a cancel that also closes the form runs
-        /// SY twice.
+        /// SY twice. A closed dialog lets go of the hub, so that a later learning run reaches only its own dialog.
         /// </summary>
         private void OnCancelOrClose(object sender, System.EventArgs e)
         {
             profileList.Stop();
+            if (e is System.Windows.Forms.FormClosedEventArgs)
+            {
+                EventHub.Instance.JNEvent -= OnLearningFinished;
+                profileList.Dispose();
+            }
         }
         /// <summary>
         /// Builds a fresh working profile that keeps the stored profile's identity but starts with
