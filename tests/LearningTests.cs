@@ -229,6 +229,7 @@ namespace VoiceChanger.Tests
                 answer.Start();
                 failsafe.Start();
                 form.Show();
+                Splash.WaitUntilClosed();
                 // A fresh install has no profile: the question is asked and nothing else happens.
                 LearningSettings.Instance.Profiles = null;
                 form.QY();

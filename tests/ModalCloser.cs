@@ -30,6 +30,36 @@ namespace VoiceChanger.Tests
         public void Dispose() => timer.Dispose();
     }
 
+    /// <summary>
+    /// The splash closes itself a second or so after the main window's start, on a thread of its own, and then calls
+    /// that window: a test lets it go before the window goes, as a run of the program does.
+    /// </summary>
+    static class Splash
+    {
+        public static void WaitUntilClosed()
+        {
+            for (DateTime until = DateTime.Now.AddSeconds(30); Open() && DateTime.Now < until; System.Threading.Thread.Sleep(20))
+            {
+                // The window's start ends by telling the splash to go; a splash thread that came up only after that missed it.
+                A.ZR.CloseSplash(null);
+                Application.DoEvents();
+            }
+        }
+
+        static bool Open()
+        {
+            try
+            {
+                foreach (Form form in Application.OpenForms) if (form is A.ZR) return true;
+                return false;
+            }
+            catch (InvalidOperationException)
+            {
+                return true;   // the splash's thread changed the list meanwhile
+            }
+        }
+    }
+
     static class FormCollectionExtensions
     {
         public static IEnumerable<Form> Cast(this FormCollection forms)

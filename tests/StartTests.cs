@@ -78,6 +78,7 @@ namespace VoiceChanger.Tests
             MC form = new MC();
             form.Shown += delegate
             {
+                Splash.WaitUntilClosed();
                 Control pages = form.Controls.Find(SJ.MY(12098), true)[0];
                 for (int i = 0; i < Links.GetLength(0); i++)
                 {
@@ -169,6 +170,7 @@ namespace VoiceChanger.Tests
                 using (closer)
                 {
                     form.Show();
+                    Splash.WaitUntilClosed();
                     before = AppPreferences.Instance.AlwaysOnTop;
                     form.BY();
                 }
