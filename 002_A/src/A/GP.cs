@@ -179,6 +179,7 @@ namespace A
             resources.ApplyResources(this.okButton, SJ.MY(129));
             this.okButton.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.okButton.Name = SJ.MY(129);
+            this.okButton.Click += new System.EventHandler(this.okButton_Click);
             // 
             // systemInfoButton
             // 
@@ -284,6 +285,12 @@ namespace A
         }
 
         #endregion
+
+        // OK closes the window also where it is shown without a modal loop (the tools menu keeps one open)
+        private void okButton_Click(object sender, System.EventArgs e)
+        {
+            this.Close();
+        }
 
         // click on the web link, go there
         private void webLink_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)

@@ -135,13 +135,13 @@ namespace A
             // Machine Name
             infoTextBox.AppendText(SJ.MY(915));
             // Pads each label to a common column: the spacing text minus the label's length. A
-            // label longer than the spacing text would make Substring throw.
-            infoTextBox.AppendText(SJ.MY(944).Substring(SJ.MY(979).Length));
+            // label longer than the spacing text gets no padding.
+            infoTextBox.AppendText(SJ.MY(944).Substring(Math.Min(SJ.MY(944).Length, SJ.MY(979).Length)));
             infoTextBox.AppendText(Environment.MachineName + newLine);
 
             // Current User
             infoTextBox.AppendText(SJ.MY(1004));
-            infoTextBox.AppendText(SJ.MY(944).Substring(SJ.MY(1033).Length));
+            infoTextBox.AppendText(SJ.MY(944).Substring(Math.Min(SJ.MY(944).Length, SJ.MY(1033).Length)));
             infoTextBox.AppendText(Environment.UserName + newLine);
 
             // Domain
@@ -149,14 +149,16 @@ namespace A
             infoTextBox.AppendText(newLine + newLine);
             infoTextBox.AppendText(SJ.MY(1079));
 
-            FileVersionInfo fvi = FileVersionInfo.GetVersionInfo(System.IO.Path.Combine(Environment.SystemDirectory, SJ.MY(1116)));
+            // The version of a system file that only Windows has; none where the file is missing.
+            string systemFile = System.IO.Path.Combine(Environment.SystemDirectory, SJ.MY(1116));
+            FileVersionInfo fvi = File.Exists(systemFile) ? FileVersionInfo.GetVersionInfo(systemFile) : null;
 
-            infoTextBox.AppendText(SJ.MY(944).Substring(SJ.MY(1141).Length));
-            infoTextBox.AppendText(fvi.ProductVersion + newLine);
+            infoTextBox.AppendText(SJ.MY(944).Substring(Math.Min(SJ.MY(944).Length, SJ.MY(1141).Length)));
+            infoTextBox.AppendText((fvi == null ? string.Empty : fvi.ProductVersion) + newLine);
 
             // .NET Framework
             infoTextBox.AppendText(SJ.MY(1174));
-            infoTextBox.AppendText(SJ.MY(944).Substring(SJ.MY(1207).Length));
+            infoTextBox.AppendText(SJ.MY(944).Substring(Math.Min(SJ.MY(944).Length, SJ.MY(1207).Length)));
             infoTextBox.AppendText(Environment.Version.ToString() + newLine);
 
             // Time Running
@@ -166,7 +168,7 @@ namespace A
             TimeSpan span = new TimeSpan(0, 0, 0, 0, (int)time);
             string sTimeSpan = span.Hours + SJ.MY(1236) + span.Minutes + SJ.MY(1253) + span.Seconds + SJ.MY(1274);
             infoTextBox.AppendText(SJ.MY(1291));
-            infoTextBox.AppendText(SJ.MY(944).Substring(SJ.MY(1320).Length));
+            infoTextBox.AppendText(SJ.MY(944).Substring(Math.Min(SJ.MY(944).Length, SJ.MY(1320).Length)));
             infoTextBox.AppendText(sTimeSpan + newLine);
 
             // IP Address
@@ -180,7 +182,7 @@ namespace A
                     outs += SJ.MY(1345);
             }
             infoTextBox.AppendText(SJ.MY(1350));
-            infoTextBox.AppendText(SJ.MY(944).Substring(SJ.MY(1375).Length));
+            infoTextBox.AppendText(SJ.MY(944).Substring(Math.Min(SJ.MY(944).Length, SJ.MY(1375).Length)));
             infoTextBox.AppendText(outs + newLine);
 
             infoTextBox.AppendText(newLine);
@@ -377,10 +379,10 @@ namespace A
             timedLicense = (YSY.Timed == license.ActType);
 
             infoTextBox.AppendText(SJ.MY(2533));
-            infoTextBox.AppendText(SJ.MY(944).Substring(SJ.MY(2546).Length));
+            infoTextBox.AppendText(SJ.MY(944).Substring(Math.Min(SJ.MY(944).Length, SJ.MY(2546).Length)));
             infoTextBox.AppendText(user + newLine);
             infoTextBox.AppendText(SJ.MY(2555));
-            infoTextBox.AppendText(SJ.MY(944).Substring(SJ.MY(2578).Length));
+            infoTextBox.AppendText(SJ.MY(944).Substring(Math.Min(SJ.MY(944).Length, SJ.MY(2578).Length)));
             infoTextBox.AppendText(minutesLeft + newLine);
             // The hash covers the product line, user, minutes left and a fixed suffix, so a change
             // to any of them changes the printed hash.

@@ -396,11 +396,11 @@ namespace A
         private void EN(object sender, System.EventArgs e)
         {
 
-            // Keeps a single status window. A new one is created only if none exists or the last one
+            // Keeps a single GP window. A new one is created only if none exists or the last one
             // was closed.
             if (ty == null || ty.IsDisposed)
             {
-                ty = new RegistrationStatusForm();
+                ty = new GP();
                 ty.Show(this);
             }
             else

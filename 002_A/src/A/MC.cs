@@ -37,7 +37,7 @@ namespace A {
         private FolderWatcher to;
         private FolderWatcher tp;
         private FolderWatcher tq;
-        private RegistrationStatusForm ty;
+        private GP ty;
         private System.Runtime.Remoting.Channels.Tcp.TcpChannel tz;
         private BK ua;
         private bool ub;
