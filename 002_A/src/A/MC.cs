@@ -1029,7 +1029,7 @@ namespace A {
                     if ((automatic == false) || (AppPreferences.Instance.CheckForUpdateLastVersion != version)) {
                         flag = true;
 
-                        GR gR = new GR();
+                        ns11.UpdateDlg gR = new ns11.UpdateDlg();
                         gR.Version = version;
                         gR.Notes = notes;
                         gR.Extra = extra;

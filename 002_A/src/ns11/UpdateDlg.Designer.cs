@@ -14,6 +14,9 @@ namespace ns11
         private Label lblInstructions;
         private Label lblVersion;
         private PictureBox picBanner;
+        private TextBox txtNotes;
+        private Label lblExtra;
+        private CheckBox chkAutoCheck;
         private string clickUrl = string.Empty;
 
         public UpdateDlg()
@@ -38,6 +41,9 @@ namespace ns11
             this.picBanner = new PictureBox();
             this.lblInstructions = new Label();
             this.lblVersion = new Label();
+            this.txtNotes = new TextBox();
+            this.lblExtra = new Label();
+            this.chkAutoCheck = new CheckBox();
             ((ISupportInitialize)(this.picBanner)).BeginInit();
             this.SuspendLayout();
 
@@ -81,6 +87,18 @@ namespace ns11
             this.lblVersion.Font = null;
             this.lblVersion.Name = "lblVersion";
 
+            resources.ApplyResources(this.txtNotes, "txtNotes");
+            this.txtNotes.Multiline = true;
+            this.txtNotes.ReadOnly = true;
+            this.txtNotes.ScrollBars = ScrollBars.Vertical;
+            this.txtNotes.Name = "txtNotes";
+
+            resources.ApplyResources(this.lblExtra, "lblExtra");
+            this.lblExtra.Name = "lblExtra";
+
+            resources.ApplyResources(this.chkAutoCheck, "chkAutoCheck");
+            this.chkAutoCheck.Name = "chkAutoCheck";
+
             this.AcceptButton = this.btnOK;
             this.AccessibleDescription = null;
             this.AccessibleName = null;
@@ -89,6 +107,9 @@ namespace ns11
             this.BackgroundImage = null;
             this.CancelButton = this.btnOK;
             this.Controls.Add(this.lblVersion);
+            this.Controls.Add(this.txtNotes);
+            this.Controls.Add(this.lblExtra);
+            this.Controls.Add(this.chkAutoCheck);
             this.Controls.Add(this.lblInstructions);
             this.Controls.Add(this.picBanner);
             this.Controls.Add(this.btnUpdate);
@@ -110,7 +131,7 @@ namespace ns11
         {
             if (this.clickUrl.Length > 0)
             {
-                BrowserLauncher.Open(this, this.clickUrl);
+                A.ShellHelper.ShowMessage(this, this.clickUrl);
             }
         }
 
@@ -128,6 +149,22 @@ namespace ns11
                     this.lblVersion.Text = string.Format(this.lblVersion.Text, value);
                 }
             }
+        }
+
+        public string Notes
+        {
+            set { this.txtNotes.Text = value; }
+        }
+
+        public string Extra
+        {
+            set { this.lblExtra.Text = value; }
+        }
+
+        public bool CheckAutomatically
+        {
+            get { return this.chkAutoCheck.Checked; }
+            set { this.chkAutoCheck.Checked = value; }
         }
 
         public string BannerUrl
