@@ -38,11 +38,11 @@ namespace A
             }
             if (AppHandlerTypes.FilterHandler == handlerType)
             {
-                return new FU();
+                return new MorphVOXPro.CFilterHandler();
             }
             if (AppHandlerTypes.StreamSoundBufferHandler == handlerType)
             {
-                return new GU();
+                return new ZalriDor.MorphVOXPro.WTAppPlugStreamSoundBufferHandler();
             }
             if (AppHandlerTypes.AppHandler == handlerType)
             {

@@ -1,7 +1,9 @@
 using System;
 using System.Windows.Forms;
+using A;
 
 using PluginAPI = ZalriDor.MorphVOX.PluginInterface;
+using PVEventHandler = A.SY;
 
 namespace ZalriDor.MorphVOXPro
 {
@@ -31,38 +33,28 @@ namespace ZalriDor.MorphVOXPro
 
             byte[] newBuffer = buffer;
 
-            if (AppSettings.Instance.VoiceMode == 2)
-            {
-                newBuffer = SoundBooster.Boost(buffer);
-            }
-
-            // Start the playback...
-            AudioPlayer.Instance.PlayBuffer(newBuffer, AppSettings.Instance.PlaybackDevice, eventHandler);
+            // Start the playback, through the voice effects...
+            EventHub.Instance.RaiseML(newBuffer, true, eventHandler);
         }
 
         public void StopStreamBuffer()
         {
             // Stop the player
-            AudioPlayer.Instance.Stop();
+            EventHub.Instance.RaiseYL();
         }
 
         public void PreviewStreamBuffer(byte[] buffer)
         {
             byte[] newBuffer = buffer;
 
-            if (AppSettings.Instance.VoiceMode == 2)
-            {
-                newBuffer = SoundBooster.Boost(buffer);
-            }
-
             // No completion handler is passed, so previews never notify a plugin and leave the
             // stored caller unchanged.
-            AudioPlayer.Instance.PlayBuffer(newBuffer);
+            EventHub.Instance.RaiseSL(newBuffer);
         }
 
         public bool IsPlayingAsync()
         {
-            return AudioPlayer.Instance.IsPlayingAsync();
+            return EventHub.Instance.RequestPL();
         }
 
         // This method is called when a player callback event is processed

@@ -1,17 +1,28 @@
 using System;
 using System.Collections.Generic;
+using A;
 using ZalriDor.MorphVOX.PluginInterface;
 
-namespace A
+namespace MorphVOXPro
 {
-    /// <summary>
-    /// The filter handler that OU hands to an add-on: each call goes to the event hub, where the
-    /// part of the program that runs the add-on's filters answers it.
-    /// </summary>
-    internal class FU : MarshalByRefObject, IAppPlugFilterHandler
+    /////////////////////////////////////////////////////////////////////////////////////
+    /// IAppPlugFilterHandler interface implementation
+    /////////////////////////////////////////////////////////////////////////////////////
+    class CFilterHandler : MarshalByRefObject, IAppPlugFilterHandler, IDisposable
     {
+        // match plugin callerID with us
+        int m_callerID;
+
+        public void Dispose()
+        {
+        }
+
+        /// <summary>
+        /// Only this call stores the caller ID; the other calls go straight to the event hub.
+        /// </summary>
         public bool LoadFilterModule(Guid uniqueVSTID, IntPtr hostHandle, String filename, int callerID)
         {
+            m_callerID = callerID;
             return EventHub.Instance.RequestKL(uniqueVSTID, hostHandle, filename);
         }
 
@@ -45,6 +56,7 @@ namespace A
             return EventHub.Instance.RequestCL(uniqueVSTID);
         }
 
+        // called from gui to toggle vst effect on / off
         public void ToggleVSTBypass(Guid uniqueVSTID, int uniqueID, bool bypass)
         {
             EventHub.Instance.RaiseRL(uniqueVSTID, uniqueID, bypass);
