@@ -1,11 +1,12 @@
 using System;
+using ZalriDor.Security.Client.Helpers;
 
 namespace A
 
 {
 
     /// <summary>
-    /// Background task that checks ownership of ProductID and reports the outcome to Dlg; YY
+    /// Background task that checks ownership of ProductID and reports the outcome to Dlg; NN
     /// reports false.
     /// </summary>
     public class PurchaseCheckTask: LL
@@ -28,7 +29,7 @@ namespace A
 
         {
 
-            if (SfxManager.Instance.DownloadSet(ProductID))
+            if (PSY.Activated == NSY.MY(ProductID).Status)
 
             {
 
