@@ -186,7 +186,7 @@ namespace A {
 
                         case EffectType.DAMPENER: return new RB(pe);
                         case EffectType.LO_FOLD: return new IB(pe);
-                        case EffectType.VOX_ROBOTICS: return new ConditionerForm(pe);
+                        case EffectType.VOX_ROBOTICS: return new YV(pe);
                         case EffectType.CHIP_OUT: return new OB(pe);
                         case EffectType.CHIP_OUTRO: return new OB(pe);
                     }

@@ -7,7 +7,7 @@ using ZalriDor.MorphGlue;
 using System.Resources;
 
 namespace A {
-	public class ConditionerForm : System.Windows.Forms.Form {
+	public class YV : System.Windows.Forms.Form {
 		private ZalriDor.MorphGlue.PostEffect EffectsIndex;
 		/// <summary>
 		/// This is true only while SetupCombos fills the list, so the selection made there does not
@@ -35,10 +35,7 @@ namespace A {
 		private System.Windows.Forms.ImageList OptImgList;
 		private System.Windows.Forms.CheckBox EffectOpt;
 
-		/// <summary>
-		/// Reacts only to on/off notices for this dialog's own effect type.
-		/// </summary>
-		public ConditionerForm(ZalriDor.MorphGlue.PostEffect pe)
+		public YV(ZalriDor.MorphGlue.PostEffect pe)
 		{
 			this.InitializeComponent();
 			this.EffectsIndex = pe;
@@ -53,6 +50,9 @@ namespace A {
 			this.Disposed += delegate { EventHub.Instance.CWEvent -= this.CheckEffectsListener; };
 		}
 
+		/// <summary>
+		/// Reacts only to on/off notices for this dialog's own effect type.
+		/// </summary>
 		private void CheckEffectsListener(EffectType eType, bool on) {
 			if (EffectsIndex.EffectsType == eType) {
 				this.SetOptChecked(on);
@@ -174,7 +174,7 @@ namespace A {
 		/// </summary>
 		private void InitializeComponent() {
 			this.components = new System.ComponentModel.Container();
-			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ConditionerForm));
+			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(YV));
 			this.lblConditioner = new System.Windows.Forms.Label();
 			this.comboBox1 = new System.Windows.Forms.ComboBox();
 			this.Label4 = new System.Windows.Forms.Label();
