@@ -104,7 +104,7 @@ namespace A
 							if (bytesLoaded > maxNumBytesForEntryInMemory)
 							{
 								string tempFile = Path.GetTempFileName();
-								if (SaveClip(tempFile, stream))
+								if (LJ.MY(tempFile, stream, 1.0, AppPreferences.Instance.BitDepth, AppPreferences.Instance.Channels, AppPreferences.Instance.SampleRate))
 								{
 									SoundCacheEntry sci = new SoundCacheEntry(id, tempFile);
 									soundCache.Add(id, sci);
@@ -132,15 +132,15 @@ namespace A
 							MemoryStream ms = source.GetStream(fileName);
 							if (ms != null)
 							{
-								if (Sound.IsOgg(ms))
+								if (LJ.MY(ms))
 								{
-									tmp = Sound.OggToWav(ms);
+									tmp = LJ.YY(ms, 1.0, AppPreferences.Instance.BitDepth, AppPreferences.Instance.Channels, AppPreferences.Instance.SampleRate);
 									if (tmp != null)
 									{
 										long pos = tmp.Seek(0, SeekOrigin.Begin);
 										byte[] data = new byte[tmp.Length];
 										int read = tmp.Read(data, 0, (int)tmp.Length);
-										SoundCacheEntry sci = new SoundCacheEntry(id, fileName, SoundCache.ExtractWaveData(data), (int)tmp.Length);
+										SoundCacheEntry sci = new SoundCacheEntry(id, fileName, data, (int)tmp.Length);
 										soundCache.Add(id, sci);
 										tmp.Close();
 										tmp = null;
@@ -154,15 +154,15 @@ namespace A
 							}
 						}
 					}
-					else if (IsOggFile(fileName))
+					else if (LJ.MY(fileName))
 					{
-						tmp = Sound.OggToWav(File.OpenRead(fileName));
+						tmp = LJ.MY(fileName, 1.0, AppPreferences.Instance.BitDepth, AppPreferences.Instance.Channels, AppPreferences.Instance.SampleRate);
 						if (tmp != null)
 						{
 							long pos = tmp.Seek(0, SeekOrigin.Begin);
 							byte[] data = new byte[tmp.Length];
 							int read = tmp.Read(data, 0, (int)tmp.Length);
-							SoundCacheEntry sci = new SoundCacheEntry(id, fileName, SoundCache.ExtractWaveData(data), (int)tmp.Length);
+							SoundCacheEntry sci = new SoundCacheEntry(id, fileName, data, (int)tmp.Length);
 							soundCache.Add(id, sci);
 							tmp.Close();
 							tmp = null;
@@ -229,28 +229,6 @@ namespace A
 				{
 					soundCache.Remove(oldest.Id);
 				}
-			}
-		}
-
-		/// <summary>
-		/// Writes a large clip to a temp file as a WAV image, decoding it when it is Ogg Vorbis.
-		/// </summary>
-		private static bool SaveClip(string tempFile, Stream clip)
-		{
-			Stream wave = Sound.IsOgg(clip) ? Sound.OggToWav(clip) : clip;
-			using (FileStream file = File.Create(tempFile))
-			{
-				wave.Seek(0, SeekOrigin.Begin);
-				wave.CopyTo(file);
-			}
-			return true;
-		}
-
-		private static bool IsOggFile(string fileName)
-		{
-			using (FileStream file = File.OpenRead(fileName))
-			{
-				return Sound.IsOgg(file);
 			}
 		}
 

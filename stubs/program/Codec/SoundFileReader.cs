@@ -69,6 +69,9 @@ namespace A
 			sampleRate = rate;
 		}
 
+		/// <summary>The gain put on the samples (1 leaves them as they are).</summary>
+		public float Volume { get; set; } = 1f;
+
 		public long DurationMs
 		{
 			get { return durationMs; }
@@ -127,6 +130,7 @@ namespace A
 			else if (source.Format.Channels == 2 && channels == 1) samples = new StereoToMonoSampleProvider(samples);
 			else if (source.Format.Channels > 2) samples = new MultiplexingSampleProvider(new[] { samples }, channels);
 			if (samples.WaveFormat.SampleRate != rate) samples = new WdlResamplingSampleProvider(samples, rate);
+			if (Volume != 1f) samples = new VolumeSampleProvider(samples) { Volume = Volume };
 			IWaveProvider pcm16 = new SampleToWaveProvider16(samples);
 			return bits == 8 ? new Pcm16To8Provider(pcm16) : pcm16;
 		}
