@@ -211,7 +211,7 @@ namespace VoiceChanger.Tests
             return owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
         }
 
-        static int FreePort()
+        internal static int FreePort()
         {
             var listener = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
             listener.Start();
@@ -220,7 +220,7 @@ namespace VoiceChanger.Tests
             return port;
         }
 
-        static void WaitForPort(int port)
+        internal static void WaitForPort(int port)
         {
             for (int i = 0; i < 100; i++)
             {

@@ -1,0 +1,157 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using A;
+using Xunit;
+using ZalriDor.Security.Client.Helpers;
+
+namespace VoiceChanger.Tests
+{
+    /// <summary>
+    /// The licence details window of the tools menu (GP, with its system information JP) and the help menu's
+    /// update check (the update dialog), each run from the main window. Each test gets its own user settings
+    /// folder (XDG_CONFIG_HOME), where the settings and the licence client's trial record live.
+    /// </summary>
+    public class AboutAndUpdateTests : IDisposable
+    {
+        readonly string home = Path.Combine(Path.GetTempPath(), "about-tests-" + Guid.NewGuid().ToString("N"));
+        readonly string oldHome = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+
+        public AboutAndUpdateTests()
+        {
+            Directory.CreateDirectory(home);
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", home);
+        }
+
+        public void Dispose()
+        {
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", oldHome);
+            try { Directory.Delete(home, true); } catch { }
+        }
+
+        static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
+        }
+
+        // The main window as the program shows it; the action runs on it, then it closes. Pages that read their
+        // resources through Assembly.GetEntryAssembly() find none under the test host.
+        static void WithMainWindow(Action<MC> action)
+        {
+            System.Threading.ThreadExceptionEventHandler ignore = delegate { };
+            Application.ThreadException += ignore;
+            MC form = new MC();
+            form.Show();
+            Splash.WaitUntilClosed();
+            try
+            {
+                action(form);
+            }
+            finally
+            {
+                using (new ModalCloser())
+                {
+                    form.Close();
+                }
+                Application.ThreadException -= ignore;
+            }
+        }
+
+        [Fact]
+        public void ToolsLastEntryShowsTheTrialAndItsSystemInformationIsCopied()
+        {
+            // The start's licence check (SingleInstance) begins the trial.
+            Assert.True(NSY.MY(SingleInstance.ProductCode, Application.ProductVersion, Application.ProductName, true, null));
+            string report = null;
+            var closer = new ModalCloser(dialog =>
+            {
+                if (dialog is JP && report == null)
+                {
+                    RichTextBox info = Field<RichTextBox>(dialog, "infoTextBox");
+                    report = info.Text;
+                    // Under Mono a text box whose caret stands at the end of its text selects nothing on its first
+                    // select-all: the first copy is empty there, the second copies the report.
+                    ToolStripItem copy = info.ContextMenuStrip.Items[0];
+                    using (new ModalCloser())
+                    {
+                        copy.PerformClick();
+                        copy.PerformClick();
+                    }
+                }
+            });
+            using (closer)
+            {
+                WithMainWindow(form =>
+                {
+                    Field<ToolStripMenuItem>(form, "zx").PerformClick();
+                    GP about = Application.OpenForms.OfType<GP>().Single();
+                    Assert.Equal(MorphVOXPro.MyResources.ABOUT_TRIAL, Field<Label>(about, "licenseTypeLabel").Text);
+                    Assert.NotEqual(MorphVOXPro.MyResources.ABOUT_EXPIRED2, Field<TextBox>(about, "licenseStatusTextBox").Text);
+
+                    Field<Button>(about, "systemInfoButton").PerformClick();
+                    Assert.Contains(typeof(JP), closer.Closed);
+                    Assert.Contains(Environment.MachineName, report);
+                    Assert.Equal(report, Clipboard.GetText());
+
+                    Field<Button>(about, "okButton").PerformClick();
+                    Assert.True(about.IsDisposed);
+                });
+            }
+        }
+
+        [Fact]
+        public void CheckForUpdatesShowsTheNewerReleaseAndUpdateOpensThePage()
+        {
+            int port = AddOnsTests.FreePort();
+            Process server = Process.Start(new ProcessStartInfo("mono", "UpdateServer.exe " + port + " releases.xml")
+            {
+                WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory,
+                UseShellExecute = false,
+            });
+            string opened = Path.Combine(Path.GetTempPath(), "opened-addresses.txt");
+            int openedBefore = File.Exists(opened) ? File.ReadAllLines(opened).Length : 0;
+            string[] shown = null;
+            bool checkedBefore = false;
+            var closer = new ModalCloser(dialog =>
+            {
+                if (dialog is ns11.UpdateDlg)
+                {
+                    shown = new[] { Field<Label>(dialog, "lblVersion").Text, Field<TextBox>(dialog, "txtNotes").Text, Field<Label>(dialog, "lblExtra").Text };
+                    CheckBox automatic = Field<CheckBox>(dialog, "chkAutoCheck");
+                    checkedBefore = automatic.Checked;
+                    automatic.Checked = false;
+                    Field<Button>(dialog, "btnUpdate").PerformClick();
+                }
+            });
+            try
+            {
+                AddOnsTests.WaitForPort(port);
+                using (closer)
+                {
+                    WithMainWindow(form =>
+                    {
+                        AppPreferences.Instance.UpdateServiceUrl = "http://127.0.0.1:" + port + "/";
+                        AppPreferences.Instance.PromptNewUpdateDlg = true;
+                        Field<ToolStripMenuItem>(form, "yh").PerformClick();
+                    });
+                }
+            }
+            finally
+            {
+                server.Kill();
+                server.WaitForExit();
+            }
+
+            Assert.NotNull(shown);
+            Assert.Contains("5.1.0.0", shown[0]);
+            Assert.Equal("Example release notes: new voices and fixes.", shown[1]);
+            Assert.Equal("Download size: 40 MB", shown[2]);
+            Assert.True(checkedBefore);
+            Assert.False(AppPreferences.Instance.PromptNewUpdateDlg);
+            Assert.Equal(openedBefore + 1, File.ReadAllLines(opened).Length);
+        }
+    }
+}
