@@ -63,7 +63,7 @@ namespace VoiceChanger.Tests
             try
             {
                 string preset = ((WS)ES.GetPresets(type, 16, 44100, 1)[0]).Name;
-                var voice = new HS { MorphOn = true, Shift = shift };
+                var voice = new HS { Shift = shift };
                 Assert.True(builder.Prepare(source, output, voice, preset, type, 44100f, 16, 1), builder.ErrorMessage);
                 builder.Build();
                 Assert.True(builder.IsFinished);

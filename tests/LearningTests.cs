@@ -328,6 +328,51 @@ namespace VoiceChanger.Tests
         }
 
         [Fact]
+        public void ATakeRecordedOnTheShownPageHoldsTheVoiceOfTheMicrophone()
+        {
+            Environment.SetEnvironmentVariable("VOICECHANGER_INPUT_WAV", Voice("input.wav", 150, 4));
+            var engine = new JY();
+            engine.Start();
+            using (var form = new Form())
+            using (var page = new MI(null, engine))
+            {
+                page.MY();
+                form.Controls.Add(page);
+                form.Show();   // the page is shown as the program shows it: the splicer takes the engine
+                var preset = new FI { Title = "Target" };
+                preset.TargetItem = Analysed(new NG(), "target", Voice("target.wav", 240, 2));
+                GO list = Field<GO>(page, "presetList");
+                list.Items.Add(preset);
+                list.SelectedIndex = 0;
+
+                Call(page, "HandleRecordClick", null, EventArgs.Empty);
+                for (DateTime end = DateTime.Now.AddSeconds(1.5); DateTime.Now < end; System.Threading.Thread.Sleep(10))
+                    Application.DoEvents();
+                Call(page, "HandleRecordClick", null, EventArgs.Empty);
+
+                Assert.InRange(preset.SourceItem.FundamentalFrequency, 140, 160);
+            }
+            engine.Close();
+        }
+
+        [Fact]
+        public void AVoiceCreatedFromTheTakeIsAWavFileInTheMatchedPitch()
+        {
+            using (var page = new MI(null, new JY()))
+            {
+                page.MY();
+                typeof(MI).GetField("recordedFile", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .SetValue(page, Voice("take.wav", 120, 2));
+
+                string made = page.YY(new ZalriDor.MorphVOXPro.RenderSettings { Pitch = 2f });
+
+                using (var reader = new WaveFileReader(made))
+                    Assert.InRange(reader.TotalTime.TotalSeconds, 1.9, 2.1);
+                Assert.InRange(Analysed(new NG(), "made", made).FundamentalFrequency, 220, 260);
+            }
+        }
+
+        [Fact]
         public void CalibrationMeasuresTheMicrophoneAndStoresTheLevels()
         {
             Environment.SetEnvironmentVariable("VOICECHANGER_INPUT_WAV", Voice("input.wav", 150, 4));

@@ -230,10 +230,10 @@ namespace A
                 settings.Envelope = 0.0f;
                 settings.ListenDelay = 0.0f;
                 settings.MorphThreshold = AppPreferences.Instance.UnvoicedThreshold;
-                settings.MorphOn = true;
+                settings.EchoCancel = true;
                 settings.NoiseReduction = AppPreferences.Instance.BackgroundThresholdVolume;
                 settings.NoiseReductionOn = AppPreferences.Instance.BackgroundCancellation;
-                settings.EchoCancel = AppPreferences.Instance.Huminator;
+                settings.HumOn = AppPreferences.Instance.Huminator;
                 // Path.GetTempFileName creates an empty file on disk. File.Exists is therefore
                 // true even before any audio is written, which is why StopListening also checks
                 // the length.
@@ -854,7 +854,7 @@ namespace A
                         // the paths and format. Otherwise the method ends with no error shown.
                         if (morphSettings != null && fileMorpher.Prepare(tempPath, outputFileTextBox.Text, morphSettings, selectedFormat, outputFormat, sampleRate, bitsPerSample, channels))
                         {
-                            morphSettings.MorphOn = true;
+                            morphSettings.EchoCancel = true;
 
                             // Modes YY and SY carry noise reduction into the morph settings. Any
                             // other mode clears both the flag and the strength.

@@ -684,11 +684,11 @@ namespace A
       parameters.Timbre = timbreShift;
       parameters.Envelope = timbreStrength;
       parameters.MorphThreshold = AppPreferences.Instance.UnvoicedThreshold;
-      parameters.MorphOn = AppPreferences.Instance.EchoCancel;
+      parameters.EchoCancel = AppPreferences.Instance.EchoCancel;
       parameters.NoiseReduction = AppPreferences.Instance.BackgroundThresholdVolume;
       parameters.NoiseReductionOn = AppPreferences.Instance.BackgroundCancellation;
-      parameters.EchoCancel = AppPreferences.Instance.Huminator;
-      parameters.UnvoicedLevel = (float)AppPreferences.Instance.HumFreq;
+      parameters.HumOn = AppPreferences.Instance.Huminator;
+      parameters.HumFrequency = (float)AppPreferences.Instance.HumFreq;
       parameters.ListenDelay = 0f;
       parameters.TimeDomain = true;
   

@@ -755,7 +755,7 @@ namespace A
 							outputSampleRate, outputChannels, 
 							outputBitsPerSample) == true)
 						{
-							_mediaControlManager.MorphOn = true;
+							_mediaControlManager.EchoCancel = true;
 
 							if(_noiseReductionAlgorithm == CV.NN || _noiseReductionAlgorithm == CV.CN)
 							{

@@ -100,10 +100,10 @@ namespace A
                 settings.Envelope = 0f;
                 settings.ListenDelay = 0.0f;
                 settings.MorphThreshold = AppPreferences.Instance.UnvoicedThreshold;
-                settings.MorphOn = true;
+                settings.EchoCancel = true;
                 settings.NoiseReduction = AppPreferences.Instance.BackgroundThresholdVolume;
                 settings.NoiseReductionOn = AppPreferences.Instance.BackgroundCancellation;
-                settings.EchoCancel = AppPreferences.Instance.Huminator;
+                settings.HumOn = AppPreferences.Instance.Huminator;
 
                 // Each recording goes to a new temporary file, and this dialog never deletes it.
                 this.recordingPath = Path.GetTempFileName();

@@ -1237,12 +1237,12 @@ namespace A {
                     hS.Stft = AppPreferences.Instance.STFT;
                     hS.Envelope = AppPreferences.Instance.TimbreStrength;
                     hS.MorphThreshold = AppPreferences.Instance.UnvoicedThreshold;
-                    hS.MorphOn = AppPreferences.Instance.EchoCancel;
+                    hS.EchoCancel = AppPreferences.Instance.EchoCancel;
                     hS.NoiseReduction = AppPreferences.Instance.BackgroundThresholdVolume;
                     hS.NoiseReductionOn = AppPreferences.Instance.BackgroundCancellation;
-                    hS.EchoCancel = AppPreferences.Instance.Huminator;
-                    hS.UnvoicedLevel = (float)AppPreferences.Instance.HumFreq;
-                    hS.Duplex = AppPreferences.Instance.UnvoicedParser;
+                    hS.HumOn = AppPreferences.Instance.Huminator;
+                    hS.HumFrequency = (float)AppPreferences.Instance.HumFreq;
+                    hS.UnvoicedParser = AppPreferences.Instance.UnvoicedParser;
                     hS.TrueStereo = AppPreferences.Instance.TrueStereo;
                     if (AppPreferences.Instance.DuplexOn) {
                         hS.ListenDelay = AppPreferences.Instance.FullDuplexDelay;

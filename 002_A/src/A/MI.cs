@@ -724,10 +724,10 @@ namespace A
                 effect.Envelope = 0f;
                 effect.ListenDelay = 0f;
                 effect.MorphThreshold = AppPreferences.Instance.UnvoicedThreshold;
-                effect.MorphOn = true;
+                effect.EchoCancel = true;
                 effect.NoiseReduction = AppPreferences.Instance.BackgroundThresholdVolume;
                 effect.NoiseReductionOn = AppPreferences.Instance.BackgroundCancellation;
-                effect.EchoCancel = AppPreferences.Instance.Huminator;
+                effect.HumOn = AppPreferences.Instance.Huminator;
                 audioEngine.ClearEffects();
                 audioEngine.UY();
                 // Each take goes to a new temporary file. The preset's source item refers to this

@@ -1033,11 +1033,11 @@ namespace A
             conversion.Envelope = 1f;
             conversion.InputCurveLength = conversion.FrameSize / 2;
             conversion.MorphThreshold = 10;
-            conversion.MorphOn = true;
+            conversion.EchoCancel = true;
             conversion.NoiseReduction = 0;
             conversion.NoiseReductionOn = false;
-            conversion.EchoCancel = false;
-            conversion.UnvoicedLevel = 60f;
+            conversion.HumOn = false;
+            conversion.HumFrequency = 60f;
             conversion.ListenDelay = 0f;
             // Flat unit envelopes and a zero spectrum, presumably with pitch factor 1, form the
             // neutral conversion used for clips without a preset.
@@ -1150,8 +1150,8 @@ namespace A
             conversion.MorphThreshold = AppPreferences.Instance.UnvoicedThreshold;
             conversion.NoiseReduction = AppPreferences.Instance.BackgroundThresholdVolume;
             conversion.NoiseReductionOn = AppPreferences.Instance.BackgroundCancellation;
-            conversion.EchoCancel = AppPreferences.Instance.Huminator;
-            conversion.UnvoicedLevel = (float)AppPreferences.Instance.HumFreq;
+            conversion.HumOn = AppPreferences.Instance.Huminator;
+            conversion.HumFrequency = (float)AppPreferences.Instance.HumFreq;
             ZalriDor.VoiceMorph.LearningItem learning = LearningSettings.Instance.GetLearningItem(preset);
             if (learning == null)
             {

@@ -252,7 +252,7 @@ namespace A
                     // Works on a copy of the morph settings, so the overrides below do not touch
                     // the shared settings.
                     HS hsc = this.morphSettings.MY();
-                    hsc.MorphOn = true;
+                    hsc.EchoCancel = true;
                     hsc.ListenDelay = 0f;
                     float sampleRate = (float)AppPreferences.Instance.SampleRate;
                     int bits = AppPreferences.Instance.BitDepth;
@@ -434,7 +434,7 @@ namespace A
                     this.playButton.Enabled = false;
                     HS hsc = this.morphSettings.MY();
                     hsc.ListenDelay = 0f;
-                    hsc.MorphOn = true;
+                    hsc.EchoCancel = true;
                     this.elapsed = 0;
                     if (AppPreferences.Instance.UseDirectShow)
                     {

@@ -229,7 +229,10 @@ namespace A
 				case EffectType.Vibrato:
 				case EffectType.Phaser:
 				case EffectType.VOX_DOUBLER:
-					state.Modulate(wet, rate, effect.EffectsType == EffectType.FLANGE ? 0.003f : 0.02f, effect.EffectsType == EffectType.Vibrato);
+					// The sweep runs over the effect's delay: seconds, or, where its editor sets more than one (the
+					// flange's, in steps of 1/32 s at 44.1 kHz), samples at 44.1 kHz.
+					float delay = effect.DelayTime > 1f ? effect.DelayTime / 44100f : effect.DelayTime;
+					state.Modulate(wet, rate, delay > 0 ? delay : 0.02f, effect.EffectsType == EffectType.Vibrato);
 					break;
 				case EffectType.Tremolo:
 				case EffectType.Gapper:
@@ -503,7 +506,7 @@ namespace A
 			public static MorphState From(HS settings)
 			{
 				MorphState s = new MorphState();
-				if (settings != null && settings.MorphOn)
+				if (settings != null)
 				{
 					s.Shift = settings.Shift;
 					s.Timbre = settings.Timbre;
@@ -516,6 +519,8 @@ namespace A
 					s.MorphThreshold = settings.MorphThreshold;
 					s.GateOn = settings.NoiseReductionOn;
 					s.GateThreshold = settings.NoiseReduction;
+					s.HumOn = settings.HumOn;
+					s.HumFrequency = (int)settings.HumFrequency;
 				}
 				return s;
 			}

@@ -1,6 +1,6 @@
 // Stand-in for the voice engine's morph settings record (outside code, part of the engine's interface).
 // The program fills one and hands it to the engine (JY) when it opens the devices, records or renders.
-// Callers that spoke of its fields by one short name for several fields use these names (see progress-E.md).
+// Each field is named by what the program puts in it.
 namespace A
 {
 	public class HS
@@ -11,17 +11,18 @@ namespace A
 		public float Timbre;
 		/// <summary>Timbre strength, 0 to 1.</summary>
 		public float Envelope;
-		public bool MorphOn;
+		public bool EchoCancel;
 		public bool TimeDomain;
 		public int FrameSize;
 		public int Stft;
 		public int MorphThreshold;
 		public int NoiseReduction;
 		public bool NoiseReductionOn;
-		public bool EchoCancel;
-		public bool Duplex;
+		/// <summary>The hum filter and the mains frequency it takes out.</summary>
+		public bool HumOn;
+		public float HumFrequency;
+		public bool UnvoicedParser;
 		public bool TrueStereo;
-		public float UnvoicedLevel;
 		public float ListenDelay;
 		/// <summary>Equalizer gain per bin over 0 Hz to half the sample rate, before the morph.</summary>
 		public float[] InputCurve;

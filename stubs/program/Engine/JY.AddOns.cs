@@ -9,25 +9,15 @@ namespace A
 	public partial class JY
 	{
 		private bool spliceMode;
-		private bool microphoneBeforeSplice;
 		private long spanStart;
 
-		/// <summary>The splicer takes the engine (the microphone is off while it plays) or gives it back (the
-		/// microphone as it was).</summary>
+		/// <summary>The splicer takes the engine's output (the live voice is not heard while it has it; what is
+		/// recorded stays the microphone) or gives it back.</summary>
 		public void SetSpliceMode(bool on)
 		{
-			if (on && !spliceMode)
+			lock (sync)
 			{
-				microphoneBeforeSplice = microphoneOn;
-			}
-			else if (!on && spliceMode)
-			{
-				SetMicrophone(microphoneBeforeSplice);
-			}
-			spliceMode = on;
-			if (on)
-			{
-				SetMicrophone(false);
+				spliceMode = on;
 			}
 		}
 

@@ -902,6 +902,10 @@ namespace A
 				{
 					inputPeak = EngineDsp.Peak(voice);
 				}
+				if (spliceMode)
+				{
+					Array.Clear(voice, 0, voice.Length);
+				}
 				float[] output = new float[count];
 				if (running)
 				{
