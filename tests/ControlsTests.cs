@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using A;
@@ -8,16 +9,34 @@ namespace VoiceChanger.Tests
     public class ControlsTests
     {
         [Fact]
-        public void FileDialogReturnsTheChosenFileAndType()
+        public void FileDialogHandsTheCallerTheUsersFileTypeChangeAndEntry()
         {
-            using (var owner = new Form())
+            // The user picks another file, the second file type and, in the list that the caller fills anew for
+            // that type, its second entry.
+            Environment.SetEnvironmentVariable("VOICECHANGER_FILE_DIALOG", "/tmp/rain.wav|2|Wind");
+            try
             {
-                owner.Show();
-                var dialog = new FileOpenDialog { Filter = "Sound|*.wav", FileName = "/tmp/voice.wav", LabelText = "Type" };
-                dialog.TypeValues = new List<string> { "Voice", "Background" };
-                Assert.Equal(DialogResult.OK, dialog.ShowDialog(owner));
-                Assert.Equal("/tmp/voice.wav", dialog.FileName);
-                Assert.Equal("Voice", dialog.SelectedType);
+                using (var owner = new Form())
+                {
+                    owner.Show();
+                    var dialog = new FileOpenDialog { Filter = "Voices|*.wav|Backgrounds|*.wav", FileName = "/tmp/voice.wav", LabelText = "Use as" };
+                    dialog.TypeValues = new List<string> { "Voice", "Background" };
+                    int changed = 0;
+                    dialog.FilterChanged += (caller, index) =>
+                    {
+                        changed = index;
+                        caller.TypeValues = new List<string> { "Rain", "Wind" };
+                    };
+                    Assert.Equal(DialogResult.OK, dialog.ShowDialog(owner));
+                    Assert.Equal(2, changed);
+                    Assert.Equal(2, dialog.FilterIndex);
+                    Assert.Equal("/tmp/rain.wav", dialog.FileName);
+                    Assert.Equal("Wind", dialog.SelectedType);
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("VOICECHANGER_FILE_DIALOG", null);
             }
         }
 

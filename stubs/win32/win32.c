@@ -1,12 +1,16 @@
 /*
  * Stand-in for the Windows-only user32 and comdlg32 calls that the controls library's file dialog makes
  * (FileOpenDialog in 003_A). There is no Windows window manager here: windows are records in a table,
- * and GetOpenFileName runs the dialog's hook as the system dialog would (init, OK on the file name it was
- * given, destroy) without showing anything. Mono maps user32.dll and Comdlg32.dll to this library
- * (Controls.dll.config).
+ * and GetOpenFileName runs the dialog's hook as the system dialog would, without showing anything: init,
+ * the user's answer, OK, destroy. The user's answer is VOICECHANGER_FILE_DIALOG, "file|type|entry": the file
+ * name, the number of the file type chosen (a pair of the dialog's filter, 1 the first; another than the
+ * preselected one is notified to the hook as the system dialog does) and the entry chosen in the list the
+ * hook added. Parts left out, or the variable unset, keep what the dialog was opened with; an empty file
+ * name is a cancel. Mono maps user32.dll and Comdlg32.dll to this library (Controls.dll.config).
  */
 #define _GNU_SOURCE
 #include <stdint.h>
+#include <stdlib.h>
 #include <string.h>
 #include <sys/mman.h>
 
@@ -70,7 +74,7 @@ intptr_t GetDlgItem(intptr_t dlg, int id)
 
 enum { WM_DESTROY = 0x2, WM_SETFONT = 0x30, WM_GETFONT = 0x31, WM_NOTIFY = 0x4E, WM_INITDIALOG = 0x110,
 	CB_ADDSTRING = 0x143, CB_GETCURSEL = 0x147, CB_RESETCONTENT = 0x14B, CB_SETCURSEL = 0x14E,
-	CB_GETITEMDATA = 0x150, CB_SETITEMDATA = 0x151, CDN_FILEOK = -606 };
+	CB_GETITEMDATA = 0x150, CB_SETITEMDATA = 0x151, CDN_FILEOK = -606, CDN_TYPECHANGE = -607 };
 
 static int send(intptr_t h, int msg, int wp, intptr_t lp)
 {
@@ -101,11 +105,21 @@ typedef struct {
 	int lCustData; HOOK lpfnHook; char *lpTemplateName; int pvReserved, dwReserved, flagsEx;
 } OPENFILENAME;
 typedef struct { int hwndFrom, idFrom, code; } NMHDR;
+typedef struct { NMHDR hdr; OPENFILENAME *lpOFN; char *pszFile; } OFNOTIFY;
 
 static int lastError;
 int CommDlgExtendedError(void) { return lastError; }
 
-/* The user accepts the file name the dialog was opened with; an empty name is a cancel. */
+/* Sends a notification to the hook. It lives below 2 GB: the hook takes its address as a 32-bit value. */
+static void notify(HOOK hook, intptr_t inner, intptr_t dlg, int code, OPENFILENAME *ofn)
+{
+	OFNOTIFY *n = mmap(0, 4096, PROT_READ | PROT_WRITE, MAP_PRIVATE | MAP_ANONYMOUS | MAP_32BIT, -1, 0);
+	if (n == MAP_FAILED) return;
+	memset(n, 0, 4096); n->hdr.hwndFrom = (int)dlg; n->hdr.code = code; n->lpOFN = ofn; n->pszFile = ofn->lpstrFile;
+	hook(inner, WM_NOTIFY, 0, (int)(intptr_t)n);
+	munmap(n, 4096);
+}
+
 int GetOpenFileName(OPENFILENAME *ofn)
 {
 	lastError = 0;
@@ -115,18 +129,26 @@ int GetOpenFileName(OPENFILENAME *ofn)
 	intptr_t inner = create(dlg, 0, 0, 0, 600, 320, "");
 	HOOK hook = ofn->lpfnHook;
 	hook(inner, WM_INITDIALOG, 0, (int)(intptr_t)ofn);
+	char answer[1024] = "", *type = 0, *entry = 0;
+	const char *given = getenv("VOICECHANGER_FILE_DIALOG");
+	if (given) {
+		strncpy(answer, given, sizeof answer - 1);
+		if ((type = strchr(answer, '|'))) { *type++ = 0; if ((entry = strchr(type, '|'))) *entry++ = 0; }
+		if ((int)strlen(answer) < ofn->nMaxFile) strcpy(ofn->lpstrFile, answer);
+	}
+	if (type && atoi(type) > 0 && atoi(type) != ofn->nFilterIndex) {
+		ofn->nFilterIndex = atoi(type);
+		notify(hook, inner, dlg, CDN_TYPECHANGE, ofn);
+	}
+	for (int i = 1; entry && i < MAX_WINDOWS; i++)     /* the list the hook added to the dialog */
+		if (windows[i].used && windows[i].parent == dlg && windows[i].id == 0 && windows[i].count > 0)
+			for (int k = 0; k < windows[i].count; k++) if (!strcmp(windows[i].items[k], entry)) windows[i].cursel = k;
 	const char *name = ofn->lpstrFile ? ofn->lpstrFile : "";
 	size_t len = strlen(name);
 	while (len > 0 && name[len - 1] == ' ') len--;
 	int ok = len > 0;
 	if (ok) {
-		/* The notification lives below 2 GB: the hook takes its address as a 32-bit value. */
-		NMHDR *hdr = mmap(0, 4096, PROT_READ | PROT_WRITE, MAP_PRIVATE | MAP_ANONYMOUS | MAP_32BIT, -1, 0);
-		if (hdr != MAP_FAILED) {
-			memset(hdr, 0, 4096); hdr->hwndFrom = (int)dlg; hdr->code = CDN_FILEOK;
-			hook(inner, WM_NOTIFY, 0, (int)(intptr_t)hdr);
-			munmap(hdr, 4096);
-		}
+		notify(hook, inner, dlg, CDN_FILEOK, ofn);
 		ofn->lpstrFile[len] = 0;        /* the padding the caller added is not part of the name */
 	}
 	hook(inner, WM_DESTROY, 0, 0);
