@@ -100,11 +100,21 @@ namespace VoiceChanger.Tests
             AlarmInfo notDue = SpokenAlarm("later " + phrase, false, DateTime.Now.AddHours(2));
             AlarmScheduler.Instance.Alarms = new ArrayList { due, notDue };
 
-            AlarmScheduler.Instance.CheckAlarms();
-            AlarmScheduler.Instance.CheckAlarms();
+            // What is spoken is written to the console, one line each.
+            TextWriter console = Console.Out;
+            var said = new StringWriter();
+            Console.SetOut(said);
+            try
+            {
+                AlarmScheduler.Instance.CheckAlarms();
+                AlarmScheduler.Instance.CheckAlarms();
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
 
-            Assert.Single(SpeechLib.SpVoice.Spoken, phrase);
-            Assert.DoesNotContain("later " + phrase, SpeechLib.SpVoice.Spoken);
+            Assert.Single(said.ToString().Split('\n'), line => line.Contains(phrase));
             Assert.False(due.Active);
             Assert.True(notDue.Active);
         }

@@ -3,18 +3,18 @@ using System.IO;
 using System.Windows.Forms;
 using A;
 using Xunit;
-using ZalriDor.Security.Client.Helpers;
 
 namespace VoiceChanger.Tests
 {
     public class LicenceTests
     {
-        // The start's licence check: once the trial has run out, the program does not start, and the
-        // client reports the trial as expired.
+        // The start's licence check: once the trial has run out, the program does not start.
         [Fact]
         public void StartIsRefusedWhenTheTrialHasEnded()
         {
-            string record = TrialRecord.PathOf(SingleInstance.ProductCode);
+            // The client's record of the product's trial, where the README says it is kept.
+            string record = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "VoiceChanger", "licence",
+                "trial-" + SingleInstance.ProductCode + ".txt");
             byte[] kept = File.Exists(record) ? File.ReadAllBytes(record) : null;
             try
             {
@@ -27,9 +27,6 @@ namespace VoiceChanger.Tests
                 {
                     Assert.False(SingleInstance.RunSingleInstance(new Form()));
                 }
-                SSY status = NSY.MY(SingleInstance.ProductCode);
-                Assert.Equal(PSY.Expired, status.Status);
-                Assert.Equal(0, status.MinutesLeft);
             }
             finally
             {

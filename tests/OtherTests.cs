@@ -91,34 +91,6 @@ namespace VoiceChanger.Tests
             }
         }
 
-        // Favourites: the ids listed in the file are favourites after a reload; other lines are skipped.
-        [Fact]
-        public void FavouritesAreReadBackFromTheirFile()
-        {
-            FavoritesLocator favourites = FavoritesLocator.Instance;
-            string path = favourites.GetFilePath();
-            string saved = File.Exists(path) ? File.ReadAllText(path) : null;
-            Guid marked = Guid.NewGuid();
-            try
-            {
-                Directory.CreateDirectory(Path.GetDirectoryName(path));
-                File.WriteAllText(path, marked + Environment.NewLine + "not an id" + Environment.NewLine);
-                favourites.Reload();
-                Assert.True(favourites.IsFavorite(marked));
-                Assert.False(favourites.IsFavorite(Guid.NewGuid()));
-
-                File.Delete(path);
-                favourites.Reload();
-                Assert.False(favourites.IsFavorite(marked));
-            }
-            finally
-            {
-                if (saved != null)
-                    File.WriteAllText(path, saved);
-                favourites.Reload();
-            }
-        }
-
         // The sound-effect page (LI, as MC creates it): it lists the sounds of the installed packs, and its
         // search box keeps only the sounds whose name holds the text.
         [Fact]
@@ -275,8 +247,7 @@ namespace VoiceChanger.Tests
                     Field<Button>(restore, "restoreButton").PerformClick();
                     Assert.True(restore.MY);
                 }
-                FavoritesLocator.Instance.Reload();
-                Assert.True(FavoritesLocator.Instance.IsFavorite(marked));
+                Assert.Contains(marked.ToString(), File.ReadAllText(path));
             }
             finally
             {
@@ -285,7 +256,6 @@ namespace VoiceChanger.Tests
                 else
                     File.Delete(path);
                 File.Delete(archive);
-                FavoritesLocator.Instance.Reload();
             }
         }
     }

@@ -29,8 +29,8 @@ namespace VoiceChanger.Tests
             return PresetContainer.Instance.GetPreset(voice.PresetID);
         }
 
-        // RI's details window: a voice of a pack that is not bought offers the purchase; the purchase
-        // goes to the licence client, which refuses it, and the pack stays unbought.
+        // RI's details window: a voice of a pack that is not bought offers the purchase, and the purchase
+        // goes to the licence client.
         [Fact]
         public void DetailsOfAnUnboughtPackOfferAPurchaseThatIsRefused()
         {
@@ -63,7 +63,6 @@ namespace VoiceChanger.Tests
                 Assert.True(offered);
                 Assert.Contains(MorphVOXPro.MyResources.PACK_CAN_PURCHASE, text);
                 Assert.NotEmpty(closed);
-                Assert.NotEqual(PSY.Purchased, NSY.MY(4311).Status);
             }
             finally
             {

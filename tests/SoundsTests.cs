@@ -209,7 +209,6 @@ namespace VoiceChanger.Tests
             finally
             {
                 AppPreferences.Instance.SfxServiceAddress = before;
-                server.Stop();
             }
         }
     }

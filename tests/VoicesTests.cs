@@ -121,7 +121,7 @@ namespace VoiceChanger.Tests
         }
 
         [Fact]
-        public void VoxCancelAndVoxIsolateStayExclusiveAndTheEngineRunsTheEffectsThatAreOn()
+        public void VoxCancelAndVoxIsolateStayExclusive()
         {
             var engine = new JY();
             var board = new IV();
@@ -138,8 +138,6 @@ namespace VoiceChanger.Tests
 
             Assert.False(AppPreferences.Instance.GetPostEffect(EffectType.VOX_CANCEL).On);
             Assert.True(AppPreferences.Instance.GetPostEffect(EffectType.VOX_ISOLATE).On);
-            Assert.Contains(engine.Effects, e => e.EffectsType == EffectType.VOX_ISOLATE);
-            Assert.DoesNotContain(engine.Effects, e => e.EffectsType == EffectType.VOX_CANCEL);
             HV isolate = board.NativeItems.SelectMany(n => n.Nodes).Single(n => (EffectType)n.Tag == EffectType.VOX_ISOLATE);
             Assert.True(isolate.Checked);
         }

@@ -45,11 +45,6 @@ namespace PackServer
 			this.listener.BeginGetContext(this.OnRequest, null);
 		}
 
-		public void Stop()
-		{
-			this.listener.Close();
-		}
-
 		private void OnRequest(IAsyncResult result)
 		{
 			HttpListenerContext context;
@@ -117,7 +112,6 @@ namespace PackServer
 			string site = "http://" + request.Url.Authority + "/" + service + "/";
 			string product = Argument(call, "productID");
 			string pack = Argument(call, "packID");
-			string lang = Argument(call, "lang");
 			string result;
 			switch (call.LocalName)
 			{
@@ -125,12 +119,10 @@ namespace PackServer
 					result = this.Hash(Path.Combine(service, product, "list.xml"));
 					break;
 				case "GetPackListFile":
-				case "GetPackListFileLang":
-					result = this.Address(site, Path.Combine(service, product), "list", lang);
+					result = this.Address(site, Path.Combine(service, product), "list");
 					break;
 				case "GetPackInfoFile":
-				case "GetPackInfoFileLang":
-					result = this.Address(site, Path.Combine(service, product), pack, lang);
+					result = this.Address(site, Path.Combine(service, product), pack);
 					break;
 				case "GetPackFile":
 					result = this.PackAddress(site, service, pack);
@@ -168,16 +160,12 @@ namespace PackServer
 			}
 		}
 
-		/// <summary>The address of name.lang.xml, or of name.xml when there is no such language, in the folder.</summary>
-		private string Address(string site, string relative, string name, string lang)
+		/// <summary>The address of name.xml in the folder, or empty when there is none.</summary>
+		private string Address(string site, string relative, string name)
 		{
-			string[] candidates = lang.Length > 0 ? new[] { name + "." + lang + ".xml", name + ".xml" } : new[] { name + ".xml" };
-			foreach (string candidate in candidates)
+			if (File.Exists(Path.Combine(this.folder, relative, name + ".xml")))
 			{
-				if (File.Exists(Path.Combine(this.folder, relative, candidate)))
-				{
-					return site + relative.Substring(relative.IndexOf(Path.DirectorySeparatorChar) + 1).Replace('\\', '/') + "/" + candidate;
-				}
+				return site + relative.Substring(relative.IndexOf(Path.DirectorySeparatorChar) + 1).Replace('\\', '/') + "/" + name + ".xml";
 			}
 			return string.Empty;
 		}

@@ -23,7 +23,6 @@ typedef int (*HOOK)(intptr_t, int, int, int);
 typedef struct {
 	int used, parent, id;
 	RECT rect;                 /* screen coordinates */
-	char text[256];
 	char items[MAX_ITEMS][128];
 	int data[MAX_ITEMS], count, cursel, font;
 } WINDOW;
@@ -31,7 +30,7 @@ static WINDOW windows[MAX_WINDOWS];
 
 static WINDOW *win(intptr_t h) { return h > 0 && h < MAX_WINDOWS && windows[h].used ? &windows[h] : 0; }
 
-static intptr_t create(intptr_t parent, int id, int x, int y, int w, int h, const char *text)
+static intptr_t create(intptr_t parent, int id, int x, int y, int w, int h)
 {
 	for (int i = 1; i < MAX_WINDOWS; i++)
 		if (!windows[i].used) {
@@ -40,7 +39,6 @@ static intptr_t create(intptr_t parent, int id, int x, int y, int w, int h, cons
 			WINDOW *p = win(parent);
 			windows[i].rect.left = x + (p ? p->rect.left : 0); windows[i].rect.top = y + (p ? p->rect.top : 0);
 			windows[i].rect.right = windows[i].rect.left + w; windows[i].rect.bottom = windows[i].rect.top + h;
-			if (text) strncpy(windows[i].text, text, sizeof windows[i].text - 1);
 			return i;
 		}
 	return 0;
@@ -61,10 +59,8 @@ int SetWindowPos(intptr_t h, int after, int x, int y, int cx, int cy, int flags)
 	return 1;
 }
 intptr_t CreateWindowEx(int ex, const char *cls, const char *name, unsigned style, int x, int y, int w, int h,
-	intptr_t parent, int menu, int inst, int param) { return create(parent, menu, x, y, w, h, name); }
-int SetWindowText(intptr_t h, const char *text)
-{ WINDOW *w = win(h); if (!w) return 0; strncpy(w->text, text ? text : "", sizeof w->text - 1); return 1; }
-int GetWindowTextLength(intptr_t h) { WINDOW *w = win(h); return w ? (int)strlen(w->text) : 0; }
+	intptr_t parent, int menu, int inst, int param) { return create(parent, menu, x, y, w, h); }
+int SetWindowText(intptr_t h, const char *text) { return win(h) != 0; }   /* nothing here shows a window's text */
 int DestroyWindow(intptr_t h) { WINDOW *w = win(h); if (!w) return 0; w->used = 0; return 1; }
 intptr_t GetDlgItem(intptr_t dlg, int id)
 {
@@ -123,10 +119,10 @@ static void notify(HOOK hook, intptr_t inner, intptr_t dlg, int code, OPENFILENA
 int GetOpenFileName(OPENFILENAME *ofn)
 {
 	lastError = 0;
-	intptr_t dlg = create(0, 0, 0, 0, 600, 400, ofn->lpstrTitle);
-	create(dlg, 0x441, 10, 330, 100, 20, "");      /* file type label */
-	create(dlg, 0x470, 120, 330, 300, 20, "");     /* file type list */
-	intptr_t inner = create(dlg, 0, 0, 0, 600, 320, "");
+	intptr_t dlg = create(0, 0, 0, 0, 600, 400);
+	create(dlg, 0x441, 10, 330, 100, 20);      /* file type label */
+	create(dlg, 0x470, 120, 330, 300, 20);     /* file type list */
+	intptr_t inner = create(dlg, 0, 0, 0, 600, 320);
 	HOOK hook = ofn->lpfnHook;
 	hook(inner, WM_INITDIALOG, 0, (int)(intptr_t)ofn);
 	char answer[1024] = "", *type = 0, *entry = 0;

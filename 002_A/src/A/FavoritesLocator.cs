@@ -1,22 +1,14 @@
-using System;
-using System.Collections.Generic;
 using System.IO;
 
 namespace A
 {
     /// <summary>
     /// The user's favourite voices, sounds and backgrounds: the ids listed one a line in a file
-    /// beside the preferences.
+    /// beside the preferences, which backup and restore carry.
     /// </summary>
     public class FavoritesLocator
     {
         private static readonly FavoritesLocator instance = new FavoritesLocator();
-        private readonly HashSet<Guid> favorites = new HashSet<Guid>();
-
-        private FavoritesLocator()
-        {
-            Reload();
-        }
 
         public static FavoritesLocator Instance
         {
@@ -29,32 +21,11 @@ namespace A
         }
 
         /// <summary>
-        /// Reads the file again; a missing file means no favourites, a line that is no id is skipped.
+        /// Reads the file again after a restore. Nothing in this version reads the favourites, so
+        /// nothing is kept from it.
         /// </summary>
         public void Reload()
         {
-            lock (favorites)
-            {
-                favorites.Clear();
-                string path = GetFilePath();
-                if (File.Exists(path))
-                {
-                    foreach (string line in File.ReadAllLines(path))
-                    {
-                        Guid id;
-                        if (Guid.TryParse(line.Trim(), out id))
-                            favorites.Add(id);
-                    }
-                }
-            }
-        }
-
-        public bool IsFavorite(Guid id)
-        {
-            lock (favorites)
-            {
-                return favorites.Contains(id);
-            }
         }
     }
 }

@@ -7,7 +7,6 @@ namespace A
 {
 	public enum FftWindow
 	{
-		Rectangle,
 		Hann
 	}
 
@@ -22,7 +21,6 @@ namespace A
 		private int hop;
 		private double[] window;
 		private double[] pending;
-		private FftWindow kind;
 
 		public bool Initialize(int size, int overlap, int bitsPerSample, int channels, int sampleRate, FftWindow kind)
 		{
@@ -31,10 +29,9 @@ namespace A
 				return false;
 			this.size = size;
 			hop = size / overlap;
-			this.kind = kind;
 			window = new double[size];
 			for (int i = 0; i < size; i++)
-				window[i] = kind == FftWindow.Hann ? 0.5 - 0.5 * Math.Cos(2 * Math.PI * i / size) : 1.0;
+				window[i] = 0.5 - 0.5 * Math.Cos(2 * Math.PI * i / size);
 			pending = new double[size];
 			return true;
 		}
@@ -96,8 +93,8 @@ namespace A
 				}
 			}
 			FastFourierTransform.FFT(false, order, data);
-			// Frames hop apart overlap size / hop times; the window applied twice averages 3/8 for Hann.
-			double gain = kind == FftWindow.Hann ? hop / (0.375 * size) : (double)hop / size;
+			// Frames hop apart overlap size / hop times; the Hann window applied twice averages 3/8.
+			double gain = hop / (0.375 * size);
 			for (int i = 0; i < size; i++)
 				pending[i] += data[i].X * window[i] * gain;
 			for (int i = 0; i < output.Length && i < hop; i++)

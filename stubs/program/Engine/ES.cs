@@ -3,7 +3,7 @@
 // it and polls Progress and IsDone. The render is done for real on a worker thread: the source (WAV or Ogg) is read,
 // each block goes through the engine's morph (pitch, timbre, equalizer, envelopes) and the effects (EngineDsp), and
 // the result is written as WAV (NAudio) or Ogg Vorbis (OggVorbisEncoder). MP3 and WMA encoders are not here: a render
-// to those formats is refused. Plug-in capture and translation clips are kept as handed over; no plug-in host runs.
+// to those formats is refused. An add-on's capture and translation clips are left out: no plug-in host runs.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -45,18 +45,6 @@ namespace A
 		private KS format;
 		private WS preset;
 		private readonly List<PostEffect> effects = new List<PostEffect>();
-		private readonly List<byte[]> clips = new List<byte[]>();
-		private bool clipsOn;
-		private double unvoicedMax;
-		private double unvoicedMin;
-		private IntPtr pluginWindow;
-		private string pluginName = string.Empty;
-		private bool pluginOn;
-		private bool pluginBypass;
-		private float pluginInput = 1f;
-		private float pluginOutput = 1f;
-		private readonly Dictionary<int, TO> regions = new Dictionary<int, TO>();
-		private object[] clipOptions;
 		private Thread worker;
 		private volatile bool cancelled;
 		private volatile bool done;
@@ -177,73 +165,58 @@ namespace A
 			if (effect != null) effects.Add(effect);
 		}
 
+		// An add-on's capture and its regions, the translation clips and the unvoiced-sound parser's range: no
+		// plug-in host, clip player or parser runs in a render, so these leave the render as it is.
 		public void SetPlugin(IntPtr window, string name)
 		{
-			pluginWindow = window;
-			pluginName = name ?? string.Empty;
 		}
 
 		public void SetPluginOn(bool on)
 		{
-			pluginOn = on;
 		}
 
 		public void SetPluginBypass(bool bypass)
 		{
-			pluginBypass = bypass;
 		}
 
 		public void SetPluginGains(float input, float output)
 		{
-			pluginInput = input;
-			pluginOutput = output;
 		}
 
 		public void AddPluginRegion(int left, int top, int right, int index, bool active, ref List<int> keys, ref List<int> values)
 		{
-			regions[index] = new TO { MY = left, YY = top, SY = right, PY = index, chx = active, chy = keys, chz = values };
 		}
 
 		public void SetRegionInverse(int index, float wetToInverse)
 		{
-			if (regions.ContainsKey(index)) regions[index].cib = wetToInverse;
 		}
 
 		public void SetRegionMix(int index, float wetToDry)
 		{
-			if (regions.ContainsKey(index)) regions[index].cia = wetToDry;
 		}
 
-		/// <summary>Takes the capture as set; no plug-in host runs here, so the render leaves it out.</summary>
 		public void ApplyPlugin()
 		{
 		}
 
 		public void SetClipOptions(int morphThreshold, bool inSilence, bool allowVoice, int replacePercent, bool mixVoice, bool oneShot, int timeSpace, int postVoiceTime)
 		{
-			clipOptions = new object[] { morphThreshold, inSilence, allowVoice, replacePercent, mixVoice, oneShot, timeSpace, postVoiceTime };
 		}
 
 		public void ClearClips()
 		{
-			clips.Clear();
 		}
 
 		public void AddClip(byte[] clip)
 		{
-			if (clip != null) clips.Add(clip);
 		}
 
 		public void SetClipsOn(bool on)
 		{
-			clipsOn = on;
 		}
 
-		/// <summary>Magnitudes between which the unvoiced-sound parser takes a block as unvoiced (kept; the render has no parser).</summary>
 		public void SetUnvoicedRange(double maxMagnitude, double minMagnitude)
 		{
-			unvoicedMax = maxMagnitude;
-			unvoicedMin = minMagnitude;
 		}
 
 		/// <summary>Starts the render on a worker thread.</summary>

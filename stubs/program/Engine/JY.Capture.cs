@@ -9,7 +9,6 @@ namespace A
 	public partial class JY
 	{
 		private readonly WC capture = new WC();
-		private bool captureOn;
 
 		/// <summary>Takes the capture's frame; false when there is none.</summary>
 		public bool MY(IntPtr handle, string name)
@@ -50,13 +49,9 @@ namespace A
 			}
 		}
 
-		/// <summary>Capture processing on or off.</summary>
+		/// <summary>Capture processing on or off (no plug-in host to run it).</summary>
 		public void CY(bool on)
 		{
-			lock (sync)
-			{
-				captureOn = on;
-			}
 		}
 
 		/// <summary>Capture effects enabled.</summary>
@@ -123,13 +118,9 @@ namespace A
 			}
 		}
 
-		/// <summary>Starts the capture with the regions as set.</summary>
+		/// <summary>Starts the capture with the regions as set (no plug-in host to run it).</summary>
 		public void RS()
 		{
-			lock (sync)
-			{
-				captureOn = capture.MY;
-			}
 		}
 
 		public void YY(int index, bool active)

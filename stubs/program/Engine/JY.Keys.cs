@@ -19,7 +19,6 @@ namespace A
 
 		private readonly List<HotKey> hotKeys = new List<HotKey>();
 		private readonly List<Form> hookedForms = new List<Form>();
-		private bool noDirectInput;
 		private bool talkKeyOn;
 		private bool talkKeyDown;
 		private Keys talkKey;
@@ -41,10 +40,9 @@ namespace A
 			hookedForms.Clear();
 		}
 
-		/// <summary>Joysticks are read without DirectInput.</summary>
+		/// <summary>Joysticks are read without DirectInput (no joystick here).</summary>
 		public void NY(bool on)
 		{
-			noDirectInput = on;
 		}
 
 		/// <summary>Push-to-talk: the microphone is open only while this key is held.</summary>

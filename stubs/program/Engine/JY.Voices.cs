@@ -8,12 +8,6 @@ namespace A
 	{
 		private readonly List<PostEffect> effectChain = new List<PostEffect>();
 
-		/// <summary>The effects the engine runs after the morph, in the order they were added.</summary>
-		public IList<PostEffect> Effects
-		{
-			get { return effectChain.AsReadOnly(); }
-		}
-
 		public void ClearEffects()
 		{
 			effectChain.Clear();

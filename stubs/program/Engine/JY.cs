@@ -36,17 +36,14 @@ namespace A
 		private int rate = 44100;
 		private int playbackRate = 44100;
 		private bool running;
-		private bool listen;
 		private bool bypass;
 		private bool microphoneOn = true;
-		private string playbackDevice = string.Empty;
 		private readonly EngineDsp.MorphState morph = new EngineDsp.MorphState();
 		private readonly EngineDsp.Morpher voiceMorpher = new EngineDsp.Morpher();
 		private readonly Dictionary<PostEffect, EngineDsp.EffectState> effectStates = new Dictionary<PostEffect, EngineDsp.EffectState>();
 		private PostEffect[] chainSnapshot = new PostEffect[0];
 		private float[] spectralPoints;
 		private bool backgroundCancellation;
-		private bool echoCancel;
 
 		private readonly List<Sound> preMorph = new List<Sound>();
 		private readonly List<Sound> postMorph = new List<Sound>();
@@ -149,22 +146,20 @@ namespace A
 		public void YY(Control owner, string input, string output, HS settings, bool listen, bool exclusive, float sampleRate,
 			int bits, int channels, bool useWas, string requestedInput)
 		{
-			Open(settings, listen, sampleRate, output);
+			Open(settings, sampleRate);
 		}
 
 		/// <summary>Opens the engine on devices by id.</summary>
 		public void MY(Control owner, Guid input, Guid output, HS settings, bool listen, bool exclusive, float sampleRate, int bits, int channels)
 		{
-			Open(settings, listen, sampleRate, output.ToString());
+			Open(settings, sampleRate);
 		}
 
-		private void Open(HS settings, bool listenOn, float sampleRate, string output)
+		private void Open(HS settings, float sampleRate)
 		{
 			lock (sync)
 			{
 				rate = sampleRate >= 8000f ? (int)sampleRate : 44100;
-				listen = listenOn;
-				playbackDevice = output ?? string.Empty;
 				EngineDsp.MorphState s = EngineDsp.MorphState.From(settings);
 				morph.Shift = s.Shift;
 				morph.Timbre = s.Timbre;
@@ -222,23 +217,15 @@ namespace A
 			get { return running; }
 		}
 
-		/// <summary>Listen: the morphed voice also goes to the playback device.</summary>
+		/// <summary>Listen: the morphed voice also goes to the playback device. The stand-in device plays nothing
+		/// out, so there is nothing to route.</summary>
 		public void MY(bool listenOn)
 		{
-			lock (sync)
-			{
-				listen = listenOn;
-			}
 		}
 
-		/// <summary>Listen through the given playback device.</summary>
+		/// <summary>Listen through the given playback device (see above).</summary>
 		public void HY(bool listenOn, string device)
 		{
-			lock (sync)
-			{
-				listen = listenOn;
-				playbackDevice = device ?? string.Empty;
-			}
 		}
 
 		public void SetBypass(bool on)
@@ -464,10 +451,6 @@ namespace A
 		/// <summary>Echo cancellation. The stand-in's output never reaches its microphone, so there is no echo to take out.</summary>
 		public void KY(bool on)
 		{
-			lock (sync)
-			{
-				echoCancel = on;
-			}
 		}
 
 		#endregion
@@ -542,13 +525,12 @@ namespace A
 			}
 		}
 
-		private void PlayDirect(float[] samples, double volume, string device)
+		private void PlayDirect(float[] samples, double volume)
 		{
 			lock (sync)
 			{
 				direct.Clear();
 				direct.Add(new Sound { Samples = samples, Volume = (float)volume });
-				playbackDevice = device ?? playbackDevice;
 				EnsurePump();
 			}
 		}
@@ -556,48 +538,48 @@ namespace A
 		/// <summary>Plays a buffer on the playback device of that name.</summary>
 		public void MY(string device, byte[] data, double volume, bool useWas)
 		{
-			PlayDirect(EngineDsp.Decode(data, playbackRate), volume, device);
+			PlayDirect(EngineDsp.Decode(data, playbackRate), volume);
 		}
 
 		public void MY(Control owner, Guid device, byte[] data, double volume)
 		{
-			PlayDirect(EngineDsp.Decode(data, playbackRate), volume, device.ToString());
+			PlayDirect(EngineDsp.Decode(data, playbackRate), volume);
 		}
 
 		/// <summary>Plays a file on the playback device of that name.</summary>
 		public void YY(string device, string file, double volume, bool useWas)
 		{
-			PlayDirect(EngineDsp.DecodeFile(file, playbackRate), volume, device);
+			PlayDirect(EngineDsp.DecodeFile(file, playbackRate), volume);
 		}
 
 		public void YY(string file, string device, bool isWave, double volume, bool useWas)
 		{
-			PlayDirect(EngineDsp.DecodeFile(file, playbackRate), volume, device);
+			PlayDirect(EngineDsp.DecodeFile(file, playbackRate), volume);
 		}
 
 		public void MY(Control owner, Guid device, string file, bool isWave, double volume)
 		{
-			PlayDirect(EngineDsp.DecodeFile(file, playbackRate), volume, device.ToString());
+			PlayDirect(EngineDsp.DecodeFile(file, playbackRate), volume);
 		}
 
 		public void MY(string file, string device, double volume, bool useWas)
 		{
-			PlayDirect(EngineDsp.DecodeFile(file, playbackRate), volume, device);
+			PlayDirect(EngineDsp.DecodeFile(file, playbackRate), volume);
 		}
 
 		public void MY(string file, Control owner, Guid device, double volume)
 		{
-			PlayDirect(EngineDsp.DecodeFile(file, playbackRate), volume, device.ToString());
+			PlayDirect(EngineDsp.DecodeFile(file, playbackRate), volume);
 		}
 
 		public void MY(string file, string device, double volume, int channels, bool useWas)
 		{
-			PlayDirect(EngineDsp.DecodeFile(file, playbackRate), volume, device);
+			PlayDirect(EngineDsp.DecodeFile(file, playbackRate), volume);
 		}
 
 		public void MY(string file, Control owner, Guid device, double volume, int channels)
 		{
-			PlayDirect(EngineDsp.DecodeFile(file, playbackRate), volume, device.ToString());
+			PlayDirect(EngineDsp.DecodeFile(file, playbackRate), volume);
 		}
 
 		/// <summary>A sound is playing on the playback device.</summary>

@@ -12,7 +12,7 @@ namespace ZalriDor.Security.Client.Helpers
 		/// <summary>A trial lasts seven days.</summary>
 		public const int TrialMinutes = 7 * 24 * 60;
 
-		private readonly int productId;
+		private readonly string path;
 		private DateTime started;
 		private DateTime seen;
 
@@ -20,27 +20,21 @@ namespace ZalriDor.Security.Client.Helpers
 
 		private TrialRecord(int productId)
 		{
-			this.productId = productId;
-		}
-
-		public static string PathOf(int productId)
-		{
-			return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "VoiceChanger", "licence",
+			path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "VoiceChanger", "licence",
 				"trial-" + productId.ToString(CultureInfo.InvariantCulture) + ".txt");
 		}
 
 		/// <summary>The product's record, its clock moved on to now; null when its trial never started.</summary>
 		public static TrialRecord Load(int productId)
 		{
-			string path = PathOf(productId);
-			if (!File.Exists(path))
+			TrialRecord record = new TrialRecord(productId);
+			if (!File.Exists(record.path))
 			{
 				return null;
 			}
-			TrialRecord record = new TrialRecord(productId);
 			try
 			{
-				string[] lines = File.ReadAllLines(path);
+				string[] lines = File.ReadAllLines(record.path);
 				record.started = new DateTime(long.Parse(lines[0], CultureInfo.InvariantCulture), DateTimeKind.Utc);
 				record.seen = new DateTime(long.Parse(lines[1], CultureInfo.InvariantCulture), DateTimeKind.Utc);
 				record.Affiliate = int.Parse(lines[2], CultureInfo.InvariantCulture);
@@ -80,7 +74,6 @@ namespace ZalriDor.Security.Client.Helpers
 
 		public void Save()
 		{
-			string path = PathOf(productId);
 			Directory.CreateDirectory(Path.GetDirectoryName(path));
 			File.WriteAllLines(path, new[]
 			{

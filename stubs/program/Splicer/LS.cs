@@ -2,7 +2,7 @@
 // playlist through it into one file. It opens the output, gets each entry's voice (HS), effects, plug-in
 // settings and clips, then the entry's span of decoded PCM, and at the end closes the file. Each span is morphed
 // and its effects applied for real (EngineDsp) and written as WAV (NAudio); other file types are refused (no
-// encoder here). Plug-in settings, clips and clip options are taken but not used: no plug-in host or clip mixer
+// encoder here). Plug-in settings, clips and clip options leave the render as it is: no plug-in host or clip mixer
 // runs here.
 using System;
 using System.Collections.Generic;
@@ -25,14 +25,6 @@ namespace A
 		private readonly EngineDsp.Morpher morpher = new EngineDsp.Morpher();
 		private readonly EngineDsp.EffectState effectState = new EngineDsp.EffectState();
 		private readonly List<PostEffect> effects = new List<PostEffect>();
-		private readonly List<byte[]> clips = new List<byte[]>();
-		private bool clipsOn;
-		private bool pluginOn;
-		private bool pluginBypass;
-		private IntPtr pluginWindow;
-		private string pluginName;
-		private float pluginInputGain = 1f;
-		private float pluginOutputGain = 1f;
 
 		/// <summary>The byte position reached in the span being rendered.</summary>
 		public long MY()
@@ -137,12 +129,10 @@ namespace A
 		/// <summary>Clears the clips.</summary>
 		public void PY()
 		{
-			clips.Clear();
 		}
 
 		public void MY(byte[] clip)
 		{
-			clips.Add(clip);
 		}
 
 		public void KY(int threshold, bool inSilence, bool allowVoice, int replacePercent, bool mixVoice, bool oneShot, int timeSpace, int postVoiceTime)
@@ -151,33 +141,26 @@ namespace A
 
 		public void MY(bool on)
 		{
-			clipsOn = on;
 		}
 
 		public void YY(bool on)
 		{
-			pluginOn = on;
 		}
 
 		public void MY(IntPtr window, string name)
 		{
-			pluginWindow = window;
-			pluginName = name;
 		}
 
 		public void SY(bool bypass)
 		{
-			pluginBypass = bypass;
 		}
 
 		public void YY(float gain)
 		{
-			pluginInputGain = gain;
 		}
 
 		public void SY(float gain)
 		{
-			pluginOutputGain = gain;
 		}
 
 		public bool MY(int left, int top, int type, int index, bool active, ref List<int> keys, ref List<int> values)
@@ -202,7 +185,6 @@ namespace A
 		public void YY()
 		{
 			effects.Clear();
-			clips.Clear();
 		}
 	}
 }

@@ -1,6 +1,6 @@
 // Stand-in for the wizard control library that the program's wizard dialogs are built on (outside code, not in the
 // repository). A Wizard shows one WizardPage at a time above a Back / Next (Finish) / Cancel button row. Pages tell
-// when they are left (CloseFromNext / CloseFromBack / CloseFromCancel: a handler may cancel or redirect) and shown
+// when they are left (CloseFromNext / CloseFromBack / CloseFromCancel: a handler may redirect) and shown
 // (ShowFromNext / ShowFromBack); the Finish button of a finish page closes the form with OK, Cancel with Cancel.
 using System;
 using System.Collections.Generic;
@@ -19,8 +19,6 @@ namespace A
 
 		/// <summary>The page that comes next; a handler may point it at another page.</summary>
 		public WizardPage Page { get; set; }
-
-		public bool Cancel { get; set; }
 	}
 
 	public delegate void PageEventHandler(object sender, PageEventArgs e);
@@ -95,20 +93,12 @@ namespace A
 
 		public bool NextEnabled
 		{
-			get { return nextButton.Enabled; }
 			set { nextButton.Enabled = value; }
 		}
 
 		public bool BackEnabled
 		{
-			get { return backButton.Enabled; }
 			set { backButton.Enabled = value; }
-		}
-
-		public bool CancelEnabled
-		{
-			get { return cancelButton.Enabled; }
-			set { cancelButton.Enabled = value; }
 		}
 
 		/// <summary>Shows the next page; on the last page it does nothing (the Finish button ends the wizard).</summary>
@@ -120,7 +110,7 @@ namespace A
 			PageEventArgs e = new PageEventArgs(pages[index + 1]);
 			page.RaiseClose(page.NextHandler, e);
 			// A handler that moved the wizard itself (BackTo, NextTo) has already shown its page.
-			if (e.Cancel || e.Page == null || page != pages[index]) return;
+			if (e.Page == null || page != pages[index]) return;
 			ActivatePage(e.Page, true);
 		}
 
@@ -128,7 +118,6 @@ namespace A
 		{
 			PageEventArgs e = new PageEventArgs(null);
 			page.RaiseClose(page.NextHandler, e);
-			if (e.Cancel) return;
 			Form form = FindForm();
 			if (form != null)
 			{
@@ -144,7 +133,7 @@ namespace A
 			if (index <= 0) return;
 			PageEventArgs e = new PageEventArgs(pages[index - 1]);
 			page.RaiseClose(page.BackHandler, e);
-			if (e.Cancel || e.Page == null) return;
+			if (e.Page == null) return;
 			ActivatePage(e.Page, false);
 		}
 
@@ -164,7 +153,6 @@ namespace A
 			{
 				PageEventArgs e = new PageEventArgs(page);
 				page.RaiseClose(page.CancelHandler, e);
-				if (e.Cancel) return;
 			}
 			CancelEventArgs args = new CancelEventArgs();
 			if (CloseFromCancel != null) CloseFromCancel(this, args);
