@@ -194,6 +194,7 @@ namespace A {
             }
             this.TP();
             this.DP();
+            this.SubscribeHub();
 
             PresetItem preset = PresetContainer.Instance.GetPreset(AppPreferences.Instance.LastPreset);
             if (preset == null || !preset.Loaded || !this.SY(preset, true)) {
@@ -220,7 +221,6 @@ namespace A {
             this.to.Start();
             this.tp.Start();
             this.tq.Start();
-            this.SubscribeHub();
 
             this.MY();
             if (NSY.MY(SingleInstance.ProductCode).Status == PSY.Trial) {
