@@ -244,8 +244,6 @@ namespace A {
                 this.ES();
             }
 
-            this.zr.Enabled = true;
-            this.zr.Start();
             this.EK();
             if (AppPreferences.Instance.StartMinimized) {
                 this.NS();
@@ -412,6 +410,17 @@ namespace A {
             hub.UHEvent += this.dzj;
             hub.OHEvent += this.YY;
             hub.IHEvent += this.dzk;
+            hub.ANEvent += this.MY;
+            hub.MEEvent += this.NewProfileRequested;
+            hub.GHEvent += this.TP;
+            hub.GLEvent += this.MY;
+            hub.LWEvent += this.EY;
+            hub.WWEvent += this.MY;
+            hub.MHEvent += this.SY;
+            hub.YHEvent += this.YY;
+            hub.SHEvent += this.NY;
+            hub.PHEvent += this.YY;
+            hub.KHEvent += this.KY;
         }
 
         /// <summary>
@@ -419,6 +428,13 @@ namespace A {
         /// </summary>
         private void AddOnsReloaded() {
             this.LY(this);
+        }
+
+        /// <summary>
+        /// The voice page's new-profile entry and the tweak page's button ask for a new learning profile.
+        /// </summary>
+        private void NewProfileRequested(object sender, bool prefs) {
+            this.MY(true, false, false);
         }
 
         /// <summary>
@@ -501,6 +517,17 @@ namespace A {
             hub.UHEvent -= this.dzj;
             hub.OHEvent -= this.YY;
             hub.IHEvent -= this.dzk;
+            hub.ANEvent -= this.MY;
+            hub.MEEvent -= this.NewProfileRequested;
+            hub.GHEvent -= this.TP;
+            hub.GLEvent -= this.MY;
+            hub.LWEvent -= this.EY;
+            hub.WWEvent -= this.MY;
+            hub.MHEvent -= this.SY;
+            hub.YHEvent -= this.YY;
+            hub.SHEvent -= this.NY;
+            hub.PHEvent -= this.YY;
+            hub.KHEvent -= this.KY;
         }
 
         private Form RequestMainForm() {
