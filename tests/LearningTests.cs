@@ -26,13 +26,13 @@ namespace VoiceChanger.Tests
             Directory.CreateDirectory(folder);
             // The store lives in the user's application data: it is put back as it was after each test.
             stored = File.Exists(store) ? File.ReadAllBytes(store) : null;
-            LearningSettings.Instance.Profiles = null;
+            LearningSettings.Instance.Profiles = new LearningProfile[0];
             AppPreferences.Instance.VoiceProfile = "Mine";
         }
 
         public void Dispose()
         {
-            LearningSettings.Instance.Profiles = null;
+            LearningSettings.Instance.Profiles = new LearningProfile[0];
             if (stored != null)
                 File.WriteAllBytes(store, stored);
             else if (File.Exists(store))
@@ -92,7 +92,7 @@ namespace VoiceChanger.Tests
 
             Assert.Equal(DialogResult.OK, Learn(new List<PresetItem> { voice }));
 
-            LearningSettings.Instance.Profiles = null;
+            LearningSettings.Instance.Profiles = new LearningProfile[0];
             LearningSettings.Instance.Load();
             LearningItem item = LearningSettings.Instance.GetLearningItem(voice);
             Assert.False(item.DefaultMode);
@@ -223,6 +223,10 @@ namespace VoiceChanger.Tests
                             asked++;
                             dialog.DialogResult = DialogResult.Yes;
                         }
+                        else if (dialog is AdLink)
+                        {
+                            dialog.Close();   // the tip of the day that the start opens
+                        }
                     }
                 };
                 failsafe.Tick += delegate { foreach (Form dialog in new List<Form>(Application.OpenForms.Cast())) if (dialog is ZC) dialog.Close(); };
@@ -231,10 +235,10 @@ namespace VoiceChanger.Tests
                 form.Show();
                 Splash.WaitUntilClosed();
                 // A fresh install has no profile: the question is asked and nothing else happens.
-                LearningSettings.Instance.Profiles = null;
+                LearningSettings.Instance.Profiles = new LearningProfile[0];
                 form.QY();
                 Assert.Equal(1, asked);
-                Assert.Null(LearningSettings.Instance.Profiles);
+                Assert.Empty(LearningSettings.Instance.Profiles);
 
                 LearningProfile profile = Profile(120);
                 AppPreferences.Instance.VoiceProfile = "Mine";   // the start read the stored settings

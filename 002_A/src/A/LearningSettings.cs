@@ -28,7 +28,7 @@ namespace A
 
         private LearningSettings()
         {
-            _learningProfiles = null;
+            _learningProfiles = new LearningProfile[0];
             _bDetectionSalvage = false;
         }
 
@@ -337,8 +337,8 @@ namespace A
                         // Check to see if we're importing a profile we already have
                         foreach (LearningProfile lp in _learningProfiles)
                         {
-                            // Profiles are matched by UniqueID, ignoring case. A null ID or a null
-                            // profile array throws and is swallowed, giving null.
+                            // Profiles are matched by UniqueID, ignoring case. A null ID throws and
+                            // is swallowed, giving null.
                             if (lp.UniqueID.ToLower() == _tmpProfile.UniqueID.ToLower())
                             {
                                 _lp = lp;
@@ -470,7 +470,7 @@ namespace A
         /// </summary>
         public void DeleteSettings()
         {
-            _learningProfiles = null;
+            _learningProfiles = new LearningProfile[0];
             string path = this.GetSettingsFilePath();            
             if (File.Exists(path))
             {

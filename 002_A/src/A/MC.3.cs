@@ -370,7 +370,7 @@ namespace A
 					// A default profile is created when there are no profiles, or when the first
 					// profile holds no items; the item then becomes its only entry and the
 					// default-mode item.
-					if (LearningSettings.Instance.Profiles == null || (LearningSettings.Instance.Profiles != null && LearningSettings.Instance.Profiles.Length != 0 && LearningSettings.Instance.Profiles[0].Items.Length == 0))
+					if (LearningSettings.Instance.Profiles.Length == 0 || (LearningSettings.Instance.Profiles != null && LearningSettings.Instance.Profiles.Length != 0 && LearningSettings.Instance.Profiles[0].Items.Length == 0))
 					{
 						string title = MorphVOXPro.MyResources.DEFAULT_PROFILE;
 						LearningProfile profile = new LearningProfile();

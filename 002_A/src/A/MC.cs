@@ -913,7 +913,7 @@ namespace A {
             DialogResult dialogResult = BL.UN(this, MorphVOXPro.MyResources.RESTORE_VOICE, MorphVOXPro.MyResources.RESTORE_VOICE_TITLE, MessageBoxButtons.YesNo);
 
             if (DialogResult.Yes == dialogResult) {
-                if ((LearningSettings.Instance.Profiles?.Length ?? 0) != 0) {
+                if (LearningSettings.Instance.Profiles.Length != 0) {
                     PresetItem presetItem = PresetContainer.Instance.GetPreset(AppPreferences.Instance.LastPreset);
                     if (presetItem != null) {
                         LearningProfile learningProfile = LearningSettings.Instance.GetProfile(AppPreferences.Instance.VoiceProfile);
@@ -935,7 +935,7 @@ namespace A {
         public void ZY() {
             DialogResult dialogResult = BL.UN(this, MorphVOXPro.MyResources.RESET_VOICE, MorphVOXPro.MyResources.RESET_VOICE_TITLE, MessageBoxButtons.YesNo);
             if (DialogResult.Yes == dialogResult) {
-                if ((LearningSettings.Instance.Profiles?.Length ?? 0) != 0) {
+                if (LearningSettings.Instance.Profiles.Length != 0) {
                     PresetItem presetItem = PresetContainer.Instance.GetPreset(AppPreferences.Instance.LastPreset);
                     if (presetItem != null) {
                         LearningProfile learningProfile = LearningSettings.Instance.GetProfile(AppPreferences.Instance.VoiceProfile);
