@@ -405,13 +405,15 @@ namespace A
                     string path = files2[0];
                     MemoryStream data = unzip.GetStream(path);
                     // Written into the app data folder under the entry's own file name,
-                    // overwriting any existing file with that name.
-                    FileStream fs = new FileStream(Path.Combine(this.GetAppDataFolder(), Path.GetFileName(path)), FileMode.Create, FileAccess.Write);
+                    // overwriting any existing file with that name; the profile points at it.
+                    tmpProfile.FilePath = Path.Combine(this.GetAppDataFolder(), Path.GetFileName(path));
+                    FileStream fs = new FileStream(tmpProfile.FilePath, FileMode.Create, FileAccess.Write);
                     byte [] buf = new byte[data.Length];
                     data.Read(buf, 0, (int)data.Length);
                     fs.Write(buf, 0, buf.Length);
                     fs.Close();
                     data.Close();
+                    Save();
                 }
             }
             return tmpProfile;
