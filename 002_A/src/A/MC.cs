@@ -607,6 +607,10 @@ namespace A {
                 ZC dialog = new ZC(presets, this.tk, this.dyk());
                 if (DialogResult.OK == dialog.ShowDialog(this)) {
                     LearningSettings.Instance.Save();
+                    if (newProfile) {
+                        // The learning dialog titles a profile made with no current title as the default profile.
+                        this.HY(MorphVOXPro.MyResources.DEFAULT_PROFILE);
+                    }
                 }
             }
 
