@@ -1063,8 +1063,14 @@ namespace A
             Dlg.UN(percent);
         }
 
+        /// <summary>
+        /// The finish comes last, after a failure too: the task lets go of the voice, which a later take reuses.
+        /// </summary>
         private void OnFinished(WG sender)
         {
+            sender.ProgressChanged -= this.OnProgress;
+            sender.AnalysisFinished -= this.OnFinished;
+            sender.AnalysisFailed -= this.OnFailed;
             Dlg.UN(true);
         }
 
