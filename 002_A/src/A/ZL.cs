@@ -335,7 +335,6 @@ namespace A
         NN,
         CN,
         MN,
-        UN,
-        Delete
+        UN
     }
 }
