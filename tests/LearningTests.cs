@@ -41,9 +41,8 @@ namespace VoiceChanger.Tests
         }
 
         // A sawtooth voice of the given pitch, 16-bit mono WAV at 44.1 kHz.
-        string Voice(string name, double hz, double seconds = 1.5)
+        internal static string Sawtooth(string path, double hz, double seconds)
         {
-            string path = Path.Combine(folder, name);
             using (var writer = new WaveFileWriter(path, new WaveFormat(44100, 16, 1)))
             {
                 int count = (int)(seconds * 44100);
@@ -54,6 +53,11 @@ namespace VoiceChanger.Tests
                 }
             }
             return path;
+        }
+
+        string Voice(string name, double hz, double seconds = 1.5)
+        {
+            return Sawtooth(Path.Combine(folder, name), hz, seconds);
         }
 
         // A voice whose preset archive holds its target sample.
@@ -281,13 +285,7 @@ namespace VoiceChanger.Tests
 
         string Voice(string name, double hz, double seconds)
         {
-            string path = Path.Combine(folder, name);
-            using (var writer = new WaveFileWriter(path, new WaveFormat(44100, 16, 1)))
-            {
-                for (int i = 0; i < (int)(seconds * 44100); i++)
-                    writer.WriteSample((float)(0.5 * (2 * (i * hz / 44100 % 1.0) - 1)));
-            }
-            return path;
+            return LearningTests.Sawtooth(Path.Combine(folder, name), hz, seconds);
         }
 
         static WG Analysed(NG voices, string name, string file)
