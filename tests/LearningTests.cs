@@ -26,13 +26,13 @@ namespace VoiceChanger.Tests
             Directory.CreateDirectory(folder);
             // The store lives in the user's application data: it is put back as it was after each test.
             stored = File.Exists(store) ? File.ReadAllBytes(store) : null;
-            LearningSettings.Instance.Profiles = null;
+            LearningSettings.Instance.Profiles = new LearningProfile[0];
             AppPreferences.Instance.VoiceProfile = "Mine";
         }
 
         public void Dispose()
         {
-            LearningSettings.Instance.Profiles = null;
+            LearningSettings.Instance.Profiles = new LearningProfile[0];
             if (stored != null)
                 File.WriteAllBytes(store, stored);
             else if (File.Exists(store))
@@ -41,9 +41,8 @@ namespace VoiceChanger.Tests
         }
 
         // A sawtooth voice of the given pitch, 16-bit mono WAV at 44.1 kHz.
-        string Voice(string name, double hz, double seconds = 1.5)
+        internal static string Sawtooth(string path, double hz, double seconds)
         {
-            string path = Path.Combine(folder, name);
             using (var writer = new WaveFileWriter(path, new WaveFormat(44100, 16, 1)))
             {
                 int count = (int)(seconds * 44100);
@@ -54,6 +53,11 @@ namespace VoiceChanger.Tests
                 }
             }
             return path;
+        }
+
+        string Voice(string name, double hz, double seconds = 1.5)
+        {
+            return Sawtooth(Path.Combine(folder, name), hz, seconds);
         }
 
         // A voice whose preset archive holds its target sample.
@@ -92,7 +96,7 @@ namespace VoiceChanger.Tests
 
             Assert.Equal(DialogResult.OK, Learn(new List<PresetItem> { voice }));
 
-            LearningSettings.Instance.Profiles = null;
+            LearningSettings.Instance.Profiles = new LearningProfile[0];
             LearningSettings.Instance.Load();
             LearningItem item = LearningSettings.Instance.GetLearningItem(voice);
             Assert.False(item.DefaultMode);
@@ -223,6 +227,10 @@ namespace VoiceChanger.Tests
                             asked++;
                             dialog.DialogResult = DialogResult.Yes;
                         }
+                        else if (dialog is AdLink)
+                        {
+                            dialog.Close();   // the tip of the day that the start opens
+                        }
                     }
                 };
                 failsafe.Tick += delegate { foreach (Form dialog in new List<Form>(Application.OpenForms.Cast())) if (dialog is ZC) dialog.Close(); };
@@ -231,10 +239,10 @@ namespace VoiceChanger.Tests
                 form.Show();
                 Splash.WaitUntilClosed();
                 // A fresh install has no profile: the question is asked and nothing else happens.
-                LearningSettings.Instance.Profiles = null;
+                LearningSettings.Instance.Profiles = new LearningProfile[0];
                 form.QY();
                 Assert.Equal(1, asked);
-                Assert.Null(LearningSettings.Instance.Profiles);
+                Assert.Empty(LearningSettings.Instance.Profiles);
 
                 LearningProfile profile = Profile(120);
                 AppPreferences.Instance.VoiceProfile = "Mine";   // the start read the stored settings
@@ -277,13 +285,7 @@ namespace VoiceChanger.Tests
 
         string Voice(string name, double hz, double seconds)
         {
-            string path = Path.Combine(folder, name);
-            using (var writer = new WaveFileWriter(path, new WaveFormat(44100, 16, 1)))
-            {
-                for (int i = 0; i < (int)(seconds * 44100); i++)
-                    writer.WriteSample((float)(0.5 * (2 * (i * hz / 44100 % 1.0) - 1)));
-            }
-            return path;
+            return LearningTests.Sawtooth(Path.Combine(folder, name), hz, seconds);
         }
 
         static WG Analysed(NG voices, string name, string file)

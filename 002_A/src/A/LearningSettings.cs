@@ -28,7 +28,7 @@ namespace A
 
         private LearningSettings()
         {
-            _learningProfiles = null;
+            _learningProfiles = new LearningProfile[0];
             _bDetectionSalvage = false;
         }
 
@@ -337,8 +337,8 @@ namespace A
                         // Check to see if we're importing a profile we already have
                         foreach (LearningProfile lp in _learningProfiles)
                         {
-                            // Profiles are matched by UniqueID, ignoring case. A null ID or a null
-                            // profile array throws and is swallowed, giving null.
+                            // Profiles are matched by UniqueID, ignoring case. A null ID throws and
+                            // is swallowed, giving null.
                             if (lp.UniqueID.ToLower() == _tmpProfile.UniqueID.ToLower())
                             {
                                 _lp = lp;
@@ -405,13 +405,15 @@ namespace A
                     string path = files2[0];
                     MemoryStream data = unzip.GetStream(path);
                     // Written into the app data folder under the entry's own file name,
-                    // overwriting any existing file with that name.
-                    FileStream fs = new FileStream(Path.Combine(this.GetAppDataFolder(), Path.GetFileName(path)), FileMode.Create, FileAccess.Write);
+                    // overwriting any existing file with that name; the profile points at it.
+                    tmpProfile.FilePath = Path.Combine(this.GetAppDataFolder(), Path.GetFileName(path));
+                    FileStream fs = new FileStream(tmpProfile.FilePath, FileMode.Create, FileAccess.Write);
                     byte [] buf = new byte[data.Length];
                     data.Read(buf, 0, (int)data.Length);
                     fs.Write(buf, 0, buf.Length);
                     fs.Close();
                     data.Close();
+                    Save();
                 }
             }
             return tmpProfile;
@@ -470,7 +472,7 @@ namespace A
         /// </summary>
         public void DeleteSettings()
         {
-            _learningProfiles = null;
+            _learningProfiles = new LearningProfile[0];
             string path = this.GetSettingsFilePath();            
             if (File.Exists(path))
             {

@@ -194,6 +194,7 @@ namespace A {
             }
             this.TP();
             this.DP();
+            this.SubscribeHub();
 
             PresetItem preset = PresetContainer.Instance.GetPreset(AppPreferences.Instance.LastPreset);
             if (preset == null || !preset.Loaded || !this.SY(preset, true)) {
@@ -220,7 +221,6 @@ namespace A {
             this.to.Start();
             this.tp.Start();
             this.tq.Start();
-            this.SubscribeHub();
 
             this.MY();
             if (NSY.MY(SingleInstance.ProductCode).Status == PSY.Trial) {
@@ -244,8 +244,6 @@ namespace A {
                 this.ES();
             }
 
-            this.zr.Enabled = true;
-            this.zr.Start();
             this.EK();
             if (AppPreferences.Instance.StartMinimized) {
                 this.NS();
@@ -412,6 +410,17 @@ namespace A {
             hub.UHEvent += this.dzj;
             hub.OHEvent += this.YY;
             hub.IHEvent += this.dzk;
+            hub.ANEvent += this.MY;
+            hub.MEEvent += this.NewProfileRequested;
+            hub.GHEvent += this.TP;
+            hub.GLEvent += this.MY;
+            hub.LWEvent += this.EY;
+            hub.WWEvent += this.MY;
+            hub.MHEvent += this.SY;
+            hub.YHEvent += this.YY;
+            hub.SHEvent += this.NY;
+            hub.PHEvent += this.YY;
+            hub.KHEvent += this.KY;
         }
 
         /// <summary>
@@ -419,6 +428,13 @@ namespace A {
         /// </summary>
         private void AddOnsReloaded() {
             this.LY(this);
+        }
+
+        /// <summary>
+        /// The voice page's new-profile entry and the tweak page's button ask for a new learning profile.
+        /// </summary>
+        private void NewProfileRequested(object sender, bool prefs) {
+            this.MY(true, false, false);
         }
 
         /// <summary>
@@ -501,6 +517,17 @@ namespace A {
             hub.UHEvent -= this.dzj;
             hub.OHEvent -= this.YY;
             hub.IHEvent -= this.dzk;
+            hub.ANEvent -= this.MY;
+            hub.MEEvent -= this.NewProfileRequested;
+            hub.GHEvent -= this.TP;
+            hub.GLEvent -= this.MY;
+            hub.LWEvent -= this.EY;
+            hub.WWEvent -= this.MY;
+            hub.MHEvent -= this.SY;
+            hub.YHEvent -= this.YY;
+            hub.SHEvent -= this.NY;
+            hub.PHEvent -= this.YY;
+            hub.KHEvent -= this.KY;
         }
 
         private Form RequestMainForm() {
@@ -580,6 +607,10 @@ namespace A {
                 ZC dialog = new ZC(presets, this.tk, this.dyk());
                 if (DialogResult.OK == dialog.ShowDialog(this)) {
                     LearningSettings.Instance.Save();
+                    if (newProfile) {
+                        // The learning dialog titles a profile made with no current title as the default profile.
+                        this.HY(MorphVOXPro.MyResources.DEFAULT_PROFILE);
+                    }
                 }
             }
 
@@ -886,7 +917,7 @@ namespace A {
             DialogResult dialogResult = BL.UN(this, MorphVOXPro.MyResources.RESTORE_VOICE, MorphVOXPro.MyResources.RESTORE_VOICE_TITLE, MessageBoxButtons.YesNo);
 
             if (DialogResult.Yes == dialogResult) {
-                if ((LearningSettings.Instance.Profiles?.Length ?? 0) != 0) {
+                if (LearningSettings.Instance.Profiles.Length != 0) {
                     PresetItem presetItem = PresetContainer.Instance.GetPreset(AppPreferences.Instance.LastPreset);
                     if (presetItem != null) {
                         LearningProfile learningProfile = LearningSettings.Instance.GetProfile(AppPreferences.Instance.VoiceProfile);
@@ -908,7 +939,7 @@ namespace A {
         public void ZY() {
             DialogResult dialogResult = BL.UN(this, MorphVOXPro.MyResources.RESET_VOICE, MorphVOXPro.MyResources.RESET_VOICE_TITLE, MessageBoxButtons.YesNo);
             if (DialogResult.Yes == dialogResult) {
-                if ((LearningSettings.Instance.Profiles?.Length ?? 0) != 0) {
+                if (LearningSettings.Instance.Profiles.Length != 0) {
                     PresetItem presetItem = PresetContainer.Instance.GetPreset(AppPreferences.Instance.LastPreset);
                     if (presetItem != null) {
                         LearningProfile learningProfile = LearningSettings.Instance.GetProfile(AppPreferences.Instance.VoiceProfile);
