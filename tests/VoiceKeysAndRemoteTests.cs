@@ -20,23 +20,8 @@ namespace VoiceChanger.Tests
     /// a hot key set on the hot-key page NI, and the quick voice keys set in QT.
     /// </summary>
     [Collection("Start")]
-    public class VoiceKeysAndRemoteTests : IDisposable
+    public class VoiceKeysAndRemoteTests : ShippedVoices
     {
-        readonly string folder = Path.Combine(Path.GetTempPath(), "voicekeys-" + Guid.NewGuid().ToString("N"));
-        readonly string keptConfig = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
-
-        public VoiceKeysAndRemoteTests()
-        {
-            Directory.CreateDirectory(folder);
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", folder);
-            MainWindow.InstallVoices();
-        }
-
-        public void Dispose()
-        {
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", keptConfig);
-        }
-
         // A loaded voice other than the one the window has now.
         static ZalriDor.VoiceMorph.PresetItem OtherVoice()
         {
@@ -66,6 +51,7 @@ namespace VoiceChanger.Tests
             }
             finally
             {
+                AppPreferences.Instance.RemotingServer = false;
                 foreach (IChannel channel in ChannelServices.RegisteredChannels)
                     ChannelServices.UnregisterChannel(channel);
             }
@@ -136,6 +122,30 @@ namespace VoiceChanger.Tests
     }
 
     /// <summary>
+    /// A settings folder (XDG_CONFIG_HOME) of each test that holds the voices the program ships: the program's own folder
+    /// is the test host's here, so they go into the user's voice folder, where the program finds them too.
+    /// </summary>
+    public abstract class ShippedVoices : IDisposable
+    {
+        protected readonly string folder = Path.Combine(Path.GetTempPath(), "voices-" + Guid.NewGuid().ToString("N"));
+        readonly string keptConfig = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
+
+        protected ShippedVoices()
+        {
+            Directory.CreateDirectory(folder);
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", folder);
+            string shipped = Path.Combine(Path.GetDirectoryName(typeof(MC).Assembly.Location), "Presets");
+            foreach (string file in Directory.GetFiles(shipped))
+                File.Copy(file, Path.Combine(PresetContainer.Instance.GetPresetFolder(PresetContainer.FolderLocation.UserAppData, true), Path.GetFileName(file)), true);
+        }
+
+        public void Dispose()
+        {
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", keptConfig);
+        }
+    }
+
+    /// <summary>
     /// The main window as Program starts it (SingleInstance: licence check, one copy), with a job run once it is shown
     /// and its splash has gone; then it closes.
     /// </summary>
@@ -176,17 +186,6 @@ namespace VoiceChanger.Tests
             ForgetRunningCopy();
             if (failure != null) ExceptionDispatchInfo.Capture(failure).Throw();
             user.ThrowFailure();
-        }
-
-        /// <summary>
-        /// The voices that ship with the program, where the program finds them: its own folder is the test host's here,
-        /// so they go into the user's voice folder of this test.
-        /// </summary>
-        public static void InstallVoices()
-        {
-            string shipped = Path.Combine(Path.GetDirectoryName(typeof(MC).Assembly.Location), "Presets");
-            foreach (string file in Directory.GetFiles(shipped))
-                File.Copy(file, Path.Combine(PresetContainer.Instance.GetPresetFolder(PresetContainer.FolderLocation.UserAppData, true), Path.GetFileName(file)), true);
         }
 
         // A start earlier in this test process keeps its named mutex, which makes the next start a second copy.

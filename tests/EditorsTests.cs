@@ -1,0 +1,163 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using A;
+using NAudio.Wave;
+using NAudio.Wave.SampleProviders;
+using Xunit;
+
+namespace VoiceChanger.Tests
+{
+    /// <summary>
+    /// The tools that make or change files and settings: the file-morph wizard EX, the add-on voice splicer MO, the
+    /// background manager SM and the spectral envelope editor AmplitudeRangeForm.
+    /// </summary>
+    [Collection("Start")]
+    public class EditorsTests : ShippedVoices
+    {
+        // A 440 Hz sine as a 16-bit mono WAV file.
+        string Tone(string name, double seconds)
+        {
+            string path = Path.Combine(folder, name);
+            var tone = new SignalGenerator(44100, 1) { Frequency = 440, Gain = 0.5, Type = SignalGeneratorType.Sin };
+            WaveFileWriter.CreateWaveFile16(path, tone.Take(TimeSpan.FromSeconds(seconds)));
+            return path;
+        }
+
+        // Frequency of the first channel between two times, from its zero crossings.
+        static double Frequency(string wav, double from, double to)
+        {
+            using (var reader = new WaveFileReader(wav))
+            {
+                ISampleProvider samples = reader.ToSampleProvider();
+                int channels = samples.WaveFormat.Channels, rate = samples.WaveFormat.SampleRate;
+                var buffer = new float[(int)(to * rate) * channels];
+                int read = samples.Read(buffer, 0, buffer.Length), crossings = 0;
+                for (int i = (int)(from * rate) + 1; i < read / channels; i++)
+                    if ((buffer[(i - 1) * channels] < 0) != (buffer[i * channels] < 0)) crossings++;
+                return crossings / 2.0 / (read / channels / (double)rate - from);
+            }
+        }
+
+        [Fact]
+        public void TheFileMorphWizardWritesTheFileThroughTheCurrentVoice()
+        {
+            string source = Tone("voice.wav", 2);
+            string output = Path.Combine(folder, "morphed.wav");
+            string error = null;
+            float shift = 0;
+            var user = new User().At<EX>(wizard =>
+            {
+                // Next past the introduction, the source typed, Next past the clean-up, the output chosen, Next to morph.
+                Wizard pages = MainWindow.All<Wizard>(wizard).Single();
+                pages.Next();
+                MainWindow.Field<TextBox>(wizard, "_sourcePath").Text = source;
+                pages.Next();
+                pages.Next();
+                MainWindow.Click(MainWindow.Field<Control>(wizard, "OutputConfigure"));
+                MainWindow.Until(() => MainWindow.Field<TextBox>(wizard, "_destPath").Text.Length > 0);
+                pages.Next();
+                Label failed = MainWindow.Field<Label>(wizard, "ErrorLabel");
+                MainWindow.Until(() => MainWindow.Field<Button>(wizard, "DonePlayButton").Visible || failed.Visible);
+                error = failed.Visible ? failed.Text : null;
+                wizard.Close();
+            }).AtFileDialog(output);
+            MainWindow.Run(user, form =>
+            {
+                shift = PresetContainer.Instance.GetPreset(AppPreferences.Instance.LastPreset).PitchShift;
+                MainWindow.Field<ToolStripItem>(form, "wj").PerformClick();
+            });
+            Assert.Null(error);
+            Assert.InRange(Frequency(output, 0.5, 1.5), 440 * shift - 20, 440 * shift + 20);
+        }
+
+        [Fact(Skip = "The engine stand-in's morph record HS (stubs/program/Engine/HS.cs) holds no envelopes until set, and morphs only with MorphOn; the splicer's conversion of a voice fills the envelope in place and sets no MorphOn.")]
+        public void TheVoiceSplicerRendersEachPartOfItsPlaylistWithItsOwnVoice()
+        {
+            PresetContainer.Instance.Load();
+            ZalriDor.VoiceMorph.PresetItem voice = PresetContainer.Instance.Presets.First(p => p.PitchShift > 1);
+            string source = Tone("speech.wav", 2), output = Path.Combine(folder, "spliced.wav");
+            // What an add-on gets from the program: the splicer handler of its application interface.
+            var splicer = (ZalriDor.MorphVOX.PluginInterface.IAppPlugVoiceSplicerHandler)new OU()
+                .GetAppHandler(ZalriDor.MorphVOX.PluginInterface.AppHandlerTypes.VoiceSplicerHandler);
+            splicer.LoadFile(0, source);
+            string entry = "<{0}><FileName>{1}</FileName><StartTime>{2}</StartTime><EndTime>{3}</EndTime><PresetID>{4}</PresetID></{0}>";
+            splicer.SendPlaylist("<" + SJ.MY(65835) + ">"
+                + string.Format(entry, SJ.MY(65872), source, "00:00:00", "00:00:01", voice.PresetID)
+                + string.Format(entry, SJ.MY(65872), source, "00:00:01", "00:00:02", Guid.Empty)
+                + "</" + SJ.MY(65835) + ">");
+
+            splicer.RenderToFile(output, "Wave", splicer.GetOutputPresets("Wave")[0], TimeSpan.Zero, TimeSpan.FromSeconds(2), 1f);
+
+            Assert.InRange(Frequency(output, 0.2, 0.8), 440 * voice.PitchShift - 20, 440 * voice.PitchShift + 20);
+            Assert.InRange(Frequency(output, 1.2, 1.8), 420, 460);
+        }
+
+        [Fact]
+        public void TheBackgroundManagerAddsAUserBackgroundAndDeletesIt()
+        {
+            string sound = Tone("rain.wav", 1);
+            ZalriDor.VoiceMorph.BackgroundItem added = null;
+            var listed = new List<bool>();
+            var user = new User().At<SM>(manager =>
+            {
+                // Add: a sound and a title in the add dialog. Then the new background selected and deleted.
+                ListBox list = MainWindow.Field<ListBox>(manager, "packListBox");
+                MainWindow.Click(MainWindow.Field<Control>(manager, "addButton"));
+                added = manager.Item;
+                listed.Add(list.Items.Contains(added));
+                list.SelectedItem = added;
+                MainWindow.Click(MainWindow.Field<Control>(manager, "deleteButton"));
+                listed.Add(list.Items.Contains(added));
+                MainWindow.Click(MainWindow.Field<Control>(manager, "okButton"));
+            }).At<DB>(dialog =>
+            {
+                MainWindow.Click(MainWindow.Field<Control>(dialog, "m_ButtonBrowse"));
+                MainWindow.Field<TextBox>(dialog, "m_TitleBox").Text = "Rain";
+                MainWindow.Click(MainWindow.Field<Control>(dialog, "m_ButtonOK"));
+            }).AtFileDialog(sound).At<BL>(question => MainWindow.Click(MainWindow.Field<Control>(question, "okButton")));
+            MainWindow.Run(user, form =>
+            {
+                // The backgrounds page through its link, then its manage button.
+                MainWindow.Click(form.Controls.Find(SJ.MY(11814), true)[0]);
+                MainWindow.Click(MainWindow.Field<Control>(form.Controls.Find(SJ.MY(8040), true)[0], "manageButton"));
+            });
+            Assert.Equal(new[] { true, false }, listed);
+            Assert.Equal(File.ReadAllBytes(sound), File.ReadAllBytes(Path.Combine(added.Directory, added.SoundFile)));
+            var saved = new ZalriDor.VoiceMorph.BackgroundItem();
+            Assert.True(saved.LoadFromXmlFile(Path.Combine(added.Directory, added.XmlFileName)));
+            Assert.Equal("Rain", saved.Title);
+            Assert.Equal(added.ID.ToString(), AppPreferences.Instance.BackgroundFile);
+        }
+
+        [Fact(Skip = "AmplitudeRangeForm reads its layout and draw-mode names from a .resx (A.AmplitudeRangeForm.resx) that is not in the repository.")]
+        public void APointMovedInTheEnvelopeEditorIsWhatTheVoiceKeeps()
+        {
+            ZalriDor.VoiceMorph.PresetItem voice = null;
+            var user = new User().At<AmplitudeRangeForm>(editor =>
+            {
+                // A point added in the middle of the curve and dragged up to half the amplitude; then OK. The curve's
+                // plot lies inside margins of 33 (left), 20 (right), 25 (top) and 30 (bottom) pixels.
+                XB curve = MainWindow.Field<XB>(editor, "loudnessDisplay");
+                Rectangle area = curve.ClientRectangle;
+                int x = 33 + (area.Width - 53) / 2, top = 25, height = area.Height - 55;
+                MainWindow.Raise(curve, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, x, top + height / 2, 0));
+                MainWindow.Raise(curve, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, x, top + height / 4, 0));
+                MainWindow.Raise(curve, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, x, top + height / 4, 0));
+                MainWindow.Click(MainWindow.Field<Control>(editor, "okButton"));
+            });
+            MainWindow.Run(user, form =>
+            {
+                voice = PresetContainer.Instance.GetPreset(AppPreferences.Instance.LastPreset);
+                using (var editor = new AmplitudeRangeForm())
+                    editor.ShowDialog(form);
+            });
+            LearningSettings.Instance.Load();
+            var kept = LearningSettings.Instance.GetLearningItem(voice).SpectralPoints;
+            Assert.Contains(kept, p => Math.Abs(p.Range - 0.5) < 0.01 && Math.Abs(p.Amplitude - 0.5) < 0.01);
+        }
+    }
+}
