@@ -523,7 +523,7 @@ namespace A {
 		}
 		public void UN(object UN, float NN) {
 			if (base.InvokeRequired) {
-				PitchEventHandler oR = this.UN;
+				OR oR = this.UN;
 				IAsyncResult iAsyncResult = base.BeginInvoke(oR, new object[]
 				{
 					UN,
@@ -539,7 +539,7 @@ namespace A {
 		}
 		public void CN(object UN, float NN, float CN) {
 			if (base.InvokeRequired) {
-				ShiftHandler zR = this.CN;
+				ZR zR = this.CN;
 				IAsyncResult iAsyncResult = base.BeginInvoke(zR, new object[]
 				{
 					UN,
@@ -572,7 +572,7 @@ namespace A {
 			if (flag) {
 				bool id = eav();
 			}
-			IPanel zB = ebp(KD.UN(8276));
+			ZB zB = ebp(KD.UN(8276));
 			if (zB != null) {
 				((QB)zB).UN();
 			}
@@ -593,7 +593,7 @@ namespace A {
 		}
 		public void EN(object UN) {
 			if (base.InvokeRequired) {
-				SenderHandler pR = this.EN;
+				PR pR = this.EN;
 				IAsyncResult iAsyncResult = base.BeginInvoke(pR, new object[]
 				{
 					UN
@@ -644,7 +644,7 @@ namespace A {
 		}
 		public void NN(object UN, bool NN, int CN = -1) {
 			if (base.InvokeRequired) {
-				LofiHandler iR = this.NN;
+				IR iR = this.NN;
 				IAsyncResult iAsyncResult = base.BeginInvoke(iR, new object[]
 				{
 					UN,

@@ -282,7 +282,7 @@ namespace A
 				this.recordTimer.Interval = 250;
 				this.recordTimer.Enabled = true;
 				this.recordTimer.Start();
-				this.recordButton.Text = MorphVOXPro.MyResources.STOP;
+				this.recordButton.Text = IP.STOP;
 				this.listenButton.Enabled = false;
 				return;
 			}
@@ -314,13 +314,13 @@ namespace A
 			{
 				this.wizard.UN = true;
 			}
-			this.recordButton.Text = MorphVOXPro.MyResources.RECORD;
+			this.recordButton.Text = IP.RECORD;
 			this.listenButton.Enabled = true;
 			this.recordingDone = true;
 		}
 		private void ListenButton_Click(object sender, EventArgs e)
 		{
-			if (this.listenButton.Text == MorphVOXPro.MyResources.STOP)
+			if (this.listenButton.Text == IP.STOP)
 			{
 				this.StopListening();
 				return;
@@ -335,7 +335,7 @@ namespace A
 				{
 					this.audioEngine.UN(this.recordingFile, this, this.playbackDeviceId, 1.0);
 				}
-				this.listenButton.Text = MorphVOXPro.MyResources.STOP;
+				this.listenButton.Text = IP.STOP;
 				FileInfo fileInfo = new FileInfo(this.recordingFile);
 				// The interval is whole seconds from Length / 44100 / 2, done in integer division,
 				// times 1000. For example, 882,000 bytes gives 20 then 10, so 10,000 ms. Anything
@@ -354,7 +354,7 @@ namespace A
 			this.listenTimer.Stop();
 			this.listenTimer.Enabled = false;
 			this.audioEngine.ZN();
-			this.listenButton.Text = MorphVOXPro.MyResources.LISTEN;
+			this.listenButton.Text = IP.LISTEN;
 			// Finishing playback re-enables Next only after a recording was completed and its file
 			// is non-empty.
 			if (this.recordingDone)
@@ -370,11 +370,11 @@ namespace A
 		{
 			if (this.previewCheckBox.Checked)
 			{
-				this.previewCheckBox.Text = MorphVOXPro.MyResources.STOP_PREVIEW;
+				this.previewCheckBox.Text = IP.STOP_PREVIEW;
 				this.StartPreview();
 				return;
 			}
-			this.previewCheckBox.Text = MorphVOXPro.MyResources.PREVEW_AUDIO;
+			this.previewCheckBox.Text = IP.PREVEW_AUDIO;
 			this.StopPreview();
 		}
 		private void StartPreview()
@@ -854,7 +854,7 @@ namespace A
 			}
 			else
 			{
-				this.errorLabel.Text = MorphVOXPro.MyResources.FORMAT_ERROR_NR;
+				this.errorLabel.Text = IP.FORMAT_ERROR_NR;
 				this.errorLabel.Visible = true;
 				this.wizard.NN();
 			}
@@ -882,7 +882,7 @@ namespace A
 					string text = (string)current;
 					if (translationPreset)
 					{
-						nH.UN = string.Format(MorphVOXPro.MyResources.LOADING_CLIPS, num, preset.TranslationClips.Count);
+						nH.UN = string.Format(IP.LOADING_CLIPS, num, preset.TranslationClips.Count);
 						nH.Update();
 					}
 					num++;
@@ -912,14 +912,14 @@ namespace A
 			// The clamp keeps ProgressBar.Value inside its range, because values outside
 			// Minimum..Maximum throw. The label still shows the raw percent.
 			this.progressBar.Value = Math.Min(100, Math.Max(0, percent));
-			this.statusLabel.Text = MorphVOXPro.MyResources.MORPHING_FILE;
-			this.percentLabel.Text = string.Format(MorphVOXPro.MyResources.PERCENT_COMPLETE, percent);
+			this.statusLabel.Text = IP.MORPHING_FILE;
+			this.percentLabel.Text = string.Format(IP.PERCENT_COMPLETE, percent);
 		}
 		private void Morpher_Completed(object sender, bool failed, string message)
 		{
 			if (base.InvokeRequired)
 			{
-				ResultHandler method = new ResultHandler(this.Morpher_Completed);
+				SR method = new SR(this.Morpher_Completed);
 				IAsyncResult asyncResult = base.BeginInvoke(method, new object[]
 				{
 					sender,
@@ -936,14 +936,14 @@ namespace A
 				this.errorLabel.Visible = true;
 				this.playButton.Visible = false;
 				this.openExternallyCheckBox.Visible = false;
-				this.statusLabel.Text = MorphVOXPro.MyResources.MORPHING_INCOMPLETE;
+				this.statusLabel.Text = IP.MORPHING_INCOMPLETE;
 			}
 			else
 			{
 				this.errorLabel.Visible = false;
 				this.playButton.Visible = true;
 				this.openExternallyCheckBox.Visible = true;
-				this.statusLabel.Text = MorphVOXPro.MyResources.MORPHING_COMPLETE;
+				this.statusLabel.Text = IP.MORPHING_COMPLETE;
 			}
 			this.wizard.UN = false;
 			this.wizard.NN = false;
@@ -1003,7 +1003,7 @@ namespace A
 				this.playTimer.Stop();
 				this.playTimer.Enabled = false;
 				this.audioEngine.ZN();
-				this.playButton.Text = MorphVOXPro.MyResources.PLAY;
+				this.playButton.Text = IP.PLAY;
 				return;
 			}
 			if (this.outputFileTextBox.Text.Length > 0 && File.Exists(this.outputFileTextBox.Text))
@@ -1045,7 +1045,7 @@ namespace A
 					this.playTimer.Enabled = true;
 					this.playTimer.Start();
 					this.playing = true;
-					this.playButton.Text = MorphVOXPro.MyResources.STOP;
+					this.playButton.Text = IP.STOP;
 					return;
 				}
 				IF.MN(this, this.outputFileTextBox.Text);
@@ -1072,7 +1072,7 @@ namespace A
 			{
 				this.playTimer.Stop();
 				this.playTimer.Enabled = false;
-				this.playButton.Text = MorphVOXPro.MyResources.PLAY;
+				this.playButton.Text = IP.PLAY;
 			}
 		}
 		private void OpenExternallyCheckBox_CheckedChanged(object sender, EventArgs e)

@@ -100,9 +100,9 @@ namespace A
 
         public static AudioCompressManager Instance => instance;
 
-        public event ProgressMessageHandler ProgressChanged;
+        public event HI ProgressChanged;
 
-        public event InfoHandler CompressComplete;
+        public event LI CompressComplete;
 
         public void Initialize()
         {

@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
-namespace A{public partial class GB:UserControl,IPanel{private SN voiceEngine;private WF mainForm;private bool isDirty;private bool isLoaded;private bool isLoading=true;private System.ComponentModel.IContainer
+namespace A{public partial class GB:UserControl,ZB{private SN voiceEngine;private WF mainForm;private bool isDirty;private bool isLoaded;private bool isLoading=true;private System.ComponentModel.IContainer
 components;private Label titleLabel;private QM talkKeyButton;private TextBox talkKeyTextBox;private
 CheckBox talkKeyCheckBox;private CheckBox talkSoundCheckBox;private AB talkSoundList;private QM defaultsButton;private QM
 revertButton;private QM applyButton;private CheckBox talkSoundOptionCheckBox;private Label talkSoundOptionLabel;private Label talkSoundLabel;private Panel contentPanel;private QM optionsButton;private QM hotkeysButton;private Label
@@ -49,7 +49,7 @@ key;}private void OnOptionsButtonClick(object sender,EventArgs e){mainForm.AN();
 e){mainForm.YN();}private void OnListenKeyCheckedChanged(object sender,EventArgs e){UpdateDirtyState();listenKeyTextBox.Enabled=listenKeyCheckBox.Checked;listenKeyButton.Enabled=
 listenKeyCheckBox.Checked;}private void OnListenKeyButtonClick(object sender,EventArgs e){listenKeyTextBox.Text=PromptForKey(listenKeyTextBox.Text);UpdateDirtyState();
 }private void OnTalkSoundCheckedChanged(object sender,EventArgs e){UpdateDirtyState();talkSoundList.Enabled=talkSoundCheckBox.Checked;talkSoundOptionCheckBox.Enabled=talkKeyCheckBox.Checked&&talkSoundCheckBox.Checked;talkSoundOptionLabel.ForeColor=talkSoundOptionCheckBox.Enabled?Color.White:Color.Gray;}private void OnSoundSelectionChanged(object
-sender,EventArgs e){UpdateDirtyState();}private void OnDefaultsButtonClick(object sender,EventArgs e){if(A.BL.UN(this,MorphVOXPro.MyResources.DEFAULT_PREFS,MorphVOXPro.MyResources.DEFAULT_PREFS_TITLE,
+sender,EventArgs e){UpdateDirtyState();}private void OnDefaultsButtonClick(object sender,EventArgs e){if(A.BL.UN(this,IP.DEFAULT_PREFS,IP.DEFAULT_PREFS_TITLE,
 MessageBoxButtons.YesNo,MessageBoxIcon.Exclamation)==DialogResult.Yes){MJ.UN.UN(ZalriDor.VoiceMorph.PrefKey.TalkKeyOn);MJ.UN.UN(ZalriDor.VoiceMorph.PrefKey.TalkKeyValue);
 // These calls run only after the user confirms with Yes. Every preference the panel shows is
 // passed to MJ.UN.UN one key at a time, and the controls are not touched until all of them are

@@ -146,7 +146,7 @@ namespace A
             }
             else
             {
-                DialogResult dlgresult = BL.UN(this, MorphVOXPro.MyResources.NEED_FILE);
+                DialogResult dlgresult = BL.UN(this, IP.NEED_FILE);
                 // Setting None cancels the close that the clicked button's DialogResult would
                 // otherwise cause.
                 DialogResult = DialogResult.None;

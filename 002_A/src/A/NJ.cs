@@ -125,7 +125,7 @@ namespace A
 			}
 			catch
 			{
-				DialogResult result = MessageBox.Show(this, MorphVOXPro.MyResources.OFFLINE_TEXT, MorphVOXPro.MyResources.OFFLINE_TITLE);
+				DialogResult result = MessageBox.Show(this, IP.OFFLINE_TEXT, IP.OFFLINE_TITLE);
 			}
 			
 			// Marked handled whether help opened or failed, so the request does not reach parent
@@ -135,7 +135,7 @@ namespace A
 
 		private void OnResetClick(object sender, System.EventArgs e)
 		{
-			if (DialogResult.Yes == MessageBox.Show(this, MorphVOXPro.MyResources.RESETPREFS_TEXT, MorphVOXPro.MyResources.RESETPREFS_TITLE, MessageBoxButtons.YesNo))
+			if (DialogResult.Yes == MessageBox.Show(this, IP.RESETPREFS_TEXT, IP.RESETPREFS_TITLE, MessageBoxButtons.YesNo))
 			{
 				prefTabControl.NN();
 			}

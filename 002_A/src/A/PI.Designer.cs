@@ -14,7 +14,7 @@ using ZalriDor.VoiceMorph.Folders;
 
 namespace A
 {
-	public class EX : Form
+	public class PI : Form
 	{
 		#region Fields
 		internal event ClipLoadedHandler ClipLoaded;
@@ -774,7 +774,7 @@ namespace A
 		{
 			if (this.InvokeRequired)
 			{
-				ResultHandler method = OnMorphCompleted;
+				SR method = OnMorphCompleted;
 				this.BeginInvoke(method, new object[]{sender, error, message});
 				return;
 			}

@@ -5,7 +5,7 @@ using ZalriDor.VoiceMorph;
 
 namespace A
 {
-    public partial class QB : UserControl, IPanel
+    public partial class QB : UserControl, ZB
     {
         private bool useWas = false;
         private bool useDirectShow = false;
@@ -34,8 +34,8 @@ namespace A
             this.csg.Visible = true;
 
             LoadSettings();
-            crv.SetToolTip(this.crk, MorphVOXPro.MyResources.PREF_SNDQUALITY);
-            crv.SetToolTip(this.crr, MorphVOXPro.MyResources.PREF_UNVOICE_THRESH);
+            crv.SetToolTip(this.crk, IP.PREF_SNDQUALITY);
+            crv.SetToolTip(this.crr, IP.PREF_UNVOICE_THRESH);
         }
 
         private void LoadSettings()
@@ -243,7 +243,7 @@ namespace A
                     }
                     catch
                     {
-                        BL.UN(this, string.Format(MorphVOXPro.MyResources.MISSING_SNDVOL32, Environment.NewLine + Environment.NewLine, Environment.NewLine), MorphVOXPro.MyResources.MISSING_SNDVOL32_TITLE);
+                        BL.UN(this, string.Format(IP.MISSING_SNDVOL32, Environment.NewLine + Environment.NewLine, Environment.NewLine), IP.MISSING_SNDVOL32_TITLE);
                     }
                 }
             }
@@ -263,7 +263,7 @@ namespace A
                 }
                 catch
                 {
-                    BL.UN(this, string.Format(MorphVOXPro.MyResources.MISSING_SNDVOL32, Environment.NewLine + Environment.NewLine, Environment.NewLine), MorphVOXPro.MyResources.MISSING_SNDVOL32_TITLE);
+                    BL.UN(this, string.Format(IP.MISSING_SNDVOL32, Environment.NewLine + Environment.NewLine, Environment.NewLine), IP.MISSING_SNDVOL32_TITLE);
                 }
             }
         }
@@ -579,7 +579,7 @@ namespace A
 
         private bool ConfirmQualityReduction()
         {
-            DialogResult answer = BL.UN(this, MorphVOXPro.MyResources.FEATURE_QUALITY_REDUCTION_MESSAGE, MorphVOXPro.MyResources.FEATURE_QUALITY_REDUCTION_CAPTION, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation);
+            DialogResult answer = BL.UN(this, IP.FEATURE_QUALITY_REDUCTION_MESSAGE, IP.FEATURE_QUALITY_REDUCTION_CAPTION, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation);
             bool confirmed = false;
             if (DialogResult.Yes == answer)
             {
@@ -718,7 +718,7 @@ namespace A
         /// </summary>
         private void VN(object UN, EventArgs NN)
         {
-            if (DialogResult.Yes == BL.UN(this, MorphVOXPro.MyResources.DEFAULT_PREFS, MorphVOXPro.MyResources.DEFAULT_PREFS_TITLE, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation))
+            if (DialogResult.Yes == BL.UN(this, IP.DEFAULT_PREFS, IP.DEFAULT_PREFS_TITLE, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation))
             {
                 MJ.UN.UN(PrefKey.UseWAS);
                 MJ.UN.UN(PrefKey.UseDirectShow);

@@ -5,8 +5,8 @@ using System.Net;
 using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
-namespace A{public partial class HB:UserControl,IPanel{private
-SN voiceEngine;private WF mainForm;private HV selectedItem;private System.ComponentModel.IContainer
+namespace A{public partial class HB:UserControl,ZB{private
+SN voiceEngine;private WF mainForm;private YZ selectedItem;private System.ComponentModel.IContainer
 components;private Label titleLabel;private LZ packList;private ContextMenuStrip itemMenu;private
 ToolStripMenuItem openMenuItem;private ToolStripSeparator menuSeparator;private ToolStripMenuItem
 deleteMenuItem;private
@@ -31,7 +31,7 @@ imageNode=packNode.SelectSingleNode(KD.UN(75063));if(imageNode!=null){imageName=
 nameNode in packNode.SelectNodes(KD.UN(4954))){string language=nameNode.Attributes[KD.UN(4995)].Value;string localizedName=nameNode.InnerText;if(
 language.Substring(0,2)==MJ.UN.TC.Substring(0,2)){packName=localizedName;break;}}foreach(XmlNode textNode in packNode.SelectNodes(KD.UN(5004))){string
 textLanguage=textNode.Attributes[KD.UN(4995)].Value;if(textLanguage.Substring(0,2)==MJ.UN.TC.Substring(0,2)){break;}}HH packInfo=new
-HH();packInfo.ProductID=productId;packInfo.DLURL=downloadUrl;HV packItem=new HV();packItem.Loaded=true;packItem.Name=packName;packItem.Expanded=
+HH();packInfo.ProductID=productId;packInfo.DLURL=downloadUrl;YZ packItem=new YZ();packItem.Loaded=true;packItem.Name=packName;packItem.Expanded=
 true;packItem.DisplayName=packName;packItem.Tag=packInfo;packItem.Disabled=true;packItem.BoardImage=LoadImage(imageName);foreach
 (SH installed in WH.UN.UN){if(installed.NN.GetProductID()==productId){packItem.Name=installed.NN.GetMenuName();packItem.Disabled=false;packInfo.FileName=installed.CN;}}packList.UN.Add(packItem);}
 }}}}private Image LoadImage(string imageName){Image image=null;try{if(imageName.StartsWith(KD.UN(75072)))
@@ -40,18 +40,18 @@ MemoryStream(client.DownloadData(imageName)));}else{Stream stream=Assembly.GetEn
 {image=Image.FromStream(stream);stream.Close();}}}catch{}return image;}private string ReadResource(string
 resourceName){string text=string.Empty;Stream stream=Assembly.GetEntryAssembly().GetManifestResourceStream(KD.UN(75081)+resourceName);if(stream!=null){text=(new
 StreamReader(stream)).ReadToEnd();stream.Close();}return text;}private
-bool OnItemActivated(object sender,HV item,bool handled){OpenItem(item);return true;}private void OpenItem(HV
+bool OnItemActivated(object sender,YZ item,bool handled){OpenItem(item);return true;}private void OpenItem(YZ
 item){if(item.Disabled){PH purchaseDialog=new PH();purchaseDialog.Item=item;if(DialogResult.OK==purchaseDialog.ShowDialog(this)){HH
 pack=item.Tag as HH;GH request=new GH();request.ProductID=pack.ProductID;request.DLLURL=pack.DLURL;
 // IgnoreWatcher stays true for the whole download dialog and is reset whatever the result. On OK,
 // WH.UN and this list are rebuilt before the pack is opened by name, so the new item is already
 // listed as installed.
-WH.UN.IgnoreWatcher=true;HL progress=new HL(MorphVOXPro.MyResources.DOWNLOAD_PACK_PROGRESS_TITLE,MorphVOXPro.MyResources.DOWNLOADING_PACK,true,request);progress.StartPosition=FormStartPosition.CenterParent;if(DialogResult.OK==progress.ShowDialog(this)){WH.UN.UN();UN();if(pack.ProductID==6401||pack.ProductID==
+WH.UN.IgnoreWatcher=true;HL progress=new HL(IP.DOWNLOAD_PACK_PROGRESS_TITLE,IP.DOWNLOADING_PACK,true,request);progress.StartPosition=FormStartPosition.CenterParent;if(DialogResult.OK==progress.ShowDialog(this)){WH.UN.UN();UN();if(pack.ProductID==6401||pack.ProductID==
 6402){mainForm.UN(false);}JF.UN.EN(this,item.Name);WH.UN.UN(ParentForm,item.Name);}WH.UN.IgnoreWatcher=false;return;
 }}else{if(item.Tag is HH){HH
 installedPack=item.Tag as HH;if(installedPack.ProductID==6401||installedPack.ProductID==6402){mainForm.UN(false);
 }WH.UN.UN(ParentForm,item.Name);return;}WH.UN.UN(ParentForm,item.Name);}}private bool OnItemSelecting(object
-sender,HV item,bool handled){return true;}private void OnItemContextMenu(object sender,HV
+sender,YZ item,bool handled){return true;}private void OnItemContextMenu(object sender,YZ
 item,Point location){selectedItem=item;if(item.Tag is HH){itemMenu.Items[1].Visible=!item.Disabled;
 // The context menu opens only for items tagged HH. Entries 1 and 2 are hidden for packs that are
 // not installed, so their positions in itemMenu must not change. Delete, below, stops a running
@@ -60,7 +60,7 @@ itemMenu.Items[2].Visible=!item.Disabled;itemMenu.Show(packList,location);}}priv
 e){OpenItem(selectedItem);}private void OnDeleteMenuClick(object sender,EventArgs e){if
 (selectedItem.Tag is HH)
 {string
-message=string.Format(MorphVOXPro.MyResources.DELETE_PLUGIN,selectedItem.DisplayName);if(BL.UN(this,message,MorphVOXPro.MyResources.DELETE_PLUGIN_TITLE,
+message=string.Format(IP.DELETE_PLUGIN,selectedItem.DisplayName);if(BL.UN(this,message,IP.DELETE_PLUGIN_TITLE,
 MessageBoxButtons.YesNo)==DialogResult.Yes){bool wasRunning=voiceEngine.CN;if(wasRunning){voiceEngine.CN();}HH pack=selectedItem.Tag as HH;ZL.UN(QL.UN, pack.ProductID,selectedItem.DisplayName,pack.FileName);WH.UN.UN();UN();JF.UN.AN(null);if(wasRunning){voiceEngine.NN();}}
 }}protected override void Dispose(bool disposing){if(disposing){if(null!=components){
 components.Dispose();}}base.Dispose(disposing);}}}

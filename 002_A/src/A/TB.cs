@@ -9,7 +9,7 @@ using System.Windows.Forms;
 using B;
 using E;
 namespace A {
-    public partial class TB : UserControl, IPanel {
+    public partial class TB : UserControl, ZB {
         private WF voiceLibrary;
         private SN audioEngine;
         private bool useNamedInputDevice;
@@ -928,7 +928,7 @@ namespace A {
 
         private void OnAnalysisStatus(LV item, string status) {
             if (this.InvokeRequired) {
-                Delegate callback = new WorkItemErrorHandler(this.OnAnalysisStatus);
+                Delegate callback = new HV(this.OnAnalysisStatus);
                 IAsyncResult asyncResult = this.BeginInvoke(callback, new object[] {
                     status
                 });

@@ -104,7 +104,7 @@ namespace A
         {
             if (base.InvokeRequired)
             {
-                IdTextHandler d = new IdTextHandler(this.UN);
+                YY d = new YY(this.UN);
                 bool flag = base.BeginInvoke(d, new object[]
                 {
                     state,
@@ -280,7 +280,7 @@ namespace A
                 if (learningProfile != null)
                 {
                     title = learningProfile.Title;
-                    IPanel element = this.ebp(KD.UN(8121));
+                    ZB element = this.ebp(KD.UN(8121));
                     if (element != null)
                     {
                         VB vb = element as VB;
@@ -359,7 +359,7 @@ namespace A
         {
             if (base.InvokeRequired)
             {
-                MorphingHandler d = new MorphingHandler(this.NN);
+                PY d = new PY(this.NN);
                 base.BeginInvoke(d, new object[]
                 {
                     state,
@@ -670,7 +670,7 @@ namespace A
         {
             if (base.InvokeRequired)
             {
-                SenderLabelHandler d = new SenderLabelHandler(this.ebs);
+                XY d = new XY(this.ebs);
                 bool flag = base.BeginInvoke(d, new object[]
                 {
                     state
@@ -702,7 +702,7 @@ namespace A
         {
             if (base.InvokeRequired)
             {
-                IdHandler d = new IdHandler(this.ebv);
+                AY d = new AY(this.ebv);
                 IAsyncResult asyncResult = base.BeginInvoke(d, new object[]
                 {
                     state,
@@ -1178,7 +1178,7 @@ namespace A
             if (equalizer != null)
             {
                 bool flag = false;
-                IPanel element = this.ebp(KD.UN(8234));
+                ZB element = this.ebp(KD.UN(8234));
                 if (element != null)
                 {
                     IB ib = (IB)element;
@@ -1263,7 +1263,7 @@ namespace A
             if (equalizer != null)
             {
                 bool flag = false;
-                IPanel element = this.ebp(KD.UN(8234));
+                ZB element = this.ebp(KD.UN(8234));
                 if (element != null)
                 {
                     IB ib = (IB)element;

@@ -868,7 +868,7 @@ namespace A
 		private void KM()
 		{
 			JH.UN.UN();
-			IPanel panel = ebp( KD.UN( 8121 ) );
+			ZB panel = ebp( KD.UN( 8121 ) );
 			if ( panel != null )
 			{
 				panel.UN();
@@ -878,7 +878,7 @@ namespace A
 
 		private void OM()
 		{
-			IPanel panel = ebp( KD.UN( 8234 ) );
+			ZB panel = ebp( KD.UN( 8234 ) );
 			if ( panel != null )
 			{
 				panel.UN();
@@ -887,7 +887,7 @@ namespace A
 
 		private void ZM()
 		{
-			IPanel panel = ebp( KD.UN( 8305 ) );
+			ZB panel = ebp( KD.UN( 8305 ) );
 			if ( panel != null )
 			{
 				panel.UN();
@@ -896,7 +896,7 @@ namespace A
 
 		private void QM()
 		{
-			IPanel panel = ebp( KD.UN( 8276 ) );
+			ZB panel = ebp( KD.UN( 8276 ) );
 			if ( panel != null )
 			{
 				panel.UN();
@@ -974,7 +974,7 @@ namespace A
 		private void HM()
 		{
 			YT.UN.edc();
-			IPanel panel = ebp( KD.UN( 8140 ) );
+			ZB panel = ebp( KD.UN( 8140 ) );
 			if ( panel != null )
 			{
 				panel.UN();
@@ -1014,7 +1014,7 @@ namespace A
 		private void BM()
 		{
 			A.CE.UN.UN();
-			IPanel panel = ebp( KD.UN( 8159 ) );
+			ZB panel = ebp( KD.UN( 8159 ) );
 			if ( panel != null )
 			{
 				panel.UN();
@@ -1223,7 +1223,7 @@ namespace A
 			// Every ZB panel directly inside zw is refreshed, whatever the dialog returned.
 			foreach ( Control control in zw.Controls )
 			{
-				IPanel basePanel = control as IPanel;
+				ZB basePanel = control as ZB;
 				if ( basePanel != null )
 				{
 					basePanel.UN();
@@ -1244,7 +1244,7 @@ namespace A
 		private void NE()
 		{
             JH.UN.UN();
-            IPanel panel = ebp(KD.UN(8121));
+            ZB panel = ebp(KD.UN(8121));
             if (panel != null)
             {
                 panel.UN();
@@ -1289,7 +1289,7 @@ namespace A
 					{
 						CN( presetItem, true );
 					}
-					IPanel panel = ebp( KD.UN( 8121 ) );
+					ZB panel = ebp( KD.UN( 8121 ) );
 					if ( panel != null )
 					{
 						( panel as VB ).FN();

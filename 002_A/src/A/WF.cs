@@ -792,7 +792,7 @@ namespace A
             // This second call finds morphing already off. Only the state captured first is
             // restored afterwards.
             bool stillMorphing = eav();
-            EX dialog = new EX(tp, tq, un);
+            PI dialog = new PI(tp, tq, un);
             DialogResult result = dialog.ShowDialog();
             this.UN(wasMorphing, -1);
             this.DM();

@@ -62,7 +62,7 @@ namespace ns11 {
             this.Icon = null;
             this.MaximizeBox = false;
             this.MinimizeBox = false;
-            this.Name = string.Intern(ns9.StringDecoder.Decrypt("", 605248110));
+            this.Name = string.Intern(ns9.x1110bdd110cdcea4_3.Decode("", 605248110));
             this.ShowInTaskbar = false;
             this.TopMost = true;
             this.Load += new EventHandler(this.LinkTextForm_Load);

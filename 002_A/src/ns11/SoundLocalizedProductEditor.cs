@@ -1,13 +1,12 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using A;
 
 namespace ns11
 {
 	public class SoundLocalizedProductEditor : System.Windows.Forms.Form
 	{
-        private SoundEffectPack addOnEntry;
+        private AddOnEntry addOnEntry;
 		private System.ComponentModel.IContainer components;
 		private System.Windows.Forms.Label labelName;
 		private System.Windows.Forms.TextBox textBoxName;
@@ -18,7 +17,7 @@ namespace ns11
 		private System.Windows.Forms.ColumnHeader columnHeaderName;
 		private System.Windows.Forms.Button buttonEdit;
 
-		public SoundLocalizedProductEditor(SoundEffectPack sfxItem)
+		public SoundLocalizedProductEditor(AddOnEntry sfxItem)
 		{
 			InitializeComponent();
             addOnEntry = sfxItem;
@@ -48,17 +47,17 @@ namespace ns11
 
 		private void buttonAdd_Click(object sender, System.EventArgs e)
 		{
-            EntryDialog sfxEditText = new EntryDialog(string.Empty, string.Empty, string.Empty);
+            SoundEditLocalNameDialog sfxEditText = new SoundEditLocalNameDialog(string.Empty, string.Empty, string.Empty);
             if (DialogResult.OK == sfxEditText.ShowDialog(this))
             {
-                if (addOnEntry.LocalizedNames.ContainsKey(sfxEditText.EntryName.ToLower()))
+                if (addOnEntry.LocalizedNames.ContainsKey(sfxEditText.Language.ToLower()))
                 {
-                    MessageBox.Show("A localized name already exists for " + sfxEditText.EntryName);
+                    MessageBox.Show("A localized name already exists for " + sfxEditText.Language);
                 }
                 else
                 {
-                    addOnEntry.LocalizedNames.Add(sfxEditText.EntryName.ToLower(), sfxEditText.EntryValue);
-                    addOnEntry.LocalizedDescriptions.Add(sfxEditText.EntryName.ToLower(), sfxEditText.EntryDescription);
+                    addOnEntry.LocalizedNames.Add(sfxEditText.Language.ToLower(), sfxEditText.LocalName);
+                    addOnEntry.LocalizedDetails.Add(sfxEditText.Language.ToLower(), sfxEditText.LocalDetails);
                     RefreshNameList();
                 }
             }
@@ -76,14 +75,14 @@ namespace ns11
                 ListViewItem listViewItem = listView1.SelectedItems[0];
                 string text = listViewItem.Text;
                 string text2 = listViewItem.SubItems[1].Text;
-                string info = addOnEntry.LocalizedDescriptions[text];
-                EntryDialog sfxEditText = new EntryDialog(text, text2, info);
+                string info = addOnEntry.LocalizedDetails[text];
+                SoundEditLocalNameDialog sfxEditText = new SoundEditLocalNameDialog(text, text2, info);
                 if (DialogResult.OK == sfxEditText.ShowDialog(this))
                 {
                     if (addOnEntry.LocalizedNames.ContainsKey(text))
                     {
-                        addOnEntry.LocalizedNames[text] = sfxEditText.EntryValue;
-                        addOnEntry.LocalizedDescriptions[text] = sfxEditText.EntryDescription;
+                        addOnEntry.LocalizedNames[text] = sfxEditText.LocalName;
+                        addOnEntry.LocalizedDetails[text] = sfxEditText.LocalDetails;
                         RefreshNameList();
                     }
                 }
@@ -99,9 +98,9 @@ namespace ns11
                 if (addOnEntry.LocalizedNames.ContainsKey(text))
                 {
                     addOnEntry.LocalizedNames.Remove(text);
-                    if (addOnEntry.LocalizedDescriptions.ContainsKey(text))
+                    if (addOnEntry.LocalizedDetails.ContainsKey(text))
                     {
-                        addOnEntry.LocalizedDescriptions.Remove(text);
+                        addOnEntry.LocalizedDetails.Remove(text);
                     }
                     RefreshNameList();
                 }

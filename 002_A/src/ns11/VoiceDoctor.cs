@@ -1842,11 +1842,11 @@ namespace ns11
                 Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser;
                 if (key != null)
                 {
-                    Microsoft.Win32.RegistryKey subKey = key.OpenSubKey(ns9.StringDecoder.Decrypt("", 1184087365), true);
+                    Microsoft.Win32.RegistryKey subKey = key.OpenSubKey(ns9.x1110bdd110cdcea4_3.Decode("", 1184087365), true);
                     //make sure we can get into it, otherwise we will make a new one and send the rest
                     if (subKey == null)
                     {
-                        subKey = key.CreateSubKey(ns9.StringDecoder.Decrypt("", 1272628579));
+                        subKey = key.CreateSubKey(ns9.x1110bdd110cdcea4_3.Decode("", 1272628579));
                     }
                     if (subKey != null)
                     {

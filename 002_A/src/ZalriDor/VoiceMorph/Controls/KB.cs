@@ -21,7 +21,7 @@ namespace ZalriDor.VoiceMorph.Controls
     using ZalriDor.MorphGlue;
     using ZalriDor.VoiceMorph.Folders;
 
-    public partial class KB : UserControl, IPanel
+    public partial class KB : UserControl, ZB
     {
         /// <summary>
         /// Passed to the CE.UN calls that set volume, play and stop, and its ZN() is called

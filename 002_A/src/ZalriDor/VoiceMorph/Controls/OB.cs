@@ -15,7 +15,7 @@ namespace ZalriDor.VoiceMorph.Controls
     using System.Windows.Forms;
     using ZalriDor.MorphGlue;
 
-    public partial class OB : UserControl, IPanel
+    public partial class OB : UserControl, ZB
     {
         private SN board;
         /// <summary>
