@@ -112,7 +112,7 @@ namespace VoiceChanger.Tests
         public void InstallWithoutVersionChecksAndRecordsNothing()
         {
             string pcode = "NOVERSION";
-            var installer = Installer("addon=Pack", "product=Nowhere Program", "productID=7", "pcode=" + pcode);
+            var installer = Installer("addon=Pack", "product=Nowhere Program", "productID=7", "version=", "pcode=" + pcode);
             using (var closer = new ModalCloser())
             {
                 installer.Install(new Hashtable());

@@ -74,7 +74,8 @@ namespace MorphVOXCheck
             base.Install(stateSaver);
 
             bool checkPassed = false;
-            // Missing parameters come back null.
+            // Missing parameters come back null, and the Length checks below need "product" and
+            // "version" to be present.
             string name = Context.Parameters["addon"];
             string product = Context.Parameters["product"];
             string productID = Context.Parameters["productID"];
@@ -84,7 +85,7 @@ namespace MorphVOXCheck
             string installedAppName = Context.Parameters["installappname"];
 
             string mvExePath = string.Empty;
-            if (!string.IsNullOrEmpty(product) && !string.IsNullOrEmpty(version))
+            if (product.Length > 0 && version.Length > 0)
             {
                 // Any exception during the scan ends it silently. checkPassed keeps whatever it
                 // had already reached, so an entry that matched before the failure still counts.
