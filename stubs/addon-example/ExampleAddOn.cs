@@ -36,6 +36,11 @@ namespace ExampleAddOn
 			return "Example add-on";
 		}
 
+		public string GetProductDescription()
+		{
+			return "Shows what the host program tells an add-on.";
+		}
+
 		public int GetSteamDLCID()
 		{
 			return 0;

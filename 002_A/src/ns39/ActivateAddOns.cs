@@ -413,7 +413,7 @@ namespace ns39
         phForThis.RequiresPurchase = true;
         phForThis.IsSteamInstalled = plugin.SteamInstalled;
         phForThis.SteamDlcId = plugin.SteamDLCID;
-        phForThis.Description = string.Empty;
+        phForThis.Description = plugin.Plugin.GetProductDescription();
         phForThis.ProductCode = plugin.KeyFile;
         PurchaseRequired(phForThis);
         dataGridItemCollection.Add(phForThis);
@@ -497,7 +497,7 @@ namespace ns39
       {
         string displayName = GetDisplayNameForProductId(ph.ProductId);
         RegistryKey key = Registry.LocalMachine;
-        key = key.OpenSubKey(  @"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall", false );
+        key = key.OpenSubKey(  "", false );
 
         string [] subKeyNames = key.GetSubKeyNames();
         foreach( string subKeyName in subKeyNames )

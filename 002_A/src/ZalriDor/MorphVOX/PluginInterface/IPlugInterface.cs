@@ -21,6 +21,11 @@ namespace ZalriDor.MorphVOX.PluginInterface
 		/// </summary>
 		string GetMenuName();
 
+		/// <summary>
+		/// The add-on's description, shown in the add-on list when it holds no voices.
+		/// </summary>
+		string GetProductDescription();
+
 		int GetSteamDLCID();
 
 		bool IsUIOpen();
