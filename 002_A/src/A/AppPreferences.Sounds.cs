@@ -19,14 +19,14 @@ namespace A
 		}
 
 		/// <summary>
-		/// Where the background pack service answers; this machine's pack server stand-in by default.
+		/// Where the background pack service answers; the program's own service address by default.
 		/// </summary>
 		public string BackgroundServiceAddress
 		{
 			get
 			{
 				string url = GetString("BackgroundServiceAddress");
-				return string.IsNullOrEmpty(url) ? "http://127.0.0.1:8933/bkg/DownloadService.asmx" : url;
+				return string.IsNullOrEmpty(url) ? SJ.MY(4589) : url;
 			}
 			set { SetValue("BackgroundServiceAddress", value); }
 		}
