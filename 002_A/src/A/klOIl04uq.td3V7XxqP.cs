@@ -706,7 +706,7 @@ namespace A
 		private void ScrollUp()
 		{
 			this.scrollAction = SE.YY;
-			// Fixed step of 5 value units per tick, clamped at 0.
+			// One small change (SmallChange, 5 by default) per tick, clamped at 0.
 			this.scrollValue -= this.smallChange;
 			if( this.scrollValue < 0 )
 				this.scrollValue = 0;
