@@ -38,8 +38,8 @@ namespace A
 			this.defaultsButton = new ZP { Text = "Defaults", Location = new Point(8, 356), Size = new Size(80, 26) };
 			this.resetButton = new ZP { Text = "Reset", Location = new Point(96, 356), Size = new Size(80, 26) };
 			this.applyButton = new ZP { Text = "Apply", Location = new Point(184, 356), Size = new Size(80, 26) };
-			this.okButton = new ZP { Text = "OK", Location = new Point(300, 356), Size = new Size(80, 26) };
-			this.closeButton = new ZP { Text = MorphVOXPro.MyResources.CANCEL, Location = new Point(388, 356), Size = new Size(80, 26) };
+			this.okButton = new ZP { Text = "Voice keys", Location = new Point(300, 356), Size = new Size(80, 26) };
+			this.closeButton = new ZP { Text = "Sound keys", Location = new Point(388, 356), Size = new Size(80, 26) };
 
 			this.talkKeyCheckBox.CheckedChanged += this.talkKeyCheckBox_CheckedChanged;
 			this.bypassKeyCheckBox.CheckedChanged += this.bypassKeyCheckBox_CheckedChanged;
