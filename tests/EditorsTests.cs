@@ -74,7 +74,7 @@ namespace VoiceChanger.Tests
             Assert.InRange(Frequency(output, 0.5, 1.5), 440 * shift - 20, 440 * shift + 20);
         }
 
-        [Fact(Skip = "The engine stand-in's morph record HS (stubs/program/Engine/HS.cs) holds no envelopes until set, and morphs only with MorphOn; the splicer's conversion of a voice fills the envelope in place and sets no MorphOn.")]
+        [Fact]
         public void TheVoiceSplicerRendersEachPartOfItsPlaylistWithItsOwnVoice()
         {
             PresetContainer.Instance.Load();
@@ -133,7 +133,7 @@ namespace VoiceChanger.Tests
             Assert.Equal(added.ID.ToString(), AppPreferences.Instance.BackgroundFile);
         }
 
-        [Fact(Skip = "AmplitudeRangeForm reads its layout and draw-mode names from a .resx (A.AmplitudeRangeForm.resx) that is not in the repository.")]
+        [Fact]
         public void APointMovedInTheEnvelopeEditorIsWhatTheVoiceKeeps()
         {
             ZalriDor.VoiceMorph.PresetItem voice = null;

@@ -252,7 +252,7 @@ namespace A
       stream = archive.GetStream(entryName);
       if (null != stream)
       {
-        if (Sound.IsOgg(stream)) stream = Sound.OggToWav((System.IO.Stream)stream);
+        if (LJ.MY(stream)) stream = LJ.MY((System.IO.Stream)stream);
         long position = stream.Seek(0, System.IO.SeekOrigin.Begin);
         data = new byte[stream.Length];
         int read = stream.Read(data, 0, (int)stream.Length);

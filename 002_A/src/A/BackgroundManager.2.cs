@@ -1014,11 +1014,11 @@ namespace A
             // Sources that LJ recognises are converted to the engine's current format first.
             // Either way the stream is rewound, because the later Read starts at the current
             // position.
-            if (Sound.IsOgg(source))
+            if (LJ.MY(source))
             {
                 long pos = source.Seek(0, SeekOrigin.Begin);
 
-                stream = Sound.OggToWav(source);
+                stream = LJ.YY(source, 1d, AppPreferences.Instance.BitDepth, AppPreferences.Instance.Channels, AppPreferences.Instance.SampleRate);
                 long dummy = stream.Seek(0, SeekOrigin.Begin);
             }
             else

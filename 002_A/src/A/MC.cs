@@ -32,7 +32,7 @@ namespace A {
         /// <summary>
         /// Morph settings of the voice that is applied. Both envelopes are 2048 entries long.
         /// </summary>
-        private HS tl = new HS() { EnvelopeSource = new float[2048], EnvelopeTarget = new float[2048] };
+        private HS tl = new HS();
         private bool tm;
         private FolderWatcher to;
         private FolderWatcher tp;
@@ -1136,8 +1136,8 @@ namespace A {
             EU eU = new EU(archivePath);
             memoryStream = eU.GetStream(entryName);
             if (null != memoryStream) {
-                if (Sound.IsOgg(memoryStream)) {
-                    memoryStream = Sound.OggToWav((Stream)memoryStream);
+                if (LJ.MY(memoryStream)) {
+                    memoryStream = LJ.MY((Stream)memoryStream);
                 }
 
                 long seek = memoryStream.Seek(0L, SeekOrigin.Begin);

@@ -70,11 +70,11 @@ namespace A
 		{
 			Stream cStream = null;
 
-			if (Sound.IsOgg(stream))
+			if (LJ.MY(stream))
 			{
 				// ogg decoder wants the stream in beginning
 				long pos = stream.Seek(0, SeekOrigin.Begin);
-				cStream = Sound.OggToWav((Stream)stream);
+				cStream = LJ.MY((Stream)stream);
 				cStream.Seek(0, SeekOrigin.Begin);
 			}
 			else

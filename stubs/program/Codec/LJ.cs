@@ -26,6 +26,12 @@ namespace A
 			}
 		}
 
+		/// <summary>Ogg Vorbis data decoded into a WAV image (the work of Sound.OggToWav).</summary>
+		public static MemoryStream MY(Stream clip)
+		{
+			return Sound.OggToWav(clip);
+		}
+
 		/// <summary>Writes the clip as a WAV file in the given format; false when the clip can't be read.</summary>
 		public static bool MY(string outputFile, Stream clip, double volume, int bits, int channels, double rate)
 		{

@@ -31,8 +31,8 @@ namespace A
 		public float[] OutputCurve;
 		public int OutputCurveLength;
 		/// <summary>Learned spectral envelopes of the speaker and of the target voice.</summary>
-		public float[] EnvelopeSource;
-		public float[] EnvelopeTarget;
+		public float[] EnvelopeSource = new float[2048];
+		public float[] EnvelopeTarget = new float[2048];
 		public int EnvelopeLength;
 		public int EnvelopeMode;
 		public float[] CurveSource;
