@@ -43,6 +43,10 @@ namespace VoiceChanger.Tests
         {
             System.Threading.ThreadExceptionEventHandler ignore = delegate { };
             Application.ThreadException += ignore;
+            // The tip of the day that a start opens would stand over the dialogs of these jobs: this user turned it off.
+            AppPreferences.Instance.Load();
+            AppPreferences.Instance.TipOfDay = false;
+            AppPreferences.Instance.Save();
             MC form = new MC();
             form.Show();
             Splash.WaitUntilClosed();
@@ -117,7 +121,7 @@ namespace VoiceChanger.Tests
             bool checkedBefore = false;
             var closer = new ModalCloser(dialog =>
             {
-                if (dialog is ns11.UpdateDlg)
+                if (dialog is ns11.UpdateDlg && shown == null)
                 {
                     shown = new[] { Field<Label>(dialog, "lblVersion").Text, Field<TextBox>(dialog, "txtNotes").Text, Field<Label>(dialog, "lblExtra").Text };
                     CheckBox automatic = Field<CheckBox>(dialog, "chkAutoCheck");

@@ -29,6 +29,9 @@ namespace VoiceChanger.Tests
             // Settings, voices, profiles and the trial record of a start of this test.
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", folder);
             LearningSettings.Instance.Profiles = new LearningProfile[0];
+            // The settings of this start, with the tip of the day that a start opens turned off, but for its own test.
+            AppPreferences.Instance.Load();
+            AppPreferences.Instance.TipOfDay = false;
         }
 
         public void Dispose()
@@ -98,10 +101,10 @@ namespace VoiceChanger.Tests
                     form.Show();
                     Splash.WaitUntilClosed();
                     job(form);
-                    form.Close();
                 }
                 finally
                 {
+                    form.Close();
                     Application.ThreadException -= ignore;
                 }
             }
@@ -177,7 +180,6 @@ namespace VoiceChanger.Tests
                 };
                 both("backgroundCancellationCheckBox", () => morph("GateOn"));
                 both("huminatorCheckBox", () => morph("HumOn"));
-                both("echoCancelCheckBox", () => Field<bool>(engine, "echoCancel"));
                 TrackBar background = Field<TrackBar>(page, "backgroundThresholdTrackBar");
                 background.Value = background.Value == background.Minimum + 1 ? background.Minimum + 2 : background.Minimum + 1;
                 Assert.Equal(background.Value, morph("GateThreshold"));

@@ -62,9 +62,21 @@ namespace VoiceChanger.Tests
 
     static class FormCollectionExtensions
     {
+        // A copy of the list; the splash's thread may change it meanwhile, and then the copy is taken again.
         public static IEnumerable<Form> Cast(this FormCollection forms)
         {
-            foreach (Form f in forms) yield return f;
+            while (true)
+            {
+                try
+                {
+                    var copy = new List<Form>();
+                    foreach (Form f in forms) copy.Add(f);
+                    return copy;
+                }
+                catch (InvalidOperationException)
+                {
+                }
+            }
         }
     }
 }

@@ -207,6 +207,8 @@ namespace VoiceChanger.Tests
                         peak = samples.Take(read).Max(Math.Abs);
                     }
                     Assert.InRange(peak, 0.1f, 1f);
+                    // A closed wizard lets go of the hub, as one that the user closes does.
+                    wizard.Close();
                 }
             }
             finally

@@ -152,6 +152,10 @@ namespace VoiceChanger.Tests
         [Fact]
         public void ASettingChangedInTheSettingsDialogIsThereAfterARestart()
         {
+            // This user has turned off the tip of the day, which would otherwise open over the settings dialog.
+            AppPreferences.Instance.Load();
+            AppPreferences.Instance.TipOfDay = false;
+            AppPreferences.Instance.Save();
             MC form = new MC();
             var closer = new ModalCloser(dialog =>
             {

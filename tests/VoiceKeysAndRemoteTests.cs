@@ -155,6 +155,10 @@ namespace VoiceChanger.Tests
         {
             ForgetRunningCopy();
             Exception failure = null;
+            // The tip of the day that a start opens would stand over the dialogs of these jobs: this user turned it off.
+            AppPreferences.Instance.Load();
+            AppPreferences.Instance.TipOfDay = false;
+            AppPreferences.Instance.Save();
             MC form = new MC();
             form.Shown += delegate
             {
