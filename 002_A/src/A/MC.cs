@@ -565,7 +565,7 @@ namespace A {
                         equalizer.BandTable(), effects, new List<ZalriDor.VoiceMorph.PostFX.SpectralPoint>(SpectralEnvelope.Instance.SpectralPoints));
                 PresetContainer.Instance.SavePreset(id, PresetContainer.Instance.GetNewPresetPath(wizard.Alias));
                 this.IgnorePresetMonitor = false;
-                this.MY();
+                this.CP();
             }
 
             this.MY(wasRunning, -1);

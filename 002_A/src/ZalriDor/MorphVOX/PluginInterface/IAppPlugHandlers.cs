@@ -1,7 +1,7 @@
 /*
  * The handler objects that IAppPlugInterface.GetAppHandler hands to an add-on: file formats
- * (A.XU), the add-on's filters in the voice chain (A.FU), sound buffers that the add-on plays
- * through the program (A.GU) and the voice splicer (A.MO).
+ * (A.XU), the add-on's filters in the voice chain (CFilterHandler), sound buffers that the add-on
+ * plays through the program (WTAppPlugStreamSoundBufferHandler) and the voice splicer (A.MO).
  */
 using System;
 using System.Collections.Generic;
