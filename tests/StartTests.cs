@@ -42,7 +42,7 @@ namespace VoiceChanger.Tests
         }
 
         // A start earlier in this test process keeps its named mutex, which makes the next start a second copy.
-        static void ForgetRunningCopy()
+        internal static void ForgetRunningCopy()
         {
             FieldInfo field = typeof(SingleInstance).GetField("instanceMutex", BindingFlags.NonPublic | BindingFlags.Static);
             (field.GetValue(null) as Mutex)?.Close();

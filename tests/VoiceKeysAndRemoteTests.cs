@@ -153,7 +153,7 @@ namespace VoiceChanger.Tests
     {
         public static void Run(User user, Action<MC> job)
         {
-            ForgetRunningCopy();
+            StartTests.ForgetRunningCopy();
             Exception failure = null;
             // The tip of the day that a start opens would stand over the dialogs of these jobs: this user turned it off.
             AppPreferences.Instance.Load();
@@ -187,18 +187,11 @@ namespace VoiceChanger.Tests
             {
                 Application.ThreadException -= ignore;
             }
-            ForgetRunningCopy();
+            StartTests.ForgetRunningCopy();
             if (failure != null) ExceptionDispatchInfo.Capture(failure).Throw();
             user.ThrowFailure();
         }
 
-        // A start earlier in this test process keeps its named mutex, which makes the next start a second copy.
-        static void ForgetRunningCopy()
-        {
-            FieldInfo field = typeof(SingleInstance).GetField("instanceMutex", BindingFlags.NonPublic | BindingFlags.Static);
-            (field.GetValue(null) as Mutex)?.Close();
-            field.SetValue(null, null);
-        }
 
         /// <summary>Lets the window's messages run until the condition holds (at most 30 s).</summary>
         public static void Until(Func<bool> done)
