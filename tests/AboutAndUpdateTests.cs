@@ -37,6 +37,16 @@ namespace VoiceChanger.Tests
             return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
         }
 
+        // The update service stand-in on this machine, answering from the releases it ships with.
+        static Process StartUpdateServer(int port)
+        {
+            return Process.Start(new ProcessStartInfo("mono", "UpdateServer.exe " + port + " releases.xml")
+            {
+                WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory,
+                UseShellExecute = false,
+            });
+        }
+
         // The main window as the program shows it; the action runs on it, then it closes. Pages that read their
         // resources through Assembly.GetEntryAssembly() find none under the test host.
         static void WithMainWindow(Action<MC> action)
@@ -110,11 +120,7 @@ namespace VoiceChanger.Tests
         public void CheckForUpdatesShowsTheNewerReleaseAndUpdateOpensThePage()
         {
             int port = AddOnsTests.FreePort();
-            Process server = Process.Start(new ProcessStartInfo("mono", "UpdateServer.exe " + port + " releases.xml")
-            {
-                WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory,
-                UseShellExecute = false,
-            });
+            Process server = StartUpdateServer(port);
             string opened = Path.Combine(Path.GetTempPath(), "opened-addresses.txt");
             int openedBefore = File.Exists(opened) ? File.ReadAllLines(opened).Length : 0;
             string[] shown = null;
@@ -156,6 +162,45 @@ namespace VoiceChanger.Tests
             Assert.True(checkedBefore);
             Assert.False(AppPreferences.Instance.PromptNewUpdateDlg);
             Assert.Equal(openedBefore + 1, File.ReadAllLines(opened).Length);
+        }
+
+        [Fact]
+        public void TheStartShowsANewerReleaseOnceAndNotAgainOnTheNextStart()
+        {
+            int port = AddOnsTests.FreePort();
+            Process server = StartUpdateServer(port);
+            bool answered = false;
+            NewVersionHandler seen = delegate { answered = true; };
+            EventHub.Instance.NEEvent += seen;
+            try
+            {
+                AddOnsTests.WaitForPort(port);
+                AppPreferences.Instance.Load();
+                AppPreferences.Instance.UpdateServiceUrl = "http://127.0.0.1:" + port + "/";
+                AppPreferences.Instance.Save();
+                using (var closer = new ModalCloser())
+                {
+                    for (int start = 0; start < 2; start++)
+                    {
+                        // The check starts once the splash has gone and answers through the hub; the window's
+                        // handler then shows the dialog, or not, on this thread.
+                        answered = false;
+                        WithMainWindow(form =>
+                        {
+                            for (DateTime until = DateTime.Now.AddSeconds(30); !answered && DateTime.Now < until; System.Threading.Thread.Sleep(20)) Application.DoEvents();
+                            for (DateTime until = DateTime.Now.AddSeconds(1); DateTime.Now < until; System.Threading.Thread.Sleep(20)) Application.DoEvents();
+                        });
+                        Assert.True(answered);
+                        Assert.Single(closer.Closed, typeof(ns11.UpdateDlg));
+                    }
+                }
+            }
+            finally
+            {
+                EventHub.Instance.NEEvent -= seen;
+                server.Kill();
+                server.WaitForExit();
+            }
         }
     }
 }

@@ -630,7 +630,9 @@ namespace A {
 
         /// <summary>
         /// Brings the window to the front; the splash screen calls it when it closes. Calls from
-        /// other threads are queued on the UI thread.
+        /// other threads are queued on the UI thread. It then starts the automatic update check, once
+        /// a start: under Mono a dialog shown while the splash's thread still holds it open can leave
+        /// this window disabled.
         /// </summary>
         public void MY(object sender) {
             if (this.InvokeRequired) {
@@ -640,6 +642,7 @@ namespace A {
             }
 
             this.BringToFront();
+            new Thread(new CheckVersion().Check) { IsBackground = true }.Start();
         }
 
         /// <summary>

@@ -205,6 +205,11 @@ namespace A
             this.timer.Stop();
             // arg must be an MC; any other type makes this cast throw when the form closes.
             this.timer.Enabled = false;
+            // A splash that closed itself (a click) is no longer there for CloseSplash or UpdateSplash.
+            lock (loq) 
+            {
+                instance = null;
+            }
             ((MC)arg).MY(sender);
         }
 
