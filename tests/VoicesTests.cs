@@ -74,6 +74,35 @@ namespace VoiceChanger.Tests
             Assert.Equal("Giant", tree.NativeItems.SelectMany(n => n.Nodes).Single().Name);
         }
 
+        // The new-voice wizard as the tools menu runs it: after Finish the voices page shows the new voice, its group
+        // open with its header drawn and its tile in view.
+        [Fact]
+        public void AVoiceMadeWithTheWizardIsShownOnTheVoicesPage()
+        {
+            var user = new User().At<TU>(wizard =>
+            {
+                Wizard steps = MainWindow.Field<Wizard>(wizard, "wizard");
+                steps.Next();
+                MainWindow.Field<TextBox>(wizard, "aliasTextBox").Text = "Wizard Voice";
+                steps.Next();
+                Button record = MainWindow.Field<Button>(wizard, "recordButton");
+                record.PerformClick();
+                System.Threading.Thread.Sleep(400);
+                record.PerformClick();
+                steps.Next();
+                All<Button>(steps).Single(b => b.Text == "Finish").PerformClick();
+            });
+            MainWindow.Run(user, form =>
+            {
+                MainWindow.Field<ToolStripItem>(form, "xo").PerformClick();
+                IV tree = MainWindow.Field<IV>(form.Controls.Find(SJ.MY(8002), true)[0], "cxt");
+                HV tile = tree.NativeItems.SelectMany(g => g.Nodes).Single(n => n.Name == "Wizard Voice");
+                Assert.True(tile.Parent.Expanded);
+                Assert.Equal(tile.Parent.Name, tile.Parent.DisplayName);
+                Assert.InRange(tile.ItemRectangle.Top - tree.TrackBar.Value, 0, tree.ClientRectangle.Bottom - tile.ItemRectangle.Height);
+            });
+        }
+
         [Fact]
         public void ANewPresetWithATakenNameGetsANumberedFile()
         {

@@ -537,7 +537,8 @@ namespace A {
         /// <summary>
         /// Makes a new voice with the new-voice wizard TU, from the voice-match page's settings or,
         /// without them, from the current tweaks. The engine is stopped while the wizard records
-        /// and started again afterwards. Returns the new voice's id, or Guid.Empty when cancelled.
+        /// and started again afterwards. The voices page then shows the new voice, its group open.
+        /// Returns the new voice's id, or Guid.Empty when cancelled.
         /// </summary>
         public Guid MY(ZalriDor.MorphVOXPro.RenderSettings voice) {
             Guid id = Guid.Empty;
@@ -566,6 +567,7 @@ namespace A {
                 PresetContainer.Instance.SavePreset(id, PresetContainer.Instance.GetNewPresetPath(wizard.Alias));
                 this.IgnorePresetMonitor = false;
                 this.CP();
+                (this.dzc(SJ.MY(8002)) as RI)?.YY(PresetContainer.Instance.GetPreset(id));
             }
 
             this.MY(wasRunning, -1);
