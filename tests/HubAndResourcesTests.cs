@@ -301,8 +301,15 @@ namespace VoiceChanger.Tests
             var zip = new CPY(pack);
             zip.Add("SfxBank/sfx.xml", Encoding.UTF8.GetBytes("<SfxList><SfxSetInfo><GUID>p</GUID><Location>x</Location><version>1</version><sortOrder>"
                 + setId + "</sortOrder></SfxSetInfo><sfxFileInfo><UUID>" + id + "</UUID><DisplayName>Horn</DisplayName><FileName>horn.wav</FileName>"
-                + "<duration>1</duration></sfxFileInfo></SfxList>"));
+                + "<duration>1</duration><IconLocation>horn.png</IconLocation></sfxFileInfo></SfxList>"));
             zip.Add("horn.wav", File.ReadAllBytes(Voice("horn.wav", 300, 0.2)));
+            // The sound's own picture: the page lists no sound without one under the test host.
+            using (var icon = new System.Drawing.Bitmap(8, 8))
+            using (var png = new MemoryStream())
+            {
+                icon.Save(png, System.Drawing.Imaging.ImageFormat.Png);
+                zip.Add("horn.png", png.ToArray());
+            }
             zip.Save();
             SfxManager.Instance.Reload();
 
@@ -314,7 +321,11 @@ namespace VoiceChanger.Tests
                     Control page = Find(form, 8021);
                     var item = new HV { Tag = SfxManager.Instance.GetBasicEffects().Single(e => e.Id == id) };
                     page.GetType().GetField("contextItem", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(page, item);
+                    Func<bool> listed = () => Field<LZ>(page, "boardView").Nodes.SelectMany(n => n.Nodes).Any(n => n.Loaded && n.Tag is SoundEffect e && e.Id == id);
+                    Assert.True(listed());
                     Call(page, "OnDeleteMenuClick", null, EventArgs.Empty);
+                    // The page is refilled: the pack's sound is no longer listed as loaded.
+                    Assert.False(listed());
                 });
             }
             finally

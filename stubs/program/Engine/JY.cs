@@ -582,12 +582,12 @@ namespace A
 			PlayDirect(EngineDsp.DecodeFile(file, playbackRate), volume);
 		}
 
-		/// <summary>A sound is playing on the playback device.</summary>
+		/// <summary>A sound is playing on the playback device or through the running engine.</summary>
 		public bool KY()
 		{
 			lock (sync)
 			{
-				return direct.Exists(s => s.Position < s.Samples.Length);
+				return direct.Exists(s => s.Position < s.Samples.Length) || running && preMorph.Count + postMorph.Count > 0;
 			}
 		}
 

@@ -4,7 +4,6 @@
 // (ShowFromNext / ShowFromBack); the Finish button of a finish page closes the form with OK, Cancel with Cancel.
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -77,8 +76,6 @@ namespace A
 			buttonPanel.Resize += delegate { LayoutButtons(); };
 			Controls.Add(buttonPanel);
 		}
-
-		public event CancelEventHandler CloseFromCancel;
 
 		public List<WizardPage> Pages
 		{
@@ -154,9 +151,6 @@ namespace A
 				PageEventArgs e = new PageEventArgs(page);
 				page.RaiseClose(page.CancelHandler, e);
 			}
-			CancelEventArgs args = new CancelEventArgs();
-			if (CloseFromCancel != null) CloseFromCancel(this, args);
-			if (args.Cancel) return;
 			Form form = FindForm();
 			if (form != null)
 			{
