@@ -240,7 +240,8 @@ namespace A {
                 this.zp.Start();
             }
 
-            if (AppPreferences.Instance.TipOfDay) {
+            // With the automatic update check on, the tip follows its answer when no new release is shown (SY).
+            if (AppPreferences.Instance.TipOfDay && !AppPreferences.Instance.PromptNewUpdateDlg) {
                 this.ES();
             }
 
