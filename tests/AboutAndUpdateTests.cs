@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using A;
 using Xunit;
@@ -24,17 +23,15 @@ namespace VoiceChanger.Tests
         {
             Directory.CreateDirectory(home);
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", home);
+            AppPreferences.Instance.Load();
+            AppPreferences.Instance.UpdateServiceUrl = MainWindow.NoUpdateService;
+            AppPreferences.Instance.Save();
         }
 
         public void Dispose()
         {
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", oldHome);
             try { Directory.Delete(home, true); } catch { }
-        }
-
-        static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
         }
 
         // The update service stand-in on this machine, answering from the releases it ships with.
@@ -84,7 +81,7 @@ namespace VoiceChanger.Tests
             {
                 if (dialog is JP && report == null)
                 {
-                    RichTextBox info = Field<RichTextBox>(dialog, "infoTextBox");
+                    RichTextBox info = MainWindow.Field<RichTextBox>(dialog, "infoTextBox");
                     report = info.Text;
                     // Under Mono a text box whose caret stands at the end of its text selects nothing on its first
                     // select-all: the first copy is empty there, the second copies the report.
@@ -100,17 +97,17 @@ namespace VoiceChanger.Tests
             {
                 WithMainWindow(form =>
                 {
-                    Field<ToolStripMenuItem>(form, "zx").PerformClick();
+                    MainWindow.Field<ToolStripMenuItem>(form, "zx").PerformClick();
                     GP about = Application.OpenForms.OfType<GP>().Single();
-                    Assert.Equal(MorphVOXPro.MyResources.ABOUT_TRIAL, Field<Label>(about, "licenseTypeLabel").Text);
-                    Assert.NotEqual(MorphVOXPro.MyResources.ABOUT_EXPIRED2, Field<TextBox>(about, "licenseStatusTextBox").Text);
+                    Assert.Equal(MorphVOXPro.MyResources.ABOUT_TRIAL, MainWindow.Field<Label>(about, "licenseTypeLabel").Text);
+                    Assert.NotEqual(MorphVOXPro.MyResources.ABOUT_EXPIRED2, MainWindow.Field<TextBox>(about, "licenseStatusTextBox").Text);
 
-                    Field<Button>(about, "systemInfoButton").PerformClick();
+                    MainWindow.Field<Button>(about, "systemInfoButton").PerformClick();
                     Assert.Contains(typeof(JP), closer.Closed);
                     Assert.Contains(Environment.MachineName, report);
                     Assert.Equal(report, Clipboard.GetText());
 
-                    Field<Button>(about, "okButton").PerformClick();
+                    MainWindow.Field<Button>(about, "okButton").PerformClick();
                     Assert.True(about.IsDisposed);
                 });
             }
@@ -129,23 +126,26 @@ namespace VoiceChanger.Tests
             {
                 if (dialog is ns11.UpdateDlg && shown == null)
                 {
-                    shown = new[] { Field<Label>(dialog, "lblVersion").Text, Field<TextBox>(dialog, "txtNotes").Text, Field<Label>(dialog, "lblExtra").Text };
-                    CheckBox automatic = Field<CheckBox>(dialog, "chkAutoCheck");
+                    shown = new[] { MainWindow.Field<Label>(dialog, "lblVersion").Text, MainWindow.Field<TextBox>(dialog, "txtNotes").Text, MainWindow.Field<Label>(dialog, "lblExtra").Text };
+                    CheckBox automatic = MainWindow.Field<CheckBox>(dialog, "chkAutoCheck");
                     checkedBefore = automatic.Checked;
                     automatic.Checked = false;
-                    Field<Button>(dialog, "btnUpdate").PerformClick();
+                    MainWindow.Field<Button>(dialog, "btnUpdate").PerformClick();
                 }
             });
             try
             {
                 AddOnsTests.WaitForPort(port);
+                // The start's own check finds this release already shown: only the menu's check shows the dialog.
+                AppPreferences.Instance.UpdateServiceUrl = "http://127.0.0.1:" + port + "/";
+                AppPreferences.Instance.CheckForUpdateLastVersion = "5.1.0.0";
+                AppPreferences.Instance.Save();
                 using (closer)
                 {
                     WithMainWindow(form =>
                     {
-                        AppPreferences.Instance.UpdateServiceUrl = "http://127.0.0.1:" + port + "/";
                         AppPreferences.Instance.PromptNewUpdateDlg = true;
-                        Field<ToolStripMenuItem>(form, "yh").PerformClick();
+                        MainWindow.Field<ToolStripMenuItem>(form, "yh").PerformClick();
                     });
                 }
             }

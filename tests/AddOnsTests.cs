@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -131,8 +130,8 @@ namespace VoiceChanger.Tests
                 dialog.PlaybackStream = engine;
                 dialog.Alarms = alarms;
                 dialog.Show();
-                ((CheckedListBox)Field(dialog, "_alarmList")).SetItemChecked(0, true);
-                ((Button)Field(dialog, "_ok")).PerformClick();
+                MainWindow.Field<CheckedListBox>(dialog, "_alarmList").SetItemChecked(0, true);
+                MainWindow.Field<Button>(dialog, "_ok").PerformClick();
             }
             // As the main window does after OK (MC.UP).
             AlarmScheduler.Instance.Alarms = alarms;
@@ -160,40 +159,6 @@ namespace VoiceChanger.Tests
         }
 
         [Fact]
-        public void TheUpdateCheckReportsTheNewerVersionThatTheUpdateServiceAnswers()
-        {
-            int port = FreePort();
-            Process server = Process.Start(new ProcessStartInfo("mono", "UpdateServer.exe " + port + " releases.xml")
-            {
-                WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory,
-                UseShellExecute = false,
-            });
-            try
-            {
-                WaitForPort(port);
-                AppPreferences.Instance.UpdateServiceUrl = "http://127.0.0.1:" + port + "/";
-                string[] answer = null;
-                NewVersionHandler handler = (sender, version, notes, extra) => answer = new[] { version, notes, extra };
-                EventHub.Instance.NEEvent += handler;
-                try
-                {
-                    new CheckVersion().Check();
-                }
-                finally
-                {
-                    EventHub.Instance.NEEvent -= handler;
-                }
-                Assert.NotNull(answer);
-                Assert.Equal("5.1.0.0", answer[0]);
-            }
-            finally
-            {
-                server.Kill();
-                server.WaitForExit();
-            }
-        }
-
-        [Fact]
         public void TheErrorDialogsSupportLinkMailsTheErrorToTheMailProgram()
         {
             string outbox = Path.Combine(home, "outbox");
@@ -203,7 +168,7 @@ namespace VoiceChanger.Tests
                 using (var dialog = new ZW(new InvalidOperationException("the sound card went away")))
                 {
                     dialog.Show();
-                    Assert.Contains("the sound card went away", ((RichTextBox)Field(dialog, "richTextBox1")).Text);
+                    Assert.Contains("the sound card went away", MainWindow.Field<RichTextBox>(dialog, "richTextBox1").Text);
                     typeof(ZW).GetMethod("supportLink_LinkClicked", BindingFlags.Instance | BindingFlags.NonPublic)
                         .Invoke(dialog, new object[] { null, null });
                 }
@@ -214,11 +179,6 @@ namespace VoiceChanger.Tests
             }
             string mail = File.ReadAllText(Directory.GetFiles(outbox).Single());
             Assert.Contains("the sound card went away", mail);
-        }
-
-        static object Field(object owner, string name)
-        {
-            return owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
         }
 
         internal static int FreePort()

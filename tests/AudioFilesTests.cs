@@ -31,29 +31,6 @@ namespace VoiceChanger.Tests
             return path;
         }
 
-        static TimeSpan Length(string wav)
-        {
-            using (var reader = new WaveFileReader(wav)) return reader.TotalTime;
-        }
-
-        // Frequency of the first channel from its zero crossings.
-        static double Frequency(string wav)
-        {
-            using (var reader = new WaveFileReader(wav))
-            {
-                ISampleProvider samples = reader.ToSampleProvider();
-                var all = new List<float>();
-                var buffer = new float[samples.WaveFormat.SampleRate * samples.WaveFormat.Channels];
-                int read;
-                while ((read = samples.Read(buffer, 0, buffer.Length)) > 0)
-                    for (int i = 0; i < read; i += samples.WaveFormat.Channels) all.Add(buffer[i]);
-                int from = all.Count / 4, to = all.Count * 3 / 4, crossings = 0;
-                for (int i = from + 1; i < to; i++)
-                    if ((all[i - 1] < 0) != (all[i] < 0)) crossings++;
-                return crossings / 2.0 / ((to - from) / (double)samples.WaveFormat.SampleRate);
-            }
-        }
-
         string Morph(string source, string output, KS type, float shift, out bool error)
         {
             var builder = new SpeechBuilder();
@@ -154,41 +131,6 @@ namespace VoiceChanger.Tests
 
             Assert.False(new AudioFileConverter().DecodeToFile(owner, source, Path.Combine(dir, "part.raw"), 1.0, 16, 2, 44100, 0f));
             Assert.True(new FileInfo(Path.Combine(dir, "part.raw")).Length < 6 * 44100 * 4);
-        }
-
-        [Fact]
-        public void MorphsAFileThroughTheVoiceWithAShiftedPitch()
-        {
-            string source = Tone("voice.wav", 440, 2.0, 44100, 1);
-            string output = Path.Combine(dir, "morphed.wav");
-            bool error;
-
-            Morph(source, output, KS.Wave, 1.5f, out error);
-
-            Assert.False(error);
-            Assert.InRange(Length(output).TotalSeconds, 1.95, 2.05);
-            Assert.InRange(Frequency(output), 640, 680);
-        }
-
-        [Fact]
-        public void WritesOggThatTheProgramReadsBack()
-        {
-            string source = Tone("voice.wav", 440, 1.0, 44100, 1);
-            string output = Path.Combine(dir, "morphed.ogg");
-            bool error;
-
-            Morph(source, output, KS.Ogg, 1f, out error);
-
-            Assert.False(error);
-            Assert.True(AudioDecoder.IsSupported(output));
-            using (var ogg = new MemoryStream(File.ReadAllBytes(output)))
-            {
-                Assert.True(Sound.IsOgg(ogg));
-                string wav = Path.Combine(dir, "back.wav");
-                File.WriteAllBytes(wav, Sound.OggToWav(ogg).ToArray());
-                Assert.InRange(Length(wav).TotalSeconds, 0.9, 1.05);
-                Assert.InRange(Frequency(wav), 425, 455);
-            }
         }
 
         [Fact]

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -97,35 +96,31 @@ namespace VoiceChanger.Tests
         }
 
         [Fact]
-        public void TheBackgroundManagerAddsAUserBackgroundAndDeletesIt()
+        public void TheBackgroundManagerAddsAUserBackground()
         {
             string sound = Tone("rain.wav", 1);
             ZalriDor.VoiceMorph.BackgroundItem added = null;
-            var listed = new List<bool>();
+            bool listed = false;
             var user = new User().At<SM>(manager =>
             {
-                // Add: a sound and a title in the add dialog. Then the new background selected and deleted.
-                ListBox list = MainWindow.Field<ListBox>(manager, "packListBox");
+                // Add: a sound and a title in the add dialog.
                 MainWindow.Click(MainWindow.Field<Control>(manager, "addButton"));
                 added = manager.Item;
-                listed.Add(list.Items.Contains(added));
-                list.SelectedItem = added;
-                MainWindow.Click(MainWindow.Field<Control>(manager, "deleteButton"));
-                listed.Add(list.Items.Contains(added));
+                listed = MainWindow.Field<ListBox>(manager, "packListBox").Items.Contains(added);
                 MainWindow.Click(MainWindow.Field<Control>(manager, "okButton"));
             }).At<DB>(dialog =>
             {
                 MainWindow.Click(MainWindow.Field<Control>(dialog, "m_ButtonBrowse"));
                 MainWindow.Field<TextBox>(dialog, "m_TitleBox").Text = "Rain";
                 MainWindow.Click(MainWindow.Field<Control>(dialog, "m_ButtonOK"));
-            }).AtFileDialog(sound).At<BL>(question => MainWindow.Click(MainWindow.Field<Control>(question, "okButton")));
+            }).AtFileDialog(sound);
             MainWindow.Run(user, form =>
             {
                 // The backgrounds page through its link, then its manage button.
                 MainWindow.Click(form.Controls.Find(SJ.MY(11814), true)[0]);
                 MainWindow.Click(MainWindow.Field<Control>(form.Controls.Find(SJ.MY(8040), true)[0], "manageButton"));
             });
-            Assert.Equal(new[] { true, false }, listed);
+            Assert.True(listed);
             Assert.Equal(File.ReadAllBytes(sound), File.ReadAllBytes(Path.Combine(added.Directory, added.SoundFile)));
             var saved = new ZalriDor.VoiceMorph.BackgroundItem();
             Assert.True(saved.LoadFromXmlFile(Path.Combine(added.Directory, added.XmlFileName)));

@@ -32,6 +32,7 @@ namespace VoiceChanger.Tests
             // The settings of this start, with the tip of the day that a start opens turned off, but for its own test.
             AppPreferences.Instance.Load();
             AppPreferences.Instance.TipOfDay = false;
+            AppPreferences.Instance.UpdateServiceUrl = MainWindow.NoUpdateService;
         }
 
         public void Dispose()
@@ -39,16 +40,6 @@ namespace VoiceChanger.Tests
             PresetContainer.Instance.ClearChanged();
             LearningSettings.Instance.Profiles = new LearningProfile[0];
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", keptConfig);
-        }
-
-        static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-        }
-
-        static void Call(object owner, string name, params object[] args)
-        {
-            owner.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(owner, args);
         }
 
         static Control Find(Control root, int name)
@@ -145,14 +136,14 @@ namespace VoiceChanger.Tests
                 Control page = Find(form, 8115);
                 typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Find(form, 11494), new object[] { EventArgs.Empty });
                 Application.DoEvents();
-                object engine = Field<object>(Field<JY>(form, "tk"), "morph");
+                object engine = MainWindow.Field<object>(MainWindow.Field<JY>(form, "tk"), "morph");
                 float[] before = (float[])engine.GetType().GetField("InputCurve").GetValue(engine);
 
-                Call(Field<JK>(page, "band30Slider"), "StepUp");
+                MainWindow.Call(MainWindow.Field<JK>(page, "band30Slider"), "StepUp");
                 float[] moved = (float[])engine.GetType().GetField("InputCurve").GetValue(engine);
                 Assert.NotSame(before, moved);
 
-                MenuItem custom = Field<ContextMenu>(page, "presetMenu").MenuItems.Cast<MenuItem>().Last();
+                MenuItem custom = MainWindow.Field<ContextMenu>(page, "presetMenu").MenuItems.Cast<MenuItem>().Last();
                 custom.MenuItems[0].PerformClick();
                 Assert.NotSame(moved, engine.GetType().GetField("InputCurve").GetValue(engine));
                 Assert.Equal(9, AppPreferences.Instance.EQBand4000);
@@ -165,13 +156,13 @@ namespace VoiceChanger.Tests
             Run(form =>
             {
                 Control page = Find(form, 8157);
-                JY engine = Field<JY>(form, "tk");
-                Func<string, object> morph = name => Field<object>(engine, "morph").GetType().GetField(name).GetValue(Field<object>(engine, "morph"));
+                JY engine = MainWindow.Field<JY>(form, "tk");
+                Func<string, object> morph = name => MainWindow.Field<object>(engine, "morph").GetType().GetField(name).GetValue(MainWindow.Field<object>(engine, "morph"));
 
                 // Each box is turned over twice, so that both of its states must reach the engine.
                 Action<string, Func<object>> both = (box, state) =>
                 {
-                    CheckBox check = Field<CheckBox>(page, box);   // turning the hum filter on is confirmed (yes)
+                    CheckBox check = MainWindow.Field<CheckBox>(page, box);   // turning the hum filter on is confirmed (yes)
                     for (int i = 0; i < 2; i++)
                     {
                         check.Checked = !check.Checked;
@@ -180,10 +171,10 @@ namespace VoiceChanger.Tests
                 };
                 both("backgroundCancellationCheckBox", () => morph("GateOn"));
                 both("huminatorCheckBox", () => morph("HumOn"));
-                TrackBar background = Field<TrackBar>(page, "backgroundThresholdTrackBar");
+                TrackBar background = MainWindow.Field<TrackBar>(page, "backgroundThresholdTrackBar");
                 background.Value = background.Value == background.Minimum + 1 ? background.Minimum + 2 : background.Minimum + 1;
                 Assert.Equal(background.Value, morph("GateThreshold"));
-                TrackBar unvoiced = Field<TrackBar>(page, "unvoicedThresholdTrackBar");
+                TrackBar unvoiced = MainWindow.Field<TrackBar>(page, "unvoicedThresholdTrackBar");
                 unvoiced.Value = unvoiced.Value == unvoiced.Minimum + 1 ? unvoiced.Minimum + 2 : unvoiced.Minimum + 1;
                 Assert.Equal(80 - unvoiced.Value, morph("MorphThreshold"));
             });
@@ -206,7 +197,7 @@ namespace VoiceChanger.Tests
             {
                 Run(form =>
                 {
-                    GO profiles = Field<GO>(Find(form, 8002), "cyj");
+                    GO profiles = MainWindow.Field<GO>(Find(form, 8002), "cyj");
                     profiles.SelectedIndex = profiles.YY.Count - 1;   // the new-profile entry, always the last
                 });
             }
@@ -224,16 +215,17 @@ namespace VoiceChanger.Tests
         [Fact]
         public void TheTipOfTheDayOpensAtStart()
         {
+            // With the automatic update check off, the start shows it a second after the window, once.
             AppPreferences.Instance.TipOfDay = true;
+            AppPreferences.Instance.PromptNewUpdateDlg = false;
 
             List<Type> closed = Run(form =>
             {
-                // The start shows it a second after the window.
                 for (DateTime until = DateTime.Now.AddSeconds(4); DateTime.Now < until; Thread.Sleep(20))
                     Application.DoEvents();
             });
 
-            Assert.Contains(typeof(AdLink), closed);
+            Assert.Single(closed, typeof(AdLink));
         }
 
         [Fact]
@@ -321,9 +313,9 @@ namespace VoiceChanger.Tests
                     Control page = Find(form, 8021);
                     var item = new HV { Tag = SfxManager.Instance.GetBasicEffects().Single(e => e.Id == id) };
                     page.GetType().GetField("contextItem", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(page, item);
-                    Func<bool> listed = () => Field<LZ>(page, "boardView").Nodes.SelectMany(n => n.Nodes).Any(n => n.Loaded && n.Tag is SoundEffect e && e.Id == id);
+                    Func<bool> listed = () => MainWindow.Field<LZ>(page, "boardView").Nodes.SelectMany(n => n.Nodes).Any(n => n.Loaded && n.Tag is SoundEffect e && e.Id == id);
                     Assert.True(listed());
-                    Call(page, "OnDeleteMenuClick", null, EventArgs.Empty);
+                    MainWindow.Call(page, "OnDeleteMenuClick", null, EventArgs.Empty);
                     // The page is refilled: the pack's sound is no longer listed as loaded.
                     Assert.False(listed());
                 });

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Configuration.Install;
 using System.IO;
 using System.Xml;
@@ -9,7 +10,7 @@ using Xunit;
 
 namespace VoiceChanger.Tests
 {
-    public class InstallerCheckTests
+    public class InstallerCheckTests : IDisposable
     {
         const string UninstallKey = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall\";
         static readonly string AddOnsFile = Path.Combine(
@@ -27,8 +28,16 @@ namespace VoiceChanger.Tests
             return new InstallerCheckMorphVOX { Context = context };
         }
 
+        readonly List<string> installed = new List<string>();
+
+        // The uninstall entries that the test wrote go when it ends.
+        public void Dispose()
+        {
+            foreach (string product in installed) Registry.LocalMachine.DeleteSubKeyTree(UninstallKey + product);
+        }
+
         // An installed program as the uninstall registry lists it, with its folder.
-        static string InstalledProgram(string version, string folder)
+        string InstalledProgram(string version, string folder)
         {
             string product = "Test" + Guid.NewGuid().ToString("N").Substring(0, 8) + " Program";
             using (RegistryKey key = Registry.LocalMachine.CreateSubKey(UninstallKey + product))
@@ -38,6 +47,7 @@ namespace VoiceChanger.Tests
                 key.SetValue("InstallLocation", folder);
             }
             Registry.ClassesRoot.CreateSubKey(@"Installer\Assemblies").Close();
+            installed.Add(product);
             return product;
         }
 

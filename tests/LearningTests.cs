@@ -210,6 +210,9 @@ namespace VoiceChanger.Tests
             string keptConfig = Environment.GetEnvironmentVariable("XDG_CONFIG_HOME");
             // A start of its own (settings, trial record and profiles in a folder of this test), shown as the program shows it.
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", folder);
+            AppPreferences.Instance.Load();
+            AppPreferences.Instance.UpdateServiceUrl = MainWindow.NoUpdateService;
+            AppPreferences.Instance.Save();
             // Pages that read their resources through Assembly.GetEntryAssembly() find none under the test host.
             System.Threading.ThreadExceptionEventHandler ignore = delegate { };
             Application.ThreadException += ignore;
@@ -298,16 +301,6 @@ namespace VoiceChanger.Tests
             return voice;
         }
 
-        static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(owner);
-        }
-
-        static void Call(object owner, string name, params object[] args)
-        {
-            owner.GetType().GetMethod(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(owner, args);
-        }
-
         [Fact]
         public void MatchingSetsThePitchFromTheFundamentalsOfBothVoices()
         {
@@ -318,13 +311,13 @@ namespace VoiceChanger.Tests
                 var preset = new FI { Title = "Target" };
                 preset.TargetItem = Analysed(voices, "target", Voice("target.wav", 240, 2));
                 preset.SourceItem = Analysed(voices, "source", Voice("source.wav", 120, 2));
-                GO list = Field<GO>(page, "presetList");
+                GO list = MainWindow.Field<GO>(page, "presetList");
                 list.Items.Add(preset);
                 list.SelectedIndex = 0;
 
-                Call(page, "MatchVoice");
+                MainWindow.Call(page, "MatchVoice");
 
-                Assert.Equal(1.0m, Math.Round(Field<IP>(page, "pitchInput").Value, 1));
+                Assert.Equal(1.0m, Math.Round(MainWindow.Field<IP>(page, "pitchInput").Value, 1));
                 Assert.False(preset.DirtyFlag);
             }
         }
@@ -343,14 +336,14 @@ namespace VoiceChanger.Tests
                 form.Show();   // the page is shown as the program shows it: the splicer takes the engine
                 var preset = new FI { Title = "Target" };
                 preset.TargetItem = Analysed(new NG(), "target", Voice("target.wav", 240, 2));
-                GO list = Field<GO>(page, "presetList");
+                GO list = MainWindow.Field<GO>(page, "presetList");
                 list.Items.Add(preset);
                 list.SelectedIndex = 0;
 
-                Call(page, "HandleRecordClick", null, EventArgs.Empty);
+                MainWindow.Call(page, "HandleRecordClick", null, EventArgs.Empty);
                 for (DateTime end = DateTime.Now.AddSeconds(1.5); DateTime.Now < end; System.Threading.Thread.Sleep(10))
                     Application.DoEvents();
-                Call(page, "HandleRecordClick", null, EventArgs.Empty);
+                MainWindow.Call(page, "HandleRecordClick", null, EventArgs.Empty);
 
                 Assert.InRange(preset.SourceItem.FundamentalFrequency, 140, 160);
             }
@@ -397,7 +390,7 @@ namespace VoiceChanger.Tests
                     }
                 };
                 driver.Start();
-                Call(page, "OnCalibrateClick", null, EventArgs.Empty);
+                MainWindow.Call(page, "OnCalibrateClick", null, EventArgs.Empty);
             }
             Assert.True(AppPreferences.Instance.UnvoicedMaxMagn > 0.1);
             Assert.True(AppPreferences.Instance.UnvoicedMinMagn < -0.1);

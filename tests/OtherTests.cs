@@ -12,7 +12,6 @@ using A;
 using NAudio.Wave;
 using NAudio.Wave.SampleProviders;
 using Xunit;
-using ZalriDor.VoiceMorph;
 using ZalriDor.VoiceMorph.PostFX;
 
 namespace VoiceChanger.Tests
@@ -26,11 +25,6 @@ namespace VoiceChanger.Tests
             var args = new MouseEventArgs(MouseButtons.Left, 1, x, y, 0);
             down.Invoke(control, new object[] { args });
             up.Invoke(control, new object[] { args });
-        }
-
-        static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
         }
 
         // A 16-bit mono 300 Hz tone, as a WAV image.
@@ -116,11 +110,11 @@ namespace VoiceChanger.Tests
                 using (var page = new LI(null, new JY()))
                 {
                     page.MY();
-                    List<HV> board = Field<LZ>(page, "boardView").Nodes;
+                    List<HV> board = MainWindow.Field<LZ>(page, "boardView").Nodes;
                     Func<bool> listed = () => board.SelectMany(n => n.Nodes).Any(n => n.Tag is SoundEffect e && e.Id == id);
                     Assert.True(listed());
 
-                    TextBox search = Field<TextBox>(page, "searchTextBox");
+                    TextBox search = MainWindow.Field<TextBox>(page, "searchTextBox");
                     search.Text = "klax";
                     Assert.True(listed());
                     Assert.All(board.SelectMany(n => n.Nodes), n => Assert.Contains("Klax", n.Name));
@@ -132,35 +126,6 @@ namespace VoiceChanger.Tests
             {
                 File.Delete(pack);
                 SfxManager.Instance.Reload();
-            }
-        }
-
-        // The new-voice wizard (TU, opened by MC): the name and the recorded phrase are what MC makes the voice
-        // from; a name with a character outside letters, digits, space and hyphen sends it back to the name page.
-        [Fact]
-        public void NewVoiceWizardKeepsTheNameAndTheRecordedPhrase()
-        {
-            using (var wizard = new TU { Engine = new JY(), MorphSettings = new HS(), Effects = new WC() })
-            {
-                wizard.Show();
-                Wizard steps = Field<Wizard>(wizard, "wizard");
-                Next(steps);
-                TextBox alias = Field<TextBox>(wizard, "aliasTextBox");
-                alias.Text = "Test Voice";
-                Next(steps);
-                Button record = Field<Button>(wizard, "recordButton");
-                record.PerformClick();
-                Thread.Sleep(400);
-                record.PerformClick();
-                Next(steps);
-
-                Assert.True(steps.Page.IsFinishPage);
-                Assert.Equal("Test Voice", wizard.Alias);
-                Assert.True(new FileInfo(wizard.RecordedFile).Length > 44);
-
-                alias.Text = "Test/Voice";
-                steps.NextTo(steps.Page);
-                Assert.Same(steps.Pages[1], steps.Page);
             }
         }
 
@@ -183,22 +148,22 @@ namespace VoiceChanger.Tests
                 using (var wizard = new AX(new JY(), AudioTools.CreateMorphParameters(1.5f, 0f, 0f), null))
                 {
                     wizard.Show();
-                    Wizard steps = Field<Wizard>(wizard, "wizard");
-                    Button record = Field<Button>(wizard, "recordButton");
+                    Wizard steps = MainWindow.Field<Wizard>(wizard, "wizard");
+                    Button record = MainWindow.Field<Button>(wizard, "recordButton");
                     record.PerformClick();
                     Thread.Sleep(800);
                     record.PerformClick();
                     Next(steps);
                     // What the output page's save dialog fills in.
-                    Field<TextBox>(wizard, "outputFileTextBox").Text = output;
-                    ComboBox format = Field<ComboBox>(wizard, "formatComboBox");
+                    MainWindow.Field<TextBox>(wizard, "outputFileTextBox").Text = output;
+                    ComboBox format = MainWindow.Field<ComboBox>(wizard, "formatComboBox");
                     format.SelectedIndex = format.Items.Add(((WS)ES.GetPresets(KS.Wave, 16, 44100, 1)[0]).Name);
                     Next(steps);
                     Next(steps);
                     WaitFor(() => steps.Page.IsFinishPage);
 
                     Assert.True(steps.Page.IsFinishPage);
-                    Assert.False(Field<Label>(wizard, "errorLabel").Visible);
+                    Assert.False(MainWindow.Field<Label>(wizard, "errorLabel").Visible);
                     float peak = 0;
                     using (var morphed = new WaveFileReader(output))
                     {
@@ -237,16 +202,16 @@ namespace VoiceChanger.Tests
                 using (var backup = new BQ())
                 {
                     backup.Show();
-                    Field<TextBox>(backup, "backupFileTextBox").Text = archive;
-                    Field<Button>(backup, "startBackupButton").PerformClick();
+                    MainWindow.Field<TextBox>(backup, "backupFileTextBox").Text = archive;
+                    MainWindow.Field<Button>(backup, "startBackupButton").PerformClick();
                 }
                 File.Delete(path);
 
                 using (var restore = new DQ())
                 {
                     restore.Show();
-                    Field<TextBox>(restore, "backupFileTextBox").Text = archive;
-                    Field<Button>(restore, "restoreButton").PerformClick();
+                    MainWindow.Field<TextBox>(restore, "backupFileTextBox").Text = archive;
+                    MainWindow.Field<Button>(restore, "restoreButton").PerformClick();
                     Assert.True(restore.MY);
                 }
                 Assert.Contains(marked.ToString(), File.ReadAllText(path));

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using A;
 using Xunit;
 using ZalriDor.MorphVOXPro;
-using ZalriDor.Security.Client.Helpers;
 using ZalriDor.VoiceMorph;
 
 namespace VoiceChanger.Tests

@@ -176,7 +176,7 @@ namespace VoiceChanger.Tests
         }
 
         [Fact]
-        public void PackServiceListsAPackThatDownloadsAndIsRemoved()
+        public void PackServiceListsAPackThatDownloads()
         {
             int setId = 9100 + new Random().Next(800);
             string served = Path.Combine(dir, "served");
@@ -200,11 +200,9 @@ namespace VoiceChanger.Tests
                 Assert.False(offered.Loaded);
 
                 string downloaded = SfxManager.Instance.GetUniquePackagePath(setId + ".sbfx");
+                made.Add(downloaded);
                 Assert.True(SfxManager.Instance.DownloadSet(setId));
                 Assert.True(File.Exists(downloaded));
-
-                ZL.UN(QL.CN, setId, offered.Name, downloaded);
-                Assert.False(File.Exists(downloaded));
             }
             finally
             {

@@ -32,6 +32,9 @@ namespace VoiceChanger.Tests
             Directory.CreateDirectory(folder);
             // Settings and the trial record live in the user's application data: a folder of this test.
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", folder);
+            AppPreferences.Instance.Load();
+            AppPreferences.Instance.UpdateServiceUrl = MainWindow.NoUpdateService;
+            AppPreferences.Instance.Save();
             ForgetRunningCopy();
         }
 

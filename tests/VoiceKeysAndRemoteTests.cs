@@ -151,6 +151,12 @@ namespace VoiceChanger.Tests
     /// </summary>
     static class MainWindow
     {
+        /// <summary>
+        /// An update service address that nothing serves: the update check and the announcement of a start get no
+        /// answer, whatever runs on this machine.
+        /// </summary>
+        public const string NoUpdateService = "http://127.0.0.1:1/";
+
         public static void Run(User user, Action<MC> job)
         {
             StartTests.ForgetRunningCopy();
@@ -158,6 +164,7 @@ namespace VoiceChanger.Tests
             // The tip of the day that a start opens would stand over the dialogs of these jobs: this user turned it off.
             AppPreferences.Instance.Load();
             AppPreferences.Instance.TipOfDay = false;
+            AppPreferences.Instance.UpdateServiceUrl = MainWindow.NoUpdateService;
             AppPreferences.Instance.Save();
             MC form = new MC();
             form.Shown += delegate
@@ -215,6 +222,11 @@ namespace VoiceChanger.Tests
         public static T Field<T>(object owner, string name)
         {
             return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+        }
+
+        public static void Call(object owner, string name, params object[] args)
+        {
+            owner.GetType().GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(owner, args);
         }
 
         public static IEnumerable<T> All<T>(Control root) where T : Control

@@ -41,15 +41,6 @@ namespace VoiceChanger.Tests
             return id;
         }
 
-        static IEnumerable<T> All<T>(Control root) where T : Control
-        {
-            foreach (Control c in root.Controls)
-            {
-                if (c is T t) yield return t;
-                foreach (T d in All<T>(c)) yield return d;
-            }
-        }
-
         [Fact]
         public void UserPresetsAreSavedToTheUserFolderAndListedAfterARestart()
         {
@@ -75,7 +66,8 @@ namespace VoiceChanger.Tests
         }
 
         // The new-voice wizard as the tools menu runs it: after Finish the voices page shows the new voice, its group
-        // open with its header drawn and its tile in view.
+        // open with its header drawn and its tile in view. A name with a character outside letters, digits, space and
+        // hyphen sends the wizard back to the name page.
         [Fact]
         public void AVoiceMadeWithTheWizardIsShownOnTheVoicesPage()
         {
@@ -90,7 +82,14 @@ namespace VoiceChanger.Tests
                 System.Threading.Thread.Sleep(400);
                 record.PerformClick();
                 steps.Next();
-                All<Button>(steps).Single(b => b.Text == "Finish").PerformClick();
+                TextBox alias = MainWindow.Field<TextBox>(wizard, "aliasTextBox");
+                alias.Text = "Wizard/Voice";
+                steps.NextTo(steps.Page);
+                Assert.Same(steps.Pages[1], steps.Page);
+                alias.Text = "Wizard Voice";
+                steps.Next();
+                steps.Next();
+                MainWindow.All<Button>(steps).Single(b => b.Text == "Finish").PerformClick();
             });
             MainWindow.Run(user, form =>
             {
@@ -137,7 +136,7 @@ namespace VoiceChanger.Tests
                     form.Controls.Add(page);
                     form.Show();
                     Application.DoEvents();
-                    IP pitch = All<IP>(page).First();
+                    IP pitch = MainWindow.All<IP>(page).First();
                     pitch.Value = 1m;   // one octave up
                     Assert.Equal(2f, sent, 3);
                     Assert.True(PresetContainer.Instance.IsChanged);
@@ -192,7 +191,7 @@ namespace VoiceChanger.Tests
             using (Form editor = QB.Instance.MY(chorusNode))
             {
                 Assert.IsType<ns21.ChorusEffectEditor>(editor);
-                Assert.Contains(All<TrackBar>(editor), t => t.Value == 10);
+                Assert.Contains(MainWindow.All<TrackBar>(editor), t => t.Value == 10);
             }
         }
 
