@@ -42,7 +42,7 @@ namespace VoiceChanger.Tests
             {
                 // The window's start ends by telling the splash to go; a splash thread that came up only after that missed it.
                 A.ZR.CloseSplash(null);
-                Application.DoEvents();
+                // Nothing is pumped here: under Mono two threads handling the splash's events at once can end its thread.
             }
         }
 

@@ -151,10 +151,7 @@ namespace VoiceChanger.Tests
     /// </summary>
     static class MainWindow
     {
-        /// <summary>
-        /// An update service address that nothing serves: the update check and the announcement of a start get no
-        /// answer, whatever runs on this machine.
-        /// </summary>
+        /// <summary>An update service address that nothing serves, whatever runs on this machine.</summary>
         public const string NoUpdateService = "http://127.0.0.1:1/";
 
         public static void Run(User user, Action<MC> job)

@@ -75,14 +75,14 @@ namespace VoiceChanger.Tests
             {
                 Wizard steps = MainWindow.Field<Wizard>(wizard, "wizard");
                 steps.Next();
-                MainWindow.Field<TextBox>(wizard, "aliasTextBox").Text = "Wizard Voice";
+                TextBox alias = MainWindow.Field<TextBox>(wizard, "aliasTextBox");
+                alias.Text = "Wizard Voice";
                 steps.Next();
                 Button record = MainWindow.Field<Button>(wizard, "recordButton");
                 record.PerformClick();
                 System.Threading.Thread.Sleep(400);
                 record.PerformClick();
                 steps.Next();
-                TextBox alias = MainWindow.Field<TextBox>(wizard, "aliasTextBox");
                 alias.Text = "Wizard/Voice";
                 steps.NextTo(steps.Page);
                 Assert.Same(steps.Pages[1], steps.Page);
