@@ -240,11 +240,6 @@ namespace A {
                 this.zp.Start();
             }
 
-            // With the automatic update check on, the tip follows its answer when no new release is shown (SY).
-            if (AppPreferences.Instance.TipOfDay && !AppPreferences.Instance.PromptNewUpdateDlg) {
-                this.ES();
-            }
-
             this.EK();
             if (AppPreferences.Instance.StartMinimized) {
                 this.NS();
@@ -633,19 +628,24 @@ namespace A {
 
         /// <summary>
         /// Brings the window to the front; the splash screen calls it when it closes. Calls from
-        /// other threads are queued on the UI thread. It then starts the automatic update check, once
-        /// a start: under Mono a dialog shown while the splash's thread still holds it open can leave
-        /// this window disabled.
+        /// other threads, and the splash's own (Mono answers InvokeRequired false on its thread), are
+        /// queued on the UI thread, so they run after the start has subscribed the hub. It then starts
+        /// the automatic update check and the tip of the day, once a start: under Mono a dialog shown
+        /// while the splash's thread still holds it open can leave this window disabled.
         /// </summary>
         public void MY(object sender) {
-            if (this.InvokeRequired) {
+            if (this.InvokeRequired || sender is ZR) {
                 FW callback = new FW(this.MY);
-                IAsyncResult result = this.BeginInvoke(callback, new object[] { sender });
+                IAsyncResult result = this.BeginInvoke(callback, new object[] { this });
                 return;
             }
 
             this.BringToFront();
             new Thread(new CheckVersion().Check) { IsBackground = true }.Start();
+            // With the automatic update check on, the tip follows its answer when no new release is shown (SY).
+            if (AppPreferences.Instance.TipOfDay && !AppPreferences.Instance.PromptNewUpdateDlg) {
+                this.ES();
+            }
         }
 
         /// <summary>
