@@ -87,16 +87,21 @@ namespace MorphVOXCheck
             string mvExePath = string.Empty;
             if (product.Length > 0 && version.Length > 0)
             {
-                // Any exception during the scan ends it silently. checkPassed keeps whatever it
-                // had already reached, so an entry that matched before the failure still counts.
+                // An exception while reading one entry skips only that entry; any other exception
+                // ends the scan silently. checkPassed keeps whatever it had already reached, so an
+                // entry that matched before the failure still counts.
                 try
                 {
                     Microsoft.Win32.RegistryKey localRegistry = Microsoft.Win32.Registry.LocalMachine;
-                    Microsoft.Win32.RegistryKey regKey = localRegistry.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall");
+                    using (Microsoft.Win32.RegistryKey regKey = localRegistry.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall"))
+                    {
                     string[] subkeyNames = regKey.GetSubKeyNames();
                     foreach (string subKeyName in subkeyNames)
                     {
-                        Microsoft.Win32.RegistryKey keyEntry = regKey.OpenSubKey(subKeyName);
+                        try
+                        {
+                        using (Microsoft.Win32.RegistryKey keyEntry = regKey.OpenSubKey(subKeyName))
+                        {
                         object v = keyEntry.GetValue("DisplayName");
                         if (v != null && v is string)
                         {
@@ -130,6 +135,12 @@ namespace MorphVOXCheck
                                 }
                             }
                         }
+                        }
+                        }
+                        catch
+                        {
+                        }
+                    }
                     }
                 }
                 catch 
