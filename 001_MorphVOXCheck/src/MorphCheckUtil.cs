@@ -35,6 +35,7 @@ namespace MorphVOXCheck
                 if (key.IndexOf(".exe") == -1)
                 {
                     // no executable found there - try the machine-wide class registration instead
+                    regkey.Close();
                     regkey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Classes\HTTP\shell\open\command", false);
                     key = regkey.GetValue(null).ToString().ToLower().Replace("\"", "");
                 }
@@ -84,7 +85,14 @@ namespace MorphVOXCheck
                 // Create a new Process object
                 Process temProcess = new Process();
 
-                string defaultBrowserPath = GetDefaultBrowserPath();
+                string defaultBrowserPath = string.Empty;
+                try
+                {
+                    defaultBrowserPath = GetDefaultBrowserPath();
+                }
+                catch
+                {
+                }
                 if (defaultBrowserPath.Length > 0)
                 {
                     // Default browser path 
@@ -107,6 +115,7 @@ namespace MorphVOXCheck
 
                 // Start the process
                 temProcess.Start();
+                temProcess.Dispose();
             }
             catch
             {
