@@ -87,6 +87,7 @@ namespace A
 						item.DrawPen = this.drawPen;
 					}
 				}
+				this.needsRedraw = true;
 				this.Refresh();
 			}
 		}
@@ -279,7 +280,8 @@ namespace A
 						// Sized to drawRect, which is set only in the constructor and in Resize,
 						// so this depends on Resize having run at the control's real size.
 						this.cacheBitmap = new Bitmap(this.drawRect.Width, this.drawRect.Height);
-						Graphics gx = Graphics.FromImage(this.cacheBitmap);
+						using (Graphics gx = Graphics.FromImage(this.cacheBitmap))
+						{
 						gx.Clear(this.BackColor);
 
 						if (!string.IsNullOrEmpty(this.TrackMessage))
@@ -331,7 +333,7 @@ namespace A
 										for (int i = 0; i < this.drawRect.Width; i++)
 										{
 											int idxBegin = (int)Math.Round(mul * i);
-											int idxEnd = Math.Min(itemCount - 1, (int)Math.Round(idxBegin + mul));
+											int idxEnd = Math.Min(itemCount, (int)Math.Round(idxBegin + mul));
 											double minV = double.MinValue;
 											double maxV = double.MaxValue;
 											for (int j = idxBegin; j < idxEnd; j++)
@@ -369,6 +371,7 @@ namespace A
 								}
 							}
 							#endregion
+						}
 						}
 						this.needsRedraw = false;
 					}
@@ -666,6 +669,8 @@ namespace A
 				{
 					this.components.Dispose();
 				}
+				this.ReleaseCache();
+				if (this.drawPen != null) { this.drawPen.Dispose(); this.drawPen = null; }
 			}
 			base.Dispose(disposing);
 		}
