@@ -145,10 +145,12 @@ namespace A
                     new System.Xml.Serialization.XmlSerializer(typeof(QuickKeyInfo[]));
 
                 // Any failure to write is reported to the user in a dialog and is not rethrown.
-                TextWriter mhTextWriter = new StreamWriter(strVoiceMorphSetting);
-                mhXmlSerializer.Serialize(mhTextWriter, mhQuickKeyInfoArray);
-                mhTextWriter.Flush();
-                mhTextWriter.Close();
+                using (TextWriter mhTextWriter = new StreamWriter(strVoiceMorphSetting))
+                {
+                    mhXmlSerializer.Serialize(mhTextWriter, mhQuickKeyInfoArray);
+                    mhTextWriter.Flush();
+                    mhTextWriter.Close();
+                }
             }
             catch (Exception mhException)
             {
@@ -192,6 +194,14 @@ namespace A
                 {
                     // if something goes wrong, toss the file to allow
                     // for a clean new start 
+                    if (mhXmlReader != null)
+                    {
+                        mhXmlReader.Close();
+                    }
+                    if (mhFileStream != null)
+                    {
+                        mhFileStream.Close();
+                    }
                     try
                     {
                         System.IO.File.Delete(strVoiceMorphSetting);
