@@ -270,18 +270,19 @@ namespace A
         {
             // Each list entry is matched to its row by name. If two entries had the same name,
             // only the first would be updated.
+            System.Data.DataRow mhHitRow = GetHitRow();
             switch (iColumn)
             {
                 case FX_COLUMN_ACTIVE:
                     // invert status
-                    _mhDataTable.Rows[_mhDataGridHitTestInfo.Row][0] = !(bool)_mhDataTable.Rows[_mhDataGridHitTestInfo.Row][0];
+                    mhHitRow[0] = !(bool)mhHitRow[0];
                     _mhDataTable.AcceptChanges();
                     // and change the status
                     foreach (QuickKeyInfo mhQuickFXQuickKeyInfo in _mhQuickFXQuickKeyInfoList)
                     {
-                        if (mhQuickFXQuickKeyInfo.Name.CompareTo((string)_mhDataTable.Rows[_mhDataGridHitTestInfo.Row][1]) == 0)
+                        if (mhQuickFXQuickKeyInfo.Name.CompareTo((string)mhHitRow[1]) == 0)
                         {
-                            mhQuickFXQuickKeyInfo.Active = (bool)_mhDataTable.Rows[_mhDataGridHitTestInfo.Row][0];
+                            mhQuickFXQuickKeyInfo.Active = (bool)mhHitRow[0];
                             break;
                         }
                     }
@@ -294,20 +295,29 @@ namespace A
                     case FX_COLUMN_KEYS:
                     case FX_COLUMN_CHANGE:
                         // get the new key format
-                        _mhDataTable.Rows[_mhDataGridHitTestInfo.Row][2] = 
-                            HandleButtonClick((string)_mhDataTable.Rows[_mhDataGridHitTestInfo.Row][2]);
+                        mhHitRow[2] = 
+                            HandleButtonClick((string)mhHitRow[2]);
 
                         // change it in the list structure
                         foreach (QuickKeyInfo mhQuickFXQuickKeyInfo in _mhQuickFXQuickKeyInfoList)
                         {
-                            if (mhQuickFXQuickKeyInfo.Name.CompareTo((string)_mhDataTable.Rows[_mhDataGridHitTestInfo.Row][1]) == 0)
+                            if (mhQuickFXQuickKeyInfo.Name.CompareTo((string)mhHitRow[1]) == 0)
                             {
-                                mhQuickFXQuickKeyInfo.Key = (string)_mhDataTable.Rows[_mhDataGridHitTestInfo.Row][2];
+                                mhQuickFXQuickKeyInfo.Key = (string)mhHitRow[2];
                                 break;
                             }
                         }
                         break;
             }
+        }
+
+        /// <summary>
+        /// table row shown at the last hit-test grid row
+        /// </summary>
+        private System.Data.DataRow GetHitRow()
+        {
+            CurrencyManager mhCurrencyManager = (CurrencyManager)_mhUTDataGrid.BindingContext[_mhUTDataGrid.DataSource, _mhUTDataGrid.DataMember];
+            return ((DataRowView)mhCurrencyManager.List[_mhDataGridHitTestInfo.Row]).Row;
         }
 
         /// <summary>
@@ -492,17 +502,15 @@ namespace A
                 // check for uniqueness
                 bool bKeyUsed = false;
                 int iIndex = 0;
-                // An empty key is never checked against other entries, so any number of entries
-                // can be left unbound.
-                if (mhKeyDialog.MappedKey.Length > 0)
+                // An empty or unchanged key is never checked against other entries, so any number
+                // of entries can be left unbound and an entry keeps its own key.
+                if (mhKeyDialog.MappedKey.Length > 0 && mhKeyDialog.MappedKey.CompareTo(mh) != 0)
                 {
                     using (System.Collections.Generic.List<QuickKeyInfo>.Enumerator e = _mhQuickFXQuickKeyInfoList.GetEnumerator())
                     {
                         while (e.MoveNext())
                         {
-                            // The first entry with the same key is found, which can be the entry
-                            // being edited itself. In that case confirming clears that entry's row
-                            // before the caller writes the key back.
+                            // The first entry with the same key is found.
                             if (e.Current.Key.CompareTo(mhKeyDialog.MappedKey) == 0)
                             {
                                 bKeyUsed = true;
@@ -550,6 +558,7 @@ namespace A
                 }
             }
 
+            mhKeyDialog.Dispose();
             return mh;
         }
 
@@ -622,7 +631,7 @@ namespace A
                 if (_mhDataGridHitTestInfo.Row >= 0)
                 {
                     _mhMorpher.PY(
-                        (string)_mhDataTable.Rows[_mhDataGridHitTestInfo.Row][1]);
+                        (string)GetHitRow()[1]);
                 }
             }
         }
@@ -634,14 +643,20 @@ namespace A
         {
             // This uses the row stored from the last mouse down, which is the row that was
             // right-clicked.
-            HandleLeftClick(FX_COLUMN_ACTIVE);
+            if (_mhDataGridHitTestInfo.Row >= 0)
+            {
+                HandleLeftClick(FX_COLUMN_ACTIVE);
+            }
         }
         /// <summary>
         /// changes the key mapping from the menu
         /// </summary>
         private void OnChangeKey(object mh, System.EventArgs mhEventArgs)
         {
-            HandleLeftClick(FX_COLUMN_KEYS);
+            if (_mhDataGridHitTestInfo.Row >= 0)
+            {
+                HandleLeftClick(FX_COLUMN_KEYS);
+            }
         }
         #endregion
     }
