@@ -774,6 +774,13 @@ namespace A {
 					}
 					this.uj = null;
 					this.uh = null;
+					if (this.uf != null) {
+						try {
+							ChannelServices.UnregisterChannel(this.uf);
+						} catch {
+						}
+						this.uf = null;
+					}
 					return;
 				}
 			}
