@@ -267,6 +267,16 @@ namespace A
 				const float samples_per_second = 44100f;
 				const int bitsPerSample = 16;
 				const int channels = 2;
+				if (this.recordingFile != null && File.Exists(this.recordingFile))
+				{
+					try
+					{
+						File.Delete(this.recordingFile);
+					}
+					catch (IOException)
+					{
+					}
+				}
 				this.recordingFile = Path.GetTempFileName();
 				if (this.useDeviceName)
 				{
@@ -399,7 +409,8 @@ namespace A
 		}
 		/// <summary>
 		/// Runs on the worker thread. AudioLoaded is raised from this thread, so its handler must
-		/// marshal to the UI thread, as OnPreviewAudioLoaded does. Any exception is swallowed.
+		/// marshal to the UI thread, as OnPreviewAudioLoaded does. On any exception the preview is
+		/// unchecked and the cursor reset on the UI thread.
 		/// </summary>
 		private void LoadPreviewAudio(object state)
 		{
@@ -412,6 +423,11 @@ namespace A
 			}
 			catch
 			{
+				base.BeginInvoke(new MethodInvoker(delegate
+				{
+					this.previewCheckBox.Checked = false;
+					this.Cursor = Cursors.Default;
+				}));
 			}
 		}
 		private void OnPreviewAudioLoaded(NV audio)
@@ -700,8 +716,8 @@ namespace A
 		}
 		/// <summary>
 		/// Runs on prepareThread. It applies volume and noise reduction in the same order as the
-		/// preview, and records the settings on sourceAudio. Any exception is swallowed, and then
-		/// StartMorph is never reached.
+		/// preview, and records the settings on sourceAudio. On any exception StartMorph is not
+		/// reached, and the error is shown on the UI thread.
 		/// </summary>
 		private void PrepareAudio()
 		{
@@ -745,8 +761,16 @@ namespace A
 					this.StartMorph();
 				}
 			}
-			catch
+			catch (Exception ex)
 			{
+				string message = ex.Message;
+				base.BeginInvoke(new MethodInvoker(delegate
+				{
+					this.errorLabel.Text = message;
+					this.errorLabel.Visible = true;
+					this.statusLabel.Text = IP.MORPHING_INCOMPLETE;
+					this.wizard.NN();
+				}));
 			}
 		}
 		private void VolumeProcessor_Progress(int percent, string status)
@@ -851,6 +875,9 @@ namespace A
 						}
 					}
 				}
+				this.errorLabel.Text = IP.MORPHING_INCOMPLETE;
+				this.errorLabel.Visible = true;
+				this.wizard.NN();
 			}
 			else
 			{
