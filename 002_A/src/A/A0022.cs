@@ -548,10 +548,10 @@ namespace A
             else {
               // Combine buffers together
               byte[] buf = new byte[ent2.UN.Length + ent.UN.Length];
-              // The combined length is the sum of both. ent2's bytes start at offset 0 and ent's
-              // bytes follow at ent2.UN.Length.
-              ent2.UN.CopyTo( buf, 0 );
-              ent.UN.CopyTo( buf, ent2.UN.Length );
+              // The combined length is the sum of both. ent's bytes start at offset 0 and ent2's
+              // bytes follow at ent.UN.Length.
+              ent.UN.CopyTo( buf, 0 );
+              ent2.UN.CopyTo( buf, ent.UN.Length );
 
               if ( MJ.UN.AN == true ) {
                 speaker.UN( MJ.UN.EN, buf, volume, MJ.UN.EN );
