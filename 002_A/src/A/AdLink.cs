@@ -111,9 +111,9 @@ namespace A
 		{
 			List<OR> mYList = new List<OR>();
 			string langStr = string.Empty;
+			Stream ioStr = null;
 			try
 			{
-				Stream ioStr = null;
 				// A culture name shorter than two characters leaves langStr empty, so no language
 				// suffix is added to the link.
 				if (Thread.CurrentThread.CurrentUICulture.Name.Length > 1)
@@ -164,6 +164,13 @@ namespace A
 			}
 			catch
 			{}
+			finally
+			{
+				if (ioStr != null)
+				{
+					ioStr.Close();
+				}
+			}
 			if (mYList.Count > 0)
 			{
 				int starts = AppPreferences.Instance.TipOfDayIndex;
