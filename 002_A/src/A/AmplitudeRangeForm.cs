@@ -40,6 +40,8 @@ namespace A
 					drawModeComboBox.SelectedIndex = modeIndex;
 				}
 			}
+			// Reflect the current bypass state of the spectral envelope
+			bypassCheckbox.Checked = SpectralEnvelope.Instance.Bypass;
 		}
 
 		private void resetButton_Click(object sender, System.EventArgs e)
