@@ -47,12 +47,14 @@ namespace A
 					JQ announceMessage = new JQ();
 					announceMessage.SetInfo(udInfo);
 					DialogResult retDR = announceMessage.ShowDialog();
+					announceMessage.Dispose();
 				}
 				else
 				{
 					InfoForm announcementform = new InfoForm();
 					announcementform.DownloadText = GetUpsellString(tType);
 					DialogResult result = announcementform.ShowDialog();
+					announcementform.Dispose();
 				}
 			}
 			catch
@@ -60,6 +62,7 @@ namespace A
 				InfoForm announcementform = new InfoForm();
 				announcementform.DownloadText = GetUpsellString(tType);
 				announcementform.ShowDialog();
+				announcementform.Dispose();
 			}
 		}
 		private static bool GetAnnounceInfo(AnnounceType tType, out AnnounceInfo udInfo)
