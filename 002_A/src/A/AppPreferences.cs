@@ -1732,7 +1732,7 @@ namespace A
 				if (File.Exists(path))
 				{
 					XmlSerializer serializer = new XmlSerializer(typeof(PrefsItem[]));
-					stream = new FileStream(path, FileMode.Open);
+					stream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.Read);
 					reader = new XmlTextReader(stream) { XmlResolver = null };
 					foreach (PrefsItem item in (PrefsItem[])serializer.Deserialize(reader))
 					{
@@ -1842,9 +1842,15 @@ namespace A
 				}
 				XmlSerializer serializer = new XmlSerializer(typeof(PrefsItem[]));
 				writer = new StreamWriter(PrefsFilePath);
-				serializer.Serialize(writer, array);
-				writer.Flush();
-				writer.Close();
+				try
+				{
+					serializer.Serialize(writer, array);
+					writer.Flush();
+				}
+				finally
+				{
+					writer.Close();
+				}
 			}
 			catch (Exception ex)
 			{
