@@ -49,7 +49,8 @@ namespace A
         private long totalBytes;
 
         /// <summary>
-        /// Set by Cancel or when the byte limit is reached, and cleared only by StartCompress.
+        /// Set by Cancel or by StartCompress to stop a running decode, and cleared by StartCompress
+        /// and when a decode ends.
         /// </summary>
         private bool stopRequested;
 
@@ -165,7 +166,7 @@ namespace A
                     }
                     else
                     {
-                        channels = fileChannels;
+                        channels = outputChannels;
                         sourceChannels = fileChannels;
                         sampleRate = fileSampleRate;
                         formatConverter.UN(bitsPerSample, fileChannels, fileSampleRate);
@@ -201,13 +202,15 @@ namespace A
                                 completeEvent.WaitOne();
                                 audioReader.NN();
                                 bufferHandle.Free();
+                                result.Success = !stopRequested;
                             }
                         }
-                        result.Success = true;
                     }
                 }
-                catch
+                catch (Exception ex)
                 {
+                    result.Success = false;
+                    result.ErrorMessage = ex.Message;
                 }
                 finally
                 {
@@ -217,7 +220,9 @@ namespace A
                     {
                         outputStream.Flush();
                         outputStream.Close();
+                        outputStream = null;
                     }
+                    stopRequested = false;
                 }
                 formatConverter.UN();
                 audioReader.UN();
@@ -232,10 +237,9 @@ namespace A
                 completeEvent.Set();
                 return;
             }
-            // On reaching the limit, the first chunk past it is dropped and stopRequested is set.
-            if (bytesWritten >= byteLimit && !stopRequested)
+            // Once the limit is reached or a stop is requested, every further chunk is dropped.
+            if (stopRequested || bytesWritten >= byteLimit)
             {
-                stopRequested = true;
                 return;
             }
             if (sourceChannels == outputChannels)
@@ -361,12 +365,12 @@ namespace A
 
         public void StartCompress(NV file)
         {
-            // A running decode is aborted and waited on for up to 250 ms before the new thread
+            // A running decode is told to stop and waited on until it ends before the new thread
             // starts.
-            if (compressThread != null && compressThread.IsAlive)
+            if (compressThread != null && compressThread.IsAlive && compressThread != Thread.CurrentThread)
             {
-                compressThread.Abort();
-                compressThread.Join(250);
+                stopRequested = true;
+                compressThread.Join();
             }
             ParameterizedThreadStart threadStart = new ParameterizedThreadStart(CompressThread);
             stopRequested = false;
@@ -486,7 +490,10 @@ namespace A
                 if (File.Exists(tempPath))
                 {
                     compressedFiles.Add(file.ID, file);
-                    audioFiles.Add(file);
+                    if (!audioFiles.Exists(item => item.ID == file.ID))
+                    {
+                        audioFiles.Add(file);
+                    }
                     alreadyCompressed = true;
                 }
                 else
@@ -494,13 +501,23 @@ namespace A
                     int fileChannels = file.Channels;
                     int sampleRate = file.SampleRate;
                     result = DecodeToFile(file, lengthFraction, tempPath, out fileChannels, out sampleRate, channels);
-                    // Stores the channel count and rate found in the source, which DecodeToFile
-                    // leaves at 2 and 44100 if it could not start.
+                    // Stores the channel count written to the file and the rate found in the
+                    // source, which DecodeToFile leaves at 2 and 44100 if it could not start.
                     file.Channels = fileChannels;
                     file.SampleRate = sampleRate;
                     if (result.Success)
                     {
                         compressedFiles.Add(file.ID, file);
+                    }
+                    else
+                    {
+                        try
+                        {
+                            File.Delete(tempPath);
+                        }
+                        catch
+                        {
+                        }
                     }
                     // Adds the entry to audioFiles only once, even after a failed decode.
                     bool listed = false;
