@@ -168,6 +168,8 @@ namespace A
         throw new Exception("bzzt - problem initializing audio converter");
       }
       byteLimit = -1;
+      stopped = false;
+      bytesProcessed = 0;
       // A maxSeconds of -1 means no limit. Otherwise decoding stops once that many seconds of
       // output bytes have passed.
       if (-1 != maxSeconds)
@@ -239,6 +241,9 @@ namespace A
       int bits = AppPreferences.Instance.BitDepth;
       int channels = AppPreferences.Instance.Channels;
       pcm = null;
+      builder = null;
+      stopped = false;
+      bytesProcessed = 0;
       // A SpeechBuilder owner lets the decoder see cancellation during decoding.
       if (owner is SpeechBuilder)
       {
