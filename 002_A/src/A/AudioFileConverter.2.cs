@@ -111,6 +111,7 @@ namespace A
 			ConversionResult result = new ConversionResult();
 			string filePath = file.FilePath;
 			this.lastProgress = -1;
+			this.stopRequested = false;
 			this.targetChannels = outputChannels;
 			channels = 2;
 			sampleRate = 44100;
@@ -145,7 +146,7 @@ namespace A
 					}
 					else
 					{
-						channels = channelCount;
+						channels = this.targetChannels;
 						this.sourceChannels = channelCount;
 						sampleRate = rate;
 						this.sampleProcessor.Open(bitDepth, channelCount, rate);
@@ -180,9 +181,10 @@ namespace A
 								this.finishedEvent.WaitOne();
 								this.decoder.Stop();
 								this.bufferHandle.Free();
+								// A stopped conversion is incomplete; a limited one is not.
+								result.Success = !this.stopRequested;
 							}
 						}
-						result.Success = true;
 					}
 				}
 				catch
@@ -196,6 +198,7 @@ namespace A
 					{
 						this.outputStream.Flush();
 						this.outputStream.Close();
+						this.outputStream = null;
 					}
 				}
 				this.sampleProcessor.Close();
@@ -215,11 +218,9 @@ namespace A
 				this.finishedEvent.Set();
 				return;
 			}
-			// Once the limit is reached the first chunk past it is dropped and stopRequested is
-			// set; later chunks are still written because the flag is already true.
-			if (this.bytesWritten >= this.byteLimit && !this.stopRequested)
+			// Once the limit is reached or a stop is requested, every further chunk is dropped.
+			if (this.bytesWritten >= this.byteLimit || this.stopRequested)
 			{
-				this.stopRequested = true;
 				return;
 			}
 			if (this.sourceChannels == this.targetChannels)
@@ -347,17 +348,17 @@ namespace A
 		}
 
 		/// <summary>
-		/// Any running conversion is aborted and given up to 250 ms to end before a new thread
+		/// Any running conversion is asked to stop and waited for before a new thread
 		/// starts.
 		/// </summary>
 		public void ConvertAsync(AudioTrack file)
 		{
 			if (this.conversionThread != null)
 			{
-				if (this.conversionThread.IsAlive)
+				if (this.conversionThread.IsAlive && this.conversionThread != Thread.CurrentThread)
 				{
-					this.conversionThread.Abort();
-					this.conversionThread.Join(250);
+					this.stopRequested = true;
+					this.conversionThread.Join();
 				}
 			}
 			ParameterizedThreadStart threadStart = new ParameterizedThreadStart(this.ConversionThreadProc);
@@ -445,6 +446,16 @@ namespace A
 					if (result.Success)
 					{
 						this.convertedFiles.Add(file.ID, file);
+					}
+					else
+					{
+						try
+						{
+							File.Delete(tempPath);
+						}
+						catch
+						{
+						}
 					}
 					bool listed = false;
 					using (List<AudioTrack>.Enumerator enumerator = this.files.GetEnumerator())
