@@ -58,17 +58,18 @@ namespace A
             try
             {
                 string suffix = string.Empty;
-                // Hour and minute are read by separate calls, so a minute change between them can
-                // pair an old hour with a new minute.
-                int hour = DateTime.Now.Hour;
+                // Hour and minute are taken from a single reading of the clock so they always match.
+                DateTime now = DateTime.Now;
+                int hour = now.Hour;
 
                 if (false == use24HourClock)
                 {
-                    // Hours 13 to 23 become 1 to 11; 0 becomes 12, and 12 keeps its value but
-                    // takes the same suffix as the morning hours.
-                    if (hour > 12)
+                    // Hours 13 to 23 become 1 to 11; 0 becomes 12, and 12 keeps its value and
+                    // takes the same suffix as the afternoon hours.
+                    if (hour >= 12)
                     {
-                        hour -= 12;
+                        if (hour > 12)
+                            hour -= 12;
                         suffix = SJ.MY(32275);
                     }
                     else
@@ -81,7 +82,7 @@ namespace A
                 }
 
                 string minuteText;
-                int minute = DateTime.Now.Minute;
+                int minute = now.Minute;
                 // Minutes below 10 get a prefix so that, for example, 7 is not spoken like 70.
                 if (minute < 10)
                     minuteText = SJ.MY(32293) + minute.ToString();
