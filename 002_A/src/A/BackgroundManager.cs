@@ -178,7 +178,8 @@ namespace A
               if (stream == null)
                 image = OL.UN(KD.UN(4767), background.UN.ToString());
               else
-                image = (Image) new Bitmap((Stream) stream);
+                using (Bitmap bitmap = new Bitmap((Stream) stream))
+                  image = (Image) new Bitmap((Image) bitmap);
             }
           }
         }
@@ -434,7 +435,7 @@ namespace A
 
     private void LoadPackItems(MI group)
     {
-      XmlNode rootNode = this.GetPackDocument(group.ID).SelectSingleNode(KD.UN(4821));
+      XmlNode rootNode = this.GetPackDocument(group.ID)?.SelectSingleNode(KD.UN(4821));
       if (rootNode == null)
         return;
       string imageBaseUrl = string.Empty;
@@ -1095,7 +1096,7 @@ namespace A
       int index = 0;
       while (index < 100 && File.Exists(path))
       {
-        string str = Path.ChangeExtension(fileName + KD.UN(2838) + (object) index++, KD.UN(5285));
+        string str = Path.ChangeExtension(Path.GetFileNameWithoutExtension(fileName) + KD.UN(2838) + (object) index++ + Path.GetExtension(fileName), KD.UN(5285));
         path = Path.Combine(folder, str);
       }
       return path;
@@ -1116,7 +1117,7 @@ namespace A
         // A group with ID -1 (TopGroupId) sorts ahead of the others. All other groups compare by
         // Name, ignoring case.
         if (-1 == itemX.ID)
-          return -1;
+          return -1 == itemY.ID ? 0 : -1;
         return -1 == itemY.ID ? 1 : new CaseInsensitiveComparer().Compare((object) itemX.Name, (object) itemY.Name);
       }
     }
