@@ -277,6 +277,20 @@ namespace A
             e.Graphics.SmoothingMode = SmoothingMode.Default;
         }
 
+        /// <summary>
+        /// Override the OnResize event so the gradient spans the new size.
+        /// </summary>
+        /// <param name="eventargs">eventargs</param>
+        protected override void OnResize(EventArgs eventargs)
+        {
+            if (null != _backgroundBrush)
+            {
+                _backgroundBrush.Dispose();
+            }
+            _backgroundBrush = CreateBackgroundBrush();
+            base.OnResize(eventargs);
+        }
+
         #endregion
 
         //
@@ -285,8 +299,8 @@ namespace A
         static internal GraphicsPath CreateRoundRect(Rectangle rect, int radius, Rectangle rectPt)
         {
             // Each corner arc is drawn in a square twice the thickness wide, so a thickness of 6
-            // gives 12x12 arc boxes; a thickness of zero gives empty boxes.
-            int rtDim = 2 * radius;
+            // gives 12x12 arc boxes; a thickness of zero still gives 1x1 boxes.
+            int rtDim = Math.Max(1, 2 * radius);
             Rectangle RTRect = new Rectangle(rect.Location, new Size(rtDim, rtDim));
 
             GraphicsPath gp = new GraphicsPath();
@@ -328,7 +342,10 @@ namespace A
             //
             // Create a background gradient.
             //
-            LinearGradientBrush brush = new LinearGradientBrush(this.ClientRectangle, _fillColor, _fillColor, 90f);
+            Rectangle bounds = this.ClientRectangle;
+            bounds.Width = Math.Max(1, bounds.Width);
+            bounds.Height = Math.Max(1, bounds.Height);
+            LinearGradientBrush brush = new LinearGradientBrush(bounds, _fillColor, _fillColor, 90f);
             // Four colours and four positions must match in count, or assigning the blend throws.
             ColorBlend cb = new ColorBlend(4);
             Color[] pattern = new Color[4];
