@@ -381,9 +381,10 @@ namespace A {
 
     private void LoadPreview(string fileName) {
       try {
-        // The clone is a copy that no longer depends on the file; the image loaded from the file
-        // is not disposed here.
-        previewPicture.Image = (Image)Image.FromFile(fileName).Clone();
+        // The copy no longer depends on the file; the image loaded from the file is disposed here.
+        using (Image fileImage = Image.FromFile(fileName)) {
+          previewPicture.Image = new Bitmap(fileImage);
+        }
       }
       catch {
         Stream imgstream = System.Reflection.Assembly.GetEntryAssembly().GetManifestResourceStream("MorphSetup.DefaultCursor.bmp");
@@ -595,9 +596,9 @@ namespace A {
     }
 
     private void OkButton_Click(object sender, EventArgs e) {
-      // The result of DoPersist is ignored, and cancelClose is never set here, so the dialog
-      // closes with OK whatever it returns.
+      // When DoPersist fails, cancelClose is set so the dialog stays open.
       bool rv = this.optionsControl.DoPersist();
+      this.cancelClose = !rv;
     }
 
     /// <summary>
