@@ -104,7 +104,10 @@ namespace A
                 AppPreferences.Instance.LastImageFindFolder = Path.GetDirectoryName(m_ImageFileDialog.FileName);
                 try
                 {
-                    m_AvatarImage.Image = (Image)Image.FromFile(m_ImageFileDialog.FileName).Clone();
+                    using (Image loadedImage = Image.FromFile(m_ImageFileDialog.FileName))
+                    {
+                        m_AvatarImage.Image = new Bitmap(loadedImage);
+                    }
                     ImageFile = m_ImageFileDialog.FileName;
                 }
                 catch
@@ -303,7 +306,7 @@ namespace A
             // 
             // DB
             // 
-            this.AcceptButton = this.m_ButtonCancel;
+            this.AcceptButton = this.m_ButtonOK;
             resources.ApplyResources(this, KD.UN(466));
             this.AutoScaleMode = AutoScaleMode.Font;
             this.BackColor = Color.Black;
