@@ -111,6 +111,7 @@ namespace A
 		{
 			rtb.AppendText(text);
 			rtb.AppendText(Environment.NewLine);
+			rtb.SelectionFont = rtb.Font;
 		}
 
 		private void SetColor(Color color)
@@ -120,8 +121,11 @@ namespace A
 
 		private void SetBold()
 		{
-			// A new Font is created on every call, and none of them is disposed here.
-			Font boldFont = new Font(rtb.Font, FontStyle.Bold);
+			// The bold Font is created once and disposed with the dialog.
+			if (boldFont == null)
+			{
+				boldFont = new Font(rtb.Font, FontStyle.Bold);
+			}
 			rtb.SelectionFont = boldFont;
 		}
 
@@ -168,6 +172,11 @@ namespace A
                 if (components != null)
                 {
                     components.Dispose();
+                }
+                if (boldFont != null)
+                {
+                    boldFont.Dispose();
+                    boldFont = null;
                 }
             }
             base.Dispose(disposing);
@@ -307,6 +316,7 @@ namespace A
 		#endregion
 
 		bool changesMade;
+		private Font boldFont;
 		private System.ComponentModel.IContainer components;
 		private System.Windows.Forms.Panel panel2;
 		private System.Windows.Forms.Label labelTitle;
