@@ -195,8 +195,10 @@ namespace A {
 				logRichTextBox.SelectionColor = Color.DarkGreen;
 				AppendLine(MorphVOXPro.MyResources.FINISHING_RESTORE + SJ.MY(6860));
 				restoreSucceeded = true;
-			} catch {
+			} catch (Exception ex) {
 				restoreSucceeded = false;
+				logRichTextBox.SelectionColor = Color.Red;
+				AppendLine(ex.Message);
 			}
 		}
 
