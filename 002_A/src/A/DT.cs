@@ -124,10 +124,12 @@ namespace A
             try
             {
                 System.Xml.Serialization.XmlSerializer serializer = new System.Xml.Serialization.XmlSerializer(typeof(ZalriDor.VoiceMorph.QuickFX.QuickKeyInfo[]));
-                TextWriter writer = new StreamWriter(fileName);
-                serializer.Serialize(writer, voices);
-                writer.Flush();
-                writer.Close();
+                using (TextWriter writer = new StreamWriter(fileName))
+                {
+                    serializer.Serialize(writer, voices);
+                    writer.Flush();
+                    writer.Close();
+                }
             }
             catch (System.Exception ex)
             {
@@ -169,6 +171,12 @@ namespace A
                 }
                 catch (System.Exception)
                 {
+                    if (null != reader)
+                        reader.Close();
+
+                    if (null != load)
+                        load.Close();
+
                     try
                     {
                         File.Delete(fileName);
