@@ -78,6 +78,8 @@ namespace A
         System.Drawing.Drawing2D.LinearGradientBrush thumbBrush;
         System.Drawing.Drawing2D.LinearGradientBrush hoverThumbBrush;
         System.Drawing.Pen pen;
+        System.Drawing.Rectangle thumbRect;
+        bool thumbIsTop;
         int thumb_width;
 
         public EZ()
@@ -198,9 +200,10 @@ namespace A
             // the thumb shows as progress.
             Rectangle rectangle1 = new Rectangle(hmm1, image_top, this.ClientRectangle.Width - hmm1, image_height);
 
-            Brush brush1 = new System.Drawing.SolidBrush(System.Drawing.Color.FromArgb(180, System.Drawing.Color.Black));
-
-            e.FillRectangle(brush1, rectangle1);
+            using (Brush brush1 = new System.Drawing.SolidBrush(System.Drawing.Color.FromArgb(180, System.Drawing.Color.Black)))
+            {
+                e.FillRectangle(brush1, rectangle1);
+            }
 
             if (thumbImage != null)
             {
@@ -256,15 +259,18 @@ namespace A
         }
 
         /// <summary>
-        /// Builds the shape, brushes and pen only while path is null. After a reset, the rectangle
-        /// from the first paint fixes them until the next reset.
+        /// Builds the shape, brushes and pen while path is null or the thumb rectangle or
+        /// direction differs from the one they were built for.
         /// </summary>
         void PrepareThumb(System.Drawing.Graphics g, bool isTop, System.Drawing.Rectangle rect)
         {
-            if (path == null)
+            if (path == null || rect != thumbRect || isTop != thumbIsTop)
             {
+                thumbRect = rect;
+                thumbIsTop = isTop;
                 if (thumbImage == null)
                 {
+                    if (path != null) path.Dispose();
                     path = CreateThumbPath(rect, isTop, 2);
 
                     if (thumbBrush != null)
@@ -611,6 +617,7 @@ namespace A
                 {
                     components.Dispose();
                 }
+                this.ResetThumbResources();
             }
             base.Dispose(disposing);
         }
