@@ -32,7 +32,7 @@ talkKeyCheckBox.Checked;talkSoundLabel.ForeColor=talkSoundCheckBox.Enabled?Color
 talkKeyCheckBox.Checked;talkSoundOptionCheckBox.Enabled=talkKeyCheckBox.Checked&&talkSoundCheckBox.Checked;
 // Refresh Apply and Revert after every enable or colour change. During LoadSettings, isLoading
 // keeps UpdateDirtyState from comparing half-loaded controls.
-talkSoundOptionLabel.ForeColor=talkSoundOptionCheckBox.Enabled?Color.Silver:Color.Gray;UpdateDirtyState();}private void OnBypassKeyCheckedChanged(object
+talkSoundOptionLabel.ForeColor=talkSoundOptionCheckBox.Enabled?Color.White:Color.Gray;UpdateDirtyState();}private void OnBypassKeyCheckedChanged(object
 sender,EventArgs e){bypassKeyTextBox.Enabled=bypassKeyCheckBox.Checked;bypassKeyButton.Enabled=bypassKeyCheckBox.Checked;UpdateDirtyState();}private void OnMuteKeyCheckedChanged(object
 sender,EventArgs e){muteKeyTextBox.Enabled=muteKeyCheckBox.Checked;muteKeyButton.Enabled=muteKeyCheckBox.Checked;UpdateDirtyState();}private void OnTimeKeyCheckedChanged(object sender,EventArgs e){timeKeyTextBox.Enabled=timeKeyCheckBox.Checked;timeKeyButton.Enabled=timeKeyCheckBox.Checked;clock24CheckBox.Enabled=timeKeyCheckBox.Checked;clock24Label.ForeColor=timeKeyCheckBox.Checked?Color.White:Color.Gray;UpdateDirtyState();}
 /// <summary>
@@ -44,7 +44,7 @@ e){talkKeyTextBox.Text=PromptForKey(talkKeyTextBox.Text);UpdateDirtyState();}pri
 }private void OnMuteKeyButtonClick(object sender,EventArgs e){muteKeyTextBox.Text=PromptForKey(muteKeyTextBox.Text);UpdateDirtyState();}private void OnTimeKeyButtonClick(object
 sender,EventArgs e){timeKeyTextBox.Text=PromptForKey(timeKeyTextBox.Text);UpdateDirtyState();}private string PromptForKey(string key){IK
 keyDialog=new IK();keyDialog.TopMost=true;keyDialog.TopLevel=true;keyDialog.NoDirectInput=!directInputCheckBox.Checked;keyDialog.UN=voiceEngine;keyDialog.UN=key;if(DialogResult.OK==keyDialog.ShowDialog(this))
-key=keyDialog.UN;return
+key=keyDialog.UN;keyDialog.Dispose();return
 key;}private void OnOptionsButtonClick(object sender,EventArgs e){mainForm.AN();}private void OnHotkeysButtonClick(object sender,EventArgs
 e){mainForm.YN();}private void OnListenKeyCheckedChanged(object sender,EventArgs e){UpdateDirtyState();listenKeyTextBox.Enabled=listenKeyCheckBox.Checked;listenKeyButton.Enabled=
 listenKeyCheckBox.Checked;}private void OnListenKeyButtonClick(object sender,EventArgs e){listenKeyTextBox.Text=PromptForKey(listenKeyTextBox.Text);UpdateDirtyState();
