@@ -280,8 +280,10 @@ namespace A
 
         private void systemInfoButton_Click(object sender, System.EventArgs e)
         {
-            JP systemInfo = new JP();
-            systemInfo.ShowDialog(this);
+            using (JP systemInfo = new JP())
+            {
+                systemInfo.ShowDialog(this);
+            }
         }
 
         #endregion
