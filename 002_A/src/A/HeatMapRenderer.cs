@@ -85,7 +85,7 @@ namespace A
             columnWidth = (float) this.width / (float) HeatMapMaxWidth;
             rowHeight = (float) this.height / (float) spectrumSize;
             SpectrumData[] columns = history.Take(HeatMapMaxWidth).ToArray();
-            float x = 0;
+            float x = area.Left;
             double amplitudeRange = maxAmplitude - minAmplitude;
             // Nothing is drawn until the maximum exceeds the minimum.
             if (amplitudeRange <= 0)
@@ -108,7 +108,7 @@ namespace A
                             frameMax = value;
                         }
                         double intensity = Math.Max(0, (value - minAmplitude) / amplitudeRange);
-                        float y = area.Bottom - (i * rowHeight);
+                        float y = area.Bottom - ((i + 1) * rowHeight);
 
                         RectangleF cell = new RectangleF(x, y, cellWidth, cellHeight);
 
