@@ -317,6 +317,7 @@ namespace A
                     {
 
 
+                        previous = samples[end - 1];
                         while (end < count - 1 && samples[end] <= 0)
                         {
                             previous = samples[end];
@@ -381,6 +382,7 @@ namespace A
                     {
 
 
+                        previous = samples[end - 1];
                         while (end < count - 1 && samples[end] >= 0)
                         {
                             previous = samples[end];
