@@ -544,7 +544,7 @@ namespace A
 			int ix = 0;
 		
 			// The list index ix must advance in step with the foreach so GetItemChecked reads the
-			// same row's checkbox; unchecked items keep whatever Active value they already had.
+			// same row's checkbox; unchecked items are made inactive.
 			foreach (AlarmInfo info in this._alarmList.Items)
 			{
 				// and deal with "active" alarms
@@ -555,6 +555,10 @@ namespace A
 					// Started is the base that CheckAlarms measures elapsed minutes from, so
 					// pressing OK restarts every checked elapsed alarm from now.
 					info.Started = DateTime.Now;
+				}
+				else
+				{
+					info.Active = false;
 				}
 
 				ix++;
