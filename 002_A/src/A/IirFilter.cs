@@ -187,6 +187,13 @@ namespace A
             double warped = Math.Tan((Math.PI / 2) * bandwidth / nyquist);
             double warpedSquared = Square(warped);
             double sinhTerm = 1;
+            if (family == FilterFamily.Chebyshev)
+            {
+                double rippleFactor = 1 - Math.Exp(-0.05 * rippleDb * ln10);
+                double inverseEpsilon = 1 / Math.Sqrt(1 / Square(1 - rippleFactor) - 1);
+                double betaFactor = Math.Pow((Math.Sqrt(inverseEpsilon * inverseEpsilon + 1) + inverseEpsilon), (1.0 / poleCount));
+                sinhTerm = 0.5 * (betaFactor - 1 / betaFactor);
+            }
             double real = 1;
             double imag = 1;
             for (int k = first; k <= last; k++)
@@ -264,6 +271,8 @@ namespace A
                     double lowAngle = ((Math.PI / 2) * lowFrequency / nyquist);
                     double highAngle = ((Math.PI / 2) * highFrequency / nyquist);
                     double alpha = Math.Cos(lowAngle + highAngle) / Math.Cos(highAngle - lowAngle);
+                    double splitReal = 0;
+                    double splitImag = 0;
                     for (int i = 0; i <= ((order - 1) / 2); i++)
                     {
                         int index = 1 + 2 * i;
@@ -310,6 +319,11 @@ namespace A
                         poleReal[index + 1] = real2;
                         poleImag[index] = imag1;
                         poleImag[index + 1] = imag2;
+                        if (index == 1)
+                        {
+                            splitReal = real2;
+                            splitImag = imag2;
+                        }
                     }
                     if (IsOdd(poleCount))
                     {
@@ -323,6 +337,12 @@ namespace A
                         poleReal[index + 1] = poleReal[i];
                         poleImag[index] = Math.Abs(poleImag[i]);
                         poleImag[index + 1] = -Math.Abs(poleImag[i]);
+                    }
+                    // The real prototype pole may give two distinct real poles, so slot 2 keeps its second root.
+                    if (IsOdd(poleCount))
+                    {
+                        poleReal[2] = splitReal;
+                        poleImag[2] = splitImag;
                     }
                     break;
             }
@@ -371,10 +391,10 @@ namespace A
                 int index = (2 * pair - 1 + offset);
                 double b1 = -(zeros[index] + zeros[index + 1]);
                 double b2 = zeros[index] * zeros[index + 1];
-                double a1 = -2 * poleReal[index];
+                double a1 = -(poleReal[index] + poleReal[index + 1]);
                 // For poles p and conj(p): a1 = -2 Re p and a2 = |p|^2; e.g. 0.5 +/- 0.5i gives a1
                 // = -1 and a2 = 0.5.
-                double a2 = Square(poleReal[index]) + Square(poleImag[index]);
+                double a2 = poleReal[index] * poleReal[index + 1] - poleImag[index] * poleImag[index + 1];
                 /* Add a conjugate couplet. */
                 nextNumerator[1] = numerator[1] + b1 * numerator[0];
                 nextDenominator[1] = denominator[1] + a1 * denominator[0];
