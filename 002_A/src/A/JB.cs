@@ -276,7 +276,7 @@ namespace A
                     // The result is written to a temporary file first and copied over the track
                     // file only after both streams are closed; a failed copy or delete is ignored
                     // and leaves the track file unchanged.
-                    File.Copy(TempFilePath, EventPath, true);
+                    if (this.cancelled == false) File.Copy(TempFilePath, EventPath, true);
                     File.Delete(TempFilePath);
                 }
                 catch
@@ -457,7 +457,7 @@ namespace A
                 FStream.Close();
                 try
                 {
-                    File.Copy(TempFilePath, EventPath, true);
+                    if (this.cancelled == false) File.Copy(TempFilePath, EventPath, true);
                     File.Delete(TempFilePath);
                 }
                 catch
@@ -521,7 +521,7 @@ namespace A
                 FStream.Close();
                 try
                 {
-                    File.Copy(TempFilePath, EventPath, true);
+                    if (this.cancelled == false) File.Copy(TempFilePath, EventPath, true);
                     File.Delete(TempFilePath);
                 }
                 catch
@@ -944,7 +944,7 @@ namespace A
 
                                     if (spectrumB_magnitude > 0 && spectrumA_magnitude > 0)
                                     {
-                                        float tr = (float)(spectrumA_magnitude / spectrumA_magnitude);
+                                        float tr = (float)(spectrumB_magnitude / spectrumA_magnitude);
                                         TimbreResult *= tr;
                                     }
                                 }
