@@ -394,7 +394,7 @@ namespace A
 				}
 				else
 				{
-					Rectangle track = new Rectangle( xR - 2, thumbHalfSize, thumbHalfSize, ClientRectangle.Height - thumbHalfSize*2 );
+					Rectangle track = new Rectangle( xR - 2, thumbHalfSize, 5, ClientRectangle.Height - thumbHalfSize*2 );
 					using( Brush trackBrush = new SolidBrush( trackColor ) )
 					{
 						g.FillRectangle( trackBrush, track );
@@ -728,9 +728,9 @@ namespace A
 			{
 				get 
 				{
-					// Screen readers are told this is a ComboBox, and Value reports the current
+					// Screen readers are told this is a Slider, and Value reports the current
 					// number as text.
-					return AccessibleRole.ComboBox;
+					return AccessibleRole.Slider;
 				}
 			}
 
