@@ -56,7 +56,7 @@ namespace A
         public bool Checked
         {
             get { return isChecked; }
-            set { isChecked = value; }
+            set { isChecked = value; Invalidate(); }
         }
 
         [Browsable(true)]
@@ -177,6 +177,7 @@ namespace A
                     // edge.
                     pe.Graphics.DrawPath(p, rr);
                 }
+                rr.Dispose();
 
                 // The knob centre sits at the centre of the left cap (x + 9) when off, or of the
                 // right cap (right - 9) when on.
@@ -209,6 +210,7 @@ namespace A
                         myOnOffString = MorphVOXPro.MyResources.ON;
 
                     pe.Graphics.DrawString(myOnOffString, this.Font, cr, Rst, sf);
+                    sf.Dispose();
                 }
             }
 
