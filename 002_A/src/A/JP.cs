@@ -162,11 +162,11 @@ namespace A
             infoTextBox.AppendText(Environment.Version.ToString() + newLine);
 
             // Time Running
-            Int64 time = (Int64)Environment.TickCount; // note this will roll over every 49.7 days and become negative!
-            // Only hours, minutes and seconds are shown below, so whole days of uptime are
-            // dropped; 90000000 ms shows 1 hour, not 25.
-            TimeSpan span = new TimeSpan(0, 0, 0, 0, (int)time);
-            string sTimeSpan = span.Hours + SJ.MY(1236) + span.Minutes + SJ.MY(1253) + span.Seconds + SJ.MY(1274);
+            Int64 time = (Int64)unchecked((uint)Environment.TickCount); // note this will roll over every 49.7 days
+            // Whole days of uptime are counted into the hours shown below; 90000000 ms shows
+            // 25 hours.
+            TimeSpan span = TimeSpan.FromMilliseconds(time);
+            string sTimeSpan = (Int64)span.TotalHours + SJ.MY(1236) + span.Minutes + SJ.MY(1253) + span.Seconds + SJ.MY(1274);
             infoTextBox.AppendText(SJ.MY(1291));
             infoTextBox.AppendText(SJ.MY(944).Substring(Math.Min(SJ.MY(944).Length, SJ.MY(1320).Length)));
             infoTextBox.AppendText(sTimeSpan + newLine);
