@@ -56,6 +56,16 @@ namespace A {
 
         public void LoadPlugins() {
             lock (plugins) {
+                foreach (PluginDescriptor old in plugins) {
+                    try {
+                        ClosePluginUI(old.Plugin);
+                        ((IDisposable)old.Plugin).Dispose();
+                    } catch {
+                    }
+
+                    old.Dispose();
+                }
+
                 plugins.Clear();
                 LoadFromPluginsFolder();
                 LoadFromApplicationFolder();
