@@ -14,7 +14,7 @@ internal class KJ
 		public KJ() { }
 
 		/// <summary>
-		/// Cache of assemblies already loaded, keyed by requested name. It also serves as the lock
+		/// Cache of assemblies already loaded, keyed by matched name pattern. It also serves as the lock
 		/// object that serializes OnAssemblyResolve.
 		/// </summary>
 		private static readonly Hashtable g_assemblies  = new Hashtable();
@@ -138,6 +138,7 @@ internal class KJ
 				Assembly assembly = null;
 				string name = EA.Name;
 				string resource = string.Empty;
+				string matchedKey = string.Empty;
 				// The first matching pattern wins. A cached assembly is returned before any
 				// resource is read.
 				foreach (string key in g_assemblings.Keys) {
@@ -146,6 +147,7 @@ internal class KJ
 						if (assembly != null)
 							return assembly;
 						resource = g_assemblings[key] as string;
+						matchedKey = key;
 						break;
 					}
 				}
@@ -157,6 +159,7 @@ internal class KJ
 					if (resourceName == resource) {
 						Stream stream = executing.GetManifestResourceStream(resourceName);
 						byte[] data = YJ.MY(97L, stream);
+						stream.Close();
 						byte[] symbols = null;
 						try {
 							// Symbols are optional and live in a companion resource named by
@@ -166,6 +169,7 @@ internal class KJ
 								if (symbolsName == resource) {
 									Stream symbolsStream = executing.GetManifestResourceStream(symbolsName);
 									symbols = YJ.MY(97L, symbolsStream);
+									symbolsStream.Close();
 								}
 							}
 						} catch (Exception) {
@@ -208,7 +212,7 @@ internal class KJ
 							}
 							assembly = Assembly.LoadFile(assemblyPath);
 						}
-						g_assemblies[name] = assembly;
+						g_assemblies[matchedKey] = assembly;
 						return assembly;
 					}
 				}
