@@ -98,9 +98,12 @@ namespace A
                 MJ.UN.RC = System.IO.Path.GetDirectoryName(this.IconFileDialog.FileName);
                 try
                 {
-                    // Image.FromFile keeps the file open while its image lives, and the clone is
+                    // Image.FromFile keeps the file open while its image lives, and the copy is
                     // an image separate from that file.
-                    this.pictureBoxIcon.Image = (System.Drawing.Image)System.Drawing.Image.FromFile(this.IconFileDialog.FileName).Clone();
+                    using (System.Drawing.Image loaded = System.Drawing.Image.FromFile(this.IconFileDialog.FileName))
+                    {
+                        this.pictureBoxIcon.Image = (System.Drawing.Image)(new Bitmap(loaded));
+                    }
                     this.IconFile = this.IconFileDialog.FileName;
                 }
                 catch
@@ -238,7 +241,7 @@ namespace A
             this.SoundFileButton.Name = KD.UN(268);
             this.SoundFileButton.PrimaryImage = null;
             this.SoundFileButton.SecondaryImage = null;
-            this.SoundFileButton.Click += new System.EventHandler(this.button1_Click);
+            this.SoundFileButton.Click += new System.EventHandler(this.button2_Click);
             // 
             // IconFileDialog
             // 
@@ -263,7 +266,7 @@ namespace A
             this.IconSelectButton.Name = KD.UN(319);
             this.IconSelectButton.PrimaryImage = null;
             this.IconSelectButton.SecondaryImage = null;
-            this.IconSelectButton.Click += new System.EventHandler(this.button2_Click);
+            this.IconSelectButton.Click += new System.EventHandler(this.button1_Click);
             // 
             // SoundFileDialog
             // 
@@ -301,7 +304,9 @@ namespace A
             // 
             // LM
             // 
-            this.AcceptButton = this.okButton;
+            // The confirming button is the field named cancelButton: it carries the OK result and
+            // the validation handler.
+            this.AcceptButton = this.cancelButton;
             resources.ApplyResources(this, KD.UN(466));
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.BackColor = System.Drawing.Color.Black;
