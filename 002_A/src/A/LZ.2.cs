@@ -136,8 +136,8 @@ namespace A
         }
 
         /// <summary>
-        /// Clamps the pixel to 0..ScaledWidth and samples the middle of that pixel. With 500 pixels
-        /// and 10 s, pixel 0 maps to 10 ms and pixel 250 to 5010 ms. A ScaledWidth of zero divides
+        /// Clamps the pixel to 0..ScaledWidth and takes the left edge of that pixel. With 500 pixels
+        /// and 10 s, pixel 0 maps to 0 ms and pixel 250 to 5000 ms. A ScaledWidth of zero divides
         /// by zero, giving an infinite or NaN fraction.
         /// </summary>
         public TimeSpan PixelToTime(Int32 pixel)
@@ -162,7 +162,7 @@ namespace A
 
             }
 
-            Double fraction = (Double)(pixel + 0.5) / scaledWidth;
+            Double fraction = (Double)pixel / scaledWidth;
 
             Double milliseconds = duration.TotalMilliseconds * fraction;
 
@@ -215,7 +215,7 @@ namespace A
         }
 
         /// <summary>
-        /// The hour field appears only when the Hours component is nonzero, so exactly 24 h omits
+        /// The hour field appears only when the time is at least one hour, so exactly 24 h shows
         /// it.
         /// </summary>
         public String FormatShortTime(TimeSpan time)
@@ -224,7 +224,7 @@ namespace A
 
             String text = String.Empty;
 
-            if (time.Hours > 0)
+            if (time.TotalHours >= 1)
 
             {
 
