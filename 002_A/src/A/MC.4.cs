@@ -1047,6 +1047,7 @@ namespace A
 
                     if (key != null)
                     {
+                        using (key)
                         if (dyz() == false)
                         {
                             key.SetValue(SJ.MY(9089), SJ.MY(9102));
