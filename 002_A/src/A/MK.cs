@@ -155,7 +155,12 @@ namespace A
 			{
 				mpcInfo.MY = tbSongTitle.Text;
 				mpcInfo.YY = tbLyricsFile.Text;
-				mpcInfo.SY = tbAddFile.Text;
+				string songDirectory = Path.GetDirectoryName(tbAddFile.Text);
+				mpcInfo.SY = Path.GetFileName(tbAddFile.Text);
+				if (!string.IsNullOrEmpty(songDirectory))
+				{
+					mpcInfo.NY = songDirectory;
+				}
 				mpcInfo.EY = tbArtist.Text;
 				mpcInfo.HY = tbAlbum.Text;
 			}
@@ -209,8 +214,10 @@ namespace A
 			NK song = clbFiles.SelectedItem as NK;
 			if (song != null)
 			{
-				LK dialog = new LK(song);
-				DialogResult result = dialog.ShowDialog(this);
+				using (LK dialog = new LK(song))
+				{
+					DialogResult result = dialog.ShowDialog(this);
+				}
 			}
 		}
 		/// <summary>
@@ -222,8 +229,10 @@ namespace A
 			NK mpcInfo = clbFiles.SelectedItem as NK;
 			if (mpcInfo != null)
 			{
-				WK dialog = new WK(mpcInfo);
-				DialogResult result = dialog.ShowDialog(this);
+				using (WK dialog = new WK(mpcInfo))
+				{
+					DialogResult result = dialog.ShowDialog(this);
+				}
 
 				foreach (NK nxt in clbFiles.Items)
 				{
