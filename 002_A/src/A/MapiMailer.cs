@@ -42,6 +42,14 @@ namespace A
         private int lastResult;
 
         /// <summary>
+        /// Result code returned by the most recent Send; 0 means success.
+        /// </summary>
+        public int LastResult
+        {
+            get { return lastResult; }
+        }
+
+        /// <summary>
         /// The MapiMessage class instance is marshaled by reference, so it matches the pointer
         /// parameter that MAPISendMail expects.
         /// </summary>
@@ -107,7 +115,7 @@ namespace A
 
         /// <summary>
         /// Passing the Dialog flag opens the client's compose window prefilled, rather than sending
-        /// silently. The return code is kept in lastResult and is not checked here.
+        /// silently. The return code can be read from LastResult afterwards.
         /// </summary>
         public void Send(string subject, string body)
         {
