@@ -131,7 +131,9 @@ namespace A {
       imgDisplay = new Bitmap(nWidth, nHeight, gfx);
       m_bBkgBrush = new SolidBrush(Color.Black);
       m_bFadeOutBrush = new SolidBrush(Color.FromArgb(0, 0, 0, 0));
-      Graphics.FromImage(m_imgCurrentFrame).FillRectangle(m_bFadeOutBrush, m_rectDisplaySize);
+      using (Graphics gfxInit = Graphics.FromImage(m_imgCurrentFrame)) {
+        gfxInit.FillRectangle(m_bFadeOutBrush, m_rectDisplaySize);
+      }
     }
     private void CleanUp() {
       if (m_bBkgBrush != null) {
@@ -154,6 +156,9 @@ namespace A {
       CleanUp();
     }
     public void PlotWaveform(Graphics gfx, System.Drawing.Rectangle rectDisplay, YZ waveformInfo) {
+      if (rectDisplay.Width <= 0 || rectDisplay.Height <= 0) {
+        return;
+      }
       // Any change of size or position of the rectangle rebuilds every bitmap, which discards the
       // faded history and starts from an empty frame.
       if (!rectDisplay.Equals(m_rectDisplaySize)) {
@@ -168,6 +173,7 @@ namespace A {
       // Draws the previous frame at 75% alpha (Matrix33 = 0.75) onto the black swap image, so each
       // older frame fades: after 4 frames a bar keeps about 0.75^4 ≈ 32% of its opacity.
       gfxSwap.DrawImage(m_imgCurrentFrame, new System.Drawing.Rectangle(0, 0, m_imgCurrentFrame.Width, m_imgCurrentFrame.Height), 0, 0, m_imgSwap.Width, m_imgSwap.Height, GraphicsUnit.Pixel, attributes);
+      attributes.Dispose();
       PlotWaveformChannel(gfxSwap, waveformInfo, m_rectDisplaySize);
       gfxSwap.Dispose();
       var gfxCurrent = Graphics.FromImage(m_imgCurrentFrame);
@@ -199,6 +205,9 @@ namespace A {
       double nMax = System.Math.Log10(waveformInfo.MaxSpectrumAmplitude);
       double nMin = System.Math.Log10(waveformInfo.MinSpectrumAmplitude);
       double nRange = nMax - nMin;
+      if (double.IsNaN(nRange) || double.IsInfinity(nRange) || nRange <= 0) {
+        return;
+      }
       // Opacity grows with volume and caps at 255; a volume of 0.05 gives 125, and 0.102 or more
       // is fully opaque.
       using (Brush bPillarBrush = new System.Drawing.SolidBrush(Color.FromArgb((int)Math.Min(255, waveformInfo.Volume * 2500), Color.Yellow))) {
@@ -285,9 +294,10 @@ namespace A {
       double fPeekAmp = double.MinValue;
       for (int i = 0; i < data.Length; i++) {
         YZ info = data[i];
-        // Skips the placeholder columns, whose SpectrumArray is null, but still advances nX below
+        // Skips the placeholder columns, whose SpectrumArray is null, but still advances nX
         // so they keep their place as blank columns.
         if (info.SpectrumArray == null) {
+          nX += m_fStepX;
           continue;
         }
         for (int ix = 0; ix < info.SpectrumArray.Length; ix++) {
@@ -300,7 +310,7 @@ namespace A {
           double fVol = Math.Max(0, (x - m_fMinAmp) / fRange);
           // Row 0 is the lowest bin and sits at the bottom; each higher bin moves up by m_fStepY,
           // and cells are at least 1 pixel so small steps still leave a visible mark.
-          float nY = rectViewport.Bottom - ix * m_fStepY;
+          float nY = rectViewport.Bottom - (ix + 1) * m_fStepY;
           RectangleF rectCell = new RectangleF(nX, nY, nWidth, nHeight);
           using (Brush b = new SolidBrush(Color.FromArgb((int)Math.Min(255, (double)fVol * 255), Color.Yellow))) {
             gfxOut.FillRectangle(b, rectCell);
@@ -342,7 +352,9 @@ namespace A {
       imgDisplay = new Bitmap(nWidth, nHeight, gfx);
       m_bBkgBrush = new SolidBrush(Color.Black);
       m_bFadeOutBrush = new SolidBrush(Color.FromArgb(0, 0, 0, 0));
-      Graphics.FromImage(m_imgCurrentFrame).FillRectangle(m_bFadeOutBrush, m_rectDisplaySize);
+      using (Graphics gfxInit = Graphics.FromImage(m_imgCurrentFrame)) {
+        gfxInit.FillRectangle(m_bFadeOutBrush, m_rectDisplaySize);
+      }
     }
     private void CleanUp() {
       if (m_bBkgBrush != null) {
@@ -365,6 +377,9 @@ namespace A {
       CleanUp();
     }
     public void PlotWaveform(Graphics gfx, System.Drawing.Rectangle rectDisplay, YZ waveformInfo) {
+      if (rectDisplay.Width <= 0 || rectDisplay.Height <= 0) {
+        return;
+      }
       if (!rectDisplay.Equals(m_rectDisplaySize)) {
         Initialize(gfx, rectDisplay.Width, rectDisplay.Height);
       }
@@ -375,6 +390,7 @@ namespace A {
       var attributes = new System.Drawing.Imaging.ImageAttributes();
       attributes.SetColorMatrix(tempMatrix, System.Drawing.Imaging.ColorMatrixFlag.Default, System.Drawing.Imaging.ColorAdjustType.Bitmap);
       gfxSwap.DrawImage(m_imgCurrentFrame, new System.Drawing.Rectangle(0, 0, m_imgCurrentFrame.Width, m_imgCurrentFrame.Height), 0, 0, m_imgSwap.Width, m_imgSwap.Height, GraphicsUnit.Pixel, attributes);
+      attributes.Dispose();
       PlotWaveformChannel(gfxSwap, waveformInfo, m_rectDisplaySize);
       gfxSwap.Dispose();
       var gfxCurrent = Graphics.FromImage(m_imgCurrentFrame);
@@ -397,6 +413,9 @@ namespace A {
       double dbMax = System.Math.Log10(waveformInfo.MaxSpectrumAmplitude);
       double dbMin = System.Math.Log10(waveformInfo.MinSpectrumAmplitude);
       double range = dbMax - dbMin;
+      if (double.IsNaN(range) || double.IsInfinity(range) || range <= 0) {
+        return;
+      }
       Point pntCenter = new Point(m_rectDisplaySize.Width / 2, m_rectDisplaySize.Height / 2);
       // Ring radius scales with height only; 0.7 of the height can reach past the top and bottom
       // edges.
@@ -631,7 +650,7 @@ namespace A {
         m_fCurrSR = fSR;
         m_bForceRedrawWindow = true;
       }
-      if (PanelType == VisPanelType.HeartBeats || PanelType == VisPanelType.Spectrum || PanelType == VisPanelType.HeatMap) {
+      if (PanelType == VisPanelType.HeartBeats || PanelType == VisPanelType.Waveform || PanelType == VisPanelType.Spectrum || PanelType == VisPanelType.HeatMap) {
         // 256 bins averaged in groups of 8 give 32 bars; SpectrumSize must stay a multiple of
         // nStep or the trailing bins are dropped.
         int nSize = 256;
@@ -700,6 +719,7 @@ namespace A {
           gfx.DrawString(stepMessage, f, b, rect, format);
         }
       }
+      format.Dispose();
     }
     void PlotStepLine(Graphics gfx, System.Drawing.Rectangle rectBounds, double fWidth) {
       int nWindowWidth = rectBounds.Width;
