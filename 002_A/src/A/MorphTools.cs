@@ -24,18 +24,24 @@ namespace A
 			// The data is passed through NSY.YY before writing, so the file holds that result
 			// rather than wavData as given.
 			byte[] MorphWavSF = NSY.YY(wavData);
-			// An exception during writing leaves the stream open, because there is no using or
-			// finally.
+			// The stream is closed in a finally block, so an exception during writing does not
+			// leave it open.
 			FileStream osh = File.Create(wavFile, rwBufCapacity);
-			int totalWritten = 0;
-			while (totalWritten < MorphWavSF.Length)
+			try
 			{
-				int capacity = Math.Min(rwBufCapacity, MorphWavSF.Length - totalWritten);
-				osh.Write(MorphWavSF, totalWritten, capacity);
-				totalWritten += capacity;
+				int totalWritten = 0;
+				while (totalWritten < MorphWavSF.Length)
+				{
+					int capacity = Math.Min(rwBufCapacity, MorphWavSF.Length - totalWritten);
+					osh.Write(MorphWavSF, totalWritten, capacity);
+					totalWritten += capacity;
+				}
+				osh.Flush();
 			}
-			osh.Flush();
-			osh.Close();
+			finally
+			{
+				osh.Close();
+			}
 		}
 		/// <summary>
 		/// A file that starts with the PK\x03\x04 zip signature, or does not exist, is opened by
@@ -120,7 +126,10 @@ namespace A
 			Stream imgStream = Assembly.GetEntryAssembly().GetManifestResourceStream(SJ.MY(6956) + imageName);
 			if (imgStream != null)
 			{
-				imgGood = Image.FromStream(imgStream);
+				using (Image imgTemp = Image.FromStream(imgStream))
+				{
+					imgGood = new Bitmap(imgTemp);
+				}
 				imgStream.Close();
 			}
 			return imgGood;
