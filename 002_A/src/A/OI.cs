@@ -58,13 +58,13 @@ namespace A
         /// </summary>
         public void MY(double[] samples)
         {
-            // Once the buffer is full, the write position steps back by one block and the data
-            // from there is copied to the front, so the next block is written where the last one
-            // started.
-            if (this.writePosition >= this.bufferLength)
+            // When the next block would not fit, the buffer contents shift left by the overflow,
+            // dropping the oldest samples, so the next block is written at the end.
+            if (this.writePosition + samples.Length > this.bufferLength)
             {
-                this.writePosition -= samples.Length;
-                System.Array.Copy(this.buffer, this.writePosition, this.buffer, 0, samples.Length);
+                int shift = this.writePosition + samples.Length - this.bufferLength;
+                this.writePosition -= shift;
+                System.Array.Copy(this.buffer, shift, this.buffer, 0, this.writePosition);
             }
 
             System.Array.Copy(samples, 0, this.buffer, this.writePosition, samples.Length);
@@ -188,6 +188,7 @@ namespace A
                     }
 
                     double startSlope = 0;
+                    double startNegative = lastNegative;
 
                     if (start < this.bufferLength - 1)
                     {
@@ -225,7 +226,7 @@ namespace A
 
 
 
-                        double startFraction = -lastNegative / startSlope;
+                        double startFraction = -startNegative / startSlope;
 
 
                         // Whole-sample distance plus the fractional correction; for example, 100
