@@ -652,9 +652,9 @@ namespace A
 				this.title = this.soundFile;
 				this.folderPath = fileInfo.DirectoryName;
 				string extension = fileInfo.Extension;
-				// Finds the first place the extension text appears in the name and keeps only what
-				// comes before it.
-				int extensionIndex = this.soundFile.IndexOf(extension);
+				// Drops the extension from the end of the name and keeps only what comes before
+				// it.
+				int extensionIndex = this.soundFile.Length - extension.Length;
 				string baseName = this.title.Substring(0, extensionIndex);
 				this.fileName = string.Concat(baseName, SJ.MY(5345));
 				success = true;
@@ -1104,13 +1104,13 @@ namespace A
 
 		/// <summary>
 		/// Blocks closing with OK while the name or value is empty. Text that is only whitespace
-		/// passes this check but is trimmed to empty by the properties.
+		/// counts as empty, as the properties trim it.
 		/// </summary>
 		private void HandleFormClosing(object sender, FormClosingEventArgs e)
 		{
 			if (base.DialogResult == System.Windows.Forms.DialogResult.OK)
 			{
-				if (this.nameTextBox.Text == string.Empty || this.valueTextBox.Text == string.Empty)
+				if (this.nameTextBox.Text.Trim() == string.Empty || this.valueTextBox.Text.Trim() == string.Empty)
 				{
 					MessageBox.Show(SJ.MY(5683));
 					e.Cancel = true;
