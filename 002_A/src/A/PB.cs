@@ -4,8 +4,8 @@ using System.Windows.Forms;
 using System.Drawing;
 namespace A{public partial class PB:Form{private
 IContainer components;private TextBox nameTextBox;private Label promptLabel;private FK textBoxPanel;private QM
-cancelButton;private QM okButton;private FK framePanel;public PB(){InitializeComponent();Region=Region.FromHrgn(CreateRoundRectRgn(0,0,
-Width+1,Height+1,framePanel.UN+5,framePanel.UN+5));DisableOkButton();AllowTransparency=true;SetStyle(ControlStyles.SupportsTransparentBackColor,true);BackColor=Color.Transparent;}public string
+cancelButton;private QM okButton;private FK framePanel;public PB(){InitializeComponent();IntPtr roundRegion=CreateRoundRectRgn(0,0,
+Width+1,Height+1,framePanel.UN+5,framePanel.UN+5);Region=Region.FromHrgn(roundRegion);Region.ReleaseHrgn(roundRegion);DisableOkButton();AllowTransparency=true;SetStyle(ControlStyles.SupportsTransparentBackColor,true);BackColor=Color.Transparent;}public string
 UN{get{return nameTextBox.Text;}}private void OnTextChanged(object sender,EventArgs e){if(nameTextBox.Text!=
 string.Empty){EnableOkButton();return;}DisableOkButton();}private void EnableOkButton(){okButton.ForeColor=Color.Green;}
 /// <summary>
