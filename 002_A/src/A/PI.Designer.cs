@@ -259,6 +259,11 @@ namespace A
 			}
 			catch
 			{
+				BeginInvoke((MethodInvoker)delegate
+				{
+					Cursor = Cursors.Default;
+					previewCheckBox.Checked = false;
+				});
 			}
 		}
 
@@ -606,8 +611,16 @@ namespace A
 					StartMorph();
 				}
 			}
-			catch
+			catch (Exception ex)
 			{
+				string message = ex.Message;
+				BeginInvoke((MethodInvoker)delegate
+				{
+					errorLabel.Text = message;
+					errorLabel.Visible = true;
+					statusLabel.Text = IP.MORPHING_INCOMPLETE;
+					morphButton.UN = true;
+				});
 			}
 		}
 
@@ -711,9 +724,13 @@ namespace A
 							totalSteps++;
 							morphThread = new Thread(fileMorpher.NN);
 							morphThread.Start();
+							return;
 						}
 					}
 				}
+				errorLabel.Text = IP.MORPHING_INCOMPLETE;
+				errorLabel.Visible = true;
+				morphButton.NN();
 			}
 			else
 			{
@@ -884,7 +901,7 @@ namespace A
 				FileInfo fileInfo = array[i];
 				if (String.Compare(fileInfo.Name, fileName, true) == 0)
 				{
-					result = (int)((fileInfo.Length - 44L) / 2.0 / 44.1);
+					result = (int)((fileInfo.Length - 44L) / 4.0 / 44.1);
 					break;
 				}
 			}
