@@ -38,10 +38,12 @@ namespace A {
 				this.preset = value;
 				this.textAlias.Text = this.preset.PresetName;
 				if(File.Exists(this.preset.Icon))
-					this.pictureIcon.Image = (System.Drawing.Image)System.Drawing.Image.FromFile(this.preset.Icon).Clone() ;
+					using(System.Drawing.Image img = System.Drawing.Image.FromFile(this.preset.Icon))
+						this.pictureIcon.Image = (System.Drawing.Image)new System.Drawing.Bitmap(img) ;
 				else
 					this.pictureIcon.Image = (System.Drawing.Image)PresetContainer.Instance.GetPresetImage(this.preset).Clone();
 				this.checkNoTimbreShift.Checked = this.preset.NoTimbreShift;
+				this.checkRelativeTimbreShift.Checked = this.preset.RelativeTimbreShift;
 				this.checkNoTimbreStrength.Checked = this.preset.NoTimbreStrength;
 				// The checkbox is the inverse of TDMode: checked means TDMode is false.
 				this.checkNoTDMode.Checked = !this.preset.TDMode;
@@ -49,7 +51,8 @@ namespace A {
 		}
 		void LoadIcon(string path) {
 			try {
-				this.pictureIcon.Image = (System.Drawing.Image)System.Drawing.Image.FromFile(path).Clone() ;
+				using(System.Drawing.Image img = System.Drawing.Image.FromFile(path))
+					this.pictureIcon.Image = (System.Drawing.Image)new System.Drawing.Bitmap(img) ;
 			} catch {
 				System.IO.Stream stream = System.Reflection.Assembly.GetEntryAssembly().GetManifestResourceStream("ClientApp.bitmaps.tester.jpg");
 				this.pictureIcon.Image = (System.Drawing.Image)new System.Drawing.Bitmap(stream);
@@ -112,6 +115,7 @@ namespace A {
 			resources.ApplyResources(this.checkNoTimbreStrength, "bzf");
 			this.checkNoTimbreStrength.ForeColor = System.Drawing.Color.White;
 			this.checkNoTimbreStrength.Name = "bzf";
+			this.checkNoTimbreStrength.CheckedChanged += new System.EventHandler(this.checkNoTimbreStrength_CheckedChanged);
 			resources.ApplyResources(this.buttonOK, "bzb");
 			this.buttonOK.BorderColor = System.Drawing.Color.FromArgb(((int)(((byte)(80)))), ((int)(((byte)(80)))), ((int)(((byte)(80)))));
 			this.buttonOK.BorderRoundSize = 3;
@@ -160,7 +164,7 @@ namespace A {
 			resources.ApplyResources(this.pictureIcon, "bzk");
 			this.pictureIcon.Name = "bzk";
 			this.pictureIcon.TabStop = false;
-			this.AcceptButton = this.buttonCancel;
+			this.AcceptButton = this.buttonOK;
 			resources.ApplyResources(this, "$this");
 			this.BackColor = System.Drawing.Color.Black;
 			this.CancelButton = this.buttonCancel;
@@ -208,8 +212,10 @@ namespace A {
 
 		void checkNoTimbreShift_CheckedChanged(object sender, System.EventArgs e) {
 			preset.NoTimbreShift = checkNoTimbreShift.Checked;
-			if (checkNoTimbreShift.Checked)
+			if (checkNoTimbreShift.Checked) {
 				checkRelativeTimbreShift.Checked = false;
+				preset.RelativeTimbreShift = false;
+			}
 		}
 
 		void checkNoTimbreStrength_CheckedChanged(object sender, System.EventArgs e) {
