@@ -233,6 +233,7 @@ public class ParametricEqControl : UserControl {
         PointF prevPoint = GetBandLocation(tempVar);
         graphics.DrawLine(curvePen, prevPoint, locPoint);
 
+        band.Bounds = GetBandHandleRect(band);
         RectangleF ellipseRectangle = band.Bounds;
         graphics.FillEllipse(Brushes.Yellow, ellipseRectangle);
     }
@@ -242,7 +243,7 @@ public class ParametricEqControl : UserControl {
         // PointF.Empty means the mouse is outside the strip and nothing is being dragged.
         if (cursorInfo != PointF.Empty) {
             string tempStr = string.Format(SJ.MY(37540), cursorInfo.X, cursorInfo.Y);
-            graphics.DrawString(tempStr, titleFont, Brushes.LightBlue, currRegion.Left, (Top - 9));
+            graphics.DrawString(tempStr, titleFont, Brushes.LightBlue, currRegion.Left, (currRegion.Top - 9));
         }
     }
 
@@ -275,7 +276,7 @@ public class ParametricEqControl : UserControl {
             {
                 normPos = -1;
             }
-            int bandNum = (int)(pointInterval * BandCount) + 1;
+            int bandNum = Math.Min((int)(pointInterval * BandCount) + 1, BandCount);
 
             float gain = normPos * 30;
 
