@@ -39,7 +39,11 @@ namespace A {
             stopRequested = true;
             if ((this.listenerThread != null)) {
                 using (NamedPipeClientStream client = new NamedPipeClientStream(KD.UN(986), this.pipeName, PipeDirection.InOut, PipeOptions.None)) {
-                    client.Connect();
+                    try {
+                        client.Connect(10000);
+                    }
+                    catch (TimeoutException) {
+                    }
                 }
                 this.listenerThread = null;
             }
@@ -59,7 +63,13 @@ namespace A {
                         ps.AddAccessRule(new PipeAccessRule(ownerSid, PipeAccessRights.FullControl, AccessControlType.Allow));
                     }
                     var pipeServer = new NamedPipeServerStream(this.pipeName, PipeDirection.InOut, this.maxInstances, PipeTransmissionMode.Message, PipeOptions.None, 0, 0, ps);
-                    pipeServer.WaitForConnection();
+                    try {
+                        pipeServer.WaitForConnection();
+                    }
+                    catch {
+                        pipeServer.Close();
+                        throw;
+                    }
                     lock (syncRoot) {
                         if ((stopRequested == false)) {
                             Console.WriteLine(KD.UN(64816));
