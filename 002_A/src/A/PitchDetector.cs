@@ -226,10 +226,10 @@ namespace A
                     data = highBand;
                 }
 
-                // The coarse test uses about ten evenly spaced samples, and the stride stays
-                // nonzero only while len is at least 10. At 44100 Hz the shortest len is 2 * 27 =
+                // The coarse test uses about ten evenly spaced samples, and the stride is at
+                // least 1. At 44100 Hz the shortest len is 2 * 27 =
                 // 54, giving stride 5.
-                int coarseStep = len / 10;
+                int coarseStep = Math.Max(1, len / 10);
                 // The fine stride grows with the period. Since i < _steps, i * 5 / _steps is at
                 // most 4, so the stride runs 1 to 4.
                 int fineStep = Math.Max(1, Math.Min(5, i * 5 / _steps));
