@@ -240,6 +240,10 @@ namespace A
 			{
 				this.gridStep = 200;
 			}
+			else if (gridUnits > 0f)
+			{
+				this.gridStep = (int)Math.Ceiling(spanPerUnit / 5f);
+			}
 			// Extends grid ends outward to multiples of the step, e.g. start 123 with step 10
 			// becomes 120.
 			if (this.gridStep > 1)
@@ -349,6 +353,17 @@ namespace A
 			this.graphBox.Invalidate(true);
 		}
 
+		private void PitchGraphForm_Resize(object sender, EventArgs e)
+		{
+			// Minimizing is skipped: the graph has no size then, and restoring rebuilds it.
+			if (base.WindowState != this.lastWindowState && base.WindowState != FormWindowState.Minimized)
+			{
+				this.lastWindowState = base.WindowState;
+				this.RebuildColumns();
+				this.graphBox.Invalidate(true);
+			}
+		}
+
 		protected override void Dispose(bool disposing)
 		{
 			if (disposing && this.components != null)
@@ -382,6 +397,7 @@ namespace A
 			this.Text = SJ.MY(78860);
 			base.Load += new EventHandler(this.PitchGraphForm_Load);
 			base.ResizeEnd += new EventHandler(this.PitchGraphForm_ResizeEnd);
+			base.Resize += new EventHandler(this.PitchGraphForm_Resize);
 			((ISupportInitialize)this.graphBox).EndInit();
 			base.ResumeLayout(false);
 		}
@@ -413,6 +429,8 @@ namespace A
 		private double maximumMagnitude;
 
 		private Queue<double> recentValues = new Queue<double>();
+
+		private FormWindowState lastWindowState = FormWindowState.Normal;
 
 		private IContainer components;
 
