@@ -159,9 +159,16 @@ namespace A
             set
             {
                 this.historyCapacity = value;
-                // List.Capacity throws if set below the current record count. A value of 0 or less
-                // makes AddRecord keep every record.
-                this.history.Capacity = this.historyCapacity;
+                // List.Capacity throws if set below the current record count, so the oldest records
+                // are dropped first. A value of 0 or less makes AddRecord keep every record.
+                if (this.historyCapacity > 0)
+                {
+                    if (this.history.Count > this.historyCapacity)
+                    {
+                        this.history.RemoveRange(0, this.history.Count - this.historyCapacity);
+                    }
+                    this.history.Capacity = this.historyCapacity;
+                }
             }
         }
         public IList<PitchRecord> History
@@ -376,9 +383,10 @@ namespace A
                 }
                 this.history.Add(record);
             }
-            if (this.pitchDetected != null)
+            PitchRecordHandler handler = this.pitchDetected;
+            if (handler != null)
             {
-                this.pitchDetected(this, record);
+                handler(this, record);
             }
         }
         public delegate void PitchRecordHandler(PitchTracker sender, PitchRecord pitchRecord);
