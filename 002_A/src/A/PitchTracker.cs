@@ -199,8 +199,15 @@ namespace A
             set
             {
                 _record = value;
+                if (_record > 0 && _last.Count > _record)
+                {
+                    _last.RemoveRange(0, _last.Count - _record);
+                }
                 // List.Capacity throws for a negative value or for one below the current Count.
-                _last.Capacity = _record;
+                if (_record != 0)
+                {
+                    _last.Capacity = _record;
+                }
             }
         }
 
@@ -484,9 +491,10 @@ namespace A
             }
 
             // Handlers run synchronously on the thread calling Process.
-            if (OnPitchRecorded != null)
+            PitchRecordedHandler handler = OnPitchRecorded;
+            if (handler != null)
             {
-                OnPitchRecorded(this, pitchRecord);
+                handler(this, pitchRecord);
             }
         }
 
