@@ -674,7 +674,9 @@ namespace A {
 							}
 						}
 					}
-					break;
+					if(re != null) {
+						break;
+					}
 				}
 			}
 			return re;
@@ -768,7 +770,9 @@ namespace A {
 						}
 					}
 					else {
-						re = new Bitmap(stream);
+						using(Bitmap loaded = new Bitmap(stream)) {
+							re = new Bitmap(loaded);
+						}
 					}
 				}
 			}
