@@ -34,7 +34,7 @@ namespace A
             public int Compare(YJ itemX, YJ itemY)
             {
                 if (1 == itemX.UN)
-                    return -1;
+                    return (1 == itemY.UN) ? 0 : -1;
                 if (1 == itemY.UN)
                     return 1;
 
@@ -218,6 +218,10 @@ namespace A
                     {
                         DirectoryInfo userDirectory = new DirectoryInfo(userFolder);
                         foreach (FileInfo fileInfo in userDirectory.GetFiles("*.sbpack"))
+                        {
+                            this.LoadPackFile(fileInfo.FullName, false);
+                        }
+                        foreach (FileInfo fileInfo in userDirectory.GetFiles("*" + PresetExtension))
                         {
                             this.LoadPackFile(fileInfo.FullName, false);
                         }
@@ -867,7 +871,10 @@ namespace A
                     MemoryStream MemoryStream = pack.UN( Icon );
                     if (null != MemoryStream)
                     {
-                        System_Drawing_Image = new Bitmap(MemoryStream);
+                        using (Bitmap loaded = new Bitmap(MemoryStream))
+                        {
+                            System_Drawing_Image = new Bitmap(loaded);
+                        }
                         MemoryStream.Close();
                     }
                     else
@@ -1046,10 +1053,32 @@ namespace A
             ZalriDor.VoiceMorph.PresetItem PresetItem = this.presets.ecr(id);
             if (null != PresetItem)
             {
-                PresetItem.PresetFile = path;
+                ZalriDor.VoiceMorph.PresetItem PresetItem2 = PresetItem;
+                string tempFolder = null;
+                if (false == string.IsNullOrEmpty(PresetItem.PresetFile) && File.Exists(PresetItem.PresetFile))
+                {
+                    AH pack = new AH(PresetItem.PresetFile);
+                    tempFolder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+                    Directory.CreateDirectory(tempFolder);
+                    PresetItem2 = PresetItem.UN();
+                    PresetItem2.SampleFile = this.ExtractToFolder(pack, PresetItem.SampleFile, tempFolder);
+                    PresetItem2.TargetFile = this.ExtractToFolder(pack, PresetItem.TargetFile, tempFolder);
+                    PresetItem2.Icon = this.ExtractToFolder(pack, PresetItem.Icon, tempFolder);
+                }
                 List<ZalriDor.VoiceMorph.PresetItem> list = new List<ZalriDor.VoiceMorph.PresetItem>();
-                list.Add(PresetItem);
-                this.SavePack(path, list, null);
+                list.Add(PresetItem2);
+                try
+                {
+                    this.SavePack(path, list, null);
+                }
+                finally
+                {
+                    if (null != tempFolder)
+                    {
+                        Directory.Delete(tempFolder, true);
+                    }
+                }
+                PresetItem.PresetFile = path;
             }
         }
 
@@ -1220,6 +1249,19 @@ namespace A
                 MemoryStream.Close();
             }
             return tempFile;
+        }
+
+        private string ExtractToFolder(AH pack, string entry, string folder)
+        {
+            string file = (null == entry) ? null : "";
+            MemoryStream MemoryStream = (null != entry && entry.Length > 0) ? pack.UN(entry) : null;
+            if (null != MemoryStream)
+            {
+                file = Path.Combine(folder, Path.GetFileName(entry));
+                File.WriteAllBytes(file, MemoryStream.ToArray());
+                MemoryStream.Close();
+            }
+            return file;
         }
 
 
