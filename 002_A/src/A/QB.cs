@@ -774,6 +774,7 @@ namespace A
             XI calibration = new XI(engine, 44100);
             calibration.ShowDialog(this);
             ZV result = calibration.Results;
+            calibration.Dispose();
             if (result != null)
             {
                 MJ.UN.MN = result.MagnitudeMaximum;
