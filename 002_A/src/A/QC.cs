@@ -101,9 +101,14 @@ namespace A
 			rtb.SelectionColor = color;
 		}
 
+		private Font boldFont;
+
 		private void SetBold()
 		{
-			Font boldFont = new Font(rtb.Font, FontStyle.Bold);
+			if (boldFont == null)
+			{
+				boldFont = new Font(rtb.Font, FontStyle.Bold);
+			}
 			rtb.SelectionFont = boldFont;
 		}
 
@@ -151,6 +156,11 @@ namespace A
                 if (components != null)
                 {
                     components.Dispose();
+                }
+                if (boldFont != null)
+                {
+                    boldFont.Dispose();
+                    boldFont = null;
                 }
             }
             base.Dispose(disposing);
