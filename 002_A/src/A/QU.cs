@@ -109,7 +109,7 @@ namespace A
             resources.ApplyResources(this.nameLabel, SJ.MY(64816));
             this.nameLabel.ForeColor = Color.White;
             this.nameLabel.Name = SJ.MY(64816);
-            base.AcceptButton = this.closeButton;
+            base.AcceptButton = this.okButton;
             resources.ApplyResources(this, SJ.MY(353));
             base.AutoScaleMode = AutoScaleMode.Font;
             this.BackColor = Color.Black;
