@@ -48,6 +48,7 @@ namespace A
 
       int read = 0;
       written = 0;
+      if (count <= 0) return written;
       current = input[read++];
 
       while (read < count)
@@ -120,9 +121,8 @@ namespace A
       }
       else
       {
-        // Copies the whole source, so output must be at least as long as the source buffer, not
-        // just count.
-        source.CopyTo(output,0);
+        // Copies only the count samples produced, so output need only hold count samples.
+        Array.Copy(source, output, count);
       }
       return count;
     }
