@@ -85,6 +85,10 @@ namespace A
                     {
                         // Any other failure is logged and the loop keeps accepting clients.
                         Console.WriteLine(KD.UN(84699), ex.Message);
+                        if (!listener.IsListening)
+                        {
+                            break;
+                        }
                     }
                 }
             }
@@ -96,7 +100,10 @@ namespace A
             {
                 // Runs on every exit path, so the listener never stays started after Listen
                 // returns.
-                listener.Stop();
+                if (listener.IsListening)
+                {
+                    listener.Stop();
+                }
             }
         }
 
@@ -147,7 +154,7 @@ namespace A
             {
                 try
                 {
-                    if (context.Request.HttpMethod != KD.UN(30755) || !context.Request.ContentType.Contains(KD.UN(84277)))
+                    if (context.Request.HttpMethod != KD.UN(30755) || context.Request.ContentType == null || !context.Request.ContentType.Contains(KD.UN(84277)))
                     {
                         context.Response.StatusCode = 400;
                         await WriteTo(context, KD.UN(84310));
