@@ -110,8 +110,8 @@ namespace A
         /// </summary>
         public bool Read(T[] destination, long position, int length)
         {
-            int requestedEnd = (int)(position + length);
-            int availableEnd = (int)(startPosition + count);
+            long requestedEnd = position + length;
+            long availableEnd = startPosition + count;
             if (position < startPosition || requestedEnd > availableEnd)
             {
                 return false;
