@@ -601,8 +601,8 @@ namespace A
         }
 
         /// <summary>
-        /// Only the first listed manifest entry that yields a stream is parsed; returns true even
-        /// if parsing then failed, because the failure is shown to the user inside ParsePackXml.
+        /// Only the first listed manifest entry that yields a stream is parsed; returns false if
+        /// parsing then failed, and the failure is shown to the user inside ParsePackXml.
         /// </summary>
         private bool LoadFromArchive()
         {
@@ -612,9 +612,10 @@ namespace A
                 MemoryStream mem = archive.GetStream(text);
                 if (mem != null)
                 {
+                    SoundEffectPack previous = this.pack;
                     this.ParsePackXml(mem);
                     mem.Close();
-                    result = true;
+                    result = this.pack != null && this.pack != previous;
                     break;
                 }
             }
