@@ -58,6 +58,7 @@ namespace A
                     if (effectForm.Tag == node.Tag)
                     {
                         this.effectForm.BringToFront();
+                        qh1.Dispose();
                         return;
                     }
                     else
