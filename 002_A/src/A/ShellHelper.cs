@@ -151,7 +151,10 @@ namespace A
 					}
 					else
 					{
-						iconForFiles =  new Icon(iconForFiles, new Size(16, 16));
+						using (Icon extracted = iconForFiles)
+						{
+							iconForFiles =  new Icon(extracted, new Size(16, 16));
+						}
 					}
 				}
 			}
@@ -193,7 +196,10 @@ namespace A
 					}
 					else
 					{
-						iconForFiles = new Icon(iconForFiles, new Size(48, 48));
+						using (Icon extracted = iconForFiles)
+						{
+							iconForFiles = new Icon(extracted, new Size(48, 48));
+						}
 					}
 				}
 			}
