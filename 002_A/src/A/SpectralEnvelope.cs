@@ -365,8 +365,8 @@ namespace A
 				PointF point3 = new PointF(Instance.SpectralPoints[i + 1].Range, Instance.SpectralPoints[i + 1].Amplitude);
 
 				double a, b, c;
-				// On any failure return code the coefficients are left at 0, so that point's curve
-				// is the flat line y = 0.
+				// On a duplicate X or a singular system the coefficients are left at 0, so that
+				// point's curve is the flat line y = 0.
 				GetCoefficientsForPolynomialThroughPoints(point1, point2, point3, out a, out b, out c);
 				Polynomial c3 = new Polynomial(a, b, c);
 				polynomials.Add(Instance.SpectralPoints[i], c3);
@@ -418,10 +418,12 @@ namespace A
 				p2.X == p3.X ||
 				p3.X == p1.X)
 				return 1;
-			// Three equal Y values are also rejected, so the coefficients remain 0 rather than a
-			// flat line at that height.
+			// Three equal Y values give a flat line at that height.
 			if (p1.Y == p2.Y && p2.Y == p3.Y && p3.Y == p1.Y)
+			{
+				paramC = p1.Y;
 				return 3;
+			}
 
 			matrix[0] = 1.0;
 			matrix[3] = p1.X;
