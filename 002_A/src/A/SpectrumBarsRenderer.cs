@@ -35,7 +35,10 @@ namespace A
             backgroundBrush = new SolidBrush(Color.Black);
             clearBrush = new SolidBrush(Color.FromArgb(0, 0, 0, 0));
             // The trail starts fully transparent, so the first frame shows no ghost image.
-            Graphics.FromImage(trailImage).FillRectangle(clearBrush, bounds);
+            using (Graphics trailInit = Graphics.FromImage(trailImage))
+            {
+                trailInit.FillRectangle(clearBrush, bounds);
+            }
         }
 
         private void DisposeResources()
@@ -71,6 +74,10 @@ namespace A
         {
             // Equality also compares X and Y, while bounds always sits at 0,0. The area must
             // therefore start at the origin for the buffers to survive between frames.
+            if (area.Width <= 0 || area.Height <= 0)
+            {
+                return;
+            }
             if (!area.Equals(bounds))
             { 
                 this.Initialize(graphics, area.Width, area.Height);
@@ -84,6 +91,7 @@ namespace A
             ImageAttributes fadeAttributes = new ImageAttributes();
             fadeAttributes.SetColorMatrix(fadeMatrix, ColorMatrixFlag.Default, ColorAdjustType.Bitmap);
             frameGraphics.DrawImage(trailImage, new Rectangle(0, 0, trailImage.Width, trailImage.Height), 0, 0, frameImage.Width, frameImage.Height, GraphicsUnit.Pixel, fadeAttributes);
+            fadeAttributes.Dispose();
             this.DrawBars(frameGraphics, spectrum, bounds);
             frameGraphics.Dispose();
             // The faded trail plus the new bars becomes the trail for the next frame.
@@ -132,6 +140,10 @@ namespace A
                 double logMax = Math.Log10(spectrum.MaxSpectrumAmplitude);
                 double logMin = Math.Log10(spectrum.MinSpectrumAmplitude);
                 double logRange = logMax - logMin;
+                if (double.IsNaN(logRange) || double.IsInfinity(logRange) || logRange <= 0)
+                {
+                    break;
+                }
                 // Alpha is volume × 2500 capped at 255. A volume of 0.05 gives 125, and 0.102 or
                 // more is fully opaque.
                 using (Brush barBrush = new SolidBrush(Color.FromArgb((int) Math.Min(255, spectrum.Volume * 2500), Color.Yellow)))
@@ -139,6 +151,10 @@ namespace A
                     for (int i = 0; i < spectrum.SpectrumBars.Length; i++)
                     {
                         float level = (float)((Math.Log10(spectrum.SpectrumBars[i]) - logMin) / logRange);
+                        if (float.IsNaN(level) || float.IsInfinity(level))
+                        {
+                            level = 0;
+                        }
                         float barHeight = maxHeight * level;
 
                         float top = area.Bottom - barHeight;
