@@ -38,7 +38,10 @@ namespace A
             this.composedImage = new Bitmap(width, height, graphics);
             backgroundBrush = new SolidBrush(Color.Black);
             clearBrush = new SolidBrush(Color.FromArgb(0,0,0,0));
-            Graphics.FromImage(trailImage).FillRectangle(clearBrush, bounds);
+            using (Graphics trailInitGraphics = Graphics.FromImage(trailImage))
+            {
+                trailInitGraphics.FillRectangle(clearBrush, bounds);
+            }
         }
 
         private void DisposeResources()
@@ -74,6 +77,10 @@ namespace A
         {
             // Equality also compares X and Y, while bounds stays at 0,0. Only an area at the
             // origin keeps the buffers between frames.
+            if (area.Width <= 0 || area.Height <= 0)
+            {
+                return;
+            }
             if(!area.Equals(bounds))
             { 
                 this.Initialize(graphics, area.Width, area.Height);
@@ -85,6 +92,7 @@ namespace A
             ImageAttributes fadeAttributes = new ImageAttributes();
             fadeAttributes.SetColorMatrix(fadeMatrix, ColorMatrixFlag.Default, ColorAdjustType.Bitmap);
             frameGraphics.DrawImage(trailImage, new Rectangle(0, 0, trailImage.Width, trailImage.Height), 0, 0, frameImage.Width, frameImage.Height, GraphicsUnit.Pixel, fadeAttributes);
+            fadeAttributes.Dispose();
             this.DrawCircles(frameGraphics, spectrum, bounds);
             frameGraphics.Dispose();
             Graphics trailGraphics = Graphics.FromImage(trailImage);
@@ -121,6 +129,10 @@ namespace A
                 double logMax = Math.Log10(spectrum.MaxSpectrumAmplitude);
                 double logMin = Math.Log10(spectrum.MinSpectrumAmplitude);
                 double logRange = logMax - logMin;
+                if (double.IsNaN(logRange) || double.IsInfinity(logRange) || logRange <= 0)
+                {
+                    break;
+                }
 
                 Point center = new Point(bounds.Width / 2, bounds.Height / 2);
                 // Example: a height of 200 gives a maximum radius of 140.
