@@ -147,6 +147,13 @@ namespace A
 			{
 				components.Dispose();
 			}
+			if (disposing)
+			{
+				processedT.Stop();
+				processedT.Dispose();
+				playbackT.Stop();
+				playbackT.Dispose();
+			}
 			base.Dispose(disposing);
 		}
 		/// <summary>
