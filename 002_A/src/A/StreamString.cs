@@ -22,11 +22,28 @@ namespace A
 			length += stream.ReadByte();
 			if (length < 2 || length > 10000)
 			{
+				if (length > 0)
+				{
+					ReadFull(new byte[length], length);
+				}
 				return string.Empty;
 			}
 			byte[] buffer = new byte[length];
-			stream.Read(buffer, 0, length);
+			ReadFull(buffer, length);
 			return encoding.GetString(buffer);
+		}
+		private void ReadFull(byte[] buffer, int count)
+		{
+			int offset = 0;
+			while (offset < count)
+			{
+				int read = stream.Read(buffer, offset, count - offset);
+				if (read <= 0)
+				{
+					break;
+				}
+				offset += read;
+			}
 		}
 		public int WriteString(string text)
 		{
