@@ -341,12 +341,28 @@ namespace A {
         private void LoadFileWorker(object state) {
             try {
                 string path = (string) state;
-                this.soundData = new NV(path);
+                NV data = new NV(path);
                 bool cancelled = false;
-                II result = BI.UN.UN(this.soundData, -1, out cancelled, 1);
-                this.OnFileLoaded(result);
+                II result = BI.UN.UN(data, -1, out cancelled, 1);
+                this.BeginInvoke(new MethodInvoker(delegate {
+                    // Only the most recently started load is applied.
+                    if (path == this.loadFilePath) {
+                        this.soundData = data;
+                        this.OnFileLoaded(result);
+                    }
+                }));
             }
-            catch {
+            catch (Exception ex) {
+                string message = ex.Message;
+                try {
+                    this.BeginInvoke(new MethodInvoker(delegate {
+                        BL errorBox = new BL(IP.FILE_LOAD_ERROR_TITLE, string.Format(IP.FILE_LOAD_ERROR_TEXT, message), MessageBoxButtons.OK, MessageBoxDefaultButton.Button1);
+                        errorBox.ShowDialog(this);
+                        this.SetControlsEnabled(true);
+                    }));
+                }
+                catch {
+                }
             }
         }
 
@@ -368,6 +384,7 @@ namespace A {
                     if (!this.isPresetLoad) {
                         JI newPreset = new JI();
                         newPreset.Title = fileInfo.Name;
+                        newPreset.SoundDataCache = this.soundData;
                         this.presetList.NN.Add(newPreset);
                         this.presetList.SelectedIndex = this.presetList.NN.Count - 1;
                         this.descriptionLabel.Text = string.Empty;
@@ -930,6 +947,7 @@ namespace A {
             if (this.InvokeRequired) {
                 Delegate callback = new HV(this.OnAnalysisStatus);
                 IAsyncResult asyncResult = this.BeginInvoke(callback, new object[] {
+                    item,
                     status
                 });
             }
@@ -942,7 +960,9 @@ namespace A {
         private void OnAnalysisComplete(LV item) {
             if (this.InvokeRequired) {
                 Delegate callback = new GV(this.OnAnalysisComplete);
-                IAsyncResult asyncResult = this.BeginInvoke(callback, new object[0]);
+                IAsyncResult asyncResult = this.BeginInvoke(callback, new object[] {
+                    item
+                });
             } else {
                 double sourceFrequency = 0;
                 LV sourceItem = this.voiceAnalyzer.UN(KD.UN(66807));
@@ -1023,9 +1043,13 @@ namespace A {
                     // With no recording yet, an empty spectrum window opens under the same name.
                     KI spectrum = new KI(0, 0, 0);
                     spectrum.Name = IP.YOUR_VOICE + KD.UN(11066) + preset.Title;
-                    this.sourceSpectrumWindow = new TV(spectrum, null);
-                    this.sourceSpectrumWindow.Location = screenPoint;
-                    this.sourceSpectrumWindow.Show(this);
+                    if (this.sourceSpectrumWindow == null || this.sourceSpectrumWindow.IsDisposed) {
+                        this.sourceSpectrumWindow = new TV(spectrum, null);
+                        this.sourceSpectrumWindow.Location = screenPoint;
+                        this.sourceSpectrumWindow.Show(this);
+                    } else {
+                        this.UpdateSourceSpectrum();
+                    }
                 }
             }
         }
