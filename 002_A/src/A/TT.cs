@@ -98,6 +98,8 @@ namespace A
                 }
             }
 
+            sf.Dispose();
+
             pe.Graphics.TextRenderingHint = TextRenderingHint.SystemDefault;
         }
 
