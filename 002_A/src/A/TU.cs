@@ -218,8 +218,12 @@ namespace A
         {
             try
             {
-                // The clone keeps the picture box independent of the image loaded from the file.
-                this.aliasPicture.Image = Image.FromFile(fileName).Clone() as Image;
+                // The copy keeps the picture box independent of the image loaded from the file,
+                // which is then released.
+                using (Image loaded = Image.FromFile(fileName))
+                {
+                    this.aliasPicture.Image = new Bitmap(loaded);
+                }
             }
             catch
             {
@@ -623,6 +627,11 @@ namespace A
         private void AliasPageNext(object sender, PageEventArgs e)
         {
             bool flag = this.ValidateAlias(true);
+            if (!flag)
+            {
+                // No next page: the wizard stays on the alias page.
+                e.Page = null;
+            }
         }
 
 
