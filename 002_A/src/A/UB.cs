@@ -235,9 +235,12 @@ namespace A
 					this.previewPictureBox.Image.Dispose();
 					this.previewPictureBox.Image = null;
 				}
-				// The stream is closed right after loading. GDI+ generally needs a stream to stay
-				// open as long as an Image made from it is in use.
-				this.previewPictureBox.Image = Image.FromStream(stream);
+				// The image is copied into a bitmap of its own, so the stream can be closed right
+				// after loading.
+				using (Image loaded = Image.FromStream(stream))
+				{
+					this.previewPictureBox.Image = new Bitmap(loaded);
+				}
 				stream.Close();
 			}
 		}
