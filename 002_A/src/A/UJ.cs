@@ -258,7 +258,10 @@ namespace A
 			if (DialogResult.OK == openFileDialog.ShowDialog(this))
 			{
 				AppPreferences.Instance.LastImageFindFolder = Path.GetDirectoryName(openFileDialog.FileName);
+				Image previous = pictureBox.Image;
 				LoadImage(openFileDialog.FileName);
+				if (previous != null && previous != pictureBox.Image)
+					previous.Dispose();
 				// Set at once, so the new picture path stays on Item even if the dialog is then
 				// cancelled.
 				Item.ImageFile = openFileDialog.FileName;
@@ -269,7 +272,10 @@ namespace A
 		{
 			try
 			{
-				pictureBox.Image = (Image)Image.FromFile(path).Clone();
+				using (Image loaded = Image.FromFile(path))
+				{
+					pictureBox.Image = new Bitmap(loaded);
+				}
 			}
 			catch
 			{
