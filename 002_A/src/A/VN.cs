@@ -198,6 +198,10 @@ namespace A
 			set
 			{
 				textColor = value;
+				if (textBrush != null)
+				{
+					textBrush.Dispose();
+				}
 				textBrush = new SolidBrush(textColor);
 			}
 		}
@@ -514,8 +518,10 @@ namespace A
 					strImageName);
 				if (myStream != null)
 				{
-					firstSpecialItemImage =
-						Image.FromStream(myStream);
+					using (Image loaded = Image.FromStream(myStream))
+					{
+						firstSpecialItemImage = new Bitmap(loaded);
+					}
 					myStream.Close();
 				}
 
@@ -527,8 +533,10 @@ namespace A
 					strImageName);
 				if (myStream != null)
 				{
-					secondSpecialItemImage =
-						Image.FromStream(myStream);
+					using (Image loaded = Image.FromStream(myStream))
+					{
+						secondSpecialItemImage = new Bitmap(loaded);
+					}
 					myStream.Close();
 				}
 			}
@@ -581,6 +589,7 @@ namespace A
 			// Every item's flag is cleared before one is set, so at most one item shows as
 			// selected. Passing null leaves nothing selected.
 			ClearSelection(items);
+			selectedItem = null;
 			if (item != null)
 			{
 				selectedItem = item;
@@ -681,15 +690,15 @@ namespace A
 				// Scoot down for the height of the previous item.
 				y += (int)(height + ItemSpacing);
 
+				// Display text is rebuilt for every item once its bounds are set.
+				UpdateDisplayText(item);
+
 				// If expanded...
 				if (item.IsExpanded)
 				{
 					LayoutItems(item.Children,
 						g,
 						ref y);
-					// Display text is rebuilt here only for expanded items, after their children
-					// have been laid out.
-					UpdateDisplayText(item);
 				}
 			}
 		}
@@ -879,7 +888,7 @@ namespace A
 				// Draw the clone button.
 				if (indent > 0 && !isFirstSpecial && isAdoptedItemClonable && dragGroupImage != null)
 				{
-					if (item.HoverState == NN.SY)
+					if (item.HoverState == NN.SY && selectedDragGroupImage != null)
 					{
 						g.DrawImage(selectedDragGroupImage, item.Bounds.Width - 16, item.Bounds.Top - scrollBar.Value + 1, dragGroupImage.Width, dragGroupImage.Height);
 					}
