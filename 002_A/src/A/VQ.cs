@@ -52,7 +52,8 @@ namespace A
  resources.ApplyResources(this.messageLabel,SJ.MY(45173));
  this.messageLabel.FlatStyle = FlatStyle.System;
  this.messageLabel.Name = SJ.MY(45173);
- this.AcceptButton = cancelButton;
+ this.AcceptButton = okButton;
+ this.CancelButton = cancelButton;
  resources.ApplyResources(this,SJ.MY(353));
  this.AutoScaleMode = AutoScaleMode.Font;
  this.Controls.Add(messageLabel);
