@@ -286,7 +286,7 @@ namespace A
 			pttSoundComboBox.Enabled = talkKeyCheckBox.Checked ;
 
 			pttSoundOptionCheckBox.Enabled = (talkKeyCheckBox.Checked && pttSoundCheckBox.Checked) ;
-			pttSoundOptionLabel.ForeColor = pttSoundOptionCheckBox.Enabled ? Color.Silver : Color.Gray ;
+			pttSoundOptionLabel.ForeColor = pttSoundOptionCheckBox.Enabled ? Color.White : Color.Gray ;
 
 			this.UpdateModified() ;
 		}
@@ -367,6 +367,7 @@ namespace A
 			{
 				key = jt.MappedKey ;
 			}
+			jt.Dispose() ;
 			return key ;
 		}
 
@@ -569,10 +570,11 @@ namespace A
 
 			// Clips the form to the region returned by CreateRoundRectRgn, sized one pixel past the form's width
 			// and height.
-			this.Region = System.Drawing.Region.FromHrgn(
-				CreateRoundRectRgn(0, 0, 
+			IntPtr roundRegion = CreateRoundRectRgn(0, 0, 
 				Width + 1, Height + 1,
-				framePanel.BorderRadius + 5, framePanel.BorderRadius + 5)) ;
+				framePanel.BorderRadius + 5, framePanel.BorderRadius + 5) ;
+			this.Region = System.Drawing.Region.FromHrgn(roundRegion) ;
+			this.Region.ReleaseHrgn(roundRegion) ;
 
 			// The name box starts empty, so OK starts grey.
 			ShowOkDisabled() ;
