@@ -51,6 +51,7 @@ namespace A
                 spectrum = new SpectrumData();
                 mode = value;
                 needsRedraw = true;
+                this.Invalidate();
                 if (barsRenderer != null)
                 {
                     barsRenderer.Release(); 
@@ -235,6 +236,7 @@ namespace A
                         graphics.DrawString(text, font, textBrush, textRect, format);
                     }
                 }
+                format.Dispose();
             } while (false);
         }
 
