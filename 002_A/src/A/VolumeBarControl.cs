@@ -192,9 +192,11 @@ namespace A
 			// edge.
 			Rectangle rcProgress = new Rectangle(thumbCenter, lineTop, this.ClientRectangle.Width - thumbCenter, lineHeight);
 			
-			// This brush is created on every paint and is not disposed here.
-			SolidBrush brush = new SolidBrush(Color.FromArgb(180, Color.Black));
-			graphics.FillRectangle(brush, rcProgress);
+			// This brush is created on every paint and disposed after use.
+			using (SolidBrush brush = new SolidBrush(Color.FromArgb(180, Color.Black)))
+			{
+				graphics.FillRectangle(brush, rcProgress);
+			}
 
 			int thumbLeft;
 			int thumbTop;
@@ -566,6 +568,7 @@ namespace A
 				{
 					components.Dispose();
 				}
+				ResetThumbResources();
 			}
 			base.Dispose(disposing);
 		}
