@@ -114,7 +114,7 @@ namespace A
             else if (presetId != null)
             {
                 PresetItem presetItem = JH.UN.UN(new Guid(presetId));
-                this.ve = presetItem.ecs();
+                this.ve = (presetItem != null) ? presetItem.ecs() : string.Empty;
             }
             else
             {
@@ -918,6 +918,7 @@ namespace A
                     // 2048 zeros. They are sent to tp only when tp exists and tp.CN is true.
                     float[] array = new float[2048];
                     float[] array2 = new float[2048];
+                    this.tq.CN = new float[2048];
                     for (int i = 0; i < 2048; i++)
                     {
                         array[i] = 1f;
