@@ -516,10 +516,11 @@ namespace A
 						learningItem.PresetName = presetItem.PresetName;
 						learningItem.DefaultMode = true;
 						int num = learningProfile.LearnedItems.Add( learningItem );
-						GJ.UN.UN = new LearningProfile[1]
+						// The new profile goes first, ahead of any existing profiles, which are kept.
+						GJ.UN.UN = GJ.UN.UN == null ? new LearningProfile[1]
 						{
 							learningProfile
-						};
+						} : new LearningProfile[1] { learningProfile }.Concat( GJ.UN.UN ).ToArray();
 						MJ.UN.NC = profileName;
 					}
 					else if ( learningItem.PresetID == System.Guid.Empty )
