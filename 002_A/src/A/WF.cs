@@ -370,7 +370,7 @@ namespace A
                 // LParam carries the cursor position in screen coordinates, packed as two 16-bit
                 // halves. It is converted to client coordinates before being compared with the
                 // form size.
-                System.Drawing.Point point = new System.Drawing.Point(m.LParam.ToInt32());
+                System.Drawing.Point point = new System.Drawing.Point(unchecked((int)m.LParam.ToInt64()));
                 point = PointToClient(point);
                 // The caption test runs first. If the form is so short that the band and the grip
                 // overlap, dragging wins over resizing.
@@ -438,9 +438,10 @@ namespace A
         /// </summary>
         public void UN(Object state)
         {
-            if (vc != null)
+            DF handler = vc;
+            if (handler != null)
             {
-                vc(state);
+                handler(state);
             }
         }
 
@@ -617,6 +618,7 @@ namespace A
             bool wasMorphing = eav(); // If morphing, turn morphing off temporarily
             HJ dialog = new HJ(tp, MJ.UN.NN, optionA, optionB, optionC, eax());
             DialogResult result = dialog.ShowDialog(this);
+            dialog.Dispose();
             this.UN(wasMorphing, -1);
             this.DM();
             PresetItem preset = JH.UN.UN(MJ.UN.CN);
@@ -914,8 +916,8 @@ namespace A
         {
             bool wasMorphing = eav();
             PresetItem preset = JH.UN.UN(MJ.UN.CN);
-            // Without a current preset no dialog opens, and morphing turned off by eav is not
-            // restarted here.
+            // Without a current preset no dialog opens, and morphing turned off by eav is
+            // restarted right away.
             if (preset != null)
             {
                 tq.UN = MJ.UN.UN;
@@ -941,6 +943,10 @@ namespace A
                 bool stillMorphing = eav();
                 this.UN(wasMorphing, -1);
                 this.DM();
+            }
+            else
+            {
+                this.UN(wasMorphing, -1);
             }
         }
 
