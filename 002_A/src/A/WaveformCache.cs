@@ -228,6 +228,8 @@ namespace A
 
                 if (stream != null)
 
+                using (stream)
+
                 {
 
                     Int32 step = 1; Int32 frameBytes = 2; Int32 channelOffset = 0;
