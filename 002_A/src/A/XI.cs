@@ -178,11 +178,11 @@ public class XI : Form
             // Analyze later reads the same path.
             if (useDeviceName)
             {
-                int amp = recorder.UN(captureFile, deviceName, settings, 3, true, 44100f, 16, channels, deviceOption);
+                int amp = recorder.UN(captureFile, deviceName, settings, 3, true, sampleRate, 16, channels, deviceOption);
             }
             else
             {
-                int result = recorder.UN(captureFile, deviceId, settings, 3, true, 44100f, 16, channels);
+                int result = recorder.UN(captureFile, deviceId, settings, 3, true, sampleRate, 16, channels);
             }
 
             // Update UI
@@ -239,6 +239,7 @@ public class XI : Form
         if (this.elapsed < 1000)
         {
             lblResult.Text = CAPTURE_TOO_SHORT;
+            DeleteCaptureFile(captureFile);
             return;
         }
 
@@ -262,12 +263,14 @@ public class XI : Form
         // through AnalysisDone.
         string message = string.Empty;
         ZV results = null;
+        string file = captureFile;
 
         try
         {
-            analyzer = new OV(captureFile, sampleRate, 1.0, 1.0);
-            analyzer.UN();
-            results = analyzer.Results;
+            OV current = new OV(file, sampleRate, 1.0, 1.0);
+            analyzer = current;
+            current.UN();
+            results = current.Results;
             message = ANALYSIS_COMPLETE;
         }
         catch (ThreadInterruptedException)
@@ -282,9 +285,28 @@ public class XI : Form
         finally
         {
             // The finally block runs on every path, including after the return in the interrupt
-            // handler. On success it passes results with ANALYSIS_COMPLETE, on failure null with
-            // the exception text, and on interruption null with an empty message.
-            AnalysisDone(results, message);
+            // handler. Unless a newer analysis thread has replaced this one, on success it passes
+            // results with ANALYSIS_COMPLETE, on failure null with the exception text, and on
+            // interruption null with an empty message.
+            DeleteCaptureFile(file);
+            if (Thread.CurrentThread == analysisThread)
+            {
+                AnalysisDone(results, message);
+            }
+        }
+    }
+
+    private static void DeleteCaptureFile(string path)
+    {
+        try
+        {
+            System.IO.File.Delete(path);
+        }
+        catch (System.IO.IOException)
+        {
+        }
+        catch (UnauthorizedAccessException)
+        {
         }
     }
 
