@@ -93,7 +93,8 @@ namespace A
 				{
 					// IconFile changes only when the image loads. On failure the default picture
 					// is shown and the previous IconFile is kept.
-					pictureBox.Image=Image.FromFile(openFileDialogIcon.FileName).Clone() as Image;
+					using (Image img=Image.FromFile(openFileDialogIcon.FileName))
+						pictureBox.Image=new Bitmap(img);
 					IconFile=openFileDialogIcon.FileName;
 				}
 				catch
@@ -282,7 +283,7 @@ namespace A
 				// 
 				// SoundDialog
 				// 
-				this.AcceptButton = this.buttonCancel;
+				this.AcceptButton = this.buttonOK;
 			resources.ApplyResources(this, SJ.MY(353));
 			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
 			this.BackColor = System.Drawing.Color.Black;
