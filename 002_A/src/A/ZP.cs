@@ -225,6 +225,7 @@ namespace A
 				pen.Width = BorderThickness;
 				graphics.DrawPath(pen, graphicsPath);
 			}
+			graphicsPath.Dispose();
 			if (isFocused)
 			{
 				Rectangle rect = clientRectangle;
@@ -237,6 +238,7 @@ namespace A
 					pen.DashStyle = DashStyle.Dot;
 					graphics.DrawPath(pen, graphicsPath2);
 				}
+				graphicsPath2.Dispose();
 			}
 			int imageSpace = 0;
 			if (base.Image != null)
@@ -313,6 +315,7 @@ namespace A
 			{
 				graphics.DrawString(Text, base.Font, brush, layoutRectangle, stringFormat);
 			}
+			stringFormat.Dispose();
 		}
 
 		private void HandleMouseEnter(object sender, EventArgs e)
