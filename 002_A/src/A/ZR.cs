@@ -108,7 +108,16 @@ namespace A
 
         static void ShowSplash() 
         {
-            instance = new ZR();
+            lock (loq) 
+            {
+                instance = new ZR();
+                // A CloseSplash that came before this point found no instance to stop and cleared
+                // apartment; the splash then fades away as if it had been stopped.
+                if (apartment != System.Threading.Thread.CurrentThread) 
+                {
+                    instance.fadeAway = true;
+                }
+            }
             // ClosedEvent is raised with the stored argument before the message loop starts on
             // this thread.
             instance.OnClosedEvent(arg);
