@@ -162,7 +162,12 @@ namespace A
 		public int Maximum
 		{
 			get { return maximum; }
-			set { maximum = value; }
+			set
+			{
+				maximum = value;
+				LargeChange = largeChange;
+				Value = scrollValue;
+			}
 		}
 
 		/// <summary>
@@ -174,8 +179,7 @@ namespace A
 			set
 			{
 				largeChange = value;
-				// Only checked when LargeChange is set. Lowering Maximum later does not shrink
-				// largeChange.
+				// Checked when LargeChange is set, and again when Maximum is set.
 				if( largeChange > maximum )
 					largeChange = maximum;
 				this.Invalidate();
@@ -306,6 +310,11 @@ namespace A
 		{
 			if( disposing )
 			{
+				if(scrollTimer != null)
+				{
+					scrollTimer.Stop();
+					scrollTimer.Dispose();
+				}
 				if(components != null)
 				{
 					components.Dispose();
@@ -344,10 +353,12 @@ namespace A
 
 		protected override void OnPaint(PaintEventArgs pe)
 		{
-			// The image style is used only when all four core images are present. Hover and click
-			// images are not checked, so DrawButtons_2 relies on them being set whenever those
-			// states occur.
+			// The image style is used only when all core images, the tracker caps included, are
+			// present. Hover and click images are not checked, so DrawButtons_2 relies on them
+			// being set whenever those states occur.
 			if( imageTracker == null ||
+				imageTrackerTop == null ||
+				imageTrackerBottom == null ||
 				imageThumb == null ||
 				imageUpButton == null ||
 				imageDownButton == null )
