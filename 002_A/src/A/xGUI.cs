@@ -192,7 +192,7 @@ namespace A
             GraphicsPath graphicsPath = new GraphicsPath();
             // With a peak above the floor, the path holds the bar plus a one-pixel peak line. With
             // no peak, the path holds only the bar. A peak that is positive but at or below the
-            // floor adds nothing, so the bar itself is not drawn either.
+            // floor adds no peak line, so the path holds only the bar.
             if ((double)this.peak > 0.0)
             {
                 double num5 = Math.Log10((double)this.peak) - 2.75;
@@ -204,17 +204,15 @@ namespace A
                     double num6 = num5 / this.range;
                     if (this.orientation == PT.YY)
                     {
-                        // The vertical peak line is placed from y = 0 plus one pixel, not from
-                        // bounds.Top, so it lines up only when the meter sits at the top of its
-                        // surface. Example: height 100 and a fraction of 0.6 put it at y = 41.
-                        double num7 = (1.0 - num6) * (double)this.bounds.Height + 1.0;
+                        // The vertical peak line is placed from bounds.Top plus one pixel.
+                        // Example: top 0, height 100 and a fraction of 0.6 put it at y = 41.
+                        double num7 = (double)this.bounds.Top + (1.0 - num6) * (double)this.bounds.Height + 1.0;
                         rect2 = new RectangleF(rect.Left, (float)num7, rect.Width, 1f);
                     }
                     else
                     {
-                        // The horizontal peak line is likewise placed from x = 0, not from
-                        // bounds.Left.
-                        double num8 = num6 * (double)this.bounds.Width;
+                        // The horizontal peak line is likewise placed from bounds.Left.
+                        double num8 = (double)this.bounds.Left + num6 * (double)this.bounds.Width;
                         rect2 = new RectangleF((float)num8, rect.Top, 1f, rect.Height);
                     }
                     // Both rectangles go into one path under the default alternate fill mode, so
@@ -222,6 +220,10 @@ namespace A
                     // rather than painted twice.
                     graphicsPath.AddRectangle(rectangleF);
                     graphicsPath.AddRectangle(rect2);
+                }
+                else
+                {
+                    graphicsPath.AddRectangle(rect);
                 }
             }
             else
@@ -290,7 +292,7 @@ namespace A
             this.shadowPen = new Pen(Color.Black, 12f);
             this.borderPen = new Pen(Color.Black, 2f);
             // highlightPen is not created here, so it stays null until HeaderColor or BorderWidth
-            // is set. OnPaint draws with it unconditionally.
+            // is set. OnPaint skips it while it is null.
             this.headerPen = new Pen(this.headerColor, 0.5f);
         }
 
@@ -497,7 +499,10 @@ namespace A
             {
                 pe.Graphics.FillPath(this.panelBrush, graphicsPath);
                 pe.Graphics.DrawPath(this.borderPen, graphicsPath);
-                pe.Graphics.DrawPath(this.highlightPen, graphicsPath);
+                if (this.highlightPen != null)
+                {
+                    pe.Graphics.DrawPath(this.highlightPen, graphicsPath);
+                }
             }
             // start and end are passed in but not used; the header shape comes from the cached
             // headerPath.
@@ -888,7 +893,7 @@ namespace A
             Rectangle clientRectangle = base.ClientRectangle;
             // An empty client area (for example, a minimised parent) is skipped, because a
             // LinearGradientBrush throws on a zero-size rectangle.
-            if (Rectangle.Empty != clientRectangle)
+            if (clientRectangle.Width > 0 && clientRectangle.Height > 0)
             {
                 LinearGradientBrush linearGradientBrush = new LinearGradientBrush(clientRectangle, Color.FromArgb(30, 30, 30), Color.FromArgb(75, 75, 75), 90f);
                 try
