@@ -220,6 +220,7 @@ namespace App.Morphing
             // Darkens the part of the bar right of the thumb with black at alpha 180, leaving the
             // left part undimmed.
             graphics.FillRectangle(brush, new Rectangle(num4, num, this.ClientRectangle.Width - num4, num2));
+            brush.Dispose();
             if (this.m_imageThumb == null)
             {
                 // Fallback thumb: a blue rectangle two pixels narrower than twice the half width
@@ -309,8 +310,8 @@ namespace App.Morphing
                         break;
                 }
             }
-            // Any key data carrying the Alt, Control or Tab bits sends focus to the parent.
-            if ((keyData & Keys.Alt) != Keys.None || (keyData & Keys.Control) != Keys.None || (keyData & Keys.Tab) != Keys.None)
+            // Any key data carrying the Alt or Control bits, or the Tab key, sends focus to the parent.
+            if ((keyData & Keys.Alt) != Keys.None || (keyData & Keys.Control) != Keys.None || (keyData & Keys.KeyCode) == Keys.Tab)
             {
                 this.Parent.Focus();
             }
@@ -331,6 +332,10 @@ namespace App.Morphing
         /// </summary>
         private void Decrement()
         {
+            if (this.m_iValue <= this.m_iMin)
+            {
+                return;
+            }
             this.m_iValue--;
             if (this.ValueChanged != null)
             {
@@ -341,6 +346,10 @@ namespace App.Morphing
 
         private void Increment()
         {
+            if (this.m_iValue >= this.m_iMax)
+            {
+                return;
+            }
             this.m_iValue++;
             if (this.ValueChanged != null)
             {
