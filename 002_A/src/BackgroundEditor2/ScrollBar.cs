@@ -479,6 +479,11 @@ namespace BackgroundEditor2
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing && this.repeatTimer != null)
+            {
+                this.repeatTimer.Stop();
+                this.repeatTimer.Dispose();
+            }
             if (disposing && this.components != null)
             {
                 this.components.Dispose();
