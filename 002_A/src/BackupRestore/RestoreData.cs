@@ -28,10 +28,11 @@ namespace BackupRestore
     public class RestoreData : System.Windows.Forms.Form
     {
         /// <summary>
-        /// Set to false when the form loads, to true when a restore click runs to its end, and to
-        /// false again if that run throws.
+        /// Set to false when the form loads, to true when a restore click runs to its end with no
+        /// category failing to extract, and to false again if that run throws.
         /// </summary>
         private bool successfulRestore;
+        private bool restoreFilesFailed;
         private System.ComponentModel.IContainer components;
         private System.Windows.Forms.Button buttonOK;
         private GroupBox groupBoxBackup;
@@ -216,6 +217,7 @@ namespace BackupRestore
             {
                 try
                 {
+                    this.restoreFilesFailed = false;
                     this.richTextBoxRestore.Focus();
                     this.richTextBoxRestore.SelectionColor = Color.DarkGreen;
                     this.AppendLine((Resources.STARTING_RESTORE + "..."));
@@ -297,7 +299,7 @@ namespace BackupRestore
 
                     // Reached whenever nothing in the try threw, including when the archive has no
                     // Backup.xml entry.
-                    successfulRestore = true; //success
+                    successfulRestore = !this.restoreFilesFailed; //success
                 }//end try
                 catch
                 {
@@ -448,9 +450,16 @@ namespace BackupRestore
                     }
                 }//end foreach
             }//try
-            catch 
+            catch (Exception ex)
             {
                 restoreResult = false;
+                if (!checkOnly && null != nodeDataType)
+                {
+                    this.restoreFilesFailed = true;
+                    this.richTextBoxRestore.SelectionColor = Color.Red;
+                    this.AppendLine(ex.Message);
+                    this.richTextBoxRestore.SelectionColor = Color.DarkGreen;
+                }
             }
 
             return restoreResult;
