@@ -111,7 +111,7 @@ using System.Xml;namespace A {
                                 // removed here so that parsing starts at the first real XML
                                 // character.
                                 string value = Encoding.UTF8.GetString(Encoding.UTF8.GetPreamble());
-                                if (text.StartsWith(value))
+                                if (text.StartsWith(value, StringComparison.Ordinal))
                                 {
                                     text = text.Remove(0, value.Length);
                                 }
