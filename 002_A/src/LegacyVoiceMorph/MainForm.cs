@@ -238,9 +238,9 @@ namespace LegacyVoiceMorph
 
 								sText += "Mega Distortion";
 								sText += sCRLF;
-								sText += "Mix = " + Math.Round( pe.DistortionLevel ).ToString();
+								sText += "Mix = " + ( pe.Mix * 10.0f ).ToString();
 								sText += sCRLF;
-								sText += "Level = " + ( pe.Mix * 10.0f ).ToString();
+								sText += "Level = " + Math.Round( pe.DistortionLevel ).ToString();
 								sText += sCRLF;
 								break;
 
