@@ -44,6 +44,8 @@ namespace MorphGlue.FFT
         public void Clear()
         {
             _dataPoints.Clear();
+            Lineages.Clear();
+            _frameIndex = 0;
             MaxMagnitude = 0;
         }
 
