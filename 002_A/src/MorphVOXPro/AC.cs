@@ -301,7 +301,7 @@ namespace MorphVOXPro
         /// </summary>
         private void OnAdd(object sender, EventArgs e)
         {
-            KeyPairItemForm form = new KeyPairItemForm(string.Empty, string.Empty);
+            using (KeyPairItemForm form = new KeyPairItemForm(string.Empty, string.Empty))
             if (DialogResult.OK == form.ShowDialog(this))
             {
                 if (_pairs.KeyValue.ContainsKey(form.Item.ToLower()))
@@ -331,7 +331,7 @@ namespace MorphVOXPro
                 ListViewItem item = _pairList.SelectedItems[0];
                 string key = item.Text;
                 string val = item.SubItems[1].Text;
-                KeyPairItemForm form = new KeyPairItemForm(key, val);
+                using (KeyPairItemForm form = new KeyPairItemForm(key, val))
                 if (DialogResult.OK == form.ShowDialog(this))
                 {
                     if (_pairs.KeyValue.ContainsKey(key))
