@@ -688,13 +688,16 @@ namespace MorphVOXPro
         }
 
         /// <summary>
-        /// No ID check is made here; any uniqueVSTID clears the stored path and the loaded flag.
+        /// Clears the stored path and the loaded flag, but only when the ID matches this handler.
         /// </summary>
         public bool UnloadFilterModule(Guid uniqueVSTID, String filename)
         {
             bool success = false;
-            m_plugInParameters.Loaded = false;
-            m_plugInParameters.FilePath = string.Empty;
+            if (m_uniqueID == uniqueVSTID)
+            {
+                m_plugInParameters.Loaded = false;
+                m_plugInParameters.FilePath = string.Empty;
+            }
             return success;
         }
 
