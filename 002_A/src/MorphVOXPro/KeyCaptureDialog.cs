@@ -141,6 +141,11 @@ namespace MorphVOXPro
 			{
 				Unhook();
 
+				if (_TextBoxUpdateTimer != null)
+				{
+					_TextBoxUpdateTimer.Dispose();
+				}
+
 				if (components != null)
 				{
 					components.Dispose();
@@ -408,11 +413,11 @@ namespace MorphVOXPro
 		{
 			string str = "";
 
-			// Letters, F1 to F24 (0x70 to 0x83) and the listed editing, OEM and numpad keys are
+			// Letters, F1 to F24 (0x70 to 0x87) and the listed editing, OEM and numpad keys are
 			// named by their Keys enum name in upper case. Keys outside every branch leave str
 			// empty and do not change the text.
 			if (((int)key >= 'A' && (int)key <= 'Z') 
-				|| ((int)key >= 0x70 && (int)key <= 0x83)
+				|| ((int)key >= 0x70 && (int)key <= 0x87)
 				|| (Keys.Delete == key ||
 					Keys.Insert == key 
 					|| Keys.Oemtilde == key 
