@@ -422,7 +422,7 @@ namespace MorphVOXPro
             if (m.Msg == 0x0084)
             {
                 //Get Mouse Position from Message
-                Point clientPos = new Point(m.LParam.ToInt32());
+                Point clientPos = new Point(unchecked((int)m.LParam.ToInt64()));
                 //Convert Mouse Pos to Client Co-Ords (Relative Position)
                 clientPos = PointToClient(clientPos);
 
@@ -699,6 +699,7 @@ namespace MorphVOXPro
 
             // The result is computed but the code after it runs the same way for OK and Cancel.
             int okcancelRegister = (DialogResult.OK == adsg.ShowDialog(this)) ? 1 : 0;
+            adsg.Dispose();
 
             this.ResumeSettings(settingsLocked, -1);
 
@@ -814,6 +815,7 @@ namespace MorphVOXPro
                 QuickFXUtilitity.Save(bwy.QuickFX);
                 outOfThisWorldQuickFX = bwy.QuickFX;
             }
+            bwy.Dispose();
 
             VY();
 
@@ -837,6 +839,7 @@ namespace MorphVOXPro
                 NicknameDialogUtility.Save(bwy.QuickFX);
                 nicknameQuickFX = bwy.QuickFX;
             }
+            bwy.Dispose();
 
             VY();
 
@@ -918,6 +921,7 @@ namespace MorphVOXPro
             EffectsDialog asxi = new EffectsDialog(main, snSettingsEffects, snHotkeys); // FX Settings Dialog
 
             DialogResult dr = asxi.ShowDialog();
+            asxi.Dispose();
 
             this.ResumeSettings(settingsLocked, -1);
 
@@ -1041,6 +1045,7 @@ namespace MorphVOXPro
             }
             
             tsaGK.Cleanup();
+            tsaGK.Dispose();
             this.OP();
 
             this.IgnorePresetMonitor = false;
@@ -1073,8 +1078,7 @@ namespace MorphVOXPro
 
             ZalriDor.VoiceMorph.PresetItem aX = PresetManager.Instance.FindPreset(SettingsGlobals.Instance.ActivePreset);
 
-            // With no active preset nothing is suspended back or resumed, so the engine stays
-            // unlocked after this call.
+            // With no active preset the dialog is skipped and the settings are resumed at once.
             if (null != aX)
             {
                 snSettingsEffects.Pitch = SettingsGlobals.Instance.Pitch;
@@ -1098,6 +1102,7 @@ namespace MorphVOXPro
 
                 AdvancedEffectsDialog oyx = new AdvancedEffectsDialog(main, snSettingsEffects, snHotkeys); // Advanced Effects Button
                 DialogResult dr = oyx.ShowDialog(this);
+                oyx.Dispose();
 
                 // The result of this second suspend is not used; resume relies on the state
                 // captured at the top.
@@ -1106,6 +1111,10 @@ namespace MorphVOXPro
                 this.ResumeSettings(settingsLocked, -1);
 
                 this.OP();
+            }
+            else
+            {
+                this.ResumeSettings(settingsLocked, -1);
             }
         }
 
@@ -1123,6 +1132,7 @@ namespace MorphVOXPro
             Helper aboot = new Helper();
 
             ysss = aboot.ShowDialog(this);
+            aboot.Dispose();
         }
 
 	}
