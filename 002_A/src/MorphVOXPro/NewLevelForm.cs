@@ -485,6 +485,8 @@ namespace MorphVOXPro
                 return;
 
             AudioDevice playDevice = (AudioDevice)lstDevicesPlay.SelectedItem;
+            if (playDevice == null)
+                return;
             if (useWasapi)
             {
                 micro.SetPlaybackFormat((float)DecideADV.Instance.SampleRate, DecideADV.Instance.BitDepth, DecideADV.Instance.BufferLength);
@@ -498,9 +500,9 @@ namespace MorphVOXPro
             btListenYour.Text = Resources.STOP;
 
             FileInfo info = new FileInfo(record_fn);
-            // Playback stops after the file size in bytes divided by 44100, in seconds, and never
-            // sooner than 1 second. For example, an 882000-byte file gives 20 seconds.
-            timer_playback.Interval = Math.Max(1.0, info.Length / 44100.0) * 1000.0;
+            // Playback stops after the file size in bytes divided by 88200 (44100 Hz, 16-bit mono),
+            // in seconds, and never sooner than 1 second. For example, an 882000-byte file gives 10 seconds.
+            timer_playback.Interval = Math.Max(1.0, info.Length / 88200.0) * 1000.0;
             timer_playback.Enabled = true;
             timer_playback.Start();
         }
