@@ -334,6 +334,7 @@ namespace VoxPro
                 othMainForm.IgnorePresetMonitor = true;
                 _ResEdit.ShowDialog(this);
                 othMainForm.IgnorePresetMonitor = false;
+                _ResEdit.Dispose();
             }
         }
 
@@ -387,7 +388,9 @@ namespace VoxPro
 
                     othMainForm.SaveSettings();
                 }
+                _PD.Dispose();
             }
+            _DLItem.Dispose();
 
             othMainForm.IgnorePresetMonitor = false;
 
@@ -428,6 +431,10 @@ namespace VoxPro
         private void cControl_tabResonate_DragOver(object sender, DragEventArgs e)
         {
             RenrivoBoardNode _BoardNode = (RenrivoBoardNode)e.Data.GetData(typeof(RenrivoBoardNode));
+            if (_BoardNode == null)
+            {
+                return;
+            }
 
             Point ptScreen = new Point(e.X, e.Y);
             Point _MousePoint = yzrBoard.PointToClient(ptScreen);
@@ -533,7 +540,7 @@ namespace VoxPro
                         yzrBoard.DragItem(_BoardNode, _PickedNode, _Increment);
                     }
 
-                    // The board is rebuilt, refreshed and updated before the parents are read
+                    // The board is rebuilt, refreshed and updated before the target parent is read
                     // again, so the folder lists below follow the board's new structure.
                     yzrBoard.ReBuild();
                     yzrBoard.Refresh();
@@ -541,7 +548,7 @@ namespace VoxPro
                     yzrBoard.UpdateBoard();
 
                     // Rebuild changes
-                    RenrivoBoardNode _FromParent = _BoardNode.Parent;
+                    RenrivoBoardNode _FromParent = _BoardParent;
                     RenrivoBoardNode _ToParent = _PickedNode.Parent;
 
                     // Each folder's Items is cleared and refilled from its board children in board
@@ -669,6 +676,9 @@ namespace VoxPro
                                 if (intDeltaX + intDeltaY > 10)
                                 {
                                     DoDragDrop(_MouseDown, DragDropEffects.Move);
+                                    _MouseDown = null;
+                                    blnStopFlag = false;
+                                    _MouseDownPoint = Point.Empty;
                                 }
                             }
                         }
