@@ -289,7 +289,26 @@ namespace ZalriDor.MorphGlue
 
         public override int GetHashCode()
         {
-    	     return base.GetHashCode();
+            unchecked
+            {
+                int hash = 17;
+                hash = hash * 31 + m_type.GetHashCode();
+                hash = hash * 31 + FloatHash(m_mix);
+                hash = hash * 31 + FloatHash(m_delay);
+                hash = hash * 31 + FloatHash(m_decay);
+                hash = hash * 31 + FloatHash(m_reverbfactor);
+                hash = hash * 31 + FloatHash(m_wetlevel);
+                hash = hash * 31 + FloatHash(m_drylevel);
+                hash = hash * 31 + FloatHash(m_distortionlevel);
+                hash = hash * 31 + m_playback.GetHashCode();
+                return hash;
+            }
+        }
+
+        // 0.0F and -0.0F compare equal, so both must give the same hash.
+        private static int FloatHash(float value)
+        {
+            return value == 0.0F ? 0 : value.GetHashCode();
         }
         #endregion
 
