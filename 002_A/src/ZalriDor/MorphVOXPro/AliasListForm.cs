@@ -52,7 +52,7 @@ namespace ZalriDor.MorphVOXPro
 
 		private void AddButton_Click(object sender, System.EventArgs e)
 		{
-			AliasEntryForm entry = new AliasEntryForm(string.Empty, string.Empty);
+			using (AliasEntryForm entry = new AliasEntryForm(string.Empty, string.Empty))
 			if (DialogResult.OK == entry.ShowDialog(this))
 			{
 				// Keys are stored in lower case, so "Bob" and "bob" count as the same alias.
@@ -82,7 +82,7 @@ namespace ZalriDor.MorphVOXPro
 				string alias = item.Text;
 				// Sub-item 1 is the Description column added by FillAliasList.
 				string description = item.SubItems[1].Text;
-				AliasEntryForm entry = new AliasEntryForm(alias, description);
+				using (AliasEntryForm entry = new AliasEntryForm(alias, description))
 				if (DialogResult.OK == entry.ShowDialog(this))
 				{
 					// The alias itself cannot be renamed here; only its description is updated,
