@@ -109,6 +109,8 @@ namespace ZalriDor.VoiceMorph
                 }
             }
 
+            PackInformationForm.Dispose();
+
             _MainForm.IgnoreSFXMonitor = false;
         }
 
@@ -575,7 +577,7 @@ namespace ZalriDor.VoiceMorph
                     bd.Refresh();
 
                     // End the new pack configurator...
-                    FinishReadyConfigurator(false);
+                    FinishReadyConfigurator(true);
                 }
                 else
                 {
