@@ -503,7 +503,7 @@ namespace ZalriDor.VoiceMorph.Controls
                     {
                         ME product = DataNode.Tag as ME;
 
-                        if (this.CheckActivation(product))
+                        if (null != product && this.CheckActivation(product))
                         {
                             // Preview at the preview volume
                             CE.UN.UN(product, PreviewVolume);
@@ -1171,7 +1171,7 @@ namespace ZalriDor.VoiceMorph.Controls
 
                     //--------
                     // Remove the folder and its node
-                    if (null == node || DeleteFolder)
+                    if (null == parent || DeleteFolder)
                     {
                         // Here node is the folder node chosen above; its Folder is found by Name
                         // and removed from boards.Folders after the node leaves the list.
