@@ -101,6 +101,7 @@ namespace ZalriDor.VoiceMorph.Controls
                 {
                     // Focus on this window
                     this.mp_PropertyButtonDialog.BringToFront();
+                    propForm.Dispose();
                 }
                 else
                 {
