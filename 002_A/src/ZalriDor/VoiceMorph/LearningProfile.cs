@@ -151,11 +151,14 @@ namespace ZalriDor.VoiceMorph {
 		}
 
 		/// <summary>
-		/// Hash stays reference-based while Equals is value-based, so two equal profiles can hash
-		/// differently in hash-based collections.
+		/// Hash is built from the same title, description, unique ID and item count that Equals
+		/// compares, so equal profiles hash alike.
 		/// </summary>
 		public override int GetHashCode() {
-			return base.GetHashCode ();
+			return (_title == null ? 0 : _title.GetHashCode())
+				^ (_description == null ? 0 : _description.GetHashCode()) * 31
+				^ (_uniqueID == null ? 0 : _uniqueID.GetHashCode()) * 17
+				^ _learningItems.Count;
 		}
 
 		#endregion
