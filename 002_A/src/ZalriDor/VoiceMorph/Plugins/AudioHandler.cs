@@ -769,16 +769,19 @@ namespace ZalriDor.VoiceMorph.Plugins
 
                 int bytesPerSample = nBitDepth / 8 * nChannels;
 
-                // Sized at twice one slice's nominal length to allow for rounded slice ends.
+                // Sized at twice one slice's nominal length to allow for rounded slice ends, and
+                // never under two frames, so a file with fewer frames than slices can be read.
                 // Example, 1,764,000 bytes stereo with sampleGraphSize 1000: 441,000 frames / 1000
                 // × 4 × 2 = 3,528 bytes, against a slice of about 1,764.
-                byte[] buffer = new byte[ (int)(outputFileSize / bytesPerSample) / sampleGraphSize * bytesPerSample * 2];
+                byte[] buffer = new byte[ Math.Max( (int)(outputFileSize / bytesPerSample) / sampleGraphSize * bytesPerSample * 2, bytesPerSample * 2 ) ];
 
                 FileStream outputFileStream = new System.IO.FileStream(filename,
                     System.IO.FileMode.Open, System.IO.FileAccess.Read);
 
                 if( outputFileStream != null)
                 {
+                    try
+                    {
                     int nMultiplyBySize = 1;
                     int nBytesPerSample = 2;
 
@@ -920,7 +923,11 @@ namespace ZalriDor.VoiceMorph.Plugins
                             nCurrentPositionOffset = nStartPositionValue;
                         }
                     }
-                    outputFileStream.Close();
+                    }
+                    finally
+                    {
+                        outputFileStream.Close();
+                    }
                 }
 
             }
@@ -996,9 +1003,10 @@ namespace ZalriDor.VoiceMorph.Plugins
                                 this.m_sourceGraph.DestroyGraph();
 
                                 m_ioPinnedHandle.Free();
+
+                                bReturn = true;
                             }
                         }
-                        bReturn = true;
                     }
                 }
                 catch
@@ -1566,8 +1574,8 @@ namespace ZalriDor.VoiceMorph.Plugins
 
             LearningItem li = LearningCache.Instance.GetByAlias( item );
 
-            // Post effects are turned on in place on the preset's or the learning item's own list,
-            // but only the preset list is returned.
+            // Post effects are turned on in place on the preset's own list, or on a list of the
+            // copies that the learning item hands out, and that list is returned.
             if( li == null )
             {
                 effects = item.Effects;
@@ -1584,7 +1592,9 @@ namespace ZalriDor.VoiceMorph.Plugins
             {
                 if( li.PostEffects != null )
                 {
-                    foreach(PostEffect curEffect in li.PostEffects)
+                    effects = new List<PostEffect>( li.PostEffects );
+
+                    foreach(PostEffect curEffect in effects)
                     {
                         curEffect.On = true;
                     }
@@ -1722,9 +1732,9 @@ namespace ZalriDor.VoiceMorph.Plugins
 
                 fHolder.Durations.AddRange(durations);
 
-                // Entries are keyed by frequency. Dictionary.Add throws ArgumentException when
-                // that frequency is already present, so clear with ClearPlaylistLiveMorphs first.
-                this.m_vstContext.LiveMorphs.Add( nFreq, fHolder );
+                // Entries are keyed by index. Dictionary.Add throws ArgumentException when
+                // that index is already present, so clear with ClearPlaylistLiveMorphs first.
+                this.m_vstContext.LiveMorphs.Add( nIndex, fHolder );
             }
             return bResult;
         }
