@@ -128,7 +128,7 @@ namespace ZalriDor.VoiceMorph.PostEffectHack
 		/// </summary>
 		public void CopyTo(ZalriDor.MorphGlue.PostEffect item)
 		{
-			item.EffectsType = _type;
+			item.EffectsType = (ZalriDor.MorphGlue.EffectType)_type;
 			item.DecayTime = _decayTime;
 			item.DelayTime = _delayTime;
 			item.DistortionLevel = _distortionLevel;
@@ -145,7 +145,7 @@ namespace ZalriDor.VoiceMorph.PostEffectHack
 		/// </summary>
 		public void CopyFrom(ZalriDor.MorphGlue.PostEffect item)
 		{
-			this._type = item.EffectsType;
+			this._type = (EffectType)item.EffectsType;
 			this._decayTime = item.DecayTime;
 			this._delayTime = item.DelayTime;
 			this._distortionLevel = item.DistortionLevel;
