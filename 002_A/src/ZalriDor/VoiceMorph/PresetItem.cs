@@ -423,7 +423,6 @@ namespace ZalriDor.VoiceMorph
             if (_noTimbreShift || _noTimbreStrength || _noPitchShift || _relativeTimbreShift)
             {
                 element = doc.CreateElement("OtherFlags");
-                element.InnerText = Comments;
                 XmlNode flag = doc.CreateElement("NoTimbreShift");
                 flag.InnerText = _noTimbreShift.ToString();
                 element.AppendChild(flag);
