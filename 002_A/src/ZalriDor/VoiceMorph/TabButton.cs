@@ -390,6 +390,7 @@ namespace ZalriDor.VoiceMorph
                 }
             }
 
+            format.Dispose();
             e.Graphics.SmoothingMode = SmoothingMode.Default;
         }
 
@@ -516,8 +517,8 @@ namespace ZalriDor.VoiceMorph
         }
 
         /// <summary>
-        /// Leave fires on focus loss, not mouse exit, so hover only clears here or on move or
-        /// release.
+        /// Handles both Leave (focus loss) and MouseLeave, so hover clears when the pointer exits
+        /// the control, as well as on move or release.
         /// </summary>
         private void OnTabButton_Leave(object sender, EventArgs e)
         {
@@ -532,6 +533,14 @@ namespace ZalriDor.VoiceMorph
                 if (components != null)
                 {
                     components.Dispose();
+                }
+                if (this.status0_backBrush != null)
+                {
+                    this.status0_backBrush.Dispose();
+                }
+                if (this.borderPen != null)
+                {
+                    this.borderPen.Dispose();
                 }
             }
             base.Dispose(disposing);
@@ -553,6 +562,7 @@ namespace ZalriDor.VoiceMorph
             // 
             resources.ApplyResources(this, "$this");
             this.Leave += new System.EventHandler(this.OnTabButton_Leave);
+            this.MouseLeave += new System.EventHandler(this.OnTabButton_Leave);
             this.MouseDown += new System.Windows.Forms.MouseEventHandler(this.OnMouse_Down);
             this.MouseMove += new System.Windows.Forms.MouseEventHandler(this.OnMouse_Move);
             this.MouseUp += new System.Windows.Forms.MouseEventHandler(this.OnMouse_Up);
