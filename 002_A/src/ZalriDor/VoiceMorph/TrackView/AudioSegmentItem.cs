@@ -118,9 +118,8 @@ namespace ZalriDor.VoiceMorph.TrackView
 
 			if (_channels == 2)
 			{
-				// The separator line is placed at half the height, measured from zero rather than
-				// from rc.Top.
-				int y = ((rc.Bottom - rc.Top) / 2) + 1;
+				// The separator line is placed at half the height, measured from rc.Top.
+				int y = rc.Top + ((rc.Bottom - rc.Top) / 2) + 1;
 				g.DrawLine(Pens.DimGray, rc.Left, y, rc.Right, y);
 			}
 
