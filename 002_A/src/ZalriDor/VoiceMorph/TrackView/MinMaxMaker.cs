@@ -119,11 +119,12 @@ namespace ZalriDor.VoiceMorph.TrackView
 				FileInfo fi = new FileInfo( strName );
 				long length = fi.Length;
 				// Bytes per frame: 16-bit stereo gives 2 × 2 = 4. The buffer holds twice one
-				// vector's share: 4,000,000 bytes at 4 per frame over 500 vectors gives 2000
-				// frames × 4 × 2 = 16,000 bytes.
+				// vector's share and two frames, so a rounded-up span of a short file fits:
+				// 4,000,000 bytes at 4 per frame over 500 vectors gives (2000 + 2) frames × 4 × 2
+				// = 16,016 bytes.
 				int divPos = ( m_nSig / 8 ) * m_nChannels;
-				byte[] data = new byte[(int)( length / divPos ) / nVectors * divPos * 2];
-				FileStream fsFile = new FileStream( strName, FileMode.Open, FileAccess.Read );
+				byte[] data = new byte[( (int)( length / divPos ) / nVectors + 2 ) * divPos * 2];
+				using( FileStream fsFile = new FileStream( strName, FileMode.Open, FileAccess.Read ) )
 				if( null != fsFile )
 				{
 					int skipSize = 1; // 2 is for skipping the left but.
