@@ -142,13 +142,13 @@ namespace ZalriDor.VoiceMorph.TrackView
 		public TimeSpan PointToTime( int x )
 		{
 			int vectorCount = this.VisibleVectors;
-			// Clamps x into 0..vectorCount, then samples the middle of the point: with 500 visible
-			// points over 10 s, x = 249 gives 249.5 / 500 = 0.499, so 4990 ms.
+			// Clamps x into 0..vectorCount, then takes the left edge of the point: with 500 visible
+			// points over 10 s, x = 249 gives 249 / 500 = 0.498, so 4980 ms.
 			if( x < 0 )
 				x = 0;
 			if( x > vectorCount )
 				x = vectorCount;
-			double frac = (x + 0.5) / (double)vectorCount;
+			double frac = x / (double)vectorCount;
 			double totalMs = m_totalTimeOfTrack.TotalMilliseconds * frac;
 			return new TimeSpan( 0, 0, 0, 0, (int)totalMs );
 		}
@@ -175,8 +175,8 @@ namespace ZalriDor.VoiceMorph.TrackView
 		public string ShortFormat( TimeSpan span )
 		{
 			string result = string.Empty;
-			// The hour field appears only when Hours is non-zero; 75 s gives 01:15.
-			if( span.Hours > 0 )
+			// The hour field appears only from one hour on; 75 s gives 01:15.
+			if( span.TotalHours >= 1 )
 			{
 				result += ((int)Math.Floor( span.TotalHours )).ToString().PadLeft( 2, '0' ) + ":";
 			}
