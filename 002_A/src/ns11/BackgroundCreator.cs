@@ -132,7 +132,16 @@ namespace ns11
             {
                 current.Title = this.textName.Text;
                 current.Description = this.textDetails.Text;
-                current.SoundFile = this.textFile.Text;
+                if (System.IO.Path.IsPathRooted(this.textFile.Text))
+                {
+                    System.IO.FileInfo soundFile = new System.IO.FileInfo(this.textFile.Text);
+                    current.SoundFile = soundFile.Name;
+                    current.Directory = soundFile.DirectoryName;
+                }
+                else
+                {
+                    current.SoundFile = this.textFile.Text;
+                }
 
                 current.ProductName = this.textPackageName.Text;
                 current.ProductDescription = this.textPackageDescription.Text;
@@ -191,6 +200,7 @@ namespace ns11
                 // The dialog edits the selected item directly; its result is not checked.
                 BackLocalizedNameEditor dlg = new BackLocalizedNameEditor(item);
                 dlg.ShowDialog(this);
+                dlg.Dispose();
             }
         }
 
@@ -201,6 +211,7 @@ namespace ns11
             {
                 BackLocalizedProductEditor dlg = new BackLocalizedProductEditor(item);
                 dlg.ShowDialog(this);
+                dlg.Dispose();
 
                 // update all other items in this config list
                 foreach (BackgroundItem backItem in this.lbBackgrounds.Items)
