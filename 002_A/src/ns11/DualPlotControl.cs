@@ -159,6 +159,11 @@ namespace ns11
 		}
 		protected override void Dispose(bool disposing)
 		{
+			if (disposing)
+			{
+				firstPeakTimer.Dispose();
+				secondPeakTimer.Dispose();
+			}
 			if (disposing && components != null)
 			{
 				components.Dispose();
