@@ -22,15 +22,15 @@ namespace ns11
             this.InitializeComponent();
             this.presetItems = presetItems;
             this.audioEngine = audioHandler;
-
-            AppEvents.Instance.LearningFinished -=
-                new AudioStateHandler(this.HandleDialogClose);
-            AppEvents.Instance.LearningFinished +=
-                new AudioStateHandler(this.HandleDialogClose);
         }
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                AppEvents.Instance.LearningFinished -=
+                    new AudioStateHandler(this.HandleDialogClose);
+            }
             if (disposing && (this.components != null))
             {
                 this.components.Dispose();
@@ -87,6 +87,12 @@ namespace ns11
 
         private void LearningDialog_Load(object sender, System.EventArgs e)
         {
+            // Subscribed on each show, and released again when the dialog closes.
+            AppEvents.Instance.LearningFinished -=
+                new AudioStateHandler(this.HandleDialogClose);
+            AppEvents.Instance.LearningFinished +=
+                new AudioStateHandler(this.HandleDialogClose);
+
             String userProfile = AppSettings2.Instance.LearningProfileName;
 
             if (userProfile == string.Empty)
@@ -103,7 +109,7 @@ namespace ns11
 
             // Attempt to copy the UID of an existing profile, if possible
 
-            ZalriDor.VoiceMorph.LearningProfile learningProfile = LearningDataLocator.Instance.GetLearningProfile(AppSettings2.Instance.LearningProfileName);
+            ZalriDor.VoiceMorph.LearningProfile learningProfile = LearningDataLocator.Instance.GetLearningProfile(userProfile);
             if (learningProfile == null)
             {
                 profile.UniqueID = System.Guid.NewGuid().ToString();
@@ -150,7 +156,7 @@ namespace ns11
 
                         foreach (ZalriDor.VoiceMorph.LearningProfile existing in LearningDataLocator.Instance.Profiles)
                         {
-                            if (existing.Title == AppSettings2.Instance.LearningProfileName)
+                            if (existing.Title == trainedProfile.Title)
                             {
                                 // Replace the items of presets that were trained again
                                 System.Collections.ArrayList replacedItems = new System.Collections.ArrayList();
@@ -196,10 +202,13 @@ namespace ns11
                     {
                         LearningDataLocator.Instance.Profiles = new ZalriDor.VoiceMorph.LearningProfile[1];
                         LearningDataLocator.Instance.Profiles[0] = trainedProfile;
+                        LearningDataLocator.Instance.Save();
                     }
                 }
                 this.DialogResult = DialogResult.OK;
             }
+            AppEvents.Instance.LearningFinished -=
+                new AudioStateHandler(this.HandleDialogClose);
             this.Close();
         }
 
