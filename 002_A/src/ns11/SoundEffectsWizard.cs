@@ -1105,6 +1105,8 @@ namespace ns11
             int num2 = lbSoundEffects.Items.Count;
             float num3 = 0f;
             ArrayList arrayList = new ArrayList();
+            try
+            {
             foreach (SoundEffectItem item in lbSoundEffects.Items)
             {
                 num++;
@@ -1132,6 +1134,9 @@ namespace ns11
             // user-made packs.
             gClass2.Int32_0 = -1;
             packStore.SaveSoundEffects(gClass2, packFilePath, lbSoundEffects.Items, false);
+            }
+            finally
+            {
             // clean up after save
             foreach (string path in arrayList) // delete all the temp files
             {
@@ -1143,16 +1148,17 @@ namespace ns11
                 }
             }
             Cursor = Cursors.Default;
+            }
         }
 
         /// <summary>
-        /// Back from the load page on the load path, method_3 is given the choice page.
+        /// Back from the load page on the load path, method_5 is given the choice page.
         /// </summary>
         private void wizardPageCreatePack_ShowFromBack(object sender, System.EventArgs e)
         {
             if (rbLoadPack.Checked)
             {
-                wizardSfx.method_3(wizardPageLoadPack);
+                wizardSfx.method_5(wizardPageLoadPack);
             }
         }
 
