@@ -22,7 +22,7 @@ namespace ns11
 		private Font copyrightFont;
 		private bool readyToClose;
 		private Brush textBrush;
-		private static SplashScreen instance;
+		private static volatile SplashScreen instance;
 		private static Thread splashThread;
 		private static object owner;
 		private System.Timers.Timer waitTimer;
@@ -70,6 +70,10 @@ namespace ns11
 				SplashScreen.splashThread = new Thread(new ThreadStart(SplashScreen.SplashThreadProc));
 				SplashScreen.splashThread.IsBackground = true;
 				SplashScreen.splashThread.Start();
+				while (SplashScreen.instance == null && SplashScreen.splashThread.IsAlive)
+				{
+					Thread.Sleep(10);
+				}
 			}
 		}
 
@@ -101,9 +105,10 @@ namespace ns11
 		/// </summary>
 		private static void SplashThreadProc()
 		{
-			SplashScreen.instance = new SplashScreen();
-			SplashScreen.instance.RaiseRefresh(SplashScreen.owner);
-			Application.Run(SplashScreen.instance);
+			SplashScreen splash = new SplashScreen();
+			splash.RaiseRefresh(SplashScreen.owner);
+			SplashScreen.instance = splash;
+			Application.Run(splash);
 		}
 
 		protected override void Dispose(bool disposing)
