@@ -4,7 +4,7 @@
  * from the effect's current values. Every preset change or slider scroll writes into that same
  * effect and passes it to QB.Instance.MY at once. Preset changes also load a matching picture from
  * the entry assembly's embedded resources. When the dialog closes with Cancel, the factor and mix
- * are copied back from the snapshot, while OK keeps them.
+ * are copied back from the snapshot and passed to QB.Instance.MY, while OK keeps them.
  */
 using A;
 using ZalriDor.Security.Client.Helpers;
@@ -276,7 +276,8 @@ namespace ns21
 			QB.Instance.MY(this.postEffect_0);
 			if (text != string.Empty)
 			{
-				Stream manifestResourceStream = entryAssembly.GetManifestResourceStream("ZalriDor.VoiceMorph.Resources." + text);
+				using (Stream manifestResourceStream = entryAssembly.GetManifestResourceStream("ZalriDor.VoiceMorph.Resources." + text))
+				{
 				// The old image is disposed before it is replaced, so each preset change releases
 				// the previous bitmap.
 				if (this.pictureReverb.Image != null)
@@ -284,8 +285,11 @@ namespace ns21
 					this.pictureReverb.Image.Dispose();
 					this.pictureReverb.Image = null;
 				}
-				this.pictureReverb.Image = Image.FromStream(manifestResourceStream);
-				manifestResourceStream.Close();
+				using (Image image = Image.FromStream(manifestResourceStream))
+				{
+					this.pictureReverb.Image = new Bitmap(image);
+				}
+				}
 			}
 		}
 
@@ -308,6 +312,7 @@ namespace ns21
 			{
 				this.postEffect_0.ReverbFactor = this.postEffect_1.ReverbFactor;
 				this.postEffect_0.Mix = this.postEffect_1.Mix;
+				QB.Instance.MY(this.postEffect_0);
 			}
 		}
 
