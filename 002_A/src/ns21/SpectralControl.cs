@@ -79,6 +79,12 @@ namespace ns21 {
             UpdateHitRect(first);
             UpdateHitRect(last);
             UpdateCurve();
+            Resize += new EventHandler(SpectralControl_Resize);
+        }
+
+        private void SpectralControl_Resize(object sender, EventArgs e) {
+            UpdateAllHitRects();
+            UpdateCurve();
         }
 
         public void ResetCurve() {
@@ -121,6 +127,7 @@ namespace ns21 {
 
         private void BuildLinearCurve() {
             Rectangle area = GetPlotArea();
+            curvePath.Dispose();
             curvePath = new GraphicsPath();
             PointF previous = PointF.Empty;
 
@@ -151,6 +158,7 @@ namespace ns21 {
             Rectangle area = GetPlotArea();
             // method_9 runs once, before the loop that calls method_7 for each column.
             EnvelopeSettings.GClass124_0.method_9();
+            curvePath.Dispose();
             curvePath = new GraphicsPath();
             PointF previous = PointF.Empty;
 
@@ -325,7 +333,7 @@ namespace ns21 {
                     graphics.DrawLine(gridPen, area.Left, y, area.Right, y);
                 }
 
-                int labelX = Left + 1;
+                int labelX = ClientRectangle.Left + 1;
                 int labelY = (int)(y - labelSize.Height / 2f);
 
                 // The top label is shifted down and the bottom label up, each by a quarter of its
@@ -348,7 +356,7 @@ namespace ns21 {
 
             if (readout != PointF.Empty) {
                 string text = string.Format("{0:N0} hz, {1:F2}", readout.X, readout.Y);
-                graphics.DrawString(text, readoutFont, Brushes.LightBlue, area.Left, Top - 9);
+                graphics.DrawString(text, readoutFont, Brushes.LightBlue, area.Left, area.Top - readoutFont.Height);
             }
         }
 
@@ -374,6 +382,7 @@ namespace ns21 {
                 if (hit == null) {
                     hit = AddPointAt(location);
                     UpdateCurve();
+                    Refresh();
                 }
 
                 draggedPoint = hit;
@@ -383,6 +392,7 @@ namespace ns21 {
                 // against the first and last entries.
                 points.Remove(hit);
                 UpdateCurve();
+                Refresh();
             }
         }
 
@@ -514,6 +524,8 @@ namespace ns21 {
             Rectangle area = GetPlotArea();
             float range = (location.X - area.Left) / (float)area.Width;
             float amplitude = 1f - (location.Y - area.Top) / (float)area.Height * 2f;
+            range = Math.Max(0f, Math.Min(1f, range));
+            amplitude = Math.Max(-1f, Math.Min(1f, amplitude));
             EnvelopePoint point = new EnvelopePoint(range, amplitude);
             UpdateHitRect(point);
 
