@@ -48,6 +48,8 @@ namespace ns21 {
             if (num >= 0 && num < comboDrawMode.Items.Count) {
                 comboDrawMode.SelectedIndex = num;
             }
+
+            checkByPass.Checked = EnvelopeSettings.GClass124_0.Boolean_0;
         }
 
         private void btnReset_Click(object sender, EventArgs e) {
