@@ -555,6 +555,8 @@ namespace ns27
 			if (false == this.mFileConvert.Initialize (lblSrcFile.Text, lblDstFile.Text, mTransform, renderPreset, mFileType, sampleRate, bitRate, VBR))
 			{
 				this.lblStatus.Text = this.mFileConvert.String_1;
+				this.mFileConvert.Dispose();
+				this.mFileConvert = null;
 				return;
 			}
 
