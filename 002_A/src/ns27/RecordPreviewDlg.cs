@@ -4,8 +4,8 @@
  * a 0 to 100 percentage. A 250 ms timer polls the engine's position and moves the track bar. At
  * the end of the file it either restarts or stops, depending on the repeat button. Dragging the
  * track bar raises SeekRequested, which stops playback and restarts it at the matching byte
- * offset. fileLength, read when Play is clicked, is the shared scale for every percentage and seek
- * offset.
+ * offset. fileLength, read when a file is chosen or Play is clicked, is the shared scale for every
+ * percentage and seek offset.
  */
 using System;
 using System.Drawing;
@@ -24,8 +24,8 @@ namespace ns27
         private AudioEngine bga;
         private VoiceMorphForm vmf;
         /// <summary>
-        /// Byte length of the chosen file, set only in btnPlay_Click; until then it is zero and
-        /// seeks are ignored.
+        /// Byte length of the chosen file, set when a file is chosen and in btnPlay_Click; until
+        /// then it is zero and seeks are ignored.
         /// </summary>
         private long fileLength;
 
@@ -56,6 +56,7 @@ namespace ns27
             if (DialogResult.OK == openSourceDialog.ShowDialog(this))
             {
                 textSourceFile.Text = openSourceDialog.FileName;
+                fileLength = new FileInfo(textSourceFile.Text).Length;
             }
         }
 
