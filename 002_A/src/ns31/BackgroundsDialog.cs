@@ -4,7 +4,8 @@
  * StandardGUI returns, and volume changes go to StandardGUI. Both toggle boxes have AutoCheck off,
  * so their Checked state changes only in code, and their CheckedChanged handlers swap icons and
  * text. The preview box's handler also runs a timer whose tick unchecks it, which ends the preview
- * through the same handler. Closing while the window is active only hides it.
+ * through the same handler. Closing while the window is active only hides it, unless the session
+ * ends or the application exits.
  */
 namespace ns31
 {
@@ -207,9 +208,11 @@ namespace ns31
         private void BackgroundsDialog_FormClosing(object sender, FormClosingEventArgs e)
         {
             // While the dialog is active, closing is cancelled and the window is hidden, so it can
-            // be shown again with its state intact. Clearing Owner detaches it from the owning
-            // form.
-            if (!this.isDeactivated)
+            // be shown again with its state intact, unless the session ends or the application
+            // exits. Clearing Owner detaches it from the owning form.
+            if (!this.isDeactivated
+                && e.CloseReason != CloseReason.WindowsShutDown
+                && e.CloseReason != CloseReason.ApplicationExitCall)
             {
                 e.Cancel = true;
                 base.Owner = null;
@@ -402,12 +405,17 @@ namespace ns31
 
         protected override void Dispose(bool disposing)
         {
-            // The play image is disposed here. The timer and tooltip were created in the
-            // components container and are disposed with it.
+            // The play and preview images are disposed here. The timer and tooltip were created
+            // in the components container and are disposed with it.
             if (this.btnPlayBackgrounds.Image != null)
             {
                 this.btnPlayBackgrounds.Image.Dispose();
                 this.btnPlayBackgrounds.Image = null;
+            }
+            if (this.buttonPreview.Image != null)
+            {
+                this.buttonPreview.Image.Dispose();
+                this.buttonPreview.Image = null;
             }
             if (disposing && (this.components != null))
             {
