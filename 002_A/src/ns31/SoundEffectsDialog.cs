@@ -4,7 +4,8 @@
  * description labels, then passes the selection to the main form. The play, customize and volume
  * controls also pass their requests to the main form. Setting AccentColor recolours the backing
  * panel, labels, tree arrows and slider. Closing the window while it is active hides it instead,
- * so the tree stays alive for callers that hold EffectsTree.
+ * so the tree stays alive for callers that hold EffectsTree, unless the session ends or the
+ * application exits.
  */
 namespace ns31
 {
@@ -236,8 +237,11 @@ namespace ns31
 		#region Dialog Events
 		private void SoundEffectsDialog_FormClosing(object sender, System.Windows.Forms.FormClosingEventArgs e)
 		{
-			// Lets a close through when the window is not active.
-			if (this.closing)
+			// Lets a close through when the window is not active, or when the session ends or the
+			// application exits.
+			if (this.closing
+				|| e.CloseReason == System.Windows.Forms.CloseReason.WindowsShutDown
+				|| e.CloseReason == System.Windows.Forms.CloseReason.ApplicationExitCall)
 			{
 				return;
 			}
