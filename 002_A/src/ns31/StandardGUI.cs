@@ -222,6 +222,11 @@ namespace ns31
 			set
 			{
 				this.buttonMorph.Checked = value;
+				if (this.buttonMorph.Image != null)
+				{
+					this.buttonMorph.Image.Dispose();
+					this.buttonMorph.Image = null;
+				}
 				this.UpdateMorphImage();
 			}
 		}
@@ -235,6 +240,11 @@ namespace ns31
 			set
 			{
 				this.buttonListen.Checked = value;
+				if (this.buttonListen.Image != null)
+				{
+					this.buttonListen.Image.Dispose();
+					this.buttonListen.Image = null;
+				}
 				this.UpdateListenImage();
 			}
 		}
@@ -1080,7 +1090,7 @@ namespace ns31
 		{
 			this.numericPitch.Value = 0;
 			this.numericTimbreShift.Value = 0;
-			this.numericTimbreStrength.Value = 0;
+			this.numericTimbreStrength.Value = 100;
 		}
 	
 		private void buttonUpdateAlias_Click(object sender, EventArgs e)
@@ -1725,8 +1735,8 @@ namespace ns31
 		}
 	
 		/// <summary>
-		/// Releases the five toggle images on every call, then the designer components only when
-		/// disposing, and finally the base control.
+		/// Releases the five toggle images on every call, then the two tool windows and the designer
+		/// components only when disposing, and finally the base control.
 		/// </summary>
 		protected override void Dispose(bool disposing)
 		{
@@ -1758,6 +1768,12 @@ namespace ns31
 			{
 				this.btnPlayBackground.Image.Dispose();
 				this.btnPlayBackground.Image = null;
+			}
+
+			if (disposing)
+			{
+				this.soundEffectsDialog.Dispose();
+				this.backgroundsDialog.Dispose();
 			}
 
 			if (disposing && this.components != null)
