@@ -244,7 +244,9 @@ namespace ns33
 				Stream manifestResourceStream = entryAssembly.GetManifestResourceStream("ZalriDor.VoiceMorph.Resources." + name);
 				if (manifestResourceStream != null)
 				{
-					this.coverImage = Image.FromStream(manifestResourceStream);
+					Image streamImage = Image.FromStream(manifestResourceStream);
+					this.coverImage = new Bitmap(streamImage);
+					streamImage.Dispose();
 					manifestResourceStream.Close();
 				}
 			}
