@@ -376,9 +376,20 @@ namespace ns35
 			}
 		}
 
+		/// <summary>
+		/// The table index of the row from the last hit test. The hit test gives the row's place in
+		/// the grid's view, which differs from its table index once a column header has sorted it.
+		/// </summary>
+		private int GetTableRow()
+		{
+			CurrencyManager manager = (CurrencyManager)this.dataGrid1.BindingContext[this.dataGrid1.DataSource, this.dataGrid1.DataMember];
+			return this.namesTable.Rows.IndexOf(((DataRowView)manager.List[this.hitTest.Row]).Row);
+		}
+
 		private void HandleColumnClick(int column)
 		{
 			int index = column;
+			int row = this.GetTableRow();
 			// Column 0 flips the row's check box. Columns 2 and 3 both open the key dialog. A
 			// click on the name column does nothing.
 			if (index != ColumnActive)
@@ -391,30 +402,30 @@ namespace ns35
 				// EditKey returns the old text on cancel, so the row and item are rewritten with
 				// the same value then. The item is found by name, and the first item with an equal
 				// Name gets the key.
-				this.namesTable.Rows[this.hitTest.Row][ColumnKey] = this.EditKey(
-				(string)this.namesTable.Rows[this.hitTest.Row][ColumnKey]);
+				this.namesTable.Rows[row][ColumnKey] = this.EditKey(
+				(string)this.namesTable.Rows[row][ColumnKey]);
 				foreach (QuickKeyInfo current in this.quickKeys)
 				{
 					if (current.Name.CompareTo(
-						(string)this.namesTable.Rows[this.hitTest.Row][ColumnName]) == 0)
+						(string)this.namesTable.Rows[row][ColumnName]) == 0)
 					{
 						current.Key = (string)
-							this.namesTable.Rows[this.hitTest.Row][ColumnKey];
+							this.namesTable.Rows[row][ColumnKey];
 						break;
 					}
 				}
 			}
 			else
 			{
-				this.namesTable.Rows[this.hitTest.Row][ColumnActive] = !(bool)
-					this.namesTable.Rows[this.hitTest.Row][ColumnActive];
+				this.namesTable.Rows[row][ColumnActive] = !(bool)
+					this.namesTable.Rows[row][ColumnActive];
 				this.namesTable.AcceptChanges();
 				foreach (QuickKeyInfo current in this.quickKeys)
 				{
 					if (current.Name.CompareTo(
-						(string)this.namesTable.Rows[this.hitTest.Row][ColumnName]) == 0)
+						(string)this.namesTable.Rows[row][ColumnName]) == 0)
 					{
-						current.Active = (bool)this.namesTable.Rows[this.hitTest.Row][ColumnActive];
+						current.Active = (bool)this.namesTable.Rows[row][ColumnActive];
 						break;
 					}
 				}
@@ -437,14 +448,16 @@ namespace ns35
 
 		/// <summary>
 		/// Returns the text to show: the old text on Cancel or when the user declines to take a
-		/// used key, otherwise the new key. An empty new key skips the search, and only the quick
-		/// voice list is searched. If a quick voice holds the key and the user agrees, that voice
-		/// is switched off and its key cleared in both the list and its grid row. Example: a key
-		/// held by the third item stops the search with num = 2, so quickKeys[2] is the owner.
+		/// used key, otherwise the new key. An empty or unchanged new key skips the search, and only
+		/// the quick voice list is searched. If a quick voice holds the key and the user agrees,
+		/// that voice is switched off and its key cleared in both the list and its grid row.
+		/// Example: a key held by the third item stops the search with num = 2, so quickKeys[2] is
+		/// the owner.
 		/// </summary>
 		private string EditKey(string keyText)
 		{
-			ToggleKeyDlg keyDlg = new ToggleKeyDlg();
+			using (ToggleKeyDlg keyDlg = new ToggleKeyDlg())
+			{
 			keyDlg.GClass17_0 = this.audioEngine;
 			keyDlg.KeyText = keyText;
 			if (DialogResult.OK != keyDlg.ShowDialog(this))
@@ -454,7 +467,7 @@ namespace ns35
 
 			bool flag = false;
 			int num = 0;
-			if (keyDlg.KeyText.Length > 0)
+			if (keyDlg.KeyText.Length > 0 && keyDlg.KeyText.CompareTo(keyText) != 0)
 			{
 				foreach (QuickKeyInfo quickKeyInfo in this.quickKeys)
 				{
@@ -504,6 +517,7 @@ namespace ns35
 				keyText = keyDlg.KeyText;
 			}
 			return keyText;
+			}
 		}
 
 		private void btnSFListen_Click(object sender, System.EventArgs e)
@@ -571,10 +585,10 @@ namespace ns35
 		{
 			// Passes the clicked row's name to method_156 on the main form. Nothing happens until
 			// MorphForm is set, or when the last press missed every row.
-			if (this.morphForm != null && this.hitTest.Row >= 0)
+			if (this.morphForm != null && this.hitTest != null && this.hitTest.Row >= 0)
 			{
 				this.morphForm.method_156(
-					(string)this.namesTable.Rows[this.hitTest.Row][ColumnName]);
+					(string)this.namesTable.Rows[this.GetTableRow()][ColumnName]);
 			}
 		}
 
