@@ -188,12 +188,22 @@ namespace ns36
         }
 
         /// <summary>
+        /// The table index of the row from the last hit test. The hit test gives the row's place in
+        /// the grid's view, which differs from its table index once a column header has sorted it.
+        /// </summary>
+        private int GetTableRow()
+        {
+            CurrencyManager manager = (CurrencyManager) this.dataGrid1.BindingContext[this.dataGrid1.DataSource, this.dataGrid1.DataMember];
+            return this.namesTable.Rows.IndexOf(((DataRowView) manager.List[this.hitTestInfo.Row]).Row);
+        }
+
+        /// <summary>
         /// Works on the row from the last hit test. The grid is read-only, so values change only
         /// through this method and EditKey.
         /// </summary>
         private void HandleCellAction(int column)
         {
-            int row = this.hitTestInfo.Row;
+            int row = this.GetTableRow();
             switch (column)
             {
                 case ColumnActive:
@@ -379,9 +389,9 @@ namespace ns36
         }
 
         /// <summary>
-        /// Opens ToggleKeyDlg with the current key. An empty result is accepted without a clash
-        /// search, so a key can always be cleared. Only keyList is searched, not the four shortcut
-        /// text boxes. KeyList must be set before a non-empty key is chosen.
+        /// Opens ToggleKeyDlg with the current key. An empty or unchanged result is accepted without
+        /// a clash search, so a key can always be cleared or kept. Only keyList is searched, not the
+        /// four shortcut text boxes. KeyList must be set before a new non-empty key is chosen.
         /// </summary>
         private string EditKey(string currentKey)
         {
@@ -392,7 +402,7 @@ namespace ns36
             {
                 bool flag = false;
                 int index = 0;
-                if (form.KeyText.Length > 0)
+                if ((form.KeyText.Length > 0) && (form.KeyText.CompareTo(currentKey) != 0))
                 {
                     foreach (QuickKeyInfo info in this.keyList)
                     {
@@ -436,6 +446,7 @@ namespace ns36
                     }
                 }
             }
+            form.Dispose();
             return currentKey;
         }
 
@@ -512,7 +523,7 @@ namespace ns36
         {
             if ((this.voiceMorph != null) && (this.hitTestInfo != null) && (this.hitTestInfo.Row >= 0))
             {
-                this.voiceMorph.PlayQuickFX((string) this.namesTable.Rows[this.hitTestInfo.Row][1]);
+                this.voiceMorph.PlayQuickFX((string) this.namesTable.Rows[this.GetTableRow()][1]);
             }
         }
 
