@@ -405,6 +405,7 @@ namespace ns37
 				proc.StartInfo.RedirectStandardOutput = false;
 				proc.StartInfo.Arguments = "mmsys.cpl,,1";
 				proc.Start();
+				proc.Dispose();
 				return;
 			}
 
