@@ -133,7 +133,8 @@ namespace ns37
 		/// </summary>
 		string EditKeyMapping(string currentKey)
 		{
-			ToggleKeyDlg dlgKeyMapping = new ToggleKeyDlg();
+			using (ToggleKeyDlg dlgKeyMapping = new ToggleKeyDlg())
+			{
 			dlgKeyMapping.GClass17_0 = this.audioEngine;
 			dlgKeyMapping.KeyText = currentKey;
 
@@ -142,6 +143,7 @@ namespace ns37
 				return currentKey;
 			}
             return dlgKeyMapping.KeyText;
+			}
 
 		}
 
