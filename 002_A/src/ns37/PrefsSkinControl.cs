@@ -526,7 +526,10 @@ namespace ns37
 				}
 			}
 
-			AppSettings2.Default.SkinFile = SelectedSkin;
+			if ( SelectedSkin != string.Empty )
+			{
+				AppSettings2.Default.SkinFile = SelectedSkin;
+			}
 			// Standard mode is marked by this flag rather than by SkinFile, because SkinFile keeps
 			// the last real skin path.
 			AppSettings2.Default.StudioMode = ( comboBoxSkins.SelectedIndex == 0 );	// See if this is studio mode
@@ -636,17 +639,19 @@ namespace ns37
 			// The selector starts from the current working values, and on cancel they stay as they
 			// were; only the fields and the swatch change here, and the settings change only in
 			// DoPersist.
-			SchemeColorSelector scs = new SchemeColorSelector();
-			scs.SelectedColor = ColorScheme;
-			scs.CustomColor = ColorSchemeBack;
-			// Intensity is passed to and from the selector as its SelectedIndex.
-			scs.SelectedIndex = Intensity;
+			using (SchemeColorSelector scs = new SchemeColorSelector())
+			{
+				scs.SelectedColor = ColorScheme;
+				scs.CustomColor = ColorSchemeBack;
+				// Intensity is passed to and from the selector as its SelectedIndex.
+				scs.SelectedIndex = Intensity;
 
-			if (DialogResult.OK != scs.ShowDialog(this)) return;
+				if (DialogResult.OK != scs.ShowDialog(this)) return;
 		
-			ColorScheme = scs.SelectedColor;
-			ColorSchemeBack = scs.CustomColor;
-			Intensity = scs.SelectedIndex;
+				ColorScheme = scs.SelectedColor;
+				ColorSchemeBack = scs.CustomColor;
+				Intensity = scs.SelectedIndex;
+			}
 
 			panelSchemeColor.FrameColor = ColorScheme;
 		}
