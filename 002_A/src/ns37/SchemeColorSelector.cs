@@ -272,6 +272,7 @@ namespace ns37
                 // Cancel nothing changes.
                 this.HighlightScheme(7);
                 this.selectedColor = this.schemeCustom.FrameColor;
+                this.selectedIndex = 7;
             }
         }
 
