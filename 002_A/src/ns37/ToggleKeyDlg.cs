@@ -132,6 +132,7 @@ namespace ns37
 			{
                 // Calls init on the engine again. Dispose and the OK button both do this.
                 CleanupJoystick();
+                timer.Dispose();
 
 				if(components != null)
 				{
