@@ -520,6 +520,10 @@ namespace ns38
                     // Started is stamped at confirmation time, not when the alarm was added.
                     info.Started = DateTime.Now;
                 }
+                else
+                {
+                    info.Active = false;
+                }
                 index++;
                 this.alarms.Add(info);
             }
