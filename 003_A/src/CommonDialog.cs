@@ -191,9 +191,9 @@ namespace A
 					// must still hold that index; with no selection selectedType keeps its earlier
 					// value.
 					int curSel = SendMessage(hwndTypeCombo, CB_GETCURSEL, 0, 0);
-					if (curSel >= 0) {
+					if (curSel >= 0 && hwndTypeCombo != IntPtr.Zero) {
 						int index = SendMessage(hwndTypeCombo, CB_GETITEMDATA, curSel, 0);
-						if (index >= 0) {
+						if (index >= 0 && index < typeValues.Count) {
 							selectedType = typeValues[index];
 						}
 					}
