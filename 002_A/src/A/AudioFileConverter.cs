@@ -166,6 +166,8 @@ namespace A
                 throw new Exception(KD.UN(81984));
             }
             byteLimit = -1;
+            stopped = false;
+            bytesProcessed = 0;
             // -1 means no limit; e.g. 10 seconds gives 44100 * 2 * 2 * 10 = 1764000 bytes.
             if (maxSeconds != -1)
             {
@@ -244,6 +246,9 @@ namespace A
             int bitsPerSample = 16;
             int channels = 2;
             stream = null;
+            cancelSource = null;
+            stopped = false;
+            bytesProcessed = 0;
             // Only a SpeechBuilder owner becomes the cancellation source.
             if (owner is SpeechBuilder)
             {
@@ -339,6 +344,9 @@ namespace A
         public bool DecodeToFile(object owner, string sourcePath, string destinationPath, double reserved, int bitsPerSample, int channels, double sampleRate, float startSeconds)
         {
             bool success = false;
+            cancelSource = null;
+            stopped = false;
+            bytesProcessed = 0;
             if (owner is SpeechBuilder)
             {
                 cancelSource = (SpeechBuilder)owner;
