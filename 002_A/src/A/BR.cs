@@ -750,7 +750,8 @@ namespace A
             int n = this.soundListBox.Items.Count;
             float p;
             ArrayList ol = new ArrayList();
-
+            try
+            {
             foreach (SoundEffect wav in this.soundListBox.Items) 
             {
                 ctr++;
@@ -781,8 +782,11 @@ namespace A
             this.packWriter.Save(pack, this.packFile, this.soundListBox.Items, false);
             this.Changed = true;
             this.Pack = pack;
-
-            // The temp files are removed only after the writer has finished with them.
+            }
+            finally
+            {
+            // The temp files are removed only after the writer has finished with them, or has
+            // failed.
             foreach (string df in ol) 
             {
                 if (File.Exists(df)) 
@@ -791,6 +795,7 @@ namespace A
                 }
             }
             this.Cursor = Cursors.Default;
+            }
         }
 
         /// <summary>
