@@ -105,7 +105,8 @@ namespace A
                 settings.NoiseReductionOn = AppPreferences.Instance.BackgroundCancellation;
                 settings.HumOn = AppPreferences.Instance.Huminator;
 
-                // Each recording goes to a new temporary file, and this dialog never deletes it.
+                // Each recording goes to a new temporary file, deleted once it is analysed or
+                // rejected.
                 this.recordingPath = Path.GetTempFileName();
 
 
@@ -114,12 +115,12 @@ namespace A
                     // Either a device name or a device id is used, depending on the flag captured
                     // in HandleLoad.
                     this.engine.MY(this.recordingPath, this.deviceName, settings,
-                               3, true, 44100.0f, 16, this.channels, this.deviceFlag);
+                               3, true, this.sampleRate, 16, this.channels, this.deviceFlag);
                 }
                 else
                 {
                     this.engine.MY(this.recordingPath, this.deviceId, settings,
-                               3, true, 44100.0f, 16, this.channels);
+                               3, true, this.sampleRate, 16, this.channels);
                 }
 
 
@@ -198,6 +199,7 @@ namespace A
             if (this.elapsedMs < 1000)
             {
                 this.statusLabel.Text = MorphVOXPro.MyResources.CAPTURE_TOO_SHORT;
+                DeleteRecording(this.recordingPath);
             }
             else
             {
@@ -227,8 +229,9 @@ namespace A
         private delegate void ResultsCallback(KG results, string message);
 
         /// <summary>
-        /// Runs on the worker thread. The finally block always reports back, so the close button
-        /// appears even after an error; an interrupt gives null results and an empty message.
+        /// Runs on the worker thread. Unless a newer analysis has replaced it, the finally block
+        /// reports back, so the close button appears even after an error; an interrupt gives null
+        /// results and an empty message.
         /// </summary>
         private void AnalyzeRecording()
         {
@@ -236,15 +239,17 @@ namespace A
             message = System.String.Empty;
 
             KG results = null;
+            string path = this.recordingPath;
 
             try
             {
-                this.analyzer = new PG(this.recordingPath, this.sampleRate, 1.0, 1.0);
+                PG current = new PG(path, this.sampleRate, 1.0, 1.0);
+                this.analyzer = current;
 
 
-                this.analyzer.Analyze();
+                current.Analyze();
 
-                results = this.analyzer.Results;
+                results = current.Results;
                 message = MorphVOXPro.MyResources.ANALYSIS_COMPLETE;
 
 
@@ -259,8 +264,27 @@ namespace A
             }
             finally
             {
+                DeleteRecording(path);
 
-                ShowResults(results, message);
+                // An analysis that a newer one has replaced reports nothing.
+                if (System.Threading.Thread.CurrentThread == this.analysisThread)
+                {
+                    ShowResults(results, message);
+                }
+            }
+        }
+
+        private static void DeleteRecording(string path)
+        {
+            try
+            {
+                File.Delete(path);
+            }
+            catch (IOException)
+            {
+            }
+            catch (UnauthorizedAccessException)
+            {
             }
         }
 
