@@ -737,6 +737,7 @@ public partial class MC : Form
                     // envelope of 1.0 in every bin, and the target stays all zero.
                     float[] array = new float[2048];
                     float[] array2 = new float[2048];
+                    tl.EnvelopeSource = new float[2048];
                     for (int i = 0; i < 2048; i++)
                     {
                         array[i] = 1f;
