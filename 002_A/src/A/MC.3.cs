@@ -369,7 +369,7 @@ namespace A
 					learningItem.VSTInfo = documentElement.InnerXml;
 					// A default profile is created when there are no profiles, or when the first
 					// profile holds no items; the item then becomes its only entry and the
-					// default-mode item.
+					// default-mode item. It goes ahead of the existing profiles, which are kept.
 					if (LearningSettings.Instance.Profiles.Length == 0 || (LearningSettings.Instance.Profiles != null && LearningSettings.Instance.Profiles.Length != 0 && LearningSettings.Instance.Profiles[0].Items.Length == 0))
 					{
 						string title = MorphVOXPro.MyResources.DEFAULT_PROFILE;
@@ -382,7 +382,9 @@ namespace A
 						learningItem.PresetName = preset.PresetName;
 						learningItem.DefaultMode = true;
 						int i = profile.LearnedItems.Add(learningItem);
-						LearningSettings.Instance.Profiles = new LearningProfile[] { profile };
+						List<LearningProfile> profiles = new List<LearningProfile>(LearningSettings.Instance.Profiles);
+						profiles.Insert(0, profile);
+						LearningSettings.Instance.Profiles = profiles.ToArray();
 						AppPreferences.Instance.VoiceProfile = title;
 					}
 					else if (learningItem.PresetID == Guid.Empty)
