@@ -1781,7 +1781,8 @@ namespace A {
         }
 
         private string MY(object sender, string presetId) {
-            return PresetContainer.Instance.GetPreset(new Guid(presetId)).GetLocalizedName();
+            PresetItem preset = PresetContainer.Instance.GetPreset(new Guid(presetId));
+            return (preset != null) ? preset.GetLocalizedName() : string.Empty;
         }
     }
 }
