@@ -368,21 +368,41 @@ namespace A
         }
 
         /// <summary>
-        /// Any exception while loading is swallowed, so HandleLoadComplete is not called for that
-        /// file.
+        /// Only the most recently started load is applied. An exception while loading is shown to
+        /// the user and the controls are enabled again.
         /// </summary>
         private void LoadSoundData(object state)
         {
             try
             {
                 string fileName = (string)state;
-                soundData = new AudioTrack(fileName);
+                AudioTrack track = new AudioTrack(fileName);
                 bool stopped = false;
-                ConversionResult result = AudioFileConverter.Instance.Convert(soundData, -1.0, out stopped, 1);
-                HandleLoadComplete(result);
+                ConversionResult result = AudioFileConverter.Instance.Convert(track, -1.0, out stopped, 1);
+                Invoke(new MethodInvoker(delegate
+                {
+                    if (fileName == loadingFile)
+                    {
+                        soundData = track;
+                        HandleLoadComplete(result);
+                    }
+                }));
             }
-            catch
+            catch (Exception ex)
             {
+                string message = ex.Message;
+                try
+                {
+                    BeginInvoke(new MethodInvoker(delegate
+                    {
+                        BL errorMessage = new BL(MorphVOXPro.MyResources.FILE_LOAD_ERROR_TITLE, string.Format(MorphVOXPro.MyResources.FILE_LOAD_ERROR_TEXT, message), MessageBoxButtons.OK, MessageBoxDefaultButton.Button1);
+                        errorMessage.ShowDialog(this);
+                        SetControlsEnabled(true);
+                    }));
+                }
+                catch
+                {
+                }
             }
         }
 
@@ -406,6 +426,7 @@ namespace A
                 {
                     FI newPreset = new FI();
                     newPreset.Title = fileInfo.Name;
+                    newPreset.SoundDataCache = soundData;
                     presetList.YY.Add(newPreset);
                     presetList.SelectedIndex = presetList.YY.Count - 1;
                     descriptionLabel.Text = string.Empty;
@@ -1086,7 +1107,7 @@ namespace A
             if (InvokeRequired)
             {
                 Delegate callback = new WorkItemErrorHandler(HandleAnalysisStatus);
-                Invoke(callback, new object[] { status });
+                Invoke(callback, new object[] { item, status });
             }
         }
 
@@ -1095,7 +1116,7 @@ namespace A
             if (InvokeRequired)
             {
                 Delegate callback = new WorkItemHandler(HandleAnalysisComplete);
-                Invoke(callback, new object[0]);
+                Invoke(callback, new object[] { item });
                 return;
             }
             double sourceFrequency = 0.0;
@@ -1187,9 +1208,14 @@ namespace A
                 {
                     FftAnalysis emptySpectrum = new FftAnalysis(0, 0, 0.0);
                     emptySpectrum.Name = MorphVOXPro.MyResources.YOUR_VOICE + SJ.MY(10722) + preset.Title;
-                    sourceSpectrumWindow = new YG(emptySpectrum, null);
-                    sourceSpectrumWindow.Location = screenLocation;
-                    sourceSpectrumWindow.Show(this);
+                    if (sourceSpectrumWindow == null || sourceSpectrumWindow.IsDisposed)
+                    {
+                        sourceSpectrumWindow = new YG(emptySpectrum, null);
+                        sourceSpectrumWindow.Location = screenLocation;
+                        sourceSpectrumWindow.Show(this);
+                        return;
+                    }
+                    UpdateSourceSpectrumWindow();
                 }
             }
         }
