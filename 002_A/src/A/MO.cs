@@ -644,9 +644,12 @@ namespace A
                 // The buffer holds two segments' worth of bytes: file length in frames divided by
                 // sampleGraphSize, times frameSize, times 2. For example, 1,764,000 bytes at 4
                 // bytes per frame and 100 segments gives 441,000 / 100 * 4 * 2 = 17,640 bytes. A
-                // zero sampleGraphSize throws DivideByZeroException.
-                byte[] buffer = new byte[(int)(fileLength / frameSize) / sampleGraphSize * frameSize * 2];
+                // zero sampleGraphSize throws DivideByZeroException. It is never under two frames, so
+                // a file with fewer frames than segments can still be read.
+                byte[] buffer = new byte[Math.Max((int)(fileLength / frameSize) / sampleGraphSize * frameSize * 2, frameSize * 2)];
                 FileStream stream = new FileStream(fileName, FileMode.Open, FileAccess.Read);
+                try
+                {
                 int sampleStep = 1;
                 int bytesPerFrame = 2;
                 int sampleOffset = 0;
@@ -758,8 +761,12 @@ namespace A
                         segmentStart = segmentEnd;
                     }
                 }
+                }
+                finally
+                {
                 stream.Close();
             }
+        }
         }
 
         private bool DecodeToFile(string sourceFile, string destinationFile, int bitDepth, int channels, int sampleRate)
@@ -809,9 +816,9 @@ namespace A
                                 decodeFinished.WaitOne();
                                 decoder.Stop();
                                 decodeBufferHandle.Free();
+                                decoded = true;
                             }
                         }
-                        decoded = true;
                     }
                 }
                 catch
