@@ -38,6 +38,7 @@ namespace A
 				// The resource stream is decoded before loading. The raw resource bytes are not a
 				// loadable image.
 				byte[] buffer = YJ.MY(97L, manifestResourceStream);
+				manifestResourceStream.Close();
 				return Assembly.Load(buffer);
 			}
 			// Returning null lets other resolvers, or the normal load failure, handle names that
