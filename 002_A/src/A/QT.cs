@@ -158,21 +158,32 @@ namespace A
 			}
 		}
 
+		/// <summary>
+		/// The table index of the row from the last hit-test. The hit-test gives the row's place in
+		/// the grid's view, which differs from its table index once a column header has sorted it.
+		/// </summary>
+		private Int32 GetTableRow()
+		{
+			CurrencyManager manager = (CurrencyManager)m_gridQuickHotkeys.BindingContext[ m_gridQuickHotkeys.DataSource, m_gridQuickHotkeys.DataMember ];
+			return m_table.Rows.IndexOf( ((DataRowView)manager.List[ m_hitInfo.Row ]).Row );
+		}
+
 		private void HandleColumnClick( Int32 col )
 		{
+			Int32 row = GetTableRow();
 			switch( col )
 			{
 				case 0:	// active
 					// Toggles the row's active flag and commits it at once so the grid shows the
 					// new value. The matching list entry is found by name, so duplicate names
 					// would update only the first match.
-					m_table.Rows[ m_hitInfo.Row ][ 0 ] = !(Boolean)m_table.Rows[ m_hitInfo.Row ][ 0 ];
+					m_table.Rows[ row ][ 0 ] = !(Boolean)m_table.Rows[ row ][ 0 ];
 					m_table.AcceptChanges();
 					foreach( QuickKeyInfo qki in m_list )
 					{
-						if( 0 == qki.Name.CompareTo( (String)m_table.Rows[ m_hitInfo.Row ][ 1 ] ) )
+						if( 0 == qki.Name.CompareTo( (String)m_table.Rows[ row ][ 1 ] ) )
 						{
-							qki.Active = (Boolean)m_table.Rows[ m_hitInfo.Row ][ 0 ];
+							qki.Active = (Boolean)m_table.Rows[ row ][ 0 ];
 							break;
 						}
 					}
@@ -186,12 +197,12 @@ namespace A
 				case 3:
 					// The row's key cell is written before the list is searched. Both depend on
 					// GetNewKey having already cleared any other row that held the chosen key.
-					m_table.Rows[ m_hitInfo.Row ][ 2 ] = GetNewKey( (String)m_table.Rows[ m_hitInfo.Row ][ 2 ] );
+					m_table.Rows[ row ][ 2 ] = GetNewKey( (String)m_table.Rows[ row ][ 2 ] );
 					foreach( QuickKeyInfo qki in m_list )
 					{
-						if( 0 == qki.Name.CompareTo( (String)m_table.Rows[ m_hitInfo.Row ][ 1 ] ) )
+						if( 0 == qki.Name.CompareTo( (String)m_table.Rows[ row ][ 1 ] ) )
 						{
-							qki.Key = (String)m_table.Rows[ m_hitInfo.Row ][ 2 ];
+							qki.Key = (String)m_table.Rows[ row ][ 2 ];
 							break;
 						}
 					}
@@ -344,8 +355,8 @@ namespace A
 		/// <summary>
 		/// Shows the key-capture dialog and returns the key to store. If the dialog is cancelled,
 		/// or the user declines to take a key from another effect, the current key comes back
-		/// unchanged. An empty key is never checked against the list, so clearing a key never
-		/// triggers the in-use prompt.
+		/// unchanged. An empty or unchanged key is never checked against the list, so clearing or
+		/// keeping a key never triggers the in-use prompt.
 		/// </summary>
 		private String GetNewKey( String currentKey )
 		{
@@ -356,7 +367,7 @@ namespace A
 			{
 				Boolean inUse = false;
 				Int32 index = 0;
-				if( dlg.MappedKey.Length > 0 )
+				if( dlg.MappedKey.Length > 0 && 0 != dlg.MappedKey.CompareTo( currentKey ) )
 				{
 					// After this loop, index is the position in m_list of the first entry holding
 					// the chosen key. It is only read when inUse is true, so it always points at a
@@ -404,6 +415,7 @@ namespace A
 					currentKey = dlg.MappedKey;
 				}
 			}
+			dlg.Dispose();
 			return currentKey;
 		}
 
@@ -440,11 +452,10 @@ namespace A
 		{
             if( null != m_actions )
             {
-                // m_hitInfo is read here without a null check, so this handler expects a grid
-                // click to have come first.
-                if( 0 <= m_hitInfo.Row )
+                // Nothing happens before a grid click or when the last click missed every row.
+                if( null != m_hitInfo && 0 <= m_hitInfo.Row )
                 {
-                    m_actions.NY( (String)m_table.Rows[ m_hitInfo.Row ][ 1 ] );
+                    m_actions.NY( (String)m_table.Rows[ GetTableRow() ][ 1 ] );
                 }
             }
         }
