@@ -264,7 +264,9 @@ namespace A
 
                 if (null != fs)
                 {
-                    _wallpaper = Image.FromStream(fs);
+                    Image streamImage = Image.FromStream(fs);
+                    _wallpaper = new Bitmap(streamImage);
+                    streamImage.Dispose();
                     fs.Close();
                 }
             }
