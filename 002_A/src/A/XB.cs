@@ -58,6 +58,13 @@ namespace A
             this.UpdateHitRect(first);
             this.UpdateHitRect(last);
             this.RebuildCurve();
+            this.Resize += new EventHandler(this.HandleResize);
+        }
+
+        private void HandleResize(object sender, EventArgs e)
+        {
+            this.UpdateHitRects();
+            this.RebuildCurve();
         }
 
         /// <summary>
@@ -106,6 +113,7 @@ namespace A
         private void BuildFreehandPath()
         {
             Rectangle plot = this.GetPlotRectangle();
+            curvePath.Dispose();
             curvePath = new GraphicsPath();
             PointF previous = PointF.Empty;
             // The curve is sampled once per pixel column across the plot. The first sample only
@@ -134,6 +142,7 @@ namespace A
             {
                 Rectangle plot = this.GetPlotRectangle();
                 SpectralEnvelope.Instance.CalculatePolynomials();
+                curvePath.Dispose();
                 curvePath = new GraphicsPath();
                 PointF pf = PointF.Empty;
                 for (int x = plot.Left; x <= plot.Right; x++)
@@ -345,7 +354,7 @@ namespace A
                 {
                     graphics.DrawLine(p, r.Left, yf, r.Right, yf);
                 }
-                int xx = this.Left + 1;
+                int xx = this.ClientRectangle.Left + 1;
                 int yy = (int)(yf - sz.Height / 2);
                 // The bottom and top labels are moved up and down by a quarter of their height.
                 if (i == 0)
@@ -368,7 +377,7 @@ namespace A
             if (this.cursorValue != PointF.Empty)
             {
                 string str = string.Format(SJ.MY(43038), this.cursorValue.X, this.cursorValue.Y);
-                graphics.DrawString(str, this.cursorFont, Brushes.LightBlue, r.Left, this.Top - 9);
+                graphics.DrawString(str, this.cursorFont, Brushes.LightBlue, r.Left, r.Top - this.cursorFont.Height);
             }
         }
 
@@ -391,6 +400,7 @@ namespace A
                         // point with the same key already exists, and then nothing is selected.
                         p = this.AddPoint(m);
                         this.RebuildCurve();
+                        this.Refresh();
                     }
                     selectedPoint = p;
                 }
@@ -408,6 +418,7 @@ namespace A
                                 {
                                     bool removed = SpectralEnvelope.Instance.SpectralPoints.Remove(p);
                                     this.RebuildCurve();
+                                    this.Refresh();
                                 }
                             }
                         }
@@ -555,6 +566,8 @@ namespace A
             //convert display coordinates to model key and value
             float xf = (float)(location.X - r.Left) / (float)r.Width;
             float yf = 1.0f - (float)(location.Y - r.Top) / (float)r.Height * 2.0f;
+            xf = Math.Max(0f, Math.Min(1f, xf));
+            yf = Math.Max(-1f, Math.Min(1f, yf));
             SpectralPoint point = new SpectralPoint(xf, yf);
             this.UpdateHitRect(point);
             if (HasPointWithKey(point) == false)
