@@ -94,9 +94,9 @@ namespace A
             }
             LearningProfile tmpLP = new LearningProfile();
             tmpLP.Title = tmpTitle;
-            // The lookup uses the raw current title rather than tmpTitle. With an empty title, it
-            // only finds a stored profile whose title is also empty.
-            LearningProfile lp = LearningSettings.Instance.GetProfile(AppPreferences.Instance.VoiceProfile);
+            // The lookup uses tmpTitle, so with an empty current title it finds a stored profile
+            // that has the default name.
+            LearningProfile lp = LearningSettings.Instance.GetProfile(tmpTitle);
             if(lp == null)
             {
                 // A new profile gets a fresh ID. Its file name comes from a second, separate Guid,
@@ -155,6 +155,7 @@ namespace A
                         {
                             LearningSettings.Instance.Profiles = new LearningProfile[1];
                             LearningSettings.Instance.Profiles[0] = newProfile;
+                            LearningSettings.Instance.Save();
                         }
                         else
                         {
@@ -166,7 +167,7 @@ namespace A
                             {                                
                                 foreach (LearningProfile lp in LearningSettings.Instance.Profiles)
                                 {
-                                    if (lp.Title != AppPreferences.Instance.VoiceProfile)
+                                    if (lp.Title != newProfile.Title)
                                     {
                                         tmpProfileList.Add(lp);
                                     }
