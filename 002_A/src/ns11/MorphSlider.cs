@@ -482,7 +482,7 @@ namespace ns11 {
 
             public override AccessibleRole Role {
                 get {
-                    return AccessibleRole.ComboBox;
+                    return AccessibleRole.Slider;
                 }
             }
 
