@@ -1410,7 +1410,7 @@ namespace ns11
                 return;
             }
 
-            if (File.Exists(this.promptFile) == true)
+            if (File.Exists(this.promptFile) == true && this.comboBoxPlayback.SelectedItem != null)
             {
                 //Do not need a multiplier for the default device but we add it anyway in case we want to up the volume later.  Specially for the people who are using the VAC Cable
                 this.AudioHandler.method_38(this.promptFile, ((ns8.AudioDevice)this.comboBoxPlayback.SelectedItem).String_0, 1, AppSettings2.GClass74_0.Int32_21);
@@ -1418,7 +1418,7 @@ namespace ns11
                 this.btnPlayback.Text = ZalriDor.VoiceMorph.Properties.Resources.STOP;
                 FileInfo f = new FileInfo(this.promptFile);
 
-                this.sndAlarmTimer.Interval = Math.Max(1d, (f.Length / 44100d)) * 1000d;
+                this.sndAlarmTimer.Interval = Math.Max(1d, (f.Length / 88200d)) * 1000d;
                 this.sndAlarmTimer.Enabled = true;
                 sndAlarmTimer.Start();
             }
