@@ -236,6 +236,7 @@ namespace ns21
 				// Undo the changes
 				m_OriginalEffect.DistortionLevel = m_EffectCopy.DistortionLevel;
 				m_OriginalEffect.Mix = m_EffectCopy.Mix;
+				QB.Instance.MY(m_OriginalEffect);
 			}
 		}
 
