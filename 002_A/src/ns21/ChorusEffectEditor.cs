@@ -245,6 +245,7 @@ namespace ns21
 				this.postEffect_0.DelayTime = this.postEffect_1.DelayTime;
 				this.postEffect_0.DryLevel = this.postEffect_1.DryLevel;
 				this.postEffect_0.WetLevel = this.postEffect_1.WetLevel;
+				QB.Instance.MY(this.postEffect_0);
 			}
 		}
 
