@@ -316,6 +316,7 @@ namespace ns21
 				this.effect.Mix = this.originalEffect.Mix;
 				this.effect.DelayTime = this.originalEffect.DelayTime;
 				this.effect.DecayTime = this.originalEffect.DecayTime;
+				QB.Instance.MY(this.effect);
 			}
 		}
 
