@@ -335,6 +335,7 @@ namespace ns21
             {
                 editedEffect.DelayTime = originalEffect.DelayTime;
                 editedEffect.DistortionLevel = originalEffect.DistortionLevel;
+                QB.Instance.MY(editedEffect);
             }
         }
 
