@@ -203,6 +203,7 @@ namespace ns21
             if (DialogResult.Cancel == base.DialogResult)
             {
                 this.postEffect_0.DistortionLevel = this.postEffect_1.DistortionLevel;
+                QB.Instance.MY(this.postEffect_0);
             }
         }
 
