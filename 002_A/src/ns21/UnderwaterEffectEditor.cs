@@ -317,6 +317,7 @@ namespace ns21
                 this.postEffect_0.DistortionLevel = this.postEffect_1.DistortionLevel;
                 this.postEffect_0.DelayTime = this.postEffect_1.DelayTime;
                 this.postEffect_0.Mix = this.postEffect_1.Mix;
+                QB.Instance.MY(this.postEffect_0);
             }
         }
 
