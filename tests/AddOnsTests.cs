@@ -144,6 +144,20 @@ namespace VoiceChanger.Tests
         }
 
         [Fact]
+        public void AnAlarmUncheckedInTheAlarmsDialogIsNoLongerActive()
+        {
+            var alarms = new ArrayList { SpokenAlarm("off", true, new DateTime(2000, 1, 1)) };
+            using (var dialog = new IQ())
+            {
+                dialog.Alarms = alarms;
+                dialog.Show();
+                MainWindow.Field<CheckedListBox>(dialog, "_alarmList").SetItemChecked(0, false);
+                MainWindow.Field<Button>(dialog, "_ok").PerformClick();
+            }
+            Assert.False(((AlarmInfo)alarms[0]).Active);
+        }
+
+        [Fact]
         public void AlarmsSurviveSaveAndLoadAndAnUnreadableFileLeavesTheListAsItWas()
         {
             AlarmScheduler.Instance.Alarms = new ArrayList { SpokenAlarm("kept", false, new DateTime(2000, 1, 1, 7, 30, 0)) };

@@ -123,6 +123,37 @@ namespace VoiceChanger.Tests
         }
 
         [Fact]
+        public void AMonoSourceConvertedToStereoUnderALimitKeepsTheRightLength()
+        {
+            // One second of limit stops after the first two-second block of the six-second tone.
+            string source = Tone("mono.wav", 440, 6.0, 44100, 1);
+            var converter = AudioFileConverter.Instance;
+            converter.Reset();
+            var track = new AudioTrack(source);
+            bool cached;
+            Assert.True(converter.Convert(track, 1.0, out cached, 2).Success);
+            Assert.Equal(2, track.Channels);
+            Assert.InRange(converter.GetDuration(track).TotalSeconds, 1.99, 2.01);
+            converter.Remove(track);
+        }
+
+        [Fact]
+        public void AVolumeChangeCancelledAsItStartsLeavesTheTrackFileAsItWas()
+        {
+            var track = new AudioTrack(Tone("level.wav", 440, 1.0, 44100, 2));
+            AudioFileConverter.Instance.Reset();
+            bool cached;
+            Assert.True(AudioFileConverter.Instance.Convert(track, -1.0, out cached, 2).Success);
+            string file = Path.Combine(AppPreferences.Instance.TempFolder, track.TempFile);
+            byte[] before = File.ReadAllBytes(file);
+            var reducer = new NoiseReducer(track);
+            reducer.ProgressChanged += (percent, message) => reducer.Cancel = true;
+            reducer.ApplyVolume(50);
+            Assert.Equal(before, File.ReadAllBytes(file));
+            AudioFileConverter.Instance.Remove(track);
+        }
+
+        [Fact]
         public void ACancelledDecodeStopsAndReportsFailure()
         {
             string source = Tone("long.wav", 440, 6.0, 44100, 2);
@@ -139,6 +170,14 @@ namespace VoiceChanger.Tests
             string source = Tone("voice.wav", 440, 0.5, 44100, 1);
             Assert.False(File.Exists(AppPreferences.Instance.Mp3Dll));
             Assert.False(new SpeechBuilder().Prepare(source, Path.Combine(dir, "out.mp3"), new HS(), "", KS.MP3, 44100f, 16, 1));
+        }
+
+        [Fact]
+        public void A176400HzBlockResampledTo44100FitsAnOutputOfAQuarterOfItsLength()
+        {
+            var resampler = new Resampler();
+            resampler.Initialize(176400, 44100);
+            Assert.Equal(100, resampler.Process(new short[100], new short[400], 400));
         }
     }
 }

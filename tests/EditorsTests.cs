@@ -154,5 +154,29 @@ namespace VoiceChanger.Tests
             var kept = LearningSettings.Instance.GetLearningItem(voice).SpectralPoints;
             Assert.Contains(kept, p => Math.Abs(p.Range - 0.5) < 0.01 && Math.Abs(p.Amplitude - 0.5) < 0.01);
         }
+
+        [Fact]
+        public void ASplineThroughThreePointsAtOneHeightStaysAtThatHeight()
+        {
+            SpectralEnvelope envelope = SpectralEnvelope.Instance;
+            var kept = envelope.SpectralPoints.ToList();
+            var keptMode = envelope.DrawMode;
+            try
+            {
+                envelope.SpectralPoints.Clear();
+                foreach (float range in new[] { 0f, 0.5f, 1f })
+                    envelope.SpectralPoints.Add(new ZalriDor.VoiceMorph.PostFX.SpectralPoint(range, 0.5f));
+                envelope.DrawMode = ZalriDor.VoiceMorph.PostFX.DrawModeType.Spline;
+                envelope.Update();
+                Assert.Equal(0.5f, envelope.GetSplineValue(0.25f), 3);
+            }
+            finally
+            {
+                envelope.SpectralPoints.Clear();
+                envelope.SpectralPoints.AddRange(kept);
+                envelope.DrawMode = keptMode;
+                envelope.Update();
+            }
+        }
     }
 }

@@ -322,6 +322,21 @@ namespace VoiceChanger.Tests
             }
         }
 
+        // The analysis' pitch detector (OI) fed in blocks that do not divide its 2048-sample buffer follows the tone.
+        [Fact]
+        public void ThePitchDetectorFollowsBlocksThatDoNotFillItsBufferEvenly()
+        {
+            var detector = new OI(44100, 50.0, 1000);
+            double[] block = new double[1000];
+            for (int n = 0; n < 6; n++)
+            {
+                for (int i = 0; i < block.Length; i++)
+                    block[i] = Math.Sin(2 * Math.PI * 200 * (n * block.Length + i) / 44100.0);
+                detector.MY(block);
+            }
+            Assert.InRange(detector.Frequency, 195, 205);
+        }
+
         [Fact]
         public void ATakeRecordedOnTheShownPageHoldsTheVoiceOfTheMicrophone()
         {
@@ -394,6 +409,26 @@ namespace VoiceChanger.Tests
             }
             Assert.True(AppPreferences.Instance.UnvoicedMaxMagn > 0.1);
             Assert.True(AppPreferences.Instance.UnvoicedMinMagn < -0.1);
+        }
+
+        // A spectrum (4096 bins at 44.1 kHz, about 5.4 Hz a bin) with one peak at the given bin.
+        static double[] Spectrum(int bin)
+        {
+            double[] s = new double[4096];
+            for (int i = 0; i < s.Length; i++) s[i] = 1;
+            s[bin - 1] = s[bin + 1] = 50;
+            s[bin] = 100;
+            return s;
+        }
+
+        [Fact]
+        public void AClearedSpectrumKeepsNoPeaksOfTheVoiceBefore()
+        {
+            var spectrum = new MorphGlue.FFT.FftAnalysis(44100, 4096, 0);
+            spectrum.AddData(Spectrum(56));   // about 300 Hz
+            spectrum.Clear();
+            spectrum.AddData(Spectrum(37));   // about 200 Hz
+            Assert.InRange(spectrum.GetWeightedFrequency(), 195, 205);
         }
     }
 

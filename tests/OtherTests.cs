@@ -82,6 +82,9 @@ namespace VoiceChanger.Tests
                 Press(bar, 8, 195);
                 Assert.Equal(300, bar.Value);
                 Assert.Equal(4, raised);
+
+                bar.Maximum = 200;   // a shorter board keeps the view on its last page
+                Assert.Equal(100, bar.Value);
             }
         }
 

@@ -119,6 +119,16 @@ namespace VoiceChanger.Tests
             });
             Assert.Equal(target, AppPreferences.Instance.LastPreset);
         }
+
+        [Fact]
+        public void F24PressedInTheKeyCaptureDialogIsNamed()
+        {
+            using (var dialog = new MorphVOXPro.KeyCaptureDialog())
+            {
+                MainWindow.Call(dialog, "ProcessKey", Keys.F24, true);
+                Assert.Equal("F24", dialog.MappedKey);
+            }
+        }
     }
 
     /// <summary>

@@ -67,7 +67,7 @@ namespace VoiceChanger.Tests
 
         // The new-voice wizard as the tools menu runs it: after Finish the voices page shows the new voice, its group
         // open with its header drawn and its tile in view. A name with a character outside letters, digits, space and
-        // hyphen sends the wizard back to the name page.
+        // hyphen keeps the wizard on the name page, or sends it back there.
         [Fact]
         public void AVoiceMadeWithTheWizardIsShownOnTheVoicesPage()
         {
@@ -76,6 +76,9 @@ namespace VoiceChanger.Tests
                 Wizard steps = MainWindow.Field<Wizard>(wizard, "wizard");
                 steps.Next();
                 TextBox alias = MainWindow.Field<TextBox>(wizard, "aliasTextBox");
+                alias.Text = "Wizard/Voice";
+                steps.Next();
+                Assert.Same(steps.Pages[1], steps.Page);
                 alias.Text = "Wizard Voice";
                 steps.Next();
                 Button record = MainWindow.Field<Button>(wizard, "recordButton");
@@ -120,6 +123,24 @@ namespace VoiceChanger.Tests
             PresetContainer.Instance.DeletePreset(id);
             Assert.False(File.Exists(file));
             Assert.Null(PresetContainer.Instance.GetPreset(id));
+        }
+
+        // The voice editor (ParameterContainer, as EditPreset opens it): it shows the relative timbre shift, takes a
+        // ticked option into the voice, and Enter is OK.
+        [Fact]
+        public void TheVoiceEditorKeepsItsOptionsAndTakesEnterAsOk()
+        {
+            PresetItem voice = PresetContainer.Instance.GetPreset(CreateUserPreset("Edited", 1f, 0f)).Clone();
+            voice.RelativeTimbreShift = true;
+            using (var dialog = new ParameterContainer { Preset = voice })
+            {
+                dialog.Show();
+                Assert.True(MainWindow.Field<CheckBox>(dialog, "checkRelativeTimbreShift").Checked);
+                MainWindow.Field<CheckBox>(dialog, "checkNoTimbreStrength").Checked = true;
+                Assert.True(voice.NoTimbreStrength);
+                MainWindow.Call(dialog, "ProcessDialogKey", Keys.Enter);
+                Assert.Equal(DialogResult.OK, dialog.DialogResult);
+            }
         }
 
         [Fact]
