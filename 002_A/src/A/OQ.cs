@@ -109,48 +109,48 @@ namespace A {
         public const int RY = 0;
 
         [DllImport("winmm", EntryPoint = "mmioClose")]
-        public static extern int MY(IntPtr MY, int YY);
+        public static extern int mmioClose(IntPtr hmmio, int wFlags);
 
         [DllImport("winmm", EntryPoint = "mmioDescend")]
-        public static extern int YY(IntPtr MY, ref UQ YY, ref UQ SY, int PY);
+        public static extern int mmioDescend(IntPtr hmmio, ref UQ lpck, ref UQ lpckParent, int wFlags);
 
         /// <summary>
         /// This overload takes the parent chunk as a plain int, so 0 can be passed when there is no
         /// parent chunk.
         /// </summary>
         [DllImport("winmm", EntryPoint = "mmioDescend")]
-        public static extern int MY(IntPtr MY, ref UQ YY, int SY, int PY);
+        public static extern int mmioDescend(IntPtr hmmio, ref UQ lpck, int lpckParent, int wFlags);
 
         [DllImport("winmm", CharSet = CharSet.Auto, EntryPoint = "mmioOpen")]
-        public static extern IntPtr MY(string MY, IntPtr YY, int SY);
+        public static extern IntPtr mmioOpen(string szFilename, IntPtr lpmmioinfo, int dwOpenFlags);
 
         [DllImport("winmm", EntryPoint = "mmioRead")]
-        public static extern int MY(IntPtr MY, IntPtr YY, int SY);
+        public static extern int mmioRead(IntPtr hmmio, IntPtr pch, int cch);
 
         [DllImport("winmm", EntryPoint = "mmioWrite")]
-        public static extern int YY(IntPtr MY, IntPtr YY, int SY);
+        public static extern int mmioWrite(IntPtr hmmio, IntPtr pch, int cch);
 
         /// <summary>
         /// Reads raw bytes straight into a QQ. The byte count passed should match the packed
         /// 18-byte size.
         /// </summary>
         [DllImport("winmm", EntryPoint = "mmioRead")]
-        public static extern int MY(IntPtr MY, ref QQ YY, int SY);
+        public static extern int mmioRead(IntPtr hmmio, ref QQ pch, int cch);
 
         [DllImport("winmm", EntryPoint = "mmioWrite")]
-        public static extern int YY(IntPtr MY, ref QQ YY, int SY);
+        public static extern int mmioWrite(IntPtr hmmio, ref QQ pch, int cch);
 
         [DllImport("winmm", EntryPoint = "mmioSeek")]
-        public static extern int MY(IntPtr MY, int YY, int SY);
+        public static extern int mmioSeek(IntPtr hmmio, int lOffset, int iOrigin);
 
         [DllImport("winmm", CharSet = CharSet.Auto, EntryPoint = "mmioStringToFOURCC")]
-        public static extern int MY([MarshalAs(UnmanagedType.LPTStr)] string MY, int YY);
+        public static extern int mmioStringToFOURCC([MarshalAs(UnmanagedType.LPTStr)] string sz, int uFlags);
 
         [DllImport("winmm", EntryPoint = "mmioAscend")]
-        public static extern int MY(IntPtr MY, ref UQ YY, int SY);
+        public static extern int mmioAscend(IntPtr hmmio, ref UQ lpck, int wFlags);
 
         [DllImport("winmm", EntryPoint = "mmioCreateChunk")]
-        public static extern int YY(IntPtr MY, ref UQ YY, int SY);
+        public static extern int mmioCreateChunk(IntPtr hmmio, ref UQ lpck, int wFlags);
 
         /// <summary>
         /// Private constructor, because the class holds only constants, nested types and static
