@@ -13,19 +13,19 @@ namespace A {
         /// </summary>
         [StructLayout(LayoutKind.Sequential, Pack = 2)]
         public struct QQ {
-            public short MY;
+            public short wFormatTag;
 
-            public short YY;
+            public short nChannels;
 
-            public int dvc;
+            public int nSamplesPerSec;
 
-            public int dvd;
+            public int nAvgBytesPerSec;
 
-            public short SY;
+            public short nBlockAlign;
 
-            public short PY;
+            public short wBitsPerSample;
 
-            public short KY;
+            public short cbSize;
         }
 
         /// <summary>
