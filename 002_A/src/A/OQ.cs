@@ -33,15 +33,15 @@ namespace A {
         /// calls.
         /// </summary>
         public struct UQ {
-            public int MY;
+            public int ckid;
 
-            public int YY;
+            public int cksize;
 
-            public int SY;
+            public int fccType;
 
-            public int PY;
+            public int dwDataOffset;
 
-            public int KY;
+            public int dwFlags;
         }
 
         public struct ZQ {
