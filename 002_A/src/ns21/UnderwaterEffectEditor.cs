@@ -29,7 +29,7 @@ namespace ns21
         /// </summary>
         private PostEffect postEffect_1;
         /// <summary>
-        /// True only while method_0 refills the list; the size handler then skips writing the
+        /// True only while FillBubbleSizes refills the list; the size handler then skips writing the
         /// effect.
         /// </summary>
         private bool bool_0;
@@ -59,7 +59,7 @@ namespace ns21
             // Must run before the size match below, since it adds the items and selects Medium
             // with the flag set. If the level matches none of the three values, Medium stays
             // selected and the effect is left unchanged.
-            this.method_0();
+            this.FillBubbleSizes();
             // Exact float comparison, so only the three values the list itself writes are
             // recognised. Here the flag is clear, so selecting Small or Large fires the handler
             // and re-sends the same level.
@@ -281,7 +281,7 @@ namespace ns21
             ResourceLoader.load_resources(this);
         }
 
-        private void method_0()
+        private void FillBubbleSizes()
         {
             // Clear and the SelectedIndex assignment can both raise SelectedIndexChanged; the flag
             // stops those events from overwriting the effect's size.
