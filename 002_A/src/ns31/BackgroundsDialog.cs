@@ -45,7 +45,7 @@ namespace ns31
         private CheckBox buttonPreview;
         private Timer previewTimer;
 
-        public BackgroundTree GClass107_0
+        public BackgroundTree BackgroundsTree
         {
             get
             {

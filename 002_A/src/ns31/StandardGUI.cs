@@ -281,7 +281,7 @@ namespace ns31
 		{
 			get
 			{
-				return this.backgroundsDialog.GClass107_0;
+				return this.backgroundsDialog.BackgroundsTree;
 			}
 		}
 	
@@ -714,7 +714,7 @@ namespace ns31
 	
 		public void SetBackgroundsContextMenu(ContextMenuStrip menu)
 		{
-			this.backgroundsDialog.GClass107_0.ContextMenuStrip = menu;
+			this.backgroundsDialog.BackgroundsTree.ContextMenuStrip = menu;
 		}
 	
 		/// <summary>
@@ -1326,7 +1326,7 @@ namespace ns31
 					this.backgroundsDialog.BackgroundTitle = backgroundItem.GetLocalizedName();
 					this.backgroundsDialog.Description = backgroundItem.GetLocalizedDescription();
 					this.backgroundsDialog.ProductName = backgroundItem.GetLocalizedProductName();
-					BackgroundLibrary.Class18_0.method_0(this.backgroundsDialog.GClass107_0, backgroundItem);
+					BackgroundLibrary.Class18_0.method_0(this.backgroundsDialog.BackgroundsTree, backgroundItem);
 				}
 			}
 		}
