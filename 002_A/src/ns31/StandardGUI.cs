@@ -273,7 +273,7 @@ namespace ns31
 		{
 			get
 			{
-				return this.soundEffectsDialog.GClass107_0;
+				return this.soundEffectsDialog.EffectsTree;
 			}
 		}
 	
@@ -709,7 +709,7 @@ namespace ns31
 	
 		public void SetSoundEffectsContextMenu(ContextMenuStrip menu)
 		{
-			this.soundEffectsDialog.GClass107_0.ContextMenuStrip = menu;
+			this.soundEffectsDialog.EffectsTree.ContextMenuStrip = menu;
 		}
 	
 		public void SetBackgroundsContextMenu(ContextMenuStrip menu)
@@ -1440,7 +1440,7 @@ namespace ns31
 					this.soundEffectsDialog.EffectDescription = soundEffectItem.String_1;
 					AddOnEntry addOnEntry = AddOnCatalog.GClass125_0.method_15(soundEffectItem);
 					this.soundEffectsDialog.ProductName = addOnEntry.GetLocalizedName();
-					AddOnCatalog.GClass125_0.SelectMorphTreeItem(this.soundEffectsDialog.GClass107_0, soundEffectItem);
+					AddOnCatalog.GClass125_0.SelectMorphTreeItem(this.soundEffectsDialog.EffectsTree, soundEffectItem);
 				}
 			}
 		}
