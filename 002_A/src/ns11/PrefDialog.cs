@@ -85,7 +85,7 @@ namespace ns11
 			set
 			{
 				this.prefsSoundControl1.GClass17_0 = value;
-				this.prefsDeviceControl.GClass17_0 = value;
+				this.prefsDeviceControl.AudioEngine = value;
 				this.prefsKeyMapping.GClass17_0 = value;
 				this.prefsKeyMapping.MorphFormHost = (VoiceMorphForm)base.Owner;
 			}

@@ -3,7 +3,7 @@
  * the entries that match the saved settings, and writes the user's choices back to the shared
  * AppSettings2.GClass74_0 object when DoPersist is called. The Boolean_5 setting decides whether
  * devices are matched by String_0 or by Guid_0, and DoPersist uses the same flag to pick which
- * field it stores. The device lists stay empty until the GClass17_0 setter supplies an engine, so
+ * field it stores. The device lists stay empty until the AudioEngine setter supplies an engine, so
  * that setter must run before the panel is shown or saved. The remaining handlers open the system
  * volume tools or a help page in a browser.
  */
@@ -40,7 +40,7 @@ namespace ns37
 		private System.Windows.Forms.ComboBox comboBoxChannels;
 		private IContainer components;
 		/// <summary>
-		/// Stays null until GClass17_0 is set, and while it is null FillDeviceLists leaves every
+		/// Stays null until AudioEngine is set, and while it is null FillDeviceLists leaves every
 		/// combo box empty or unselected.
 		/// </summary>
 		private AudioEngine audioEngine;
@@ -59,7 +59,7 @@ namespace ns37
 		/// Assigning an engine refills both lists at once and reads the current Boolean_5 to choose
 		/// between name and Guid matching.
 		/// </summary>
-		public AudioEngine GClass17_0
+		public AudioEngine AudioEngine
 		{ set { this.audioEngine = value; this.FillDeviceLists(AppSettings2.GClass74_0.Boolean_5); } }
 
 		private void FillDeviceLists(bool useDeviceNames)
