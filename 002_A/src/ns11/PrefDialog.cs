@@ -84,9 +84,9 @@ namespace ns11
 		{
 			set
 			{
-				this.prefsSoundControl1.GClass17_0 = value;
+				this.prefsSoundControl1.AudioEngine = value;
 				this.prefsDeviceControl.AudioEngine = value;
-				this.prefsKeyMapping.GClass17_0 = value;
+				this.prefsKeyMapping.AudioEngine = value;
 				this.prefsKeyMapping.MorphFormHost = (VoiceMorphForm)base.Owner;
 			}
 		}
