@@ -696,7 +696,7 @@ namespace ns11
             // learningControl1
             // 
             resources.ApplyResources(this.learningControl1, "learningControl1");
-            this.learningControl1.GClass17_0 = null;
+            this.learningControl1.AudioEngine = null;
             this.learningControl1.Name = "learningControl1";
             this.learningControl1.ProfileItems = ((System.Collections.ArrayList)(resources.GetObject("learningControl1.Presets")));
             this.learningControl1.Profile = null;
@@ -1201,7 +1201,7 @@ namespace ns11
             info.UniqueID = Guid.NewGuid().ToString();
             this.learningControl1.Profile = info;
             this.learningControl1.ProfileItems = ns30.AudioEngine.GClass120_0.ArrayList_0;
-            this.learningControl1.GClass17_0 = this.AudioHandler;
+            this.learningControl1.AudioEngine = this.AudioHandler;
             this.learningControl1.StartProcessing();
         }
 
