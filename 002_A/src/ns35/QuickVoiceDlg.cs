@@ -458,7 +458,7 @@ namespace ns35
 		{
 			using (ToggleKeyDlg keyDlg = new ToggleKeyDlg())
 			{
-			keyDlg.GClass17_0 = this.audioEngine;
+			keyDlg.Joystick = this.audioEngine;
 			keyDlg.KeyText = keyText;
 			if (DialogResult.OK != keyDlg.ShowDialog(this))
 			{

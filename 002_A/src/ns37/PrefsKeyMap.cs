@@ -135,7 +135,7 @@ namespace ns37
 		{
 			using (ToggleKeyDlg dlgKeyMapping = new ToggleKeyDlg())
 			{
-			dlgKeyMapping.GClass17_0 = this.audioEngine;
+			dlgKeyMapping.Joystick = this.audioEngine;
 			dlgKeyMapping.KeyText = currentKey;
 
 			if(DialogResult.OK != dlgKeyMapping.ShowDialog(this))
