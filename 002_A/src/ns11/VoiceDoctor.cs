@@ -765,7 +765,7 @@ namespace ns11
             this.morphVUMeter1.TraceColor = System.Drawing.Color.Gray;
             this.morphVUMeter1.FirstTraceValue = 0F;
             this.morphVUMeter1.Name = "morphVUMeter1";
-            this.morphVUMeter1.GEnum21_0 = PlotMode.const_0;
+            this.morphVUMeter1.Mode = PlotMode.const_0;
             this.morphVUMeter1.SecondTraceValue = 0F;
             this.toolTip1.SetToolTip(this.morphVUMeter1, resources.GetString("morphVUMeter1.ToolTip"));
             this.morphVUMeter1.Ceiling = 32000F;

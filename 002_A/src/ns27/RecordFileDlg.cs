@@ -700,7 +700,7 @@ namespace ns27
             this.vuRecord.Font = null;
             this.vuRecord.FirstTraceValue = 0f;
             this.vuRecord.Name = "vuRecord";
-            this.vuRecord.GEnum21_0 = PlotMode.const_0;
+            this.vuRecord.Mode = PlotMode.const_0;
             this.vuRecord.SecondTraceValue = 0f;
             this.vuRecord.Ceiling = 32000f;
             this.vuRecord.Background = null;

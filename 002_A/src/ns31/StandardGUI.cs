@@ -2330,7 +2330,7 @@ namespace ns31
 			this.morphVUMeter1.TraceColor = Color.DimGray;
 			this.morphVUMeter1.FirstTraceValue = 0f;
 			this.morphVUMeter1.Name = "morphVUMeter1";
-			this.morphVUMeter1.GEnum21_0 = PlotMode.const_0;
+			this.morphVUMeter1.Mode = PlotMode.const_0;
 			this.morphVUMeter1.SecondTraceValue = 0f;
 			this.morphVUMeter1.Ceiling = 32000f;
 			this.morphVUMeter1.Background = null;
