@@ -17,9 +17,9 @@ namespace ns21
 {
 	public class ChorusEffectEditor : Form
 	{
-		private PostEffect postEffect_0;
+		private PostEffect editedEffect;
 
-		private PostEffect postEffect_1;
+		private PostEffect originalEffect;
 
 		private GroupBox groupBox1;
 
@@ -45,36 +45,36 @@ namespace ns21
 
 		private Label labelBalanceSecond;
 
-		private ToolTip toolTip_0;
+		private ToolTip toolTip;
 
-		private IContainer icontainer_0;
+		private IContainer components;
 
 		public ChorusEffectEditor(PostEffect effect)
 		{
 			this.InitializeComponent();
-			this.postEffect_0 = effect;
-			this.postEffect_1 = effect.Clone();
+			this.editedEffect = effect;
+			this.originalEffect = effect.Clone();
 			// DelayTime is truncated to hundredths and kept at least 1, which matches the slider's
 			// Minimum. For example, 0.057 gives 5.
-			this.trackDelay.Value = Math.Max((int)(this.postEffect_0.DelayTime * 100f), 1);
+			this.trackDelay.Value = Math.Max((int)(this.editedEffect.DelayTime * 100f), 1);
 			// This is the dry share of the total level. For example, dry 0.3 and wet 0.7 give 0.3,
 			// so the slider is set to 3.
-			float num = this.postEffect_0.DryLevel / (this.postEffect_0.WetLevel + this.postEffect_0.DryLevel);
+			float num = this.editedEffect.DryLevel / (this.editedEffect.WetLevel + this.editedEffect.DryLevel);
 			this.trackBalance.Value = (int)(10f * num);
 		}
 
 		protected override void Dispose(bool disposing)
 		{
-			if (disposing && this.icontainer_0 != null)
+			if (disposing && this.components != null)
 			{
-				this.icontainer_0.Dispose();
+				this.components.Dispose();
 			}
 			base.Dispose(disposing);
 		}
 
 		private void InitializeComponent()
 		{
-			this.icontainer_0 = new Container();
+			this.components = new Container();
 			ComponentResourceManager componentResourceManager = new ComponentResourceManager(typeof(ChorusEffectEditor));
 			this.groupBox1 = new GroupBox();
 			this.labelBalanceSecond = new Label();
@@ -88,7 +88,7 @@ namespace ns21
 			this.btnOK = new Button();
 			this.btnCancel = new Button();
 			this.imageChorus = new PictureBox();
-			this.toolTip_0 = new ToolTip(this.icontainer_0);
+			this.toolTip = new ToolTip(this.components);
 			this.groupBox1.SuspendLayout();
 			((ISupportInitialize)this.trackBalance).BeginInit();
 			((ISupportInitialize)this.trackDelay).BeginInit();
@@ -110,27 +110,27 @@ namespace ns21
 			this.groupBox1.Font = null;
 			this.groupBox1.Name = "groupBox1";
 			this.groupBox1.TabStop = false;
-			this.toolTip_0.SetToolTip(this.groupBox1, componentResourceManager.GetString("groupBox1.ToolTip"));
+			this.toolTip.SetToolTip(this.groupBox1, componentResourceManager.GetString("groupBox1.ToolTip"));
 			this.labelBalanceSecond.AccessibleDescription = null;
 			this.labelBalanceSecond.AccessibleName = null;
 			componentResourceManager.ApplyResources(this.labelBalanceSecond, "labelBalanceSecond");
 			this.labelBalanceSecond.Name = "labelBalanceSecond";
-			this.toolTip_0.SetToolTip(this.labelBalanceSecond, componentResourceManager.GetString("labelBalanceSecond.ToolTip"));
+			this.toolTip.SetToolTip(this.labelBalanceSecond, componentResourceManager.GetString("labelBalanceSecond.ToolTip"));
 			this.labelLongDelay.AccessibleDescription = null;
 			this.labelLongDelay.AccessibleName = null;
 			componentResourceManager.ApplyResources(this.labelLongDelay, "labelLongDelay");
 			this.labelLongDelay.Name = "labelLongDelay";
-			this.toolTip_0.SetToolTip(this.labelLongDelay, componentResourceManager.GetString("labelLongDelay.ToolTip"));
+			this.toolTip.SetToolTip(this.labelLongDelay, componentResourceManager.GetString("labelLongDelay.ToolTip"));
 			this.labelBalanceFirst.AccessibleDescription = null;
 			this.labelBalanceFirst.AccessibleName = null;
 			componentResourceManager.ApplyResources(this.labelBalanceFirst, "labelBalanceFirst");
 			this.labelBalanceFirst.Name = "labelBalanceFirst";
-			this.toolTip_0.SetToolTip(this.labelBalanceFirst, componentResourceManager.GetString("labelBalanceFirst.ToolTip"));
+			this.toolTip.SetToolTip(this.labelBalanceFirst, componentResourceManager.GetString("labelBalanceFirst.ToolTip"));
 			this.labelShortDelay.AccessibleDescription = null;
 			this.labelShortDelay.AccessibleName = null;
 			componentResourceManager.ApplyResources(this.labelShortDelay, "labelShortDelay");
 			this.labelShortDelay.Name = "labelShortDelay";
-			this.toolTip_0.SetToolTip(this.labelShortDelay, componentResourceManager.GetString("labelShortDelay.ToolTip"));
+			this.toolTip.SetToolTip(this.labelShortDelay, componentResourceManager.GetString("labelShortDelay.ToolTip"));
 			this.trackBalance.AccessibleDescription = null;
 			this.trackBalance.AccessibleName = null;
 			componentResourceManager.ApplyResources(this.trackBalance, "trackBalance");
@@ -138,19 +138,19 @@ namespace ns21
 			this.trackBalance.Font = null;
 			this.trackBalance.LargeChange = 1;
 			this.trackBalance.Name = "trackBalance";
-			this.toolTip_0.SetToolTip(this.trackBalance, componentResourceManager.GetString("trackBalance.ToolTip"));
+			this.toolTip.SetToolTip(this.trackBalance, componentResourceManager.GetString("trackBalance.ToolTip"));
 			this.trackBalance.Value = 5;
 			this.trackBalance.Scroll += new EventHandler(this.trackBalance_Scroll);
 			this.labelBalance.AccessibleDescription = null;
 			this.labelBalance.AccessibleName = null;
 			componentResourceManager.ApplyResources(this.labelBalance, "labelBalance");
 			this.labelBalance.Name = "labelBalance";
-			this.toolTip_0.SetToolTip(this.labelBalance, componentResourceManager.GetString("labelBalance.ToolTip"));
+			this.toolTip.SetToolTip(this.labelBalance, componentResourceManager.GetString("labelBalance.ToolTip"));
 			this.labelDelay.AccessibleDescription = null;
 			this.labelDelay.AccessibleName = null;
 			componentResourceManager.ApplyResources(this.labelDelay, "labelDelay");
 			this.labelDelay.Name = "labelDelay";
-			this.toolTip_0.SetToolTip(this.labelDelay, componentResourceManager.GetString("labelDelay.ToolTip"));
+			this.toolTip.SetToolTip(this.labelDelay, componentResourceManager.GetString("labelDelay.ToolTip"));
 			this.trackDelay.AccessibleDescription = null;
 			this.trackDelay.AccessibleName = null;
 			componentResourceManager.ApplyResources(this.trackDelay, "trackDelay");
@@ -160,7 +160,7 @@ namespace ns21
 			this.trackDelay.Maximum = 25;
 			this.trackDelay.Minimum = 1;
 			this.trackDelay.Name = "trackDelay";
-			this.toolTip_0.SetToolTip(this.trackDelay, componentResourceManager.GetString("trackDelay.ToolTip"));
+			this.toolTip.SetToolTip(this.trackDelay, componentResourceManager.GetString("trackDelay.ToolTip"));
 			this.trackDelay.Value = 5;
 			this.trackDelay.Scroll += new EventHandler(this.trackDelay_Scroll);
 			this.btnOK.AccessibleDescription = null;
@@ -170,7 +170,7 @@ namespace ns21
 			this.btnOK.DialogResult = DialogResult.OK;
 			this.btnOK.Font = null;
 			this.btnOK.Name = "btnOK";
-			this.toolTip_0.SetToolTip(this.btnOK, componentResourceManager.GetString("btnOK.ToolTip"));
+			this.toolTip.SetToolTip(this.btnOK, componentResourceManager.GetString("btnOK.ToolTip"));
 			this.btnOK.Click += new EventHandler(this.btnOK_Click);
 			this.btnCancel.AccessibleDescription = null;
 			this.btnCancel.AccessibleName = null;
@@ -179,7 +179,7 @@ namespace ns21
 			this.btnCancel.DialogResult = DialogResult.Cancel;
 			this.btnCancel.Font = null;
 			this.btnCancel.Name = "btnCancel";
-			this.toolTip_0.SetToolTip(this.btnCancel, componentResourceManager.GetString("btnCancel.ToolTip"));
+			this.toolTip.SetToolTip(this.btnCancel, componentResourceManager.GetString("btnCancel.ToolTip"));
 			this.imageChorus.AccessibleDescription = null;
 			this.imageChorus.AccessibleName = null;
 			componentResourceManager.ApplyResources(this.imageChorus, "imageChorus");
@@ -188,7 +188,7 @@ namespace ns21
 			this.imageChorus.ImageLocation = null;
 			this.imageChorus.Name = "imageChorus";
 			this.imageChorus.TabStop = false;
-			this.toolTip_0.SetToolTip(this.imageChorus, componentResourceManager.GetString("imageChorus.ToolTip"));
+			this.toolTip.SetToolTip(this.imageChorus, componentResourceManager.GetString("imageChorus.ToolTip"));
 			base.AcceptButton = this.btnOK;
 			base.AccessibleDescription = null;
 			base.AccessibleName = null;
@@ -207,7 +207,7 @@ namespace ns21
 			base.MinimizeBox = false;
 			base.Name = "ChorusEffectEditor";
 			base.ShowInTaskbar = false;
-			this.toolTip_0.SetToolTip(this, componentResourceManager.GetString("$this.ToolTip"));
+			this.toolTip.SetToolTip(this, componentResourceManager.GetString("$this.ToolTip"));
 			base.Closed += new EventHandler(this.ChorusEffectEditor_Closed);
 			base.HelpRequested += new HelpEventHandler(this.ChorusEffectEditor_HelpRequested);
 			this.groupBox1.ResumeLayout(false);
@@ -225,27 +225,27 @@ namespace ns21
 		private void trackDelay_Scroll(object sender, EventArgs e)
 		{
 			// The slider range 1 to 25 gives 0.01 to 0.25.
-			this.postEffect_0.DelayTime = (float)this.trackDelay.Value / 100f;
-			QB.Instance.MY(this.postEffect_0);
+			this.editedEffect.DelayTime = (float)this.trackDelay.Value / 100f;
+			QB.Instance.MY(this.editedEffect);
 		}
 
 		private void trackBalance_Scroll(object sender, EventArgs e)
 		{
 			// Dry and wet always add up to 1. For example, slider value 3 gives dry 0.3 and wet
 			// 0.7.
-			this.postEffect_0.DryLevel = (float)this.trackBalance.Value / 10f;
-			this.postEffect_0.WetLevel = (float)(10 - this.trackBalance.Value) / 10f;
-			QB.Instance.MY(this.postEffect_0);
+			this.editedEffect.DryLevel = (float)this.trackBalance.Value / 10f;
+			this.editedEffect.WetLevel = (float)(10 - this.trackBalance.Value) / 10f;
+			QB.Instance.MY(this.editedEffect);
 		}
 
 		private void ChorusEffectEditor_Closed(object sender, EventArgs e)
 		{
 			if (DialogResult.Cancel == base.DialogResult)
 			{
-				this.postEffect_0.DelayTime = this.postEffect_1.DelayTime;
-				this.postEffect_0.DryLevel = this.postEffect_1.DryLevel;
-				this.postEffect_0.WetLevel = this.postEffect_1.WetLevel;
-				QB.Instance.MY(this.postEffect_0);
+				this.editedEffect.DelayTime = this.originalEffect.DelayTime;
+				this.editedEffect.DryLevel = this.originalEffect.DryLevel;
+				this.editedEffect.WetLevel = this.originalEffect.WetLevel;
+				QB.Instance.MY(this.editedEffect);
 			}
 		}
 
