@@ -32,12 +32,12 @@ namespace ns21
 		/// <summary>
 		/// The effect handed in by the caller, changed in place, so the caller sees every edit.
 		/// </summary>
-		private PostEffect postEffect_0;
+		private PostEffect editedEffect;
 
 		/// <summary>
 		/// A copy taken before any edit. It is read only when the dialog closes with Cancel.
 		/// </summary>
-		private PostEffect postEffect_1;
+		private PostEffect originalEffect;
 
 		private GroupBox groupBox1;
 
@@ -59,32 +59,32 @@ namespace ns21
 
 		private Label labelMajorReverb;
 
-		private ToolTip toolTip_0;
+		private ToolTip toolTip;
 
-		private IContainer icontainer_0;
+		private IContainer components;
 
 		public ReverbEffectEditor(PostEffect effect)
 		{
 			this.InitializeComponent();
-			this.postEffect_0 = effect;
+			this.editedEffect = effect;
 			// The clone has to come before the SelectedIndex assignments below, because those fire
 			// the change handler, which overwrites ReverbFactor.
-			this.postEffect_1 = effect.Clone();
+			this.originalEffect = effect.Clone();
 			this.comboPreset.Items.Add("Small Room");
 			this.comboPreset.Items.Add("Large Room");
 			this.comboPreset.Items.Add("Auditorium");
 			this.comboPreset.Items.Add("Cathedral");
 			// A factor other than 1 to 4 falls to index 0. Through the change handler, that
 			// rewrites the factor to 1 and applies it.
-			if (this.postEffect_0.ReverbFactor != 1f)
+			if (this.editedEffect.ReverbFactor != 1f)
 			{
-				if (this.postEffect_0.ReverbFactor != 2f)
+				if (this.editedEffect.ReverbFactor != 2f)
 				{
-					if (this.postEffect_0.ReverbFactor == 3f)
+					if (this.editedEffect.ReverbFactor == 3f)
 					{
 						this.comboPreset.SelectedIndex = 2;
 					}
-					else if (this.postEffect_0.ReverbFactor != 4f)
+					else if (this.editedEffect.ReverbFactor != 4f)
 					{
 						this.comboPreset.SelectedIndex = 0;
 					}
@@ -104,22 +104,22 @@ namespace ns21
 			}
 			// Mix is rounded half up to twentieths and capped at 10. For example, 0.25 gives 5.5,
 			// which truncates to 5, and 0.6 gives 12, which becomes 10.
-			int num = (int)(this.postEffect_0.Mix * 20f + 0.5);
+			int num = (int)(this.editedEffect.Mix * 20f + 0.5);
 			this.trackLevel.Value = Math.Min(num, 10);
 		}
 
 		protected override void Dispose(bool disposing)
 		{
-			if (disposing && this.icontainer_0 != null)
+			if (disposing && this.components != null)
 			{
-				this.icontainer_0.Dispose();
+				this.components.Dispose();
 			}
 			base.Dispose(disposing);
 		}
 
 		private void InitializeComponent()
 		{
-			this.icontainer_0 = new Container();
+			this.components = new Container();
 			ComponentResourceManager componentResourceManager = new ComponentResourceManager(typeof(ReverbEffectEditor));
 			this.groupBox1 = new GroupBox();
 			this.labelMajorReverb = new Label();
@@ -131,7 +131,7 @@ namespace ns21
 			this.btnCancel = new Button();
 			this.btnOK = new Button();
 			this.pictureReverb = new PictureBox();
-			this.toolTip_0 = new ToolTip(this.icontainer_0);
+			this.toolTip = new ToolTip(this.components);
 			this.groupBox1.SuspendLayout();
 			((ISupportInitialize)this.trackLevel).BeginInit();
 			((ISupportInitialize)this.pictureReverb).BeginInit();
@@ -150,17 +150,17 @@ namespace ns21
 			this.groupBox1.Font = null;
 			this.groupBox1.Name = "groupBox1";
 			this.groupBox1.TabStop = false;
-			this.toolTip_0.SetToolTip(this.groupBox1, componentResourceManager.GetString("groupBox1.ToolTip"));
+			this.toolTip.SetToolTip(this.groupBox1, componentResourceManager.GetString("groupBox1.ToolTip"));
 			this.labelMajorReverb.AccessibleDescription = null;
 			this.labelMajorReverb.AccessibleName = null;
 			componentResourceManager.ApplyResources(this.labelMajorReverb, "labelMajorReverb");
 			this.labelMajorReverb.Name = "labelMajorReverb";
-			this.toolTip_0.SetToolTip(this.labelMajorReverb, componentResourceManager.GetString("labelMajorReverb.ToolTip"));
+			this.toolTip.SetToolTip(this.labelMajorReverb, componentResourceManager.GetString("labelMajorReverb.ToolTip"));
 			this.labelWeakReverb.AccessibleDescription = null;
 			this.labelWeakReverb.AccessibleName = null;
 			componentResourceManager.ApplyResources(this.labelWeakReverb, "labelWeakReverb");
 			this.labelWeakReverb.Name = "labelWeakReverb";
-			this.toolTip_0.SetToolTip(this.labelWeakReverb, componentResourceManager.GetString("labelWeakReverb.ToolTip"));
+			this.toolTip.SetToolTip(this.labelWeakReverb, componentResourceManager.GetString("labelWeakReverb.ToolTip"));
 			this.trackLevel.AccessibleDescription = null;
 			this.trackLevel.AccessibleName = null;
 			componentResourceManager.ApplyResources(this.trackLevel, "trackLevel");
@@ -168,14 +168,14 @@ namespace ns21
 			this.trackLevel.Font = null;
 			this.trackLevel.LargeChange = 1;
 			this.trackLevel.Name = "trackLevel";
-			this.toolTip_0.SetToolTip(this.trackLevel, componentResourceManager.GetString("trackLevel.ToolTip"));
+			this.toolTip.SetToolTip(this.trackLevel, componentResourceManager.GetString("trackLevel.ToolTip"));
 			this.trackLevel.Value = 5;
 			this.trackLevel.Scroll += new EventHandler(this.trackLevel_Scroll);
 			this.labelStrength.AccessibleDescription = null;
 			this.labelStrength.AccessibleName = null;
 			componentResourceManager.ApplyResources(this.labelStrength, "labelStrength");
 			this.labelStrength.Name = "labelStrength";
-			this.toolTip_0.SetToolTip(this.labelStrength, componentResourceManager.GetString("labelStrength.ToolTip"));
+			this.toolTip.SetToolTip(this.labelStrength, componentResourceManager.GetString("labelStrength.ToolTip"));
 			this.comboPreset.AccessibleDescription = null;
 			this.comboPreset.AccessibleName = null;
 			componentResourceManager.ApplyResources(this.comboPreset, "comboPreset");
@@ -183,13 +183,13 @@ namespace ns21
 			this.comboPreset.DropDownStyle = ComboBoxStyle.DropDownList;
 			this.comboPreset.Font = null;
 			this.comboPreset.Name = "comboPreset";
-			this.toolTip_0.SetToolTip(this.comboPreset, componentResourceManager.GetString("comboPreset.ToolTip"));
+			this.toolTip.SetToolTip(this.comboPreset, componentResourceManager.GetString("comboPreset.ToolTip"));
 			this.comboPreset.SelectedIndexChanged += new EventHandler(this.comboPreset_SelectedIndexChanged);
 			this.lblPreset.AccessibleDescription = null;
 			this.lblPreset.AccessibleName = null;
 			componentResourceManager.ApplyResources(this.lblPreset, "lblPreset");
 			this.lblPreset.Name = "lblPreset";
-			this.toolTip_0.SetToolTip(this.lblPreset, componentResourceManager.GetString("lblPreset.ToolTip"));
+			this.toolTip.SetToolTip(this.lblPreset, componentResourceManager.GetString("lblPreset.ToolTip"));
 			this.btnCancel.AccessibleDescription = null;
 			this.btnCancel.AccessibleName = null;
 			componentResourceManager.ApplyResources(this.btnCancel, "btnCancel");
@@ -197,7 +197,7 @@ namespace ns21
 			this.btnCancel.DialogResult = DialogResult.Cancel;
 			this.btnCancel.Font = null;
 			this.btnCancel.Name = "btnCancel";
-			this.toolTip_0.SetToolTip(this.btnCancel, componentResourceManager.GetString("btnCancel.ToolTip"));
+			this.toolTip.SetToolTip(this.btnCancel, componentResourceManager.GetString("btnCancel.ToolTip"));
 			this.btnOK.AccessibleDescription = null;
 			this.btnOK.AccessibleName = null;
 			componentResourceManager.ApplyResources(this.btnOK, "btnOK");
@@ -205,7 +205,7 @@ namespace ns21
 			this.btnOK.DialogResult = DialogResult.OK;
 			this.btnOK.Font = null;
 			this.btnOK.Name = "btnOK";
-			this.toolTip_0.SetToolTip(this.btnOK, componentResourceManager.GetString("btnOK.ToolTip"));
+			this.toolTip.SetToolTip(this.btnOK, componentResourceManager.GetString("btnOK.ToolTip"));
 			this.btnOK.Click += new EventHandler(this.btnOK_Click);
 			this.pictureReverb.AccessibleDescription = null;
 			this.pictureReverb.AccessibleName = null;
@@ -216,7 +216,7 @@ namespace ns21
 			this.pictureReverb.ImageLocation = null;
 			this.pictureReverb.Name = "pictureReverb";
 			this.pictureReverb.TabStop = false;
-			this.toolTip_0.SetToolTip(this.pictureReverb, componentResourceManager.GetString("pictureReverb.ToolTip"));
+			this.toolTip.SetToolTip(this.pictureReverb, componentResourceManager.GetString("pictureReverb.ToolTip"));
 			base.AcceptButton = this.btnOK;
 			base.AccessibleDescription = null;
 			base.AccessibleName = null;
@@ -235,7 +235,7 @@ namespace ns21
 			base.MinimizeBox = false;
 			base.Name = "ReverbEffectEditor";
 			base.ShowInTaskbar = false;
-			this.toolTip_0.SetToolTip(this, componentResourceManager.GetString("$this.ToolTip"));
+			this.toolTip.SetToolTip(this, componentResourceManager.GetString("$this.ToolTip"));
 			base.Closed += new EventHandler(this.ReverbEffectEditor_Closed);
 			base.HelpRequested += new HelpEventHandler(this.ReverbEffectEditor_HelpRequested);
 			this.groupBox1.ResumeLayout(false);
@@ -251,7 +251,7 @@ namespace ns21
 			Assembly entryAssembly = Assembly.GetEntryAssembly();
 			// Starts from the snapshot's factor, so an index outside 0 to 3 writes that factor
 			// back and leaves the picture as it is.
-			float reverbFactor = this.postEffect_1.ReverbFactor;
+			float reverbFactor = this.originalEffect.ReverbFactor;
 			string text = string.Empty;
 			switch (this.comboPreset.SelectedIndex)
 			{
@@ -272,8 +272,8 @@ namespace ns21
 				reverbFactor = 4f;
 				break;
 			}
-			this.postEffect_0.ReverbFactor = reverbFactor;
-			QB.Instance.MY(this.postEffect_0);
+			this.editedEffect.ReverbFactor = reverbFactor;
+			QB.Instance.MY(this.editedEffect);
 			if (text != string.Empty)
 			{
 				using (Stream manifestResourceStream = entryAssembly.GetManifestResourceStream("ZalriDor.VoiceMorph.Resources." + text))
@@ -301,8 +301,8 @@ namespace ns21
 		{
 			// This is the inverse of the constructor's mapping. For example, slider value 5 gives
 			// a Mix of 0.25.
-			this.postEffect_0.Mix = (float)this.trackLevel.Value / 20f;
-			QB.Instance.MY(this.postEffect_0);
+			this.editedEffect.Mix = (float)this.trackLevel.Value / 20f;
+			QB.Instance.MY(this.editedEffect);
 		}
 
 		private void ReverbEffectEditor_Closed(object sender, EventArgs e)
@@ -310,9 +310,9 @@ namespace ns21
 			// Closing by the Cancel button, Escape or the close box all give Cancel here.
 			if (DialogResult.Cancel == base.DialogResult)
 			{
-				this.postEffect_0.ReverbFactor = this.postEffect_1.ReverbFactor;
-				this.postEffect_0.Mix = this.postEffect_1.Mix;
-				QB.Instance.MY(this.postEffect_0);
+				this.editedEffect.ReverbFactor = this.originalEffect.ReverbFactor;
+				this.editedEffect.Mix = this.originalEffect.Mix;
+				QB.Instance.MY(this.editedEffect);
 			}
 		}
 
