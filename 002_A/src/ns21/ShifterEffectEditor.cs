@@ -22,16 +22,16 @@ namespace ns21
         /// <summary>
         /// The caller's own effect object, changed in place by every slider move.
         /// </summary>
-        private PostEffect postEffect_0;
+        private PostEffect editedEffect;
         /// <summary>
         /// Snapshot taken before any edit; only its DistortionLevel is read, to undo on Cancel.
         /// </summary>
-        private PostEffect postEffect_1;
-        private IContainer icontainer_0;
+        private PostEffect originalEffect;
+        private IContainer components;
         private Label labelShifterUp;
         private Label labelShifterDown;
         private PictureBox pictureBox1;
-        private ToolTip toolTip_0;
+        private ToolTip toolTip;
         private Label labelRelativeShift;
         private TrackBar trackShfiterLevel;
         private GroupBox groupBox1;
@@ -42,10 +42,10 @@ namespace ns21
         public ShifterEffectEditor(PostEffect effect)
         {
             this.InitializeComponent();
-            this.postEffect_0 = effect;
-            this.postEffect_1 = effect.Clone();
+            this.editedEffect = effect;
+            this.originalEffect = effect.Clone();
             // Scales by 100 and truncates toward zero, so 0.25 gives 25.
-            int num = (int) (this.postEffect_0.DistortionLevel * 100f);
+            int num = (int) (this.editedEffect.DistortionLevel * 100f);
             // Clamped because TrackBar.Value rejects values outside Minimum and Maximum; a level
             // of 0.8 gives 80, stored as 50. Setting Value from code raises no Scroll event, so
             // nothing is sent to the engine yet.
@@ -57,27 +57,27 @@ namespace ns21
             // Scroll does not fire for this assignment, so the level is written and sent to the
             // engine explicitly below.
             this.trackShfiterLevel.Value = 0;
-            this.postEffect_0.DistortionLevel = 0f;
-            QB.Instance.MY(this.postEffect_0);
+            this.editedEffect.DistortionLevel = 0f;
+            QB.Instance.MY(this.editedEffect);
         }
 
         protected override void Dispose(bool disposing)
         {
-            if (disposing && (this.icontainer_0 != null))
+            if (disposing && (this.components != null))
             {
-                this.icontainer_0.Dispose();
+                this.components.Dispose();
             }
             base.Dispose(disposing);
         }
 
         private void InitializeComponent()
         {
-            this.icontainer_0 = new Container();
+            this.components = new Container();
             ComponentResourceManager resources = new ComponentResourceManager(typeof(ShifterEffectEditor));
             this.labelShifterUp = new Label();
             this.labelShifterDown = new Label();
             this.pictureBox1 = new PictureBox();
-            this.toolTip_0 = new ToolTip(this.icontainer_0);
+            this.toolTip = new ToolTip(this.components);
             this.labelRelativeShift = new Label();
             this.trackShfiterLevel = new TrackBar();
             this.groupBox1 = new GroupBox();
@@ -93,13 +93,13 @@ namespace ns21
             resources.ApplyResources(this.labelShifterUp, "labelShifterUp");
             this.labelShifterUp.FlatStyle = FlatStyle.System;
             this.labelShifterUp.Name = "labelShifterUp";
-            this.toolTip_0.SetToolTip(this.labelShifterUp, resources.GetString("labelShifterUp.ToolTip"));
+            this.toolTip.SetToolTip(this.labelShifterUp, resources.GetString("labelShifterUp.ToolTip"));
             this.labelShifterDown.AccessibleDescription = null;
             this.labelShifterDown.AccessibleName = null;
             resources.ApplyResources(this.labelShifterDown, "labelShifterDown");
             this.labelShifterDown.FlatStyle = FlatStyle.System;
             this.labelShifterDown.Name = "labelShifterDown";
-            this.toolTip_0.SetToolTip(this.labelShifterDown, resources.GetString("labelShifterDown.ToolTip"));
+            this.toolTip.SetToolTip(this.labelShifterDown, resources.GetString("labelShifterDown.ToolTip"));
             this.pictureBox1.AccessibleDescription = null;
             this.pictureBox1.AccessibleName = null;
             resources.ApplyResources(this.pictureBox1, "pictureBox1");
@@ -108,13 +108,13 @@ namespace ns21
             this.pictureBox1.ImageLocation = null;
             this.pictureBox1.Name = "pictureBox1";
             this.pictureBox1.TabStop = false;
-            this.toolTip_0.SetToolTip(this.pictureBox1, resources.GetString("pictureBox1.ToolTip"));
+            this.toolTip.SetToolTip(this.pictureBox1, resources.GetString("pictureBox1.ToolTip"));
             this.labelRelativeShift.AccessibleDescription = null;
             this.labelRelativeShift.AccessibleName = null;
             resources.ApplyResources(this.labelRelativeShift, "labelRelativeShift");
             this.labelRelativeShift.FlatStyle = FlatStyle.System;
             this.labelRelativeShift.Name = "labelRelativeShift";
-            this.toolTip_0.SetToolTip(this.labelRelativeShift, resources.GetString("labelRelativeShift.ToolTip"));
+            this.toolTip.SetToolTip(this.labelRelativeShift, resources.GetString("labelRelativeShift.ToolTip"));
             this.trackShfiterLevel.AccessibleDescription = null;
             this.trackShfiterLevel.AccessibleName = null;
             resources.ApplyResources(this.trackShfiterLevel, "trackShfiterLevel");
@@ -124,7 +124,7 @@ namespace ns21
             this.trackShfiterLevel.Minimum = -50;
             this.trackShfiterLevel.Name = "trackShfiterLevel";
             this.trackShfiterLevel.TickFrequency = 5;
-            this.toolTip_0.SetToolTip(this.trackShfiterLevel, resources.GetString("trackShfiterLevel.ToolTip"));
+            this.toolTip.SetToolTip(this.trackShfiterLevel, resources.GetString("trackShfiterLevel.ToolTip"));
             this.trackShfiterLevel.Scroll += new EventHandler(this.trackShfiterLevel_Scroll);
             this.groupBox1.AccessibleDescription = null;
             this.groupBox1.AccessibleName = null;
@@ -139,14 +139,14 @@ namespace ns21
             this.groupBox1.Font = null;
             this.groupBox1.Name = "groupBox1";
             this.groupBox1.TabStop = false;
-            this.toolTip_0.SetToolTip(this.groupBox1, resources.GetString("groupBox1.ToolTip"));
+            this.toolTip.SetToolTip(this.groupBox1, resources.GetString("groupBox1.ToolTip"));
             this.buttonReset.AccessibleDescription = null;
             this.buttonReset.AccessibleName = null;
             resources.ApplyResources(this.buttonReset, "buttonReset");
             this.buttonReset.BackgroundImage = null;
             this.buttonReset.Font = null;
             this.buttonReset.Name = "buttonReset";
-            this.toolTip_0.SetToolTip(this.buttonReset, resources.GetString("buttonReset.ToolTip"));
+            this.toolTip.SetToolTip(this.buttonReset, resources.GetString("buttonReset.ToolTip"));
             this.buttonReset.UseVisualStyleBackColor = true;
             this.buttonReset.Click += new EventHandler(this.buttonReset_Click);
             this.btnCancel.AccessibleDescription = null;
@@ -156,7 +156,7 @@ namespace ns21
             this.btnCancel.DialogResult = DialogResult.Cancel;
             this.btnCancel.Font = null;
             this.btnCancel.Name = "btnCancel";
-            this.toolTip_0.SetToolTip(this.btnCancel, resources.GetString("btnCancel.ToolTip"));
+            this.toolTip.SetToolTip(this.btnCancel, resources.GetString("btnCancel.ToolTip"));
             this.btnOK.AccessibleDescription = null;
             this.btnOK.AccessibleName = null;
             resources.ApplyResources(this.btnOK, "btnOK");
@@ -164,7 +164,7 @@ namespace ns21
             this.btnOK.DialogResult = DialogResult.OK;
             this.btnOK.Font = null;
             this.btnOK.Name = "btnOK";
-            this.toolTip_0.SetToolTip(this.btnOK, resources.GetString("btnOK.ToolTip"));
+            this.toolTip.SetToolTip(this.btnOK, resources.GetString("btnOK.ToolTip"));
             base.AcceptButton = this.btnOK;
             this.AccessibleDescription = null;
             this.AccessibleName = null;
@@ -185,7 +185,7 @@ namespace ns21
             base.Name = "ShifterEffectEditor";
             base.ShowInTaskbar = false;
             base.SizeGripStyle = SizeGripStyle.Hide;
-            this.toolTip_0.SetToolTip(this, resources.GetString("$this.ToolTip"));
+            this.toolTip.SetToolTip(this, resources.GetString("$this.ToolTip"));
             base.FormClosed += new FormClosedEventHandler(this.ShifterEffectEditor_FormClosed);
             base.HelpRequested += new HelpEventHandler(this.ShifterEffectEditor_HelpRequested);
             ((ISupportInitialize) this.pictureBox1).EndInit();
@@ -202,8 +202,8 @@ namespace ns21
             // Cancel. The restored level is not re-sent to the engine here.
             if (DialogResult.Cancel == base.DialogResult)
             {
-                this.postEffect_0.DistortionLevel = this.postEffect_1.DistortionLevel;
-                QB.Instance.MY(this.postEffect_0);
+                this.editedEffect.DistortionLevel = this.originalEffect.DistortionLevel;
+                QB.Instance.MY(this.editedEffect);
             }
         }
 
@@ -230,8 +230,8 @@ namespace ns21
         private void trackShfiterLevel_Scroll(object sender, EventArgs e)
         {
             // Inverse of the constructor's scaling: slider 25 becomes 0.25.
-            this.postEffect_0.DistortionLevel = ((float) this.trackShfiterLevel.Value) / 100f;
-            QB.Instance.MY(this.postEffect_0);
+            this.editedEffect.DistortionLevel = ((float) this.trackShfiterLevel.Value) / 100f;
+            QB.Instance.MY(this.editedEffect);
         }
     }
 }
