@@ -23,19 +23,19 @@ namespace ns21
         /// <summary>
         /// The caller's effect, edited in place by every control.
         /// </summary>
-        private PostEffect postEffect_0;
+        private PostEffect editedEffect;
         /// <summary>
         /// Snapshot used only to restore size, speed and intensity on Cancel.
         /// </summary>
-        private PostEffect postEffect_1;
+        private PostEffect originalEffect;
         /// <summary>
         /// True only while FillBubbleSizes refills the list; the size handler then skips writing the
         /// effect.
         /// </summary>
-        private bool bool_0;
-        private IContainer icontainer_0;
+        private bool fillingSizes;
+        private IContainer components;
         private Label labelBubbleRate;
-        private ToolTip toolTip_0;
+        private ToolTip toolTip;
         private ComboBox comboBubbleSize;
         private Label labelBubbleSize;
         private Button btnOK;
@@ -53,9 +53,9 @@ namespace ns21
         public UnderwaterEffectEditor(PostEffect effect)
         {
             this.InitializeComponent();
-            this.postEffect_0 = effect;
-            this.postEffect_1 = effect.Clone();
-            this.bool_0 = false;
+            this.editedEffect = effect;
+            this.originalEffect = effect.Clone();
+            this.fillingSizes = false;
             // Must run before the size match below, since it adds the items and selects Medium
             // with the flag set. If the level matches none of the three values, Medium stays
             // selected and the effect is left unchanged.
@@ -63,66 +63,66 @@ namespace ns21
             // Exact float comparison, so only the three values the list itself writes are
             // recognised. Here the flag is clear, so selecting Small or Large fires the handler
             // and re-sends the same level.
-            if (this.postEffect_0.DistortionLevel == 0.25f)
+            if (this.editedEffect.DistortionLevel == 0.25f)
             {
                 this.comboBubbleSize.SelectedIndex = 0;
             }
-            else if (this.postEffect_0.DistortionLevel == 0.5f)
+            else if (this.editedEffect.DistortionLevel == 0.5f)
             {
                 this.comboBubbleSize.SelectedIndex = 1;
             }
-            else if (this.postEffect_0.DistortionLevel == 0.75f)
+            else if (this.editedEffect.DistortionLevel == 0.75f)
             {
                 this.comboBubbleSize.SelectedIndex = 2;
             }
             // Adding 0.5 before the cast rounds to nearest: DelayTime 0.36 gives 4.1, then 4. The
             // result must fit the slider's 1 to 9 range.
-            this.trackBubbleSpeed.Value = (int) ((this.postEffect_0.DelayTime * 10f) + 0.5f);
+            this.trackBubbleSpeed.Value = (int) ((this.editedEffect.DelayTime * 10f) + 0.5f);
             // Same rounding for Mix: 0.66 gives 7.1, then 7.
-            this.trackIntensity.Value = (int) ((this.postEffect_0.Mix * 10f) + 0.5f);
+            this.trackIntensity.Value = (int) ((this.editedEffect.Mix * 10f) + 0.5f);
         }
 
         private void comboBubbleSize_SelectedIndexChanged(object sender, EventArgs e)
         {
-            if (!this.bool_0)
+            if (!this.fillingSizes)
             {
                 if (this.comboBubbleSize.SelectedIndex == 0)
                 {
-                    this.postEffect_0.DistortionLevel = 0.25f;
+                    this.editedEffect.DistortionLevel = 0.25f;
                 }
                 else if (this.comboBubbleSize.SelectedIndex == 1)
                 {
-                    this.postEffect_0.DistortionLevel = 0.5f;
+                    this.editedEffect.DistortionLevel = 0.5f;
                 }
                 else
                 {
-                    this.postEffect_0.DistortionLevel = 0.75f;
+                    this.editedEffect.DistortionLevel = 0.75f;
                 }
                 // Sent on every user change of selection, so the new size is heard without closing
                 // the dialog.
-                QB.Instance.MY(this.postEffect_0);
+                QB.Instance.MY(this.editedEffect);
             }
         }
 
         protected override void Dispose(bool disposing)
         {
-            if (disposing && (this.icontainer_0 != null))
+            if (disposing && (this.components != null))
             {
-                this.icontainer_0.Dispose();
+                this.components.Dispose();
             }
             base.Dispose(disposing);
         }
 
         private void InitializeComponent()
         {
-            this.icontainer_0 = new Container();
+            this.components = new Container();
             ComponentResourceManager resources = new ComponentResourceManager(typeof(UnderwaterEffectEditor));
             this.labelBubbleRate = new Label();
             this.comboBubbleSize = new ComboBox();
             this.labelBubbleSize = new Label();
             this.btnOK = new Button();
             this.pictureBox1 = new PictureBox();
-            this.toolTip_0 = new ToolTip(this.icontainer_0);
+            this.toolTip = new ToolTip(this.components);
             this.trackBubbleSpeed = new TrackBar();
             this.trackIntensity = new TrackBar();
             this.labelBalance = new Label();
@@ -142,7 +142,7 @@ namespace ns21
             resources.ApplyResources(this.labelBubbleRate, "labelBubbleRate");
             this.labelBubbleRate.Font = null;
             this.labelBubbleRate.Name = "labelBubbleRate";
-            this.toolTip_0.SetToolTip(this.labelBubbleRate, resources.GetString("labelBubbleRate.ToolTip"));
+            this.toolTip.SetToolTip(this.labelBubbleRate, resources.GetString("labelBubbleRate.ToolTip"));
             this.comboBubbleSize.AccessibleDescription = null;
             this.comboBubbleSize.AccessibleName = null;
             resources.ApplyResources(this.comboBubbleSize, "comboBubbleSize");
@@ -150,14 +150,14 @@ namespace ns21
             this.comboBubbleSize.DropDownStyle = ComboBoxStyle.DropDownList;
             this.comboBubbleSize.Font = null;
             this.comboBubbleSize.Name = "comboBubbleSize";
-            this.toolTip_0.SetToolTip(this.comboBubbleSize, resources.GetString("comboBubbleSize.ToolTip"));
+            this.toolTip.SetToolTip(this.comboBubbleSize, resources.GetString("comboBubbleSize.ToolTip"));
             this.comboBubbleSize.SelectedIndexChanged += new EventHandler(this.comboBubbleSize_SelectedIndexChanged);
             this.labelBubbleSize.AccessibleDescription = null;
             this.labelBubbleSize.AccessibleName = null;
             resources.ApplyResources(this.labelBubbleSize, "labelBubbleSize");
             this.labelBubbleSize.Font = null;
             this.labelBubbleSize.Name = "labelBubbleSize";
-            this.toolTip_0.SetToolTip(this.labelBubbleSize, resources.GetString("labelBubbleSize.ToolTip"));
+            this.toolTip.SetToolTip(this.labelBubbleSize, resources.GetString("labelBubbleSize.ToolTip"));
             this.btnOK.AccessibleDescription = null;
             this.btnOK.AccessibleName = null;
             resources.ApplyResources(this.btnOK, "btnOK");
@@ -165,7 +165,7 @@ namespace ns21
             this.btnOK.DialogResult = DialogResult.OK;
             this.btnOK.Font = null;
             this.btnOK.Name = "btnOK";
-            this.toolTip_0.SetToolTip(this.btnOK, resources.GetString("btnOK.ToolTip"));
+            this.toolTip.SetToolTip(this.btnOK, resources.GetString("btnOK.ToolTip"));
             this.pictureBox1.AccessibleDescription = null;
             this.pictureBox1.AccessibleName = null;
             resources.ApplyResources(this.pictureBox1, "pictureBox1");
@@ -174,7 +174,7 @@ namespace ns21
             this.pictureBox1.ImageLocation = null;
             this.pictureBox1.Name = "pictureBox1";
             this.pictureBox1.TabStop = false;
-            this.toolTip_0.SetToolTip(this.pictureBox1, resources.GetString("pictureBox1.ToolTip"));
+            this.toolTip.SetToolTip(this.pictureBox1, resources.GetString("pictureBox1.ToolTip"));
             this.trackBubbleSpeed.AccessibleDescription = null;
             this.trackBubbleSpeed.AccessibleName = null;
             resources.ApplyResources(this.trackBubbleSpeed, "trackBubbleSpeed");
@@ -184,7 +184,7 @@ namespace ns21
             this.trackBubbleSpeed.Maximum = 9;
             this.trackBubbleSpeed.Minimum = 1;
             this.trackBubbleSpeed.Name = "trackBubbleSpeed";
-            this.toolTip_0.SetToolTip(this.trackBubbleSpeed, resources.GetString("trackBubbleSpeed.ToolTip"));
+            this.toolTip.SetToolTip(this.trackBubbleSpeed, resources.GetString("trackBubbleSpeed.ToolTip"));
             this.trackBubbleSpeed.Value = 5;
             this.trackBubbleSpeed.Scroll += new EventHandler(this.trackBubbleSpeed_Scroll);
             this.trackIntensity.AccessibleDescription = null;
@@ -194,7 +194,7 @@ namespace ns21
             this.trackIntensity.Font = null;
             this.trackIntensity.LargeChange = 1;
             this.trackIntensity.Name = "trackIntensity";
-            this.toolTip_0.SetToolTip(this.trackIntensity, resources.GetString("trackIntensity.ToolTip"));
+            this.toolTip.SetToolTip(this.trackIntensity, resources.GetString("trackIntensity.ToolTip"));
             this.trackIntensity.Value = 5;
             this.trackIntensity.Scroll += new EventHandler(this.trackIntensity_Scroll);
             this.labelBalance.AccessibleDescription = null;
@@ -202,7 +202,7 @@ namespace ns21
             resources.ApplyResources(this.labelBalance, "labelBalance");
             this.labelBalance.Font = null;
             this.labelBalance.Name = "labelBalance";
-            this.toolTip_0.SetToolTip(this.labelBalance, resources.GetString("labelBalance.ToolTip"));
+            this.toolTip.SetToolTip(this.labelBalance, resources.GetString("labelBalance.ToolTip"));
             this.btnCancel.AccessibleDescription = null;
             this.btnCancel.AccessibleName = null;
             resources.ApplyResources(this.btnCancel, "btnCancel");
@@ -210,22 +210,22 @@ namespace ns21
             this.btnCancel.DialogResult = DialogResult.Cancel;
             this.btnCancel.Font = null;
             this.btnCancel.Name = "btnCancel";
-            this.toolTip_0.SetToolTip(this.btnCancel, resources.GetString("btnCancel.ToolTip"));
+            this.toolTip.SetToolTip(this.btnCancel, resources.GetString("btnCancel.ToolTip"));
             this.labelIntensityHeavy.AccessibleDescription = null;
             this.labelIntensityHeavy.AccessibleName = null;
             resources.ApplyResources(this.labelIntensityHeavy, "labelIntensityHeavy");
             this.labelIntensityHeavy.Name = "labelIntensityHeavy";
-            this.toolTip_0.SetToolTip(this.labelIntensityHeavy, resources.GetString("labelIntensityHeavy.ToolTip"));
+            this.toolTip.SetToolTip(this.labelIntensityHeavy, resources.GetString("labelIntensityHeavy.ToolTip"));
             this.labelIntensityLight.AccessibleDescription = null;
             this.labelIntensityLight.AccessibleName = null;
             resources.ApplyResources(this.labelIntensityLight, "labelIntensityLight");
             this.labelIntensityLight.Name = "labelIntensityLight";
-            this.toolTip_0.SetToolTip(this.labelIntensityLight, resources.GetString("labelIntensityLight.ToolTip"));
+            this.toolTip.SetToolTip(this.labelIntensityLight, resources.GetString("labelIntensityLight.ToolTip"));
             this.labelBubbleFast.AccessibleDescription = null;
             this.labelBubbleFast.AccessibleName = null;
             resources.ApplyResources(this.labelBubbleFast, "labelBubbleFast");
             this.labelBubbleFast.Name = "labelBubbleFast";
-            this.toolTip_0.SetToolTip(this.labelBubbleFast, resources.GetString("labelBubbleFast.ToolTip"));
+            this.toolTip.SetToolTip(this.labelBubbleFast, resources.GetString("labelBubbleFast.ToolTip"));
             this.groupBox1.AccessibleDescription = null;
             this.groupBox1.AccessibleName = null;
             resources.ApplyResources(this.groupBox1, "groupBox1");
@@ -244,12 +244,12 @@ namespace ns21
             this.groupBox1.Font = null;
             this.groupBox1.Name = "groupBox1";
             this.groupBox1.TabStop = false;
-            this.toolTip_0.SetToolTip(this.groupBox1, resources.GetString("groupBox1.ToolTip"));
+            this.toolTip.SetToolTip(this.groupBox1, resources.GetString("groupBox1.ToolTip"));
             this.labelBubbleSpeedSlow.AccessibleDescription = null;
             this.labelBubbleSpeedSlow.AccessibleName = null;
             resources.ApplyResources(this.labelBubbleSpeedSlow, "labelBubbleSpeedSlow");
             this.labelBubbleSpeedSlow.Name = "labelBubbleSpeedSlow";
-            this.toolTip_0.SetToolTip(this.labelBubbleSpeedSlow, resources.GetString("labelBubbleSpeedSlow.ToolTip"));
+            this.toolTip.SetToolTip(this.labelBubbleSpeedSlow, resources.GetString("labelBubbleSpeedSlow.ToolTip"));
             base.AcceptButton = this.btnOK;
             this.AccessibleDescription = null;
             this.AccessibleName = null;
@@ -269,7 +269,7 @@ namespace ns21
             base.MinimizeBox = false;
             base.Name = "UnderwaterEffectEditor";
             base.ShowInTaskbar = false;
-            this.toolTip_0.SetToolTip(this, resources.GetString("$this.ToolTip"));
+            this.toolTip.SetToolTip(this, resources.GetString("$this.ToolTip"));
             base.FormClosed += new FormClosedEventHandler(this.UnderwaterEffectEditor_FormClosed);
             base.HelpRequested += new HelpEventHandler(this.UnderwaterEffectEditor_HelpRequested);
             ((ISupportInitialize) this.pictureBox1).EndInit();
@@ -285,27 +285,27 @@ namespace ns21
         {
             // Clear and the SelectedIndex assignment can both raise SelectedIndexChanged; the flag
             // stops those events from overwriting the effect's size.
-            this.bool_0 = true;
+            this.fillingSizes = true;
             this.comboBubbleSize.Items.Clear();
             this.comboBubbleSize.Items.Add("Small");
             this.comboBubbleSize.Items.Add("Medium");
             this.comboBubbleSize.Items.Add("Large");
             this.comboBubbleSize.SelectedIndex = 1;
-            this.bool_0 = false;
+            this.fillingSizes = false;
         }
 
         private void trackBubbleSpeed_Scroll(object sender, EventArgs e)
         {
             // Slider 1 to 9 maps to DelayTime 0.1 to 0.9; for example, 7 gives 0.7.
-            this.postEffect_0.DelayTime = ((float) this.trackBubbleSpeed.Value) / 10f;
-            QB.Instance.MY(this.postEffect_0);
+            this.editedEffect.DelayTime = ((float) this.trackBubbleSpeed.Value) / 10f;
+            QB.Instance.MY(this.editedEffect);
         }
 
         private void trackIntensity_Scroll(object sender, EventArgs e)
         {
             // Slider steps map to Mix in tenths; 4 gives 0.4.
-            this.postEffect_0.Mix = ((float) this.trackIntensity.Value) / 10f;
-            QB.Instance.MY(this.postEffect_0);
+            this.editedEffect.Mix = ((float) this.trackIntensity.Value) / 10f;
+            QB.Instance.MY(this.editedEffect);
         }
 
         private void UnderwaterEffectEditor_FormClosed(object sender, FormClosedEventArgs e)
@@ -314,10 +314,10 @@ namespace ns21
             // engine here.
             if (DialogResult.Cancel == base.DialogResult)
             {
-                this.postEffect_0.DistortionLevel = this.postEffect_1.DistortionLevel;
-                this.postEffect_0.DelayTime = this.postEffect_1.DelayTime;
-                this.postEffect_0.Mix = this.postEffect_1.Mix;
-                QB.Instance.MY(this.postEffect_0);
+                this.editedEffect.DistortionLevel = this.originalEffect.DistortionLevel;
+                this.editedEffect.DelayTime = this.originalEffect.DelayTime;
+                this.editedEffect.Mix = this.originalEffect.Mix;
+                QB.Instance.MY(this.editedEffect);
             }
         }
 
