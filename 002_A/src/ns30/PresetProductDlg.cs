@@ -184,12 +184,12 @@ namespace ns30
 			this.txtPresetFile = new System.Windows.Forms.TextBox();
 			this.btnBrowse = new System.Windows.Forms.Button();
 			this.label6 = new System.Windows.Forms.Label();
-			this.saveFileDialog_0 = new System.Windows.Forms.SaveFileDialog();
+			this.savePresetFileDialog = new System.Windows.Forms.SaveFileDialog();
 			this.txtZipFile = new System.Windows.Forms.TextBox();
 			this.btnBrowseZip = new System.Windows.Forms.Button();
 			this.radioUser = new System.Windows.Forms.RadioButton();
 			this.radioZip = new System.Windows.Forms.RadioButton();
-			this.openFileDialog_0 = new System.Windows.Forms.OpenFileDialog();
+			this.openZipFileDialog = new System.Windows.Forms.OpenFileDialog();
 			this.chkPurchase = new System.Windows.Forms.CheckBox();
 			this.checkBoxVersionRequired = new System.Windows.Forms.CheckBox();
 			this.numericVersion = new System.Windows.Forms.NumericUpDown();
@@ -625,12 +625,12 @@ namespace ns30
 		// choose the file for the presets
 		private void btnBrowse_Click(object sender, System.EventArgs e)
 		{
-			this.saveFileDialog_0.Filter = "Preset Files (*.sbpreset)|*.sbpreset";
+			this.savePresetFileDialog.Filter = "Preset Files (*.sbpreset)|*.sbpreset";
 
-			if (DialogResult.OK != this.saveFileDialog_0.ShowDialog(this))
+			if (DialogResult.OK != this.savePresetFileDialog.ShowDialog(this))
 				return;
 
-			this.txtPresetFile.Text = this.saveFileDialog_0.FileName;
+			this.txtPresetFile.Text = this.savePresetFileDialog.FileName;
 		}
 
 
@@ -653,11 +653,11 @@ namespace ns30
 		// browse for the zip file
 		private void btnBrowseZip_Click(object sender, System.EventArgs e)
 		{
-			this.openFileDialog_0.Filter = "Preset Zip Files (*.zip)|*.zip";
-			if (DialogResult.OK != this.openFileDialog_0.ShowDialog(this))
+			this.openZipFileDialog.Filter = "Preset Zip Files (*.zip)|*.zip";
+			if (DialogResult.OK != this.openZipFileDialog.ShowDialog(this))
 				return;
 
-			this.txtZipFile.Text = this.openFileDialog_0.FileName;
+			this.txtZipFile.Text = this.openZipFileDialog.FileName;
 		}
 
 		// certificate checkbox changed
@@ -745,12 +745,12 @@ namespace ns30
 		private System.Windows.Forms.TextBox txtPresetFile;
 		private System.Windows.Forms.Button btnBrowse;
 		private System.Windows.Forms.Label label6;
-		private System.Windows.Forms.SaveFileDialog saveFileDialog_0;
+		private System.Windows.Forms.SaveFileDialog savePresetFileDialog;
 		private System.Windows.Forms.Button btnBrowseZip;
 		private System.Windows.Forms.RadioButton radioUser;
 		private System.Windows.Forms.RadioButton radioZip;
 		private System.Windows.Forms.TextBox txtZipFile;
-		private System.Windows.Forms.OpenFileDialog openFileDialog_0;
+		private System.Windows.Forms.OpenFileDialog openZipFileDialog;
 		private System.Windows.Forms.CheckBox chkPurchase;
 		private ZalriDor.VoiceMorph.PresetProduct m_PresetProduct;
 		private System.Windows.Forms.CheckBox checkBoxVersionRequired;
