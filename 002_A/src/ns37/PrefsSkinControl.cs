@@ -68,7 +68,7 @@ namespace ns37
 
 		#region Windows Designer
 
-		private PrefDialog prefDialog_0;
+		private PrefDialog ownerDialog;
 
 		/// <summary>
 		/// DoPersist sets Modified on this dialog when the saved skin changes, so the hosting
@@ -76,8 +76,8 @@ namespace ns37
 		/// </summary>
 		public PrefDialog OwnerDialog
 		{
-			get { return prefDialog_0; }
-			set { prefDialog_0 = value; }
+			get { return ownerDialog; }
+			set { ownerDialog = value; }
 		}
 
 		public PrefsSkinControl()
@@ -98,9 +98,9 @@ namespace ns37
 				this.pictureSkin.Image = null;
 			}
 
-			if ( disposing && container_0 != null )
+			if ( disposing && components != null )
 			{
-				container_0.Dispose();
+				components.Dispose();
 			}
 			base.Dispose( disposing );
 		}
@@ -147,7 +147,7 @@ namespace ns37
 
 		private int Intensity = 0;
 
-		private System.ComponentModel.Container container_0 = null;  //dispose a component container
+		private System.ComponentModel.Container components = null;  //dispose a component container
 
 		#endregion
 
