@@ -666,7 +666,7 @@ namespace ns37
 	{
 		#region Windows Designer
 
-		private IContainer icontainer_0 = null;
+		private IContainer components = null;
 
 		public ColorSchemePanel()
 		{
@@ -790,9 +790,9 @@ namespace ns37
 		{
 			if( disposing )
             {
-				if (icontainer_0 != null)
+				if (components != null)
                 {
-					icontainer_0.Dispose();
+					components.Dispose();
 				}
 			}
 			base.Dispose( disposing );
@@ -802,7 +802,7 @@ namespace ns37
 
 		private void InitializeComponent()
 		{
-			this.icontainer_0 = new System.ComponentModel.Container();
+			this.components = new System.ComponentModel.Container();
 		}
 		#endregion
 	}
