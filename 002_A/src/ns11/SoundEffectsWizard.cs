@@ -968,17 +968,17 @@ namespace ns11
         {
             if (lbSoundEffects.SelectedItems.Count > 0)
             {
-                SoundEffectItem gClass = lbSoundEffects.SelectedItem as SoundEffectItem;
-                if (null != gClass)
+                SoundEffectItem soundEffect = lbSoundEffects.SelectedItem as SoundEffectItem;
+                if (null != soundEffect)
                 {
                     try
                     {
                         // A String_2 that names no file on disk is passed as the whole item to the
                         // catalog with the Double_0 setting.
-                        if (!System.IO.File.Exists(gClass.String_2))
+                        if (!System.IO.File.Exists(soundEffect.String_2))
                         {
                             // not on the local disk, let the catalog play it
-                            AddOnCatalog.GClass125_0.method_11(gClass, AppSettings2.GClass74_0.Double_0);
+                            AddOnCatalog.GClass125_0.method_11(soundEffect, AppSettings2.GClass74_0.Double_0);
                         }
                         else
                         {
@@ -986,11 +986,11 @@ namespace ns11
                             // is passed as the first argument.
                             if (AppSettings2.GClass74_0.Boolean_5)
                             {
-                                audioEngine.method_41(AppSettings2.GClass74_0.String_4, gClass.String_2, 1.0);
+                                audioEngine.method_41(AppSettings2.GClass74_0.String_4, soundEffect.String_2, 1.0);
                             }
                             else
                             {
-                                audioEngine.method_41(audioEngine.method_2(), gClass.String_2, 1.0);
+                                audioEngine.method_41(audioEngine.method_2(), soundEffect.String_2, 1.0);
                             }
                         }
 
@@ -1031,26 +1031,26 @@ namespace ns11
         private void buttonRename_Click(object sender, System.EventArgs e)
         {
             if (lbSoundEffects.SelectedItems.Count <= 0) return;
-            SoundEffectItem gClass = lbSoundEffects.SelectedItem as SoundEffectItem;
-            SoundEffectsRename soundEffectsRename = new SoundEffectsRename(gClass.String_0);
+            SoundEffectItem soundEffect = lbSoundEffects.SelectedItem as SoundEffectItem;
+            SoundEffectsRename soundEffectsRename = new SoundEffectsRename(soundEffect.String_0);
             if (DialogResult.OK != soundEffectsRename.ShowDialog(this)) return;
 
-            gClass.String_0 = soundEffectsRename.String_0;
+            soundEffect.String_0 = soundEffectsRename.String_0;
             // udpdate item
             ArrayList array = new ArrayList();
             // Clearing and re-adding every item makes the ListBox read each item's display text
             // again, because it does not redraw an item whose fields changed in place. Reselecting
-            // gClass keeps the user's place.
+            // soundEffect keeps the user's place.
             foreach (SoundEffectItem item in lbSoundEffects.Items)
             {
                 array.Add(item);
             }
             lbSoundEffects.Items.Clear();
-            foreach (SoundEffectItem gClass2 in array)
+            foreach (SoundEffectItem item in array)
             {
-                lbSoundEffects.Items.Add(gClass2);
+                lbSoundEffects.Items.Add(item);
             }
-            lbSoundEffects.SelectedItem = gClass;
+            lbSoundEffects.SelectedItem = soundEffect;
         }
 
 
@@ -1063,11 +1063,11 @@ namespace ns11
             // old description.
             if (lbSoundEffects.SelectedItems.Count > 0)
             {
-                SoundEffectItem gClass = lbSoundEffects.SelectedItem as SoundEffectItem;
-                SoundEffectDescription description = new SoundEffectDescription(gClass.String_1);
+                SoundEffectItem soundEffect = lbSoundEffects.SelectedItem as SoundEffectItem;
+                SoundEffectDescription description = new SoundEffectDescription(soundEffect.String_1);
                 if (DialogResult.OK == description.ShowDialog(this))
                 {
-                    gClass.String_1 = description.Description;
+                    soundEffect.String_1 = description.Description;
                 }
             }
         }
@@ -1113,27 +1113,27 @@ namespace ns11
                 // Percent of items handled so far. Example: with 4 items it is 25, 50, 75 and 100.
                 // With no items the loop never runs, so there is no division by zero.
                 num3 = (float)num / (float)num2 * 100f;
-                string string_ = item.String_2;
-                if (System.IO.File.Exists(string_))
+                string sourcePath = item.String_2;
+                if (System.IO.File.Exists(sourcePath))
                 {
                     // Each file on disk is converted into a new temp file, and String_2 is
                     // switched to that copy so SaveSoundEffects reads the converted audio. Items
                     // whose String_2 is not on disk are passed on unchanged.
                     string text = System.IO.Path.GetTempFileName();
                     arrayList.Add(text); // so we can delete it after save is done
-                    AudioConverter gClass = new AudioConverter();
-                    gClass.method_1(string_, text, -1f);
+                    AudioConverter converter = new AudioConverter();
+                    converter.method_1(sourcePath, text, -1f);
                     item.String_2 = text;
                 }
                 pbSave.Value = (int)num3;
                 pbSave.Invalidate();
             }
-            AddOnEntry gClass2 = new AddOnEntry();
-            gClass2.String_0 = textPackNameSave.Text;
+            AddOnEntry pack = new AddOnEntry();
+            pack.String_0 = textPackNameSave.Text;
             // The new entry is tagged with -1, the value Load and the combo filling use to find
             // user-made packs.
-            gClass2.Int32_0 = -1;
-            packStore.SaveSoundEffects(gClass2, packFilePath, lbSoundEffects.Items, false);
+            pack.Int32_0 = -1;
+            packStore.SaveSoundEffects(pack, packFilePath, lbSoundEffects.Items, false);
             }
             finally
             {
@@ -1170,13 +1170,13 @@ namespace ns11
         {
             if (!editExisting)
             {
-                AddOnEntry gClass = selectedPack;
-                string string_ = gClass.method_0();
-                packFilePath = string_;
+                AddOnEntry pack = selectedPack;
+                string path = pack.method_0();
+                packFilePath = path;
                 if (rbLoadPack.Checked && System.IO.File.Exists(packFilePath) && !packLoaded)
                 {
                     lbSoundEffects.Items.Clear();
-                    foreach (SoundEffectItem item in gClass.ArrayList_0)
+                    foreach (SoundEffectItem item in pack.ArrayList_0)
                     {
                         lbSoundEffects.Items.Add(item);
                     }
@@ -1194,13 +1194,13 @@ namespace ns11
             if (editExisting)
             {
                 wizardSfx.Boolean_1 = false;
-                AddOnEntry gClass = selectedPack;
-                string string_ = gClass.method_0();
-                packFilePath = string_;
+                AddOnEntry pack = selectedPack;
+                string path = pack.method_0();
+                packFilePath = path;
                 if (rbLoadPack.Checked && System.IO.File.Exists(packFilePath) && !packLoaded)
                 {
                     lbSoundEffects.Items.Clear();
-                    foreach (SoundEffectItem item in gClass.ArrayList_0)
+                    foreach (SoundEffectItem item in pack.ArrayList_0)
                     {
                         lbSoundEffects.Items.Add(item);
                     }
