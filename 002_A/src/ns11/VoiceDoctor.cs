@@ -696,7 +696,7 @@ namespace ns11
             // learningControl1
             // 
             resources.ApplyResources(this.learningControl1, "learningControl1");
-            this.learningControl1.GClass17_0 = null;
+            this.learningControl1.AudioEngine = null;
             this.learningControl1.Name = "learningControl1";
             this.learningControl1.ProfileItems = ((System.Collections.ArrayList)(resources.GetObject("learningControl1.Presets")));
             this.learningControl1.Profile = null;
@@ -765,7 +765,7 @@ namespace ns11
             this.morphVUMeter1.TraceColor = System.Drawing.Color.Gray;
             this.morphVUMeter1.FirstTraceValue = 0F;
             this.morphVUMeter1.Name = "morphVUMeter1";
-            this.morphVUMeter1.GEnum21_0 = PlotMode.const_0;
+            this.morphVUMeter1.Mode = PlotMode.const_0;
             this.morphVUMeter1.SecondTraceValue = 0F;
             this.toolTip1.SetToolTip(this.morphVUMeter1, resources.GetString("morphVUMeter1.ToolTip"));
             this.morphVUMeter1.Ceiling = 32000F;
@@ -1201,7 +1201,7 @@ namespace ns11
             info.UniqueID = Guid.NewGuid().ToString();
             this.learningControl1.Profile = info;
             this.learningControl1.ProfileItems = ns30.AudioEngine.GClass120_0.ArrayList_0;
-            this.learningControl1.GClass17_0 = this.AudioHandler;
+            this.learningControl1.AudioEngine = this.AudioHandler;
             this.learningControl1.StartProcessing();
         }
 

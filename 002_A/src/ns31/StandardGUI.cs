@@ -273,7 +273,7 @@ namespace ns31
 		{
 			get
 			{
-				return this.soundEffectsDialog.GClass107_0;
+				return this.soundEffectsDialog.EffectsTree;
 			}
 		}
 	
@@ -281,7 +281,7 @@ namespace ns31
 		{
 			get
 			{
-				return this.backgroundsDialog.GClass107_0;
+				return this.backgroundsDialog.BackgroundsTree;
 			}
 		}
 	
@@ -709,12 +709,12 @@ namespace ns31
 	
 		public void SetSoundEffectsContextMenu(ContextMenuStrip menu)
 		{
-			this.soundEffectsDialog.GClass107_0.ContextMenuStrip = menu;
+			this.soundEffectsDialog.EffectsTree.ContextMenuStrip = menu;
 		}
 	
 		public void SetBackgroundsContextMenu(ContextMenuStrip menu)
 		{
-			this.backgroundsDialog.GClass107_0.ContextMenuStrip = menu;
+			this.backgroundsDialog.BackgroundsTree.ContextMenuStrip = menu;
 		}
 	
 		/// <summary>
@@ -1326,7 +1326,7 @@ namespace ns31
 					this.backgroundsDialog.BackgroundTitle = backgroundItem.GetLocalizedName();
 					this.backgroundsDialog.Description = backgroundItem.GetLocalizedDescription();
 					this.backgroundsDialog.ProductName = backgroundItem.GetLocalizedProductName();
-					BackgroundLibrary.Class18_0.method_0(this.backgroundsDialog.GClass107_0, backgroundItem);
+					BackgroundLibrary.Class18_0.method_0(this.backgroundsDialog.BackgroundsTree, backgroundItem);
 				}
 			}
 		}
@@ -1440,7 +1440,7 @@ namespace ns31
 					this.soundEffectsDialog.EffectDescription = soundEffectItem.String_1;
 					AddOnEntry addOnEntry = AddOnCatalog.GClass125_0.method_15(soundEffectItem);
 					this.soundEffectsDialog.ProductName = addOnEntry.GetLocalizedName();
-					AddOnCatalog.GClass125_0.SelectMorphTreeItem(this.soundEffectsDialog.GClass107_0, soundEffectItem);
+					AddOnCatalog.GClass125_0.SelectMorphTreeItem(this.soundEffectsDialog.EffectsTree, soundEffectItem);
 				}
 			}
 		}
@@ -2330,7 +2330,7 @@ namespace ns31
 			this.morphVUMeter1.TraceColor = Color.DimGray;
 			this.morphVUMeter1.FirstTraceValue = 0f;
 			this.morphVUMeter1.Name = "morphVUMeter1";
-			this.morphVUMeter1.GEnum21_0 = PlotMode.const_0;
+			this.morphVUMeter1.Mode = PlotMode.const_0;
 			this.morphVUMeter1.SecondTraceValue = 0f;
 			this.morphVUMeter1.Ceiling = 32000f;
 			this.morphVUMeter1.Background = null;
