@@ -1,4 +1,4 @@
-namespace ns0
+namespace HarmonicEnvelope
 {
 	using MGlue;
 	using MorphSkinTypes;
