@@ -124,7 +124,7 @@ namespace VoiceChanger.Tests
             bool checkedBefore = false;
             var closer = new ModalCloser(dialog =>
             {
-                if (dialog is ns11.UpdateDlg && shown == null)
+                if (dialog is Dialogs.UpdateDlg && shown == null)
                 {
                     shown = new[] { MainWindow.Field<Label>(dialog, "lblVersion").Text, MainWindow.Field<TextBox>(dialog, "txtNotes").Text, MainWindow.Field<Label>(dialog, "lblExtra").Text };
                     CheckBox automatic = MainWindow.Field<CheckBox>(dialog, "chkAutoCheck");
@@ -191,7 +191,7 @@ namespace VoiceChanger.Tests
                             for (DateTime until = DateTime.Now.AddSeconds(1); DateTime.Now < until; System.Threading.Thread.Sleep(20)) Application.DoEvents();
                         });
                         Assert.True(answered);
-                        Assert.Single(closer.Closed, typeof(ns11.UpdateDlg));
+                        Assert.Single(closer.Closed, typeof(Dialogs.UpdateDlg));
                     }
                 }
             }

@@ -1066,7 +1066,7 @@ namespace A {
                     if ((automatic == false) || (AppPreferences.Instance.CheckForUpdateLastVersion != version)) {
                         flag = true;
 
-                        ns11.UpdateDlg gR = new ns11.UpdateDlg();
+                        Dialogs.UpdateDlg gR = new Dialogs.UpdateDlg();
                         gR.Version = version;
                         gR.Notes = notes;
                         gR.Extra = extra;

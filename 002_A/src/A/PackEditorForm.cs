@@ -482,7 +482,7 @@ namespace A
 			{
 				// The selected item is passed on as a SoundEffect; an item of any other type arrives as
 				// null.
-				ns11.SoundLocalizedNameEditor r = new ns11.SoundLocalizedNameEditor(MVSP_LBL_VOICESLIST.SelectedItem as SoundEffect);
+				Dialogs.SoundLocalizedNameEditor r = new Dialogs.SoundLocalizedNameEditor(MVSP_LBL_VOICESLIST.SelectedItem as SoundEffect);
 				DialogResult result = r.ShowDialog(this);
 			}
 		} 

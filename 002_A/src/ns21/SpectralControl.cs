@@ -14,7 +14,7 @@ namespace ns21 {
     using System.Drawing.Drawing2D;
     using System.Drawing.Text;
     using System.Windows.Forms;
-    using ns11;
+    using Dialogs;
     using ZalriDor.VoiceMorph.PostFX;
     public class SpectralControl : UserControl {
         /// <summary>

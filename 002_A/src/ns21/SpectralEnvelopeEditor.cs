@@ -10,7 +10,7 @@ namespace ns21 {
     using System.Drawing;
     using System.Windows.Forms;
     using Loader;
-    using ns11;
+    using Dialogs;
     using ZalriDor.VoiceMorph.PostFX;
     public class SpectralEnvelopeEditor : Form {
         private IContainer components;

@@ -21,7 +21,7 @@ using ZalriDor.VoiceMorph;
 using ns30;
 using ns27;
 using ns22;
-using ns11;
+using Dialogs;
 using ns12;
 using ns8;
 
@@ -54,7 +54,7 @@ namespace ns27
 		private bool mPlaying;
 		private PresetItem mPresetItem;
 		private ns8.AudioEngine mPlayer;
-		private ns11.VstHostInfo mVstInfo;
+		private Dialogs.VstHostInfo mVstInfo;
 		private System.Windows.Forms.Button btnSrcBrowse;
 		private System.Windows.Forms.Button btnDstBrowse;
 		private System.Windows.Forms.Label label1;
@@ -93,8 +93,8 @@ namespace ns27
 			// These handlers can be raised on any thread, so OnProgress and OnDone re-post
 			// themselves with BeginInvoke; Dispose removes them with new delegates, which works
 			// because delegate equality compares target and method.
-			AppEvents.GClass82_0.Event_12 += new ns11.ProgressHandler(OnProgress);
-			AppEvents.GClass82_0.Event_13 += new ns11.StatusHandler(OnDone);
+			AppEvents.GClass82_0.Event_12 += new Dialogs.ProgressHandler(OnProgress);
+			AppEvents.GClass82_0.Event_13 += new Dialogs.StatusHandler(OnDone);
 
 			this.progressBar1.Maximum = 100;
 			this.progressBar1.Minimum = 0;
@@ -145,7 +145,7 @@ namespace ns27
 			set { mPlayer = value; }
 		}
 
-		public ns11.VstHostInfo VstInformation
+		public Dialogs.VstHostInfo VstInformation
 		{
 			set { mVstInfo = value; }
 		}
@@ -159,8 +159,8 @@ namespace ns27
 			// no thread exists.
 			CleanupThread();
 
-			AppEvents.GClass82_0.Event_12 -= new ns11.ProgressHandler(OnProgress);
-			AppEvents.GClass82_0.Event_13 -= new ns11.StatusHandler(OnDone);
+			AppEvents.GClass82_0.Event_12 -= new Dialogs.ProgressHandler(OnProgress);
+			AppEvents.GClass82_0.Event_13 -= new Dialogs.StatusHandler(OnDone);
 
 			if( disposing )
 			{
@@ -642,7 +642,7 @@ namespace ns27
 		{	
 			if (this.InvokeRequired)
 			{
-				ns11.ProgressHandler handler = new ProgressHandler(OnProgress);
+				Dialogs.ProgressHandler handler = new ProgressHandler(OnProgress);
 				BeginInvoke(handler, new object[] { sender, data});
 			}
 			else
@@ -658,7 +658,7 @@ namespace ns27
 		{
 			if (this.InvokeRequired)
 			{
-				ns11.StatusHandler handler = new StatusHandler(OnDone);
+				Dialogs.StatusHandler handler = new StatusHandler(OnDone);
 				BeginInvoke(handler, new object[] { sender, error, data});
 			}
 			else

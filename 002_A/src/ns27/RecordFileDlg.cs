@@ -13,7 +13,7 @@
 namespace ns27
 {
     using Loader;
-    using ns11;
+    using Dialogs;
     using ns12;
     using ns28;
     using ns30;

@@ -14,7 +14,7 @@ using System.Windows.Forms;
 using System.IO;
 
 using ns8;
-using ns11;
+using Dialogs;
 using App.Morphing;
 
 namespace ns27

@@ -9,7 +9,7 @@
  */
 namespace ns31
 {
-    using ns11;
+    using Dialogs;
     using ZalriDor.VoiceMorph;
     using ZalriDor.VoiceMorph.Properties;
     using System;

@@ -32,10 +32,10 @@ namespace ns31
 		private System.ComponentModel.IContainer components;
 		private BackingPanel controlBackingPanel1;
 		private System.Windows.Forms.Label labelSFXName;
-		private ns11.BackgroundTree treeSoundFX;
+		private Dialogs.BackgroundTree treeSoundFX;
 		private System.Windows.Forms.CheckBox btnPlaySFX;
 		private System.Windows.Forms.Button btnCustomize;
-		private ns11.MorphSlider sliderVolume;
+		private Dialogs.MorphSlider sliderVolume;
 		private System.Windows.Forms.Label labelDescription;
 		private System.Windows.Forms.Label labelProduct;
 		private TitleLabel labelSFXTitle;
@@ -49,7 +49,7 @@ namespace ns31
 		/// <summary>
 		/// Gets the sound effects tree.
 		/// </summary>
-		public ns11.BackgroundTree EffectsTree
+		public Dialogs.BackgroundTree EffectsTree
 		{
 			get
 			{
@@ -188,7 +188,7 @@ namespace ns31
 
 		#region hooks to standard GUI
 
-		private ns11.VoiceMorphForm GetMainForm()
+		private Dialogs.VoiceMorphForm GetMainForm()
 		{
 			return this.standardGUI.GetMainForm();
 		}
@@ -266,13 +266,13 @@ namespace ns31
 
 			if (btnPlaySFX.Checked)
 			{
-				btnPlaySFX.Image = ns11.ImageLoader.LoadImage("StopButton16.png");
+				btnPlaySFX.Image = Dialogs.ImageLoader.LoadImage("StopButton16.png");
 				btnPlaySFX.Text = ZalriDor.VoiceMorph.Properties.Resources.STOP_EFFECT;
 				toolTip.SetToolTip(btnPlaySFX, ZalriDor.VoiceMorph.Properties.Resources.TT_STOP_SFX);
 			}
 			else
 			{
-				btnPlaySFX.Image = ns11.ImageLoader.LoadImage("PlayButton16.png");
+				btnPlaySFX.Image = Dialogs.ImageLoader.LoadImage("PlayButton16.png");
 				btnPlaySFX.Text = ZalriDor.VoiceMorph.Properties.Resources.PLAY_EFFECT;
 				toolTip.SetToolTip(btnPlaySFX, ZalriDor.VoiceMorph.Properties.Resources.TT_PLAY_SFX);
 			}
@@ -294,15 +294,15 @@ namespace ns31
 		/// A node whose item is not a SoundEffectItem leaves the labels unchanged but is still
 		/// passed to the main form, and the main form's answer becomes the handler's result.
 		/// </summary>
-		private bool treeSoundFX_ItemSelected(object sender, ns11.BackgroundNode node, bool listen)
+		private bool treeSoundFX_ItemSelected(object sender, Dialogs.BackgroundNode node, bool listen)
 		{
-			ns11.SoundEffectItem soundEffect = node.Item as ns11.SoundEffectItem;
+			Dialogs.SoundEffectItem soundEffect = node.Item as Dialogs.SoundEffectItem;
 			if (soundEffect != null)
 			{
 				// update sound fx name in our GUI
 				this.EffectTitle = soundEffect.GetLocalizedName();
 				this.EffectDescription = soundEffect.GetLocalizedDescription();
-				ns11.AddOnEntry addOn = ns11.AddOnCatalog.Instance.FindAddOn(soundEffect);
+				Dialogs.AddOnEntry addOn = Dialogs.AddOnCatalog.Instance.FindAddOn(soundEffect);
 				this.ProductName = addOn.GetLocalizedName();
 
 				// let the standard GUI know which sound effect is selected
@@ -361,7 +361,7 @@ namespace ns31
 		private void treeSoundFX_DoCustomAction(object sender)
 		{
 			// The custom action runs only when a node with an item is selected.
-			ns11.BackgroundNode selectedNode = this.treeSoundFX.SelectedNode;
+			Dialogs.BackgroundNode selectedNode = this.treeSoundFX.SelectedNode;
 			if (selectedNode != null && selectedNode.Item != null)
 			{
 				this.treeSoundFX.RunCustomAction(this, selectedNode.Item);
@@ -371,7 +371,7 @@ namespace ns31
 		private void treeSoundFX_FocusOnControl(object sender)
 		{
 			// The sender is always treeSoundFX, because this handler is attached only to it.
-			GetMainForm().FocusTree((ns11.BackgroundTree)sender);
+			GetMainForm().FocusTree((Dialogs.BackgroundTree)sender);
 		}
 
 		private void SoundEffectsDialog_Load(object sender, System.EventArgs e)
@@ -379,7 +379,7 @@ namespace ns31
 			// Sets the default play image only when CheckedChanged has not already supplied one.
 			if (this.btnPlaySFX.Image == null)
 			{
-				this.btnPlaySFX.Image = ns11.ImageLoader.LoadImage("PlayButton16.png");
+				this.btnPlaySFX.Image = Dialogs.ImageLoader.LoadImage("PlayButton16.png");
 			}
 		}
 
@@ -394,12 +394,12 @@ namespace ns31
 			this.components = new System.ComponentModel.Container();
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(SoundEffectsDialog));
 			this.toolTip = new System.Windows.Forms.ToolTip(this.components);
-			this.sliderVolume = new ns11.MorphSlider();
+			this.sliderVolume = new Dialogs.MorphSlider();
 			this.btnCustomize = new System.Windows.Forms.Button();
 			this.btnPlaySFX = new System.Windows.Forms.CheckBox();
 			this.btnCancel = new System.Windows.Forms.Button();
 			this.controlBackingPanel1 = new BackingPanel();
-			this.treeSoundFX = new ns11.BackgroundTree();
+			this.treeSoundFX = new Dialogs.BackgroundTree();
 			this.labelSFXTitle = new TitleLabel();
 			this.labelProduct = new System.Windows.Forms.Label();
 			this.labelDescription = new System.Windows.Forms.Label();
@@ -426,7 +426,7 @@ namespace ns31
 			this.sliderVolume.ThumbHoverImage = null;
 			this.sliderVolume.ThumbImage = null;
 			this.toolTip.SetToolTip(this.sliderVolume, resources.GetString("sliderVolume.ToolTip"));
-			this.sliderVolume.ValueChanged += new ns11.SliderChangedHandler(this.sliderVolume_ValueChanged);
+			this.sliderVolume.ValueChanged += new Dialogs.SliderChangedHandler(this.sliderVolume_ValueChanged);
 			// 
 			// btnCustomize
 			// 
@@ -527,9 +527,9 @@ namespace ns31
 			this.toolTip.SetToolTip(this.treeSoundFX, resources.GetString("treeSoundFX.ToolTip"));
 			this.treeSoundFX.TreeType = ZalriDor.VoiceMorph.MorphTreeType.SoundEffects;
 			this.treeSoundFX.TroughColor = System.Drawing.Color.FromArgb(80, 80, 80);
-			this.treeSoundFX.ItemSelected += new ns11.EffectSelectedHandler(this.treeSoundFX_ItemSelected);
-			this.treeSoundFX.DoCustomAction += new ns11.CustomActionHandler(this.treeSoundFX_DoCustomAction);
-			this.treeSoundFX.FocusOnControl += new ns11.FocusRequestHandler(this.treeSoundFX_FocusOnControl);
+			this.treeSoundFX.ItemSelected += new Dialogs.EffectSelectedHandler(this.treeSoundFX_ItemSelected);
+			this.treeSoundFX.DoCustomAction += new Dialogs.CustomActionHandler(this.treeSoundFX_DoCustomAction);
+			this.treeSoundFX.FocusOnControl += new Dialogs.FocusRequestHandler(this.treeSoundFX_FocusOnControl);
 			// 
 			// labelSFXTitle
 			// 

@@ -14,7 +14,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using ns11;
+using Dialogs;
 using ns22;
 using ns30;
 using ZalriDor.VoiceMorph;

@@ -16,7 +16,7 @@ using System.IO;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
-using ns11;
+using Dialogs;
 using ZalriDor.VoiceMorph;
 
 namespace ns33

@@ -18,7 +18,7 @@ using ZalriDor.VoiceMorph.Properties;
 using ZalriDor.VoiceMorph.QuickFX;
 using ns36;
 using ns37;
-using ns11;
+using Dialogs;
 using ns12;
 using ns8;
 

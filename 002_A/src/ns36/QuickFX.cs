@@ -10,7 +10,7 @@
 namespace ns36
 {
     using Loader;
-    using ns11;
+    using Dialogs;
     using ns12;
     using ns37;
     using ns8;

@@ -17,7 +17,7 @@ using ns8;
 using ZalriDor.VoiceMorph;
 using ZalriDor.VoiceMorph.Properties;
 using ns12;
-using ns11;
+using Dialogs;
 using Loader;
 
 namespace ns37

@@ -8,7 +8,7 @@
 using System;
 using System.Windows.Forms;
 using ZalriDor.VoiceMorph;
-using ns11;
+using Dialogs;
 using System.ComponentModel;
 using System.Drawing;
 using ZalriDor.VoiceMorph.Properties;

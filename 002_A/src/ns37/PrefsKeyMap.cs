@@ -10,7 +10,7 @@ using System;
 using System.Windows.Forms;
 using ZalriDor.VoiceMorph;
 using ns8;
-using ns11;
+using Dialogs;
 using ns12;
 
 namespace ns37

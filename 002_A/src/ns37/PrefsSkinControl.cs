@@ -18,7 +18,7 @@ using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using ZalriDor.VoiceMorph;
 using ZalriDor.VoiceMorph.Properties;
-using ns11;
+using Dialogs;
 
 #endregion
 

@@ -16,7 +16,7 @@ using System.Windows.Forms;
 using ZalriDor.VoiceMorph.Properties;
 
 using ns8;
-using ns11;
+using Dialogs;
 using ns12;
 using ns37;
 

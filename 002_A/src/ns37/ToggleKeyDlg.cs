@@ -11,7 +11,7 @@ using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
 using ns8;
-using ns11;
+using Dialogs;
 using ns12;
 using ZalriDor.VoiceMorph.Properties;
 

@@ -8,7 +8,7 @@
  */
 namespace ns38
 {
-    using ns11;
+    using Dialogs;
     using ns12;
     using ns22;
     using ns34;

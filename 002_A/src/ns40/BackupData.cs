@@ -11,7 +11,7 @@ using System;
 using System.IO;
 using System.Windows.Forms;
 using System.Xml;
-using ns11;
+using Dialogs;
 using ns30;
 using ns35;
 using ns38;

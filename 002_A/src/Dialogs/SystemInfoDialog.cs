@@ -13,7 +13,7 @@ using ZalriDor.MorphGlue;
 using ZalriDor.VoiceMorph;
 using ZalriDor.VoiceMorph.Properties;
 
-namespace ns11
+namespace Dialogs
 {
 	public class SystemInfoDialog : Form
 	{

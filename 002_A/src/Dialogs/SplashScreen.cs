@@ -5,7 +5,7 @@ using System.Threading;
 using System.Windows.Forms;
 using ZalriDor.VoiceMorph.Properties;
 
-namespace ns11
+namespace Dialogs
 {
 	public class SplashScreen : Form
 	{

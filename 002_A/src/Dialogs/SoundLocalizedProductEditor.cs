@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 
-namespace ns11
+namespace Dialogs
 {
 	public class SoundLocalizedProductEditor : System.Windows.Forms.Form
 	{

@@ -1,4 +1,4 @@
-namespace ns11 {
+namespace Dialogs {
     using System;
     using System.ComponentModel;
     using System.Drawing;

@@ -23,7 +23,7 @@ using ns22;
 using ns27;
 using ns32;
 
-namespace ns11
+namespace Dialogs
 {
     public class SoundEffectsWizard : Form
     {

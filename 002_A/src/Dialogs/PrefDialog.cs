@@ -15,7 +15,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-namespace ns11
+namespace Dialogs
 {
 	public class PrefDialog : Form
 	{

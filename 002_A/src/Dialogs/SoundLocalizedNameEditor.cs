@@ -5,7 +5,7 @@
  * list selection, change both dictionaries together, then call RefreshList to rebuild the rows
  * from LocalizedNames. The Load event fills the read-only default name and builds the first list.
  */
-namespace ns11
+namespace Dialogs
 {
     using System;
     using System.Collections.Generic;

@@ -13,7 +13,7 @@ using System.Windows.Forms;
 using ZalriDor.VoiceMorph.Properties;
 using A;
 
-namespace ns11
+namespace Dialogs
 {
 	public class DualPlotControl : Control
 	{

@@ -6,7 +6,7 @@ using ZalriDor.VoiceMorph;
 using System.IO;
 using ZalriDor.VoiceMorph.Properties;
 
-namespace ns11
+namespace Dialogs
 {
     public class BackgroundEditor : System.Windows.Forms.Form
     {

@@ -9,7 +9,7 @@ using System.Windows.Forms;
 using System.Xml;
 using ZalriDor.VoiceMorph.Properties;
 
-namespace ns11
+namespace Dialogs
 {
     using ns12;
     using ns29;

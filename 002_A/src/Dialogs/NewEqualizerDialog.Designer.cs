@@ -1,4 +1,4 @@
-namespace ns11
+namespace Dialogs
 {
 	public class NewEqualizerDialog : System.Windows.Forms.Form
 	{

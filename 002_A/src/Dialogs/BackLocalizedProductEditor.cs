@@ -13,7 +13,7 @@ using System.Windows.Forms;
 using ZalriDor.VoiceMorph;
 using A;
 
-namespace ns11
+namespace Dialogs
 {
     public class BackLocalizedProductEditor : Form
     {

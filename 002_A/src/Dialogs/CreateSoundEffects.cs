@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using System.IO;
 using System.Security.Cryptography;
 
-namespace ns11
+namespace Dialogs
 {
 	public class CreateSoundEffects : System.Windows.Forms.Form
 	{

@@ -15,7 +15,7 @@ using System.Resources;
 using ZalriDor.VoiceMorph;
 using System.Windows.Forms;
 
-namespace ns11
+namespace Dialogs
 {
     /// <summary>
     /// Keeps no item collection of its own: lbBackgrounds is the only store of entries, and every

@@ -11,7 +11,7 @@ using System.IO;
 using ZalriDor.VoiceMorph;
 using ZalriDor.VoiceMorph.Properties;
 
-namespace ns11
+namespace Dialogs
 {
 	public class VoiceDoctor : System.Windows.Forms.Form
 	{
