@@ -420,7 +420,7 @@ namespace A
         private System.ComponentModel.IContainer components;
         private System.Windows.Forms.ContextMenuStrip copyContextMenu;
         private System.Windows.Forms.ToolStripMenuItem copyMenuItem;
-        private ns20.ImageButton logoPicture;
+        private ImageButtons.ImageButton logoPicture;
 
         #region Windows Form Designer generated code
 
@@ -438,7 +438,7 @@ namespace A
             this.affiliateLabel = new System.Windows.Forms.Label();
             this.affiliateTextBox = new System.Windows.Forms.TextBox();
             this.saveAffiliateButton = new System.Windows.Forms.Button();
-            this.logoPicture = new ns20.ImageButton();
+            this.logoPicture = new ImageButtons.ImageButton();
             this.copyContextMenu.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.logoPicture)).BeginInit();
             this.SuspendLayout();

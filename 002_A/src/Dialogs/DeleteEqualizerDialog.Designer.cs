@@ -1,6 +1,6 @@
 namespace Dialogs
 {
-    using ns20;
+    using ImageButtons;
     using ZalriDor.VoiceMorph;
     using ZalriDor.VoiceMorph.Properties;
     using System;
@@ -15,7 +15,7 @@ namespace Dialogs
         private System.Windows.Forms.Button btnDelete;
         private System.Windows.Forms.Button btnOK;
         private System.Windows.Forms.GroupBox groupPresets;
-        private ns20.ImageButton imageButton1;
+        private ImageButtons.ImageButton imageButton1;
         private System.Windows.Forms.ListBox lbEQItems;
         private ZalriDor.VoiceMorph.EqualizerHelper equalizerHelper;
         private System.ComponentModel.Container components;
@@ -44,7 +44,7 @@ namespace Dialogs
             this.groupPresets = new System.Windows.Forms.GroupBox();
             this.btnDelete = new System.Windows.Forms.Button();
             this.lbEQItems = new System.Windows.Forms.ListBox();
-            this.imageButton1 = new ns20.ImageButton();
+            this.imageButton1 = new ImageButtons.ImageButton();
             this.btnOK = new System.Windows.Forms.Button();
             this.groupPresets.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.imageButton1)).BeginInit();

@@ -7,7 +7,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using ns12;
 using ns13;
-using ns20;
+using ImageButtons;
 using ns8;
 using ZalriDor.MorphGlue;
 using ZalriDor.VoiceMorph;

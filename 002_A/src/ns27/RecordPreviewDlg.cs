@@ -32,9 +32,9 @@ namespace ns27
         private System.ComponentModel.IContainer components;
         private System.Windows.Forms.Button btnCancel;
         private System.Windows.Forms.GroupBox gbPreview;
-        private ns20.ImageButton btnPlay;
-        private ns20.ImageButton btnRepeat;
-        private ns20.ImageButton btnStop;
+        private ImageButtons.ImageButton btnPlay;
+        private ImageButtons.ImageButton btnRepeat;
+        private ImageButtons.ImageButton btnStop;
         private System.Windows.Forms.ToolTip toolTip;
         private System.Windows.Forms.Label labelSourceFile;
         private System.Windows.Forms.TextBox textSourceFile;
@@ -233,9 +233,9 @@ namespace ns27
             this.btnCancel = new System.Windows.Forms.Button();
             this.gbPreview = new System.Windows.Forms.GroupBox();
             this.morphTrackControl1 = new App.Morphing.MorphTrackControl();
-            this.btnRepeat = new ns20.ImageButton();
-            this.btnStop = new ns20.ImageButton();
-            this.btnPlay = new ns20.ImageButton();
+            this.btnRepeat = new ImageButtons.ImageButton();
+            this.btnStop = new ImageButtons.ImageButton();
+            this.btnPlay = new ImageButtons.ImageButton();
             this.toolTip = new System.Windows.Forms.ToolTip(this.components);
             this.labelSourceFile = new System.Windows.Forms.Label();
             this.textSourceFile = new System.Windows.Forms.TextBox();

@@ -1,4 +1,4 @@
-namespace ns20
+namespace ImageButtons
 {
     using System;
     using System.Drawing;
