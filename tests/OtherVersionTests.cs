@@ -5,7 +5,7 @@ using System.Windows.Forms;
 using A;
 using NAudio.Wave;
 using NAudio.Wave.SampleProviders;
-using ns21;
+using EffectEditors;
 using ns39;
 using Xunit;
 

@@ -211,7 +211,7 @@ namespace VoiceChanger.Tests
             HV chorusNode = board.NativeItems.SelectMany(n => n.Nodes).Single(n => (EffectType)n.Tag == EffectType.Chorus);
             using (Form editor = QB.Instance.MY(chorusNode))
             {
-                Assert.IsType<ns21.ChorusEffectEditor>(editor);
+                Assert.IsType<EffectEditors.ChorusEffectEditor>(editor);
                 Assert.Contains(MainWindow.All<TrackBar>(editor), t => t.Value == 10);
             }
         }

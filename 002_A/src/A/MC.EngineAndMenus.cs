@@ -1235,7 +1235,7 @@ namespace A
 
         private void FP(object sender, EventArgs e)
         {
-            ns21.TargetVoiceEntry dialog = new ns21.TargetVoiceEntry(tk);
+            EffectEditors.TargetVoiceEntry dialog = new EffectEditors.TargetVoiceEntry(tk);
             DialogResult result = dialog.ShowDialog(this);
 
         }

@@ -166,7 +166,7 @@ namespace A {
                 ZalriDor.MorphGlue.PostEffect pe = AppPreferences.Instance.GetPostEffect(eType);
                 if (pe != null) {
                     switch (eType) {
-                        case EffectType.Chorus: return new ns21.ChorusEffectEditor(pe);
+                        case EffectType.Chorus: return new EffectEditors.ChorusEffectEditor(pe);
                         case EffectType.Distortion: return new UB(pe);
                         case EffectType.METAL_CHIP: return new FXDistortController(pe);
                         case EffectType.Tremolo: return new VB(pe);

@@ -14,7 +14,7 @@ using System.Drawing;
 using System.Resources;
 using System.Windows.Forms;
 
-namespace ns21
+namespace EffectEditors
 {
     public class PhaserEffectEditor : Form
     {

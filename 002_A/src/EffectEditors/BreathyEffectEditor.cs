@@ -13,7 +13,7 @@ using ZalriDor.VoiceMorph;
 using A;
 using ZalriDor.Security.Client.Helpers;
 
-namespace ns21
+namespace EffectEditors
 {
 	public class BreathyEffectEditor : System.Windows.Forms.Form
 	{

@@ -6,7 +6,7 @@
  * QB.Instance.MY. A Cancel close copies all three fields back from the clone. A
  * flag keeps the list handler from writing while the list is being filled.
  */
-namespace ns21
+namespace EffectEditors
 {
     using Loader;
     using A;

@@ -4,7 +4,7 @@
  * method_3 and AppEvents.GClass82_0.method_17 before closing. Cancel only closes, so it does not
  * undo edits already written to the shared settings.
  */
-namespace ns21 {
+namespace EffectEditors {
     using System;
     using System.ComponentModel;
     using System.Drawing;

@@ -17,7 +17,7 @@ using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 
-namespace ns21
+namespace EffectEditors
 {
 	public class ReverbEffectEditor : Form
 	{

@@ -6,7 +6,7 @@
  * the settings once per pixel column. OnPaint only draws the cached path, hit rectangles and
  * readout, so these must be brought up to date before Refresh is called.
  */
-namespace ns21 {
+namespace EffectEditors {
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;

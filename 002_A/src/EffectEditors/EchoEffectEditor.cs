@@ -14,7 +14,7 @@ using ZalriDor.Security.Client.Helpers;
 using ZalriDor.MorphGlue;
 using ZalriDor.VoiceMorph.Properties;
 
-namespace ns21
+namespace EffectEditors
 {
 	public class EchoEffectEditor : Form
 	{

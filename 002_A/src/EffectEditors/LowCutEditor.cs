@@ -15,7 +15,7 @@ using ZalriDor.VoiceMorph.Properties;
 using A;
 using ZalriDor.Security.Client.Helpers;
 
-namespace ns21
+namespace EffectEditors
 {
 	public class LowCutEditor : System.Windows.Forms.Form
 	{

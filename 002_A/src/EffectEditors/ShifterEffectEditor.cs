@@ -5,7 +5,7 @@
  * QB.Instance.MY. FormClosed copies the snapshot's level back when the dialog ends
  * with Cancel.
  */
-namespace ns21
+namespace EffectEditors
 {
     using Loader;
     using A;

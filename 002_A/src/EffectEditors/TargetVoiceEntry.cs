@@ -11,7 +11,7 @@ using System.IO;
 using System.Windows.Forms;
 using A;
 
-namespace ns21
+namespace EffectEditors
 {
     public class TargetVoiceEntry : Form
     {

@@ -13,7 +13,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-namespace ns21
+namespace EffectEditors
 {
 	public class ChorusEffectEditor : Form
 	{
