@@ -302,7 +302,7 @@ namespace Dialogs
                 return;
             bool toContinue = true;
             string srcFileName = openFileDialogSounds.FileName;
-            if (!ns27.AudioConverter.TestReadSound(srcFileName))
+            if (!AudioFileDialogs.AudioConverter.TestReadSound(srcFileName))
             {
                 MessageBox.Show(Resources.BADSRC_FILE);
                 return;

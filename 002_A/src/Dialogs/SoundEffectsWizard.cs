@@ -20,7 +20,7 @@ using ZalriDor.VoiceMorph;
 using ns8;
 using ns12;
 using ns22;
-using ns27;
+using AudioFileDialogs;
 using ns32;
 
 namespace Dialogs

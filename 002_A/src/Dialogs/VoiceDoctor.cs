@@ -1192,7 +1192,7 @@ namespace Dialogs
             // Ogg file to save it all in.
             string str2 = ImageLoader.smethod_2(text);
             path = path + @"\" + str2 + ".ogg";
-            ns27.OggConverter.ConvertToOgg(this.promptFile, path, AppSettings2.GClass74_0.Int32_20, 1, AppSettings2.GClass74_0.Double_1);
+            AudioFileDialogs.OggConverter.ConvertToOgg(this.promptFile, path, AppSettings2.GClass74_0.Int32_20, 1, AppSettings2.GClass74_0.Double_1);
 
             LearningProfile info = new LearningProfile();
             info.FilePath = path;

@@ -10,7 +10,7 @@
  * BrowserLauncher.smethod_4. Closing the dialog stops any recording or playback and deletes the
  * temporary file.
  */
-namespace ns27
+namespace AudioFileDialogs
 {
     using Loader;
     using Dialogs;

@@ -17,7 +17,7 @@ using ns8;
 using Dialogs;
 using App.Morphing;
 
-namespace ns27
+namespace AudioFileDialogs
 {
 	public class RecordPreviewDlg : System.Windows.Forms.Form
 	{

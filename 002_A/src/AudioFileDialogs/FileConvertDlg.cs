@@ -19,13 +19,13 @@ using System.Threading;
 
 using ZalriDor.VoiceMorph;
 using ns30;
-using ns27;
+using AudioFileDialogs;
 using ns22;
 using Dialogs;
 using ns12;
 using ns8;
 
-namespace ns27
+namespace AudioFileDialogs
 {
 	/// <summary>
 	/// Summary description for FileConvertDlg.
