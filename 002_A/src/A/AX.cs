@@ -910,7 +910,7 @@ namespace A
         private void LoadTranslationClips(PresetItem preset)
         {
             System.Collections.ArrayList arrayList = new ArrayList();
-            ns30.ClipLoadDlg progressForm = new ns30.ClipLoadDlg();
+            PresetDialogs.ClipLoadDlg progressForm = new PresetDialogs.ClipLoadDlg();
             progressForm.Owner = this;
             progressForm.Picture = PresetContainer.Instance.GetPresetImage(preset);
             bool showProgress = preset.TranslationPreset;

@@ -816,7 +816,7 @@ namespace A
 		private void LoadTranslationClips(PresetItem item)
 		{
 			ArrayList translationClips = new ArrayList();
-			ns30.ClipLoadDlg dlog = new ns30.ClipLoadDlg();
+			PresetDialogs.ClipLoadDlg dlog = new PresetDialogs.ClipLoadDlg();
 			dlog.Owner = this;
 
 			dlog.Picture = PresetContainer.Instance.GetPresetImage(item);

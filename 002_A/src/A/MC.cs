@@ -1158,7 +1158,7 @@ namespace A {
         }
 
         private void YY(PresetItem preset) {
-            ns30.ClipLoadDlg mU = new ns30.ClipLoadDlg();
+            PresetDialogs.ClipLoadDlg mU = new PresetDialogs.ClipLoadDlg();
             mU.Owner = this;
             mU.Picture = PresetContainer.Instance.GetPresetImage(preset);
             bool flag2 = (this.tm == false) && preset.TranslationPreset;

@@ -1286,7 +1286,7 @@ namespace A
         private ArrayList LoadClips(ZalriDor.VoiceMorph.PresetItem preset)
         {
             ArrayList clips = new ArrayList();
-            ns30.ClipLoadDlg progress = new ns30.ClipLoadDlg();
+            PresetDialogs.ClipLoadDlg progress = new PresetDialogs.ClipLoadDlg();
             progress.Picture = PresetContainer.Instance.GetPresetImage(preset);
             bool showProgress = preset.TranslationPreset;
             if (showProgress)

@@ -18,7 +18,7 @@ using System.IO;
 using System.Threading;
 
 using ZalriDor.VoiceMorph;
-using ns30;
+using PresetDialogs;
 using AudioFileDialogs;
 using ns22;
 using Dialogs;
@@ -592,9 +592,9 @@ namespace AudioFileDialogs
 		private void LoadTranslationClips(ZalriDor.VoiceMorph.PresetItem presetItem)
 		{
 			System.Collections.ArrayList rawAudios = new ArrayList(); 
-			ns30.ClipLoadDlg progressDlg = new ns30.ClipLoadDlg();
+			PresetDialogs.ClipLoadDlg progressDlg = new PresetDialogs.ClipLoadDlg();
 			progressDlg.Owner = this;
-			progressDlg.Picture = ns30.AudioEngine.GClass120_0.method_18(presetItem);
+			progressDlg.Picture = PresetDialogs.AudioEngine.GClass120_0.method_18(presetItem);
 			
 			bool showProgress;
 			// The assignment inside the condition sets showProgress to TranslationPreset; the

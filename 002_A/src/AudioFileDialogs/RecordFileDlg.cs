@@ -16,7 +16,7 @@ namespace AudioFileDialogs
     using Dialogs;
     using ns12;
     using ns28;
-    using ns30;
+    using PresetDialogs;
     using ns8;
     using ZalriDor.VoiceMorph;
     using ZalriDor.VoiceMorph.Properties;
@@ -151,7 +151,7 @@ namespace AudioFileDialogs
         {
             byte[] buffer = null;
             MemoryStream stream = null;
-            ns30.ClipReader reader = new ns30.ClipReader(presetFile);
+            PresetDialogs.ClipReader reader = new PresetDialogs.ClipReader(presetFile);
             stream = reader.method_0(clipName);
             if (stream != null)
             {
@@ -407,7 +407,7 @@ namespace AudioFileDialogs
             bool showProgress;
             ClipLoadDlg dlg = new ClipLoadDlg {
                 Owner = this,
-                Picture = ns30.AudioEngine.GClass120_0.method_18(preset)
+                Picture = PresetDialogs.AudioEngine.GClass120_0.method_18(preset)
             };
             if (showProgress = preset.TranslationPreset)
             {

@@ -16,7 +16,7 @@ using System.Drawing;
 
 using ns4;
 using BackgroundEditor2;
-using ns30;
+using PresetDialogs;
 using ns35;
 using ns36;
 using ns38;

@@ -193,7 +193,7 @@ namespace Dialogs
 			this.txtSysInfo.AppendText("Listen: " + (AppSettings2.GClass74_0.Boolean_3 ? "Вкл." : "Откл.") + this.newLine);
 			this.txtSysInfo.AppendText("Push-to-Talk: " + ((AppSettings2.GClass74_0.String_6 != string.Empty && AppSettings2.GClass74_0.Boolean_7) ? "Вкл." : "Откл.") + this.newLine);
 			this.txtSysInfo.AppendText(this.newLine);
-			PresetItem presetItem = ns30.AudioEngine.GClass120_0.method_27(AppSettings2.GClass74_0.Guid_2);
+			PresetItem presetItem = PresetDialogs.AudioEngine.GClass120_0.method_27(AppSettings2.GClass74_0.Guid_2);
 			if (presetItem != null)
 			{
 				this.txtSysInfo.AppendText("Last Alias: " + presetItem.PresetName + this.newLine);

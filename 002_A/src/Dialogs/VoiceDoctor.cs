@@ -1200,7 +1200,7 @@ namespace Dialogs
             info.Description = this.textBoxVoiceDescription.Text;
             info.UniqueID = Guid.NewGuid().ToString();
             this.learningControl1.Profile = info;
-            this.learningControl1.ProfileItems = ns30.AudioEngine.GClass120_0.ArrayList_0;
+            this.learningControl1.ProfileItems = PresetDialogs.AudioEngine.GClass120_0.ArrayList_0;
             this.learningControl1.GClass17_0 = this.AudioHandler;
             this.learningControl1.StartProcessing();
         }

@@ -16,7 +16,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using Dialogs;
 using ns22;
-using ns30;
+using PresetDialogs;
 using ZalriDor.VoiceMorph;
 using ZalriDor.VoiceMorph.Properties;
 

@@ -309,7 +309,7 @@ namespace ns33
 				// Each distinct icon key is loaded once and is then served from the cache.
 				if (!this.iconCache.ContainsKey(item.Icon))
 				{
-					this.iconCache.Add(item.Icon, ns30.AudioEngine.GClass120_0.method_18(item));
+					this.iconCache.Add(item.Icon, PresetDialogs.AudioEngine.GClass120_0.method_18(item));
 				}
 				this.pictureIcon.Image = (this.iconCache[item.Icon] as Image);
 				this.labelTask.Text = string.Concat(new object[]

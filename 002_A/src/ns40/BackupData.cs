@@ -12,7 +12,7 @@ using System.IO;
 using System.Windows.Forms;
 using System.Xml;
 using Dialogs;
-using ns30;
+using PresetDialogs;
 using ns35;
 using ns38;
 using ns4;

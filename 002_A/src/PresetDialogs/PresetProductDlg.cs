@@ -4,7 +4,7 @@ using System.Collections;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-namespace ns30
+namespace PresetDialogs
 {
 	//
 	// we use a preset product object in the PresetProductDlg to collect preset details and create the object

@@ -8,7 +8,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using ZalriDor.VoiceMorph.Properties;
 
-namespace ns30
+namespace PresetDialogs
 {
 	public class ClipLoadDlg : Form
 	{
