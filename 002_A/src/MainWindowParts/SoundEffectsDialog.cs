@@ -7,7 +7,7 @@
  * so the tree stays alive for callers that hold EffectsTree, unless the session ends or the
  * application exits.
  */
-namespace ns31
+namespace MainWindowParts
 {
 	/// <summary>
 	/// Dialog for browsing and previewing sound effects.

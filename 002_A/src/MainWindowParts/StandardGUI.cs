@@ -20,7 +20,7 @@ using PresetDialogs;
 using ZalriDor.VoiceMorph;
 using ZalriDor.VoiceMorph.Properties;
 
-namespace ns31
+namespace MainWindowParts
 {
 	public class StandardGUI : UserControl
 	{

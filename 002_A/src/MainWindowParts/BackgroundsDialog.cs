@@ -7,7 +7,7 @@
  * through the same handler. Closing while the window is active only hides it, unless the session
  * ends or the application exits.
  */
-namespace ns31
+namespace MainWindowParts
 {
     using Dialogs;
     using ZalriDor.VoiceMorph;
