@@ -5,7 +5,7 @@ namespace Dialogs
     using System.Drawing;
     using System.Windows.Forms;
     using ns24;
-    using ns33;
+    using LearningProgress;
 
 
 
@@ -14,7 +14,7 @@ namespace Dialogs
         private System.Collections.ArrayList presetItems;
         private ns8.AudioEngine audioEngine;
         private System.Windows.Forms.Button buttonCancel;
-        private ns33.LearningControl learningControl1;
+        private LearningProgress.LearningControl learningControl1;
         private System.ComponentModel.Container components;
 
         public LearningDialog(System.Collections.ArrayList presetItems, ns8.AudioEngine audioHandler)
@@ -42,7 +42,7 @@ namespace Dialogs
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(LearningDialog));
             this.buttonCancel = new System.Windows.Forms.Button();
-            this.learningControl1 = new ns33.LearningControl();
+            this.learningControl1 = new LearningProgress.LearningControl();
             this.SuspendLayout();
 
             this.buttonCancel.AccessibleDescription = null;

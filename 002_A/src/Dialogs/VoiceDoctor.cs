@@ -77,7 +77,7 @@ namespace Dialogs
 		private System.Windows.Forms.Label labelLearning;
 		private System.Windows.Forms.Label label6;
 		private System.Windows.Forms.Label labelProcessTop;
-		private ns33.LearningControl learningControl1;
+		private LearningProgress.LearningControl learningControl1;
 		private System.Windows.Forms.Label labelFinishTop;
 		private System.Windows.Forms.Label label4;
 		private System.Windows.Forms.Label labelFinishDetails;
@@ -248,7 +248,7 @@ namespace Dialogs
             this.pictureBox2 = new System.Windows.Forms.PictureBox();
             this.label7 = new System.Windows.Forms.Label();
             this.wizardPageProcess = new ns32.WizardPage();
-            this.learningControl1 = new ns33.LearningControl();
+            this.learningControl1 = new LearningProgress.LearningControl();
             this.labelProcessTop = new System.Windows.Forms.Label();
             this.wizardPageRecord = new ns32.WizardPage();
             this.gbRecord = new System.Windows.Forms.GroupBox();

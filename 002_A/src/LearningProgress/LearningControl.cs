@@ -19,7 +19,7 @@ using System.Windows.Forms;
 using Dialogs;
 using ZalriDor.VoiceMorph;
 
-namespace ns33
+namespace LearningProgress
 {
 	public class LearningControl : UserControl
 	{
