@@ -17,7 +17,7 @@ using System.Drawing;
 using ns4;
 using BackgroundEditor2;
 using PresetDialogs;
-using ns35;
+using QuickVoiceKeys;
 using ns36;
 using ns38;
 

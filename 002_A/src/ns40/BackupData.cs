@@ -13,7 +13,7 @@ using System.Windows.Forms;
 using System.Xml;
 using Dialogs;
 using PresetDialogs;
-using ns35;
+using QuickVoiceKeys;
 using ns38;
 using ns4;
 using ns36;

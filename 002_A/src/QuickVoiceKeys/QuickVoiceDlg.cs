@@ -22,7 +22,7 @@ using Dialogs;
 using ns12;
 using ns8;
 
-namespace ns35
+namespace QuickVoiceKeys
 {
 	public class QuickVoiceDlg : Form
 	{
