@@ -18,7 +18,7 @@ using ns4;
 using BackgroundEditor2;
 using PresetDialogs;
 using QuickVoiceKeys;
-using ns36;
+using QuickEffectKeys;
 using ns38;
 
 using ZalriDor.VoiceMorph.Properties;

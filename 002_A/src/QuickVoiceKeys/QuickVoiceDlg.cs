@@ -16,7 +16,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using ZalriDor.VoiceMorph.Properties;
 using ZalriDor.VoiceMorph.QuickFX;
-using ns36;
+using QuickEffectKeys;
 using ns37;
 using Dialogs;
 using ns12;

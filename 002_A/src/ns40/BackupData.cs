@@ -16,7 +16,7 @@ using PresetDialogs;
 using QuickVoiceKeys;
 using ns38;
 using ns4;
-using ns36;
+using QuickEffectKeys;
 
 namespace ns40
 {

@@ -7,7 +7,7 @@
  * changed in place. Every key edit goes through EditKey, which resolves clashes with other
  * effects' keys. SaveSettings writes back only the four shortcuts.
  */
-namespace ns36
+namespace QuickEffectKeys
 {
     using Loader;
     using Dialogs;
