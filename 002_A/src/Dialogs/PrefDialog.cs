@@ -7,7 +7,7 @@
  * in a browser and shows an offline message if that fails.
  */
 using ns12;
-using ns37;
+using PreferencePages;
 using ns8;
 using ZalriDor.VoiceMorph;
 using System;

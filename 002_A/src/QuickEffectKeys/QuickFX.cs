@@ -12,7 +12,7 @@ namespace QuickEffectKeys
     using Loader;
     using Dialogs;
     using ns12;
-    using ns37;
+    using PreferencePages;
     using ns8;
     using ZalriDor.VoiceMorph.Properties;
     using ZalriDor.VoiceMorph.QuickFX;

@@ -17,7 +17,7 @@ using System.Windows.Forms;
 using ZalriDor.VoiceMorph.Properties;
 using ZalriDor.VoiceMorph.QuickFX;
 using QuickEffectKeys;
-using ns37;
+using PreferencePages;
 using Dialogs;
 using ns12;
 using ns8;

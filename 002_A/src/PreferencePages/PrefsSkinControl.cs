@@ -22,7 +22,7 @@ using Dialogs;
 
 #endregion
 
-namespace ns37
+namespace PreferencePages
 {
 	public class PrefsSkinControl : System.Windows.Forms.UserControl, IPrefUI
 	{

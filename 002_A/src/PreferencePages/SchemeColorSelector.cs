@@ -10,7 +10,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 
-namespace ns37
+namespace PreferencePages
 {
     public class SchemeColorSelector : Form
     {

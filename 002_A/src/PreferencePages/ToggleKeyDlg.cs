@@ -15,7 +15,7 @@ using Dialogs;
 using ns12;
 using ZalriDor.VoiceMorph.Properties;
 
-namespace ns37
+namespace PreferencePages
 {
 	public class ToggleKeyDlg : Form
 	{

@@ -20,7 +20,7 @@ using ns12;
 using Dialogs;
 using Loader;
 
-namespace ns37
+namespace PreferencePages
 {
 	public class PrefsDeviceControl : UserControl, IPrefUI
 	{

@@ -13,7 +13,7 @@ using ns8;
 using Dialogs;
 using ns12;
 
-namespace ns37
+namespace PreferencePages
 {
 	public partial class PrefsKeyMap : UserControl, IPrefUI
 	{

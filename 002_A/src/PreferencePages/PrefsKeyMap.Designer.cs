@@ -1,4 +1,4 @@
-namespace ns37
+namespace PreferencePages
 {
     partial class PrefsKeyMap
     {

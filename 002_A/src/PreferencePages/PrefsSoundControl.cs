@@ -18,9 +18,9 @@ using ZalriDor.VoiceMorph.Properties;
 using ns8;
 using Dialogs;
 using ns12;
-using ns37;
+using PreferencePages;
 
-namespace ns37
+namespace PreferencePages
 {
     public class PrefsSoundControl : UserControl, ZalriDor.VoiceMorph.IPrefUI
     {

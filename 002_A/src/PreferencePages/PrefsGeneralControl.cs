@@ -14,7 +14,7 @@ using System.Drawing;
 using ZalriDor.VoiceMorph.Properties;
 using ns12;
 
-namespace ns37
+namespace PreferencePages
 {
 	public class PrefsGeneralControl : UserControl, IPrefUI
 	{
