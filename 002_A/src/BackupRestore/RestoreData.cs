@@ -19,7 +19,7 @@ using BackgroundEditor2;
 using PresetDialogs;
 using QuickVoiceKeys;
 using QuickEffectKeys;
-using ns38;
+using AlarmDialogs;
 
 using ZalriDor.VoiceMorph.Properties;
 

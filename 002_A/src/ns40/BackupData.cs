@@ -14,7 +14,7 @@ using System.Xml;
 using Dialogs;
 using PresetDialogs;
 using QuickVoiceKeys;
-using ns38;
+using AlarmDialogs;
 using ns4;
 using QuickEffectKeys;
 

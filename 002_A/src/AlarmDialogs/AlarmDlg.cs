@@ -6,7 +6,7 @@
  * Paired radio handlers keep one choice per group and enable only the controls that choice uses,
  * while the time pickers regenerate the default spoken phrase.
  */
-namespace ns38
+namespace AlarmDialogs
 {
     using Dialogs;
     using ns12;
