@@ -6,7 +6,7 @@ using A;
 using NAudio.Wave;
 using NAudio.Wave.SampleProviders;
 using EffectEditors;
-using ns39;
+using AddOnActivation;
 using Xunit;
 
 namespace VoiceChanger.Tests

@@ -999,7 +999,7 @@ namespace A
 
 		public void XP()
 		{
-			ns39.ActivateAddOns dialog = new ns39.ActivateAddOns();
+			AddOnActivation.ActivateAddOns dialog = new AddOnActivation.ActivateAddOns();
 			dialog.Owner = this;
 			DialogResult dialogResult = dialog.ShowDialog(this);
 			foreach (Control control in zi.Controls)

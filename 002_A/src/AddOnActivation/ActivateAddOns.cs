@@ -12,7 +12,7 @@ using VoiceMorph = ZalriDor.VoiceMorph;
 using A;
 using ZalriDor.Security.Client.Helpers;
 
-namespace ns39
+namespace AddOnActivation
 {
   public class ActivateAddOns : Form
   {
