@@ -18,7 +18,7 @@ using AlarmDialogs;
 using ns4;
 using QuickEffectKeys;
 
-namespace ns40
+namespace DataBackup
 {
     public class BackupData : Form
     {
