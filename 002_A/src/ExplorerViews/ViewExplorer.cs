@@ -2,7 +2,7 @@
  * An empty user control used as a base view. It sets only its name and size, and its OnRefreshView
  * and OnClearView hooks do nothing until a subclass overrides them.
  */
-namespace ns45
+namespace ExplorerViews
 {
     using System.ComponentModel;
     using System.Drawing;
