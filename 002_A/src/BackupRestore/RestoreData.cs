@@ -15,7 +15,7 @@ using System;
 using System.Drawing;
 
 using ns4;
-using BackgroundEditor2;
+using BackgroundControls;
 using PresetDialogs;
 using QuickVoiceKeys;
 using QuickEffectKeys;

@@ -9,7 +9,7 @@ using System.Collections.Generic;
 using System.Resources;
 using System.Threading;
 using System.Windows.Forms;
-using BackgroundEditor2;
+using BackgroundControls;
 
 namespace ZalriDor.VoiceMorph
 {

@@ -16,7 +16,7 @@ using System.Threading;
 using System.Timers;
 using System.Windows.Forms;
 
-namespace BackgroundEditor2
+namespace BackgroundControls
 {
     public class ScrollBar : Control
     {
