@@ -5,8 +5,8 @@ using System.Windows.Forms;
 using A;
 using NAudio.Wave;
 using NAudio.Wave.SampleProviders;
-using ns21;
-using ns39;
+using EffectEditors;
+using AddOnActivation;
 using Xunit;
 
 namespace VoiceChanger.Tests

@@ -15,11 +15,11 @@ using System;
 using System.Drawing;
 
 using ns4;
-using BackgroundEditor2;
-using ns30;
-using ns35;
-using ns36;
-using ns38;
+using BackgroundControls;
+using PresetDialogs;
+using QuickVoiceKeys;
+using QuickEffectKeys;
+using AlarmDialogs;
 
 using ZalriDor.VoiceMorph.Properties;
 
