@@ -126,7 +126,7 @@ namespace A
         private System.Windows.Forms.Timer playTimer;
         private ComboBox noiseModeComboBox;
 
-        internal event GX PreviewAnalyzed;
+        internal event PreviewAnalyzedHandler PreviewAnalyzed;
 
         public void MY()
         {
@@ -414,7 +414,7 @@ namespace A
         {
             if (this.InvokeRequired)
             {
-                GX callback = new GX(OnPreviewAnalyzed);
+                PreviewAnalyzedHandler callback = new PreviewAnalyzedHandler(OnPreviewAnalyzed);
                 this.BeginInvoke(callback, new object[] { holder });
             }
             else
@@ -1163,7 +1163,7 @@ namespace A
             wizard.NextEnabled = true;
         }
 
-        internal delegate void GX(AudioTrack holder);
+        internal delegate void PreviewAnalyzedHandler(AudioTrack holder);
 
         private delegate void StartMorphCallback();
     }
