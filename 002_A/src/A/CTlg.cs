@@ -11,7 +11,7 @@ namespace A {
   /// </summary>
   public partial class MC : System.Windows.Forms.Form {
     #region FW nested type
-    public delegate void FW(object sender);
+    public delegate void BringToFrontCallback(object sender);
     #endregion FW nested type
     }
 

@@ -635,7 +635,7 @@ namespace A {
         /// </summary>
         public void MY(object sender) {
             if (this.InvokeRequired || sender is ZR) {
-                FW callback = new FW(this.MY);
+                BringToFrontCallback callback = new BringToFrontCallback(this.MY);
                 IAsyncResult result = this.BeginInvoke(callback, new object[] { this });
                 return;
             }
