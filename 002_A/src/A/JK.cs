@@ -711,15 +711,15 @@ namespace A
 
         protected override System.Windows.Forms.AccessibleObject CreateAccessibilityInstance()
 		{
-			return new GK(this);
+			return new SliderAccessibleObject(this);
 		}
 
 
-        public class GK : System.Windows.Forms.Control.ControlAccessibleObject
+        public class SliderAccessibleObject : System.Windows.Forms.Control.ControlAccessibleObject
 		{
 			private JK rotaryKnob;
 
-			public GK( JK theRotaryKnob ) : base( theRotaryKnob ) 
+			public SliderAccessibleObject( JK theRotaryKnob ) : base( theRotaryKnob ) 
 			{
 				rotaryKnob = theRotaryKnob;
 			}
