@@ -217,7 +217,7 @@ namespace A
 		{
 			this.InitializeComponent();
 			this.mEffect = pe;
-			this.cbxLevel.Items.AddRange(new object[] { new LB(MorphVOXPro.MyResources.LBL_LOW, 0.5f), new LB(MorphVOXPro.MyResources.LBL_MEDIUM, 1.0f), new LB(MorphVOXPro.MyResources.LBL_HIGH, 2.0f) });
+			this.cbxLevel.Items.AddRange(new object[] { new LevelItem(MorphVOXPro.MyResources.LBL_LOW, 0.5f), new LevelItem(MorphVOXPro.MyResources.LBL_MEDIUM, 1.0f), new LevelItem(MorphVOXPro.MyResources.LBL_HIGH, 2.0f) });
 			this.cbxLevel.SelectedIndex = pe.DistortionLevel < 1.0f ? 0 : (pe.DistortionLevel > 1.0f ? 2 : 1);
 			QB.SetTrack(this.tbrMix, pe.WetLevel / 1.8f * 10f);
 			this.onToggle(pe.On);
@@ -262,7 +262,7 @@ namespace A
 		{
 			// Gate and level combine into one DistortionLevel, so both handlers recompute from the
 			// current control state instead of adjusting the stored value.
-			OctaverForm.LB selectedItem = this.cbxLevel.SelectedItem as OctaverForm.LB;
+			OctaverForm.LevelItem selectedItem = this.cbxLevel.SelectedItem as OctaverForm.LevelItem;
 
 			float level = 1.0f; // default: nothing
 
@@ -338,12 +338,12 @@ namespace A
 		
 		//
 		// stores the relationship between a level setting's caption and the level it maps to
-		public class LB
+		public class LevelItem
 		{
 			public string MY;
 			public float duv;
 			
-			public LB( string s, float l )
+			public LevelItem( string s, float l )
 			{
 				MY = s;
 				duv = l;
