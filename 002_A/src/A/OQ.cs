@@ -12,7 +12,7 @@ namespace A {
         /// no padding after the trailing shorts.
         /// </summary>
         [StructLayout(LayoutKind.Sequential, Pack = 2)]
-        public struct QQ {
+        public struct WaveFormatEx {
             public short wFormatTag;
 
             public short nChannels;
@@ -131,14 +131,14 @@ namespace A {
         public static extern int mmioWrite(IntPtr hmmio, IntPtr pch, int cch);
 
         /// <summary>
-        /// Reads raw bytes straight into a QQ. The byte count passed should match the packed
+        /// Reads raw bytes straight into a WaveFormatEx. The byte count passed should match the packed
         /// 18-byte size.
         /// </summary>
         [DllImport("winmm", EntryPoint = "mmioRead")]
-        public static extern int mmioRead(IntPtr hmmio, ref QQ pch, int cch);
+        public static extern int mmioRead(IntPtr hmmio, ref WaveFormatEx pch, int cch);
 
         [DllImport("winmm", EntryPoint = "mmioWrite")]
-        public static extern int mmioWrite(IntPtr hmmio, ref QQ pch, int cch);
+        public static extern int mmioWrite(IntPtr hmmio, ref WaveFormatEx pch, int cch);
 
         [DllImport("winmm", EntryPoint = "mmioSeek")]
         public static extern int mmioSeek(IntPtr hmmio, int lOffset, int iOrigin);
