@@ -32,7 +32,7 @@ namespace A {
         /// Five 32-bit fields, 20 bytes, passed by ref to the chunk descend, ascend and create
         /// calls.
         /// </summary>
-        public struct UQ {
+        public struct MMCKINFO {
             public int ckid;
 
             public int cksize;
@@ -112,14 +112,14 @@ namespace A {
         public static extern int mmioClose(IntPtr hmmio, int wFlags);
 
         [DllImport("winmm", EntryPoint = "mmioDescend")]
-        public static extern int mmioDescend(IntPtr hmmio, ref UQ lpck, ref UQ lpckParent, int wFlags);
+        public static extern int mmioDescend(IntPtr hmmio, ref MMCKINFO lpck, ref MMCKINFO lpckParent, int wFlags);
 
         /// <summary>
         /// This overload takes the parent chunk as a plain int, so 0 can be passed when there is no
         /// parent chunk.
         /// </summary>
         [DllImport("winmm", EntryPoint = "mmioDescend")]
-        public static extern int mmioDescend(IntPtr hmmio, ref UQ lpck, int lpckParent, int wFlags);
+        public static extern int mmioDescend(IntPtr hmmio, ref MMCKINFO lpck, int lpckParent, int wFlags);
 
         [DllImport("winmm", CharSet = CharSet.Auto, EntryPoint = "mmioOpen")]
         public static extern IntPtr mmioOpen(string szFilename, IntPtr lpmmioinfo, int dwOpenFlags);
@@ -147,10 +147,10 @@ namespace A {
         public static extern int mmioStringToFOURCC([MarshalAs(UnmanagedType.LPTStr)] string sz, int uFlags);
 
         [DllImport("winmm", EntryPoint = "mmioAscend")]
-        public static extern int mmioAscend(IntPtr hmmio, ref UQ lpck, int wFlags);
+        public static extern int mmioAscend(IntPtr hmmio, ref MMCKINFO lpck, int wFlags);
 
         [DllImport("winmm", EntryPoint = "mmioCreateChunk")]
-        public static extern int mmioCreateChunk(IntPtr hmmio, ref UQ lpck, int wFlags);
+        public static extern int mmioCreateChunk(IntPtr hmmio, ref MMCKINFO lpck, int wFlags);
 
         /// <summary>
         /// Private constructor, because the class holds only constants, nested types and static
