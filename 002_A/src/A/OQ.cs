@@ -44,7 +44,7 @@ namespace A {
             public int dwFlags;
         }
 
-        public struct ZQ {
+        public struct MMIOINFO {
             public int MY;
 
             public int YY;
