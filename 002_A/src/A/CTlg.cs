@@ -19,8 +19,8 @@ namespace A {
   /// A rich text box that can hold links: a link inserted by MY shows its text and hands
   /// "text,address" to LinkClicked.
   /// </summary>
-  public class AA : System.Windows.Forms.RichTextBox {
-    public AA() {
+  public class LinkRichTextBox : System.Windows.Forms.RichTextBox {
+    public LinkRichTextBox() {
       this.DetectUrls = false;
     }
 
@@ -37,7 +37,7 @@ namespace A {
   }
 
   public class YC : System.Windows.Forms.Form {
-    private AA richTextBox;
+    private LinkRichTextBox richTextBox;
     private System.Windows.Forms.Button buttonOk;
     private System.Windows.Forms.Panel panelMain;
     private System.ComponentModel.Container components;
@@ -45,7 +45,7 @@ namespace A {
     public YC() {
       this.InitializeComponent();
 
-      richTextBox = new AA();
+      richTextBox = new LinkRichTextBox();
       richTextBox.ReadOnly = true;
       panelMain.Controls.Add(richTextBox);
       richTextBox.Size = panelMain.ClientSize;
