@@ -6,10 +6,10 @@ namespace A
     /// <summary>
     /// Voice pack data: a name, version, product id, localized names and a list of presets.
     /// </summary>
-    public class AI
+    public class ComparePresetPack
     {
 
-        public AI()
+        public ComparePresetPack()
         {
         }
 

@@ -131,7 +131,7 @@ namespace A
             sampleRate = Convert.ToSingle(AppPreferences.Instance.SampleRate);
             bitsPerSample = AppPreferences.Instance.BitDepth;
             channels = 1;
-            foreach (AI pack in ComparePresetStore.Instance.Packs)
+            foreach (ComparePresetPack pack in ComparePresetStore.Instance.Packs)
             {
                 foreach (FI preset in pack.Presets)
                 {

@@ -35,14 +35,14 @@ namespace MorphVOXPro.app
         private const string SoundClipLocalizedNode = "SoundClipLocalized";
         #endregion
         private static ComparePresetStore instance = new ComparePresetStore();
-        private List<AI> packs = new List<AI>();
+        private List<ComparePresetPack> packs = new List<ComparePresetPack>();
 
         private ComparePresetStore()
         {
         }
 
         // members 
-        public List<AI> Packs { get => packs; set => packs = value; }
+        public List<ComparePresetPack> Packs { get => packs; set => packs = value; }
 
         // properties 
         public static ComparePresetStore Instance => instance;
@@ -136,7 +136,7 @@ namespace MorphVOXPro.app
             XmlNode root = doc.SelectSingleNode(SJ.MY(76604));
             if (root != null)
             {
-                AI pack = new AI();
+                ComparePresetPack pack = new ComparePresetPack();
                 // Name, version and an integer product ID are all required. If any is missing or
                 // unparsable, the whole pack is dropped with no message. Localized names are
                 // optional.
