@@ -113,14 +113,14 @@ namespace A {
       browserControl1.Navigate(info.EmbeddedUrl);
     }
   }
-  public class AQ {
+  public class WaveformPlotter {
     private Image m_imgCurrentFrame;
     private Image m_imgSwap;
     private Image imgDisplay;
     private Brush m_bBkgBrush;
     private Brush m_bFadeOutBrush;
     private Rectangle m_rectDisplaySize;
-    public AQ() {
+    public WaveformPlotter() {
       m_rectDisplaySize = new System.Drawing.Rectangle(0, 0, 0, 0);
     }
     public void Initialize(Graphics gfx, int nWidth, int nHeight) {
@@ -547,7 +547,7 @@ namespace A {
     private double m_fCurrSR = 0;
     private float m_nScaleFactor = 1.0f;
     private MZ m_mxoHeartVisualizer;
-    private AQ m_vsWaveformDisplay;
+    private WaveformPlotter m_vsWaveformDisplay;
     YZ m_theLastData;
     private FQ m_prsHeatMap;
     private VisPanelType m_ePanelType;
@@ -590,7 +590,7 @@ namespace A {
           m_mxoHeartVisualizer = new MZ();
           break;
         case VisPanelType.Waveform:
-          m_vsWaveformDisplay = new AQ();
+          m_vsWaveformDisplay = new WaveformPlotter();
           break;
         case VisPanelType.HeatMap:
           m_prsHeatMap = new FQ(ClientRectangle.Width, ClientRectangle.Height);
