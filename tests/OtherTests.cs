@@ -148,7 +148,7 @@ namespace VoiceChanger.Tests
             AudioFileConverter.Instance.Reset();   // as the program's start does
             try
             {
-                using (var wizard = new AX(new JY(), AudioTools.CreateMorphParameters(1.5f, 0f, 0f), null))
+                using (var wizard = new RecordAndMorphForm(new JY(), AudioTools.CreateMorphParameters(1.5f, 0f, 0f), null))
                 {
                     wizard.Show();
                     Wizard steps = MainWindow.Field<Wizard>(wizard, "wizard");

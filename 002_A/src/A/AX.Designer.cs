@@ -4,13 +4,13 @@ using System.Windows.Forms;
 
 namespace A
 {
-    public partial class AX
+    public partial class RecordAndMorphForm
     {
         /// <summary>
         /// Record a phrase, clean it up, choose the output file and morph it through the current
         /// voice and effects.
         /// </summary>
-        public AX(JY engine, HS morphSettings, WC extraSettings)
+        public RecordAndMorphForm(JY engine, HS morphSettings, WC extraSettings)
         {
             this.audioEngine = engine;
             this.morphSettings = morphSettings;

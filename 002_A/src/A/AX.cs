@@ -10,7 +10,7 @@ namespace A
   using System.IO;
   using System.Threading;
   using System.Windows.Forms;
-  public partial class AX : Form
+  public partial class RecordAndMorphForm : Form
   {
         private JY audioEngine;
         private HS morphSettings;

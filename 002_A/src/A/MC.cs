@@ -712,7 +712,7 @@ namespace A {
         /// </summary>
         private void PY(object sender, EventArgs e) {
             bool wasRunning = this.dyi();
-            AX dialog = new AX(this.tk, this.tl, this.ud);
+            RecordAndMorphForm dialog = new RecordAndMorphForm(this.tk, this.tl, this.ud);
             dialog.ShowDialog(this);
             this.MY(wasRunning, -1);
         }
