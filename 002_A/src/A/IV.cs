@@ -461,7 +461,7 @@ namespace A
                 bool plusDevice = IsPlusDevice(cp.X, cp.Y);
                 // Clicks on the front block, or on a hotspot that IsPlusDevice consumed, do not
                 // run the item action.
-                if (item != null && item.HighlightType != AZ.CN && plusDevice == false)
+                if (item != null && item.HighlightType != NodeHighlightType.CN && plusDevice == false)
                 {
                     // The selection moves to the item only when the action succeeds, as decided by
                     // the ItemKeyEnter handler for tiles. Toggling a product always succeeds.
@@ -842,7 +842,7 @@ namespace A
                     && e.Y < (item.ItemRectangle.Top + 30))
                 {
                     this.Cursor = Cursors.Hand;
-                    item.HighlightType = AZ.NN;
+                    item.HighlightType = NodeHighlightType.NN;
                 }
                 else if (e.X < (item.ItemRectangle.Left + 20)
                     && e.Y < (item.ItemRectangle.Top + 20)
@@ -853,11 +853,11 @@ namespace A
                         this.Cursor = Cursors.Hand;
                     }
 
-                    item.HighlightType = AZ.CN;
+                    item.HighlightType = NodeHighlightType.CN;
                 }
                 else if (this.isEdit == false)
                 {
-                    item.HighlightType = AZ.MN;
+                    item.HighlightType = NodeHighlightType.MN;
                 }
 
                 // Products never take the Hovered fill. Only tiles do.
@@ -1147,7 +1147,7 @@ namespace A
             bool IsVisibilityAny = false;
             foreach (HV child in posItems)
             {
-                child.HighlightType = AZ.UN;
+                child.HighlightType = NodeHighlightType.UN;
                 if (ClearVisibilityAll(child.Nodes.ToArray()) == true)
                 {
                     IsVisibilityAny = true;
@@ -1852,7 +1852,7 @@ namespace A
                 int indent = 0;
 
                 bool isProduct = item.IsProduct;
-                bool isHighlight = (item.HighlightType != AZ.UN);
+                bool isHighlight = (item.HighlightType != NodeHighlightType.UN);
 
                 Image itemMedia = null;
                 if (isProduct == true)
@@ -1980,7 +1980,7 @@ namespace A
                     {
                         // The down-button glyph occupies the 20-pixel strip that OnMouseMove
                         // treats as the item-button (AZ.NN) hotspot.
-                        if (item.HighlightType == AZ.NN)
+                        if (item.HighlightType == NodeHighlightType.NN)
                         {
                             g0.DrawImage(this.downButtonHover,
                                     item.ItemRectangle.Width - 20 + item.ItemRectangle.Left,
@@ -2333,7 +2333,7 @@ namespace A
                 // HighlightType was set by the last OnMouseMove, so the hotspot clicked is the one
                 // painted as hovered. In normal mode the event chosen depends on whether the item
                 // is Loaded, and the item's Tag is passed on.
-                if (si.HighlightType == AZ.NN)
+                if (si.HighlightType == NodeHighlightType.NN)
                 {
                     if (this.IsEdit)
                     {
@@ -2348,7 +2348,7 @@ namespace A
                             this.OnTrackBarMouseDown(this, si.Tag);
                     }
                 }
-                else if (si.HighlightType == AZ.CN)
+                else if (si.HighlightType == NodeHighlightType.CN)
                 {
                     this.OnTrackBarMouseDown(this, si.Tag);
                 }

@@ -517,7 +517,7 @@ namespace A
                     // Clicks on the front block and handled clicks stop here. Otherwise ExpandNode
                     // toggles a parent or raises AfterSelectNode, and the node is selected and
                     // scrolled into view only when that returns true.
-                    if (findNode.HighlightType != AZ.CN && !handled && ExpandNode(findNode, false))
+                    if (findNode.HighlightType != NodeHighlightType.CN && !handled && ExpandNode(findNode, false))
                     {
                         Edit_Control_Selected(findNode);
                     }
@@ -850,7 +850,7 @@ namespace A
                     if (e.Y < findNode.ItemRectangle.Top + 30 && _CanMute)
                     {
                         Cursor = Cursors.Hand;
-                        findNode.HighlightType = AZ.NN;
+                        findNode.HighlightType = NodeHighlightType.NN;
                         buttonHit = true;
                     }
                 }
@@ -867,7 +867,7 @@ namespace A
                         {
                             if (ShowCursorOverFrontBlock)
                                 Cursor = Cursors.Hand;
-                            findNode.HighlightType = AZ.CN;
+                            findNode.HighlightType = NodeHighlightType.CN;
                             buttonHit = true;
                         }
                     }
@@ -875,7 +875,7 @@ namespace A
 
                 // The mouse pointer is over the status panel
                 if (!buttonHit && !_listLocked)
-                    findNode.HighlightType = AZ.MN;
+                    findNode.HighlightType = NodeHighlightType.MN;
 
                 // Only cards get the hover halo; product rows never set Hovered.
                 if (!findNode.IsProduct)
@@ -1129,7 +1129,7 @@ namespace A
                 // locked, it raises NodeClicked and reports the click handled, so Control_Click
                 // goes no further; when unlocked, it raises CreateDuo for Loaded nodes and
                 // RemoveDuo otherwise, passing the node's Tag.
-                if (findNode.HighlightType == AZ.NN)
+                if (findNode.HighlightType == NodeHighlightType.NN)
                 {
                     if (_listLocked)
                     {
@@ -1148,7 +1148,7 @@ namespace A
                         
                     }
                 }
-                else if (findNode.HighlightType == AZ.CN)
+                else if (findNode.HighlightType == NodeHighlightType.CN)
                 {
                     // A click on the front block raises RemoveDuo with the node's Tag.
                     OnRemoveDuo(this, findNode.Tag);
@@ -1443,7 +1443,7 @@ namespace A
 
             foreach (HV node in nodes)
             {
-                node.HighlightType = AZ.UN;
+                node.HighlightType = NodeHighlightType.UN;
 
                 if (HighlightNodes(node.Nodes.ToArray()))
                     r = true;
@@ -2185,7 +2185,7 @@ namespace A
                 Font font = null;
                 int productTypeWidth = 0;
                 bool isProduct = node.IsProduct;
-                bool hover = node.HighlightType != AZ.UN;
+                bool hover = node.HighlightType != NodeHighlightType.UN;
                 Image imageToDraw = null;
 
                 // Duo font and image
@@ -2301,7 +2301,7 @@ namespace A
                         // The mute icon appears only when unlocked, on cards, with CanMute and a
                         // mute image set; in the hovered mute zone the hover image is drawn at the
                         // size of the normal image.
-                        if (node.HighlightType == AZ.NN)
+                        if (node.HighlightType == NodeHighlightType.NN)
                         {
                             graphics.DrawImage(_leafCloseHoverImage, node.ItemRectangle.Width - 20 + node.ItemRectangle.Left, node.ItemRectangle.Top - _ViewScroll.Value + 13, _leafCloseImage.Width, _leafCloseImage.Height);
                         }

@@ -18,7 +18,7 @@ namespace A
     /// <summary>
     /// The values are explicit, so reordering or adding members keeps the existing numbers.
     /// </summary>
-    public enum AZ
+    public enum NodeHighlightType
     {
         UN = 0,
         NN = 1,

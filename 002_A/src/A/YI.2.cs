@@ -197,7 +197,7 @@ namespace A
             if (nk != null)
             {
                 // Any click on a node not highlighted this way turns the preview off.
-                if (node.HighlightType != AZ.CN)
+                if (node.HighlightType != NodeHighlightType.CN)
                 {
                     this.previewButton.Checked = false;
                 }

@@ -98,9 +98,9 @@ namespace A
             set { selected = value; }
         }
 
-        AZ highlightType;
+        NodeHighlightType highlightType;
 
-        public AZ HighlightType
+        public NodeHighlightType HighlightType
         {
             get { return highlightType; }
             set { highlightType = value; }
@@ -201,7 +201,7 @@ namespace A
         {
             this.Nodes = new List<HV>();
             this.Tag = KD.UN(7016);
-            this.HighlightType = AZ.UN;
+            this.HighlightType = NodeHighlightType.UN;
             this.ItemRectangle = System.Drawing.Rectangle.Empty;
             this.Expanded = true;
             this.Selected = false;
