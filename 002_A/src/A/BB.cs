@@ -7,7 +7,7 @@ using System.ServiceModel;
 using ZalriDor.MorphGlue;
 
 namespace A {
-    public partial class BB : Form {
+    public partial class EarlyReverbForm : Form {
         private ZalriDor.MorphGlue.PostEffect pe = null;
         private System.Windows.Forms.GroupBox groupbox;
         private System.Windows.Forms.PictureBox visualizer;
@@ -20,7 +20,7 @@ namespace A {
         private System.Windows.Forms.CheckBox activeButton;
         private System.ComponentModel.IContainer components;
 
-        public BB(ZalriDor.MorphGlue.PostEffect pe) {
+        public EarlyReverbForm(ZalriDor.MorphGlue.PostEffect pe) {
             this.InitializeComponent();
             this.pe = pe;
             QB.SetTrack(this.trackbarBeat, pe.DistortionLevel);
@@ -40,7 +40,7 @@ namespace A {
 
         private void InitializeComponent() {
             this.components = new System.ComponentModel.Container();
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(BB));
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(EarlyReverbForm));
             this.groupbox = new System.Windows.Forms.GroupBox();
             this.label4 = new System.Windows.Forms.Label();
             this.label2 = new System.Windows.Forms.Label();

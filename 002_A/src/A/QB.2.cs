@@ -177,7 +177,7 @@ namespace A {
                         case EffectType.ROBOTICS: return new OctaverForm(pe);
                         case EffectType.FLANGE: return new ZB(pe);
                         case EffectType.REVERB_LATE: return new ClubXForm(pe);
-                        case EffectType.REVERB_EARLY: return new BB(pe);
+                        case EffectType.REVERB_EARLY: return new EarlyReverbForm(pe);
                         case EffectType.DELAY: return new FXReverbController(pe);
 
                         case EffectType.VOX_LEVELER: return new MV(pe);
