@@ -396,13 +396,13 @@ namespace A {
   /// <summary>
   /// Pages of the settings dialog PC.
   /// </summary>
-  public enum BK {
+  public enum SettingsTab {
     Options
   }
 
   public class PC : System.Windows.Forms.Form {
     private bool cancelClose;
-    private BK activeTab;
+    private SettingsTab activeTab;
     private System.Windows.Forms.Panel buttonPanel;
     private System.Windows.Forms.Panel catalogPanel;
     private System.Windows.Forms.Panel areaPanel;
@@ -424,7 +424,7 @@ namespace A {
       }
     }
 
-    public BK MY {
+    public SettingsTab MY {
       get {
         return activeTab;
       }
@@ -567,9 +567,9 @@ namespace A {
     private void ShowActiveTab() {
       // Only BK.Options shows a page; any other value leaves every page disabled.
       this.DisableAll();
-      BK activeTab = this.activeTab;
+      SettingsTab activeTab = this.activeTab;
       switch(activeTab) {
-      case BK.Options:
+      case SettingsTab.Options:
         this.ShowOptions();
         break;
       default:
@@ -591,7 +591,7 @@ namespace A {
       this.optionsControl.Enabled = true;
       this.optionsControl.BringToFront();
       this.catalogLinkLabel.LinkVisited = true;
-      this.activeTab = BK.Options;
+      this.activeTab = SettingsTab.Options;
       this.optionsControl.Focus();
     }
 

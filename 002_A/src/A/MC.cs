@@ -39,7 +39,7 @@ namespace A {
         private FolderWatcher tq;
         private GP ty;
         private System.Runtime.Remoting.Channels.Tcp.TcpChannel tz;
-        private BK ua;
+        private SettingsTab ua;
         private bool ub;
         private Guid uc = Guid.NewGuid();
         private WC ud = new WC();
