@@ -77,9 +77,9 @@ namespace VoiceChanger.Tests
                 {
                     foreach (Form dialog in new List<Form>(Application.OpenForms.Cast()))
                     {
-                        if (!(dialog is AdLink || dialog is BL || dialog is JQ) || !dialog.Modal) continue;
+                        if (!(dialog is AdLink || dialog is MessageBoxForm || dialog is JQ) || !dialog.Modal) continue;
                         closed.Add(dialog.GetType());
-                        if (dialog is BL) dialog.DialogResult = DialogResult.Yes;
+                        if (dialog is MessageBoxForm) dialog.DialogResult = DialogResult.Yes;
                         else dialog.Close();
                     }
                 };
@@ -326,7 +326,7 @@ namespace VoiceChanger.Tests
                 if (left) File.Delete(pack);
                 Assert.False(left);
             }
-            Assert.Contains(typeof(BL), closed);
+            Assert.Contains(typeof(MessageBoxForm), closed);
         }
     }
 }

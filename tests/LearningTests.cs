@@ -225,7 +225,7 @@ namespace VoiceChanger.Tests
                 {
                     foreach (Form dialog in new List<Form>(Application.OpenForms.Cast()))
                     {
-                        if (dialog is BL && dialog.DialogResult == DialogResult.None)
+                        if (dialog is MessageBoxForm && dialog.DialogResult == DialogResult.None)
                         {
                             asked++;
                             dialog.DialogResult = DialogResult.Yes;

@@ -524,7 +524,7 @@ namespace A
                 if (bKeyUsed)
                 {
                     string mhNewLine = Environment.NewLine + Environment.NewLine;
-                    if (DialogResult.Yes == BL.UN(
+                    if (DialogResult.Yes == MessageBoxForm.UN(
                         this,
                         String.Format(MorphVOXPro.MyResources.MAPPINGKEY_USED_TEXT, mhKeyDialog.MappedKey, mhNewLine, _mhQuickFXQuickKeyInfoList[iIndex].Name, mhNewLine),
                         MorphVOXPro.MyResources.MAPPINGKEY_USED_TITLE,
@@ -609,7 +609,7 @@ namespace A
             catch
             {
                 // go online
-                DialogResult mhDialogResultMHUT = BL.UN(
+                DialogResult mhDialogResultMHUT = MessageBoxForm.UN(
                     this,
                     MorphVOXPro.MyResources.OFFLINE_TEXT,
                     MorphVOXPro.MyResources.OFFLINE_TITLE);

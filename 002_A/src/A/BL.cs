@@ -6,7 +6,7 @@ using MorphGlue;
 using ZalriDor.VoiceMorph;
 namespace A
 {
-    public class BL : Form
+    public class MessageBoxForm : Form
     {
         private MessageBoxButtons messageButtons;
         private MessageBoxDefaultButton messageDefaultButton;
@@ -15,7 +15,7 @@ namespace A
         private Button okButton;
         private Button cancelButton;
         private Label messageLabel;
-        public BL( string caption, string text, MessageBoxButtons buttons, MessageBoxDefaultButton defaultButton )
+        public MessageBoxForm( string caption, string text, MessageBoxButtons buttons, MessageBoxDefaultButton defaultButton )
         {
             InitializeComponent();
             titleLabel.Text = caption;
@@ -43,7 +43,7 @@ namespace A
         }
         public static DialogResult UN( IWin32Window owner, string text )
         {
-            return new BL( string.Empty, text, MessageBoxButtons.OK, MessageBoxDefaultButton.Button2 )
+            return new MessageBoxForm( string.Empty, text, MessageBoxButtons.OK, MessageBoxDefaultButton.Button2 )
             {
                 TopMost = true,
                 TopLevel = true
@@ -51,7 +51,7 @@ namespace A
         }
         public static DialogResult UN( IWin32Window owner, string text, string caption )
         {
-            BL box = new BL( caption, text, MessageBoxButtons.OK, MessageBoxDefaultButton.Button2 );
+            MessageBoxForm box = new MessageBoxForm( caption, text, MessageBoxButtons.OK, MessageBoxDefaultButton.Button2 );
             if ( owner == null )
             {
                 box.TopMost = true;
@@ -61,7 +61,7 @@ namespace A
         }
         public static DialogResult UN( IWin32Window owner, string text, string caption, MessageBoxButtons buttons )
         {
-            return new BL( caption, text, buttons, MessageBoxDefaultButton.Button2 )
+            return new MessageBoxForm( caption, text, buttons, MessageBoxDefaultButton.Button2 )
             {
                 TopMost = true,
                 TopLevel = true
@@ -69,7 +69,7 @@ namespace A
         }
         public static DialogResult UN( IWin32Window owner, string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon )
         {
-            return new BL( caption, text, buttons, MessageBoxDefaultButton.Button2 )
+            return new MessageBoxForm( caption, text, buttons, MessageBoxDefaultButton.Button2 )
             {
                 TopMost = true,
                 TopLevel = true
@@ -77,7 +77,7 @@ namespace A
         }
         public static DialogResult UN( IWin32Window owner, string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon, MessageBoxDefaultButton defaultButton, MessageBoxOptions options )
         {
-            return new BL( caption, text, buttons, defaultButton )
+            return new MessageBoxForm( caption, text, buttons, defaultButton )
             {
                 TopMost = true,
                 TopLevel = true
@@ -118,7 +118,7 @@ namespace A
         }
         private void InitializeComponent()
         {
-            ComponentResourceManager componentResourceManager = new ComponentResourceManager( typeof( BL ) );
+            ComponentResourceManager componentResourceManager = new ComponentResourceManager( typeof( MessageBoxForm ) );
             titleLabel = new Label();
             okButton = new Button();
             cancelButton = new Button();

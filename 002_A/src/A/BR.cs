@@ -446,7 +446,7 @@ namespace A
                         text += item + SJ.MY(408);
                     }
                     string msg = string.Format(MorphVOXPro.MyResources.UNABLE_TO_ADD, text);
-                    DialogResult result = BL.UN(this, msg, MorphVOXPro.MyResources.ERROR_ADDING_FILES);
+                    DialogResult result = MessageBoxForm.UN(this, msg, MorphVOXPro.MyResources.ERROR_ADDING_FILES);
                 }
             }
         }
@@ -885,7 +885,7 @@ namespace A
                     // the wizard sent back so the user must enter another.
                     if (File.Exists(this.packFile)) 
                     {
-                        DialogResult result = BL.UN(this, string.Format(MorphVOXPro.MyResources.SFX_DUP_NAME, this.nameTextBox.Text));
+                        DialogResult result = MessageBoxForm.UN(this, string.Format(MorphVOXPro.MyResources.SFX_DUP_NAME, this.nameTextBox.Text));
                         this.nameTextBox.Text = string.Empty;
                         this.packFile = string.Empty;
                         this.wizard.NextEnabled = false;
@@ -967,7 +967,7 @@ namespace A
             }
             catch 
             {
-                BL.UN(this, MorphVOXPro.MyResources.OFFLINE_TEXT, MorphVOXPro.MyResources.OFFLINE_TITLE);
+                MessageBoxForm.UN(this, MorphVOXPro.MyResources.OFFLINE_TEXT, MorphVOXPro.MyResources.OFFLINE_TITLE);
             }
             // Marking the event handled stops the request from also reaching the parent.
             e.Handled = true;
@@ -1031,7 +1031,7 @@ namespace A
                         text += item + SJ.MY(408);
                     }
                     string msg = string.Format(MorphVOXPro.MyResources.UNABLE_TO_ADD, text);
-                    DialogResult result = BL.UN(this, msg, MorphVOXPro.MyResources.ERROR_ADDING_FILES);
+                    DialogResult result = MessageBoxForm.UN(this, msg, MorphVOXPro.MyResources.ERROR_ADDING_FILES);
                 }
 
             }

@@ -131,7 +131,7 @@ namespace A
             }
             else
             {
-                DialogResult result = BL.UN(this, MorphVOXPro.MyResources.NEED_FILE);
+                DialogResult result = MessageBoxForm.UN(this, MorphVOXPro.MyResources.NEED_FILE);
                 // The OK button carries DialogResult.OK, so resetting it to None keeps the dialog
                 // open until a file is chosen.
                 DialogResult = DialogResult.None;

@@ -165,7 +165,7 @@ namespace A
 				}
 				else
 				{
-					BL dialog = new BL(MorphVOXPro.MyResources.UNKNOWN_FILE_FORMAT, MorphVOXPro.MyResources.UNKNOWN_FILE_FORMAT, 
+					MessageBoxForm dialog = new MessageBoxForm(MorphVOXPro.MyResources.UNKNOWN_FILE_FORMAT, MorphVOXPro.MyResources.UNKNOWN_FILE_FORMAT, 
 						MessageBoxButtons.OK, MessageBoxDefaultButton.Button1);
 
 					dialog.ShowDialog(this);

@@ -380,7 +380,7 @@ public partial class KI : UserControl, PI
 				}
 				catch
 				{
-					BL.UN(this, string.Format(MorphVOXPro.MyResources.MISSING_SNDVOL32, Environment.NewLine + Environment.NewLine, Environment.NewLine), MorphVOXPro.MyResources.MISSING_SNDVOL32_TITLE);
+					MessageBoxForm.UN(this, string.Format(MorphVOXPro.MyResources.MISSING_SNDVOL32, Environment.NewLine + Environment.NewLine, Environment.NewLine), MorphVOXPro.MyResources.MISSING_SNDVOL32_TITLE);
 				}
 			}
 		}
@@ -400,7 +400,7 @@ public partial class KI : UserControl, PI
 			}
 			catch
 			{
-				BL.UN(this, string.Format(MorphVOXPro.MyResources.MISSING_SNDVOL32, Environment.NewLine + Environment.NewLine, Environment.NewLine), MorphVOXPro.MyResources.MISSING_SNDVOL32_TITLE);
+				MessageBoxForm.UN(this, string.Format(MorphVOXPro.MyResources.MISSING_SNDVOL32, Environment.NewLine + Environment.NewLine, Environment.NewLine), MorphVOXPro.MyResources.MISSING_SNDVOL32_TITLE);
 			}
 		}
 	}
@@ -677,7 +677,7 @@ public partial class KI : UserControl, PI
 	private bool ConfirmQualityReduction()
 	{
 		bool result = false;
-		if (DialogResult.Yes == BL.UN(this, MorphVOXPro.MyResources.FEATURE_QUALITY_REDUCTION_MESSAGE, MorphVOXPro.MyResources.FEATURE_QUALITY_REDUCTION_CAPTION, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation))
+		if (DialogResult.Yes == MessageBoxForm.UN(this, MorphVOXPro.MyResources.FEATURE_QUALITY_REDUCTION_MESSAGE, MorphVOXPro.MyResources.FEATURE_QUALITY_REDUCTION_CAPTION, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation))
 		{
 			result = true;
 		}
@@ -807,7 +807,7 @@ public partial class KI : UserControl, PI
 	/// </summary>
 	private void OnRestoreDefaultsClick(object sender, EventArgs e)
 	{
-		if (DialogResult.Yes == BL.UN(this, MorphVOXPro.MyResources.DEFAULT_PREFS, MorphVOXPro.MyResources.DEFAULT_PREFS_TITLE, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation))
+		if (DialogResult.Yes == MessageBoxForm.UN(this, MorphVOXPro.MyResources.DEFAULT_PREFS, MorphVOXPro.MyResources.DEFAULT_PREFS_TITLE, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation))
 		{
 			AppPreferences.Instance.Remove(PrefKey.UseWAS);
 			AppPreferences.Instance.Remove(PrefKey.UseDirectShow);

@@ -234,7 +234,7 @@ namespace A
                 // folder itself is removed.
                 if (parent != null)
                     message = string.Format(MorphVOXPro.MyResources.DELETE_BOARD_ITEM, item.Name);
-                if (DialogResult.Yes == BL.UN(this, message
+                if (DialogResult.Yes == MessageBoxForm.UN(this, message
                     , string.Format(MorphVOXPro.MyResources.DELETE_BOARD_ITEM_CAPTION, item.Name), MessageBoxButtons.YesNo))
                 {
                     FolderGroup group = FolderRepository.Instance.GetGroup(FolderType.Sound);
@@ -448,7 +448,7 @@ namespace A
                     EndOrganize(false);
                 }
                 else
-                    BL.UN(this, String.Format(MorphVOXPro.MyResources.NAME_TAKEN, folderNameTextBox.Text)
+                    MessageBoxForm.UN(this, String.Format(MorphVOXPro.MyResources.NAME_TAKEN, folderNameTextBox.Text)
                         , MorphVOXPro.MyResources.NAME_TAKEN_TITLE);
             }
         }
@@ -758,7 +758,7 @@ namespace A
             if (-1 == sound.SetId)
             {
                 string message = String.Format(MorphVOXPro.MyResources.DELETE_ITEM, sound.GetLocalizedName());
-                if (DialogResult.Yes == BL.UN(this, message, MorphVOXPro.MyResources.DELETE_ITEM_TITLE, MessageBoxButtons.YesNo))
+                if (DialogResult.Yes == MessageBoxForm.UN(this, message, MorphVOXPro.MyResources.DELETE_ITEM_TITLE, MessageBoxButtons.YesNo))
                 {
                     // Playback is stopped before the item is removed.
                     SoundCache.Instance.Stop();
@@ -775,7 +775,7 @@ namespace A
             {
                 SoundEffectPack pack = SfxManager.Instance.GetSetForEffect(sound);
                 string message = String.Format(MorphVOXPro.MyResources.DELETE_PACK, pack.Name);
-                if (DialogResult.Yes == BL.UN(this, message, MorphVOXPro.MyResources.DELETE_PACK_TITLE, MessageBoxButtons.YesNo))
+                if (DialogResult.Yes == MessageBoxForm.UN(this, message, MorphVOXPro.MyResources.DELETE_PACK_TITLE, MessageBoxButtons.YesNo))
                 {
                     // WY stops playback before the pack is deleted.
                     WY();

@@ -411,12 +411,12 @@ namespace A
                 System.Diagnostics.Process process = System.Diagnostics.Process.Start(startInfo);
                 process.WaitForExit();
 
-                DialogResult result = BL.UN(this, MorphVOXPro.MyResources.REINSTALL_DRIVER_DONE, MorphVOXPro.MyResources.REINSTALL_DRIVER_DONE_TITLE, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                DialogResult result = MessageBoxForm.UN(this, MorphVOXPro.MyResources.REINSTALL_DRIVER_DONE, MorphVOXPro.MyResources.REINSTALL_DRIVER_DONE_TITLE, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 
             }
             catch (Exception e)
             {
-                DialogResult result = BL.UN(this, MorphVOXPro.MyResources.REINSTALL_DRIVER_ERROR + SJ.MY(9405) + e.Message, MorphVOXPro.MyResources.REINSTALL_DRIVER_ERR_TITLE, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                DialogResult result = MessageBoxForm.UN(this, MorphVOXPro.MyResources.REINSTALL_DRIVER_ERROR + SJ.MY(9405) + e.Message, MorphVOXPro.MyResources.REINSTALL_DRIVER_ERR_TITLE, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             }
         }
 
@@ -435,7 +435,7 @@ namespace A
             AppPreferences.Instance.CultureName = language;
             AppPreferences.Instance.Save();
 
-            DialogResult DResult = BL.UN(this, MorphVOXPro.MyResources.CHANGE_LANG, MorphVOXPro.MyResources.CHANGE_LANG_TITLE, MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk);
+            DialogResult DResult = MessageBoxForm.UN(this, MorphVOXPro.MyResources.CHANGE_LANG, MorphVOXPro.MyResources.CHANGE_LANG_TITLE, MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk);
 
             if (DialogResult.Yes == (DialogResult)DResult)
             {
@@ -542,7 +542,7 @@ namespace A
 
                                             if (AppPreferences.Instance.HQMode == true)
                                             {
-                                                DialogResult answer = BL.UN(this, MorphVOXPro.MyResources.ECHO_VOLUME_MESSAGE.Replace(SJ.MY(9487), SJ.MY(9492)), MorphVOXPro.MyResources.ECHO_VOLUME_CAPTION, MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
+                                                DialogResult answer = MessageBoxForm.UN(this, MorphVOXPro.MyResources.ECHO_VOLUME_MESSAGE.Replace(SJ.MY(9487), SJ.MY(9492)), MorphVOXPro.MyResources.ECHO_VOLUME_CAPTION, MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
 
                                                 if (DialogResult.Yes == answer)
                                                 {
@@ -554,7 +554,7 @@ namespace A
                                             }
                                             else
                                             {
-                                                DialogResult answer = BL.UN(this, MorphVOXPro.MyResources.ECHO_CANCELLATION_MESSAGE.Replace(SJ.MY(9487), SJ.MY(9492)), MorphVOXPro.MyResources.ECHO_CANCELLATION_CAPTION, MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
+                                                DialogResult answer = MessageBoxForm.UN(this, MorphVOXPro.MyResources.ECHO_CANCELLATION_MESSAGE.Replace(SJ.MY(9487), SJ.MY(9492)), MorphVOXPro.MyResources.ECHO_CANCELLATION_CAPTION, MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
 
                                                 if (DialogResult.Yes == answer)
                                                 {
@@ -1084,7 +1084,7 @@ namespace A
             }
             catch (Exception ex)
             {
-                DialogResult DResult = BL.UN(this, MorphVOXPro.MyResources.NODEFDEVICE_TEXT + System.Environment.NewLine + System.Environment.NewLine + ex.Message, MorphVOXPro.MyResources.NODEFDEVICE_TITLE);
+                DialogResult DResult = MessageBoxForm.UN(this, MorphVOXPro.MyResources.NODEFDEVICE_TEXT + System.Environment.NewLine + System.Environment.NewLine + ex.Message, MorphVOXPro.MyResources.NODEFDEVICE_TITLE);
             }
         }
 
@@ -1162,7 +1162,7 @@ namespace A
 
         private void VP(object sender, EventArgs e)
         {
-            DialogResult DResult = BL.UN(this, MorphVOXPro.MyResources.REINSTALL_DRIVER, MorphVOXPro.MyResources.REINSTALL_DRIVER_TITLE, MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
+            DialogResult DResult = MessageBoxForm.UN(this, MorphVOXPro.MyResources.REINSTALL_DRIVER, MorphVOXPro.MyResources.REINSTALL_DRIVER_TITLE, MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
 
             if (DialogResult.Yes == (DialogResult)DResult)
             {

@@ -574,7 +574,7 @@ namespace A
 			// not be loaded.
 			if (!flag)
 			{
-				DialogResult dialogResult = BL.UN(this, string.Format(MorphVOXPro.MyResources.NO_LOAD, Application.ProductName, file.Name));
+				DialogResult dialogResult = MessageBoxForm.UN(this, string.Format(MorphVOXPro.MyResources.NO_LOAD, Application.ProductName, file.Name));
 			}
 		}
 
@@ -590,7 +590,7 @@ namespace A
 			bool flag = true;
 			// An existing file is overwritten only after the user answers Yes; any other answer
 			// leaves it untouched.
-			if (System.IO.File.Exists(text) && BL.UN(this, string.Format(MorphVOXPro.MyResources.PACKFILE_OVERWRITE, fileInfo2.Name, MorphVOXPro.MyResources.ALIAS), string.Format(MorphVOXPro.MyResources.PACKFILE_EXISTS, MorphVOXPro.MyResources.ALIAS), MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation) != DialogResult.Yes)
+			if (System.IO.File.Exists(text) && MessageBoxForm.UN(this, string.Format(MorphVOXPro.MyResources.PACKFILE_OVERWRITE, fileInfo2.Name, MorphVOXPro.MyResources.ALIAS), string.Format(MorphVOXPro.MyResources.PACKFILE_EXISTS, MorphVOXPro.MyResources.ALIAS), MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation) != DialogResult.Yes)
 			{
 				flag = false;
 			}
@@ -612,7 +612,7 @@ namespace A
 			string fileName = System.IO.Path.ChangeExtension(file.Name, ".sbfx");
 			string text2 = System.IO.Path.Combine(text, fileName);
 			bool flag = true;
-			if (System.IO.File.Exists(text2) && BL.UN(this, string.Format(MorphVOXPro.MyResources.PACKFILE_OVERWRITE, fileName, MorphVOXPro.MyResources.SFX), string.Format(MorphVOXPro.MyResources.PACKFILE_EXISTS, MorphVOXPro.MyResources.SFX), MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation) != DialogResult.Yes)
+			if (System.IO.File.Exists(text2) && MessageBoxForm.UN(this, string.Format(MorphVOXPro.MyResources.PACKFILE_OVERWRITE, fileName, MorphVOXPro.MyResources.SFX), string.Format(MorphVOXPro.MyResources.PACKFILE_EXISTS, MorphVOXPro.MyResources.SFX), MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation) != DialogResult.Yes)
 			{
 				flag = false;
 			}
@@ -632,7 +632,7 @@ namespace A
 			string fileName = System.IO.Path.ChangeExtension(file.Name, ".bck");
 			string text2 = System.IO.Path.Combine(text, fileName);
 			bool flag = true;
-			if (System.IO.File.Exists(text2) && BL.UN(this, string.Format(MorphVOXPro.MyResources.PACKFILE_OVERWRITE, fileName, MorphVOXPro.MyResources.BACKGROUND), string.Format(MorphVOXPro.MyResources.PACKFILE_EXISTS, MorphVOXPro.MyResources.BACKGROUND), MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation) != DialogResult.Yes)
+			if (System.IO.File.Exists(text2) && MessageBoxForm.UN(this, string.Format(MorphVOXPro.MyResources.PACKFILE_OVERWRITE, fileName, MorphVOXPro.MyResources.BACKGROUND), string.Format(MorphVOXPro.MyResources.PACKFILE_EXISTS, MorphVOXPro.MyResources.BACKGROUND), MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation) != DialogResult.Yes)
 			{
 				flag = false;
 			}
@@ -1085,7 +1085,7 @@ namespace A
 			if (toolStripMenuItem != null)
 			{
 				string text = toolStripMenuItem.Text;
-				DialogResult dialogResult = BL.UN(this, string.Format(MorphVOXPro.MyResources.REMOVE_PROFILE_MESSAGE, text), MorphVOXPro.MyResources.REMOVE_PROFILE_CAPTION, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation);
+				DialogResult dialogResult = MessageBoxForm.UN(this, string.Format(MorphVOXPro.MyResources.REMOVE_PROFILE_MESSAGE, text), MorphVOXPro.MyResources.REMOVE_PROFILE_CAPTION, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation);
 				if (dialogResult == DialogResult.Yes)
 				{
 					LearningProfile profile = LearningSettings.Instance.GetProfile(text);

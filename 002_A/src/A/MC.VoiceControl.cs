@@ -700,7 +700,7 @@ public partial class MC : Form
                 if (!AppPreferences.Instance.FirstModifiedVoiceFlag && PresetContainer.Instance.IsChanged)
                 {
                     PresetItem learningItem = PresetContainer.Instance.GetPreset(AppPreferences.Instance.LastPreset);
-                    if (learningItem != null && BL.UN(this , string.Format(MorphVOXPro.MyResources.MODIFIED_ALIAS_MESSAGE , learningItem.GetLocalizedName()) , MorphVOXPro.MyResources.MODIFIED_ALIAS_CAPTION , MessageBoxButtons.YesNo , MessageBoxIcon.Exclamation) == DialogResult.Yes)
+                    if (learningItem != null && MessageBoxForm.UN(this , string.Format(MorphVOXPro.MyResources.MODIFIED_ALIAS_MESSAGE , learningItem.GetLocalizedName()) , MorphVOXPro.MyResources.MODIFIED_ALIAS_CAPTION , MessageBoxButtons.YesNo , MessageBoxIcon.Exclamation) == DialogResult.Yes)
                     {
                         EP();
                     }

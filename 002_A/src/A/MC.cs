@@ -257,7 +257,7 @@ namespace A {
             if (AppPreferences.Instance.ShowTrayIcon) {
                 if (CloseReason.UserClosing == e.CloseReason) {
                     if (DialogResult.OK != this.DialogResult) {
-                        if (DialogResult.Yes == BL.UN(this, MorphVOXPro.MyResources.MINIMIZE_TO_TRAY, MorphVOXPro.MyResources.MINIMIZE_TO_TRAY_TITLE, MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk)) {
+                        if (DialogResult.Yes == MessageBoxForm.UN(this, MorphVOXPro.MyResources.MINIMIZE_TO_TRAY, MorphVOXPro.MyResources.MINIMIZE_TO_TRAY_TITLE, MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk)) {
                             e.Cancel = true;
                             this.LS();
                             return;
@@ -776,7 +776,7 @@ namespace A {
             }
 
             if (this.tk.DriverMissing) {
-                DialogResult result = BL.UN(this, MorphVOXPro.MyResources.MISSINGDRIVERREINSTALL, 
+                DialogResult result = MessageBoxForm.UN(this, MorphVOXPro.MyResources.MISSINGDRIVERREINSTALL, 
                         MorphVOXPro.MyResources.MISSINGDRIVERREINSTALL_TITLE, MessageBoxButtons.YesNo, 
                         MessageBoxIcon.Exclamation);
                 if (result == DialogResult.Yes) {
@@ -892,7 +892,7 @@ namespace A {
 
                 this.OP();
                 if (this.tk.DriverMissing) {
-                    DialogResult result = BL.UN(this, MorphVOXPro.MyResources.MISSINGDRIVERREINSTALL,
+                    DialogResult result = MessageBoxForm.UN(this, MorphVOXPro.MyResources.MISSINGDRIVERREINSTALL,
                             MorphVOXPro.MyResources.MISSINGDRIVERREINSTALL_TITLE,
                             MessageBoxButtons.YesNo,
                             MessageBoxIcon.Exclamation);
@@ -920,7 +920,7 @@ namespace A {
         /// It will show the restore UI if the user has confirmed they want to restore the voice.
         /// </summary>
         public void QY() {
-            DialogResult dialogResult = BL.UN(this, MorphVOXPro.MyResources.RESTORE_VOICE, MorphVOXPro.MyResources.RESTORE_VOICE_TITLE, MessageBoxButtons.YesNo);
+            DialogResult dialogResult = MessageBoxForm.UN(this, MorphVOXPro.MyResources.RESTORE_VOICE, MorphVOXPro.MyResources.RESTORE_VOICE_TITLE, MessageBoxButtons.YesNo);
 
             if (DialogResult.Yes == dialogResult) {
                 if (LearningSettings.Instance.Profiles.Length != 0) {
@@ -943,7 +943,7 @@ namespace A {
         }
 
         public void ZY() {
-            DialogResult dialogResult = BL.UN(this, MorphVOXPro.MyResources.RESET_VOICE, MorphVOXPro.MyResources.RESET_VOICE_TITLE, MessageBoxButtons.YesNo);
+            DialogResult dialogResult = MessageBoxForm.UN(this, MorphVOXPro.MyResources.RESET_VOICE, MorphVOXPro.MyResources.RESET_VOICE_TITLE, MessageBoxButtons.YesNo);
             if (DialogResult.Yes == dialogResult) {
                 if (LearningSettings.Instance.Profiles.Length != 0) {
                     PresetItem presetItem = PresetContainer.Instance.GetPreset(AppPreferences.Instance.LastPreset);
@@ -1007,7 +1007,7 @@ namespace A {
             PresetItem presetItem = PresetContainer.Instance.GetPreset(AppPreferences.Instance.LastPreset);
             if (presetItem != null) {
                 if (presetItem.ProductID == -1) {
-                    DialogResult dialogResult = BL.UN(this,
+                    DialogResult dialogResult = MessageBoxForm.UN(this,
                             string.Format(MorphVOXPro.MyResources.VERIFY_DELETE_TEXT, presetItem.PresetName),
                             MorphVOXPro.MyResources.DELETE_ALIAS, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation);
                     

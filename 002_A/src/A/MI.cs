@@ -316,19 +316,19 @@ namespace A
                         }
                         else
                         {
-                            BL nameTakenMessage = new BL(MorphVOXPro.MyResources.NAME_TAKEN_TITLE, string.Format(MorphVOXPro.MyResources.NAME_ADDED_ALREADY, fileInfo.Name), MessageBoxButtons.OK, MessageBoxDefaultButton.Button1);
+                            MessageBoxForm nameTakenMessage = new MessageBoxForm(MorphVOXPro.MyResources.NAME_TAKEN_TITLE, string.Format(MorphVOXPro.MyResources.NAME_ADDED_ALREADY, fileInfo.Name), MessageBoxButtons.OK, MessageBoxDefaultButton.Button1);
                             nameTakenMessage.ShowDialog(this);
                         }
                     }
                     else
                     {
-                        BL fileTypeMessage = new BL(MorphVOXPro.MyResources.FILETYPE_ERROR_TITLE, MorphVOXPro.MyResources.FILETYPE_ERROR_TEXT, MessageBoxButtons.OK, MessageBoxDefaultButton.Button1);
+                        MessageBoxForm fileTypeMessage = new MessageBoxForm(MorphVOXPro.MyResources.FILETYPE_ERROR_TITLE, MorphVOXPro.MyResources.FILETYPE_ERROR_TEXT, MessageBoxButtons.OK, MessageBoxDefaultButton.Button1);
                         fileTypeMessage.ShowDialog(this);
                     }
                 }
                 else
                 {
-                    BL tooLargeMessage = new BL(MorphVOXPro.MyResources.FILE_TOO_LARGE_TITLE, MorphVOXPro.MyResources.FILE_TOO_LARGE_TEXT, MessageBoxButtons.OK, MessageBoxDefaultButton.Button1);
+                    MessageBoxForm tooLargeMessage = new MessageBoxForm(MorphVOXPro.MyResources.FILE_TOO_LARGE_TITLE, MorphVOXPro.MyResources.FILE_TOO_LARGE_TEXT, MessageBoxButtons.OK, MessageBoxDefaultButton.Button1);
                     tooLargeMessage.ShowDialog(this);
                 }
             }
@@ -395,7 +395,7 @@ namespace A
                 {
                     BeginInvoke(new MethodInvoker(delegate
                     {
-                        BL errorMessage = new BL(MorphVOXPro.MyResources.FILE_LOAD_ERROR_TITLE, string.Format(MorphVOXPro.MyResources.FILE_LOAD_ERROR_TEXT, message), MessageBoxButtons.OK, MessageBoxDefaultButton.Button1);
+                        MessageBoxForm errorMessage = new MessageBoxForm(MorphVOXPro.MyResources.FILE_LOAD_ERROR_TITLE, string.Format(MorphVOXPro.MyResources.FILE_LOAD_ERROR_TEXT, message), MessageBoxButtons.OK, MessageBoxDefaultButton.Button1);
                         errorMessage.ShowDialog(this);
                         SetControlsEnabled(true);
                     }));
@@ -465,7 +465,7 @@ namespace A
             }
             else
             {
-                BL errorMessage = new BL(MorphVOXPro.MyResources.FILE_LOAD_ERROR_TITLE, string.Format(MorphVOXPro.MyResources.FILE_LOAD_ERROR_TEXT, result.ErrorMessage), MessageBoxButtons.OK, MessageBoxDefaultButton.Button1);
+                MessageBoxForm errorMessage = new MessageBoxForm(MorphVOXPro.MyResources.FILE_LOAD_ERROR_TITLE, string.Format(MorphVOXPro.MyResources.FILE_LOAD_ERROR_TEXT, result.ErrorMessage), MessageBoxButtons.OK, MessageBoxDefaultButton.Button1);
                 errorMessage.ShowDialog(this);
             }
             SetControlsEnabled(true);

@@ -232,7 +232,7 @@ namespace A {
 				// ecs returning true rejects the name and keeps focus in the text box.
 				e.Cancel = PresetContainer.Instance.HasPreset(this.textAlias.Text);
 				if(e.Cancel) {
-					DialogResult d = BL.UN(this,
+					DialogResult d = MessageBoxForm.UN(this,
 						String.Format(MorphVOXPro.MyResources.BADALIAS_TITLE, Environment.NewLine + Environment.NewLine),
 						MorphVOXPro.MyResources.BADALIAS_TITLE_TITLE
 						,MessageBoxButtons.OK

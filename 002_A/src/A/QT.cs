@@ -389,7 +389,7 @@ namespace A
 					// The key, the holder's name and two blank-line breaks are passed in that
 					// order, so the text resource must place its slots to match.
 					String message = String.Format( MorphVOXPro.MyResources.MAPPINGKEY_USED_TEXT, dlg.MappedKey, crlf, m_list[ index ].Name, crlf );
-					if( DialogResult.Yes == BL.UN( this, message, MorphVOXPro.MyResources.MAPPINGKEY_USED_TITLE, MessageBoxButtons.YesNo, MessageBoxIcon.Warning ) )
+					if( DialogResult.Yes == MessageBoxForm.UN( this, message, MorphVOXPro.MyResources.MAPPINGKEY_USED_TITLE, MessageBoxButtons.YesNo, MessageBoxIcon.Warning ) )
 					{
 						currentKey = dlg.MappedKey;
 						// Taking the key strips it from the old holder and switches that holder
@@ -443,7 +443,7 @@ namespace A
 			}
 			catch
 			{
-				DialogResult res = BL.UN(this, MorphVOXPro.MyResources.OFFLINE_TEXT, MorphVOXPro.MyResources.OFFLINE_TITLE);
+				DialogResult res = MessageBoxForm.UN(this, MorphVOXPro.MyResources.OFFLINE_TEXT, MorphVOXPro.MyResources.OFFLINE_TITLE);
 			}
 			e.Handled = true;
 		}

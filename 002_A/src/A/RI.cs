@@ -169,7 +169,7 @@ namespace A
 				{
 					message = string.Format(MorphVOXPro.MyResources.DELETE_BOARD_ITEM, node.Name);
 				}
-				if (DialogResult.Yes == BL.UN(this, message, string.Format(MorphVOXPro.MyResources.DELETE_BOARD_ITEM_CAPTION, node.Name), MessageBoxButtons.YesNo))
+				if (DialogResult.Yes == MessageBoxForm.UN(this, message, string.Format(MorphVOXPro.MyResources.DELETE_BOARD_ITEM_CAPTION, node.Name), MessageBoxButtons.YesNo))
 				{
 					FolderGroup group = FolderRepository.Instance.GetGroup(FolderType.Voice);
 					bool removeFolder = false;
@@ -753,7 +753,7 @@ namespace A
 					this.cxr.Text = string.Empty;
 					return;
 				}
-				DialogResult result = BL.UN(this, string.Format(MorphVOXPro.MyResources.NAME_TAKEN, this.cxw.Text), MorphVOXPro.MyResources.NAME_TAKEN_TITLE);
+				DialogResult result = MessageBoxForm.UN(this, string.Format(MorphVOXPro.MyResources.NAME_TAKEN, this.cxw.Text), MorphVOXPro.MyResources.NAME_TAKEN_TITLE);
 			}
 		}
 
@@ -929,7 +929,7 @@ namespace A
 				// dialog instead.
 				if (!this.IsPresetOwned(current))
 				{
-					if (DialogResult.Yes == BL.UN(this, string.Format(MorphVOXPro.MyResources.MUST_PURCHASE, current.GetLocalizedName()), MorphVOXPro.MyResources.MUST_PURCHASE_TITLE, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation))
+					if (DialogResult.Yes == MessageBoxForm.UN(this, string.Format(MorphVOXPro.MyResources.MUST_PURCHASE, current.GetLocalizedName()), MorphVOXPro.MyResources.MUST_PURCHASE_TITLE, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation))
 					{
 						Image boardImage = null;
 						HV hV = this.FindPresetNode(current);
@@ -1007,7 +1007,7 @@ namespace A
 				if (-1 == tag.ProductID)
 				{
 					string str = string.Format(MorphVOXPro.MyResources.DELETE_ITEM, tag.GetLocalizedName());
-					if (DialogResult.Yes == BL.UN(this, str, MorphVOXPro.MyResources.DELETE_ITEM_TITLE, MessageBoxButtons.YesNo))
+					if (DialogResult.Yes == MessageBoxForm.UN(this, str, MorphVOXPro.MyResources.DELETE_ITEM_TITLE, MessageBoxButtons.YesNo))
 					{
 						ZL.UN(QL.NN, tag.ProductID, tag.PresetName, tag.PresetFile);
 						this.MY();
@@ -1020,7 +1020,7 @@ namespace A
 					if (null != pack)
 					{
 						string str1 = string.Format(MorphVOXPro.MyResources.DELETE_PACK, pack.GetName());
-						if (DialogResult.Yes == BL.UN(this, str1, MorphVOXPro.MyResources.DELETE_PACK_TITLE, MessageBoxButtons.YesNo))
+						if (DialogResult.Yes == MessageBoxForm.UN(this, str1, MorphVOXPro.MyResources.DELETE_PACK_TITLE, MessageBoxButtons.YesNo))
 						{
 							ZL.UN(QL.NN, pack.ProductID, pack.Name, pack.PackFile);
 							this.MY();

@@ -384,7 +384,7 @@ namespace A
 			if (pack != null)
 			{
 				string question = System.String.Format(MorphVOXPro.MyResources.DELETE_PACK, pack.Title);
-				if (BL.UN(this, question, MorphVOXPro.MyResources.DELETE_PACK_TITLE, System.Windows.Forms.MessageBoxButtons.YesNo) == System.Windows.Forms.DialogResult.Yes)
+				if (MessageBoxForm.UN(this, question, MorphVOXPro.MyResources.DELETE_PACK_TITLE, System.Windows.Forms.MessageBoxButtons.YesNo) == System.Windows.Forms.DialogResult.Yes)
 				{
 					// host.EN() runs before ZL.UN receives the full path built from RN and EN.
 					this.host.KY();

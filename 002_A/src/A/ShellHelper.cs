@@ -89,7 +89,7 @@ namespace A
 			catch (Exception e)
 			{
 				// The exception text follows the fixed message after a blank line.
-				BL.UN(owner, MorphVOXPro.MyResources.MAILCLIENT_LAUNCH_TEXT + Environment.NewLine + Environment.NewLine + e.Message, MorphVOXPro.MyResources.MAILCLIENT_LAUNCH_TITLE);
+				MessageBoxForm.UN(owner, MorphVOXPro.MyResources.MAILCLIENT_LAUNCH_TEXT + Environment.NewLine + Environment.NewLine + e.Message, MorphVOXPro.MyResources.MAILCLIENT_LAUNCH_TITLE);
 			}
 		}
 
@@ -112,7 +112,7 @@ namespace A
 			}
 			catch
 			{
-				DialogResult ircErr = BL.UN(owner, string.Format(MorphVOXPro.MyResources.APPSTART_TEXT, command), MorphVOXPro.MyResources.APPSTART_TITLE);
+				DialogResult ircErr = MessageBoxForm.UN(owner, string.Format(MorphVOXPro.MyResources.APPSTART_TEXT, command), MorphVOXPro.MyResources.APPSTART_TITLE);
 			}//try
 		}
 

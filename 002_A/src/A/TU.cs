@@ -542,7 +542,7 @@ namespace A
                 {
                     if (showMessages)
                     {
-                        DialogResult dialogResult = BL.UN(this, string.Format(MorphVOXPro.MyResources.BADALIAS_TITLE, Environment.NewLine + Environment.NewLine), MorphVOXPro.MyResources.BADALIAS_TITLE_TITLE, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                        DialogResult dialogResult = MessageBoxForm.UN(this, string.Format(MorphVOXPro.MyResources.BADALIAS_TITLE, Environment.NewLine + Environment.NewLine), MorphVOXPro.MyResources.BADALIAS_TITLE_TITLE, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     }
                     result = false;
                 }
@@ -569,7 +569,7 @@ namespace A
             {
                 if (showMessages)
                 {
-                    BL.UN(this, MorphVOXPro.MyResources.ALIAS_BLANK, MorphVOXPro.MyResources.ALIAS_BAD_CHARS_TITLE, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                    MessageBoxForm.UN(this, MorphVOXPro.MyResources.ALIAS_BLANK, MorphVOXPro.MyResources.ALIAS_BAD_CHARS_TITLE, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 }
                 result = false;
             }
@@ -661,7 +661,7 @@ namespace A
         {
             if (this.phraseFile.Length == 0)
             {
-                DialogResult dialogResult = BL.UN(this, MorphVOXPro.MyResources.PHRASE_REQ, MorphVOXPro.MyResources.PHRASE_REQ_TITLE);
+                DialogResult dialogResult = MessageBoxForm.UN(this, MorphVOXPro.MyResources.PHRASE_REQ, MorphVOXPro.MyResources.PHRASE_REQ_TITLE);
                 this.wizard.BackTo(this.phrasePage);
             }
         }

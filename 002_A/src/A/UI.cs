@@ -144,7 +144,7 @@ namespace A
                 {
                     // delete item
                     String question = String.Format(MorphVOXPro.MyResources.DELETE_ITEM, Item.GetLocalizedName());
-                    DialogResult result = BL.UN(this, question, MorphVOXPro.MyResources.DELETE_ITEM_TITLE, MessageBoxButtons.YesNo);
+                    DialogResult result = MessageBoxForm.UN(this, question, MorphVOXPro.MyResources.DELETE_ITEM_TITLE, MessageBoxButtons.YesNo);
                     if (result == DialogResult.Yes)
                     {
                         // The item's file path is built from RN and EN, then the browser list is
@@ -158,7 +158,7 @@ namespace A
                     // delete pack
                     BackgroundCategory pack = BackgroundManager.Instance.GetCategory(Item.ProductID);
                     String question = String.Format(MorphVOXPro.MyResources.DELETE_PACK, pack.Name);
-                    DialogResult result = BL.UN(this, question, MorphVOXPro.MyResources.DELETE_PACK_TITLE, MessageBoxButtons.YesNo);
+                    DialogResult result = MessageBoxForm.UN(this, question, MorphVOXPro.MyResources.DELETE_PACK_TITLE, MessageBoxButtons.YesNo);
                     if (result == DialogResult.Yes)
                     {
                         // The browser's EN runs before the pack file is removed, and its UN

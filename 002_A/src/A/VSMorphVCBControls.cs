@@ -416,7 +416,7 @@ namespace A
 
 		private void defaultsButton_Click(object sender, System.EventArgs e)
 		{
-			if (DialogResult.Yes == BL.UN(this,
+			if (DialogResult.Yes == MessageBoxForm.UN(this,
 				MorphVOXPro.MyResources.DEFAULT_PREFS, MorphVOXPro.MyResources.DEFAULT_PREFS_TITLE, 
 				MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation))
 			{
@@ -1026,7 +1026,7 @@ namespace A
 			if (selectedItem.Tag is ZU)
 			{
 				string pn = string.Format(MorphVOXPro.MyResources.DELETE_PLUGIN, selectedItem.DisplayName) ;
-				if (DialogResult.Yes == BL.UN(this, 
+				if (DialogResult.Yes == MessageBoxForm.UN(this, 
 					pn, MorphVOXPro.MyResources.DELETE_PLUGIN_TITLE, 
 					MessageBoxButtons.YesNo))
 				{

@@ -158,7 +158,7 @@ namespace A
       if (equalizerItems.SelectedItems.Count > 0) 
       {
         string msg = String.Format(MorphVOXPro.MyResources.DELETE_EQ_TEXT, equalizerItems.SelectedItem.ToString());
-        if ((int)BL.UN(this, msg, MorphVOXPro.MyResources.DELETE_EQ_TITLE, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation) == (int)DialogResult.Yes)
+        if ((int)MessageBoxForm.UN(this, msg, MorphVOXPro.MyResources.DELETE_EQ_TITLE, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation) == (int)DialogResult.Yes)
           equalizerItems.Items.Remove(equalizerItems.SelectedItem);
       }
     }

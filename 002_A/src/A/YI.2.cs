@@ -971,7 +971,7 @@ namespace A
                     message = string.Format(MorphVOXPro.MyResources.DELETE_BOARD_ITEM, node.Name);
                 }
 
-                DialogResult result = BL.UN(this, message, string.Format(MorphVOXPro.MyResources.DELETE_BOARD_ITEM_CAPTION, node.Name), MessageBoxButtons.YesNo);
+                DialogResult result = MessageBoxForm.UN(this, message, string.Format(MorphVOXPro.MyResources.DELETE_BOARD_ITEM_CAPTION, node.Name), MessageBoxButtons.YesNo);
                 if (result == DialogResult.Yes)
                 {
                     // get groupe bgsFolders from the config file corresponding to results from the board
@@ -1168,7 +1168,7 @@ namespace A
                 }
                 else
                 {
-                    DialogResult result = BL.UN(this, string.Format(MorphVOXPro.MyResources.NAME_TAKEN, folderNameTextBox.Text), MorphVOXPro.MyResources.NAME_TAKEN_TITLE);
+                    DialogResult result = MessageBoxForm.UN(this, string.Format(MorphVOXPro.MyResources.NAME_TAKEN, folderNameTextBox.Text), MorphVOXPro.MyResources.NAME_TAKEN_TITLE);
                 }
             }
         }
@@ -1235,7 +1235,7 @@ namespace A
             if (nkBg != null && nkBg.ProductID == 0)
             {
                 string deletemsg = string.Format(MorphVOXPro.MyResources.DELETE_ITEM, nkBg.GetLocalizedName());
-                DialogResult result = BL.UN(this, deletemsg, MorphVOXPro.MyResources.DELETE_ITEM_TITLE, MessageBoxButtons.YesNo);
+                DialogResult result = MessageBoxForm.UN(this, deletemsg, MorphVOXPro.MyResources.DELETE_ITEM_TITLE, MessageBoxButtons.YesNo);
                 if (result == DialogResult.Yes)
                 {
                     ZL.UN(QL.MN, nkBg.ProductID, nkBg.ProductName, Path.Combine(nkBg.Directory, nkBg.XmlFileName));
@@ -1253,7 +1253,7 @@ namespace A
                     item = selectedNode.Tag as BackgroundCategory;
 
                 string deletemsg = string.Format(MorphVOXPro.MyResources.DELETE_PACK, item.Name);
-                DialogResult result = BL.UN(this, deletemsg, MorphVOXPro.MyResources.DELETE_PACK_TITLE, MessageBoxButtons.YesNo);
+                DialogResult result = MessageBoxForm.UN(this, deletemsg, MorphVOXPro.MyResources.DELETE_PACK_TITLE, MessageBoxButtons.YesNo);
                 if (result == DialogResult.Yes)
                 {
                     // be sure to unload bgsFolders first since background board items cache data from bgsFolders

@@ -308,7 +308,7 @@ namespace A
                                     }
                                     catch
                                     {
-                                        BL.UN( null, string.Concat( new string[]
+                                        MessageBoxForm.UN( null, string.Concat( new string[]
                                         {
                                             KD.UN(66234),
                                             productName,

@@ -222,7 +222,7 @@ namespace A
 
                     if (DialogResult.Yes ==
 
-                        BL.UN(this, message, MorphVOXPro.MyResources.DELETE_ITEM_TITLE, MessageBoxButtons.YesNo))
+                        MessageBoxForm.UN(this, message, MorphVOXPro.MyResources.DELETE_ITEM_TITLE, MessageBoxButtons.YesNo))
 
                     {
 
@@ -248,7 +248,7 @@ namespace A
 
                     if (DialogResult.Yes ==
 
-                        BL.UN(this, message, MorphVOXPro.MyResources.DELETE_PACK_TITLE, MessageBoxButtons.YesNo))
+                        MessageBoxForm.UN(this, message, MorphVOXPro.MyResources.DELETE_PACK_TITLE, MessageBoxButtons.YesNo))
 
                     {
 

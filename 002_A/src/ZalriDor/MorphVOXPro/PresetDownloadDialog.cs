@@ -165,7 +165,7 @@ namespace ZalriDor.MorphVOXPro
 				{
 					// CUSTOM (DELETE)
 					String title = string.Format( Strings.DELETE_ITEM, Item.GetLocalizedName() );
-					if ( DialogResult.Yes == BL.UN( this, title, Strings.DELETE_ITEM_TITLE, MessageBoxButtons.YesNo ) )
+					if ( DialogResult.Yes == MessageBoxForm.UN( this, title, Strings.DELETE_ITEM_TITLE, MessageBoxButtons.YesNo ) )
 					{
 						// Only the single custom preset's file is removed.
 						ZL.UN( QL.NN, Item.ProductID, Item.PresetName, Item.PresetFile );
@@ -188,7 +188,7 @@ namespace ZalriDor.MorphVOXPro
 						if ( null != packInfo )
 						{
 							String title = string.Format( Strings.DELETE_PACK, packInfo.GetName() );
-							if ( DialogResult.Yes == BL.UN( this, title, Strings.DELETE_PACK_TITLE, MessageBoxButtons.YesNo ) )
+							if ( DialogResult.Yes == MessageBoxForm.UN( this, title, Strings.DELETE_PACK_TITLE, MessageBoxButtons.YesNo ) )
 							{
 								// Deletes the whole pack file, not just this preset, so every
 								// preset in the pack goes with it.
