@@ -202,7 +202,7 @@ namespace VoiceChanger.Tests
             {
                 Directory.CreateDirectory(Path.GetDirectoryName(path));
                 File.WriteAllText(path, marked + Environment.NewLine);
-                using (var backup = new BQ())
+                using (var backup = new BackupDialog())
                 {
                     backup.Show();
                     MainWindow.Field<TextBox>(backup, "backupFileTextBox").Text = archive;

@@ -13,7 +13,7 @@ namespace A
  /// Backup dialog: gathers the user's data files into one archive and writes an XML index
  /// describing them as the last entry.
  /// </summary>
- public class BQ : Form
+ public class BackupDialog : Form
  {
  private IContainer components;
  private Button closeButton;
@@ -29,7 +29,7 @@ namespace A
  private Label backupDescriptionLabel;
  private TextBox backupDescriptionTextBox;
  private TextBox backupNameTextBox;
- public BQ()
+ public BackupDialog()
  {
  InitializeComponent();
  }
@@ -336,7 +336,7 @@ namespace A
  }
  private void InitializeComponent()
  {
- ComponentResourceManager resources = new ComponentResourceManager(typeof(BQ));
+ ComponentResourceManager resources = new ComponentResourceManager(typeof(BackupDialog));
  this.closeButton = new Button();
  this.backupGroupBox = new GroupBox();
  this.detailsGroupBox = new GroupBox();

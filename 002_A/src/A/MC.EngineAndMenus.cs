@@ -942,7 +942,7 @@ namespace A
         private void YP(object sender, EventArgs e)
         {
             AppPreferences.Instance.Save();
-            new BQ().ShowDialog(this);
+            new BackupDialog().ShowDialog(this);
         }
 
         /// <summary>
