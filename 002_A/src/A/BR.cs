@@ -11,7 +11,7 @@ namespace A
     /// <summary>
     /// Summary description for BR.
     /// </summary>
-    public partial class BR : Form
+    public partial class SoundEffectsWizard : Form
     {
         bool hasCustomPacks = false;
 
@@ -134,10 +134,10 @@ namespace A
         SoundEffectPack pack;
 
         /// <summary>
-        /// Initializes an instance of the <see cref="BR"/> class.
+        /// Initializes an instance of the <see cref="SoundEffectsWizard"/> class.
         /// </summary>
         /// <param name="pack">The pack.</param>
-        public BR(SoundEffectPack pack) : this()
+        public SoundEffectsWizard(SoundEffectPack pack) : this()
         {
             // The chained constructor runs first and resets editPack and editMode, so these
             // assignments must come after it to switch the form into edit mode.
@@ -149,9 +149,9 @@ namespace A
         }
 
         /// <summary>
-        /// Initializes a new instance of the <see cref="BR"/> class.
+        /// Initializes a new instance of the <see cref="SoundEffectsWizard"/> class.
         /// </summary>
-        public BR()
+        public SoundEffectsWizard()
         {
             this.InitializeComponent();
 

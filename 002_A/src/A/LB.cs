@@ -54,7 +54,7 @@ namespace A
             // IgnoreSFXMonitor is raised around each modal dialog in this class and lowered once
             // the dialog closes.
             configuration.IgnoreSFXMonitor = true;
-            BR dialog = pack == null ? new BR() : new BR(pack);
+            SoundEffectsWizard dialog = pack == null ? new SoundEffectsWizard() : new SoundEffectsWizard(pack);
             dialog.SoundCue = player;
             DialogResult result = dialog.ShowDialog(this);
             if (dialog.Changed)

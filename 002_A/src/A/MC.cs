@@ -1130,7 +1130,7 @@ namespace A {
         }
 
         public void IY() {
-            BR bR = new BR();
+            SoundEffectsWizard bR = new SoundEffectsWizard();
             bR.SoundCue = this.tk;
             bR.ShowDialog(this);
         }
