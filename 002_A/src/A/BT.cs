@@ -3,16 +3,16 @@ using System.Runtime.InteropServices;
 
 namespace A
 {
-    public class BT
+    public class TextSpeaker
     {
         /// <summary>
         /// The one instance is built at type load, so the speech object is created once and shared.
         /// </summary>
-        private static BT _instance = new BT();
+        private static TextSpeaker _instance = new TextSpeaker();
 
         private SpeechLib.SpVoice _voice;
 
-        private BT()
+        private TextSpeaker()
         {
             try
             {
@@ -25,7 +25,7 @@ namespace A
             }
         }
 
-        public static BT Instance
+        public static TextSpeaker Instance
         {
             get { return _instance; }
         }

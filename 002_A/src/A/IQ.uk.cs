@@ -676,7 +676,7 @@ namespace A
 			{
 				if (alarm.SayPhrase)
 				{
-					BT.Instance.Speak (alarm.Phrase);
+					TextSpeaker.Instance.Speak (alarm.Phrase);
 				}
 				else
 				{
@@ -766,7 +766,7 @@ namespace A
 						{
 							if (alarm.SayPhrase)
 							{
-								BT.Instance.Speak (alarm.Phrase);
+								TextSpeaker.Instance.Speak (alarm.Phrase);
 							}
 							else
 							{
@@ -792,7 +792,7 @@ namespace A
 
 								if (alarm.SayPhrase)
 								{
-									BT.Instance.Speak (alarm.Phrase);
+									TextSpeaker.Instance.Speak (alarm.Phrase);
 								}
 								else
 								{

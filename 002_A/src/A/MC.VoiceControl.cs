@@ -1303,7 +1303,7 @@ public partial class MC : Form
                         KP();
                         break;
                     case 12:
-                        BT.Instance.Speak(SJ.MY(8696) , AppPreferences.Instance.Use24HourClock);
+                        TextSpeaker.Instance.Speak(SJ.MY(8696) , AppPreferences.Instance.Use24HourClock);
                         break;
                     case 400:
                         IS();
