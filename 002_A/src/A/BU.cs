@@ -8,7 +8,7 @@ namespace A
     /// Holds one pack's details. Only the ID and name are set at construction; the rest stay
     /// default until assigned.
     /// </summary>
-    public class BU
+    public class VoicePackInfo
     {
         private int packId;
         private int version;
@@ -17,7 +17,7 @@ namespace A
         private bool premium;
         private string productUrl;
 
-        public BU(int packId, string name)
+        public VoicePackInfo(int packId, string name)
         {
             this.PackID = packId;
             this.Name = name;
