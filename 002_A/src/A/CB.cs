@@ -6,7 +6,7 @@ using System.Windows.Forms;
 
 namespace A
 {
-	public class CB : System.Windows.Forms.Form
+	public class VoiceIsolatorForm : System.Windows.Forms.Form
 	{
 		private ZalriDor.MorphGlue.PostEffect mEffect;
 		private System.Windows.Forms.TrackBar tbrLevel;
@@ -21,7 +21,7 @@ namespace A
 		private System.Windows.Forms.CheckBox chkActive;
 		private System.ComponentModel.IContainer components;
 
-		public CB(ZalriDor.MorphGlue.PostEffect pe)
+		public VoiceIsolatorForm(ZalriDor.MorphGlue.PostEffect pe)
 		{
 			this.InitializeComponent();
 			this.mEffect = pe;
@@ -47,7 +47,7 @@ namespace A
 		private void InitializeComponent() 
 		{
 			this.components = new System.ComponentModel.Container();
-			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(CB));
+			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(VoiceIsolatorForm));
 			this.tbrLevel = new System.Windows.Forms.TrackBar();
 			this.lblLevel = new System.Windows.Forms.Label();
 			this.grpSettings = new System.Windows.Forms.GroupBox();

@@ -171,7 +171,7 @@ namespace A {
                         case EffectType.METAL_CHIP: return new FXDistortController(pe);
                         case EffectType.Tremolo: return new VB(pe);
                         case EffectType.VOX_CANCEL: return new TB(pe);
-                        case EffectType.VOX_ISOLATE: return new CB(pe);
+                        case EffectType.VOX_ISOLATE: return new VoiceIsolatorForm(pe);
                         case EffectType.VOX_REVERSE: return new SV(pe);
                         case EffectType.VOX_DOUBLER: return new KB(pe);
                         case EffectType.ROBOTICS: return new OctaverForm(pe);
