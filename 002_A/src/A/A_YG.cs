@@ -1046,11 +1046,11 @@ namespace A
         }
     }
 
-    public class CG : LL
+    public class VoiceAnalysisTask : LL
     {
         private WG _voice;
 
-        public CG(WG voice)
+        public VoiceAnalysisTask(WG voice)
         {
             this._voice = voice;
             voice.ProgressChanged += this.OnProgress;

@@ -437,7 +437,7 @@ namespace A
                     preset.SoundDataCache = soundData;
                 }
                 preset.TargetItem = voiceAnalyzer.AddVoice(preset.ToString(), tempFile);
-                CG analysis = new CG(preset.TargetItem);
+                VoiceAnalysisTask analysis = new VoiceAnalysisTask(preset.TargetItem);
                 HL progressDialog = new HL(MorphVOXPro.MyResources.PROCESSING_VOICE_AUDIO, MorphVOXPro.MyResources.PROCESSING_AUDIO, false, analysis)
                 {
                     StartPosition = FormStartPosition.CenterParent
@@ -837,7 +837,7 @@ namespace A
                 FI preset = presetList.SY as FI;
                 WG recording = voiceAnalyzer.AddVoice(SJ.MY(66670) + preset.Title, recordedFile);
                 preset.SourceItem = recording;
-                CG analysis = new CG(recording);
+                VoiceAnalysisTask analysis = new VoiceAnalysisTask(recording);
                 new HL(MorphVOXPro.MyResources.PROCESSING_VOICE_AUDIO, MorphVOXPro.MyResources.PROCESSING_AUDIO, false, analysis)
                 {
                     StartPosition = FormStartPosition.CenterParent
