@@ -153,7 +153,7 @@ namespace VoiceChanger.Tests
             {
                 using (var form = new Form())
                 {
-                    var page = new CI(null, new JY());
+                    var page = new TweakVoicePage(null, new JY());
                     form.Controls.Add(page);
                     form.Show();
                     Application.DoEvents();

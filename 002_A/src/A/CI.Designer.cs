@@ -3,7 +3,7 @@ namespace A
 	using System.Drawing;
 	using System.Windows.Forms;
 
-	public partial class CI
+	public partial class TweakVoicePage
 	{
 		/// <summary>
 		/// Layout of the voice page: the pitch, timbre and strength sliders on top, the ten equalizer

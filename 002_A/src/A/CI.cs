@@ -6,7 +6,7 @@ using ZalriDor.MorphGlue;
 using ZalriDor.VoiceMorph;
 namespace A
 {
-	public partial class CI : UserControl, PI
+	public partial class TweakVoicePage : UserControl, PI
 	{
 		private MC host;
 		private JY config;
@@ -89,7 +89,7 @@ namespace A
 		private GO visualizerCombo;
 		private GO modeCombo;
 
-		public CI(MC owner, JY settings)
+		public TweakVoicePage(MC owner, JY settings)
 		{
 			this.host = owner;
 			this.config = settings;

@@ -266,7 +266,7 @@ namespace A
 			PI control = dzc(SJ.MY(8115));
 			if (control != null)
 			{
-				(control as CI).SetPitchShift(value);
+				(control as TweakVoicePage).SetPitchShift(value);
 			}
 		}
 
@@ -275,7 +275,7 @@ namespace A
 			PI control = dzc(SJ.MY(8115));
 			if (control != null)
 			{
-				(control as CI).SetTimbre(value);
+				(control as TweakVoicePage).SetTimbre(value);
 			}
 		}
 
@@ -1044,7 +1044,7 @@ namespace A
 			PI control = dzc(SJ.MY(8115));
 			if (control != null)
 			{
-				(control as CI).SetTimbreStrength(value);
+				(control as TweakVoicePage).SetTimbreStrength(value);
 			}
 		}
 

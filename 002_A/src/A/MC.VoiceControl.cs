@@ -996,7 +996,7 @@ public partial class MC : Form
                 return;
             }
             bool flag = false;
-            if (dzc(SJ.MY(8115)) is CI panel)
+            if (dzc(SJ.MY(8115)) is TweakVoicePage panel)
             {
                 if (panel.YY != equalizer.EQBand30)
                 {
@@ -1081,7 +1081,7 @@ public partial class MC : Form
                 return;
             }
             bool flag = false;
-            if (dzc(SJ.MY(8115)) is CI panel)
+            if (dzc(SJ.MY(8115)) is TweakVoicePage panel)
             {
                 if (panel.SY != equalizer.EQBand30)
                 {
@@ -1199,7 +1199,7 @@ public partial class MC : Form
         public int[] dys()
         {
             int[] array = new int[10];
-            if (dzc(SJ.MY(8115)) is CI panel)
+            if (dzc(SJ.MY(8115)) is TweakVoicePage panel)
             {
                 array[0] = panel.YY;
                 array[1] = panel.PY;
@@ -1218,7 +1218,7 @@ public partial class MC : Form
         public int[] dyv()
         {
             int[] array = new int[10];
-            if (dzc(SJ.MY(8115)) is CI panel)
+            if (dzc(SJ.MY(8115)) is TweakVoicePage panel)
             {
                 array[0] = panel.SY;
                 array[1] = panel.KY;

@@ -184,7 +184,7 @@ namespace A {
             this.zi.Controls.Add(new YI(this, this.tk) { Name = SJ.MY(8040) });
             this.zi.Controls.Add(new HI(this.tk) { Name = SJ.MY(8069) });
             this.zi.Controls.Add(new MI(this, this.tk) { Name = SJ.MY(8090) });
-            this.zi.Controls.Add(new CI(this, this.tk) { Name = SJ.MY(8115) });
+            this.zi.Controls.Add(new TweakVoicePage(this, this.tk) { Name = SJ.MY(8115) });
             this.zi.Controls.Add(new SI(this.tk) { Name = SJ.MY(8134) });
             this.zi.Controls.Add(new KI(this, this.tk) { Name = SJ.MY(8157) });
             this.zi.Controls.Add(new NI(this.tk, this) { Name = SJ.MY(8186) });
