@@ -53,7 +53,7 @@ namespace A
         private NoiseReducer previewProcessor;
         private bool isPlaying;
         private AY previewCleaner;
-        private CV noiseReductionMode;
+        private NoiseReductionMode noiseReductionMode;
         private static NotifyHandler pendingCallback;
         private IContainer components;
         private Wizard wizard;
@@ -457,11 +457,11 @@ namespace A
                         }
                         // Modes MY and SY use the processor's noise reduction, and modes YY and SY
                         // use the cleaner. SY therefore applies both, in that order.
-                        if (noiseReductionMode == CV.UN || noiseReductionMode == CV.CN)
+                        if (noiseReductionMode == NoiseReductionMode.UN || noiseReductionMode == NoiseReductionMode.CN)
                         {
                             buffer = previewProcessor.ReduceNoise(noiseReductionStrength, buffer);
                         }
-                        if (noiseReductionMode == CV.NN || noiseReductionMode == CV.CN)
+                        if (noiseReductionMode == NoiseReductionMode.NN || noiseReductionMode == NoiseReductionMode.CN)
                         {
                             HS settings = AudioTools.CreateMorphParameters(1f, 0.0f, 0.0f);
                             settings.NoiseReductionOn = true;
@@ -505,7 +505,7 @@ namespace A
           object sender,
           EventArgs e)
         {
-            noiseReductionMode = (CV)noiseModeComboBox.SelectedIndex;
+            noiseReductionMode = (NoiseReductionMode)noiseModeComboBox.SelectedIndex;
             if (previewCheckBox.Checked)
             {
                 // Stopping and restarting the timer resets its countdown. A run of quick changes
@@ -758,7 +758,7 @@ namespace A
                             morphHolder.AudioVolume = volumeLevel;
                             volumeProcessor.ApplyVolume(volumeLevel);
                         }
-                        if (noiseReductionMode == CV.UN || noiseReductionMode == CV.CN)
+                        if (noiseReductionMode == NoiseReductionMode.UN || noiseReductionMode == NoiseReductionMode.CN)
                         {
                             morphHolder.NoiseReduction = true;
                             morphHolder.NoiseReductionStrength = noiseReductionStrength;
@@ -858,7 +858,7 @@ namespace A
 
                             // Modes YY and SY carry noise reduction into the morph settings. Any
                             // other mode clears both the flag and the strength.
-                            if (noiseReductionMode == CV.NN || noiseReductionMode == CV.CN)
+                            if (noiseReductionMode == NoiseReductionMode.NN || noiseReductionMode == NoiseReductionMode.CN)
                             {
                                 morphSettings.NoiseReductionOn = true;
                                 morphSettings.NoiseReduction = noiseReductionStrength;

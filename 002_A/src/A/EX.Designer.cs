@@ -36,7 +36,7 @@ namespace A
 		private int _noiseReductionLevel = 0;			// 0 - 100%
 		private bool _enableNoiseReduction = true;
 		private bool _performPreRender = false;
-		private CV _noiseReductionAlgorithm = CV.CN;
+		private NoiseReductionMode _noiseReductionAlgorithm = NoiseReductionMode.CN;
 
 		private bool _audioVolumeChanged = false;
 		private bool _noiseReductionLevelChanged = false;
@@ -324,12 +324,12 @@ namespace A
 						if(_prePreviewNoiseReduction)
 							bytes = _volumeLeveler.ApplyVolume(_audioVolume, bytes);
                     
-						if(_noiseReductionAlgorithm == CV.UN || _noiseReductionAlgorithm == CV.CN)
+						if(_noiseReductionAlgorithm == NoiseReductionMode.UN || _noiseReductionAlgorithm == NoiseReductionMode.CN)
 						{
 							bytes = _volumeLeveler.ReduceNoise(_noiseReductionLevel, bytes);
 						}
 
-						if(_noiseReductionAlgorithm == CV.NN || _noiseReductionAlgorithm == CV.CN)
+						if(_noiseReductionAlgorithm == NoiseReductionMode.NN || _noiseReductionAlgorithm == NoiseReductionMode.CN)
 						{
 							HS options = AudioTools.CreateMorphParameters(1f, 0f, 0f);
 							options.NoiseReductionOn = true;
@@ -396,7 +396,7 @@ namespace A
 
 		private void NoiseReductionAlgorithm_SelectedIndexChanged(object sender, EventArgs e)
 		{
-			_noiseReductionAlgorithm = (CV) this.NoiseReductionAlgorithm.SelectedIndex;
+			_noiseReductionAlgorithm = (NoiseReductionMode) this.NoiseReductionAlgorithm.SelectedIndex;
 
 			if(PreviewCheck.Checked)
 			{
@@ -656,7 +656,7 @@ namespace A
 							_preNrVolumeLeveler.ApplyVolume(_audioVolume);
 						}
 
-						if(_noiseReductionAlgorithm == CV.UN || _noiseReductionAlgorithm == CV.CN)
+						if(_noiseReductionAlgorithm == NoiseReductionMode.UN || _noiseReductionAlgorithm == NoiseReductionMode.CN)
 						{
 							_sourceFileHolder.NoiseReduction = true;
 							_sourceFileHolder.NoiseReductionStrength = _noiseReductionLevel;
@@ -757,7 +757,7 @@ namespace A
 						{
 							_mediaControlManager.EchoCancel = true;
 
-							if(_noiseReductionAlgorithm == CV.NN || _noiseReductionAlgorithm == CV.CN)
+							if(_noiseReductionAlgorithm == NoiseReductionMode.NN || _noiseReductionAlgorithm == NoiseReductionMode.CN)
 							{
 								_mediaControlManager.NoiseReductionOn = true;
 								_mediaControlManager.NoiseReduction = _noiseReductionLevel;

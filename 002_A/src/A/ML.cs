@@ -30,7 +30,7 @@ namespace A
 
     public delegate bool BY(object sender);
 
-    public enum CV
+    public enum NoiseReductionMode
     {
         UN = 0,
         NN = 1,
