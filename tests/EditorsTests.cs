@@ -108,7 +108,7 @@ namespace VoiceChanger.Tests
                 added = manager.Item;
                 listed = MainWindow.Field<ListBox>(manager, "packListBox").Items.Contains(added);
                 MainWindow.Click(MainWindow.Field<Control>(manager, "okButton"));
-            }).At<DB>(dialog =>
+            }).At<AddBackgroundDialog>(dialog =>
             {
                 MainWindow.Click(MainWindow.Field<Control>(dialog, "m_ButtonBrowse"));
                 MainWindow.Field<TextBox>(dialog, "m_TitleBox").Text = "Rain";

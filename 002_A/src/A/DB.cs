@@ -11,7 +11,7 @@ namespace A
     /// Dialog for adding a user sound. FileName, Title and Description are filled only when OK is
     /// pressed with a file chosen; ImageFile is set as soon as a picture loads.
     /// </summary>
-    public class DB : Form
+    public class AddBackgroundDialog : Form
     {
         private string m_FileName;
         public string FileName
@@ -81,7 +81,7 @@ namespace A
         private OpenFileDialog m_FileDialog;
         private PictureBox m_AvatarImage;
 
-        public DB()
+        public AddBackgroundDialog()
         {
             InitializeComponent();
         }
@@ -174,7 +174,7 @@ namespace A
 
         private void InitializeComponent()
         {
-            ComponentResourceManager resources = new ComponentResourceManager(typeof(DB));
+            ComponentResourceManager resources = new ComponentResourceManager(typeof(AddBackgroundDialog));
             this.m_ButtonImage = new ZP();
             this.m_DescriptionEditBox = new TextBox();
             this.m_LabelDescription = new Label();

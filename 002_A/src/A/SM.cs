@@ -248,7 +248,7 @@ namespace A
 		}
 		private void AddButton_Click(object sender, System.EventArgs e)
 		{
-			DB dialog = new DB();
+			AddBackgroundDialog dialog = new AddBackgroundDialog();
 			if (dialog.ShowDialog(this) == System.Windows.Forms.DialogResult.OK)
 			{
 				string fileName = dialog.FileName;
