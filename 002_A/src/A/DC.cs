@@ -11,9 +11,9 @@ namespace A
 	/// Dialog that exports a chosen learning profile to a file picked by the user, showing progress
 	/// as a three-line checklist in rtb.
 	/// </summary>
-	public class DC : Form
+	public class ExportProfileDialog : Form
 	{
-		public DC()
+		public ExportProfileDialog()
 		{
 			InitializeComponent();
 			changesMade = false;
@@ -190,7 +190,7 @@ namespace A
 		/// </summary>
 		private void InitializeComponent()
 		{
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(DC));
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ExportProfileDialog));
             this.panel2 = new System.Windows.Forms.Panel();
             this.labelTitle = new System.Windows.Forms.Label();
             this.groupBox1 = new System.Windows.Forms.GroupBox();

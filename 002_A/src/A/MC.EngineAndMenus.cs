@@ -1334,7 +1334,7 @@ namespace A
 
         private void NK(object sender, EventArgs e)
         {
-            DC dialog = new DC();
+            ExportProfileDialog dialog = new ExportProfileDialog();
             dialog.ShowDialog(this);
         }
 
