@@ -395,7 +395,7 @@ namespace A
             this.trackBar.TrackerColor = SystemColors.ControlLight;
             // Any scroll bar movement only triggers a repaint. Items are drawn offset by the
             // current Value rather than moved.
-            this.trackBar.ValueChanged += new DE(this.OnChangedValue);
+            this.trackBar.ValueChanged += new ScrollValueChangedHandler(this.OnChangedValue);
 
             this.Controls.Add(this.trackBar);
 
@@ -1465,7 +1465,7 @@ namespace A
         {
             if (this.InvokeRequired)
             {
-                DE OnChangedValueDelegate = new DE(OnChangedValue);
+                ScrollValueChangedHandler OnChangedValueDelegate = new ScrollValueChangedHandler(OnChangedValue);
                 BeginInvoke(OnChangedValueDelegate, new object[] { sender, e });
                 return;
             }

@@ -174,7 +174,7 @@ namespace A
             _ViewScroll.TrackerColor = SystemColors.ControlLight;
             // A move of the bar repaints through RecalculateAndRedraw; the keys and BringIntoView
             // set Value and invalidate by themselves.
-            _ViewScroll.ValueChanged += new DE(RecalculateAndRedraw);
+            _ViewScroll.ValueChanged += new ScrollValueChangedHandler(RecalculateAndRedraw);
             Controls.Add(_ViewScroll);
             // The control Font is used only for the card names drawn under each image; other text
             // uses TextFont or SmallTextFont.
@@ -1804,7 +1804,7 @@ namespace A
         {
             if (this.InvokeRequired)
             {
-                DE d = new DE(RecalculateAndRedraw);
+                ScrollValueChangedHandler d = new ScrollValueChangedHandler(RecalculateAndRedraw);
                 IAsyncResult ar = this.BeginInvoke(d, new object[] { sender, e } );
                 return;
             }

@@ -24,7 +24,7 @@ namespace A
 	/// </summary>
 	public class MN : System.Windows.Forms.Control
 	{
-		private DE valueChanged;
+		private ScrollValueChangedHandler valueChanged;
 
 		private int scrollValue;
 		private int maximum;
@@ -111,18 +111,18 @@ namespace A
 		/// <summary>
 		/// Called when the thumb movement changes
 		/// </summary>
-		public event DE ValueChanged
+		public event ScrollValueChangedHandler ValueChanged
 		{
 			add
 			{
 				// Lock-free add. It retries the combine whenever another thread swapped the
 				// delegate between the read and the CompareExchange, so no subscriber is lost.
-				DE original;
-				DE current = valueChanged;
+				ScrollValueChangedHandler original;
+				ScrollValueChangedHandler current = valueChanged;
 				do
 				{
 					original = current;
-					DE combined = (DE) System.Delegate.Combine(original, value);
+					ScrollValueChangedHandler combined = (ScrollValueChangedHandler) System.Delegate.Combine(original, value);
 					current = System.Threading.Interlocked.CompareExchange(ref valueChanged, combined, original);
 				}
 				while ((object) current != (object) original);
@@ -130,12 +130,12 @@ namespace A
 			remove
 			{
 				// Lock-free remove, using the same retry loop as add.
-				DE original;
-				DE current = valueChanged;
+				ScrollValueChangedHandler original;
+				ScrollValueChangedHandler current = valueChanged;
 				do
 				{
 					original = current;
-					DE combined = (DE) System.Delegate.Remove(original, value);
+					ScrollValueChangedHandler combined = (ScrollValueChangedHandler) System.Delegate.Remove(original, value);
 					current = System.Threading.Interlocked.CompareExchange(ref valueChanged, combined, original);
 				}
 				while ((object) current != (object) original);
