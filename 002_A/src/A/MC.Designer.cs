@@ -29,7 +29,7 @@ namespace A
             zv = new ZP();
             zw = new ZP();
             zu = new System.Windows.Forms.Label();
-            zn = new DO();
+            zn = new VoiceNamePanel();
             vo = new System.Windows.Forms.PictureBox();
             zm = new System.Windows.Forms.Label();
             zl = new System.Windows.Forms.Label();
@@ -1009,7 +1009,7 @@ namespace A
         private ZP zv;
         private ZP zw;
         private System.Windows.Forms.Label zu;
-        private DO zn;
+        private VoiceNamePanel zn;
         private System.Windows.Forms.PictureBox vo;
         private System.Windows.Forms.Label zm;
         private System.Windows.Forms.Label zl;

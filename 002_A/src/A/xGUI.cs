@@ -1232,7 +1232,7 @@ namespace A
     /// room for a child picture. A modified voice is drawn in ModifiedColor; while Blink is on the
     /// name alternates with BlinkColor every BlinkInterval milliseconds.
     /// </summary>
-    public class DO : Panel
+    public class VoiceNamePanel : Panel
     {
         private Color borderColor = Color.Gray;
         private Color fillColor = Color.Black;
@@ -1247,7 +1247,7 @@ namespace A
         private Timer blinkTimer;
         private bool blinkOn;
 
-        public DO()
+        public VoiceNamePanel()
         {
             this.blinkTimer = new Timer();
             this.blinkTimer.Interval = 1000;
