@@ -210,7 +210,7 @@ namespace VoiceChanger.Tests
                 }
                 File.Delete(path);
 
-                using (var restore = new DQ())
+                using (var restore = new RestoreDialog())
                 {
                     restore.Show();
                     MainWindow.Field<TextBox>(restore, "backupFileTextBox").Text = archive;

@@ -11,7 +11,7 @@ namespace A {
 	/// Dialog that restores user settings from a backup archive: the user picks an archive, its
 	/// details are shown, and then each settings group is extracted into its own folder.
 	/// </summary>
-	public class DQ : Form {
+	public class RestoreDialog : Form {
 		private bool restoreSucceeded;
 
 		private IContainer components;
@@ -59,7 +59,7 @@ namespace A {
 			}
 		}
 
-		public DQ() {
+		public RestoreDialog() {
 			InitializeComponent();
 		}
 
@@ -320,7 +320,7 @@ namespace A {
 		}
 
 		private void InitializeComponent() {
-			ComponentResourceManager componentResourceManager = new ComponentResourceManager(typeof(DQ));
+			ComponentResourceManager componentResourceManager = new ComponentResourceManager(typeof(RestoreDialog));
 			okButton = new Button();
 			restoreGroupBox = new GroupBox();
 			backupInfoGroupBox = new GroupBox();

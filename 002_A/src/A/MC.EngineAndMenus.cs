@@ -972,7 +972,7 @@ namespace A
 
             // The full refresh runs only when the restore succeeded; the previous state is restored
             // in both branches.
-            DQ restore = new DQ();
+            RestoreDialog restore = new RestoreDialog();
             restore.ShowDialog(this);
             if (restore.MY)
             {
