@@ -216,7 +216,7 @@ namespace A
  private void BackupKeyMappings(CPY archive, XmlDocument document, XmlNode parent)
  {
  XmlNode keySection = document.CreateElement(BackupXmlNames.BACKUP_KEYMAPPINGS_XML_NODE);
- string keyFile = DT.GetFilePath();
+ string keyFile = QuickVoiceKeyStore.GetFilePath();
  if(File.Exists(keyFile))
  {
  var keyFileInfo = new FileInfo(keyFile);

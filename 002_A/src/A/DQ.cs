@@ -218,7 +218,7 @@ namespace A {
 		}
 
 		private bool RestoreKeyMappings(WPY backupFile, XmlNode filesNode, bool verifyOnly) {
-			FileInfo fileInfo = new FileInfo(DT.GetFilePath());
+			FileInfo fileInfo = new FileInfo(QuickVoiceKeyStore.GetFilePath());
 			string directoryName = fileInfo.DirectoryName;
 			return RestoreFiles(backupFile, filesNode, directoryName, verifyOnly);
 		}

@@ -8,9 +8,9 @@ using System.Windows.Forms;
 
 namespace A
 {
-    public class DT
+    public class QuickVoiceKeyStore
     {
-        public DT()
+        public QuickVoiceKeyStore()
         {
         }
 
@@ -108,7 +108,7 @@ namespace A
         /// </summary>
         public static void SaveVoices(List<ZalriDor.VoiceMorph.QuickFX.QuickKeyInfo> items)
         {
-            string fileName = DT.GetFilePath();
+            string fileName = QuickVoiceKeyStore.GetFilePath();
 
             // The list is turned into an array because the serializer is set up for an array of
             // key settings.
@@ -143,7 +143,7 @@ namespace A
         {
             ArrayList list = new ArrayList();
 
-            string fileName = DT.GetFilePath();
+            string fileName = QuickVoiceKeyStore.GetFilePath();
 
             if (File.Exists(fileName))
             {

@@ -677,10 +677,10 @@ namespace A {
             dialog.Owner = this;
             dialog.Effects = this.tk;
             dialog.Actions = this;
-            dialog.QuickKeys = DT.GetVoices(PresetContainer.Instance.Presets);
+            dialog.QuickKeys = QuickVoiceKeyStore.GetVoices(PresetContainer.Instance.Presets);
             if (DialogResult.OK == dialog.ShowDialog(this)) {
                 dialog.ApplyChanges();
-                DT.SaveVoices(dialog.QuickKeys);
+                QuickVoiceKeyStore.SaveVoices(dialog.QuickKeys);
                 this.ti = dialog.QuickKeys;
             }
 
@@ -850,7 +850,7 @@ namespace A {
             }
 
             if (this.ti == null) {
-                this.ti = DT.GetVoices(PresetContainer.Instance.Presets);
+                this.ti = QuickVoiceKeyStore.GetVoices(PresetContainer.Instance.Presets);
             }
 
             id = 200;
