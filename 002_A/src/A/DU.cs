@@ -3,12 +3,12 @@ using System.Windows.Forms;
 #endregion
 namespace A
 {
-    public class DU : LL
+    public class VoicePackDownloadTask : LL
     {
         private int productId;
         private string dllUrl;
 
-        public DU()
+        public VoicePackDownloadTask()
         {
         }
 

@@ -962,7 +962,7 @@ namespace A
 				if (dialog.ShowDialog(this) == DialogResult.OK)
 				{
 					ZU xtra = item.Tag as ZU;
-					DU dwn = new DU() ;
+					VoicePackDownloadTask dwn = new VoicePackDownloadTask() ;
 					dwn.ProductID = xtra.ProductID ;
 					dwn.DLLURL = xtra.DLURL ;
 
