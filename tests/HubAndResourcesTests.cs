@@ -125,7 +125,7 @@ namespace VoiceChanger.Tests
         [Fact]
         public void AMovedBandAndAChosenEqualizerPresetReachTheEngineAtOnce()
         {
-            var presets = new DW();
+            var presets = new EqualizerPresetStore();
             var bright = new EqualizerItem("Bright");
             bright.SetBand(4000, 9);
             presets.AddUserItem(bright);

@@ -219,21 +219,21 @@ namespace VoiceChanger.Tests
         [Fact]
         public void SavedEqualizerPresetsAreReadBackAndDeletedOnes()
         {
-            var presets = new DW();
+            var presets = new EqualizerPresetStore();
             presets.LoadUserItems();
             var loud = new EqualizerItem("Loud") { EQBand1000 = 12 };
             presets.AddUserItem(loud);
             presets.AddUserItem(new EqualizerItem("Soft") { EQBand1000 = -12 });
             presets.SaveUserItems();
 
-            var again = new DW();
+            var again = new EqualizerPresetStore();
             again.LoadUserItems();
             Assert.Equal(new[] { "Loud", "Soft" }, again.GetUserItems().Cast<EqualizerItem>().Select(i => i.EQName));
             Assert.Equal(12, again.GetUserItems().Cast<EqualizerItem>().First().EQBand1000);
 
             again.RemoveUserItem((EqualizerItem)again.GetUserItems()[0]);
             again.SaveUserItems();
-            var last = new DW();
+            var last = new EqualizerPresetStore();
             last.LoadUserItems();
             Assert.Equal("Soft", last.GetUserItems().Cast<EqualizerItem>().Single().EQName);
         }

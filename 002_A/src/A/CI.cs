@@ -12,7 +12,7 @@ namespace A
 		private JY config;
 		private bool isLoading;
 		private bool isUpdatingMorph;
-		private DW equalizerPresets;
+		private EqualizerPresetStore equalizerPresets;
 		private bool isSettingBand;
 		private bool isSwitchingMode;
 		private int secondBand30;
@@ -509,7 +509,7 @@ namespace A
 		private void OnControlLoad(object sender, EventArgs e)
 		{
 			this.isLoading = true;
-			this.equalizerPresets = new DW();
+			this.equalizerPresets = new EqualizerPresetStore();
 			this.equalizerPresets.LoadDefaultItems();
 			this.BuildPresetMenu();
 			MenuItem menuItem = new MenuItem(MorphVOXPro.MyResources.CUSTOM);

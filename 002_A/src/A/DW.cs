@@ -13,7 +13,7 @@ namespace A
 	/// <summary>
 	/// Summary description for EqualizerHelper.
 	/// </summary>
-	public class DW
+	public class EqualizerPresetStore
 	{
     /// <summary>
     /// User presets persist to a per-user file; default presets come from an embedded resource and
@@ -22,7 +22,7 @@ namespace A
     private ZalriDor.VoiceMorph.EqualizerHolder _userEqualizerItems = new ZalriDor.VoiceMorph.EqualizerHolder();
     private ZalriDor.VoiceMorph.EqualizerHolder _defaultEqualizerItems = new ZalriDor.VoiceMorph.EqualizerHolder();
 
-    public DW()
+    public EqualizerPresetStore()
 		{
 		}
 
@@ -72,7 +72,7 @@ namespace A
     /// </summary>
     public void LoadDefaultItems()
     {
-      Stream stream = typeof(DW).Assembly.GetManifestResourceStream("XXIV.EQ.xml");
+      Stream stream = typeof(EqualizerPresetStore).Assembly.GetManifestResourceStream("XXIV.EQ.xml");
       if (stream != null)
       {
         System.Type[] types = new System.Type[1];

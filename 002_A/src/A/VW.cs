@@ -12,7 +12,7 @@ namespace A
 	/// </summary>
 	public class VW : System.Windows.Forms.Form
   {
-    private A.DW      equalizerHelper;
+    private A.EqualizerPresetStore      equalizerHelper;
     private System.Windows.Forms.Button                cancelBtn;
     private System.Windows.Forms.GroupBox              userDefined;
     private System.Windows.Forms.Button                okButton;
@@ -30,7 +30,7 @@ namespace A
 		/// list is rewritten from that list when OK is clicked, so Cancel leaves the helper
 		/// unchanged.
 		/// </summary>
-		public VW(A.DW helper)
+		public VW(A.EqualizerPresetStore helper)
 		{
 			//
 			// Required for Windows Form Designer support
