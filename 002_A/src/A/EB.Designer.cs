@@ -5,7 +5,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 
 namespace A {
-public class EB : Form {
+public class ParametricEqDialog : Form {
     private CheckBox ovrOnOffButton;
     private Label eqModelLabel;
     private Button radioButtonSave;
@@ -18,7 +18,7 @@ public class EB : Form {
     private ParametricEqControl eqControl;
     private IContainer components;
     
-    public EB() {
+    public ParametricEqDialog() {
         InitializeComponent();
     }
 
@@ -37,7 +37,7 @@ public class EB : Form {
 
     private void InitializeComponent() {
         components = new Container();
-        ComponentResourceManager resources = new ComponentResourceManager(typeof(EB));
+        ComponentResourceManager resources = new ComponentResourceManager(typeof(ParametricEqDialog));
         ovrOnOffButton = new CheckBox();
         eqModelLabel = new Label();
         radioButtonSave = new Button();
