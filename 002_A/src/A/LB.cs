@@ -391,7 +391,7 @@ namespace A
         {
             if (!folderBoardView.Visible)
             {
-                EI dialog = new EI();
+                NamePromptDialog dialog = new NamePromptDialog();
                 if (DialogResult.OK == dialog.ShowDialog(this))
                 {
                     folderNameTextBox.Text = dialog.MY;

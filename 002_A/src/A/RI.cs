@@ -633,7 +633,7 @@ namespace A
 		{
 			if (!this.cxu.Visible)
 			{
-				EI nameDialog = new EI();
+				NamePromptDialog nameDialog = new NamePromptDialog();
 				if (DialogResult.OK == nameDialog.ShowDialog(this))
 				{
 					this.cxw.Text = nameDialog.MY;

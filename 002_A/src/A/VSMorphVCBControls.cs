@@ -548,7 +548,7 @@ namespace A
 	/// <summary>
 	/// This dialog asks the user for a name.
 	/// </summary>
-	public partial class EI : System.Windows.Forms.Form
+	public partial class NamePromptDialog : System.Windows.Forms.Form
 	{
 		/// <summary>
 		/// Required designer variable.
@@ -561,7 +561,7 @@ namespace A
 		private ZP okButton;
 		private RT framePanel;
 
-		public EI()
+		public NamePromptDialog()
 		{
 			//
 			// Required for Windows Form Designer support
@@ -660,7 +660,7 @@ namespace A
 		/// </summary>
 		private void InitializeComponent()
 		{
-			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(EI));
+			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(NamePromptDialog));
 			this.cancelButton = new ZP();
 			this.okButton = new ZP();
 			this.namePanel = new RT();

@@ -1177,7 +1177,7 @@ namespace A
         {
             if (false == this.newFolderBoard.Visible)
             {
-                EI frmNewFolder = new EI();
+                NamePromptDialog frmNewFolder = new NamePromptDialog();
                 if (1 == (int)frmNewFolder.ShowDialog(this))
                 {
                     this.folderNameTextBox.Text = frmNewFolder.MY;

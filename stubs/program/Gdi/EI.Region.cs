@@ -7,7 +7,7 @@ using System.Drawing.Drawing2D;
 
 namespace A
 {
-	public partial class EI
+	public partial class NamePromptDialog
 	{
 		private static IntPtr CreateRoundRectRgn(int left, int top, int right, int bottom, int width, int height)
 		{
