@@ -31,7 +31,7 @@ namespace A
 		private NN visualState;
 		private bool isVisible;
 
-		private EN nodes;
+		private MorphNodeCollection nodes;
 		private KN parent;
 
 		/// <summary>
@@ -86,7 +86,7 @@ namespace A
 			set{this.image = value;}
 		}
 
-		public EN NodeCollection
+		public MorphNodeCollection NodeCollection
 		{
 			get {return this.nodes; }
 		}
@@ -132,7 +132,7 @@ namespace A
 
 		private void InitializeComponent()
 		{
-			this.nodes = new EN();
+			this.nodes = new MorphNodeCollection();
 			this.userObject = SJ.MY( 6897 );
 			this.visualState = NN.MY;
 			this.bounds = Rectangle.Empty;
@@ -145,9 +145,9 @@ namespace A
 	/// Typed wrapper over CollectionBase. Indexing outside the range throws
 	/// ArgumentOutOfRangeException, and Remove of an absent node has no effect.
 	/// </summary>
-	public class EN : System.Collections.CollectionBase
+	public class MorphNodeCollection : System.Collections.CollectionBase
 	{
-		public EN()
+		public MorphNodeCollection()
 		{
 		}
 
