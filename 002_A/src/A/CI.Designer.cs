@@ -14,7 +14,7 @@ namespace A
 			this.components = new System.ComponentModel.Container();
 			this.skinPanel1 = new RT();
 			this.skinPanel2 = new RT();
-			this.effectGroup = new ET();
+			this.effectGroup = new BorderedPanel();
 			this.morphPanel = new System.Windows.Forms.Panel();
 			this.pitchFrame = new WT();
 			this.pitchLabel = new System.Windows.Forms.Label();

@@ -38,7 +38,7 @@ namespace A
 		private IContainer components;
 		private RT skinPanel1;
 		private RT skinPanel2;
-		private ET effectGroup;
+		private BorderedPanel effectGroup;
 		private WT strengthFrame;
 		private JK strengthSlider;
 		private WT timbreFrame;

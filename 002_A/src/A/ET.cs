@@ -6,7 +6,7 @@ namespace A
 	/// <summary>
 	/// Panel framed by a one-pixel line in BorderColor (the preset-modified banner, the effect group of the voice page).
 	/// </summary>
-	public class ET : Panel
+	public class BorderedPanel : Panel
 	{
 		private Color borderColor = Color.Gray;
 

@@ -18,7 +18,7 @@ public partial class KI
 		this.ownerOptionCheckBox = new System.Windows.Forms.CheckBox();
 		this.button1 = new ZP();
 		this.button2 = new ZP();
-		this.panel1 = new ET();
+		this.panel1 = new BorderedPanel();
 		this.label5 = new System.Windows.Forms.Label();
 		this.label6 = new System.Windows.Forms.Label();
 		this.qualityTrackBar = new EZ();
@@ -28,7 +28,7 @@ public partial class KI
 		this.playDelayMinLabel = new System.Windows.Forms.Label();
 		this.playDelayTrackBar = new EZ();
 		this.playDelayMaxLabel = new System.Windows.Forms.Label();
-		this.panel2 = new ET();
+		this.panel2 = new BorderedPanel();
 		this.backgroundCancellationCheckBox = new System.Windows.Forms.CheckBox();
 		this.label8 = new System.Windows.Forms.Label();
 		this.backgroundThresholdTrackBar = new EZ();
@@ -41,7 +41,7 @@ public partial class KI
 		this.unvoicedThresholdTrackBar = new EZ();
 		this.label11 = new System.Windows.Forms.Label();
 		this.calibrateButton = new ZP();
-		this.panel3 = new ET();
+		this.panel3 = new BorderedPanel();
 		this.button3 = new ZP();
 		this.revertButton = new ZP();
 		this.applyButton = new ZP();

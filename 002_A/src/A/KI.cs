@@ -54,7 +54,7 @@ public partial class KI : UserControl, PI
 
 	private ZP revertButton;
 
-	private ET panel1;
+	private BorderedPanel panel1;
 
 	private GO humFrequencyComboBox;
 
@@ -102,9 +102,9 @@ public partial class KI : UserControl, PI
 
 	private ZP calibrateButton;
 
-	private ET panel2;
+	private BorderedPanel panel2;
 
-	private ET panel3;
+	private BorderedPanel panel3;
 
 	private CheckBox trueStereoCheckBox;
 

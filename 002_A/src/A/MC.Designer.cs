@@ -25,7 +25,7 @@ namespace A
             vs = new System.Windows.Forms.LinkLabel();
             vn = new System.Windows.Forms.SplitContainer();
             zi = new System.Windows.Forms.Panel();
-            zt = new ET();
+            zt = new BorderedPanel();
             zv = new ZP();
             zw = new ZP();
             zu = new System.Windows.Forms.Label();
@@ -1005,7 +1005,7 @@ namespace A
         private System.Windows.Forms.LinkLabel vs;
         private System.Windows.Forms.SplitContainer vn;
         private System.Windows.Forms.Panel zi;
-        private ET zt;
+        private BorderedPanel zt;
         private ZP zv;
         private ZP zw;
         private System.Windows.Forms.Label zu;

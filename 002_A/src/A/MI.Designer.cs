@@ -6,7 +6,7 @@ namespace A
         {
             this.components = new System.ComponentModel.Container();
             this.headerLabel = new System.Windows.Forms.Label();
-            this.headerLine = new ET();
+            this.headerLine = new BorderedPanel();
             this.targetLabel = new System.Windows.Forms.Label();
             this.presetList = new GO();
             this.loadFileButton = new ZP();
@@ -15,7 +15,7 @@ namespace A
             this.descriptionLabel = new System.Windows.Forms.Label();
             this.targetFrame = new RT();
             this.targetWaveform = new TrackView();
-            this.separatorLine = new ET();
+            this.separatorLine = new BorderedPanel();
             this.sourceLabel = new System.Windows.Forms.Label();
             this.recordButton = new ZP();
             this.playSourceButton = new ZP();
@@ -23,7 +23,7 @@ namespace A
             this.levelMeter = new ST();
             this.sourceFrame = new RT();
             this.sourceWaveform = new TrackView();
-            this.bottomLine = new ET();
+            this.bottomLine = new BorderedPanel();
             this.adjustPanel = new System.Windows.Forms.Panel();
             this.pitchLabel = new System.Windows.Forms.Label();
             this.pitchSlider = new JK();

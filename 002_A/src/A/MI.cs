@@ -52,13 +52,13 @@ namespace A
         private Queue<double[]> pendingWaveforms;
         private IContainer components;
         private Label headerLabel;
-        private ET headerLine;
+        private BorderedPanel headerLine;
         private ZP loadFileButton;
         private ZP playTargetButton;
         private Label targetLabel;
         private Label descriptionLabel;
         private Label sourceLabel;
-        private ET separatorLine;
+        private BorderedPanel separatorLine;
         private ZP recordButton;
         private ST levelMeter;
         private ZP playSourceButton;
@@ -82,7 +82,7 @@ namespace A
         private TableLayoutPanel layoutTable;
         private System.Windows.Forms.Timer targetPlaybackTimer;
         private System.Windows.Forms.Timer sourcePlaybackTimer;
-        private ET bottomLine;
+        private BorderedPanel bottomLine;
         private ZP infoButton;
         private Panel adjustPanel;
         private System.Windows.Forms.Timer recordBlinkTimer;
