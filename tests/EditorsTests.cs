@@ -48,7 +48,7 @@ namespace VoiceChanger.Tests
             string output = Path.Combine(folder, "morphed.wav");
             string error = null;
             float shift = 0;
-            var user = new User().At<EX>(wizard =>
+            var user = new User().At<FileMorphForm>(wizard =>
             {
                 // Next past the introduction, the source typed, Next past the clean-up, the output chosen, Next to morph.
                 Wizard pages = MainWindow.All<Wizard>(wizard).Single();

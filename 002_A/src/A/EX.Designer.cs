@@ -16,7 +16,7 @@ using ZalriDor.MorphGlue;
 
 namespace A
 {
-	public class EX : System.Windows.Forms.Form
+	public class FileMorphForm : System.Windows.Forms.Form
 	{
 		#region Privates
 
@@ -1059,7 +1059,7 @@ namespace A
 		/// The file-morph wizard: the engine plays the previews, the morph parameters and the extra sound effects
 		/// are handed to the file morpher.
 		/// </summary>
-		public EX(JY engine, HS morphParameters, WC soundEffects)
+		public FileMorphForm(JY engine, HS morphParameters, WC soundEffects)
 		{
 			_pitchShift = engine;
 			_mediaControlManager = morphParameters;

@@ -702,7 +702,7 @@ namespace A {
         /// </summary>
         private void SY(object sender, EventArgs e) {
             bool wasRunning = this.dyi();
-            EX dialog = new EX(this.tk, this.tl, this.ud);
+            FileMorphForm dialog = new FileMorphForm(this.tk, this.tl, this.ud);
             dialog.ShowDialog(this);
             this.MY(wasRunning, -1);
         }
