@@ -10,7 +10,7 @@ namespace A
     /// client width minus thumb_width at each end, so the thumb centre never goes closer than
     /// thumb_width to either edge.
     /// </summary>
-    public class EZ : System.Windows.Forms.TrackBar
+    public class SkinnedTrackBar : System.Windows.Forms.TrackBar
     {
         Color thumbColor = Color.Blue;
         public event PositionChangingHandler SliderValueChanged;
@@ -82,7 +82,7 @@ namespace A
         bool thumbIsTop;
         int thumb_width;
 
-        public EZ()
+        public SkinnedTrackBar()
         {
             InitializeComponent();
 

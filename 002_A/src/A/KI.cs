@@ -64,7 +64,7 @@ public partial class KI : UserControl, PI
 
 	private Label label5;
 
-	private EZ qualityTrackBar;
+	private SkinnedTrackBar qualityTrackBar;
 
 	private Label label6;
 
@@ -72,13 +72,13 @@ public partial class KI : UserControl, PI
 
 	private CheckBox echoCancelCheckBox;
 
-	private EZ backgroundThresholdTrackBar;
+	private SkinnedTrackBar backgroundThresholdTrackBar;
 
 	private Label label8;
 
 	private Label label9;
 
-	private EZ unvoicedThresholdTrackBar;
+	private SkinnedTrackBar unvoicedThresholdTrackBar;
 
 	private Label label10;
 
@@ -90,7 +90,7 @@ public partial class KI : UserControl, PI
 
 	private Label playDelayMaxLabel;
 
-	private EZ playDelayTrackBar;
+	private SkinnedTrackBar playDelayTrackBar;
 
 	private Label playDelayLabel;
 
