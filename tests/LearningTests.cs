@@ -308,7 +308,7 @@ namespace VoiceChanger.Tests
             {
                 page.MY();
                 var voices = new NG();
-                var preset = new FI { Title = "Target" };
+                var preset = new ComparePreset { Title = "Target" };
                 preset.TargetItem = Analysed(voices, "target", Voice("target.wav", 240, 2));
                 preset.SourceItem = Analysed(voices, "source", Voice("source.wav", 120, 2));
                 GO list = MainWindow.Field<GO>(page, "presetList");
@@ -349,7 +349,7 @@ namespace VoiceChanger.Tests
                 page.MY();
                 form.Controls.Add(page);
                 form.Show();   // the page is shown as the program shows it: the splicer takes the engine
-                var preset = new FI { Title = "Target" };
+                var preset = new ComparePreset { Title = "Target" };
                 preset.TargetItem = Analysed(new NG(), "target", Voice("target.wav", 240, 2));
                 GO list = MainWindow.Field<GO>(page, "presetList");
                 list.Items.Add(preset);

@@ -23,8 +23,8 @@ namespace A
         private System.Collections.Generic.Dictionary<System.String, System.String> localizedNames
             = new System.Collections.Generic.Dictionary<System.String, System.String>();
 
-        System.Collections.Generic.List<FI> presets
-            = new System.Collections.Generic.List<FI>();
+        System.Collections.Generic.List<ComparePreset> presets
+            = new System.Collections.Generic.List<ComparePreset>();
 
         public String Name
         {
@@ -79,7 +79,7 @@ namespace A
 
 
 
-        public System.Collections.Generic.List<FI> Presets
+        public System.Collections.Generic.List<ComparePreset> Presets
         {
             get
             {

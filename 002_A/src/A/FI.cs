@@ -8,11 +8,11 @@ namespace A
     /// Preset data with default and per-language title, phrase and sound clip, plus pitch and
     /// timbre settings.
     /// </summary>
-    public class FI
+    public class ComparePreset
     {
 
 
-        public FI()
+        public ComparePreset()
         {
 
 

@@ -843,12 +843,12 @@ namespace A
     public class TimbreCalculator
     {
         float timbreResult = 0;
-        FI morph;
+        ComparePreset morph;
         AY processor;
         int bitDepth = 16;
         int channels = 1;
         int sampleRate = 44100;
-        public TimbreCalculator(FI morph, int sampleRate, int bitDepth, int channels)
+        public TimbreCalculator(ComparePreset morph, int sampleRate, int bitDepth, int channels)
         {
             this.morph = morph;
             this.sampleRate = sampleRate;

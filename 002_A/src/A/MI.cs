@@ -133,7 +133,7 @@ namespace A
             channels = 1;
             foreach (ComparePresetPack pack in ComparePresetStore.Instance.Packs)
             {
-                foreach (FI preset in pack.Presets)
+                foreach (ComparePreset preset in pack.Presets)
                 {
                     presetList.YY.Add(preset);
                 }
@@ -221,7 +221,7 @@ namespace A
 
         private void ShowSelectedPreset()
         {
-            FI preset = presetList.SY as FI;
+            ComparePreset preset = presetList.SY as ComparePreset;
             if (preset != null)
             {
                 descriptionLabel.Text = preset.YY;
@@ -342,7 +342,7 @@ namespace A
         {
             bool taken = false;
             FileInfo fileInfo = new FileInfo(fileName);
-            foreach (FI preset in presetList.YY)
+            foreach (ComparePreset preset in presetList.YY)
             {
                 if (preset.TargetItem != null)
                 {
@@ -424,14 +424,14 @@ namespace A
                 // selected. A preset's own sound reuses the selected entry.
                 if (!isLoadingPreset)
                 {
-                    FI newPreset = new FI();
+                    ComparePreset newPreset = new ComparePreset();
                     newPreset.Title = fileInfo.Name;
                     newPreset.SoundDataCache = soundData;
                     presetList.YY.Add(newPreset);
                     presetList.SelectedIndex = presetList.YY.Count - 1;
                     descriptionLabel.Text = string.Empty;
                 }
-                FI preset = presetList.SY as FI;
+                ComparePreset preset = presetList.SY as ComparePreset;
                 if (preset != null)
                 {
                     preset.SoundDataCache = soundData;
@@ -478,7 +478,7 @@ namespace A
 
         private void MatchVoice()
         {
-            FI preset = presetList.SY as FI;
+            ComparePreset preset = presetList.SY as ComparePreset;
             // Matching clears the dirty flag and greys the button. Any user edit afterwards turns
             // it yellow again.
             preset.DirtyFlag = false;
@@ -834,7 +834,7 @@ namespace A
                 audioEngine.BY();
                 EventHub.Instance.RaiseXN(this, true, 1);
                 JY.Instance.SetSpliceMode(true);
-                FI preset = presetList.SY as FI;
+                ComparePreset preset = presetList.SY as ComparePreset;
                 WG recording = voiceAnalyzer.AddVoice(SJ.MY(66670) + preset.Title, recordedFile);
                 preset.SourceItem = recording;
                 VoiceAnalysisTask analysis = new VoiceAnalysisTask(recording);
@@ -852,7 +852,7 @@ namespace A
 
         private void HandlePlaySourceClick(object sender, EventArgs e)
         {
-            FI preset = presetList.SY as FI;
+            ComparePreset preset = presetList.SY as ComparePreset;
             if (preset != null)
             {
                 if (preset.SourceItem != null)
@@ -996,7 +996,7 @@ namespace A
             pitchSlider.Value = (int)(pitchInput.Value * 100);
             float pitchOctaves = (float)pitchInput.Value;
             float pitchFactor = Convert.ToSingle(Math.Pow(2.0, pitchOctaves));
-            FI preset = presetList.SY as FI;
+            ComparePreset preset = presetList.SY as ComparePreset;
             if (preset != null)
             {
                 // Values are stored on the preset only once it has a recording, so a preset
@@ -1038,7 +1038,7 @@ namespace A
                 timbreShift = (float)timbreInput.Value / 2f;
             }
             float timbreStrength = (float)strengthInput.Value / 100f;
-            FI preset = presetList.SY as FI;
+            ComparePreset preset = presetList.SY as ComparePreset;
             if (preset != null)
             {
                 if (preset.SourceItem != null)
@@ -1076,7 +1076,7 @@ namespace A
                 timbreShift = (float)timbreInput.Value / 2f;
             }
             float timbreStrength = (float)strengthInput.Value / 100f;
-            FI preset = presetList.SY as FI;
+            ComparePreset preset = presetList.SY as ComparePreset;
             if (preset != null && preset.SourceItem != null)
             {
                 preset.TimbreShift = Convert.ToSingle(timbreInput.Value);
@@ -1141,7 +1141,7 @@ namespace A
         private void HandleShowSourceDetailsClick(object sender, EventArgs e)
         {
             PitchGraphForm detailsWindow = new PitchGraphForm();
-            WG source = (presetList.SY as FI).SourceItem;
+            WG source = (presetList.SY as ComparePreset).SourceItem;
             if (source != null)
             {
                 double[] magnitudes = source.FrequencyValues;
@@ -1161,7 +1161,7 @@ namespace A
         private void HandleShowTargetDetailsClick(object sender, EventArgs e)
         {
             PitchGraphForm detailsWindow = new PitchGraphForm();
-            WG target = (presetList.SY as FI).TargetItem;
+            WG target = (presetList.SY as ComparePreset).TargetItem;
             if (target != null)
             {
                 double[] magnitudes = target.FrequencyValues;
@@ -1180,7 +1180,7 @@ namespace A
 
         private void HandleShowSourceSpectrumClick(object sender, EventArgs e)
         {
-            FI preset = presetList.SY as FI;
+            ComparePreset preset = presetList.SY as ComparePreset;
             if (preset != null)
             {
                 Form parentForm = sourceWaveform.FindForm();
@@ -1226,7 +1226,7 @@ namespace A
         /// </summary>
         private void UpdateSourceSpectrumWindow()
         {
-            FI preset = presetList.SY as FI;
+            ComparePreset preset = presetList.SY as ComparePreset;
             if (preset != null)
             {
                 if (sourceSpectrumWindow != null)
@@ -1262,7 +1262,7 @@ namespace A
 
         private void HandleShowTargetSpectrumClick(object sender, EventArgs e)
         {
-            FI preset = presetList.SY as FI;
+            ComparePreset preset = presetList.SY as ComparePreset;
             if (preset != null)
             {
                 if (preset.TargetItem != null)
@@ -1290,7 +1290,7 @@ namespace A
 
         private void UpdateTargetSpectrumWindow()
         {
-            FI preset = presetList.SY as FI;
+            ComparePreset preset = presetList.SY as ComparePreset;
             if (preset != null)
             {
                 if (targetSpectrumWindow != null)
@@ -1591,7 +1591,7 @@ namespace A
 
         private void HandleCreateVoiceClick(object sender, EventArgs e)
         {
-            FI preset = presetList.SY as FI;
+            ComparePreset preset = presetList.SY as ComparePreset;
             if (preset != null)
             {
                 if (preset.SourceItem != null)

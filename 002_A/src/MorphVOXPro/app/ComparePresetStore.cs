@@ -196,7 +196,7 @@ namespace MorphVOXPro.app
                 // pack whose presets all fail is discarded.
                 if (valid)
                 {
-                    List<FI> presets = this.ParsePresets(root, pack.ProductID);
+                    List<ComparePreset> presets = this.ParsePresets(root, pack.ProductID);
                     if (presets.Count > 0)
                     {
                         pack.Presets.AddRange(presets);
@@ -211,12 +211,12 @@ namespace MorphVOXPro.app
         /// and the localized sound clip container; otherwise it is skipped. Localized titles and
         /// phrases are optional.
         /// </summary>
-        private List<FI> ParsePresets(XmlNode packNode, int productId)
+        private List<ComparePreset> ParsePresets(XmlNode packNode, int productId)
         {
-            List<FI> presets = new List<FI>();
+            List<ComparePreset> presets = new List<ComparePreset>();
             foreach (XmlNode presetNode in packNode.SelectNodes(SJ.MY(76660)))
             {
-                FI preset = new FI();
+                ComparePreset preset = new ComparePreset();
                 preset.ProductID = productId;
                 bool valid = true;
                 XmlNode idNode = presetNode.SelectSingleNode(SJ.MY(4966));
