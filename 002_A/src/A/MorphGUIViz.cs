@@ -226,7 +226,7 @@ namespace A {
       }
     }
   }
-  public class FQ {
+  public class HeatMapPlotter {
     private int m_iHeatMapMaxWidth;
     private System.Collections.Generic.Queue<YZ> m_colHeatMap = new System.Collections.Generic.Queue<YZ>();
     private int m_nViewportWidth;
@@ -236,7 +236,7 @@ namespace A {
     private float m_fStepY;
     private double m_fMaxAmp = double.MinValue;
     private double m_fMinAmp = double.MaxValue;
-    public FQ(int x, int y) {
+    public HeatMapPlotter(int x, int y) {
       m_nViewportWidth = x;
       m_nViewportHeight = y;
       HeatMapMaxWidth = 128;
@@ -549,7 +549,7 @@ namespace A {
     private MZ m_mxoHeartVisualizer;
     private WaveformPlotter m_vsWaveformDisplay;
     YZ m_theLastData;
-    private FQ m_prsHeatMap;
+    private HeatMapPlotter m_prsHeatMap;
     private VisPanelType m_ePanelType;
     private System.ComponentModel.IContainer components;
     private System.Windows.Forms.Timer monitorTimer;
@@ -593,7 +593,7 @@ namespace A {
           m_vsWaveformDisplay = new WaveformPlotter();
           break;
         case VisPanelType.HeatMap:
-          m_prsHeatMap = new FQ(ClientRectangle.Width, ClientRectangle.Height);
+          m_prsHeatMap = new HeatMapPlotter(ClientRectangle.Width, ClientRectangle.Height);
           break;
         }
       }
