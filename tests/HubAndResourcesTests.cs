@@ -197,7 +197,7 @@ namespace VoiceChanger.Tests
             {
                 Run(form =>
                 {
-                    GO profiles = MainWindow.Field<GO>(Find(form, 8002), "cyj");
+                    DropDownComboBox profiles = MainWindow.Field<DropDownComboBox>(Find(form, 8002), "cyj");
                     profiles.SelectedIndex = profiles.YY.Count - 1;   // the new-profile entry, always the last
                 });
             }

@@ -311,7 +311,7 @@ namespace VoiceChanger.Tests
                 var preset = new ComparePreset { Title = "Target" };
                 preset.TargetItem = Analysed(voices, "target", Voice("target.wav", 240, 2));
                 preset.SourceItem = Analysed(voices, "source", Voice("source.wav", 120, 2));
-                GO list = MainWindow.Field<GO>(page, "presetList");
+                DropDownComboBox list = MainWindow.Field<DropDownComboBox>(page, "presetList");
                 list.Items.Add(preset);
                 list.SelectedIndex = 0;
 
@@ -351,7 +351,7 @@ namespace VoiceChanger.Tests
                 form.Show();   // the page is shown as the program shows it: the splicer takes the engine
                 var preset = new ComparePreset { Title = "Target" };
                 preset.TargetItem = Analysed(new NG(), "target", Voice("target.wav", 240, 2));
-                GO list = MainWindow.Field<GO>(page, "presetList");
+                DropDownComboBox list = MainWindow.Field<DropDownComboBox>(page, "presetList");
                 list.Items.Add(preset);
                 list.SelectedIndex = 0;
 

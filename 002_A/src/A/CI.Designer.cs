@@ -30,7 +30,7 @@ namespace A
 			this.strengthInput = new IP();
 			this.equalizerPanel = new System.Windows.Forms.Panel();
 			this.equalizerTitleLabel = new System.Windows.Forms.Label();
-			this.modeCombo = new GO();
+			this.modeCombo = new DropDownComboBox();
 			this.equalizerFrame = new HT();
 			this.band30Slider = new JK();
 			this.band60Slider = new JK();
@@ -61,7 +61,7 @@ namespace A
 			this.imageButton7 = new ZP();
 			this.visualizerPanel = new System.Windows.Forms.Panel();
 			this.visualizer = new SZ();
-			this.visualizerCombo = new GO();
+			this.visualizerCombo = new DropDownComboBox();
 			this.toolTip = new System.Windows.Forms.ToolTip(this.components);
 			this.presetMenu = new System.Windows.Forms.ContextMenu();
 			this.SuspendLayout();

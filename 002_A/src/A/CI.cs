@@ -86,8 +86,8 @@ namespace A
 		private IP pitchInput;
 		private IP timbreInput;
 		private IP strengthInput;
-		private GO visualizerCombo;
-		private GO modeCombo;
+		private DropDownComboBox visualizerCombo;
+		private DropDownComboBox modeCombo;
 
 		public TweakVoicePage(MC owner, JY settings)
 		{

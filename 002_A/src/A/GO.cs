@@ -6,9 +6,9 @@ namespace A
 	/// Drop-down list of the pages: a read-only combo box whose entries and chosen entry the pages
 	/// use by the names YY (the entries) and SY (the chosen entry).
 	/// </summary>
-	public class GO : ComboBox
+	public class DropDownComboBox : ComboBox
 	{
-		public GO()
+		public DropDownComboBox()
 		{
 			this.DropDownStyle = ComboBoxStyle.DropDownList;
 		}

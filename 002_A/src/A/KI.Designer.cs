@@ -6,13 +6,13 @@ public partial class KI
 	{
 		this.components = new System.ComponentModel.Container();
 		this.driverLabel = new System.Windows.Forms.Label();
-		this.driverComboBox = new GO();
+		this.driverComboBox = new DropDownComboBox();
 		this.label3 = new System.Windows.Forms.Label();
-		this.recordDeviceComboBox = new GO();
+		this.recordDeviceComboBox = new DropDownComboBox();
 		this.label4 = new System.Windows.Forms.Label();
-		this.playbackDeviceComboBox = new GO();
+		this.playbackDeviceComboBox = new DropDownComboBox();
 		this.channelsLabel = new System.Windows.Forms.Label();
-		this.channelsComboBox = new GO();
+		this.channelsComboBox = new DropDownComboBox();
 		this.trueStereoCheckBox = new System.Windows.Forms.CheckBox();
 		this.wasOptionCheckBox = new System.Windows.Forms.CheckBox();
 		this.ownerOptionCheckBox = new System.Windows.Forms.CheckBox();
@@ -35,7 +35,7 @@ public partial class KI
 		this.label9 = new System.Windows.Forms.Label();
 		this.echoCancelCheckBox = new System.Windows.Forms.CheckBox();
 		this.huminatorCheckBox = new System.Windows.Forms.CheckBox();
-		this.humFrequencyComboBox = new GO();
+		this.humFrequencyComboBox = new DropDownComboBox();
 		this.unvoicedParserCheckBox = new System.Windows.Forms.CheckBox();
 		this.label10 = new System.Windows.Forms.Label();
 		this.unvoicedThresholdTrackBar = new SkinnedTrackBar();

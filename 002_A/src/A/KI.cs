@@ -28,11 +28,11 @@ public partial class KI : UserControl, PI
 
 	private Label driverLabel;
 
-	private GO driverComboBox;
+	private DropDownComboBox driverComboBox;
 
 	private Label label2;
 
-	private GO channelsComboBox;
+	private DropDownComboBox channelsComboBox;
 
 	private Label channelsLabel;
 
@@ -42,9 +42,9 @@ public partial class KI : UserControl, PI
 
 	private ZP button2;
 
-	private GO recordDeviceComboBox;
+	private DropDownComboBox recordDeviceComboBox;
 
-	private GO playbackDeviceComboBox;
+	private DropDownComboBox playbackDeviceComboBox;
 
 	private Label label3;
 
@@ -56,7 +56,7 @@ public partial class KI : UserControl, PI
 
 	private BorderedPanel panel1;
 
-	private GO humFrequencyComboBox;
+	private DropDownComboBox humFrequencyComboBox;
 
 	private CheckBox huminatorCheckBox;
 
@@ -205,7 +205,7 @@ public partial class KI : UserControl, PI
 		FillDevices(playbackDeviceComboBox, JY.MY(useDirectShow, useWas, false), byName, AppPreferences.Instance.RecordDeviceDS, AppPreferences.Instance.RecordDevice);
 	}
 
-	private static void FillDevices(GO list, System.Collections.Generic.List<SS> devices, bool byName, string name, Guid id)
+	private static void FillDevices(DropDownComboBox list, System.Collections.Generic.List<SS> devices, bool byName, string name, Guid id)
 	{
 		list.Items.Clear();
 		foreach (SS device in devices)

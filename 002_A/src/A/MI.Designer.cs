@@ -8,7 +8,7 @@ namespace A
             this.headerLabel = new System.Windows.Forms.Label();
             this.headerLine = new BorderedPanel();
             this.targetLabel = new System.Windows.Forms.Label();
-            this.presetList = new GO();
+            this.presetList = new DropDownComboBox();
             this.loadFileButton = new ZP();
             this.playTargetButton = new ZP();
             this.infoButton = new ZP();

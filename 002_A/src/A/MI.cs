@@ -74,7 +74,7 @@ namespace A
         private IP strengthInput;
         private OpenFileDialog openFileDialog;
         private System.Windows.Forms.Timer recordTimer;
-        private GO presetList;
+        private DropDownComboBox presetList;
         private TrackView targetWaveform;
         private TrackView sourceWaveform;
         private RT targetFrame;

@@ -31,7 +31,7 @@ namespace A
 			this.cyf = new ZP();
 			this.cyg = new ZP();
 			this.cyh = new ZP();
-			this.cyj = new GO();
+			this.cyj = new DropDownComboBox();
 			this.cyk = new RT();
 			this.cyl = new RT();
 			this.SuspendLayout();

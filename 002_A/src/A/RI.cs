@@ -69,7 +69,7 @@ namespace A
 
 		private ToolStripMenuItem cyi;
 
-		private GO cyj;
+		private DropDownComboBox cyj;
 
 		private RT cyk;
 
