@@ -85,7 +85,7 @@ namespace A
 		}
 	}
 
-	public partial class HI
+	public partial class VoicePacksPage
 	{
 		private void SY()
 		{

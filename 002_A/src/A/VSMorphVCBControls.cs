@@ -764,7 +764,7 @@ namespace A
 	/// <summary>
 	/// Lists the voice packs and lets the user download, select or delete them.
 	/// </summary>
-	public partial class HI : System.Windows.Forms.UserControl, PI
+	public partial class VoicePacksPage : System.Windows.Forms.UserControl, PI
 	{
 		JY owner;
 		HV selectedItem ;
@@ -778,7 +778,7 @@ namespace A
 		private System.Windows.Forms.ToolStripMenuItem deleteMenuItem;
 		private System.Windows.Forms.Label infoLabel;
 
-		public HI(JY ownerForm)
+		public VoicePacksPage(JY ownerForm)
 		{
 			//
 			// Required for Windows Form Designer support
