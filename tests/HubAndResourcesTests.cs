@@ -258,7 +258,7 @@ namespace VoiceChanger.Tests
         public void ASecondTakeOfTheSameVoiceReportsOnlyToItsOwnProgressWindow()
         {
             var voices = new NG();
-            var windows = new List<HL>();
+            var windows = new List<ProgressDialog>();
             var errors = new List<Exception>();
             ThreadExceptionEventHandler record = (sender, e) => errors.Add(e.Exception);
             Application.ThreadException += record;
@@ -267,7 +267,7 @@ namespace VoiceChanger.Tests
                 // As the voice-match page analyses each take: the same voice, its analysis in a progress window.
                 foreach (string take in new[] { Voice("take1.wav", 150, 1), Voice("take2.wav", 200, 1) })
                 {
-                    var window = new HL("", "", false, new VoiceAnalysisTask(voices.AddVoice("take", take)));
+                    var window = new ProgressDialog("", "", false, new VoiceAnalysisTask(voices.AddVoice("take", take)));
                     windows.Add(window);
                     window.ShowDialog();
                     window.Dispose();

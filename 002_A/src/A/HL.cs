@@ -10,14 +10,14 @@ namespace A
 	/// closes with OK or Cancel when the task reports its outcome through UN(bool). With cancel allowed, its button
 	/// asks the task to stop through NN(); a task whose UN() throws is ended through NN() as well.
 	/// </summary>
-	public class HL : Form
+	public class ProgressDialog : Form
 	{
 		private readonly LL task;
 		private readonly Label messageLabel;
 		private readonly ProgressBar progressBar;
 		private readonly Button cancelButton;
 
-		public HL(string title, string message, bool cancel, LL task)
+		public ProgressDialog(string title, string message, bool cancel, LL task)
 		{
 			this.task = task;
 			this.task.Dlg = this;

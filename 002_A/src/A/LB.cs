@@ -151,7 +151,7 @@ namespace A
             {
                 SfxSetDownloadTask request = new SfxSetDownloadTask();
                 request.ProductID = item.SetId;
-                HL progress = new HL(
+                ProgressDialog progress = new ProgressDialog(
                     MorphVOXPro.MyResources.DOWNLOAD_PACK_PROGRESS_TITLE,
                     MorphVOXPro.MyResources.DOWNLOADING_PACK,
                     true,

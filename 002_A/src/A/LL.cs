@@ -2,8 +2,8 @@ namespace A
 {
     public abstract class LL
     {
-        private HL dialog;
-        public HL Dlg
+        private ProgressDialog dialog;
+        public ProgressDialog Dlg
         {
             get
             {

@@ -438,7 +438,7 @@ namespace A
                 }
                 preset.TargetItem = voiceAnalyzer.AddVoice(preset.ToString(), tempFile);
                 VoiceAnalysisTask analysis = new VoiceAnalysisTask(preset.TargetItem);
-                HL progressDialog = new HL(MorphVOXPro.MyResources.PROCESSING_VOICE_AUDIO, MorphVOXPro.MyResources.PROCESSING_AUDIO, false, analysis)
+                ProgressDialog progressDialog = new ProgressDialog(MorphVOXPro.MyResources.PROCESSING_VOICE_AUDIO, MorphVOXPro.MyResources.PROCESSING_AUDIO, false, analysis)
                 {
                     StartPosition = FormStartPosition.CenterParent
                 };
@@ -503,7 +503,7 @@ namespace A
                 pitchInput.Value = (decimal)(Math.Max(-2.0f, Math.Min(2.0f, octaves)));
                 TimbreCalculator timbreMatch = new TimbreCalculator(preset, (int)(sampleRate), bitsPerSample, channels);
                 TimbreWorker matchTask = new TimbreWorker(timbreMatch);
-                HL progressDialog = new HL(MorphVOXPro.MyResources.PROCESSING_VOICE_AUDIO, MorphVOXPro.MyResources.PROCESSING_AUDIO, false, matchTask)
+                ProgressDialog progressDialog = new ProgressDialog(MorphVOXPro.MyResources.PROCESSING_VOICE_AUDIO, MorphVOXPro.MyResources.PROCESSING_AUDIO, false, matchTask)
                 {
                     StartPosition = FormStartPosition.CenterParent
                 };
@@ -838,7 +838,7 @@ namespace A
                 WG recording = voiceAnalyzer.AddVoice(SJ.MY(66670) + preset.Title, recordedFile);
                 preset.SourceItem = recording;
                 VoiceAnalysisTask analysis = new VoiceAnalysisTask(recording);
-                new HL(MorphVOXPro.MyResources.PROCESSING_VOICE_AUDIO, MorphVOXPro.MyResources.PROCESSING_AUDIO, false, analysis)
+                new ProgressDialog(MorphVOXPro.MyResources.PROCESSING_VOICE_AUDIO, MorphVOXPro.MyResources.PROCESSING_AUDIO, false, analysis)
                 {
                     StartPosition = FormStartPosition.CenterParent
                 }.ShowDialog(this);
@@ -1619,7 +1619,7 @@ namespace A
                         voiceSettings.Phrase = MorphVOXPro.MyResources.WHATEVER;
                     }
                     ZalriDor.MorphVOXPro.RenderProcess renderTask = new ZalriDor.MorphVOXPro.RenderProcess(this, voiceSettings);
-                    new HL(MorphVOXPro.MyResources.PROCESSING_VOICE_AUDIO, MorphVOXPro.MyResources.PROCESSING_AUDIO, false, renderTask)
+                    new ProgressDialog(MorphVOXPro.MyResources.PROCESSING_VOICE_AUDIO, MorphVOXPro.MyResources.PROCESSING_AUDIO, false, renderTask)
                     {
                         StartPosition = FormStartPosition.CenterParent
                     }.ShowDialog(this);

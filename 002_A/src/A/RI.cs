@@ -304,7 +304,7 @@ namespace A
 				{
 					ProductID = preset.ProductID
 				};
-				HL progressDialog = new HL(MorphVOXPro.MyResources.DOWNLOAD_PACK_PROGRESS_TITLE, MorphVOXPro.MyResources.DOWNLOADING_PACK, true, download)
+				ProgressDialog progressDialog = new ProgressDialog(MorphVOXPro.MyResources.DOWNLOAD_PACK_PROGRESS_TITLE, MorphVOXPro.MyResources.DOWNLOADING_PACK, true, download)
 				{
 					StartPosition = FormStartPosition.CenterParent
 				};

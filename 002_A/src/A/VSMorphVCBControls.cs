@@ -969,7 +969,7 @@ namespace A
 					// IgnoreWatcher stays true for the whole download and is reset whether or not
 					// the download succeeded.
 					PluginManager.Instance.IgnoreWatcher = true ;
-					HL progress = new HL(MorphVOXPro.MyResources.DOWNLOAD_PACK_PROGRESS_TITLE,
+					ProgressDialog progress = new ProgressDialog(MorphVOXPro.MyResources.DOWNLOAD_PACK_PROGRESS_TITLE,
 						MorphVOXPro.MyResources.DOWNLOADING_PACK, true, dwn) ;
 					progress.StartPosition = FormStartPosition.CenterParent ;
 					// Only after a successful download are the packs reloaded, the list rebuilt

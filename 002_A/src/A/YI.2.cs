@@ -366,7 +366,7 @@ namespace A
                 WB request = new WB();
                 request.ProductID = MY.ProductID;
 
-                HL dlg = new HL(MorphVOXPro.MyResources.DOWNLOAD_PACK_PROGRESS_TITLE, MorphVOXPro.MyResources.DOWNLOADING_PACK, true, request);
+                ProgressDialog dlg = new ProgressDialog(MorphVOXPro.MyResources.DOWNLOAD_PACK_PROGRESS_TITLE, MorphVOXPro.MyResources.DOWNLOADING_PACK, true, request);
                 
                 dlg.StartPosition = FormStartPosition.CenterParent;
                 if (DialogResult.OK == dlg.ShowDialog(this))
