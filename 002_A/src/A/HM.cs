@@ -8,12 +8,12 @@ namespace A
     /// NumericUpDown with its spin buttons hidden and a one-pixel border painted in the UN colour,
     /// which defaults to dark grey.
     /// </summary>
-    public class HM : System.Windows.Forms.NumericUpDown
+    public class BorderedNumericUpDown : System.Windows.Forms.NumericUpDown
     {
         private Color _borderColor;
         private IContainer components;
 
-        public HM()
+        public BorderedNumericUpDown()
         {
             _borderColor = Color.DarkGray;
             InitializeComponent();
