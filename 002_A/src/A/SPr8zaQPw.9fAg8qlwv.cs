@@ -197,14 +197,14 @@ namespace A
 	/// <summary>
 	/// The MorphTreeNode, a node with inverse relationships.
 	/// </summary>
-	public class HN : KN
+	public class TaggedTreeNode : KN
 	{
 		/// <summary>
 		/// Read-only and fixed at construction. It may be null if null is passed.
 		/// </summary>
 		private string referenceTag; //Reference this node in custom skin objects
 
-		public HN( KN parentNode, string text, string refTag ) : base( parentNode, text )
+		public TaggedTreeNode( KN parentNode, string text, string refTag ) : base( parentNode, text )
 		{
 			this.referenceTag = refTag;
 		}
