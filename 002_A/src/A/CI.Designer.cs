@@ -31,7 +31,7 @@ namespace A
 			this.equalizerPanel = new System.Windows.Forms.Panel();
 			this.equalizerTitleLabel = new System.Windows.Forms.Label();
 			this.modeCombo = new DropDownComboBox();
-			this.equalizerFrame = new HT();
+			this.equalizerFrame = new EqualizerFrame();
 			this.band30Slider = new JK();
 			this.band60Slider = new JK();
 			this.band125Slider = new JK();

@@ -63,7 +63,7 @@ namespace A
 		private Label bandLabel8;
 		private Label bandLabel9;
 		private Label bandLabel10;
-		private HT equalizerFrame;
+		private EqualizerFrame equalizerFrame;
 		private JK band16kSlider;
 		private JK band8kSlider;
 		private JK band4kSlider;

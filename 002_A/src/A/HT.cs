@@ -5,7 +5,7 @@ namespace A
 	/// <summary>
 	/// Frame around the equalizer's band sliders on the voice page.
 	/// </summary>
-	public class HT : BorderedPanel
+	public class EqualizerFrame : BorderedPanel
 	{
 	}
 }
