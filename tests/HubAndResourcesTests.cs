@@ -311,7 +311,7 @@ namespace VoiceChanger.Tests
                 closed = Run(form =>
                 {
                     Control page = Find(form, 8021);
-                    var item = new HV { Tag = SfxManager.Instance.GetBasicEffects().Single(e => e.Id == id) };
+                    var item = new TileNode { Tag = SfxManager.Instance.GetBasicEffects().Single(e => e.Id == id) };
                     page.GetType().GetField("contextItem", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(page, item);
                     Func<bool> listed = () => MainWindow.Field<LZ>(page, "boardView").Nodes.SelectMany(n => n.Nodes).Any(n => n.Loaded && n.Tag is SoundEffect e && e.Id == id);
                     Assert.True(listed());

@@ -113,7 +113,7 @@ namespace VoiceChanger.Tests
                 using (var page = new LI(null, new JY()))
                 {
                     page.MY();
-                    List<HV> board = MainWindow.Field<LZ>(page, "boardView").Nodes;
+                    List<TileNode> board = MainWindow.Field<LZ>(page, "boardView").Nodes;
                     Func<bool> listed = () => board.SelectMany(n => n.Nodes).Any(n => n.Tag is SoundEffect e && e.Id == id);
                     Assert.True(listed());
 

@@ -58,7 +58,7 @@ namespace VoiceChanger.Tests
 
             var tree = new IV();
             PresetContainer.Instance.FillTree(tree, "");
-            HV user = tree.NativeItems.Single(n => n.Tag is LicensingProduct p && p.ProductID == -1);
+            TileNode user = tree.NativeItems.Single(n => n.Tag is LicensingProduct p && p.ProductID == -1);
             Assert.Equal(new[] { giant, robot }, user.Nodes.Select(n => ((PresetItem)n.Tag).PresetID).OrderBy(g => g == robot));
 
             PresetContainer.Instance.FillTree(tree, "gia");
@@ -98,7 +98,7 @@ namespace VoiceChanger.Tests
             {
                 MainWindow.Field<ToolStripItem>(form, "xo").PerformClick();
                 IV tree = MainWindow.Field<IV>(form.Controls.Find(SJ.MY(8002), true)[0], "cxt");
-                HV tile = tree.NativeItems.SelectMany(g => g.Nodes).Single(n => n.Name == "Wizard Voice");
+                TileNode tile = tree.NativeItems.SelectMany(g => g.Nodes).Single(n => n.Name == "Wizard Voice");
                 Assert.True(tile.Parent.Expanded);
                 Assert.Equal(tile.Parent.Name, tile.Parent.DisplayName);
                 Assert.InRange(tile.ItemRectangle.Top - tree.TrackBar.Value, 0, tree.ClientRectangle.Bottom - tile.ItemRectangle.Height);
@@ -187,7 +187,7 @@ namespace VoiceChanger.Tests
 
             Assert.False(AppPreferences.Instance.GetPostEffect(EffectType.VOX_CANCEL).On);
             Assert.True(AppPreferences.Instance.GetPostEffect(EffectType.VOX_ISOLATE).On);
-            HV isolate = board.NativeItems.SelectMany(n => n.Nodes).Single(n => (EffectType)n.Tag == EffectType.VOX_ISOLATE);
+            TileNode isolate = board.NativeItems.SelectMany(n => n.Nodes).Single(n => (EffectType)n.Tag == EffectType.VOX_ISOLATE);
             Assert.True(isolate.Checked);
         }
 
@@ -200,7 +200,7 @@ namespace VoiceChanger.Tests
             chorus.DelayTime = 0.1f;
             AppPreferences.Instance.SetPostEffect(chorus);
 
-            foreach (HV node in board.NativeItems.SelectMany(n => n.Nodes))
+            foreach (TileNode node in board.NativeItems.SelectMany(n => n.Nodes))
             {
                 using (Form editor = QB.Instance.MY(node))
                 {
@@ -208,7 +208,7 @@ namespace VoiceChanger.Tests
                     Assert.IsNotType<SB>(editor);
                 }
             }
-            HV chorusNode = board.NativeItems.SelectMany(n => n.Nodes).Single(n => (EffectType)n.Tag == EffectType.Chorus);
+            TileNode chorusNode = board.NativeItems.SelectMany(n => n.Nodes).Single(n => (EffectType)n.Tag == EffectType.Chorus);
             using (Form editor = QB.Instance.MY(chorusNode))
             {
                 Assert.IsType<EffectEditors.ChorusEffectEditor>(editor);

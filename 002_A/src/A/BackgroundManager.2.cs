@@ -220,7 +220,7 @@ namespace A
             board.NativeItems.Clear();
             foreach (BackgroundCategory category in this.categories)
             {
-                HV root = new HV(null, category.Name, true);
+                TileNode root = new TileNode(null, category.Name, true);
                 root.Expanded = true;
                 root.Tag = category;
                 foreach (BackgroundItem background in category.Items)
@@ -237,7 +237,7 @@ namespace A
             }
             foreach (Folder folder in FolderRepository.Instance.GetGroup(FolderType.Background).Folders)
             {
-                HV root = new HV(null, folder.Name, true);
+                TileNode root = new TileNode(null, folder.Name, true);
                 root.Virtual = true;
                 root.Expanded = !folder.Minimized;
                 root.Tag = new BackgroundCategory { Name = folder.Name, ID = folder.ProductID };
@@ -266,9 +266,9 @@ namespace A
         /// </summary>
         /// <param name="parent">The parent node.</param>
         /// <param name="background">The background.</param>
-        private void AppendBackground(HV parent, BackgroundItem background)
+        private void AppendBackground(TileNode parent, BackgroundItem background)
         {
-            HV treeNode = new HV(parent, background.GetLocalizedName(), false);
+            TileNode treeNode = new TileNode(parent, background.GetLocalizedName(), false);
 
             treeNode.Virtual = parent.Virtual;
             treeNode.Tag = background;

@@ -6,7 +6,7 @@ public delegate string IdTextHandler(object sender, string id);
 public delegate void TimbreHandler(float timbre);
 public delegate bool PluginCheckHandler(System.Guid uniqueVSTID);
 public delegate void ItemNotifyHandler(object sender, object item);
-public delegate bool ItemActivateHandler(object sender, HV item, bool keyEvent);
+public delegate bool ItemActivateHandler(object sender, TileNode item, bool keyEvent);
 /// <summary>
 /// Uses ZalriDor.MorphGlue.EffectType, not the PostEffectHack enum of the same name.
 /// </summary>

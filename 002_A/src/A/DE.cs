@@ -16,5 +16,5 @@ public delegate void PluginGainHandler( System.Guid uniqueVSTID, float gain );
 /// <param name="pitch">Pitch value</param>
 public delegate void PitchEventHandler(object sender, float pitch);
 
-public delegate void ItemEventHandler(object sender, HV item);
+public delegate void ItemEventHandler(object sender, TileNode item);
 }

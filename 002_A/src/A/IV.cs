@@ -22,9 +22,9 @@ namespace A
         private const int DragHandleHeight = 4;
         private const int ItemMargin = 4;
 
-        private List<HV> nativeItems;
+        private List<TileNode> nativeItems;
 
-        private HV selectedItem = null;
+        private TileNode selectedItem = null;
 
         private int maxWidth = 0;
 
@@ -55,7 +55,7 @@ namespace A
 
         private System.ComponentModel.IContainer components;
 
-        public List<HV> NativeItems
+        public List<TileNode> NativeItems
         {
             get { return nativeItems; }
         }
@@ -101,7 +101,7 @@ namespace A
             set { this.showItemButton = value; }
         }
 
-        public HV SelectedItem
+        public TileNode SelectedItem
         {
             get { return selectedItem; }
         }
@@ -423,7 +423,7 @@ namespace A
             this.SetStyle(ControlStyles.UserPaint, true);
             this.SetStyle(ControlStyles.ResizeRedraw, true);
             this.SetStyle(ControlStyles.Selectable, true);
-            this.nativeItems = new List<HV>();
+            this.nativeItems = new List<TileNode>();
             this.backgroundColor = Color.Black;
             this.itemFontBrush = new SolidBrush(backgroundColor);
             this.itemFontBrush2 = new SolidBrush(Color.LightGreen);
@@ -444,7 +444,7 @@ namespace A
 
         public void SortItems()
         {
-            IOrderedEnumerable<HV> sortedItems = nativeItems.Where(x => x.Nodes.Count > 0).OrderBy(x => x.DisplayName);
+            IOrderedEnumerable<TileNode> sortedItems = nativeItems.Where(x => x.Nodes.Count > 0).OrderBy(x => x.DisplayName);
         }
 
         /// <summary>
@@ -457,7 +457,7 @@ namespace A
             {
                 Point p = System.Windows.Forms.Control.MousePosition;
                 Point cp = this.PointToClient(p);
-                HV item = GetItemByPosition(cp.X, cp.Y);
+                TileNode item = GetItemByPosition(cp.X, cp.Y);
                 bool plusDevice = IsPlusDevice(cp.X, cp.Y);
                 // Clicks on the front block, or on a hotspot that IsPlusDevice consumed, do not
                 // run the item action.
@@ -538,7 +538,7 @@ namespace A
             Point p = System.Windows.Forms.Control.MousePosition;
             Point cp = this.PointToClient(p);
 
-            HV item = GetItemByPosition(cp.X, cp.Y);
+            TileNode item = GetItemByPosition(cp.X, cp.Y);
             if (item != null && ItemMenuClick != null)
             {
                 ItemMenuClick(this, item, cp);
@@ -564,7 +564,7 @@ namespace A
         /// An item is removed from its parent's Nodes when it has a parent, and from the top-level
         /// list otherwise. Indices and layout are not refreshed here.
         /// </summary>
-        public void Remove(HV item)
+        public void Remove(TileNode item)
         {
             if (item.Parent != null)
             {
@@ -576,7 +576,7 @@ namespace A
             }
         }
 
-        public void Replace(HV SourceControl, HV DestControl)
+        public void Replace(TileNode SourceControl, TileNode DestControl)
         {
             int index = this.nativeItems.FindIndex(x => x.Name == DestControl.Name);
 
@@ -591,14 +591,14 @@ namespace A
         /// Only moves a tile in front of another tile, possibly across groups. Requests that
         /// involve a product, or a target not found by Name, are ignored.
         /// </summary>
-        public void MoveTo(HV moveItem, HV toItem)
+        public void MoveTo(TileNode moveItem, TileNode toItem)
         {
             if (toItem.IsProduct == false)
             {
                 if (moveItem.IsProduct == false)
                 {
-                    HV toProduct = toItem.Parent;
-                    HV moveProduct = moveItem.Parent;
+                    TileNode toProduct = toItem.Parent;
+                    TileNode moveProduct = moveItem.Parent;
 
                     int index = toProduct.Nodes.FindIndex(x => x.Name == toItem.Name);
 
@@ -616,13 +616,13 @@ namespace A
         /// With replace, the copy goes after the target; otherwise it goes before it. Products are
         /// never cloned.
         /// </summary>
-        public void Clone(HV SourceItem, HV DestItem, bool replace = false)
+        public void Clone(TileNode SourceItem, TileNode DestItem, bool replace = false)
         {
             if (DestItem.IsProduct == false)
             {
                 if (SourceItem.IsProduct == false)
                 {
-                    HV UpdateItem = new HV(SourceItem.Parent, SourceItem.Name, false);
+                    TileNode UpdateItem = new TileNode(SourceItem.Parent, SourceItem.Name, false);
                     UpdateItem.Loaded = SourceItem.Loaded;
                     UpdateItem.Nodes.AddRange(SourceItem.Nodes);
                     UpdateItem.Tag = SourceItem.Tag;
@@ -630,7 +630,7 @@ namespace A
                     UpdateItem.BoardImage = SourceItem.BoardImage;
                     UpdateItem.Virtual = true;
 
-                    HV toProduct = DestItem.Parent;
+                    TileNode toProduct = DestItem.Parent;
                     int index = toProduct.Nodes.FindIndex(x => x.Name == DestItem.Name);
                     UpdateItem.Parent = toProduct;
 
@@ -660,30 +660,30 @@ namespace A
         /// with no parent and an empty name stands in for "no neighbour" at a group edge, or when
         /// the adjacent sibling is a product or belongs to another group.
         /// </summary>
-        public List<HV> AroundItem(int x, int y)
+        public List<TileNode> AroundItem(int x, int y)
         {
-            List<HV> items = new List<HV>();
+            List<TileNode> items = new List<TileNode>();
 
-            HV item = GetItemByPosition(x, y);
+            TileNode item = GetItemByPosition(x, y);
 
             if (item == null)
             {
                 // Probes 20 pixels either side. That is more than the 12-pixel gap between tiles,
                 // so a point in a gap reaches the tiles on both sides of it.
-                HV before = GetItemByPosition(x - 20, y);
+                TileNode before = GetItemByPosition(x - 20, y);
 
                 if (before != null)
                 {
                     items.Add(before);
 
-                    HV after = GetItemByPosition(x + 20, y);
+                    TileNode after = GetItemByPosition(x + 20, y);
                     if (after != null)
                     {
                         items.Add(after);
                     }
                     else
                     {
-                        HV nextItem = this.FindNext(before.Parent.Nodes, before);
+                        TileNode nextItem = this.FindNext(before.Parent.Nodes, before);
                         if (nextItem != null)
                         {
                             if (nextItem.IsProduct == false)
@@ -694,26 +694,26 @@ namespace A
                                 }
                                 else
                                 {
-                                    items.Add(new HV(null, string.Empty, false));
+                                    items.Add(new TileNode(null, string.Empty, false));
                                 }
                             }
                             else
                             {
-                                items.Add(new HV(null, string.Empty, false));
+                                items.Add(new TileNode(null, string.Empty, false));
                             }
                         }
                         else
                         {
-                            items.Add(new HV(null, string.Empty, false));
+                            items.Add(new TileNode(null, string.Empty, false));
                         }
                     }
                 }
                 else
                 {
-                    HV afterItem = GetItemByPosition(x + 20, y);
+                    TileNode afterItem = GetItemByPosition(x + 20, y);
                     if (afterItem != null)
                     {
-                        HV previousItem = this.FindPrevious(afterItem.Parent.Nodes, afterItem);
+                        TileNode previousItem = this.FindPrevious(afterItem.Parent.Nodes, afterItem);
                         if (previousItem != null)
                         {
                             if (previousItem.IsProduct == false)
@@ -724,17 +724,17 @@ namespace A
                                 }
                                 else
                                 {
-                                    items.Add(new HV(null, string.Empty, false));
+                                    items.Add(new TileNode(null, string.Empty, false));
                                 }
                             }
                             else
                             {
-                                items.Add(new HV(null, string.Empty, false));
+                                items.Add(new TileNode(null, string.Empty, false));
                             }
                         }
                         else
                         {
-                            items.Add(new HV(null, string.Empty, false));
+                            items.Add(new TileNode(null, string.Empty, false));
                         }
                         items.Add(afterItem);
                     }
@@ -749,7 +749,7 @@ namespace A
                     int center = (item.ItemRectangle.Left + item.ItemRectangle.Width / 2);
                     if (x < center)
                     {
-                        HV previousItem = this.FindPrevious(item.Parent.Nodes, item);
+                        TileNode previousItem = this.FindPrevious(item.Parent.Nodes, item);
                         if (previousItem != null)
                         {
                             if (previousItem.IsProduct == false)
@@ -760,24 +760,24 @@ namespace A
                                 }
                                 else
                                 {
-                                    items.Add(new HV(null, string.Empty, false));
+                                    items.Add(new TileNode(null, string.Empty, false));
                                 }
                             }
                             else
                             {
-                                items.Add(new HV(null, string.Empty, false));
+                                items.Add(new TileNode(null, string.Empty, false));
                             }
                         }
                         else
                         {
-                            items.Add(new HV(null, string.Empty, false));
+                            items.Add(new TileNode(null, string.Empty, false));
                         }
                         items.Add(item);
                     }
                     else
                     {
                         items.Add(item);
-                        HV nextItem = this.FindNext(item.Parent.Nodes, item);
+                        TileNode nextItem = this.FindNext(item.Parent.Nodes, item);
                         if (nextItem != null)
                         {
                             if (nextItem.IsProduct == false)
@@ -788,17 +788,17 @@ namespace A
                                 }
                                 else
                                 {
-                                    items.Add(new HV(null, string.Empty, false));
+                                    items.Add(new TileNode(null, string.Empty, false));
                                 }
                             }
                             else
                             {
-                                items.Add(new HV(null, string.Empty, false));
+                                items.Add(new TileNode(null, string.Empty, false));
                             }
                         }
                         else
                         {
-                            items.Add(new HV(null, string.Empty, false));
+                            items.Add(new TileNode(null, string.Empty, false));
                         }
                     }
                 }
@@ -814,7 +814,7 @@ namespace A
             return items;
         }
 
-        public HV GetItemByPosition(int x, int y)
+        public TileNode GetItemByPosition(int x, int y)
         {
             // Item rectangles are kept in content coordinates. Adding the scroll offset turns a
             // client point into the same space, so a click at client y 10 with Value 200 tests
@@ -831,7 +831,7 @@ namespace A
             ClearHoverAll(nativeItems.ToArray());
             ClearVisibilityAll(nativeItems.ToArray());
 
-            HV item = GetItemByPosition(e.X, e.Y);
+            TileNode item = GetItemByPosition(e.X, e.Y);
             if (item != null)
             {
                 // Hotspots inside a tile: the top-right 20x30 area is the item button, shown only
@@ -877,13 +877,13 @@ namespace A
             // buttons are drawn.
             if (this.isEdit == true)
             {
-                HV up = GetUpHoverItem(e.X, e.Y);
+                TileNode up = GetUpHoverItem(e.X, e.Y);
                 if (up != null)
                 {
                     up.UpButtonHover = true;
                 }
 
-                HV down = GetDownHoverItem(e.X, e.Y);
+                TileNode down = GetDownHoverItem(e.X, e.Y);
                 if (down != null)
                 {
                     down.DownButtonHover = true;
@@ -898,12 +898,12 @@ namespace A
         /// before testing. Every hover flag is reset on each call and set again only for the button
         /// under the point.
         /// </summary>
-        private HV GetUpHoverItem(int x, int y)
+        private TileNode GetUpHoverItem(int x, int y)
         {
-            HV item = null;
+            TileNode item = null;
             foreach (var child in upButtonPositions)
             {
-                HV KeyItem = child.Key;
+                TileNode KeyItem = child.Key;
                 KeyItem.UpButtonHover = false;
 
                 Rectangle rect = child.Value;
@@ -918,12 +918,12 @@ namespace A
             return item;
         }
 
-        private HV GetDownHoverItem(int x, int y)
+        private TileNode GetDownHoverItem(int x, int y)
         {
-            HV item = null;
+            TileNode item = null;
             foreach (var child in downButtonPositions)
             {
-                HV KeyItem = child.Key;
+                TileNode KeyItem = child.Key;
                 KeyItem.DownButtonHover = false;
 
                 Rectangle rect = child.Value;
@@ -943,7 +943,7 @@ namespace A
         /// whose result is returned, with true when nobody handles it. Nothing happens unless the
         /// pointer is inside or the control has focus.
         /// </summary>
-        private bool OnAction(HV SelectedItem, bool Enter)
+        private bool OnAction(TileNode SelectedItem, bool Enter)
         {
             bool flag = true;
             if (SelectedItem != null)
@@ -1008,9 +1008,9 @@ namespace A
         /// <summary>
         /// Rectangles that have never been laid out are left empty.
         /// </summary>
-        private void ResizeUpdateParent(HV[] posItems)
+        private void ResizeUpdateParent(TileNode[] posItems)
         {
-            foreach (HV child in posItems)
+            foreach (TileNode child in posItems)
             {
                 Rectangle rectangle = child.ItemRectangle;
                 if (!rectangle.IsEmpty)
@@ -1031,10 +1031,10 @@ namespace A
         /// tiles or gaps returns the product. Only x is left in client coordinates; y is shifted by
         /// the scroll offset.
         /// </summary>
-        public HV GetItemByArea(int x, int y)
+        public TileNode GetItemByArea(int x, int y)
         {
-            HV item = null;
-            foreach (HV child in nativeItems)
+            TileNode item = null;
+            foreach (TileNode child in nativeItems)
             {
                 int top = y + trackBar.Value;
                 Rectangle rect = child.ItemRectangle;
@@ -1068,10 +1068,10 @@ namespace A
         //
         // We convert the given coordinates by finding an equivalent point
         // related to the absolute position of the item
-        private HV GetItemByPosition(int x, int y, HV[] items)
+        private TileNode GetItemByPosition(int x, int y, TileNode[] items)
         {
-            HV item = null;
-            foreach (HV child in items)
+            TileNode item = null;
+            foreach (TileNode child in items)
             {
                 if (child.ItemRectangle.Contains(new Point(x, y)))
                 {
@@ -1097,7 +1097,7 @@ namespace A
         {
             if (nativeItems.Count > 0)
             {
-                HV item = nativeItems[0];
+                TileNode item = nativeItems[0];
                 if (item.Nodes.Count > 0)
                 {
                     item = item.Nodes[0];
@@ -1110,7 +1110,7 @@ namespace A
         /// Selection is exclusive: the whole tree is deselected first. A null argument just clears
         /// the selection.
         /// </summary>
-        public void HighlightSelected(HV SelectedItem)
+        public void HighlightSelected(TileNode SelectedItem)
         {
             DeselectItem(nativeItems.ToArray());
 
@@ -1124,28 +1124,28 @@ namespace A
             Refresh();
         }
 
-        private void DeselectItem(HV[] posItems)
+        private void DeselectItem(TileNode[] posItems)
         {
-            foreach (HV child in posItems)
+            foreach (TileNode child in posItems)
             {
                 child.Selected = false;
                 DeselectItem(child.Nodes.ToArray());
             }
         }
 
-        private void ClearHoverAll(HV[] posItems)
+        private void ClearHoverAll(TileNode[] posItems)
         {
-            foreach (HV child in posItems)
+            foreach (TileNode child in posItems)
             {
                 child.Hovered = false;
                 ClearHoverAll(child.Nodes.ToArray());
             }
         }
 
-        private bool ClearVisibilityAll(HV[] posItems)
+        private bool ClearVisibilityAll(TileNode[] posItems)
         {
             bool IsVisibilityAny = false;
-            foreach (HV child in posItems)
+            foreach (TileNode child in posItems)
             {
                 child.HighlightType = NodeHighlightType.UN;
                 if (ClearVisibilityAll(child.Nodes.ToArray()) == true)
@@ -1184,7 +1184,7 @@ namespace A
                     bool expanded = selectedItem.Expanded;
                     if (expanded == true)
                     {
-                        List<HV> nodes = selectedItem.Nodes;
+                        List<TileNode> nodes = selectedItem.Nodes;
                         int numitems = nodes.Count;
                         if (numitems > 0)
                         {
@@ -1202,7 +1202,7 @@ namespace A
                         }
                     }                    
 
-                    HV nextItem = FindNext(nativeItems, selectedItem);
+                    TileNode nextItem = FindNext(nativeItems, selectedItem);
                     if (nextItem != null)
                     {
                         selectedItem.Selected = false;
@@ -1218,7 +1218,7 @@ namespace A
                 }
                 else
                 {
-                    HV nextItem = FindNext(selectedItem.Parent.Nodes, selectedItem);
+                    TileNode nextItem = FindNext(selectedItem.Parent.Nodes, selectedItem);
                     if (nextItem != null)
                     {
                         selectedItem.Selected = false;
@@ -1265,13 +1265,13 @@ namespace A
         /// Returns the element after Target in the list, or null when Target is last or not in the
         /// list. Identity, not Name, is compared.
         /// </summary>
-        private HV FindNext(List<HV> items, HV Target)
+        private TileNode FindNext(List<TileNode> items, TileNode Target)
         {
-            HV NextItem = null;
+            TileNode NextItem = null;
             bool BNextItem = false;
             for (int i = 0; i < items.Count; i++)
             {
-                HV itemP = items[i];
+                TileNode itemP = items[i];
                 if (BNextItem == true)
                 {
                     NextItem = itemP;
@@ -1298,7 +1298,7 @@ namespace A
             {
                 if (selectedItem.Parent != null)
                 {
-                    HV preItem = FindPrevious(selectedItem.Parent.Nodes, selectedItem);
+                    TileNode preItem = FindPrevious(selectedItem.Parent.Nodes, selectedItem);
                     if (preItem != null)
                     {
                         selectedItem.Selected = false;
@@ -1321,13 +1321,13 @@ namespace A
                     return;
                 }
 
-                HV previousItem = FindPrevious(nativeItems, selectedItem);
+                TileNode previousItem = FindPrevious(nativeItems, selectedItem);
                 if (previousItem != null)
                 {
                     bool expanded = previousItem.Expanded;
                     if (expanded == true)
                     {
-                        List<HV> nodes = previousItem.Nodes;
+                        List<TileNode> nodes = previousItem.Nodes;
                         int numitems = nodes.Count;
                         if (numitems > 0)
                         {
@@ -1364,13 +1364,13 @@ namespace A
             }
         }
 
-        private HV FindPrevious(List<HV> items, HV Target)
+        private TileNode FindPrevious(List<TileNode> items, TileNode Target)
         {
-            HV PreviousItem = null;
+            TileNode PreviousItem = null;
             bool BPreviousItem = false;
             for (int i = items.Count - 1; i >= 0; i--)
             {
-                HV itemP = items[i];
+                TileNode itemP = items[i];
                 if (BPreviousItem == true)
                 {
                     PreviousItem = itemP;
@@ -1392,7 +1392,7 @@ namespace A
         /// and 20 below. For an expanded product, the bottom edge is its last child, so the whole
         /// group comes into view when it fits. The result is kept within 0..Maximum.
         /// </summary>
-        public void EnsureVisible(HV NewItem)
+        public void EnsureVisible(TileNode NewItem)
         {
             if (NewItem != null)
             {
@@ -1452,7 +1452,7 @@ namespace A
             TrackBarMouseDown?.Invoke(sender, HoverState);
         }
 
-        public void OnHideTracker(object sender, HV ChangedItem)
+        public void OnHideTracker(object sender, TileNode ChangedItem)
         {
             HideTracker?.Invoke(sender, ChangedItem);
         }
@@ -1573,15 +1573,15 @@ namespace A
                     // ItemWidth more pixels are reserved so the scroll range reaches past it.
                     if (nativeItems.Count > 0)
                     {
-                        HV item = nativeItems.Last();
+                        TileNode item = nativeItems.Last();
                         if (item.Expanded == true)
                         {
                             maxWidth = maxWidth + ItemWidth;
                         }
                     }
 
-                    HV[] posItems = nativeItems.ToArray();
-                    foreach (HV child in posItems)
+                    TileNode[] posItems = nativeItems.ToArray();
+                    foreach (TileNode child in posItems)
                     {
                         if (child.IsProduct == true)
                         {
@@ -1635,9 +1635,9 @@ namespace A
         /// are laid out only while their parent is Expanded, so collapsed children keep their old
         /// rectangles.
         /// </summary>
-        private void ExpandItem(HV[] posItems, Graphics g0, ref int y)
+        private void ExpandItem(TileNode[] posItems, Graphics g0, ref int y)
         {
-            foreach (HV item in posItems)
+            foreach (TileNode item in posItems)
             {
                 float ActualProductItemHeight = 0;
                 bool isTile = false;
@@ -1736,7 +1736,7 @@ namespace A
             }
         }
 
-        private void RecalcMaxWidth(HV item)
+        private void RecalcMaxWidth(TileNode item)
         {
             using (Graphics g0 = this.CreateGraphics())
             {
@@ -1804,7 +1804,7 @@ namespace A
             return height;
         }
 
-        HV prvItem = null;
+        TileNode prvItem = null;
 
         private void InitializeImage()
         {
@@ -1839,14 +1839,14 @@ namespace A
         /// Keyed by product. The entries are valid only for the last layout and are read by hit
         /// testing and painting.
         /// </summary>
-        Dictionary<HV, Rectangle> upButtonPositions = new Dictionary<HV, Rectangle>();
-        Dictionary<HV, Rectangle> downButtonPositions = new Dictionary<HV, Rectangle>();
+        Dictionary<TileNode, Rectangle> upButtonPositions = new Dictionary<TileNode, Rectangle>();
+        Dictionary<TileNode, Rectangle> downButtonPositions = new Dictionary<TileNode, Rectangle>();
 
-        private void PaintItem(HV[] posItems, Graphics g0)
+        private void PaintItem(TileNode[] posItems, Graphics g0)
         {
             g0.TextRenderingHint = TextRenderingHint.ClearTypeGridFit;
 
-            foreach (HV item in posItems)
+            foreach (TileNode item in posItems)
             {
                 Font ActualPropertyFont = null;
                 int indent = 0;
@@ -2297,7 +2297,7 @@ namespace A
             {
                 Point p = System.Windows.Forms.Control.MousePosition;
                 Point cp = this.PointToClient(p);
-                HV item = GetItemByPosition(cp.X, cp.Y);
+                TileNode item = GetItemByPosition(cp.X, cp.Y);
                 if (item != null && this.ItemDoubleClick != null)
                 {
                     this.ItemDoubleClick(this, item, false);
@@ -2322,7 +2322,7 @@ namespace A
             Focus();
             selectedItem = null;
 
-            HV si = GetItemByPosition(MouseX, MouseY);
+            TileNode si = GetItemByPosition(MouseX, MouseY);
 
             DeselectItem(nativeItems.ToArray());
             if (si != null)
@@ -2354,7 +2354,7 @@ namespace A
                 }
             }
 
-            HV UpItem = GetUpHoverItem(MouseX, MouseY);
+            TileNode UpItem = GetUpHoverItem(MouseX, MouseY);
             if (UpItem != null)
             {
                 // Index is the item's position in its own sibling list, as set by OnIndexChange,
@@ -2365,19 +2365,19 @@ namespace A
                 int index = UpItem.Index - 1;
                 if (index >= 0)
                 {
-                    HV posItem2 = nativeItems[index];
+                    TileNode posItem2 = nativeItems[index];
                     if (this.DownDragPressed != null)
                         this.DownDragPressed(UpItem, posItem2);
                 }
             }
 
-            HV DownItem = GetDownHoverItem(MouseX, MouseY);
+            TileNode DownItem = GetDownHoverItem(MouseX, MouseY);
             if (DownItem != null)
             {
                 int index = DownItem.Index + 1;
                 if (index < nativeItems.Count)
                 {
-                    HV posItem2 = nativeItems[index];
+                    TileNode posItem2 = nativeItems[index];
                     if (this.DownDragPressed != null)
                         this.DownDragPressed(DownItem, posItem2);
                 }
@@ -2401,7 +2401,7 @@ namespace A
         /// its group. Call this after any change in order, because the reorder buttons and their
         /// neighbour lookups read Index.
         /// </summary>
-        private void OnChangeIndex(HV[] posItems)
+        private void OnChangeIndex(TileNode[] posItems)
         {
             for (int i = 0; i < posItems.Length; i++)
             {
@@ -2484,7 +2484,7 @@ namespace A
         /// For a tile, the accessible name is its group and the description is the tile. Products
         /// have an empty name.
         /// </summary>
-        private void SetAccessibleDescription(HV SelectedItem)
+        private void SetAccessibleDescription(TileNode SelectedItem)
         {
             if (SelectedItem != null)
             {

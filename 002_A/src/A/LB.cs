@@ -65,17 +65,17 @@ namespace A
                 // are null, no board is selected.
                 if (dialog.Pack != null || pack != null)
                 {
-                    HV board = FindBoardForPack(dialog.Pack == null ? pack : dialog.Pack);
+                    TileNode board = FindBoardForPack(dialog.Pack == null ? pack : dialog.Pack);
                     if (board != null)
                         boardView.BringIntoView(board);
                 }
             }
             configuration.IgnoreSFXMonitor = false;
         }
-        private HV FindBoardForPack(SoundEffectPack pack)
+        private TileNode FindBoardForPack(SoundEffectPack pack)
         {
-            HV found = null;
-            foreach (HV board in boardView.Nodes)
+            TileNode found = null;
+            foreach (TileNode board in boardView.Nodes)
             {
                 SoundEffectPack boardPack = board.Tag as SoundEffectPack;
                 if (boardPack != null)
@@ -94,7 +94,7 @@ namespace A
             return found;
         }
 
-        private bool OnBoardItemClick(object sender, HV item, bool dropped)
+        private bool OnBoardItemClick(object sender, TileNode item, bool dropped)
         {
             bool handled = false;
             SoundEffect sound = item.Tag as SoundEffect;
@@ -131,7 +131,7 @@ namespace A
                 {
                     // This runs the same stop sequence as FN, and also clears the highlight and
                     // the active id.
-                    boardView.Edit_Control_Selected((HV)null);
+                    boardView.Edit_Control_Selected((TileNode)null);
                     activeItemId = System.Guid.Empty;
                     SoundCache.Instance.Stop();
                     SoundCache.Instance.Reset();
@@ -202,12 +202,12 @@ namespace A
                 BeginInvoke(focusReleaseHandler);
             else
             {
-                boardView.Edit_Control_Selected((HV)null);
+                boardView.Edit_Control_Selected((TileNode)null);
                 activeItemId = System.Guid.Empty;
             }
         }
 
-        private bool OnBoardItemEdit(object sender, HV item, bool dropped)
+        private bool OnBoardItemEdit(object sender, TileNode item, bool dropped)
         {
             SoundEffect sound = item.Tag as SoundEffect;
             if (sound != null)
@@ -223,13 +223,13 @@ namespace A
             return true;
         }
 
-        private void OnBoardItemDelete(object sender, HV item)
+        private void OnBoardItemDelete(object sender, TileNode item)
         {
             // Only virtual items are deleted here. Deleting any other item does nothing.
             if (item.Virtual)
             {
                 string message = MorphVOXPro.MyResources.DELETE_FOLDER;
-                HV parent = item.Parent;
+                TileNode parent = item.Parent;
                 // With a parent, a single item is removed from that folder. Without one, the
                 // folder itself is removed.
                 if (parent != null)
@@ -408,7 +408,7 @@ namespace A
             if (folderBoardView.Nodes.Count > 0)
             {
                 bool found = false;
-                foreach (HV item in boardView.Nodes)
+                foreach (TileNode item in boardView.Nodes)
                     if (item.Name.ToLower() == folderNameTextBox.Text.ToLower())
                     {
                         found = true;
@@ -430,7 +430,7 @@ namespace A
                     Folder folder = new Folder(tag.Name, hashCode);
                     folder.StandardPack = false;
                     folder.Tag = tag;
-                    foreach (HV item in folderBoardView.Nodes)
+                    foreach (TileNode item in folderBoardView.Nodes)
                     {
                         SoundEffect sound = (item.Tag as SoundEffect).Clone();
                         // ParentID and FolderItem both carry hashCode, which links each sound to
@@ -469,10 +469,10 @@ namespace A
             // relative to hits[1], or to hits[0] when hits[1] has no parent. When nothing is hit,
             // a drop on a different, non-empty virtual folder appends after that folder's last
             // node.
-            HV dragged = (HV)e.Data.GetData(typeof(HV));
+            TileNode dragged = (TileNode)e.Data.GetData(typeof(TileNode));
             Point screenPoint = new Point(e.X, e.Y);
             Point clientPoint = boardView.PointToClient(screenPoint);
-            List<HV> hits = boardView.GetNodesAround(clientPoint.X, clientPoint.Y);
+            List<TileNode> hits = boardView.GetNodesAround(clientPoint.X, clientPoint.Y);
             if (hits.Count > 0)
             {
                 bool firstNamed = false;
@@ -486,7 +486,7 @@ namespace A
                 }
                 if (hits.Count > 1 && (firstNamed || secondNamed))
                 {
-                    HV target = hits[1];
+                    TileNode target = hits[1];
                     if (target.Parent == null)
                         target = hits[0];
                     MoveBoardItem(dragged, target, firstNamed, secondNamed);
@@ -494,14 +494,14 @@ namespace A
             }
             else
             {
-                HV folder = boardView.FindProductNode(clientPoint.X, clientPoint.Y);
+                TileNode folder = boardView.FindProductNode(clientPoint.X, clientPoint.Y);
                 if (folder != null)
                     if (folder != dragged.Parent)
                         if (folder.Virtual)
                         {
                             if (folder.Nodes.Count > 0)
                             {
-                                HV last = folder.Nodes.Last();
+                                TileNode last = folder.Nodes.Last();
                                 MoveBoardItem(dragged, last, true, false);
                             }
                         }
@@ -512,16 +512,16 @@ namespace A
         /// a parent unless it shares itemA's. A move into another folder is refused when that
         /// folder already holds an item with itemA's name.
         /// </summary>
-        private void MoveBoardItem(HV itemA, HV itemB, bool addOnTop, bool addBelow)
+        private void MoveBoardItem(TileNode itemA, TileNode itemB, bool addOnTop, bool addBelow)
         {
-            HV parentA = itemA.Parent;
-            HV parentB = itemB.Parent;
+            TileNode parentA = itemA.Parent;
+            TileNode parentB = itemB.Parent;
             FolderGroup fdrgrp = FolderRepository.Instance.GetGroup(FolderType.Sound);
             if (parentB == parentA || parentB.Virtual)
             {
                 bool itemAExists = false;
                 if (parentB != parentA)
-                    foreach (HV old in parentB.Nodes)
+                    foreach (TileNode old in parentB.Nodes)
                         if (old.Name == itemA.Name)
                         {
                             itemAExists = true;
@@ -549,14 +549,14 @@ namespace A
                     // Both stored folders are rebuilt from the board nodes after the move, so
                     // their item order follows the board. Both parents\' tags must be packs, and every
                     // child\'s tag must be a sound effect.
-                    HV pFolder = itemA.Parent;
-                    HV nFolder = itemB.Parent;
+                    TileNode pFolder = itemA.Parent;
+                    TileNode nFolder = itemB.Parent;
                     SoundEffectPack pProduct = pFolder.Tag as SoundEffectPack;
                     Folder oldFolder = fdrgrp.GetFolder(pProduct.Name);
                     if (oldFolder != null)
                     {
                         oldFolder.Items.Clear();
-                        foreach (HV child in pFolder.Nodes)
+                        foreach (TileNode child in pFolder.Nodes)
                         {
                             SoundEffect sound = child.Tag as SoundEffect;
                             FolderItem item =
@@ -571,7 +571,7 @@ namespace A
                     if (newFolder != null)
                     {
                         newFolder.Items.Clear();
-                        foreach (HV child in nFolder.Nodes)
+                        foreach (TileNode child in nFolder.Nodes)
                         {
                             SoundEffect sound = child.Tag as SoundEffect;
                             FolderItem item =
@@ -588,7 +588,7 @@ namespace A
         /// A non-product target is replaced by its parent, so folders are always placed relative to
         /// a folder. The folder group is then rebuilt in board order.
         /// </summary>
-        private void MoveFolder(HV board, HV target)
+        private void MoveFolder(TileNode board, TileNode target)
         {
             if (!target.IsProduct)
                 if (target.Parent != null)
@@ -600,7 +600,7 @@ namespace A
             boardView.SortNodeIndex();
             boardView.BringIntoView(board);
             List<Folder> fldrs = new List<Folder>();
-            foreach (HV folder in boardView.Nodes)
+            foreach (TileNode folder in boardView.Nodes)
             {
                 SoundEffectPack ptag = folder.Tag as SoundEffectPack;
                 foreach (Folder orig in fdrgrp.Folders)
@@ -626,13 +626,13 @@ namespace A
         }
         private void OnFolderBoardDragDrop(object sender, DragEventArgs e)
         {
-            HV item = (HV)e.Data.GetData(typeof(HV));
+            TileNode item = (TileNode)e.Data.GetData(typeof(TileNode));
             if (item != null)
                 if (!item.IsProduct)
                 {
                     // Products cannot be added. The copy is marked Custom and Virtual and shares
                     // the original's Tag.
-                    HV custom = new HV(null, item.Name, false);
+                    TileNode custom = new TileNode(null, item.Name, false);
                     custom.DisplayName = item.DisplayName;
                     custom.BoardImage = item.BoardImage;
                     custom.Loaded = item.Loaded;
@@ -645,7 +645,7 @@ namespace A
                     UpdateFinishButton();
                 }
         }
-        private void OnFolderBoardItemRemove(object sender, HV item)
+        private void OnFolderBoardItemRemove(object sender, TileNode item)
         {
             folderBoardView.Nodes.Remove(item);
             folderBoardView.GenerateNodePositions();
@@ -659,7 +659,7 @@ namespace A
         }
         private void OnBoardMouseMove(object sender, MouseEventArgs e)
         {
-            HV hovered = boardView.FindNode(e.X, e.Y);
+            TileNode hovered = boardView.FindNode(e.X, e.Y);
             if (hovered != null)
             {
                 if (mouseDown)
@@ -714,7 +714,7 @@ namespace A
             return canFinish;
         }
 
-        private void OnBoardItemRightClick(object sender, HV item, Point cursorPosition)
+        private void OnBoardItemRightClick(object sender, TileNode item, Point cursorPosition)
         {
             contextItem = item;
             if (item.Tag is SoundEffect)
@@ -785,7 +785,7 @@ namespace A
             }
         }
 
-        private void OnFolderMoved(HV sourceBoard, HV clickBoard)
+        private void OnFolderMoved(TileNode sourceBoard, TileNode clickBoard)
         {
             MoveFolder(sourceBoard, clickBoard);
         }
@@ -802,12 +802,12 @@ namespace A
         private SoundEffect lastItem;
         private JY player;
         private Boolean mouseDown;
-        private HV dragItem;
+        private TileNode dragItem;
         private Point mouseDownPoint = Point.Empty;
         private bool organizing;
         private static SY focusReleaseHandler;
         private MC configuration;
-        private HV contextItem;
+        private TileNode contextItem;
         private static Guid activeItemId = Guid.Empty;
         private System.ComponentModel.IContainer components;
         private System.Windows.Forms.Label titleLabel;

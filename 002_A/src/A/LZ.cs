@@ -47,8 +47,8 @@ namespace A
         /// </summary>
         private bool _hasFocus;
         private string _backText;
-        private List<HV> _nodes;
-        private HV _nodeSelected;
+        private List<TileNode> _nodes;
+        private TileNode _nodeSelected;
         private int _backTextMargin;
         /// <summary>
         /// Both heights stay 0 until the TextFont or SmallTextFont setter runs. Product rows are
@@ -103,7 +103,7 @@ namespace A
         /// decides whether the next card joins the same row or starts a new one, and
         /// GenerateNodePositions resets it to null before each pass.
         /// </summary>
-        private HV _previousChannel;
+        private TileNode _previousChannel;
         /// <summary>
         /// Card size in pixels for every non-product node; a change takes effect on the next
         /// GenerateNodePositions.
@@ -115,8 +115,8 @@ namespace A
         /// coordinates; GenerateNodePositions clears and refills both, and hit tests and painting
         /// shift them by the scroll value.
         /// </summary>
-        private Dictionary<HV, Rectangle> _upButtons = new Dictionary<HV, Rectangle>();
-        private Dictionary<HV, Rectangle> _downButtons = new Dictionary<HV, Rectangle>();
+        private Dictionary<TileNode, Rectangle> _upButtons = new Dictionary<TileNode, Rectangle>();
+        private Dictionary<TileNode, Rectangle> _downButtons = new Dictionary<TileNode, Rectangle>();
         private IContainer components;
 
         /// <summary>
@@ -209,7 +209,7 @@ namespace A
 
             // The list and brushes must exist before any property setter, layout or paint touches
             // them.
-            _nodes = new List<HV>();
+            _nodes = new List<TileNode>();
             _textColor = Color.Black;
             _textBrush = new SolidBrush(_textColor);
             _productColor = Color.FromArgb(60, 100, 200, 255);
@@ -266,7 +266,7 @@ namespace A
         /// <summary>
         /// Gets the list of nodes
         /// </summary>        
-        public List<HV> Nodes { get { return _nodes; } }
+        public List<TileNode> Nodes { get { return _nodes; } }
         #endregion
 
         #region Public Properties
@@ -315,7 +315,7 @@ namespace A
         /// <summary>
         /// Gets the currently selected node
         /// </summary>
-        public HV SelectedNode { get { return _nodeSelected; } }
+        public TileNode SelectedNode { get { return _nodeSelected; } }
         /// <summary>
         /// Gets or Sets the background text
         /// </summary>
@@ -509,7 +509,7 @@ namespace A
                 // HighlightType on the found node was set by the last Control_MouseMove.
                 // Control_MouseDown selects the node, acts on its buttons and returns true only
                 // when a locked list handled a mute-zone click.
-                HV findNode = FindNode(clientMousePosition.X, clientMousePosition.Y);
+                TileNode findNode = FindNode(clientMousePosition.X, clientMousePosition.Y);
                 bool handled = Control_MouseDown(clientMousePosition.X, clientMousePosition.Y);
 
                 if (findNode != null)
@@ -629,7 +629,7 @@ namespace A
         /// rebuilt here, so GenerateNodePositions and SortNodeIndex must follow for rectangles and
         /// move buttons to match.
         /// </summary>
-        public void RemoveNode(HV node)
+        public void RemoveNode(TileNode node)
         {
             if (node.Parent != null)
             {
@@ -648,7 +648,7 @@ namespace A
         /// ArgumentOutOfRangeException. The moved node is marked Selected without clearing other
         /// selections.
         /// </summary>
-        public void MoveNode(HV node, HV target)
+        public void MoveNode(TileNode node, TileNode target)
         {
             int index = _nodes.FindIndex(n => n.Name == target.Name);
             _nodes.Remove(node);
@@ -661,14 +661,14 @@ namespace A
         /// the index is taken before removal, so within one parent [A,B,C] moving A onto C yields
         /// [B,C,A]. If the target's name is not found in its parent's list, nothing moves.
         /// </summary>
-        public void MoveChannel(HV node, HV target)
+        public void MoveChannel(TileNode node, TileNode target)
         {
             if (!target.IsProduct)
             {
                 if (!node.IsProduct)
                 {
-                    HV targetParent = target.Parent;
-                    HV nodeParent = node.Parent;
+                    TileNode targetParent = target.Parent;
+                    TileNode nodeParent = node.Parent;
                     int index = targetParent.Nodes.FindIndex(n => n.Name == target.Name);
                     if (index != -1)
                     {
@@ -685,13 +685,13 @@ namespace A
         /// DrawItems. With after false the copy goes before the target, otherwise after it: in
         /// [A,B,C] with target B, after gives [A,B,copy,C].
         /// </summary>
-        public void CopyChannel(HV node, HV target, bool after = false)
+        public void CopyChannel(TileNode node, TileNode target, bool after = false)
         {
             if (!target.IsProduct)
             {
                 if (!node.IsProduct)
                 {
-                    HV copy = new HV(node.Parent, node.Name, false);
+                    TileNode copy = new TileNode(node.Parent, node.Name, false);
                     copy.Loaded = node.Loaded;
                     copy.Nodes.AddRange(node.Nodes);
                     copy.Tag = node.Tag;
@@ -699,7 +699,7 @@ namespace A
                     copy.BoardImage = node.BoardImage;
                     copy.Virtual = true;
 
-                    HV parent = target.Parent;
+                    TileNode parent = target.Parent;
                     int index = parent.Nodes.FindIndex(n => n.Name == target.Name);
                     copy.Parent = parent;
 
@@ -723,7 +723,7 @@ namespace A
         /// <summary>
         /// Gets the pair of nodes around the given position
         /// </summary>
-        public List<HV> GetNodesAround(int X, int Y)
+        public List<TileNode> GetNodesAround(int X, int Y)
         {
             // Returns the two channel cards around an insertion point at client position (X, Y),
             // or a single product node. A missing neighbour is filled with a placeholder that has
@@ -731,17 +731,17 @@ namespace A
             // probes span the 12-pixel gap between cards: with cards at 12–132 and 144–264, X =
             // 138 hits nothing, X − 20 = 118 hits the left card and X + 20 = 158 the right one,
             // giving [left, right].
-            List<HV> result = new List<HV>();
-            HV findNode = FindNode(X, Y);
+            List<TileNode> result = new List<TileNode>();
+            TileNode findNode = FindNode(X, Y);
 
             if (findNode == null)
             {
-                HV leftNode = FindNode(X - 20, Y);
+                TileNode leftNode = FindNode(X - 20, Y);
                 if (leftNode != null)
                 {
                     result.Add(leftNode);
 
-                    HV rightNode = FindNode(X + 20, Y);
+                    TileNode rightNode = FindNode(X + 20, Y);
                     if (rightNode != null)
                     {
                         result.Add(rightNode);
@@ -751,25 +751,25 @@ namespace A
                         // No card directly to the right, so the pair is completed from the
                         // following sibling in the list, which may sit on the next row; if it is
                         // absent, a product or from another parent, a placeholder ends the pair.
-                        HV next = GetNextNode(leftNode.Parent.Nodes, leftNode);
+                        TileNode next = GetNextNode(leftNode.Parent.Nodes, leftNode);
                         if (next != null && !next.IsProduct && next.Parent == leftNode.Parent)
                             result.Add(next);
                         else
-                            result.Add(new HV(null, string.Empty, false));
+                            result.Add(new TileNode(null, string.Empty, false));
                     }
                 }
                 else
                 {
-                    HV rightNode = FindNode(X + 20, Y);
+                    TileNode rightNode = FindNode(X + 20, Y);
                     if (rightNode != null)
                     {
                         // Nothing directly to the left, so the previous sibling, or a placeholder
                         // when it does not qualify, becomes the first element of the pair.
-                        HV previous = GetPreviousNode(rightNode.Parent.Nodes, rightNode);
+                        TileNode previous = GetPreviousNode(rightNode.Parent.Nodes, rightNode);
                         if (previous != null && !previous.IsProduct && previous.Parent == rightNode.Parent)
                             result.Add(previous);
                         else
-                            result.Add(new HV(null, string.Empty, false));
+                            result.Add(new TileNode(null, string.Empty, false));
 
                         result.Add(rightNode);
                     }
@@ -784,11 +784,11 @@ namespace A
 
                 if (X < center)
                 {
-                    HV previous = GetPreviousNode(findNode.Parent.Nodes, findNode);
+                    TileNode previous = GetPreviousNode(findNode.Parent.Nodes, findNode);
                     if (previous != null && !previous.IsProduct && previous.Parent == findNode.Parent)
                         result.Add(previous);
                     else
-                        result.Add(new HV(null, string.Empty, false));
+                        result.Add(new TileNode(null, string.Empty, false));
 
                     result.Add(findNode);
                 }
@@ -796,11 +796,11 @@ namespace A
                 {
                     result.Add(findNode);
 
-                    HV next = GetNextNode(findNode.Parent.Nodes, findNode);
+                    TileNode next = GetNextNode(findNode.Parent.Nodes, findNode);
                     if (next != null && !next.IsProduct && next.Parent == findNode.Parent)
                         result.Add(next);
                     else
-                        result.Add(new HV(null, string.Empty, false));
+                        result.Add(new TileNode(null, string.Empty, false));
                 }
             }
             else
@@ -816,7 +816,7 @@ namespace A
         /// Public hit test in client coordinates; the scroll value is added so the point is
         /// compared in the content coordinates of ItemRectangle.
         /// </summary>
-        public HV FindNode(int X, int Y)
+        public TileNode FindNode(int X, int Y)
         {
             return FindNode(X, Y + _ViewScroll.Value, _nodes.ToArray());
         }
@@ -834,7 +834,7 @@ namespace A
             SetBackHover(_nodes.ToArray());
             bool highlighted = HighlightNodes(_nodes.ToArray());
 
-            HV findNode = FindNode(e.X, e.Y); // Get the node that is being hovered
+            TileNode findNode = FindNode(e.X, e.Y); // Get the node that is being hovered
 
             if (findNode != null)
             {
@@ -900,11 +900,11 @@ namespace A
                 // Each lookup resets the hover flags of all its buttons and sets the one under the
                 // pointer. GetDownHighlightButton works on _upButtons and sets UpButtonHover,
                 // while GetUpHighlightButton works on _downButtons and sets DownButtonHover.
-                HV upButton = GetDownHighlightButton(e.X, e.Y);
+                TileNode upButton = GetDownHighlightButton(e.X, e.Y);
                 if (upButton != null)
                     upButton.UpButtonHover = true;
                 
-                HV downButton = GetUpHighlightButton(e.X, e.Y);
+                TileNode downButton = GetUpHighlightButton(e.X, e.Y);
                 if (downButton != null)
                     downButton.DownButtonHover = true;
             }
@@ -919,13 +919,13 @@ namespace A
         /// are stored in content coordinates, and if several match, the last one in dictionary
         /// order wins.
         /// </summary>
-        private HV GetDownHighlightButton(int X, int Y)
+        private TileNode GetDownHighlightButton(int X, int Y)
         {
-            HV findNode = null;
+            TileNode findNode = null;
 
             foreach (var kvp in _upButtons)
             {
-                HV node = kvp.Key;
+                TileNode node = kvp.Key;
                 node.UpButtonHover = false;
                 Rectangle r = kvp.Value;
                 r.Offset(0, -_ViewScroll.Value);
@@ -943,13 +943,13 @@ namespace A
         /// <summary>
         /// Same test over _downButtons, clearing and setting DownButtonHover.
         /// </summary>
-        private HV GetUpHighlightButton(int X, int Y)
+        private TileNode GetUpHighlightButton(int X, int Y)
         {
-            HV findNode = null;
+            TileNode findNode = null;
 
-            foreach (KeyValuePair<HV, Rectangle> kvp in _downButtons)
+            foreach (KeyValuePair<TileNode, Rectangle> kvp in _downButtons)
             {
-                HV node = kvp.Key;
+                TileNode node = kvp.Key;
                 node.DownButtonHover = false;
                 Rectangle r = kvp.Value;
                 r.Offset(0, -_ViewScroll.Value);
@@ -967,7 +967,7 @@ namespace A
         /// <summary>
         /// Expands or collapses a node with child nodes, otherwise raises AfterSelectNode
         /// </summary>
-        private bool ExpandNode(HV node, bool keyboard)
+        private bool ExpandNode(TileNode node, bool keyboard)
         {
             // Returns true unless an AfterSelectNode handler returns false; a null node, or a
             // control with neither mouse nor keyboard focus, does nothing and returns true. A node
@@ -1045,9 +1045,9 @@ namespace A
         /// scroll bar minus 4) and re-truncates its name. Nodes with empty rectangles are skipped,
         /// but their children are still visited.
         /// </summary>
-        private void ResizeNodeWidths(HV[] nodes)
+        private void ResizeNodeWidths(TileNode[] nodes)
         {
-            foreach (HV node in nodes)
+            foreach (TileNode node in nodes)
             {
                 Rectangle rect = node.ItemRectangle;
                 if (!rect.IsEmpty)
@@ -1064,14 +1064,14 @@ namespace A
         /// <summary>
         /// Gets the top level node whose area, including its child nodes, holds the position
         /// </summary>
-        public HV FindProductNode(int X, int Y)
+        public TileNode FindProductNode(int X, int Y)
         {
             // Unlike FindNode, an expanded product claims the whole band from its own top to the
             // bottom of its last child, so any card or gap in that band returns the product. Only
             // the last child is measured, which relies on GenerateNodeRectangle placing it lowest.
-            HV findNode = null;
+            TileNode findNode = null;
 
-            foreach (HV node in _nodes)
+            foreach (TileNode node in _nodes)
             {
                 // Client Y becomes content Y; X is used unchanged because nothing scrolls
                 // horizontally.
@@ -1114,7 +1114,7 @@ namespace A
             bool focused = Focus();
             _nodeSelected = null;
 
-            HV findNode = FindNode(X, Y);
+            TileNode findNode = FindNode(X, Y);
 
             SetSelected(_nodes.ToArray());
 
@@ -1156,7 +1156,7 @@ namespace A
             }
             
             // Find the node above the one that was clicked
-            HV nodeAbove = GetDownHighlightButton(X, Y);
+            TileNode nodeAbove = GetDownHighlightButton(X, Y);
             // The neighbour is looked up in _nodes by Index, so Index must equal the position in
             // _nodes, which SortNodeIndex ensures. Clicking the up button of the node at index 3
             // raises NodeMoved(node, _nodes[2]), and the first node has no neighbour above.
@@ -1165,13 +1165,13 @@ namespace A
                 int indexOfNodeAbove = nodeAbove.Index - 1;
                 if (indexOfNodeAbove >= 0)
                 {
-                    HV node = _nodes[indexOfNodeAbove];
+                    TileNode node = _nodes[indexOfNodeAbove];
                     NodeMoved?.Invoke(nodeAbove, node);
                 }
             }
 
             // Find the node below the one that was clicked
-            HV nodeBelow = GetUpHighlightButton(X, Y);
+            TileNode nodeBelow = GetUpHighlightButton(X, Y);
             if (nodeBelow != null)
             {
                 // The down button pairs the node with _nodes[Index + 1]; for the last node nothing
@@ -1179,7 +1179,7 @@ namespace A
                 int indexOfNodeBelow = nodeBelow.Index + 1;
                 if (indexOfNodeBelow < _nodes.Count)
                 {
-                    HV node = _nodes[indexOfNodeBelow];
+                    TileNode node = _nodes[indexOfNodeBelow];
                     NodeMoved?.Invoke(nodeBelow, node);
                 }
             }
@@ -1200,7 +1200,7 @@ namespace A
             SortNodeIndex(_nodes.ToArray());
         }
 
-        private void SortNodeIndex(HV[] nodes)
+        private void SortNodeIndex(TileNode[] nodes)
         {
             for (int pos = 0; pos < nodes.Length; pos++)
             {
@@ -1290,7 +1290,7 @@ namespace A
         /// <summary>
         /// Updates the accessible name and description for the node
         /// </summary>
-        private void UpdateAccessibleText(HV findNode)
+        private void UpdateAccessibleText(TileNode findNode)
         {
             // Null does nothing. For a card, the name is DisplayName and the description is its
             // parent's Name, or its own DisplayName when it has no parent; for a product, the
@@ -1361,7 +1361,7 @@ namespace A
                 Point mousePosition = Control.MousePosition;
                 Point clientMousePosition = this.PointToClient(mousePosition);
 
-                HV findNode = FindNode(clientMousePosition.X, clientMousePosition.Y);
+                TileNode findNode = FindNode(clientMousePosition.X, clientMousePosition.Y);
                 if (findNode != null && AfterExpandNode != null)
                 {
                     AfterExpandNode(this, findNode, false);
@@ -1381,7 +1381,7 @@ namespace A
         {
             if (_nodes.Count > 0)
             {
-                HV node = _nodes[0];
+                TileNode node = _nodes[0];
                 if (node.Nodes.Count > 0)
                 {
                     node = node.Nodes[0];
@@ -1395,7 +1395,7 @@ namespace A
         /// Clears every selection first, so a null node leaves nothing selected; Refresh repaints
         /// at once instead of queueing a paint like Invalidate.
         /// </summary>
-        public void Edit_Control_Selected(HV node)
+        public void Edit_Control_Selected(TileNode node)
         {
             SetSelected(_nodes.ToArray());
             if (node != null)
@@ -1413,9 +1413,9 @@ namespace A
         /// Clears Selected on the given nodes and all their descendants; callers pass the roots to
         /// reset the whole tree.
         /// </summary>
-        private void SetSelected(HV[] nodes)
+        private void SetSelected(TileNode[] nodes)
         {
-            foreach (HV node in nodes)
+            foreach (TileNode node in nodes)
             {
                 node.Selected = false;
                 SetSelected(node.Nodes.ToArray());
@@ -1425,9 +1425,9 @@ namespace A
         /// <summary>
         /// Clears Hovered on the given nodes and all their descendants.
         /// </summary>
-        private void SetBackHover(HV[] nodes)
+        private void SetBackHover(TileNode[] nodes)
         {
-            foreach (HV node in nodes)
+            foreach (TileNode node in nodes)
             {
                 node.Hovered = false;
                 SetBackHover(node.Nodes.ToArray());
@@ -1437,11 +1437,11 @@ namespace A
         /// <summary>
         /// Resets HighlightType to None on the given nodes and all their descendants.
         /// </summary>
-        private bool HighlightNodes(HV[] nodes)
+        private bool HighlightNodes(TileNode[] nodes)
         {
             bool r = false;
 
-            foreach (HV node in nodes)
+            foreach (TileNode node in nodes)
             {
                 node.HighlightType = NodeHighlightType.UN;
 
@@ -1483,7 +1483,7 @@ namespace A
         {
             if (_nodeSelected != null)
             {
-                HV parent = _nodeSelected.Parent;
+                TileNode parent = _nodeSelected.Parent;
 
                 // top level node
                 if (parent == null)
@@ -1492,7 +1492,7 @@ namespace A
 
                     if (isExpanded)
                     {
-                        List<HV> nodes = _nodeSelected.Nodes;
+                        List<TileNode> nodes = _nodeSelected.Nodes;
                         int count = nodes.Count;
                         
                         if (count > 0)
@@ -1507,7 +1507,7 @@ namespace A
                         }
                     }
 
-                    HV n = GetNextNode(_nodes, _nodeSelected);
+                    TileNode n = GetNextNode(_nodes, _nodeSelected);
 
                     if (n != null)
                     {
@@ -1523,7 +1523,7 @@ namespace A
                 else
                 {
                     // get the next node in the list
-                    HV n = GetNextNode(parent.Nodes, _nodeSelected);
+                    TileNode n = GetNextNode(parent.Nodes, _nodeSelected);
 
                     if (n != null)
                     {
@@ -1574,15 +1574,15 @@ namespace A
         /// Linear scan by reference that returns the element after parentNode, or null when
         /// parentNode is last or not in the list.
         /// </summary>
-        private HV GetNextNode(List<HV> nodes, HV parentNode)
+        private TileNode GetNextNode(List<TileNode> nodes, TileNode parentNode)
         {
-            HV foundNode = null;
+            TileNode foundNode = null;
             bool foundCurrentNode = false;
             int i = 0;
 
             while (i < nodes.Count)
             {
-                HV n = nodes[i];
+                TileNode n = nodes[i];
 
                 // The node has previously been selected and is now the next one in the node list
                 if (foundCurrentNode)
@@ -1611,12 +1611,12 @@ namespace A
         {
             if (_nodeSelected != null)
             {
-                HV parent = _nodeSelected.Parent;
+                TileNode parent = _nodeSelected.Parent;
 
                 // Child node
                 if (parent != null)
                 {
-                    HV n = GetPreviousNode(parent.Nodes, _nodeSelected);
+                    TileNode n = GetPreviousNode(parent.Nodes, _nodeSelected);
                     // If there is a node in the list
                     if (n != null)
                     {
@@ -1642,13 +1642,13 @@ namespace A
                 else
                 {
                     // Top level node
-                    HV n = GetPreviousNode(_nodes, _nodeSelected);
+                    TileNode n = GetPreviousNode(_nodes, _nodeSelected);
 
                     if (n != null)
                     {
                         if (n.Expanded)
                         {
-                            List<HV> nodes = n.Nodes;
+                            List<TileNode> nodes = n.Nodes;
                             int count = nodes.Count;
                             
                             if (count > 0)
@@ -1692,14 +1692,14 @@ namespace A
         /// Scans from the end and returns the element just before nodeSelected, or null when
         /// nodeSelected is first or not in the list.
         /// </summary>
-        private HV GetPreviousNode(List<HV> nodes, HV nodeSelected)
+        private TileNode GetPreviousNode(List<TileNode> nodes, TileNode nodeSelected)
         {
-            HV foundNode = null;
+            TileNode foundNode = null;
             bool foundCurrentNode = false;
 
             for (int i = nodes.Count - 1; i >= 0; i--)
             {
-                HV node = nodes[i];
+                TileNode node = nodes[i];
 
                 // The node has previously been selected and is now the previous one in the node list
                 if (foundCurrentNode)
@@ -1723,7 +1723,7 @@ namespace A
         /// margin above and 20 below; an expanded product with children extends to its last child
         /// so the whole group shows, and a collapsed product adds 16 more.
         /// </summary>
-        public void BringIntoView(HV item)
+        public void BringIntoView(TileNode item)
         {
             if (item != null)
             {
@@ -1790,7 +1790,7 @@ namespace A
             RemoveDuo?.Invoke(sender, arg);
         }
 
-        public void OnObjectMove(object sender, HV node)
+        public void OnObjectMove(object sender, TileNode node)
         {
             NodeClicked?.Invoke(sender, node);
         }
@@ -1924,7 +1924,7 @@ namespace A
                             _cachedHeight += this.ItemWidth;
                     }
 
-                    foreach (HV node in _nodes.ToArray())
+                    foreach (TileNode node in _nodes.ToArray())
                     {
                         // Move buttons of a top level node
                         if (node.IsProduct)
@@ -1974,9 +1974,9 @@ namespace A
         /// ItemHeight, placed 12 pixels right of the previous card or wrapped to a new row.
         /// Children are laid out right after their expanded parent.
         /// </summary>
-        private void GenerateNodeRectangle(HV[] nodes, Graphics graphics, ref int cachedHeight)
+        private void GenerateNodeRectangle(TileNode[] nodes, Graphics graphics, ref int cachedHeight)
         {
-            foreach (HV node in nodes)
+            foreach (TileNode node in nodes)
             {
                 float heightOfItem = 0.0f;
                 bool isChannel = false;
@@ -2080,7 +2080,7 @@ namespace A
         /// name is wider, characters are dropped from the end one at a time until name plus suffix
         /// fits, then the suffix is added; if nothing fits, only the suffix remains.
         /// </summary>
-        private void ResizeNode(HV item)
+        private void ResizeNode(TileNode item)
         {
             using (var graphics = CreateGraphics())
             {
@@ -2176,11 +2176,11 @@ namespace A
         /// children of expanded nodes, then the selection overlay and, for locked products, the
         /// move buttons. Every position is ItemRectangle minus the scroll value.
         /// </summary>
-        private void DrawItems(HV[] drawNodes, Graphics graphics)
+        private void DrawItems(TileNode[] drawNodes, Graphics graphics)
         {
             graphics.TextRenderingHint = System.Drawing.Text.TextRenderingHint.ClearTypeGridFit;
            
-            foreach (HV node in drawNodes)
+            foreach (TileNode node in drawNodes)
             {
                 Font font = null;
                 int productTypeWidth = 0;
@@ -2590,7 +2590,7 @@ namespace A
             Point clientMousePosition = PointToClient(mousePosition);
 
             // Get the node that is at the mouse pointer
-            HV findNode = FindNode(clientMousePosition.X, clientMousePosition.Y);
+            TileNode findNode = FindNode(clientMousePosition.X, clientMousePosition.Y);
 
             // If there is a node under the mouse pointer
             if (findNode != null)
@@ -2603,11 +2603,11 @@ namespace A
         /// Depth-first hit test in content coordinates. A node's own rectangle is tested before its
         /// children, only expanded nodes are descended into, and the first match wins.
         /// </summary>
-        private HV FindNode(int x, int y, HV[] nodes)
+        private TileNode FindNode(int x, int y, TileNode[] nodes)
         {
-            HV findNode = null;
+            TileNode findNode = null;
 
-            foreach (HV node in nodes)
+            foreach (TileNode node in nodes)
             {
                 if (node.ItemRectangle.Contains(new Point(x, y)))
                 {

@@ -127,7 +127,7 @@ namespace A
 
     public delegate void OY(object sender);
 
-    public delegate void OZ(object sender, HV item, System.Drawing.Point ptClient);
+    public delegate void OZ(object sender, TileNode item, System.Drawing.Point ptClient);
 
     public delegate string PA(object sender);
 

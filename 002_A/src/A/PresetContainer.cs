@@ -545,18 +545,18 @@ namespace A {
 			EventHub.Instance.RaiseFE();
 		}
 
-		HV AddLibraryNode(IV tree, LicensingProduct library) {
-			HV re = null;
+		TileNode AddLibraryNode(IV tree, LicensingProduct library) {
+			TileNode re = null;
 			bool found = false;
 
-			foreach(HV node in tree.NativeItems) {
+			foreach(TileNode node in tree.NativeItems) {
 				if(node.Tag == library) {
 					found = true;
 					break;
 				}
 			}
 			if(found == false) {
-				HV libraryNode = new HV(null, library.GetName(), true);
+				TileNode libraryNode = new TileNode(null, library.GetName(), true);
 				libraryNode.Tag = library;
 				re = libraryNode;
 				tree.NativeItems.Add(libraryNode);
@@ -564,8 +564,8 @@ namespace A {
 			return re;
 		}
 		void AddPresetNode(IV tree, PresetItem preset) {
-			HV libraryNode = null;
-			foreach(HV node in tree.NativeItems) {
+			TileNode libraryNode = null;
+			foreach(TileNode node in tree.NativeItems) {
 				if(node.Tag is LicensingProduct) {
 					if(((LicensingProduct)node.Tag).ProductID == preset.ParentID) {
 						libraryNode = node;
@@ -574,7 +574,7 @@ namespace A {
 				}
 			}
 			if(libraryNode != null) {
-				HV presetNode = new HV(libraryNode, preset.GetLocalizedName(), false);
+				TileNode presetNode = new TileNode(libraryNode, preset.GetLocalizedName(), false);
 				presetNode.Tag = preset;
 				// A preset node inherits the virtual state of its library node.
 				presetNode.Virtual = libraryNode.Virtual;
@@ -623,7 +623,7 @@ namespace A {
 					pack = new LicensingProduct(folder.Name, folder.ProductID);
 					folder.Tag = pack;
 				}
-				HV folderNode = AddLibraryNode(tree, pack);
+				TileNode folderNode = AddLibraryNode(tree, pack);
 				if(folderNode != null) {
 					folderNode.Virtual = true;
 					foreach(FolderItem item in folder.Items) {
@@ -632,7 +632,7 @@ namespace A {
 							preset = presets.FindPreset(item.ID);
 						}
 						if(preset != null) {
-							HV presetNode = new HV(folderNode, item.Name, false);
+							TileNode presetNode = new TileNode(folderNode, item.Name, false);
 							presetNode.DisplayName = preset.GetLocalizedName();
 							presetNode.Tag = preset;
 							presetNode.Virtual = true;
@@ -646,16 +646,16 @@ namespace A {
 		}
 
 		public void ShowPresetNode(IV tree, PresetItem preset) {
-			HV node = FindPresetNode(tree, preset);
+			TileNode node = FindPresetNode(tree, preset);
 			if(node != null) {
 				tree.HighlightSelected(node);
 				tree.EnsureVisible(node);
 			}
 		}
 
-		private HV FindPresetNode(IV tree, PresetItem preset) {
-			HV re = null;
-			foreach(HV libraryNode in tree.NativeItems) {
+		private TileNode FindPresetNode(IV tree, PresetItem preset) {
+			TileNode re = null;
+			foreach(TileNode libraryNode in tree.NativeItems) {
 				LicensingProduct library = libraryNode.Tag as LicensingProduct;
 				if(library != null) {
 					// Unless all libraries are shown, only the library matching the preset's
@@ -665,7 +665,7 @@ namespace A {
 							continue;
 						}
 					}
-					foreach(HV presetNode in libraryNode.Nodes) {
+					foreach(TileNode presetNode in libraryNode.Nodes) {
 						PresetItem item = presetNode.Tag as PresetItem;
 						if(item != null) {
 							if(item.PresetID == preset.PresetID) {
@@ -683,8 +683,8 @@ namespace A {
 		}
 
 		public void UpdatePresetIcons(IV tree) {
-			foreach(HV libraryNode in tree.NativeItems) {
-				foreach(HV presetNode in libraryNode.Nodes) {
+			foreach(TileNode libraryNode in tree.NativeItems) {
+				foreach(TileNode presetNode in libraryNode.Nodes) {
 					PresetItem preset = presetNode.Tag as PresetItem;
 					if(preset != null) {
 						UpdatePresetIcon(tree, preset);
@@ -694,7 +694,7 @@ namespace A {
 		}
 
 		public void UpdatePresetIcon(IV tree, PresetItem preset) {
-			HV node = FindPresetNode(tree, preset);
+			TileNode node = FindPresetNode(tree, preset);
 			if(node != null) {
 				Assembly assembly = Assembly.GetEntryAssembly();
 

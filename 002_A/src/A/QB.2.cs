@@ -158,7 +158,7 @@ namespace A {
         }
 
         // Create a Form for the TreeView
-        public System.Windows.Forms.Form MY(A.HV node) {
+        public System.Windows.Forms.Form MY(A.TileNode node) {
             // A node whose tag is not an EffectType, a type with no stored effect, or a type with
             // no case returns null.
             if (node.Tag is EffectType) {
@@ -201,7 +201,7 @@ namespace A {
             treeview = board;
             Helper = helper;
             board.Clear();
-            HV group = new HV(null, MorphVOXPro.MyResources.AFTER_EFFECTS, true);
+            TileNode group = new TileNode(null, MorphVOXPro.MyResources.AFTER_EFFECTS, true);
             group.Expanded = true;
             foreach (EffectType eType in boardEffects) {
                 string name = eType.ToString();
@@ -219,7 +219,7 @@ namespace A {
                     AppPreferences.Instance.SetPostEffect(pe);
                 }
 
-                HV node = new HV(group, name, false);
+                TileNode node = new TileNode(group, name, false);
                 node.DisplayName = name;
                 node.Loaded = true;
                 node.Tag = eType;
@@ -241,11 +241,11 @@ namespace A {
 
         // Update Tree View visible flag
         private void updateTreeViewEffect(ZalriDor.MorphGlue.EffectType effectType) {
-            A.HV effectsListView = null;
+            A.TileNode effectsListView = null;
             if (treeview != null) {
                 // The search stops at the first item whose tag matches.
-                foreach (A.HV effectsListGroup in treeview.NativeItems) {
-                    foreach (A.HV pluginListItem in effectsListGroup.Nodes) {
+                foreach (A.TileNode effectsListGroup in treeview.NativeItems) {
+                    foreach (A.TileNode pluginListItem in effectsListGroup.Nodes) {
                         // The cast assumes every item in every group has an EffectType tag.
                         if ((EffectType)pluginListItem.Tag == effectType) {
                             effectsListView = pluginListItem;

@@ -22,5 +22,5 @@ public enum ArrangeMode
 /// <param name="sender">sender of the event</param>
 /// <param name="e">empty content</param>
 public delegate void EmptyEventHandler(object sender, System.EventArgs e);
-public delegate void ItemMoveHandler(HV srcItem, HV tarItem);
+public delegate void ItemMoveHandler(TileNode srcItem, TileNode tarItem);
 }

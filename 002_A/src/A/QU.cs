@@ -8,7 +8,7 @@ namespace A
 {
     public class QU : Form
     {
-        private HV item;
+        private TileNode item;
         private IContainer components;
         private ZP closeButton;
         private Label label1;
@@ -23,7 +23,7 @@ namespace A
         }
 
 
-        public HV Item
+        public TileNode Item
         {
             get { return this.item; }
             set { this.item = value; }

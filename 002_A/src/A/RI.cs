@@ -19,7 +19,7 @@ namespace A
 
 		private bool mouseDown = false;
 
-		private HV dragNode;
+		private TileNode dragNode;
 
 		private Point dragStart = Point.Empty;
 
@@ -27,7 +27,7 @@ namespace A
 
 		private bool organizing = false;
 
-		private HV contextNode;
+		private TileNode contextNode;
 
 		private IContainer cxp;
 
@@ -95,7 +95,7 @@ namespace A
 			{
 				if (current.Loaded)
 				{
-					HV hv = this.FindPresetNode(current);
+					TileNode hv = this.FindPresetNode(current);
 					if (null != hv)
 					{
 						this.cxt.HighlightSelected(hv);
@@ -117,18 +117,18 @@ namespace A
 		{
 			if (null != preset)
 			{
-				HV hv = this.FindPresetNode(preset);
+				TileNode hv = this.FindPresetNode(preset);
 				this.cxt.EnsureVisible(hv);
 			}
 		}
 
-		private HV FindPresetNode(PresetItem preset)
+		private TileNode FindPresetNode(PresetItem preset)
 		{
 			if (null != preset)
 			{
-				foreach (HV group in this.cxt.NativeItems)
+				foreach (TileNode group in this.cxt.NativeItems)
 				{
-					foreach (HV node in group.Nodes)
+					foreach (TileNode node in group.Nodes)
 					{
 						PresetItem item = node.Tag as PresetItem;
 						if (null != item && item.PresetID == preset.PresetID)
@@ -146,7 +146,7 @@ namespace A
 			this.controller.MY(preset);
 		}
 
-		private bool YY(object sender, HV node, bool state)
+		private bool YY(object sender, TileNode node, bool state)
 		{
 			if (!this.organizing)
 			{
@@ -159,12 +159,12 @@ namespace A
 		{
 		}
 
-		private void YY(object sender, HV node)
+		private void YY(object sender, TileNode node)
 		{
 			if (node.Virtual)
 			{
 				string message = MorphVOXPro.MyResources.DELETE_FOLDER;
-				HV parent = node.Parent;
+				TileNode parent = node.Parent;
 				if (null != parent)
 				{
 					message = string.Format(MorphVOXPro.MyResources.DELETE_BOARD_ITEM, node.Name);
@@ -229,7 +229,7 @@ namespace A
 			}
 		}
 
-		private bool SY(object sender, HV node, bool state)
+		private bool SY(object sender, TileNode node, bool state)
 		{
 			if (node.Tag is PresetItem)
 			{
@@ -242,7 +242,7 @@ namespace A
 			return true;
 		}
 
-		public bool YY(HV node)
+		public bool YY(TileNode node)
 		{
 			bool flag = true;
 			if (node.Tag is PresetItem)
@@ -343,15 +343,15 @@ namespace A
 
 		private void PY(object sender, DragEventArgs e)
 		{
-			HV data = (HV)e.Data.GetData(typeof(HV));
+			TileNode data = (TileNode)e.Data.GetData(typeof(TileNode));
 			Point point = new Point(e.X, e.Y);
 			Point point1 = this.cxt.PointToClient(point);
 			// A non-empty list means the drop point lies between rows; an empty list means it lies
 			// on a single row.
-			List<HV> hVs = this.cxt.AroundItem(point1.X, point1.Y);
+			List<TileNode> hVs = this.cxt.AroundItem(point1.X, point1.Y);
 			if (hVs.Count <= 0)
 			{
-				HV hV = this.cxt.GetItemByArea(point1.X, point1.Y);
+				TileNode hV = this.cxt.GetItemByArea(point1.X, point1.Y);
 				if (null != hV)
 				{
 					// Dropping on a row adds the item to the end of a virtual folder that has
@@ -363,7 +363,7 @@ namespace A
 						{
 							if (hV.Nodes.Count > 0)
 							{
-								HV hV1 = hV.Nodes.Last<HV>();
+								TileNode hV1 = hV.Nodes.Last<TileNode>();
 								this.MoveItem(data, hV1, true, false);
 								return;
 							}
@@ -390,7 +390,7 @@ namespace A
 				}
 				if (hVs.Count > 1 && flag | flag1)
 				{
-					HV item = hVs[1];
+					TileNode item = hVs[1];
 					// A gap below a top-level row has no parent to move into, so the upper
 					// neighbour is used instead.
 					if (null == item.Parent)
@@ -403,10 +403,10 @@ namespace A
 			}
 		}
 
-		private void MoveItem(HV source, HV target, bool aboveSet, bool belowSet)
+		private void MoveItem(TileNode source, TileNode target, bool aboveSet, bool belowSet)
 		{
-			HV parent = source.Parent;
-			HV hV = target.Parent;
+			TileNode parent = source.Parent;
+			TileNode hV = target.Parent;
 			FolderGroup group = FolderRepository.Instance.GetGroup(FolderType.Voice);
 			// Items may be reordered within their own folder or moved into a virtual folder, never
 			// into a pack folder.
@@ -415,7 +415,7 @@ namespace A
 				bool flag = false;
 				if (hV != parent)
 				{
-					using (List<HV>.Enumerator enumerator = hV.Nodes.GetEnumerator())
+					using (List<TileNode>.Enumerator enumerator = hV.Nodes.GetEnumerator())
 					{
 						while (enumerator.MoveNext())
 						{
@@ -451,8 +451,8 @@ namespace A
 					this.cxt.RecalcMaxWidth();
 					this.cxt.Refresh();
 					this.cxt.OnIndexChange();
-					HV hV1 = source.Parent;
-					HV parent1 = target.Parent;
+					TileNode hV1 = source.Parent;
+					TileNode parent1 = target.Parent;
 					// After the tree changes, both folders' item lists are rebuilt from their
 					// nodes so the saved order matches what is shown. When source and target share
 					// a folder, that folder is rebuilt twice with the same result.
@@ -461,11 +461,11 @@ namespace A
 					if (null != sourceFolder)
 					{
 						sourceFolder.Items.Clear();
-						using (List<HV>.Enumerator enumerator1 = hV1.Nodes.GetEnumerator())
+						using (List<TileNode>.Enumerator enumerator1 = hV1.Nodes.GetEnumerator())
 						{
 							while (enumerator1.MoveNext())
 							{
-								HV current = enumerator1.Current;
+								TileNode current = enumerator1.Current;
 								PresetItem preset = current.Tag as PresetItem;
 								FolderItem sZ = new FolderItem(current.Name, string.Empty, preset.PresetID, sourceFolder.ProductID)
 								{
@@ -480,11 +480,11 @@ namespace A
 					if (null != folder)
 					{
 						folder.Items.Clear();
-						using (List<HV>.Enumerator enumerator2 = parent1.Nodes.GetEnumerator())
+						using (List<TileNode>.Enumerator enumerator2 = parent1.Nodes.GetEnumerator())
 						{
 							while (enumerator2.MoveNext())
 							{
-								HV hV2 = enumerator2.Current;
+								TileNode hV2 = enumerator2.Current;
 								PresetItem tag1 = hV2.Tag as PresetItem;
 								FolderItem sZ1 = new FolderItem(hV2.Name, string.Empty, tag1.PresetID, folder.ProductID)
 								{
@@ -498,7 +498,7 @@ namespace A
 			}
 		}
 
-		private void MoveGroup(HV source, HV target)
+		private void MoveGroup(TileNode source, TileNode target)
 		{
 			// Dropping onto a child row moves the group next to that row's parent, since only
 			// top-level groups can be reordered.
@@ -518,7 +518,7 @@ namespace A
 			List<Folder> ordered = new List<Folder>();
 			// Folders are reordered to match the tree's top-level order; folders with no matching
 			// tree node are dropped from the group.
-			foreach (HV item in this.cxt.NativeItems)
+			foreach (TileNode item in this.cxt.NativeItems)
 			{
 				LicensingProduct tag = item.Tag as LicensingProduct;
 				foreach (Folder folder in group.Folders)
@@ -544,7 +544,7 @@ namespace A
 
 		private void SY(object sender, MouseEventArgs e)
 		{
-			HV hV = this.cxt.GetItemByPosition(e.X, e.Y);
+			TileNode hV = this.cxt.GetItemByPosition(e.X, e.Y);
 			if (null != hV)
 			{
 				if (!hV.IsProduct)
@@ -663,12 +663,12 @@ namespace A
 		{
 			if (this.organizing)
 			{
-				HV data = (HV)e.Data.GetData(typeof(HV));
+				TileNode data = (TileNode)e.Data.GetData(typeof(TileNode));
 				if (null != data)
 				{
 					// The dropped node is copied into a custom virtual node so the original stays
 					// in its pack while the new folder is built.
-					HV hV = new HV(null, data.Name, false)
+					TileNode hV = new TileNode(null, data.Name, false)
 					{
 						DisplayName = data.DisplayName,
 						BoardImage = data.BoardImage,
@@ -685,7 +685,7 @@ namespace A
 			}
 		}
 
-		private void SY(object sender, HV node)
+		private void SY(object sender, TileNode node)
 		{
 			bool flag = this.cxu.NativeItems.Remove(node);
 			this.cxu.RecalcMaxWidth();
@@ -697,7 +697,7 @@ namespace A
 			if (this.cxu.NativeItems.Count > 0)
 			{
 				bool flag = false;
-				using (List<HV>.Enumerator enumerator = this.cxt.NativeItems.GetEnumerator())
+				using (List<TileNode>.Enumerator enumerator = this.cxt.NativeItems.GetEnumerator())
 				{
 					while (enumerator.MoveNext())
 					{
@@ -728,11 +728,11 @@ namespace A
 						StandardPack = false,
 						Tag = pack
 					};
-					using (List<HV>.Enumerator enumerator = this.cxu.NativeItems.GetEnumerator())
+					using (List<TileNode>.Enumerator enumerator = this.cxu.NativeItems.GetEnumerator())
 					{
 						while (enumerator.MoveNext())
 						{
-							HV node = enumerator.Current;
+							TileNode node = enumerator.Current;
 							// Each preset is copied and re-parented to the new folder so the
 							// pack's own preset keeps its ParentID.
 							PresetItem copy = (node.Tag as PresetItem).Clone();
@@ -893,7 +893,7 @@ namespace A
 			}
 		}
 
-		private void YY(object sender, HV node, Point location)
+		private void YY(object sender, TileNode node, Point location)
 		{
 			this.contextNode = node;
 			if (node.Tag is PresetItem)
@@ -932,7 +932,7 @@ namespace A
 					if (DialogResult.Yes == MessageBoxForm.UN(this, string.Format(MorphVOXPro.MyResources.MUST_PURCHASE, current.GetLocalizedName()), MorphVOXPro.MyResources.MUST_PURCHASE_TITLE, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation))
 					{
 						Image boardImage = null;
-						HV hV = this.FindPresetNode(current);
+						TileNode hV = this.FindPresetNode(current);
 						if (null != hV)
 						{
 							boardImage = hV.BoardImage;
@@ -1030,7 +1030,7 @@ namespace A
 			}
 		}
 
-		private void RY(HV source, HV target)
+		private void RY(TileNode source, TileNode target)
 		{
 			this.MoveGroup(source, target);
 		}

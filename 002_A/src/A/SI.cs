@@ -35,7 +35,7 @@ namespace A
             this.effectBoard.FocusOnSelectedItem();
         }
 
-        private bool OnEffectClick(object sender, HV node, bool play)
+        private bool OnEffectClick(object sender, TileNode node, bool play)
         {
             this.ShowEffectForm(node);
 
@@ -47,7 +47,7 @@ namespace A
         /// to the front; a different effect replaces it at the old position; the first window is
         /// centred on the console form.
         /// </summary>
-        private void ShowEffectForm(HV node)
+        private void ShowEffectForm(TileNode node)
         {
             Form qh1 = QB.Instance.MY(node);
 
@@ -118,7 +118,7 @@ namespace A
             this.effectForm = qh1;
         }
 
-        private bool OnEffectDoubleClick(object sender, HV node, bool play)
+        private bool OnEffectDoubleClick(object sender, TileNode node, bool play)
         {
             this.ShowEffectForm(node);
 
@@ -133,9 +133,9 @@ namespace A
         {
             bool found = false;
 
-            foreach (HV folder in this.effectBoard.NativeItems)
+            foreach (TileNode folder in this.effectBoard.NativeItems)
             {
-                foreach (HV item in folder.Nodes)
+                foreach (TileNode item in folder.Nodes)
                 {
                     if (item.Tag == tag)
                     {
@@ -167,7 +167,7 @@ namespace A
             return;
         }
 
-        private void OnEffectSelected(HV node)
+        private void OnEffectSelected(TileNode node)
         {
         }
 

@@ -731,12 +731,12 @@ namespace A
 		/// whose name contains the filter (all of them for an empty filter). Folders and sets with no such effect are
 		/// left out.
 		/// </summary>
-		public void FillBoard(List<HV> nodes, string filter)
+		public void FillBoard(List<TileNode> nodes, string filter)
 		{
 			nodes.Clear();
 			foreach (Folder folder in FolderRepository.Instance.GetGroup(FolderType.Sound).Folders)
 			{
-				HV top = new HV(null, folder.Name, true);
+				TileNode top = new TileNode(null, folder.Name, true);
 				top.Virtual = true;
 				top.Expanded = !folder.Minimized;
 				top.Tag = new SoundEffectPack(folder.Name, string.Empty, string.Empty) { PackId = folder.ProductID };
@@ -759,7 +759,7 @@ namespace A
 			}
 			foreach (SoundEffectPack set in this.sets)
 			{
-				HV top = new HV(null, set.GetLocalizedName(), true);
+				TileNode top = new TileNode(null, set.GetLocalizedName(), true);
 				top.DisplayName = set.GetLocalizedName();
 				top.Expanded = true;
 				top.Tag = set;
@@ -782,9 +782,9 @@ namespace A
 			return string.IsNullOrEmpty(filter) || effect.GetLocalizedName().IndexOf(filter, StringComparison.CurrentCultureIgnoreCase) >= 0;
 		}
 
-		private void AddEffectNode(HV parent, SoundEffect effect)
+		private void AddEffectNode(TileNode parent, SoundEffect effect)
 		{
-			HV node = new HV(parent, effect.GetLocalizedName(), false);
+			TileNode node = new TileNode(parent, effect.GetLocalizedName(), false);
 			node.Virtual = parent.Virtual;
 			node.Tag = effect;
 			Image image = this.GetImage(effect);

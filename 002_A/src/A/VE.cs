@@ -22,6 +22,6 @@ public enum MenuKind
 public delegate void PluginBypassSwitchHandler(System.Guid uniqueVSTID,
                  bool bypass);
 public delegate void ChangedHandler();
-public delegate void ItemPointHandler(object sender, HV item, System.Drawing.Point ptClient);
+public delegate void ItemPointHandler(object sender, TileNode item, System.Drawing.Point ptClient);
 public delegate void ProgressTextHandler(int progress, string text);
 }

@@ -767,7 +767,7 @@ namespace A
 	public partial class VoicePacksPage : System.Windows.Forms.UserControl, PI
 	{
 		JY owner;
-		HV selectedItem ;
+		TileNode selectedItem ;
 
 		private System.ComponentModel.IContainer components ;
 		private System.Windows.Forms.Label titleLabel ;
@@ -864,7 +864,7 @@ namespace A
 							extra.ProductID = ID ;
 							extra.DLURL = dm ;
 
-							HV item = new HV() ;
+							TileNode item = new TileNode() ;
 							item.Loaded = true ;
 							item.Name = mn ;
 							item.Expanded = true;
@@ -944,14 +944,14 @@ namespace A
 		}
 
 
-		private bool packList_ItemActivated(object sender, HV item, bool state)
+		private bool packList_ItemActivated(object sender, TileNode item, bool state)
 		{
 			SelectPack(item) ;
 			return true ;
 		}
 
 
-		private void SelectPack(HV item)
+		private void SelectPack(TileNode item)
 		{
 			// Disabled marks a pack that is not installed, so activating it offers a download
 			// instead of selecting it.
@@ -993,13 +993,13 @@ namespace A
 		}
 
 
-		private bool packList_ItemSelecting(object sender, HV item, bool state)
+		private bool packList_ItemSelecting(object sender, TileNode item, bool state)
 		{
 			return true ;
 		}
 
 
-		private void packList_ItemRightClick(object sender, HV item, Point location)
+		private void packList_ItemRightClick(object sender, TileNode item, Point location)
 		{
 			selectedItem = item ;
 			// Only pack items carry a ZU tag. Right-clicks on other items show no menu.

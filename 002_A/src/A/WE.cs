@@ -17,7 +17,7 @@ public delegate void EqualizerItemHandler(
 /// Same parameters as ItemActivateHandler; one method fits both, but the delegate types don't
 /// convert.
 /// </summary>
-public delegate bool ItemKeyHandler(object sender, HV item, bool keyEvent);
+public delegate bool ItemKeyHandler(object sender, TileNode item, bool keyEvent);
 
 public delegate int IntProvider();
 }

@@ -27,9 +27,9 @@ namespace A
         private JY player;
         private MC owner;
         private bool mouseDown;
-        private HV dragNode;
+        private TileNode dragNode;
         private bool organizeMode;
-        private HV selectedNode;
+        private TileNode selectedNode;
         private IContainer components;
         private Label headerLabel;
         private IV board;
@@ -160,12 +160,12 @@ namespace A
         /// Searches only one level below each root node, so a sound shown directly at root level is
         /// never found. Stops at the first id match, so duplicates in later folders are ignored.
         /// </summary>
-        private HV FindNode(BackgroundItem sound)
+        private TileNode FindNode(BackgroundItem sound)
         {
-            HV result = null;
-            foreach (HV node in this.board.NativeItems)
+            TileNode result = null;
+            foreach (TileNode node in this.board.NativeItems)
             {
-                foreach (HV child in node.Nodes)
+                foreach (TileNode child in node.Nodes)
                 {
                     BackgroundItem nk = child.Tag as BackgroundItem;
                     if (nk != null)
@@ -188,7 +188,7 @@ namespace A
         /// A click always reports handled. Loaded sounds that pass the licence check become active;
         /// unloaded ones open the purchase dialog, except in organize mode.
         /// </summary>
-        private bool OnBoardItemClick(object sender, HV node, bool play)
+        private bool OnBoardItemClick(object sender, TileNode node, bool play)
         {
             bool result = true;
 
@@ -276,7 +276,7 @@ namespace A
             return bSuccess;
         }
 
-        private bool OnBoardItemDoubleClick(object sender, HV node, bool play)
+        private bool OnBoardItemDoubleClick(object sender, TileNode node, bool play)
         {
             this.ShowItemViewer(node.Tag as BackgroundItem, node.BoardImage);
 
@@ -415,7 +415,7 @@ namespace A
             // starts a preview of the selected node, false stops it.
             if (this.previewButton.Checked == true)
             {
-                HV selected = this.selectedNode;
+                TileNode selected = this.selectedNode;
                 if (selected != null && selected.Tag != null)
                 {
                     BackgroundItem nk = selected.Tag as BackgroundItem;
@@ -555,7 +555,7 @@ namespace A
             this.previewButton.Checked = false;
         }
 
-        private void OnBoardItemRightClick(object sender, HV node, Point location)
+        private void OnBoardItemRightClick(object sender, TileNode node, Point location)
         {
             this.selectedNode = node;
             if (node.Tag is BackgroundItem)
@@ -705,7 +705,7 @@ namespace A
         /// </summary>
         private void OnBoardMouseMove(object sender, MouseEventArgs e)
         {
-            HV tn = this.board.GetItemByPosition(e.X, e.Y);
+            TileNode tn = this.board.GetItemByPosition(e.X, e.Y);
             if (tn != null)
             {
                 if (this.mouseDown)
@@ -755,14 +755,14 @@ namespace A
         private void OnBoardDragDrop(object sender, DragEventArgs e)
         {
             //1. Retrieve the value from the DragEvetArgs
-            HV data = (HV)e.Data.GetData(typeof(HV));
+            TileNode data = (TileNode)e.Data.GetData(typeof(TileNode));
 
             //2. Convert the Screen co-ordinate to client co-ordinate
             Point point = new Point(e.X, e.Y);
             Point clientpoint = this.board.PointToClient(point);
 
             // see what node we hit here
-            List<HV> nodes = this.board.AroundItem(clientpoint.X, clientpoint.Y);
+            List<TileNode> nodes = this.board.AroundItem(clientpoint.X, clientpoint.Y);
             if (nodes.Count > 0)
             {
                 // don't allow dropping onto the dummy root node created in the backgroundsound class
@@ -781,7 +781,7 @@ namespace A
                 // if two were selected and one of them is a folder or virtual board install this move here. otherwise, reject it.
                 if (nodes.Count > 1 && (fxFolder1 | fxFolder2))
                 {
-                    HV target = nodes[1];
+                    TileNode target = nodes[1];
                     // A second node with no parent is a root, so the first node is used as the
                     // anchor.
                     if (target.Parent == null)
@@ -795,7 +795,7 @@ namespace A
             }
             else
             {
-                HV t = null;
+                TileNode t = null;
                 t = this.board.GetItemByArea(clientpoint.X, clientpoint.Y);
                 if (t != null)
                 {
@@ -804,7 +804,7 @@ namespace A
                         // for now, only allow dropping fx into unexpanded folders.
                         if (t.Nodes.Count > 0)
                         {
-                            HV last = t.Nodes.Last();
+                            TileNode last = t.Nodes.Last();
                             MoveNode(data, last, true, false);
                         }
                     }
@@ -816,10 +816,10 @@ namespace A
         /// Moves are allowed only within one folder, or into a virtual folder the item is not
         /// already in. Afterwards both folders' config items are rebuilt in board order.
         /// </summary>
-        private void MoveNode(HV node, HV targetNode, bool firstIsFolder, bool secondIsFolder) // node = sample; targetNode = target.
+        private void MoveNode(TileNode node, TileNode targetNode, bool firstIsFolder, bool secondIsFolder) // node = sample; targetNode = target.
         {
-            HV source = node.Parent;
-            HV target = targetNode.Parent;
+            TileNode source = node.Parent;
+            TileNode target = targetNode.Parent;
 
             // get groupe bgsFolders from the config file corresponding to results from the board
             FolderGroup bgsFolders = FolderRepository.Instance.GetGroup(FolderType.Background);
@@ -828,7 +828,7 @@ namespace A
             {
                 // check for existence in folder. if this result already installed, ignore the move.
                 bool exists = false;
-                List<HV>.Enumerator h;
+                List<TileNode>.Enumerator h;
                 if (target != source)
                 {
                     h = target.Nodes.GetEnumerator();
@@ -869,8 +869,8 @@ namespace A
                     this.board.OnIndexChange();
 
                     // rebuild both folders
-                    HV parentF1 = node.Parent;
-                    HV parentF2 = targetNode.Parent;
+                    TileNode parentF1 = node.Parent;
+                    TileNode parentF2 = targetNode.Parent;
 
                     BackgroundCategory f1 = parentF1.Tag as BackgroundCategory;
                     Folder folder1 = bgsFolders.GetFolder(f1.Name);
@@ -881,7 +881,7 @@ namespace A
                         IEnumerator en = parentF1.Nodes.GetEnumerator();
                         while (en.MoveNext())
                         {
-                            HV item = en.Current as HV;
+                            TileNode item = en.Current as TileNode;
                             BackgroundItem tag = item.Tag as BackgroundItem;
                             FolderItem bgsb = new FolderItem(item.Name, string.Empty, tag.ID, folder1.ProductID);
                             bgsb.Tag = tag;
@@ -898,7 +898,7 @@ namespace A
                         IEnumerator en = parentF2.Nodes.GetEnumerator();
                         while (en.MoveNext())
                         {
-                            HV item = en.Current as HV;
+                            TileNode item = en.Current as TileNode;
                             BackgroundItem tag = item.Tag as BackgroundItem;
                             FolderItem bgsb = new FolderItem(item.Name, string.Empty, tag.ID, folder2.ProductID);
                             bgsb.Tag = tag;
@@ -913,7 +913,7 @@ namespace A
         /// A drop on a non-product node is moved up to its parent, so folders are placed only among
         /// root nodes.
         /// </summary>
-        private void MoveFolder(HV node, HV targetNode)
+        private void MoveFolder(TileNode node, TileNode targetNode)
         {
             // don't allow dropping onto the dummy root node created in the backgroundsound class
             if (targetNode.IsProduct == false)
@@ -936,7 +936,7 @@ namespace A
 
             // now clean up the config file by recrecreating the items in it in the sequence from the board
             List<Folder> items = new List<Folder>();
-            foreach (HV root in this.board.NativeItems)
+            foreach (TileNode root in this.board.NativeItems)
             {
                 BackgroundCategory rootData = root.Tag as BackgroundCategory;
                 foreach (Folder found in bgsFolders.Folders)
@@ -957,14 +957,14 @@ namespace A
         /// Deleting the last sound in a user folder removes that folder as well. Deleting a root
         /// folder removes its board node and its config entry.
         /// </summary>
-        private void OnBoardItemDelete(object sender, HV node)
+        private void OnBoardItemDelete(object sender, TileNode node)
         {
             if (node.Virtual == true)
             {
                 // folders and boards are both virtual
                 string message = MorphVOXPro.MyResources.DELETE_FOLDER;
 
-                HV folder = node.Parent;
+                TileNode folder = node.Parent;
                 if (folder != null)
                 {
                     // then we are deleting a fx sample from a user folder
@@ -1058,14 +1058,14 @@ namespace A
         private void OnNewFolderDragDrop(object sender, DragEventArgs e)
         {
             //1. Retrieve the value from the DragEvetArgs
-            HV data = (HV)e.Data.GetData(typeof(HV));
+            TileNode data = (TileNode)e.Data.GetData(typeof(TileNode));
 
             if (data != null)
             {
                 if (data.IsProduct == false)
                 {
                     // all folders get the same createbyfile and created values on purpose.
-                    HV item = new HV(null, data.Name, false);
+                    TileNode item = new TileNode(null, data.Name, false);
                     item.DisplayName = data.DisplayName;
                     item.BoardImage = data.BoardImage;
                     item.Loaded = data.Loaded;
@@ -1082,7 +1082,7 @@ namespace A
             }
         }
 
-        private void OnNewFolderItemDelete(object sender, HV node)
+        private void OnNewFolderItemDelete(object sender, TileNode node)
         {
             bool r1 = this.newFolderBoard.NativeItems.Remove(node);
             this.newFolderBoard.RecalcMaxWidth();
@@ -1113,7 +1113,7 @@ namespace A
             {
                 // first, ensure we have a name
                 bool exists = false;
-                foreach (HV oneFolder in this.board.NativeItems)
+                foreach (TileNode oneFolder in this.board.NativeItems)
                 {
                     if (oneFolder.Name.ToLower() == folderNameTextBox.Text.ToLower())// not case sensitive
                         exists = true;
@@ -1141,7 +1141,7 @@ namespace A
                     folder.StandardPack = false;
                     folder.Tag = item;
 
-                    foreach (HV file in newFolderBoard.NativeItems)
+                    foreach (TileNode file in newFolderBoard.NativeItems)
                     {
                         // Each sound is copied before its ParentID is set, so the original cached
                         // entry keeps its own parent.
@@ -1264,7 +1264,7 @@ namespace A
             }
         }
 
-        private void OnFolderMoved(HV node, HV targetNode)
+        private void OnFolderMoved(TileNode node, TileNode targetNode)
         {
             this.MoveFolder(node, targetNode);
         }

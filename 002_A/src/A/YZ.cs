@@ -8,7 +8,7 @@ namespace A
     /// Tree node for menu and list entries. Parent and Nodes are not linked here: adding to Nodes
     /// does not set the child's Parent.
     /// </summary>
-    public class HV
+    public class TileNode
     {
         string name;
 
@@ -60,9 +60,9 @@ namespace A
         /// Nodes starts as an empty list under both constructors. It is null only if assigned null,
         /// and then NodeCount throws.
         /// </summary>
-        List<HV> nodes = new List<HV>();
+        List<TileNode> nodes = new List<TileNode>();
 
-        public List<HV> Nodes
+        public List<TileNode> Nodes
         {
             get { return nodes; }
             set { nodes = value; }
@@ -75,9 +75,9 @@ namespace A
         {
             get { return this.Nodes.Count; }
         }
-        HV parent;
+        TileNode parent;
 
-        public HV Parent
+        public TileNode Parent
         {
             get { return parent; }
             set { parent = value; }
@@ -197,9 +197,9 @@ namespace A
         /// Defaults apply only to this constructor: expanded, not selected, empty rectangle until
         /// assigned.
         /// </summary>
-        public HV()
+        public TileNode()
         {
-            this.Nodes = new List<HV>();
+            this.Nodes = new List<TileNode>();
             this.Tag = KD.UN(7016);
             this.HighlightType = NodeHighlightType.UN;
             this.ItemRectangle = System.Drawing.Rectangle.Empty;
@@ -211,7 +211,7 @@ namespace A
         /// Tag, HighlightType and Expanded are not set here. They keep field defaults (null,
         /// default value, false), so nodes from this constructor start collapsed.
         /// </summary>
-        public HV(HV parent, string name, bool product)
+        public TileNode(TileNode parent, string name, bool product)
         {
             this.Parent = parent;
             this.Name = name;
