@@ -7,7 +7,7 @@ using ZalriDor.MorphGlue;
 
 namespace A
 {
-    public class IB : Form
+    public class LoFoldForm : Form
     {
         private PostEffect postEffect;
 
@@ -15,7 +15,7 @@ namespace A
         /// Other effects' state changes also arrive here, so only those for this dialog's effect
         /// type update the checkbox.
         /// </summary>
-        public IB(ZalriDor.MorphGlue.PostEffect pe)
+        public LoFoldForm(ZalriDor.MorphGlue.PostEffect pe)
         {
         	this.InitializeComponent();
         	this.postEffect = pe;
@@ -118,7 +118,7 @@ namespace A
         private void InitializeComponent()
         {
             this.components = new Container();
-            ComponentResourceManager resources = new ComponentResourceManager(typeof(IB));
+            ComponentResourceManager resources = new ComponentResourceManager(typeof(LoFoldForm));
             this.label1 = new Label();
             this.label2 = new Label();
             this.pictureBox = new PictureBox();

@@ -185,7 +185,7 @@ namespace A {
                         case EffectType.SPEED: return new FXAlienController(pe);
 
                         case EffectType.DAMPENER: return new RB(pe);
-                        case EffectType.LO_FOLD: return new IB(pe);
+                        case EffectType.LO_FOLD: return new LoFoldForm(pe);
                         case EffectType.VOX_ROBOTICS: return new YV(pe);
                         case EffectType.CHIP_OUT: return new OB(pe);
                         case EffectType.CHIP_OUTRO: return new OB(pe);
