@@ -527,7 +527,7 @@ namespace A
         private FftTransform _fft;
         private double[] _window;
         private OI _pitchDetector;
-        private II _autoCorrelator;
+        private BitstreamAutocorrelator _autoCorrelator;
         private SG _frequencyStats;
         private PitchTracker _pitchTracker;
         private List<double> _pitchHistory = new List<double>();
@@ -698,7 +698,7 @@ namespace A
             this._window = new double[WG.BlockSize * 4];
             Array.Clear(this._window, 0, this._window.Length);
             this._pitchDetector = new OI(44100, 50.0, 1024);
-            this._autoCorrelator = new II(44100);
+            this._autoCorrelator = new BitstreamAutocorrelator(44100);
             int blockBytes = WG.BlockSize * WG.Channels * (WG.BitsPerSample / 8);
             this.FFT2DHolder = new FftAnalysis(44100, blockBytes, WG.FrequencyResolution);
             this._pitchTracker = new PitchTracker();

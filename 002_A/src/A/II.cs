@@ -7,7 +7,7 @@ namespace A
     /// Pitch detector that packs samples into sign bits and finds the period as the lag with the
     /// fewest differing bits, using XOR and a bit count.
     /// </summary>
-    public class II
+    public class BitstreamAutocorrelator
     {
 
         /// <summary>
@@ -34,7 +34,7 @@ namespace A
 
         List<double> samples = new List<double>();
 
-        public II(int sampleRate)
+        public BitstreamAutocorrelator(int sampleRate)
         {
             this.sampleRate = sampleRate;
             // Longest and shortest lag in samples; at 44100 Hz these are 882 and 8.82.
