@@ -317,7 +317,7 @@ namespace VoiceChanger.Tests
 
                 MainWindow.Call(page, "MatchVoice");
 
-                Assert.Equal(1.0m, Math.Round(MainWindow.Field<IP>(page, "pitchInput").Value, 1));
+                Assert.Equal(1.0m, Math.Round(MainWindow.Field<BorderedNumberBox>(page, "pitchInput").Value, 1));
                 Assert.False(preset.DirtyFlag);
             }
         }

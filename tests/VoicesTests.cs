@@ -157,7 +157,7 @@ namespace VoiceChanger.Tests
                     form.Controls.Add(page);
                     form.Show();
                     Application.DoEvents();
-                    IP pitch = MainWindow.All<IP>(page).First();
+                    BorderedNumberBox pitch = MainWindow.All<BorderedNumberBox>(page).First();
                     pitch.Value = 1m;   // one octave up
                     Assert.Equal(2f, sent, 3);
                     Assert.True(PresetContainer.Instance.IsChanged);

@@ -83,9 +83,9 @@ namespace A
 		private ZP imageButton5;
 		private ZP imageButton6;
 		private ZP imageButton7;
-		private IP pitchInput;
-		private IP timbreInput;
-		private IP strengthInput;
+		private BorderedNumberBox pitchInput;
+		private BorderedNumberBox timbreInput;
+		private BorderedNumberBox strengthInput;
 		private DropDownComboBox visualizerCombo;
 		private DropDownComboBox modeCombo;
 

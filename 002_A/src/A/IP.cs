@@ -4,14 +4,14 @@ using System.Windows.Forms;
 
 namespace A
 {
-	public class IP : NumericUpDown
+	public class BorderedNumberBox : NumericUpDown
 	{
 		// Members
 		private System.ComponentModel.IContainer components = null;
 		private Color m_borderColor;
 
 		// Constructor
-		public IP() : base()
+		public BorderedNumberBox() : base()
 		{
 			m_borderColor=Color.DarkGray;
 			InitializeComponent();

@@ -27,13 +27,13 @@ namespace A
             this.adjustPanel = new System.Windows.Forms.Panel();
             this.pitchLabel = new System.Windows.Forms.Label();
             this.pitchSlider = new JK();
-            this.pitchInput = new IP();
+            this.pitchInput = new BorderedNumberBox();
             this.timbreLabel = new System.Windows.Forms.Label();
             this.timbreSlider = new JK();
-            this.timbreInput = new IP();
+            this.timbreInput = new BorderedNumberBox();
             this.strengthLabel = new System.Windows.Forms.Label();
             this.strengthSlider = new JK();
-            this.strengthInput = new IP();
+            this.strengthInput = new BorderedNumberBox();
             this.matchButton = new ZP();
             this.createVoiceButton = new ZP();
             this.debugButton = new System.Windows.Forms.Button();

@@ -69,9 +69,9 @@ namespace A
         private JK strengthSlider;
         private JK timbreSlider;
         private ZP createVoiceButton;
-        private IP pitchInput;
-        private IP timbreInput;
-        private IP strengthInput;
+        private BorderedNumberBox pitchInput;
+        private BorderedNumberBox timbreInput;
+        private BorderedNumberBox strengthInput;
         private OpenFileDialog openFileDialog;
         private System.Windows.Forms.Timer recordTimer;
         private DropDownComboBox presetList;
