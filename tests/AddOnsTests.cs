@@ -125,7 +125,7 @@ namespace VoiceChanger.Tests
             WriteTone(wav);
             var engine = new JY();
             var alarms = new ArrayList { new AlarmInfo { UseElapsed = true, TimeValue = new DateTime(2000, 1, 1), FilePath = wav } };
-            using (var dialog = new IQ())
+            using (var dialog = new AlarmsDialog())
             {
                 dialog.PlaybackStream = engine;
                 dialog.Alarms = alarms;
@@ -147,7 +147,7 @@ namespace VoiceChanger.Tests
         public void AnAlarmUncheckedInTheAlarmsDialogIsNoLongerActive()
         {
             var alarms = new ArrayList { SpokenAlarm("off", true, new DateTime(2000, 1, 1)) };
-            using (var dialog = new IQ())
+            using (var dialog = new AlarmsDialog())
             {
                 dialog.Alarms = alarms;
                 dialog.Show();

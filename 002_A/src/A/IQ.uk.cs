@@ -12,7 +12,7 @@ namespace A
 	/// Dialog for editing the alarm list; changes reach the list passed in through Alarms only when
 	/// OK is pressed.
 	/// </summary>
-	public class IQ : Form
+	public class AlarmsDialog : Form
 	{
 		private ArrayList _alarms;
 
@@ -50,7 +50,7 @@ namespace A
 		private System.Windows.Forms.MenuItem _deleteMenu;
 		private System.ComponentModel.Container components = null;
 
-	    public IQ()
+	    public AlarmsDialog()
 		{
 			InitializeComponent();
 
@@ -130,7 +130,7 @@ namespace A
 		/// </summary>
 		private void InitializeComponent()
 		{
-			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(IQ));
+			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(AlarmsDialog));
 			this._ok = new System.Windows.Forms.Button();
 			this._elapsedRadio = new System.Windows.Forms.RadioButton();
 			this._phraseRadio = new System.Windows.Forms.RadioButton();

@@ -826,7 +826,7 @@ namespace A
 
 		public void UP()
 		{
-			IQ dialog = new IQ();
+			AlarmsDialog dialog = new AlarmsDialog();
 			dialog.PlaybackStream = this.tk;
 			dialog.Alarms = AlarmScheduler.Instance.Alarms;
 			if (dialog.ShowDialog(this) == DialogResult.OK)
