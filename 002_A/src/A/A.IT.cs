@@ -9,7 +9,7 @@ namespace A
     /// <summary>
     /// General Special Recording prefs
     /// </summary>
-    public class IT : System.Windows.Forms.UserControl, IPrefUI
+    public class PrefsRecordingFolderControl : System.Windows.Forms.UserControl, IPrefUI
     {
         private System.Windows.Forms.GroupBox _mhUTGroupBoxSPDefault;
         private System.Windows.Forms.Label label14;
@@ -19,7 +19,7 @@ namespace A
         private System.Windows.Forms.FolderBrowserDialog _mhFolderBrowserDialog;
         private System.ComponentModel.Container components = null;
 
-        public IT()
+        public PrefsRecordingFolderControl()
         {
             InitializeComponent();
         }
@@ -40,7 +40,7 @@ namespace A
         /// </summary>
         private void InitializeComponent()
 		{
-			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(IT));
+			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(PrefsRecordingFolderControl));
 			this._mhUTGroupBoxSPDefault = new System.Windows.Forms.GroupBox();
 			this._mhIUBrowse = new System.Windows.Forms.Button();
 			this._mhIUTextBoxSPDefaultDir = new System.Windows.Forms.TextBox();
