@@ -56,7 +56,7 @@ namespace VoiceChanger.Tests
             Assert.Equal(EffectType.FLANGE, read.Effects.Single().EffectsType);
             Assert.StartsWith(PresetContainer.Instance.GetPresetFolder(PresetContainer.FolderLocation.UserAppData, false), read.PresetFile);
 
-            var tree = new IV();
+            var tree = new TileView();
             PresetContainer.Instance.FillTree(tree, "");
             TileNode user = tree.NativeItems.Single(n => n.Tag is LicensingProduct p && p.ProductID == -1);
             Assert.Equal(new[] { giant, robot }, user.Nodes.Select(n => ((PresetItem)n.Tag).PresetID).OrderBy(g => g == robot));
@@ -97,7 +97,7 @@ namespace VoiceChanger.Tests
             MainWindow.Run(user, form =>
             {
                 MainWindow.Field<ToolStripItem>(form, "xo").PerformClick();
-                IV tree = MainWindow.Field<IV>(form.Controls.Find(SJ.MY(8002), true)[0], "cxt");
+                TileView tree = MainWindow.Field<TileView>(form.Controls.Find(SJ.MY(8002), true)[0], "cxt");
                 TileNode tile = tree.NativeItems.SelectMany(g => g.Nodes).Single(n => n.Name == "Wizard Voice");
                 Assert.True(tile.Parent.Expanded);
                 Assert.Equal(tile.Parent.Name, tile.Parent.DisplayName);
@@ -173,7 +173,7 @@ namespace VoiceChanger.Tests
         public void VoxCancelAndVoxIsolateStayExclusive()
         {
             var engine = new JY();
-            var board = new IV();
+            var board = new TileView();
             QB.Instance.FillBoard(board, engine, "");
             foreach (EffectType t in new[] { EffectType.VOX_CANCEL, EffectType.VOX_ISOLATE })
             {
@@ -194,7 +194,7 @@ namespace VoiceChanger.Tests
         [Fact]
         public void EachEffectOnTheBoardOpensItsEditorShowingItsSettings()
         {
-            var board = new IV();
+            var board = new TileView();
             QB.Instance.FillBoard(board, new JY(), "");
             PostEffect chorus = AppPreferences.Instance.GetPostEffect(EffectType.Chorus);
             chorus.DelayTime = 0.1f;

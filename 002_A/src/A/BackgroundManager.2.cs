@@ -215,7 +215,7 @@ namespace A
         /// each holding the backgrounds whose name contains the filter (all of them for an empty filter). Categories
         /// and folders with no matching background are left out.
         /// </summary>
-        public void FillTree(IV board, string filter)
+        public void FillTree(TileView board, string filter)
         {
             board.NativeItems.Clear();
             foreach (BackgroundCategory category in this.categories)

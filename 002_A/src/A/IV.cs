@@ -8,7 +8,7 @@ using System.Windows.Forms;
 
 namespace A
 {
-    public class IV : Control
+    public class TileView : Control
     {
         public event ItemKeyHandler ItemDoubleClick;
         public event ItemActivateHandler ItemKeyEnter;
@@ -357,7 +357,7 @@ namespace A
         /// Every Brush and Pen setter builds a new object from the stored colour, so colours can be
         /// changed at run time.
         /// </summary>
-        public IV()
+        public TileView()
         {
             this.productFont = new Font(SystemFonts.DefaultFont.FontFamily, 9);
             this.itemFont = new Font(SystemFonts.DefaultFont.FontFamily, 15.25f);
@@ -1817,7 +1817,7 @@ namespace A
                     // Resource names are formed by prefixing the file name with SB.SB.TitleName. A
                     // missing resource leaves the image null, and the load is retried on the next
                     // paint.
-                    System.IO.Stream stream10 = ass.GetManifestResourceStream(typeof(IV).Namespace + "." + file10);
+                    System.IO.Stream stream10 = ass.GetManifestResourceStream(typeof(TileView).Namespace + "." + file10);
                     if (stream10 != null)
                     {
                         upArrowImage = Image.FromStream(stream10);
@@ -1825,7 +1825,7 @@ namespace A
                     }
 
                     file10 = "DownArrowEnabled.png";
-                    stream10 = ass.GetManifestResourceStream(typeof(IV).Namespace + "." + file10);
+                    stream10 = ass.GetManifestResourceStream(typeof(TileView).Namespace + "." + file10);
                     if (stream10 != null)
                     {
                         downArrowImage = Image.FromStream(stream10);

@@ -545,7 +545,7 @@ namespace A {
 			EventHub.Instance.RaiseFE();
 		}
 
-		TileNode AddLibraryNode(IV tree, LicensingProduct library) {
+		TileNode AddLibraryNode(TileView tree, LicensingProduct library) {
 			TileNode re = null;
 			bool found = false;
 
@@ -563,7 +563,7 @@ namespace A {
 			}
 			return re;
 		}
-		void AddPresetNode(IV tree, PresetItem preset) {
+		void AddPresetNode(TileView tree, PresetItem preset) {
 			TileNode libraryNode = null;
 			foreach(TileNode node in tree.NativeItems) {
 				if(node.Tag is LicensingProduct) {
@@ -596,7 +596,7 @@ namespace A {
 		/// Fills the tree with a node per library and the presets whose name holds the filter, then
 		/// the user's own folders of the voice group.
 		/// </summary>
-		public void FillTree(IV tree, string filter) {
+		public void FillTree(TileView tree, string filter) {
 			tree.Clear();
 			List<LicensingProduct> libraries = new List<LicensingProduct>();
 			foreach(PresetItem preset in presets.Presets) {
@@ -645,7 +645,7 @@ namespace A {
 			}
 		}
 
-		public void ShowPresetNode(IV tree, PresetItem preset) {
+		public void ShowPresetNode(TileView tree, PresetItem preset) {
 			TileNode node = FindPresetNode(tree, preset);
 			if(node != null) {
 				tree.HighlightSelected(node);
@@ -653,7 +653,7 @@ namespace A {
 			}
 		}
 
-		private TileNode FindPresetNode(IV tree, PresetItem preset) {
+		private TileNode FindPresetNode(TileView tree, PresetItem preset) {
 			TileNode re = null;
 			foreach(TileNode libraryNode in tree.NativeItems) {
 				LicensingProduct library = libraryNode.Tag as LicensingProduct;
@@ -682,7 +682,7 @@ namespace A {
 			return re;
 		}
 
-		public void UpdatePresetIcons(IV tree) {
+		public void UpdatePresetIcons(TileView tree) {
 			foreach(TileNode libraryNode in tree.NativeItems) {
 				foreach(TileNode presetNode in libraryNode.Nodes) {
 					PresetItem preset = presetNode.Tag as PresetItem;
@@ -693,7 +693,7 @@ namespace A {
 			}
 		}
 
-		public void UpdatePresetIcon(IV tree, PresetItem preset) {
+		public void UpdatePresetIcon(TileView tree, PresetItem preset) {
 			TileNode node = FindPresetNode(tree, preset);
 			if(node != null) {
 				Assembly assembly = Assembly.GetEntryAssembly();

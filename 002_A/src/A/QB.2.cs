@@ -11,7 +11,7 @@ namespace A {
     /// </summary>
     public class QB {
         // Globals
-        private A.IV treeview;
+        private A.TileView treeview;
         private JY Helper;
 
         // Statics
@@ -197,7 +197,7 @@ namespace A {
         }
 
         // Fill the effects board: one group with a node per effect, tagged with its EffectType
-        public void FillBoard(A.IV board, JY helper, string filter) {
+        public void FillBoard(A.TileView board, JY helper, string filter) {
             treeview = board;
             Helper = helper;
             board.Clear();

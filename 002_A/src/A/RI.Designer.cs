@@ -15,8 +15,8 @@ namespace A
 			this.cxq = new Label();
 			this.cxr = new TextBox();
 			this.cxs = new Label();
-			this.cxt = new IV();
-			this.cxu = new IV();
+			this.cxt = new TileView();
+			this.cxu = new TileView();
 			this.cxv = new Panel();
 			this.cxw = new TextBox();
 			this.cxx = new Label();

@@ -37,9 +37,9 @@ namespace A
 
 		private Label cxs;
 
-		private IV cxt;
+		private TileView cxt;
 
-		private IV cxu;
+		private TileView cxu;
 
 		private Panel cxv;
 

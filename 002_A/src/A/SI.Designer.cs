@@ -15,7 +15,7 @@ namespace A
             this.searchLabel = new Label();
             this.searchFrame = new RT();
             this.searchTextBox = new TextBox();
-            this.effectBoard = new IV();
+            this.effectBoard = new TileView();
             this.SuspendLayout();
             this.headerLabel.ForeColor = Color.Silver;
             this.headerLabel.Location = new Point(10, 8);

@@ -12,7 +12,7 @@ namespace A
         private Form effectForm;
         private IContainer components;
         private Label headerLabel;
-        private IV effectBoard;
+        private TileView effectBoard;
         private Label searchLabel;
         private RT searchFrame;
         private TextBox searchTextBox;

@@ -93,7 +93,7 @@ namespace A
 			this.SuspendLayout();
 			this.titleLabel = new Label { Location = new Point(8, 8), AutoSize = true };
 			this.infoLabel = new Label { Location = new Point(8, 28), AutoSize = true };
-			this.packList = new IV { Location = new Point(8, 52), Size = new Size(460, 320) };
+			this.packList = new TileView { Location = new Point(8, 52), Size = new Size(460, 320) };
 			this.selectMenuItem = new ToolStripMenuItem("Select");
 			this.menuSeparator = new ToolStripSeparator();
 			this.deleteMenuItem = new ToolStripMenuItem(MorphVOXPro.MyResources.DELETE);

@@ -771,7 +771,7 @@ namespace A
 
 		private System.ComponentModel.IContainer components ;
 		private System.Windows.Forms.Label titleLabel ;
-		private IV packList;
+		private TileView packList;
 		private System.Windows.Forms.ContextMenuStrip itemMenu;
 		private System.Windows.Forms.ToolStripMenuItem selectMenuItem;
 		private System.Windows.Forms.ToolStripSeparator menuSeparator;

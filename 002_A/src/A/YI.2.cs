@@ -32,7 +32,7 @@ namespace A
         private TileNode selectedNode;
         private IContainer components;
         private Label headerLabel;
-        private IV board;
+        private TileView board;
         private Label infoLabel;
         private JK volumeSlider;
         private Label detailLabel;
@@ -44,7 +44,7 @@ namespace A
         private ToolStripMenuItem viewMenuItem;
         private Panel newFolderPanel;
         private Label folderNameLabel;
-        private IV newFolderBoard;
+        private TileView newFolderBoard;
         private ZP manageButton;
         private ZP previewButton;
         private ZP playButton;

@@ -17,7 +17,7 @@ namespace A
 			this.searchFrame = new RT { Location = new Point(80, 50), Size = new Size(200, 24) };
 			this.searchTextBox = new TextBox { Location = new Point(4, 3), Size = new Size(192, 18), BorderStyle = BorderStyle.None };
 			this.searchFrame.Controls.Add(this.searchTextBox);
-			this.board = new IV { Location = new Point(8, 80), Size = new Size(300, 300), AllowDrop = true };
+			this.board = new TileView { Location = new Point(8, 80), Size = new Size(300, 300), AllowDrop = true };
 			this.titleDisplay = new TT { Location = new Point(320, 80), Size = new Size(220, 24) };
 			this.infoLabel = new Label { Location = new Point(320, 110), Size = new Size(220, 60) };
 			this.detailLabel = new Label { Location = new Point(320, 176), Size = new Size(220, 40) };
@@ -32,7 +32,7 @@ namespace A
 			this.folderNameFrame = new RT { Location = new Point(0, 18), Size = new Size(220, 24) };
 			this.folderNameTextBox = new TextBox { Location = new Point(4, 3), Size = new Size(212, 18), BorderStyle = BorderStyle.None };
 			this.folderNameFrame.Controls.Add(this.folderNameTextBox);
-			this.newFolderBoard = new IV { Location = new Point(0, 46), Size = new Size(220, 74), AllowDrop = true };
+			this.newFolderBoard = new TileView { Location = new Point(0, 46), Size = new Size(220, 74), AllowDrop = true };
 			this.newFolderPanel.Controls.AddRange(new Control[] { this.folderNameLabel, this.folderNameFrame, this.newFolderBoard });
 			this.previewTimer = new Timer(this.components) { Interval = 10000 };
 			this.viewMenuItem = new ToolStripMenuItem("View");
