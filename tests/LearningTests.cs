@@ -397,7 +397,7 @@ namespace VoiceChanger.Tests
                     // The dialog's own buttons: Record once, then Close when the analysis shows it.
                     foreach (Form form in new List<Form>(Application.OpenForms.Cast()))
                     {
-                        if (!(form is JI)) continue;
+                        if (!(form is CalibrationDialog)) continue;
                         Button close = (Button)form.Controls.Find(SJ.MY(7599), false)[0];
                         if (close.Visible) close.PerformClick();
                         else if (!started) ((Button)form.Controls.Find(SJ.MY(76392), false)[0]).PerformClick();

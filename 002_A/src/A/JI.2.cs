@@ -10,7 +10,7 @@ namespace A
     /// Dialog that records about three seconds from the microphone through the engine, shows the
     /// level every 250 ms, and then analyses the file on a worker thread.
     /// </summary>
-    public class JI : System.Windows.Forms.Form
+    public class CalibrationDialog : System.Windows.Forms.Form
     {
 
 
@@ -39,7 +39,7 @@ namespace A
 
         int elapsedMs;
 
-        public JI(JY engine, int sampleRate)
+        public CalibrationDialog(JY engine, int sampleRate)
         {
             this.InitializeComponent();
 
@@ -295,7 +295,7 @@ namespace A
             if (this.InvokeRequired)
             {
                 Delegate
-                callback = new JI.ResultsCallback(this.ShowResults);
+                callback = new CalibrationDialog.ResultsCallback(this.ShowResults);
 
                 this.Invoke(callback,
                    new object[] { results, message });
@@ -342,7 +342,7 @@ namespace A
             System.ComponentModel.ComponentResourceManager
                 resources =
            new System.ComponentModel.ComponentResourceManager(
-               typeof(JI));
+               typeof(CalibrationDialog));
 
 
 

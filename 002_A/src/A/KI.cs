@@ -851,7 +851,7 @@ public partial class KI : UserControl, PI
 		{
 			EventHub.Instance.RaiseXN(this, false, -1);
 		}
-		JI calibrationDialog = new JI(engine, 44100);
+		CalibrationDialog calibrationDialog = new CalibrationDialog(engine, 44100);
 		calibrationDialog.ShowDialog(this);
 		KG results = calibrationDialog.Results;
 		if (results != null)
