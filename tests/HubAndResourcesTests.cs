@@ -139,7 +139,7 @@ namespace VoiceChanger.Tests
                 object engine = MainWindow.Field<object>(MainWindow.Field<JY>(form, "tk"), "morph");
                 float[] before = (float[])engine.GetType().GetField("InputCurve").GetValue(engine);
 
-                MainWindow.Call(MainWindow.Field<JK>(page, "band30Slider"), "StepUp");
+                MainWindow.Call(MainWindow.Field<SkinnedSlider>(page, "band30Slider"), "StepUp");
                 float[] moved = (float[])engine.GetType().GetField("InputCurve").GetValue(engine);
                 Assert.NotSame(before, moved);
 

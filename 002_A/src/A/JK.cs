@@ -12,7 +12,7 @@ using System.Windows.Forms;
 
 namespace A
 {	
-	public class JK : System.Windows.Forms.Control
+	public class SkinnedSlider : System.Windows.Forms.Control
 	{  
 		#region Instanced Variables 
 		private Image trackImage;
@@ -39,7 +39,7 @@ namespace A
 		#endregion 
 
 		#region ConstructionAndDestruction
-		public JK()
+		public SkinnedSlider()
 		{
 			//This call is required by the Windows.Forms Designer.
 			InitializeComponent();
@@ -717,9 +717,9 @@ namespace A
 
         public class SliderAccessibleObject : System.Windows.Forms.Control.ControlAccessibleObject
 		{
-			private JK rotaryKnob;
+			private SkinnedSlider rotaryKnob;
 
-			public SliderAccessibleObject( JK theRotaryKnob ) : base( theRotaryKnob ) 
+			public SliderAccessibleObject( SkinnedSlider theRotaryKnob ) : base( theRotaryKnob ) 
 			{
 				rotaryKnob = theRotaryKnob;
 			}

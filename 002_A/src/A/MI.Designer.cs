@@ -26,13 +26,13 @@ namespace A
             this.bottomLine = new BorderedPanel();
             this.adjustPanel = new System.Windows.Forms.Panel();
             this.pitchLabel = new System.Windows.Forms.Label();
-            this.pitchSlider = new JK();
+            this.pitchSlider = new SkinnedSlider();
             this.pitchInput = new BorderedNumberBox();
             this.timbreLabel = new System.Windows.Forms.Label();
-            this.timbreSlider = new JK();
+            this.timbreSlider = new SkinnedSlider();
             this.timbreInput = new BorderedNumberBox();
             this.strengthLabel = new System.Windows.Forms.Label();
-            this.strengthSlider = new JK();
+            this.strengthSlider = new SkinnedSlider();
             this.strengthInput = new BorderedNumberBox();
             this.matchButton = new ZP();
             this.createVoiceButton = new ZP();

@@ -65,9 +65,9 @@ namespace A
         private Label pitchLabel;
         private Label timbreLabel;
         private Label strengthLabel;
-        private JK pitchSlider;
-        private JK strengthSlider;
-        private JK timbreSlider;
+        private SkinnedSlider pitchSlider;
+        private SkinnedSlider strengthSlider;
+        private SkinnedSlider timbreSlider;
         private ZP createVoiceButton;
         private BorderedNumberBox pitchInput;
         private BorderedNumberBox timbreInput;

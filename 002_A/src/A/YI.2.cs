@@ -34,7 +34,7 @@ namespace A
         private Label headerLabel;
         private TileView board;
         private Label infoLabel;
-        private JK volumeSlider;
+        private SkinnedSlider volumeSlider;
         private Label detailLabel;
         private TT titleDisplay;
         private System.Windows.Forms.Timer previewTimer;

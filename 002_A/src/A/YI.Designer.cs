@@ -21,7 +21,7 @@ namespace A
 			this.titleDisplay = new TT { Location = new Point(320, 80), Size = new Size(220, 24) };
 			this.infoLabel = new Label { Location = new Point(320, 110), Size = new Size(220, 60) };
 			this.detailLabel = new Label { Location = new Point(320, 176), Size = new Size(220, 40) };
-			this.volumeSlider = new JK { Location = new Point(320, 224), Size = new Size(220, 24), Minimum = 0, Maximum = 100 };
+			this.volumeSlider = new SkinnedSlider { Location = new Point(320, 224), Size = new Size(220, 24), Minimum = 0, Maximum = 100 };
 			this.playButton = new ZP { Location = new Point(320, 256), Size = new Size(70, 26), CheckBoxMode = true, Text = "Play" };
 			this.previewButton = new ZP { Location = new Point(396, 256), Size = new Size(70, 26), CheckBoxMode = true, Text = "Preview" };
 			this.manageButton = new ZP { Location = new Point(472, 256), Size = new Size(70, 26), Text = "Manage" };
