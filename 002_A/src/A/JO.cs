@@ -10,7 +10,7 @@ namespace A
     /// Switch control painted entirely in OnPaint. The track is a 44 x 18 pill, drawn below the
     /// caption when Text is set, with an ON/OFF label to its right.
     /// </summary>
-    public class JO : Control
+    public class ToggleSwitch : Control
     {
         /// <summary>
         /// Locals
@@ -34,7 +34,7 @@ namespace A
         /// <summary>
         /// Constructor
         /// </summary>
-        public JO()
+        public ToggleSwitch()
         {
             InitializeComponent();
 

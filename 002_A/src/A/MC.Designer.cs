@@ -35,9 +35,9 @@ namespace A
             zl = new System.Windows.Forms.Label();
             vz = new RT();
             vp = new ST();
-            vw = new JO();
-            vy = new JO();
-            vx = new JO();
+            vw = new ToggleSwitch();
+            vy = new ToggleSwitch();
+            vx = new ToggleSwitch();
             // Each context menu is created with vb, so it is disposed along with the form's
             // components.
             vc = new System.Windows.Forms.ContextMenuStrip(vb);
@@ -1015,9 +1015,9 @@ namespace A
         private System.Windows.Forms.Label zl;
         private RT vz;
         private ST vp;
-        private JO vw;
-        private JO vy;
-        private JO vx;
+        private ToggleSwitch vw;
+        private ToggleSwitch vy;
+        private ToggleSwitch vx;
         private System.Windows.Forms.ContextMenuStrip vc;
         private System.Windows.Forms.ToolStripMenuItem vd;
         private System.Windows.Forms.ToolStripSeparator ve;
