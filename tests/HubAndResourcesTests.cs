@@ -77,7 +77,7 @@ namespace VoiceChanger.Tests
                 {
                     foreach (Form dialog in new List<Form>(Application.OpenForms.Cast()))
                     {
-                        if (!(dialog is AdLink || dialog is MessageBoxForm || dialog is JQ) || !dialog.Modal) continue;
+                        if (!(dialog is AdLink || dialog is MessageBoxForm || dialog is AnnouncementDialog) || !dialog.Modal) continue;
                         closed.Add(dialog.GetType());
                         if (dialog is MessageBoxForm) dialog.DialogResult = DialogResult.Yes;
                         else dialog.Close();

@@ -44,7 +44,7 @@ namespace A
 				AnnounceInfo udInfo;
 				if (GetAnnounceInfo(tType, out udInfo))
 				{
-					JQ announceMessage = new JQ();
+					AnnouncementDialog announceMessage = new AnnouncementDialog();
 					announceMessage.SetInfo(udInfo);
 					DialogResult retDR = announceMessage.ShowDialog();
 					announceMessage.Dispose();

@@ -1662,7 +1662,7 @@ namespace A {
                 if (announceInfo != null) {
                     if (announceInfo.UseEmbedded) {
                         try {
-                            JQ embedded = new JQ();
+                            AnnouncementDialog embedded = new AnnouncementDialog();
                             embedded.SetInfo(announceInfo);
                             DialogResult result = embedded.ShowDialog();
                         }

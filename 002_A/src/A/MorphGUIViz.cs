@@ -6,14 +6,14 @@ using System.Linq;
 using System.Windows.Forms;
 
 namespace A {
-  public class JQ : System.Windows.Forms.Form {
+  public class AnnouncementDialog : System.Windows.Forms.Form {
     private ZP btnYes;
     private Microsoft.Toolkit.Forms.UI.Controls.WebView browserControl1;
     private ZP btnUpgrade;
     private ZP btnBrowser;
     private System.ComponentModel.Container components;
     private ZalriDor.Security.Client.Helpers.AnnounceInfo info;
-    public JQ() {
+    public AnnouncementDialog() {
       InitializeComponent();
     }
     protected override void Dispose(bool disposing) {
@@ -28,7 +28,7 @@ namespace A {
       this.info = info;
     }
     private void InitializeComponent() {
-      ComponentResourceManager resources = new ComponentResourceManager(typeof(JQ));
+      ComponentResourceManager resources = new ComponentResourceManager(typeof(AnnouncementDialog));
       btnYes = new ZP();
       browserControl1 = new Microsoft.Toolkit.Forms.UI.Controls.WebView();
       btnUpgrade = new ZP();
