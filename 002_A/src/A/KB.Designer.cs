@@ -6,7 +6,7 @@ using System.Windows.Forms;
 using ZalriDor.MorphGlue;
 
 namespace A {
-public class KB : Form {
+public class VoxDoublerForm : Form {
     private PostEffect postEffect;
     private GroupBox gbDelay;
     private TrackBar delaySlider;
@@ -33,7 +33,7 @@ public class KB : Form {
 
     private void InitializeComponent() {
         components = new Container();
-        ComponentResourceManager resources = new ComponentResourceManager(typeof(KB));
+        ComponentResourceManager resources = new ComponentResourceManager(typeof(VoxDoublerForm));
         gbDelay = new GroupBox();
         label9 = new Label();
         label10 = new Label();
@@ -103,7 +103,7 @@ public class KB : Form {
         ResumeLayout(false);
     }
 
-    public KB(ZalriDor.MorphGlue.PostEffect pe)
+    public VoxDoublerForm(ZalriDor.MorphGlue.PostEffect pe)
     {
     	this.InitializeComponent();
     	this.postEffect = pe;

@@ -173,7 +173,7 @@ namespace A {
                         case EffectType.VOX_CANCEL: return new TB(pe);
                         case EffectType.VOX_ISOLATE: return new VoiceIsolatorForm(pe);
                         case EffectType.VOX_REVERSE: return new SV(pe);
-                        case EffectType.VOX_DOUBLER: return new KB(pe);
+                        case EffectType.VOX_DOUBLER: return new VoxDoublerForm(pe);
                         case EffectType.ROBOTICS: return new OctaverForm(pe);
                         case EffectType.FLANGE: return new ZB(pe);
                         case EffectType.REVERB_LATE: return new ClubXForm(pe);
