@@ -344,7 +344,7 @@ namespace A
     public class PG
     {
         private string _fileName;
-        private KG _results;
+        private MagnitudeRange _results;
         private double _start;
         private double _duration;
         private int _startIndex;
@@ -356,7 +356,7 @@ namespace A
         private double _maximum = double.MinValue;
         private double _minimum = double.MaxValue;
 
-        public KG Results
+        public MagnitudeRange Results
         {
             get
             {
@@ -381,7 +381,7 @@ namespace A
         
         public void Analyze()
         {
-            this.Results = new KG();
+            this.Results = new MagnitudeRange();
             if (File.Exists(this._fileName))
             {
                 using (FileStream fileStream = new FileStream(this._fileName, FileMode.Open, FileAccess.Read))
@@ -419,7 +419,7 @@ namespace A
         }
     }
 
-    public class KG
+    public class MagnitudeRange
     {
         private double _magnitudeMinimum;
         private double _magnitudeMaximum;

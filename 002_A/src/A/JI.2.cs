@@ -51,9 +51,9 @@ namespace A
         System.Threading.Thread
             analysisThread;
 
-        KG results;
+        MagnitudeRange results;
 
-        public KG Results
+        public MagnitudeRange Results
         {
             get
             {
@@ -226,7 +226,7 @@ namespace A
 
         }
 
-        private delegate void ResultsCallback(KG results, string message);
+        private delegate void ResultsCallback(MagnitudeRange results, string message);
 
         /// <summary>
         /// Runs on the worker thread. Unless a newer analysis has replaced it, the finally block
@@ -238,7 +238,7 @@ namespace A
             System.String
             message = System.String.Empty;
 
-            KG results = null;
+            MagnitudeRange results = null;
             string path = this.recordingPath;
 
             try
@@ -288,7 +288,7 @@ namespace A
             }
         }
 
-        private void ShowResults(KG results, string message)
+        private void ShowResults(MagnitudeRange results, string message)
         {
             // Controls may only be touched on the UI thread, so calls from the worker are
             // marshalled with Invoke.

@@ -853,7 +853,7 @@ public partial class KI : UserControl, PI
 		}
 		CalibrationDialog calibrationDialog = new CalibrationDialog(engine, 44100);
 		calibrationDialog.ShowDialog(this);
-		KG results = calibrationDialog.Results;
+		MagnitudeRange results = calibrationDialog.Results;
 		if (results != null)
 		{
 			AppPreferences.Instance.UnvoicedMaxMagn = results.MagnitudeMaximum;
