@@ -388,7 +388,7 @@ namespace VoiceChanger.Tests
             Environment.SetEnvironmentVariable("VOICECHANGER_INPUT_WAV", Voice("input.wav", 150, 4));
             AppPreferences.Instance.UnvoicedMaxMagn = 0;
             AppPreferences.Instance.UnvoicedMinMagn = 0;
-            using (var page = new KI(null, new JY()))
+            using (var page = new SoundSettingsPage(null, new JY()))
             using (var driver = new Timer { Interval = 250 })
             {
                 bool started = false;

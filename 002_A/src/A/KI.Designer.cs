@@ -1,6 +1,6 @@
 namespace A;
 
-public partial class KI
+public partial class SoundSettingsPage
 {
 	private void HY()
 	{

@@ -6,7 +6,7 @@ using System.Diagnostics;
 using System.Windows.Forms;
 using ZalriDor.VoiceMorph;
 
-public partial class KI : UserControl, PI
+public partial class SoundSettingsPage : UserControl, PI
 {
 	private IContainer components;
 
@@ -115,7 +115,7 @@ public partial class KI : UserControl, PI
 	/// so change handlers fired by filling the controls neither mark the page dirty nor push values
 	/// to the engine.
 	/// </summary>
-	public KI(MC mainForm, JY engine)
+	public SoundSettingsPage(MC mainForm, JY engine)
 	{
 		this.mainForm = mainForm;
 		this.engine = engine;

@@ -186,7 +186,7 @@ namespace A {
             this.zi.Controls.Add(new MI(this, this.tk) { Name = SJ.MY(8090) });
             this.zi.Controls.Add(new TweakVoicePage(this, this.tk) { Name = SJ.MY(8115) });
             this.zi.Controls.Add(new SI(this.tk) { Name = SJ.MY(8134) });
-            this.zi.Controls.Add(new KI(this, this.tk) { Name = SJ.MY(8157) });
+            this.zi.Controls.Add(new SoundSettingsPage(this, this.tk) { Name = SJ.MY(8157) });
             this.zi.Controls.Add(new NI(this.tk, this) { Name = SJ.MY(8186) });
             foreach (Control page in this.zi.Controls) {
                 page.Dock = DockStyle.Fill;
@@ -1407,7 +1407,7 @@ namespace A {
 
             pI = this.dzc(SJ.MY(8157));
             if (null != pI) {
-                ((KI)(object)pI).MY();
+                ((SoundSettingsPage)(object)pI).MY();
             }
 
             if (flag) {
