@@ -6,12 +6,12 @@ using System.Reflection;
 namespace A {
 
 // KJ
-internal class KJ 
+internal class EmbeddedAssemblyLoader 
 {
 		#region Constructors
 
 		// Constructor
-		public KJ() { }
+		public EmbeddedAssemblyLoader() { }
 
 		/// <summary>
 		/// Cache of assemblies already loaded, keyed by matched name pattern. It also serves as the lock
