@@ -9,7 +9,7 @@ public delegate void PluginStateHandler(System.Guid uniqueVSTID);
 /// <summary>
 /// Same shape as ItemActivateHandler, but takes KN instead of HV.
 /// </summary>
-public delegate bool EntryActivateHandler(object sender, KN item, bool keyEvent);
+public delegate bool EntryActivateHandler(object sender, MorphTreeNode item, bool keyEvent);
 
 public delegate void StageHandler(bool pre);
 public delegate void InfoHandler(AudioTrack info);

@@ -18,7 +18,7 @@ namespace A
 	/// <summary>
 	/// A generic tree node for morph
 	/// </summary>
-	public class KN
+	public class MorphTreeNode
 	{
 		private string text;
 		private string imageKeyText;
@@ -32,19 +32,19 @@ namespace A
 		private bool isVisible;
 
 		private MorphNodeCollection nodes;
-		private KN parent;
+		private MorphTreeNode parent;
 
 		/// <summary>
 		/// Create a new KN under the specified parent
 		/// </summary>
-		public KN( KN parentNode ) : this( parentNode, string.Empty )
+		public MorphTreeNode( MorphTreeNode parentNode ) : this( parentNode, string.Empty )
 		{
 		}
 
 		/// <summary>
 		/// Creates a node with the given parent and text
 		/// </summary>
-		public KN( KN parentNode, string text )
+		public MorphTreeNode( MorphTreeNode parentNode, string text )
 		{
 			this.parent = parentNode;
 			this.text = text;
@@ -91,7 +91,7 @@ namespace A
 			get {return this.nodes; }
 		}
 
-		public KN Parent
+		public MorphTreeNode Parent
 		{
 			get {return this.parent; }
 			set {this.parent = value; }
@@ -151,41 +151,41 @@ namespace A
 		{
 		}
 
-		public int Add( KN node )
+		public int Add( MorphTreeNode node )
 		{
 			return List.Add( node );
 		}
 
-		public void Insert( int index, KN node )
+		public void Insert( int index, MorphTreeNode node )
 		{
 			List.Insert( index, node );
 		}
 
-		public void Remove( KN node )
+		public void Remove( MorphTreeNode node )
 		{
 			List.Remove( node );
 		}
 
-		public bool Contains( KN node )
+		public bool Contains( MorphTreeNode node )
 		{
 			return List.Contains( node );
 		}
 
-		public int IndexOf( KN node )
+		public int IndexOf( MorphTreeNode node )
 		{
 			return List.IndexOf( node );
 		}
 
-		public void CopyTo( KN[] nodes, int nodeArrayIndex )
+		public void CopyTo( MorphTreeNode[] nodes, int nodeArrayIndex )
 		{
 			List.CopyTo( nodes, nodeArrayIndex );
 		}
 
-		public KN this[ int index ]
+		public MorphTreeNode this[ int index ]
 		{
 			get 
 			{
-				return (KN) List[ index ];
+				return (MorphTreeNode) List[ index ];
 			}
 			set
 			{
@@ -197,14 +197,14 @@ namespace A
 	/// <summary>
 	/// The MorphTreeNode, a node with inverse relationships.
 	/// </summary>
-	public class TaggedTreeNode : KN
+	public class TaggedTreeNode : MorphTreeNode
 	{
 		/// <summary>
 		/// Read-only and fixed at construction. It may be null if null is passed.
 		/// </summary>
 		private string referenceTag; //Reference this node in custom skin objects
 
-		public TaggedTreeNode( KN parentNode, string text, string refTag ) : base( parentNode, text )
+		public TaggedTreeNode( MorphTreeNode parentNode, string text, string refTag ) : base( parentNode, text )
 		{
 			this.referenceTag = refTag;
 		}

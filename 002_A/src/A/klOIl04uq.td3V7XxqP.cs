@@ -910,14 +910,14 @@ namespace A
 		}
 	}
 
-	public class PN : KN
+	public class PN : MorphTreeNode
 	{
 		/// <summary>
 		/// Invoked by FireClickEvent with the skin object, not with this node.
 		/// </summary>
 		private SenderHandler buttonClick;
 
-		public PN( KN parentNode, string text ) : base( parentNode, text )
+		public PN( MorphTreeNode parentNode, string text ) : base( parentNode, text )
 		{
 		}
 
