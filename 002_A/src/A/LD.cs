@@ -26,9 +26,9 @@ namespace A
 	/// <summary>
 	/// Client of the preset-library web service.
 	/// </summary>
-	public class LD : ClientBase<ILibraryService>
+	public class LibraryServiceClient : ClientBase<ILibraryService>
 	{
-		public LD(Binding binding, EndpointAddress remoteAddress) : base(binding, remoteAddress)
+		public LibraryServiceClient(Binding binding, EndpointAddress remoteAddress) : base(binding, remoteAddress)
 		{
 		}
 

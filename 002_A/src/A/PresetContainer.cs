@@ -344,7 +344,7 @@ namespace A {
 
 		public bool DownloadPack(int productID) {
 			bool re = false;
-			LD client = new LD(new BasicHttpsBinding(), new EndpointAddress(MorphVOXPro.MyResources.PACK_SERVICE_ADDRESS));
+			LibraryServiceClient client = new LibraryServiceClient(new BasicHttpsBinding(), new EndpointAddress(MorphVOXPro.MyResources.PACK_SERVICE_ADDRESS));
 			// This service call sits outside the try block, so its exceptions reach the caller.
 			// Only the copy and reload failures are swallowed.
 			String downloaded = client.GetPackUrl(productID);
@@ -369,7 +369,7 @@ namespace A {
 				// is caught below and no online libraries are added.
 				XmlDocument document = LocalCache.LoadIndex(cacheName); // Read from disk first.
 				if(document == null) { //If not on disk then just read from web.
-					LD client = new LD(new BasicHttpsBinding(), new EndpointAddress(MorphVOXPro.MyResources.PACK_SERVICE_ADDRESS));
+					LibraryServiceClient client = new LibraryServiceClient(new BasicHttpsBinding(), new EndpointAddress(MorphVOXPro.MyResources.PACK_SERVICE_ADDRESS));
 
 					String url = client.GetLibraryListUrl(SingleInstance.ProductCode);
 					document = new XmlDocument();
@@ -384,7 +384,7 @@ namespace A {
 					// is.
 					if((new Random()).NextDouble() < 0.25) {
 						try {
-							LD client = new LD(new BasicHttpsBinding(), new EndpointAddress(MorphVOXPro.MyResources.PACK_SERVICE_ADDRESS));
+							LibraryServiceClient client = new LibraryServiceClient(new BasicHttpsBinding(), new EndpointAddress(MorphVOXPro.MyResources.PACK_SERVICE_ADDRESS));
 
 							String version = client.GetLibraryListVersion(SingleInstance.ProductCode);
 
@@ -460,7 +460,7 @@ namespace A {
 			XmlDocument document = LocalCache.LoadPage(cacheName, productID); // Read from disk first.
 			if(document == null) { //If not on disk then just read from web.
 				try {
-					LD client = new LD(new BasicHttpsBinding(), new EndpointAddress(MorphVOXPro.MyResources.PACK_SERVICE_ADDRESS));
+					LibraryServiceClient client = new LibraryServiceClient(new BasicHttpsBinding(), new EndpointAddress(MorphVOXPro.MyResources.PACK_SERVICE_ADDRESS));
 					String url = client.GetLibraryUrl(SingleInstance.ProductCode, productID);
 					document = new XmlDocument();
 					document.Load(url);
