@@ -110,7 +110,7 @@ namespace VoiceChanger.Tests
             try
             {
                 SfxManager.Instance.Reload();
-                using (var page = new LI(null, new JY()))
+                using (var page = new SoundEffectsPage(null, new JY()))
                 {
                     page.MY();
                     List<TileNode> board = MainWindow.Field<LZ>(page, "boardView").Nodes;

@@ -3,7 +3,7 @@ namespace A
     using System.Drawing;
     using System.Windows.Forms;
 
-    public partial class LI
+    public partial class SoundEffectsPage
     {
         /// <summary>
         /// The sound-effect page: a header with the volume, the search box and the organize, new

@@ -11,7 +11,7 @@ namespace A
     using ZalriDor.VoiceMorph.Folders;
     using ZalriDor.Security.Client.Helpers;
 
-    public partial class LI : UserControl, PI
+    public partial class SoundEffectsPage : UserControl, PI
     {
 
         #region Initialization
@@ -20,7 +20,7 @@ namespace A
         /// focusReleaseHandler is static, so each new LI replaces the shared delegate with one
         /// bound to the newest instance.
         /// </summary>
-        public LI(MC configuration, JY player)
+        public SoundEffectsPage(MC configuration, JY player)
         {
             InitializeComponent();
             this.player = player;

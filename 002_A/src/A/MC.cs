@@ -180,7 +180,7 @@ namespace A {
             this.FP();
 
             this.zi.Controls.Add(new RI(this, this.tk) { Name = SJ.MY(8002) });
-            this.zi.Controls.Add(new LI(this, this.tk) { Name = SJ.MY(8021) });
+            this.zi.Controls.Add(new SoundEffectsPage(this, this.tk) { Name = SJ.MY(8021) });
             this.zi.Controls.Add(new YI(this, this.tk) { Name = SJ.MY(8040) });
             this.zi.Controls.Add(new VoicePacksPage(this.tk) { Name = SJ.MY(8069) });
             this.zi.Controls.Add(new MI(this, this.tk) { Name = SJ.MY(8090) });

@@ -16,7 +16,7 @@ namespace A
 
     {
 
-        LI library;
+        SoundEffectsPage library;
 
         SoundEffect sfxItem;
 
@@ -42,7 +42,7 @@ namespace A
 
         }
 
-        public ZZ(LI library)
+        public ZZ(SoundEffectsPage library)
 
         {
 
