@@ -313,7 +313,7 @@ namespace VoiceChanger.Tests
                     Control page = Find(form, 8021);
                     var item = new TileNode { Tag = SfxManager.Instance.GetBasicEffects().Single(e => e.Id == id) };
                     page.GetType().GetField("contextItem", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(page, item);
-                    Func<bool> listed = () => MainWindow.Field<LZ>(page, "boardView").Nodes.SelectMany(n => n.Nodes).Any(n => n.Loaded && n.Tag is SoundEffect e && e.Id == id);
+                    Func<bool> listed = () => MainWindow.Field<BoardView>(page, "boardView").Nodes.SelectMany(n => n.Nodes).Any(n => n.Loaded && n.Tag is SoundEffect e && e.Id == id);
                     Assert.True(listed());
                     MainWindow.Call(page, "OnDeleteMenuClick", null, EventArgs.Empty);
                     // The page is refilled: the pack's sound is no longer listed as loaded.

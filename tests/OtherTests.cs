@@ -113,7 +113,7 @@ namespace VoiceChanger.Tests
                 using (var page = new SoundEffectsPage(null, new JY()))
                 {
                     page.MY();
-                    List<TileNode> board = MainWindow.Field<LZ>(page, "boardView").Nodes;
+                    List<TileNode> board = MainWindow.Field<BoardView>(page, "boardView").Nodes;
                     Func<bool> listed = () => board.SelectMany(n => n.Nodes).Any(n => n.Tag is SoundEffect e && e.Id == id);
                     Assert.True(listed());
 

@@ -25,8 +25,8 @@ namespace A
             this.folderPanel = new Panel();
             this.folderNameLabel = new Label();
             this.folderNameTextBox = new TextBox();
-            this.folderBoardView = new LZ();
-            this.boardView = new LZ();
+            this.folderBoardView = new BoardView();
+            this.boardView = new BoardView();
             this.itemMenu = new ContextMenuStrip(this.components);
             this.propertiesMenuItem = new ToolStripMenuItem();
             this.menuSeparator = new ToolStripSeparator();

@@ -811,14 +811,14 @@ namespace A
         private static Guid activeItemId = Guid.Empty;
         private System.ComponentModel.IContainer components;
         private System.Windows.Forms.Label titleLabel;
-        private LZ boardView;
+        private BoardView boardView;
         private VolumeBarControl volumeControl;
         private System.Windows.Forms.Label volumeLabel;
         private System.Windows.Forms.Label searchLabel;
         private System.Windows.Forms.Panel folderPanel;
         private System.Windows.Forms.TextBox folderNameTextBox;
         private System.Windows.Forms.Label folderNameLabel;
-        private LZ folderBoardView;
+        private BoardView folderBoardView;
         private ContextMenuStrip itemMenu;
         private ToolStripMenuItem propertiesMenuItem;
         private ZP packsButton;

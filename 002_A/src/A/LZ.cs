@@ -27,7 +27,7 @@ namespace A
     /// reads (Selected, Hovered, HighlightType, UpButtonHover, DownButtonHover) live on the nodes
     /// and are reset across the whole tree before being set again.
     /// </summary>
-    public class LZ : Control
+    public class BoardView : Control
     {
         #region Private Fields
         /// <summary>
@@ -141,7 +141,7 @@ namespace A
         /// double buffering so the full clear-and-redraw in OnPaint does not flicker, and finally
         /// creates the default colors and brushes.
         /// </summary>
-        public LZ()
+        public BoardView()
         {
             SuspendLayout();
             _ViewScroll.ArrowColor = SystemColors.WindowText;
