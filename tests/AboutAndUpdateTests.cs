@@ -46,7 +46,7 @@ namespace VoiceChanger.Tests
 
         // The main window as the program shows it; the action runs on it, then it closes. Pages that read their
         // resources through Assembly.GetEntryAssembly() find none under the test host.
-        static void WithMainWindow(Action<MC> action)
+        static void WithMainWindow(Action<MainForm> action)
         {
             System.Threading.ThreadExceptionEventHandler ignore = delegate { };
             Application.ThreadException += ignore;
@@ -54,7 +54,7 @@ namespace VoiceChanger.Tests
             AppPreferences.Instance.Load();
             AppPreferences.Instance.TipOfDay = false;
             AppPreferences.Instance.Save();
-            MC form = new MC();
+            MainForm form = new MainForm();
             form.Show();
             Splash.WaitUntilClosed();
             try

@@ -55,7 +55,7 @@ namespace VoiceChanger.Tests
         // The voices the program ships with, in the user's voice folder of this start; the first one becomes the last voice.
         PresetItem ShippedVoice()
         {
-            string shipped = Path.Combine(Path.GetDirectoryName(typeof(MC).Assembly.Location), "Presets");
+            string shipped = Path.Combine(Path.GetDirectoryName(typeof(MainForm).Assembly.Location), "Presets");
             foreach (string file in Directory.GetFiles(shipped, "*.sbpreset"))
                 File.Copy(file, Path.Combine(PresetContainer.Instance.GetPresetFolder(PresetContainer.FolderLocation.UserAppData, true), Path.GetFileName(file)));
             PresetContainer.Instance.Load();
@@ -66,12 +66,12 @@ namespace VoiceChanger.Tests
 
         // The window started as the program starts it; the job runs once the splash is gone, and the window is closed
         // after it. The tip of the day that the start opens, and questions (answered yes), are closed.
-        static List<Type> Run(Action<MC> job)
+        static List<Type> Run(Action<MainForm> job)
         {
             var closed = new List<Type>();
             AppPreferences.Instance.Save();
             using (var closer = new System.Windows.Forms.Timer { Interval = 100 })
-            using (MC form = new MC())
+            using (MainForm form = new MainForm())
             {
                 closer.Tick += delegate
                 {

@@ -216,7 +216,7 @@ namespace VoiceChanger.Tests
             // Pages that read their resources through Assembly.GetEntryAssembly() find none under the test host.
             System.Threading.ThreadExceptionEventHandler ignore = delegate { };
             Application.ThreadException += ignore;
-            using (MC form = new MC())
+            using (MainForm form = new MainForm())
             using (var answer = new Timer { Interval = 100 })
             using (var failsafe = new Timer { Interval = 60000 })
             {

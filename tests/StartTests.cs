@@ -63,7 +63,7 @@ namespace VoiceChanger.Tests
 
         void AssertNoFaultOfMC()
         {
-            Assert.DoesNotContain(errors, e => e.TargetSite != null && e.TargetSite.DeclaringType == typeof(MC));
+            Assert.DoesNotContain(errors, e => e.TargetSite != null && e.TargetSite.DeclaringType == typeof(MainForm));
         }
 
         static void Click(Control control)
@@ -78,7 +78,7 @@ namespace VoiceChanger.Tests
             var shown = new List<string>();
             Point location = Point.Empty;
             Size size = Size.Empty;
-            MC form = new MC();
+            MainForm form = new MainForm();
             form.Shown += delegate
             {
                 Splash.WaitUntilClosed();
@@ -136,7 +136,7 @@ namespace VoiceChanger.Tests
         {
             // This test process counts as the running copy.
             Assert.True(SingleInstance.CanRun());
-            string program = typeof(MC).Assembly.Location;
+            string program = typeof(MainForm).Assembly.Location;
             ProcessStartInfo start = Type.GetType("Mono.Runtime") != null
                 ? new ProcessStartInfo("mono", "\"" + program + "\"")
                 : new ProcessStartInfo(program);
@@ -159,7 +159,7 @@ namespace VoiceChanger.Tests
             AppPreferences.Instance.Load();
             AppPreferences.Instance.TipOfDay = false;
             AppPreferences.Instance.Save();
-            MC form = new MC();
+            MainForm form = new MainForm();
             var closer = new ModalCloser(dialog =>
             {
                 if (dialog is PC)
@@ -192,7 +192,7 @@ namespace VoiceChanger.Tests
             Assert.Equal(!before, form.TopMost);
             // A restart reads the settings file again (MC's constructor loads it).
             AppPreferences.Instance.AlwaysOnTop = before;
-            using (new MC())
+            using (new MainForm())
             {
                 Assert.Equal(!before, AppPreferences.Instance.AlwaysOnTop);
             }

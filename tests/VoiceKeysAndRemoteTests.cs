@@ -144,7 +144,7 @@ namespace VoiceChanger.Tests
         {
             Directory.CreateDirectory(folder);
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", folder);
-            string shipped = Path.Combine(Path.GetDirectoryName(typeof(MC).Assembly.Location), "Presets");
+            string shipped = Path.Combine(Path.GetDirectoryName(typeof(MainForm).Assembly.Location), "Presets");
             foreach (string file in Directory.GetFiles(shipped))
                 File.Copy(file, Path.Combine(PresetContainer.Instance.GetPresetFolder(PresetContainer.FolderLocation.UserAppData, true), Path.GetFileName(file)), true);
         }
@@ -164,7 +164,7 @@ namespace VoiceChanger.Tests
         /// <summary>An update service address that nothing serves, whatever runs on this machine.</summary>
         public const string NoUpdateService = "http://127.0.0.1:1/";
 
-        public static void Run(User user, Action<MC> job)
+        public static void Run(User user, Action<MainForm> job)
         {
             StartTests.ForgetRunningCopy();
             Exception failure = null;
@@ -173,7 +173,7 @@ namespace VoiceChanger.Tests
             AppPreferences.Instance.TipOfDay = false;
             AppPreferences.Instance.UpdateServiceUrl = MainWindow.NoUpdateService;
             AppPreferences.Instance.Save();
-            MC form = new MC();
+            MainForm form = new MainForm();
             form.Shown += delegate
             {
                 Splash.WaitUntilClosed();

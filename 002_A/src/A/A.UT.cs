@@ -33,7 +33,7 @@ namespace A
         /// <summary>
         /// fetch a morpher instance
         /// </summary>
-        private MC _mhMorpher = null;
+        private MainForm _mhMorpher = null;
         /// <summary>
         /// column 0 is on/off
         /// </summary>
@@ -111,7 +111,7 @@ namespace A
         /// <summary>
         /// associate a morpher instance (MC)
         /// </summary>
-        public MC Morpher
+        public MainForm Morpher
         {
             set
             {

@@ -8,7 +8,7 @@ namespace A
 {
 	public partial class TweakVoicePage : UserControl, PI
 	{
-		private MC host;
+		private MainForm host;
 		private JY config;
 		private bool isLoading;
 		private bool isUpdatingMorph;
@@ -89,7 +89,7 @@ namespace A
 		private DropDownComboBox visualizerCombo;
 		private DropDownComboBox modeCombo;
 
-		public TweakVoicePage(MC owner, JY settings)
+		public TweakVoicePage(MainForm owner, JY settings)
 		{
 			this.host = owner;
 			this.config = settings;

@@ -9,7 +9,7 @@ namespace A {
   /// <summary>
   /// Summary description for CTlg.
   /// </summary>
-  public partial class MC : System.Windows.Forms.Form {
+  public partial class MainForm : System.Windows.Forms.Form {
     #region FW nested type
     public delegate void BringToFrontCallback(object sender);
     #endregion FW nested type

@@ -479,14 +479,14 @@ namespace A
         /// </summary>
         private void OnDragDrop(object sender, DragEventArgs e)
         {
-            MC c = this.Parent as MC;
+            MainForm c = this.Parent as MainForm;
             if (c != null)
                 c.dzm(e);
         }
 
         private void OnDragEnter(object sender, DragEventArgs e)
         {
-            MC c = this.Parent as MC;
+            MainForm c = this.Parent as MainForm;
             if (c != null)
             {
                 if (c.MY(e))

@@ -18,7 +18,7 @@ public partial class SoundSettingsPage : UserControl, PI
 
 	private JY engine;
 
-	private MC mainForm;
+	private MainForm mainForm;
 
 	private bool isDirty;
 
@@ -115,7 +115,7 @@ public partial class SoundSettingsPage : UserControl, PI
 	/// so change handlers fired by filling the controls neither mark the page dirty nor push values
 	/// to the engine.
 	/// </summary>
-	public SoundSettingsPage(MC mainForm, JY engine)
+	public SoundSettingsPage(MainForm mainForm, JY engine)
 	{
 		this.mainForm = mainForm;
 		this.engine = engine;

@@ -20,7 +20,7 @@ namespace A
         /// focusReleaseHandler is static, so each new LI replaces the shared delegate with one
         /// bound to the newest instance.
         /// </summary>
-        public SoundEffectsPage(MC configuration, JY player)
+        public SoundEffectsPage(MainForm configuration, JY player)
         {
             InitializeComponent();
             this.player = player;
@@ -806,7 +806,7 @@ namespace A
         private Point mouseDownPoint = Point.Empty;
         private bool organizing;
         private static SY focusReleaseHandler;
-        private MC configuration;
+        private MainForm configuration;
         private TileNode contextItem;
         private static Guid activeItemId = Guid.Empty;
         private System.ComponentModel.IContainer components;

@@ -531,7 +531,7 @@ namespace A
         /// </summary>
         private void Control_DragDrop(object sender, DragEventArgs e)
         {
-            MC mf = this.Parent as MC;
+            MainForm mf = this.Parent as MainForm;
             if (mf != null)
             {
                 mf.dzm(e);
@@ -544,7 +544,7 @@ namespace A
         /// </summary>
         private void Control_DragEnter(object sender, DragEventArgs e)
         {
-            MC mf = this.Parent as MC;
+            MainForm mf = this.Parent as MainForm;
 
             if (mf != null)
             {

@@ -14,7 +14,7 @@ namespace A
     public class LearningSettings
     {
         private LearningProfile [] _learningProfiles;
-        private MC _eng;
+        private MainForm _eng;
         private bool _bDetectionSalvage = false;
         private bool isProfileImportBusy = false;
         /// <summary>
@@ -44,7 +44,7 @@ namespace A
             }
         }
 
-        public MC Engine
+        public MainForm Engine
         {
             get
             {

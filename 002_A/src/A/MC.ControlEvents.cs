@@ -13,7 +13,7 @@ using ZalriDor.ZenviRa;
 
 namespace A
 {
-    public partial class MC : Form
+    public partial class MainForm : Form
     {
         private void CK(object sender, System.EventArgs e)
         {

@@ -1,6 +1,6 @@
 namespace A
 {
-    public partial class MC : System.Windows.Forms.Form
+    public partial class MainForm : System.Windows.Forms.Form
     {
         private void OK()
         {
@@ -10,7 +10,7 @@ namespace A
             // Resources are looked up by the type MC and by the string key given to each
             // ApplyResources call. A key must stay in step with the control's Name, or the control
             // gets no resource values.
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(MC));
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(MainForm));
             vr = new System.Windows.Forms.SplitContainer();
             zs = new System.Windows.Forms.LinkLabel();
             zk = new System.Windows.Forms.LinkLabel();

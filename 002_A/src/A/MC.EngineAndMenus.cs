@@ -9,7 +9,7 @@ using System.Drawing;
 
 namespace A
 {
-    public partial class MC : Form
+    public partial class MainForm : Form
     {
         /// <summary>
         /// Forwards an audio buffer to the engine. Calls from other threads are queued onto the UI

@@ -13,7 +13,7 @@ using ZalriDor.VoiceMorph.QuickFX;
 
 namespace A
 {
-	public partial class MC : Form
+	public partial class MainForm : Form
 	{
 		private void US()
 		{

@@ -10,7 +10,7 @@ using System.Xml;
 
 namespace A
 {
-public partial class MC : Form
+public partial class MainForm : Form
     {
         /// <summary>
         /// Titles of all trained profiles. The list is empty when none are loaded.

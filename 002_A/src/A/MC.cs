@@ -14,7 +14,7 @@ namespace A {
     using ZalriDor.VoiceMorph;
     using ZalriDor.VoiceMorph.QuickFX;
     
-    public partial class MC : Form {
+    public partial class MainForm : Form {
         // Sound ids of the hot-key feedback sounds (record on/off, noise gate on/off) and of the
         // voice sample played when a voice is switched by hot key.
         private Guid sf = Guid.NewGuid();
@@ -63,7 +63,7 @@ namespace A {
         private bool ignoreSFXMonitor;
         private bool ignoreBackgroundMonitor;
 
-        public MC() {
+        public MainForm() {
             if (!DesignMode) {
                 AppPreferences.Instance.Load();
                 string cultureName = AppPreferences.Instance.CultureName;

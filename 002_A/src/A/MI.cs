@@ -14,7 +14,7 @@ namespace A
     public partial class MI : UserControl, PI
     {
 
-        private MC host;
+        private MainForm host;
         private JY audioEngine;
         private bool useNamedInputDevice;
         private bool inputDeviceOption;
@@ -96,7 +96,7 @@ namespace A
         /// Working fields get their values before the designer code runs, so event handlers raised
         /// during VY find them set.
         /// </summary>
-        public MI(MC host, JY audioEngine)
+        public MI(MainForm host, JY audioEngine)
         {
             loadingFile = string.Empty;
             recordedFile = string.Empty;

@@ -34,7 +34,7 @@ namespace A
 			}
 		}
 
-        public MC Actions
+        public MainForm Actions
         {
             set
             {
@@ -498,7 +498,7 @@ namespace A
 		private DataGrid.HitTestInfo	m_hitInfo;
 		private DataTable				m_table;
 		private List<QuickKeyInfo>		m_list;
-        private MC m_actions;
+        private MainForm m_actions;
 
         // The columns in the data grid.
         const Int32						COL_ACTIVE			= 0;

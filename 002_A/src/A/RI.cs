@@ -13,7 +13,7 @@ namespace A
 {
 	public partial class RI : UserControl, PI
 	{
-		private MC controller;
+		private MainForm controller;
 
 		private JY owner;
 
@@ -75,7 +75,7 @@ namespace A
 
 		private RT cyl;
 
-		public RI(MC controller, JY owner)
+		public RI(MainForm controller, JY owner)
 		{
 			TY();
 			this.controller = controller;

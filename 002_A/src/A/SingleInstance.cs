@@ -76,7 +76,7 @@ namespace A {
 			if (!NSY.MY(ProductCode, Application.ProductVersion, Application.ProductName, false, icon.ToBitmap())) {
 				return false;
 			}
-			if (!((MC)form).Aborting) {
+			if (!((MainForm)form).Aborting) {
 				Application.Run(form);
 			}
 			ReleaseRecord();

@@ -18,7 +18,7 @@ namespace A
 	public partial class NI : System.Windows.Forms.UserControl, PI
 	{
 		JY owner ;
-		MC host ;
+		MainForm host ;
 		bool modified = false ;
 		bool loaded = false ;
 
@@ -62,7 +62,7 @@ namespace A
 		private System.Windows.Forms.CheckBox presetSwitchAudioCheckBox;
 		private System.Windows.Forms.Label use24HourLabel;
 
-		public NI(JY ownerForm, MC hostDialog)
+		public NI(JY ownerForm, MainForm hostDialog)
 		{
 			//
 			// Required for designer support

@@ -25,7 +25,7 @@ namespace A
     public partial class YI : UserControl, PI
     {
         private JY player;
-        private MC owner;
+        private MainForm owner;
         private bool mouseDown;
         private TileNode dragNode;
         private bool organizeMode;
@@ -61,7 +61,7 @@ namespace A
         /// Keeps the player and owning control; the owner's IgnoreBackgroundMonitor flag is raised
         /// around every modal dialog this panel opens.
         /// </summary>
-        public YI(MC MY, JY YY)
+        public YI(MainForm MY, JY YY)
         {
             //
             // The InitializeComponent() call is required for Windows Forms designer support.

@@ -219,7 +219,7 @@ namespace A
             {
                 instance = null;
             }
-            ((MC)arg).MY(sender);
+            ((MainForm)arg).MY(sender);
         }
 
         /// <summary>
