@@ -304,7 +304,7 @@ namespace VoiceChanger.Tests
         [Fact]
         public void MatchingSetsThePitchFromTheFundamentalsOfBothVoices()
         {
-            using (var page = new MI(null, new JY()))
+            using (var page = new VoiceMatchPage(null, new JY()))
             {
                 page.MY();
                 var voices = new NG();
@@ -344,7 +344,7 @@ namespace VoiceChanger.Tests
             var engine = new JY();
             engine.Start();
             using (var form = new Form())
-            using (var page = new MI(null, engine))
+            using (var page = new VoiceMatchPage(null, engine))
             {
                 page.MY();
                 form.Controls.Add(page);
@@ -368,10 +368,10 @@ namespace VoiceChanger.Tests
         [Fact]
         public void AVoiceCreatedFromTheTakeIsAWavFileInTheMatchedPitch()
         {
-            using (var page = new MI(null, new JY()))
+            using (var page = new VoiceMatchPage(null, new JY()))
             {
                 page.MY();
-                typeof(MI).GetField("recordedFile", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                typeof(VoiceMatchPage).GetField("recordedFile", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
                     .SetValue(page, Voice("take.wav", 120, 2));
 
                 string made = page.YY(new ZalriDor.MorphVOXPro.RenderSettings { Pitch = 2f });

@@ -183,7 +183,7 @@ namespace A {
             this.zi.Controls.Add(new SoundEffectsPage(this, this.tk) { Name = SJ.MY(8021) });
             this.zi.Controls.Add(new YI(this, this.tk) { Name = SJ.MY(8040) });
             this.zi.Controls.Add(new VoicePacksPage(this.tk) { Name = SJ.MY(8069) });
-            this.zi.Controls.Add(new MI(this, this.tk) { Name = SJ.MY(8090) });
+            this.zi.Controls.Add(new VoiceMatchPage(this, this.tk) { Name = SJ.MY(8090) });
             this.zi.Controls.Add(new TweakVoicePage(this, this.tk) { Name = SJ.MY(8115) });
             this.zi.Controls.Add(new SI(this.tk) { Name = SJ.MY(8134) });
             this.zi.Controls.Add(new SoundSettingsPage(this, this.tk) { Name = SJ.MY(8157) });

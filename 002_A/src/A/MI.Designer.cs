@@ -1,6 +1,6 @@
 namespace A
 {
-    public partial class MI
+    public partial class VoiceMatchPage
     {
         private void VY()
         {

@@ -11,7 +11,7 @@ using MorphVOXPro.app;
 
 namespace A
 {
-    public partial class MI : UserControl, PI
+    public partial class VoiceMatchPage : UserControl, PI
     {
 
         private MainForm host;
@@ -96,7 +96,7 @@ namespace A
         /// Working fields get their values before the designer code runs, so event handlers raised
         /// during VY find them set.
         /// </summary>
-        public MI(MainForm host, JY audioEngine)
+        public VoiceMatchPage(MainForm host, JY audioEngine)
         {
             loadingFile = string.Empty;
             recordedFile = string.Empty;

@@ -6,11 +6,11 @@ namespace ZalriDor.MorphVOXPro
 	/// </summary>
 	internal class RenderProcess : A.LL
 	{
-		private A.MI m_Renderer;
+		private A.VoiceMatchPage m_Renderer;
 		private RenderSettings m_Settings;
 		private string m_strTempFile;
 
-		public RenderProcess(A.MI renderer, RenderSettings settings)
+		public RenderProcess(A.VoiceMatchPage renderer, RenderSettings settings)
 		{
 			m_Renderer = renderer;
 			m_Settings = settings;
