@@ -62,7 +62,7 @@ namespace VoiceChanger.Tests
         {
             using (var form = new Form())
             {
-                var bar = new MN { Size = new Size(16, 200), Maximum = 400, LargeChange = 100, SmallChange = 16 };
+                var bar = new MorphScrollBar { Size = new Size(16, 200), Maximum = 400, LargeChange = 100, SmallChange = 16 };
                 form.Controls.Add(bar);
                 form.Show();
                 SE last = SE.MY;

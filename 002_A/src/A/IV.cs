@@ -31,7 +31,7 @@ namespace A
         private float productFontHeight;
         private float itemFontHeight;
 
-        private MN trackBar;
+        private MorphScrollBar trackBar;
 
         private bool isEnter = false;
         private bool isFocused = false;
@@ -61,7 +61,7 @@ namespace A
         }
 
         [System.ComponentModel.Browsable(false)]
-        public MN TrackBar
+        public MorphScrollBar TrackBar
         {
             get { return trackBar; }
         }
@@ -364,7 +364,7 @@ namespace A
             this.itemFontBold = new Font(SystemFonts.DefaultFont.FontFamily, 9, FontStyle.Underline);
             this.backFont = new Font(SystemFonts.DefaultFont.FontFamily, 30, FontStyle.Bold);
 
-            this.trackBar = new MN();
+            this.trackBar = new MorphScrollBar();
             this.SuspendLayout();
 
             this.trackBar.ArrowColor = SystemColors.WindowText;

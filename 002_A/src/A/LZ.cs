@@ -35,7 +35,7 @@ namespace A
         /// stored in every ItemRectangle and client coordinates, and its Width is subtracted from
         /// every row width.
         /// </summary>
-        private MN _ViewScroll = new MN();
+        private MorphScrollBar _ViewScroll = new MorphScrollBar();
         /// <summary>
         /// True between MouseEnter and MouseLeave. The click handlers ignore clicks while it is
         /// false, and ExpandNode needs either this or _hasFocus.
@@ -274,7 +274,7 @@ namespace A
         /// Gets the ViewScroll component
         /// </summary>
         [Browsable(false)]
-        public MN ViewScroll { get { return _ViewScroll; } }
+        public MorphScrollBar ViewScroll { get { return _ViewScroll; } }
         /// <summary>
         /// Gets or Sets the default color of the scroll bar
         /// </summary>

@@ -22,7 +22,7 @@ namespace A
 	/// <summary>
 	/// Summary description for MorphScrollBar.
 	/// </summary>
-	public class MN : System.Windows.Forms.Control
+	public class MorphScrollBar : System.Windows.Forms.Control
 	{
 		private ScrollValueChangedHandler valueChanged;
 
@@ -61,7 +61,7 @@ namespace A
 		/// </summary>
 		private System.ComponentModel.Container components = null;
 
-		public MN()
+		public MorphScrollBar()
 		{
 			upButtonColor = System.Drawing.SystemColors.Control;
 			trackerColor = System.Drawing.SystemColors.ControlLight;
