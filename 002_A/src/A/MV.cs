@@ -7,7 +7,7 @@ using ZalriDor.MorphGlue;
 using System.Resources;
 
 namespace A {
-	public class MV : System.Windows.Forms.Form {
+	public class VoxLevelerForm : System.Windows.Forms.Form {
 		private ZalriDor.MorphGlue.PostEffect EffectsIndex;
 		private System.Windows.Forms.GroupBox CfgGrp;
 		private System.Windows.Forms.Label Txt_11;
@@ -44,7 +44,7 @@ namespace A {
 		/// </summary>
 		private void InitializeComponent() {
 			this.components = new System.ComponentModel.Container();
-			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(MV));
+			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(VoxLevelerForm));
 			this.CfgGrp = new System.Windows.Forms.GroupBox();
 			this.Txt_11 = new System.Windows.Forms.Label();
 			this.Txt_10 = new System.Windows.Forms.Label();
@@ -188,7 +188,7 @@ namespace A {
 		/// Reacts only to on/off notices for this dialog's own effect type and ignores notices for
 		/// other effects.
 		/// </summary>
-		public MV(ZalriDor.MorphGlue.PostEffect pe)
+		public VoxLevelerForm(ZalriDor.MorphGlue.PostEffect pe)
 		{
 			this.InitializeComponent();
 			this.EffectsIndex = pe;

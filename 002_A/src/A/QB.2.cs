@@ -180,7 +180,7 @@ namespace A {
                         case EffectType.REVERB_EARLY: return new EarlyReverbForm(pe);
                         case EffectType.DELAY: return new FXReverbController(pe);
 
-                        case EffectType.VOX_LEVELER: return new MV(pe);
+                        case EffectType.VOX_LEVELER: return new VoxLevelerForm(pe);
                         case EffectType.TRAIN: return new FXAlienController(pe);
                         case EffectType.SPEED: return new FXAlienController(pe);
 
