@@ -326,7 +326,7 @@ namespace A {
       }
     }
   }
-  public class MZ {
+  public class SpectrumRingsRenderer {
     private Image m_imgCurrentFrame;
     private Image m_imgSwap;
     private Image imgDisplay;
@@ -340,7 +340,7 @@ namespace A {
       Color.Maroon,
       Color.Gold};
     private Rectangle m_rectDisplaySize;
-    public MZ() {
+    public SpectrumRingsRenderer() {
       m_rectDisplaySize = new System.Drawing.Rectangle(0, 0, 0, 0);
       m_rand = new Random();
     }
@@ -546,7 +546,7 @@ namespace A {
     private double m_fMediaPosition = 0;
     private double m_fCurrSR = 0;
     private float m_nScaleFactor = 1.0f;
-    private MZ m_mxoHeartVisualizer;
+    private SpectrumRingsRenderer m_mxoHeartVisualizer;
     private WaveformPlotter m_vsWaveformDisplay;
     YZ m_theLastData;
     private HeatMapPlotter m_prsHeatMap;
@@ -587,7 +587,7 @@ namespace A {
         // HeartBeats has no renderer object; OnPaint draws it directly from the media position.
         switch (m_ePanelType) {
         case VisPanelType.Spectrum:
-          m_mxoHeartVisualizer = new MZ();
+          m_mxoHeartVisualizer = new SpectrumRingsRenderer();
           break;
         case VisPanelType.Waveform:
           m_vsWaveformDisplay = new WaveformPlotter();
