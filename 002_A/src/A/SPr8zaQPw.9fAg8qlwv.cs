@@ -7,7 +7,7 @@ namespace A
 	/// <summary>
 	/// Hover state of a node: none, over the item, over its clone button, over its icon
 	/// </summary>
-	public enum NN
+	public enum NodeHoverState
 	{
 		MY,
 		YY,
@@ -28,7 +28,7 @@ namespace A
 		private Image image;
 		private Rectangle bounds;
 		private bool isExpanded;
-		private NN visualState;
+		private NodeHoverState visualState;
 		private bool isVisible;
 
 		private MorphNodeCollection nodes;
@@ -112,7 +112,7 @@ namespace A
 			set {this.isExpanded = value; }
 		}
 
-		public NN VisualState
+		public NodeHoverState VisualState
 		{
 			get {return this.visualState;}
 			set {this.visualState = value;}
@@ -134,7 +134,7 @@ namespace A
 		{
 			this.nodes = new MorphNodeCollection();
 			this.userObject = SJ.MY( 6897 );
-			this.visualState = NN.MY;
+			this.visualState = NodeHoverState.MY;
 			this.bounds = Rectangle.Empty;
 			this.isVisible = true;
 			this.isExpanded = false;
