@@ -6,5 +6,5 @@ namespace A
 	/// <summary>
 	/// Handlers receive the sender and an NN argument.
 	/// </summary>
-	public delegate void ValueChangedEventHandler(object sender, NN e);
+	public delegate void ValueChangedEventHandler(object sender, ValueChangedEventArgs e);
 }

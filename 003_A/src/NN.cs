@@ -5,7 +5,7 @@ namespace A
 	/// <summary>
 	/// The argument of ValueChangedEventHandler.
 	/// </summary>
-	public class NN : EventArgs
+	public class ValueChangedEventArgs : EventArgs
 	{
 	}
 }
