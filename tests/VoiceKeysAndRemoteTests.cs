@@ -77,7 +77,7 @@ namespace VoiceChanger.Tests
             {
                 // The hot-key page through its link; the mute key's box ticked, its key set, then Apply.
                 MainWindow.Click(form.Controls.Find(SJ.MY(11346), true)[0]);
-                NI page = (NI)form.Controls.Find(SJ.MY(8186), true)[0];
+                HotKeyPage page = (HotKeyPage)form.Controls.Find(SJ.MY(8186), true)[0];
                 MainWindow.Field<CheckBox>(page, "muteKeyCheckBox").Checked = true;
                 MainWindow.Click(MainWindow.Field<Control>(page, "muteKeyButton"));
                 MainWindow.Click(MainWindow.Field<Control>(page, "applyButton"));

@@ -187,7 +187,7 @@ namespace A {
             this.zi.Controls.Add(new TweakVoicePage(this, this.tk) { Name = SJ.MY(8115) });
             this.zi.Controls.Add(new SI(this.tk) { Name = SJ.MY(8134) });
             this.zi.Controls.Add(new SoundSettingsPage(this, this.tk) { Name = SJ.MY(8157) });
-            this.zi.Controls.Add(new NI(this.tk, this) { Name = SJ.MY(8186) });
+            this.zi.Controls.Add(new HotKeyPage(this.tk, this) { Name = SJ.MY(8186) });
             foreach (Control page in this.zi.Controls) {
                 page.Dock = DockStyle.Fill;
                 page.Visible = false;

@@ -5,7 +5,7 @@ namespace A
 {
 	// The designer halves of the hot-key page NI and the voice-pack page HI, which are not in the repository:
 	// they build the controls that the pages' code names, in a plain layout.
-	public partial class NI
+	public partial class HotKeyPage
 	{
 		private void KY()
 		{

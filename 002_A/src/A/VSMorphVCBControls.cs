@@ -15,7 +15,7 @@ namespace A
 	/// <summary>
 	/// Preferences control.
 	/// </summary>
-	public partial class NI : System.Windows.Forms.UserControl, PI
+	public partial class HotKeyPage : System.Windows.Forms.UserControl, PI
 	{
 		JY owner ;
 		MainForm host ;
@@ -62,7 +62,7 @@ namespace A
 		private System.Windows.Forms.CheckBox presetSwitchAudioCheckBox;
 		private System.Windows.Forms.Label use24HourLabel;
 
-		public NI(JY ownerForm, MainForm hostDialog)
+		public HotKeyPage(JY ownerForm, MainForm hostDialog)
 		{
 			//
 			// Required for designer support
