@@ -112,7 +112,7 @@ namespace A
         NN = 1,
     }
 
-    public enum NP
+    public enum VisualizerMode
     {
         UN = 0,
         NN = 1,

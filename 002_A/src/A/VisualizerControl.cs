@@ -19,7 +19,7 @@ namespace A
         private SpectrumBarsRenderer barsRenderer;
         private SpectrumData spectrum;
         private HeatMapRenderer heatMapRenderer;
-        private NP mode;
+        private VisualizerMode mode;
         private IContainer components;
         private Timer refreshTimer;
 
@@ -38,7 +38,7 @@ namespace A
             refreshTimer.Start();
         }
 
-        public NP Mode
+        public VisualizerMode Mode
         {
             get
             {
@@ -69,13 +69,13 @@ namespace A
                 }
                 switch(mode)
                 {
-                    case NP.MN:
+                    case VisualizerMode.MN:
                         circlesRenderer = new SpectrumCirclesRenderer();
                         break;
-                    case NP.UN:
+                    case VisualizerMode.UN:
                         barsRenderer = new SpectrumBarsRenderer();
                         break;
-                    case NP.EN:
+                    case VisualizerMode.EN:
                         // The size given here is replaced by the paint area on every Draw.
                         heatMapRenderer = new HeatMapRenderer(this.ClientRectangle.Width, ClientRectangle.Height);
                         break;
@@ -97,19 +97,19 @@ namespace A
             Rectangle area = this.ClientRectangle;
             switch (this.Mode)
             {
-                case NP.UN:
+                case VisualizerMode.UN:
                     // The tick never sets spectrum.Volume, so it is copied here at paint time.
                     spectrum.Volume = volume;
                     barsRenderer.Draw(graphics, area, spectrum);
                     break;
-                case NP.NN:
+                case VisualizerMode.NN:
                     DrawPitch(graphics, area);
                     break;
-                case NP.MN:
+                case VisualizerMode.MN:
                     spectrum.Volume = volume;
                     circlesRenderer.Draw(graphics, area, spectrum);
                     break;
-                case NP.EN:
+                case VisualizerMode.EN:
                     heatMapRenderer.Draw(graphics, area);
                     break;
             }
@@ -146,7 +146,7 @@ namespace A
                     volume = level;
                     needsRedraw = true;
                 }
-                if (NP.MN == this.Mode || NP.UN == this.Mode || NP.EN == this.Mode)
+                if (VisualizerMode.MN == this.Mode || VisualizerMode.UN == this.Mode || VisualizerMode.EN == this.Mode)
                 {
                     // The bin array is reused across ticks while its length is 256, and the source
                     // fills it in place.
@@ -186,7 +186,7 @@ namespace A
                         }
                     }
 
-                    if(NP.EN == this.Mode)
+                    if(VisualizerMode.EN == this.Mode)
                     { 
                         // The live array is overwritten next tick, so the heat map receives its
                         // own copy.
