@@ -9,7 +9,7 @@ namespace A
 	/// <summary>
 	/// Settings dialog for the echo effect, where the single slider sets the delay.
 	/// </summary>
-	public class OB : Form
+	public class ChipOutForm : Form
 	{
 		private PostEffect postEffect;
         /// <summary> 
@@ -49,7 +49,7 @@ namespace A
         private void InitializeComponent()
         {
 			this.components = new System.ComponentModel.Container();
-			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(OB));
+			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ChipOutForm));
 			this.previewPictureBox = new System.Windows.Forms.PictureBox();
 			this.settingsGroupBox = new System.Windows.Forms.GroupBox();
 			this.tickLabel1 = new System.Windows.Forms.Label();
@@ -148,7 +148,7 @@ namespace A
 
 		}
 		#endregion
-		public OB(ZalriDor.MorphGlue.PostEffect pe)
+		public ChipOutForm(ZalriDor.MorphGlue.PostEffect pe)
 		{
 			this.InitializeComponent();
 			this.postEffect = pe;

@@ -187,8 +187,8 @@ namespace A {
                         case EffectType.DAMPENER: return new RB(pe);
                         case EffectType.LO_FOLD: return new LoFoldForm(pe);
                         case EffectType.VOX_ROBOTICS: return new YV(pe);
-                        case EffectType.CHIP_OUT: return new OB(pe);
-                        case EffectType.CHIP_OUTRO: return new OB(pe);
+                        case EffectType.CHIP_OUT: return new ChipOutForm(pe);
+                        case EffectType.CHIP_OUTRO: return new ChipOutForm(pe);
                     }
                 }
             }
