@@ -326,7 +326,7 @@ namespace VoiceChanger.Tests
         [Fact]
         public void ThePitchDetectorFollowsBlocksThatDoNotFillItsBufferEvenly()
         {
-            var detector = new OI(44100, 50.0, 1000);
+            var detector = new AutocorrelationPitchDetector(44100, 50.0, 1000);
             double[] block = new double[1000];
             for (int n = 0; n < 6; n++)
             {

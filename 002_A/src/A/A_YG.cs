@@ -526,7 +526,7 @@ namespace A
         public Queue<double> SampleQueue = new Queue<double>();
         private FftTransform _fft;
         private double[] _window;
-        private OI _pitchDetector;
+        private AutocorrelationPitchDetector _pitchDetector;
         private BitstreamAutocorrelator _autoCorrelator;
         private SG _frequencyStats;
         private PitchTracker _pitchTracker;
@@ -697,7 +697,7 @@ namespace A
             // of 4096 set in AnalyzeWorker.
             this._window = new double[WG.BlockSize * 4];
             Array.Clear(this._window, 0, this._window.Length);
-            this._pitchDetector = new OI(44100, 50.0, 1024);
+            this._pitchDetector = new AutocorrelationPitchDetector(44100, 50.0, 1024);
             this._autoCorrelator = new BitstreamAutocorrelator(44100);
             int blockBytes = WG.BlockSize * WG.Channels * (WG.BitsPerSample / 8);
             this.FFT2DHolder = new FftAnalysis(44100, blockBytes, WG.FrequencyResolution);

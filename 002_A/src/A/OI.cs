@@ -8,7 +8,7 @@ namespace A
     /// Autocorrelation pitch detector that keeps a rolling sample buffer, picks the first strong
     /// correlation peak as the period and refines it by interpolating zero crossings.
     /// </summary>
-    public class OI
+    public class AutocorrelationPitchDetector
     {
 
 
@@ -26,7 +26,7 @@ namespace A
         int sampleRate = 44100;
         double minFrequency = 50;
 
-        public OI(int sampleRate, double minFrequency, int blockSize)
+        public AutocorrelationPitchDetector(int sampleRate, double minFrequency, int blockSize)
         {
             this.sampleRate = sampleRate;
             this.minFrequency = minFrequency;
