@@ -79,7 +79,7 @@ namespace A {
             }
 
             this.OK();
-            OP renderer = new OP(new A.UP());
+            ToolbarRenderer renderer = new ToolbarRenderer(new A.UP());
             this.wf.Renderer = renderer;
             this.wf.ForeColor = A.UP.SY;
             this.zz.Renderer = renderer;

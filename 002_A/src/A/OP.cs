@@ -5,12 +5,12 @@ namespace A
 	/// <summary>
 	/// MyToolbarRenderer
 	/// </summary>
-	public class OP : ToolStripProfessionalRenderer
+	public class ToolbarRenderer : ToolStripProfessionalRenderer
 	{
 		/// <summary>
 		/// Constructor
 		/// </summary>
-		public OP(ProfessionalColorTable professionalColors)
+		public ToolbarRenderer(ProfessionalColorTable professionalColors)
 			: base(professionalColors)
 		{
 		}
