@@ -6,7 +6,7 @@ namespace A {
     /// P/Invoke declarations for the winmm multimedia file-I/O (mmio) functions. Several overloads
     /// share one entry point and differ only in how their arguments are marshalled.
     /// </summary>
-    internal class OQ {
+    internal class MmioNativeMethods {
         /// <summary>
         /// Pack = 2 keeps the short and int fields tightly packed: 2+2+4+4+2+2+2 = 18 bytes, with
         /// no padding after the trailing shorts.
@@ -156,7 +156,7 @@ namespace A {
         /// Private constructor, because the class holds only constants, nested types and static
         /// externs.
         /// </summary>
-        private OQ() {
+        private MmioNativeMethods() {
         }
     }
 }
