@@ -109,7 +109,7 @@ namespace A
 		/// </summary>
 		private void AdLink_Load(object sender, System.EventArgs e)
 		{
-			List<OR> mYList = new List<OR>();
+			List<AdLinkEntry> mYList = new List<AdLinkEntry>();
 			string langStr = string.Empty;
 			Stream ioStr = null;
 			try
@@ -150,7 +150,7 @@ namespace A
 
 							// A link element without message or url throws here, and the empty
 							// catch then discards every entry read so far.
-							OR addMetHuge = new OR(mess.InnerText);
+							AdLinkEntry addMetHuge = new AdLinkEntry(mess.InnerText);
 							addMetHuge.Prompt = u.InnerText;
 							foreach (XmlNode sub in subNodes)
 							{
@@ -180,7 +180,7 @@ namespace A
 				{
 					starts = 0;
 				}
-				OR addMet = mYList[starts];
+				AdLinkEntry addMet = mYList[starts];
 
 				label1.Text = addMet.Name;
 				copyrightTxBx.Text = addMet.Prompt;

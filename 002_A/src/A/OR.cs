@@ -5,7 +5,7 @@ namespace A
 	/// <summary>
 	/// Summary description for OR.
 	/// </summary>
-	public class OR
+	public class AdLinkEntry
 	{
 		#region properties
 		string name;
@@ -14,7 +14,7 @@ namespace A
 		#endregion
 
 		#region constructor
-		public OR(string name)
+		public AdLinkEntry(string name)
 		{
 		    this.name = name;
             this.prompt = string.Empty;
