@@ -164,12 +164,12 @@ namespace VoiceChanger.Tests
         public void QuickSoundKeysAreKeptByName()
         {
             var effects = new List<SoundEffect> { new SoundEffect(Guid.NewGuid(), 1, "Boom" + Guid.NewGuid().ToString("N"), "b.wav", "", "") };
-            List<QuickKeyInfo> keys = OT.GetKeyList(effects);
+            List<QuickKeyInfo> keys = QuickKeyMapStore.GetKeyList(effects);
             keys[0].Active = true;
             keys[0].Key = "CNTRL+F5";
-            OT.PutKeyMap(keys);
+            QuickKeyMapStore.PutKeyMap(keys);
 
-            QuickKeyInfo again = OT.GetKeyList(effects).Single();
+            QuickKeyInfo again = QuickKeyMapStore.GetKeyList(effects).Single();
 
             Assert.True(again.Active);
             Assert.Equal("CNTRL+F5", again.Key);

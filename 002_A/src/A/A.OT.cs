@@ -11,10 +11,10 @@ using ZalriDor.VoiceMorph.QuickFX;
 namespace A
 {
     /// manage persistence of mappings
-    public class OT
+    public class QuickKeyMapStore
     {
         // constructor
-        public OT()
+        public QuickKeyMapStore()
         {
         }
 

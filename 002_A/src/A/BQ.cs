@@ -227,7 +227,7 @@ namespace A
  }
  parent.AppendChild(keySection);
  XmlNode secondSection = document.CreateElement(BackupXmlNames.BACKUP_QUICKKEY_XML_NODE);
- var secondFile = OT.GetMapPath();
+ var secondFile = QuickKeyMapStore.GetMapPath();
  if(File.Exists(secondFile))
  {
  var secondFileInfo = new FileInfo(secondFile);

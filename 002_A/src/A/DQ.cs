@@ -224,7 +224,7 @@ namespace A {
 		}
 
 		private bool RestoreExtraSettings(WPY backupFile, XmlNode filesNode, bool verifyOnly) {
-			FileInfo fileInfo = new FileInfo(OT.GetMapPath());
+			FileInfo fileInfo = new FileInfo(QuickKeyMapStore.GetMapPath());
 			string directoryName = fileInfo.DirectoryName;
 			return RestoreFiles(backupFile, filesNode, directoryName, verifyOnly);
 		}

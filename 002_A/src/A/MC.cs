@@ -658,10 +658,10 @@ namespace A {
             dialog.Owner = this;
             dialog.SoundManager = this.tk;
             dialog.Morpher = this;
-            dialog.QuickFXQuickKeyInfoList = OT.GetKeyList(SfxManager.Instance.GetBasicEffects());
+            dialog.QuickFXQuickKeyInfoList = QuickKeyMapStore.GetKeyList(SfxManager.Instance.GetBasicEffects());
             if (DialogResult.OK == dialog.ShowDialog(this)) {
                 dialog.DoPersist();
-                OT.PutKeyMap(dialog.QuickFXQuickKeyInfoList);
+                QuickKeyMapStore.PutKeyMap(dialog.QuickFXQuickKeyInfoList);
                 this.th = dialog.QuickFXQuickKeyInfoList;
             }
 
@@ -835,7 +835,7 @@ namespace A {
             }
 
             if (this.th == null) {
-                this.th = OT.GetKeyList(SfxManager.Instance.GetBasicEffects());
+                this.th = QuickKeyMapStore.GetKeyList(SfxManager.Instance.GetBasicEffects());
             }
 
             int id = 13;
