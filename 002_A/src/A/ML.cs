@@ -129,7 +129,7 @@ namespace A
 
     public delegate void OZ(object sender, TileNode item, System.Drawing.Point ptClient);
 
-    public delegate string PA(object sender);
+    public delegate string PlaybackDeviceQueryHandler(object sender);
 
     public delegate void PV(WG item, string text, int progress);
 
