@@ -162,7 +162,7 @@ namespace VoiceChanger.Tests
             MainForm form = new MainForm();
             var closer = new ModalCloser(dialog =>
             {
-                if (dialog is PC)
+                if (dialog is PreferencesDialog)
                 {
                     // The options page's "always on top" box, then OK.
                     CheckBox box = (CheckBox)dialog.Controls.Find("_$pn", true)[0];
@@ -188,7 +188,7 @@ namespace VoiceChanger.Tests
             }
 
             AssertNoFaultOfMC();
-            Assert.Contains(typeof(PC), closer.Closed);
+            Assert.Contains(typeof(PreferencesDialog), closer.Closed);
             Assert.Equal(!before, form.TopMost);
             // A restart reads the settings file again (MC's constructor loads it).
             AppPreferences.Instance.AlwaysOnTop = before;

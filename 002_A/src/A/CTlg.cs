@@ -400,7 +400,7 @@ namespace A {
     Options
   }
 
-  public class PC : System.Windows.Forms.Form {
+  public class PreferencesDialog : System.Windows.Forms.Form {
     private bool cancelClose;
     private SettingsTab activeTab;
     private System.Windows.Forms.Panel buttonPanel;
@@ -414,7 +414,7 @@ namespace A {
     private System.Windows.Forms.Button resetButton;
     private System.ComponentModel.Container components;
 
-    public PC() {
+    public PreferencesDialog() {
       this.InitializeComponent();
       this.cancelClose = false;
     }
@@ -448,7 +448,7 @@ namespace A {
     /// the contents of this method with the code editor.
     /// </summary>
     private void InitializeComponent() {
-      System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(PC));
+      System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(PreferencesDialog));
       this.buttonPanel = new System.Windows.Forms.Panel();
       this.resetButton = new System.Windows.Forms.Button();
       this.okButton = new System.Windows.Forms.Button();

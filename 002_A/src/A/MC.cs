@@ -723,7 +723,7 @@ namespace A {
         public void BY() {
             string previousInputDevice = AppPreferences.Instance.RecordDeviceDS;
             string previousOutputDevice = AppPreferences.Instance.PlaybackDeviceDS;
-            PC pC = new PC();
+            PreferencesDialog pC = new PreferencesDialog();
             pC.Owner = this;
             pC.Context = this.tk;
             pC.MY = this.ua;

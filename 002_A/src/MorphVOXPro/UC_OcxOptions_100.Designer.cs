@@ -5,7 +5,7 @@ namespace MorphVOXPro
 {
     public class UC_OcxOptions_100 : System.Windows.Forms.UserControl, ZalriDor.VoiceMorph.IPrefUI
     {
-        private A.PC controller;
+        private A.PreferencesDialog controller;
         private System.Windows.Forms.Label descriptionLabel;
         private System.Windows.Forms.GroupBox optionsGroup;
         private System.Windows.Forms.GroupBox startupGroup;
@@ -31,7 +31,7 @@ namespace MorphVOXPro
             InitializeComponent();
         }
 
-        public A.PC Controller
+        public A.PreferencesDialog Controller
         {
             get { return controller; }
             set { controller = value; }
