@@ -341,7 +341,7 @@ namespace A
     /// <summary>
     /// Finds the minimum and maximum sample value within a time window of a file.
     /// </summary>
-    public class PG
+    public class MagnitudeRangeAnalyzer
     {
         private string _fileName;
         private MagnitudeRange _results;
@@ -368,7 +368,7 @@ namespace A
             }
         }
 
-        public PG(string fileName, int sampleRate, double start, double duration)
+        public MagnitudeRangeAnalyzer(string fileName, int sampleRate, double start, double duration)
         {
             this._fileName = fileName;
             this._start = start;

@@ -47,7 +47,7 @@ namespace A
             this.sampleRate = sampleRate;
         }
 
-        PG analyzer;
+        MagnitudeRangeAnalyzer analyzer;
         System.Threading.Thread
             analysisThread;
 
@@ -243,7 +243,7 @@ namespace A
 
             try
             {
-                PG current = new PG(path, this.sampleRate, 1.0, 1.0);
+                MagnitudeRangeAnalyzer current = new MagnitudeRangeAnalyzer(path, this.sampleRate, 1.0, 1.0);
                 this.analyzer = current;
 
 
