@@ -88,7 +88,7 @@ namespace VoiceChanger.Tests
                     Click(form.Controls.Find(SJ.MY(Links[i, 0]), true)[0]);
                     foreach (Control page in pages.Controls)
                     {
-                        if (page.Visible && page is PI)
+                        if (page.Visible && page is IPage)
                         {
                             shown.Add(page.Name);
                         }

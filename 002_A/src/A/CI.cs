@@ -6,7 +6,7 @@ using ZalriDor.MorphGlue;
 using ZalriDor.VoiceMorph;
 namespace A
 {
-	public partial class TweakVoicePage : UserControl, PI
+	public partial class TweakVoicePage : UserControl, IPage
 	{
 		private MainForm host;
 		private JY config;

@@ -6,7 +6,7 @@ using System.Diagnostics;
 using System.Windows.Forms;
 using ZalriDor.VoiceMorph;
 
-public partial class SoundSettingsPage : UserControl, PI
+public partial class SoundSettingsPage : UserControl, IPage
 {
 	private IContainer components;
 

@@ -11,7 +11,7 @@ namespace A
     using ZalriDor.VoiceMorph.Folders;
     using ZalriDor.Security.Client.Helpers;
 
-    public partial class SoundEffectsPage : UserControl, PI
+    public partial class SoundEffectsPage : UserControl, IPage
     {
 
         #region Initialization

@@ -777,7 +777,7 @@ namespace A
             WY(SJ.MY(8090));
             // dzc returns null for an unknown name, so page.MY throws if this page is missing from
             // zi.
-            PI page = dzc(SJ.MY(8090));
+            IPage page = dzc(SJ.MY(8090));
             page.MY();
         }
 
@@ -860,7 +860,7 @@ namespace A
         /// </summary>
         private void WY(string name)
         {
-            PI page = dzc(name);
+            IPage page = dzc(name);
 
             if (page != null)
             {
@@ -883,15 +883,15 @@ namespace A
         /// Searches zi recursively and returns the first match, or null when none is found or the
         /// match is not a PI.
         /// </summary>
-        private PI dzc(string name)
+        private IPage dzc(string name)
         {
-            PI page = null;
+            IPage page = null;
 
             Control[] found = zi.Controls.Find(name, true);
 
             if (found.Length > 0)
             {
-                page = found[0] as PI;
+                page = found[0] as IPage;
             }
             return page;
         }

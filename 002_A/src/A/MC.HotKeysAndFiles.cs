@@ -263,7 +263,7 @@ namespace A
 
 		private void PY(float value)
 		{
-			PI control = dzc(SJ.MY(8115));
+			IPage control = dzc(SJ.MY(8115));
 			if (control != null)
 			{
 				(control as TweakVoicePage).SetPitchShift(value);
@@ -272,7 +272,7 @@ namespace A
 
 		private void KY(float value)
 		{
-			PI control = dzc(SJ.MY(8115));
+			IPage control = dzc(SJ.MY(8115));
 			if (control != null)
 			{
 				(control as TweakVoicePage).SetTimbre(value);
@@ -680,7 +680,7 @@ namespace A
 		private void CP()
 		{
 			PresetContainer.Instance.Load();
-			PI control = dzc(SJ.MY(8002));
+			IPage control = dzc(SJ.MY(8002));
 			if (control != null)
 			{
 				control.MY();
@@ -760,7 +760,7 @@ namespace A
 		private void VP()
 		{
 			SfxManager.Instance.Reload();
-			PI control = dzc(SJ.MY(8021));
+			IPage control = dzc(SJ.MY(8021));
 			if (control != null)
 			{
 				control.MY();
@@ -800,7 +800,7 @@ namespace A
 		private void QP()
 		{
 			BackgroundManager.Instance.Refresh();
-			PI control = dzc(SJ.MY(8040));
+			IPage control = dzc(SJ.MY(8040));
 			if (control != null)
 			{
 				control.MY();
@@ -938,7 +938,7 @@ namespace A
 
 		private void OP()
 		{
-			PI control = dzc(SJ.MY(8040));
+			IPage control = dzc(SJ.MY(8040));
 			if (control != null)
 			{
 				(control as YI).SY();
@@ -1004,7 +1004,7 @@ namespace A
 			DialogResult dialogResult = dialog.ShowDialog(this);
 			foreach (Control control in zi.Controls)
 			{
-				PI panel = control as PI;
+				IPage panel = control as IPage;
 				if (panel != null)
 				{
 					panel.MY();
@@ -1025,7 +1025,7 @@ namespace A
 		private void JP()
 		{
 			PresetContainer.Instance.Load();
-			PI control = dzc(SJ.MY(8002));
+			IPage control = dzc(SJ.MY(8002));
 			if (control != null)
 			{
 				control.MY();
@@ -1041,7 +1041,7 @@ namespace A
 
 		private void NY(float value)
 		{
-			PI control = dzc(SJ.MY(8115));
+			IPage control = dzc(SJ.MY(8115));
 			if (control != null)
 			{
 				(control as TweakVoicePage).SetTimbreStrength(value);
@@ -1070,7 +1070,7 @@ namespace A
 					{
 						bool loaded = SY(preset, true);
 					}
-					PI control = dzc(SJ.MY(8002));
+					IPage control = dzc(SJ.MY(8002));
 					if (control != null)
 					{
 						(control as RI).WY();

@@ -618,7 +618,7 @@ namespace A {
                 this.SY(preset, true);
             }
 
-            PI page = this.dzc(SJ.MY(8002));
+            IPage page = this.dzc(SJ.MY(8002));
             if (page != null) {
                 page.MY();
             }
@@ -1396,7 +1396,7 @@ namespace A {
             }
 
             this.MY(out var id, out bool flag);
-            PI pI;
+            IPage pI;
             if (false == flag) {
                 var empty = this.YY(out var on, out flag);
             }

@@ -11,7 +11,7 @@ using MorphVOXPro.app;
 
 namespace A
 {
-    public partial class VoiceMatchPage : UserControl, PI
+    public partial class VoiceMatchPage : UserControl, IPage
     {
 
         private MainForm host;

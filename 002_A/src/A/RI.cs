@@ -11,7 +11,7 @@ using ZalriDor.Security.Client.Helpers;
 
 namespace A
 {
-	public partial class RI : UserControl, PI
+	public partial class RI : UserControl, IPage
 	{
 		private MainForm controller;
 

@@ -6,7 +6,7 @@ namespace A
     using System.Drawing;
     using System.Windows.Forms;
 
-    public partial class SI : UserControl, PI
+    public partial class SI : UserControl, IPage
     {
         private JY player;
         private Form effectForm;

@@ -15,7 +15,7 @@ namespace A
 	/// <summary>
 	/// Preferences control.
 	/// </summary>
-	public partial class HotKeyPage : System.Windows.Forms.UserControl, PI
+	public partial class HotKeyPage : System.Windows.Forms.UserControl, IPage
 	{
 		JY owner ;
 		MainForm host ;
@@ -764,7 +764,7 @@ namespace A
 	/// <summary>
 	/// Lists the voice packs and lets the user download, select or delete them.
 	/// </summary>
-	public partial class VoicePacksPage : System.Windows.Forms.UserControl, PI
+	public partial class VoicePacksPage : System.Windows.Forms.UserControl, IPage
 	{
 		JY owner;
 		TileNode selectedItem ;

@@ -22,7 +22,7 @@ namespace A
     using ZalriDor.VoiceMorph.Folders;
     using ZalriDor.Security.Client.Helpers;
 
-    public partial class YI : UserControl, PI
+    public partial class YI : UserControl, IPage
     {
         private JY player;
         private MainForm owner;
