@@ -910,14 +910,14 @@ namespace A
 		}
 	}
 
-	public class PN : MorphTreeNode
+	public class ButtonTreeNode : MorphTreeNode
 	{
 		/// <summary>
 		/// Invoked by FireClickEvent with the skin object, not with this node.
 		/// </summary>
 		private SenderHandler buttonClick;
 
-		public PN( MorphTreeNode parentNode, string text ) : base( parentNode, text )
+		public ButtonTreeNode( MorphTreeNode parentNode, string text ) : base( parentNode, text )
 		{
 		}
 
