@@ -374,7 +374,7 @@ namespace A
             this.levelMeter.BorderColor = System.Drawing.Color.Gray;
             this.levelMeter.Level = 0f;
             levelMeter.Name = SJ.MY(76377);
-            this.levelMeter.Orientation = PT.MY;
+            this.levelMeter.Orientation = MeterOrientation.MY;
             this.levelMeter.Peak = 0f;
             this.levelMeter.Maximum = 32000f;
             this.levelMeter.BarImage = (System.Drawing.Image)null;

@@ -454,7 +454,7 @@ namespace A
             vp.BorderColor = System.Drawing.Color.DimGray;
             vp.Level = 0F;
             vp.Name = SJ.MY(12877);
-            vp.Orientation = PT.YY;
+            vp.Orientation = MeterOrientation.YY;
             vp.Peak = 0F;
             we.SetToolTip(vp, resources.GetString(SJ.MY(12904)));
             vp.Maximum = 32000F;

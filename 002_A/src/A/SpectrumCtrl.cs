@@ -7,7 +7,7 @@ namespace A
 {
 	public class SpectrumCtrl : System.Windows.Forms.Control
 	{
-		private PT orientation = PT.MY;
+		private MeterOrientation orientation = MeterOrientation.MY;
 		private float maxValue;
 		private double logMaxValue;
 		private LevelMeter processedMeter = null;
@@ -30,7 +30,7 @@ namespace A
 			SetStyle(ControlStyles.ResizeRedraw, true);
 			SetStyle(ControlStyles.SupportsTransparentBackColor, true);
 			this.BackColor = Color.Transparent;
-			orientation = PT.MY;
+			orientation = MeterOrientation.MY;
 			// Must be set before the meters are created, because they receive logMaxValue. 32000
 			// gives a log10 of about 4.5.
 			MaxValue = 32000.0f;
@@ -38,7 +38,7 @@ namespace A
 			playbackMeter = new LevelMeter(logMaxValue, orientation);
 			backImage = null;
 		}
-		public PT Orientation
+		public MeterOrientation Orientation
 		{
 			get
 			{
@@ -200,7 +200,7 @@ namespace A
 			int processedGap;
 			int playbackGap;
 			Rectangle clientMaxHeight;
-			if (PT.YY == Orientation)
+			if (MeterOrientation.YY == Orientation)
 			{
 				processedGap = 2;
 				clientMaxHeight = this.ClientRectangle;

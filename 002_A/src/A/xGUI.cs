@@ -13,7 +13,7 @@ namespace A
         private float peak;
         private Rectangle bounds;
         private Image barImage;
-        private PT orientation;
+        private MeterOrientation orientation;
         private Color borderColor;
         private const double LogFloor = 2.75;
 
@@ -22,7 +22,7 @@ namespace A
         /// its own paint handler. The orientation value YY makes the bar grow upward from the
         /// bottom; any other value grows it rightward from the left.
         /// </summary>
-        public LevelMeter(double logMaximum, PT orientation)
+        public LevelMeter(double logMaximum, MeterOrientation orientation)
         {
             this.orientation = orientation;
             // The span between the 2.75 log floor and the caller's log maximum sets full scale. It
@@ -96,7 +96,7 @@ namespace A
             }
         }
 
-        public PT Orientation
+        public MeterOrientation Orientation
         {
             get
             {
@@ -146,7 +146,7 @@ namespace A
                 // The gradient angle is 270 degrees for vertical meters, so green starts at the
                 // bottom. The blend stays green to yellow over the first 75% of the meter and goes
                 // yellow to red over the rest.
-                if (this.orientation == PT.YY)
+                if (this.orientation == MeterOrientation.YY)
                 {
                     angle = 270f;
                 }
@@ -177,7 +177,7 @@ namespace A
             // above 10^logMaximum draws past the bounds.
             double num2 = num / this.range;
             RectangleF rect;
-            if (this.orientation == PT.YY)
+            if (this.orientation == MeterOrientation.YY)
             {
                 double num3 = num2 * (double)this.bounds.Height;
                 double y = (double)this.bounds.Bottom - num3;
@@ -202,7 +202,7 @@ namespace A
                     RectangleF rectangleF = rect;
                     RectangleF rect2;
                     double num6 = num5 / this.range;
-                    if (this.orientation == PT.YY)
+                    if (this.orientation == MeterOrientation.YY)
                     {
                         // The vertical peak line is placed from bounds.Top plus one pixel.
                         // Example: top 0, height 100 and a fraction of 0.6 put it at y = 41.
@@ -1133,7 +1133,7 @@ namespace A
     /// <summary>
     /// Direction a LevelMeter bar grows: MY from the left, YY from the bottom.
     /// </summary>
-    public enum PT
+    public enum MeterOrientation
     {
         MY,
         YY
@@ -1151,7 +1151,7 @@ namespace A
         public ST()
         {
             this.maximum = 32000f;
-            this.meter = new LevelMeter(Math.Log10(this.maximum), PT.MY);
+            this.meter = new LevelMeter(Math.Log10(this.maximum), MeterOrientation.MY);
             base.SetStyle(ControlStyles.OptimizedDoubleBuffer, true);
             base.SetStyle(ControlStyles.AllPaintingInWmPaint, true);
             base.SetStyle(ControlStyles.UserPaint, true);
@@ -1177,7 +1177,7 @@ namespace A
             set { this.meter.Peak = value; this.Invalidate(); }
         }
 
-        public PT Orientation
+        public MeterOrientation Orientation
         {
             get { return this.meter.Orientation; }
             set { this.meter.Orientation = value; this.Invalidate(); }

@@ -17,7 +17,7 @@ namespace Dialogs
 {
 	public class DualPlotControl : Control
 	{
-		private PT mode;
+		private MeterOrientation mode;
 		private float ceiling;
 		private double logCeiling;
 		private LevelMeter firstTrace;
@@ -26,7 +26,7 @@ namespace Dialogs
 		private System.Timers.Timer firstPeakTimer;
 		private System.Timers.Timer secondPeakTimer;
 		private System.ComponentModel.Container components;
-		public PT Mode
+		public MeterOrientation Mode
 		{
 			get
 			{
@@ -151,7 +151,7 @@ namespace Dialogs
 			SetStyle(ControlStyles.ResizeRedraw, true);
 			SetStyle(ControlStyles.SupportsTransparentBackColor, true);
 			BackColor = Color.Transparent;
-			mode = PT.MY;
+			mode = MeterOrientation.MY;
 			Ceiling = 32000f;
 			firstTrace = new LevelMeter(logCeiling, mode);
 			secondTrace = new LevelMeter(logCeiling, mode);
@@ -197,7 +197,7 @@ namespace Dialogs
 		private void DualPlotControl_Resize(object sender, EventArgs e)
 		{
 			Rectangle client = ClientRectangle;
-			if (Mode == PT.MY)
+			if (Mode == MeterOrientation.MY)
 			{
 				// Stacked halves with a 4-pixel gap at the midline. For example, a 100x60 client
 				// gives the first trace (2,2,96,26) and the second (2,32,96,26).
