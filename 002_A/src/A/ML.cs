@@ -131,7 +131,7 @@ namespace A
 
     public delegate string PlaybackDeviceQueryHandler(object sender);
 
-    public delegate void PV(WG item, string text, int progress);
+    public delegate void AnalysisProgressHandler(WG item, string text, int progress);
 
     public delegate void PX(Guid uniqueVSTID);
 
