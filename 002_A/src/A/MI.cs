@@ -33,7 +33,7 @@ namespace A
         private long playbackLength;
         private SY targetPlaybackEnded;
         private SY sourcePlaybackEnded;
-        private PY recordBufferReady;
+        private RecordBufferReadyHandler recordBufferReady;
         private const int MaxRecordMilliseconds = 30000;
         private const int RecordTimerInterval = 250;
         private int recordElapsed;
@@ -113,7 +113,7 @@ namespace A
             strengthInput.MY = inputColor;
             targetPlaybackEnded = new SY(HandleTargetPlaybackEnded);
             sourcePlaybackEnded = new SY(HandleSourcePlaybackEnded);
-            recordBufferReady = new PY(HandleRecordBuffer);
+            recordBufferReady = new RecordBufferReadyHandler(HandleRecordBuffer);
             testButton.Visible = false;
             debugButton.Visible = false;
             voiceProcessor = new AY();

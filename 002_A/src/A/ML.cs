@@ -135,7 +135,7 @@ namespace A
 
     public delegate void PX(Guid uniqueVSTID);
 
-    public delegate void PY(int length);
+    public delegate void RecordBufferReadyHandler(int length);
 
     public delegate System.Collections.Generic.List<string> QA(object sender, bool was);
 

@@ -1048,7 +1048,7 @@ namespace A
 		private Recording recording;
 		private byte[] captureBuffer;
 		private int captureLength;
-		private PY captureReady;
+		private RecordBufferReadyHandler captureReady;
 
 		/// <summary>
 		/// Records the microphone of that name to a WAV file, morphed by the settings, for at most
@@ -1106,7 +1106,7 @@ namespace A
 		}
 
 		/// <summary>While recording, each block written is also copied into the buffer and ready is told its length.</summary>
-		public void MY(byte[] buffer, int length, PY ready)
+		public void MY(byte[] buffer, int length, RecordBufferReadyHandler ready)
 		{
 			lock (sync)
 			{
