@@ -174,7 +174,7 @@ namespace VoiceChanger.Tests
         {
             var engine = new JY();
             var board = new TileView();
-            QB.Instance.FillBoard(board, engine, "");
+            PostEffectsManager.Instance.FillBoard(board, engine, "");
             foreach (EffectType t in new[] { EffectType.VOX_CANCEL, EffectType.VOX_ISOLATE })
             {
                 PostEffect off = AppPreferences.Instance.GetPostEffect(t);
@@ -195,21 +195,21 @@ namespace VoiceChanger.Tests
         public void EachEffectOnTheBoardOpensItsEditorShowingItsSettings()
         {
             var board = new TileView();
-            QB.Instance.FillBoard(board, new JY(), "");
+            PostEffectsManager.Instance.FillBoard(board, new JY(), "");
             PostEffect chorus = AppPreferences.Instance.GetPostEffect(EffectType.Chorus);
             chorus.DelayTime = 0.1f;
             AppPreferences.Instance.SetPostEffect(chorus);
 
             foreach (TileNode node in board.NativeItems.SelectMany(n => n.Nodes))
             {
-                using (Form editor = QB.Instance.MY(node))
+                using (Form editor = PostEffectsManager.Instance.MY(node))
                 {
                     Assert.NotNull(editor);
                     Assert.IsNotType<SB>(editor);
                 }
             }
             TileNode chorusNode = board.NativeItems.SelectMany(n => n.Nodes).Single(n => (EffectType)n.Tag == EffectType.Chorus);
-            using (Form editor = QB.Instance.MY(chorusNode))
+            using (Form editor = PostEffectsManager.Instance.MY(chorusNode))
             {
                 Assert.IsType<EffectEditors.ChorusEffectEditor>(editor);
                 Assert.Contains(MainWindow.All<TrackBar>(editor), t => t.Value == 10);

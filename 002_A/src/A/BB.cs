@@ -23,7 +23,7 @@ namespace A {
         public EarlyReverbForm(ZalriDor.MorphGlue.PostEffect pe) {
             this.InitializeComponent();
             this.pe = pe;
-            QB.SetTrack(this.trackbarBeat, pe.DistortionLevel);
+            PostEffectsManager.SetTrack(this.trackbarBeat, pe.DistortionLevel);
             this.updateTextForLanguage(pe.On);
             EventHub.Instance.CWEvent += this.PostEffectsManager_onPostEffectChange;
             this.Disposed += delegate { EventHub.Instance.CWEvent -= this.PostEffectsManager_onPostEffectChange; };
@@ -159,7 +159,7 @@ namespace A {
 
             // Pushing the edited effect through the manager rebuilds the active chain so the new
             // level is heard at once.
-            QB.Instance.MY(pe);
+            PostEffectsManager.Instance.MY(pe);
         }
 
         // Help
@@ -182,7 +182,7 @@ namespace A {
             // Toggle through the manager so the exclusive pairing, the list checkbox and the
             // preset save all happen, then read the stored effect back, because its state decides
             // what this window shows.
-            QB.Instance.MY(pe.EffectsType);
+            PostEffectsManager.Instance.MY(pe.EffectsType);
             ZalriDor.MorphGlue.PostEffect current = AppPreferences.Instance.GetPostEffect(pe.EffectsType);
             pe.On = current.On;
             this.updateTextForLanguage(current.On);

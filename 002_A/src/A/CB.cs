@@ -25,7 +25,7 @@ namespace A
 		{
 			this.InitializeComponent();
 			this.mEffect = pe;
-			QB.SetTrack(this.tbrLevel, pe.DistortionLevel * 10f);
+			PostEffectsManager.SetTrack(this.tbrLevel, pe.DistortionLevel * 10f);
 			this.onToggle(pe.On);
 			EventHub.Instance.CWEvent += this.OnEffectToggled;
 			this.Disposed += delegate { EventHub.Instance.CWEvent -= this.OnEffectToggled; };
@@ -163,7 +163,7 @@ namespace A
 			// Slider range 10..30 divided by 10 gives a level of 1.0 to 3.0; the designer default
 			// of 20 gives 2.0.
 			this.mEffect.DistortionLevel = this.tbrLevel.Value / 10.0f;
-			QB.Instance.MY(this.mEffect);
+			PostEffectsManager.Instance.MY(this.mEffect);
 		}
 
 		private void CB_HelpRequested(object sender, System.Windows.Forms.HelpEventArgs hlpevent)
@@ -185,7 +185,7 @@ namespace A
 		{
 			// The effect state comes from the stored settings after the call, and the checkbox look follows
 			// that state rather than its own Checked value.
-			QB.Instance.MY(this.mEffect.EffectsType);
+			PostEffectsManager.Instance.MY(this.mEffect.EffectsType);
 			ZalriDor.MorphGlue.PostEffect pe = AppPreferences.Instance.GetPostEffect(this.mEffect.EffectsType);
 			this.mEffect.On = pe.On;
 			onToggle(pe.On);

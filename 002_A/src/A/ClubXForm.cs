@@ -185,8 +185,8 @@ namespace A {
         {
         	this.InitializeComponent();
         	this.pe = pe;
-        	QB.SetTrack(this.trackbarSpeed, pe.DelayTime * 10000f);
-        	QB.SetTrack(this.trackbarBeat, pe.DistortionLevel * 10f);
+        	PostEffectsManager.SetTrack(this.trackbarSpeed, pe.DelayTime * 10000f);
+        	PostEffectsManager.SetTrack(this.trackbarBeat, pe.DistortionLevel * 10f);
         	this.updateTextForLanguage(pe.On);
         	EventHub.Instance.CWEvent += this.PostEffectsManager_onPostEffectChange;
         	this.Disposed += delegate { EventHub.Instance.CWEvent -= this.PostEffectsManager_onPostEffectChange; };
@@ -206,7 +206,7 @@ namespace A {
             // gives 0.0051.
             pe.DelayTime = ((float)trackbarSpeed.Value) / 10000.0f;
 
-            QB.Instance.MY(pe);
+            PostEffectsManager.Instance.MY(pe);
         }
 
         // Change the level
@@ -217,7 +217,7 @@ namespace A {
 
             // Pushing the edited effect through the manager rebuilds the active chain so the
             // change is heard at once.
-            QB.Instance.MY(pe);
+            PostEffectsManager.Instance.MY(pe);
         }
 
         // Help
@@ -237,7 +237,7 @@ namespace A {
         private void activeButton_CheckedChanged(object sender, EventArgs e) {
             // Toggle through the manager, then mirror the stored state, which the manager may have
             // changed.
-            QB.Instance.MY(pe.EffectsType);
+            PostEffectsManager.Instance.MY(pe.EffectsType);
             ZalriDor.MorphGlue.PostEffect current = AppPreferences.Instance.GetPostEffect(pe.EffectsType);
             pe.On = current.On;
             this.updateTextForLanguage(current.On);

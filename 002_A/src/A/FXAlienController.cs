@@ -185,8 +185,8 @@ namespace A
 		{
 			this.InitializeComponent();
 			this.m_PostEffect = pe;
-			QB.SetTrack(this.trackDelay, pe.DelayTime * 100f);
-			QB.SetTrack(this.trackFrequency, pe.DistortionLevel * 10f);
+			PostEffectsManager.SetTrack(this.trackDelay, pe.DelayTime * 100f);
+			PostEffectsManager.SetTrack(this.trackFrequency, pe.DistortionLevel * 10f);
 			this.OnEffectChange(pe.On);
 			EventHub.Instance.CWEvent += this.OnEffectChange;
 			this.Disposed += delegate { EventHub.Instance.CWEvent -= this.OnEffectChange; };
@@ -210,7 +210,7 @@ namespace A
 		private void trackMix_Scroll(object sender, System.EventArgs e)
 		{
 			m_PostEffect.DelayTime = trackDelay.Value / 100.0f;
-			QB.Instance.MY( m_PostEffect );
+			PostEffectsManager.Instance.MY( m_PostEffect );
 		}
 
 		/// <summary>
@@ -220,7 +220,7 @@ namespace A
 		private void trackDelay_Scroll(object sender, System.EventArgs e)
 		{
 			m_PostEffect.DistortionLevel = trackFrequency.Value / 10.0f;
-			QB.Instance.MY( m_PostEffect );
+			PostEffectsManager.Instance.MY( m_PostEffect );
 		}
 
 		private void OnHelpRequested(object sender, System.Windows.Forms.HelpEventArgs hlpevent)
@@ -240,7 +240,7 @@ namespace A
 		{
 			// Activation goes through the engine, and the toggle then follows the stored effect's
 			// On flag.
-			QB.Instance.MY(m_PostEffect.EffectsType);
+			PostEffectsManager.Instance.MY(m_PostEffect.EffectsType);
 			PostEffect p = AppPreferences.Instance.GetPostEffect(m_PostEffect.EffectsType);
 			m_PostEffect.On = p.On;
 			this.OnEffectChange(p.On);

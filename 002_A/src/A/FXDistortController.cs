@@ -35,7 +35,7 @@ namespace A
 		{
 			this.InitializeComponent();
 			this.m_PostEffect = pe;
-			QB.SetTrack(this.trackAmount, pe.DistortionLevel * 100f);
+			PostEffectsManager.SetTrack(this.trackAmount, pe.DistortionLevel * 100f);
 			this.OnEffectChange(pe.On);
 			EventHub.Instance.CWEvent += this.OnEffectChange;
 			this.Disposed += delegate { EventHub.Instance.CWEvent -= this.OnEffectChange; };
@@ -72,7 +72,7 @@ namespace A
 			{
 				m_PostEffect.ReverbFactor = 1f;
 			}
-			QB.Instance.MY(m_PostEffect);
+			PostEffectsManager.Instance.MY(m_PostEffect);
 		}
 
 		private void trackAmount_Scroll(object sender, EventArgs e)
@@ -80,7 +80,7 @@ namespace A
 			// The trackbar runs 0 to 100, so the level runs 0.0 to 1.0; for example, 35 gives
 			// 0.35.
 			m_PostEffect.DistortionLevel = trackAmount.Value / 100f;
-			QB.Instance.MY(m_PostEffect);
+			PostEffectsManager.Instance.MY(m_PostEffect);
 		}
 
 		private void OnHelpRequested(object sender, HelpEventArgs hlpevent)
@@ -102,7 +102,7 @@ namespace A
 		{
 			// Asks the engine to activate the effect, then copies back the stored effect's On flag
 			// rather than the checkbox state, so the toggle shows what the engine holds.
-			QB.Instance.MY(m_PostEffect.EffectsType);
+			PostEffectsManager.Instance.MY(m_PostEffect.EffectsType);
 			PostEffect postEffect = AppPreferences.Instance.GetPostEffect(m_PostEffect.EffectsType);
 			m_PostEffect.On = postEffect.On;
 			this.OnEffectChange(postEffect.On);

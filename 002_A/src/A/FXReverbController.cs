@@ -248,7 +248,7 @@ namespace A
 			this.m_PostEffect.Mix = this.GetMix();
 			this.m_PostEffect.DelayTime = this.GetDelay();
 			this.m_PostEffect.DecayTime = this.GetDecay();
-			QB.Instance.MY(this.m_PostEffect);
+			PostEffectsManager.Instance.MY(this.m_PostEffect);
 		}
 
 		private void FXReverbController_Load(object sender, EventArgs e)
@@ -316,7 +316,7 @@ namespace A
 		{
 			// The On flag is read back from the stored effect after activation, not taken from the
 			// checkbox.
-			QB.Instance.MY(this.m_PostEffect.EffectsType);
+			PostEffectsManager.Instance.MY(this.m_PostEffect.EffectsType);
 			PostEffect postEffect = AppPreferences.Instance.GetPostEffect(this.m_PostEffect.EffectsType);
 			this.m_PostEffect.On = postEffect.On;
 			this.OnEffectChange(postEffect.On);

@@ -19,7 +19,7 @@ namespace A
         {
         	this.InitializeComponent();
         	this.postEffect = pe;
-        	QB.SetTrack(this.distortionTrackBar, pe.DistortionLevel * 100f);
+        	PostEffectsManager.SetTrack(this.distortionTrackBar, pe.DistortionLevel * 100f);
         	this.UpdateActiveState(pe.On);
         	EventHub.Instance.CWEvent += this.OnEffectStateChanged;
         	this.Disposed += delegate { EventHub.Instance.CWEvent -= this.OnEffectStateChanged; };
@@ -40,7 +40,7 @@ namespace A
             this.postEffect.DistortionLevel = this.distortionTrackBar.Value / 100f;
             // The changed effect is sent on at every scroll step, so the sound follows the slider
             // as it moves.
-            QB.Instance.MY(this.postEffect);
+            PostEffectsManager.Instance.MY(this.postEffect);
         }
 
         private void OnResetClick(object sender, EventArgs e)
@@ -49,7 +49,7 @@ namespace A
             // sent on as on a scroll.
             this.distortionTrackBar.Value = 0;
             this.postEffect.DistortionLevel = 0;
-            QB.Instance.MY(this.postEffect);
+            PostEffectsManager.Instance.MY(this.postEffect);
         }
 
         private void OnHelpRequested(object sender, HelpEventArgs hlpevent)
@@ -71,7 +71,7 @@ namespace A
         {
             // The on/off state is read back after the effect type is passed on, rather than taken
             // from the checkbox, so the label and image show the state the effect actually has.
-            QB.Instance.MY(this.postEffect.EffectsType);
+            PostEffectsManager.Instance.MY(this.postEffect.EffectsType);
             PostEffect effect = AppPreferences.Instance.GetPostEffect(this.postEffect.EffectsType);
             this.postEffect.On = effect.On;
             this.UpdateActiveState(effect.On);

@@ -107,7 +107,7 @@ public class VoxDoublerForm : Form {
     {
     	this.InitializeComponent();
     	this.postEffect = pe;
-    	QB.SetTrack(delaySlider, pe.DelayTime * 10f);
+    	PostEffectsManager.SetTrack(delaySlider, pe.DelayTime * 10f);
     	this.UpdateOnButton(pe.On);
     	EventHub.Instance.CWEvent += this.OnEffectToggled;
     	this.Disposed += delegate { EventHub.Instance.CWEvent -= this.OnEffectToggled; };
@@ -121,7 +121,7 @@ public class VoxDoublerForm : Form {
 
     private void DelaySlider_Scroll(object sender, EventArgs e) {
         postEffect.DelayTime = (float)delaySlider.Value / 10;
-        QB.Instance.MY(postEffect);
+        PostEffectsManager.Instance.MY(postEffect);
     }
 
     private void DelayDlg_HelpRequested(object sender, HelpEventArgs e) {
@@ -134,7 +134,7 @@ public class VoxDoublerForm : Form {
     }
 
     private void OnButton_CheckedChanged(object sender, EventArgs e) {
-        QB.Instance.MY(postEffect.EffectsType);
+        PostEffectsManager.Instance.MY(postEffect.EffectsType);
         PostEffect effect = AppPreferences.Instance.GetPostEffect(postEffect.EffectsType);
         postEffect.On = effect.On;
         UpdateOnButton(effect.On);

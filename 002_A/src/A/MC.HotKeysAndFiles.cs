@@ -859,7 +859,7 @@ namespace A
 			else
 			{
 				AppPreferences.Instance.ViewMode = ViewModeType.BACKGROUNDS;
-				QB.Instance.MY();
+				PostEffectsManager.Instance.MY();
 			}
 			Invalidate();
 		}

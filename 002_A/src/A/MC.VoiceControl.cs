@@ -780,7 +780,7 @@ public partial class MainForm : Form
                     }
                     // The spectral point list is cleared before it is refilled from the preset.
                     // Without the clear, points from the previous voice would pile up.
-                    QB.Instance.MY();
+                    PostEffectsManager.Instance.MY();
                     SpectralEnvelope.Instance.Reset();
                     foreach (ZalriDor.VoiceMorph.PostFX.SpectralPoint spectralPoint in preset.SpectralPoints)
                     {
@@ -878,7 +878,7 @@ public partial class MainForm : Form
                         postEffect3.On = true;
                         AppPreferences.Instance.SetPostEffect(postEffect3);
                     }
-                    QB.Instance.MY();
+                    PostEffectsManager.Instance.MY();
                     SpectralEnvelope.Instance.Reset();
                     // A profile with no spectral points of its own falls back to the preset's
                     // points and draw mode.

@@ -163,7 +163,7 @@ namespace A {
             }
 
             this.tk = new JY();
-            QB.Instance.MY(this.tk);
+            PostEffectsManager.Instance.MY(this.tk);
             SoundCache.Instance.OwningControl = this;
             SoundCache.Instance.SoundInterface = this.tk;
             AlarmScheduler.Instance.PlaybackStream = this.tk;

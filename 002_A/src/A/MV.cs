@@ -192,8 +192,8 @@ namespace A {
 		{
 			this.InitializeComponent();
 			this.EffectsIndex = pe;
-			QB.SetTrack(this.MConfig, pe.DistortionLevel * 10f);
-			QB.SetTrack(this.ConfigParam, pe.DelayTime * 100f);
+			PostEffectsManager.SetTrack(this.MConfig, pe.DistortionLevel * 10f);
+			PostEffectsManager.SetTrack(this.ConfigParam, pe.DelayTime * 100f);
 			this.SetOptChecked(pe.On);
 			EventHub.Instance.CWEvent += this.CheckEffectsListener;
 			this.Disposed += delegate { EventHub.Instance.CWEvent -= this.CheckEffectsListener; };
@@ -213,7 +213,7 @@ namespace A {
 
 			EffectsIndex.DistortionLevel = ((float) MConfig.Value)/10f;
 
-			QB.Instance.MY(EffectsIndex);
+			PostEffectsManager.Instance.MY(EffectsIndex);
 		}
 
 		/// <summary>
@@ -226,7 +226,7 @@ namespace A {
 			// The decay is derived after the delay is set, so the two always move together and
 			// there is no separate control for the decay.
 			EffectsIndex.DecayTime = EffectsIndex.DelayTime * 0.67f;
-			QB.Instance.MY(EffectsIndex);
+			PostEffectsManager.Instance.MY(EffectsIndex);
 		}
 
 		/// <summary>
@@ -249,7 +249,7 @@ namespace A {
 		/// the real state rather than the checkbox's own state.
 		/// </summary>
 		private void CheckOpt_Checked(object sender, System.EventArgs e) {
-			QB.Instance.MY(EffectsIndex.EffectsType);
+			PostEffectsManager.Instance.MY(EffectsIndex.EffectsType);
 			PostEffect effect = AppPreferences.Instance.GetPostEffect(EffectsIndex.EffectsType);
             EffectsIndex.On = effect.On;
             SetOptChecked(effect.On);

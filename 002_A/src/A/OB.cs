@@ -152,7 +152,7 @@ namespace A
 		{
 			this.InitializeComponent();
 			this.postEffect = pe;
-			QB.SetTrack(this.delayTrackBar, pe.DelayTime * 10f);
+			PostEffectsManager.SetTrack(this.delayTrackBar, pe.DelayTime * 10f);
 			this.UpdateActiveState(pe.On);
 			EventHub.Instance.CWEvent += this.OnEffectStateChanged;
 			this.Disposed += delegate { EventHub.Instance.CWEvent -= this.OnEffectStateChanged; };
@@ -170,7 +170,7 @@ namespace A
 			// The slider runs 3 to 15, so the delay runs from 0.3 to 1.5 in steps of 0.1; the
 			// default 9 gives 0.9. This uses a different scale from the delay in ZB.
 			this.postEffect.DelayTime = this.delayTrackBar.Value / 10F;
-			QB.Instance.MY(this.postEffect);
+			PostEffectsManager.Instance.MY(this.postEffect);
 		}
 		private void Form_HelpRequested(object sender, HelpEventArgs e)
 		{
@@ -190,7 +190,7 @@ namespace A
 		{
 			// The engine's state after the call to QB.MY.MY is read back from NC.MY.MY instead of
 			// trusting the checkbox.
-			QB.Instance.MY(this.postEffect.EffectsType);
+			PostEffectsManager.Instance.MY(this.postEffect.EffectsType);
 			PostEffect me = AppPreferences.Instance.GetPostEffect(this.postEffect.EffectsType);
 			this.postEffect.On = me.On;
 			this.UpdateActiveState(me.On);

@@ -219,7 +219,7 @@ namespace A
 			this.mEffect = pe;
 			this.cbxLevel.Items.AddRange(new object[] { new LevelItem(MorphVOXPro.MyResources.LBL_LOW, 0.5f), new LevelItem(MorphVOXPro.MyResources.LBL_MEDIUM, 1.0f), new LevelItem(MorphVOXPro.MyResources.LBL_HIGH, 2.0f) });
 			this.cbxLevel.SelectedIndex = pe.DistortionLevel < 1.0f ? 0 : (pe.DistortionLevel > 1.0f ? 2 : 1);
-			QB.SetTrack(this.tbrMix, pe.WetLevel / 1.8f * 10f);
+			PostEffectsManager.SetTrack(this.tbrMix, pe.WetLevel / 1.8f * 10f);
 			this.onToggle(pe.On);
 			EventHub.Instance.CWEvent += this.OnEffectToggled;
 			this.Disposed += delegate { EventHub.Instance.CWEvent -= this.OnEffectToggled; };
@@ -255,7 +255,7 @@ namespace A
 			// stops rising while the other keeps falling.
 			this.mEffect.DryLevel = Math.Min(1.8f - wetLevel, 1.0f); // can't go up any higher
 			this.mEffect.WetLevel = Math.Min(wetLevel, 1.0f); // can't go up any higher
-			QB.Instance.MY(this.mEffect);
+			PostEffectsManager.Instance.MY(this.mEffect);
 		}
 
 		private void UpdateOctaver()
@@ -281,7 +281,7 @@ namespace A
 			level *= selectedItem.duv;
 			this.mEffect.DistortionLevel = level;
 
-			QB.Instance.MY(this.mEffect);
+			PostEffectsManager.Instance.MY(this.mEffect);
 		}
 
 		private void WB_HelpRequested(object sender, System.Windows.Forms.HelpEventArgs hlpevent)
@@ -305,7 +305,7 @@ namespace A
 		{
 			// The displayed state is read back from NC.MY.MY after the call, not taken from
 			// chkActive.Checked, so the box always shows what the effect reports.
-			QB.Instance.MY(this.mEffect.EffectsType);
+			PostEffectsManager.Instance.MY(this.mEffect.EffectsType);
 			ZalriDor.MorphGlue.PostEffect pe = AppPreferences.Instance.GetPostEffect(this.mEffect.EffectsType);
 			this.mEffect.On = pe.On;
 			onToggle(pe.On);

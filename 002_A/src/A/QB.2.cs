@@ -9,17 +9,17 @@ namespace A {
     /// This is a single shared manager that toggles effects, keeps cancel and isolate exclusive,
     /// feeds active effects to Helper and syncs the list checkboxes.
     /// </summary>
-    public class QB {
+    public class PostEffectsManager {
         // Globals
         private A.TileView treeview;
         private JY Helper;
 
         // Statics
-        private static QB instance;
+        private static PostEffectsManager instance;
         /// <summary>
         /// The static constructor creates the one instance before first use.
         /// </summary>
-        static QB() { QB.instance = new QB(); }
+        static PostEffectsManager() { PostEffectsManager.instance = new PostEffectsManager(); }
 
         // The effects the board lists, in the order of the editor factory below
         private static readonly EffectType[] boardEffects = {
@@ -30,7 +30,7 @@ namespace A {
             EffectType.CHIP_OUTRO };
 
         // Constructor
-        private QB() {
+        private PostEffectsManager() {
             EventHub.Instance.CWEvent += this.onEffectSwitched;
         }
 
@@ -41,7 +41,7 @@ namespace A {
         }
 
         // Accessors
-        public static QB Instance {
+        public static PostEffectsManager Instance {
             get { return instance; }
         }
 

@@ -28,8 +28,8 @@ namespace A
 		{
 			this.InitializeComponent();
 			this.mEffect = pe;
-			QB.SetTrack(this.tbrLevel, pe.DistortionLevel);
-			QB.SetTrack(this.tbrMix, pe.Mix * 100f);
+			PostEffectsManager.SetTrack(this.tbrLevel, pe.DistortionLevel);
+			PostEffectsManager.SetTrack(this.tbrMix, pe.Mix * 100f);
 			this.onToggle(pe.On);
 			EventHub.Instance.CWEvent += this.OnEffectToggled;
 			this.Disposed += delegate { EventHub.Instance.CWEvent -= this.OnEffectToggled; };
@@ -49,7 +49,7 @@ namespace A
 			// Unlike the flanger dialogs, the slider value is passed unscaled, so the level equals
 			// the tick position; the designer default is 2.
 			this.mEffect.DistortionLevel = (float)this.tbrLevel.Value;
-			QB.Instance.MY(this.mEffect);
+			PostEffectsManager.Instance.MY(this.mEffect);
 		}
 
 		private void tbrMix_Scroll(object sender, System.EventArgs e)
@@ -57,7 +57,7 @@ namespace A
 			// Slider 0..100 maps to a mix of 0.0 to 1.0 in steps of 0.01; the designer default of
 			// 20 gives 0.2.
 			this.mEffect.Mix = this.tbrMix.Value / 100.0f;
-			QB.Instance.MY(this.mEffect);
+			PostEffectsManager.Instance.MY(this.mEffect);
 		}
 		
 
@@ -79,7 +79,7 @@ namespace A
 		{
 			// The checkbox shows the state NC.MY.MY reports afterwards, not chkActive.Checked, so
 			// the two cannot drift apart.
-			QB.Instance.MY(this.mEffect.EffectsType);
+			PostEffectsManager.Instance.MY(this.mEffect.EffectsType);
 			ZalriDor.MorphGlue.PostEffect pe = AppPreferences.Instance.GetPostEffect(this.mEffect.EffectsType);
 			this.mEffect.On = pe.On;
 			onToggle(pe.On);

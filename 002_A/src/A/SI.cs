@@ -30,7 +30,7 @@ namespace A
 
         private void OnControlLoad(object sender, EventArgs e)
         {
-            QB.Instance.FillBoard(this.effectBoard, this.player, "");
+            PostEffectsManager.Instance.FillBoard(this.effectBoard, this.player, "");
             this.effectBoard.RecalcMaxWidth();
             this.effectBoard.FocusOnSelectedItem();
         }
@@ -49,7 +49,7 @@ namespace A
         /// </summary>
         private void ShowEffectForm(TileNode node)
         {
-            Form qh1 = QB.Instance.MY(node);
+            Form qh1 = PostEffectsManager.Instance.MY(node);
 
             if (effectForm != null)
             {
@@ -173,7 +173,7 @@ namespace A
 
         public void MY()
         {
-            QB.Instance.FillBoard(this.effectBoard, this.player, "");
+            PostEffectsManager.Instance.FillBoard(this.effectBoard, this.player, "");
             this.effectBoard.RecalcMaxWidth();
             this.effectBoard.Refresh();
         }
@@ -181,7 +181,7 @@ namespace A
         #region SEARCH ROUTINES
         private void OnSearchTextChanged(object sender, System.EventArgs e)
         {
-            QB.Instance.FillBoard(this.effectBoard, this.player, searchTextBox.Text);
+            PostEffectsManager.Instance.FillBoard(this.effectBoard, this.player, searchTextBox.Text);
             this.effectBoard.RecalcMaxWidth();
             this.effectBoard.Refresh();
         }

@@ -190,8 +190,8 @@ namespace A {
 		{
 			this.InitializeComponent();
 			this.EffectsIndex = pe;
-			QB.SetTrack(this.ConfigParam1, pe.DistortionLevel * 100f);
-			QB.SetTrack(this.ConfigParam2, 20f - pe.DelayTime * 20f);
+			PostEffectsManager.SetTrack(this.ConfigParam1, pe.DistortionLevel * 100f);
+			PostEffectsManager.SetTrack(this.ConfigParam2, 20f - pe.DelayTime * 20f);
 			this.SetOptChecked(pe.On);
 			EventHub.Instance.CWEvent += this.CheckEffectsListener;
 			this.Disposed += delegate { EventHub.Instance.CWEvent -= this.CheckEffectsListener; };
@@ -209,7 +209,7 @@ namespace A {
 		/// </summary>
 		private void TrackBar1_Scroll(object sender, System.EventArgs e) {
 			EffectsIndex.DistortionLevel = ((float) ConfigParam1.Value)/100f;
-			QB.Instance.MY(EffectsIndex);
+			PostEffectsManager.Instance.MY(EffectsIndex);
 		}
 
 		/// <summary>
@@ -219,7 +219,7 @@ namespace A {
 		/// </summary>
 		private void TrackBar2_Scroll(object sender, System.EventArgs e) {
 			EffectsIndex.DelayTime = ((float) (20-ConfigParam2.Value))/20f;
-			QB.Instance.MY(EffectsIndex);
+			PostEffectsManager.Instance.MY(EffectsIndex);
 		}
 
 		/// <summary>
@@ -242,7 +242,7 @@ namespace A {
 		/// checkbox's own state.
 		/// </summary>
 		private void CheckOpt_Checked(object sender, System.EventArgs e) {
-			QB.Instance.MY(EffectsIndex.EffectsType);
+			PostEffectsManager.Instance.MY(EffectsIndex.EffectsType);
 			PostEffect effect = AppPreferences.Instance.GetPostEffect(EffectsIndex.EffectsType);
             EffectsIndex.On = effect.On;
             SetOptChecked(effect.On);

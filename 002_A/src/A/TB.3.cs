@@ -139,7 +139,7 @@ namespace A
 		{
 			this.InitializeComponent();
 			this.mEffect = pe;
-			QB.SetTrack(this.tbrLevel, pe.DistortionLevel * 10f);
+			PostEffectsManager.SetTrack(this.tbrLevel, pe.DistortionLevel * 10f);
 			this.onToggle(pe.On);
 			EventHub.Instance.CWEvent += this.OnEffectToggled;
 			this.Disposed += delegate { EventHub.Instance.CWEvent -= this.OnEffectToggled; };
@@ -160,7 +160,7 @@ namespace A
 			// The slider divided by 10 gives the level; with the TrackBar default range of 0..10
 			// this is 0.0 to 1.0, and the designer default of 10 gives 1.0.
 			this.mEffect.DistortionLevel = this.tbrLevel.Value / 10.0f;
-			QB.Instance.MY(this.mEffect);
+			PostEffectsManager.Instance.MY(this.mEffect);
 		}
 
 		private void TB_HelpRequested(object sender, System.Windows.Forms.HelpEventArgs hlpevent)
@@ -181,7 +181,7 @@ namespace A
 		{
 			// The checkbox shows what NC.MY.MY reports afterwards rather than its own Checked
 			// value.
-			QB.Instance.MY(this.mEffect.EffectsType);
+			PostEffectsManager.Instance.MY(this.mEffect.EffectsType);
 			ZalriDor.MorphGlue.PostEffect pe = AppPreferences.Instance.GetPostEffect(this.mEffect.EffectsType);
 			this.mEffect.On = pe.On;
 			onToggle(pe.On);

@@ -179,7 +179,7 @@ namespace A
 			this.postEffect = pe;
 			this.savedEffect = pe.Clone();
 			this.environmentComboBox.Items.AddRange(new object[] { UB.ReverbFactor1, UB.ReverbFactor2, UB.ReverbFactor3, UB.ReverbFactor4 });
-			QB.SetTrack(this.mixTrackBar, pe.Mix * 20f);
+			PostEffectsManager.SetTrack(this.mixTrackBar, pe.Mix * 20f);
 			this.UpdateActiveState(pe.On);
 			EventHub.Instance.CWEvent += this.OnEffectStateChanged;
 			this.Disposed += delegate { EventHub.Instance.CWEvent -= this.OnEffectStateChanged; };
@@ -221,7 +221,7 @@ namespace A
 			// The factor is sent before the picture loads, so a failed image load still leaves the
 			// new room size applied.
 			this.postEffect.ReverbFactor = reverbFactor;
-			QB.Instance.MY(this.postEffect);
+			PostEffectsManager.Instance.MY(this.postEffect);
 			if (imageName != string.Empty)
 			{
 				// The resource name is built from a fixed prefix plus the file name chosen above.
@@ -249,7 +249,7 @@ namespace A
 			// The trackbar keeps its default 0 to 10 range, so the mix runs from 0 to 0.5 in steps
 			// of 0.05; the default 5 gives 0.25.
 			this.postEffect.Mix = this.mixTrackBar.Value / 20F;
-			QB.Instance.MY(this.postEffect);
+			PostEffectsManager.Instance.MY(this.postEffect);
 		}
 		private void Form_HelpRequested(object sender, HelpEventArgs e)
 		{
@@ -269,7 +269,7 @@ namespace A
 		/// </summary>
 		private void activeCheckBox_CheckedChanged(object sender, EventArgs e)
 		{
-			QB.Instance.MY(this.postEffect.EffectsType);
+			PostEffectsManager.Instance.MY(this.postEffect.EffectsType);
 			PostEffect me = AppPreferences.Instance.GetPostEffect(this.postEffect.EffectsType);
 			this.postEffect.On = me.On;
 			this.UpdateActiveState(me.On);

@@ -179,8 +179,8 @@ namespace A {
         {
         	this.InitializeComponent();
         	this.pe = pe;
-        	QB.SetTrack(this.trackBarDepth, pe.DistortionLevel * 20f);
-        	QB.SetTrack(this.trackbarRate, pe.Mix * 10f);
+        	PostEffectsManager.SetTrack(this.trackBarDepth, pe.DistortionLevel * 20f);
+        	PostEffectsManager.SetTrack(this.trackbarRate, pe.Mix * 10f);
         	this.updateTextForLanguage(pe.On);
         	EventHub.Instance.CWEvent += this.PostEffectsManager_onPostEffectChange;
         	this.Disposed += delegate { EventHub.Instance.CWEvent -= this.PostEffectsManager_onPostEffectChange; };
@@ -202,7 +202,7 @@ namespace A {
 
             // Pushing the edited effect through the manager rebuilds the active chain so the
             // change is heard at once.
-            QB.Instance.MY(pe);
+            PostEffectsManager.Instance.MY(pe);
         }
 
         // Change the mix
@@ -211,7 +211,7 @@ namespace A {
             // the default of 10 gives a full mix of 1.0.
             pe.Mix = ((float)trackbarRate.Value) / 10.0f;
 
-            QB.Instance.MY(pe);
+            PostEffectsManager.Instance.MY(pe);
         }
 
         // Help
@@ -231,7 +231,7 @@ namespace A {
         private void activeButton_CheckedChanged(object sender, EventArgs e) {
             // Toggle through the manager so exclusivity, the list checkbox and the save all apply,
             // then mirror the stored state.
-            QB.Instance.MY(pe.EffectsType);
+            PostEffectsManager.Instance.MY(pe.EffectsType);
             ZalriDor.MorphGlue.PostEffect current = AppPreferences.Instance.GetPostEffect(pe.EffectsType);
             pe.On = current.On;
             this.updateTextForLanguage(current.On);

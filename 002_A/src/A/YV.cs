@@ -43,8 +43,8 @@ namespace A {
 			this.combos_loaded = true;
 			this.comboBox1.SelectedIndex = pe.DistortionLevel < 0.5f ? 0 : (pe.DistortionLevel > 0.5f ? 2 : 1);
 			this.combos_loaded = false;
-			QB.SetTrack(this.ConfigParam1, pe.DelayTime * 10f);
-			QB.SetTrack(this.ConfigParam2, pe.Mix * 10f);
+			PostEffectsManager.SetTrack(this.ConfigParam1, pe.DelayTime * 10f);
+			PostEffectsManager.SetTrack(this.ConfigParam2, pe.Mix * 10f);
 			this.SetOptChecked(pe.On);
 			EventHub.Instance.CWEvent += this.CheckEffectsListener;
 			this.Disposed += delegate { EventHub.Instance.CWEvent -= this.CheckEffectsListener; };
@@ -88,7 +88,7 @@ namespace A {
 				else {
 					this.EffectsIndex.DistortionLevel = 0.75f;
 				}
-				QB.Instance.MY(EffectsIndex);
+				PostEffectsManager.Instance.MY(EffectsIndex);
 			}
 		}
       
@@ -98,7 +98,7 @@ namespace A {
 		/// </summary>
 		private void TrackBar1_Scroll(object sender, System.EventArgs e) {
 			EffectsIndex.DelayTime = this.ConfigParam1.Value/10f;
-			QB.Instance.MY(EffectsIndex);
+			PostEffectsManager.Instance.MY(EffectsIndex);
 		}
 
 		/// <summary>
@@ -107,7 +107,7 @@ namespace A {
 		/// </summary>
 		private void ConfigParam_Scroll(object sender, System.EventArgs e) {
 			EffectsIndex.Mix = this.ConfigParam2.Value/10f;
-			QB.Instance.MY(EffectsIndex);
+			PostEffectsManager.Instance.MY(EffectsIndex);
 		}
 
 		/// <summary>
@@ -130,7 +130,7 @@ namespace A {
 		/// the label.
 		/// </summary>
 		private void CheckOpt_Checked(object sender, System.EventArgs e) {
-			QB.Instance.MY(EffectsIndex.EffectsType);
+			PostEffectsManager.Instance.MY(EffectsIndex.EffectsType);
 			PostEffect effect = AppPreferences.Instance.GetPostEffect(EffectsIndex.EffectsType);
             EffectsIndex.On = effect.On;
             SetOptChecked(effect.On);

@@ -273,8 +273,8 @@ namespace A
 		{
 			this.InitializeComponent();
 			this.postEffect = pe;
-			QB.SetTrack(this.delayTrackBar, pe.DelayTime / 1378.125f - 1f);
-			QB.SetTrack(this.levelTrackBar, pe.DistortionLevel / 2f);
+			PostEffectsManager.SetTrack(this.delayTrackBar, pe.DelayTime / 1378.125f - 1f);
+			PostEffectsManager.SetTrack(this.levelTrackBar, pe.DistortionLevel / 2f);
 			this.UpdateActiveState(pe.On);
 			EventHub.Instance.CWEvent += this.OnEffectStateChanged;
 			this.Disposed += delegate { EventHub.Instance.CWEvent -= this.OnEffectStateChanged; };
@@ -292,14 +292,14 @@ namespace A
 			// The slider runs 1 to 9, so the delay runs from 2 * 1378.125 = 2756.25 up to 10 *
 			// 1378.125 = 13781.25; the default position 5 gives 8268.75.
 			this.postEffect.DelayTime = (delayTrackBar.Value + 1) * 1378.125F;
-			QB.Instance.MY(this.postEffect);
+			PostEffectsManager.Instance.MY(this.postEffect);
 		}
 		private void levelTrackBar_Scroll(object sender, EventArgs e) 
 		{
 			// The slider runs 1 to 8, so the level runs from 2 to 16 in steps of 2; the default
 			// position 4 gives 8.
 			this.postEffect.DistortionLevel = this.levelTrackBar.Value * 2F;
-			QB.Instance.MY(this.postEffect);
+			PostEffectsManager.Instance.MY(this.postEffect);
 		}
 		private void Form_HelpRequested(object sender, HelpEventArgs e)
 		{
@@ -321,7 +321,7 @@ namespace A
 		/// </summary>
 		private void activeCheckBox_CheckedChanged(object sender, EventArgs e)
 		{
-			QB.Instance.MY(this.postEffect.EffectsType);
+			PostEffectsManager.Instance.MY(this.postEffect.EffectsType);
 			PostEffect me = AppPreferences.Instance.GetPostEffect(this.postEffect.EffectsType);
 			this.postEffect.On = me.On;
 			this.UpdateActiveState(me.On);

@@ -217,14 +217,14 @@ namespace EffectEditors
 			// This reverses the constructor's scaling: slider 2 gives Mix 0.2.
 			m_OriginalEffect.Mix = trackLevel.Value / 10.0f;
 			// Update the plug-in right away.
-			QB.Instance.MY(m_OriginalEffect);
+			PostEffectsManager.Instance.MY(m_OriginalEffect);
 		}
 
 		private void trackNoise_Scroll(object sender, EventArgs e)
 		{
 			m_OriginalEffect.DistortionLevel = trackNoise.Value;
 			// Update the plug-in right away.
-			QB.Instance.MY(m_OriginalEffect);
+			PostEffectsManager.Instance.MY(m_OriginalEffect);
 		}
 
 		private void BreathyEffectEditor_Closed(object sender, EventArgs e)
@@ -236,7 +236,7 @@ namespace EffectEditors
 				// Undo the changes
 				m_OriginalEffect.DistortionLevel = m_EffectCopy.DistortionLevel;
 				m_OriginalEffect.Mix = m_EffectCopy.Mix;
-				QB.Instance.MY(m_OriginalEffect);
+				PostEffectsManager.Instance.MY(m_OriginalEffect);
 			}
 		}
 

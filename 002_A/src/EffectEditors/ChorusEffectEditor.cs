@@ -226,7 +226,7 @@ namespace EffectEditors
 		{
 			// The slider range 1 to 25 gives 0.01 to 0.25.
 			this.editedEffect.DelayTime = (float)this.trackDelay.Value / 100f;
-			QB.Instance.MY(this.editedEffect);
+			PostEffectsManager.Instance.MY(this.editedEffect);
 		}
 
 		private void trackBalance_Scroll(object sender, EventArgs e)
@@ -235,7 +235,7 @@ namespace EffectEditors
 			// 0.7.
 			this.editedEffect.DryLevel = (float)this.trackBalance.Value / 10f;
 			this.editedEffect.WetLevel = (float)(10 - this.trackBalance.Value) / 10f;
-			QB.Instance.MY(this.editedEffect);
+			PostEffectsManager.Instance.MY(this.editedEffect);
 		}
 
 		private void ChorusEffectEditor_Closed(object sender, EventArgs e)
@@ -245,7 +245,7 @@ namespace EffectEditors
 				this.editedEffect.DelayTime = this.originalEffect.DelayTime;
 				this.editedEffect.DryLevel = this.originalEffect.DryLevel;
 				this.editedEffect.WetLevel = this.originalEffect.WetLevel;
-				QB.Instance.MY(this.editedEffect);
+				PostEffectsManager.Instance.MY(this.editedEffect);
 			}
 		}
 

@@ -304,7 +304,7 @@ namespace EffectEditors
 			this.effect.DecayTime = this.GetDecayTime();
 			// All three values are rewritten together, so a change to any one control resends the
 			// whole effect.
-			QB.Instance.MY(this.effect);
+			PostEffectsManager.Instance.MY(this.effect);
 		}
 
 		private void EchoEffectEditor_Closed(object sender, EventArgs e)
@@ -316,7 +316,7 @@ namespace EffectEditors
 				this.effect.Mix = this.originalEffect.Mix;
 				this.effect.DelayTime = this.originalEffect.DelayTime;
 				this.effect.DecayTime = this.originalEffect.DecayTime;
-				QB.Instance.MY(this.effect);
+				PostEffectsManager.Instance.MY(this.effect);
 			}
 		}
 

@@ -62,7 +62,7 @@ namespace EffectEditors
 		{
 			m_OriginalEffect.DistortionLevel = trackCutSize.Value;
 			// Update the plug-in right away.
-			QB.Instance.MY(m_OriginalEffect);
+			PostEffectsManager.Instance.MY(m_OriginalEffect);
 		}
 
 		private void trackStrength_Scroll(object sender, System.EventArgs e)
@@ -70,7 +70,7 @@ namespace EffectEditors
 			// Slider 20 gives Mix 0.20. The engine receives the same object the caller owns.
 			m_OriginalEffect.Mix = trackStrength.Value / 100.0f;
 			// Update the plug-in right away.
-			QB.Instance.MY(m_OriginalEffect);
+			PostEffectsManager.Instance.MY(m_OriginalEffect);
 		}
 
 		private void LowCutEditor_HelpRequested(object sender, HelpEventArgs e)
@@ -108,7 +108,7 @@ namespace EffectEditors
 				// Undo the changes
 				m_OriginalEffect.DistortionLevel = m_EffectCopy.DistortionLevel;
 				m_OriginalEffect.Mix = m_EffectCopy.Mix;
-				QB.Instance.MY(m_OriginalEffect);
+				PostEffectsManager.Instance.MY(m_OriginalEffect);
 			}
 		}
 

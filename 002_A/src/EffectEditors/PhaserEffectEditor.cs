@@ -234,13 +234,13 @@ namespace EffectEditors
         {
             // Positions 1 to 101 give a DelayTime of 0.0001 to 0.0101.
             editedEffect.DelayTime = trackDelay.Value / 10000f;
-            QB.Instance.MY(editedEffect);
+            PostEffectsManager.Instance.MY(editedEffect);
         }
 
         private void trackStrength_Scroll(object sender, EventArgs e)
         {
             editedEffect.DistortionLevel = trackStrength.Value / 10f;
-            QB.Instance.MY(editedEffect);
+            PostEffectsManager.Instance.MY(editedEffect);
         }
 
         private void PhaserEffectEditor_Closed(object sender, EventArgs e)
@@ -249,7 +249,7 @@ namespace EffectEditors
             {
                 editedEffect.DelayTime = originalEffect.DelayTime;
                 editedEffect.DistortionLevel = originalEffect.DistortionLevel;
-                QB.Instance.MY(editedEffect);
+                PostEffectsManager.Instance.MY(editedEffect);
             }
         }
 

@@ -316,7 +316,7 @@ namespace EffectEditors
         private void trackSampleRate_Scroll(object sender, EventArgs e)
         {
             editedEffect.DelayTime = (trackSampleRate.Value + 1) * SampleRateStep;
-            QB.Instance.MY(editedEffect);
+            PostEffectsManager.Instance.MY(editedEffect);
         }
 
         private void trackBitDepth_Scroll(object sender, EventArgs e)
@@ -324,7 +324,7 @@ namespace EffectEditors
             // Slider positions 1 to 8 give DistortionLevel 2 to 16 in steps of 2, which the
             // constructor halves back into a position.
             editedEffect.DistortionLevel = trackBitDepth.Value * 2;
-            QB.Instance.MY(editedEffect);
+            PostEffectsManager.Instance.MY(editedEffect);
         }
 
         private void ResampleEffectEditor_Closed(object sender, EventArgs e)
@@ -335,7 +335,7 @@ namespace EffectEditors
             {
                 editedEffect.DelayTime = originalEffect.DelayTime;
                 editedEffect.DistortionLevel = originalEffect.DistortionLevel;
-                QB.Instance.MY(editedEffect);
+                PostEffectsManager.Instance.MY(editedEffect);
             }
         }
 

@@ -273,7 +273,7 @@ namespace EffectEditors
 				break;
 			}
 			this.editedEffect.ReverbFactor = reverbFactor;
-			QB.Instance.MY(this.editedEffect);
+			PostEffectsManager.Instance.MY(this.editedEffect);
 			if (text != string.Empty)
 			{
 				using (Stream manifestResourceStream = entryAssembly.GetManifestResourceStream("ZalriDor.VoiceMorph.Resources." + text))
@@ -302,7 +302,7 @@ namespace EffectEditors
 			// This is the inverse of the constructor's mapping. For example, slider value 5 gives
 			// a Mix of 0.25.
 			this.editedEffect.Mix = (float)this.trackLevel.Value / 20f;
-			QB.Instance.MY(this.editedEffect);
+			PostEffectsManager.Instance.MY(this.editedEffect);
 		}
 
 		private void ReverbEffectEditor_Closed(object sender, EventArgs e)
@@ -312,7 +312,7 @@ namespace EffectEditors
 			{
 				this.editedEffect.ReverbFactor = this.originalEffect.ReverbFactor;
 				this.editedEffect.Mix = this.originalEffect.Mix;
-				QB.Instance.MY(this.editedEffect);
+				PostEffectsManager.Instance.MY(this.editedEffect);
 			}
 		}
 

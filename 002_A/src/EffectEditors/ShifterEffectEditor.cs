@@ -58,7 +58,7 @@ namespace EffectEditors
             // engine explicitly below.
             this.trackShfiterLevel.Value = 0;
             this.editedEffect.DistortionLevel = 0f;
-            QB.Instance.MY(this.editedEffect);
+            PostEffectsManager.Instance.MY(this.editedEffect);
         }
 
         protected override void Dispose(bool disposing)
@@ -203,7 +203,7 @@ namespace EffectEditors
             if (DialogResult.Cancel == base.DialogResult)
             {
                 this.editedEffect.DistortionLevel = this.originalEffect.DistortionLevel;
-                QB.Instance.MY(this.editedEffect);
+                PostEffectsManager.Instance.MY(this.editedEffect);
             }
         }
 
@@ -231,7 +231,7 @@ namespace EffectEditors
         {
             // Inverse of the constructor's scaling: slider 25 becomes 0.25.
             this.editedEffect.DistortionLevel = ((float) this.trackShfiterLevel.Value) / 100f;
-            QB.Instance.MY(this.editedEffect);
+            PostEffectsManager.Instance.MY(this.editedEffect);
         }
     }
 }

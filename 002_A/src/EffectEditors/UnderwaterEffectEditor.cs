@@ -100,7 +100,7 @@ namespace EffectEditors
                 }
                 // Sent on every user change of selection, so the new size is heard without closing
                 // the dialog.
-                QB.Instance.MY(this.editedEffect);
+                PostEffectsManager.Instance.MY(this.editedEffect);
             }
         }
 
@@ -298,14 +298,14 @@ namespace EffectEditors
         {
             // Slider 1 to 9 maps to DelayTime 0.1 to 0.9; for example, 7 gives 0.7.
             this.editedEffect.DelayTime = ((float) this.trackBubbleSpeed.Value) / 10f;
-            QB.Instance.MY(this.editedEffect);
+            PostEffectsManager.Instance.MY(this.editedEffect);
         }
 
         private void trackIntensity_Scroll(object sender, EventArgs e)
         {
             // Slider steps map to Mix in tenths; 4 gives 0.4.
             this.editedEffect.Mix = ((float) this.trackIntensity.Value) / 10f;
-            QB.Instance.MY(this.editedEffect);
+            PostEffectsManager.Instance.MY(this.editedEffect);
         }
 
         private void UnderwaterEffectEditor_FormClosed(object sender, FormClosedEventArgs e)
@@ -317,7 +317,7 @@ namespace EffectEditors
                 this.editedEffect.DistortionLevel = this.originalEffect.DistortionLevel;
                 this.editedEffect.DelayTime = this.originalEffect.DelayTime;
                 this.editedEffect.Mix = this.originalEffect.Mix;
-                QB.Instance.MY(this.editedEffect);
+                PostEffectsManager.Instance.MY(this.editedEffect);
             }
         }
 
