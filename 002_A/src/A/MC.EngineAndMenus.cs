@@ -1316,7 +1316,7 @@ namespace A
         }
         private void KK(object sender, EventArgs e)
         {
-            QC dialog = new QC();
+            ProfileImportDialog dialog = new ProfileImportDialog();
             DialogResult result = dialog.ShowDialog(this);
 
             // The preset is reapplied only when the dialog reports a change through its QueryPerformed flag

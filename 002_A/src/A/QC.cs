@@ -10,11 +10,11 @@ namespace A
 	/// Dialog that runs a query on a user-chosen file. QueryPerformed reports whether the query
 	/// button was pressed.
 	/// </summary>
-	public class QC : Form
+	public class ProfileImportDialog : Form
 	{
 		bool ok;
 
-		public QC()
+		public ProfileImportDialog()
 		{
 			InitializeComponent();
 		}
@@ -174,7 +174,7 @@ namespace A
 		/// </summary>
 		private void InitializeComponent()
 		{
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(QC));
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ProfileImportDialog));
             this.groupBox1 = new System.Windows.Forms.GroupBox();
             this.buttonBrowse = new System.Windows.Forms.Button();
             this.directory = new System.Windows.Forms.TextBox();
