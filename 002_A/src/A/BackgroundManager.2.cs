@@ -507,15 +507,15 @@ namespace A
         /// Gets everything.
         /// </summary>
         /// <returns></returns>
-        public List<QI> GetEverything()
+        public List<PackEntry> GetEverything()
         {
-            List<QI> allBackgrounds = new List<QI>();
+            List<PackEntry> allBackgrounds = new List<PackEntry>();
 
             foreach (BackgroundCategory category in this.categories)
             {
                 foreach (BackgroundItem background in category.Items)
                 {
-                    QI item = new QI(category.ID, background.Title)
+                    PackEntry item = new PackEntry(category.ID, background.Title)
                     {
                         Description = background.Description,
                         Loaded = background.Loaded,

@@ -6,7 +6,7 @@ namespace A
     /// Plain holder for pack information. ToString returns Name, so list controls show packs by
     /// name, and a null Name gives null.
     /// </summary>
-    public class QI
+    public class PackEntry
     {
         private int m_PackID;
         private int m_Version;
@@ -20,7 +20,7 @@ namespace A
         /// New instances start with Loaded true; Version is 0, Premium false, and Description and
         /// ProductURL null until set.
         /// </summary>
-        public QI(int p_PackID, String p_Name)
+        public PackEntry(int p_PackID, String p_Name)
         {
             PackID = p_PackID;
             Name = p_Name;
