@@ -388,7 +388,7 @@ namespace A
 				{
 					// host.EN() runs before ZL.UN receives the full path built from RN and EN.
 					this.host.KY();
-					ZL.UN(QL.MN, pack.ProductID, pack.Title, System.IO.Path.Combine(pack.Directory, pack.XmlFileName));
+					ZL.UN(UninstallKind.MN, pack.ProductID, pack.Title, System.IO.Path.Combine(pack.Directory, pack.XmlFileName));
 					RefreshPacks();
 				}
 			}

@@ -10,9 +10,9 @@ namespace A
     public class ZL
     {
         private static string markerFileName = KD.UN( 49531 );
-        public static void UN( QL action, int productId, string productName, string filePath )
+        public static void UN( UninstallKind action, int productId, string productName, string filePath )
         {
-            if ( ( QL.NN == action && -1 == productId ) || ( QL.CN == action && -1 == productId ) || ( QL.MN == action && productId == 0 ) )
+            if ( ( UninstallKind.NN == action && -1 == productId ) || ( UninstallKind.CN == action && -1 == productId ) || ( UninstallKind.MN == action && productId == 0 ) )
                 ApplyFileAction( action, productId, filePath );
             else
             {
@@ -28,7 +28,7 @@ namespace A
                     ApplyFileAction( action, productId, filePath );
             }
         }
-        private static void ApplyFileAction( QL action, int productId, string filePath )
+        private static void ApplyFileAction( UninstallKind action, int productId, string filePath )
         {
             try
             {
@@ -36,18 +36,18 @@ namespace A
                 {
                     switch ( action )
                     {
-                        case QL.NN:
+                        case UninstallKind.NN:
                             File.Delete( filePath );
                             PresetContainer.Instance.Load();
                             return;
-                        case QL.CN:
+                        case UninstallKind.CN:
                             File.Delete( filePath );
                             SfxManager.Instance.Reload();
                             return;
-                        case QL.MN:
+                        case UninstallKind.MN:
                             DeleteMatchingFiles( filePath );
                             return;
-                        case QL.UN:
+                        case UninstallKind.UN:
                             RemovePackFolder( productId, filePath );
                             return;
                         default:
@@ -330,7 +330,7 @@ namespace A
     /// What ZL.UN removes: a preset file (NN), a sound-effect pack (CN), the files of a background pack (MN) or the
     /// folder of an add-on pack (UN); Delete removes nothing by itself.
     /// </summary>
-    public enum QL
+    public enum UninstallKind
     {
         NN,
         CN,

@@ -254,7 +254,7 @@ namespace A
 
                         library.WY();
 
-                        ZL.UN(QL.CN, pack.PackId, pack.Name, pack.GetFilePath());
+                        ZL.UN(UninstallKind.CN, pack.PackId, pack.Name, pack.GetFilePath());
 
                         return;
 
