@@ -372,7 +372,7 @@ namespace A
             // preset.
             PresetContainer.Instance.ClearChanged();
 
-            zn.State = QO.Normal;
+            zn.State = PresetEditState.Normal;
 
             zt.Visible = false;
 
@@ -383,7 +383,7 @@ namespace A
         {
             PresetContainer.Instance.ClearChanged();
 
-            zn.State = QO.Normal;
+            zn.State = PresetEditState.Normal;
 
             zt.Visible = false;
 

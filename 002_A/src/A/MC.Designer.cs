@@ -413,7 +413,7 @@ namespace A
             zn.Name = SJ.MY(12460);
             zn.PresetName = SJ.MY(12495);
             we.SetToolTip(zn, resources.GetString(SJ.MY(12522)));
-            zn.State = QO.Normal;
+            zn.State = PresetEditState.Normal;
             zn.ModifiedColor = System.Drawing.Color.Gold;
             resources.ApplyResources(vo, SJ.MY(12573));
             // A transparent back color makes the control show its parent's painted background, not

@@ -405,7 +405,7 @@ namespace A
 					}
 					LearningSettings.Instance.Save();
 					PresetContainer.Instance.ClearChanged();
-					zn.State = QO.Normal;
+					zn.State = PresetEditState.Normal;
 					zt.Visible = false;
 					vo.Refresh();
 				}

@@ -932,7 +932,7 @@ public partial class MainForm : Form
                 // hold the new preset ID before SY(preset) and SK run.
                 YY(preset);
                 PresetContainer.Instance.ClearChanged();
-                zn.State = QO.Normal;
+                zn.State = PresetEditState.Normal;
                 zt.Visible = false;
                 MY(PresetContainer.Instance.GetPresetImage(preset));
                 AppPreferences.Instance.LastPreset = preset.PresetID;

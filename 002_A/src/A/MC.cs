@@ -1438,7 +1438,7 @@ namespace A {
                     LearningItem learningItem = LearningSettings.Instance.GetLearningItem(presetItem);
                     if (learningItem != null) {
                         this.zt.Visible = true;
-                        this.zn.State = QO.Modified;
+                        this.zn.State = PresetEditState.Modified;
                     }
                 }
             }
@@ -1451,7 +1451,7 @@ namespace A {
                 return;
             }
 
-            this.zn.State = QO.Normal;
+            this.zn.State = PresetEditState.Normal;
             this.zt.Visible = false;
             PresetItem presetItem = PresetContainer.Instance.GetPreset(AppPreferences.Instance.LastPreset);
             if (presetItem != null) {

@@ -1221,7 +1221,7 @@ namespace A
     /// <summary>
     /// Whether the voice shown in a DO is as stored or has unsaved changes.
     /// </summary>
-    public enum QO
+    public enum PresetEditState
     {
         Normal,
         Modified
@@ -1243,7 +1243,7 @@ namespace A
         private int textPadding;
         private int textWidth;
         private string presetName = string.Empty;
-        private QO state;
+        private PresetEditState state;
         private Timer blinkTimer;
         private bool blinkOn;
 
@@ -1326,7 +1326,7 @@ namespace A
             set { this.presetName = value ?? string.Empty; this.Invalidate(); }
         }
 
-        public QO State
+        public PresetEditState State
         {
             get { return this.state; }
             set { this.state = value; this.Invalidate(); }
@@ -1361,7 +1361,7 @@ namespace A
                 e.Graphics.DrawPath(border, path);
             }
             e.Graphics.SmoothingMode = SmoothingMode.Default;
-            Color color = this.state == QO.Modified ? this.modifiedColor : this.ForeColor;
+            Color color = this.state == PresetEditState.Modified ? this.modifiedColor : this.ForeColor;
             if (this.blinkOn)
             {
                 color = this.blinkColor;
