@@ -139,7 +139,7 @@ namespace A
 
     public delegate System.Collections.Generic.List<string> QA(object sender, bool was);
 
-    public delegate void QR(object sender);
+    public delegate void CloseRequestHandler(object sender);
 
     /// <summary>
     /// A C# handler must assign profileTitle before it returns.
