@@ -95,7 +95,7 @@ namespace VoiceChanger.Tests
         public void AQuickVoiceKeySwitchesToItsVoice()
         {
             Guid target = Guid.Empty;
-            var user = new User().At<QT>(dialog =>
+            var user = new User().At<QuickVoiceKeysDialog>(dialog =>
             {
                 // The row of a voice other than the current one: its box ticked, then its key set.
                 DataGrid grid = MainWindow.Field<DataGrid>(dialog, "m_gridQuickHotkeys");

@@ -673,7 +673,7 @@ namespace A {
         /// </summary>
         public void HY() {
             this.tk.WY();
-            QT dialog = new QT();
+            QuickVoiceKeysDialog dialog = new QuickVoiceKeysDialog();
             dialog.Owner = this;
             dialog.Effects = this.tk;
             dialog.Actions = this;

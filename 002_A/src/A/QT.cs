@@ -11,9 +11,9 @@ using ZalriDor.VoiceMorph.QuickFX;
 
 namespace A
 {
-	public class QT : Form
+	public class QuickVoiceKeysDialog : Form
 	{
-        public QT()
+        public QuickVoiceKeysDialog()
         {
 			InitializeComponent();
 			m_checkActivateHotkeys.Checked = AppPreferences.Instance.KMAListenOn;
@@ -228,7 +228,7 @@ namespace A
 
         private void InitializeComponent()
         {
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(QT));
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(QuickVoiceKeysDialog));
             m_textHotkeyRestoreDefault = new System.Windows.Forms.TextBox();
             m_labelHotKeyRestoreDefault = new System.Windows.Forms.Label();
             m_btnSetDefaultHotkey = new System.Windows.Forms.Button();
