@@ -370,7 +370,7 @@ namespace A
             if (PluginManager.Instance.Plugins.Count == 0)
             {
                 // QU reads its item when it loads; with no add-on installed there is none to name.
-                QU dialog = new QU() { Item = new TileNode() };
+                VoicePackDownloadDialog dialog = new VoicePackDownloadDialog() { Item = new TileNode() };
                 DialogResult result = dialog.ShowDialog(this);
             }
         }

@@ -6,7 +6,7 @@ using System.Windows.Forms;
 #endregion
 namespace A
 {
-    public class QU : Form
+    public class VoicePackDownloadDialog : Form
     {
         private TileNode item;
         private IContainer components;
@@ -17,7 +17,7 @@ namespace A
         private PictureBox boardPicture;
         private Label nameLabel;
 
-        public QU()
+        public VoicePackDownloadDialog()
         {
             this.InitializeComponent();
         }
@@ -59,7 +59,7 @@ namespace A
 
         private void InitializeComponent()
         {
-            ComponentResourceManager resources = new ComponentResourceManager(typeof(QU));
+            ComponentResourceManager resources = new ComponentResourceManager(typeof(VoicePackDownloadDialog));
             this.closeButton = new ZP();
             this.label1 = new Label();
             this.label2 = new Label();

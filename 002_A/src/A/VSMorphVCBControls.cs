@@ -957,7 +957,7 @@ namespace A
 			// instead of selecting it.
 			if (item.Disabled)
 			{
-				QU dialog = new QU() ;
+				VoicePackDownloadDialog dialog = new VoicePackDownloadDialog() ;
 				dialog.Item = item;
 				if (dialog.ShowDialog(this) == DialogResult.OK)
 				{
