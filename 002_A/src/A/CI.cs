@@ -1209,7 +1209,7 @@ namespace A
 		/// </summary>
 		private void OnSavePresetClick(object sender, EventArgs e)
 		{
-			QW dialog = new QW();
+			SaveEqualizerPresetDialog dialog = new SaveEqualizerPresetDialog();
 			if (DialogResult.OK == dialog.ShowDialog(this))
 			{
 				EqualizerItem equalizerItem = new EqualizerItem(dialog.EnteredName);

@@ -7,7 +7,7 @@ namespace A
 	/// <summary>
 	/// Summary description for Prompt.
 	/// </summary>
-	public class QW : System.Windows.Forms.Form
+	public class SaveEqualizerPresetDialog : System.Windows.Forms.Form
 	{
 		private System.Windows.Forms.Button cancelButton;
 		private System.Windows.Forms.Button okButton;
@@ -25,7 +25,7 @@ namespace A
 		/// Name and description prompt; OK is enabled only while the name is non-empty, depending
 		/// on the initial disabled state coming from resources.
 		/// </summary>
-		public QW()
+		public SaveEqualizerPresetDialog()
 		{
 			//
 			// Required for Windows Form Designer support
@@ -69,7 +69,7 @@ namespace A
 		/// </summary>
 		private void InitializeComponent()
 		{
-      System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(QW));
+      System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(SaveEqualizerPresetDialog));
 			this.cancelButton = new System.Windows.Forms.Button();
 			this.okButton = new System.Windows.Forms.Button();
 			this.inputGroup = new System.Windows.Forms.GroupBox();
