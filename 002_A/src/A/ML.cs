@@ -144,7 +144,7 @@ namespace A
     /// <summary>
     /// A C# handler must assign profileTitle before it returns.
     /// </summary>
-    public delegate void QY(object sender, string profileFilePath, out string profileTitle);
+    public delegate void ProfileImportHandler(object sender, string profileFilePath, out string profileTitle);
 
     public delegate float RA();
 
