@@ -146,7 +146,7 @@ namespace A
     /// </summary>
     public delegate void ProfileImportHandler(object sender, string profileFilePath, out string profileTitle);
 
-    public delegate float RA();
+    public delegate float FloatQueryHandler();
 
     public delegate System.Collections.Generic.List<string> RY(object sender);
 
