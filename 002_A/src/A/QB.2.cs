@@ -184,7 +184,7 @@ namespace A {
                         case EffectType.TRAIN: return new FXAlienController(pe);
                         case EffectType.SPEED: return new FXAlienController(pe);
 
-                        case EffectType.DAMPENER: return new RB(pe);
+                        case EffectType.DAMPENER: return new DampenerEffectDialog(pe);
                         case EffectType.LO_FOLD: return new LoFoldForm(pe);
                         case EffectType.VOX_ROBOTICS: return new YV(pe);
                         case EffectType.CHIP_OUT: return new ChipOutForm(pe);

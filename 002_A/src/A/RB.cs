@@ -6,7 +6,7 @@ using System.Windows.Forms;
 
 namespace A
 {
-	public class RB : System.Windows.Forms.Form
+	public class DampenerEffectDialog : System.Windows.Forms.Form
 	{
 		private ZalriDor.MorphGlue.PostEffect mEffect;
 		private System.ComponentModel.IContainer components;
@@ -24,7 +24,7 @@ namespace A
 		private System.Windows.Forms.ImageList imlCheckBox;
 		private System.Windows.Forms.CheckBox chkActive;
 
-		public RB(ZalriDor.MorphGlue.PostEffect pe)
+		public DampenerEffectDialog(ZalriDor.MorphGlue.PostEffect pe)
 		{
 			this.InitializeComponent();
 			this.mEffect = pe;
@@ -123,7 +123,7 @@ namespace A
 		private void InitializeComponent()
 		{
 			this.components = new System.ComponentModel.Container();
-			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(RB));
+			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(DampenerEffectDialog));
 			this.icon = new System.Windows.Forms.PictureBox();
 			this.grpSettings = new System.Windows.Forms.GroupBox();
 			this.lblCaption1 = new System.Windows.Forms.Label();
