@@ -1073,7 +1073,7 @@ namespace A
 					IPage control = dzc(SJ.MY(8002));
 					if (control != null)
 					{
-						(control as RI).WY();
+						(control as VoiceListPage).WY();
 					}
 				}
 			}
@@ -1123,7 +1123,7 @@ namespace A
 							AppPreferences.Instance.VoiceProfile = LearningSettings.Instance.Profiles[0].Title;
 						}
 					}
-					RI presetList = dzc(SJ.MY(8002)) as RI;
+					VoiceListPage presetList = dzc(SJ.MY(8002)) as VoiceListPage;
 					if (presetList != null)
 					{
 						presetList.MY();

@@ -137,7 +137,7 @@ public partial class MainForm : Form
                 if (learningProfile != null)
                 {
                     title = learningProfile.Title;
-                    if (dzc(SJ.MY(8002)) is RI rI)
+                    if (dzc(SJ.MY(8002)) is VoiceListPage rI)
                     {
                         rI.MY();
                         rI.YY(PresetContainer.Instance.GetPreset(AppPreferences.Instance.LastPreset));

@@ -179,7 +179,7 @@ namespace A {
             PluginManager.Instance.InitPlugin(this.uc);
             this.FP();
 
-            this.zi.Controls.Add(new RI(this, this.tk) { Name = SJ.MY(8002) });
+            this.zi.Controls.Add(new VoiceListPage(this, this.tk) { Name = SJ.MY(8002) });
             this.zi.Controls.Add(new SoundEffectsPage(this, this.tk) { Name = SJ.MY(8021) });
             this.zi.Controls.Add(new YI(this, this.tk) { Name = SJ.MY(8040) });
             this.zi.Controls.Add(new VoicePacksPage(this.tk) { Name = SJ.MY(8069) });
@@ -563,7 +563,7 @@ namespace A {
                 PresetContainer.Instance.SavePreset(id, PresetContainer.Instance.GetNewPresetPath(wizard.Alias));
                 this.IgnorePresetMonitor = false;
                 this.CP();
-                (this.dzc(SJ.MY(8002)) as RI)?.YY(PresetContainer.Instance.GetPreset(id));
+                (this.dzc(SJ.MY(8002)) as VoiceListPage)?.YY(PresetContainer.Instance.GetPreset(id));
             }
 
             this.MY(wasRunning, -1);
@@ -988,7 +988,7 @@ namespace A {
                 if (preset.ProductID == -1) {
                     PresetItem presetItem = PresetContainer.Instance.EditPreset(this, preset.PresetID);
                     if (presetItem != null) {
-                        RI rI = this.dzc(SJ.MY(8002)) as RI;
+                        VoiceListPage rI = this.dzc(SJ.MY(8002)) as VoiceListPage;
                         if (rI != null) {
                             rI.MY();
                             rI.YY(presetItem);

@@ -3,7 +3,7 @@ using System.Windows.Forms;
 
 namespace A
 {
-	public partial class RI
+	public partial class VoiceListPage
 	{
 		/// <summary>
 		/// Layout of the preset list page: search box, the tree of voices grouped in folders, the

@@ -11,7 +11,7 @@ using ZalriDor.Security.Client.Helpers;
 
 namespace A
 {
-	public partial class RI : UserControl, IPage
+	public partial class VoiceListPage : UserControl, IPage
 	{
 		private MainForm controller;
 
@@ -75,7 +75,7 @@ namespace A
 
 		private RT cyl;
 
-		public RI(MainForm controller, JY owner)
+		public VoiceListPage(MainForm controller, JY owner)
 		{
 			TY();
 			this.controller = controller;

@@ -24,13 +24,13 @@ namespace ZalriDor.MorphVOXPro
 		private System.ComponentModel.IContainer components;
 		private ZalriDor.VoiceMorph.PresetItem mPresetItem;
 		private System.Drawing.Image mImage;
-		private RI mUI;
+		private VoiceListPage mUI;
 
 		/// <summary>
 		/// The UI object receives the follow-up actions (configure, download, reset) once this
 		/// dialog has closed.
 		/// </summary>
-		public PresetDownloadDialog(RI ui)
+		public PresetDownloadDialog(VoiceListPage ui)
 		{
 			mUI = ui;
 			//
