@@ -12,8 +12,8 @@ namespace A
 		private void InitializeComponent()
 		{
 			this.components = new System.ComponentModel.Container();
-			this.skinPanel1 = new RT();
-			this.skinPanel2 = new RT();
+			this.skinPanel1 = new RoundedPanel();
+			this.skinPanel2 = new RoundedPanel();
 			this.effectGroup = new BorderedPanel();
 			this.morphPanel = new System.Windows.Forms.Panel();
 			this.pitchFrame = new WT();

@@ -36,8 +36,8 @@ namespace A
 		private int secondBand16k;
 		private int firstBand16k;
 		private IContainer components;
-		private RT skinPanel1;
-		private RT skinPanel2;
+		private RoundedPanel skinPanel1;
+		private RoundedPanel skinPanel2;
 		private BorderedPanel effectGroup;
 		private WT strengthFrame;
 		private SkinnedSlider strengthSlider;

@@ -13,11 +13,11 @@ namespace A
         {
             this.components = new System.ComponentModel.Container();
             this.titleLabel = new Label();
-            this.headerIcon = new RT();
+            this.headerIcon = new RoundedPanel();
             this.volumeLabel = new Label();
             this.volumeControl = new VolumeBarControl();
             this.searchLabel = new Label();
-            this.searchIcon = new RT();
+            this.searchIcon = new RoundedPanel();
             this.searchTextBox = new TextBox();
             this.organizeButton = new ZP();
             this.newFolderButton = new ZP();

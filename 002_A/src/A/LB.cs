@@ -826,8 +826,8 @@ namespace A
         private ZP organizeButton;
         private ToolStripSeparator menuSeparator;
         private ToolStripMenuItem deleteMenuItem;
-        private RT headerIcon;
-        private RT searchIcon;
+        private RoundedPanel headerIcon;
+        private RoundedPanel searchIcon;
         private TextBox searchTextBox;
 
     }

@@ -33,7 +33,7 @@ namespace A
             vo = new System.Windows.Forms.PictureBox();
             zm = new System.Windows.Forms.Label();
             zl = new System.Windows.Forms.Label();
-            vz = new RT();
+            vz = new RoundedPanel();
             vp = new ST();
             vw = new ToggleSwitch();
             vy = new ToggleSwitch();
@@ -1013,7 +1013,7 @@ namespace A
         private System.Windows.Forms.PictureBox vo;
         private System.Windows.Forms.Label zm;
         private System.Windows.Forms.Label zl;
-        private RT vz;
+        private RoundedPanel vz;
         private ST vp;
         private ToggleSwitch vw;
         private ToggleSwitch vy;

@@ -13,7 +13,7 @@ namespace A
             this.playTargetButton = new ZP();
             this.infoButton = new ZP();
             this.descriptionLabel = new System.Windows.Forms.Label();
-            this.targetFrame = new RT();
+            this.targetFrame = new RoundedPanel();
             this.targetWaveform = new TrackView();
             this.separatorLine = new BorderedPanel();
             this.sourceLabel = new System.Windows.Forms.Label();
@@ -21,7 +21,7 @@ namespace A
             this.playSourceButton = new ZP();
             this.detailsButton = new ZP();
             this.levelMeter = new ST();
-            this.sourceFrame = new RT();
+            this.sourceFrame = new RoundedPanel();
             this.sourceWaveform = new TrackView();
             this.bottomLine = new BorderedPanel();
             this.adjustPanel = new System.Windows.Forms.Panel();

@@ -77,8 +77,8 @@ namespace A
         private DropDownComboBox presetList;
         private TrackView targetWaveform;
         private TrackView sourceWaveform;
-        private RT targetFrame;
-        private RT sourceFrame;
+        private RoundedPanel targetFrame;
+        private RoundedPanel sourceFrame;
         private TableLayoutPanel layoutTable;
         private System.Windows.Forms.Timer targetPlaybackTimer;
         private System.Windows.Forms.Timer sourcePlaybackTimer;

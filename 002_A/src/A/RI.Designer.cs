@@ -32,8 +32,8 @@ namespace A
 			this.cyg = new ZP();
 			this.cyh = new ZP();
 			this.cyj = new DropDownComboBox();
-			this.cyk = new RT();
-			this.cyl = new RT();
+			this.cyk = new RoundedPanel();
+			this.cyl = new RoundedPanel();
 			this.SuspendLayout();
 			// search
 			this.cxq.ForeColor = Color.Silver;

@@ -71,9 +71,9 @@ namespace A
 
 		private DropDownComboBox cyj;
 
-		private RT cyk;
+		private RoundedPanel cyk;
 
-		private RT cyl;
+		private RoundedPanel cyl;
 
 		public VoiceListPage(MainForm controller, JY owner)
 		{

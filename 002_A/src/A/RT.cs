@@ -7,7 +7,7 @@ namespace A
     /// <summary>
     /// A custom panel that allows the corners to be rounded.
     /// </summary>
-    public class RT : Panel
+    public class RoundedPanel : Panel
     {
         #region Declarations
 
@@ -25,7 +25,7 @@ namespace A
         /// <summary>
         /// Public constructor.
         /// </summary>
-        public RT()
+        public RoundedPanel()
         {
             _fillColor = Color.Black;
             _borderRadius = 6;

@@ -13,7 +13,7 @@ namespace A
             this.components = new System.ComponentModel.Container();
             this.headerLabel = new Label();
             this.searchLabel = new Label();
-            this.searchFrame = new RT();
+            this.searchFrame = new RoundedPanel();
             this.searchTextBox = new TextBox();
             this.effectBoard = new TileView();
             this.SuspendLayout();

@@ -14,7 +14,7 @@ namespace A
         private Label headerLabel;
         private TileView effectBoard;
         private Label searchLabel;
-        private RT searchFrame;
+        private RoundedPanel searchFrame;
         private TextBox searchTextBox;
         private Point lastFormLocation = Point.Empty;
 

@@ -556,10 +556,10 @@ namespace A
 		private System.ComponentModel.IContainer components = null;
 		private System.Windows.Forms.TextBox nameTextBox;
 		private System.Windows.Forms.Label promptLabel;
-		private RT namePanel;
+		private RoundedPanel namePanel;
 		private ZP cancelButton;
 		private ZP okButton;
-		private RT framePanel;
+		private RoundedPanel framePanel;
 
 		public NamePromptDialog()
 		{
@@ -663,10 +663,10 @@ namespace A
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(NamePromptDialog));
 			this.cancelButton = new ZP();
 			this.okButton = new ZP();
-			this.namePanel = new RT();
+			this.namePanel = new RoundedPanel();
 			this.nameTextBox = new System.Windows.Forms.TextBox();
 			this.promptLabel = new System.Windows.Forms.Label();
-			this.framePanel = new RT();
+			this.framePanel = new RoundedPanel();
 			this.namePanel.SuspendLayout();
 			this.framePanel.SuspendLayout();
 			this.SuspendLayout();

@@ -52,9 +52,9 @@ namespace A
         private ZP newFolderButton;
         private ToolStripSeparator menuSeparator;
         private ToolStripMenuItem deleteMenuItem;
-        private RT folderNameFrame;
+        private RoundedPanel folderNameFrame;
         private TextBox folderNameTextBox;
-        private RT searchFrame;
+        private RoundedPanel searchFrame;
         private TextBox searchTextBox;
 
         /// <summary>

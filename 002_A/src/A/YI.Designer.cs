@@ -14,7 +14,7 @@ namespace A
 			this.headerLabel = new Label { Location = new Point(8, 8), AutoSize = true };
 			this.captionLabel = new Label { Location = new Point(8, 28), AutoSize = true };
 			this.searchLabel = new Label { Location = new Point(8, 54), AutoSize = true };
-			this.searchFrame = new RT { Location = new Point(80, 50), Size = new Size(200, 24) };
+			this.searchFrame = new RoundedPanel { Location = new Point(80, 50), Size = new Size(200, 24) };
 			this.searchTextBox = new TextBox { Location = new Point(4, 3), Size = new Size(192, 18), BorderStyle = BorderStyle.None };
 			this.searchFrame.Controls.Add(this.searchTextBox);
 			this.board = new TileView { Location = new Point(8, 80), Size = new Size(300, 300), AllowDrop = true };
@@ -29,7 +29,7 @@ namespace A
 			this.organizeButton = new ZP { Location = new Point(436, 288), Size = new Size(106, 26), Text = "Organize" };
 			this.newFolderPanel = new Panel { Location = new Point(320, 320), Size = new Size(220, 120), Visible = false };
 			this.folderNameLabel = new Label { Location = new Point(0, 0), AutoSize = true };
-			this.folderNameFrame = new RT { Location = new Point(0, 18), Size = new Size(220, 24) };
+			this.folderNameFrame = new RoundedPanel { Location = new Point(0, 18), Size = new Size(220, 24) };
 			this.folderNameTextBox = new TextBox { Location = new Point(4, 3), Size = new Size(212, 18), BorderStyle = BorderStyle.None };
 			this.folderNameFrame.Controls.Add(this.folderNameTextBox);
 			this.newFolderBoard = new TileView { Location = new Point(0, 46), Size = new Size(220, 74), AllowDrop = true };
