@@ -9,7 +9,7 @@ namespace A
     /// Panel that clears to a flat base colour and fills two curved shaded regions. The regions are
     /// sized from an ancestor container's client area, not this control's.
     /// </summary>
-    public class RZ : System.Windows.Forms.Control
+    public class CurvedBackgroundPanel : System.Windows.Forms.Control
     {
         Color baseColor;
 
@@ -41,7 +41,7 @@ namespace A
             set { isControl = value; }
         }
 
-        public RZ()
+        public CurvedBackgroundPanel()
         {
            baseColor = Color.White;
            topColor = Color.Gainsboro;
