@@ -153,7 +153,7 @@ namespace A {
     }
   }
 
-  public class SC : System.Windows.Forms.Form {
+  public class BackgroundPropertiesDialog : System.Windows.Forms.Form {
     private ZalriDor.VoiceMorph.BackgroundItem item;
     private ZP okButton;
     private ZP cancelButton;
@@ -168,7 +168,7 @@ namespace A {
     private System.Windows.Forms.PictureBox previewPicture;
     private System.ComponentModel.Container components;
 
-    public SC(ZalriDor.VoiceMorph.BackgroundItem item) {
+    public BackgroundPropertiesDialog(ZalriDor.VoiceMorph.BackgroundItem item) {
       this.InitializeComponent();
       // The dialog works on whatever item.Clone() returns, and Item is written back only on OK, so
       // Cancel leaves the caller's item as it was.
@@ -207,7 +207,7 @@ namespace A {
     /// the contents of this method with the code editor.
     /// </summary>
     private void InitializeComponent() {
-      System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(SC));
+      System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(BackgroundPropertiesDialog));
       this.okButton = new ZP();
       this.cancelButton = new ZP();
       this.filenameTextBox = new System.Windows.Forms.TextBox();
