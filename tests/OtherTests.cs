@@ -65,18 +65,18 @@ namespace VoiceChanger.Tests
                 var bar = new MorphScrollBar { Size = new Size(16, 200), Maximum = 400, LargeChange = 100, SmallChange = 16 };
                 form.Controls.Add(bar);
                 form.Show();
-                SE last = SE.MY;
+                ScrollAction last = ScrollAction.MY;
                 int raised = 0;
                 bar.ValueChanged += (sender, action) => { last = action; raised++; };
 
                 Press(bar, 8, 195);
                 Press(bar, 8, 195);
                 Assert.Equal(32, bar.Value);
-                Assert.Equal(SE.SY, last);
+                Assert.Equal(ScrollAction.SY, last);
 
                 Press(bar, 8, 4);
                 Assert.Equal(16, bar.Value);
-                Assert.Equal(SE.YY, last);
+                Assert.Equal(ScrollAction.YY, last);
 
                 bar.Value = 290;
                 Press(bar, 8, 195);

@@ -1461,7 +1461,7 @@ namespace A
         /// The scroll bar may raise Scroll off the UI thread. The repaint is then posted back to
         /// the control's thread.
         /// </summary>
-        private void OnChangedValue(object sender, SE e)
+        private void OnChangedValue(object sender, ScrollAction e)
         {
             if (this.InvokeRequired)
             {

@@ -1800,7 +1800,7 @@ namespace A
         /// control's thread and returns without waiting, and the call on the control's thread just
         /// invalidates.
         /// </summary>
-        private void RecalculateAndRedraw(object sender, SE e)
+        private void RecalculateAndRedraw(object sender, ScrollAction e)
         {
             if (this.InvokeRequired)
             {

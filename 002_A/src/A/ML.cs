@@ -41,7 +41,7 @@ namespace A
 
     public delegate void DA(byte[] buffer, bool dspOn, SY callBack);
 
-    public delegate void ScrollValueChangedHandler(object sender, SE action);
+    public delegate void ScrollValueChangedHandler(object sender, ScrollAction action);
 
     public delegate void DR(object sender);
 

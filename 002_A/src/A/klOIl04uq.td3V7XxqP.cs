@@ -9,7 +9,7 @@ using System.Timers;
 namespace A
 {
 	/// <summary>What moved the scroll bar (MN.ValueChanged): none, thumb, line up/down, page up/down.</summary>
-	public enum SE
+	public enum ScrollAction
 	{
 		MY,
 		NY,
@@ -54,7 +54,7 @@ namespace A
 		private Image imageThumbOver;
 		private Image imageThumbClick;
 
-		private SE scrollAction;
+		private ScrollAction scrollAction;
 		private System.Timers.Timer scrollTimer;
 		/// <summary>
 		/// Required designer variable.
@@ -98,7 +98,7 @@ namespace A
 			imageThumb = null;
 			imageThumbOver = null;
 			imageThumbClick = null;
-			scrollAction = SE.MY;
+			scrollAction = ScrollAction.MY;
 
 			upButtonOver = false;
 			downButtonOver = false;
@@ -693,7 +693,7 @@ namespace A
 				this.thumbClicked = true;
 				// Marks a drag. MouseMove then follows the pointer through JumpTo for as long as
 				// the left button stays down.
-				this.scrollAction = SE.NY;
+				this.scrollAction = ScrollAction.NY;
 			}
 			else if( e.Y < buttonR.Top )
 			{
@@ -716,7 +716,7 @@ namespace A
 		/// </summary>
 		private void ScrollUp()
 		{
-			this.scrollAction = SE.YY;
+			this.scrollAction = ScrollAction.YY;
 			// One small change (SmallChange, 5 by default) per tick, clamped at 0.
 			this.scrollValue -= this.smallChange;
 			if( this.scrollValue < 0 )
@@ -729,7 +729,7 @@ namespace A
 
 		private void ScrollDown()
 		{
-			this.scrollAction = SE.SY;
+			this.scrollAction = ScrollAction.SY;
 			this.scrollValue += this.smallChange;
 			// The clamp can go negative when largeChange is greater than maximum.
 			if( this.scrollValue > this.maximum - this.largeChange )
@@ -759,7 +759,7 @@ namespace A
 				newVal = maximum - largeChange;
 			scrollValue = newVal;
 			if( valueChanged != null )
-				valueChanged( this, SE.NY );
+				valueChanged( this, ScrollAction.NY );
 			this.Invalidate();
 		}
 
@@ -784,7 +784,7 @@ namespace A
 			if( this.scrollValue < 0 )
 				this.scrollValue = 0;
 
-			this.scrollAction = SE.PY;
+			this.scrollAction = ScrollAction.PY;
 			if( this.valueChanged != null )
 				this.valueChanged( this, this.scrollAction );
 			this.Invalidate();
@@ -809,7 +809,7 @@ namespace A
 			if( this.scrollValue > this.maximum - this.largeChange )
 				this.scrollValue = this.maximum - this.largeChange;
 
-			this.scrollAction = SE.KY;
+			this.scrollAction = ScrollAction.KY;
 			if( this.valueChanged != null )
 				this.valueChanged( this, this.scrollAction );
 			this.Invalidate();
@@ -823,16 +823,16 @@ namespace A
 		{
 			switch( this.scrollAction )
 			{
-				case SE.YY:
+				case ScrollAction.YY:
 					this.ScrollUp();        
 					break;
-				case SE.SY:
+				case ScrollAction.SY:
 					this.ScrollDown();
 					break;
-				case SE.PY:
+				case ScrollAction.PY:
 					this.ScrollPageUp();
 					break;
-				case SE.KY:
+				case ScrollAction.KY:
 					this.ScrollPageDown();
 					break;
 				default:
@@ -849,7 +849,7 @@ namespace A
 			// Stopping the timer and resetting scrollAction ends both auto-repeat and dragging.
 			this.scrollTimer.Stop();
 			this.scrollTimer.Enabled = false;
-			this.scrollAction = SE.MY;
+			this.scrollAction = ScrollAction.MY;
 		}
 
 		private void ScrollBar_MouseMove(object sender, MouseEventArgs e)
@@ -860,7 +860,7 @@ namespace A
 			// While dragging, the hover state is left cleared and only the thumb is moved.
 			if( Control.MouseButtons == MouseButtons.Left )
 			{
-				if( this.scrollAction == SE.NY )
+				if( this.scrollAction == ScrollAction.NY )
 				{
 					this.JumpTo( e.Y );
 					return;
