@@ -266,7 +266,7 @@ namespace A
     /// Running mean and sample variance, updated one value at a time (Welford's method). This
     /// avoids storing the values and the cancellation of a sum-of-squares formula.
     /// </summary>
-    public class SG
+    public class RunningStatistics
     {
         private int _count;
         private double _oldMean;
@@ -306,7 +306,7 @@ namespace A
 
         public double StandardDeviation => Math.Sqrt(this.Variance);
 
-        public SG()
+        public RunningStatistics()
         {
             this.Reset();
         }
@@ -528,7 +528,7 @@ namespace A
         private double[] _window;
         private AutocorrelationPitchDetector _pitchDetector;
         private BitstreamAutocorrelator _autoCorrelator;
-        private SG _frequencyStats;
+        private RunningStatistics _frequencyStats;
         private PitchTracker _pitchTracker;
         private List<double> _pitchHistory = new List<double>();
         private double _currentPitch;
@@ -704,7 +704,7 @@ namespace A
             this._pitchTracker = new PitchTracker();
             this._pitchTracker.SampleRate = 44100.0;
             this._pitchTracker.OnPitchRecorded += this.OnPitchDetected;
-            this._frequencyStats = new SG();
+            this._frequencyStats = new RunningStatistics();
         }
 
         public override string ToString()

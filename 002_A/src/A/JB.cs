@@ -1020,14 +1020,14 @@ namespace A
     }
     public class Lineage
     {
-        SG magnitudes;
-        SG frequencies;
+        RunningStatistics magnitudes;
+        RunningStatistics frequencies;
         public List<PeakData> Peaks = new List<PeakData>();
         int index = -1;
         public Lineage(int index)
         {
-            magnitudes = new SG();
-            frequencies = new SG();
+            magnitudes = new RunningStatistics();
+            frequencies = new RunningStatistics();
             this.index = index;
         }
         public void Add(PeakData peak, int lineageIndex)
