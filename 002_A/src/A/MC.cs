@@ -185,7 +185,7 @@ namespace A {
             this.zi.Controls.Add(new VoicePacksPage(this.tk) { Name = SJ.MY(8069) });
             this.zi.Controls.Add(new VoiceMatchPage(this, this.tk) { Name = SJ.MY(8090) });
             this.zi.Controls.Add(new TweakVoicePage(this, this.tk) { Name = SJ.MY(8115) });
-            this.zi.Controls.Add(new SI(this.tk) { Name = SJ.MY(8134) });
+            this.zi.Controls.Add(new EffectsPage(this.tk) { Name = SJ.MY(8134) });
             this.zi.Controls.Add(new SoundSettingsPage(this, this.tk) { Name = SJ.MY(8157) });
             this.zi.Controls.Add(new HotKeyPage(this.tk, this) { Name = SJ.MY(8186) });
             foreach (Control page in this.zi.Controls) {

@@ -3,7 +3,7 @@ namespace A
     using System.Drawing;
     using System.Windows.Forms;
 
-    public partial class SI
+    public partial class EffectsPage
     {
         /// <summary>
         /// Layout of the effects page: a title, the search box and the board of effects.

@@ -6,7 +6,7 @@ namespace A
     using System.Drawing;
     using System.Windows.Forms;
 
-    public partial class SI : UserControl, IPage
+    public partial class EffectsPage : UserControl, IPage
     {
         private JY player;
         private Form effectForm;
@@ -22,7 +22,7 @@ namespace A
         /// SY stands in for InitializeComponent here; the board fills on Load, not in the
         /// constructor.
         /// </summary>
-        public SI(JY MY)
+        public EffectsPage(JY MY)
         {
             this.player = MY;
             this.SY();
