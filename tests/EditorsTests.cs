@@ -101,7 +101,7 @@ namespace VoiceChanger.Tests
             string sound = Tone("rain.wav", 1);
             ZalriDor.VoiceMorph.BackgroundItem added = null;
             bool listed = false;
-            var user = new User().At<SM>(manager =>
+            var user = new User().At<BackgroundManagerDialog>(manager =>
             {
                 // Add: a sound and a title in the add dialog.
                 MainWindow.Click(MainWindow.Field<Control>(manager, "addButton"));

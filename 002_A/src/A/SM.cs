@@ -13,7 +13,7 @@ using System.Collections.Generic;
 using ZalriDor.VoiceMorph;
 namespace A
 {
-	public class SM : System.Windows.Forms.Form
+	public class BackgroundManagerDialog : System.Windows.Forms.Form
 	{
 		private System.Windows.Forms.PictureBox logoPictureBox;
 		private System.Windows.Forms.ToolTip toolTip;
@@ -30,7 +30,7 @@ namespace A
 		private ZP deleteButton;
 		private System.ComponentModel.IContainer components;
 		private List<BackgroundItem> packs = new System.Collections.Generic.List<BackgroundItem>();
-		public SM(YI host)
+		public BackgroundManagerDialog(YI host)
 		{
 			// host is stored before InitializeComponent runs, so it is already set when
 			// DeleteButton_Click calls it.
@@ -125,7 +125,7 @@ namespace A
 		private void InitializeComponent()
 		{
 			components = new System.ComponentModel.Container();
-			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(SM));
+			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(BackgroundManagerDialog));
 			this.logoPictureBox = new System.Windows.Forms.PictureBox();
 			this.toolTip = new System.Windows.Forms.ToolTip(this.components);
 			this.okButton = new ZP();

@@ -451,7 +451,7 @@ namespace A
         {
             this.owner.IgnoreBackgroundMonitor = true;
 
-            SM frmBackgrounds = new SM(this);
+            BackgroundManagerDialog frmBackgrounds = new BackgroundManagerDialog(this);
             frmBackgrounds.Item = MY;
 
             frmBackgrounds.ShowDialog(this);
