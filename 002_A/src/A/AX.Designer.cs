@@ -107,7 +107,7 @@ namespace A
             listenButton = NewButton(recordGroupBox, MorphVOXPro.MyResources.LISTEN, 110, 24, ListenButton_Click);
             optionsButton = NewButton(recordGroupBox, "Options...", 358, 24, null);
             optionsButton.Visible = false;
-            levelMeter = new ST();
+            levelMeter = new LevelMeterControl();
             levelMeter.Location = new Point(12, 64);
             levelMeter.Size = new Size(436, 16);
             levelMeter.Maximum = 32000f;

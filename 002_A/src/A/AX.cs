@@ -116,7 +116,7 @@ namespace A
         private Label recordInfoLabel;
         private GroupBox recordGroupBox;
         private Button recordButton;
-        private ST levelMeter;
+        private LevelMeterControl levelMeter;
         private Button optionsButton;
         private System.Windows.Forms.Timer recordTimer;
         private Button listenButton;

@@ -351,7 +351,7 @@ namespace A
             statusLabel = new System.Windows.Forms.Label();
 
             timer = new System.Windows.Forms.Timer(components);
-            levelMeter = new ST();
+            levelMeter = new LevelMeterControl();
             recordButton = new ZP();
             closeButton = new ZP();
 
@@ -442,7 +442,7 @@ namespace A
         private System.Windows.Forms.Label
             instructionLabel;
 
-        private ST
+        private LevelMeterControl
             levelMeter;
 
         private System.Windows.Forms.Label

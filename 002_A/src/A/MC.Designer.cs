@@ -34,7 +34,7 @@ namespace A
             zm = new System.Windows.Forms.Label();
             zl = new System.Windows.Forms.Label();
             vz = new RoundedPanel();
-            vp = new ST();
+            vp = new LevelMeterControl();
             vw = new ToggleSwitch();
             vy = new ToggleSwitch();
             vx = new ToggleSwitch();
@@ -1014,7 +1014,7 @@ namespace A
         private System.Windows.Forms.Label zm;
         private System.Windows.Forms.Label zl;
         private RoundedPanel vz;
-        private ST vp;
+        private LevelMeterControl vp;
         private ToggleSwitch vw;
         private ToggleSwitch vy;
         private ToggleSwitch vx;

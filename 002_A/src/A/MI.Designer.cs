@@ -20,7 +20,7 @@ namespace A
             this.recordButton = new ZP();
             this.playSourceButton = new ZP();
             this.detailsButton = new ZP();
-            this.levelMeter = new ST();
+            this.levelMeter = new LevelMeterControl();
             this.sourceFrame = new RoundedPanel();
             this.sourceWaveform = new TrackView();
             this.bottomLine = new BorderedPanel();

@@ -60,7 +60,7 @@ namespace A
         private Label sourceLabel;
         private BorderedPanel separatorLine;
         private ZP recordButton;
-        private ST levelMeter;
+        private LevelMeterControl levelMeter;
         private ZP playSourceButton;
         private Label pitchLabel;
         private Label timbreLabel;

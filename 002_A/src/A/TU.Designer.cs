@@ -46,7 +46,7 @@ namespace A
             this.browseButton = new Button();
             this.recordButton = new Button();
             this.playButton = new Button();
-            this.levelMeter = new ST();
+            this.levelMeter = new LevelMeterControl();
             this.imageFileDialog = new OpenFileDialog();
             this.recordTimer = new System.Timers.Timer();
             this.playTimer = new System.Timers.Timer();

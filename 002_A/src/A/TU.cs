@@ -66,7 +66,7 @@ namespace A
         private Label label15;
         private Label label16;
         private Label label17;
-        private ST levelMeter;
+        private LevelMeterControl levelMeter;
         private GroupBox groupBox3;
         private PictureBox aliasPicture;
         private IContainer components;

@@ -1143,12 +1143,12 @@ namespace A
     /// The level meter control: it holds a LevelMeter and draws it over its whole client area.
     /// Level and Peak are in the same units as Maximum (for example 0 to 32000).
     /// </summary>
-    public class ST : Control
+    public class LevelMeterControl : Control
     {
         private LevelMeter meter;
         private float maximum;
 
-        public ST()
+        public LevelMeterControl()
         {
             this.maximum = 32000f;
             this.meter = new LevelMeter(Math.Log10(this.maximum), MeterOrientation.MY);
