@@ -172,7 +172,7 @@ namespace A {
                         case EffectType.Tremolo: return new VB(pe);
                         case EffectType.VOX_CANCEL: return new TB(pe);
                         case EffectType.VOX_ISOLATE: return new VoiceIsolatorForm(pe);
-                        case EffectType.VOX_REVERSE: return new SV(pe);
+                        case EffectType.VOX_REVERSE: return new VoiceReverseEffectDialog(pe);
                         case EffectType.VOX_DOUBLER: return new VoxDoublerForm(pe);
                         case EffectType.ROBOTICS: return new OctaverForm(pe);
                         case EffectType.FLANGE: return new ZB(pe);

@@ -7,7 +7,7 @@ using ZalriDor.MorphGlue;
 using System.Resources;
 
 namespace A {
-	public class SV : System.Windows.Forms.Form {
+	public class VoiceReverseEffectDialog : System.Windows.Forms.Form {
 		private ZalriDor.MorphGlue.PostEffect EffectsIndex;
 		private System.Windows.Forms.GroupBox CfgGrp;
 		private System.Windows.Forms.Label Txt_1;
@@ -44,7 +44,7 @@ namespace A {
 		/// </summary>
 		private void InitializeComponent() {
 			this.components = new System.ComponentModel.Container();
-			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(SV));
+			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(VoiceReverseEffectDialog));
 			this.CfgGrp = new System.Windows.Forms.GroupBox();
 			this.Dummy4 = new System.Windows.Forms.Label();
 			this.Dummy3 = new System.Windows.Forms.Label();
@@ -186,7 +186,7 @@ namespace A {
 		/// <summary>
 		/// Reacts only to on/off notices for this dialog's own effect type.
 		/// </summary>
-		public SV(ZalriDor.MorphGlue.PostEffect pe)
+		public VoiceReverseEffectDialog(ZalriDor.MorphGlue.PostEffect pe)
 		{
 			this.InitializeComponent();
 			this.EffectsIndex = pe;
