@@ -404,7 +404,7 @@ namespace A
         /// The byte array is handed to handlers as the same reference the caller holds. A handler
         /// that keeps or changes it shares that buffer with the raiser.
         /// </summary>
-        public void RaiseML(byte[] data, bool flag, SY kind)
+        public void RaiseML(byte[] data, bool flag, SoundDoneHandler kind)
         {
             if (this.MLEvent != null)
             {

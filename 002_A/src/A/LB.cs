@@ -25,7 +25,7 @@ namespace A
             InitializeComponent();
             this.player = player;
             this.configuration = configuration;
-            focusReleaseHandler = new SY(OnFocusRelease);
+            focusReleaseHandler = new SoundDoneHandler(OnFocusRelease);
         }
 
         #endregion
@@ -805,7 +805,7 @@ namespace A
         private TileNode dragItem;
         private Point mouseDownPoint = Point.Empty;
         private bool organizing;
-        private static SY focusReleaseHandler;
+        private static SoundDoneHandler focusReleaseHandler;
         private MainForm configuration;
         private TileNode contextItem;
         private static Guid activeItemId = Guid.Empty;

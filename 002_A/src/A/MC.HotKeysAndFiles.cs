@@ -1206,7 +1206,7 @@ namespace A
 			tk.BY();
 		}
 
-		public void MY(byte[] data, bool flag, SY context)
+		public void MY(byte[] data, bool flag, SoundDoneHandler context)
 		{
 			if (tk != null)
 			{

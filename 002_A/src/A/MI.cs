@@ -31,8 +31,8 @@ namespace A
         private AudioTrack soundData;
         private bool isPlayingTarget;
         private long playbackLength;
-        private SY targetPlaybackEnded;
-        private SY sourcePlaybackEnded;
+        private SoundDoneHandler targetPlaybackEnded;
+        private SoundDoneHandler sourcePlaybackEnded;
         private RecordBufferReadyHandler recordBufferReady;
         private const int MaxRecordMilliseconds = 30000;
         private const int RecordTimerInterval = 250;
@@ -111,8 +111,8 @@ namespace A
             pitchInput.MY = inputColor;
             timbreInput.MY = inputColor;
             strengthInput.MY = inputColor;
-            targetPlaybackEnded = new SY(HandleTargetPlaybackEnded);
-            sourcePlaybackEnded = new SY(HandleSourcePlaybackEnded);
+            targetPlaybackEnded = new SoundDoneHandler(HandleTargetPlaybackEnded);
+            sourcePlaybackEnded = new SoundDoneHandler(HandleSourcePlaybackEnded);
             recordBufferReady = new RecordBufferReadyHandler(HandleRecordBuffer);
             testButton.Visible = false;
             debugButton.Visible = false;
@@ -682,7 +682,7 @@ namespace A
         {
             if (InvokeRequired)
             {
-                Delegate callback = new SY(HandleTargetPlaybackEnded);
+                Delegate callback = new SoundDoneHandler(HandleTargetPlaybackEnded);
                 Invoke(callback, new object[0]);
             }
             else
@@ -953,7 +953,7 @@ namespace A
         {
             if (InvokeRequired)
             {
-                Delegate callback = new SY(HandleSourcePlaybackEnded);
+                Delegate callback = new SoundDoneHandler(HandleSourcePlaybackEnded);
                 Invoke(callback, new object[0]);
             }
             else

@@ -39,7 +39,7 @@ namespace A
 
     public delegate void CY(object sender);
 
-    public delegate void DA(byte[] buffer, bool dspOn, SY callBack);
+    public delegate void DA(byte[] buffer, bool dspOn, SoundDoneHandler callBack);
 
     public delegate void ScrollValueChangedHandler(object sender, ScrollAction action);
 
@@ -152,7 +152,7 @@ namespace A
 
     public delegate void SL();
 
-    public delegate void SY();
+    public delegate void SoundDoneHandler();
 
     public delegate void TX(Guid uniqueVSTID, int uniqueID, float mix);
 

@@ -32,8 +32,8 @@ namespace A
         private long bytesWritten;
         private Dictionary<string, string> decodedFiles;
         private bool renderCancelled;
-        private static SY playbackFormat;
-        private static SY renderFormat;
+        private static SoundDoneHandler playbackFormat;
+        private static SoundDoneHandler renderFormat;
         private LS renderer;
         private Hashtable presetAccess;
         private Dictionary<int, WavePeak>[] graphSegments;
@@ -60,7 +60,7 @@ namespace A
             graphSegments = new Dictionary<int, WavePeak>[] { new Dictionary<int, WavePeak>(), new Dictionary<int, WavePeak>() };
             presetAccess = new Hashtable();
             playlist = new List<ZalriDor.MorphVOX.PluginInterface.PlaylistHolder>();
-            playbackFormat = new SY(this.OnPlaybackFinished);
+            playbackFormat = new SoundDoneHandler(this.OnPlaybackFinished);
         }
 
         private void OnPlaybackFinished()

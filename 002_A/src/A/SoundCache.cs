@@ -369,7 +369,7 @@ namespace A
 			}
 		}
 		
-		public void LoadSoundInto(JY player, SoundEffect entry, double volume, SY settings)
+		public void LoadSoundInto(JY player, SoundEffect entry, double volume, SoundDoneHandler settings)
 		{
 			// The player is stopped before anything is loaded into it, even when entry is null.
 			player.BY();
@@ -412,7 +412,7 @@ namespace A
 			}
 		}
 
-		public void PlayFile(string fileName, double volume, SY settings, float rate, int offset, int count)
+		public void PlayFile(string fileName, double volume, SoundDoneHandler settings, float rate, int offset, int count)
 		{
 			si.MY(fileName, volume, settings, rate, offset, count);
 		}

@@ -22,7 +22,7 @@ namespace A
 		}
 
 		/// <summary>Loads a decoded file on the file stream, paused; done runs at the end of the span played.</summary>
-		public void LoadSplice(string pcmFile, SY done)
+		public void LoadSplice(string pcmFile, SoundDoneHandler done)
 		{
 			float[] samples = EngineDsp.Decode(File.ReadAllBytes(pcmFile), rate);
 			lock (sync)

@@ -28,7 +28,7 @@ namespace A
 			public float Volume = 1f;
 			public bool Loop;
 			public bool Paused;
-			public SY Done;
+			public SoundDoneHandler Done;
 		}
 
 		private readonly object sync = new object();
@@ -467,7 +467,7 @@ namespace A
 		}
 
 		/// <summary>Plays a sound through the engine: with dsp, into the voice before the morph; else after it.</summary>
-		public void MY(byte[] data, bool dsp, double volume, SY done)
+		public void MY(byte[] data, bool dsp, double volume, SoundDoneHandler done)
 		{
 			Sound sound = new Sound { Samples = EngineDsp.Decode(data, rate), Volume = (float)volume, Done = done };
 			lock (sync)
@@ -478,7 +478,7 @@ namespace A
 		}
 
 		/// <summary>Plays a sound file through the engine after the morph, from a start in milliseconds.</summary>
-		public void MY(string file, double volume, long startMs, SY done)
+		public void MY(string file, double volume, long startMs, SoundDoneHandler done)
 		{
 			Sound sound = new Sound { Samples = EngineDsp.DecodeFile(file, rate), Volume = (float)volume, Done = done };
 			sound.Position = Math.Min(sound.Samples.Length, startMs * rate / 1000);
@@ -498,7 +498,7 @@ namespace A
 		/// Plays part of a sound file through the engine: count bytes (all when 0) from offset bytes of its
 		/// 16-bit audio, at a speed of rate (1 is as recorded).
 		/// </summary>
-		public void MY(string file, double volume, SY done, float speed, int offset, int count)
+		public void MY(string file, double volume, SoundDoneHandler done, float speed, int offset, int count)
 		{
 			float[] all = EngineDsp.DecodeFile(file, rate);
 			int from = Math.Max(0, Math.Min(all.Length, offset / 2));
@@ -632,7 +632,7 @@ namespace A
 		#region file stream (add-ons)
 
 		/// <summary>Loads a sound file for the add-ons' file stream, mixed after the morph; done runs at its end.</summary>
-		public void MY(string file, SY done)
+		public void MY(string file, SoundDoneHandler done)
 		{
 			float[] samples = EngineDsp.DecodeFile(file, rate);
 			lock (sync)
@@ -866,7 +866,7 @@ namespace A
 
 		private void Tick(object state)
 		{
-			List<SY> finished = new List<SY>();
+			List<SoundDoneHandler> finished = new List<SoundDoneHandler>();
 			lock (sync)
 			{
 				if (pump == null)
@@ -920,7 +920,7 @@ namespace A
 					inputPeak = 0f;
 				}
 			}
-			foreach (SY done in finished)
+			foreach (SoundDoneHandler done in finished)
 			{
 				done();
 			}
@@ -952,7 +952,7 @@ namespace A
 			}
 		}
 
-		private void Mix(List<Sound> sounds, float[] into, float volume, List<SY> finished)
+		private void Mix(List<Sound> sounds, float[] into, float volume, List<SoundDoneHandler> finished)
 		{
 			for (int i = sounds.Count - 1; i >= 0; i--)
 			{
@@ -964,7 +964,7 @@ namespace A
 		}
 
 		/// <summary>Mixes the next block of a sound; true when it has ended.</summary>
-		private static bool MixOne(Sound sound, float[] into, float volume, List<SY> finished)
+		private static bool MixOne(Sound sound, float[] into, float volume, List<SoundDoneHandler> finished)
 		{
 			if (sound.Paused)
 			{
@@ -994,7 +994,7 @@ namespace A
 		/// time space. While a clip plays, it replaces the voice by the replace percentage unless the voice
 		/// is allowed or mixed in.
 		/// </summary>
-		private void Clips(float[] voice, List<SY> finished)
+		private void Clips(float[] voice, List<SoundDoneHandler> finished)
 		{
 			bool talking = EngineDsp.Peak(voice) * 32767f > Math.Max(morph.MorphThreshold, 300);
 			silentMs = talking ? 0 : silentMs + BlockMs;

@@ -57,7 +57,7 @@ namespace A
 		}
 
 		/// <summary>Renders the bytes [startByte, endByte) of a raw PCM file (the configured format) with the current voice.</summary>
-		public void MY(string pcmFile, long startByte, long endByte, bool applyEffects, SY done)
+		public void MY(string pcmFile, long startByte, long endByte, bool applyEffects, SoundDoneHandler done)
 		{
 			int frame = bits / 8 * channels;
 			using (FileStream input = File.OpenRead(pcmFile))

@@ -3,7 +3,7 @@ using System.Windows.Forms;
 using A;
 
 using PluginAPI = ZalriDor.MorphVOX.PluginInterface;
-using PVEventHandler = A.SY;
+using PVEventHandler = A.SoundDoneHandler;
 
 namespace ZalriDor.MorphVOXPro
 {
