@@ -60,7 +60,7 @@ namespace A
 			this.imageButton6 = new ZP();
 			this.imageButton7 = new ZP();
 			this.visualizerPanel = new System.Windows.Forms.Panel();
-			this.visualizer = new SZ();
+			this.visualizer = new VisualizerView();
 			this.visualizerCombo = new DropDownComboBox();
 			this.toolTip = new System.Windows.Forms.ToolTip(this.components);
 			this.presetMenu = new System.Windows.Forms.ContextMenu();

@@ -79,7 +79,7 @@ namespace A
 		private ContextMenu presetMenu;
 		private Panel equalizerPanel;
 		private Panel visualizerPanel;
-		private SZ visualizer;
+		private VisualizerView visualizer;
 		private ZP imageButton5;
 		private ZP imageButton6;
 		private ZP imageButton7;

@@ -540,7 +540,7 @@ namespace A {
     Spectrum,
     HeatMap,
   }
-  public class SZ : System.Windows.Forms.Control {
+  public class VisualizerView : System.Windows.Forms.Control {
     private JY m_player;
     private bool m_bForceRedrawWindow = false;
     private double m_fMediaPosition = 0;
@@ -553,7 +553,7 @@ namespace A {
     private VisPanelType m_ePanelType;
     private System.ComponentModel.IContainer components;
     private System.Windows.Forms.Timer monitorTimer;
-    public SZ() {
+    public VisualizerView() {
       m_nScaleFactor = 1.0f;
       InitializeComponent();
       SetStyle(System.Windows.Forms.ControlStyles.DoubleBuffer, true);
