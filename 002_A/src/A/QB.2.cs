@@ -170,7 +170,7 @@ namespace A {
                         case EffectType.Distortion: return new UB(pe);
                         case EffectType.METAL_CHIP: return new FXDistortController(pe);
                         case EffectType.Tremolo: return new VB(pe);
-                        case EffectType.VOX_CANCEL: return new TB(pe);
+                        case EffectType.VOX_CANCEL: return new VoiceCancelEffectDialog(pe);
                         case EffectType.VOX_ISOLATE: return new VoiceIsolatorForm(pe);
                         case EffectType.VOX_REVERSE: return new VoiceReverseEffectDialog(pe);
                         case EffectType.VOX_DOUBLER: return new VoxDoublerForm(pe);

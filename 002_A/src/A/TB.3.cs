@@ -6,7 +6,7 @@ using System.Windows.Forms;
 
 namespace A
 {
-	public class TB : System.Windows.Forms.Form
+	public class VoiceCancelEffectDialog : System.Windows.Forms.Form
 	{
 		private ZalriDor.MorphGlue.PostEffect mEffect;
 		private System.Windows.Forms.TrackBar tbrLevel;
@@ -37,7 +37,7 @@ namespace A
 		private void InitializeComponent() 
 		{
 			this.components = new System.ComponentModel.Container();
-			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(TB));
+			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(VoiceCancelEffectDialog));
 			this.tbrLevel = new System.Windows.Forms.TrackBar();
 			this.lblLevel = new System.Windows.Forms.Label();
 			this.grpSettings = new System.Windows.Forms.GroupBox();
@@ -135,7 +135,7 @@ namespace A
 		}
 		#endregion
 
-		public TB(ZalriDor.MorphGlue.PostEffect pe)
+		public VoiceCancelEffectDialog(ZalriDor.MorphGlue.PostEffect pe)
 		{
 			this.InitializeComponent();
 			this.mEffect = pe;
