@@ -8,7 +8,7 @@ namespace A
     /// <summary>
     /// A transparent text panel.
     /// </summary>
-    public class TT : Panel
+    public class TransparentTextPanel : Panel
     {
         #region Declarations
 
@@ -22,7 +22,7 @@ namespace A
         /// <summary>
         /// Default constructor.
         /// </summary>
-        public TT()
+        public TransparentTextPanel()
         {
             _text = string.Empty;
 

@@ -36,7 +36,7 @@ namespace A
         private Label infoLabel;
         private SkinnedSlider volumeSlider;
         private Label detailLabel;
-        private TT titleDisplay;
+        private TransparentTextPanel titleDisplay;
         private System.Windows.Forms.Timer previewTimer;
         private Label captionLabel;
         private Label searchLabel;

@@ -18,7 +18,7 @@ namespace A
 			this.searchTextBox = new TextBox { Location = new Point(4, 3), Size = new Size(192, 18), BorderStyle = BorderStyle.None };
 			this.searchFrame.Controls.Add(this.searchTextBox);
 			this.board = new TileView { Location = new Point(8, 80), Size = new Size(300, 300), AllowDrop = true };
-			this.titleDisplay = new TT { Location = new Point(320, 80), Size = new Size(220, 24) };
+			this.titleDisplay = new TransparentTextPanel { Location = new Point(320, 80), Size = new Size(220, 24) };
 			this.infoLabel = new Label { Location = new Point(320, 110), Size = new Size(220, 60) };
 			this.detailLabel = new Label { Location = new Point(320, 176), Size = new Size(220, 40) };
 			this.volumeSlider = new SkinnedSlider { Location = new Point(320, 224), Size = new Size(220, 24), Minimum = 0, Maximum = 100 };
