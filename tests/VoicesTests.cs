@@ -71,7 +71,7 @@ namespace VoiceChanger.Tests
         [Fact]
         public void AVoiceMadeWithTheWizardIsShownOnTheVoicesPage()
         {
-            var user = new User().At<TU>(wizard =>
+            var user = new User().At<NewVoiceWizard>(wizard =>
             {
                 Wizard steps = MainWindow.Field<Wizard>(wizard, "wizard");
                 steps.Next();

@@ -539,7 +539,7 @@ namespace A {
         public Guid MY(ZalriDor.MorphVOXPro.RenderSettings voice) {
             Guid id = Guid.Empty;
             bool wasRunning = this.dyi();
-            TU wizard = new TU(voice);
+            NewVoiceWizard wizard = new NewVoiceWizard(voice);
             wizard.Engine = this.tk;
             wizard.MorphSettings = this.tl;
             wizard.Effects = this.ud;

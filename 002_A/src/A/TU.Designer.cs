@@ -3,7 +3,7 @@ using System.Windows.Forms;
 
 namespace A
 {
-    public partial class TU
+    public partial class NewVoiceWizard
     {
         /// <summary>
         /// The new-alias wizard: intro, alias name and picture, the recorded phrase, finish.

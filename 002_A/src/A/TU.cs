@@ -12,7 +12,7 @@ using System.Windows.Forms;
 
 namespace A
 {
-    public partial class TU : Form
+    public partial class NewVoiceWizard : Form
     {
         private JY engine;
         private string phraseFile;
@@ -75,7 +75,7 @@ namespace A
         /// Optional voice: when given, the wizard starts with that voice's recorded phrase and
         /// text, so playback is enabled and the record button offers to record again.
         /// </summary>
-        public TU(ZalriDor.MorphVOXPro.RenderSettings voice = null)
+        public NewVoiceWizard(ZalriDor.MorphVOXPro.RenderSettings voice = null)
         {
             this.InitializeComponent();
             this.testFile = "";
@@ -99,7 +99,7 @@ namespace A
             // Read once at construction; it is never written back in this class.
             this.savedSetting = AppPreferences.Instance.MorphThreshold;
             // The bundled default picture is shown until the user picks an image file.
-            Stream manifestResourceStream = typeof(TU).Assembly.GetManifestResourceStream(SJ.MY(61428));
+            Stream manifestResourceStream = typeof(NewVoiceWizard).Assembly.GetManifestResourceStream(SJ.MY(61428));
             this.aliasPicture.Image = new Bitmap(manifestResourceStream);
         }
 
@@ -227,7 +227,7 @@ namespace A
             }
             catch
             {
-                Stream manifestResourceStream = typeof(TU).Assembly.GetManifestResourceStream(SJ.MY(61428));
+                Stream manifestResourceStream = typeof(NewVoiceWizard).Assembly.GetManifestResourceStream(SJ.MY(61428));
                 this.aliasPicture.Image = new Bitmap(manifestResourceStream);
             }
         }
