@@ -243,7 +243,7 @@ namespace A
         /// <summary>
         /// Occurs when the button of a loaded node is clicked
         /// </summary>
-        public event TZ CreateDuo;
+        public event NodeButtonHandler CreateDuo;
         /// <summary>
         /// Occurs when the button of a node that is not loaded is clicked
         /// </summary>

@@ -158,7 +158,7 @@ namespace A
 
     public delegate void TY(object sender, string id);
 
-    public delegate void TZ(object sender, object item);
+    public delegate void NodeButtonHandler(object sender, object item);
 
     public delegate void UA(bool on);
 
