@@ -167,7 +167,7 @@ namespace A {
                 if (pe != null) {
                     switch (eType) {
                         case EffectType.Chorus: return new EffectEditors.ChorusEffectEditor(pe);
-                        case EffectType.Distortion: return new UB(pe);
+                        case EffectType.Distortion: return new EnvironmentEffectForm(pe);
                         case EffectType.METAL_CHIP: return new FXDistortController(pe);
                         case EffectType.Tremolo: return new VB(pe);
                         case EffectType.VOX_CANCEL: return new VoiceCancelEffectDialog(pe);

@@ -11,7 +11,7 @@ namespace A
 	/// Settings dialog for the room-size (reverb) effect. savedEffect supplies the factor used when
 	/// no known room is picked.
 	/// </summary>
-	public class UB : Form
+	public class EnvironmentEffectForm : Form
 	{
 		PostEffect postEffect;
 		PostEffect savedEffect;
@@ -55,7 +55,7 @@ namespace A
 		private void InitializeComponent()
 		{
 			this.components = new System.ComponentModel.Container();
-			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(UB));
+			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(EnvironmentEffectForm));
 			this.settingsGroupBox = new System.Windows.Forms.GroupBox();
 			this.tickLabel2 = new System.Windows.Forms.Label();
 			this.tickLabel1 = new System.Windows.Forms.Label();
@@ -173,12 +173,12 @@ namespace A
 
 		}
 		#endregion
-		public UB(ZalriDor.MorphGlue.PostEffect pe)
+		public EnvironmentEffectForm(ZalriDor.MorphGlue.PostEffect pe)
 		{
 			this.InitializeComponent();
 			this.postEffect = pe;
 			this.savedEffect = pe.Clone();
-			this.environmentComboBox.Items.AddRange(new object[] { UB.ReverbFactor1, UB.ReverbFactor2, UB.ReverbFactor3, UB.ReverbFactor4 });
+			this.environmentComboBox.Items.AddRange(new object[] { EnvironmentEffectForm.ReverbFactor1, EnvironmentEffectForm.ReverbFactor2, EnvironmentEffectForm.ReverbFactor3, EnvironmentEffectForm.ReverbFactor4 });
 			PostEffectsManager.SetTrack(this.mixTrackBar, pe.Mix * 20f);
 			this.UpdateActiveState(pe.On);
 			EventHub.Instance.CWEvent += this.OnEffectStateChanged;
@@ -203,19 +203,19 @@ namespace A
 			{
 				case 0:
 					imageName = "d1.jpg";
-					reverbFactor = UB.ReverbFactor1;
+					reverbFactor = EnvironmentEffectForm.ReverbFactor1;
 					break;
 				case 1:
 					imageName = "d2.jpg";
-					reverbFactor = UB.ReverbFactor2;
+					reverbFactor = EnvironmentEffectForm.ReverbFactor2;
 					break;
 				case 2:
 					imageName = "d3.jpg";
-					reverbFactor = UB.ReverbFactor3;
+					reverbFactor = EnvironmentEffectForm.ReverbFactor3;
 					break;
 				case 3:
 					imageName = "d4.jpg";
-					reverbFactor = UB.ReverbFactor4;
+					reverbFactor = EnvironmentEffectForm.ReverbFactor4;
 					break;
 			}
 			// The factor is sent before the picture loads, so a failed image load still leaves the
