@@ -12,7 +12,7 @@ namespace A
     /// Item details dialog. Item and ItemImage must be set before showing; follow-up actions go
     /// through the browser passed in.
     /// </summary>
-    public class UI : Form
+    public class BackgroundDetailsDialog : Form
     {
         private YI m_Browser;
         private BackgroundItem m_DownloadableItem;
@@ -49,7 +49,7 @@ namespace A
         private ZP m_ButtonPurchase;
         private PictureBox m_PictureBoxItemImage;
 
-        public UI(YI p_Parent)
+        public BackgroundDetailsDialog(YI p_Parent)
         {
             m_Browser = p_Parent;
             InitializeComponent();
@@ -189,7 +189,7 @@ namespace A
 
         private void InitializeComponent()
         {
-            ComponentResourceManager resources = new ComponentResourceManager(typeof(UI));
+            ComponentResourceManager resources = new ComponentResourceManager(typeof(BackgroundDetailsDialog));
             this.m_ButtonClose = new ZP();
             this.m_LabelTitle = new Label();
             this.m_LabelDescription = new Label();

@@ -291,7 +291,7 @@ namespace A
         {
             if (sound != null)
             {
-                UI frmStreamingSoundViewer = new UI(this);
+                BackgroundDetailsDialog frmStreamingSoundViewer = new BackgroundDetailsDialog(this);
                 frmStreamingSoundViewer.Item = sound;
                 frmStreamingSoundViewer.ItemImage = image;
                 frmStreamingSoundViewer.StartPosition = FormStartPosition.CenterParent;
