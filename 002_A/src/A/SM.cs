@@ -303,7 +303,7 @@ namespace A
 			BackgroundItem pack = this.packListBox.SelectedItem as BackgroundItem;
 			if (pack != null)
 			{
-				UJ dlg = new UJ(pack);
+				BackgroundEditDialog dlg = new BackgroundEditDialog(pack);
 				if (dlg.ShowDialog(this) == System.Windows.Forms.DialogResult.OK)
 				{
 					// The image is copied only when its path changed. An unchanged MN already

@@ -12,7 +12,7 @@ namespace A
 	/// Edits the object returned by item.Clone(), not the argument itself; callers read the result
 	/// from Item.
 	/// </summary>
-	public class UJ : System.Windows.Forms.Form
+	public class BackgroundEditDialog : System.Windows.Forms.Form
 	{
 		private BackgroundItem item;
 		private ZP okButton;
@@ -31,7 +31,7 @@ namespace A
 		/// </summary>
 		private System.ComponentModel.Container components=null;
 
-		public UJ(BackgroundItem item)
+		public BackgroundEditDialog(BackgroundItem item)
 		{
 			InitializeComponent();
 		
@@ -81,7 +81,7 @@ namespace A
 		/// </summary>
 		private void InitializeComponent()
 		{
-			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(UJ));
+			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(BackgroundEditDialog));
 			this.okButton = new ZP();
 			this.cancelButton = new ZP();
 			this.nameTextBox = new System.Windows.Forms.TextBox();
