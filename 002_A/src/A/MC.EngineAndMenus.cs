@@ -1280,7 +1280,7 @@ namespace A
                 {
                     ToolStripMenuItem menuItem = new ToolStripMenuItem(profile.Title);
 
-                    menuItem.ForeColor = A.UP.SY;
+                    menuItem.ForeColor = A.DarkMenuColorTable.SY;
 
 
                     menuItem.Click += AY;
@@ -1307,7 +1307,7 @@ namespace A
                 foreach (ZalriDor.VoiceMorph.LearningProfile profile in LearningSettings.Instance.Profiles)
                 {
                     ToolStripMenuItem menuItem = new ToolStripMenuItem(profile.Title);
-                    menuItem.ForeColor = A.UP.SY;
+                    menuItem.ForeColor = A.DarkMenuColorTable.SY;
                     menuItem.Click += FY;
 
                     int index = xj.DropDownItems.Add(menuItem);

@@ -1150,7 +1150,7 @@ namespace A
 			if (icon != null)
 			{
 				toolStripMenuItem.Image = icon.SmallIcon.ToBitmap();
-				toolStripMenuItem.ForeColor = A.UP.SY;
+				toolStripMenuItem.ForeColor = A.DarkMenuColorTable.SY;
 				// An item is only added to the menu when it has an icon; titles without one are
 				// skipped.
 				int index = xb.DropDownItems.Add(toolStripMenuItem);
@@ -1176,7 +1176,7 @@ namespace A
 					{
 						string text = enumerator.Current;
 						ToolStripMenuItem toolStripMenuItem = new ToolStripMenuItem(text, null, handler);
-						toolStripMenuItem.ForeColor = A.UP.SY;
+						toolStripMenuItem.ForeColor = A.DarkMenuColorTable.SY;
 						// Unlike the single-item path, every title is added here, and the icon is
 						// optional.
 						xb.DropDownItems.Add(toolStripMenuItem);

@@ -79,11 +79,11 @@ namespace A {
             }
 
             this.OK();
-            ToolbarRenderer renderer = new ToolbarRenderer(new A.UP());
+            ToolbarRenderer renderer = new ToolbarRenderer(new A.DarkMenuColorTable());
             this.wf.Renderer = renderer;
-            this.wf.ForeColor = A.UP.SY;
+            this.wf.ForeColor = A.DarkMenuColorTable.SY;
             this.zz.Renderer = renderer;
-            this.zz.ForeColor = A.UP.SY;
+            this.zz.ForeColor = A.DarkMenuColorTable.SY;
             foreach (ToolStripItem item in this.wf.Items) {
                 this.MY(item);
             }
@@ -138,7 +138,7 @@ namespace A {
         /// Gives a menu item and every item below it the menu text colour.
         /// </summary>
         private void MY(ToolStripItem menuItem) {
-            menuItem.ForeColor = A.UP.SY;
+            menuItem.ForeColor = A.DarkMenuColorTable.SY;
             ToolStripMenuItem dropDown = menuItem as ToolStripMenuItem;
             if (dropDown != null) {
                 foreach (ToolStripItem child in dropDown.DropDownItems) {

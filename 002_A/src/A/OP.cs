@@ -22,7 +22,7 @@ namespace A
 		{
 		 // Only menu items get the custom arrow colour. Other items keep the renderer's default.
 		 if (e.Item is ToolStripMenuItem)
-			 	 e.ArrowColor = UP.SY; 
+			 	 e.ArrowColor = DarkMenuColorTable.SY; 
 			base.OnRenderArrow (e);
 		}
 	}

@@ -8,7 +8,7 @@ namespace A
 	/// equal, so the fills are flat. Pressed items use the background colour instead of the
 	/// selection colour.
 	/// </summary>
-	public class UP : ProfessionalColorTable
+	public class DarkMenuColorTable : ProfessionalColorTable
 	{
 		public static Color MY = Color.FromArgb(20, 20, 20);
 
