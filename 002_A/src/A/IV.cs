@@ -1946,11 +1946,11 @@ namespace A
                         {
                             Rectangle rectInflate = rectBack;
                             rectInflate.Inflate(2, 2);
-                            GraphicsPath path5 = UR.GetRoundedPath(rectInflate, 3);
+                            GraphicsPath path5 = RoundedPathHelper.GetRoundedPath(rectInflate, 3);
                             g0.FillPath(itemHoverFillBrush, path5);
                         }
 
-                        GraphicsPath path2 = UR.GetRoundedPath(rectBack, 3);
+                        GraphicsPath path2 = RoundedPathHelper.GetRoundedPath(rectBack, 3);
                         g0.FillPath(itemBackgroundBrush, path2);
                         g0.DrawPath(itemBorderPen, path2);
                     }
@@ -2103,7 +2103,7 @@ namespace A
                         cl5 = Color.FromArgb(50, this.itemHoverColor);
                     }
 
-                    GraphicsPath path4 = UR.GetRoundedPath(rect, 3);
+                    GraphicsPath path4 = RoundedPathHelper.GetRoundedPath(rect, 3);
                     using (Brush fillBrush = new SolidBrush(cl4))
                     {
                         g0.FillPath(fillBrush, path4);
@@ -2155,7 +2155,7 @@ namespace A
                                     {
                                         Rectangle up = upButtonPositions[item];
                                         up.Offset(0, -trackBar.Value);
-                                        GraphicsPath path45 = UR.GetRoundedPath(up, 4);
+                                        GraphicsPath path45 = RoundedPathHelper.GetRoundedPath(up, 4);
                                         g0.FillPath(fill6, path45);
                                         g0.DrawPath(border6, path45);
                                     }
@@ -2240,7 +2240,7 @@ namespace A
                                         Rectangle down = downButtonPositions[item];
                                         down.Offset(0, -trackBar.Value);
 
-                                        GraphicsPath path45 = UR.GetRoundedPath(down, 4);
+                                        GraphicsPath path45 = RoundedPathHelper.GetRoundedPath(down, 4);
                                         g0.FillPath(fill6, path45);
                                         g0.DrawPath(border6, path45);
                                     }

@@ -520,7 +520,7 @@ namespace A
 			{
 				if( thumbImage == null)
 				{
-					thumbPath = UR.GetRoundedPath( rc, 2 );
+					thumbPath = RoundedPathHelper.GetRoundedPath( rc, 2 );
 				
 					if ( thumbBrush != null )
 					{

@@ -2268,11 +2268,11 @@ namespace A
                         {
                             Rectangle hoverRect = itemRect;
                             hoverRect.Inflate(2, 2);
-                            GraphicsPath hoverPath = UR.GetRoundedPath(hoverRect, 3);
+                            GraphicsPath hoverPath = RoundedPathHelper.GetRoundedPath(hoverRect, 3);
                             graphics.FillPath(_backOverProductColorBrush, hoverPath);
                         }
 
-                        GraphicsPath itemPath = UR.GetRoundedPath(itemRect, 3);
+                        GraphicsPath itemPath = RoundedPathHelper.GetRoundedPath(itemRect, 3);
                         graphics.FillPath(_backOverBrush, itemPath);
                         graphics.DrawPath(_outlinePen, itemPath);
                     }
@@ -2396,7 +2396,7 @@ namespace A
                         outLine = Color.FromArgb(50, _overProductColor);
                     }
 
-                    GraphicsPath bgpath = UR.GetRoundedPath(rc, 3);
+                    GraphicsPath bgpath = RoundedPathHelper.GetRoundedPath(rc, 3);
                     using (var fillBrush = new SolidBrush(fill))
                     {
                         graphics.FillPath(fillBrush, bgpath);
@@ -2446,7 +2446,7 @@ namespace A
                                 {
                                     Rectangle rc = _upButtons[node];
                                     rc.Offset(0, -_ViewScroll.Value);
-                                    GraphicsPath path = UR.GetRoundedPath(rc, 4);
+                                    GraphicsPath path = RoundedPathHelper.GetRoundedPath(rc, 4);
                                     graphics.FillPath(fillBrush, path);
                                     graphics.DrawPath(linePen, path);
                                 }
@@ -2526,7 +2526,7 @@ namespace A
                                     {
                                         Rectangle rc = _downButtons[node];
                                         rc.Offset(0, -_ViewScroll.Value);
-                                        GraphicsPath path = UR.GetRoundedPath(rc, 4);
+                                        GraphicsPath path = RoundedPathHelper.GetRoundedPath(rc, 4);
                                         graphics.FillPath(fillBrush, path);
                                         graphics.DrawPath(linePen, path);
                                     }

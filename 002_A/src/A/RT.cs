@@ -131,7 +131,7 @@ namespace A
 
             // The path comes from a shared helper and is disposed after use because it holds a
             // GDI+ handle.
-            using (GraphicsPath gp = UR.GetRoundedPath(r1, _borderRadius))
+            using (GraphicsPath gp = RoundedPathHelper.GetRoundedPath(r1, _borderRadius))
             {
                 pe.Graphics.FillPath(_fillBrush, gp);
                 pe.Graphics.DrawPath(_borderPen, gp);

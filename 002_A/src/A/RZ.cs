@@ -126,7 +126,7 @@ namespace A
                     // The highlight is drawn only when IsControl is true.
                     if (this.isControl == true)
                     {
-                        System.Drawing.Drawing2D.GraphicsPath highlightPath = UR.GetRoundedPath(highlightRect, 1);
+                        System.Drawing.Drawing2D.GraphicsPath highlightPath = RoundedPathHelper.GetRoundedPath(highlightRect, 1);
 
                         using (Brush highlightBrush = new SolidBrush(Color.FromArgb(30, 20, 80, 100)))
                         {

@@ -6,9 +6,9 @@ namespace A
 	/// <summary>
 	/// Summary description for UR.
 	/// </summary>
-	public class UR
+	public class RoundedPathHelper
 	{
-		public UR() {
+		public RoundedPathHelper() {
 		}
 
         /// <summary>

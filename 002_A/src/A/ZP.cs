@@ -178,7 +178,7 @@ namespace A
 			clientRectangle.Inflate(-1, -1);
 			graphics.SmoothingMode = SmoothingMode.AntiAlias;
 			graphics.Clear(Color.Transparent);
-			GraphicsPath graphicsPath = UR.GetRoundedPath(clientRectangle, BorderRoundSize);
+			GraphicsPath graphicsPath = RoundedPathHelper.GetRoundedPath(clientRectangle, BorderRoundSize);
 			Color color = base.BackColor;
 			if (isHovered)
 			{
@@ -232,7 +232,7 @@ namespace A
 				rect.Inflate(-2, -2);
 				// The focus ring sits 2 px inside the border with a radius 1 smaller, so the two
 				// paths do not overlap.
-				GraphicsPath graphicsPath2 = UR.GetRoundedPath(rect, BorderRoundSize - 1);
+				GraphicsPath graphicsPath2 = RoundedPathHelper.GetRoundedPath(rect, BorderRoundSize - 1);
 				using (Pen pen = new Pen(Color.FromArgb(120, 120, 255)))
 				{
 					pen.DashStyle = DashStyle.Dot;

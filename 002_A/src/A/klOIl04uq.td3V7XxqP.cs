@@ -465,7 +465,7 @@ namespace A
 		/// </summary>
 		private void FillRoundRectangle( Graphics g, Rectangle r, float angle, bool reverse, float highlightPercent )
 		{
-			GraphicsPath p = UR.GetRoundedPath( r, 3 );
+			GraphicsPath p = RoundedPathHelper.GetRoundedPath( r, 3 );
 			// Start and end colours here are placeholders. InterpolationColors below replaces them
 			// with the four-stop blend.
 			LinearGradientBrush brush = new LinearGradientBrush( r, this.upButtonColor, this.upButtonColor, angle );

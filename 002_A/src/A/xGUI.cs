@@ -495,7 +495,7 @@ namespace A
             // edge.
             rectangle.Y += this.headerHeight / 2;
             rectangle.Height -= this.headerHeight / 2;
-            using (GraphicsPath graphicsPath = UR.GetRoundedPath(rectangle, 7))
+            using (GraphicsPath graphicsPath = RoundedPathHelper.GetRoundedPath(rectangle, 7))
             {
                 pe.Graphics.FillPath(this.panelBrush, graphicsPath);
                 pe.Graphics.DrawPath(this.borderPen, graphicsPath);
@@ -509,7 +509,7 @@ namespace A
             this.DrawHeader(pe.Graphics, new Point(clientRectangle.Left + this.innerLeft, clientRectangle.Top + this.headerHeight / 2), new Point(clientRectangle.Right - (this.innerRight + this.innerLeft), clientRectangle.Top + this.headerHeight / 2));
             if (this.showInner)
             {
-                using (GraphicsPath graphicsPath2 = UR.GetRoundedPath(new Rectangle(clientRectangle.Left + this.innerLeft, clientRectangle.Top + this.innerTop, clientRectangle.Width - (this.innerLeft + this.innerRight), clientRectangle.Height - (this.innerTop + this.innerBottom)), 4))
+                using (GraphicsPath graphicsPath2 = RoundedPathHelper.GetRoundedPath(new Rectangle(clientRectangle.Left + this.innerLeft, clientRectangle.Top + this.innerTop, clientRectangle.Width - (this.innerLeft + this.innerRight), clientRectangle.Height - (this.innerTop + this.innerBottom)), 4))
                 {
                     pe.Graphics.FillPath(this.innerBrush, graphicsPath2);
                     byte red = (byte)Math.Max(0, (int)(this.innerColor.R - 20));
@@ -561,7 +561,7 @@ namespace A
                 this.headerPath.Dispose();
                 this.headerPath = null;
             }
-            this.headerPath = UR.GetRoundedPath(rectangle, this.headerRadius);
+            this.headerPath = RoundedPathHelper.GetRoundedPath(rectangle, this.headerRadius);
             if (this.headerBrush != null)
             {
                 this.headerBrush.Dispose();
@@ -713,7 +713,7 @@ namespace A
             clientRectangle.Height -= 1;
             clientRectangle.Height -= 8;
             clientRectangle.Y += 8;
-            using (GraphicsPath graphicsPath = UR.GetRoundedPath(clientRectangle, 4))
+            using (GraphicsPath graphicsPath = RoundedPathHelper.GetRoundedPath(clientRectangle, 4))
             {
                 Pen pen = new Pen(this.borderColor);
                 try
@@ -1353,7 +1353,7 @@ namespace A
             }
             e.Graphics.Clear(this.BackColor);
             e.Graphics.SmoothingMode = SmoothingMode.AntiAlias;
-            using (GraphicsPath path = UR.GetRoundedPath(bounds, Math.Max(1, this.cornerRadius)))
+            using (GraphicsPath path = RoundedPathHelper.GetRoundedPath(bounds, Math.Max(1, this.cornerRadius)))
             using (Brush fill = new SolidBrush(this.fillColor))
             using (Pen border = new Pen(this.borderColor))
             {

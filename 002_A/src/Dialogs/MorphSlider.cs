@@ -309,7 +309,7 @@ namespace Dialogs {
 
         private void CreateButtonResources(Graphics graphics, Rectangle bounds) {
             if ((this.buttonPath == null) && (this.thumbImage == null)) {
-                this.buttonPath = UR.GetRoundedPath(bounds, 2);
+                this.buttonPath = RoundedPathHelper.GetRoundedPath(bounds, 2);
                 if (this.buttonBrush != null) {
                     this.buttonBrush.Dispose();
                     this.buttonBrush = null;

@@ -312,7 +312,7 @@ namespace ZalriDor.VoiceMorph
             // Body stops at half the overlay height, e.g. height 60 and overlay 20 gives a body
             // bottom of 49.
             int bottomY = rect.Bottom - this.overlayHeight / 2;
-            using (GraphicsPath path = A.UR.GetRoundedPath(new Rectangle(rect.Left, rect.Top, rect.Width, bottomY - rect.Top), this.borderAngle))
+            using (GraphicsPath path = A.RoundedPathHelper.GetRoundedPath(new Rectangle(rect.Left, rect.Top, rect.Width, bottomY - rect.Top), this.borderAngle))
             {
                 e.Graphics.FillPath(this.status0_backBrush, path);
                 e.Graphics.DrawPath(borderPen, path);
@@ -351,7 +351,7 @@ namespace ZalriDor.VoiceMorph
             if (this.eStatus != TabButtonStatus.Saved)
             {
                 Rectangle saveRect = this.CreateSaveBottonRectangle();
-                using (GraphicsPath path = A.UR.GetRoundedPath(saveRect, (int)this.highlightAngle))
+                using (GraphicsPath path = A.RoundedPathHelper.GetRoundedPath(saveRect, (int)this.highlightAngle))
                 {
                     // Pulse switches between the status 1 and status 2 colours each timer tick.
                     Color sc = this.Status1_BackColor;
