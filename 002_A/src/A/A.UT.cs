@@ -11,7 +11,7 @@ namespace A
     /// <summary>
     /// type for the QuickKey pref dialog
     /// </summary>
-    public class UT : System.Windows.Forms.Form
+    public class QuickFXKeysDialog : System.Windows.Forms.Form
     {
         #region fields
         /// <summary>
@@ -75,7 +75,7 @@ namespace A
         /// <summary>
         /// ctor
         /// </summary>
-        public UT()
+        public QuickFXKeysDialog()
         {
             // Required for Windows Form Designer support
             InitializeComponent();
@@ -341,7 +341,7 @@ namespace A
         /// </summary>
         private void InitializeComponent()
         {
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(UT));
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(QuickFXKeysDialog));
             this._mhUTTextBoxAutoCostumeReset = new System.Windows.Forms.TextBox();
             this._mhUTCheckBoxAutoCostumeReset = new System.Windows.Forms.CheckBox();
             this._mhUTTextBoxAutoCostume = new System.Windows.Forms.TextBox();

@@ -654,7 +654,7 @@ namespace A {
         /// </summary>
         public void EY() {
             this.tk.WY();
-            UT dialog = new UT();
+            QuickFXKeysDialog dialog = new QuickFXKeysDialog();
             dialog.Owner = this;
             dialog.SoundManager = this.tk;
             dialog.Morpher = this;
