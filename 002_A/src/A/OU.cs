@@ -46,7 +46,7 @@ namespace A
             }
             if (AppHandlerTypes.AppHandler == handlerType)
             {
-                return new UU();
+                return new AppHandler();
             }
             if (AppHandlerTypes.VoiceSplicerHandler == handlerType)
             {

@@ -6,7 +6,7 @@ namespace A
     /// The handler that OU hands out for AppHandlerTypes.AppHandler. The program calls none of its
     /// members, so it holds none.
     /// </summary>
-    internal class UU : MarshalByRefObject
+    internal class AppHandler : MarshalByRefObject
     {
     }
 }
