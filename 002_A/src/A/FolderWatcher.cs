@@ -169,7 +169,7 @@ namespace A
 
 		/// <summary>Raises the update request</summary>
 		/// <param name="args">change details</param>
-		protected virtual void OnUpdateRequested(UW args)
+		protected virtual void OnUpdateRequested(FolderChangeEventArgs args)
 		{
 			// The handlers run on a FileSystemWatcher worker thread, so the user's chosen culture
 			// is applied to that thread before listeners run, letting any text they format follow
@@ -212,7 +212,7 @@ namespace A
 			this.eventType = WatcherEventType.Created;
 			// The fields are shared by all events and may be overwritten by the next one, so
 			// listeners should read the UW argument rather than the properties.
-			this.OnUpdateRequested(new UW(this.name, this.fullPath, this.oldName, this.oldFullPath, this.eventType));
+			this.OnUpdateRequested(new FolderChangeEventArgs(this.name, this.fullPath, this.oldName, this.oldFullPath, this.eventType));
 		}
 
 
@@ -229,7 +229,7 @@ namespace A
 			this.oldFullPath = e.OldFullPath;
 			this.oldName = e.OldName;
 			this.eventType = WatcherEventType.Renamed;
-			this.OnUpdateRequested(new UW(this.name, this.fullPath, this.oldName, this.oldFullPath, this.eventType));
+			this.OnUpdateRequested(new FolderChangeEventArgs(this.name, this.fullPath, this.oldName, this.oldFullPath, this.eventType));
 		}
 
 
@@ -246,7 +246,7 @@ namespace A
 			this.oldFullPath = "";
 			this.oldName = "";
 			this.eventType = WatcherEventType.Deleted;
-			this.OnUpdateRequested(new UW(this.name, this.fullPath, this.oldName, this.oldFullPath, this.eventType));
+			this.OnUpdateRequested(new FolderChangeEventArgs(this.name, this.fullPath, this.oldName, this.oldFullPath, this.eventType));
 		}
 
 
@@ -263,11 +263,11 @@ namespace A
 			this.oldFullPath = "";
 			this.oldName = "";
 			this.eventType = WatcherEventType.Changed;
-			this.OnUpdateRequested(new UW(this.name, this.fullPath, this.oldName, this.oldFullPath, this.eventType));
+			this.OnUpdateRequested(new FolderChangeEventArgs(this.name, this.fullPath, this.oldName, this.oldFullPath, this.eventType));
 		}
 
 		/// <summary>Handler for update requests</summary>
-		public delegate void UpdateRequestHandler(object sender, UW args);
+		public delegate void UpdateRequestHandler(object sender, FolderChangeEventArgs args);
 
 		/// <summary>Kind of file system event</summary>
 		public enum WatcherEventType

@@ -224,7 +224,7 @@ namespace A {
             }
         }
 
-        private void OnWatcherChanged(object sender, UW e) {
+        private void OnWatcherChanged(object sender, FolderChangeEventArgs e) {
             lock (this) {
                 if (!IgnoreWatcher) {
                     switch (e.Status) {

@@ -642,7 +642,7 @@ namespace A
 			}
 		}
 
-		private void MY(object sender, UW e)
+		private void MY(object sender, FolderChangeEventArgs e)
 		{
 			if (!IgnorePresetMonitor)
 			{
@@ -727,7 +727,7 @@ namespace A
 			MY();
 		}
 
-		private void YY(object sender, UW e)
+		private void YY(object sender, FolderChangeEventArgs e)
 		{
 			if (!IgnoreSFXMonitor)
 			{
@@ -767,7 +767,7 @@ namespace A
 			}
 		}
 
-		private void SY(object sender, UW e)
+		private void SY(object sender, FolderChangeEventArgs e)
 		{
 			if (!IgnoreBackgroundMonitor)
 			{

@@ -6,7 +6,7 @@ namespace A
 	/// <summary>
 	/// Summary description for FormDragEventArgs.
 	/// </summary>
-	public class UW : System.EventArgs
+	public class FolderChangeEventArgs : System.EventArgs
 	{
 		private FolderWatcher.WatcherEventType _status;
 		private string _fileName       = "";
@@ -18,7 +18,7 @@ namespace A
     /// Immutable drag-and-drop data; fields default to empty strings, but the constructor can still
     /// store null values passed to it.
     /// </summary>
-    public UW(string fileName, string text, string ext, string description, FolderWatcher.WatcherEventType status)
+    public FolderChangeEventArgs(string fileName, string text, string ext, string description, FolderWatcher.WatcherEventType status)
 		{
       _fileName = fileName; 
       _text = text;
