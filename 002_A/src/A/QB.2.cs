@@ -169,7 +169,7 @@ namespace A {
                         case EffectType.Chorus: return new EffectEditors.ChorusEffectEditor(pe);
                         case EffectType.Distortion: return new EnvironmentEffectForm(pe);
                         case EffectType.METAL_CHIP: return new FXDistortController(pe);
-                        case EffectType.Tremolo: return new VB(pe);
+                        case EffectType.Tremolo: return new TremoloEffectForm(pe);
                         case EffectType.VOX_CANCEL: return new VoiceCancelEffectDialog(pe);
                         case EffectType.VOX_ISOLATE: return new VoiceIsolatorForm(pe);
                         case EffectType.VOX_REVERSE: return new VoiceReverseEffectDialog(pe);

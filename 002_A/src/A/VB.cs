@@ -7,7 +7,7 @@ using System.ServiceModel;
 using ZalriDor.MorphGlue;
 
 namespace A {
-    public partial class VB : Form {
+    public partial class TremoloEffectForm : Form {
         private ZalriDor.MorphGlue.PostEffect pe = null;
         private System.Windows.Forms.GroupBox groupbox;
         private System.Windows.Forms.TrackBar trackBarDepth;
@@ -38,7 +38,7 @@ namespace A {
 
         private void InitializeComponent() {
             this.components = new System.ComponentModel.Container();
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(VB));
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(TremoloEffectForm));
             this.groupbox = new System.Windows.Forms.GroupBox();
             this.RateLL = new System.Windows.Forms.Label();
             this.DepthLL = new System.Windows.Forms.Label();
@@ -175,7 +175,7 @@ namespace A {
 
         }
 
-        public VB(ZalriDor.MorphGlue.PostEffect pe)
+        public TremoloEffectForm(ZalriDor.MorphGlue.PostEffect pe)
         {
         	this.InitializeComponent();
         	this.pe = pe;
