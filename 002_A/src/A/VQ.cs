@@ -8,14 +8,14 @@ namespace A
  /// Confirmation dialog with an OK/Cancel choice and one option box; the caller reads the result
  /// and the option state.
  /// </summary>
- public class VQ : Form
+ public class ConfirmOptionDialog : Form
  {
  private IContainer components;
  private Button okButton;
  private Button cancelButton;
  private CheckBox optionCheckBox;
  private Label messageLabel;
- public VQ()
+ public ConfirmOptionDialog()
  {
  InitializeComponent();
  }
@@ -32,7 +32,7 @@ namespace A
  }
  private void InitializeComponent()
  {
- ComponentResourceManager resources = new ComponentResourceManager(typeof(VQ));
+ ComponentResourceManager resources = new ComponentResourceManager(typeof(ConfirmOptionDialog));
  this.okButton = new Button();
  this.cancelButton = new Button();
  this.optionCheckBox = new CheckBox();
