@@ -191,7 +191,7 @@ namespace VoiceChanger.Tests
             AppPreferences.Instance.VoiceProfile = "Mine";
             string sample = Voice("mine.wav", 120, 1.5);
             // What a recording screen would do: the new profile's voice sample stands at its path when learning starts.
-            PresetItemEventHandler record = (sender, item) => File.Copy(sample, ((VT)sender).Profile.FilePath, true);
+            PresetItemEventHandler record = (sender, item) => File.Copy(sample, ((LearningControl)sender).Profile.FilePath, true);
             EventHub.Instance.ANEvent += record;
             try
             {

@@ -12,7 +12,7 @@ using System.Reflection;
 
 namespace A
 {
-    public class VT : System.Windows.Forms.UserControl
+    public class LearningControl : System.Windows.Forms.UserControl
     {
         #region Declarations
 
@@ -73,7 +73,7 @@ namespace A
 
         #region Constructors
 
-        public VT()
+        public LearningControl()
         {
             InitializeComponent();
             _voiceImages = new Hashtable();
@@ -100,7 +100,7 @@ namespace A
         /// </summary>
         private void InitializeComponent()
         {
-            System.ComponentModel.ComponentResourceManager resources = new ComponentResourceManager(typeof(VT));
+            System.ComponentModel.ComponentResourceManager resources = new ComponentResourceManager(typeof(LearningControl));
             this._pictureWave = new System.Windows.Forms.PictureBox();
             this._labelStatus = new System.Windows.Forms.Label();
             this._progressVoice = new System.Windows.Forms.ProgressBar();

@@ -16,7 +16,7 @@ namespace A
         private JY learningData;
         private int[] freqBands;
         private System.Windows.Forms.Button cancelButton;
-        private VT profileList;
+        private LearningControl profileList;
 
         public ZC(List<ZalriDor.VoiceMorph.PresetItem> presets, JY learningData, int[] freqBands)
         {
@@ -31,7 +31,7 @@ namespace A
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ZC));
             cancelButton = new System.Windows.Forms.Button();
-            profileList = new VT();
+            profileList = new LearningControl();
             this.SuspendLayout();
             // 
             // cancelButton
