@@ -8,12 +8,12 @@ namespace A
     /// <summary>
     /// Pairs an image with a name. Both start null.
     /// </summary>
-    public class VU
+    public class NamedImageItem
     {
         private Image image;
         private string name;
 
-        public VU()
+        public NamedImageItem()
         {
         }
 
