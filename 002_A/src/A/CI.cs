@@ -1252,7 +1252,7 @@ namespace A
 		/// </summary>
 		private void OnManagePresetsClick(object sender, EventArgs e)
 		{
-			VW dialog = new VW(this.equalizerPresets);
+			DeleteEqualizerDialog dialog = new DeleteEqualizerDialog(this.equalizerPresets);
 			if (DialogResult.OK == dialog.ShowDialog(this))
 			{
 				this.equalizerPresets.SaveUserItems();

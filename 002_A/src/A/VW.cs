@@ -10,7 +10,7 @@ namespace A
 	/// <summary>
 	/// Summary description for Equalizer.
 	/// </summary>
-	public class VW : System.Windows.Forms.Form
+	public class DeleteEqualizerDialog : System.Windows.Forms.Form
   {
     private A.EqualizerPresetStore      equalizerHelper;
     private System.Windows.Forms.Button                cancelBtn;
@@ -30,7 +30,7 @@ namespace A
 		/// list is rewritten from that list when OK is clicked, so Cancel leaves the helper
 		/// unchanged.
 		/// </summary>
-		public VW(A.EqualizerPresetStore helper)
+		public DeleteEqualizerDialog(A.EqualizerPresetStore helper)
 		{
 			//
 			// Required for Windows Form Designer support
@@ -77,7 +77,7 @@ namespace A
 		/// </summary>
 		private void InitializeComponent()
 		{
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(VW));
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(DeleteEqualizerDialog));
             this.cancelBtn = new System.Windows.Forms.Button();
             this.userDefined = new System.Windows.Forms.GroupBox();
             this.deleteBtn = new System.Windows.Forms.Button();
