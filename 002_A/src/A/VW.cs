@@ -16,7 +16,7 @@ namespace A
     private System.Windows.Forms.Button                cancelBtn;
     private System.Windows.Forms.GroupBox              userDefined;
     private System.Windows.Forms.Button                okButton;
-    private A.WA       bandEqualizer;
+    private A.EqualizerPictureBox       bandEqualizer;
     private System.Windows.Forms.Button                deleteBtn;
     private System.Windows.Forms.ListBox               equalizerItems;
 
@@ -82,7 +82,7 @@ namespace A
             this.userDefined = new System.Windows.Forms.GroupBox();
             this.deleteBtn = new System.Windows.Forms.Button();
             this.equalizerItems = new System.Windows.Forms.ListBox();
-            this.bandEqualizer = new A.WA();
+            this.bandEqualizer = new A.EqualizerPictureBox();
             this.okButton = new System.Windows.Forms.Button();
             this.userDefined.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.bandEqualizer)).BeginInit();

@@ -6,7 +6,7 @@ namespace A
 	/// Picture of the equalizer curve on the equalizer-preset dialog: an image button that can be
 	/// pressed (Checked) and dragged (AllowDrag), both off on that dialog.
 	/// </summary>
-	public class WA : PictureBox
+	public class EqualizerPictureBox : PictureBox
 	{
 		public bool AllowDrag { get; set; }
 
