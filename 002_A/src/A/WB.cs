@@ -1,6 +1,6 @@
 namespace A
 {
-    public class WB : LL
+    public class BackgroundPackDownloadTask : LL
     {
         private int m_ProductID;
         public int ProductID
@@ -16,7 +16,7 @@ namespace A
             }
         }
 
-        public WB()
+        public BackgroundPackDownloadTask()
         {
         }
 

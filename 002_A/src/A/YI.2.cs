@@ -363,7 +363,7 @@ namespace A
             // The dialog result is compared as an integer, and 1 is DialogResult.OK.
             if (1 == (int)frmPurchaseBackgroundSounds.ShowDialog(this))
             {
-                WB request = new WB();
+                BackgroundPackDownloadTask request = new BackgroundPackDownloadTask();
                 request.ProductID = MY.ProductID;
 
                 ProgressDialog dlg = new ProgressDialog(MorphVOXPro.MyResources.DOWNLOAD_PACK_PROGRESS_TITLE, MorphVOXPro.MyResources.DOWNLOADING_PACK, true, request);
