@@ -291,9 +291,9 @@ namespace VoiceChanger.Tests
             return LearningTests.Sawtooth(Path.Combine(folder, name), hz, seconds);
         }
 
-        static WG Analysed(NG voices, string name, string file)
+        static VoiceSample Analysed(NG voices, string name, string file)
         {
-            WG voice = voices.AddVoice(name, file);
+            VoiceSample voice = voices.AddVoice(name, file);
             var done = new System.Threading.ManualResetEvent(false);
             voice.AnalysisFinished += item => done.Set();
             voice.Analyze();

@@ -149,7 +149,7 @@ namespace A
 		/// Passing null clears the track, and the control then shows the empty-track hint. With
 		/// reload set, the store entry for the name is reset before the file is registered again.
 		/// </summary>
-		public void LoadTrack(WG track, bool reload = false)
+		public void LoadTrack(VoiceSample track, bool reload = false)
 		{
 			if (track != null)
 			{

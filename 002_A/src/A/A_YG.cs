@@ -453,19 +453,19 @@ namespace A
     {
         public const int BlockSize = 1024;
 
-        private List<WG> _voices = new List<WG>();
+        private List<VoiceSample> _voices = new List<VoiceSample>();
 
         /// <summary>
         /// Matches names without regard to case. An existing voice with the same name is reused and
         /// given the new file path. Returns null when the file does not exist.
         /// </summary>
-        public WG AddVoice(string name, string voiceFile)
+        public VoiceSample AddVoice(string name, string voiceFile)
         {
-            WG wg = null;
+            VoiceSample wg = null;
             if (System.IO.File.Exists(voiceFile))
             {
                 bool found = false;
-                foreach (WG voice in this._voices)
+                foreach (VoiceSample voice in this._voices)
                 {
                     if (voice.Name.ToLower() == name.ToLower())
                     {
@@ -480,19 +480,19 @@ namespace A
                 }
                 if (!found)
                 {
-                    wg = new WG(name, voiceFile);
+                    wg = new VoiceSample(name, voiceFile);
                     this._voices.Add(wg);
                 }
             }
             return wg;
         }
 
-        public WG FindVoice(string name)
+        public VoiceSample FindVoice(string name)
         {
-            WG result = null;
-            foreach (WG item in this._voices)
+            VoiceSample result = null;
+            foreach (VoiceSample item in this._voices)
             {
-                WG wg = item;
+                VoiceSample wg = item;
                 if (wg.Name.ToLower() == name.ToLower())
                 {
                     result = wg;
@@ -508,7 +508,7 @@ namespace A
     /// pitch and one peak magnitude per block, finds voiced runs, and derives a weighted
     /// fundamental frequency.
     /// </summary>
-    public class WG
+    public class VoiceSample
     {
         private readonly Guid _id;
         private readonly string _name;
@@ -687,7 +687,7 @@ namespace A
             }
         }
 
-        public WG(string name, string voiceFile)
+        public VoiceSample(string name, string voiceFile)
         {
             this._id = Guid.NewGuid();
             this._name = name;
@@ -695,12 +695,12 @@ namespace A
             this._fft = new FftTransform();
             // The window holds the last four blocks (4096 samples), which matches the FFT length
             // of 4096 set in AnalyzeWorker.
-            this._window = new double[WG.BlockSize * 4];
+            this._window = new double[VoiceSample.BlockSize * 4];
             Array.Clear(this._window, 0, this._window.Length);
             this._pitchDetector = new AutocorrelationPitchDetector(44100, 50.0, 1024);
             this._autoCorrelator = new BitstreamAutocorrelator(44100);
-            int blockBytes = WG.BlockSize * WG.Channels * (WG.BitsPerSample / 8);
-            this.FFT2DHolder = new FftAnalysis(44100, blockBytes, WG.FrequencyResolution);
+            int blockBytes = VoiceSample.BlockSize * VoiceSample.Channels * (VoiceSample.BitsPerSample / 8);
+            this.FFT2DHolder = new FftAnalysis(44100, blockBytes, VoiceSample.FrequencyResolution);
             this._pitchTracker = new PitchTracker();
             this._pitchTracker.SampleRate = 44100.0;
             this._pitchTracker.OnPitchRecorded += this.OnPitchDetected;
@@ -751,9 +751,9 @@ namespace A
                 {
                     return;
                 }
-                this._fft.Initialize(4096, 4, WG.BitsPerSample, WG.Channels, WG.SampleRate, FftWindow.Hann);
+                this._fft.Initialize(4096, 4, VoiceSample.BitsPerSample, VoiceSample.Channels, VoiceSample.SampleRate, FftWindow.Hann);
                 Array.Clear(this._window, 0, this._window.Length);
-                int blockBytes = WG.BlockSize * WG.Channels * (WG.BitsPerSample / 8);
+                int blockBytes = VoiceSample.BlockSize * VoiceSample.Channels * (VoiceSample.BitsPerSample / 8);
                 long fileLength = 0L;
                 using (FileStream fileStream = new FileStream(this.VoiceFile, FileMode.Open, FileAccess.Read))
                 {
@@ -773,7 +773,7 @@ namespace A
                         float progress = (float)position / (float)fileLength;
                         int percent = (int)Math.Min(100f, progress * 100f);
                         this.ProgressChanged?.Invoke(this, "Spectral data add  :  " + this.Name, percent);
-                        double[] samples = AudioTools.BytesToDoubles(buffer, WG.Channels);
+                        double[] samples = AudioTools.BytesToDoubles(buffer, VoiceSample.Channels);
                         this.ProcessBlock(samples);
                         bytesRead = (uint)fileStream.Read(buffer, 0, blockBytes);
                     }
@@ -918,23 +918,23 @@ namespace A
             this._pitchTracker.Process(samples, 0);
             // Slides the window left by one block and appends the new block at the end. The FFT
             // therefore always sees the last 4096 samples.
-            for (int i = 0; i < WG.BlockSize * 3; i++)
+            for (int i = 0; i < VoiceSample.BlockSize * 3; i++)
             {
-                this._window[i] = this._window[i + WG.BlockSize];
+                this._window[i] = this._window[i + VoiceSample.BlockSize];
             }
-            for (int j = 0; j < WG.BlockSize; j++)
+            for (int j = 0; j < VoiceSample.BlockSize; j++)
             {
-                this._window[j + WG.BlockSize * 3] = AudioTools.SoftClip(samples[j]);
+                this._window[j + VoiceSample.BlockSize * 3] = AudioTools.SoftClip(samples[j]);
             }
-            double[] spectrum = new double[WG.BlockSize * 2];
-            double[] phase = new double[WG.BlockSize * 2];
+            double[] spectrum = new double[VoiceSample.BlockSize * 2];
+            double[] phase = new double[VoiceSample.BlockSize * 2];
             this._fft.Transform(this._window, spectrum, phase);
             this.FFT2DHolder.AddData(spectrum);
             double peakFrequency = 0.0;
             double peakMagnitude = 0.0;
             double divisor = 1.0;
             int harmonicLoad = 0;
-            List<PeakData> list = AudioTools.FindPeaks(spectrum, WG.FrequencyResolution);
+            List<PeakData> list = AudioTools.FindPeaks(spectrum, VoiceSample.FrequencyResolution);
             if (list.Count > 0)
             {
                 // The strongest peaks above 50 Hz come first. The loops below read indices 1 to 9,
@@ -1048,9 +1048,9 @@ namespace A
 
     public class VoiceAnalysisTask : LL
     {
-        private WG _voice;
+        private VoiceSample _voice;
 
-        public VoiceAnalysisTask(WG voice)
+        public VoiceAnalysisTask(VoiceSample voice)
         {
             this._voice = voice;
             voice.ProgressChanged += this.OnProgress;
@@ -1058,7 +1058,7 @@ namespace A
             voice.AnalysisFailed += this.OnFailed;
         }
 
-        private void OnProgress(WG sender, string message, int percent)
+        private void OnProgress(VoiceSample sender, string message, int percent)
         {
             Dlg.UN(percent);
         }
@@ -1066,7 +1066,7 @@ namespace A
         /// <summary>
         /// The finish comes last, after a failure too: the task lets go of the voice, which a later take reuses.
         /// </summary>
-        private void OnFinished(WG sender)
+        private void OnFinished(VoiceSample sender)
         {
             sender.ProgressChanged -= this.OnProgress;
             sender.AnalysisFinished -= this.OnFinished;
@@ -1074,7 +1074,7 @@ namespace A
             Dlg.UN(true);
         }
 
-        private void OnFailed(WG sender, string message)
+        private void OnFailed(VoiceSample sender, string message)
         {
             Dlg.UN(false);
         }

@@ -1,7 +1,7 @@
 namespace A
 {
 public delegate void SenderNotifyHandler(object sender);
-public delegate void WorkItemHandler(WG item);
+public delegate void WorkItemHandler(VoiceSample item);
 public delegate void UpdateHandler();
 /// <summary>
 /// Keyed by effect Guid only, with no uniqueID, unlike PluginMixHandler.

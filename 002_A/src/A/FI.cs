@@ -42,7 +42,7 @@ namespace A
 
         AudioTrack soundDataCache;
 
-        WG
+        VoiceSample
          targetItem, sourceItem;
 
         private float
@@ -266,7 +266,7 @@ namespace A
 
 
 
-        public WG TargetItem
+        public VoiceSample TargetItem
         {
             get
             {
@@ -278,7 +278,7 @@ namespace A
             }
         }
 
-        public WG SourceItem
+        public VoiceSample SourceItem
         {
             get
             {

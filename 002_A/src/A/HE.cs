@@ -3,7 +3,7 @@ using System.Collections.Generic;
 namespace A
 {
 public delegate void SenderEventHandler(object sender);
-public delegate void WorkItemProgressHandler(WG item, string text, int progress);
+public delegate void WorkItemProgressHandler(VoiceSample item, string text, int progress);
 public delegate HS InfoProvider();
 /// <summary>
 /// Both lists are passed by ref, so a handler may replace the caller's list instances, not only

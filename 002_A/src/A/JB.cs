@@ -865,8 +865,8 @@ namespace A
             this.TimbreResult = 0;
             try
             {
-                WG GA = morph.TargetItem;
-                WG GB = morph.SourceItem;
+                VoiceSample GA = morph.TargetItem;
+                VoiceSample GB = morph.SourceItem;
 
                 if (GA != null)
                 {
@@ -915,7 +915,7 @@ namespace A
                                 processor.Flush();
                                 processor.Reset();
 
-                                int WindowSize = WG.BlockSize * WG.Channels * (WG.BitsPerSample / 8);
+                                int WindowSize = VoiceSample.BlockSize * VoiceSample.Channels * (VoiceSample.BitsPerSample / 8);
                                 FftAnalysis spectrumMixed = FftAnalysis.FromAudio(maxLineagesData, WindowSize);
                                 spectrumMixed.Name = SJ.MY(79233);
                                 double LowestMagnitudeDD = spectrumMixed.GetWeightedFrequency();

@@ -1,7 +1,7 @@
 namespace A
 {
 public delegate void FinishedHandler();
-public delegate void WorkItemErrorHandler(WG item, string error);
+public delegate void WorkItemErrorHandler(VoiceSample item, string error);
 public delegate void PitchHandler(float pitch);
 
 /// <param name="uniqueVSTID">The effect id</param>

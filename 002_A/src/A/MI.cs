@@ -835,7 +835,7 @@ namespace A
                 EventHub.Instance.RaiseXN(this, true, 1);
                 JY.Instance.SetSpliceMode(true);
                 ComparePreset preset = presetList.SY as ComparePreset;
-                WG recording = voiceAnalyzer.AddVoice(SJ.MY(66670) + preset.Title, recordedFile);
+                VoiceSample recording = voiceAnalyzer.AddVoice(SJ.MY(66670) + preset.Title, recordedFile);
                 preset.SourceItem = recording;
                 VoiceAnalysisTask analysis = new VoiceAnalysisTask(recording);
                 new ProgressDialog(MorphVOXPro.MyResources.PROCESSING_VOICE_AUDIO, MorphVOXPro.MyResources.PROCESSING_AUDIO, false, analysis)
@@ -1093,7 +1093,7 @@ namespace A
             }
         }
 
-        private void HandleAnalysisProgress(WG item, string status, int progress)
+        private void HandleAnalysisProgress(VoiceSample item, string status, int progress)
         {
             if (InvokeRequired)
             {
@@ -1102,7 +1102,7 @@ namespace A
             }
         }
 
-        private void HandleAnalysisStatus(WG item, string status)
+        private void HandleAnalysisStatus(VoiceSample item, string status)
         {
             if (InvokeRequired)
             {
@@ -1111,7 +1111,7 @@ namespace A
             }
         }
 
-        private void HandleAnalysisComplete(WG item)
+        private void HandleAnalysisComplete(VoiceSample item)
         {
             if (InvokeRequired)
             {
@@ -1120,13 +1120,13 @@ namespace A
                 return;
             }
             double sourceFrequency = 0.0;
-            WG source = voiceAnalyzer.FindVoice(SJ.MY(66670));
+            VoiceSample source = voiceAnalyzer.FindVoice(SJ.MY(66670));
             if (source != null)
             {
                 sourceFrequency = source.FundamentalFrequency;
             }
             double targetFrequency = 0.0;
-            WG target = voiceAnalyzer.FindVoice(SJ.MY(66689));
+            VoiceSample target = voiceAnalyzer.FindVoice(SJ.MY(66689));
             if (target != null)
             {
                 targetFrequency = target.FundamentalFrequency;
@@ -1141,7 +1141,7 @@ namespace A
         private void HandleShowSourceDetailsClick(object sender, EventArgs e)
         {
             PitchGraphForm detailsWindow = new PitchGraphForm();
-            WG source = (presetList.SY as ComparePreset).SourceItem;
+            VoiceSample source = (presetList.SY as ComparePreset).SourceItem;
             if (source != null)
             {
                 double[] magnitudes = source.FrequencyValues;
@@ -1161,7 +1161,7 @@ namespace A
         private void HandleShowTargetDetailsClick(object sender, EventArgs e)
         {
             PitchGraphForm detailsWindow = new PitchGraphForm();
-            WG target = (presetList.SY as ComparePreset).TargetItem;
+            VoiceSample target = (presetList.SY as ComparePreset).TargetItem;
             if (target != null)
             {
                 double[] magnitudes = target.FrequencyValues;
@@ -1189,7 +1189,7 @@ namespace A
                 Point screenLocation = parentForm.PointToScreen(clientLocation);
                 if (preset.SourceItem != null)
                 {
-                    WG source = preset.SourceItem;
+                    VoiceSample source = preset.SourceItem;
                     FftAnalysis spectrum = source.FFT2DHolder;
                     spectrum.Name = MorphVOXPro.MyResources.YOUR_VOICE + SJ.MY(10722) + preset.Title;
                     // One spectrum window per clip. It is created again only after the previous
@@ -1267,7 +1267,7 @@ namespace A
             {
                 if (preset.TargetItem != null)
                 {
-                    WG target = preset.TargetItem;
+                    VoiceSample target = preset.TargetItem;
                     FftAnalysis spectrum = target.FFT2DHolder;
                     spectrum.Name = MorphVOXPro.MyResources.TARGET_VOICE + SJ.MY(10722) + preset.Title;
                     if (targetSpectrumWindow == null || (targetSpectrumWindow != null && targetSpectrumWindow.IsDisposed))
@@ -1440,7 +1440,7 @@ namespace A
             double[] samples = AudioTools.BytesToDoubles(recording, 1);
             double[] voicedSamples = new double[samples.Length];
             double[] unvoicedSamples = new double[voicedSamples.Length];
-            WG source = voiceAnalyzer.FindVoice(SJ.MY(66670));
+            VoiceSample source = voiceAnalyzer.FindVoice(SJ.MY(66670));
             // The recording is split into voiced samples (inside peak areas) and unvoiced samples
             // (the gaps between them). Each part gets a 2048-sample linear fade at its edges. The
             // voiced part later gets the full effect and the unvoiced part only the neutral one.

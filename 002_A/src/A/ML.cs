@@ -57,7 +57,7 @@ namespace A
 
     public delegate void GA(object sender, string deviceName, bool was);
 
-    public delegate void GV(WG item);
+    public delegate void GV(VoiceSample item);
 
     public delegate void GX(Guid uniqueVSTID);
 
@@ -131,7 +131,7 @@ namespace A
 
     public delegate string PlaybackDeviceQueryHandler(object sender);
 
-    public delegate void AnalysisProgressHandler(WG item, string text, int progress);
+    public delegate void AnalysisProgressHandler(VoiceSample item, string text, int progress);
 
     public delegate void PX(Guid uniqueVSTID);
 

@@ -359,20 +359,20 @@ namespace MorphGlue.FFT
         /// </summary>
         static public FftAnalysis FromAudio(byte[] data, int offset = 0)
         {
-            int chunkSize = WG.BlockSize * WG.Channels * (WG.BitsPerSample / 8);
+            int chunkSize = VoiceSample.BlockSize * VoiceSample.Channels * (VoiceSample.BitsPerSample / 8);
 
-            FftAnalysis analysis = new FftAnalysis(WG.SampleRate, chunkSize, WG.FrequencyResolution);
+            FftAnalysis analysis = new FftAnalysis(VoiceSample.SampleRate, chunkSize, VoiceSample.FrequencyResolution);
 
             // DFFT instance
             FftTransform fft = new FftTransform();
             // The window holds four blocks of `KY` samples. Each step shifts out the oldest block
             // and appends a new one, so consecutive windows overlap by three quarters.
-            int windowSize = WG.BlockSize * 4;
-            fft.Initialize(windowSize, 4, WG.BitsPerSample, WG.Channels, WG.SampleRate, FftWindow.Hann);
-            byte[] chunk = new byte[WG.BlockSize * 2];
+            int windowSize = VoiceSample.BlockSize * 4;
+            fft.Initialize(windowSize, 4, VoiceSample.BitsPerSample, VoiceSample.Channels, VoiceSample.SampleRate, FftWindow.Hann);
+            byte[] chunk = new byte[VoiceSample.BlockSize * 2];
             double[] window = new double[windowSize];
-            double[] magnitudes = new double[WG.BlockSize * 2];
-            double[] phases = new double[WG.BlockSize * 2];
+            double[] magnitudes = new double[VoiceSample.BlockSize * 2];
+            double[] phases = new double[VoiceSample.BlockSize * 2];
 
             // peakfft loop
             int position = offset;
@@ -383,17 +383,17 @@ namespace MorphGlue.FFT
                 // stale bytes.
                 Array.Clear(chunk, 0, chunk.Length);
                 Array.Copy(data, position, chunk, 0, count);
-                double[] samples = AudioTools.BytesToDoubles(chunk, WG.Channels);
+                double[] samples = AudioTools.BytesToDoubles(chunk, VoiceSample.Channels);
                 // move back in the source array
-                for (int i = 0; i < WG.BlockSize * 3; i++)
+                for (int i = 0; i < VoiceSample.BlockSize * 3; i++)
                 {
-                    window[i] = window[i + WG.BlockSize];
+                    window[i] = window[i + VoiceSample.BlockSize];
 
                 }
                 // put in the fresh data
-                for (int i = 0; i < WG.BlockSize; i++)
+                for (int i = 0; i < VoiceSample.BlockSize; i++)
                 {
-                    window[i + WG.BlockSize * 3] = AudioTools.SoftClip(samples[i]);
+                    window[i + VoiceSample.BlockSize * 3] = AudioTools.SoftClip(samples[i]);
                 }
                 fft.Transform(window, magnitudes, phases);
                 analysis.AddData(magnitudes);
