@@ -39,14 +39,14 @@ namespace A
 		private RoundedPanel skinPanel1;
 		private RoundedPanel skinPanel2;
 		private BorderedPanel effectGroup;
-		private WT strengthFrame;
+		private SliderFrame strengthFrame;
 		private SkinnedSlider strengthSlider;
-		private WT timbreFrame;
+		private SliderFrame timbreFrame;
 		private SkinnedSlider timbreSlider;
 		private Label strengthLabel;
 		private Label timbreLabel;
 		private Label pitchLabel;
-		private WT pitchFrame;
+		private SliderFrame pitchFrame;
 		private SkinnedSlider pitchSlider;
 		private Panel morphPanel;
 		private ZP imageButton1;

@@ -5,7 +5,7 @@ namespace A
 	/// <summary>
 	/// Frame around one slider of the voice page and the value box that goes with it.
 	/// </summary>
-	public class WT : BorderedPanel
+	public class SliderFrame : BorderedPanel
 	{
 	}
 }
