@@ -136,7 +136,7 @@ namespace VoiceChanger.Tests
             {
                 // A point added in the middle of the curve and dragged up to half the amplitude; then OK. The curve's
                 // plot lies inside margins of 33 (left), 20 (right), 25 (top) and 30 (bottom) pixels.
-                XB curve = MainWindow.Field<XB>(editor, "loudnessDisplay");
+                SpectralControl curve = MainWindow.Field<SpectralControl>(editor, "loudnessDisplay");
                 Rectangle area = curve.ClientRectangle;
                 int x = 33 + (area.Width - 53) / 2, top = 25, height = area.Height - 55;
                 MainWindow.Raise(curve, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, x, top + height / 2, 0));

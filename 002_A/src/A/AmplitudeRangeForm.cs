@@ -17,7 +17,7 @@ namespace A
 		private System.Windows.Forms.PictureBox pictureBox1;
 		private System.Windows.Forms.Button okButton;
 		private System.Windows.Forms.GroupBox groupBox1;
-		private XB loudnessDisplay;
+		private SpectralControl loudnessDisplay;
 		private System.Windows.Forms.Label modeLabel;
 		private System.Windows.Forms.Button resetButton;
 		private System.Windows.Forms.ComboBox drawModeComboBox;
@@ -136,7 +136,7 @@ namespace A
 			this.modeLabel = new System.Windows.Forms.Label();
 			this.resetButton = new System.Windows.Forms.Button();
 			this.drawModeComboBox = new System.Windows.Forms.ComboBox();
-			this.loudnessDisplay = new A.XB();
+			this.loudnessDisplay = new A.SpectralControl();
 			((System.ComponentModel.ISupportInitialize)(this.pictureBox1)).BeginInit();
 			this.groupBox1.SuspendLayout();
 			this.SuspendLayout();

@@ -13,7 +13,7 @@ namespace A
     /// the right edge and an Amplitude from -1 at the bottom to 1 at the top. The first and last
     /// points in the list are fixed endpoints.
     /// </summary>
-    public class XB : UserControl
+    public class SpectralControl : UserControl
     {
         private const int LeftMargin = 33;
         private const int TopMargin = 25;
@@ -36,7 +36,7 @@ namespace A
         private SpectralPoint hoverPoint;
         private SpectralPoint selectedPoint;
 
-        public XB()
+        public SpectralControl()
         {
             SetStyle(ControlStyles.DoubleBuffer, true);
             SetStyle(ControlStyles.AllPaintingInWmPaint, true);
