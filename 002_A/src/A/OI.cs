@@ -82,7 +82,7 @@ namespace A
 
             int lag = 0, lagCount = this.maxLag;
 
-            List<XI> correlations = new List<XI>();
+            List<CorrelationResult> correlations = new List<CorrelationResult>();
             double maxCorrelation = double.MinValue, minCorrelation = double.MaxValue;
             while (lag < lagCount)
             {
@@ -107,14 +107,14 @@ namespace A
                     minCorrelation = sum;
                 }
 
-                XI entry = new XI(correlations.Count, sum);
+                CorrelationResult entry = new CorrelationResult(correlations.Count, sum);
                 correlations.Add(entry);
                 lag++;
             }
 
 
 
-            List<XI> peaks = new List<XI>();
+            List<CorrelationResult> peaks = new List<CorrelationResult>();
             int neighbours = 3;
 
             // If every sum is equal or none is positive, range is zero or minCorrelation stays at
@@ -155,7 +155,7 @@ namespace A
 
             if (peaks.Count > 0)
             {
-                XI maxDiff = null;
+                CorrelationResult maxDiff = null;
 
                 // A detection holds the frequency for two more calls, so short dropouts do not
                 // zero the output at once.

@@ -6,13 +6,13 @@ namespace A
     /// One correlation result: Index is the lag in samples and Diff is the correlation sum at that
     /// lag.
     /// </summary>
-    public class XI
+    public class CorrelationResult
     {
 
         readonly int index;
         readonly double diff;
 
-        public XI(int index, double diff)
+        public CorrelationResult(int index, double diff)
         {
             this.index = index;
             this.diff = diff;
