@@ -424,7 +424,7 @@ namespace A
         /// <param name="e">Event arguments.</param>
         private void addSoundButton_Click(object sender, System.EventArgs e)
         {
-            XP dialog = new XP();
+            SoundDialog dialog = new SoundDialog();
             if (dialog.ShowDialog(this) == DialogResult.OK)
             {
                 List<string> errors = new List<string>();
@@ -684,7 +684,7 @@ namespace A
             if (this.soundListBox.SelectedItems.Count > 0) 
             {
                 SoundEffect wav = soundListBox.SelectedItem as SoundEffect;
-                XP g = new XP(wav);
+                SoundDialog g = new SoundDialog(wav);
                 if (g.ShowDialog(this) == DialogResult.OK)
                 {
                     // An empty title keeps the old name, but the description and icon are always

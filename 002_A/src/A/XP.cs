@@ -11,7 +11,7 @@ namespace A
 	/// <summary>
 	/// SoundDialog
 	/// </summary>
-	public class XP : Form
+	public class SoundDialog : Form
 	{
 		// Members
 		private string iconFile;
@@ -34,7 +34,7 @@ namespace A
 		private TextBox textSoundName;
 
 		// Constructor
-		public XP()
+		public SoundDialog()
 		{
 			InitializeComponent();
 		}
@@ -42,7 +42,7 @@ namespace A
 		/// <summary>
 		/// Edits a sound already added: the dialog opens with its file, name, description and icon.
 		/// </summary>
-		public XP(SoundEffect sound) : this()
+		public SoundDialog(SoundEffect sound) : this()
 		{
 			SoundFile = sound.FileName;
 			textPath.Text = sound.FileName;
@@ -153,7 +153,7 @@ namespace A
 		// InitializeComponent
 		private void InitializeComponent()
 		{
-			var resources = new System.ComponentModel.ComponentResourceManager(typeof(XP));
+			var resources = new System.ComponentModel.ComponentResourceManager(typeof(SoundDialog));
 			this.buttonCancel = new ZP();
 			this.buttonOK = new ZP();
 			this.textPath = new System.Windows.Forms.TextBox();
