@@ -662,7 +662,7 @@ namespace A
         {
             saveFileDialog.InitialDirectory = AppPreferences.Instance.LastDstWaveFolder;
             saveFileDialog.FilterIndex = AppPreferences.Instance.LastDstRenderFilter;
-            XU filters = new XU();
+            FileFormatHandler filters = new FileFormatHandler();
             saveFileDialog.Filter = filters.GetOutputSaveAsFilterList();
             saveFileDialog.FileName = SJ.MY(76923);
             saveFileDialog.ShowHelp = true;

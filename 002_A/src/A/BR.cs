@@ -1004,7 +1004,7 @@ namespace A
         {
             this.openFileDialog.InitialDirectory = AppPreferences.Instance.LastAudioFindFolder;
 
-            XU xs = new XU();
+            FileFormatHandler xs = new FileFormatHandler();
             this.openFileDialog.Filter = xs.GetOpenFilterList();
             if (this.openFileDialog.ShowDialog(this) == DialogResult.OK) 
             {

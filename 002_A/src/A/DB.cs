@@ -150,7 +150,7 @@ namespace A
             // This folder is remembered apart from the image folder, so each browser reopens where
             // it last was.
             m_FileDialog.InitialDirectory = AppPreferences.Instance.LastAudioFindFolder;
-            XU fileTypes = new XU();
+            FileFormatHandler fileTypes = new FileFormatHandler();
             m_FileDialog.Filter = fileTypes.GetOpenFilterList();
             if (m_FileDialog.ShowDialog() == DialogResult.OK)
             {

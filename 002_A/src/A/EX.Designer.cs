@@ -540,7 +540,7 @@ namespace A
 			SaveAsDialog.InitialDirectory = AppPreferences.Instance.LastDstWaveFolder;
 			SaveAsDialog.FilterIndex = AppPreferences.Instance.LastDstRenderFilter;
 
-			XU dialogFilters = new XU();
+			FileFormatHandler dialogFilters = new FileFormatHandler();
 			SaveAsDialog.Filter = dialogFilters.GetOutputSaveAsFilterList();
 
 			SaveAsDialog.FileName = SJ.MY(76923);

@@ -591,7 +591,7 @@ namespace A
 
 		private void musePhraseButton_Click(object sender, System.EventArgs e)
 		{
-			XU xuWrapper = new XU ();
+			FileFormatHandler xuWrapper = new FileFormatHandler ();
 
 			this._fileOpen.Filter = xuWrapper.GetOpenFilterList ();
 

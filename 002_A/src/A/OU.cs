@@ -34,7 +34,7 @@ namespace A
         {
             if (AppHandlerTypes.FileFormatHandler == handlerType)
             {
-                return new XU();
+                return new FileFormatHandler();
             }
             if (AppHandlerTypes.FilterHandler == handlerType)
             {

@@ -9,7 +9,7 @@ namespace A
     /// save dialogs ("name|pattern|name|pattern"). It is also the file-format handler that OU
     /// hands to an add-on.
     /// </summary>
-    public class XU : MarshalByRefObject, IAppPlugFileFormatHandler
+    public class FileFormatHandler : MarshalByRefObject, IAppPlugFileFormatHandler
     {
         private static readonly string[,] openFormats =
         {
