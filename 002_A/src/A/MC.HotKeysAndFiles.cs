@@ -58,7 +58,7 @@ namespace A
 			// BeginInvoke and this invocation returns without waiting.
 			if (InvokeRequired)
 			{
-				YY callback = new YY(XS);
+				HotKeyHandler callback = new HotKeyHandler(XS);
 				var asyncResult = BeginInvoke(callback, new object[] { key, state });
 				return;
 			}
@@ -80,7 +80,7 @@ namespace A
 		{
 			if (InvokeRequired)
 			{
-				YY callback = new YY(GS);
+				HotKeyHandler callback = new HotKeyHandler(GS);
 				var asyncResult = BeginInvoke(callback, new object[] { key, state });
 				return;
 			}
@@ -103,7 +103,7 @@ namespace A
 		{
 			if (InvokeRequired)
 			{
-				YY callback = new YY(JS);
+				HotKeyHandler callback = new HotKeyHandler(JS);
 				var asyncResult = BeginInvoke(callback, new object[] { key, state });
 				return;
 			}

@@ -1264,7 +1264,7 @@ public partial class MainForm : Form
         {
             if (InvokeRequired)
             {
-                YY callback = ZS;
+                HotKeyHandler callback = ZS;
                 BeginInvoke(callback , new object[] { command, state });
             }
             else

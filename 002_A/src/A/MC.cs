@@ -22,10 +22,10 @@ namespace A {
         private Guid sn = Guid.NewGuid();
         private Guid sp = Guid.NewGuid();
         private Guid sr = Guid.NewGuid();
-        private YY tc;
-        private YY td;
-        private YY te;
-        private YY tf;
+        private HotKeyHandler tc;
+        private HotKeyHandler td;
+        private HotKeyHandler te;
+        private HotKeyHandler tf;
         private List<QuickKeyInfo> th;
         private List<QuickKeyInfo> ti;
         private JY tk;

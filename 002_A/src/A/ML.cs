@@ -189,7 +189,7 @@ namespace A
 
     public delegate void YF(bool pre);
 
-    public delegate void YY(int id, int state);
+    public delegate void HotKeyHandler(int id, int state);
 
     public delegate string ZA(object sender);
 

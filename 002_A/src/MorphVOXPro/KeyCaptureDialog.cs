@@ -44,7 +44,7 @@ namespace MorphVOXPro
 		private JY keyboardHook;
 		private string mappedKeyText;
 
-		private static YY hookCallback;
+		private static HotKeyHandler hookCallback;
 		
 		private System.Windows.Forms.Label label1;
 		private System.Windows.Forms.Button _OKButton;
@@ -65,7 +65,7 @@ namespace MorphVOXPro
 			mappedKeyText = string.Empty;
 			// Kept in a static field so the delegate given to the hook stays referenced while the
 			// hook can still call it. A second dialog replaces it.
-			hookCallback = new YY(OnHookEvent);
+			hookCallback = new HotKeyHandler(OnHookEvent);
 		}
 
 		public bool NoDirectInput
@@ -251,7 +251,7 @@ namespace MorphVOXPro
 			// thread before mappedKeyText is touched.
 			if (this.InvokeRequired)
 			{
-				YY d = new YY(OnHookEvent);
+				HotKeyHandler d = new HotKeyHandler(OnHookEvent);
 				IAsyncResult ir = BeginInvoke(d, new Object[] { keyId, state });
 				return;
 			}

@@ -14,7 +14,7 @@ namespace A
 		{
 			public int Id;
 			public Keys Key;
-			public YY Callback;
+			public HotKeyHandler Callback;
 		}
 
 		private readonly List<HotKey> hotKeys = new List<HotKey>();
@@ -71,7 +71,7 @@ namespace A
 		}
 
 		/// <summary>A hot key: callback gets the id with state 1 when the key goes down and 0 when it comes up.</summary>
-		public void MY(Control owner, int id, string key, YY callback)
+		public void MY(Control owner, int id, string key, HotKeyHandler callback)
 		{
 			Keys parsed;
 			if (!Parse(key, out parsed))
