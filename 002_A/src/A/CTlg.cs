@@ -36,13 +36,13 @@ namespace A {
     }
   }
 
-  public class YC : System.Windows.Forms.Form {
+  public class LinkTextForm : System.Windows.Forms.Form {
     private LinkRichTextBox richTextBox;
     private System.Windows.Forms.Button buttonOk;
     private System.Windows.Forms.Panel panelMain;
     private System.ComponentModel.Container components;
 
-    public YC() {
+    public LinkTextForm() {
       this.InitializeComponent();
 
       richTextBox = new LinkRichTextBox();
@@ -106,7 +106,7 @@ namespace A {
     /// the contents of this method with the code editor.
     /// </summary>
     private void InitializeComponent() {
-      System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(YC));
+      System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(LinkTextForm));
       this.buttonOk = new System.Windows.Forms.Button();
       this.panelMain = new System.Windows.Forms.Panel();
       this.SuspendLayout();
