@@ -14,7 +14,7 @@ namespace A
 	/// Spectrogram window: plots precomputed magnitude columns in red and shades the voiced regions
 	/// in translucent blue on top of a black picture box.
 	/// </summary>
-	public class YG : Form
+	public class SpectrogramForm : Form
 	{
 		private FftAnalysis _fftData;
 		private double _maxMagnitude;
@@ -27,7 +27,7 @@ namespace A
 		private IContainer components;
 		private PictureBox pbGraph;
 
-		public YG(FftAnalysis fftData, PeakArea[] peakAreas)
+		public SpectrogramForm(FftAnalysis fftData, PeakArea[] peakAreas)
 		{
             this.InitializeComponent();
             base.SetStyle(ControlStyles.DoubleBuffer, value: true);

@@ -46,8 +46,8 @@ namespace A
         private DateTime playbackStart;
         private List<long> positionHistory;
         private long lastPosition;
-        private YG targetSpectrumWindow;
-        private YG sourceSpectrumWindow;
+        private SpectrogramForm targetSpectrumWindow;
+        private SpectrogramForm sourceSpectrumWindow;
         private byte[] recordBuffer;
         private Queue<double[]> pendingWaveforms;
         private IContainer components;
@@ -1196,7 +1196,7 @@ namespace A
                     // one has been closed, and otherwise it is refreshed in place.
                     if (sourceSpectrumWindow == null || (sourceSpectrumWindow != null && sourceSpectrumWindow.IsDisposed))
                     {
-                        sourceSpectrumWindow = new YG(spectrum, source.PeakAreaList.ToArray());
+                        sourceSpectrumWindow = new SpectrogramForm(spectrum, source.PeakAreaList.ToArray());
                         sourceSpectrumWindow.Location = screenLocation;
                         sourceSpectrumWindow.Show(this);
                         return;
@@ -1210,7 +1210,7 @@ namespace A
                     emptySpectrum.Name = MorphVOXPro.MyResources.YOUR_VOICE + SJ.MY(10722) + preset.Title;
                     if (sourceSpectrumWindow == null || sourceSpectrumWindow.IsDisposed)
                     {
-                        sourceSpectrumWindow = new YG(emptySpectrum, null);
+                        sourceSpectrumWindow = new SpectrogramForm(emptySpectrum, null);
                         sourceSpectrumWindow.Location = screenLocation;
                         sourceSpectrumWindow.Show(this);
                         return;
@@ -1272,7 +1272,7 @@ namespace A
                     spectrum.Name = MorphVOXPro.MyResources.TARGET_VOICE + SJ.MY(10722) + preset.Title;
                     if (targetSpectrumWindow == null || (targetSpectrumWindow != null && targetSpectrumWindow.IsDisposed))
                     {
-                        targetSpectrumWindow = new YG(spectrum, target.PeakAreaList.ToArray());
+                        targetSpectrumWindow = new SpectrogramForm(spectrum, target.PeakAreaList.ToArray());
                         Form parentForm = targetWaveform.FindForm();
                         Point clientLocation = parentForm.PointToClient(targetWaveform.Parent.PointToScreen(targetWaveform.Location));
                         // Places the window to the right of the target waveform, with their bottom
@@ -1337,7 +1337,7 @@ namespace A
             }
             else
             {
-                YG spectrumWindow = new YG(spectrum, null);
+                SpectrogramForm spectrumWindow = new SpectrogramForm(spectrum, null);
                 spectrumWindow.Show(this);
             }
         }
