@@ -593,7 +593,7 @@ namespace A
 
         public void NK()
         {
-            YI panel = dzc(SJ.MY(8040)) as YI;
+            BackgroundsPage panel = dzc(SJ.MY(8040)) as BackgroundsPage;
 
             if ((panel != null))
             {

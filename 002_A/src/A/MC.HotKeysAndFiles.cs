@@ -941,7 +941,7 @@ namespace A
 			IPage control = dzc(SJ.MY(8040));
 			if (control != null)
 			{
-				(control as YI).SY();
+				(control as BackgroundsPage).SY();
 			}
 		}
 

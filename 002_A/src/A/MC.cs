@@ -181,7 +181,7 @@ namespace A {
 
             this.zi.Controls.Add(new VoiceListPage(this, this.tk) { Name = SJ.MY(8002) });
             this.zi.Controls.Add(new SoundEffectsPage(this, this.tk) { Name = SJ.MY(8021) });
-            this.zi.Controls.Add(new YI(this, this.tk) { Name = SJ.MY(8040) });
+            this.zi.Controls.Add(new BackgroundsPage(this, this.tk) { Name = SJ.MY(8040) });
             this.zi.Controls.Add(new VoicePacksPage(this.tk) { Name = SJ.MY(8069) });
             this.zi.Controls.Add(new VoiceMatchPage(this, this.tk) { Name = SJ.MY(8090) });
             this.zi.Controls.Add(new TweakVoicePage(this, this.tk) { Name = SJ.MY(8115) });

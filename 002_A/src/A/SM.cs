@@ -30,7 +30,7 @@ namespace A
 		private ZP deleteButton;
 		private System.ComponentModel.IContainer components;
 		private List<BackgroundItem> packs = new System.Collections.Generic.List<BackgroundItem>();
-		public BackgroundManagerDialog(YI host)
+		public BackgroundManagerDialog(BackgroundsPage host)
 		{
 			// host is stored before InitializeComponent runs, so it is already set when
 			// DeleteButton_Click calls it.
@@ -407,6 +407,6 @@ namespace A
 			// help opened.
 			hlpevent.Handled = true;
 		}
-		private YI host = null;
+		private BackgroundsPage host = null;
 	}
 }

@@ -14,7 +14,7 @@ namespace A
     /// </summary>
     public class BackgroundDetailsDialog : Form
     {
-        private YI m_Browser;
+        private BackgroundsPage m_Browser;
         private BackgroundItem m_DownloadableItem;
         public BackgroundItem Item
         {
@@ -49,7 +49,7 @@ namespace A
         private ZP m_ButtonPurchase;
         private PictureBox m_PictureBoxItemImage;
 
-        public BackgroundDetailsDialog(YI p_Parent)
+        public BackgroundDetailsDialog(BackgroundsPage p_Parent)
         {
             m_Browser = p_Parent;
             InitializeComponent();

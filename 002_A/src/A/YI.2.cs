@@ -22,7 +22,7 @@ namespace A
     using ZalriDor.VoiceMorph.Folders;
     using ZalriDor.Security.Client.Helpers;
 
-    public partial class YI : UserControl, IPage
+    public partial class BackgroundsPage : UserControl, IPage
     {
         private JY player;
         private MainForm owner;
@@ -61,7 +61,7 @@ namespace A
         /// Keeps the player and owning control; the owner's IgnoreBackgroundMonitor flag is raised
         /// around every modal dialog this panel opens.
         /// </summary>
-        public YI(MainForm MY, JY YY)
+        public BackgroundsPage(MainForm MY, JY YY)
         {
             //
             // The InitializeComponent() call is required for Windows Forms designer support.

@@ -5,7 +5,7 @@ namespace A
 {
 	// The designer half of the backgrounds page YI, which is not in the repository: it builds the controls that
 	// the page's code names, in a plain layout, and joins them to the page's handlers.
-	public partial class YI
+	public partial class BackgroundsPage
 	{
 		private void InitializeComponent()
 		{
