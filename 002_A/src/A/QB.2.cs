@@ -186,7 +186,7 @@ namespace A {
 
                         case EffectType.DAMPENER: return new DampenerEffectDialog(pe);
                         case EffectType.LO_FOLD: return new LoFoldForm(pe);
-                        case EffectType.VOX_ROBOTICS: return new YV(pe);
+                        case EffectType.VOX_ROBOTICS: return new RoboticVoiceEffectForm(pe);
                         case EffectType.CHIP_OUT: return new ChipOutForm(pe);
                         case EffectType.CHIP_OUTRO: return new ChipOutForm(pe);
                     }

@@ -7,7 +7,7 @@ using ZalriDor.MorphGlue;
 using System.Resources;
 
 namespace A {
-	public class YV : System.Windows.Forms.Form {
+	public class RoboticVoiceEffectForm : System.Windows.Forms.Form {
 		private ZalriDor.MorphGlue.PostEffect EffectsIndex;
 		/// <summary>
 		/// This is true only while SetupCombos fills the list, so the selection made there does not
@@ -35,7 +35,7 @@ namespace A {
 		private System.Windows.Forms.ImageList OptImgList;
 		private System.Windows.Forms.CheckBox EffectOpt;
 
-		public YV(ZalriDor.MorphGlue.PostEffect pe)
+		public RoboticVoiceEffectForm(ZalriDor.MorphGlue.PostEffect pe)
 		{
 			this.InitializeComponent();
 			this.EffectsIndex = pe;
@@ -174,7 +174,7 @@ namespace A {
 		/// </summary>
 		private void InitializeComponent() {
 			this.components = new System.ComponentModel.Container();
-			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(YV));
+			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(RoboticVoiceEffectForm));
 			this.lblConditioner = new System.Windows.Forms.Label();
 			this.comboBox1 = new System.Windows.Forms.ComboBox();
 			this.Label4 = new System.Windows.Forms.Label();
