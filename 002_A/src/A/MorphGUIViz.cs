@@ -155,7 +155,7 @@ namespace A {
     public void Reset() {
       CleanUp();
     }
-    public void PlotWaveform(Graphics gfx, System.Drawing.Rectangle rectDisplay, YZ waveformInfo) {
+    public void PlotWaveform(Graphics gfx, System.Drawing.Rectangle rectDisplay, SpectrumSnapshot waveformInfo) {
       if (rectDisplay.Width <= 0 || rectDisplay.Height <= 0) {
         return;
       }
@@ -188,7 +188,7 @@ namespace A {
       gfxDisplay.Dispose();
       gfx.DrawImage(imgDisplay, new Point(0, 0));
     }
-    void PlotWaveformChannel(Graphics gfx, YZ waveformInfo, System.Drawing.Rectangle rectDisplay) {
+    void PlotWaveformChannel(Graphics gfx, SpectrumSnapshot waveformInfo, System.Drawing.Rectangle rectDisplay) {
       // A zero maximum would make Log10 return negative infinity, so frames with no spectrum or a
       // zero peak draw nothing and leave only the fading history.
       if (waveformInfo.SpectrumBars == null || waveformInfo.SpectrumBars.Length == 0 || 0 == waveformInfo.MaxSpectrumAmplitude) {
@@ -228,7 +228,7 @@ namespace A {
   }
   public class HeatMapPlotter {
     private int m_iHeatMapMaxWidth;
-    private System.Collections.Generic.Queue<YZ> m_colHeatMap = new System.Collections.Generic.Queue<YZ>();
+    private System.Collections.Generic.Queue<SpectrumSnapshot> m_colHeatMap = new System.Collections.Generic.Queue<SpectrumSnapshot>();
     private int m_nViewportWidth;
     private int m_nViewportHeight;
     private int m_nSpectrumSize;
@@ -243,7 +243,7 @@ namespace A {
       // Pre-fills the queue with empty columns so the map scrolls in from the right, and the
       // oldest column sits at the left from the first frame onward.
       for (int ix = 0; ix < HeatMapMaxWidth; ix++) {
-        m_colHeatMap.Enqueue(new YZ());
+        m_colHeatMap.Enqueue(new SpectrumSnapshot());
       }
     }
     public int HeatMapMaxWidth {
@@ -256,7 +256,7 @@ namespace A {
     }
     public void CleanUp() {
     }
-    public void AddData(YZ waveformInfo) {
+    public void AddData(SpectrumSnapshot waveformInfo) {
       m_nSpectrumSize = waveformInfo.SpectrumArray.Length;
       m_colHeatMap.Enqueue(waveformInfo);
       if (m_fMaxAmp < waveformInfo.MaxSpectrumAmplitude) {
@@ -293,7 +293,7 @@ namespace A {
       float nHeight = (float)Math.Max(1.0f, m_fStepY);
       double fPeekAmp = double.MinValue;
       for (int i = 0; i < data.Length; i++) {
-        YZ info = data[i];
+        SpectrumSnapshot info = data[i];
         // Skips the placeholder columns, whose SpectrumArray is null, but still advances nX
         // so they keep their place as blank columns.
         if (info.SpectrumArray == null) {
@@ -376,7 +376,7 @@ namespace A {
     public void Reset() {
       CleanUp();
     }
-    public void PlotWaveform(Graphics gfx, System.Drawing.Rectangle rectDisplay, YZ waveformInfo) {
+    public void PlotWaveform(Graphics gfx, System.Drawing.Rectangle rectDisplay, SpectrumSnapshot waveformInfo) {
       if (rectDisplay.Width <= 0 || rectDisplay.Height <= 0) {
         return;
       }
@@ -403,7 +403,7 @@ namespace A {
       gfxDisplay.Dispose();
       gfx.DrawImage(imgDisplay, new Point(0, 0));
     }
-    void PlotWaveformChannel(Graphics gfx, YZ waveformInfo, System.Drawing.Rectangle rectDisplay) {
+    void PlotWaveformChannel(Graphics gfx, SpectrumSnapshot waveformInfo, System.Drawing.Rectangle rectDisplay) {
       if (waveformInfo.SpectrumBars == null || waveformInfo.SpectrumBars.Length == 0 || 0 == waveformInfo.MaxSpectrumAmplitude) {
         return;
       }
@@ -450,14 +450,14 @@ namespace A {
   /// One spectrum snapshot: SpectrumArray holds the raw bins, and SpectrumBars the averaged groups
   /// that the bar and ring views draw.
   /// </summary>
-  public class YZ {
+  public class SpectrumSnapshot {
     private int m_SpectrumSize;
     private double[] m_aSpectrumArray;
     private double[] m_aSpectrumBars;
     private double m_fMaxSpectrumAmplitude;
     private double m_fMinSpectrumAmplitude;
     private double m_fVolume;
-    public YZ() {
+    public SpectrumSnapshot() {
       MaxSpectrumAmplitude = 0;
       // Min starts at MaxValue and max at 0, so an untouched instance fails the zero-maximum check
       // in the plotters and draws nothing.
@@ -518,8 +518,8 @@ namespace A {
     /// Deep-copies both arrays so the heat map keeps its own history while the panel refills its
     /// shared arrays on every tick; it throws if either array is null.
     /// </summary>
-    public YZ Clone() {
-      YZ cloneWaveform = new YZ();
+    public SpectrumSnapshot Clone() {
+      SpectrumSnapshot cloneWaveform = new SpectrumSnapshot();
       cloneWaveform.SpectrumSize = SpectrumSize;
       cloneWaveform.SpectrumArray = new double[SpectrumArray.Length];
       Array.Copy(SpectrumArray, cloneWaveform.SpectrumArray, cloneWaveform.SpectrumArray.Length);
@@ -548,7 +548,7 @@ namespace A {
     private float m_nScaleFactor = 1.0f;
     private SpectrumRingsRenderer m_mxoHeartVisualizer;
     private WaveformPlotter m_vsWaveformDisplay;
-    YZ m_theLastData;
+    SpectrumSnapshot m_theLastData;
     private HeatMapPlotter m_prsHeatMap;
     private VisPanelType m_ePanelType;
     private System.ComponentModel.IContainer components;
@@ -569,7 +569,7 @@ namespace A {
       set {
         // Switching views starts from an empty snapshot and disposes the previous renderer's
         // bitmaps; only the renderer for the new type is created.
-        m_theLastData = new YZ();
+        m_theLastData = new SpectrumSnapshot();
         m_ePanelType = value;
         m_bForceRedrawWindow = true;
         if (m_vsWaveformDisplay != null) {
@@ -600,7 +600,7 @@ namespace A {
     }
     public void AttachPlayer(JY InTunesController) {
       m_player = InTunesController;
-      m_theLastData = new YZ();
+      m_theLastData = new SpectrumSnapshot();
     }
     protected override void OnPaint(System.Windows.Forms.PaintEventArgs pe) {
       Graphics gfx = pe.Graphics;
@@ -684,7 +684,7 @@ namespace A {
           }
         }
         if (PanelType == VisPanelType.HeatMap) {
-          YZ clone = m_theLastData.Clone();
+          SpectrumSnapshot clone = m_theLastData.Clone();
           m_prsHeatMap.AddData(clone);
         }
         // Spectrum views redraw on every tick even when the volume is unchanged, because the bins
