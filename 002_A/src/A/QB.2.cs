@@ -175,7 +175,7 @@ namespace A {
                         case EffectType.VOX_REVERSE: return new VoiceReverseEffectDialog(pe);
                         case EffectType.VOX_DOUBLER: return new VoxDoublerForm(pe);
                         case EffectType.ROBOTICS: return new OctaverForm(pe);
-                        case EffectType.FLANGE: return new ZB(pe);
+                        case EffectType.FLANGE: return new FlangeEffectForm(pe);
                         case EffectType.REVERB_LATE: return new ClubXForm(pe);
                         case EffectType.REVERB_EARLY: return new EarlyReverbForm(pe);
                         case EffectType.DELAY: return new FXReverbController(pe);

@@ -10,7 +10,7 @@ namespace A
 	/// Settings dialog for the delay/distortion effect. Each slider change writes into postEffect
 	/// and passes the whole object to QB.MY.MY.
 	/// </summary>
-	public class ZB : Form
+	public class FlangeEffectForm : Form
 	{
 		PostEffect postEffect;
 		/// <summary>
@@ -68,7 +68,7 @@ namespace A
 		private void InitializeComponent() 
 		{
 			this.components = new System.ComponentModel.Container();
-			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ZB));
+			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(FlangeEffectForm));
 			this.settingsGroupBox = new System.Windows.Forms.GroupBox();
 			this.tickLabel12 = new System.Windows.Forms.Label();
 			this.tickLabel11 = new System.Windows.Forms.Label();
@@ -269,7 +269,7 @@ namespace A
 
 		}
 		#endregion
-		public ZB(ZalriDor.MorphGlue.PostEffect pe)
+		public FlangeEffectForm(ZalriDor.MorphGlue.PostEffect pe)
 		{
 			this.InitializeComponent();
 			this.postEffect = pe;
