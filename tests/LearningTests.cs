@@ -79,7 +79,7 @@ namespace VoiceChanger.Tests
 
         static DialogResult Learn(List<PresetItem> presets)
         {
-            using (var dialog = new ZC(presets, new JY(), new[] { 30, 60, 125, 250, 500, 1000, 2000, 4000, 8000, 16000 }))
+            using (var dialog = new LearningDialog(presets, new JY(), new[] { 30, 60, 125, 250, 500, 1000, 2000, 4000, 8000, 16000 }))
             using (var failsafe = new Timer { Interval = 60000 })
             {
                 failsafe.Tick += delegate { dialog.Close(); };
@@ -236,7 +236,7 @@ namespace VoiceChanger.Tests
                         }
                     }
                 };
-                failsafe.Tick += delegate { foreach (Form dialog in new List<Form>(Application.OpenForms.Cast())) if (dialog is ZC) dialog.Close(); };
+                failsafe.Tick += delegate { foreach (Form dialog in new List<Form>(Application.OpenForms.Cast())) if (dialog is LearningDialog) dialog.Close(); };
                 answer.Start();
                 failsafe.Start();
                 form.Show();

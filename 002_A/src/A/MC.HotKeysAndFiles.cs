@@ -709,7 +709,7 @@ namespace A
 				}
 				if (list.Count > 0)
 				{
-					ZC dialog = new ZC(list, tk, dyk());
+					LearningDialog dialog = new LearningDialog(list, tk, dyk());
 					if (dialog.ShowDialog(this) == DialogResult.OK)
 					{
 						LearningProfile profile = LearningSettings.Instance.GetProfile(AppPreferences.Instance.VoiceProfile);

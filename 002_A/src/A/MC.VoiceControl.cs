@@ -90,7 +90,7 @@ public partial class MainForm : Form
                             presets.Add(item);
                         }
                     }
-                    if (presets.Count > 0 && new ZC(presets , tk , dyk()).ShowDialog(this) == DialogResult.OK)
+                    if (presets.Count > 0 && new LearningDialog(presets , tk , dyk()).ShowDialog(this) == DialogResult.OK)
                     {
                         LearningProfile currentProfile = LearningSettings.Instance.GetProfile(AppPreferences.Instance.VoiceProfile);
                         if (currentProfile != null)

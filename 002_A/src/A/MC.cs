@@ -602,7 +602,7 @@ namespace A {
             }
 
             if (presets.Count > 0) {
-                ZC dialog = new ZC(presets, this.tk, this.dyk());
+                LearningDialog dialog = new LearningDialog(presets, this.tk, this.dyk());
                 if (DialogResult.OK == dialog.ShowDialog(this)) {
                     LearningSettings.Instance.Save();
                     if (newProfile) {
@@ -931,7 +931,7 @@ namespace A {
                             this.MY(learningProfile, presetItem);
                         }
 
-                        ZC fC = new ZC(new List<PresetItem> { presetItem }, this.tk, this.dyk());
+                        LearningDialog fC = new LearningDialog(new List<PresetItem> { presetItem }, this.tk, this.dyk());
                         if (1 == (int)fC.ShowDialog(this)) {
                             LearningSettings.Instance.Save();
                         }

@@ -1,6 +1,6 @@
 namespace A
 {
-    partial class ZC
+    partial class LearningDialog
     {
         /// <summary>
         /// Required designer variable.

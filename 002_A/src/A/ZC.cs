@@ -6,7 +6,7 @@ using ZalriDor.VoiceMorph;
 
 namespace A
 {
-    public partial class ZC : Form
+    public partial class LearningDialog : Form
     {
         /// <summary>
         /// Every preset in this list is appended to the dialog's working profile on load, so it
@@ -18,7 +18,7 @@ namespace A
         private System.Windows.Forms.Button cancelButton;
         private LearningControl profileList;
 
-        public ZC(List<ZalriDor.VoiceMorph.PresetItem> presets, JY learningData, int[] freqBands)
+        public LearningDialog(List<ZalriDor.VoiceMorph.PresetItem> presets, JY learningData, int[] freqBands)
         {
             InitializeComponent();
             this.presets = presets;
@@ -29,7 +29,7 @@ namespace A
 
         private void InitializeComponent()
         {
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ZC));
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(LearningDialog));
             cancelButton = new System.Windows.Forms.Button();
             profileList = new LearningControl();
             this.SuspendLayout();
