@@ -550,7 +550,7 @@ namespace A
 
                 // Categories are reloaded only after a successful copy. The return value tells the
                 // caller whether a sync is needed.
-                if (ZL.egc(payloadAddress, destination))
+                if (ProductInstaller.egc(payloadAddress, destination))
                 {
                     this.Refresh();
 

@@ -337,7 +337,7 @@ namespace A {
             string path   = GetPluginDataPath(productId);
             if (path.Length > 0) {
                 string path2 = Path.Combine(path, Path.GetFileName(sourceFile));
-                result = ZL.egc(sourceFile, path2);
+                result = ProductInstaller.egc(sourceFile, path2);
             }
 
             return result;

@@ -779,7 +779,7 @@ namespace A
                 {
                     // WY stops playback before the pack is deleted.
                     WY();
-                    ZL.UN(UninstallKind.CN, pack.PackId, pack.Name, pack.GetFilePath());
+                    ProductInstaller.UN(UninstallKind.CN, pack.PackId, pack.Name, pack.GetFilePath());
                     EventHub.Instance.RaiseGH();
                 }
             }

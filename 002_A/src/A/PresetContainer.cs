@@ -351,7 +351,7 @@ namespace A {
 			try {
 				String fileName = Path.GetFileName(downloaded);
 				String target = GetNewPresetPath(fileName);
-				if(ZL.egc(downloaded, target) == true) {
+				if(ProductInstaller.egc(downloaded, target) == true) {
 					// A successful copy triggers a full reload so the new pack replaces the online
 					// placeholders.
 					Load();

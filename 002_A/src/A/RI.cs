@@ -1009,7 +1009,7 @@ namespace A
 					string str = string.Format(MorphVOXPro.MyResources.DELETE_ITEM, tag.GetLocalizedName());
 					if (DialogResult.Yes == MessageBoxForm.UN(this, str, MorphVOXPro.MyResources.DELETE_ITEM_TITLE, MessageBoxButtons.YesNo))
 					{
-						ZL.UN(UninstallKind.NN, tag.ProductID, tag.PresetName, tag.PresetFile);
+						ProductInstaller.UN(UninstallKind.NN, tag.ProductID, tag.PresetName, tag.PresetFile);
 						this.MY();
 						return;
 					}
@@ -1022,7 +1022,7 @@ namespace A
 						string str1 = string.Format(MorphVOXPro.MyResources.DELETE_PACK, pack.GetName());
 						if (DialogResult.Yes == MessageBoxForm.UN(this, str1, MorphVOXPro.MyResources.DELETE_PACK_TITLE, MessageBoxButtons.YesNo))
 						{
-							ZL.UN(UninstallKind.NN, pack.ProductID, pack.Name, pack.PackFile);
+							ProductInstaller.UN(UninstallKind.NN, pack.ProductID, pack.Name, pack.PackFile);
 							this.MY();
 						}
 					}

@@ -386,9 +386,9 @@ namespace A
 				string question = System.String.Format(MorphVOXPro.MyResources.DELETE_PACK, pack.Title);
 				if (MessageBoxForm.UN(this, question, MorphVOXPro.MyResources.DELETE_PACK_TITLE, System.Windows.Forms.MessageBoxButtons.YesNo) == System.Windows.Forms.DialogResult.Yes)
 				{
-					// host.EN() runs before ZL.UN receives the full path built from RN and EN.
+					// host.EN() runs before ProductInstaller.UN receives the full path built from RN and EN.
 					this.host.KY();
-					ZL.UN(UninstallKind.MN, pack.ProductID, pack.Title, System.IO.Path.Combine(pack.Directory, pack.XmlFileName));
+					ProductInstaller.UN(UninstallKind.MN, pack.ProductID, pack.Title, System.IO.Path.Combine(pack.Directory, pack.XmlFileName));
 					RefreshPacks();
 				}
 			}

@@ -277,7 +277,7 @@ namespace A
 			{
 				string fileName = Path.GetFileName(text);
 				string text2 = SfxManager.Instance.GetUniquePackagePath(fileName);
-				if (ZL.egc(text, text2))
+				if (ProductInstaller.egc(text, text2))
 				{
 					this.Reload();
 					result = true;

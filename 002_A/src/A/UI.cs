@@ -149,7 +149,7 @@ namespace A
                     {
                         // The item's file path is built from RN and EN, then the browser list is
                         // refreshed.
-                        ZL.UN(UninstallKind.MN, Item.ProductID, Item.ProductName, Path.Combine(Item.Directory, Item.XmlFileName));
+                        ProductInstaller.UN(UninstallKind.MN, Item.ProductID, Item.ProductName, Path.Combine(Item.Directory, Item.XmlFileName));
                         m_Browser.MY();
                     }
                 }
@@ -164,7 +164,7 @@ namespace A
                         // The browser's EN runs before the pack file is removed, and its UN
                         // refresh runs after.
                         m_Browser.KY();
-                        ZL.UN(UninstallKind.MN, pack.ID, pack.Name, pack.PackFile);
+                        ProductInstaller.UN(UninstallKind.MN, pack.ID, pack.Name, pack.PackFile);
                         m_Browser.MY();
                     }
                 }

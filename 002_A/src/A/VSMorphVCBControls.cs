@@ -1034,7 +1034,7 @@ namespace A
 
 					// After removal, the installed entries are reloaded and the list is rebuilt,
 					// so the pack shows as disabled again.
-					ZL.UN(UninstallKind.UN, extra.ProductID, selectedItem.DisplayName, extra.FileName) ;
+					ProductInstaller.UN(UninstallKind.UN, extra.ProductID, selectedItem.DisplayName, extra.FileName) ;
 					PluginManager.Instance.ReloadPlugins() ;
 					MY() ;
                EventHub.Instance.RaiseAH(null);

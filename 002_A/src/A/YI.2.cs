@@ -1238,7 +1238,7 @@ namespace A
                 DialogResult result = MessageBoxForm.UN(this, deletemsg, MorphVOXPro.MyResources.DELETE_ITEM_TITLE, MessageBoxButtons.YesNo);
                 if (result == DialogResult.Yes)
                 {
-                    ZL.UN(UninstallKind.MN, nkBg.ProductID, nkBg.ProductName, Path.Combine(nkBg.Directory, nkBg.XmlFileName));
+                    ProductInstaller.UN(UninstallKind.MN, nkBg.ProductID, nkBg.ProductName, Path.Combine(nkBg.Directory, nkBg.XmlFileName));
                     this.MY();
                 }
             }
@@ -1258,7 +1258,7 @@ namespace A
                 {
                     // be sure to unload bgsFolders first since background board items cache data from bgsFolders
                     this.KY();
-                    ZL.UN(UninstallKind.MN, item.ID, item.Name, item.PackFile);
+                    ProductInstaller.UN(UninstallKind.MN, item.ID, item.Name, item.PackFile);
                     this.MY();
                 }
             }

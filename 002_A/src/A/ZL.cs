@@ -7,7 +7,7 @@ using System.Windows.Forms;
 using System.Xml;
 namespace A
 {
-    public class ZL
+    public class ProductInstaller
     {
         private static string markerFileName = KD.UN( 49531 );
         public static void UN( UninstallKind action, int productId, string productName, string filePath )
@@ -327,7 +327,7 @@ namespace A
     }
 
     /// <summary>
-    /// What ZL.UN removes: a preset file (NN), a sound-effect pack (CN), the files of a background pack (MN) or the
+    /// What ProductInstaller.UN removes: a preset file (NN), a sound-effect pack (CN), the files of a background pack (MN) or the
     /// folder of an add-on pack (UN); Delete removes nothing by itself.
     /// </summary>
     public enum UninstallKind

@@ -254,7 +254,7 @@ namespace A
 
                         library.WY();
 
-                        ZL.UN(UninstallKind.CN, pack.PackId, pack.Name, pack.GetFilePath());
+                        ProductInstaller.UN(UninstallKind.CN, pack.PackId, pack.Name, pack.GetFilePath());
 
                         return;
 

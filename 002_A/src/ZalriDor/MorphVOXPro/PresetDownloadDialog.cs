@@ -168,7 +168,7 @@ namespace ZalriDor.MorphVOXPro
 					if ( DialogResult.Yes == MessageBoxForm.UN( this, title, Strings.DELETE_ITEM_TITLE, MessageBoxButtons.YesNo ) )
 					{
 						// Only the single custom preset's file is removed.
-						ZL.UN( UninstallKind.NN, Item.ProductID, Item.PresetName, Item.PresetFile );
+						ProductInstaller.UN( UninstallKind.NN, Item.ProductID, Item.PresetName, Item.PresetFile );
 
 						// The download control is refreshed so the deleted entry no longer
 						// appears.
@@ -192,7 +192,7 @@ namespace ZalriDor.MorphVOXPro
 							{
 								// Deletes the whole pack file, not just this preset, so every
 								// preset in the pack goes with it.
-								ZL.UN(
+								ProductInstaller.UN(
 										UninstallKind.NN,
 										packInfo.ProductID,
 										packInfo.Name,
