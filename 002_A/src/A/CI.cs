@@ -49,10 +49,10 @@ namespace A
 		private SliderFrame pitchFrame;
 		private SkinnedSlider pitchSlider;
 		private Panel morphPanel;
-		private ZP imageButton1;
-		private ZP imageButton2;
-		private ZP imageButton3;
-		private ZP imageButton4;
+		private FlatButton imageButton1;
+		private FlatButton imageButton2;
+		private FlatButton imageButton3;
+		private FlatButton imageButton4;
 		private Label bandLabel1;
 		private Label bandLabel2;
 		private Label bandLabel3;
@@ -80,9 +80,9 @@ namespace A
 		private Panel equalizerPanel;
 		private Panel visualizerPanel;
 		private VisualizerView visualizer;
-		private ZP imageButton5;
-		private ZP imageButton6;
-		private ZP imageButton7;
+		private FlatButton imageButton5;
+		private FlatButton imageButton6;
+		private FlatButton imageButton7;
 		private BorderedNumberBox pitchInput;
 		private BorderedNumberBox timbreInput;
 		private BorderedNumberBox strengthInput;

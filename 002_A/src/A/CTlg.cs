@@ -155,15 +155,15 @@ namespace A {
 
   public class BackgroundPropertiesDialog : System.Windows.Forms.Form {
     private ZalriDor.VoiceMorph.BackgroundItem item;
-    private ZP okButton;
-    private ZP cancelButton;
+    private FlatButton okButton;
+    private FlatButton cancelButton;
     private System.Windows.Forms.TextBox filenameTextBox;
     private System.Windows.Forms.Label nameLabel;
     private System.Windows.Forms.Label locationLabel;
     private System.Windows.Forms.TextBox messageTextBox;
     private System.Windows.Forms.CheckBox customCursorCheckBox;
     private System.Windows.Forms.CheckBox centerCursorCheckBox;
-    private ZP browseButton;
+    private FlatButton browseButton;
     private System.Windows.Forms.OpenFileDialog openCursorDialog;
     private System.Windows.Forms.PictureBox previewPicture;
     private System.ComponentModel.Container components;
@@ -208,15 +208,15 @@ namespace A {
     /// </summary>
     private void InitializeComponent() {
       System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(BackgroundPropertiesDialog));
-      this.okButton = new ZP();
-      this.cancelButton = new ZP();
+      this.okButton = new FlatButton();
+      this.cancelButton = new FlatButton();
       this.filenameTextBox = new System.Windows.Forms.TextBox();
       this.nameLabel = new System.Windows.Forms.Label();
       this.locationLabel = new System.Windows.Forms.Label();
       this.messageTextBox = new System.Windows.Forms.TextBox();
       this.customCursorCheckBox = new System.Windows.Forms.CheckBox();
       this.centerCursorCheckBox = new System.Windows.Forms.CheckBox();
-      this.browseButton = new ZP();
+      this.browseButton = new FlatButton();
       this.openCursorDialog = new System.Windows.Forms.OpenFileDialog();
       this.previewPicture = new System.Windows.Forms.PictureBox();
       ((System.ComponentModel.ISupportInitialize)(this.previewPicture)).BeginInit();

@@ -67,14 +67,14 @@ namespace A
         }
 
         private IContainer components;
-        private ZP m_ButtonImage;
+        private FlatButton m_ButtonImage;
         private TextBox m_DescriptionEditBox;
         private Label m_LabelDescription;
         private Label m_LabelTitle;
         private TextBox m_TitleBox;
-        private ZP m_ButtonCancel;
-        private ZP m_ButtonOK;
-        private ZP m_ButtonBrowse;
+        private FlatButton m_ButtonCancel;
+        private FlatButton m_ButtonOK;
+        private FlatButton m_ButtonBrowse;
         private Label m_LabelFile;
         private TextBox m_IncrementingEditBox;
         private OpenFileDialog m_ImageFileDialog;
@@ -175,14 +175,14 @@ namespace A
         private void InitializeComponent()
         {
             ComponentResourceManager resources = new ComponentResourceManager(typeof(AddBackgroundDialog));
-            this.m_ButtonImage = new ZP();
+            this.m_ButtonImage = new FlatButton();
             this.m_DescriptionEditBox = new TextBox();
             this.m_LabelDescription = new Label();
             this.m_LabelTitle = new Label();
             this.m_TitleBox = new TextBox();
-            this.m_ButtonCancel = new ZP();
-            this.m_ButtonOK = new ZP();
-            this.m_ButtonBrowse = new ZP();
+            this.m_ButtonCancel = new FlatButton();
+            this.m_ButtonOK = new FlatButton();
+            this.m_ButtonBrowse = new FlatButton();
             this.m_LabelFile = new Label();
             this.m_IncrementingEditBox = new TextBox();
             this.m_ImageFileDialog = new OpenFileDialog();

@@ -352,8 +352,8 @@ namespace A
 
             timer = new System.Windows.Forms.Timer(components);
             levelMeter = new LevelMeterControl();
-            recordButton = new ZP();
-            closeButton = new ZP();
+            recordButton = new FlatButton();
+            closeButton = new FlatButton();
 
             this.SuspendLayout();
 
@@ -436,7 +436,7 @@ namespace A
         private System.ComponentModel.IContainer
            components;
 
-        private ZP
+        private FlatButton
         recordButton;
 
         private System.Windows.Forms.Label
@@ -454,7 +454,7 @@ namespace A
         private System.Windows.Forms.Timer
             timer;
 
-        private ZP
+        private FlatButton
             closeButton;
 
 

@@ -16,8 +16,8 @@ public partial class SoundSettingsPage
 		this.trueStereoCheckBox = new System.Windows.Forms.CheckBox();
 		this.wasOptionCheckBox = new System.Windows.Forms.CheckBox();
 		this.ownerOptionCheckBox = new System.Windows.Forms.CheckBox();
-		this.button1 = new ZP();
-		this.button2 = new ZP();
+		this.button1 = new FlatButton();
+		this.button2 = new FlatButton();
 		this.panel1 = new BorderedPanel();
 		this.label5 = new System.Windows.Forms.Label();
 		this.label6 = new System.Windows.Forms.Label();
@@ -40,11 +40,11 @@ public partial class SoundSettingsPage
 		this.label10 = new System.Windows.Forms.Label();
 		this.unvoicedThresholdTrackBar = new SkinnedTrackBar();
 		this.label11 = new System.Windows.Forms.Label();
-		this.calibrateButton = new ZP();
+		this.calibrateButton = new FlatButton();
 		this.panel3 = new BorderedPanel();
-		this.button3 = new ZP();
-		this.revertButton = new ZP();
-		this.applyButton = new ZP();
+		this.button3 = new FlatButton();
+		this.revertButton = new FlatButton();
+		this.applyButton = new FlatButton();
 		this.toolTip = new System.Windows.Forms.ToolTip(this.components);
 		this.SuspendLayout();
 		this.driverLabel.Location = new System.Drawing.Point(16, 16);

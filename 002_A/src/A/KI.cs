@@ -38,9 +38,9 @@ public partial class SoundSettingsPage : UserControl, IPage
 
 	private CheckBox ownerOptionCheckBox;
 
-	private ZP button1;
+	private FlatButton button1;
 
-	private ZP button2;
+	private FlatButton button2;
 
 	private DropDownComboBox recordDeviceComboBox;
 
@@ -50,9 +50,9 @@ public partial class SoundSettingsPage : UserControl, IPage
 
 	private Label label4;
 
-	private ZP applyButton;
+	private FlatButton applyButton;
 
-	private ZP revertButton;
+	private FlatButton revertButton;
 
 	private BorderedPanel panel1;
 
@@ -96,11 +96,11 @@ public partial class SoundSettingsPage : UserControl, IPage
 
 	private ToolTip toolTip;
 
-	private ZP button3;
+	private FlatButton button3;
 
 	private CheckBox unvoicedParserCheckBox;
 
-	private ZP calibrateButton;
+	private FlatButton calibrateButton;
 
 	private BorderedPanel panel2;
 

@@ -19,9 +19,9 @@ namespace A
             this.searchLabel = new Label();
             this.searchIcon = new RoundedPanel();
             this.searchTextBox = new TextBox();
-            this.organizeButton = new ZP();
-            this.newFolderButton = new ZP();
-            this.packsButton = new ZP();
+            this.organizeButton = new FlatButton();
+            this.newFolderButton = new FlatButton();
+            this.packsButton = new FlatButton();
             this.folderPanel = new Panel();
             this.folderNameLabel = new Label();
             this.folderNameTextBox = new TextBox();
@@ -63,7 +63,7 @@ namespace A
             this.searchTextBox.Location = new Point(84, 42);
             this.searchTextBox.Size = new Size(150, 20);
             this.searchTextBox.TextChanged += new System.EventHandler(this.OnSearchTextChanged);
-            foreach (ZP button in new ZP[] { this.organizeButton, this.newFolderButton, this.packsButton })
+            foreach (FlatButton button in new FlatButton[] { this.organizeButton, this.newFolderButton, this.packsButton })
             {
                 button.BorderColor = Color.FromArgb(80, 80, 80);
                 button.BorderRoundSize = 3;

@@ -821,9 +821,9 @@ namespace A
         private BoardView folderBoardView;
         private ContextMenuStrip itemMenu;
         private ToolStripMenuItem propertiesMenuItem;
-        private ZP packsButton;
-        private ZP newFolderButton;
-        private ZP organizeButton;
+        private FlatButton packsButton;
+        private FlatButton newFolderButton;
+        private FlatButton organizeButton;
         private ToolStripSeparator menuSeparator;
         private ToolStripMenuItem deleteMenuItem;
         private RoundedPanel headerIcon;

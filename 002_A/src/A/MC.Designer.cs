@@ -26,8 +26,8 @@ namespace A
             vn = new System.Windows.Forms.SplitContainer();
             zi = new System.Windows.Forms.Panel();
             zt = new BorderedPanel();
-            zv = new ZP();
-            zw = new ZP();
+            zv = new FlatButton();
+            zw = new FlatButton();
             zu = new System.Windows.Forms.Label();
             zn = new VoiceNamePanel();
             vo = new System.Windows.Forms.PictureBox();
@@ -1006,8 +1006,8 @@ namespace A
         private System.Windows.Forms.SplitContainer vn;
         private System.Windows.Forms.Panel zi;
         private BorderedPanel zt;
-        private ZP zv;
-        private ZP zw;
+        private FlatButton zv;
+        private FlatButton zw;
         private System.Windows.Forms.Label zu;
         private VoiceNamePanel zn;
         private System.Windows.Forms.PictureBox vo;

@@ -7,10 +7,10 @@ using System.Windows.Forms;
 
 namespace A {
   public class AnnouncementDialog : System.Windows.Forms.Form {
-    private ZP btnYes;
+    private FlatButton btnYes;
     private Microsoft.Toolkit.Forms.UI.Controls.WebView browserControl1;
-    private ZP btnUpgrade;
-    private ZP btnBrowser;
+    private FlatButton btnUpgrade;
+    private FlatButton btnBrowser;
     private System.ComponentModel.Container components;
     private ZalriDor.Security.Client.Helpers.AnnounceInfo info;
     public AnnouncementDialog() {
@@ -29,10 +29,10 @@ namespace A {
     }
     private void InitializeComponent() {
       ComponentResourceManager resources = new ComponentResourceManager(typeof(AnnouncementDialog));
-      btnYes = new ZP();
+      btnYes = new FlatButton();
       browserControl1 = new Microsoft.Toolkit.Forms.UI.Controls.WebView();
-      btnUpgrade = new ZP();
-      btnBrowser = new ZP();
+      btnUpgrade = new FlatButton();
+      btnBrowser = new FlatButton();
       ((System.ComponentModel.ISupportInitialize)browserControl1).BeginInit();
       SuspendLayout();
       resources.ApplyResources(btnYes, "btnYes");

@@ -12,9 +12,9 @@ namespace A {
 		PresetItem preset;
 		bool iconChanged;
 		System.Windows.Forms.Label labelAlias;
-		ZP buttonIcon = null;
-		ZP buttonOK = null;
-		ZP buttonCancel = null;
+		FlatButton buttonIcon = null;
+		FlatButton buttonOK = null;
+		FlatButton buttonCancel = null;
 		System.Windows.Forms.TextBox textAlias;
 		System.Windows.Forms.CheckBox checkNoTimbreShift;
 		System.Windows.Forms.CheckBox checkNoTimbreStrength;
@@ -75,11 +75,11 @@ namespace A {
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(A.ParameterContainer));
 			this.labelAlias = new System.Windows.Forms.Label();
 			this.textAlias = new System.Windows.Forms.TextBox();
-			this.buttonIcon = new ZP();
+			this.buttonIcon = new FlatButton();
 			this.checkNoTimbreShift = new System.Windows.Forms.CheckBox();
 			this.checkNoTimbreStrength = new System.Windows.Forms.CheckBox();
-			this.buttonOK = new ZP();
-			this.buttonCancel = new ZP();
+			this.buttonOK = new FlatButton();
+			this.buttonCancel = new FlatButton();
 			this.openIconDialog = new System.Windows.Forms.OpenFileDialog();
 			this.groupOptions = new System.Windows.Forms.GroupBox();
 			this.checkNoTDMode = new System.Windows.Forms.CheckBox();

@@ -10,10 +10,10 @@ namespace A
     {
         private TileNode item;
         private IContainer components;
-        private ZP closeButton;
+        private FlatButton closeButton;
         private Label label1;
         private Label label2;
-        private ZP okButton;
+        private FlatButton okButton;
         private PictureBox boardPicture;
         private Label nameLabel;
 
@@ -60,10 +60,10 @@ namespace A
         private void InitializeComponent()
         {
             ComponentResourceManager resources = new ComponentResourceManager(typeof(VoicePackDownloadDialog));
-            this.closeButton = new ZP();
+            this.closeButton = new FlatButton();
             this.label1 = new Label();
             this.label2 = new Label();
-            this.okButton = new ZP();
+            this.okButton = new FlatButton();
             this.boardPicture = new PictureBox();
             this.nameLabel = new Label();
             ((ISupportInitialize)this.boardPicture).BeginInit();

@@ -32,11 +32,11 @@ namespace A
 
         private Label descriptionLabel;
 
-        private ZP buyButton;
+        private FlatButton buyButton;
 
-        private ZP cancelButton;
+        private FlatButton cancelButton;
 
-        private ZP downloadButton;
+        private FlatButton downloadButton;
 
         public QZ()
 
@@ -179,11 +179,11 @@ namespace A
 
             this.descriptionLabel = new System.Windows.Forms.Label();
 
-            this.buyButton = new ZP();
+            this.buyButton = new FlatButton();
 
-            this.cancelButton = new ZP();
+            this.cancelButton = new FlatButton();
 
-            this.downloadButton = new ZP();
+            this.downloadButton = new FlatButton();
 
             this.SuspendLayout();
 

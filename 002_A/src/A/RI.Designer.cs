@@ -26,11 +26,11 @@ namespace A
 			this.cyi = new ToolStripMenuItem();
 			this.cyc = new ToolStripSeparator();
 			this.cyb = new ToolStripMenuItem();
-			this.cyd = new ZP();
-			this.cye = new ZP();
-			this.cyf = new ZP();
-			this.cyg = new ZP();
-			this.cyh = new ZP();
+			this.cyd = new FlatButton();
+			this.cye = new FlatButton();
+			this.cyf = new FlatButton();
+			this.cyg = new FlatButton();
+			this.cyh = new FlatButton();
 			this.cyj = new DropDownComboBox();
 			this.cyk = new RoundedPanel();
 			this.cyl = new RoundedPanel();

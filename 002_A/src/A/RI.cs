@@ -57,15 +57,15 @@ namespace A
 
 		private ToolStripSeparator cyc;
 
-		private ZP cyd;
+		private FlatButton cyd;
 
-		private ZP cye;
+		private FlatButton cye;
 
-		private ZP cyf;
+		private FlatButton cyf;
 
-		private ZP cyg;
+		private FlatButton cyg;
 
-		private ZP cyh;
+		private FlatButton cyh;
 
 		private ToolStripMenuItem cyi;
 

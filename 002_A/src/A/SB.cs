@@ -30,9 +30,9 @@ namespace A
         private IContainer components;
         private Label m_LabelTitle;
         private Label m_LabelDescription;
-        private ZP m_ButtonOK;
-        private ZP m_ButtonCancel;
-        private ZP m_ButtonPurchase;
+        private FlatButton m_ButtonOK;
+        private FlatButton m_ButtonCancel;
+        private FlatButton m_ButtonPurchase;
 
         public SB()
         {
@@ -111,9 +111,9 @@ namespace A
             ComponentResourceManager resources = new ComponentResourceManager(typeof(SB));
             this.m_LabelTitle = new Label();
             this.m_LabelDescription = new Label();
-            this.m_ButtonOK = new ZP();
-            this.m_ButtonCancel = new ZP();
-            this.m_ButtonPurchase = new ZP();
+            this.m_ButtonOK = new FlatButton();
+            this.m_ButtonCancel = new FlatButton();
+            this.m_ButtonPurchase = new FlatButton();
             this.SuspendLayout();
             // 
             // m_LabelTitle

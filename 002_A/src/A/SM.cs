@@ -17,17 +17,17 @@ namespace A
 	{
 		private System.Windows.Forms.PictureBox logoPictureBox;
 		private System.Windows.Forms.ToolTip toolTip;
-		private ZP okButton;
+		private FlatButton okButton;
 		private System.Windows.Forms.ContextMenu contextMenu;
 		private System.Windows.Forms.MenuItem menuItem1;
 		private System.Windows.Forms.MenuItem menuItem2;
 		private System.Windows.Forms.MenuItem menuItem3;
 		private System.Windows.Forms.MenuItem menuItem4;
 		private System.Windows.Forms.ListBox packListBox;
-		private ZP addButton;
-		private ZP editButton;
+		private FlatButton addButton;
+		private FlatButton editButton;
 		private GroupBox packGroupBox;
-		private ZP deleteButton;
+		private FlatButton deleteButton;
 		private System.ComponentModel.IContainer components;
 		private List<BackgroundItem> packs = new System.Collections.Generic.List<BackgroundItem>();
 		public BackgroundManagerDialog(BackgroundsPage host)
@@ -128,12 +128,12 @@ namespace A
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(BackgroundManagerDialog));
 			this.logoPictureBox = new System.Windows.Forms.PictureBox();
 			this.toolTip = new System.Windows.Forms.ToolTip(this.components);
-			this.okButton = new ZP();
+			this.okButton = new FlatButton();
 			this.packListBox = new System.Windows.Forms.ListBox();
-			this.addButton = new ZP();
-			this.editButton = new ZP();
+			this.addButton = new FlatButton();
+			this.editButton = new FlatButton();
 			this.packGroupBox = new System.Windows.Forms.GroupBox();
-			this.deleteButton = new ZP();
+			this.deleteButton = new FlatButton();
 			this.contextMenu = new System.Windows.Forms.ContextMenu();
 			this.menuItem1 = new System.Windows.Forms.MenuItem();
 			this.menuItem2 = new System.Windows.Forms.MenuItem();

@@ -42,11 +42,11 @@ namespace A
         }
 
         private IContainer components;
-        private ZP m_ButtonClose;
+        private FlatButton m_ButtonClose;
         private Label m_LabelTitle;
         private Label m_LabelDescription;
-        private ZP m_ButtonAction2;
-        private ZP m_ButtonPurchase;
+        private FlatButton m_ButtonAction2;
+        private FlatButton m_ButtonPurchase;
         private PictureBox m_PictureBoxItemImage;
 
         public BackgroundDetailsDialog(BackgroundsPage p_Parent)
@@ -190,11 +190,11 @@ namespace A
         private void InitializeComponent()
         {
             ComponentResourceManager resources = new ComponentResourceManager(typeof(BackgroundDetailsDialog));
-            this.m_ButtonClose = new ZP();
+            this.m_ButtonClose = new FlatButton();
             this.m_LabelTitle = new Label();
             this.m_LabelDescription = new Label();
-            this.m_ButtonAction2 = new ZP();
-            this.m_ButtonPurchase = new ZP();
+            this.m_ButtonAction2 = new FlatButton();
+            this.m_ButtonPurchase = new FlatButton();
             this.m_PictureBoxItemImage = new PictureBox();
             ((ISupportInitialize)this.m_PictureBoxItemImage).BeginInit();
             this.SuspendLayout();

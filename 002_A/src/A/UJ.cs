@@ -15,15 +15,15 @@ namespace A
 	public class BackgroundEditDialog : System.Windows.Forms.Form
 	{
 		private BackgroundItem item;
-		private ZP okButton;
-		private ZP cancelButton;
+		private FlatButton okButton;
+		private FlatButton cancelButton;
 		private System.Windows.Forms.TextBox nameTextBox;
 		private System.Windows.Forms.Label nameLabel;
 		private System.Windows.Forms.Label descriptionLabel;
 		private System.Windows.Forms.TextBox descriptionTextBox;
 		private System.Windows.Forms.CheckBox secondaryCheckBox;
 		private System.Windows.Forms.CheckBox primaryCheckBox;
-		private ZP browseButton;
+		private FlatButton browseButton;
 		private System.Windows.Forms.OpenFileDialog openFileDialog;
 		private System.Windows.Forms.PictureBox pictureBox;
 		/// <summary>
@@ -82,15 +82,15 @@ namespace A
 		private void InitializeComponent()
 		{
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(BackgroundEditDialog));
-			this.okButton = new ZP();
-			this.cancelButton = new ZP();
+			this.okButton = new FlatButton();
+			this.cancelButton = new FlatButton();
 			this.nameTextBox = new System.Windows.Forms.TextBox();
 			this.nameLabel = new System.Windows.Forms.Label();
 			this.descriptionLabel = new System.Windows.Forms.Label();
 			this.descriptionTextBox = new System.Windows.Forms.TextBox();
 			this.secondaryCheckBox = new System.Windows.Forms.CheckBox();
 			this.primaryCheckBox = new System.Windows.Forms.CheckBox();
-			this.browseButton = new ZP();
+			this.browseButton = new FlatButton();
 			this.openFileDialog = new System.Windows.Forms.OpenFileDialog();
 			this.pictureBox = new System.Windows.Forms.PictureBox();
 			((System.ComponentModel.ISupportInitialize)(this.pictureBox)).BeginInit();

@@ -35,11 +35,11 @@ namespace A
 			this.presetSwitchAudioCheckBox = new CheckBox { Text = "Preset switch audio", Location = new Point(8, y), AutoSize = true };
 			this.mainPanel.Controls.AddRange(new Control[] { this.use24HourCheckBox, this.use24HourLabel, this.pttSoundCheckBox, this.pttSoundLabel, this.pttSoundComboBox,
 				this.pttSoundOptionCheckBox, this.pttSoundOptionLabel, this.directInputCheckBox, this.presetSwitchAudioCheckBox });
-			this.defaultsButton = new ZP { Text = "Defaults", Location = new Point(8, 356), Size = new Size(80, 26) };
-			this.resetButton = new ZP { Text = "Reset", Location = new Point(96, 356), Size = new Size(80, 26) };
-			this.applyButton = new ZP { Text = "Apply", Location = new Point(184, 356), Size = new Size(80, 26) };
-			this.okButton = new ZP { Text = "Voice keys", Location = new Point(300, 356), Size = new Size(80, 26) };
-			this.closeButton = new ZP { Text = "Sound keys", Location = new Point(388, 356), Size = new Size(80, 26) };
+			this.defaultsButton = new FlatButton { Text = "Defaults", Location = new Point(8, 356), Size = new Size(80, 26) };
+			this.resetButton = new FlatButton { Text = "Reset", Location = new Point(96, 356), Size = new Size(80, 26) };
+			this.applyButton = new FlatButton { Text = "Apply", Location = new Point(184, 356), Size = new Size(80, 26) };
+			this.okButton = new FlatButton { Text = "Voice keys", Location = new Point(300, 356), Size = new Size(80, 26) };
+			this.closeButton = new FlatButton { Text = "Sound keys", Location = new Point(388, 356), Size = new Size(80, 26) };
 
 			this.talkKeyCheckBox.CheckedChanged += this.talkKeyCheckBox_CheckedChanged;
 			this.bypassKeyCheckBox.CheckedChanged += this.bypassKeyCheckBox_CheckedChanged;
@@ -74,11 +74,11 @@ namespace A
 		}
 
 		/// <summary>One hot key: its switch, the key it is set to and the button that captures a new key.</summary>
-		private CheckBox KeyRow(string text, ref int y, out TextBox key, out ZP change)
+		private CheckBox KeyRow(string text, ref int y, out TextBox key, out FlatButton change)
 		{
 			CheckBox on = new CheckBox { Text = text, Location = new Point(8, y), Size = new Size(150, 22) };
 			key = new TextBox { Location = new Point(170, y), Size = new Size(180, 21), ReadOnly = true };
-			change = new ZP { Text = MorphVOXPro.MyResources.KEYMAP_BTN_SET, Location = new Point(360, y - 1), Size = new Size(80, 24) };
+			change = new FlatButton { Text = MorphVOXPro.MyResources.KEYMAP_BTN_SET, Location = new Point(360, y - 1), Size = new Size(80, 24) };
 			this.mainPanel.Controls.AddRange(new Control[] { on, key, change });
 			y += 28;
 			return on;

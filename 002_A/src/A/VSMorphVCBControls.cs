@@ -30,32 +30,32 @@ namespace A
 		/// </summary>
 		private System.ComponentModel.IContainer components = null;
 		private System.Windows.Forms.Label titleLabel;
-		private ZP talkKeyButton;
+		private FlatButton talkKeyButton;
 		private System.Windows.Forms.TextBox talkKeyTextBox;
 		private System.Windows.Forms.CheckBox talkKeyCheckBox;
 		private System.Windows.Forms.CheckBox pttSoundCheckBox;
 		private System.Windows.Forms.ComboBox pttSoundComboBox;
-		private ZP defaultsButton;
-		private ZP resetButton;
-		private ZP applyButton;
+		private FlatButton defaultsButton;
+		private FlatButton resetButton;
+		private FlatButton applyButton;
 		private System.Windows.Forms.CheckBox pttSoundOptionCheckBox;
 		private System.Windows.Forms.Label pttSoundOptionLabel;
 		private System.Windows.Forms.Label pttSoundLabel;
 		private System.Windows.Forms.Panel mainPanel;
-		private ZP okButton;
-		private ZP closeButton;
+		private FlatButton okButton;
+		private FlatButton closeButton;
 		private System.Windows.Forms.Label headerLabel;
-		private ZP listenKeyButton;
+		private FlatButton listenKeyButton;
 		private System.Windows.Forms.TextBox listenKeyTextBox;
 		private System.Windows.Forms.CheckBox listenKeyCheckBox;
 		private System.Windows.Forms.CheckBox directInputCheckBox;
-		private ZP muteKeyButton;
+		private FlatButton muteKeyButton;
 		private System.Windows.Forms.TextBox muteKeyTextBox;
 		private System.Windows.Forms.CheckBox muteKeyCheckBox;
-		private ZP bypassKeyButton;
+		private FlatButton bypassKeyButton;
 		private System.Windows.Forms.TextBox bypassKeyTextBox;
 		private System.Windows.Forms.CheckBox bypassKeyCheckBox;
-		private ZP timeKeyButton;
+		private FlatButton timeKeyButton;
 		private System.Windows.Forms.TextBox timeKeyTextBox;
 		private System.Windows.Forms.CheckBox timeKeyCheckBox;
 		private System.Windows.Forms.CheckBox use24HourCheckBox;
@@ -557,8 +557,8 @@ namespace A
 		private System.Windows.Forms.TextBox nameTextBox;
 		private System.Windows.Forms.Label promptLabel;
 		private RoundedPanel namePanel;
-		private ZP cancelButton;
-		private ZP okButton;
+		private FlatButton cancelButton;
+		private FlatButton okButton;
 		private RoundedPanel framePanel;
 
 		public NamePromptDialog()
@@ -661,8 +661,8 @@ namespace A
 		private void InitializeComponent()
 		{
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(NamePromptDialog));
-			this.cancelButton = new ZP();
-			this.okButton = new ZP();
+			this.cancelButton = new FlatButton();
+			this.okButton = new FlatButton();
 			this.namePanel = new RoundedPanel();
 			this.nameTextBox = new System.Windows.Forms.TextBox();
 			this.promptLabel = new System.Windows.Forms.Label();

@@ -19,13 +19,13 @@ namespace A
 		private string soundName;
 		private string description;
 		private System.ComponentModel.IContainer components;
-		private ZP buttonCancel;
-		private ZP buttonOK;
+		private FlatButton buttonCancel;
+		private FlatButton buttonOK;
 		private TextBox textPath;
-		private ZP buttonBrowseIcon;
+		private FlatButton buttonBrowseIcon;
 		private OpenFileDialog openFileDialogIcon;
 		private Label label2;
-		private ZP buttonBrowse;
+		private FlatButton buttonBrowse;
 		private OpenFileDialog openFileDialog1;
 		private PictureBox pictureBox;
 		private TextBox textDescription;
@@ -154,13 +154,13 @@ namespace A
 		private void InitializeComponent()
 		{
 			var resources = new System.ComponentModel.ComponentResourceManager(typeof(SoundDialog));
-			this.buttonCancel = new ZP();
-			this.buttonOK = new ZP();
+			this.buttonCancel = new FlatButton();
+			this.buttonOK = new FlatButton();
 			this.textPath = new System.Windows.Forms.TextBox();
-			this.buttonBrowseIcon = new ZP();
+			this.buttonBrowseIcon = new FlatButton();
 			this.openFileDialogIcon = new System.Windows.Forms.OpenFileDialog();
 			this.label2 = new System.Windows.Forms.Label();
-			this.buttonBrowse = new ZP();
+			this.buttonBrowse = new FlatButton();
 			this.openFileDialog1 = new System.Windows.Forms.OpenFileDialog();
 			this.pictureBox = new System.Windows.Forms.PictureBox();
 			this.textDescription = new System.Windows.Forms.TextBox();

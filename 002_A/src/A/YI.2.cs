@@ -45,11 +45,11 @@ namespace A
         private Panel newFolderPanel;
         private Label folderNameLabel;
         private TileView newFolderBoard;
-        private ZP manageButton;
-        private ZP previewButton;
-        private ZP playButton;
-        private ZP organizeButton;
-        private ZP newFolderButton;
+        private FlatButton manageButton;
+        private FlatButton previewButton;
+        private FlatButton playButton;
+        private FlatButton organizeButton;
+        private FlatButton newFolderButton;
         private ToolStripSeparator menuSeparator;
         private ToolStripMenuItem deleteMenuItem;
         private RoundedPanel folderNameFrame;

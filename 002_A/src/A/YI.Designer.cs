@@ -22,11 +22,11 @@ namespace A
 			this.infoLabel = new Label { Location = new Point(320, 110), Size = new Size(220, 60) };
 			this.detailLabel = new Label { Location = new Point(320, 176), Size = new Size(220, 40) };
 			this.volumeSlider = new SkinnedSlider { Location = new Point(320, 224), Size = new Size(220, 24), Minimum = 0, Maximum = 100 };
-			this.playButton = new ZP { Location = new Point(320, 256), Size = new Size(70, 26), CheckBoxMode = true, Text = "Play" };
-			this.previewButton = new ZP { Location = new Point(396, 256), Size = new Size(70, 26), CheckBoxMode = true, Text = "Preview" };
-			this.manageButton = new ZP { Location = new Point(472, 256), Size = new Size(70, 26), Text = "Manage" };
-			this.newFolderButton = new ZP { Location = new Point(320, 288), Size = new Size(110, 26), Text = "New folder" };
-			this.organizeButton = new ZP { Location = new Point(436, 288), Size = new Size(106, 26), Text = "Organize" };
+			this.playButton = new FlatButton { Location = new Point(320, 256), Size = new Size(70, 26), CheckBoxMode = true, Text = "Play" };
+			this.previewButton = new FlatButton { Location = new Point(396, 256), Size = new Size(70, 26), CheckBoxMode = true, Text = "Preview" };
+			this.manageButton = new FlatButton { Location = new Point(472, 256), Size = new Size(70, 26), Text = "Manage" };
+			this.newFolderButton = new FlatButton { Location = new Point(320, 288), Size = new Size(110, 26), Text = "New folder" };
+			this.organizeButton = new FlatButton { Location = new Point(436, 288), Size = new Size(106, 26), Text = "Organize" };
 			this.newFolderPanel = new Panel { Location = new Point(320, 320), Size = new Size(220, 120), Visible = false };
 			this.folderNameLabel = new Label { Location = new Point(0, 0), AutoSize = true };
 			this.folderNameFrame = new RoundedPanel { Location = new Point(0, 18), Size = new Size(220, 24) };

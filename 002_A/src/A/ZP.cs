@@ -9,7 +9,7 @@ namespace A
 	/// <summary>
 	/// Flat button that paints itself. It can also act as a toggle when CheckBoxMode is set.
 	/// </summary>
-	public class ZP : Button
+	public class FlatButton : Button
 	{
 		private bool checkBoxMode;
 
@@ -142,7 +142,7 @@ namespace A
 
 		public event EventHandler CheckedChanged;
 
-		public ZP()
+		public FlatButton()
 		{
 			InitializeComponent();
 			FlatStyle = FlatStyle.Flat;

@@ -282,11 +282,11 @@ namespace A
 
         private PictureBox itemPictureBox;
 
-        private ZP actionButton;
+        private FlatButton actionButton;
 
-        private ZP deleteButton;
+        private FlatButton deleteButton;
 
-        private ZP closeButton;
+        private FlatButton closeButton;
 
         protected override void Dispose(Boolean disposing)
 
@@ -324,11 +324,11 @@ namespace A
 
             this.itemPictureBox = new System.Windows.Forms.PictureBox();
 
-            this.actionButton = new ZP();
+            this.actionButton = new FlatButton();
 
-            this.deleteButton = new ZP();
+            this.deleteButton = new FlatButton();
 
-            this.closeButton = new ZP();
+            this.closeButton = new FlatButton();
 
             ((System.ComponentModel.ISupportInitialize)(this.itemPictureBox)).BeginInit();
 

@@ -67,9 +67,9 @@ namespace ZalriDor.MorphVOXPro
 
         private Label m_lblName;
         private Label m_lblDescription;
-        private ZP m_btnGetItem;
-        private ZP m_btnClose;
-        private ZP m_btnPurchase;
+        private FlatButton m_btnGetItem;
+        private FlatButton m_btnClose;
+        private FlatButton m_btnPurchase;
 
 		public PackDownloadDialog()
 		{
@@ -94,9 +94,9 @@ namespace ZalriDor.MorphVOXPro
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(PackDownloadDialog));
             this.m_lblName = new System.Windows.Forms.Label();
             this.m_lblDescription = new System.Windows.Forms.Label();
-            this.m_btnGetItem = new ZP();
-            this.m_btnClose = new ZP();
-            this.m_btnPurchase = new ZP();
+            this.m_btnGetItem = new FlatButton();
+            this.m_btnClose = new FlatButton();
+            this.m_btnPurchase = new FlatButton();
             this.SuspendLayout();
             // 
             // m_lblName

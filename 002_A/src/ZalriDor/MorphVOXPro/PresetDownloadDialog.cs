@@ -15,11 +15,11 @@ namespace ZalriDor.MorphVOXPro
 	/// </summary>
 	public class PresetDownloadDialog : System.Windows.Forms.Form
 	{
-		private ZP mOKButton;
+		private FlatButton mOKButton;
 		private System.Windows.Forms.Label m_lblName;
 		private System.Windows.Forms.Label m_lblDescription;
-		private ZP mStartButton;
-		private ZP m_btnPurchase;
+		private FlatButton mStartButton;
+		private FlatButton m_btnPurchase;
 		private System.Windows.Forms.PictureBox mItemPicture;
 		private System.ComponentModel.IContainer components;
 		private ZalriDor.VoiceMorph.PresetItem mPresetItem;
@@ -235,11 +235,11 @@ namespace ZalriDor.MorphVOXPro
 		private void InitializeComponent()
 		{
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(PresetDownloadDialog));
-			this.mOKButton = new ZP();
+			this.mOKButton = new FlatButton();
 			this.m_lblName = new System.Windows.Forms.Label();
 			this.m_lblDescription = new System.Windows.Forms.Label();
-			this.mStartButton = new ZP();
-			this.m_btnPurchase = new ZP();
+			this.mStartButton = new FlatButton();
+			this.m_btnPurchase = new FlatButton();
 			this.mItemPicture = new System.Windows.Forms.PictureBox();
 			((System.ComponentModel.ISupportInitialize)(this.mItemPicture)).BeginInit();
 			this.SuspendLayout();
