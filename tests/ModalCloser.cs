@@ -41,7 +41,7 @@ namespace VoiceChanger.Tests
             for (DateTime until = DateTime.Now.AddSeconds(30); Open() && DateTime.Now < until; System.Threading.Thread.Sleep(20))
             {
                 // The window's start ends by telling the splash to go; a splash thread that came up only after that missed it.
-                A.ZR.CloseSplash(null);
+                A.SplashScreen.CloseSplash(null);
                 // Nothing is pumped here: under Mono two threads handling the splash's events at once can end its thread.
             }
         }
@@ -50,7 +50,7 @@ namespace VoiceChanger.Tests
         {
             try
             {
-                foreach (Form form in Application.OpenForms) if (form is A.ZR) return true;
+                foreach (Form form in Application.OpenForms) if (form is A.SplashScreen) return true;
                 return false;
             }
             catch (InvalidOperationException)

@@ -154,7 +154,7 @@ namespace A {
         /// </summary>
         private void MY(object sender, EventArgs e) {
             this.tm = true;
-            ZR.ShowSplashThreaded(this);
+            SplashScreen.ShowSplashThreaded(this);
             this.YY(Application.ProductName);
             if (AppPreferences.Instance.AppSize.Width > 0 && AppPreferences.Instance.AppSize.Height > 0) {
                 this.MinimumSize = AppPreferences.Instance.AppMinSize;
@@ -634,7 +634,7 @@ namespace A {
         /// while the splash's thread still holds it open can leave this window disabled.
         /// </summary>
         public void MY(object sender) {
-            if (this.InvokeRequired || sender is ZR) {
+            if (this.InvokeRequired || sender is SplashScreen) {
                 BringToFrontCallback callback = new BringToFrontCallback(this.MY);
                 IAsyncResult result = this.BeginInvoke(callback, new object[] { this });
                 return;
@@ -1506,15 +1506,15 @@ namespace A {
                 return;
             }
 
-            ZR.UpdateSplash(this, text);
+            SplashScreen.UpdateSplash(this, text);
         }
 
         public void SY(string text) {
-            ZR.UpdateSplash(this, text);
+            SplashScreen.UpdateSplash(this, text);
         }
 
         public void AY() {
-            ZR.CloseSplash(this);
+            SplashScreen.CloseSplash(this);
         }
 
         private void FY() {

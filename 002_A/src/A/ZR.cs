@@ -8,7 +8,7 @@ namespace A
     /// <summary>
     /// Summary description for ZR.
     /// </summary>
-    public class ZR : Form 
+    public class SplashScreen : Form 
     {
         string name;
         string version;
@@ -25,7 +25,7 @@ namespace A
         System.Timers.Timer timer;
         System.Timers.Timer closedTimer;
         System.ComponentModel.Container components;
-        static ZR instance = null;
+        static SplashScreen instance = null;
         static System.Threading.Thread apartment = null;
         static object arg = null;
         static readonly object loq = new object();
@@ -34,7 +34,7 @@ namespace A
         /// Shows the product's name, version and company over the splash picture; the updates,
         /// the stop and the closed events of the static calls reach this form's own handlers.
         /// </summary>
-        public ZR()
+        public SplashScreen()
         {
             InitializeComponent();
             name = Application.ProductName;
@@ -60,7 +60,7 @@ namespace A
             // ShowSplash.
             if (instance == null) 
             {
-                ZR.arg = arg;
+                SplashScreen.arg = arg;
                 apartment = new System.Threading.Thread(new System.Threading.ThreadStart(ShowSplash));
                 // Making it a background thread means the splash cannot keep the process alive.
                 apartment.IsBackground = true;
@@ -110,7 +110,7 @@ namespace A
         {
             lock (loq) 
             {
-                instance = new ZR();
+                instance = new SplashScreen();
                 // A CloseSplash that came before this point found no instance to stop and cleared
                 // apartment; the splash then fades away as if it had been stopped.
                 if (apartment != System.Threading.Thread.CurrentThread) 
@@ -128,7 +128,7 @@ namespace A
 
         private void InitializeComponent() 
         {
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ZR));
+            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(SplashScreen));
             this.timer = new System.Timers.Timer();
             this.closedTimer = new System.Timers.Timer();
             ((System.ComponentModel.ISupportInitialize)(this.timer)).BeginInit();
