@@ -860,7 +860,7 @@ namespace A
 								}
 							}
 
-							ZU extra = new ZU() ;
+							ProductDownloadInfo extra = new ProductDownloadInfo() ;
 							extra.ProductID = ID ;
 							extra.DLURL = dm ;
 
@@ -961,7 +961,7 @@ namespace A
 				dialog.Item = item;
 				if (dialog.ShowDialog(this) == DialogResult.OK)
 				{
-					ZU xtra = item.Tag as ZU;
+					ProductDownloadInfo xtra = item.Tag as ProductDownloadInfo;
 					VoicePackDownloadTask dwn = new VoicePackDownloadTask() ;
 					dwn.ProductID = xtra.ProductID ;
 					dwn.DLLURL = xtra.DLURL ;
@@ -1003,7 +1003,7 @@ namespace A
 		{
 			selectedItem = item ;
 			// Only pack items carry a ZU tag. Right-clicks on other items show no menu.
-			if (item.Tag is ZU)
+			if (item.Tag is ProductDownloadInfo)
 			{
 				// Indices 1 and 2 are the separator and the delete item in the menu's order. Both
 				// are hidden for packs that are not installed, which leaves only select.
@@ -1023,14 +1023,14 @@ namespace A
 
 		private void deleteMenuItem_Click(object sender, System.EventArgs e)
 		{
-			if (selectedItem.Tag is ZU)
+			if (selectedItem.Tag is ProductDownloadInfo)
 			{
 				string pn = string.Format(MorphVOXPro.MyResources.DELETE_PLUGIN, selectedItem.DisplayName) ;
 				if (DialogResult.Yes == MessageBoxForm.UN(this, 
 					pn, MorphVOXPro.MyResources.DELETE_PLUGIN_TITLE, 
 					MessageBoxButtons.YesNo))
 				{
-					ZU extra = selectedItem.Tag as ZU;
+					ProductDownloadInfo extra = selectedItem.Tag as ProductDownloadInfo;
 
 					// After removal, the installed entries are reloaded and the list is rebuilt,
 					// so the pack shows as disabled again.

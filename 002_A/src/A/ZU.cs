@@ -5,13 +5,13 @@ namespace A
     /// <summary>
     /// Holds a product's download URL and target file name.
     /// </summary>
-    public class ZU
+    public class ProductDownloadInfo
     {
         private int productId;
         private string downloadUrl;
         private string fileName;
 
-        public ZU()
+        public ProductDownloadInfo()
         {
         }
 
