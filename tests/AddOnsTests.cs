@@ -179,11 +179,11 @@ namespace VoiceChanger.Tests
             Environment.SetEnvironmentVariable("MAPI_OUTBOX", outbox);
             try
             {
-                using (var dialog = new ZW(new InvalidOperationException("the sound card went away")))
+                using (var dialog = new ExceptionDialog(new InvalidOperationException("the sound card went away")))
                 {
                     dialog.Show();
                     Assert.Contains("the sound card went away", MainWindow.Field<RichTextBox>(dialog, "richTextBox1").Text);
-                    typeof(ZW).GetMethod("supportLink_LinkClicked", BindingFlags.Instance | BindingFlags.NonPublic)
+                    typeof(ExceptionDialog).GetMethod("supportLink_LinkClicked", BindingFlags.Instance | BindingFlags.NonPublic)
                         .Invoke(dialog, new object[] { null, null });
                 }
             }

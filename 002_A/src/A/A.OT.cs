@@ -154,7 +154,7 @@ namespace A
             }
             catch (Exception mhException)
             {
-                DialogResult mhDialogResultMHUT = new ZW(
+                DialogResult mhDialogResultMHUT = new ExceptionDialog(
                     new Exception(
                     SJ.MY(33444) +
                     strVoiceMorphSetting +

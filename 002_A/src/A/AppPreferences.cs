@@ -1854,7 +1854,7 @@ namespace A
 			}
 			catch (Exception ex)
 			{
-				new ZW(new Exception(string.Concat(string.Format(MorphVOXPro.MyResources.SAVE_PREF_PROBLEM, PrefsFilePath), MorphVOXPro.MyResources.SAVE_PREF_LOCKED), ex)) { HideCloseButton = true }.ShowDialog();
+				new ExceptionDialog(new Exception(string.Concat(string.Format(MorphVOXPro.MyResources.SAVE_PREF_PROBLEM, PrefsFilePath), MorphVOXPro.MyResources.SAVE_PREF_LOCKED), ex)) { HideCloseButton = true }.ShowDialog();
 			}
 		}
 

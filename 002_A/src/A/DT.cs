@@ -135,7 +135,7 @@ namespace A
             {
                 // A save failure is shown to the user with the file name and the original error
                 // attached, and is not rethrown.
-                DialogResult ret = new ZW(new System.Exception(SJ.MY(32708) + fileName + SJ.MY(32769), ex)) { HideCloseButton = true }.ShowDialog();
+                DialogResult ret = new ExceptionDialog(new System.Exception(SJ.MY(32708) + fileName + SJ.MY(32769), ex)) { HideCloseButton = true }.ShowDialog();
             }
         }
 

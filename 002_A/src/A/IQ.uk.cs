@@ -942,7 +942,7 @@ namespace A
 				Exception e2 = new Exception (
 					SJ.MY(47043) + fileName + "\".", e);
 
-				ZW errorForm = new ZW(e2);
+				ExceptionDialog errorForm = new ExceptionDialog(e2);
 
 				errorForm.HideCloseButton = true;
 

@@ -16,7 +16,7 @@ namespace A
 	/// <summary>
 	/// Summary description for Exception.
 	/// </summary>
-	public class ZW : System.Windows.Forms.Form
+	public class ExceptionDialog : System.Windows.Forms.Form
 	{
     private System.Exception exceptionItem;
 		private System.Windows.Forms.Button button2;
@@ -34,7 +34,7 @@ namespace A
     /// <summary>
     /// Error dialog; the exception is kept for display on load and for the support report.
     /// </summary>
-    public ZW(System.Exception eX)
+    public ExceptionDialog(System.Exception eX)
 		{
 			//
 			// Required for Windows Form Designer support
@@ -76,7 +76,7 @@ namespace A
 		/// </summary>
 		private void InitializeComponent()
 		{
-      System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ZW));
+      System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ExceptionDialog));
 			this.button2 = new System.Windows.Forms.Button();
 			this.richTextBox1 = new System.Windows.Forms.RichTextBox();
 			this.groupBox1 = new System.Windows.Forms.GroupBox();

@@ -127,7 +127,7 @@ namespace ZalriDor.VoiceMorph.Folders
             catch (Exception exception)
             {
                 Exception exception2 = new Exception(string.Concat(string.Format(global::MorphVOXPro.MyResources.SAVE_PREF_PROBLEM, text), global::MorphVOXPro.MyResources.SAVE_PREF_LOCKED), exception);
-                new ZW(exception2)
+                new ExceptionDialog(exception2)
                 {
                     HideCloseButton = true
                 }.ShowDialog();
