@@ -212,7 +212,7 @@ namespace A
             SoundEffect sound = item.Tag as SoundEffect;
             if (sound != null)
             {
-                ZZ properties = new ZZ(this);
+                SoundEffectDetailsDialog properties = new SoundEffectDetailsDialog(this);
                 properties.SFXItem = sound;
                 properties.ItemImage = item.BoardImage;
                 properties.StartPosition = FormStartPosition.CenterParent;
@@ -729,7 +729,7 @@ namespace A
         }
         private void OnPropertiesMenuClick(object sender, EventArgs e)
         {
-            ZZ properties = new ZZ(this);
+            SoundEffectDetailsDialog properties = new SoundEffectDetailsDialog(this);
             properties.SFXItem = contextItem.Tag as SoundEffect;
             properties.ItemImage = contextItem.BoardImage;
             properties.StartPosition = FormStartPosition.CenterParent;

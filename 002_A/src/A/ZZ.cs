@@ -12,7 +12,7 @@ using System.Drawing;
 namespace A
 
 {
-    public class ZZ : Form
+    public class SoundEffectDetailsDialog : Form
 
     {
 
@@ -42,7 +42,7 @@ namespace A
 
         }
 
-        public ZZ(SoundEffectsPage library)
+        public SoundEffectDetailsDialog(SoundEffectsPage library)
 
         {
 
@@ -316,7 +316,7 @@ namespace A
 
             System.ComponentModel.ComponentResourceManager resources =
 
-                new System.ComponentModel.ComponentResourceManager(typeof(ZZ));
+                new System.ComponentModel.ComponentResourceManager(typeof(SoundEffectDetailsDialog));
 
             this.titleLabel = new System.Windows.Forms.Label();
 
