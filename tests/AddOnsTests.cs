@@ -133,7 +133,7 @@ namespace VoiceChanger.Tests
                 MainWindow.Field<CheckedListBox>(dialog, "_alarmList").SetItemChecked(0, true);
                 MainWindow.Field<Button>(dialog, "_ok").PerformClick();
             }
-            // As the main window does after OK (MC.UP).
+            // As the main window does after OK (MainForm.UP).
             AlarmScheduler.Instance.Alarms = alarms;
             Assert.True(((AlarmInfo)alarms[0]).Active);
 

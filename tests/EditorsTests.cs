@@ -11,8 +11,8 @@ using Xunit;
 namespace VoiceChanger.Tests
 {
     /// <summary>
-    /// The tools that make or change files and settings: the file-morph wizard EX, the add-on voice splicer MO, the
-    /// background manager SM and the spectral envelope editor AmplitudeRangeForm.
+    /// The tools that make or change files and settings: the file-morph wizard FileMorphForm, the add-on voice splicer MO, the
+    /// background manager BackgroundManagerDialog and the spectral envelope editor AmplitudeRangeForm.
     /// </summary>
     [Collection("Start")]
     public class EditorsTests : ShippedVoices

@@ -10,7 +10,7 @@ using ZalriDor.VoiceMorph;
 namespace VoiceChanger.Tests
 {
     /// <summary>
-    /// Learning profiles: learning a voice against each voice's target sample (ZC, VT, LearningWorker and the
+    /// Learning profiles: learning a voice against each voice's target sample (LearningDialog, LearningControl, LearningWorker and the
     /// engine's learning), the profile store (LearningSettings) and its archive.
     /// </summary>
     [Collection("Learning")]
@@ -268,7 +268,7 @@ namespace VoiceChanger.Tests
     }
 
     /// <summary>
-    /// The voice-match page (MI) and the calibration that the audio page (KI) opens (JI).
+    /// The voice-match page (VoiceMatchPage) and the calibration that the audio page (SoundSettingsPage) opens (CalibrationDialog).
     /// </summary>
     [Collection("Learning")]
     public class VoiceMatchTests : IDisposable

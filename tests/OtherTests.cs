@@ -88,7 +88,7 @@ namespace VoiceChanger.Tests
             }
         }
 
-        // The sound-effect page (LI, as MC creates it): it lists the sounds of the installed packs, and its
+        // The sound-effect page (SoundEffectsPage, as MC creates it): it lists the sounds of the installed packs, and its
         // search box keeps only the sounds whose name holds the text.
         [Fact]
         public void SoundPageListsTheInstalledSoundsAndItsSearchFilters()
@@ -132,7 +132,7 @@ namespace VoiceChanger.Tests
             }
         }
 
-        // The record-and-morph wizard (AX, opened by MC): the microphone is recorded, run through the current
+        // The record-and-morph wizard (RecordAndMorphForm, opened by MC): the microphone is recorded, run through the current
         // voice and written to the chosen file.
         [Fact]
         public void RecordAndMorphWizardWritesTheMorphedRecording()
@@ -189,7 +189,7 @@ namespace VoiceChanger.Tests
             }
         }
 
-        // Backup (BQ) and restore (DQ), the two entries of MC's menu: a file the backup held is back after a
+        // Backup (BackupDialog) and restore (RestoreDialog), the two entries of MC's menu: a file the backup held is back after a
         // restore.
         [Fact]
         public void ARestoreBringsBackTheFavouritesTheBackupHeld()

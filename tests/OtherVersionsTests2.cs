@@ -10,7 +10,7 @@ using ZalriDor.VoiceMorph;
 namespace VoiceChanger.Tests
 {
     /// <summary>
-    /// Other versions' dialogs that the voice page RI opens: the voice's details window
+    /// Other versions' dialogs that the voice page VoiceListPage opens: the voice's details window
     /// (PresetDownloadDialog) and the pack download offer (PackDownloadDialog).
     /// </summary>
     [Collection("Voices")]
@@ -28,7 +28,7 @@ namespace VoiceChanger.Tests
             return PresetContainer.Instance.GetPreset(voice.PresetID);
         }
 
-        // RI's details window: a voice of a pack that is not bought offers the purchase, and the purchase
+        // VoiceListPage's details window: a voice of a pack that is not bought offers the purchase, and the purchase
         // goes to the licence client.
         [Fact]
         public void DetailsOfAnUnboughtPackOfferAPurchaseThatIsRefused()
@@ -70,7 +70,7 @@ namespace VoiceChanger.Tests
             }
         }
 
-        // RI's download offer: OK means download; the buy button shows only for a pack that must be
+        // VoiceListPage's download offer: OK means download; the buy button shows only for a pack that must be
         // bought and is not.
         [Fact]
         public void DownloadOfferShowsTheBuyButtonOnlyForAnUnboughtPack()

@@ -17,7 +17,7 @@ namespace VoiceChanger.Tests
 {
     /// <summary>
     /// Switching the voice without the voice list: remote control (VoiceRemoting over the TCP channel that MC opens),
-    /// a hot key set on the hot-key page NI, and the quick voice keys set in QT.
+    /// a hot key set on the hot-key page HotKeyPage, and the quick voice keys set in QuickVoiceKeysDialog.
     /// </summary>
     [Collection("Start")]
     public class VoiceKeysAndRemoteTests : ShippedVoices

@@ -13,8 +13,8 @@ using ZalriDor.VoiceMorph.PostFX;
 namespace VoiceChanger.Tests
 {
     /// <summary>
-    /// Voices: the preset store and list (PresetContainer, RI's tree), the voice page (CI), the effects and their
-    /// editors (QB, SI's board), the equalizer presets (DW, VW).
+    /// Voices: the preset store and list (PresetContainer, VoiceListPage's tree), the voice page (TweakVoicePage), the effects and their
+    /// editors (PostEffectsManager, EffectsPage's board), the equalizer presets (EqualizerPresetStore, DeleteEqualizerDialog).
     /// </summary>
     [Collection("Voices")]
     public class VoicesTests : IDisposable

@@ -460,7 +460,7 @@ namespace A
             this._mhUTLabelInfo.FlatStyle = System.Windows.Forms.FlatStyle.System;
             this._mhUTLabelInfo.Name = SJ.MY(193);
             // 
-            // UT
+            // QuickFXKeysDialog
             // 
             this.AcceptButton = this._mhUTButtonOk;
             resources.ApplyResources(this, SJ.MY(353));

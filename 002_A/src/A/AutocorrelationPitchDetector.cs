@@ -75,7 +75,7 @@ namespace A
 
         /// <summary>
         /// Correlates the first maxLag samples with the buffer shifted by each lag from 0 to maxLag
-        /// - 1, keeping the sums in lag order so each XI index equals its lag.
+        /// - 1, keeping the sums in lag order so each CorrelationResult index equals its lag.
         /// </summary>
         void Analyze(int offset)
         {

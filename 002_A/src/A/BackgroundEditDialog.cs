@@ -193,7 +193,7 @@ namespace A
 			this.pictureBox.Name = "olkPictureBox1";
 			this.pictureBox.TabStop = false;
 			// 
-			// UJ
+			// BackgroundEditDialog
 			// 
 			this.AcceptButton = this.okButton;
 			resources.ApplyResources(this, "$this");

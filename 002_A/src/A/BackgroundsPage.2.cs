@@ -1019,7 +1019,7 @@ namespace A
 
                     if (node == null | parentFolderDeleted == true)
                     {
-                        // get the corresponding folder to this HV. should be named folder as returned below
+                        // get the corresponding folder to this TileNode. should be named folder as returned below
                         Folder findFolder = bgsFolders.GetFolder(node.Name);
 
                         BackgroundCategory tag = node.Tag as BackgroundCategory;

@@ -3,7 +3,7 @@ using System.Windows.Forms;
 
 namespace A
 {
-	// The designer half of the backgrounds page YI, which is not in the repository: it builds the controls that
+	// The designer half of the backgrounds page BackgroundsPage, which is not in the repository: it builds the controls that
 	// the page's code names, in a plain layout, and joins them to the page's handlers.
 	public partial class BackgroundsPage
 	{

@@ -1,8 +1,8 @@
 namespace A
 {
     /// <summary>
-    /// Element names of a backup archive's index: written by the backup dialog BQ, read by the
-    /// restore dialog DQ.
+    /// Element names of a backup archive's index: written by the backup dialog BackupDialog, read by the
+    /// restore dialog RestoreDialog.
     /// </summary>
     public static class BackupXmlNames
     {

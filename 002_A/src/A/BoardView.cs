@@ -90,7 +90,7 @@ namespace A
         private Pen _outlinePen;
         /// <summary>
         /// While locked, rows narrow by 40 pixels for the move buttons, the background becomes
-        /// _listLockColor, hovering sets no body (AZ.MN) highlight, and a click in the mute zone
+        /// _listLockColor, hovering sets no body (NodeHighlightType.MN) highlight, and a click in the mute zone
         /// raises NodeClicked instead of CreateDuo or RemoveDuo.
         /// </summary>
         private bool _listLocked;
@@ -859,7 +859,7 @@ namespace A
                 if (!buttonHit && e.X < (findNode.ItemRectangle.Left + 20))
                 {
                     // The front block is the top-left 20 by 20 pixels of a node with no children.
-                    // It is marked AZ.CN even when ShowCursorOverFrontBlock is off,
+                    // It is marked NodeHighlightType.CN even when ShowCursorOverFrontBlock is off,
                     // since that flag controls only the hand cursor.
                     if (e.Y < findNode.ItemRectangle.Top + 20)
                     {
@@ -1125,7 +1125,7 @@ namespace A
 
                 _nodeSelected = findNode;
 
-                // AZ.NN marks the mute zone found by Control_MouseMove. When
+                // NodeHighlightType.NN marks the mute zone found by Control_MouseMove. When
                 // locked, it raises NodeClicked and reports the click handled, so Control_Click
                 // goes no further; when unlocked, it raises CreateDuo for Loaded nodes and
                 // RemoveDuo otherwise, passing the node's Tag.

@@ -565,7 +565,7 @@ namespace A {
     }
 
     private void ShowActiveTab() {
-      // Only BK.Options shows a page; any other value leaves every page disabled.
+      // Only SettingsTab.Options shows a page; any other value leaves every page disabled.
       this.DisableAll();
       SettingsTab activeTab = this.activeTab;
       switch(activeTab) {

@@ -168,7 +168,7 @@ namespace A
 		private void delayTrackBar_Scroll(object sender, EventArgs e)
 		{
 			// The slider runs 3 to 15, so the delay runs from 0.3 to 1.5 in steps of 0.1; the
-			// default 9 gives 0.9. This uses a different scale from the delay in ZB.
+			// default 9 gives 0.9. This uses a different scale from the delay in FlangeEffectForm.
 			this.postEffect.DelayTime = this.delayTrackBar.Value / 10F;
 			PostEffectsManager.Instance.MY(this.postEffect);
 		}
@@ -188,7 +188,7 @@ namespace A
 		}
 		private void activeCheckBox_CheckedChanged(object sender, EventArgs e)
 		{
-			// The engine's state after the call to QB.MY.MY is read back from NC.MY.MY instead of
+			// The engine's state after the call to PostEffectsManager.MY.MY is read back from NC.MY.MY instead of
 			// trusting the checkbox.
 			PostEffectsManager.Instance.MY(this.postEffect.EffectsType);
 			PostEffect me = AppPreferences.Instance.GetPostEffect(this.postEffect.EffectsType);

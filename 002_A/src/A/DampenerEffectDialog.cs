@@ -234,7 +234,7 @@ namespace A
 			this.chkActive.UseVisualStyleBackColor = true;
 			this.chkActive.CheckedChanged += new System.EventHandler(this.chkActive_CheckedChanged);
 			// 
-			// RB
+			// DampenerEffectDialog
 			// 
 			resources.ApplyResources(this, "$this");
 			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;

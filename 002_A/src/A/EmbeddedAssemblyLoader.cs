@@ -5,7 +5,7 @@ using System.Reflection;
 
 namespace A {
 
-// KJ
+// EmbeddedAssemblyLoader
 internal class EmbeddedAssemblyLoader 
 {
 		#region Constructors

@@ -8,7 +8,7 @@ namespace A
 {
 	/// <summary>
 	/// Settings dialog for the delay/distortion effect. Each slider change writes into postEffect
-	/// and passes the whole object to QB.MY.MY.
+	/// and passes the whole object to PostEffectsManager.MY.MY.
 	/// </summary>
 	public class FlangeEffectForm : Form
 	{
@@ -316,7 +316,7 @@ namespace A
 			e.Handled = true;
 		}
 		/// <summary>
-		/// The checkbox state is not read here. QB.MY.MY is passed the effect type, then the value
+		/// The checkbox state is not read here. PostEffectsManager.MY.MY is passed the effect type, then the value
 		/// of On comes back from NC.MY.MY and drives both the local copy and the display.
 		/// </summary>
 		private void activeCheckBox_CheckedChanged(object sender, EventArgs e)

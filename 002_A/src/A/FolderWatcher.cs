@@ -211,7 +211,7 @@ namespace A
 			this.oldName = "";
 			this.eventType = WatcherEventType.Created;
 			// The fields are shared by all events and may be overwritten by the next one, so
-			// listeners should read the UW argument rather than the properties.
+			// listeners should read the FolderChangeEventArgs argument rather than the properties.
 			this.OnUpdateRequested(new FolderChangeEventArgs(this.name, this.fullPath, this.oldName, this.oldFullPath, this.eventType));
 		}
 

@@ -138,7 +138,7 @@ namespace A
             this.deleteMenuItem.Click += new System.EventHandler(this.OnDeleteMenuClick);
             this.itemMenu.Items.AddRange(new ToolStripItem[] { this.propertiesMenuItem, this.menuSeparator, this.deleteMenuItem });
             //
-            // LI
+            // SoundEffectsPage
             //
             this.BackColor = Color.FromArgb(30, 30, 30);
             this.Controls.AddRange(new Control[] { this.headerIcon, this.titleLabel, this.volumeLabel, this.volumeControl, this.searchIcon, this.searchLabel, this.searchTextBox, buttonPanel, this.folderPanel, this.boardView });

@@ -17,7 +17,7 @@ namespace A
         #region Initialization
 
         /// <summary>
-        /// focusReleaseHandler is static, so each new LI replaces the shared delegate with one
+        /// focusReleaseHandler is static, so each new SoundEffectsPage replaces the shared delegate with one
         /// bound to the newest instance.
         /// </summary>
         public SoundEffectsPage(MainForm configuration, JY player)
@@ -101,7 +101,7 @@ namespace A
             if (sound != null)
             {
                 // Clicking the item that is already active stops it instead of restarting it.
-                // activeItemId is static, so this state is shared by every LB instance.
+                // activeItemId is static, so this state is shared by every LevelItem instance.
                 if (activeItemId != sound.Id)
                 {
                     lastItem = sound;

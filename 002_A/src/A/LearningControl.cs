@@ -170,7 +170,7 @@ namespace A
             this._pictureVoice.Name = SJ.MY(32556);
             this._pictureVoice.TabStop = false;
             // 
-            // VT
+            // LearningControl
             // 
             resources.ApplyResources(this, SJ.MY(353));
             this.Controls.Add(this._groupProgress);

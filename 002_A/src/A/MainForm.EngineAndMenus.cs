@@ -369,7 +369,7 @@ namespace A
         {
             if (PluginManager.Instance.Plugins.Count == 0)
             {
-                // QU reads its item when it loads; with no add-on installed there is none to name.
+                // VoicePackDownloadDialog reads its item when it loads; with no add-on installed there is none to name.
                 VoicePackDownloadDialog dialog = new VoicePackDownloadDialog() { Item = new TileNode() };
                 DialogResult result = dialog.ShowDialog(this);
             }
@@ -946,7 +946,7 @@ namespace A
         }
 
         /// <summary>
-        /// Restore of a backup (DQ), then a full reload. The three monitors are paused, JU is
+        /// Restore of a backup (RestoreDialog), then a full reload. The three monitors are paused, JU is
         /// switched off, and all are resumed in reverse order whether or not the restore succeeded.
         /// </summary>
         private void SP(object sender, EventArgs e)

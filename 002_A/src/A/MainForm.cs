@@ -531,7 +531,7 @@ namespace A {
         }
 
         /// <summary>
-        /// Makes a new voice with the new-voice wizard TU, from the voice-match page's settings or,
+        /// Makes a new voice with the new-voice wizard NewVoiceWizard, from the voice-match page's settings or,
         /// without them, from the current tweaks. The engine is stopped while the wizard records
         /// and started again afterwards. The voices page then shows the new voice, its group open.
         /// Returns the new voice's id, or Guid.Empty when cancelled.
@@ -571,7 +571,7 @@ namespace A {
         }
 
         /// <summary>
-        /// Learns the voices of the current profile again (the learning dialog ZC over every loaded
+        /// Learns the voices of the current profile again (the learning dialog LearningDialog over every loaded
         /// voice). newProfile starts the profile afresh; defaultsOnly offers only the voices that
         /// still have their default, untuned learning; keepTuned leaves the user's tuned voices out.
         /// The engine is stopped while the dialog runs and the current voice is applied again
@@ -649,7 +649,7 @@ namespace A {
         }
 
         /// <summary>
-        /// Quick sound-effect keys (dialog UT). The hot keys are let go while it runs; on OK the
+        /// Quick sound-effect keys (dialog QuickFXKeysDialog). The hot keys are let go while it runs; on OK the
         /// list is stored and kept in th. The hot keys are registered again either way.
         /// </summary>
         public void EY() {
@@ -669,7 +669,7 @@ namespace A {
         }
 
         /// <summary>
-        /// Quick voice keys (dialog QT), kept in ti on OK, in the same way as EY.
+        /// Quick voice keys (dialog QuickVoiceKeysDialog), kept in ti on OK, in the same way as EY.
         /// </summary>
         public void HY() {
             this.tk.WY();

@@ -169,7 +169,7 @@ namespace A
             this.playTimer.Elapsed += new System.Timers.ElapsedEventHandler(this.PlayTimerElapsed);
             this.imageFileDialog.Filter = "Images|*.bmp;*.jpg;*.jpeg;*.png;*.gif";
             //
-            // TU
+            // NewVoiceWizard
             //
             this.ClientSize = new Size(480, 340);
             this.Controls.Add(this.wizard);

@@ -188,7 +188,7 @@ namespace A
 			this.chkActive.UseVisualStyleBackColor = true;
 			this.chkActive.CheckedChanged += new System.EventHandler(this.chkActive_CheckedChanged);
 			// 
-			// WB
+			// BackgroundPackDownloadTask
 			// 
 			resources.ApplyResources(this, "$this");
 			this.Controls.Add(this.chkActive);

@@ -257,7 +257,7 @@ namespace A
             resources.ApplyResources(this.openFileDialog1, "openFileDialog1");
             this.openFileDialog1.FilterIndex = 0;
             // 
-            // QC
+            // ProfileImportDialog
             // 
             this.AcceptButton = this.buttonOK;
             resources.ApplyResources(this, "$this");

@@ -326,7 +326,7 @@ namespace A
             this.m_labelHotkeyInfo.FlatStyle = System.Windows.Forms.FlatStyle.System;
             this.m_labelHotkeyInfo.Name = SJ.MY(193);
             // 
-            // QT
+            // QuickVoiceKeysDialog
             // 
             this.AcceptButton = this.m_btnOK;
             resources.ApplyResources(this, SJ.MY(353));

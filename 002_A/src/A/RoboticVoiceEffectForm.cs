@@ -307,7 +307,7 @@ namespace A {
 			this.EffectOpt.UseVisualStyleBackColor = true;
 			this.EffectOpt.CheckedChanged += new System.EventHandler(this.CheckOpt_Checked);
 			// 
-			// YV
+			// RoboticVoiceEffectForm
 			// 
 			resources.ApplyResources(this, "$this");
 			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;

@@ -4,7 +4,7 @@ using System.Drawing.Drawing2D;
 namespace A
 {
 	/// <summary>
-	/// Summary description for UR.
+	/// Summary description for RoundedPathHelper.
 	/// </summary>
 	public class RoundedPathHelper
 	{

@@ -112,7 +112,7 @@ namespace A
 			// The sound browser remembers its own folder, separate from the icon folder.
 			openFileDialog1.InitialDirectory = AppPreferences.Instance.LastAudioFindFolder;
 			FileFormatHandler xu=new FileFormatHandler();
-			// The file type filter comes from XU.
+			// The file type filter comes from FileFormatHandler.
 			openFileDialog1.Filter=xu.GetOpenFilterList();
 			if (DialogResult.OK == openFileDialog1.ShowDialog(this))
 			{

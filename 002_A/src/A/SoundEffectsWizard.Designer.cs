@@ -3,8 +3,8 @@ using System.Windows.Forms;
 
 namespace A
 {
-	// The designer half of the add-sounds wizard BR, which is not in the repository: it builds the wizard's pages
-	// and the controls that BR's code names, in a plain layout, and joins the page handlers to the page events.
+	// The designer half of the add-sounds wizard SoundEffectsWizard, which is not in the repository: it builds the wizard's pages
+	// and the controls that SoundEffectsWizard's code names, in a plain layout, and joins the page handlers to the page events.
 	// Pages in order: introduction, new or existing pack, existing pack, pack name, sounds, summary, progress.
 	public partial class SoundEffectsWizard
 	{

@@ -9,7 +9,7 @@ using System.ComponentModel;
 namespace A
 {
     /// <summary>
-    /// Summary description for BR.
+    /// Summary description for SoundEffectsWizard.
     /// </summary>
     public partial class SoundEffectsWizard : Form
     {

@@ -6,7 +6,7 @@ using System.Timers;
 namespace A 
 {
     /// <summary>
-    /// Summary description for ZR.
+    /// Summary description for SplashScreen.
     /// </summary>
     public class SplashScreen : Form 
     {
@@ -147,7 +147,7 @@ namespace A
             this.closedTimer.SynchronizingObject = this;
             this.closedTimer.Elapsed += new ElapsedEventHandler(this.closedTimer_Elapsed);
             // 
-            // ZR
+            // SplashScreen
             // 
             resources.ApplyResources(this, SJ.MY(353));
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;

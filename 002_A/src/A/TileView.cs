@@ -656,7 +656,7 @@ namespace A
         /// <summary>
         /// Returns the pair of items around an insertion point under (x, y), for drop placement. An
         /// empty list means no item is nearby. A single product means the point is over a header.
-        /// Otherwise the list holds exactly two entries, left neighbour then right neighbour. An HV
+        /// Otherwise the list holds exactly two entries, left neighbour then right neighbour. A TileNode
         /// with no parent and an empty name stands in for "no neighbour" at a group edge, or when
         /// the adjacent sibling is a product or belongs to another group.
         /// </summary>
@@ -1979,7 +1979,7 @@ namespace A
                     else if (isProduct == false && showItemButton == true && this.downButtonEnabled != null)
                     {
                         // The down-button glyph occupies the 20-pixel strip that OnMouseMove
-                        // treats as the item-button (AZ.NN) hotspot.
+                        // treats as the item-button (NodeHighlightType.NN) hotspot.
                         if (item.HighlightType == NodeHighlightType.NN)
                         {
                             g0.DrawImage(this.downButtonHover,

@@ -254,7 +254,7 @@ namespace A
         private void InitializeComponent()
         {
             // 
-            // JO
+            // ToggleSwitch
             // 
             this.SuspendLayout();
             this.Click += new System.EventHandler(this.OnClickInvalidate);

@@ -152,7 +152,7 @@ namespace A {
             this.activeButton.UseVisualStyleBackColor = true;
             this.activeButton.CheckedChanged += new System.EventHandler(this.activeButton_CheckedChanged);
             // 
-            // VB
+            // TremoloEffectForm
             // 
             resources.ApplyResources(this, SJ.MY(353));
             this.Controls.Add(this.activeButton);

@@ -3,7 +3,7 @@ using System.Windows.Forms;
 
 namespace A
 {
-	// The designer halves of the hot-key page NI and the voice-pack page HI, which are not in the repository:
+	// The designer halves of the hot-key page HotKeyPage and the voice-pack page VoicePacksPage, which are not in the repository:
 	// they build the controls that the pages' code names, in a plain layout.
 	public partial class HotKeyPage
 	{

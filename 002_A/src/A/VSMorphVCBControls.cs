@@ -1002,7 +1002,7 @@ namespace A
 		private void packList_ItemRightClick(object sender, TileNode item, Point location)
 		{
 			selectedItem = item ;
-			// Only pack items carry a ZU tag. Right-clicks on other items show no menu.
+			// Only pack items carry a ProductDownloadInfo tag. Right-clicks on other items show no menu.
 			if (item.Tag is ProductDownloadInfo)
 			{
 				// Indices 1 and 2 are the separator and the delete item in the menu's order. Both

@@ -111,7 +111,7 @@ namespace A
 			this.chkActive.UseVisualStyleBackColor = true;
 			this.chkActive.CheckedChanged += new System.EventHandler(this.chkActive_CheckedChanged);
 			// 
-			// TB
+			// VoiceCancelEffectDialog
 			// 
 			resources.ApplyResources(this, "$this");
 			this.Controls.Add(this.chkActive);

@@ -124,7 +124,7 @@ namespace A
 			this.chkActive.UseVisualStyleBackColor = true;
 			this.chkActive.CheckedChanged += new System.EventHandler(this.chkActive_CheckedChanged);
 			// 
-			// CB
+			// VoiceIsolatorForm
 			// 
 			resources.ApplyResources(this, "$this");
 			this.Controls.Add(this.chkActive);

@@ -158,7 +158,7 @@ namespace A {
 			this.EffectOpt.UseVisualStyleBackColor = true;
 			this.EffectOpt.CheckedChanged += new System.EventHandler(this.CheckOpt_Checked);
 			// 
-			// SV
+			// VoiceReverseEffectDialog
 			// 
 			resources.ApplyResources(this, "$this");
 			this.Controls.Add(this.EffectOpt);

@@ -8,7 +8,7 @@ using System.Timers;
 
 namespace A
 {
-	/// <summary>What moved the scroll bar (MN.ValueChanged): none, thumb, line up/down, page up/down.</summary>
+	/// <summary>What moved the scroll bar (MorphScrollBar.ValueChanged): none, thumb, line up/down, page up/down.</summary>
 	public enum ScrollAction
 	{
 		MY,

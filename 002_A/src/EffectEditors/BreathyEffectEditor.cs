@@ -1,7 +1,7 @@
 /*
  * A dialog that edits a PostEffect in place while the user drags two sliders. Each Scroll handler
  * writes the slider value straight into the caller's effect and passes it to
- * QB.Instance.MY, so the sound changes at once. A clone taken in the constructor is the
+ * PostEffectsManager.Instance.MY, so the sound changes at once. A clone taken in the constructor is the
  * only record of the starting values. When the form closes with DialogResult.Cancel, the Closed
  * handler copies DistortionLevel and Mix back from that clone.
  */

@@ -1,7 +1,7 @@
 /*
  * Edits a caller-owned chorus effect live with two sliders and restores it on Cancel. The delay
  * slider runs from 1 to 25 and maps to DelayTime in hundredths. The balance slider splits a total
- * of 1 between dry and wet levels. Each scroll passes the effect to QB.Instance.MY at once. The
+ * of 1 between dry and wet levels. Each scroll passes the effect to PostEffectsManager.Instance.MY at once. The
  * clone taken in the constructor supplies the delay, dry and wet values that are put back when the
  * dialog closes with Cancel.
  */

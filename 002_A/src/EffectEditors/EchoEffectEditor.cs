@@ -1,7 +1,7 @@
 /*
  * Edits an echo PostEffect in place and lets the user hear each change at once. The constructor
  * keeps a clone of the effect. Every change to the level slider or the delay or duration list
- * writes all three values onto the effect and passes it to QB.Instance.MY. Closing
+ * writes all three values onto the effect and passes it to PostEffectsManager.Instance.MY. Closing
  * with Cancel copies the clone's values back. The loading flag keeps the change handlers silent
  * while Load fills the controls from the effect. F1 or the help button opens an online help page.
  */

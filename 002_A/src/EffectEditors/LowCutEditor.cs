@@ -1,6 +1,6 @@
 /*
  * A dialog for a low-cut PostEffect that works like the other effect editors. The sliders edit the
- * caller's effect object directly and push it to QB.Instance.MY on every Scroll. A clone
+ * caller's effect object directly and push it to PostEffectsManager.Instance.MY on every Scroll. A clone
  * made at construction lets FormClosed restore DistortionLevel and Mix when the result is Cancel.
  * Strength uses hundredths with rounding. If opening the help page fails, an offline message box
  * is shown instead.

@@ -1,6 +1,6 @@
 /*
  * Lets the user tune a PostEffect's DelayTime and DistortionLevel with two sliders, handing the
- * changed effect to QB.Instance.MY on every scroll so the change is heard at once.
+ * changed effect to PostEffectsManager.Instance.MY on every scroll so the change is heard at once.
  * The caller's effect is edited in place. A clone taken in the constructor lets Cancel restore the
  * earlier values on close. The help handler opens a page in the browser and shows an offline
  * message if anything in that path throws.

@@ -1,6 +1,6 @@
 /*
  * Lets the user adjust two settings of a PostEffect with sliders and hands the changed effect to
- * QB.Instance.MY on every scroll, so each change is heard at once. The constructor
+ * PostEffectsManager.Instance.MY on every scroll, so each change is heard at once. The constructor
  * keeps the caller's effect as editedEffect, which the sliders change in place. It keeps a clone
  * as originalEffect and maps the effect's DelayTime and DistortionLevel onto slider positions.
  * When the dialog closes with Cancel, the two values are copied back from the clone, while OK

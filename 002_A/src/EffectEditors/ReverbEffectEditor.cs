@@ -2,9 +2,9 @@
  * Edits a caller-owned reverb effect live and undoes the edits on Cancel. The constructor keeps
  * the caller's effect, takes a clone as a snapshot, and sets the preset list and strength slider
  * from the effect's current values. Every preset change or slider scroll writes into that same
- * effect and passes it to QB.Instance.MY at once. Preset changes also load a matching picture from
+ * effect and passes it to PostEffectsManager.Instance.MY at once. Preset changes also load a matching picture from
  * the entry assembly's embedded resources. When the dialog closes with Cancel, the factor and mix
- * are copied back from the snapshot and passed to QB.Instance.MY, while OK keeps them.
+ * are copied back from the snapshot and passed to PostEffectsManager.Instance.MY, while OK keeps them.
  */
 using A;
 using ZalriDor.Security.Client.Helpers;

@@ -2,7 +2,7 @@
  * Edits one effect's DistortionLevel through a slider from -50 to 50, where each step is 0.01 of
  * level, giving -0.5 to 0.5. The constructor keeps the caller's effect for live edits and a clone
  * as a snapshot. Scroll and Reset write into the live object and pass it to
- * QB.Instance.MY. FormClosed copies the snapshot's level back when the dialog ends
+ * PostEffectsManager.Instance.MY. FormClosed copies the snapshot's level back when the dialog ends
  * with Cancel.
  */
 namespace EffectEditors

@@ -3,7 +3,7 @@
  * DistortionLevel 0.25, 0.5 or 0.75; speed, from a 1 to 9 slider, becomes DelayTime in tenths;
  * intensity, from a second slider, becomes Mix in tenths. The constructor keeps the live effect
  * plus a clone. Each handler writes the live object and passes it to
- * QB.Instance.MY. A Cancel close copies all three fields back from the clone. A
+ * PostEffectsManager.Instance.MY. A Cancel close copies all three fields back from the clone. A
  * flag keeps the list handler from writing while the list is being filled.
  */
 namespace EffectEditors

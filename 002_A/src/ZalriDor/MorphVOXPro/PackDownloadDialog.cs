@@ -10,7 +10,7 @@ using Strings = MorphVOXPro.MyResources;
 namespace ZalriDor.MorphVOXPro
 {
 	/// <summary>
-	/// Long-running download of the voice pack ProductID (run under the progress dialog HL); reports
+	/// Long-running download of the voice pack ProductID (run under the progress dialog ProgressDialog); reports
 	/// through Dlg whether the pack arrived.
 	/// </summary>
 	public class GameCheckInfo : LL
