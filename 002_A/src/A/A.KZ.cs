@@ -328,7 +328,7 @@ namespace A
 									// mul is 200 samples per column.
 									if (itemCount > this.drawRect.Width)
 									{
-										float mul = (float)itemCount / (float)this.drawRect.Width;
+										float mul = itemCount / (float)this.drawRect.Width;
 
 										for (int i = 0; i < this.drawRect.Width; i++)
 										{
@@ -353,7 +353,7 @@ namespace A
 									{
 										// No more samples than pixels: consecutive samples are
 										// joined with lines spaced mul pixels apart.
-										float mul = (float)this.drawRect.Width / (float)itemCount;
+										float mul = this.drawRect.Width / (float)itemCount;
 										float x1 = 0;
 										float y1 = zeroPoint;
 

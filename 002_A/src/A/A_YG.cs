@@ -127,8 +127,8 @@ namespace A
                 {
                     // Region bounds are frame indices, scaled to pixels by the total frame count.
                     // For example, frames 50 to 100 of 500 on a 480-pixel box span x = 48 to 96.
-                    float start = (float)area.MaxAreaStartIndex / (float)area.IndexTotal * (float)width;
-                    float stop = (float)area.MaxAreaStopIndex / (float)area.IndexTotal * (float)width;
+                    float start = area.MaxAreaStartIndex / (float)area.IndexTotal * width;
+                    float stop = area.MaxAreaStopIndex / (float)area.IndexTotal * width;
                     RectangleF rect = new RectangleF(start, 0f, stop - start, this.pbGraph.Height);
                     using (Brush brush = new SolidBrush(Color.FromArgb(100, 80, 80, 200)))
                     {
@@ -300,7 +300,7 @@ namespace A
                 }
                 // Divides by n - 1 (sample variance). For example, values 2, 4 and 6 give a sum of
                 // squared deviations of 8, and 8 / 2 = 4.
-                return this._newS / (double)(this._count - 1);
+                return this._newS / (this._count - 1);
             }
         }
 
@@ -329,7 +329,7 @@ namespace A
                 this._oldS = 0.0;
                 return;
             }
-            this._newMean = this._oldMean + (value - this._oldMean) / (double)this._count;
+            this._newMean = this._oldMean + (value - this._oldMean) / this._count;
             // The product uses the deviation from the old mean times the deviation from the new
             // mean. This keeps the sum of squared deviations exact at each step.
             this._newS = this._oldS + (value - this._oldMean) * (value - this._newMean);
@@ -375,8 +375,8 @@ namespace A
             this._duration = duration;
             // Converts seconds to sample indices. At 44100 Hz, a start of 0.5 s with a duration of
             // 0.25 s gives indices 22050 to 33075, and the stop index is inclusive.
-            this._startIndex = (int)((double)sampleRate * start);
-            this._stopIndex = (int)((double)sampleRate * (start + duration));
+            this._startIndex = (int)(sampleRate * start);
+            this._stopIndex = (int)(sampleRate * (start + duration));
         }
         
         public void Analyze()
@@ -545,7 +545,7 @@ namespace A
         /// <summary>
         /// This is half the bin spacing: 44100 / 2048 / 2, or about 10.77 Hz.
         /// </summary>
-        public static double FrequencyResolution = (double)SampleRate / (double)FftSize / 2.0;
+        public static double FrequencyResolution = SampleRate / (double)FftSize / 2.0;
 
         public event WorkItemHandler AnalysisFinished;
 
@@ -770,7 +770,7 @@ namespace A
                         this._blockEnd = position;
                         // Progress is measured in bytes read against the file length, capped at
                         // 100.
-                        float progress = (float)position / (float)fileLength;
+                        float progress = position / (float)fileLength;
                         int percent = (int)Math.Min(100f, progress * 100f);
                         this.ProgressChanged?.Invoke(this, "Spectral data add  :  " + this.Name, percent);
                         double[] samples = AudioTools.BytesToDoubles(buffer, VoiceSample.Channels);
@@ -884,9 +884,9 @@ namespace A
                     }
                     // An area with no voiced frames would divide by zero here. Every area comes
                     // from at least one voiced frame, so voicedCount is at least 1.
-                    double averageFrequency = frequencySum / (double)voicedCount;
-                    weightedSum += averageFrequency * peakArea.MaxMagnitude * (double)voicedCount;
-                    weightTotal += peakArea.MaxMagnitude * (double)voicedCount;
+                    double averageFrequency = frequencySum / voicedCount;
+                    weightedSum += averageFrequency * peakArea.MaxMagnitude * voicedCount;
+                    weightTotal += peakArea.MaxMagnitude * voicedCount;
                 }
                 // The average pitch of each area is weighted by its magnitude sum times its
                 // voiced-frame count. When no areas exist, this divides 0 by 0.

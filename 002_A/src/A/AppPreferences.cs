@@ -1565,10 +1565,10 @@ namespace A
 		/// </summary>
 		private void SetValue(string key, Color value)
 		{
-			SetValue(string.Concat(key, SJ.MY(19716)), (int)value.A);
-			SetValue(string.Concat(key, SJ.MY(19719)), (int)value.R);
-			SetValue(string.Concat(key, SJ.MY(19722)), (int)value.G);
-			SetValue(string.Concat(key, SJ.MY(19725)), (int)value.B);
+			SetValue(string.Concat(key, SJ.MY(19716)), value.A);
+			SetValue(string.Concat(key, SJ.MY(19719)), value.R);
+			SetValue(string.Concat(key, SJ.MY(19722)), value.G);
+			SetValue(string.Concat(key, SJ.MY(19725)), value.B);
 		}
 
 		private Color GetColor(PrefKey key, Color defaultValue)

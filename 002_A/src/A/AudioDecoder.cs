@@ -116,7 +116,7 @@ namespace A
       {
         outputFile.Write(buffer, 0, length);
         bytesProcessed += length;
-        EventHub.Instance.RaiseSE(this,(int)((double)bytesProcessed / (double)totalBytes * 100.0));
+        EventHub.Instance.RaiseSE(this,(int)(bytesProcessed / (double)totalBytes * 100.0));
         if (null != builder && builder.IsCancelled)
         {
           stopped = true;
@@ -134,7 +134,7 @@ namespace A
       reader = new SoundFileReader();
 
       if (!reader.Open(
-        sourcePath, AppPreferences.Instance.BitDepth, AppPreferences.Instance.Channels, (double)(int)AppPreferences.Instance.SampleRate))
+        sourcePath, AppPreferences.Instance.BitDepth, AppPreferences.Instance.Channels, (int)AppPreferences.Instance.SampleRate))
       {
         throw new Exception(MorphVOXPro.MyResources.UNKNOWN_FILE_FORMAT);
       }
@@ -162,7 +162,7 @@ namespace A
       bufferHandle = GCHandle.Alloc(buffer, GCHandleType.Pinned);
 
       converter = new PcmConverter();
-      if (!converter.Open(bits, channels, (double)rate))
+      if (!converter.Open(bits, channels, rate))
       {
         reader.Close();
         throw new Exception("bzzt - problem initializing audio converter");
@@ -190,7 +190,7 @@ namespace A
             // Blocks until the end-of-stream or limit callback sets the event.
             bool signaled = finishedEvent.WaitOne();
 
-            bool flushed = reader.SetBuffer(IntPtr.Zero, 0, (SoundDataCallback)null);
+            bool flushed = reader.SetBuffer(IntPtr.Zero, 0, null);
             reader.Stop();
             bufferHandle.Free();
           }
@@ -257,7 +257,7 @@ namespace A
       reader = new SoundFileReader();
       if (!reader.Open(
         path,
-        bits, channels, (double)rate))
+        bits, channels, rate))
       {
         throw new Exception(MorphVOXPro.MyResources.UNKNOWN_FILE_FORMAT);
       }
@@ -328,7 +328,7 @@ namespace A
       {
         memoryOutput.Write(buffer, 0, length);
         bytesProcessed += length;
-        EventHub.Instance.RaiseSE(this, (int)((double)bytesProcessed / (double)totalBytes * 100.0));
+        EventHub.Instance.RaiseSE(this, (int)(bytesProcessed / (double)totalBytes * 100.0));
         if (null != builder && builder.IsCancelled)
         {
           stopped = true;

@@ -120,10 +120,10 @@ namespace A
 			{
 				// file.BytesPerSecond is multiplied by seconds to get a byte cap; e.g. 176400 per second times
 				// 10 seconds caps output at 1764000 bytes.
-				this.byteLimit = (long)((double)file.BytesPerSecond * limitSeconds);
+				this.byteLimit = (long)(file.BytesPerSecond * limitSeconds);
 			}
 			this.decoder = new SoundFileReader();
-			if (this.decoder.Open(filePath, 16, this.targetChannels, (double)sampleRate))
+			if (this.decoder.Open(filePath, 16, this.targetChannels, sampleRate))
 			{
 				try
 				{
@@ -173,7 +173,7 @@ namespace A
 							this.finishedEvent = new AutoResetEvent(false);
 							// Expected output size from a duration in milliseconds; used only to
 							// compute percentage progress.
-							this.totalBytes = this.decoder.DurationMs * (long)(rate * channelCount * (16 / 8)) / 1000L;
+							this.totalBytes = this.decoder.DurationMs * (rate * channelCount * (16 / 8)) / 1000L;
 							if (this.decoder.Start())
 							{
 								// Blocks until the callback signals end of data with a zero byte
@@ -264,7 +264,7 @@ namespace A
 			}
 			// Counts input bytes, not bytes written, so the limit and progress refer to decoded
 			// source data.
-			this.bytesWritten += (long)byteCount;
+			this.bytesWritten += byteCount;
 			if (this.totalBytes > 0L)
 			{
 				// Progress is reported only when the whole-number percentage changes.
@@ -530,7 +530,7 @@ namespace A
 				if (File.Exists(path))
 				{
 					FileInfo fileInfo = new FileInfo(path);
-					duration = TimeSpan.FromMilliseconds((double)fileInfo.Length / (double)(converted.BitDepth / 8) / (double)converted.Channels / (double)converted.SampleRate * 1000.0);
+					duration = TimeSpan.FromMilliseconds(fileInfo.Length / (double)(converted.BitDepth / 8) / converted.Channels / converted.SampleRate * 1000.0);
 				}
 			}
 			return duration;

@@ -107,7 +107,7 @@ namespace A
                 bytesProcessed += byteCount;
                 // This is computed in double so the ratio does not truncate to 0 the way integer
                 // division would; e.g. 176400 of 529200 bytes gives 33.
-                EventHub.Instance.RaiseSE(this, (int)(((double)bytesProcessed / (double)totalBytes) * 100));
+                EventHub.Instance.RaiseSE(this, (int)((bytesProcessed / (double)totalBytes) * 100));
                 if (cancelSource != null)
                 {
                     if (cancelSource.IsCancelled)
@@ -160,7 +160,7 @@ namespace A
             // runs. It must stay pinned for as long as a callback can copy from it.
             bufferHandle = GCHandle.Alloc(buffer, GCHandleType.Pinned);
             encoder = new PcmConverter();
-            if (!encoder.Open(bitsPerSample, channels, (double)sampleRate))
+            if (!encoder.Open(bitsPerSample, channels, sampleRate))
             {
                 decoder.Close();
                 throw new Exception(KD.UN(81984));
@@ -330,7 +330,7 @@ namespace A
             {
                 memoryStream.Write(buffer, 0, byteCount);
                 bytesProcessed += byteCount;
-                EventHub.Instance.RaiseSE(this, (int)(((double)bytesProcessed / (double)totalBytes) * 100));
+                EventHub.Instance.RaiseSE(this, (int)((bytesProcessed / (double)totalBytes) * 100));
                 if (cancelSource != null)
                 {
                     if (cancelSource.IsCancelled)
@@ -434,7 +434,7 @@ namespace A
             {
                 outputStream.Write(buffer, 0, byteCount);
                 bytesProcessed += byteCount;
-                EventHub.Instance.RaiseSE(this, (int)(((double)bytesProcessed / (double)totalBytes) * 100));
+                EventHub.Instance.RaiseSE(this, (int)((bytesProcessed / (double)totalBytes) * 100));
                 if (cancelSource != null)
                 {
                     if (cancelSource.IsCancelled)

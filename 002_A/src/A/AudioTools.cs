@@ -318,13 +318,13 @@ namespace A
         bins[band] = (int)(bandFrequencies[band] / binWidth + 0.5f);
       }
 
-      gain = DecibelsToGain((float)bandGains[0]);
+      gain = DecibelsToGain(bandGains[0]);
       for (int index = bins[0]; index >= 0; index--)
       {
         curve[index] = gain;
       }
 
-      gain = DecibelsToGain((float)bandGains[bands - 1]);
+      gain = DecibelsToGain(bandGains[bands - 1]);
       // Stops one short of half, so the final bin below Nyquist stays 0.
       for (int index = bins[bands - 1]; index < half - 1; index++)
       {
@@ -334,8 +334,8 @@ namespace A
 
       for (int band = 0; band < bands - 1; band++)
       {
-        float startGain = DecibelsToGain((float)bandGains[band]);
-        float endGain = DecibelsToGain((float)bandGains[band + 1]);
+        float startGain = DecibelsToGain(bandGains[band]);
+        float endGain = DecibelsToGain(bandGains[band + 1]);
         int startBin = bins[band];
         int endBin = bins[band + 1];
         // Bands landing on the same bin are skipped, which avoids a division by zero; that bin
@@ -412,7 +412,7 @@ namespace A
         short* sample = (short *)bytes;
         for (int index = 0; index < count; index++)
         {
-          result[index] = (double)*sample / SampleScale;
+          result[index] = *sample / SampleScale;
           sample++;
         }
       }
@@ -428,8 +428,8 @@ namespace A
         short* sample = (short *)bytes;
         for (int index = 0; index < count; index++)
         {
-          double left = (double)*sample; sample++;
-          double right = (double)*sample; sample++;
+          double left = *sample; sample++;
+          double right = *sample; sample++;
           // Averages left and right into one mono value scaled to about -1..1.
           result[index] = (left + right) / 2.0 / SampleScale;  // divide by 2;
         }
@@ -449,11 +449,11 @@ namespace A
         short* sample = (short*)bytes;
         for (int index = 0; index < count; index++)
         {
-          double leftValue = (double)*sample; sample++;
+          double leftValue = *sample; sample++;
           left[index] = leftValue / SampleScale;
           if (2 == channels)
           {
-            double rightValue = (double)*sample; sample++;
+            double rightValue = *sample; sample++;
             right[index] = rightValue / SampleScale;
           }
         }
@@ -503,7 +503,7 @@ namespace A
       }
 
       // Empty input divides 0 by 0 and returns NaN.
-      return System.Math.Sqrt(sum / (double)count);
+      return System.Math.Sqrt(sum / count);
     }
     /// <summary>
     /// Passes values up to 0.7 unchanged, compresses 0.7..1 smoothly, and clamps above 1 to 0.85.
@@ -688,7 +688,7 @@ namespace A
       parameters.NoiseReduction = AppPreferences.Instance.BackgroundThresholdVolume;
       parameters.NoiseReductionOn = AppPreferences.Instance.BackgroundCancellation;
       parameters.HumOn = AppPreferences.Instance.Huminator;
-      parameters.HumFrequency = (float)AppPreferences.Instance.HumFreq;
+      parameters.HumFrequency = AppPreferences.Instance.HumFreq;
       parameters.ListenDelay = 0f;
       parameters.TimeDomain = true;
   

@@ -161,11 +161,11 @@ namespace A
             /// The IID values must equal the [Guid] attributes on the matching interfaces below, or
             /// the QueryInterface calls fail.
             /// </summary>
-            private static Guid ClsidClrStrongName = new Guid((UInt32)0xB79B0ACD, (UInt16)0xF5CD, (UInt16)0x409B, 0xB5, 0xA5, 0xA1, 0x62, 0x44, 0x61, 0x0B, 0x92);
-            private static Guid IidClrStrongName = new Guid((UInt32)0x9FD93CCF, (UInt16)0x3280, (UInt16)0x4391, 0xB3, 0xA9, 0x96, 0xE1, 0xCD, 0xE7, 0x7C, 0x8D);
-            private static Guid ClsidClrMetaHost = new Guid((UInt32)0x9280188D, (UInt16)0x0E8E, (UInt16)0x4867, 0xB3, 0x0C, 0x7F, 0xA8, 0x38, 0x84, 0xE8, 0xDE);
-            private static Guid IidClrMetaHost = new Guid((UInt32)0xD332DB9E, (UInt16)0xB9B3, (UInt16)0x4125, 0x82, 0x07, 0xA1, 0x48, 0x84, 0xF5, 0x32, 0x16);
-            private static Guid IidClrRuntimeInfo = new Guid((UInt32)0xBD39D1D2, (UInt16)0xBA2F, (UInt16)0x486A, 0x89, 0xB0, 0xB4, 0xB0, 0xCB, 0x46, 0x68, 0x91);
+            private static Guid ClsidClrStrongName = new Guid(0xB79B0ACD, 0xF5CD, 0x409B, 0xB5, 0xA5, 0xA1, 0x62, 0x44, 0x61, 0x0B, 0x92);
+            private static Guid IidClrStrongName = new Guid(0x9FD93CCF, 0x3280, 0x4391, 0xB3, 0xA9, 0x96, 0xE1, 0xCD, 0xE7, 0x7C, 0x8D);
+            private static Guid ClsidClrMetaHost = new Guid(0x9280188D, 0x0E8E, 0x4867, 0xB3, 0x0C, 0x7F, 0xA8, 0x38, 0x84, 0xE8, 0xDE);
+            private static Guid IidClrMetaHost = new Guid(0xD332DB9E, 0xB9B3, 0x4125, 0x82, 0x07, 0xA1, 0x48, 0x84, 0xF5, 0x32, 0x16);
+            private static Guid IidClrRuntimeInfo = new Guid(0xBD39D1D2, 0xBA2F, 0x486A, 0x89, 0xB0, 0xB4, 0xB0, 0xCB, 0x46, 0x68, 0x91);
             
             internal static void VerifyStrongName(string skipvals)
             {
@@ -270,7 +270,7 @@ namespace A
                                             byte lVerified = 0;
                                             // Passing 1 forces verification. Success needs both
                                             // S_OK and a non-zero verified flag.
-                                            res = strongName.StrongNameSignatureVerificationEx(assemblyLocation, (byte)1, ref lVerified);
+                                            res = strongName.StrongNameSignatureVerificationEx(assemblyLocation, 1, ref lVerified);
                                             return (res == 0) && lVerified != 0;
                                         }
                                     }

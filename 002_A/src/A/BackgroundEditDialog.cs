@@ -99,14 +99,14 @@ namespace A
 			// okButton
 			// 
 			resources.ApplyResources(this.okButton, "olkButton41");
-			this.okButton.BorderColor = System.Drawing.Color.FromArgb(((int)(((byte)(80)))), ((int)(((byte)(80)))), ((int)(((byte)(80)))));
+			this.okButton.BorderColor = System.Drawing.Color.FromArgb(((byte)(80)), ((byte)(80)), ((byte)(80)));
 			this.okButton.BorderRoundSize = 3;
 			this.okButton.BorderThickness = 2;
 			this.okButton.CheckBoxMode = false;
 			this.okButton.Checked = false;
 			this.okButton.DialogResult = System.Windows.Forms.DialogResult.OK;
 			this.okButton.ForeColor = System.Drawing.Color.Silver;
-			this.okButton.HighlightColor = System.Drawing.Color.FromArgb(((int)(((byte)(50)))), ((int)(((byte)(75)))), ((int)(((byte)(100)))));
+			this.okButton.HighlightColor = System.Drawing.Color.FromArgb(((byte)(50)), ((byte)(75)), ((byte)(100)));
 			this.okButton.Name = "olkButton41";
 			this.okButton.PrimaryImage = null;
 			this.okButton.SecondaryImage = null;
@@ -115,14 +115,14 @@ namespace A
 			// cancelButton
 			// 
 			resources.ApplyResources(this.cancelButton, "olkButton3");
-			this.cancelButton.BorderColor = System.Drawing.Color.FromArgb(((int)(((byte)(80)))), ((int)(((byte)(80)))), ((int)(((byte)(80)))));
+			this.cancelButton.BorderColor = System.Drawing.Color.FromArgb(((byte)(80)), ((byte)(80)), ((byte)(80)));
 			this.cancelButton.BorderRoundSize = 3;
 			this.cancelButton.BorderThickness = 2;
 			this.cancelButton.CheckBoxMode = false;
 			this.cancelButton.Checked = false;
 			this.cancelButton.DialogResult = System.Windows.Forms.DialogResult.Cancel;
 			this.cancelButton.ForeColor = System.Drawing.Color.Silver;
-			this.cancelButton.HighlightColor = System.Drawing.Color.FromArgb(((int)(((byte)(50)))), ((int)(((byte)(75)))), ((int)(((byte)(100)))));
+			this.cancelButton.HighlightColor = System.Drawing.Color.FromArgb(((byte)(50)), ((byte)(75)), ((byte)(100)));
 			this.cancelButton.Name = "olkButton3";
 			this.cancelButton.PrimaryImage = null;
 			this.cancelButton.SecondaryImage = null;
@@ -170,13 +170,13 @@ namespace A
 			// browseButton
 			// 
 			resources.ApplyResources(this.browseButton, "olkButton42");
-			this.browseButton.BorderColor = System.Drawing.Color.FromArgb(((int)(((byte)(80)))), ((int)(((byte)(80)))), ((int)(((byte)(80)))));
+			this.browseButton.BorderColor = System.Drawing.Color.FromArgb(((byte)(80)), ((byte)(80)), ((byte)(80)));
 			this.browseButton.BorderRoundSize = 3;
 			this.browseButton.BorderThickness = 2;
 			this.browseButton.CheckBoxMode = false;
 			this.browseButton.Checked = false;
 			this.browseButton.ForeColor = System.Drawing.Color.Silver;
-			this.browseButton.HighlightColor = System.Drawing.Color.FromArgb(((int)(((byte)(50)))), ((int)(((byte)(75)))), ((int)(((byte)(100)))));
+			this.browseButton.HighlightColor = System.Drawing.Color.FromArgb(((byte)(50)), ((byte)(75)), ((byte)(100)));
 			this.browseButton.Name = "olkButton42";
 			this.browseButton.PrimaryImage = null;
 			this.browseButton.SecondaryImage = null;
@@ -280,7 +280,7 @@ namespace A
 			catch
 			{
 				Stream stream = Assembly.GetEntryAssembly().GetManifestResourceStream("MorphVOXPro.Skins.Default.Animations.olkProfileSelect.gif");
-				pictureBox.Image = (Image)new Bitmap(stream);
+				pictureBox.Image = new Bitmap(stream);
 			}
 		}
 	}

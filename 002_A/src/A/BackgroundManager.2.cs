@@ -928,7 +928,7 @@ namespace A
                 {
                     string backgroundFile = Path.Combine(background.Directory, background.SoundFile);
 
-                    SoundCache.Instance.PlaySound(background.ID, backgroundFile, (WPY)null, (double)AppPreferences.Instance.BackgroundSoundVolume);
+                    SoundCache.Instance.PlaySound(background.ID, backgroundFile, null, (double)AppPreferences.Instance.BackgroundSoundVolume);
                 }
             }
         }

@@ -61,7 +61,7 @@ namespace A
         /// Near 1 when the best lag matches far better than the worst one. It is not defined before
         /// eek runs, because maxDistance is still 0.
         /// </summary>
-        public double Confidence { get { return 1 - ((double)this.minDistance / (double)this.maxDistance); } }
+        public double Confidence { get { return 1 - (this.minDistance / (double)this.maxDistance); } }
 
         /// <summary>
         /// Window length in samples that callers should pass to MY.
@@ -210,7 +210,7 @@ namespace A
 
                     for (int word = 0; word != compareWords; word++)
                     {
-                        diff += PopCount((ulong)(*address1++ ^ *address2++));
+                        diff += PopCount(*address1++ ^ *address2++);
 
                     }
 
@@ -224,7 +224,7 @@ namespace A
                         uint shifted = *address2++ >> bitOffset;
                         shifted |= (*address2 << shiftBack);
 
-                        diff += PopCount((ulong)(*address1++ ^ shifted));
+                        diff += PopCount(*address1++ ^ shifted);
 
                     }
 

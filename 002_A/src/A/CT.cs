@@ -55,7 +55,7 @@ namespace A
             _backgroundBrush = CreateBackgroundBrush();
             // The pen is kept and rebuilt only when colour or thickness change, so painting does
             // not allocate one each time.
-            _borderPen = new Pen(_borderColor, (float)_borderThickness);
+            _borderPen = new Pen(_borderColor, _borderThickness);
         }
 
         #endregion
@@ -206,7 +206,7 @@ namespace A
             //
             // Re-create the border pen.
             //
-            _borderPen = new Pen(_borderColor, (float)_borderThickness);
+            _borderPen = new Pen(_borderColor, _borderThickness);
 
             //
             // Redraw the control.

@@ -225,14 +225,14 @@ namespace A {
       // OK_Button
       // 
       resources.ApplyResources(this.okButton, "OK_Button");
-      this.okButton.BorderColor = System.Drawing.Color.FromArgb(((int)(((byte)(80)))), ((int)(((byte)(80)))), ((int)(((byte)(80)))));
+      this.okButton.BorderColor = System.Drawing.Color.FromArgb(((byte)(80)), ((byte)(80)), ((byte)(80)));
       this.okButton.BorderRoundSize = 3;
       this.okButton.BorderThickness = 2;
       this.okButton.CheckBoxMode = false;
       this.okButton.Checked = false;
       this.okButton.DialogResult = System.Windows.Forms.DialogResult.OK;
       this.okButton.ForeColor = System.Drawing.Color.Silver;
-      this.okButton.HighlightColor = System.Drawing.Color.FromArgb(((int)(((byte)(50)))), ((int)(((byte)(75)))), ((int)(((byte)(100)))));
+      this.okButton.HighlightColor = System.Drawing.Color.FromArgb(((byte)(50)), ((byte)(75)), ((byte)(100)));
       this.okButton.Name = "OK_Button";
       this.okButton.PrimaryImage = null;
       this.okButton.SecondaryImage = null;
@@ -241,14 +241,14 @@ namespace A {
       // Cancel_Button
       // 
       resources.ApplyResources(this.cancelButton, "Cancel_Button");
-      this.cancelButton.BorderColor = System.Drawing.Color.FromArgb(((int)(((byte)(80)))), ((int)(((byte)(80)))), ((int)(((byte)(80)))));
+      this.cancelButton.BorderColor = System.Drawing.Color.FromArgb(((byte)(80)), ((byte)(80)), ((byte)(80)));
       this.cancelButton.BorderRoundSize = 3;
       this.cancelButton.BorderThickness = 2;
       this.cancelButton.CheckBoxMode = false;
       this.cancelButton.Checked = false;
       this.cancelButton.DialogResult = System.Windows.Forms.DialogResult.Cancel;
       this.cancelButton.ForeColor = System.Drawing.Color.Silver;
-      this.cancelButton.HighlightColor = System.Drawing.Color.FromArgb(((int)(((byte)(50)))), ((int)(((byte)(75)))), ((int)(((byte)(100)))));
+      this.cancelButton.HighlightColor = System.Drawing.Color.FromArgb(((byte)(50)), ((byte)(75)), ((byte)(100)));
       this.cancelButton.Name = "Cancel_Button";
       this.cancelButton.PrimaryImage = null;
       this.cancelButton.SecondaryImage = null;
@@ -296,13 +296,13 @@ namespace A {
       // Browse_Button
       // 
       resources.ApplyResources(this.browseButton, "Browse_Button");
-      this.browseButton.BorderColor = System.Drawing.Color.FromArgb(((int)(((byte)(80)))), ((int)(((byte)(80)))), ((int)(((byte)(80)))));
+      this.browseButton.BorderColor = System.Drawing.Color.FromArgb(((byte)(80)), ((byte)(80)), ((byte)(80)));
       this.browseButton.BorderRoundSize = 3;
       this.browseButton.BorderThickness = 2;
       this.browseButton.CheckBoxMode = false;
       this.browseButton.Checked = false;
       this.browseButton.ForeColor = System.Drawing.Color.Silver;
-      this.browseButton.HighlightColor = System.Drawing.Color.FromArgb(((int)(((byte)(50)))), ((int)(((byte)(75)))), ((int)(((byte)(100)))));
+      this.browseButton.HighlightColor = System.Drawing.Color.FromArgb(((byte)(50)), ((byte)(75)), ((byte)(100)));
       this.browseButton.Name = "Browse_Button";
       this.browseButton.PrimaryImage = null;
       this.browseButton.SecondaryImage = null;
@@ -521,7 +521,7 @@ namespace A {
       // catalogLinkLabel
       // 
       resources.ApplyResources(this.catalogLinkLabel, "catalogLinkLabel");
-      this.catalogLinkLabel.ActiveLinkColor = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(255)))), ((int)(((byte)(128)))));
+      this.catalogLinkLabel.ActiveLinkColor = System.Drawing.Color.FromArgb(((byte)(255)), ((byte)(255)), ((byte)(128)));
       this.catalogLinkLabel.BackColor = System.Drawing.Color.Transparent;
       this.catalogLinkLabel.DisabledLinkColor = System.Drawing.Color.WhiteSmoke;
       this.catalogLinkLabel.FlatStyle = System.Windows.Forms.FlatStyle.System;

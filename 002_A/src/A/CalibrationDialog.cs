@@ -377,7 +377,7 @@ namespace A
             this.levelMeter.Orientation = MeterOrientation.MY;
             this.levelMeter.Peak = 0f;
             this.levelMeter.Maximum = 32000f;
-            this.levelMeter.BarImage = (System.Drawing.Image)null;
+            this.levelMeter.BarImage = null;
 
             resources.ApplyResources(recordButton, SJ.MY(76392));
             this.recordButton.BackColor = System.Drawing.Color.FromArgb(20, 20, 20);

@@ -204,7 +204,7 @@ namespace A {
         private void speedTrackbar_Scroll(object sender, System.EventArgs e) {
             // The speed bar runs 1 to 101, so DelayTime spans 0.0001 to 0.0101; the default of 51
             // gives 0.0051.
-            pe.DelayTime = ((float)trackbarSpeed.Value) / 10000.0f;
+            pe.DelayTime = trackbarSpeed.Value / 10000.0f;
 
             PostEffectsManager.Instance.MY(pe);
         }
@@ -213,7 +213,7 @@ namespace A {
         private void beatTrackbar_Scroll(object sender, EventArgs e) {
             // The beat bar keeps the TrackBar default range of 0 to 10, so DistortionLevel spans
             // 0.0 to 1.0; the default of 10 gives 1.0.
-            pe.DistortionLevel = ((float)trackbarBeat.Value) / 10.0f;
+            pe.DistortionLevel = trackbarBeat.Value / 10.0f;
 
             // Pushing the edited effect through the manager rebuilds the active chain so the
             // change is heard at once.

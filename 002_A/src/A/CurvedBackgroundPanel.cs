@@ -63,7 +63,7 @@ namespace A
             // used. When that is null too, nothing beyond the base paint is drawn.
             if (this.Parent != null)
             {
-                parentControl = Parent as System.Windows.Forms.Control;
+                parentControl = Parent;
                 Control container = null;
                 Control current = this.Parent;
 

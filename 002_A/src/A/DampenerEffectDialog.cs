@@ -48,7 +48,7 @@ namespace A
 		{
 			// Unlike the flanger dialogs, the slider value is passed unscaled, so the level equals
 			// the tick position; the designer default is 2.
-			this.mEffect.DistortionLevel = (float)this.tbrLevel.Value;
+			this.mEffect.DistortionLevel = this.tbrLevel.Value;
 			PostEffectsManager.Instance.MY(this.mEffect);
 		}
 

@@ -244,7 +244,7 @@ namespace A
 			if (base.Image != null)
 			{
 				int padding = 5;
-				float aspectRatio = (float)base.Image.Width / (float)base.Image.Height;
+				float aspectRatio = Image.Width / (float)base.Image.Height;
 				// Image height is capped to the client height and the width keeps the aspect
 				// ratio. For example, a 32x16 image in the default 26 px button (24 px client)
 				// draws at 32x16, giving imageSpace 37.

@@ -82,8 +82,8 @@ namespace A
             this.height = area.Height;
             // Example: 512 px / 128 columns gives 4 px. 256 bins over 200 px gives 0.78 px, which
             // the cell size below clamps to 1 px.
-            columnWidth = (float) this.width / (float) HeatMapMaxWidth;
-            rowHeight = (float) this.height / (float) spectrumSize;
+            columnWidth = this.width / (float) HeatMapMaxWidth;
+            rowHeight = this.height / (float) spectrumSize;
             SpectrumData[] columns = history.Take(HeatMapMaxWidth).ToArray();
             float x = area.Left;
             double amplitudeRange = maxAmplitude - minAmplitude;

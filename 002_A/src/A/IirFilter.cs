@@ -536,7 +536,7 @@ namespace A
             float peak = -100;
             // 10 / ln 10 turns the natural log of a power ratio into decibels; a ratio of 100
             // gives 20 dB.
-            float scale = ((float)10 / (float)Math.Log(10));
+            float scale = (10 / (float)Math.Log(10));
             double step = Math.PI / (points - 1);
 
             for (int i = 0; i < points; i++)

@@ -162,7 +162,7 @@ namespace A
             infoTextBox.AppendText(Environment.Version.ToString() + newLine);
 
             // Time Running
-            Int64 time = (Int64)unchecked((uint)Environment.TickCount); // note this will roll over every 49.7 days
+            Int64 time = unchecked((uint)Environment.TickCount); // note this will roll over every 49.7 days
             // Whole days of uptime are counted into the hours shown below; 90000000 ms shows
             // 25 hours.
             TimeSpan span = TimeSpan.FromMilliseconds(time);

@@ -131,7 +131,7 @@ namespace A
                 {
                     // This runs the same stop sequence as FN, and also clears the highlight and
                     // the active id.
-                    boardView.Edit_Control_Selected((TileNode)null);
+                    boardView.Edit_Control_Selected(null);
                     activeItemId = System.Guid.Empty;
                     SoundCache.Instance.Stop();
                     SoundCache.Instance.Reset();
@@ -202,7 +202,7 @@ namespace A
                 BeginInvoke(focusReleaseHandler);
             else
             {
-                boardView.Edit_Control_Selected((TileNode)null);
+                boardView.Edit_Control_Selected(null);
                 activeItemId = System.Guid.Empty;
             }
         }

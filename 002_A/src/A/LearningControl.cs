@@ -228,7 +228,7 @@ namespace A
             int slices = AppPreferences.Instance.BitDepth;
             int rate = AppPreferences.Instance.Channels;
             _learner = new LearningWorker(_profile, _targetItems, FreqBands, BackgroundNoise, consecutiveSeconds, slices, rate);
-            _learner.ShiftTime = (float)AppPreferences.Instance.HumFreq;
+            _learner.ShiftTime = AppPreferences.Instance.HumFreq;
 
             //
             // Configure and start the learning thread.

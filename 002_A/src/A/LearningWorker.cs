@@ -164,7 +164,7 @@ namespace A
                     {
                         this._overallProgress = rpos + 1;
 
-                        PresetItem pi = _presets[rpos] as PresetItem;
+                        PresetItem pi = _presets[rpos];
 
                         string itemname = pi.GetLocalizedName();
 

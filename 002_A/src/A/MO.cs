@@ -659,7 +659,7 @@ namespace A
                     bytesPerFrame = 4;
                     sampleOffset = channelIndex;
                 }
-                float fraction = (float)startGraph / (float)sampleGraphSize;
+                float fraction = startGraph / (float)sampleGraphSize;
                 if (fraction > 1f)
                 {
                     fraction = 1f;
@@ -675,7 +675,7 @@ namespace A
                 int segmentStart = segmentEnd;
                 for (int segment = startGraph; segment < endGraph; segment++)
                 {
-                    fraction = (float)(segment + 1) / (float)sampleGraphSize;
+                    fraction = (segment + 1) / (float)sampleGraphSize;
                     if (fraction > 1f)
                     {
                         fraction = 1f;
@@ -773,7 +773,7 @@ namespace A
         {
             bool decoded = false;
             decoder = new SoundFileReader();
-            if (decoder.Open(sourceFile, bitDepth, channels, (double)sampleRate))
+            if (decoder.Open(sourceFile, bitDepth, channels, sampleRate))
             {
                 try
                 {
@@ -905,7 +905,7 @@ namespace A
                     {
                         position = endByte;
                     }
-                    progress = (float)(position - startByte) / (float)length;
+                    progress = (position - startByte) / (float)length;
                 }
             }
             return progress;
@@ -1158,7 +1158,7 @@ namespace A
             conversion.NoiseReduction = AppPreferences.Instance.BackgroundThresholdVolume;
             conversion.NoiseReductionOn = AppPreferences.Instance.BackgroundCancellation;
             conversion.HumOn = AppPreferences.Instance.Huminator;
-            conversion.HumFrequency = (float)AppPreferences.Instance.HumFreq;
+            conversion.HumFrequency = AppPreferences.Instance.HumFreq;
             ZalriDor.VoiceMorph.LearningItem learning = LearningSettings.Instance.GetLearningItem(preset);
             if (learning == null)
             {
@@ -1341,7 +1341,7 @@ namespace A
                     PluginManager.Instance.LoadPluginData(vstPlugin, root);
                     return;
                 }
-                PluginManager.Instance.LoadPluginData(vstPlugin, (XmlNode)null);
+                PluginManager.Instance.LoadPluginData(vstPlugin, null);
             }
         }
 

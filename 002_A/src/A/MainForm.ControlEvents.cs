@@ -109,7 +109,7 @@ namespace A
                         }
                         // Stored gains are five times the reported value, so a stored 10 is
                         // reported as 2.
-                        float gain = (float)eqGains[i] / 5.0f;
+                        float gain = eqGains[i] / 5.0f;
                         report += gain.ToString();
                         report += newLine;
                     }
@@ -326,8 +326,8 @@ namespace A
                 }
             }
             // Splits the remaining minutes for display: 1500 gives 1 day, 1 hour and 0 minutes.
-            int days = (int)((double)ul / 60.0 / 24.0);
-            int hours = (int)((double)(ul - (24 * 60 * days)) / 60.0);
+            int days = (int)(ul / 60.0 / 24.0);
+            int hours = (int)((ul - (24 * 60 * days)) / 60.0);
             int minutes = ul - (24 * 60 * days) - (60 * hours);
             zm.Text = String.Format(MorphVOXPro.MyResources.MAIN_TRAIL_ELAPSED, days, hours, minutes);
         }

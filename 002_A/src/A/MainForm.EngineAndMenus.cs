@@ -437,7 +437,7 @@ namespace A
 
             DialogResult DResult = MessageBoxForm.UN(this, MorphVOXPro.MyResources.CHANGE_LANG, MorphVOXPro.MyResources.CHANGE_LANG_TITLE, MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk);
 
-            if (DialogResult.Yes == (DialogResult)DResult)
+            if (DialogResult.Yes == DResult)
             {
                 this.uj = true;
                 Application.Restart();
@@ -1164,7 +1164,7 @@ namespace A
         {
             DialogResult DResult = MessageBoxForm.UN(this, MorphVOXPro.MyResources.REINSTALL_DRIVER, MorphVOXPro.MyResources.REINSTALL_DRIVER_TITLE, MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
 
-            if (DialogResult.Yes == (DialogResult)DResult)
+            if (DialogResult.Yes == DResult)
             {
                 KK();
             }

@@ -237,7 +237,7 @@ namespace A
 		{
 			// The slider value is in hundredths, so 150 becomes a pitch of 1.5; tk is only updated
 			// when the value actually changes.
-			double pitch = (double)value / 100.0;
+			double pitch = value / 100.0;
 			if (AppPreferences.Instance.FXVolume != pitch)
 			{
 				AppPreferences.Instance.FXVolume = pitch;
@@ -926,7 +926,7 @@ namespace A
 			{
 				// The slider value is in hundredths, so 75 gives a volume of 0.75, stored before
 				// it is applied to the player.
-				float num = (float)value / 100f;
+				float num = value / 100f;
 				AppPreferences.Instance.BackgroundSoundVolume = num;
 				if (background != null)
 				{

@@ -1278,7 +1278,7 @@ namespace A {
                     hS.NoiseReduction = AppPreferences.Instance.BackgroundThresholdVolume;
                     hS.NoiseReductionOn = AppPreferences.Instance.BackgroundCancellation;
                     hS.HumOn = AppPreferences.Instance.Huminator;
-                    hS.HumFrequency = (float)AppPreferences.Instance.HumFreq;
+                    hS.HumFrequency = AppPreferences.Instance.HumFreq;
                     hS.UnvoicedParser = AppPreferences.Instance.UnvoicedParser;
                     hS.TrueStereo = AppPreferences.Instance.TrueStereo;
                     if (AppPreferences.Instance.DuplexOn) {

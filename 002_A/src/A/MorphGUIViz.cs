@@ -199,7 +199,7 @@ namespace A {
       }
       // Bars share the width evenly; 32 bars on a 320-pixel panel are 10 pixels wide, and
       // Inflate(-1, 0) trims a pixel from each side to leave a 2-pixel gap.
-      float nPillarWidth = (float)rectDisplay.Width / (float)waveformInfo.SpectrumBars.Length;
+      float nPillarWidth = rectDisplay.Width / (float)waveformInfo.SpectrumBars.Length;
       float nPillarMaxHeight = rectDisplay.Height;
       float nX = 0;
       double nMax = System.Math.Log10(waveformInfo.MaxSpectrumAmplitude);
@@ -276,8 +276,8 @@ namespace A {
       }
       m_nViewportWidth = rectViewport.Width;
       m_nViewportHeight = rectViewport.Height;
-      m_fStepX = (float)m_nViewportWidth / (float)HeatMapMaxWidth;
-      m_fStepY = (float)m_nViewportHeight / (float)m_nSpectrumSize;
+      m_fStepX = m_nViewportWidth / (float)HeatMapMaxWidth;
+      m_fStepY = m_nViewportHeight / (float)m_nSpectrumSize;
       // The queue holds at most HeatMapMaxWidth + 1 items only briefly, because AddData dequeues
       // one item once the count goes over the limit; Take still caps the drawn columns at the
       // width.

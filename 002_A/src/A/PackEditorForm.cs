@@ -337,7 +337,7 @@ namespace A
 						SUP_TXT_PWD.Text = pack.Description;
 						// The cast assumes the stored value fits the control's range; a value
 						// outside it makes NumericUpDown throw.
-						MVSP_TXT_JSS_FREQ.Value = (decimal)pack.Version;
+						MVSP_TXT_JSS_FREQ.Value = pack.Version;
 						SUP_TXT_PHNBOOK_CUSTOMURL.Text = pack.PackId.ToString();
 
 						// Clear list

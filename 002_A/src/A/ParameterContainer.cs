@@ -39,7 +39,7 @@ namespace A {
 				this.textAlias.Text = this.preset.PresetName;
 				if(File.Exists(this.preset.Icon))
 					using(System.Drawing.Image img = System.Drawing.Image.FromFile(this.preset.Icon))
-						this.pictureIcon.Image = (System.Drawing.Image)new System.Drawing.Bitmap(img) ;
+						this.pictureIcon.Image = new System.Drawing.Bitmap(img);
 				else
 					this.pictureIcon.Image = (System.Drawing.Image)PresetContainer.Instance.GetPresetImage(this.preset).Clone();
 				this.checkNoTimbreShift.Checked = this.preset.NoTimbreShift;
@@ -52,10 +52,10 @@ namespace A {
 		void LoadIcon(string path) {
 			try {
 				using(System.Drawing.Image img = System.Drawing.Image.FromFile(path))
-					this.pictureIcon.Image = (System.Drawing.Image)new System.Drawing.Bitmap(img) ;
+					this.pictureIcon.Image = new System.Drawing.Bitmap(img);
 			} catch {
 				System.IO.Stream stream = System.Reflection.Assembly.GetEntryAssembly().GetManifestResourceStream("ClientApp.bitmaps.tester.jpg");
-				this.pictureIcon.Image = (System.Drawing.Image)new System.Drawing.Bitmap(stream);
+				this.pictureIcon.Image = new System.Drawing.Bitmap(stream);
 			}
 		}
 		public bool IconChanged {
@@ -97,13 +97,13 @@ namespace A {
 			this.textAlias.TextChanged += new System.EventHandler(this.textAlias_TextChanged);
 			this.textAlias.Validating += new System.ComponentModel.CancelEventHandler(this.textAlias_Validating);
 			resources.ApplyResources(this.buttonIcon, "bza");
-			this.buttonIcon.BorderColor = System.Drawing.Color.FromArgb(((int)(((byte)(80)))), ((int)(((byte)(80)))), ((int)(((byte)(80)))));
+			this.buttonIcon.BorderColor = System.Drawing.Color.FromArgb(((byte)(80)), ((byte)(80)), ((byte)(80)));
 			this.buttonIcon.BorderRoundSize = 3;
 			this.buttonIcon.BorderThickness = 2;
 			this.buttonIcon.CheckBoxMode = false;
 			this.buttonIcon.Checked = false;
 			this.buttonIcon.ForeColor = System.Drawing.Color.Silver;
-			this.buttonIcon.HighlightColor = System.Drawing.Color.FromArgb(((int)(((byte)(50)))), ((int)(((byte)(75)))), ((int)(((byte)(100)))));
+			this.buttonIcon.HighlightColor = System.Drawing.Color.FromArgb(((byte)(50)), ((byte)(75)), ((byte)(100)));
 			this.buttonIcon.Name = "bza";
 			this.buttonIcon.PrimaryImage = null;
 			this.buttonIcon.SecondaryImage = null;
@@ -117,27 +117,27 @@ namespace A {
 			this.checkNoTimbreStrength.Name = "bzf";
 			this.checkNoTimbreStrength.CheckedChanged += new System.EventHandler(this.checkNoTimbreStrength_CheckedChanged);
 			resources.ApplyResources(this.buttonOK, "bzb");
-			this.buttonOK.BorderColor = System.Drawing.Color.FromArgb(((int)(((byte)(80)))), ((int)(((byte)(80)))), ((int)(((byte)(80)))));
+			this.buttonOK.BorderColor = System.Drawing.Color.FromArgb(((byte)(80)), ((byte)(80)), ((byte)(80)));
 			this.buttonOK.BorderRoundSize = 3;
 			this.buttonOK.BorderThickness = 2;
 			this.buttonOK.CheckBoxMode = false;
 			this.buttonOK.Checked = false;
 			this.buttonOK.DialogResult = System.Windows.Forms.DialogResult.OK;
 			this.buttonOK.ForeColor = System.Drawing.Color.Silver;
-			this.buttonOK.HighlightColor = System.Drawing.Color.FromArgb(((int)(((byte)(50)))), ((int)(((byte)(75)))), ((int)(((byte)(100)))));
+			this.buttonOK.HighlightColor = System.Drawing.Color.FromArgb(((byte)(50)), ((byte)(75)), ((byte)(100)));
 			this.buttonOK.Name = "bzb";
 			this.buttonOK.PrimaryImage = null;
 			this.buttonOK.SecondaryImage = null;
 			this.buttonOK.Click += new System.EventHandler(this.buttonOK_Click);
 			resources.ApplyResources(this.buttonCancel, "bzc");
-			this.buttonCancel.BorderColor = System.Drawing.Color.FromArgb(((int)(((byte)(80)))), ((int)(((byte)(80)))), ((int)(((byte)(80)))));
+			this.buttonCancel.BorderColor = System.Drawing.Color.FromArgb(((byte)(80)), ((byte)(80)), ((byte)(80)));
 			this.buttonCancel.BorderRoundSize = 3;
 			this.buttonCancel.BorderThickness = 2;
 			this.buttonCancel.CheckBoxMode = false;
 			this.buttonCancel.Checked = false;
 			this.buttonCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
 			this.buttonCancel.ForeColor = System.Drawing.Color.Silver;
-			this.buttonCancel.HighlightColor = System.Drawing.Color.FromArgb(((int)(((byte)(50)))), ((int)(((byte)(75)))), ((int)(((byte)(100)))));
+			this.buttonCancel.HighlightColor = System.Drawing.Color.FromArgb(((byte)(50)), ((byte)(75)), ((byte)(100)));
 			this.buttonCancel.Name = "bzc";
 			this.buttonCancel.PrimaryImage = null;
 			this.buttonCancel.SecondaryImage = null;

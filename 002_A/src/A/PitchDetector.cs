@@ -98,7 +98,7 @@ namespace A
             // octaves, 5 * 96 = 480, so 483 steps. Only the first _steps entries of _periods and
             // _frequencies are filled. _correlations is sized exactly, so any index into it must
             // stay below _steps.
-            _steps        = (int)(Math.Log((double)_highestFreqHz / (double)_lowestFreqHz) / Math.Log(2.0) * StepsPerOctave + 0.5) + 3;
+            _steps        = (int)(Math.Log(_highestFreqHz / (double)_lowestFreqHz) / Math.Log(2.0) * StepsPerOctave + 0.5) + 3;
             _periods      = new double[_steps + 10000];
             _frequencies  = new double[_steps + 10000];
             _correlations = new double[_steps];

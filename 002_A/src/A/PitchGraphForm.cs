@@ -65,7 +65,7 @@ namespace A
 				}
 				if (count > 0)
 				{
-					this.valueHistory.Add(sum / (double)count);
+					this.valueHistory.Add(sum / count);
 				}
 				else
 				{
@@ -100,7 +100,7 @@ namespace A
 		{
 			this.columns.Clear();
 			int width = this.graphBox.Width;
-			this.valuesPerPixel = (double)this.valueHistory.Count / (double)width;
+			this.valuesPerPixel = this.valueHistory.Count / (double)width;
 			this.topValue = double.MinValue;
 			this.bottomValue = double.MaxValue;
 			// Fewer values than pixels: each pixel samples a value and linearly blends toward the
@@ -110,16 +110,16 @@ namespace A
 				double value = -1.0;
 				for (int x = 0; x < this.graphBox.Width; x++)
 				{
-					double position = Math.Floor((double)x * this.valuesPerPixel);
+					double position = Math.Floor(x * this.valuesPerPixel);
 					int index = (int)position;
-					if (!this.columns.ContainsKey(x) && position < (double)this.valueHistory.Count)
+					if (!this.columns.ContainsKey(x) && position < this.valueHistory.Count)
 					{
 						double interpolated = -1.0;
 						double magnitude = this.magnitudeHistory[index];
 						value = this.valueHistory[index];
 						if (value > 0.0)
 						{
-							double fraction = (double)x * this.valuesPerPixel - (double)index;
+							double fraction = x * this.valuesPerPixel - index;
 							double nextValue = value;
 							if (index < this.valueHistory.Count - 1 && this.valueHistory[index + 1] > 0.0)
 							{
@@ -157,7 +157,7 @@ namespace A
 				{
 					double magnitude = this.magnitudeHistory[j];
 					double value = this.valueHistory[j];
-					int x = (int)Math.Min((double)width, (double)j / this.valuesPerPixel);
+					int x = (int)Math.Min(width, j / this.valuesPerPixel);
 					PitchGraphColumn column = null;
 					if (!this.columns.ContainsKey(x))
 					{
@@ -199,14 +199,14 @@ namespace A
 				this.topValue = middle + range / 2.0;
 				this.bottomValue = middle - range / 2.0;
 			}
-			this.valuePerPixel = range / (double)this.graphBox.Height;
+			this.valuePerPixel = range / this.graphBox.Height;
 			this.gridStart = (int)Math.Floor(this.bottomValue);
 			this.gridEnd = (int)Math.Ceiling(this.topValue);
 			// About one gridline per 150 pixels; the step is chosen from the value span per such
 			// unit.
-			float gridUnits = (float)this.graphBox.Height / 150f;
+			float gridUnits = this.graphBox.Height / 150f;
 			int span = this.gridEnd - this.gridStart;
-			float spanPerUnit = (float)span / gridUnits;
+			float spanPerUnit = span / gridUnits;
 			this.gridStep = 1;
 			if (spanPerUnit <= 5f)
 			{
@@ -271,9 +271,9 @@ namespace A
 						foreach (PeakArea area in this.areas)
 						{
 							// Areas are positioned by their index fraction of the whole width.
-							float left = (float)area.MaxAreaStartIndex / (float)area.IndexTotal * (float)width;
-							float right = (float)area.MaxAreaStopIndex / (float)area.IndexTotal * (float)width;
-							RectangleF rect = new RectangleF(left, 0f, right - left, (float)this.graphBox.Height);
+							float left = area.MaxAreaStartIndex / (float)area.IndexTotal * width;
+							float right = area.MaxAreaStopIndex / (float)area.IndexTotal * width;
+							RectangleF rect = new RectangleF(left, 0f, right - left, this.graphBox.Height);
 							using (Brush brush = new SolidBrush(Color.FromArgb(100, 80, 80, 200)))
 							{
 								graphics.FillRectangle(brush, rect);
@@ -292,8 +292,8 @@ namespace A
 								int gridValue = this.gridStart;
 								while (gridValue <= this.gridEnd)
 								{
-									float y = (float)height - (float)(((double)gridValue - this.bottomValue) / this.valuePerPixel);
-									graphics.DrawLine(gridPen, 0f, y, (float)this.graphBox.Width, y);
+									float y = height - (float)((gridValue - this.bottomValue) / this.valuePerPixel);
+									graphics.DrawLine(gridPen, 0f, y, this.graphBox.Width, y);
 									graphics.DrawString(gridValue.ToString(), this.Font, textBrush, 5f, y);
 									gridValue += this.gridStep;
 								}
@@ -309,12 +309,12 @@ namespace A
 							PitchGraphColumn column = this.columns[x];
 							if (column.LastValue > 0.0 && column.MaxMagnitude > 0.0)
 							{
-								float columnX = (float)x - offset;
+								float columnX = x - offset;
 								using (Pen linePen = new Pen(Color.FromArgb(255, Color.Yellow)))
 								{
 									if (lastX != -1f)
 									{
-										float startY = (float)height - (float)((column.FirstValue - this.bottomValue) / this.valuePerPixel);
+										float startY = height - (float)((column.FirstValue - this.bottomValue) / this.valuePerPixel);
 										graphics.DrawLine(linePen, lastX, lastY, columnX, startY);
 									}
 									double maxValue = column.MaxValue;
@@ -325,14 +325,14 @@ namespace A
 									{
 										minValue = maxValue;
 									}
-									float bottomY = (float)height - (float)((minValue - this.bottomValue) / this.valuePerPixel);
-									float topY = (float)height - (float)((maxValue - this.bottomValue) / this.valuePerPixel);
+									float bottomY = height - (float)((minValue - this.bottomValue) / this.valuePerPixel);
+									float topY = height - (float)((maxValue - this.bottomValue) / this.valuePerPixel);
 									if (bottomY != topY)
 									{
 										graphics.DrawLine(linePen, columnX, bottomY, columnX, topY);
 									}
 									lastX = columnX;
-									lastY = (float)height - (float)((column.LastValue - this.bottomValue) / this.valuePerPixel);
+									lastY = height - (float)((column.LastValue - this.bottomValue) / this.valuePerPixel);
 								}
 							}
 							else

@@ -311,10 +311,10 @@ namespace A
             ArrayExtensions.Clear(this._window);
             ArrayExtensions.Clear(this._window2);
 
-            this._buffer.StartPosition = (long)(-_lag);
+            this._buffer.StartPosition = -_lag;
             this._buffer.Count = _lag;
 
-            this._buffer2.StartPosition = (long)(-_lag);
+            this._buffer2.StartPosition = -_lag;
             this._buffer2.Count = _lag;
         }
 
@@ -344,10 +344,10 @@ namespace A
             {
                 // Filter the block into both bands
                 int len = Math.Min(lmt - img, _len + _lag);
-                _inputFilter.Process(samples, (long)img, _window, 0L, (long)len);
-                _lowBandFilter.Process(_window, 0L, _window, 0L, (long)len);
-                _inputFilter2.Process(samples, (long)img, this._window2, 0L, (long)len);
-                _highBandFilter.Process(this._window2, 0L, this._window2, 0L, (long)len);
+                _inputFilter.Process(samples, img, _window, 0L, len);
+                _lowBandFilter.Process(_window, 0L, _window, 0L, len);
+                _inputFilter2.Process(samples, img, this._window2, 0L, len);
+                _highBandFilter.Process(this._window2, 0L, this._window2, 0L, len);
 
                 // Feed buffers
                 _buffer.Write(_window, len);

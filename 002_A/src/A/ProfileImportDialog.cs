@@ -241,7 +241,7 @@ namespace A
             // labelTitle
             // 
             resources.ApplyResources(this.labelTitle, "labelTitle");
-            this.labelTitle.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(255)))), ((int)(((byte)(249)))), ((int)(((byte)(221)))));
+            this.labelTitle.ForeColor = System.Drawing.Color.FromArgb(((byte)(255)), ((byte)(249)), ((byte)(221)));
             this.labelTitle.Name = "labelTitle";
             // 
             // buttonOK

@@ -201,9 +201,9 @@ namespace A
 
             resources.ApplyResources(this.buyButton, SJ.MY(31980));
 
-            this.buyButton.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(20)))), ((int)(((byte)(20)))), ((int)(((byte)(20)))));
+            this.buyButton.BackColor = System.Drawing.Color.FromArgb(((byte)(20)), ((byte)(20)), ((byte)(20)));
 
-            this.buyButton.BorderColor = System.Drawing.Color.FromArgb(((int)(((byte)(192)))), ((int)(((byte)(0)))), ((int)(((byte)(0)))));
+            this.buyButton.BorderColor = System.Drawing.Color.FromArgb(((byte)(192)), ((byte)(0)), ((byte)(0)));
 
             this.buyButton.BorderRoundSize = 3;
 
@@ -215,7 +215,7 @@ namespace A
 
             this.buyButton.ForeColor = System.Drawing.Color.Red;
 
-            this.buyButton.HighlightColor = System.Drawing.Color.FromArgb(((int)(((byte)(50)))), ((int)(((byte)(75)))), ((int)(((byte)(100)))));
+            this.buyButton.HighlightColor = System.Drawing.Color.FromArgb(((byte)(50)), ((byte)(75)), ((byte)(100)));
 
             this.buyButton.Name = SJ.MY(31980);
 
@@ -229,7 +229,7 @@ namespace A
 
             resources.ApplyResources(this.cancelButton, SJ.MY(110));
 
-            this.cancelButton.BorderColor = System.Drawing.Color.FromArgb(((int)(((byte)(80)))), ((int)(((byte)(80)))), ((int)(((byte)(80)))));
+            this.cancelButton.BorderColor = System.Drawing.Color.FromArgb(((byte)(80)), ((byte)(80)), ((byte)(80)));
 
             this.cancelButton.BorderRoundSize = 3;
 
@@ -241,7 +241,7 @@ namespace A
 
             this.cancelButton.ForeColor = System.Drawing.Color.Silver;
 
-            this.cancelButton.HighlightColor = System.Drawing.Color.FromArgb(((int)(((byte)(50)))), ((int)(((byte)(75)))), ((int)(((byte)(100)))));
+            this.cancelButton.HighlightColor = System.Drawing.Color.FromArgb(((byte)(50)), ((byte)(75)), ((byte)(100)));
 
             this.cancelButton.Name = SJ.MY(110);
 
@@ -255,7 +255,7 @@ namespace A
 
             resources.ApplyResources(this.downloadButton, SJ.MY(48621));
 
-            this.downloadButton.BorderColor = System.Drawing.Color.FromArgb(((int)(((byte)(80)))), ((int)(((byte)(80)))), ((int)(((byte)(80)))));
+            this.downloadButton.BorderColor = System.Drawing.Color.FromArgb(((byte)(80)), ((byte)(80)), ((byte)(80)));
 
             this.downloadButton.BorderRoundSize = 3;
 
@@ -267,7 +267,7 @@ namespace A
 
             this.downloadButton.ForeColor = System.Drawing.Color.Silver;
 
-            this.downloadButton.HighlightColor = System.Drawing.Color.FromArgb(((int)(((byte)(50)))), ((int)(((byte)(75)))), ((int)(((byte)(100)))));
+            this.downloadButton.HighlightColor = System.Drawing.Color.FromArgb(((byte)(50)), ((byte)(75)), ((byte)(100)));
 
             this.downloadButton.Name = SJ.MY(48621);
 

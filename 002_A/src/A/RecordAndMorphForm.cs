@@ -315,7 +315,7 @@ namespace A
                     }
                     else
                     {
-                        audioEngine.MY(recordedFile, (Control)this, outputDeviceId, 1.0);
+                        audioEngine.MY(recordedFile, this, outputDeviceId, 1.0);
                     }
                     listenButton.Text = MorphVOXPro.MyResources.STOP;
                     FileInfo fileInfo = new FileInfo(recordedFile);
@@ -787,7 +787,7 @@ namespace A
             if (this.InvokeRequired)
             {
                 Delegate callback = new ProgressMessageHandler(OnNoiseProgress);
-                this.Invoke(callback, new object[] { (object)percent, (object)message });
+                this.Invoke(callback, new object[] { percent, message });
             }
             else
             {
@@ -795,7 +795,7 @@ namespace A
                 // The value is assigned to the ProgressBar unclamped, unlike in OnMorphProgress,
                 // so it must stay between 0 and 100.
                 progressBar.Value = percent;
-                percentLabel.Text = string.Format(SJ.MY(76954), (object)percent);
+                percentLabel.Text = string.Format(SJ.MY(76954), percent);
             }
         }
 

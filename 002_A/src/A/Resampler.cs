@@ -24,7 +24,7 @@ namespace A
       // The step is input rate over output rate. Example: 48000 to 16000 gives 3.0, so decimate by
       // 3 with a unit step; 44100 to 32000 gives 1.378, so decimate by 1 and step 1.378 (about
       // 90311 in 16.16).
-      double ratio = (double)outputRate / (double)inputRate;
+      double ratio = outputRate / (double)inputRate;
       ratio = 1.0 / ratio;
       state.Factor = (int)System.Math.Floor(ratio);
       // Upsampling gives a ratio below 1, which floors to 0; a decimation factor of 1 means no

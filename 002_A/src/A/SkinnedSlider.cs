@@ -338,7 +338,7 @@ namespace A
 					}
 				}
 
-				float percent = (float)(currentValue - minimum)/(float)(maximum - minimum);
+				float percent = (currentValue - minimum) / (float)(maximum - minimum);
 				// Mirrors SetValueFromPosition. Value 50 of 0..100 at width 110 and half size 5
 				// puts the thumb centre at 55.
 				int selectorPos = (int)((ClientRectangle.Width - thumbHalfSize*2) * percent) + thumbHalfSize;
@@ -406,11 +406,11 @@ namespace A
 				}
 
 				int yR2 = ClientRectangle.Height - thumbHalfSize*2;
-				float percent2 = (float)(currentValue - minimum)/(float)(maximum - minimum);
+				float percent2 = (currentValue - minimum) / (float)(maximum - minimum);
 				
 				// Subtracting from the usable height puts the maximum at the top, matching the
 				// mouse mapping.
-				int yR3 = (int)((float)(yR2) - (float)(yR2) * percent2) + thumbHalfSize;
+				int yR3 = (int)(yR2 - yR2 * percent2) + thumbHalfSize;
 				
 				
 				if( thumbImage != null)

@@ -142,7 +142,7 @@ namespace A
                 // 180 * 0.5 + 10 = 100.
                 for (int value = this.Minimum; value <= this.Maximum; value += this.TickFrequency)
                 {
-                    float percent = (float)(value - this.Minimum) / (float)(this.Maximum - this.Minimum);
+                    float percent = (value - this.Minimum) / (float)(this.Maximum - this.Minimum);
                     int hmm = ((int)((this.ClientRectangle.Width - thumb_width * 2) * percent)) + thumb_width;
 
                     // Ticks are 4 px long, below three-quarter height or above quarter height. Any
@@ -194,7 +194,7 @@ namespace A
             }
 
             //Draw Progress Background
-            float percent1 = (float)(Value - Minimum) / (float)(Maximum - Minimum);
+            float percent1 = (Value - Minimum) / (float)(Maximum - Minimum);
             int hmm1 = (int)((this.ClientRectangle.Width - 2 * thumb_width) * percent1) + thumb_width;
             // Darkens the track from the thumb centre to the right edge, so only the part left of
             // the thumb shows as progress.
@@ -437,14 +437,14 @@ namespace A
 
             // The position is measured across the trackable area only, excluding
             // the half thumb width at each end of the control
-            float perc = (float)(x - thumb_width) / ((float)w);
+            float perc = (x - thumb_width) / ((float)w);
 
             if (perc > 1.0F)
                 perc = 1.0F;
             else if (perc < 0.0F)
                 perc = 0.0F;
 
-            int val = (int)Math.Round((((float)(Maximum - Minimum)) * perc) + Minimum);
+            int val = (int)Math.Round(((Maximum - Minimum) * perc) + Minimum);
 
             // Nothing is raised when the position rounds to the current value, so small moves
             // within one step stay silent.
@@ -543,7 +543,7 @@ namespace A
             // processing continues.
             if ((keyData & Keys.Alt) != 0 || (keyData & Keys.Control) != 0)
             {
-                bool fffh = (this.Parent as System.Windows.Forms.Control).Focus();
+                bool fffh = this.Parent.Focus();
             }
 
             if (handlethis) return true;

@@ -59,7 +59,7 @@ namespace A
 					short smpl = BitConverter.ToInt16(samples, i);
 					if (smpl != 0)
 					{
-						double scaled = (double)smpl * factor;
+						double scaled = smpl * factor;
 						if (smpl > 0 && scaled > Int16.MaxValue)
 						{
 							smpl = Int16.MaxValue - 1;
@@ -266,7 +266,7 @@ namespace A
 				// length; 2.0 gives 88200 bytes.
 				if (lengthLimit > 0.0f)
 				{
-					long count = (long)Math.Min(lengthLimit * 44100f, (float)sci.Data.Length);
+					long count = (long)Math.Min(lengthLimit * 44100f, sci.Data.Length);
 					src = new byte[count];
 					Array.Copy(sci.Data, src, count);
 				}
@@ -473,10 +473,10 @@ namespace A
 				b3 = (byte)lst[i++];
 				b4 = (byte)lst[i++];
 				uint us1, us2, us3, us4;
-				us1 = (uint)b1;
-				us2 = (uint)b2;
-				us3 = (uint)b3;
-				us4 = (uint)b4;
+				us1 = b1;
+				us2 = b2;
+				us3 = b3;
+				us4 = b4;
 				uint size = (us4 << 24) + (us3 << 16) + (us2 << 8) + us1;
 				res = (byte[])lst.GetRange(i, (int)size).ToArray(typeof(byte));
 			}

@@ -173,14 +173,14 @@ namespace A
 			// buttonCancel
 			// 
 			resources.ApplyResources(this.buttonCancel, SJ.MY(110));
-			this.buttonCancel.BorderColor = System.Drawing.Color.FromArgb(((int)(((byte)(80)))), ((int)(((byte)(80)))), ((int)(((byte)(80)))));
+			this.buttonCancel.BorderColor = System.Drawing.Color.FromArgb(((byte)(80)), ((byte)(80)), ((byte)(80)));
 			this.buttonCancel.BorderRoundSize = 3;
 			this.buttonCancel.BorderThickness = 2;
 			this.buttonCancel.CheckBoxMode = false;
 			this.buttonCancel.Checked = false;
 			this.buttonCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
 			this.buttonCancel.ForeColor = System.Drawing.Color.Silver;
-			this.buttonCancel.HighlightColor = System.Drawing.Color.FromArgb(((int)(((byte)(50)))), ((int)(((byte)(75)))), ((int)(((byte)(100)))));
+			this.buttonCancel.HighlightColor = System.Drawing.Color.FromArgb(((byte)(50)), ((byte)(75)), ((byte)(100)));
 			this.buttonCancel.Name = SJ.MY(110);
 			this.buttonCancel.PrimaryImage = null;
 			this.buttonCancel.SecondaryImage = null;
@@ -188,14 +188,14 @@ namespace A
 			// buttonOK
 			// 
 			resources.ApplyResources(this.buttonOK, SJ.MY(129));
-			this.buttonOK.BorderColor = System.Drawing.Color.FromArgb(((int)(((byte)(80)))), ((int)(((byte)(80)))), ((int)(((byte)(80)))));
+			this.buttonOK.BorderColor = System.Drawing.Color.FromArgb(((byte)(80)), ((byte)(80)), ((byte)(80)));
 			this.buttonOK.BorderRoundSize = 3;
 			this.buttonOK.BorderThickness = 2;
 			this.buttonOK.CheckBoxMode = false;
 			this.buttonOK.Checked = false;
 			this.buttonOK.DialogResult = System.Windows.Forms.DialogResult.OK;
 			this.buttonOK.ForeColor = System.Drawing.Color.Silver;
-			this.buttonOK.HighlightColor = System.Drawing.Color.FromArgb(((int)(((byte)(50)))), ((int)(((byte)(75)))), ((int)(((byte)(100)))));
+			this.buttonOK.HighlightColor = System.Drawing.Color.FromArgb(((byte)(50)), ((byte)(75)), ((byte)(100)));
 			this.buttonOK.Name = SJ.MY(129);
 			this.buttonOK.PrimaryImage = null;
 			this.buttonOK.SecondaryImage = null;
@@ -210,13 +210,13 @@ namespace A
 			// buttonBrowseIcon
 			// 
 			resources.ApplyResources(this.buttonBrowseIcon, SJ.MY(155));
-			this.buttonBrowseIcon.BorderColor = System.Drawing.Color.FromArgb(((int)(((byte)(80)))), ((int)(((byte)(80)))), ((int)(((byte)(80)))));
+			this.buttonBrowseIcon.BorderColor = System.Drawing.Color.FromArgb(((byte)(80)), ((byte)(80)), ((byte)(80)));
 			this.buttonBrowseIcon.BorderRoundSize = 3;
 			this.buttonBrowseIcon.BorderThickness = 2;
 			this.buttonBrowseIcon.CheckBoxMode = false;
 			this.buttonBrowseIcon.Checked = false;
 			this.buttonBrowseIcon.ForeColor = System.Drawing.Color.Silver;
-			this.buttonBrowseIcon.HighlightColor = System.Drawing.Color.FromArgb(((int)(((byte)(50)))), ((int)(((byte)(75)))), ((int)(((byte)(100)))));
+			this.buttonBrowseIcon.HighlightColor = System.Drawing.Color.FromArgb(((byte)(50)), ((byte)(75)), ((byte)(100)));
 			this.buttonBrowseIcon.Name = SJ.MY(155);
 			this.buttonBrowseIcon.PrimaryImage = null;
 			this.buttonBrowseIcon.SecondaryImage = null;
@@ -235,13 +235,13 @@ namespace A
 			// buttonBrowse
 			// 
 			resources.ApplyResources(this.buttonBrowse, SJ.MY(206));
-			this.buttonBrowse.BorderColor = System.Drawing.Color.FromArgb(((int)(((byte)(80)))), ((int)(((byte)(80)))), ((int)(((byte)(80)))));
+			this.buttonBrowse.BorderColor = System.Drawing.Color.FromArgb(((byte)(80)), ((byte)(80)), ((byte)(80)));
 			this.buttonBrowse.BorderRoundSize = 3;
 			this.buttonBrowse.BorderThickness = 2;
 			this.buttonBrowse.CheckBoxMode = false;
 			this.buttonBrowse.Checked = false;
 			this.buttonBrowse.ForeColor = System.Drawing.Color.Silver;
-			this.buttonBrowse.HighlightColor = System.Drawing.Color.FromArgb(((int)(((byte)(50)))), ((int)(((byte)(75)))), ((int)(((byte)(100)))));
+			this.buttonBrowse.HighlightColor = System.Drawing.Color.FromArgb(((byte)(50)), ((byte)(75)), ((byte)(100)));
 			this.buttonBrowse.Name = SJ.MY(206);
 			this.buttonBrowse.PrimaryImage = null;
 			this.buttonBrowse.SecondaryImage = null;

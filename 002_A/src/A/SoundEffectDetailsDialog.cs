@@ -354,9 +354,9 @@ namespace A
 
             resources.ApplyResources(this.actionButton, SJ.MY(31980));
 
-            this.actionButton.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(20)))), ((int)(((byte)(20)))), ((int)(((byte)(20)))));
+            this.actionButton.BackColor = System.Drawing.Color.FromArgb(((byte)(20)), ((byte)(20)), ((byte)(20)));
 
-            this.actionButton.BorderColor = System.Drawing.Color.FromArgb(((int)(((byte)(192)))), ((int)(((byte)(0)))), ((int)(((byte)(0)))));
+            this.actionButton.BorderColor = System.Drawing.Color.FromArgb(((byte)(192)), ((byte)(0)), ((byte)(0)));
 
             this.actionButton.BorderRoundSize = 3;
 
@@ -368,7 +368,7 @@ namespace A
 
             this.actionButton.ForeColor = System.Drawing.Color.Red;
 
-            this.actionButton.HighlightColor = System.Drawing.Color.FromArgb(((int)(((byte)(50)))), ((int)(((byte)(75)))), ((int)(((byte)(100)))));
+            this.actionButton.HighlightColor = System.Drawing.Color.FromArgb(((byte)(50)), ((byte)(75)), ((byte)(100)));
 
             this.actionButton.Name = SJ.MY(31980);
 
@@ -382,7 +382,7 @@ namespace A
 
             resources.ApplyResources(this.deleteButton, SJ.MY(48692));
 
-            this.deleteButton.BorderColor = System.Drawing.Color.FromArgb(((int)(((byte)(80)))), ((int)(((byte)(80)))), ((int)(((byte)(80)))));
+            this.deleteButton.BorderColor = System.Drawing.Color.FromArgb(((byte)(80)), ((byte)(80)), ((byte)(80)));
 
             this.deleteButton.BorderRoundSize = 3;
 
@@ -394,7 +394,7 @@ namespace A
 
             this.deleteButton.ForeColor = System.Drawing.Color.Silver;
 
-            this.deleteButton.HighlightColor = System.Drawing.Color.FromArgb(((int)(((byte)(50)))), ((int)(((byte)(75)))), ((int)(((byte)(100)))));
+            this.deleteButton.HighlightColor = System.Drawing.Color.FromArgb(((byte)(50)), ((byte)(75)), ((byte)(100)));
 
             this.deleteButton.Name = SJ.MY(48692);
 
@@ -408,7 +408,7 @@ namespace A
 
             resources.ApplyResources(this.closeButton, SJ.MY(7599));
 
-            this.closeButton.BorderColor = System.Drawing.Color.FromArgb(((int)(((byte)(80)))), ((int)(((byte)(80)))), ((int)(((byte)(80)))));
+            this.closeButton.BorderColor = System.Drawing.Color.FromArgb(((byte)(80)), ((byte)(80)), ((byte)(80)));
 
             this.closeButton.BorderRoundSize = 3;
 
@@ -420,7 +420,7 @@ namespace A
 
             this.closeButton.ForeColor = System.Drawing.Color.Silver;
 
-            this.closeButton.HighlightColor = System.Drawing.Color.FromArgb(((int)(((byte)(50)))), ((int)(((byte)(75)))), ((int)(((byte)(100)))));
+            this.closeButton.HighlightColor = System.Drawing.Color.FromArgb(((byte)(50)), ((byte)(75)), ((byte)(100)));
 
             this.closeButton.Name = SJ.MY(7599);
 

@@ -757,7 +757,7 @@ namespace A
                 ctr++;
                 // The percentage is based on items finished so far; for example, with n = 4 the
                 // values are 25, 50, 75 and 100.
-                p = ((float)ctr/(float)n)*100.0F;
+                p = (ctr / (float)n)*100.0F;
                 string sf = wav.FileName;
                 if (File.Exists(sf)) 
                 {

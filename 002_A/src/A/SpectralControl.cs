@@ -232,7 +232,7 @@ namespace A
             // This reverses ToDisplay: the left edge gives 0, the top gives 1 and the bottom gives
             // -1.
             pt.X = (point.X - r.Left) / r.Width;
-            pt.Y = (1.0f - (point.Y - r.Top) / (float)r.Height) * 2.0f - 1.0f;
+            pt.Y = (1.0f - (point.Y - r.Top) / r.Height) * 2.0f - 1.0f;
             return pt;
         }
 
@@ -446,8 +446,8 @@ namespace A
             }
             else
             {
-                float xf = (float)(m.X - r.Left) / (float)r.Width;
-                float yf = 1.0f - (float)(m.Y - r.Top) / (float)r.Height * 2.0f;
+                float xf = (m.X - r.Left) / (float)r.Width;
+                float yf = 1.0f - (m.Y - r.Top) / (float)r.Height * 2.0f;
                 if (xf < 0)
                 {
                     xf = 0;
@@ -471,7 +471,7 @@ namespace A
                     SpectralPoint p = this.HitTest(m);
                     if (p != null)
                     {
-                        cursorValue = new PointF((float)p.GetKey(), p.Amplitude);
+                        cursorValue = new PointF(p.GetKey(), p.Amplitude);
                         hoverPoint = p;
                     }
                     else
@@ -564,8 +564,8 @@ namespace A
             SpectralPoint toReturn = null;
             Rectangle r = this.GetPlotRectangle();
             //convert display coordinates to model key and value
-            float xf = (float)(location.X - r.Left) / (float)r.Width;
-            float yf = 1.0f - (float)(location.Y - r.Top) / (float)r.Height * 2.0f;
+            float xf = (location.X - r.Left) / (float)r.Width;
+            float yf = 1.0f - (location.Y - r.Top) / (float)r.Height * 2.0f;
             xf = Math.Max(0f, Math.Min(1f, xf));
             yf = Math.Max(-1f, Math.Min(1f, yf));
             SpectralPoint point = new SpectralPoint(xf, yf);

@@ -108,7 +108,7 @@ namespace A
 							short right = s16[i++];
 							// Averages the pair and adds 0.5 to round. Left 3 and right 4 give 3.5
 							// + 0.5 = 4.
-							short mono = (short)(((double)left + (double)right) / 2.0 + 0.5);
+							short mono = (short)((left + (double)right) / 2.0 + 0.5);
 							s16[j] = mono;
 							j++;
 						}

@@ -132,7 +132,7 @@ namespace A
                 }
                 // Example: 320 px across 32 bars gives 10 px per bar. Inflate(-1,0) then leaves 8
                 // px with a 2 px gap between neighbours.
-                float barWidth = ((float)area.Width / (float)spectrum.SpectrumBars.Length);
+                float barWidth = (area.Width / (float)spectrum.SpectrumBars.Length);
                 float maxHeight = area.Height;
                 float x = 0;
                 // Heights use a log scale: the smallest bar maps to 0 and the largest to full

@@ -64,7 +64,7 @@ namespace A
 			{
 				maxValue = value;
 				// Zero gives negative infinity and a negative value gives NaN.
-				logMaxValue = Math.Log10((double)maxValue);
+				logMaxValue = Math.Log10(maxValue);
 			}
 		}
 		public float ProcessedLevel

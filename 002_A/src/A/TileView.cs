@@ -399,7 +399,7 @@ namespace A
 
             this.Controls.Add(this.trackBar);
 
-            this.Font = new Font("Segoe UI", 9, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
+            this.Font = new Font("Segoe UI", 9, FontStyle.Regular, GraphicsUnit.Point, 0);
             this.TabStop = true;
             this.Click += new EventHandler(this.OnItemClick);
             this.DragDrop += new DragEventHandler(this.OnDragDrop);
@@ -2194,13 +2194,13 @@ namespace A
                                         PointF[] points = new PointF[7];
                                         // The midpoint is computed in integer arithmetic before
                                         // the float cast, so it rounds down to a whole pixel.
-                                        points[0] = new PointF((float)((up.Left + up.Right) / 2), (float)(up.Top + up.Height / 8));
-                                        points[1] = new PointF((float)(up.Right - up.Width / 8), (float)(up.Top + up.Height * 0.4));
+                                        points[0] = new PointF((up.Left + up.Right) / 2, up.Top + up.Height / 8);
+                                        points[1] = new PointF(up.Right - up.Width / 8, (float)(up.Top + up.Height * 0.4));
                                         points[2] = new PointF((float)(up.Right - up.Width * 0.4), (float)points[1].Y);
-                                        points[3] = new PointF(points[2].X, (float)(up.Bottom - up.Height / 3));
+                                        points[3] = new PointF(points[2].X, up.Bottom - up.Height / 3);
                                         points[4] = new PointF((float)(up.Left + up.Width * 0.4), (float)points[3].Y);
                                         points[5] = new PointF(points[4].X, (float)points[1].Y);
-                                        points[6] = new PointF((float)(up.Left + up.Width / 8), (float)points[5].Y);
+                                        points[6] = new PointF(up.Left + up.Width / 8, (float)points[5].Y);
 
                                         g0.FillPolygon(fill2, points);
                                         g0.DrawPolygon(border2, points);
@@ -2272,13 +2272,13 @@ namespace A
                                         down.Offset(0, -trackBar.Value);
 
                                         PointF[] points = new PointF[7];
-                                        points[0] = new PointF((float)((down.Left + down.Right) / 2), (float)(down.Bottom - down.Height / 8));
-                                        points[1] = new PointF((float)(down.Left + down.Width / 8), (float)(down.Bottom - down.Height * 0.4));
+                                        points[0] = new PointF((down.Left + down.Right) / 2, down.Bottom - down.Height / 8);
+                                        points[1] = new PointF(down.Left + down.Width / 8, (float)(down.Bottom - down.Height * 0.4));
                                         points[2] = new PointF((float)(down.Left + down.Width * 0.4), (float)points[1].Y);
-                                        points[3] = new PointF(points[2].X, (float)(down.Top + down.Height / 3));
+                                        points[3] = new PointF(points[2].X, down.Top + down.Height / 3);
                                         points[4] = new PointF((float)(down.Right - down.Width * 0.4), (float)points[3].Y);
                                         points[5] = new PointF(points[4].X, (float)points[1].Y);
-                                        points[6] = new PointF((float)(down.Right - down.Width / 8), (float)points[5].Y);
+                                        points[6] = new PointF(down.Right - down.Width / 8, (float)points[5].Y);
 
                                         g0.FillPolygon(fill2, points);
                                         g0.DrawPolygon(border2, points);

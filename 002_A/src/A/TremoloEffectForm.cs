@@ -198,7 +198,7 @@ namespace A {
         private void depthTrackbar_Scroll(object sender, EventArgs e) {
             // The depth bar runs 5 to 19, so DistortionLevel spans 0.25 to 0.95; the default of 14
             // gives 0.7.
-            pe.DistortionLevel = ((float)trackBarDepth.Value) / 20.0f;
+            pe.DistortionLevel = trackBarDepth.Value / 20.0f;
 
             // Pushing the edited effect through the manager rebuilds the active chain so the
             // change is heard at once.
@@ -209,7 +209,7 @@ namespace A {
         private void rateTrackbar_Scroll(object sender, EventArgs e) {
             // The rate bar keeps the TrackBar default range of 0 to 10, so Mix spans 0.0 to 1.0;
             // the default of 10 gives a full mix of 1.0.
-            pe.Mix = ((float)trackbarRate.Value) / 10.0f;
+            pe.Mix = trackbarRate.Value / 10.0f;
 
             PostEffectsManager.Instance.MY(pe);
         }

@@ -680,7 +680,7 @@ namespace A
 
 		private void OnPitchSliderChanged(object sender, int value)
 		{
-			this.pitchInput.Value = (decimal)((float)value / 100f);
+			this.pitchInput.Value = (decimal)(value / 100f);
 		}
 
 		/// <summary>
@@ -702,7 +702,7 @@ namespace A
 
 		private void OnTimbreSliderChanged(object sender, int value)
 		{
-			this.timbreInput.Value = (decimal)((float)value / 100f);
+			this.timbreInput.Value = (decimal)(value / 100f);
 		}
 
 		/// <summary>
@@ -728,7 +728,7 @@ namespace A
 
 		private void OnStrengthSliderChanged(object sender, int value)
 		{
-			this.strengthInput.Value = (decimal)value;
+			this.strengthInput.Value = value;
 		}
 
 		private void OnStrengthInputChanged(object sender, EventArgs e)

@@ -674,14 +674,14 @@ namespace A
 			// cancelButton
 			// 
 			resources.ApplyResources(this.cancelButton, "cancelButton");
-			this.cancelButton.BorderColor = System.Drawing.Color.FromArgb(((int)(((byte)(80)))), ((int)(((byte)(80)))), ((int)(((byte)(80)))));
+			this.cancelButton.BorderColor = System.Drawing.Color.FromArgb(((byte)(80)), ((byte)(80)), ((byte)(80)));
 			this.cancelButton.BorderRoundSize = 3;
 			this.cancelButton.BorderThickness = 2;
 			this.cancelButton.CheckBoxMode = false;
 			this.cancelButton.Checked = false;
 			this.cancelButton.DialogResult = System.Windows.Forms.DialogResult.Cancel;
 			this.cancelButton.ForeColor = System.Drawing.Color.Silver;
-			this.cancelButton.HighlightColor = System.Drawing.Color.FromArgb(((int)(((byte)(50)))), ((int)(((byte)(75)))), ((int)(((byte)(100)))));
+			this.cancelButton.HighlightColor = System.Drawing.Color.FromArgb(((byte)(50)), ((byte)(75)), ((byte)(100)));
 			this.cancelButton.Name = "cancelButton";
 			this.cancelButton.PrimaryImage = null;
 			this.cancelButton.SecondaryImage = null;
@@ -691,13 +691,13 @@ namespace A
 			// okButton
 			// 
 			resources.ApplyResources(this.okButton, "okButton");
-			this.okButton.BorderColor = System.Drawing.Color.FromArgb(((int)(((byte)(80)))), ((int)(((byte)(80)))), ((int)(((byte)(80)))));
+			this.okButton.BorderColor = System.Drawing.Color.FromArgb(((byte)(80)), ((byte)(80)), ((byte)(80)));
 			this.okButton.BorderRoundSize = 3;
 			this.okButton.BorderThickness = 2;
 			this.okButton.CheckBoxMode = false;
 			this.okButton.Checked = false;
 			this.okButton.ForeColor = System.Drawing.Color.Silver;
-			this.okButton.HighlightColor = System.Drawing.Color.FromArgb(((int)(((byte)(50)))), ((int)(((byte)(75)))), ((int)(((byte)(100)))));
+			this.okButton.HighlightColor = System.Drawing.Color.FromArgb(((byte)(50)), ((byte)(75)), ((byte)(100)));
 			this.okButton.Name = "okButton";
 			this.okButton.PrimaryImage = null;
 			this.okButton.SecondaryImage = null;
@@ -707,16 +707,16 @@ namespace A
 			// panel1
 			// 
 			resources.ApplyResources(this.namePanel, "panel1");
-			this.namePanel.FillColor = System.Drawing.Color.FromArgb(((int)(((byte)(40)))), ((int)(((byte)(40)))), ((int)(((byte)(40)))));
+			this.namePanel.FillColor = System.Drawing.Color.FromArgb(((byte)(40)), ((byte)(40)), ((byte)(40)));
 			this.namePanel.Controls.Add(this.nameTextBox);
 			this.namePanel.BorderRadius = 4;
-			this.namePanel.BorderColor = System.Drawing.Color.FromArgb(((int)(((byte)(60)))), ((int)(((byte)(60)))), ((int)(((byte)(60)))));
+			this.namePanel.BorderColor = System.Drawing.Color.FromArgb(((byte)(60)), ((byte)(60)), ((byte)(60)));
 			this.namePanel.Name = "panel1";
 			// 
 			// NameTextBox
 			// 
 			resources.ApplyResources(this.nameTextBox, "NameTextBox");
-			this.nameTextBox.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(40)))), ((int)(((byte)(40)))), ((int)(((byte)(40)))));
+			this.nameTextBox.BackColor = System.Drawing.Color.FromArgb(((byte)(40)), ((byte)(40)), ((byte)(40)));
 			this.nameTextBox.BorderStyle = System.Windows.Forms.BorderStyle.None;
 			this.nameTextBox.ForeColor = System.Drawing.Color.Silver;
 			this.nameTextBox.Name = "NameTextBox";
@@ -725,7 +725,7 @@ namespace A
 			// label1
 			// 
 			resources.ApplyResources(this.promptLabel, "label1");
-			this.promptLabel.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(224)))), ((int)(((byte)(224)))), ((int)(((byte)(224)))));
+			this.promptLabel.ForeColor = System.Drawing.Color.FromArgb(((byte)(224)), ((byte)(224)), ((byte)(224)));
 			this.promptLabel.Name = "label1";
 			// 
 			// panel2
@@ -737,7 +737,7 @@ namespace A
 			this.framePanel.Controls.Add(this.promptLabel);
 			this.framePanel.Controls.Add(this.namePanel);
 			this.framePanel.BorderRadius = 6;
-			this.framePanel.BorderColor = System.Drawing.Color.FromArgb(((int)(((byte)(64)))), ((int)(((byte)(64)))), ((int)(((byte)(64)))));
+			this.framePanel.BorderColor = System.Drawing.Color.FromArgb(((byte)(64)), ((byte)(64)), ((byte)(64)));
 			this.framePanel.Name = "panel2";
 			// 
 			// NameDialog
@@ -745,7 +745,7 @@ namespace A
 			this.AcceptButton = this.okButton;
 			resources.ApplyResources(this, "$this");
 			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-			this.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(30)))), ((int)(((byte)(30)))), ((int)(((byte)(30)))));
+			this.BackColor = System.Drawing.Color.FromArgb(((byte)(30)), ((byte)(30)), ((byte)(30)));
 			this.CancelButton = this.cancelButton;
 			this.Controls.Add(this.framePanel);
 			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;

@@ -1064,7 +1064,7 @@ namespace A
             {
                 // The strength slider uses the same units as the input, percent, so no scaling is
                 // applied.
-                strengthInput.Value = (decimal)value;
+                strengthInput.Value = value;
             }
         }
 
@@ -1474,13 +1474,13 @@ namespace A
                     int stop = (int)(peak.MaxAreaFileStopIndex / 2L);
                     for (int i = 0; i < fadeLength; i++)
                     {
-                        double fadeIn = (double)i / (double)fadeLength;
+                        double fadeIn = i / (double)fadeLength;
                         int fadeInIndex = start + i;
                         if (fadeInIndex >= 0)
                         {
                             voicedSamples[fadeInIndex] = samples[fadeInIndex] * fadeIn;
                         }
-                        double fadeOut = (double)(fadeLength - i) / (double)fadeLength;
+                        double fadeOut = (fadeLength - i) / (double)fadeLength;
                         int fadeOutIndex = stop + i;
                         if (fadeOutIndex < voicedSamples.Length)
                         {
@@ -1514,13 +1514,13 @@ namespace A
                     int stop = (int)(area.MaxAreaFileStopIndex / 2L);
                     for (int i = 0; i < fadeLength; i++)
                     {
-                        double fadeIn = (double)i / (double)fadeLength;
+                        double fadeIn = i / (double)fadeLength;
                         int fadeInIndex = start + i;
                         if (fadeInIndex >= 0 && fadeInIndex < unvoicedSamples.Length)
                         {
                             unvoicedSamples[fadeInIndex] = samples[fadeInIndex] * fadeIn;
                         }
-                        double fadeOut = (double)(fadeLength - i) / (double)fadeLength;
+                        double fadeOut = (fadeLength - i) / (double)fadeLength;
                         // In gaps the fade-out ends at stop, unlike voiced areas where it starts
                         // at stop. The two parts therefore overlap around each boundary instead of
                         // leaving a hole.

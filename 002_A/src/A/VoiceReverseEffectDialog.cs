@@ -208,7 +208,7 @@ namespace A {
 		/// position 5 gives 0.05.
 		/// </summary>
 		private void TrackBar1_Scroll(object sender, System.EventArgs e) {
-			EffectsIndex.DistortionLevel = ((float) ConfigParam1.Value)/100f;
+			EffectsIndex.DistortionLevel = ConfigParam1.Value / 100f;
 			PostEffectsManager.Instance.MY(EffectsIndex);
 		}
 
@@ -218,7 +218,7 @@ namespace A {
 		/// 0.45.
 		/// </summary>
 		private void TrackBar2_Scroll(object sender, System.EventArgs e) {
-			EffectsIndex.DelayTime = ((float) (20-ConfigParam2.Value))/20f;
+			EffectsIndex.DelayTime = (20 - ConfigParam2.Value) /20f;
 			PostEffectsManager.Instance.MY(EffectsIndex);
 		}
 

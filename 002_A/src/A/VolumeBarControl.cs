@@ -137,7 +137,7 @@ namespace A
 				for (int i = Minimum; i <= Maximum; i += TickFrequency)
 				{
 					// Divides by the range; equal Minimum and Maximum give a zero divisor.
-					float ratio = (float)(i - Minimum) / (float)(Maximum - Minimum);
+					float ratio = (i - Minimum) / (float)(Maximum - Minimum);
 					// Maps the value into [thumbHalfWidth, Width - thumbHalfWidth]; width 110,
 					// half 5, ratio 0.5 gives x = 55.
 					int x = (int)((this.ClientRectangle.Width - thumbHalfWidth * 2) * ratio) + thumbHalfWidth;
@@ -185,7 +185,7 @@ namespace A
 				graphics.DrawRectangle(Pens.Black, rcLine);
 			}
 
-			float ratio = (float)(Value - Minimum) / (float)(Maximum - Minimum);
+			float ratio = (Value - Minimum) / (float)(Maximum - Minimum);
 			int thumbCenter = (int)((this.ClientRectangle.Width - thumbHalfWidth * 2) * ratio) + thumbHalfWidth;
 
 			// Darkens the part of the track right of the thumb, from thumbCenter to the right
@@ -290,7 +290,7 @@ namespace A
 					byte r = (byte)Math.Min(255, thumbColor.R + x);
 					byte g = (byte)Math.Min(255, thumbColor.G + x);
 					byte b = (byte)Math.Min(255, thumbColor.B + x);
-					Color mid = Color.FromArgb((int)r, (int)g, (int)b);
+					Color mid = Color.FromArgb(r, g, b);
 					colors[0] = thumbColor;
 					colors[1] = mid;
 					colors[2] = mid;
@@ -309,7 +309,7 @@ namespace A
 					r = (byte)Math.Min(255, r + 40);
 					g = (byte)Math.Min(255, g + 40);
 					b = (byte)Math.Min(255, b + 40);
-					Color hl = Color.FromArgb((int)r, (int)g, (int)b);
+					Color hl = Color.FromArgb(r, g, b);
 					colors[0] = thumbColor;
 					colors[1] = hl;
 					colors[2] = hl;
@@ -389,7 +389,7 @@ namespace A
 
 			// Inverts the paint mapping and clamps to [0,1], so clicks in the margins set Minimum
 			// or Maximum.
-			float ratio = (float)(x - thumbHalfWidth) / (float)usableWidth;
+			float ratio = (x - thumbHalfWidth) / (float)usableWidth;
 			if (ratio > 1.0f)
 			{
 				ratio = 1.0f;

@@ -211,7 +211,7 @@ namespace A {
 		/// </summary>
 		private void TrackBar1_Scroll(object sender, System.EventArgs e) {
 
-			EffectsIndex.DistortionLevel = ((float) MConfig.Value)/10f;
+			EffectsIndex.DistortionLevel = MConfig.Value / 10f;
 
 			PostEffectsManager.Instance.MY(EffectsIndex);
 		}
@@ -222,7 +222,7 @@ namespace A {
 		/// 0.0335.
 		/// </summary>
 		private void ConfigParam_Scroll(object sender, System.EventArgs e) {
-			EffectsIndex.DelayTime = ((float) ConfigParam.Value)/100f;
+			EffectsIndex.DelayTime = ConfigParam.Value / 100f;
 			// The decay is derived after the delay is set, so the two always move together and
 			// there is no separate control for the decay.
 			EffectsIndex.DecayTime = EffectsIndex.DelayTime * 0.67f;

@@ -220,7 +220,7 @@ namespace A
 
                 // Room for twice one column's share of frames. A 4,000,000-byte stereo file over
                 // 1000 columns gives 1000 frames, so 8000 bytes.
-                Int64 bufferSize = (Int64)(fileLength / frameSize) / columnCount * frameSize * 2;
+                Int64 bufferSize = fileLength / frameSize / columnCount * frameSize * 2;
 
                 Byte[] buffer = new Byte[bufferSize];
 
@@ -242,7 +242,7 @@ namespace A
 
                     }
 
-                    Single fraction = (Single)firstColumn / (Single)columnCount;
+                    Single fraction = firstColumn / (Single)columnCount;
 
                     if (fraction > 1.0F)
 
@@ -270,7 +270,7 @@ namespace A
 
                     {
 
-                        fraction = (Single)(column + 1) / (Single)columnCount;
+                        fraction = (column + 1) / (Single)columnCount;
 
                         if (fraction > 1.0F)
 
@@ -333,7 +333,7 @@ namespace A
                                 {
 
                                     // Dividing by 32768 maps samples to -1..just under 1.
-                                    Single value = (Single)(*sample) / (Int16.MaxValue + 1.0F);
+                                    Single value = *sample / (Int16.MaxValue + 1.0F);
 
                                     if (value > maximum)
 

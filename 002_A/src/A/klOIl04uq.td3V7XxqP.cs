@@ -125,7 +125,7 @@ namespace A
 					ScrollValueChangedHandler combined = (ScrollValueChangedHandler) System.Delegate.Combine(original, value);
 					current = System.Threading.Interlocked.CompareExchange(ref valueChanged, combined, original);
 				}
-				while ((object) current != (object) original);
+				while (current != (object) original);
 			}
 			remove
 			{
@@ -138,7 +138,7 @@ namespace A
 					ScrollValueChangedHandler combined = (ScrollValueChangedHandler) System.Delegate.Remove(original, value);
 					current = System.Threading.Interlocked.CompareExchange(ref valueChanged, combined, original);
 				}
-				while ((object) current != (object) original);
+				while (current != (object) original);
 			}
 		}
 
@@ -395,11 +395,11 @@ namespace A
 			// Thumb top is scrollValue scaled into the track between the two arrow buttons, then
 			// offset past the up button. With height 200, trackButtonSize 16, maximum 100 and
 			// value 50, buttonArea is 168 and buttonPos is 100.
-			int buttonPos = (int)( ((float)scrollValue / (float)maximum) * buttonArea + trackButtonSize );
+			int buttonPos = (int)( (scrollValue / (float)maximum) * buttonArea + trackButtonSize );
 			// Thumb length is the visible fraction largeChange/maximum of the track. With
 			// largeChange 30, maximum 100 and buttonArea 168 it is 50. A maximum of zero makes
 			// this a float divide by zero, not an exception.
-			int buttonHeight = (int)( ((float)largeChange / (float)maximum) * buttonArea);
+			int buttonHeight = (int)( (largeChange / (float)maximum) * buttonArea);
 			// Keeps the thumb grabbable when largeChange is tiny compared to maximum.
 			buttonHeight = Math.Max( buttonHeight, 6 );
 
@@ -612,10 +612,10 @@ namespace A
 			//dimensions of the scroll bar.. but only after the button is 
 			//drawn to maintain a static size..
 			int buttonArea = this.ClientRectangle.Height - trackButtonSize * 2;
-			int buttonPos = (int)( ((float)scrollValue / (float)maximum) * buttonArea + trackButtonSize );
+			int buttonPos = (int)( (scrollValue / (float)maximum) * buttonArea + trackButtonSize );
 			// Thumb length uses +2 here but +1 in the mouse code, so hit testing and drawing can
 			// differ by a pixel.
-			int buttonHeight = (int)( ((float)largeChange / (float)maximum) * buttonArea) + 2;
+			int buttonHeight = (int)( (largeChange / (float)maximum) * buttonArea) + 2;
 			// A short thumb is forced to 10 px and moved up 3 so it stays roughly centred on its
 			// scaled position.
 			if( buttonHeight < 10 )
@@ -657,9 +657,9 @@ namespace A
 			this.thumbClicked = false;
 
 			int buttonArea = this.ClientRectangle.Height - trackButtonSize * 2;
-			int buttonPos = (int)( ((float)scrollValue / (float)maximum) * buttonArea + trackButtonSize );
+			int buttonPos = (int)( (scrollValue / (float)maximum) * buttonArea + trackButtonSize );
 			// Must match the drawn thumb geometry so a click on the visible thumb starts a drag.
-			int buttonHeight = (int)( ((float)largeChange / (float)maximum) * buttonArea) + 1;
+			int buttonHeight = (int)( (largeChange / (float)maximum) * buttonArea) + 1;
 			if( buttonHeight < 10 )
 			{
 				buttonPos -= 3;
@@ -744,7 +744,7 @@ namespace A
 		{
 			int buttonArea = this.ClientRectangle.Height - trackButtonSize * 2;
 			//Current draw height of the button
-			int buttonHeight = (int)( ((float)largeChange / (float)maximum) * buttonArea) + 1;
+			int buttonHeight = (int)( (largeChange / (float)maximum) * buttonArea) + 1;
 			buttonHeight = Math.Max( 6, buttonHeight );
 
 			// Centres the thumb on the pointer. valFactor is the thumb's top offset within the
@@ -869,9 +869,9 @@ namespace A
 
 			//Current draw postition of the tracker button
 			int buttonArea = this.ClientRectangle.Height - trackButtonSize * 2;
-			int buttonPos = (int)( ((float)scrollValue / (float)maximum) * buttonArea + trackButtonSize );
+			int buttonPos = (int)( (scrollValue / (float)maximum) * buttonArea + trackButtonSize );
 			//Current draw height of the tracker button
-			int buttonHeight = (int)( ((float)largeChange / (float)maximum) * buttonArea) + 1;
+			int buttonHeight = (int)( (largeChange / (float)maximum) * buttonArea) + 1;
 			buttonHeight = Math.Max( 6, buttonHeight );
 
 			//Find where the mouse is
@@ -933,7 +933,7 @@ namespace A
 					SenderHandler combined = (SenderHandler) System.Delegate.Combine(original, value);
 					current = System.Threading.Interlocked.CompareExchange(ref this.buttonClick, combined, original);
 				}
-				while ((object) current != (object) original);
+				while (current != (object) original);
 			}
 			remove
 			{
@@ -945,7 +945,7 @@ namespace A
 					SenderHandler combined = (SenderHandler) System.Delegate.Remove(original, value);
 					current = System.Threading.Interlocked.CompareExchange(ref this.buttonClick, combined, original);
 				}
-				while ((object) current != (object) original);
+				while (current != (object) original);
 			}
 		}
 

@@ -164,7 +164,7 @@ namespace A
                 brush = linearGradientBrush;
             }
             double num = 0.0;
-            if ((double)this.level > 0.0)
+            if (this.level > 0.0)
             {
                 // Level maps to log10(level) minus the 2.75 floor, clamped at zero, so any level
                 // at or below 10^2.75 (about 562) draws an empty bar. Example: level 10000 gives
@@ -179,23 +179,23 @@ namespace A
             RectangleF rect;
             if (this.orientation == MeterOrientation.YY)
             {
-                double num3 = num2 * (double)this.bounds.Height;
-                double y = (double)this.bounds.Bottom - num3;
-                rect = new RectangleF((float)this.bounds.Left, (float)y, (float)this.bounds.Width, (float)num3);
+                double num3 = num2 * this.bounds.Height;
+                double y = this.bounds.Bottom - num3;
+                rect = new RectangleF(this.bounds.Left, (float)y, this.bounds.Width, (float)num3);
             }
             else
             {
-                double num4 = num2 * (double)this.bounds.Width;
-                double x = (double)this.bounds.Left;
-                rect = new RectangleF((float)x, (float)this.bounds.Top, (float)num4, (float)this.bounds.Height);
+                double num4 = num2 * this.bounds.Width;
+                double x = this.bounds.Left;
+                rect = new RectangleF((float)x, this.bounds.Top, (float)num4, this.bounds.Height);
             }
             GraphicsPath graphicsPath = new GraphicsPath();
             // With a peak above the floor, the path holds the bar plus a one-pixel peak line. With
             // no peak, the path holds only the bar. A peak that is positive but at or below the
             // floor adds no peak line, so the path holds only the bar.
-            if ((double)this.peak > 0.0)
+            if (this.peak > 0.0)
             {
-                double num5 = Math.Log10((double)this.peak) - 2.75;
+                double num5 = Math.Log10(this.peak) - 2.75;
                 num5 = Math.Max(0.0, num5);
                 if (num5 > 0.0)
                 {
@@ -206,13 +206,13 @@ namespace A
                     {
                         // The vertical peak line is placed from bounds.Top plus one pixel.
                         // Example: top 0, height 100 and a fraction of 0.6 put it at y = 41.
-                        double num7 = (double)this.bounds.Top + (1.0 - num6) * (double)this.bounds.Height + 1.0;
+                        double num7 = this.bounds.Top + (1.0 - num6) * this.bounds.Height + 1.0;
                         rect2 = new RectangleF(rect.Left, (float)num7, rect.Width, 1f);
                     }
                     else
                     {
                         // The horizontal peak line is likewise placed from bounds.Left.
-                        double num8 = (double)this.bounds.Left + num6 * (double)this.bounds.Width;
+                        double num8 = this.bounds.Left + num6 * this.bounds.Width;
                         rect2 = new RectangleF((float)num8, rect.Top, 1f, rect.Height);
                     }
                     // Both rectangles go into one path under the default alternate fill mode, so
@@ -388,16 +388,16 @@ namespace A
             // The border colour is the header colour darkened by 20 per channel and floored at 0.
             // The highlight is lightened by 10 and capped at 255, and is drawn at half the border
             // width over the same path.
-            byte red = (byte)Math.Max(0, (int)(this.headerColor.R - 20));
-            byte green = (byte)Math.Max(0, (int)(this.headerColor.G - 20));
-            byte blue = (byte)Math.Max(0, (int)(this.headerColor.B - 20));
-            Color color = Color.FromArgb((int)red, (int)green, (int)blue);
-            this.borderPen = new Pen(color, (float)this.borderWidth);
-            byte red2 = (byte)Math.Min(255, (int)(this.headerColor.R + 10));
-            byte green2 = (byte)Math.Min(255, (int)(this.headerColor.G + 10));
-            byte blue2 = (byte)Math.Min(255, (int)(this.headerColor.B + 10));
-            Color color2 = Color.FromArgb((int)red2, (int)green2, (int)blue2);
-            this.highlightPen = new Pen(color2, (float)this.borderWidth / 2f);
+            byte red = (byte)Math.Max(0, this.headerColor.R - 20);
+            byte green = (byte)Math.Max(0, this.headerColor.G - 20);
+            byte blue = (byte)Math.Max(0, this.headerColor.B - 20);
+            Color color = Color.FromArgb(red, green, blue);
+            this.borderPen = new Pen(color, this.borderWidth);
+            byte red2 = (byte)Math.Min(255, this.headerColor.R + 10);
+            byte green2 = (byte)Math.Min(255, this.headerColor.G + 10);
+            byte blue2 = (byte)Math.Min(255, this.headerColor.B + 10);
+            Color color2 = Color.FromArgb(red2, green2, blue2);
+            this.highlightPen = new Pen(color2, this.borderWidth / 2f);
             base.Refresh();
         }
 
@@ -512,10 +512,10 @@ namespace A
                 using (GraphicsPath graphicsPath2 = RoundedPathHelper.GetRoundedPath(new Rectangle(clientRectangle.Left + this.innerLeft, clientRectangle.Top + this.innerTop, clientRectangle.Width - (this.innerLeft + this.innerRight), clientRectangle.Height - (this.innerTop + this.innerBottom)), 4))
                 {
                     pe.Graphics.FillPath(this.innerBrush, graphicsPath2);
-                    byte red = (byte)Math.Max(0, (int)(this.innerColor.R - 20));
-                    byte green = (byte)Math.Max(0, (int)(this.innerColor.G - 20));
-                    byte blue = (byte)Math.Max(0, (int)(this.innerColor.B - 20));
-                    using (Pen pen = new Pen(Color.FromArgb((int)red, (int)green, (int)blue)))
+                    byte red = (byte)Math.Max(0, this.innerColor.R - 20);
+                    byte green = (byte)Math.Max(0, this.innerColor.G - 20);
+                    byte blue = (byte)Math.Max(0, this.innerColor.B - 20);
+                    using (Pen pen = new Pen(Color.FromArgb(red, green, blue)))
                     {
                         pe.Graphics.DrawPath(pen, graphicsPath2);
                     }
@@ -573,10 +573,10 @@ namespace A
             // rounded, raised look.
             ColorBlend colorBlend = new ColorBlend(4);
             Color[] array = new Color[4];
-            byte red = (byte)Math.Min(255, (int)(this.headerColor.R + 60));
-            byte green = (byte)Math.Min(255, (int)(this.headerColor.G + 60));
-            byte blue = (byte)Math.Min(255, (int)(this.headerColor.B + 60));
-            Color color = Color.FromArgb((int)red, (int)green, (int)blue);
+            byte red = (byte)Math.Min(255, this.headerColor.R + 60);
+            byte green = (byte)Math.Min(255, this.headerColor.G + 60);
+            byte blue = (byte)Math.Min(255, this.headerColor.B + 60);
+            Color color = Color.FromArgb(red, green, blue);
             array[0] = color;
             array[1] = this.headerColor;
             array[2] = this.headerColor;
@@ -724,7 +724,7 @@ namespace A
                 {
                     if (pen != null)
                     {
-                        ((IDisposable)pen).Dispose();
+                        pen.Dispose();
                     }
                 }
             }
@@ -838,7 +838,7 @@ namespace A
             {
                 if (pen != null)
                 {
-                    ((IDisposable)pen).Dispose();
+                    pen.Dispose();
                 }
             }
             int num3 = clientRectangle.Height / 2;
@@ -904,7 +904,7 @@ namespace A
                 {
                     if (linearGradientBrush != null)
                     {
-                        ((IDisposable)linearGradientBrush).Dispose();
+                        linearGradientBrush.Dispose();
                     }
                 }
                 using (Pen pen = new Pen(SystemColors.Control, 1f))

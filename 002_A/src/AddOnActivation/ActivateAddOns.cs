@@ -892,7 +892,7 @@ namespace AddOnActivation
       this.panelTop.AccessibleDescription = null;
       this.panelTop.AccessibleName = null;
       resources.ApplyResources(this.panelTop, "panelTop");
-      this.panelTop.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(64)))), ((int)(((byte)(64)))), ((int)(((byte)(64)))));
+      this.panelTop.BackColor = System.Drawing.Color.FromArgb(((byte)(64)), ((byte)(64)), ((byte)(64)));
       this.panelTop.BackgroundImage = null;
       this.panelTop.Controls.Add(this.buttonUninstall);
       this.panelTop.Controls.Add(this.labelContainsVoices);

@@ -176,7 +176,7 @@ namespace Dialogs
             // 
             // textBoxName
             // 
-            this.textBoxName.Anchor = ((AnchorStyles)((AnchorStyles.Top | AnchorStyles.Left) | AnchorStyles.Right));
+            this.textBoxName.Anchor = (AnchorStyles.Top | AnchorStyles.Left) | AnchorStyles.Right;
             this.textBoxName.Location = new Point(0x60, 9);
             this.textBoxName.Name = "textBoxName";
             this.textBoxName.ReadOnly = true;
@@ -205,7 +205,7 @@ namespace Dialogs
             // 
             // buttonAdd
             // 
-            this.buttonAdd.Anchor = ((AnchorStyles)(AnchorStyles.Bottom | AnchorStyles.Left));
+            this.buttonAdd.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
             this.buttonAdd.Location = new Point(12, 0xdb);
             this.buttonAdd.Name = "buttonAdd";
             this.buttonAdd.Size = new Size(0x4b, 0x17);
@@ -216,7 +216,7 @@ namespace Dialogs
             // 
             // buttonRemove
             // 
-            this.buttonRemove.Anchor = ((AnchorStyles)(AnchorStyles.Bottom | AnchorStyles.Left));
+            this.buttonRemove.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
             this.buttonRemove.Location = new Point(0xb1, 0xdb);
             this.buttonRemove.Name = "buttonRemove";
             this.buttonRemove.Size = new Size(0x4b, 0x17);
@@ -227,7 +227,7 @@ namespace Dialogs
             // 
             // buttonEdit
             // 
-            this.buttonEdit.Anchor = ((AnchorStyles)(AnchorStyles.Bottom | AnchorStyles.Left));
+            this.buttonEdit.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
             this.buttonEdit.Location = new Point(0x60, 0xdb);
             this.buttonEdit.Name = "buttonEdit";
             this.buttonEdit.Size = new Size(0x4b, 0x17);

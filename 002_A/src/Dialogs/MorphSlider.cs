@@ -194,9 +194,9 @@ namespace Dialogs {
                     Rectangle rectangle = base.ClientRectangle;
                     graphics.DrawImage(this.trackImage, 0, num, rectangle.Width, this.trackImage.Height);
                 }
-                float num3 = ((float) (this.Value2 - this.minimum)) / ((float) (this.maximum - this.minimum));
+                float num3 = (this.Value2 - this.minimum) / ((float) (this.maximum - this.minimum));
                 Rectangle rectangle3 = base.ClientRectangle;
-                int x = ((int) (((float) (rectangle3.Width - (this.buttonHalfSize * 2))) * num3)) + this.buttonHalfSize;
+                int x = ((int) ((rectangle3.Width - (this.buttonHalfSize * 2)) * num3)) + this.buttonHalfSize;
                 if (this.thumbImage != null) {
                     Rectangle rectangle4;
                     Image image = this.thumbImage;
@@ -239,7 +239,7 @@ namespace Dialogs {
                 }
                 Rectangle rectangle9 = base.ClientRectangle;
                 int num13 = rectangle9.Height - (this.buttonHalfSize * 2);
-                float num14 = ((float) (this.Value2 - this.minimum)) / ((float) (this.maximum - this.minimum));
+                float num14 = (this.Value2 - this.minimum) / ((float) (this.maximum - this.minimum));
                 int num15 = ((int) (num13 - (num13 * num14))) + this.buttonHalfSize;
                 if (this.thumbImage != null) {
                     Rectangle rectangle10;
@@ -322,9 +322,9 @@ namespace Dialogs {
                 this.buttonHoverBrush = new LinearGradientBrush(bounds, this.buttonColor, this.buttonColor, 90f);
                 ColorBlend blend = new ColorBlend(4);
                 Color[] colorArray = new Color[4];
-                byte num = (byte) Math.Min((int) 0xff, this.buttonColor.R + 80);
-                byte num2 = (byte) Math.Min((int) 0xff, this.buttonColor.G + 80);
-                byte num3 = (byte) Math.Min((int) 0xff, this.buttonColor.B + 80);
+                byte num = (byte) Math.Min(0xff, this.buttonColor.R + 80);
+                byte num2 = (byte) Math.Min(0xff, this.buttonColor.G + 80);
+                byte num3 = (byte) Math.Min(0xff, this.buttonColor.B + 80);
                 Color color = Color.FromArgb(num, num2, num3);
                 colorArray[0] = this.buttonColor;
                 colorArray[1] = color;
@@ -334,9 +334,9 @@ namespace Dialogs {
                 blend.Colors = colorArray;
                 blend.Positions = numArray;
                 this.buttonBrush.InterpolationColors = blend;
-                num = (byte) Math.Min((int) 0xff, num + 40);
-                num2 = (byte) Math.Min((int) 0xff, num2 + 40);
-                num3 = (byte) Math.Min((int) 0xff, num3 + 40);
+                num = (byte) Math.Min(0xff, num + 40);
+                num2 = (byte) Math.Min(0xff, num2 + 40);
+                num3 = (byte) Math.Min(0xff, num3 + 40);
                 Color color2 = Color.FromArgb(num, num2, num3);
                 colorArray[0] = this.buttonColor;
                 colorArray[1] = color2;

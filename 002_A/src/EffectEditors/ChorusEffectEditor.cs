@@ -225,7 +225,7 @@ namespace EffectEditors
 		private void trackDelay_Scroll(object sender, EventArgs e)
 		{
 			// The slider range 1 to 25 gives 0.01 to 0.25.
-			this.editedEffect.DelayTime = (float)this.trackDelay.Value / 100f;
+			this.editedEffect.DelayTime = this.trackDelay.Value / 100f;
 			PostEffectsManager.Instance.MY(this.editedEffect);
 		}
 
@@ -233,8 +233,8 @@ namespace EffectEditors
 		{
 			// Dry and wet always add up to 1. For example, slider value 3 gives dry 0.3 and wet
 			// 0.7.
-			this.editedEffect.DryLevel = (float)this.trackBalance.Value / 10f;
-			this.editedEffect.WetLevel = (float)(10 - this.trackBalance.Value) / 10f;
+			this.editedEffect.DryLevel = this.trackBalance.Value / 10f;
+			this.editedEffect.WetLevel = (10 - this.trackBalance.Value) / 10f;
 			PostEffectsManager.Instance.MY(this.editedEffect);
 		}
 

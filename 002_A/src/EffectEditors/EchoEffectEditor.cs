@@ -231,7 +231,7 @@ namespace EffectEditors
 		{
 			// The track value is in tenths, e.g. 7 gives a mix of 0.7. Load applies the reverse
 			// mapping.
-			return (float)this.trackMix.Value / 10f;
+			return this.trackMix.Value / 10f;
 		}
 
 		private float GetDelayTime()

@@ -301,7 +301,7 @@ namespace EffectEditors
 		{
 			// This is the inverse of the constructor's mapping. For example, slider value 5 gives
 			// a Mix of 0.25.
-			this.editedEffect.Mix = (float)this.trackLevel.Value / 20f;
+			this.editedEffect.Mix = this.trackLevel.Value / 20f;
 			PostEffectsManager.Instance.MY(this.editedEffect);
 		}
 

@@ -230,7 +230,7 @@ namespace EffectEditors
         private void trackShfiterLevel_Scroll(object sender, EventArgs e)
         {
             // Inverse of the constructor's scaling: slider 25 becomes 0.25.
-            this.editedEffect.DistortionLevel = ((float) this.trackShfiterLevel.Value) / 100f;
+            this.editedEffect.DistortionLevel = this.trackShfiterLevel.Value / 100f;
             PostEffectsManager.Instance.MY(this.editedEffect);
         }
     }

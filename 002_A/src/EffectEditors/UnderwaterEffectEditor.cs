@@ -297,14 +297,14 @@ namespace EffectEditors
         private void trackBubbleSpeed_Scroll(object sender, EventArgs e)
         {
             // Slider 1 to 9 maps to DelayTime 0.1 to 0.9; for example, 7 gives 0.7.
-            this.editedEffect.DelayTime = ((float) this.trackBubbleSpeed.Value) / 10f;
+            this.editedEffect.DelayTime = this.trackBubbleSpeed.Value / 10f;
             PostEffectsManager.Instance.MY(this.editedEffect);
         }
 
         private void trackIntensity_Scroll(object sender, EventArgs e)
         {
             // Slider steps map to Mix in tenths; 4 gives 0.4.
-            this.editedEffect.Mix = ((float) this.trackIntensity.Value) / 10f;
+            this.editedEffect.Mix = this.trackIntensity.Value / 10f;
             PostEffectsManager.Instance.MY(this.editedEffect);
         }
 

@@ -214,7 +214,7 @@ namespace App.Morphing
             // Fraction of the range covered by the value, e.g. value 50 in 0..100 gives 0.5. On a
             // 200-pixel-wide control with half width 5, num4 = 190 * 0.5 + 5 = 100, the thumb
             // centre.
-            float num3 = (float)(this.m_iValue - this.m_iMin) / (float)(this.m_iMax - this.m_iMin);
+            float num3 = (this.m_iValue - this.m_iMin) / (float)(this.m_iMax - this.m_iMin);
             int num4 = (int)((this.ClientRectangle.Width - this.m_iThumbHalfWidth * 2) * num3) + this.m_iThumbHalfWidth;
             Brush brush = new SolidBrush(Color.FromArgb(180, Color.Black));
             // Darkens the part of the bar right of the thumb with black at alpha 180, leaving the
@@ -260,7 +260,7 @@ namespace App.Morphing
         {
             int num = this.ClientRectangle.Width - this.m_iThumbHalfWidth * 2;
             int num2 = x - this.m_iThumbHalfWidth;
-            float num3 = (float)num2 / (float)num;
+            float num3 = num2 / (float)num;
             if (num3 > 1f)
             {
                 num3 = 1f;

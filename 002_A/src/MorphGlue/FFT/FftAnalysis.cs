@@ -222,7 +222,7 @@ namespace MorphGlue.FFT
 
                 // Worked example: 1000 frames and width 250 give a ratio of 0.25, so every four
                 // frames merge into one column using the per-bin maximum.
-                double frameRatio = (double)width / (double)frameCount;
+                double frameRatio = width / (double)frameCount;
                 switch (frameRatio)
                 {
                     case double shrinkFrames when shrinkFrames < 1:
@@ -299,7 +299,7 @@ namespace MorphGlue.FFT
                     double[] frame = frames[i];
                     // Bins use the same rule. A ratio below 1 takes the maximum per target, a
                     // ratio above 1 repeats bins, and exactly 1 copies them.
-                    double binRatio = (double)height / (double)binCount;
+                    double binRatio = height / (double)binCount;
                     switch (binRatio)
                     {
                         case double shrinkBins when shrinkBins < 1:

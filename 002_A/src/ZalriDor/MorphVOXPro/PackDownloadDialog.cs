@@ -114,13 +114,13 @@ namespace ZalriDor.MorphVOXPro
             // m_btnGetItem
             // 
             resources.ApplyResources(this.m_btnGetItem, "m_btnGetItem");
-            this.m_btnGetItem.BorderColor = System.Drawing.Color.FromArgb(((int)(((byte)(80)))), ((int)(((byte)(80)))), ((int)(((byte)(80)))));
+            this.m_btnGetItem.BorderColor = System.Drawing.Color.FromArgb(((byte)(80)), ((byte)(80)), ((byte)(80)));
             this.m_btnGetItem.BorderRoundSize = 3;
             this.m_btnGetItem.BorderThickness = 2;
             this.m_btnGetItem.CheckBoxMode = false;
             this.m_btnGetItem.Checked = false;
             this.m_btnGetItem.ForeColor = System.Drawing.Color.Silver;
-            this.m_btnGetItem.HighlightColor = System.Drawing.Color.FromArgb(((int)(((byte)(50)))), ((int)(((byte)(75)))), ((int)(((byte)(100)))));
+            this.m_btnGetItem.HighlightColor = System.Drawing.Color.FromArgb(((byte)(50)), ((byte)(75)), ((byte)(100)));
             this.m_btnGetItem.Name = "m_btnGetItem";
             this.m_btnGetItem.PrimaryImage = null;
             this.m_btnGetItem.SecondaryImage = null;
@@ -130,14 +130,14 @@ namespace ZalriDor.MorphVOXPro
             // m_btnClose
             // 
             resources.ApplyResources(this.m_btnClose, "m_btnClose");
-            this.m_btnClose.BorderColor = System.Drawing.Color.FromArgb(((int)(((byte)(80)))), ((int)(((byte)(80)))), ((int)(((byte)(80)))));
+            this.m_btnClose.BorderColor = System.Drawing.Color.FromArgb(((byte)(80)), ((byte)(80)), ((byte)(80)));
             this.m_btnClose.BorderRoundSize = 3;
             this.m_btnClose.BorderThickness = 2;
             this.m_btnClose.CheckBoxMode = false;
             this.m_btnClose.Checked = false;
             this.m_btnClose.DialogResult = System.Windows.Forms.DialogResult.Cancel;
             this.m_btnClose.ForeColor = System.Drawing.Color.Silver;
-            this.m_btnClose.HighlightColor = System.Drawing.Color.FromArgb(((int)(((byte)(50)))), ((int)(((byte)(75)))), ((int)(((byte)(100)))));
+            this.m_btnClose.HighlightColor = System.Drawing.Color.FromArgb(((byte)(50)), ((byte)(75)), ((byte)(100)));
             this.m_btnClose.Name = "m_btnClose";
             this.m_btnClose.PrimaryImage = null;
             this.m_btnClose.SecondaryImage = null;
@@ -147,13 +147,13 @@ namespace ZalriDor.MorphVOXPro
             // m_btnPurchase
             // 
             resources.ApplyResources(this.m_btnPurchase, "m_btnPurchase");
-            this.m_btnPurchase.BorderColor = System.Drawing.Color.FromArgb(((int)(((byte)(192)))), ((int)(((byte)(0)))), ((int)(((byte)(0)))));
+            this.m_btnPurchase.BorderColor = System.Drawing.Color.FromArgb(((byte)(192)), ((byte)(0)), ((byte)(0)));
             this.m_btnPurchase.BorderRoundSize = 3;
             this.m_btnPurchase.BorderThickness = 3;
             this.m_btnPurchase.CheckBoxMode = false;
             this.m_btnPurchase.Checked = false;
             this.m_btnPurchase.ForeColor = System.Drawing.Color.Red;
-            this.m_btnPurchase.HighlightColor = System.Drawing.Color.FromArgb(((int)(((byte)(50)))), ((int)(((byte)(75)))), ((int)(((byte)(100)))));
+            this.m_btnPurchase.HighlightColor = System.Drawing.Color.FromArgb(((byte)(50)), ((byte)(75)), ((byte)(100)));
             this.m_btnPurchase.Name = "m_btnPurchase";
             this.m_btnPurchase.PrimaryImage = null;
             this.m_btnPurchase.SecondaryImage = null;

@@ -351,7 +351,7 @@ namespace ZalriDor.VoiceMorph
             if (this.eStatus != TabButtonStatus.Saved)
             {
                 Rectangle saveRect = this.CreateSaveBottonRectangle();
-                using (GraphicsPath path = A.RoundedPathHelper.GetRoundedPath(saveRect, (int)this.highlightAngle))
+                using (GraphicsPath path = A.RoundedPathHelper.GetRoundedPath(saveRect, this.highlightAngle))
                 {
                     // Pulse switches between the status 1 and status 2 colours each timer tick.
                     Color sc = this.Status1_BackColor;
@@ -366,9 +366,9 @@ namespace ZalriDor.VoiceMorph
                         // Hover lightens each channel by 30, capped at 255; red and blue are
                         // swapped on the way back, e.g. (200,100,50) gives
                         // Color.FromArgb(80,130,230).
-                        int r = (int)Math.Min(255, sc.B + 30);
-                        int g = (int)Math.Min(255, sc.G + 30);
-                        int b = (int)Math.Min(255, sc.R + 30);
+                        int r = Math.Min(255, sc.B + 30);
+                        int g = Math.Min(255, sc.G + 30);
+                        int b = Math.Min(255, sc.R + 30);
                         sc = Color.FromArgb(b, g, r);
                     }
 

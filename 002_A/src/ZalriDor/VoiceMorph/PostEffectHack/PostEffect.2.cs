@@ -144,7 +144,7 @@ namespace ZalriDor.VoiceMorph.PostEffectHack
         {
             // The type is converted by its number, so both effect type enums must keep the same
             // numeric values.
-            item.EffectsType = (ZalriDor.MorphGlue.EffectType)_type;
+            item.EffectsType = _type;
             item.DecayTime = this._decayTime;
             item.DelayTime = this._delayTime;
             item.DistortionLevel = this._distortionLevel;
@@ -161,7 +161,7 @@ namespace ZalriDor.VoiceMorph.PostEffectHack
         /// </summary>
         public void CopyFrom(ZalriDor.MorphGlue.PostEffect item)
         {
-            _type = (EffectType)item.EffectsType;
+            _type = item.EffectsType;
             _decayTime = item.DecayTime;
             _delayTime = item.DelayTime;
             _distortionLevel = item.DistortionLevel;
