@@ -255,7 +255,7 @@ namespace A
 					if (samples.WaveFormat.SampleRate != preset.Rate) samples = new WdlResamplingSampleProvider(samples, preset.Rate);
 					long total = Math.Max(1, (long)(input.Duration.TotalSeconds * preset.Rate));
 					long written = 0;
-					using (IBlockWriter writer = format == KS.Ogg ? (IBlockWriter)new OggWriter(output, preset) : new WaveWriter(output, preset))
+					using (IBlockWriter writer = format == KS.Ogg ? new OggWriter(output, preset) : new WaveWriter(output, preset))
 					{
 						float[] block = new float[BlockSize];
 						int read;
