@@ -132,7 +132,7 @@ namespace A
 
                 // The tick interval and the 250 ms step added in HandleTimerTick must stay equal,
                 // or elapsedMs stops matching real time.
-                this.timer.Interval = 250;
+                this.timer.Interval = TimerIntervalMs;
 
                 this.timer.Enabled = true;
                 this.timer.Start();
@@ -152,10 +152,10 @@ namespace A
         private void HandleTimerTick(object sender, System.EventArgs e)
         {
 
-            this.elapsedMs += 250;
+            this.elapsedMs += TimerIntervalMs;
 
             // Recording stops on the first tick after 3000 ms, at about 3.25 s.
-            if (this.elapsedMs > 3000)
+            if (this.elapsedMs > MaxRecordingMs)
             {
                 this.timer.Enabled = false;
                 this.StopRecording();
