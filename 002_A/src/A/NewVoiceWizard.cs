@@ -266,18 +266,18 @@ namespace A
                     this.elapsed = 0;
                     if (AppPreferences.Instance.UseDirectShow)
                     {
-                        int num = this.engine.MY(this.testFile, AppPreferences.Instance.RecordDeviceDS, hsc, 5, false, sampleRate, bits, audioChannels, AppPreferences.Instance.UseWAS);
+                        int num = this.engine.MY(this.testFile, AppPreferences.Instance.RecordDeviceDS, hsc, TestSeconds, false, sampleRate, bits, audioChannels, AppPreferences.Instance.UseWAS);
                     }
                     else
                     {
-                        int num2 = this.engine.MY(this.testFile, AppPreferences.Instance.RecordDevice, hsc, 5, false, sampleRate, bits, audioChannels);
+                        int num2 = this.engine.MY(this.testFile, AppPreferences.Instance.RecordDevice, hsc, TestSeconds, false, sampleRate, bits, audioChannels);
                     }
                     this.recordingTest = true;
                     this.ApplyEffects();
                     // Set only here. RemoveEffects checks it, so a phrase recording never has its
                     // effects undone by StopRecording.
                     this.effectsApplied = true;
-                    this.recordTimer.Interval = 250.0;
+                    this.recordTimer.Interval = TimerInterval;
                     this.recordTimer.AutoReset = true;
                     this.recordTimer.Enabled = true;
                     this.recordTimer.Start();
@@ -442,15 +442,15 @@ namespace A
                     this.elapsed = 0;
                     if (AppPreferences.Instance.UseDirectShow)
                     {
-                        int num = this.engine.MY(this.phraseFile, AppPreferences.Instance.RecordDeviceDS, hsc, 10, false, 44100f, 16, 1, AppPreferences.Instance.UseWAS);
+                        int num = this.engine.MY(this.phraseFile, AppPreferences.Instance.RecordDeviceDS, hsc, PhraseSeconds, false, 44100f, 16, 1, AppPreferences.Instance.UseWAS);
                     }
                     else
                     {
-                        int num2 = this.engine.MY(this.phraseFile, AppPreferences.Instance.RecordDevice, hsc, 10, false, 44100f, 16, 1);
+                        int num2 = this.engine.MY(this.phraseFile, AppPreferences.Instance.RecordDevice, hsc, PhraseSeconds, false, 44100f, 16, 1);
                     }
                     this.recordingPhrase = true;
                     this.ApplyEffects();
-                    this.recordTimer.Interval = 250.0;
+                    this.recordTimer.Interval = TimerInterval;
                     this.recordTimer.AutoReset = true;
                     this.recordTimer.Enabled = true;
                     this.recordTimer.Start();
@@ -465,7 +465,7 @@ namespace A
         /// </summary>
         private void RecordTimerElapsed(object sender, ElapsedEventArgs e)
         {
-            this.elapsed += 250;
+            this.elapsed += TimerInterval;
             if ((this.recordingTest && this.elapsed > 5000) || (this.recordingPhrase && this.elapsed > 10000))
             {
                 this.recordTimer.Stop();
