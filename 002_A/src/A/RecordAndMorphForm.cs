@@ -248,7 +248,7 @@ namespace A
                     audioEngine.MY(recordedFile, inputDeviceId, settings, 15000, true, 44100f, 16, channelCount);
                 }
                 recordElapsed = 0;
-                recordTimer.Interval = 250;
+                recordTimer.Interval = TimerInterval;
                 recordTimer.Enabled = true;
                 recordTimer.Start();
                 recordButton.Text = MorphVOXPro.MyResources.STOP;
@@ -264,8 +264,8 @@ namespace A
         {
             // Each tick adds the fixed 250 ms interval. Elapsed time is counted in ticks, not read
             // from a clock, so a late tick still counts as 250 ms.
-            recordElapsed += 250;
-            if (recordElapsed > 15000000)
+            recordElapsed += TimerInterval;
+            if (recordElapsed > MaxRecordTime)
             {
                 recordTimer.Enabled = false;
                 this.StopRecording();
