@@ -768,7 +768,7 @@ namespace A
                     audioEngine.MY(recordedFile, inputDeviceId, effect, 30, false, sampleRate, bitsPerSample, 1);
                 }
                 recordElapsed = 0;
-                recordTimer.Interval = 250;
+                recordTimer.Interval = RecordTimerInterval;
                 recordTimer.Enabled = true;
                 recordTimer.Start();
                 recordButton.Text = MorphVOXPro.MyResources.STOP;
@@ -795,8 +795,8 @@ namespace A
         /// </summary>
         private void HandleRecordTick(object sender, EventArgs e)
         {
-            recordElapsed += 250;
-            if (recordElapsed > 30000)
+            recordElapsed += RecordTimerInterval;
+            if (recordElapsed > MaxRecordMilliseconds)
             {
                 StopRecording();
                 return;
