@@ -183,10 +183,10 @@ namespace A
             Rectangle client = this.ClientRectangle;
             // These are the margins: width minus Right and Left, height minus Bottom and Top. At
             // the default size of 497x314, the plot is 444x259 starting at (33,25).
-            int w = client.Width - 20 - 33;
-            int h = client.Height - 30 - 25;
-            int x = client.Left + 33;
-            int y = client.Top + 25;
+            int w = client.Width - RightMargin - LeftMargin;
+            int h = client.Height - BottomMargin - TopMargin;
+            int x = client.Left + LeftMargin;
+            int y = client.Top + TopMargin;
             return new Rectangle(x, y, w, h);
         }
 
