@@ -94,10 +94,10 @@ public class ParametricEqControl : UserControl {
         Rectangle clientRectangle = ClientRectangle;
         // Plot area inside fixed margins: 40 left, 20 right, 25 top and 30 bottom. At the designer
         // size of 497x313 this gives a 437x258 area whose origin is at (40,25).
-        int fullWidth = clientRectangle.Width - 20 - 40;
-        int fullHeight = clientRectangle.Height - BandCount - 25;
-        int cX = clientRectangle.Left + 40;
-        int cY = clientRectangle.Top + 25;
+        int fullWidth = clientRectangle.Width - RightMargin - LeftMargin;
+        int fullHeight = clientRectangle.Height - BottomMargin - TopMargin;
+        int cX = clientRectangle.Left + LeftMargin;
+        int cY = clientRectangle.Top + TopMargin;
         Rectangle currRegion = new Rectangle(cX, cY, fullWidth, fullHeight);
         return currRegion;
     }
