@@ -25,10 +25,9 @@ namespace A
         public LevelMeter(double logMaximum, MeterOrientation orientation)
         {
             this.orientation = orientation;
-            // The span between the 2.75 log floor and the caller's log maximum sets full scale. It
-            // repeats LogFloor as a literal, so both places must change together. A logMaximum of
-            // 2.75 makes the range zero, and the scale then divides by zero.
-            this.range = logMaximum - 2.75;
+            // The span between the 2.75 log floor and the caller's log maximum sets full scale. A
+            // logMaximum of 2.75 makes the range zero, and the scale then divides by zero.
+            this.range = logMaximum - LogFloor;
             this.level = 0f;
             this.peak = 0f;
             this.bounds = Rectangle.Empty;
@@ -169,7 +168,7 @@ namespace A
                 // Level maps to log10(level) minus the 2.75 floor, clamped at zero, so any level
                 // at or below 10^2.75 (about 562) draws an empty bar. Example: level 10000 gives
                 // log 4.0, minus 2.75 is 1.25.
-                num = Math.Log10(this.level) - 2.75;
+                num = Math.Log10(this.level) - LogFloor;
                 num = Math.Max(0.0, num);
             }
             // Fraction of the full scale. With logMaximum 4.5 the range is 1.75, so level 10000
@@ -195,7 +194,7 @@ namespace A
             // floor adds no peak line, so the path holds only the bar.
             if (this.peak > 0.0)
             {
-                double num5 = Math.Log10(this.peak) - 2.75;
+                double num5 = Math.Log10(this.peak) - LogFloor;
                 num5 = Math.Max(0.0, num5);
                 if (num5 > 0.0)
                 {
