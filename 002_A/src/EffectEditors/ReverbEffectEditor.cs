@@ -76,15 +76,15 @@ namespace EffectEditors
 			this.comboPreset.Items.Add("Cathedral");
 			// A factor other than 1 to 4 falls to index 0. Through the change handler, that
 			// rewrites the factor to 1 and applies it.
-			if (this.editedEffect.ReverbFactor != 1f)
+			if (this.editedEffect.ReverbFactor != SmallRoomFactor)
 			{
-				if (this.editedEffect.ReverbFactor != 2f)
+				if (this.editedEffect.ReverbFactor != LargeRoomFactor)
 				{
-					if (this.editedEffect.ReverbFactor == 3f)
+					if (this.editedEffect.ReverbFactor == AuditoriumFactor)
 					{
 						this.comboPreset.SelectedIndex = 2;
 					}
-					else if (this.editedEffect.ReverbFactor != 4f)
+					else if (this.editedEffect.ReverbFactor != CathedralFactor)
 					{
 						this.comboPreset.SelectedIndex = 0;
 					}
@@ -257,19 +257,19 @@ namespace EffectEditors
 			{
 			case 0:
 				text = "SmallRoom.png";
-				reverbFactor = 1f;
+				reverbFactor = SmallRoomFactor;
 				break;
 			case 1:
 				text = "LargeRoom.png";
-				reverbFactor = 2f;
+				reverbFactor = LargeRoomFactor;
 				break;
 			case 2:
 				text = "Auditorium.png";
-				reverbFactor = 3f;
+				reverbFactor = AuditoriumFactor;
 				break;
 			case 3:
 				text = "Cathedral.png";
-				reverbFactor = 4f;
+				reverbFactor = CathedralFactor;
 				break;
 			}
 			this.editedEffect.ReverbFactor = reverbFactor;
