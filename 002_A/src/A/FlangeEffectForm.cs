@@ -273,7 +273,7 @@ namespace A
 		{
 			this.InitializeComponent();
 			this.postEffect = pe;
-			PostEffectsManager.SetTrack(this.delayTrackBar, pe.DelayTime / 1378.125f - 1f);
+			PostEffectsManager.SetTrack(this.delayTrackBar, pe.DelayTime / delayStep - 1f);
 			PostEffectsManager.SetTrack(this.levelTrackBar, pe.DistortionLevel / 2f);
 			this.UpdateActiveState(pe.On);
 			EventHub.Instance.CWEvent += this.OnEffectStateChanged;
@@ -291,7 +291,7 @@ namespace A
 		{
 			// The slider runs 1 to 9, so the delay runs from 2 * 1378.125 = 2756.25 up to 10 *
 			// 1378.125 = 13781.25; the default position 5 gives 8268.75.
-			this.postEffect.DelayTime = (delayTrackBar.Value + 1) * 1378.125F;
+			this.postEffect.DelayTime = (delayTrackBar.Value + 1) * delayStep;
 			PostEffectsManager.Instance.MY(this.postEffect);
 		}
 		private void levelTrackBar_Scroll(object sender, EventArgs e) 
