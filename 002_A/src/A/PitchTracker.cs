@@ -267,7 +267,7 @@ namespace A
         {
             get
             {
-                return Math.Pow(2, 1.0 / 96.0);
+                return Math.Pow(2, 1.0 / StepsPerOctave);
             }
         }
 
