@@ -121,8 +121,7 @@ namespace ZalriDor.Voice
 
 		public int GetSDKVersion()
 		{
-			// Returns the same number as _REMOTINGSDK_VERSION. Keep the two equal.
-			return 7;
+			return _REMOTINGSDK_VERSION;
 		}
 
         //----- Voice Adjust -----
