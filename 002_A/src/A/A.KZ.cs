@@ -241,7 +241,7 @@ namespace A
 				// Keeps only the newest two seconds, so the live view scrolls.
 				if (this.liveSamples.Count > (44100 * 2))
 				{
-					var item = this.liveSamples.Dequeue();
+					this.liveSamples.Dequeue();
 				}
 			}
 			this.needsRedraw = true;
