@@ -83,14 +83,14 @@ namespace A
 
             if (!System.IO.Directory.Exists(strPathTemplate))
             {
-                DirectoryInfo mhDirectoryInfo = Directory.CreateDirectory(strPathTemplate);
+                Directory.CreateDirectory(strPathTemplate);
             }
 
             string strPathTemplateSetting = System.IO.Path.Combine(strPathTemplate, Application.ProductName);
 
             if (!System.IO.Directory.Exists(strPathTemplateSetting))
             {
-                DirectoryInfo mhDirectoryInfo = Directory.CreateDirectory(strPathTemplateSetting);
+                Directory.CreateDirectory(strPathTemplateSetting);
             }
 
             // point at morph file
