@@ -194,7 +194,7 @@ namespace A
             mhDataGridBoolColumn.HeaderText = MorphVOXPro.MyResources.ON;
             mhDataGridBoolColumn.Width = 30;
             mhDataGridBoolColumn.MappingName = SJ.MY(1981);
-            int tempVar = mhDataGridTableStyle.GridColumnStyles.Add(mhDataGridBoolColumn);
+            mhDataGridTableStyle.GridColumnStyles.Add(mhDataGridBoolColumn);
 
             // morph name
             DataGridTextBoxColumn mhDataGridTextBoxColumn = new DataGridTextBoxColumn();
@@ -208,18 +208,18 @@ namespace A
             mhDataGridTextBoxColumn.MappingName = SJ.MY(32861);
             mhDataGridTextBoxColumn.HeaderText = MorphVOXPro.MyResources.KEYMAP_BTN_SET;
             mhDataGridTextBoxColumn.Width = iKeyFormat / 2;
-            int tempVar2 = mhDataGridTableStyle.GridColumnStyles.Add(mhDataGridTextBoxColumn);
+            mhDataGridTableStyle.GridColumnStyles.Add(mhDataGridTextBoxColumn);
 
             // change key
             ButtonColumn mhDataGridButtonColumn = new ButtonColumn();
             mhDataGridButtonColumn.MappingName = SJ.MY(32870);
             mhDataGridButtonColumn.HeaderText = MorphVOXPro.MyResources.CHANGE;
             mhDataGridButtonColumn.Width = iKeyFormat / 2;
-            int tempVar3 = mhDataGridTableStyle.GridColumnStyles.Add(mhDataGridButtonColumn);
+            mhDataGridTableStyle.GridColumnStyles.Add(mhDataGridButtonColumn);
 
             // add the style
             mhDataGridTableStyle.RowHeadersVisible = false;
-            int tempVar4 = _mhUTDataGrid.TableStyles.Add(mhDataGridTableStyle);
+            _mhUTDataGrid.TableStyles.Add(mhDataGridTableStyle);
         }
         /// <summary>
         /// add in all the morphs
@@ -609,7 +609,7 @@ namespace A
             catch
             {
                 // go online
-                DialogResult mhDialogResultMHUT = MessageBoxForm.UN(
+                MessageBoxForm.UN(
                     this,
                     MorphVOXPro.MyResources.OFFLINE_TEXT,
                     MorphVOXPro.MyResources.OFFLINE_TITLE);
