@@ -131,7 +131,7 @@ namespace A
             }
             else
             {
-                DialogResult result = MessageBoxForm.UN(this, MorphVOXPro.MyResources.NEED_FILE);
+                MessageBoxForm.UN(this, MorphVOXPro.MyResources.NEED_FILE);
                 // The OK button carries DialogResult.OK, so resetting it to None keeps the dialog
                 // open until a file is chosen.
                 DialogResult = DialogResult.None;
