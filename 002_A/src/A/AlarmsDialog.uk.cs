@@ -856,7 +856,7 @@ namespace A
 			{
 				// create it
 
-				DirectoryInfo created = Directory.CreateDirectory (folder);
+				Directory.CreateDirectory (folder);
 			}
 
 			string deccentralFolder =
@@ -866,7 +866,7 @@ namespace A
 			{
 				// create it
 
-				DirectoryInfo created = Directory.CreateDirectory (deccentralFolder);
+				Directory.CreateDirectory (deccentralFolder);
 			}
 
 			// see if the alarms file is still in the common area
