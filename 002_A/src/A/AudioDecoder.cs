@@ -109,7 +109,7 @@ namespace A
       // A zero length marks the end of the stream and releases the waiting thread.
       if (0==length)
       {
-        bool signaled = finishedEvent.Set();
+        finishedEvent.Set();
         return;
       }
       if (!stopped)
@@ -214,7 +214,7 @@ namespace A
     {
       if (0 == length)
       {
-        bool signaled = finishedEvent.Set();
+        finishedEvent.Set();
         return;
       }
       if (!stopped)
@@ -230,7 +230,7 @@ namespace A
         if (-1 != byteLimit && bytesProcessed > byteLimit)
         {
           stopped = true;
-          bool signaled = finishedEvent.Set();
+          finishedEvent.Set();
         }
       }
     }
@@ -321,7 +321,7 @@ namespace A
     {
       if (0 == length)
       {
-        bool signaled = finishedEvent.Set();
+        finishedEvent.Set();
         return;
       }
       if (!stopped)
