@@ -201,11 +201,11 @@ namespace A
       if (('R' == header[0] && 'I' == header[1] && 'F' == header[2])
           && 'F' == header[3])
       {
-        long position = input.Seek(WaveHeaderSize, System.IO.SeekOrigin.Begin);
+        input.Seek(WaveHeaderSize, System.IO.SeekOrigin.Begin);
       }
       else
       {
-        long position = input.Seek(0, System.IO.SeekOrigin.Begin);
+        input.Seek(0, System.IO.SeekOrigin.Begin);
       }
       PcmConverter converter = new PcmConverter();
       bool opened = converter.Open(bitsPerSample, channels, sampleRate);
@@ -253,7 +253,7 @@ namespace A
       if (null != stream)
       {
         if (LJ.MY(stream)) stream = LJ.MY((System.IO.Stream)stream);
-        long position = stream.Seek(0, System.IO.SeekOrigin.Begin);
+        stream.Seek(0, System.IO.SeekOrigin.Begin);
         data = new byte[stream.Length];
         int read = stream.Read(data, 0, (int)stream.Length);
         data = SoundCache.ExtractWaveData(data);
