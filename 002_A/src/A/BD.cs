@@ -283,17 +283,17 @@ namespace A
                 { 
                     if (strongName != null)
                     {
-                        int count = Marshal.ReleaseComObject(strongName);
+                        Marshal.ReleaseComObject(strongName);
                         strongName = null;
                     }
                     if (runtimeInfo != null)
                     {
-                        int count = Marshal.ReleaseComObject(runtimeInfo);
+                        Marshal.ReleaseComObject(runtimeInfo);
                         runtimeInfo = null;
                     }
                     if (metaHost != null)
                     {
-                        int count = Marshal.ReleaseComObject(metaHost);
+                        Marshal.ReleaseComObject(metaHost);
                         metaHost = null;
                     }
                 }
