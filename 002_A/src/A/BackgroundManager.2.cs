@@ -1016,15 +1016,15 @@ namespace A
             // position.
             if (LJ.MY(source))
             {
-                long pos = source.Seek(0, SeekOrigin.Begin);
+                source.Seek(0, SeekOrigin.Begin);
 
                 stream = LJ.YY(source, 1d, AppPreferences.Instance.BitDepth, AppPreferences.Instance.Channels, AppPreferences.Instance.SampleRate);
-                long dummy = stream.Seek(0, SeekOrigin.Begin);
+                stream.Seek(0, SeekOrigin.Begin);
             }
             else
             {
                 stream = source;
-                long dummy = stream.Seek(0, SeekOrigin.Begin);
+                stream.Seek(0, SeekOrigin.Begin);
             }
 
             if (stream != null)
