@@ -297,7 +297,7 @@ namespace A
                 frmStreamingSoundViewer.StartPosition = FormStartPosition.CenterParent;
 
                 this.owner.IgnoreBackgroundMonitor = true;
-                DialogResult result = frmStreamingSoundViewer.ShowDialog(this);
+                frmStreamingSoundViewer.ShowDialog(this);
                 this.owner.IgnoreBackgroundMonitor = false;
             }
         }
@@ -340,7 +340,7 @@ namespace A
                 }
                 else if (this.board.IsEdit == false)
                 {
-                    bool bAdd = this.SY(item);
+                    this.SY(item);
                 }
             }
         }
@@ -719,7 +719,7 @@ namespace A
                         // this is done to support double clicking
                         if ((dx + dy) > 10)
                         {
-                            DragDropEffects dde1 = this.DoDragDrop(this.dragNode, DragDropEffects.Move);
+                            this.DoDragDrop(this.dragNode, DragDropEffects.Move);
                         }
                     }
                 }
@@ -1032,7 +1032,7 @@ namespace A
                         }
 
                         // remove this remaining folder from the configuration file as well
-                        bool r2 = bgsFolders.Folders.Remove(findFolder);
+                        bgsFolders.Folders.Remove(findFolder);
                     }
                 }
             }
@@ -1084,7 +1084,7 @@ namespace A
 
         private void OnNewFolderItemDelete(object sender, TileNode node)
         {
-            bool r1 = this.newFolderBoard.NativeItems.Remove(node);
+            this.newFolderBoard.NativeItems.Remove(node);
             this.newFolderBoard.RecalcMaxWidth();
             this.newFolderBoard.Refresh();
         }
@@ -1168,7 +1168,7 @@ namespace A
                 }
                 else
                 {
-                    DialogResult result = MessageBoxForm.UN(this, string.Format(MorphVOXPro.MyResources.NAME_TAKEN, folderNameTextBox.Text), MorphVOXPro.MyResources.NAME_TAKEN_TITLE);
+                    MessageBoxForm.UN(this, string.Format(MorphVOXPro.MyResources.NAME_TAKEN, folderNameTextBox.Text), MorphVOXPro.MyResources.NAME_TAKEN_TITLE);
                 }
             }
         }
