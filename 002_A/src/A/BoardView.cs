@@ -619,7 +619,7 @@ namespace A
             // pointer returns, and resetting HighlightType removes every button highlight.
             _hasMouseFocus = false;
 
-            bool high = HighlightNodes(_nodes.ToArray());
+            HighlightNodes(_nodes.ToArray());
            
             Invalidate();
         }
@@ -832,7 +832,7 @@ namespace A
             Cursor = Cursors.Default;
 
             SetBackHover(_nodes.ToArray());
-            bool highlighted = HighlightNodes(_nodes.ToArray());
+            HighlightNodes(_nodes.ToArray());
 
             TileNode findNode = FindNode(e.X, e.Y); // Get the node that is being hovered
 
@@ -1223,12 +1223,12 @@ namespace A
             switch (keyPressed)
             {
                 case Keys.Return:
-                    bool cancel = AfterExpandNode(this, _nodeSelected, true);
+                    AfterExpandNode(this, _nodeSelected, true);
                     UpdateAccessibleText(_nodeSelected);
 
                     break;
                 case Keys.Space:
-                    bool cancel1 = ExpandNode(_nodeSelected, true);
+                    ExpandNode(_nodeSelected, true);
                     UpdateAccessibleText(_nodeSelected);
 
                     break;
