@@ -50,7 +50,7 @@ namespace A
       while (e.MoveNext())
       {
         EqualizerItem item = (EqualizerItem)e.Current;
-        int i = equalizerItems.Items.Add(item);
+        equalizerItems.Items.Add(item);
         okButton.Enabled = true;
       }
 		}
