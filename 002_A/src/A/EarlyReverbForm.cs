@@ -169,7 +169,7 @@ namespace A {
                 // to the offline message.
                 ShellHelper.ShowVersionedMessage(this, SJ.MY(39725));
             } catch {
-                DialogResult result = MessageBox.Show(this, MorphVOXPro.MyResources.OFFLINE_TEXT, MorphVOXPro.MyResources.OFFLINE_TITLE);
+                MessageBox.Show(this, MorphVOXPro.MyResources.OFFLINE_TEXT, MorphVOXPro.MyResources.OFFLINE_TITLE);
             }
 
             // Marking the request handled keeps Windows Forms from running its own help handling
