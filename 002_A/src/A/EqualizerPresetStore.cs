@@ -40,7 +40,7 @@ namespace A
     public void AddUserItem(EqualizerItem iItem)
     {
       if (_userEqualizerItems.Items.Contains(iItem) == false) {
-        int i = _userEqualizerItems.Items.Add(iItem);
+        _userEqualizerItems.Items.Add(iItem);
       }
     }
 
@@ -134,15 +134,14 @@ namespace A
       string userPath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\ZalriDor\";
       if (Directory.Exists(userPath) == false)
       {
-        DirectoryInfo info = Directory.CreateDirectory(userPath);
+        Directory.CreateDirectory(userPath);
       }
       string userFilePath = userPath + Path.DirectorySeparatorChar + Application.ProductName;
       if (Directory.Exists(userFilePath) == false)
       {
         Directory.CreateDirectory(userFilePath);
       }
-      string filename = userFilePath + @"\MorPHoXEQ.dat";
-      return filename;
+      return userFilePath + @"\MorPHoXEQ.dat";
     }
   }
 }
