@@ -26,7 +26,7 @@ namespace A
             // LearningProfile later.
             foreach (LearningProfile lp in LearningSettings.Instance.Profiles)
 			{
-				int index = comboBoxProfiles.Items.Add(lp);
+				comboBoxProfiles.Items.Add(lp);
 			}
 
 			// With no profiles the browse step is disabled, which keeps SelectedItem from being
