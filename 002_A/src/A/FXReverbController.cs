@@ -307,7 +307,7 @@ namespace A
 			}
 			catch
 			{
-				DialogResult dialogResult = MessageBox.Show(this, MorphVOXPro.MyResources.OFFLINE_TEXT, MorphVOXPro.MyResources.OFFLINE_TITLE);
+				MessageBox.Show(this, MorphVOXPro.MyResources.OFFLINE_TEXT, MorphVOXPro.MyResources.OFFLINE_TITLE);
 			}
 			hlpevent.Handled = true;
 		}
