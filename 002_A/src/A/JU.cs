@@ -197,7 +197,7 @@ namespace A {
             lock (plugins) {
                 foreach (PluginDescriptor pd in plugins) {
                     if (pd.KeyFile == keyFile) {
-                        bool removed = plugins.Remove(pd);
+                        plugins.Remove(pd);
 
                         ((IDisposable)pd.Plugin).Dispose();
                         break;
