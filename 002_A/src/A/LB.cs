@@ -56,7 +56,7 @@ namespace A
             configuration.IgnoreSFXMonitor = true;
             SoundEffectsWizard dialog = pack == null ? new SoundEffectsWizard() : new SoundEffectsWizard(pack);
             dialog.SoundCue = player;
-            DialogResult result = dialog.ShowDialog(this);
+            dialog.ShowDialog(this);
             if (dialog.Changed)
             {
                 SfxManager.Instance.Reload();
@@ -217,7 +217,7 @@ namespace A
                 properties.ItemImage = item.BoardImage;
                 properties.StartPosition = FormStartPosition.CenterParent;
                 configuration.IgnoreSFXMonitor = true;
-                DialogResult result = properties.ShowDialog(this);
+                properties.ShowDialog(this);
                 configuration.IgnoreSFXMonitor = false;
             }
             return true;
@@ -283,7 +283,7 @@ namespace A
                             boardView.GenerateNodePositions();
                             boardView.Refresh();
                         }
-                        var folderRemoved = group.Folders.Remove(folder);
+                        group.Folders.Remove(folder);
                     }
                 }
             }
@@ -734,7 +734,7 @@ namespace A
             properties.ItemImage = contextItem.BoardImage;
             properties.StartPosition = FormStartPosition.CenterParent;
             configuration.IgnoreSFXMonitor = true;
-            DialogResult result = properties.ShowDialog(this);
+            properties.ShowDialog(this);
             configuration.IgnoreSFXMonitor = false;
         }
         private void OnSearchTextChanged(object sender, EventArgs e)
