@@ -132,7 +132,7 @@ namespace A
             string path = String.Concat(strCompanyDir, SJ.MY(21854));
             if (!Directory.Exists(path))
             {
-                DirectoryInfo di = Directory.CreateDirectory(path);
+                Directory.CreateDirectory(path);
             }
             return path;
         }
