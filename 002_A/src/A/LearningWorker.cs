@@ -137,7 +137,7 @@ namespace A
                     else
                         s = ms;
 
-                    long newposition = s.Seek(0, SeekOrigin.Begin);
+                    s.Seek(0, SeekOrigin.Begin);
                 }
 
                 if (s != null)
@@ -217,7 +217,7 @@ namespace A
                                     if (Sound.IsOgg(ms2))
                                         ms2 = Sound.OggToWav(ms2);
 
-                                    long newpos2 = ms2.Seek(0, SeekOrigin.Begin);
+                                    ms2.Seek(0, SeekOrigin.Begin);
 
                                     targetbuff = new byte[ms2.Length];
                                     int bytes2 = ms2.Read(targetbuff, 0, (int)ms2.Length);
@@ -338,7 +338,7 @@ namespace A
 
                             // Items are added in preset order, skipping unloaded presets;
                             // LearningProfile.Equals depends on this order.
-                            int pos = _profile.LearnedItems.Add(item);
+                            _profile.LearnedItems.Add(item);
 
                             this._itemProgress = 100;
 
