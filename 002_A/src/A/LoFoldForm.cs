@@ -61,7 +61,7 @@ namespace A
             }
             catch
             {
-                DialogResult result = MessageBox.Show(this, MorphVOXPro.MyResources.OFFLINE_TEXT, MorphVOXPro.MyResources.OFFLINE_TITLE);
+                MessageBox.Show(this, MorphVOXPro.MyResources.OFFLINE_TEXT, MorphVOXPro.MyResources.OFFLINE_TITLE);
             }
             // Marking the event handled stops the default help handling from also running.
             hlpevent.Handled = true;
