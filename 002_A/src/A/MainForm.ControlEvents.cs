@@ -417,12 +417,12 @@ namespace A
 
         private void LN(object sender, System.EventArgs e)
         {
-            bool result = dyq();
+            dyq();
         }
 
         private void WN(object sender, System.EventArgs e)
         {
-            bool result = dyt();
+            dyt();
         }
 
         private void CN(object sender, System.EventArgs e)
@@ -463,7 +463,7 @@ namespace A
                     var preset = (PresetItem)((ToolStripComboBox)items[0]).SelectedItem;
                     if (preset != null)
                     {
-                        bool result = dzd(preset);
+                        dzd(preset);
                     }
                 }
             }
@@ -474,7 +474,7 @@ namespace A
             // Space or Enter acts like a click on the focused control.
             if (e.KeyChar == ' ' || e.KeyChar == '\r')
             {
-                bool result = dyt();
+                dyt();
             }
         }
 
