@@ -328,7 +328,7 @@ namespace A
             {
                 XmlNode nameNode = document.CreateElement(SJ.MY(9293));
                 nameNode.InnerText = preset.PresetName;
-                XmlNode appended = root.AppendChild(nameNode);
+                root.AppendChild(nameNode);
 
                 XmlNode countNode = document.CreateElement(SJ.MY(9312));
                 countNode.InnerText = PresetContainer.Instance.Presets.Count.ToString();
@@ -371,7 +371,7 @@ namespace A
             {
                 // VoicePackDownloadDialog reads its item when it loads; with no add-on installed there is none to name.
                 VoicePackDownloadDialog dialog = new VoicePackDownloadDialog() { Item = new TileNode() };
-                DialogResult result = dialog.ShowDialog(this);
+                dialog.ShowDialog(this);
             }
         }
 
@@ -484,7 +484,7 @@ namespace A
 
         private void WS(object sender, EventArgs e)
         {
-            bool isChecked = dyt();
+            dyt();
         }
 
         /// <summary>
@@ -905,7 +905,7 @@ namespace A
         {
             Point location = new Point(wb.Right - 20, wb.Top);
             wf.Show(PointToScreen(location));
-            bool focused = wf.Focus();
+            wf.Focus();
             wf.Items[0].Select();
         }
 
@@ -1084,7 +1084,7 @@ namespace A
             }
             catch (Exception ex)
             {
-                DialogResult DResult = MessageBoxForm.UN(this, MorphVOXPro.MyResources.NODEFDEVICE_TEXT + System.Environment.NewLine + System.Environment.NewLine + ex.Message, MorphVOXPro.MyResources.NODEFDEVICE_TITLE);
+                MessageBoxForm.UN(this, MorphVOXPro.MyResources.NODEFDEVICE_TEXT + System.Environment.NewLine + System.Environment.NewLine + ex.Message, MorphVOXPro.MyResources.NODEFDEVICE_TITLE);
             }
         }
 
@@ -1236,7 +1236,7 @@ namespace A
         private void FP(object sender, EventArgs e)
         {
             EffectEditors.TargetVoiceEntry dialog = new EffectEditors.TargetVoiceEntry(tk);
-            DialogResult result = dialog.ShowDialog(this);
+            dialog.ShowDialog(this);
 
         }
 
@@ -1317,7 +1317,7 @@ namespace A
         private void KK(object sender, EventArgs e)
         {
             ProfileImportDialog dialog = new ProfileImportDialog();
-            DialogResult result = dialog.ShowDialog(this);
+            dialog.ShowDialog(this);
 
             // The preset is reapplied only when the dialog reports a change through its QueryPerformed flag
             // and a preset matches AppPreferences.Instance.LastPreset.
