@@ -49,7 +49,7 @@ namespace A
 
 		private void IS()
 		{
-			bool state = dyt();
+			dyt();
 		}
 
 		private void XS(int key, int state)
@@ -381,7 +381,7 @@ namespace A
 						learningItem.PresetID = preset.PresetID;
 						learningItem.PresetName = preset.PresetName;
 						learningItem.DefaultMode = true;
-						int i = profile.LearnedItems.Add(learningItem);
+						profile.LearnedItems.Add(learningItem);
 						List<LearningProfile> profiles = new List<LearningProfile>(LearningSettings.Instance.Profiles);
 						profiles.Insert(0, profile);
 						LearningSettings.Instance.Profiles = profiles.ToArray();
@@ -394,7 +394,7 @@ namespace A
 						LearningProfile currentProfile = LearningSettings.Instance.GetProfile(AppPreferences.Instance.VoiceProfile);
 						if (currentProfile != null)
 						{
-							int j = currentProfile.LearnedItems.Add(learningItem);
+							currentProfile.LearnedItems.Add(learningItem);
 						}
 					}
 					LearningProfile activeProfile = LearningSettings.Instance.GetProfile(AppPreferences.Instance.VoiceProfile);
@@ -574,7 +574,7 @@ namespace A
 			// not be loaded.
 			if (!flag)
 			{
-				DialogResult dialogResult = MessageBoxForm.UN(this, string.Format(MorphVOXPro.MyResources.NO_LOAD, Application.ProductName, file.Name));
+				MessageBoxForm.UN(this, string.Format(MorphVOXPro.MyResources.NO_LOAD, Application.ProductName, file.Name));
 			}
 		}
 
@@ -585,7 +585,7 @@ namespace A
 			FileInfo fileInfo2 = new FileInfo(text);
 			if (!System.IO.Directory.Exists(fileInfo.DirectoryName))
 			{
-				System.IO.DirectoryInfo directoryInfo = System.IO.Directory.CreateDirectory(fileInfo.DirectoryName);
+				System.IO.Directory.CreateDirectory(fileInfo.DirectoryName);
 			}
 			bool flag = true;
 			// An existing file is overwritten only after the user answers Yes; any other answer
@@ -627,7 +627,7 @@ namespace A
 			string text = BackgroundManager.Instance.GetPath(BackgroundManager.Location.SharedData, true);
 			if (!System.IO.Directory.Exists(text))
 			{
-				System.IO.DirectoryInfo directoryInfo = System.IO.Directory.CreateDirectory(text);
+				System.IO.Directory.CreateDirectory(text);
 			}
 			string fileName = System.IO.Path.ChangeExtension(file.Name, ".bck");
 			string text2 = System.IO.Path.Combine(text, fileName);
@@ -1001,7 +1001,7 @@ namespace A
 		{
 			AddOnActivation.ActivateAddOns dialog = new AddOnActivation.ActivateAddOns();
 			dialog.Owner = this;
-			DialogResult dialogResult = dialog.ShowDialog(this);
+			dialog.ShowDialog(this);
 			foreach (Control control in zi.Controls)
 			{
 				IPage panel = control as IPage;
@@ -1068,7 +1068,7 @@ namespace A
 					PresetItem preset = PresetContainer.Instance.GetPreset(AppPreferences.Instance.LastPreset);
 					if (preset != null)
 					{
-						bool loaded = SY(preset, true);
+						SY(preset, true);
 					}
 					IPage control = dzc(SJ.MY(8002));
 					if (control != null)
