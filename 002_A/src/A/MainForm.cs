@@ -1037,7 +1037,7 @@ namespace A {
         }
 
         private void NY(object sender, EventArgs e) {
-            var flag1 = this.KY(true, false);
+            this.KY(true, false);
         }
 
         public bool KY(bool openPage, bool automatic) {
@@ -1146,7 +1146,7 @@ namespace A {
                     memoryStream = LJ.MY((Stream)memoryStream);
                 }
 
-                long seek = memoryStream.Seek(0L, SeekOrigin.Begin);
+                memoryStream.Seek(0L, SeekOrigin.Begin);
                 buffer = new byte[memoryStream.Length];
                 int num = memoryStream.Read(buffer, 0, (int)memoryStream.Length);
 
