@@ -74,7 +74,7 @@ namespace A
         public void AddAttachment(string pathName, string fileName)
         {
             attachmentPaths.Add(pathName);
-            int pos = attachmentNames.Add(fileName);
+            attachmentNames.Add(fileName);
         }
 
         /// <summary>
@@ -110,7 +110,7 @@ namespace A
             recipient.Address = address;
 
             // Add recipient to list
-            int pos = recipients.Add(recipient);
+            recipients.Add(recipient);
         }
 
         /// <summary>
