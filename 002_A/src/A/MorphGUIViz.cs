@@ -266,7 +266,7 @@ namespace A {
         m_fMinAmp = waveformInfo.MinSpectrumAmplitude;
       }
       if (m_colHeatMap.Count > HeatMapMaxWidth) {
-        var data = m_colHeatMap.Dequeue();
+        m_colHeatMap.Dequeue();
       }
     }
     public void PlotSpectrum(Graphics gfxOut, System.Drawing.Rectangle rectViewport) {
