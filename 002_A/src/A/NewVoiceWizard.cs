@@ -266,11 +266,11 @@ namespace A
                     this.elapsed = 0;
                     if (AppPreferences.Instance.UseDirectShow)
                     {
-                        int num = this.engine.MY(this.testFile, AppPreferences.Instance.RecordDeviceDS, hsc, TestSeconds, false, sampleRate, bits, audioChannels, AppPreferences.Instance.UseWAS);
+                        this.engine.MY(this.testFile, AppPreferences.Instance.RecordDeviceDS, hsc, TestSeconds, false, sampleRate, bits, audioChannels, AppPreferences.Instance.UseWAS);
                     }
                     else
                     {
-                        int num2 = this.engine.MY(this.testFile, AppPreferences.Instance.RecordDevice, hsc, TestSeconds, false, sampleRate, bits, audioChannels);
+                        this.engine.MY(this.testFile, AppPreferences.Instance.RecordDevice, hsc, TestSeconds, false, sampleRate, bits, audioChannels);
                     }
                     this.recordingTest = true;
                     this.ApplyEffects();
@@ -341,7 +341,7 @@ namespace A
         {
             if (this.effects.MY && AppPreferences.Instance.AudioEngineOn)
             {
-                bool flag = this.engine.MY(this.effects.acm, this.effects.aci);
+                this.engine.MY(this.effects.acm, this.effects.aci);
                 this.engine.CY(true);
                 this.engine.RY(this.effects.YY);
                 this.engine.EY(this.effects.ack);
@@ -442,11 +442,11 @@ namespace A
                     this.elapsed = 0;
                     if (AppPreferences.Instance.UseDirectShow)
                     {
-                        int num = this.engine.MY(this.phraseFile, AppPreferences.Instance.RecordDeviceDS, hsc, PhraseSeconds, false, 44100f, 16, 1, AppPreferences.Instance.UseWAS);
+                        this.engine.MY(this.phraseFile, AppPreferences.Instance.RecordDeviceDS, hsc, PhraseSeconds, false, 44100f, 16, 1, AppPreferences.Instance.UseWAS);
                     }
                     else
                     {
-                        int num2 = this.engine.MY(this.phraseFile, AppPreferences.Instance.RecordDevice, hsc, PhraseSeconds, false, 44100f, 16, 1);
+                        this.engine.MY(this.phraseFile, AppPreferences.Instance.RecordDevice, hsc, PhraseSeconds, false, 44100f, 16, 1);
                     }
                     this.recordingPhrase = true;
                     this.ApplyEffects();
@@ -542,7 +542,7 @@ namespace A
                 {
                     if (showMessages)
                     {
-                        DialogResult dialogResult = MessageBoxForm.UN(this, string.Format(MorphVOXPro.MyResources.BADALIAS_TITLE, Environment.NewLine + Environment.NewLine), MorphVOXPro.MyResources.BADALIAS_TITLE_TITLE, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                        MessageBoxForm.UN(this, string.Format(MorphVOXPro.MyResources.BADALIAS_TITLE, Environment.NewLine + Environment.NewLine), MorphVOXPro.MyResources.BADALIAS_TITLE_TITLE, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     }
                     result = false;
                 }
@@ -557,7 +557,7 @@ namespace A
                         {
                             if (showMessages)
                             {
-                                DialogResult dialogResult2 = MessageBox.Show(this, string.Format(MorphVOXPro.MyResources.ALIAS_BAD_CHARS_TEXT, Environment.NewLine + Environment.NewLine, c), MorphVOXPro.MyResources.ALIAS_BAD_CHARS_TITLE, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                                MessageBox.Show(this, string.Format(MorphVOXPro.MyResources.ALIAS_BAD_CHARS_TEXT, Environment.NewLine + Environment.NewLine, c), MorphVOXPro.MyResources.ALIAS_BAD_CHARS_TITLE, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                             }
                             result = false;
                             break;
@@ -589,7 +589,7 @@ namespace A
 
         private void AliasPageShown(object sender, EventArgs e)
         {
-            bool flag = this.aliasTextBox.Focus();
+            this.aliasTextBox.Focus();
         }
 
 
@@ -661,7 +661,7 @@ namespace A
         {
             if (this.phraseFile.Length == 0)
             {
-                DialogResult dialogResult = MessageBoxForm.UN(this, MorphVOXPro.MyResources.PHRASE_REQ, MorphVOXPro.MyResources.PHRASE_REQ_TITLE);
+                MessageBoxForm.UN(this, MorphVOXPro.MyResources.PHRASE_REQ, MorphVOXPro.MyResources.PHRASE_REQ_TITLE);
                 this.wizard.BackTo(this.phrasePage);
             }
         }
