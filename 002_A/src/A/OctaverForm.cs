@@ -294,7 +294,7 @@ namespace A
 			{
 				// Any failure to open the help page shows the offline message instead; the dialog
 				// stays open either way.
-				DialogResult dialogResult = MessageBox.Show(this, MorphVOXPro.MyResources.OFFLINE_TEXT, MorphVOXPro.MyResources.OFFLINE_TITLE);
+				MessageBox.Show(this, MorphVOXPro.MyResources.OFFLINE_TEXT, MorphVOXPro.MyResources.OFFLINE_TITLE);
 			}
 			// Marked handled so the default help handling does not run after the page or the
 			// message.
