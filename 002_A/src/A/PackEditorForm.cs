@@ -347,7 +347,7 @@ namespace A
 						// keeps them all.
 						foreach(SoundEffect voice in pack.Effects)
 						{
-							int index =  MVSP_LBL_VOICESLIST.Items.Add(voice);
+							MVSP_LBL_VOICESLIST.Items.Add(voice);
 							MVSP_LBL_VOICESLIST.SetItemCheckState(MVSP_LBL_VOICESLIST.Items.Count-1, CheckState.Checked);
 						}
 					}
@@ -407,7 +407,7 @@ namespace A
 				SUP_TXT_JSSURI.Text,
 				string.Empty,this.voiceTag) { Description = MVSP_TXT_PHONEBOOKREVO.Text };
 			SUP_TXT_PHNBOOK_VOICEID.Text = voice.Id.ToString();
-			int index = MVSP_LBL_VOICESLIST.Items.Add(voice);
+			MVSP_LBL_VOICESLIST.Items.Add(voice);
 			// New voices are checked so that they are included when the pack is saved.
 			MVSP_LBL_VOICESLIST.SetItemCheckState(MVSP_LBL_VOICESLIST.Items.Count-1, CheckState.Checked);
 		} 
@@ -483,7 +483,7 @@ namespace A
 				// The selected item is passed on as a SoundEffect; an item of any other type arrives as
 				// null.
 				Dialogs.SoundLocalizedNameEditor r = new Dialogs.SoundLocalizedNameEditor(MVSP_LBL_VOICESLIST.SelectedItem as SoundEffect);
-				DialogResult result = r.ShowDialog(this);
+				r.ShowDialog(this);
 			}
 		} 
 		#endregion
@@ -494,7 +494,7 @@ namespace A
 			// The reports dialog edits this pack directly, so its changes apply even if the editor
 			// is cancelled later.
 			ReportsForm f = new ReportsForm(pack);
-			DialogResult r = f.ShowDialog(this);
+			f.ShowDialog(this);
 		} 
 		#endregion
 
