@@ -232,7 +232,7 @@ namespace A {
 				// ecs returning true rejects the name and keeps focus in the text box.
 				e.Cancel = PresetContainer.Instance.HasPreset(this.textAlias.Text);
 				if(e.Cancel) {
-					DialogResult d = MessageBoxForm.UN(this,
+					MessageBoxForm.UN(this,
 						String.Format(MorphVOXPro.MyResources.BADALIAS_TITLE, Environment.NewLine + Environment.NewLine),
 						MorphVOXPro.MyResources.BADALIAS_TITLE_TITLE
 						,MessageBoxButtons.OK
@@ -249,7 +249,7 @@ namespace A {
 					if(!Char.IsLetterOrDigit(c) &&
 						c != ' ' &&
 						c != '-') {
-						DialogResult d = MessageBox.Show(this,
+						MessageBox.Show(this,
 							String.Format(MorphVOXPro.MyResources.ALIAS_BAD_CHARS_TEXT, Environment.NewLine + Environment.NewLine, c),
 							MorphVOXPro.MyResources.ALIAS_BAD_CHARS_TITLE
 							,MessageBoxButtons.OK
