@@ -122,7 +122,7 @@ namespace A {
 				if(create == true) {
 					if(System.IO.Directory.Exists(path) == false) {
 						// Create the folder if it does not already exist
-						DirectoryInfo dirInfo = System.IO.Directory.CreateDirectory(path);
+						System.IO.Directory.CreateDirectory(path);
 					}
 				}
 				path = Path.Combine(path, System.Windows.Forms.Application.ProductName);
@@ -136,7 +136,7 @@ namespace A {
 				if(create == true) {
 					if(System.IO.Directory.Exists(re) == false) {
 						// Create the folder if it does not already exist
-						DirectoryInfo dirInfo = System.IO.Directory.CreateDirectory(re);
+						System.IO.Directory.CreateDirectory(re);
 					}
 				}
 			}
@@ -860,7 +860,7 @@ namespace A {
 			preset.SpectralPoints.Clear();
 			foreach(SpectralPoint point in spectralPoints) {
 				SpectralPoint copy = point;
-				int index = preset.SpectralPoints.Add(copy);
+				preset.SpectralPoints.Add(copy);
 			}
 			preset.SpectralDrawMode = SpectralEnvelope.Instance.DrawMode;
 
@@ -1004,7 +1004,7 @@ namespace A {
 				XmlDocument xmlDocument = new XmlDocument();
 				xmlDocument.PreserveWhitespace = true;
 				xmlDocument.LoadXml(@"<Preset></Preset>");
-				XmlNode newChild = xmlDocument.AppendChild(xmlDocument.CreateWhitespace(Environment.NewLine));
+				xmlDocument.AppendChild(xmlDocument.CreateWhitespace(Environment.NewLine));
 				XmlNode documentElement = xmlDocument.DocumentElement;
 				documentElement.AppendChild(xmlDocument.CreateWhitespace(Environment.NewLine));
 
