@@ -46,14 +46,14 @@ namespace A
             String app_datafolder = Path.Combine( Environment.GetFolderPath( Environment.SpecialFolder.ApplicationData ), Application.CompanyName );
             if( !Directory.Exists( app_datafolder ) )
             {
-                DirectoryInfo di = Directory.CreateDirectory( app_datafolder );
+                Directory.CreateDirectory( app_datafolder );
             }
 
             // the product folder inside it
             String application_datafolder = Path.Combine( app_datafolder, Application.ProductName );
             if( !Directory.Exists( application_datafolder ) )
             {
-                DirectoryInfo di2 = Directory.CreateDirectory( application_datafolder );
+                Directory.CreateDirectory( application_datafolder );
             }
             return application_datafolder;
         }
@@ -77,13 +77,13 @@ namespace A
             if (IsRegisteredPreset(preset))
             {
                 // (success = ) remove item in the collection
-                bool removed = RemoveRegisteredPreset(preset);
+                RemoveRegisteredPreset(preset);
                 result = false;
             }
             else
             {
                 // (success =) add item in the collection
-                bool added = AddRegisteredPreset(preset);
+                AddRegisteredPreset(preset);
                 result = true;
             }
 
@@ -111,7 +111,7 @@ namespace A
             if( registeredPresets.Contains( preset ) )
             {
                 // remove item in the collection
-                bool result = registeredPresets.Remove( preset );
+                registeredPresets.Remove( preset );
                 removed = true;
             }
             return removed;
