@@ -14,7 +14,7 @@ namespace A
         Application.EnableVisualStyles();
         // Must run before any window is created, or it throws InvalidOperationException.
         Application.SetCompatibleTextRenderingDefault(false);
-        bool result = SingleInstance.RunSingleInstance(new MainForm());
+        SingleInstance.RunSingleInstance(new MainForm());
     }
   }
 }
