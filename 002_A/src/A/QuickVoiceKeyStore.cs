@@ -72,7 +72,7 @@ namespace A
 
             if (false == Directory.Exists(path))
             {
-                DirectoryInfo info = Directory.CreateDirectory(path);
+                Directory.CreateDirectory(path);
             }
 
             directory = Path.Combine(path, Application.ProductName);
