@@ -443,7 +443,7 @@ namespace A
 			}
 			catch
 			{
-				DialogResult res = MessageBoxForm.UN(this, MorphVOXPro.MyResources.OFFLINE_TEXT, MorphVOXPro.MyResources.OFFLINE_TITLE);
+				MessageBoxForm.UN(this, MorphVOXPro.MyResources.OFFLINE_TEXT, MorphVOXPro.MyResources.OFFLINE_TITLE);
 			}
 			e.Handled = true;
 		}
