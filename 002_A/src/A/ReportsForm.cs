@@ -43,9 +43,9 @@ namespace A
 				string DestUrl = enumerator.Current.Value;
 
 				ListViewItem lvi = new ListViewItem(Reportname);
-				ListViewItem.ListViewSubItem li = lvi.SubItems.Add(new ListViewItem.ListViewSubItem(lvi, DestUrl));
+				lvi.SubItems.Add(new ListViewItem.ListViewSubItem(lvi, DestUrl));
 
-				ListViewItem i = MV_LST_REPORTS.Items.Add(lvi);
+				MV_LST_REPORTS.Items.Add(lvi);
 			}
 		}
 		#endregion
@@ -114,12 +114,12 @@ namespace A
 				string Reportname = MV_LST_REPORTS.SelectedItems[0].Text;
 				if(pack.LocalizedNames.ContainsKey(Reportname)== true)
 				{
-					bool rm = pack.LocalizedNames.Remove(Reportname);
+					pack.LocalizedNames.Remove(Reportname);
 					// YY is checked separately so a key missing there does not stop removal from
 					// MY.
 					if(pack.LocalizedDescriptions.ContainsKey(Reportname) == true)
 					{
-						bool rmS = pack.LocalizedDescriptions.Remove (Reportname);
+						pack.LocalizedDescriptions.Remove (Reportname);
 					}
 					RefreshReports();
 				}
