@@ -112,7 +112,7 @@ namespace A
 			}
 			catch
 			{
-				DialogResult ircErr = MessageBoxForm.UN(owner, string.Format(MorphVOXPro.MyResources.APPSTART_TEXT, command), MorphVOXPro.MyResources.APPSTART_TITLE);
+				MessageBoxForm.UN(owner, string.Format(MorphVOXPro.MyResources.APPSTART_TEXT, command), MorphVOXPro.MyResources.APPSTART_TITLE);
 			}//try
 		}
 
