@@ -611,7 +611,7 @@ namespace A
 		{
 			// Focusing first raises Enter, which sets focused and draws the focus rectangle before
 			// the value jumps to the click point.
-			bool focus = Focus();
+			Focus();
 			
 			SetValueFromPosition( e.X, e.Y );
 
