@@ -469,7 +469,7 @@ namespace A
         {
             // Taking focus on click makes the focus border and arrow keys work straight after a
             // mouse press.
-            bool f = this.Focus();
+            this.Focus();
 
             UpdateValueFromPosition(e.X, e.Y);
             // Dragging starts after the click has moved the thumb. Moves are followed only while
@@ -543,7 +543,7 @@ namespace A
             // processing continues.
             if ((keyData & Keys.Alt) != 0 || (keyData & Keys.Control) != 0)
             {
-                bool fffh = this.Parent.Focus();
+                this.Parent.Focus();
             }
 
             if (handlethis) return true;
