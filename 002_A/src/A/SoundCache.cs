@@ -516,7 +516,7 @@ namespace A
 			ms.Flush();
 
 			byte[] wavHeader = new byte[ms.Length];
-			long pos = ms.Seek(0, SeekOrigin.Begin);
+			ms.Seek(0, SeekOrigin.Begin);
 			int read = ms.Read(wavHeader, 0, wavHeader.Length);
 			writer.Close();
 			ms.Close();
