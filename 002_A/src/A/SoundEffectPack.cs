@@ -739,7 +739,7 @@ namespace A
             {
                 // Any error in reading or parsing the manifest ends here: the user is told the
                 // pack is out of date and no pack is set.
-                DialogResult dialogResult = MessageBox.Show(MorphVOXPro.MyResources.OUTOFDATE_SFX);
+                MessageBox.Show(MorphVOXPro.MyResources.OUTOFDATE_SFX);
             }
         }
     }
