@@ -348,7 +348,7 @@ namespace A
                     {
                         if (p.PackId == -1) 
                         {
-                            int index = this.packComboBox.Items.Add(p);
+                            this.packComboBox.Items.Add(p);
                         }
                     }                   
 
@@ -446,7 +446,7 @@ namespace A
                         text += item + SJ.MY(408);
                     }
                     string msg = string.Format(MorphVOXPro.MyResources.UNABLE_TO_ADD, text);
-                    DialogResult result = MessageBoxForm.UN(this, msg, MorphVOXPro.MyResources.ERROR_ADDING_FILES);
+                    MessageBoxForm.UN(this, msg, MorphVOXPro.MyResources.ERROR_ADDING_FILES);
                 }
             }
         }
@@ -475,7 +475,7 @@ namespace A
                     wav.Icon = icon;
                     wav.Name = soundName;
                     wav.Description = description;
-                    int index = this.soundListBox.Items.Add(wav);
+                    this.soundListBox.Items.Add(wav);
                     // The first sound added gets selected so the Listen, Edit and Remove buttons
                     // become enabled.
                     if (this.soundListBox.SelectedItems.Count == 0) 
@@ -836,7 +836,7 @@ namespace A
                             this.soundListBox.Items.Clear();
                             foreach (SoundEffect wav in pack.Effects)
                             {
-                                int index = this.soundListBox.Items.Add(wav);
+                                this.soundListBox.Items.Add(wav);
                             }
                             this.soundsLoaded = true;
                         }
@@ -870,7 +870,7 @@ namespace A
                             this.soundListBox.Items.Clear();
                             foreach (SoundEffect wav in pack.Effects)
                             {
-                                int index = this.soundListBox.Items.Add(wav);
+                                this.soundListBox.Items.Add(wav);
                             }
                             this.soundsLoaded = true;
                         }
@@ -885,7 +885,7 @@ namespace A
                     // the wizard sent back so the user must enter another.
                     if (File.Exists(this.packFile)) 
                     {
-                        DialogResult result = MessageBoxForm.UN(this, string.Format(MorphVOXPro.MyResources.SFX_DUP_NAME, this.nameTextBox.Text));
+                        MessageBoxForm.UN(this, string.Format(MorphVOXPro.MyResources.SFX_DUP_NAME, this.nameTextBox.Text));
                         this.nameTextBox.Text = string.Empty;
                         this.packFile = string.Empty;
                         this.wizard.NextEnabled = false;
@@ -1031,7 +1031,7 @@ namespace A
                         text += item + SJ.MY(408);
                     }
                     string msg = string.Format(MorphVOXPro.MyResources.UNABLE_TO_ADD, text);
-                    DialogResult result = MessageBoxForm.UN(this, msg, MorphVOXPro.MyResources.ERROR_ADDING_FILES);
+                    MessageBoxForm.UN(this, msg, MorphVOXPro.MyResources.ERROR_ADDING_FILES);
                 }
 
             }
