@@ -416,7 +416,7 @@ namespace A
                             {
                                 if (p != SpectralEnvelope.Instance.SpectralPoints[SpectralEnvelope.Instance.SpectralPoints.Count - 1])
                                 {
-                                    bool removed = SpectralEnvelope.Instance.SpectralPoints.Remove(p);
+                                    SpectralEnvelope.Instance.SpectralPoints.Remove(p);
                                     this.RebuildCurve();
                                     this.Refresh();
                                 }
