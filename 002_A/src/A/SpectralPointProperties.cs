@@ -73,7 +73,7 @@ namespace A
 			if (LJ.MY(stream))
 			{
 				// ogg decoder wants the stream in beginning
-				long pos = stream.Seek(0, SeekOrigin.Begin);
+				stream.Seek(0, SeekOrigin.Begin);
 				cStream = LJ.MY((Stream)stream);
 				cStream.Seek(0, SeekOrigin.Begin);
 			}
