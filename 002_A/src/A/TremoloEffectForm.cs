@@ -220,7 +220,7 @@ namespace A {
                 // Any failure to open the online help falls through to the offline message.
                 ShellHelper.ShowVersionedMessage(this, SJ.MY(40221));
             } catch {
-                DialogResult result = MessageBox.Show(this, MorphVOXPro.MyResources.OFFLINE_TEXT, MorphVOXPro.MyResources.OFFLINE_TITLE);
+                MessageBox.Show(this, MorphVOXPro.MyResources.OFFLINE_TEXT, MorphVOXPro.MyResources.OFFLINE_TITLE);
             }
 
             // Marking the request handled keeps Windows Forms from running its own help handling.
