@@ -172,7 +172,7 @@ namespace A
 			catch
 			{
 				// Any exception from opening the help page falls back to the offline message.
-				DialogResult dialogResult = MessageBox.Show(this, MorphVOXPro.MyResources.OFFLINE_TEXT, MorphVOXPro.MyResources.OFFLINE_TITLE);
+				MessageBox.Show(this, MorphVOXPro.MyResources.OFFLINE_TEXT, MorphVOXPro.MyResources.OFFLINE_TITLE);
 			}
 			hlpevent.Handled = true;
 		}
