@@ -176,7 +176,7 @@ namespace A
 			{
 				// If the help page cannot be opened, the offline message is shown instead and the
 				// dialog stays open.
-				DialogResult dialogResult = MessageBox.Show(this, MorphVOXPro.MyResources.OFFLINE_TEXT, MorphVOXPro.MyResources.OFFLINE_TITLE);
+				MessageBox.Show(this, MorphVOXPro.MyResources.OFFLINE_TEXT, MorphVOXPro.MyResources.OFFLINE_TITLE);
 			}
 			hlpevent.Handled = true;
 		}
