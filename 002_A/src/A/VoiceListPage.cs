@@ -150,7 +150,7 @@ namespace A
 		{
 			if (!this.organizing)
 			{
-				bool flag = this.YY(node);
+				this.YY(node);
 			}
 			return true;
 		}
@@ -223,7 +223,7 @@ namespace A
 							this.cxt.RecalcMaxWidth();
 							this.cxt.Refresh();
 						}
-						bool flag2 = group.Folders.Remove(folder);
+						group.Folders.Remove(folder);
 					}
 				}
 			}
@@ -265,7 +265,7 @@ namespace A
 				// The preset monitor is paused while the modal dialog is open and resumed after it
 				// closes; an exception from ShowDialog would leave it paused.
 				this.controller.IgnorePresetMonitor = true;
-				DialogResult dialogResult = detailsDialog.ShowDialog(this);
+				detailsDialog.ShowDialog(this);
 				this.controller.IgnorePresetMonitor = false;
 			}
 		}
@@ -566,7 +566,7 @@ namespace A
 						// drags.
 						if (num + num1 > 10)
 						{
-							DragDropEffects dragDropEffect = this.DoDragDrop(this.dragNode, DragDropEffects.Move);
+							this.DoDragDrop(this.dragNode, DragDropEffects.Move);
 						}
 					}
 				}
@@ -687,7 +687,7 @@ namespace A
 
 		private void SY(object sender, TileNode node)
 		{
-			bool flag = this.cxu.NativeItems.Remove(node);
+			this.cxu.NativeItems.Remove(node);
 			this.cxu.RecalcMaxWidth();
 			this.cxu.Refresh();
 		}
@@ -753,7 +753,7 @@ namespace A
 					this.cxr.Text = string.Empty;
 					return;
 				}
-				DialogResult result = MessageBoxForm.UN(this, string.Format(MorphVOXPro.MyResources.NAME_TAKEN, this.cxw.Text), MorphVOXPro.MyResources.NAME_TAKEN_TITLE);
+				MessageBoxForm.UN(this, string.Format(MorphVOXPro.MyResources.NAME_TAKEN, this.cxw.Text), MorphVOXPro.MyResources.NAME_TAKEN_TITLE);
 			}
 		}
 
