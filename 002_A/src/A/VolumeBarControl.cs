@@ -489,7 +489,7 @@ namespace A
 			if ((keyData & Keys.Alt) != 0 ||
 				(keyData & Keys.Control) != 0)
 			{
-				bool fb = this.Parent.Focus();
+				this.Parent.Focus();
 			}
 
 			if (handled)
