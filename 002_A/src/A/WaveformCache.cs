@@ -81,7 +81,7 @@ namespace A
 
             {
 
-                Boolean removed = segments.Remove(name);
+                segments.Remove(name);
 
             }
 
