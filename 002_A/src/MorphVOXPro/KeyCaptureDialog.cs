@@ -113,7 +113,7 @@ namespace MorphVOXPro
 					keyboardHook.MY(this, ConfigurableKeyBase + nn, "Configurable Key " + (nn+1), hookCallback);
 				}
 
-				bool rslt = _MappedKey.Focus();
+				_MappedKey.Focus();
 				// Set only after all ids are registered. Until then HandleKeyDown ignores keys.
 				hookActive = true;
 			}
@@ -348,12 +348,12 @@ namespace MorphVOXPro
 			// clear out the key so far
 			mappedKeyText= string.Empty;
 			_MappedKey.Text= string.Empty;
-			bool rslt = _MappedKey.Focus();
+			_MappedKey.Focus();
 		}
 
 		private void KeyCaptureDialog_Activated(object sender, EventArgs e)
 		{
-			bool rslt = _MappedKey.Focus();
+			_MappedKey.Focus();
 		}
 
 		private void OKButton_Click(object sender, EventArgs e)
@@ -384,7 +384,7 @@ namespace MorphVOXPro
 			{
 				// Shows the offline message when help can't open. The event is marked handled
 				// either way.
-				DialogResult result = MessageBox.Show(this, MorphVOXPro.MyResources.OFFLINE_TEXT, MorphVOXPro.MyResources.OFFLINE_TITLE);			
+				MessageBox.Show(this, MorphVOXPro.MyResources.OFFLINE_TEXT, MorphVOXPro.MyResources.OFFLINE_TITLE);			
 			}
 			hlpevent.Handled = true;
 		}
