@@ -224,74 +224,74 @@ namespace ZalriDor.VoiceMorph
       lNode = document.CreateElement(A.SJ.MY(7409));
       attribute = document.CreateAttribute(A.SJ.MY(7418));
       attribute.Value = A.SJ.MY(7427); 
-      XmlAttribute attr = lNode.Attributes.Append(attribute);
+      lNode.Attributes.Append(attribute);
       lNode.InnerText = _eqBand30.ToString();
-      XmlNode childNode = node.AppendChild(lNode);
+      node.AppendChild(lNode);
 
       lNode = document.CreateElement(A.SJ.MY(7409));
       attribute = document.CreateAttribute(A.SJ.MY(7418));
       attribute.Value = A.SJ.MY(7432); 
       lNode.Attributes.Append(attribute);
       lNode.InnerText = _eqBand60.ToString();
-      XmlNode childNode1 = node.AppendChild(lNode);
+      node.AppendChild(lNode);
 
       lNode = document.CreateElement(A.SJ.MY(7409));
       attribute = document.CreateAttribute(A.SJ.MY(7418));
       attribute.Value = A.SJ.MY(7437); 
       lNode.Attributes.Append(attribute);
       lNode.InnerText = _eqBand125.ToString();
-      XmlNode childNode2 = node.AppendChild(lNode);
+      node.AppendChild(lNode);
 
       lNode = document.CreateElement(A.SJ.MY(7409));
       attribute = document.CreateAttribute(A.SJ.MY(7418));
       attribute.Value = A.SJ.MY(7444); 
-      XmlAttribute attr250 = lNode.Attributes.Append(attribute);
+      lNode.Attributes.Append(attribute);
       lNode.InnerText = _eqBand250.ToString();
-      XmlNode childNode3 = node.AppendChild(lNode);
+      node.AppendChild(lNode);
 
       lNode = document.CreateElement(A.SJ.MY(7409));
       attribute = document.CreateAttribute(A.SJ.MY(7418));
       attribute.Value = A.SJ.MY(7451); 
-      XmlAttribute attr500 = lNode.Attributes.Append(attribute);
+      lNode.Attributes.Append(attribute);
       lNode.InnerText = _eqBand500.ToString();
-      XmlNode childNode4 = node.AppendChild(lNode);
+      node.AppendChild(lNode);
 
       lNode = document.CreateElement(A.SJ.MY(7409));
       attribute = document.CreateAttribute(A.SJ.MY(7418));
       attribute.Value = A.SJ.MY(7458); 
-      XmlAttribute attr1000 = lNode.Attributes.Append(attribute);
+      lNode.Attributes.Append(attribute);
       lNode.InnerText = _eqBand1000.ToString();
-      XmlNode childNode5 = node.AppendChild(lNode);
+      node.AppendChild(lNode);
 
       lNode = document.CreateElement(A.SJ.MY(7409));
       attribute = document.CreateAttribute(A.SJ.MY(7418));
       attribute.Value = A.SJ.MY(7467); 
-      XmlAttribute attr2000 = lNode.Attributes.Append(attribute);
+      lNode.Attributes.Append(attribute);
       lNode.InnerText = _eqBand2000.ToString();
-      XmlNode childNode6 = node.AppendChild(lNode);
+      node.AppendChild(lNode);
 
       lNode = document.CreateElement(A.SJ.MY(7409));
       attribute = document.CreateAttribute(A.SJ.MY(7418));
       attribute.Value = A.SJ.MY(7476); 
       lNode.Attributes.Append(attribute);
       lNode.InnerText = _eqBand4000.ToString();
-      XmlNode childNode7 = node.AppendChild(lNode);
+      node.AppendChild(lNode);
 
       lNode = document.CreateElement(A.SJ.MY(7409));
       attribute = document.CreateAttribute(A.SJ.MY(7418));
       attribute.Value = A.SJ.MY(7485); 
-      XmlAttribute attr8000 = lNode.Attributes.Append(attribute);
+      lNode.Attributes.Append(attribute);
       lNode.InnerText = _eqBand8000.ToString();
-      XmlNode childNode8 = node.AppendChild(lNode);
+      node.AppendChild(lNode);
 
       lNode = document.CreateElement(A.SJ.MY(7409));
       attribute = document.CreateAttribute(A.SJ.MY(7418));
       attribute.Value = A.SJ.MY(7494); 
-      XmlAttribute attr16000 = lNode.Attributes.Append(attribute);
+      lNode.Attributes.Append(attribute);
       lNode.InnerText = _eqBand16000.ToString();
-      XmlNode childNode9 = node.AppendChild(lNode);
+      node.AppendChild(lNode);
 
-      XmlNode outerNode = parent.AppendChild(node);
+      parent.AppendChild(node);
     }
 
     /// <summary>
