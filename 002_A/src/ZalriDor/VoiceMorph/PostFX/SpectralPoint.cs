@@ -64,8 +64,7 @@ namespace ZalriDor.VoiceMorph.PostFX
 			// The sort key is 20 * 2^(6*Range + 2) truncated to int. Range 0 gives 80 and range 1
 			// gives 5120, so points whose Range differs very little can share a key and compare
 			// equal.
-			int key = (int)(Math.Pow(2, Range * 6 + 2) * 20);
-			return key;
+			return (int)(Math.Pow(2, Range * 6 + 2) * 20);
 		}
 
 		/// <summary>
@@ -93,29 +92,29 @@ namespace ZalriDor.VoiceMorph.PostFX
 
 			XmlNode rangeNode = xmlDoc.CreateElement("Range");
 			rangeNode.InnerText = range.ToString(formatProvider);
-			XmlNode spectralPointNode1 = spectralPointNode.AppendChild(rangeNode);
+			spectralPointNode.AppendChild(rangeNode);
 
 			XmlNode amplitudeNode = xmlDoc.CreateElement("Amplitude");
 			amplitudeNode.InnerText = amplitude.ToString(formatProvider);
-			XmlNode spectralPointNode2 = spectralPointNode.AppendChild(amplitudeNode);
+			spectralPointNode.AppendChild(amplitudeNode);
 
 			XmlNode hitRectXNode = xmlDoc.CreateElement("HitRectX");
 			hitRectXNode.InnerText = hitRect.Left.ToString();
-			XmlNode spectralPointNode3 = spectralPointNode.AppendChild(hitRectXNode);
+			spectralPointNode.AppendChild(hitRectXNode);
 
 			XmlNode hitRectYNode = xmlDoc.CreateElement("HitRectY");
 			hitRectYNode.InnerText = hitRect.Top.ToString();
-			XmlNode spectralPointNode4 = spectralPointNode.AppendChild(hitRectYNode);
+			spectralPointNode.AppendChild(hitRectYNode);
 
 			XmlNode hitRectWidthNode = xmlDoc.CreateElement("HitRectWidth");
 			hitRectWidthNode.InnerText = hitRect.Width.ToString();
-			XmlNode spectralPointNode5 = spectralPointNode.AppendChild(hitRectWidthNode);
+			spectralPointNode.AppendChild(hitRectWidthNode);
 
 			XmlNode hitRectHeightNode = xmlDoc.CreateElement("HitRectHeight");
 			hitRectHeightNode.InnerText = hitRect.Height.ToString();
-			XmlNode spectralPointNode6 = spectralPointNode.AppendChild(hitRectHeightNode);
+			spectralPointNode.AppendChild(hitRectHeightNode);
 
-			XmlNode resultRootNode = parentNode.AppendChild(spectralPointNode);
+			parentNode.AppendChild(spectralPointNode);
 		}
 
 		/// <summary>
