@@ -413,7 +413,7 @@ namespace A
             }
             // The returned curve is unused, but the call rescales numerator so the peak gain is 0
             // dB. Without it the filter stays unnormalized.
-            float[] response = FrequencyResponse(1000);
+            FrequencyResponse(1000);
         }
 
         public void ClearHistory()
