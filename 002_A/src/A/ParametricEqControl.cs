@@ -98,18 +98,16 @@ public class ParametricEqControl : UserControl {
         int fullHeight = clientRectangle.Height - BottomMargin - TopMargin;
         int cX = clientRectangle.Left + LeftMargin;
         int cY = clientRectangle.Top + TopMargin;
-        Rectangle currRegion = new Rectangle(cX, cY, fullWidth, fullHeight);
-        return currRegion;
+        return new Rectangle(cX, cY, fullWidth, fullHeight);
     }
 
     private Rectangle GetBandRegion() {
         Rectangle fullRectangle = GetGraphRegion();
         // Insets the band strip by BandPadding on both sides, so its width is the plot width minus
         // 20.
-        Rectangle rectangle = new Rectangle(fullRectangle.Left + BandPadding,
+        return new Rectangle(fullRectangle.Left + BandPadding,
             fullRectangle.Top,
             (fullRectangle.Width - 20), fullRectangle.Height);
-        return rectangle;
     }
 
     private PointF GetBandLocation(EqBand band) {
@@ -132,8 +130,7 @@ public class ParametricEqControl : UserControl {
 
     private RectangleF GetBandHandleRect(EqBand band) {
         PointF locPoint = GetBandLocation(band);
-        RectangleF retVal = GetHandleRect(locPoint);
-        return retVal;
+        return GetHandleRect(locPoint);
     }
 
     private RectangleF GetHandleRect(PointF point) {
@@ -225,7 +222,6 @@ public class ParametricEqControl : UserControl {
     }
 
     private void DrawBand(Graphics graphics, EqBand band) {
-        Rectangle currRegion = GetGraphRegion();
         PointF locPoint = GetBandLocation(band);
         // A fresh band has unit gain, which is 0 dB. Its location is the band's point on the
         // middle line, so the stem runs from the 0 dB line to the handle.
