@@ -37,6 +37,7 @@ namespace VoiceChanger.Tests
             AppPreferences.Instance.RemotingPort = port;
             AppPreferences.Instance.Save();
             string chosen = null, reported = null;
+            Exception refused = null;
             try
             {
                 MainWindow.Run(new User(), form =>
@@ -47,6 +48,12 @@ namespace VoiceChanger.Tests
                     MainWindow.Wait(Task.Run(() => voice.SetVoice(chosen)));
                     MainWindow.Until(() => AppPreferences.Instance.LastPreset.ToString() == chosen);
                     reported = MainWindow.Wait(Task.Run(() => voice.GetCurrentVoiceID()));
+                    // The service answers this machine alone: a call to the machine's network address is refused.
+                    var network = System.Net.NetworkInformation.NetworkInterface.GetAllNetworkInterfaces()
+                        .SelectMany(n => n.GetIPProperties().UnicastAddresses).Select(u => u.Address)
+                        .First(a => a.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork && !System.Net.IPAddress.IsLoopback(a));
+                    var outside = (VoiceRemoting)Activator.GetObject(typeof(VoiceRemoting), "tcp://" + network + ":" + port + "/" + SJ.MY(8488));
+                    refused = Record.Exception(() => MainWindow.Wait(Task.Run(() => outside.GetCurrentVoiceID())));
                 });
             }
             finally
@@ -57,6 +64,7 @@ namespace VoiceChanger.Tests
             }
             Assert.Equal(chosen, AppPreferences.Instance.LastPreset.ToString());
             Assert.Equal(chosen, reported);
+            Assert.NotNull(refused);
         }
 
         // The key capture dialog as the user answers it: a key pressed in its box, then OK.

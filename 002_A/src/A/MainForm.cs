@@ -1576,7 +1576,7 @@ namespace A {
         public void SY(bool enable) {
             if (enable) {
                 try {
-                    this.tz = new System.Runtime.Remoting.Channels.Tcp.TcpChannel(AppPreferences.Instance.RemotingPort);
+                    this.tz = new System.Runtime.Remoting.Channels.Tcp.TcpChannel(new System.Collections.Hashtable { { "port", AppPreferences.Instance.RemotingPort }, { "rejectRemoteRequests", true } }, null, null);
                     ChannelServices.RegisterChannel(this.tz, false);
                     RemotingConfiguration.RegisterWellKnownServiceType(typeof(VoiceRemoting), SJ.MY(8488), WellKnownObjectMode.SingleCall);
                 }
