@@ -51,5 +51,21 @@ namespace VoiceChanger.Tests
                 Assert.Equal("", dialog.SelectedType);
             }
         }
+
+        // A right click on a tile of a board raises its item menu once.
+        [Fact]
+        public void ARightClickOnATileRaisesItsMenuOnce()
+        {
+            using (var tree = new TileView { Size = new System.Drawing.Size(300, 200) })
+            {
+                tree.NativeItems.Add(new TileNode(null, "Voice", false) { ItemRectangle = new System.Drawing.Rectangle(0, 0, 100, 50) });
+                tree.CreateControl();
+                int raised = 0;
+                tree.ItemMenuClick += (sender, item, point) => raised++;
+                Cursor.Position = tree.PointToScreen(new System.Drawing.Point(50, 25));
+                MainWindow.Raise(tree, "OnMouseDown", new MouseEventArgs(MouseButtons.Right, 1, 50, 25, 0));
+                Assert.Equal(1, raised);
+            }
+        }
     }
 }

@@ -2523,7 +2523,6 @@ namespace A
 
             this.DoubleClick += new System.EventHandler(this.OnDoubleClick);
             this.MouseClick += new MouseEventHandler(this.OnMouseClick);
-            this.MouseDown += new MouseEventHandler(this.OnMouseDown);
 
             this.ResumeLayout(false);
         }
