@@ -93,6 +93,12 @@ namespace VoiceChanger.Tests
 
             Assert.InRange(Frequency(output, 0.2, 0.8), 440 * voice.PitchShift - 20, 440 * voice.PitchShift + 20);
             Assert.InRange(Frequency(output, 1.2, 1.8), 420, 460);
+
+            // A file at another rate than the host's is loaded at the host's rate.
+            string other = Path.Combine(folder, "other-rate.wav");
+            WaveFileWriter.CreateWaveFile16(other, new SignalGenerator(22050, 1).Take(TimeSpan.FromSeconds(2)));
+            splicer.LoadFile(0, other);
+            Assert.InRange(splicer.GetAudioTime(other), 1900, 2100);
         }
 
         [Fact]

@@ -781,12 +781,12 @@ namespace A
                     bytesWritten = 0L;
                     int currentBitDepth, currentChannels, currentSampleRate;
                     decoder.GetFormat(out currentBitDepth, out currentChannels, out currentSampleRate);
-                    // When the decoder's native format differs, a conversion to the target depth
-                    // and channels is requested. The second query checks that the result matches
-                    // exactly, and decoding happens only then.
+                    // When the decoder's native format differs, a conversion to the target depth,
+                    // channels and rate is requested. The second query checks that the result
+                    // matches exactly, and decoding happens only then.
                     if (bitDepth != currentBitDepth || channels != currentChannels || sampleRate != currentSampleRate)
                     {
-                        decoder.SetFormat(bitDepth, channels, currentSampleRate);
+                        decoder.SetFormat(bitDepth, channels, sampleRate);
                     }
                     decoder.GetFormat(out currentBitDepth, out currentChannels, out currentSampleRate);
                     if (bitDepth == currentBitDepth && channels == currentChannels && sampleRate == currentSampleRate)
