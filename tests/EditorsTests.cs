@@ -99,6 +99,13 @@ namespace VoiceChanger.Tests
             WaveFileWriter.CreateWaveFile16(other, new SignalGenerator(22050, 1).Take(TimeSpan.FromSeconds(2)));
             splicer.LoadFile(0, other);
             Assert.InRange(splicer.GetAudioTime(other), 1900, 2100);
+
+            // A cancelled load keeps nothing of a file: loaded afterwards, it is whole.
+            string again = Tone("again.wav", 2);
+            splicer.CancelLoadFile();
+            splicer.GetAudioTime(again);
+            splicer.LoadFile(0, again);
+            Assert.InRange(splicer.GetAudioTime(again), 1900, 2100);
         }
 
         [Fact]

@@ -816,7 +816,8 @@ namespace A
                                 decodeFinished.WaitOne();
                                 decoder.Stop();
                                 decodeBufferHandle.Free();
-                                decoded = true;
+                                // A cancelled decode dropped data, so its file is not kept.
+                                decoded = !loadCancelled;
                             }
                         }
                     }
