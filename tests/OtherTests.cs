@@ -228,5 +228,55 @@ namespace VoiceChanger.Tests
                 File.Delete(archive);
             }
         }
+
+        // A restore that restores nothing (an archive without its index) or only part (a folder stands where the favourites
+        // file goes) is not reported as successful.
+        [Fact]
+        public void ARestoreThatFailsWholeOrInPartIsNotReportedAsSuccessful()
+        {
+            string path = FavoritesLocator.Instance.GetFilePath();
+            string saved = File.Exists(path) ? File.ReadAllText(path) : null;
+            string archive = Path.Combine(Path.GetTempPath(), "backup-" + Guid.NewGuid().ToString("N") + ".bak");
+            try
+            {
+                CPY noIndex = new CPY(archive);
+                noIndex.Add("notes.txt", new byte[] { 1 });
+                noIndex.Save();
+                Assert.False(Restored(archive));
+
+                Directory.CreateDirectory(Path.GetDirectoryName(path));
+                File.WriteAllText(path, "favourites");
+                using (var backup = new BackupDialog())
+                {
+                    backup.Show();
+                    MainWindow.Field<TextBox>(backup, "backupFileTextBox").Text = archive;
+                    MainWindow.Field<Button>(backup, "startBackupButton").PerformClick();
+                }
+                File.Delete(path);
+                Directory.CreateDirectory(path);
+                Assert.False(Restored(archive));
+            }
+            finally
+            {
+                if (Directory.Exists(path))
+                    Directory.Delete(path);
+                if (saved != null)
+                    File.WriteAllText(path, saved);
+                else
+                    File.Delete(path);
+                File.Delete(archive);
+            }
+        }
+
+        static bool Restored(string archive)
+        {
+            using (var restore = new RestoreDialog())
+            {
+                restore.Show();
+                MainWindow.Field<TextBox>(restore, "backupFileTextBox").Text = archive;
+                MainWindow.Field<Button>(restore, "restoreButton").PerformClick();
+                return restore.MY;
+            }
+        }
     }
 }

@@ -14,6 +14,8 @@ namespace A {
 	public class RestoreDialog : Form {
 		private bool restoreSucceeded;
 
+		private bool restoreFilesFailed;
+
 		private IContainer components;
 
 		private Button okButton;
@@ -47,8 +49,8 @@ namespace A {
 		private Label backupDetailLabel3;
 
 		/// <summary>
-		/// True only after a restore pass has run to the end without an exception. It is reset to
-		/// false each time the dialog loads.
+		/// True only after a restore pass has run to the end without an exception and without a
+		/// settings group failing to restore. It is reset to false each time the dialog loads.
 		/// </summary>
 		public bool MY {
 			get {
@@ -147,6 +149,7 @@ namespace A {
 				return;
 			}
 			try {
+				restoreFilesFailed = false;
 				logRichTextBox.Focus();
 				logRichTextBox.SelectionColor = Color.DarkGreen;
 				AppendLine(MorphVOXPro.MyResources.STARTING_RESTORE + SJ.MY(6860));
@@ -190,11 +193,13 @@ namespace A {
 					RestorePluginSettings(backupFile, pluginSettingsNode, false);
 					memoryStream.Close();
 					memoryStream = null;
+				} else {
+					throw new InvalidDataException(MorphVOXPro.MyResources.RESTORE_UNABLE_TO_LOAD_BACKUP);
 				}
 				AppendLine(string.Empty);
 				logRichTextBox.SelectionColor = Color.DarkGreen;
 				AppendLine(MorphVOXPro.MyResources.FINISHING_RESTORE + SJ.MY(6860));
-				restoreSucceeded = true;
+				restoreSucceeded = !restoreFilesFailed;
 			} catch (Exception ex) {
 				restoreSucceeded = false;
 				logRichTextBox.SelectionColor = Color.Red;
@@ -260,7 +265,8 @@ namespace A {
 		/// <summary>
 		/// Extracts every listed entry into targetFolder. Returns true if at least one entry was
 		/// written, or in verify mode found. An empty list gives false. A null node or any I/O
-		/// error also gives false, even if some files were already written.
+		/// error also gives false, even if some files were already written. An error while
+		/// writing a listed group is logged in red and marks the whole restore as failed.
 		/// </summary>
 		private bool RestoreFiles(WPY backupFile, XmlNode filesNode, string targetFolder, bool verifyOnly) {
 			bool result = false;
@@ -295,8 +301,14 @@ namespace A {
 						break;
 					}
 				}
-			} catch {
+			} catch (Exception ex) {
 				result = false;
+				if (!verifyOnly && filesNode != null) {
+					restoreFilesFailed = true;
+					logRichTextBox.SelectionColor = Color.Red;
+					AppendLine(ex.Message);
+					logRichTextBox.SelectionColor = Color.DarkGreen;
+				}
 			}
 			return result;
 		}
