@@ -86,6 +86,27 @@ namespace VoiceChanger.Tests
             }
         }
 
+        // The other version's editor of a background's names per language: a language that has a name but no description
+        // (as its Remove allows) is edited like any other.
+        [Fact]
+        public void ABackgroundNameWithoutADescriptionCanBeEdited()
+        {
+            var item = new ZalriDor.VoiceMorph.BackgroundItem();
+            item.LocalizedProductName["fr"] = "Pluie";
+            using (var editor = new Dialogs.BackLocalizedProductEditor(item))
+            using (new ModalCloser(dialog =>
+            {
+                MainWindow.Field<TextBox>(dialog, "valueTextBox").Text = "Averse";
+                MainWindow.Field<Button>(dialog, "okButton").PerformClick();
+            }))
+            {
+                editor.Show();
+                MainWindow.Field<ListView>(editor, "listView1").Items[0].Selected = true;
+                MainWindow.Field<Button>(editor, "buttonEdit").PerformClick();
+            }
+            Assert.Equal("Averse", item.LocalizedProductName["fr"]);
+        }
+
         static DataGridViewRow Find(DataGridView grid, int productId)
         {
             foreach (DataGridViewRow row in grid.Rows)

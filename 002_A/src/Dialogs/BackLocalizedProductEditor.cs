@@ -86,8 +86,8 @@ namespace Dialogs
                 string key = selItem.Text;
                 string name = selItem.SubItems[1].Text;
                 // The list does not hold descriptions, so this one is read from the dictionary
-                // under the row's key.
-                string desc = this.backgroundItem.LocalizedProductDesc[key];
+                // under the row's key; a name stored without a description starts with an empty one.
+                string desc = this.backgroundItem.LocalizedProductDesc.ContainsKey(key) ? this.backgroundItem.LocalizedProductDesc[key] : string.Empty;
                 EntryDialog editor = new EntryDialog(key, name, desc);
                 // The row's original key is used, so a language changed in the dialog is ignored
                 // and only name and description are replaced; the ContainsKey check skips the
