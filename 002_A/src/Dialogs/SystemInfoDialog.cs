@@ -375,7 +375,13 @@ namespace Dialogs
 
 		private void btnChange_Click(object sender, EventArgs e)
 		{
-			AdInfoProvider.smethod_5(4100, int.Parse(this.affiliateId), "SB");
+			int affiliate;
+			// An empty box is accepted by txtAdid_TextChanged but is no id, so nothing is saved.
+			if (!int.TryParse(this.affiliateId, out affiliate))
+			{
+				return;
+			}
+			AdInfoProvider.smethod_5(4100, affiliate, "SB");
 		}
 
 		private void copyToClipboardToolStripMenuItem_Click(object sender, EventArgs e)
