@@ -87,7 +87,7 @@ namespace VoiceChanger.Tests
         }
 
         // The other version's editor of a background's names per language: a language that has a name but no description
-        // (as its Remove allows) is edited like any other.
+        // (as its Remove allows) is edited like any other; the sound effect's name editor too.
         [Fact]
         public void ABackgroundNameWithoutADescriptionCanBeEdited()
         {
@@ -105,6 +105,22 @@ namespace VoiceChanger.Tests
                 MainWindow.Field<Button>(editor, "buttonEdit").PerformClick();
             }
             Assert.Equal("Averse", item.LocalizedProductName["fr"]);
+
+            // The sound effect's name editor, the same way.
+            var sound = new A.SoundEffect(Guid.NewGuid(), 0, "Rain", "rain.wav", "1", "");
+            sound.LocalizedNames["fr"] = "Pluie";
+            using (var editor = new Dialogs.SoundLocalizedNameEditor(sound))
+            using (new ModalCloser(dialog =>
+            {
+                MainWindow.Field<TextBox>(dialog, "valueTextBox").Text = "Averse";
+                MainWindow.Field<Button>(dialog, "okButton").PerformClick();
+            }))
+            {
+                editor.Show();
+                MainWindow.Field<ListView>(editor, "listView1").Items[0].Selected = true;
+                MainWindow.Field<Button>(editor, "buttonEdit").PerformClick();
+            }
+            Assert.Equal("Averse", sound.LocalizedNames["fr"]);
         }
 
         static DataGridViewRow Find(DataGridView grid, int productId)

@@ -204,9 +204,9 @@ namespace Dialogs
                 ListViewItem selectedItem = this.listView1.SelectedItems[0];
                 string language = selectedItem.Text;
                 string name = selectedItem.SubItems[1].Text;
-                // Looks up the description by the same key. This relies on Add having put a
-                // description under every name key.
-                string description = this.soundEffectItem.LocalizedDescriptions[language];
+                // Looks up the description by the same key; a name stored without a description
+                // starts with an empty one.
+                string description = this.soundEffectItem.LocalizedDescriptions.ContainsKey(language) ? this.soundEffectItem.LocalizedDescriptions[language] : string.Empty;
                 EntryDialog dialog = new EntryDialog(language, name, description);
                 // Only the name and description are written back. The language key never changes
                 // here, whatever the dialog returns in EntryName, and the ContainsKey check skips
