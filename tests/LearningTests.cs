@@ -322,6 +322,25 @@ namespace VoiceChanger.Tests
             }
         }
 
+        // Silence one step above zero: no peak of its spectrum lies above 50 Hz.
+        [Fact]
+        public void ASilenceWithAnOffsetIsAnalysedWithoutFailing()
+        {
+            string file = Path.Combine(folder, "quiet.wav");
+            byte[] samples = new byte[88200];
+            for (int i = 0; i < samples.Length; i += 2) samples[i] = 1;
+            using (var writer = new WaveFileWriter(file, new WaveFormat(44100, 16, 1)))
+                writer.Write(samples, 0, samples.Length);
+            VoiceSample voice = new NG().AddVoice("quiet", file);
+            string failure = null;
+            voice.AnalysisFailed += (item, error) => failure = error;
+            var done = new System.Threading.ManualResetEvent(false);
+            voice.AnalysisFinished += item => done.Set();
+            voice.Analyze();
+            Assert.True(done.WaitOne(60000));
+            Assert.Null(failure);
+        }
+
         // The analysis' pitch detector (OI) fed in blocks that do not divide its 2048-sample buffer follows the tone.
         [Fact]
         public void ThePitchDetectorFollowsBlocksThatDoNotFillItsBufferEvenly()

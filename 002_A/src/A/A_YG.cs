@@ -935,14 +935,14 @@ namespace A
             double divisor = 1.0;
             int harmonicLoad = 0;
             List<PeakData> list = AudioTools.FindPeaks(spectrum, VoiceSample.FrequencyResolution);
-            if (list.Count > 0)
+            if (list.Any(peak => peak.Frequency > 50.0))
             {
                 // The strongest peaks above 50 Hz come first. The loops below read indices 1 to 9,
-                // so they assume at least 10 such peaks.
+                // or as many of them as there are such peaks.
                 PeakData[] peaks = list.Where(peak => peak.Frequency > 50.0).ToArray()
                                  .OrderByDescending(peak => peak.Magnitude).ToArray();
                 PeakData strongest = peaks[0];
-                int harmonicCount = 10;
+                int harmonicCount = Math.Min(10, peaks.Length);
                 peakFrequency = strongest.Frequency;
                 peakMagnitude = strongest.Magnitude;
                 // Only peaks below 230 Hz are tested for integer, half or third ratios with the
