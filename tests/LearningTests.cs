@@ -88,6 +88,14 @@ namespace VoiceChanger.Tests
             }
         }
 
+        // At 11025 Hz the 8000 and 16000 Hz bands lie above the curve's highest frequency.
+        [Fact]
+        public void AFlatCurveGivesFlatBandsAtALowSampleRate()
+        {
+            int[] bands = { 30, 60, 125, 250, 500, 1000, 2000, 4000, 8000, 16000 };
+            Assert.Equal(new int[10], AudioTools.EQBandsWithSource(0f, bands, 4096, 11025));
+        }
+
         [Fact]
         public void LearningAVoiceStoresItsPitchShiftAndReadsItBackAfterARestart()
         {

@@ -277,7 +277,7 @@ namespace A
       for (int band = 0; band < levels.Length - 1; band++)
       {
         sum = 0; count = 0;
-        while (frequency <= bandFrequencies[band])
+        while (bin < spectrum.Length && frequency <= bandFrequencies[band])
         {
           sum += spectrum[bin++];
           count++;
@@ -292,8 +292,8 @@ namespace A
         sum += spectrum[bin++];
         count++;
       }
-      // If no bins are left, 0/0 yields NaN, and the conversion result is undefined.
-      levels[levels.Length - 1] = GainToDecibels(sum / count);
+      // If no bins are left, the last band stays at 0 dB too.
+      if (0 < count) levels[levels.Length - 1] = GainToDecibels(sum / count);
       return levels;
     }
 
