@@ -165,6 +165,12 @@ namespace VoiceChanger.Tests
         }
 
         [Fact]
+        public void AnOddLastByteIsLeftOutOfTheSamples()
+        {
+            Assert.Equal(new short[] { 1, 2 }, AudioTools.BytesToSamples(new byte[] { 1, 0, 2, 0, 3 }, 5));
+        }
+
+        [Fact]
         public void RefusesMp3WithoutTheEncoder()
         {
             string source = Tone("voice.wav", 440, 0.5, 44100, 1);

@@ -381,7 +381,7 @@ namespace A
       short[] samples = new short[length / 2];
       int index = 0;
       int offset = 0;
-      while (offset < length)
+      while (offset + 1 < length)
       {
         samples[index] = System.BitConverter.ToInt16(data, offset);
         offset += 2; index++;
