@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Windows.Forms;
 using A;
 using Xunit;
@@ -37,6 +38,20 @@ namespace VoiceChanger.Tests
             finally
             {
                 Environment.SetEnvironmentVariable("VOICECHANGER_FILE_DIALOG", null);
+            }
+        }
+
+        // A maximum of 100000 (log 5) puts level 10000 (log 4) at (4 - 2.75) / (5 - 2.75), 56% of the 96-pixel bar.
+        [Fact]
+        public void ASpectrumMeterFollowsAMaximumSetAfterItIsBuilt()
+        {
+            using (var meter = new SpectrumCtrl { Size = new Size(200, 40), MaxValue = 100000f })
+            using (var picture = new Bitmap(200, 40))
+            {
+                meter.ProcessedLevel = 10000f;
+                meter.DrawToBitmap(picture, new Rectangle(0, 0, 200, 40));
+                Assert.NotEqual(Color.Black.ToArgb(), picture.GetPixel(40, 20).ToArgb());
+                Assert.Equal(Color.Black.ToArgb(), picture.GetPixel(64, 20).ToArgb());
             }
         }
 

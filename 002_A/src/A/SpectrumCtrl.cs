@@ -65,6 +65,14 @@ namespace A
 				maxValue = value;
 				// Zero gives negative infinity and a negative value gives NaN.
 				logMaxValue = Math.Log10(maxValue);
+				// The meters take the log maximum when built, so once they exist they are built
+				// again on the new one, keeping their other settings.
+				if (processedMeter != null)
+				{
+					processedMeter = new LevelMeter(logMaxValue, orientation) { Bounds = processedMeter.Bounds, BarImage = backImage, BorderColor = processedMeter.BorderColor, Level = processedMeter.Level, Peak = processedMeter.Peak };
+					playbackMeter = new LevelMeter(logMaxValue, orientation) { Bounds = playbackMeter.Bounds, BarImage = backImage, BorderColor = playbackMeter.BorderColor, Level = playbackMeter.Level, Peak = playbackMeter.Peak };
+					Invalidate();
+				}
 			}
 		}
 		public float ProcessedLevel
