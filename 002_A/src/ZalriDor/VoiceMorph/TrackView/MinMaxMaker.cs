@@ -2,7 +2,8 @@
  * Computes, per vector, the minimum and maximum of 16-bit samples read from a raw file, caches
  * them per channel and returns them as XML. AddKey registers a file for a key, GetNecessaryMinMaxs
  * fills the cache for a range of vectors and serializes it, and Clear empties the cache. Cached
- * entries carry no key or vector count, so they are reused for any key until Clear is called.
+ * entries carry no vector count, so they are reused for any count until Clear is called; a call
+ * for another key than the last empties the cache first.
  */
 using ZalriDor.VoiceMorph.TrackView;
 using System.Collections.Generic;
@@ -19,6 +20,7 @@ namespace ZalriDor.VoiceMorph.TrackView
 		private Dictionary<string, List<AudioSegmentItem>> m_KeyItemSegments = new Dictionary<string, List<AudioSegmentItem>>();
 		private Dictionary<int, _MinMaxs>[] m_MinMaxs = new Dictionary<int, _MinMaxs>[2]; // Keyed on the vector number. No attempt yet made at data in reserve
 		private Dictionary<string, string> m_KeyFilePath = new Dictionary<string, string>();
+		private string m_strCachedKey; // The key whose file m_MinMaxs was read from.
 
 		public MinMaxMaker()
 		{
@@ -81,6 +83,11 @@ namespace ZalriDor.VoiceMorph.TrackView
 
 		public string GetNecessaryMinMaxs( string strKey, int nChannel, int nVectors, int nLeftVector, int nRightVector )
 		{
+			if( strKey != m_strCachedKey )
+			{
+				Clear();
+				m_strCachedKey = strKey;
+			}
 			if( m_KeyFilePath.ContainsKey( strKey ) )
 			{
 				string strFileName =m_KeyFilePath[strKey];
