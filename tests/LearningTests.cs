@@ -88,6 +88,14 @@ namespace VoiceChanger.Tests
             }
         }
 
+        // At 11025 Hz the 8000 and 16000 Hz bands lie above the curve's highest frequency.
+        [Fact]
+        public void AFlatCurveGivesFlatBandsAtALowSampleRate()
+        {
+            int[] bands = { 30, 60, 125, 250, 500, 1000, 2000, 4000, 8000, 16000 };
+            Assert.Equal(new int[10], AudioTools.EQBandsWithSource(0f, bands, 4096, 11025));
+        }
+
         [Fact]
         public void LearningAVoiceStoresItsPitchShiftAndReadsItBackAfterARestart()
         {
@@ -320,6 +328,25 @@ namespace VoiceChanger.Tests
                 Assert.Equal(1.0m, Math.Round(MainWindow.Field<BorderedNumberBox>(page, "pitchInput").Value, 1));
                 Assert.False(preset.DirtyFlag);
             }
+        }
+
+        // Silence one step above zero: no peak of its spectrum lies above 50 Hz.
+        [Fact]
+        public void ASilenceWithAnOffsetIsAnalysedWithoutFailing()
+        {
+            string file = Path.Combine(folder, "quiet.wav");
+            byte[] samples = new byte[88200];
+            for (int i = 0; i < samples.Length; i += 2) samples[i] = 1;
+            using (var writer = new WaveFileWriter(file, new WaveFormat(44100, 16, 1)))
+                writer.Write(samples, 0, samples.Length);
+            VoiceSample voice = new NG().AddVoice("quiet", file);
+            string failure = null;
+            voice.AnalysisFailed += (item, error) => failure = error;
+            var done = new System.Threading.ManualResetEvent(false);
+            voice.AnalysisFinished += item => done.Set();
+            voice.Analyze();
+            Assert.True(done.WaitOne(60000));
+            Assert.Null(failure);
         }
 
         // The analysis' pitch detector (OI) fed in blocks that do not divide its 2048-sample buffer follows the tone.
