@@ -821,12 +821,12 @@ namespace A
             // This handles only the non-edit path; CheckPackName loads the sounds in edit mode.
             if (!this.editMode) 
             {
-                SoundEffectPack pack = this.editPack;
-
-                this.packFile = pack.GetFilePath();
-
                 if (this.existingPackRadioButton.Checked) 
                 {
+                    SoundEffectPack pack = this.editPack;
+
+                    this.packFile = pack.GetFilePath();
+
                     if (File.Exists(this.packFile))
                     {
                         // soundsLoaded stops the list from being reloaded on a later visit, which
