@@ -161,6 +161,37 @@ namespace VoiceChanger.Tests
         }
 
         [Fact]
+        public void CatalogCategoriesAfterOneWithoutADocumentAreListed()
+        {
+            // A catalog of two categories and no service: only the second one's document is in the cache.
+            Func<int, string, string> e = (n, inner) => "<" + SJ.MY(n) + ">" + inner + "</" + SJ.MY(n) + ">";
+            Func<int, string> category = id => e(4736, e(4745, id.ToString()) + e(4758, "Weather") + e(4767, "1") + e(4782, "t.png")
+                + e(4805, "0") + e(4820, "p"));
+            int first = 9600 + new Random().Next(300);
+            var catalog = new System.Xml.XmlDocument();
+            catalog.LoadXml(e(4702, e(4719, category(first) + category(first + 1))));
+            Guid rain = Guid.NewGuid();
+            var page = new System.Xml.XmlDocument();
+            page.LoadXml(e(4702, e(4719, e(4957, e(4966, rain.ToString()) + e(4971, "Rain") + e(4980, "rain")))));
+            string before = AppPreferences.Instance.BackgroundServiceAddress;
+            AppPreferences.Instance.BackgroundServiceAddress = MainWindow.NoUpdateService;
+            try
+            {
+                LocalCache.ClearCache(SJ.MY(4566));
+                LocalCache.SavePage(SJ.MY(4566), first + 1, page);
+
+                MainWindow.Call(BackgroundManager.Instance, "ParseCatalog", catalog);
+
+                Assert.Contains(BackgroundManager.Instance.GetAllBackgrounds(), b => b.ID == rain);
+            }
+            finally
+            {
+                LocalCache.ClearCache(SJ.MY(4566));
+                AppPreferences.Instance.BackgroundServiceAddress = before;
+            }
+        }
+
+        [Fact]
         public void QuickSoundKeysAreKeptByName()
         {
             var effects = new List<SoundEffect> { new SoundEffect(Guid.NewGuid(), 1, "Boom" + Guid.NewGuid().ToString("N"), "b.wav", "", "") };

@@ -691,7 +691,7 @@ namespace A
             // The document comes from the cache or from the service. It is null when both fail.
             XmlDocument xBack = this.GetCategoryDocument(category.ID);
 
-            XmlNode rootNode = xBack.SelectSingleNode(SJ.MY(4702));
+            XmlNode rootNode = xBack?.SelectSingleNode(SJ.MY(4702));
 
             if (rootNode != null)
             {
