@@ -338,7 +338,11 @@ namespace A
                                 }
                                 else
                                 {
-                                    image = new Bitmap(imageStream);
+                                    // Copied, so that the image does not depend on the stream that the using block disposes.
+                                    using (Bitmap bitmap = new Bitmap(imageStream))
+                                    {
+                                        image = new Bitmap(bitmap);
+                                    }
                                 }
                             }
                         }
