@@ -711,7 +711,11 @@ namespace A
 						}
 						else
 						{
-							image = new Bitmap(memoryStream);
+							// Copied, so that the image does not depend on the stream that the using block disposes.
+							using (Bitmap bitmap = new Bitmap(memoryStream))
+							{
+								image = new Bitmap(bitmap);
+							}
 						}
 					}
 				}
