@@ -338,7 +338,11 @@ namespace A
                                 }
                                 else
                                 {
-                                    image = new Bitmap(imageStream);
+                                    // Copied, so that the image does not depend on the stream that the using block disposes.
+                                    using (Bitmap bitmap = new Bitmap(imageStream))
+                                    {
+                                        image = new Bitmap(bitmap);
+                                    }
                                 }
                             }
                         }
@@ -691,7 +695,7 @@ namespace A
             // The document comes from the cache or from the service. It is null when both fail.
             XmlDocument xBack = this.GetCategoryDocument(category.ID);
 
-            XmlNode rootNode = xBack.SelectSingleNode(SJ.MY(4702));
+            XmlNode rootNode = xBack?.SelectSingleNode(SJ.MY(4702));
 
             if (rootNode != null)
             {
