@@ -127,6 +127,26 @@ namespace VoiceChanger.Tests
         }
 
         [Fact]
+        public void TheAddSoundsWizardOffersNoNextWithoutAPackToChoose()
+        {
+            // No user pack is listed here, so the existing-pack page has nothing to choose.
+            using (var dialog = new SoundEffectsWizard())
+            {
+                dialog.Show();
+                var wizard = MainWindow.Field<Wizard>(dialog, "wizard");
+                var next = MainWindow.Field<System.Windows.Forms.Button>(wizard, "nextButton");
+                wizard.Next();
+                MainWindow.Field<System.Windows.Forms.RadioButton>(dialog, "existingPackRadioButton").Checked = true;
+                wizard.Next();
+                Assert.Same(MainWindow.Field<WizardPage>(dialog, "selectPackPage"), wizard.Page);
+                Assert.False(next.Enabled);
+                // Back, and the user can go on with a new pack.
+                wizard.Back();
+                Assert.True(next.Enabled);
+            }
+        }
+
+        [Fact]
         public void BackgroundIsListedPlaysUnderTheVoiceAndStops()
         {
             // A loose background of the shared folder: its manifest and its sound.

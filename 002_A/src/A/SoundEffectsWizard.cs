@@ -358,6 +358,10 @@ namespace A
                         this.packComboBox.SelectedIndex = 0;
                         this.wizard.NextEnabled = true;
                     }
+                    else
+                    {
+                        this.wizard.NextEnabled = false;
+                    }
                 }
             }
         }

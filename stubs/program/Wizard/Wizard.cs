@@ -1,7 +1,8 @@
 // Stand-in for the wizard control library that the program's wizard dialogs are built on (outside code, not in the
 // repository). A Wizard shows one WizardPage at a time above a Back / Next (Finish) / Cancel button row. Pages tell
 // when they are left (CloseFromNext / CloseFromBack / CloseFromCancel: a handler may redirect) and shown
-// (ShowFromNext / ShowFromBack); the Finish button of a finish page closes the form with OK, Cancel with Cancel.
+// (ShowFromNext / ShowFromBack; a page is shown with Next enabled, and a handler may disable it); the Finish button
+// of a finish page closes the form with OK, Cancel with Cancel.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -174,6 +175,7 @@ namespace A
 			}
 			page = target;
 			backButton.Enabled = pages.IndexOf(target) > 0;
+			nextButton.Enabled = true;
 			nextButton.Text = target.IsFinishPage ? "Finish" : "Next >";
 			target.RaiseShow(fromNext);
 		}
