@@ -44,6 +44,8 @@ namespace VoiceChanger.Tests
                 {
                     // A client as stubs/remote-client: the service under the name MC registers, on another thread.
                     var voice = (VoiceRemoting)Activator.GetObject(typeof(VoiceRemoting), "tcp://127.0.0.1:" + port + "/" + SJ.MY(8488));
+                    // A name where the id belongs changes nothing.
+                    new VoiceRemoting().SetVoice("Robot");
                     chosen = OtherVoice().PresetID.ToString();
                     MainWindow.Wait(Task.Run(() => voice.SetVoice(chosen)));
                     MainWindow.Until(() => AppPreferences.Instance.LastPreset.ToString() == chosen);

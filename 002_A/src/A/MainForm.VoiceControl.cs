@@ -514,8 +514,8 @@ public partial class MainForm : Form
         }
 
         /// <summary>
-        /// Selects a preset by its ID string. An empty string is ignored. Any other text that is
-        /// not a valid GUID makes the Guid constructor throw. The preset must be loaded and must
+        /// Selects a preset by its ID string. An empty string, or any other text that is not a
+        /// valid GUID, is ignored. The preset must be loaded and must
         /// pass the licensed check with a dialog.
         /// </summary>
         private void dzi(object sender , string presetId)
@@ -525,9 +525,8 @@ public partial class MainForm : Form
                 IdChangedHandler rE = dzi;
                 BeginInvoke(rE , new object[] { sender, presetId });
             }
-            else if (!(string.Empty == presetId))
+            else if (!(string.Empty == presetId) && Guid.TryParse(presetId , out Guid guid))
             {
-                Guid guid = new Guid(presetId);
                 PresetItem learningItem = PresetContainer.Instance.GetPreset(guid);
                 if (learningItem != null && learningItem.Loaded && YY(learningItem , true))
                 {
