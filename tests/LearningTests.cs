@@ -327,6 +327,11 @@ namespace VoiceChanger.Tests
 
                 Assert.Equal(1.0m, Math.Round(MainWindow.Field<BorderedNumberBox>(page, "pitchInput").Value, 1));
                 Assert.False(preset.DirtyFlag);
+
+                // A take stopped while the target's sound is still decoding: there is no target yet, and the pitch stays.
+                preset.TargetItem = null;
+                MainWindow.Call(page, "MatchVoice");
+                Assert.Equal(1.0m, Math.Round(MainWindow.Field<BorderedNumberBox>(page, "pitchInput").Value, 1));
             }
         }
 

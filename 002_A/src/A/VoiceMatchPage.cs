@@ -489,7 +489,10 @@ namespace A
                 sourceFrequency = preset.SourceItem.FundamentalFrequency;
             }
             double targetFrequency = 0;
-            targetFrequency = preset.TargetItem.FundamentalFrequency;
+            if (preset.TargetItem != null)
+            {
+                targetFrequency = preset.TargetItem.FundamentalFrequency;
+            }
             // Both fundamentals must be positive to be compared. Otherwise the pitch is left alone
             // and the panel reports that no voice information was found.
             if (targetFrequency > 0 && sourceFrequency > 0)
