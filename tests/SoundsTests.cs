@@ -163,6 +163,9 @@ namespace VoiceChanger.Tests
 
             BackgroundManager.Instance.Refresh();
             BackgroundItem rain = BackgroundManager.Instance.GetAllBackgrounds().Single(b => b.ID == manifest.ID);
+            // Packing it leaves the listed background where it is.
+            BackgroundManager.Instance.SavePackage(Path.Combine(dir, "rain.pack"), new List<BackgroundItem> { rain }, null);
+            Assert.True(File.Exists(Path.Combine(rain.Directory, rain.SoundFile)));
             var engine = new JY();
             SoundCache.Instance.SoundInterface = engine;
             engine.Start();

@@ -1626,7 +1626,7 @@ namespace A
 
                 foreach (BackgroundItem item in backgrounds)
                 {
-                    BackgroundItem currentItem = item;
+                    BackgroundItem currentItem = item.Clone();
 
                     HPY entry = null;
 
@@ -1647,7 +1647,7 @@ namespace A
                     package.Add(entry);
 
                     // NY is cleared before serialising, so the saved document does not carry the
-                    // source folder. This changes the caller's item, not a copy.
+                    // source folder. This changes a copy, not the caller's item.
                     currentItem.Directory = string.Empty;
 
                     XmlDocument backgroundXml = currentItem.ToXml();
