@@ -138,6 +138,14 @@ namespace VoiceChanger.Tests
                 Assert.True(MainWindow.Field<CheckBox>(dialog, "checkRelativeTimbreShift").Checked);
                 MainWindow.Field<CheckBox>(dialog, "checkNoTimbreStrength").Checked = true;
                 Assert.True(voice.NoTimbreStrength);
+                // A chosen file that is no picture leaves the voice's icon as it was. (The placeholder picture shown
+                // instead is read through Assembly.GetEntryAssembly(), which finds none under the test host.)
+                string icon = voice.Icon, notAPicture = Path.Combine(folder, "icon.png");
+                File.WriteAllText(notAPicture, "text");
+                using (new User().AtFileDialog(notAPicture))
+                    Record.Exception(() => MainWindow.Click(MainWindow.Field<Control>(dialog, "buttonIcon")));
+                Assert.Equal(icon, voice.Icon);
+                Assert.False(dialog.IconChanged);
                 MainWindow.Call(dialog, "ProcessDialogKey", Keys.Enter);
                 Assert.Equal(DialogResult.OK, dialog.DialogResult);
             }

@@ -49,13 +49,15 @@ namespace A {
 				this.checkNoTDMode.Checked = !this.preset.TDMode;
 			}
 		}
-		void LoadIcon(string path) {
+		bool LoadIcon(string path) {
 			try {
 				using(System.Drawing.Image img = System.Drawing.Image.FromFile(path))
 					this.pictureIcon.Image = new System.Drawing.Bitmap(img);
+				return true;
 			} catch {
 				System.IO.Stream stream = System.Reflection.Assembly.GetEntryAssembly().GetManifestResourceStream("ClientApp.bitmaps.tester.jpg");
 				this.pictureIcon.Image = new System.Drawing.Bitmap(stream);
+				return false;
 			}
 		}
 		public bool IconChanged {
@@ -193,10 +195,12 @@ namespace A {
 			if(System.Windows.Forms.DialogResult.OK == this.openIconDialog.ShowDialog(this)) {
 				//remember current location and update
 				AppPreferences.Instance.LastImageFindFolder = Path.GetDirectoryName(this.openIconDialog.FileName);
-				preset.Icon = this.openIconDialog.FileName;
-				LoadIcon(this.preset.Icon);
-				// Callers read IconChanged to learn the preset's Icon path was replaced.
-				this.iconChanged = true;
+				// A file that is no picture leaves the preset's Icon and IconChanged as they were.
+				if(LoadIcon(this.openIconDialog.FileName)) {
+					preset.Icon = this.openIconDialog.FileName;
+					// Callers read IconChanged to learn the preset's Icon path was replaced.
+					this.iconChanged = true;
+				}
 			}
 
 		}
