@@ -162,6 +162,13 @@ namespace VoiceChanger.Tests
 
             Assert.False(new AudioFileConverter().DecodeToFile(owner, source, Path.Combine(dir, "part.raw"), 1.0, 16, 2, 44100, 0f));
             Assert.True(new FileInfo(Path.Combine(dir, "part.raw")).Length < 6 * 44100 * 4);
+
+            // A stream that one decode hands out stays the caller's through the next decode.
+            var converter = new AudioFileConverter();
+            MemoryStream first, second;
+            Assert.True(converter.DecodeToMemory(null, Tone("short.wav", 440, 0.5, 44100, 2), out first));
+            Assert.True(converter.DecodeToMemory(null, Path.Combine(dir, "short.wav"), out second));
+            Assert.Equal(second.Length, first.Length);
         }
 
         [Fact]

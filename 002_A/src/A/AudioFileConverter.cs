@@ -312,6 +312,8 @@ namespace A
                             // Rewind so the caller reads from the first decoded byte.
                             memoryStream.Seek(0, SeekOrigin.Begin);
                             stream = memoryStream;
+                            // The stream is the caller's now, so a later decode does not dispose it.
+                            memoryStream = null;
                         }
                     }
                 }
