@@ -106,6 +106,14 @@ namespace VoiceChanger.Tests
             splicer.GetAudioTime(again);
             splicer.LoadFile(0, again);
             Assert.InRange(splicer.GetAudioTime(again), 1900, 2100);
+
+            // An entry whose file was never loaded is left out of the render, as playback leaves it out.
+            splicer.SendPlaylist("<" + SJ.MY(65835) + ">"
+                + string.Format(entry, SJ.MY(65872), source, "00:00:00", "00:00:01", Guid.Empty)
+                + string.Format(entry, SJ.MY(65872), Path.Combine(folder, "never-loaded.wav"), "00:00:01", "00:00:02", Guid.Empty)
+                + "</" + SJ.MY(65835) + ">");
+            splicer.RenderToFile(output, "Wave", splicer.GetOutputPresets("Wave")[0], TimeSpan.Zero, TimeSpan.FromSeconds(2), 1f);
+            Assert.InRange(Frequency(output, 0.2, 0.8), 420, 460);
         }
 
         [Fact]

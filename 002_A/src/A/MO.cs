@@ -950,7 +950,7 @@ namespace A
                 while (index < playlist.Count && !renderCancelled)
                 {
                     ZalriDor.MorphVOX.PluginInterface.PlaylistHolder entry = playlist[index];
-                    if (entry.EndTime > playlistPosition && entry.StartTime < playlistEnd)
+                    if (entry.EndTime > playlistPosition && entry.StartTime < playlistEnd && decodedFiles.ContainsKey(entry.FileName))
                     {
                         // Each entry sets its own conversion before its audio is fed in. An
                         // unknown or empty preset ID falls back to a neutral conversion.
@@ -965,8 +965,8 @@ namespace A
                         }
                         int bufferSize = 32768 * AppPreferences.Instance.Channels;
                         renderer.MY(bufferSize);
-                        // The lookup throws KeyNotFoundException for an entry whose file was never
-                        // decoded. Playback skips such entries, but rendering does not.
+                        // An entry whose file was never decoded is skipped above, as playback
+                        // skips it.
                         string decodedFile = decodedFiles[entry.FileName];
                         TimeSpan segmentEnd = entry.EndTime;
                         TimeSpan segmentStart = playlistPosition;
