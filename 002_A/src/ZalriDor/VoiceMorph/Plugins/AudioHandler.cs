@@ -1165,8 +1165,8 @@ namespace ZalriDor.VoiceMorph.Plugins
 
         /// <summary>
         /// Queues every entry from m_curPlaylistIndex that overlaps the cursor and currentEnd,
-        /// stopping early once CancelRenderToFile sets m_moreFilesComing. Each entry's file must
-        /// already be converted, or the m_filesLoaded indexer throws KeyNotFoundException.
+        /// stopping early once CancelRenderToFile sets m_moreFilesComing. An entry whose file was
+        /// never converted is skipped, as playback skips it.
         /// </summary>
         private void AddSegmentToRender()
         {
@@ -1179,7 +1179,7 @@ namespace ZalriDor.VoiceMorph.Plugins
 
                     if( ph.EndTime > m_curPlaylistPosition )
                     {
-                        if( ph.StartTime < currentEnd )
+                        if( ph.StartTime < currentEnd && m_filesLoaded.ContainsKey( ph.FileName ) )
                         {
                             bool applyEffects = true;
 
