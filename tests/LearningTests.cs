@@ -349,6 +349,23 @@ namespace VoiceChanger.Tests
             Assert.Null(failure);
         }
 
+        // The spectrum window still drawing a long take when the next preset, which has no take, is shown in it.
+        [Fact]
+        public void ASpectrumWindowShowsTheLastDataGivenWhileItWasDrawing()
+        {
+            var take = new MorphGlue.FFT.FftAnalysis(44100, 4096, 0) { MaxMagnitude = 1 };
+            double[] frame = new double[1024];
+            for (int i = 0; i < 100000; i++) MainWindow.Field<List<double[]>>(take, "_dataPoints").Add(frame);
+            using (var window = new SpectrogramForm(take, null))
+            {
+                window.Show();
+                System.Threading.Thread.Sleep(50);
+                window.SetData(new MorphGlue.FFT.FftAnalysis(44100, 4096, 0), null);
+                MainWindow.Until(() => !MainWindow.Field<bool>(window, "_busy"));
+                Assert.Empty(MainWindow.Field<List<double[]>>(window, "_columns"));
+            }
+        }
+
         // The analysis' pitch detector (OI) fed in blocks that do not divide its 2048-sample buffer follows the tone.
         [Fact]
         public void ThePitchDetectorFollowsBlocksThatDoNotFillItsBufferEvenly()

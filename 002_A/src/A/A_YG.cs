@@ -22,6 +22,7 @@ namespace A
 		private int _graphHeight;
 		private PeakArea[] _peakAreas;
 		private bool _busy;
+		private bool _stale;
 		private Thread _worker;
 		private List<double[]> _columns = new List<double[]>();
 		private IContainer components;
@@ -60,7 +61,13 @@ namespace A
             {
                 this.Text = MorphVOXPro.MyResources.SPECTROGRAM + ": " + this._fftData.Name;
             }
-            if (this._fftData.MaxMagnitude > 0.0)
+            if (this._busy)
+            {
+                // Only one worker writes _columns at a time; the running one is followed by this
+                // data when it finishes.
+                this._stale = true;
+            }
+            else if (this._fftData.MaxMagnitude > 0.0)
             {
                 this._busy = true;
                 this._worker = new Thread(ComputeColumns);
@@ -101,6 +108,11 @@ namespace A
             else
             {
                 this._busy = false;
+                if (this._stale)
+                {
+                    this._stale = false;
+                    this.RefreshGraph();
+                }
                 this.pbGraph.Invalidate();
             }
         }
