@@ -60,9 +60,8 @@ namespace A
         {
             get
             {
-                // This reads the learner without a null check, so it throws before learning has
-                // been started.
-                if (_learner.OverallProgress <= 0)
+                // Before learning has been started there is no learner.
+                if (_learner == null || _learner.OverallProgress <= 0)
                     return false;
 
                 return true;
