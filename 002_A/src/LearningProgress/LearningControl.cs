@@ -104,8 +104,8 @@ namespace LearningProgress
 		{
 			get
 			{
-				// Reads the worker that StartProcessing creates, so it needs that call first.
-				return this.worker.Int32_0 > 0;
+				// Before StartProcessing has created the worker there are no items.
+				return this.worker != null && this.worker.Int32_0 > 0;
 			}
 		}
 
