@@ -85,6 +85,18 @@ namespace VoiceChanger.Tests
 
                 bar.Maximum = 200;   // a shorter board keeps the view on its last page
                 Assert.Equal(100, bar.Value);
+
+                // A skin without hover images keeps the plain arrow under the pointer.
+                using (var red = new Bitmap(16, 16))
+                using (var shot = new Bitmap(16, 200))
+                using (var g = Graphics.FromImage(shot))
+                {
+                    using (var paint = Graphics.FromImage(red)) paint.Clear(Color.Red);
+                    bar.ImageUpButton = bar.ImageDownButton = bar.ImageThumb = bar.ImageTracker = bar.ImageTrackerTop = bar.ImageTrackerBottom = red;
+                    typeof(Control).GetMethod("OnMouseMove", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(bar, new object[] { new MouseEventArgs(MouseButtons.None, 0, 8, 4, 0) });
+                    typeof(Control).GetMethod("OnPaint", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(bar, new object[] { new PaintEventArgs(g, bar.ClientRectangle) });
+                    Assert.Equal(Color.Red.ToArgb(), shot.GetPixel(8, 4).ToArgb());
+                }
             }
         }
 

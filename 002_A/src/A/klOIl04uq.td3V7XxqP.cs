@@ -354,8 +354,8 @@ namespace A
 		protected override void OnPaint(PaintEventArgs pe)
 		{
 			// The image style is used only when all core images, the tracker caps included, are
-			// present. Hover and click images are not checked, so DrawButtons_2 relies on them
-			// being set whenever those states occur.
+			// present. Hover and click images are optional: DrawButtons_2 keeps the plain image
+			// for a state whose image is not set.
 			if( imageTracker == null ||
 				imageTrackerTop == null ||
 				imageTrackerBottom == null ||
@@ -590,9 +590,9 @@ namespace A
 			//Up button: 
 			//Draw the correct image depending upon state
 			Image image = this.imageUpButton;
-			if( upButtonClicked == true )
+			if( upButtonClicked == true && this.imageUpButtonClick != null )
 				image = this.imageUpButtonClick;
-			else if( upButtonOver == true )
+			else if( upButtonOver == true && this.imageUpButtonOver != null )
 				image = this.imageUpButtonOver;
 			xPos = ( this.ClientRectangle.Width - image.Width ) / 2;
 			g.DrawImage( image, xPos, 0, image.Width, image.Height );
@@ -601,9 +601,9 @@ namespace A
 			//Down button: 
 			//Draw the correct image depending upon state
 			image = this.imageDownButton;
-			if( downButtonClicked == true )
+			if( downButtonClicked == true && this.imageDownButtonClick != null )
 				image = this.imageDownButtonClick;
-			else if( downButtonOver == true )
+			else if( downButtonOver == true && this.imageDownButtonOver != null )
 				image = this.imageDownButtonOver;
 			xPos = ( this.ClientRectangle.Width - image.Width ) / 2;
 			g.DrawImage( image, xPos, this.ClientRectangle.Height - image.Height, image.Width, image.Height );
@@ -626,9 +626,9 @@ namespace A
 
 			//The thumb button
 			image = this.imageThumb;
-			if( thumbClicked == true )
+			if( thumbClicked == true && this.imageThumbClick != null )
 				image = this.imageThumbClick;
-			else if( thumbOver == true )
+			else if( thumbOver == true && this.imageThumbOver != null )
 				image = this.imageThumbOver;
 			Rectangle scrollRect = new Rectangle( 0, buttonPos, this.ClientRectangle.Width, buttonHeight );
 			xPos = ( this.ClientRectangle.Width - image.Width ) / 2;
