@@ -1,8 +1,8 @@
 /*
  * Draws and drives a vertical scroll bar whose position is an integer value kept between 0 and
  * Maximum minus LargeChange, and LargeChange also sets the thumb's share of the track. OnPaint
- * uses skin images when the track, thumb and both arrow images are set, and gradient drawing
- * otherwise. The mouse handlers hit-test the arrows, thumb and track. They change value through
+ * uses skin images when the track with its caps, thumb and both arrow images are set, and
+ * gradient drawing otherwise. The mouse handlers hit-test the arrows, thumb and track. They change value through
  * the small and large step methods or MoveThumbTo, and each of these raises Scroll with the kind
  * of move. While a button is held, a self-repeating timer replays the step recorded in scrollType,
  * and mouse-up clears that state.
@@ -90,8 +90,8 @@ namespace BackgroundControls
         private bool thumbPressed;
 
         /// <summary>
-        /// All four of the plain track, thumb, top arrow and bottom arrow images must be non-null
-        /// for OnPaint to use image drawing.
+        /// The plain track, track cap, thumb, top arrow and bottom arrow images must all be
+        /// non-null for OnPaint to use image drawing.
         /// </summary>
         private Image topArrowImage;
 
@@ -515,9 +515,9 @@ namespace BackgroundControls
 
         protected override void OnPaint(PaintEventArgs pe)
         {
-            // DrawImages also draws trackTopImage, trackBottomImage and the hover and pressed
-            // images whenever those states apply, so a skin is expected to set all of them.
-            if (this.trackImage != null && this.thumbImage != null && this.topArrowImage != null && this.bottomArrowImage != null)
+            // Hover and pressed images are optional: DrawImages keeps the plain image for a state
+            // whose image is not set.
+            if (this.trackImage != null && this.trackTopImage != null && this.trackBottomImage != null && this.thumbImage != null && this.topArrowImage != null && this.bottomArrowImage != null)
             {
                 this.DrawImages(pe.Graphics);
             }
@@ -726,12 +726,12 @@ namespace BackgroundControls
             Image topArrow = this.topArrowImage;
             if (!this.topArrowPressed)
             {
-                if (this.topArrowHover)
+                if (this.topArrowHover && this.topArrowHoverImage != null)
                 {
                     topArrow = this.topArrowHoverImage;
                 }
             }
-            else
+            else if (this.topArrowPressedImage != null)
             {
                 topArrow = this.topArrowPressedImage;
             }
@@ -741,12 +741,12 @@ namespace BackgroundControls
             Image bottomArrow = this.bottomArrowImage;
             if (!this.bottomArrowPressed)
             {
-                if (this.bottomArrowHover)
+                if (this.bottomArrowHover && this.bottomArrowHoverImage != null)
                 {
                     bottomArrow = this.bottomArrowHoverImage;
                 }
             }
-            else
+            else if (this.bottomArrowPressedImage != null)
             {
                 bottomArrow = this.bottomArrowPressedImage;
             }
@@ -756,12 +756,12 @@ namespace BackgroundControls
             Image thumb = this.thumbImage;
             if (!this.thumbPressed)
             {
-                if (this.thumbHover)
+                if (this.thumbHover && this.thumbHoverImage != null)
                 {
                     thumb = this.thumbHoverImage;
                 }
             }
-            else
+            else if (this.thumbPressedImage != null)
             {
                 thumb = this.thumbPressedImage;
             }
