@@ -190,6 +190,11 @@ namespace Dialogs
                 // m_openedFileName is still the empty string if no file was loaded in this window.
                 BackgroundLibrary.Instance.SaveBackgrounds(fileName, items, m_openedFileName);
             }
+            else
+            {
+                // Nothing was saved, so the window stays open with its entries.
+                this.DialogResult = DialogResult.None;
+            }
         }
 
         private void buttonLocalizeBackground_Click(object sender, EventArgs e)
@@ -322,7 +327,8 @@ namespace Dialogs
         /// <summary>
         /// Texts and layout come from the form's resources keyed by control name, and
         /// numericVersion starts at 3. btnSave and btnCancel carry DialogResult values, so when the
-        /// form is shown with ShowDialog, clicking them closes it after their Click handlers run.
+        /// form is shown with ShowDialog, clicking them closes it after their Click handlers run,
+        /// unless btnSave's file dialog is cancelled.
         /// </summary>
         private void InitializeComponent()
         {
