@@ -505,6 +505,11 @@ namespace Dialogs
                 addOnEntry.RequiresPurchase = this.checkRequirePurchase.Checked;
                 packStore.SaveSoundEffects(addOnEntry, fileName, lbSoundEffects.CheckedItems, true);
 			}
+			else
+			{
+				// Nothing was saved, so the window stays open with its edits.
+				this.DialogResult = DialogResult.None;
+			}
 		}
 
 		private void CreateSoundEffects_Load(object sender, System.EventArgs e)
