@@ -442,6 +442,11 @@ namespace A
 
 				packFile.Save(pack, mvpath, MVSP_LBL_VOICESLIST.CheckedItems, true);
 			}
+			else
+			{
+				// Nothing was saved, so the window stays open with its edits.
+				this.DialogResult = System.Windows.Forms.DialogResult.None;
+			}
 		} 
 		#endregion
 		#region Name: MVSP_Load, Decl: private void MVSP_Load(object sender, System.EventArgs e)
