@@ -208,6 +208,11 @@ namespace A
 
 				KK.MY.MY(packFilename, fileInfos, openedPackFilename);
 			}
+			else
+			{
+				// Nothing was saved, so the window stays open with its songs.
+				this.DialogResult = DialogResult.None;
+			}
 		}
 		private void OnEditSongClick(object sender, System.EventArgs e)
 		{
@@ -304,6 +309,10 @@ namespace A
                     List<NK> fileInfos = new List<NK>();
 
                     KK.MY.MY(packFilename, fileInfos, openedPackFilename);
+                }
+                else
+                {
+                    this.DialogResult = DialogResult.None;
                 }
             }
 		}
