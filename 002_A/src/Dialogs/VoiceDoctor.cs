@@ -1635,7 +1635,8 @@ namespace Dialogs
                 int y = 10;
                 int diff = PeakLevel - AppSettings2.GClass74_0.Int32_15;
 
-                if (diff > 3 || diff < -5)
+                // PeakLevel is measured only by a take whose level was good.
+                if (GoodLevel && (diff > 3 || diff < -5))
                 {
                     //recommend Changing the Background Noise Level setting.
 
