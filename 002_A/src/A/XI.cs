@@ -143,6 +143,8 @@ public class XI : Form
 
     private void XI_FormClosing(object sender, FormClosingEventArgs e)
     {
+        // A running analysis then counts as replaced and reports nothing to the closed window.
+        analysisThread = null;
     }
 
     private void btnRecord_Click(object sender, EventArgs e)
@@ -285,9 +287,9 @@ public class XI : Form
         finally
         {
             // The finally block runs on every path, including after the return in the interrupt
-            // handler. Unless a newer analysis thread has replaced this one, on success it passes
-            // results with ANALYSIS_COMPLETE, on failure null with the exception text, and on
-            // interruption null with an empty message.
+            // handler. Unless a newer analysis thread or the closing of the window has replaced
+            // this one, on success it passes results with ANALYSIS_COMPLETE, on failure null with
+            // the exception text, and on interruption null with an empty message.
             DeleteCaptureFile(file);
             if (Thread.CurrentThread == analysisThread)
             {
