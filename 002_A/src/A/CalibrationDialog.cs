@@ -79,7 +79,8 @@ namespace A
 
         private void HandleFormClosing(object sender, System.Windows.Forms.FormClosingEventArgs e)
         {
-
+            // A running analysis then counts as replaced and reports nothing to the closed dialog.
+            this.analysisThread = null;
         }
 
         private void HandleRecordClick(object sender, System.EventArgs e)
@@ -229,9 +230,9 @@ namespace A
         private delegate void ResultsCallback(MagnitudeRange results, string message);
 
         /// <summary>
-        /// Runs on the worker thread. Unless a newer analysis has replaced it, the finally block
-        /// reports back, so the close button appears even after an error; an interrupt gives null
-        /// results and an empty message.
+        /// Runs on the worker thread. Unless a newer analysis or the closing of the dialog has
+        /// replaced it, the finally block reports back, so the close button appears even after an
+        /// error; an interrupt gives null results and an empty message.
         /// </summary>
         private void AnalyzeRecording()
         {
@@ -266,7 +267,8 @@ namespace A
             {
                 DeleteRecording(path);
 
-                // An analysis that a newer one has replaced reports nothing.
+                // An analysis that a newer one or the closing of the dialog has replaced reports
+                // nothing.
                 if (System.Threading.Thread.CurrentThread == this.analysisThread)
                 {
                     ShowResults(results, message);
