@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using A;
 using Xunit;
@@ -80,6 +81,31 @@ namespace VoiceChanger.Tests
                 Cursor.Position = tree.PointToScreen(new System.Drawing.Point(50, 25));
                 MainWindow.Raise(tree, "OnMouseDown", new MouseEventArgs(MouseButtons.Right, 1, 50, 25, 0));
                 Assert.Equal(1, raised);
+            }
+        }
+
+        // A board of tiles: Return with nobody to take it or nothing selected does nothing; on a scrolled board only the
+        // top of a tile is its button or front block; a drop beside a group's header finds the header alone.
+        [Fact]
+        public void ATileBoardAnswersKeysHoverAndDropsAsItShows()
+        {
+            using (var tree = new TileView { Size = new Size(300, 200), ShowItemButton = true })
+            {
+                var group = new TileNode(null, "Group", true) { Expanded = true, ItemRectangle = new Rectangle(0, 0, 240, 20) };
+                TileNode a = new TileNode(group, "A", false) { ItemRectangle = new Rectangle(12, 200, 120, 100) };
+                group.Nodes.Add(a);
+                tree.NativeItems.Add(group);
+                MainWindow.Raise(tree, "OnKeyDown", new KeyEventArgs(Keys.Return));
+                tree.ItemDoubleClick += (sender, item, keyboard) => item.Name != null;
+                MainWindow.Raise(tree, "OnKeyDown", new KeyEventArgs(Keys.Return));
+
+                tree.TrackBar.Maximum = 1000;
+                tree.TrackBar.Value = 200;
+                MainWindow.Raise(tree, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, 125, 80, 0));
+                Assert.Equal(NodeHighlightType.MN, a.HighlightType);
+                tree.TrackBar.Value = 0;
+
+                Assert.Same(group, tree.AroundItem(250, 10).Single());
             }
         }
     }

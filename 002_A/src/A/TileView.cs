@@ -655,7 +655,7 @@ namespace A
 
         /// <summary>
         /// Returns the pair of items around an insertion point under (x, y), for drop placement. An
-        /// empty list means no item is nearby. A single product means the point is over a header.
+        /// empty list means no item is nearby. A single product means the point is on a header row.
         /// Otherwise the list holds exactly two entries, left neighbour then right neighbour. A TileNode
         /// with no parent and an empty name stands in for "no neighbour" at a group edge, or when
         /// the adjacent sibling is a product or belongs to another group.
@@ -681,7 +681,7 @@ namespace A
                     {
                         items.Add(after);
                     }
-                    else
+                    else if (before.IsProduct == false)
                     {
                         TileNode nextItem = this.FindNext(before.Parent.Nodes, before);
                         if (nextItem != null)
@@ -839,13 +839,13 @@ namespace A
                 // front block. Anywhere else counts as plain hover, outside edit mode only.
                 if (this.showItemButton == true
                     && e.X > (item.ItemRectangle.Width + item.ItemRectangle.Left) - 20
-                    && e.Y < (item.ItemRectangle.Top + 30))
+                    && e.Y < (item.ItemRectangle.Top - trackBar.Value + 30))
                 {
                     this.Cursor = Cursors.Hand;
                     item.HighlightType = NodeHighlightType.NN;
                 }
                 else if (e.X < (item.ItemRectangle.Left + 20)
-                    && e.Y < (item.ItemRectangle.Top + 20)
+                    && e.Y < (item.ItemRectangle.Top - trackBar.Value + 20)
                     && item.Nodes.Count == 0)
                 {
                     if (this.showCursorOverFrontBlock == true)
@@ -2411,15 +2411,17 @@ namespace A
         }
 
         /// <summary>
-        /// Return raises ItemDoubleClick with the keyboard flag set, and Space runs the same action
-        /// as a click. Page, Home and End keys move only the scroll position, not the selection.
+        /// Return raises ItemDoubleClick for the selected item with the keyboard flag set, and Space
+        /// runs the same action as a click. Page, Home and End keys move only the scroll position, not
+        /// the selection.
         /// </summary>
         protected override void OnKeyDown(KeyEventArgs e)
         {
             switch (e.KeyCode)
             {
                 case Keys.Return:
-                    this.ItemDoubleClick(this, this.selectedItem, true);
+                    if (this.selectedItem != null && this.ItemDoubleClick != null)
+                        this.ItemDoubleClick(this, this.selectedItem, true);
                     SetAccessibleDescription(this.selectedItem);
                     break;
                 case Keys.Space:
