@@ -82,6 +82,16 @@ namespace VoiceChanger.Tests
                 MainWindow.Raise(tree, "OnMouseDown", new MouseEventArgs(MouseButtons.Right, 1, 50, 25, 0));
                 Assert.Equal(1, raised);
             }
+            using (var board = new BoardView { Size = new System.Drawing.Size(300, 200) })
+            {
+                board.Nodes.Add(new TileNode(null, "Sound", false) { ItemRectangle = new System.Drawing.Rectangle(0, 0, 100, 50) });
+                board.CreateControl();
+                int raised = 0;
+                board.ShowContextMenu += (sender, item, point) => raised++;
+                Cursor.Position = board.PointToScreen(new System.Drawing.Point(50, 25));
+                MainWindow.Raise(board, "OnMouseDown", new MouseEventArgs(MouseButtons.Right, 1, 50, 25, 0));
+                Assert.Equal(1, raised);
+            }
         }
 
         // A board of tiles: Return with nobody to take it or nothing selected does nothing; on a scrolled board only the
@@ -106,6 +116,30 @@ namespace VoiceChanger.Tests
                 tree.TrackBar.Value = 0;
 
                 Assert.Same(group, tree.AroundItem(250, 10).Single());
+            }
+        }
+
+        // The same on the sound board.
+        [Fact]
+        public void ASoundBoardAnswersKeysHoverAndDropsAsItShows()
+        {
+            using (var board = new BoardView { Size = new Size(300, 200) })
+            {
+                var group = new TileNode(null, "Group", true) { Expanded = true, ItemRectangle = new Rectangle(0, 0, 240, 20) };
+                TileNode a = new TileNode(group, "A", false) { ItemRectangle = new Rectangle(12, 200, 120, 100) };
+                group.Nodes.Add(a);
+                board.Nodes.Add(group);
+                MainWindow.Raise(board, "OnKeyDown", new KeyEventArgs(Keys.Return));
+                board.AfterExpandNode += (sender, item, keyboard) => item.Name != null;
+                MainWindow.Raise(board, "OnKeyDown", new KeyEventArgs(Keys.Return));
+
+                board.ViewScroll.Maximum = 1000;
+                board.ViewScroll.Value = 200;
+                MainWindow.Raise(board, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, 20, 80, 0));
+                Assert.Equal(NodeHighlightType.MN, a.HighlightType);
+                board.ViewScroll.Value = 0;
+
+                Assert.Same(group, board.GetNodesAround(250, 10).Single());
             }
         }
     }

@@ -746,7 +746,7 @@ namespace A
                     {
                         result.Add(rightNode);
                     }
-                    else
+                    else if (!leftNode.IsProduct)
                     {
                         // No card directly to the right, so the pair is completed from the
                         // following sibling in the list, which may sit on the next row; if it is
@@ -847,7 +847,7 @@ namespace A
                 // The mouse pointer is over the mute button
                 if (e.X > (findNode.ItemRectangle.Width + findNode.ItemRectangle.Left) - 20)
                 {
-                    if (e.Y < findNode.ItemRectangle.Top + 30 && _CanMute)
+                    if (e.Y < findNode.ItemRectangle.Top - _ViewScroll.Value + 30 && _CanMute)
                     {
                         Cursor = Cursors.Hand;
                         findNode.HighlightType = NodeHighlightType.NN;
@@ -861,7 +861,7 @@ namespace A
                     // The front block is the top-left 20 by 20 pixels of a node with no children.
                     // It is marked NodeHighlightType.CN even when ShowCursorOverFrontBlock is off,
                     // since that flag controls only the hand cursor.
-                    if (e.Y < findNode.ItemRectangle.Top + 20)
+                    if (e.Y < findNode.ItemRectangle.Top - _ViewScroll.Value + 20)
                     {
                         if (findNode.Nodes.Count == 0)
                         {
@@ -1223,7 +1223,8 @@ namespace A
             switch (keyPressed)
             {
                 case Keys.Return:
-                    AfterExpandNode(this, _nodeSelected, true);
+                    if (_nodeSelected != null && AfterExpandNode != null)
+                        AfterExpandNode(this, _nodeSelected, true);
                     UpdateAccessibleText(_nodeSelected);
 
                     break;
@@ -1336,8 +1337,7 @@ namespace A
 
         #region Private Methods
         /// <summary>
-        /// Adds the double-click, mouse-click and right-button handlers on top of those wired in
-        /// the constructor.
+        /// Adds the double-click and mouse-click handlers on top of those wired in the constructor.
         /// </summary>
         private void InitializeComponent()
         {
@@ -1345,7 +1345,6 @@ namespace A
 
             this.DoubleClick += MonitoringTreeView_DoubleClick;
             this.MouseClick += Control_MouseClick;
-            this.MouseDown += RightMouseButtonclicked;
             
             this.ResumeLayout(false);
         }
