@@ -71,7 +71,10 @@ namespace VoiceChanger.Tests
         [Fact]
         public void AVoiceMadeWithTheWizardIsShownOnTheVoicesPage()
         {
-            var user = new User().At<NewVoiceWizard>(wizard =>
+            // A chosen picture that can't be read is not packed into the voice; the voices page shows the voice.
+            string notAPicture = Path.Combine(folder, "alias.png");
+            File.WriteAllText(notAPicture, "text");
+            var user = new User().AtFileDialog(notAPicture).At<NewVoiceWizard>(wizard =>
             {
                 Wizard steps = MainWindow.Field<Wizard>(wizard, "wizard");
                 steps.Next();
@@ -80,7 +83,11 @@ namespace VoiceChanger.Tests
                 steps.Next();
                 Assert.Same(steps.Pages[1], steps.Page);
                 alias.Text = "Wizard Voice";
+                MainWindow.Field<Button>(wizard, "browseButton").PerformClick();
                 steps.Next();
+                // Without a recorded phrase, Next stays on the phrase page.
+                steps.Next();
+                Assert.Same(steps.Pages[2], steps.Page);
                 Button record = MainWindow.Field<Button>(wizard, "recordButton");
                 record.PerformClick();
                 System.Threading.Thread.Sleep(400);

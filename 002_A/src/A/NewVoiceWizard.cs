@@ -212,7 +212,7 @@ namespace A
 
         /// <summary>
         /// An unreadable or non-image file falls back to the bundled default picture instead of
-        /// throwing.
+        /// throwing, and is not kept as the voice's picture.
         /// </summary>
         private void LoadImage(string fileName)
         {
@@ -227,6 +227,7 @@ namespace A
             }
             catch
             {
+                this.imageFile = null;
                 Stream manifestResourceStream = typeof(NewVoiceWizard).Assembly.GetManifestResourceStream(SJ.MY(61428));
                 this.aliasPicture.Image = new Bitmap(manifestResourceStream);
             }

@@ -57,6 +57,7 @@ namespace A
 		private readonly Button nextButton = new Button();
 		private readonly Button cancelButton = new Button();
 		private WizardPage page;
+		private int pagesShown;
 
 		public Wizard()
 		{
@@ -106,9 +107,10 @@ namespace A
 			int index = pages.IndexOf(page);
 			if (index + 1 >= pages.Count) return;
 			PageEventArgs e = new PageEventArgs(pages[index + 1]);
+			int shownBefore = pagesShown;
 			page.RaiseClose(page.NextHandler, e);
-			// A handler that moved the wizard itself (BackTo, NextTo) has already shown its page.
-			if (e.Page == null || page != pages[index]) return;
+			// A handler that moved the wizard itself (BackTo, NextTo, even to the page it leaves) has already shown its page.
+			if (e.Page == null || pagesShown != shownBefore) return;
 			ActivatePage(e.Page, true);
 		}
 
@@ -174,6 +176,7 @@ namespace A
 				other.Visible = other == target;
 			}
 			page = target;
+			pagesShown++;
 			backButton.Enabled = pages.IndexOf(target) > 0;
 			nextButton.Enabled = true;
 			nextButton.Text = target.IsFinishPage ? "Finish" : "Next >";
