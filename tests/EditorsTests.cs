@@ -53,8 +53,20 @@ namespace VoiceChanger.Tests
                 // Next past the introduction, the source typed, Next past the clean-up, the output chosen, Next to morph.
                 Wizard pages = MainWindow.All<Wizard>(wizard).Single();
                 pages.Next();
+                MainWindow.Field<TextBox>(wizard, "_sourcePath").Text = Tone("first.wav", 2);
+                pages.Next();
+                // A cleaned-up preview, then another source: its cleaned-up preview plays too.
+                CheckBox cleanUp = MainWindow.Field<CheckBox>(wizard, "CheckNoise"), preview = MainWindow.Field<CheckBox>(wizard, "PreviewCheck");
+                cleanUp.Checked = preview.Checked = true;
+                MainWindow.Until(() => MainWindow.Field<byte[]>(wizard, "_playbackWavBuffer") != null);
+                preview.Checked = false;
+                pages.Back();
                 MainWindow.Field<TextBox>(wizard, "_sourcePath").Text = source;
                 pages.Next();
+                preview.Checked = true;
+                MainWindow.Until(() => MainWindow.Field<byte[]>(wizard, "_playbackWavBuffer") != null);
+                Assert.NotNull(MainWindow.Field<byte[]>(wizard, "_playbackWavBuffer"));
+                cleanUp.Checked = preview.Checked = false;
                 pages.Next();
                 MainWindow.Click(MainWindow.Field<Control>(wizard, "OutputConfigure"));
                 MainWindow.Until(() => MainWindow.Field<TextBox>(wizard, "_destPath").Text.Length > 0);

@@ -208,6 +208,7 @@ namespace A
 				}
 
 				_previewFileHolder = null;
+				_volumeLeveler = null;
 			}
 		}
 

@@ -199,6 +199,7 @@ namespace A
 				{
 				}
 				previewClip = null;
+				previewProcessor = null;
 			}
 		}
 
